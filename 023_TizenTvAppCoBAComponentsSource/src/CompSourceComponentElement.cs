@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Core.Manager;
+
+namespace Tizen.Tv.App.CoBA.Components.Source
+{
+    internal class CompSourceComponentElement : CompSourceElementBase
+    {
+        public CompSourceComponentElement(Entity entity) : base(entity, true) { }
+
+        /// <summary>
+        /// Refreshes the icon path before the base update, so the base sees the current icon.
+        /// </summary>
+        public override bool Update(CurrentSourceState currentSourceState)
+        {
+            UpdateIconPath();
+
+            return base.Update(currentSourceState);
+        }
+
+        /// <summary>
+        /// Only this app's state is of interest to the element.
+        /// </summary>
+        public override List<string> GetInterestAPPIDs()
+        {
+            return new List<string>()
+            {
+                "org.tizen.tv-viewer"
+            };
+        }
+
+        public override void RegisterEvent()
+        {
+            base.RegisterEvent();
+            // The monitor is created after base registration so it lists alongside the base
+            // events.
+            CreateCurrentSourceMonitor();
+        }
+    }
+}

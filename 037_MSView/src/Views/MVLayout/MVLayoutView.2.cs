@@ -1,0 +1,42 @@
+using MSView.Models.MVLayout;
+using Tizen.NUI;
+using Tizen.TV.ScreenOnScreen.Common;
+using Tizen.TV.ScreenOnScreen.VirtualScreen;
+
+namespace MSView.Views.MVLayout
+{
+    /// <summary>
+    /// Whether a screen sub-view is being shown, hidden or updated.
+    /// </summary>
+    public enum MVScreenSubViewEvent
+    {
+        Show,
+        Hide,
+        Update
+    }
+
+    /// <summary>
+    /// Which description guide is shown on a screen; Invalid is the default.
+    /// </summary>
+    public enum DescriptionGuideType
+    {
+        Invalid,
+        AddScreen,
+        AppSource,
+        Camera,
+        MobileScreen,
+        MobileUnlock,
+        AppNotInstalled,
+        LockedApp,
+    }
+
+    /// <summary>
+    /// Parts of the sound-distribution view.
+    /// </summary>
+    public enum SoundDistributionViewType
+    {
+        VolumeAdjust,
+        TheOther,
+        Guide
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Tizen.Tv.App.CoBA.PConScreen.NUI
+{
+    /// <summary>
+    /// Calls methods on a wrapped object by name through reflection.
+    /// </summary>
+    internal class DllProxy
+    {
+        private object wrappedObject;
+        private Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
+        public DllProxy(object wrappedObject)
+        {
+            if (wrappedObject == null)
+            {
+                throw new Exception("Can't make proxy to null object");
+            }
+            this.wrappedObject = wrappedObject;
+            foreach (var method in wrappedObject.GetType().GetMethods())
+            {
+                // Add throws on duplicate names, so a wrapped type with overloaded public methods
+                // fails construction.
+                methods.Add(method.Name, method);
+            }
+        }
+
+        protected void AssertMethodExists(string name)
+        {
+            if (!methods.ContainsKey(name))
+            {
+                throw new Exception("Method " + name + " does not exist in object of type " + wrappedObject.GetType().FullName);
+            }
+        }
+
+        /// <summary>
+        /// Callers should check the name with AssertMethodExists first; an unknown name throws
+        /// KeyNotFoundException here.
+        /// </summary>
+        protected object Call(string name, params object[] args)
+        {
+            return methods[name].Invoke(wrappedObject, args);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ViewPluginDigitalButlerPreview.Enum
+{
+    /// <summary>
+    /// Written to JSON as the member name text, so renaming a member changes stored values.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum CloudDeviceStatus
+    {
+        InActive,
+        Disconnected,
+        Connected,
+        UnKnown
+    }
+}

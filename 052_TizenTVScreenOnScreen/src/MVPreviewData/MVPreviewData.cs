@@ -1,0 +1,9 @@
+namespace Tizen.TV.ScreenOnScreen.MVPreviewData
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class MVPreviewData
+    {
+    }
+}

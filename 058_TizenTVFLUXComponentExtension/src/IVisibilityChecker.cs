@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component.Extension
+{
+    internal interface IVisibilityChecker
+    {
+        /// <summary>
+        /// widthScaleValue multiplies the widths of clipRoot and items; completeVisible asks for
+        /// items fully inside, backwardIteration searches from the last item.
+        /// </summary>
+        int FindVisibleItemIndex(List<NListItem> items, View clipRoot, float widthScaleValue, bool completeVisible = false, bool backwardIteration = false);
+    }
+}

@@ -1,0 +1,60 @@
+namespace Com.Quavilor.TV.ArtApp.UI
+{
+    using DM = Com.Quavilor.TV.ArtApp.DataManagement;
+
+    /// <summary>
+    /// Auto-wallpaper preparation screen, with the same flags as the auto-wallpaper screen:
+    /// blueline, stackable and not timeless.
+    /// </summary>
+    internal class AutoWallpaperPrepareViewInfo : ViewInfo
+    {
+        public override bool IsBgNeededView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsBluelineView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsContentRenderingPauseView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsStackableView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsTimelessView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Passes every argument straight to the base class with no checks. Null content is
+        /// accepted.
+        /// </summary>
+        public AutoWallpaperPrepareViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+            : base(type, categoryInfo, contentInfo, userData)
+        {
+        }
+    }
+}

@@ -1,0 +1,60 @@
+namespace Com.Quavilor.TV.ArtApp.UI
+{
+    using DM = Com.Quavilor.TV.ArtApp.DataManagement;
+
+    /// <summary>
+    /// Auto-wallpaper screen, a blueline view that stacks. It is not timeless and needs no
+    /// background or rendering pause.
+    /// </summary>
+    internal class AutoWallpaperViewInfo : ViewInfo
+    {
+        public override bool IsBgNeededView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsBluelineView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsContentRenderingPauseView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsStackableView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsTimelessView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Passes every argument straight to the base class with no checks. Null content is
+        /// accepted.
+        /// </summary>
+        public AutoWallpaperViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+            : base(type, categoryInfo, contentInfo, userData)
+        {
+        }
+    }
+}

@@ -1,0 +1,60 @@
+namespace Com.Quavilor.TV.ArtApp.UI
+{
+    using DM = Com.Quavilor.TV.ArtApp.DataManagement;
+
+    /// <summary>
+    /// Grid screen. It stacks and has no timeout. It needs no background, is not a blueline view
+    /// and does not pause rendering.
+    /// </summary>
+    internal class GridViewInfo : ViewInfo
+    {
+        public override bool IsBgNeededView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsBluelineView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsContentRenderingPauseView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsStackableView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsTimelessView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Passes every argument straight to the base class with no checks. Null content is
+        /// accepted.
+        /// </summary>
+        public GridViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+            : base(type, categoryInfo, contentInfo, userData)
+        {
+        }
+    }
+}

@@ -1,0 +1,60 @@
+namespace Com.Quavilor.TV.ArtApp.UI
+{
+    using DM = Com.Quavilor.TV.ArtApp.DataManagement;
+
+    /// <summary>
+    /// Popup. It requests a background but does not stack and is not timeless. It does not pause
+    /// rendering.
+    /// </summary>
+    internal class PopupViewInfo : ViewInfo
+    {
+        public override bool IsBgNeededView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsBluelineView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsContentRenderingPauseView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsStackableView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsTimelessView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Passes every argument straight to the base class with no checks. Null content is
+        /// accepted.
+        /// </summary>
+        public PopupViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+            : base(type, categoryInfo, contentInfo, userData)
+        {
+        }
+    }
+}

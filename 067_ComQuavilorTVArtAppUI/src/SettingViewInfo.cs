@@ -1,0 +1,60 @@
+namespace Com.Quavilor.TV.ArtApp.UI
+{
+    using DM = Com.Quavilor.TV.ArtApp.DataManagement;
+
+    /// <summary>
+    /// Setting screen. It stacks but is not timeless, so the timeout still applies. It needs no
+    /// background and does not pause rendering.
+    /// </summary>
+    internal class SettingViewInfo : ViewInfo
+    {
+        public override bool IsBgNeededView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsBluelineView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsContentRenderingPauseView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override bool IsStackableView
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override bool IsTimelessView
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Passes every argument straight to the base class with no checks. Null content is
+        /// accepted.
+        /// </summary>
+        public SettingViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+            : base(type, categoryInfo, contentInfo, userData)
+        {
+        }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.Tv.App.CoBA.Components.Apps;
+using Tizen.TV.Service.CoBA.Core.Manager;
+using Tizen.TV.Service.CoBA.Core.Util;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Core.CapabilityManager;
+using Tizen.Tv.App.CoBA.Components.Apps.Common;
+using Tizen.TV.Application;
+
+namespace Tizen.Tv.App.CoBA.Components.Apps
+{
+    /// <summary>
+    /// Top-level apps entry on the home screen; registered by the factory under CLASS_ID.
+    /// </summary>
+    public class CompApps : Component
+    {
+        public static readonly string CLASS_ID = "s/apps";
+
+        public CompApps(Component parent, string instanceId) 
+            : base(parent, CLASS_ID, instanceId)
+        {
+            using (var checktime = new CheckTime("CompApps"))
+            {
+                Elements = new Element[] { new AppsLauncherElement(this) };
+                CurrentElement = Elements[0];
+
+                m_control = new ComponentControl(this);
+                // Handler registration is sent as an event, so it runs after construction rather
+                // than inside it.
+                FSEventManager.Send<FSEventManager.Object>(obj => {
+                    RegisterUpdateHandler();
+                }, new FSEventManager.Object(null));
+            }
+        }
+            
+        ~CompApps()
+        {
+        }
+
+        /// <summary>
+        /// Clears the launch flag that RegisterUpdateHandler set, so it stays true only while this
+        /// component lives.
+        /// </summary>
+        public override void OnExit()
+        {
+            base.OnExit();
+            FSConfigAdapter.GetInstance().SetConfigBool(FSConfigAdapter.BoolKey.AppHubLaunch, false);
+        }
+
+        public static new Component Alloc(Component parent, string instanceId)
+        {
+            return new CompApps(parent, instanceId);
+        }
+
+        public static readonly string APP_STORE = "com.quavilor.tv.store";
+
+        /// <summary>
+        /// The store app in the foreground gives priority 100, the home source gives 4; otherwise
+        /// the base class decides.
+        /// </summary>
+        public override bool WantToFocus(ref int priority)
+        {
+            SourceServiceType currentSourceServiceType = SourceManager.GetInstance().CurrentSourceServiceType();
+            string LastServiceAppBooting;
+            (FSConfigAdapter.GetInstance()).GetConfigStr(FSConfigAdapter.StrKey.LastServiceAppBooting, out LastServiceAppBooting);
+            FSLogger.DebugC("CompWebApp LastServiceAppBooting: %s1, serviceType:%s2", LastServiceAppBooting, FSLogger.GetEnumName(currentSourceServiceType));
+            if (CommonApp.IsForeground(APP_STORE))
+            {
+                priority = 100;
+                // The arguments are the priority and the booting config string, passed in that
+                // order.
+                FSLogger.DebugC("CompApps :%s1 priority:%d1", priority, LastServiceAppBooting);
+                return true;
+            }
+            else if (currentSourceServiceType == SourceServiceType.Home)
+            {
+                priority = 4;
+                FSLogger.DebugC("CompApps :%s1 priority:%d1", priority, LastServiceAppBooting);
+                return true;
+            }
+
+            return base.WantToFocus(ref priority);
+        }
+        
+        public override void OnSelected(Element element)
+        {
+            base.OnSelected(element);
+
+            // Launches only when the store app is installed; otherwise a not-available message is
+            // shown instead.
+            if(AppManagerExtension.IsApplicationInstalled("com.quavilor.tv.store"))
+            {
+                // Same options as the all-apps tile plus "__K_EX_FORCE_BOOST".
+                Dictionary<string, string> dicLaunchOption = new Dictionary<string, string>()
+                {
+                    {"Title", ResourceApps.GetAppsTitle()},
+                    {"BookmarkLaunch", "true"},
+                    {"SignalUseType", "No"},
+                    {"__K_EX_FORCE_BOOST", "enable"},
+                    {"__K_RELOCATE_BELOW", DB.PACKAGE_NAME},
+                    {"__K_SPLASH_SCREEN", "LA_UI_DEFAULT"}
+                };
+
+                AppLauncher.LaunchApp("com.quavilor.tv.store", dicLaunchOption, false);
+            }
+            else
+            {
+                ShowMsgSourceServiceNotReady();
+            }
+
+        }
+        
+        /// <summary>
+        /// Shows a single-button message; the button has no handler, so it only closes the box.
+        /// </summary>
+        private static void ShowMsgSourceServiceNotReady()
+        {
+            List<MessageBox.Button> LButton = new List<MessageBox.Button>()
+            {
+                new MessageBox.Button(ResourceApps.Text(ResourceApps.TextType.LaunchNotAvailableBtn), null),
+            };
+
+            string strTitle = ResourceApps.Text(ResourceApps.TextType.LaunchNotAvailableTitle);
+            string strDesc = ResourceApps.Text(ResourceApps.TextType.LaunchNotAvailableDesc);
+
+            MessageBox objMsg = new MessageBox(strTitle, strDesc, LButton, 0);
+            objMsg.Show();
+
+        }
+
+        public override string ContentType()
+        {
+            return "apps";
+        }
+
+        public override string ContentInfo()
+        {
+            return APP_STORE;
+        }
+
+    
+        /// <summary>
+        /// Marks the launch as active in config, then makes sure the shared AppsCommon singleton
+        /// exists.
+        /// </summary>
+        private void RegisterUpdateHandler(){
+
+            FSLogger.DebugC("RegisterUpdateHandler");
+            FSConfigAdapter.GetInstance().SetConfigBool(FSConfigAdapter.BoolKey.AppHubLaunch, true);
+
+            Singleton<AppsCommon>.GetInstance();
+        }
+
+        /// <summary>
+        /// Children are reloaded before all elements are updated, so updates see the current child
+        /// set.
+        /// </summary>
+        private void OnDataChanged()
+        {
+            FSLogger.DebugC("OnDataChanged");
+            ReloadChild();
+            UpdateAll();
+        }
+
+        public override string VoiceName()
+        {
+            string strText = "TV_SID_NON_APPS_PANEL";
+            return strText;
+        }
+    }
+}

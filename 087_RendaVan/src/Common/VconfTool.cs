@@ -1,0 +1,411 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using ZenlaLix.Common;
+using ZenlaLix.Common.Data;
+using ZenlaLix.Common.Enums;
+using ZenlaLix.Enum;
+using RendaVan.Config;
+using Tizen.TV.Service.Sso;
+using Tizen.TV.GarvaVel;
+using Tizen.TV.System;
+using static RendaVan.CommonUtility;
+
+namespace RendaVan.Common
+{
+    /// <summary>
+    /// Static wrapper over Vconf keys; every getter here reads the live value on each call, so
+    /// nothing is cached between calls.
+    /// </summary>
+    public static class VconfTool
+    {
+        private static readonly string signupScreenInfo = "db/es_master/signup_info";
+        private static readonly string signupClientInfo = "memory/iot/client/signup_info";
+        private static readonly string countryInfo = "db/comss/countrycode";
+
+        /// <value>Property <c>serverInfo</c> is server information of SmartThings application.</value>
+        private static readonly string serverInfo = "db/smartthings/server/env";
+        private static readonly string registeredIRDeviceInfo = "db/digitalbutler/ir_onboarding_info";
+        private static readonly string d2dIrDevices = "db/digitalbutler/irplugin/devices";
+        private static readonly string tvRegisteredSameAccountInfo = "memory/easysetup_mediator/message";
+        private static readonly string thingRegisteredAccountInfo = "memory/iot/thing/signin_info";
+        private static readonly string forMostUsedDBNotify = "db/digitalbutler/most_used";
+        private static readonly string factoryResetCount = "db/factory/factory_reset_count";
+        private static readonly string serviceResetCount = "db/factory/service_reset_count";
+        private static readonly string lastUsedCamInfo = "db/digitalbutler/iotcam/lastUsed";
+        private static readonly string menuLanguageInfo = "db/menu_widget/language";
+
+        public static bool IsLogined()
+        {
+            string signupInfoString = Vconf.GetString(signupScreenInfo);
+            // Returns false on a missing or empty value; a value that is not valid JSON throws
+            // from JObject.Parse rather than returning false.
+            return !signupInfoString.IsNullOrEmpty() && JObject.Parse(signupInfoString).Value<bool>("signup");
+        }
+
+        public static string GetLoginedScreenDeviceId()
+        {
+            string signupInfoString = Vconf.GetString(signupScreenInfo);
+            if (!signupInfoString.IsNullOrEmpty())
+            {
+                return JObject.Parse(signupInfoString).Value<string>("di");
+            }
+
+            return string.Empty;
+        }
+
+        public static string GetScreenName()
+        {
+            return Vconf.GetString("db/menu/network/devicename/tv_name");
+        }
+
+        /// <summary>
+        /// Returns (accessToken, uid) only when the stored uid matches the current SSO GUID,
+        /// otherwise two empty strings, so callers treat a stale token like a signed-out state.
+        /// </summary>
+        public static (string, string) GetUserAccessInfo()
+        {
+            string userAccessInfo = Vconf.GetString(signupClientInfo);
+            if (!userAccessInfo.IsNullOrEmpty())
+            {
+                string accessToken = string.Empty;
+                string uId = string.Empty;
+                // The SSO GUID is read before parsing so the stored token can be checked against
+                // the account currently signed in.
+                Sso.GetLoginInfo(out Sso.LoginInfo info);
+                JObject json = JObject.Parse(userAccessInfo);
+                accessToken = json.Value<string>("accessToken");
+                uId = json.Value<string>("uid");
+                // The GUID is the receiver of Equals, so a missing "uid" field yields a mismatch
+                // instead of a null dereference.
+                if (!info.GUID.Equals(uId))
+                {
+                    Logger.Fatal("access token and uId is mismatch. Need to get new token & uId.");
+                    Logger.Fatal("Actual uId : " + info.GUID + ", but was : " + uId);
+
+                    return (string.Empty, string.Empty);
+                }
+
+                return (accessToken, uId);
+            }
+
+            return (string.Empty, string.Empty);
+        }
+
+        /// <summary>
+        /// Returns the current TV's country code (alpha2) set in app
+        /// </summary>
+        /// <returns>alpha2-code ex) us</returns>
+        public static string GetCurrentCountryInfo()
+        {
+            // Lower-cased so callers can compare against codes such as "us" regardless of how the
+            // value was stored.
+            return Vconf.GetString(countryInfo).ToLower();
+        }
+
+        /// <summary>
+        /// <para>Sets easysetup/qr_string key in VConf with string</para>
+        /// <para>QRcode generated from this string</para>
+        /// </summary>
+        /// <param name="pin">The 8-digit random pin generated by mde-sso</param>
+        public static VconfErrorType SetQRCodeString(int pin)
+        {
+            return SetQRCodeString(pin.ToString());
+        }
+
+        /// <summary>
+        /// <para>Sets easysetup/qr_string key in VConf with string</para>
+        /// <para>QRcode generated from this string</para>
+        /// </summary>
+        /// <param name="pin">The 8-digit random pin generated by mde-sso</param>
+        public static VconfErrorType SetQRCodeString(string pin)
+        {
+            var ret = Vconf.SetString("memory/easysetup/qr_string", pin);
+            return ret.GetVconfErrorType();
+        }
+
+        /// <summary>
+        /// <para>Sets db/digitalbutler/ir_onboarding_info key in VConf with string</para>
+        /// <para>Set IR Device to onboard in network settings</para>
+        /// </summary>
+        public static VconfErrorType SetIROnboardingInfo(string onBoardingData)
+        {
+            var ret = Vconf.SetString("db/digitalbutler/ir_onboarding_info", onBoardingData);
+            return ret.GetVconfErrorType();
+        }
+
+        /// <summary>
+        /// Returns (IoTCloud, UiMeta, PluginServer); with no stored value all three default to
+        /// "PROD".
+        /// </summary>
+        public static (string, string, string) GetCurrentCloudServerState()
+        {
+            string serverState = Vconf.GetString(serverInfo);
+            if (!serverState.IsNullOrEmpty())
+            {
+                JObject serverEnvJson = JObject.Parse(serverState);
+                string IoTCloudServer = serverEnvJson.Value<string>("IoTCloud");
+                string metaServer = serverEnvJson.Value<string>("UiMeta");
+                string pluginServer = serverEnvJson.Value<string>("PluginServer");
+                Logger.Info($"json : {serverEnvJson}");
+                // An entry without "PluginServer" follows the IoT cloud choice, e.g.
+                // {"IoTCloud":"STG","UiMeta":"PROD"} yields ("STG","PROD","STG").
+                if (pluginServer.IsNullOrEmpty())
+                {
+                    pluginServer = IoTCloudServer;
+                }
+                return (IoTCloudServer, metaServer, pluginServer);
+            }
+            Logger.Info("returns default values.");
+            return ("PROD", "PROD", "PROD");
+        }
+
+        /// <summary>
+        /// Returns true when the server environment change succeeded or the plugin server differs
+        /// from the saved config; only then are Vconf and AppConfig rewritten.
+        /// </summary>
+        public static async Task<bool> SetCloudServerStateAsync(string iotCloudServer, string uiMetaServer, string pluginServer)
+        {
+            Logger.Start();
+            AppConfig appConfig = AppConfig.Instance;
+            var currentConfig = appConfig.Data.CurrentServer;
+            string configIoT = currentConfig.IoTCloudServer;
+            string configUiMeta = currentConfig.UIMetaServer;
+            string configPlugin = currentConfig.PluginServer;
+            Logger.Info("[selected] iot : " + iotCloudServer + ", meta : " + uiMetaServer + ", plugin : " + pluginServer);
+            Logger.Info("[config] iot : " + configIoT + ", meta : " + configUiMeta + ", plugin : " + configPlugin);
+            Logger.Info("try to Set cloud server state");
+            // TryParse results are ignored; an unknown name leaves the enum at its default value
+            // and is still passed on.
+            Enum.TryParse(iotCloudServer, out ServerEnv iot);
+            Enum.TryParse(uiMetaServer, out ServerEnv meta);
+            var result = await SettingsViewModel.SettingsViewModel.GetInstance().SetServerEnv(iot, meta);
+            // The plugin server is compared with AppConfig, not with Vconf, so the two stores are
+            // expected to be kept in step by this method.
+            var isChanged = !pluginServer.Equals(configPlugin);
+            result |= isChanged;
+            if (result)
+            {
+                var source = new JObject { ["IoTCloud"] = iotCloudServer, ["UiMeta"] = uiMetaServer, ["PluginServer"] = pluginServer };
+                Logger.Info($"config changed. try to set {source}");
+                // write on vconf & config after success setting.
+                Vconf.SetString(serverInfo, source.ToString());
+                currentConfig.IoTCloudServer = iotCloudServer;
+                currentConfig.UIMetaServer = uiMetaServer;
+                currentConfig.PluginServer = pluginServer;
+                appConfig.Save();
+            }
+
+            // The plugin app is told about the change only when the plugin server itself changed,
+            // not for IoT or meta changes alone.
+            if (isChanged)
+            {
+                var option = new Dictionary<string, string>
+                    {{"cmd_type", "server_setting"}, {"server_setting", pluginServer}};
+                LaunchPluginApp(option);
+            }
+            return result;
+        }
+
+        public static string GetRegisteredAccount()
+        {
+            string account = string.Empty;
+            string thingRegisteredAccount = Vconf.GetString(thingRegisteredAccountInfo);
+            if (!thingRegisteredAccount.IsNullOrEmpty())
+            {
+                JObject json = JObject.Parse(thingRegisteredAccount);
+                account = json.Value<string>("account");
+            }
+            else
+            {
+                // An empty value means the platform did not publish the account; an empty string
+                // is returned.
+                Logger.Error("TV Registered Account read failed. (mde-framework must be same or over 4.23.22)");
+            }
+            return account;
+        }
+
+        public static bool IsDisclaimerAgree()
+        {
+            // VCONF_INT_KEY_DEFAULT_DISCLAIMER_AGREE
+            // value - FALSE(0), IN PROGRESS(1), TRUE(2)
+            Vconf.GetInt("db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree", out int agreeCode);
+            // If the read fails, agreeCode stays 0, so an unreadable key counts as not agreed.
+            if (agreeCode == 0)
+            {
+                Logger.Error("VCONF_INT_KEY_DEFAULT_DISCLAIMER_AGREE -> FALSE");
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Reads "DeviceId" of every entry; unlike the other IR readers, parse errors are not
+        /// caught here and reach the caller.
+        /// </summary>
+        public static List<string> GetRegisteredIRDevices()
+        {
+            Logger.Start();
+            var ret = new List<string>();
+            string irDeviceInfo = Vconf.GetString(registeredIRDeviceInfo);
+            if (!irDeviceInfo.IsNullOrEmpty())
+            {
+                var json = JArray.Parse(irDeviceInfo);
+                ret.AddRange(json.Select(token => token.Value<string>("DeviceId")));
+            }
+            else
+            {
+                Logger.Error("Vconf string is empty.");
+            }
+            return ret;
+        }
+
+        public static string GetIRCodeSet(string deviceId)
+        {
+            Logger.Start();
+            var codeset = string.Empty;
+            try
+            {
+                var irDeviceInfo = Vconf.GetString(registeredIRDeviceInfo);
+                if (!irDeviceInfo.IsNullOrEmpty())
+                {
+                    var json = JArray.Parse(irDeviceInfo);
+                    // No break on a match, so with duplicate DeviceIds the last matching entry's
+                    // CodeSet wins.
+                    json.ForEach(item =>
+                    {
+                        // An entry without "DeviceId" or "CodeSet" throws here; the catch below
+                        // then returns whatever was found before it.
+                        if (item["DeviceId"].ToString().Equals(deviceId))
+                            codeset = item["CodeSet"].ToString();
+                    });
+                }
+                else
+                {
+                    Logger.Error("Vconf string is empty.");
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception.Message);
+            }
+            return codeset;
+        }
+
+        /// <summary>
+        /// Returns set of deviceIds which have same codeSet 
+        /// </summary>
+        public static List<string> GetRegisteredIRDevices(string codeSet)
+        {
+            Logger.Start();
+            var ret = new List<string>();
+            try
+            {
+                var irDeviceInfo = Vconf.GetString(registeredIRDeviceInfo);
+                if (!irDeviceInfo.IsNullOrEmpty())
+                {
+                    var json = JArray.Parse(irDeviceInfo);
+                    json.ForEach(item =>
+                    {
+                        // An entry without "CodeSet" stops the scan at that entry; devices already
+                        // added are still returned.
+                        if (item["CodeSet"].ToString().Equals(codeSet))
+                            ret.Add(item["DeviceId"].ToString());
+                    });
+                }
+                else
+                {
+                    Logger.Error("Vconf string is empty.");
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception.Message);
+            }
+            return ret;
+        }
+
+        public static bool IsTVRegisteredSameAccount()
+        {
+            string vconfVal = Vconf.GetString(tvRegisteredSameAccountInfo);
+            if (string.IsNullOrEmpty(vconfVal))
+            {
+                Logger.Debug("vconfVal is null");
+                return false;
+            }
+
+            // Only availability code 1 means the same SSO account; any other number means not
+            // registered.
+            var availCode = JObject.Parse(vconfVal).Value<int>("soundbar_availability");
+            if (availCode == 1)
+            {
+                Logger.Debug("TV register with same sso account");
+                return true;
+            }
+
+            Logger.Debug("TV is not registered with same sso account");
+            return false;
+        }
+
+        public static void SetMostUsedDatabaseWriteNotify(string data, string locationId, string memberId)
+        {
+            Logger.Start();
+            Logger.Info(
+                "Most used database writted type : " + data +
+                ", locationId : " + locationId +
+                ", id : " + memberId);
+
+            // Written as a JSON notice so listeners on this key can tell which location and member
+            // the usage entry belongs to.
+            var json = new JObject
+            {
+                ["used_type"] = data,
+                ["location_id"] = locationId,
+                ["member_id"] = memberId
+            };
+            Vconf.SetString(forMostUsedDBNotify, json.ToString());
+        }
+
+        public static int GetFactoryResetCount()
+        {
+            // The Vconf result is ignored; a failed read returns whatever was left in count,
+            // normally 0.
+            Vconf.GetInt(factoryResetCount, out int count);
+            return count;
+        }
+
+        public static int GetServiceResetCount()
+        {
+            Vconf.GetInt(serviceResetCount, out int count);
+            return count;
+        }
+
+        public static void SetLastUsedCamInfo(string data)
+        {
+            Vconf.SetString(lastUsedCamInfo, data);
+        }
+
+        /// <summary>
+        /// Returns set TV language 
+        /// </summary>
+        public static string GetSelectedMenuLanguage()
+        {
+            // Drops the suffix after the first dot and turns underscores into hyphens, e.g.
+            // "en_US.UTF-8" becomes "en-US".
+            return Vconf.GetString(menuLanguageInfo).Split('.', StringSplitOptions.None)[0].Replace('_', '-');
+        }
+
+        /// <summary>
+        /// Both IR keys are emptied together so the onboarding list and the device list stay
+        /// consistent.
+        /// </summary>
+        public static void ClearIrCache()
+        {
+            Logger.Info("Clear IR Devices info");
+            Vconf.SetString(registeredIRDeviceInfo, string.Empty);
+            Vconf.SetString(d2dIrDevices, string.Empty);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Tizen.TV.Service.Ambient
+{
+    /// <summary>
+    /// Explicit values; keep them stable if they cross a process boundary.
+    /// </summary>
+    public enum EContentAppEvent
+    {
+        E_EVENT_BG_MUSIC_START = 0,
+        E_EVENT_BG_MUSIC_END = 1,
+        E_EVENT_FONT_COLOR_CHANGED = 2,
+        E_EVENT_KEY_RECEIVED = 3,
+        E_EVENT_INTENSITY_CHANGED = 4,
+        E_EVENT_REQUEST_MUSIC_PLAY = 5,
+        E_EVENT_REQUEST_MUSIC_STOP = 6,
+    }
+}

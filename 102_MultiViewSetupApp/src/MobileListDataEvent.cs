@@ -1,0 +1,12 @@
+namespace MultiViewSetupApp
+{
+    /// <summary>
+    /// Events sent while scanning for mobile devices.
+    /// </summary>
+    public enum MobileListDataEvent
+    {
+        ScanStart,
+        ScanStop,
+        DeviceFound
+    }
+}

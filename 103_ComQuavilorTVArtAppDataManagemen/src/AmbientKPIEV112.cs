@@ -1,0 +1,35 @@
+using Tizen.TV.System.Videoenhancer;
+
+namespace Com.Quavilor.TV.ArtApp.DataManagement
+{
+    public class AmbientKPIEV112 : IKPIEvent
+    {
+        readonly string CATEGORY = "EV112";
+        readonly string EVENT = "AMBIENT_ON_SENSOR";
+
+        /// <summary>
+        /// Raw colour-sensor ADC channels, lux and CCT read when ambient mode turns on. The format
+        /// matches EV113.
+        /// </summary>
+        public void SendKPILog(KPIServiceType type = KPIServiceType.Ambient)
+        {
+            VideoenhancerEnum.VEPPIColorSensorInfo_t sensorInfo;
+            // The sensor struct is read as returned; its fields are logged without any check.
+            KPILogUtil.GetVideoenhancerColorSensorInfo(out sensorInfo);
+            var red_value = sensorInfo.iRedADC.ToString();
+            var green_value = sensorInfo.iGreenADC.ToString();
+            var blue_value = sensorInfo.iBlueADC.ToString();
+            var ir_value = sensorInfo.iIRADC.ToString();
+            var lux_value = sensorInfo.iLux.ToString();
+            var cct_value = sensorInfo.iCCT.ToString();
+
+            var bundleString = "{red=" + red_value + ";green=" + green_value + ";blue=" + blue_value + ";ir=" + ir_value + ";lux=" + lux_value + ";cct=" + cct_value + "}";
+            KPILogUtil.Instance.SendTVKPILog(type, EVENT, CATEGORY, bundleString);
+            ClearData();
+        }
+
+        private void ClearData()
+        {
+        }
+    }
+}

@@ -1,0 +1,523 @@
+using System;
+
+namespace Com.Quavilor.TV.ArtApp.DataManagement
+{
+    public enum RequestFullScreenType
+    {
+        None,
+        ContentPreview,
+        FilePreview,
+        Full,
+        SlideShow,
+        ScreenSetting,
+        Routine,
+    }
+
+    public enum SaveFullScreenType
+    {
+        FullScreen,
+        SlideShow,
+        None,
+    }
+
+    public enum SlideShowType
+    {
+        Normal,
+        Random
+    }
+
+    public enum MatteColor
+    {
+        None,
+        Antique,
+        Black,
+        Burgandy,
+        Navy,
+        Neutral,
+        Polar,
+        Sage,
+        Sand,
+        Seafoam,
+        Warm,
+        Apricot,
+        Byzantine,
+        Lavender,
+        Redorange,
+        Skyblue,
+        Turquoise
+    }
+
+    public enum MatteType
+    {
+        None,
+        ModernThin,
+        Modern,
+        ModernWide,
+        Flexible,
+        Panoramic,
+        Triptych,
+        Mixed,
+        Squares,
+        Shadowbox
+    }
+
+    public enum ContentEventTypes
+    {
+        ContentResume,
+        ContentPause,
+        ContentConfigUpdate,
+        ContentKeyReceived,
+        ContentCustomSettingChanged,
+        ContentTTSStart,
+        ContentTTSResume,
+        ContentIntensityChanged,
+        ForegroundContentChanged,
+        ContentBGChanged
+    }
+
+    public enum PictureSettingType
+    {
+        Brightness,
+        ColorTone,
+    }
+
+    public enum BrowserItemType
+    {
+        /// <summary>
+        /// The numbers are spaced in bands (0-10 for sources, 101-104 for content kinds, 501-510
+        /// for store sections), so a new member must keep its band and never reuse a value.
+        /// </summary>
+        Preinstall = 0,
+        Server = 1,
+        USB = 2,
+        Mobile = 3,
+        USBStorage = 4,
+        RelatedPhoto = 5,
+        RelatedVideo = 6,
+        Logo = 7,
+
+        LimitedExhibition = 10,
+
+        App = 101,
+        StaticImage = 102,
+        Video = 103,
+        Routine = 104,
+
+        Artist = 501,
+        ArtistAll = 502,
+        Recent = 503,
+        Favorite = 504,
+        Purchased = 505,
+        StoreSubscribe = 506,
+        PaymentInfo = 507,
+        FreeArtwork = 508,
+        StoreCategory = 509,
+        MyPhotos = 510,
+
+        /// <summary>
+        /// 999 sits outside every band so it cannot collide with a real item type.
+        /// </summary>
+        ALL = 999,
+    }
+
+    public enum HotelOperationMode
+    {
+        Guest,
+        Public,
+        Admin
+    }
+
+    public enum WallpaperTypes
+    {
+        WallpaperBlueline,
+        WallpaperQuavilor,
+        ShadowEffect,
+    }
+
+    public enum AppMotionSensorSensitivityValue
+    {
+        Low = 1,
+        Medium = 2,
+        High = 3,
+        /// <summary>
+        /// Max is an alias of High (3), not a fourth level; range checks can use Low..Max as 1..3.
+        /// </summary>
+        Max = High,
+    }
+
+    public enum OffTimerValue
+    {
+        /// <summary>
+        /// Invalid is -1 so that Off can stay 0 and each After value equals its number of hours.
+        /// </summary>
+        Invalid = -1,
+        Off = 0,
+        After1Hour = 1,
+        After2Hours = 2,
+        After3Hours = 3,
+        After4Hours = 4,
+        /// <summary>
+        /// Max aliases After4Hours, so a valid value lies in Off..Max, that is 0..4.
+        /// </summary>
+        Max = After4Hours
+    }
+
+    public enum MemoryInsufficientTypes
+    {
+        MyPhoto,
+        System,
+        None
+    }
+
+    public enum ScreenSettingsCases
+    {
+        Case1,
+        Case2
+    }
+
+    public enum StyleAndSettingsCases
+    {
+        Case1,
+        Case2,
+        Case3,
+        Case4,
+        Case5,
+        Case6,
+        Case7,
+        Invalid_Highcontrast,
+        Invalid_NotSupport
+    }
+
+    public enum USBState
+    {
+        Detected,
+        Added,
+        Removed,
+    }
+
+    public enum ThumbnailType
+    {
+        Small,
+        Original,
+    }
+
+    public enum SubsciptionType
+    {
+        None,
+        Subscription,
+        CancelSubscription,
+    }
+
+    public enum ServerSyncState
+    {
+        None,
+        Start,
+        Finish,
+    }
+
+    public enum ServerSyncType
+    {
+        None,
+        ChangeSSOStateLogin,
+        ChangeSSOStateLogout,
+        ChangeSubscription,
+        Migration,
+        ChangedCancelState,
+        ChangedSubscriptionState,
+        ChangedCancelStateNonmember,
+        ChangedFramePrivacyDisclaimerAgree,
+    }
+
+    public enum SettlementStatus
+    {
+        Start,
+        End,
+        Preview,
+    }
+
+    public enum EventType
+    {
+        FreeTrialStart,
+        Login,
+        Membership,
+        Close,
+        /// <summary>
+        /// None is pinned at 99, so new events can be added after Close without shifting it.
+        /// </summary>
+        None = 99,
+    }
+
+    public enum AppUIStatus
+    {
+        None,
+        Navigation,
+        FullScreen,
+        Inactive,
+        Suspend,
+    }
+
+    public enum DataEventType
+    {
+        LongPressPowerOff,
+        DataUpdated,
+        ShowLoading,
+        StartServerSync,
+        AmbientScreenStateChanged,
+        StopPreview,
+        ActivateUI,
+        DeactivateUI,
+        RequestedLoginSSO,
+        OffTimerExpired,
+        ChangeArtStoreSupport,
+        GrabBootingKeys,
+        UnGrabBootingKeys,
+        RotationChanged,
+        NextSlideShow,
+        UpdatedLandingBanner,
+        ShowToastPopup,
+        MigrationStart,
+        MigrationDone,
+        UninstallContent,
+        RoutineActivationUpdated,
+        RoutineListUpdated,
+        ChangeBurnInTimerStatus,
+        ChangeWallpaper,
+        ChangeShadow,
+        AmbientBluelineDownloaded,
+        MobileUndetected,
+        AmbientBLEOff,
+        CheckLifeStyleCycle,
+        USBImageProcessed,
+        DeletedFullscreen,
+        PowerStateChanged,
+
+        /// <summary>
+        /// None is pinned at 999; the members above it number from 0 in order, so inserting one in
+        /// the middle changes every later value.
+        /// </summary>
+        None = 999,
+    }
+
+    internal enum HomeDataRequestType
+    {
+        SyncAmbientHomeData,
+        UpdateAmbientFavoriteContent,
+        UpdateAmbientRoutine,
+        SyncFrameHomeData,
+        UpdateFrameRecentConent,
+        SyncMembershipStatus,
+    }
+
+    internal enum HomeDataUpdateType
+    {
+        All,
+        FavouriteUpdate,
+        RoutineUpdate,
+        ServerSyncUpdate,
+        FrameRecentRowUpdate,
+    }
+
+    public enum BackgroundMusicStatus
+    {
+        MusicStopped,
+        MusicPlaying,
+        RequestStopMusic,
+        RequestPlayMusic,
+    }
+
+    public enum MessageType
+    {
+        BeforeTrial,
+        DuringTrial1,
+        DuringTrial2,
+        DuringTrial3,
+        AfterTrial1,
+        AfterTrial2,
+    }
+
+    internal enum NetworkStatus
+    {
+        Off,
+        Cellular,
+        Wifi,
+        Ethernet,
+    }
+
+    public enum ComposeMode
+    {
+        None,
+        Landscape_2K,
+        Portrait_2K,
+        Landscape_4K,
+        Portrait_4K,
+    }
+
+    public enum RawDataType
+    {
+        Category,
+        ContentList,
+        Content,
+        Spotlight,
+        Subscription,
+        SubscriptionUser,
+        EdenView,
+        ServeyList,
+        Coupon,
+        Banner,
+        News,
+        DeviceSubscriptionStatus,
+        Search,
+        TagDetail,
+        HomeBanner,
+        HomeLauncher,
+        FrameHomeConfig,
+        AmbientPlacement,
+        AmbientContentApp,
+        AmbientContentArt,
+        HomeFeaturedArtworks,
+        AutoFreeTrialMessage,
+        AutoFreeTrialMessageItem,
+        MediatorInfo,
+        DynamicThumbnail
+    }
+
+    public enum ParserType
+    {
+        Year,
+        Version,
+    }
+
+    public enum StorageTypes
+    {
+        ArtStoreThumbnail,
+        ArtStore,
+        MyPhoto,
+        AmbientApp,
+        AmbientImage,
+        AmbientPhoto,
+    }
+
+    public enum ImageType
+    {
+        /// <summary>
+        /// Values are explicit, so a new kind should take 10 or higher rather than fill a gap.
+        /// </summary>
+        Original = 0,
+        LargeThumbnail = 1,
+        SmallThumbnail = 2,
+        TileThumbnail = 3,
+        Preview = 4,
+        LandingFocus = 5,
+        LandingCover = 6,
+        PromotionVideo = 7,
+        AttributeLogo = 8,
+        OriginalPredownload = 9,
+    }
+
+    public enum RecoveryType
+    {
+        USB,
+        App,
+        None,
+    }
+
+    public enum KPIServiceType
+    {
+        Art,
+        Ambient,
+    }
+
+    public enum MigrationSyncType
+    {
+        None,
+        ArtStoreNotSupported,
+        ServerSyncBillingCountryFailed,
+        ServerCommunicationFailed,
+        ServerSyncDone,
+    }
+
+    /// <summary>
+    /// The numbers are explicit and skip 5; Others is 6 in both this enum and TlogExitByTypes.
+    /// </summary>
+    public enum TlogEnterByTypes
+    {
+        BLE = 1,
+        Mobile = 2,
+        Workspace = 3,
+        CSFS = 4,
+        Others = 6,
+    }
+
+    public enum TlogExitByTypes
+    {
+        BLE = 1,
+        PowerLongPress = 2,
+        AnyKeyPress = 3,
+        ConnectedSourceActivate = 4,
+        Mouse = 5,
+        Others = 6,
+    }
+
+    public enum LifeStyleTypes
+    {
+        /// <summary>
+        /// Only even values are defined; a cast from any other integer gives an unnamed value.
+        /// </summary>
+        TV = 0,
+        Serif = 2,
+        Frame = 4,
+    }
+
+    public enum CapabilityType
+    {
+        Nudge,
+    }
+
+    public enum FullScreenRequester
+    {
+        UI,
+        mobile,
+        bixby,
+        routine,
+        deeplink,
+        detail,
+        quickinfo,
+        grid
+    }
+
+    public enum SettingPictureModes
+    {
+        Brightness,
+        ColorTone,
+        Saturation,
+        Color_R,
+        Color_G,
+        Color_B
+    }
+
+    public enum ShowType
+    {
+        Fullscreen,
+        Popup,
+    }
+
+    public enum ContentKind
+    {
+        /// <summary>
+        /// Invalid is -1 so that Art keeps 0 as the default value.
+        /// </summary>
+        Invalid = -1,
+        Art = 0,
+        App = 1,
+        Image = 2,
+    }
+
+    public enum ContentStatus
+    {
+        Invalid,
+        Installed,
+        Loaded,
+        LoadRequested,
+        Unloaded
+    }
+}

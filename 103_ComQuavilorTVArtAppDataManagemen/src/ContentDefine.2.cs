@@ -1,0 +1,14 @@
+namespace Com.Quavilor.TV.ArtApp.DataManagement
+{
+    public partial class ContentDefine
+    {
+        /// <summary>
+        /// Sets which subscription list to fetch: every item, or only supported products.
+        /// </summary>
+        public enum SubscriptionListType
+        {
+            All,
+            SupportedProduct
+        }
+    }
+}

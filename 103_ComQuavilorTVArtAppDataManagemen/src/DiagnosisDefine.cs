@@ -1,0 +1,66 @@
+using System;
+
+namespace Com.Quavilor.TV.ArtApp.DataManagement
+{
+    public class DiagnosisDefine
+    {
+        /// <summary>
+        /// Values after STABLE_OK number upward from 1 in declaration order, so inserting a member
+        /// shifts every later code.
+        /// </summary>
+        public enum Result
+        {
+            INIT_STATE = -1,
+
+            STABLE_OK = 0,
+            VALIDATION_FAIL_NOEXIST_ERROR,
+            VALIDATION_FAIL_SIZE_ZERO_ERROR,
+            VALIDATION_FAIL_INTEGRITY_ERROR,
+            VALIDATION_FAIL_ESSENTIAL_TABLE_ERROR,
+            VALIDATION_FAIL_OLD_VERSION_ERROR,
+
+            RECOVER_FAIL_NOEXIST_ERROR,
+            RECOVER_FAIL_SIZE_ZERO_ERROR,
+            RECOVER_FAIL_INTEGRITY_ERROR,
+            RECOVER_FAIL_ESSENTIAL_TABLE_ERROR,
+            RECOVER_FAIL_OLD_VERSION_ERROR,
+
+            DB_ERROR
+        }
+
+        /// <summary>
+        /// Each name matches the enum member exactly; INIT_STATE and DB_ERROR have no case and
+        /// throw.
+        /// </summary>
+        public static string getErrorMessage(Result result)
+        {
+            switch(result)
+            {
+                case Result.STABLE_OK :
+                    return "STABLE_OK";
+                case Result.VALIDATION_FAIL_NOEXIST_ERROR :
+                    return "VALIDATION_FAIL_NOEXIST_ERROR";
+                case Result.VALIDATION_FAIL_SIZE_ZERO_ERROR :
+                    return "VALIDATION_FAIL_SIZE_ZERO_ERROR";
+                case Result.VALIDATION_FAIL_INTEGRITY_ERROR :
+                    return "VALIDATION_FAIL_INTEGRITY_ERROR";
+                case Result.VALIDATION_FAIL_ESSENTIAL_TABLE_ERROR :
+                    return "VALIDATION_FAIL_ESSENTIAL_TABLE_ERROR";
+                case Result.VALIDATION_FAIL_OLD_VERSION_ERROR :
+                    return "VALIDATION_FAIL_OLD_VERSION_ERROR";
+                case Result.RECOVER_FAIL_NOEXIST_ERROR :
+                    return "RECOVER_FAIL_NOEXIST_ERROR";
+                case Result.RECOVER_FAIL_SIZE_ZERO_ERROR :
+                    return "RECOVER_FAIL_SIZE_ZERO_ERROR";
+                case Result.RECOVER_FAIL_INTEGRITY_ERROR :
+                    return "RECOVER_FAIL_INTEGRITY_ERROR";
+                case Result.RECOVER_FAIL_ESSENTIAL_TABLE_ERROR :
+                    return "RECOVER_FAIL_ESSENTIAL_TABLE_ERROR";
+                case Result.RECOVER_FAIL_OLD_VERSION_ERROR :
+                    return "RECOVER_FAIL_OLD_VERSION_ERROR";
+                default :
+                    throw new Exception("Undefined result : " + result.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+
+namespace Com.Quavilor.TV.ArtApp.DataManagement
+{
+    /// <summary>
+    /// Sends the supported matte types and the RGB value of each matte color.
+    /// </summary>
+    internal class MobileGetMatteListCommand : MobileArtCommandBase
+    {
+        public MobileGetMatteListCommand(string data) : base(data)
+        {
+        }
+
+        public override void Execute()
+        {
+            ArtLog.I("MobileGetMatteListCommand Execute");
+            // Create common response
+            JObject root = GetCommonResponse();
+
+            var matteList = new JArray();
+            MatteControl.Instance.GetSupportMatteTypeList(out List<string> supportMatteList);
+            foreach (var item in supportMatteList) {
+                JObject temp = new JObject { { MobileDefine.MobileJsonKey.MATTE_TYPE, item } };
+                matteList.Add(temp);
+            }
+
+            var matteColorList = new JArray();
+
+            // Each color name is sent with its R, G and B components as separate fields.
+            foreach (var item in MatteControl.Instance.GetMatteColorRGBDictionary()) {
+                JObject temp = new JObject { { MobileDefine.MobileJsonKey.COLOR, item.Key }, { MobileDefine.MobileJsonKey.RGB_R, item.Value.R }, { MobileDefine.MobileJsonKey.RGB_G, item.Value.G }, { MobileDefine.MobileJsonKey.RGB_B, item.Value.B } };
+                matteColorList.Add(temp);
+            }
+
+            // Both lists are sent as JSON strings embedded in the reply, not as nested arrays.
+            root[MobileDefine.MobileJsonKey.MATTE_TYPE_LIST] = matteList.ToString();
+            root[MobileDefine.MobileJsonKey.MATTE_COLOR_LIST] = matteColorList.ToString();
+
+            string sendMessage = root.ToString();
+            ArtLog.I("MobileGetMatteListCommand Execute - sendMessage : " + sendMessage);
+            IoTServerControl.Instance.Send(sendMessage);
+        }
+
+        public override string ToString()
+        {
+            return "MobileGetMatteListCommand, thread ID : " + System.Threading.Thread.CurrentThread.ManagedThreadId;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Com.Quavilor.TV.ArtApp.DataManagement
+{
+    public class StoreSubscribeBrowserItem : BrowserItem
+    {
+        /// <summary>
+        /// Opens the membership screen; the category's own thumbnail is used.
+        /// </summary>
+        public StoreSubscribeBrowserItem(Category category) : base(category)
+        {
+            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandMembership;
+            SetThumbPathIfNeeded(category);
+        }
+    }
+}

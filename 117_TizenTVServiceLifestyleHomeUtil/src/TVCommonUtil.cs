@@ -1,0 +1,149 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.System.Config;
+
+namespace Tizen.TV.Service.LifestyleHome.Util
+{
+    public class TVCommonUtil
+    {
+        /// <summary>
+        /// Resolved once per process; the true flag makes initialization thread-safe, so concurrent
+        /// first readers all see one value.
+        /// </summary>
+        private static Lazy<LifeStyleTypes> lazyLifeStyleType = new Lazy<LifeStyleTypes>(() =>
+        {
+            // Checks run in priority order: a set reporting several product flags is classed by
+            // the first match.
+            if (system_info.GetCustomBoolean(CommonKeys.FMSFrameTV) == true)
+            {
+                FSLogger.DebugC("LifeStyleTypes FRAME!!");
+                return LifeStyleTypes.Frame;
+            }
+            else if (CommonFunction.GeCustomtInt(CommonKeys.FMSTheWallVersion, out int result) && result == 2)
+            {
+                FSLogger.DebugC("LifeStyleTypes Mled!!");
+                return LifeStyleTypes.Mled;
+            }
+            else if (system_info.GetCustomBoolean(CommonKeys.FMSSerifTV) == true)
+            {
+                FSLogger.DebugC("LifeStyleTypes SERIF!!");
+                return LifeStyleTypes.Serif;
+            }
+            else
+            {
+                FSLogger.DebugC("LifeStyleTypes TV!!");
+                // Fallback when no product flag matches; Sero is never produced here.
+                return LifeStyleTypes.TV;
+            }
+        }, true);
+        public static LifeStyleTypes TVLifestyleType
+        {
+            get
+            {
+                FSLogger.DebugC("TVLifestyleType %s1", FSLogger.GetEnumName(lazyLifeStyleType.Value));
+                return lazyLifeStyleType.Value;
+            }
+        }
+
+        private static string firstScreenType = null;
+        public static string FirstScreenType
+        {
+            get
+            {
+                try
+                {
+                    // A null or empty config value is not cached, so the config is read again on
+                    // the next access.
+                    if (string.IsNullOrEmpty(firstScreenType))
+                    {
+                        FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.FIRSTSCREEN_TYPE, out string tmp);
+                        FSLogger.DebugC("FirstScreenType : %s1", tmp);
+                        firstScreenType = tmp;
+                    }
+                    return firstScreenType;
+                }
+                catch (Exception e)
+                {
+                    FSLogger.ErrorC(e.Message);
+                    return "com.quavilor.tv.csfs";
+                }
+            }
+        }
+        // The reset flag file path
+        private static string LIFESTYLECACHE_APP_RESET_FLAG = "/home/owner/apps_rw/org.tizen.art-app/shared/trusted/lifestyle_home_reset_flag";
+
+        /// <summary>
+        /// Returns true only when the flag file is absent; an error while checking returns false.
+        /// </summary>
+        public static bool CheckReset()
+        {
+            try
+            {
+                if (!File.Exists(LIFESTYLECACHE_APP_RESET_FLAG))
+                {
+                    return true;
+                }
+            }
+            catch (Exception e)
+            {
+                FSLogger.ErrorC(e.ToString());
+            }
+            return false;
+        }
+
+        public static void UpdateResetFlag()
+        {
+            try
+            {
+                if (!File.Exists(LIFESTYLECACHE_APP_RESET_FLAG))
+                {
+                    // Dispose closes the handle at once so the file is left empty and not held
+                    // open.
+                    File.Create(LIFESTYLECACHE_APP_RESET_FLAG).Dispose();
+                }
+            }
+            catch (Exception e)
+            {
+                FSLogger.ErrorC(e.ToString());
+            }
+        }
+    }
+
+    public enum RoutineType
+    {
+        PresetRoutine,
+        MyRoutine
+    }
+
+    public enum ItemType
+    {
+        NONE = 0,
+        SleepAfter = 1,
+        MotionDetector = 2,
+        NightMode = 3,
+    }
+
+    public enum OptionType
+    {
+        List,
+        Switch
+    }
+
+    public enum DeepLinkTypes
+    {
+        NORMAL_DEEPLINK = 0,
+        WAKE_UP = 1,
+    }
+
+    /// <summary> Enum of lifestyle types </summary>
+    public enum LifeStyleTypes
+    {
+        TV = 10,
+        Serif = 11,
+        Sero = 12,
+        Frame = 13,
+        Mled = 14,
+    }
+}

@@ -1,0 +1,19 @@
+namespace CSAccount.Common_Util.Widget
+{
+
+    /// <summary> popup back event type</summary>
+    public enum PopupBackEventType
+    {
+        /// <summary>
+        /// The first two values are remote-control keys, then button clicks, then closes that the
+        /// popup triggers by itself.
+        /// </summary>
+        XF86Back,
+        XF86Exit,
+        Button1Click,
+        Button2Click,
+        Button3Click,
+        Timeout,
+        FocusLost
+    }
+}

@@ -1,0 +1,8 @@
+namespace MobileBFF.External.Eden
+{
+    public class DummyEdenFacadeService
+    {
+        public DummyEdenFacadeService() {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using FSLogger;
+using Tizen.TV.Broadcast.TVService;
+using static FSLogger.ApplicationLogger;
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    internal class ChannelInfoFactoryDVB : ChannelInfoFactoryBase
+    {
+        /// <summary>
+        /// Every minor is invalid here, so the number shows the major alone.
+        /// </summary>
+        public override bool CheckValidMinor(int minor)
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Tizen.Applications;
+using System.Collections.Generic;
+
+
+namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Stub
+{
+    internal interface IStub
+    {
+        /// <summary>
+        /// Server-side counterpart of IProxy. Listen takes a System.Type.
+        /// </summary>
+        void Listen(System.Type type);
+        IEnumerable<ServiceBase> GetServices();
+    }
+}

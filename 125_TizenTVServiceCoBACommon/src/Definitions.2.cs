@@ -1,0 +1,46 @@
+namespace Tizen.TV.Service.CoBA.Common
+{
+    /// <summary>
+    /// This enum is DB Push Integration Type
+    /// </summary>
+    public enum DBBPIType
+    {
+        /// <summary>
+        /// None is 0 and so the default value. The other members count up from 1 in declared order.
+        /// </summary>
+        None,
+        AddItem,
+        InsertItem,
+        UpdateItem,
+        RemoveItem,
+        MoveItem,
+        UpdateChild,
+    }
+
+    /// <summary>
+    /// DBRetry class
+    /// </summary>
+    public static class DBRetry
+    {
+        /// <summary>
+        /// number of trial
+        /// </summary>
+        public const int COUNT = 5;
+        /// <summary>
+        /// Sleep time
+        /// </summary>
+        public const int SLEEP_TIME = 500;
+        /// <summary>
+        /// Max DB Size of develop binary
+        /// </summary>
+        public const int DEVELOP_MAX_DB_SIZE = 5 * 1024 * 1024; // 5MB
+        /// <summary>
+        /// Max DB Size of AOT(completed) binary
+        /// </summary>
+        public const int DEVELOP_AOT_MAX_DB_SIZE = 20 * 1024 * 1024; // 20MB
+        /// <summary>
+        /// Max DB Size of AOT(completed) binary
+        /// </summary>
+        public const int MAX_DB_SIZE = 20 * 1024 * 1024; // 20MB
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Tizen.TV.Service.CoBA.Common.Socket
+{
+    /// <summary>
+    /// Enum SocketEvent
+    /// </summary>
+    public enum SocketEvent
+    {
+        /// <summary>
+        /// Values are fixed at 0 and 1, so OnSelected is the default.
+        /// </summary>
+        OnSelected = 0,
+        WantToFocus = 1
+
+    }
+}

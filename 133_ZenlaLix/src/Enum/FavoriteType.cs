@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Serialized by name.
+	/// </summary>
+	[JsonConverter(typeof(StringEnumConverter))]
+	public enum FavoriteType
+	{
+		Device,
+		Scene,
+		Unknown
+	}
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Serialized by name.
+	/// </summary>
+	[JsonConverter(typeof(StringEnumConverter))]
+	public enum LifeType
+	{
+		Energy,
+		HomeCare,
+		AirCare,
+		Unknown
+	}
+}

@@ -1,0 +1,20 @@
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Kinds of map redraw requests.
+	/// </summary>
+	public enum MapChangeState
+	{
+		RedrawAll,
+		UpdatedDevicePosition,
+		UpdatedDeviceIcon,
+		RemovedDevice,
+		AddedDevice,
+		UpdatedDeviceState,
+		UpdatedDeviceLifeInformation,
+		UpdatedFavorites,
+		ClearScreen,
+		JustDrawMap,
+		RedrawAllDevices
+	}
+}

@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Serialized by member name.
+	/// </summary>
+	[JsonConverter(typeof(StringEnumConverter))]
+	public enum PPType
+	{
+		PrivacyNotice,
+		LocationTnC,
+		CrossBorderDataTransfer,
+		CalmTech,
+		Unknown
+	}
+}

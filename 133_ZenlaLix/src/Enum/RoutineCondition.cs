@@ -1,0 +1,29 @@
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Routine comparison operators; the Drops and Rises members test a value crossing a threshold.
+	/// </summary>
+	public enum RoutineCondition
+	{
+		And,
+		Or,
+		Not,
+		Equals,
+		GreaterThan,
+		GreaterThanOrEquals,
+		LessThan,
+		LessThanOrEquals,
+		OneAppLeadTime,
+		Between,
+		Changes,
+		Remains,
+		Was,
+		WasEqual,
+		DropsBelow,
+		DropsToOrBelow,
+		RisesAbove,
+		RisesToOrAbove,
+		RemainsEqual,
+		Unknown
+	}
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Serialized by member name.
+	/// </summary>
+	[JsonConverter(typeof(StringEnumConverter))]
+	public enum STElementChangeState
+	{
+		Added,
+		Removed,
+		Updated,
+		Moved
+	}
+}

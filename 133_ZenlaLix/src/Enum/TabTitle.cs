@@ -1,0 +1,13 @@
+namespace ZenlaLix.Enum
+{
+	/// <summary>
+	/// Invalid is -1, so the real tabs start at zero.
+	/// </summary>
+	public enum TabTitle
+	{
+		Invalid = -1,
+		Favorites,
+		Devices,
+		Automations
+	}
+}

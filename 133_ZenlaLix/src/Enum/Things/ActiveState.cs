@@ -1,0 +1,16 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ZenlaLix.Enum.Things
+{
+	/// <summary>
+	/// Serialized by member name.
+	/// </summary>
+	[JsonConverter(typeof(StringEnumConverter))]
+	public enum ActiveState
+	{
+		Active,
+		InActive,
+		Unknown
+	};
+}

@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace ZenlaLix.Enum.Things
+{
+	/// <summary>
+	/// Serialized by name; Empty is zero, the default value.
+	/// </summary>
+	[JsonConverter(typeof(StringEnumConverter))]
+	public enum DeviceControlType
+	{
+		Empty,
+		StandbyPowerSwitch,
+		OffPowerSwitch,
+		ToggleSwitch,
+		PlayPause,
+		PlayStop,
+		PushButton,
+		UnknownType
+	}
+}

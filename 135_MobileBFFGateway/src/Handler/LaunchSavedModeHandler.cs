@@ -1,0 +1,80 @@
+using System;
+using MobileBFF.Gateway.Model;
+using Tizen;
+using Newtonsoft.Json;
+
+using Newtonsoft.Json.Linq;
+using MobileBFF.Domain.Multiview.UseCase;
+
+namespace MobileBFF.Gateway.Handler
+{
+    /// <summary>
+    /// Launches a saved multi-view mode chosen by the "requestId" parameter.
+    /// </summary>
+    public class LaunchSavedModeHandler : IRequestHandler
+    {
+        private const string Tag = "MobileBFF.Gateway";
+        private LaunchSavedMode _multiviewService;
+
+        public LaunchSavedModeHandler(LaunchSavedMode usecase)
+        {
+            this._multiviewService = usecase;
+        }
+
+        public void Handle(Request request, Action<Response> sendResponse)
+        {
+            Tizen.Log.Debug(Tag, "LaunchSavedModeHandler - Handle " + request.ToString());
+            object id;
+            // A missing "requestId" is forwarded as null.
+            request.Params.TryGetValue("requestId", out id);
+
+            _multiviewService?.SetID(id != null ? id.ToString() : null);
+
+            // Only a result produces a response; the error and completion callbacks are empty.
+            _multiviewService?.Execute(ret =>
+            {
+                Tizen.Log.Info(Tag, "LaunchSavedModeHandler - Handle " + "Result ");
+                Tizen.Log.Info(Tag, JsonConvert.SerializeObject(ret));
+                sendResponse(ConvertResponse(request, ret));
+            }, exception => { }, () => {});
+            Tizen.Log.Info(Tag, "set Done");
+	     
+        }
+
+        public void Dispose()
+        {
+            _multiviewService?.Dispose();
+        }
+
+        /// <summary>
+        /// Maps 1 to "ok" and 0 to "fail"; every other code becomes "abnormal".
+        /// </summary>
+        private Response ConvertResponse(Request request, int resp)
+        {
+            JObject data = new JObject();
+
+            if (resp == 1)
+            {
+                data["status"] = "ok";
+            }
+
+            else if (resp == 0)
+            {  
+                data["status"] = "fail";       
+            } 
+            else
+            {
+                data["status"] = "abnormal";
+            }
+          
+                        return new Response
+            {
+                Version = request.Version,
+                Id = request.Id,
+                SeqId = request.SeqId,
+                StatusCode = "100",
+                Data = data
+            };
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Tizen.Tv.App.CoBA.ViewDB
+{
+    static class Ext
+    {
+        /// <summary>
+        /// Returns the target, or null once it has been collected.
+        /// </summary>
+        public static T Get<T>(this WeakReference<T> reference) where T : class
+        {
+            if (reference.TryGetTarget(out T weak))
+                return weak;
+            else
+                return null;
+        }
+    }
+}

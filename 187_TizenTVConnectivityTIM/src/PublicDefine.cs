@@ -1,0 +1,40 @@
+namespace Tizen.TV.Connectivity.TIM
+{
+    /// <summary>
+    /// Values must match the native state codes; Ready is 0 and the rest count up from it.
+    /// </summary>
+    public enum State
+    {
+        Ready = 0x00,
+        Scanning,
+        Requesting,
+        NotReady,
+    }
+
+    public enum RequestInitiatingResult
+    {
+        Success = 0,
+        ErrorRequestingFailed = 1,
+        PlatformErrorNotRegistered = 2,
+        ErrorUnknown = 3,
+        ErrorInvalidCommand = 4,
+        ErrorNotSupportedCommand = 5,
+        ErrorAlreadyConnected = 6,
+        ErrorVerificationFailed = 7,
+        ErrorNotTapped = 8,
+        ErrorNotStartedDex = 9,
+        ErrorNotStartedMirroring = 10,
+    }
+
+    /// <summary>
+    /// The ordinal, not the number in the name, is sent to native code.
+    /// </summary>
+    public enum AdvInterval
+    {
+        Interval_50 = 0,
+        Interval_100,
+        Interval_150,
+        Interval_200,
+        Interval_300,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Tizen.TV.Service.IoTPlayer
+{
+    /// <summary>
+    /// Full is 0, so default(IoTPlayerMode) selects Full.
+    /// </summary>
+    public enum IoTPlayerMode
+    {
+        Full,
+        PIP,
+        PIP_WITH_AUDIO_CONTROL,
+    }
+}
