@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DirectoryInfo = System.IO.DirectoryInfo;
 using System.Runtime.InteropServices;
 using System.Text;
 using Tizen;

@@ -6,11 +6,7 @@ namespace HybridAOTManager
         Remove = 1,
     }
 
-    enum AOTCompilerOption
-    {
-        FNV = 0,
-        R2R = 1,
-    }
+    // AOTCompilerOption stands twice; the fuller one, beside its use, is built in AOTManager.cs.
 
     enum DLLType
     {

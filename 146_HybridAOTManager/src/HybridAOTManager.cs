@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Tizen;
 using Tizen.Applications;
 using System.IO;
+using DirectoryInfo = System.IO.DirectoryInfo;
 
 namespace HybridAOTManager
 {

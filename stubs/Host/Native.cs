@@ -1,0 +1,53 @@
+// Points every DllImport that the machine cannot satisfy at the native stand-in
+// (libtizenstub.so, built from stubs/native), so the device's libraries resolve here.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
+
+namespace StubHost
+{
+    public static class Native
+    {
+        static IntPtr stub;
+        static bool installed;
+
+        public static void Install(string folder)
+        {
+            if (installed)
+            {
+                return;
+            }
+            installed = true;
+            string path = Path.Combine(folder, "libtizenstub.so");
+            AssemblyLoadContext.Default.ResolvingUnmanagedDll += (Assembly assembly, string name) =>
+            {
+                if (stub == IntPtr.Zero)
+                {
+                    stub = NativeLibrary.Load(path);
+                }
+                return stub;
+            };
+        }
+
+        [DllImport("libtizenstub.so")]
+        static extern void stub_set_root(string root);
+
+        /// <summary>Tells the native stand-in the run's root, where its named pipes live.</summary>
+        public static void SetRoot(string root)
+        {
+            stub_set_root(root);
+        }
+
+        /// <summary>Resolves the assemblies of out/ by name, for programs loaded from there.</summary>
+        public static void ResolveAssembliesFrom(string folder)
+        {
+            AssemblyLoadContext.Default.Resolving += (context, name) =>
+            {
+                string file = Path.Combine(folder, name.Name + ".dll");
+                return File.Exists(file) ? context.LoadFromAssemblyPath(file) : null;
+            };
+        }
+    }
+}

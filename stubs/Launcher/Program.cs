@@ -1,0 +1,165 @@
+// Stand-in for the TV's app launcher:
+//   dotnet run --project stubs/Launcher -- [--settings FILE] [--root DIR] <part> [operation] [key=value ...]
+// loads the program's assembly from out/, builds its app control from the arguments, calls its
+// Main, and feeds it the commands read from standard input (see README.md).
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using StubHost;
+
+namespace Launcher
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string settings = null, root = null, part = null, operation = null;
+            int i = 0;
+            for (; i < args.Length; i++)
+            {
+                if (args[i] == "--settings" && i + 1 < args.Length)
+                {
+                    settings = args[++i];
+                }
+                else if (args[i] == "--root" && i + 1 < args.Length)
+                {
+                    root = args[++i];
+                }
+                else
+                {
+                    part = args[i++];
+                    break;
+                }
+            }
+            if (part == null)
+            {
+                Console.Error.WriteLine("usage: Launcher [--settings FILE] [--root DIR] <part> [operation] [key=value ...]");
+                return 2;
+            }
+            if (i < args.Length && !args[i].Contains("="))
+            {
+                operation = args[i++];
+            }
+            var extra = Host.Pairs(args, i);
+
+            string outDir = AppContext.BaseDirectory;
+            string repo = FindRepo(outDir);
+            string partDir = Directory.GetDirectories(repo).Select(Path.GetFileName)
+                .FirstOrDefault(d => d == part || Regex.IsMatch(d, "^" + Regex.Escape(part) + "_"));
+            if (partDir == null)
+            {
+                Console.Error.WriteLine("launcher: no part " + part);
+                return 2;
+            }
+            string assemblyName = AssemblyNameOf(Path.Combine(repo, partDir));
+            string assemblyPath = Path.Combine(outDir, assemblyName + ".dll");
+            if (!File.Exists(assemblyPath))
+            {
+                Console.Error.WriteLine("launcher: " + assemblyPath + " is not built");
+                return 2;
+            }
+
+            if (settings != null)
+            {
+                Host.LoadSettings(settings);
+            }
+            Host.Root = root;
+            Install(Path.Combine(repo, partDir), Host.EnsureRoot());
+            Host.LaunchOperation = Host.Operation(operation);
+            Host.LaunchExtraData.AddRange(extra);
+            Host.CallerAppId = Host.Setting("caller", "launcher");
+            Host.Commands = Console.In;
+
+            Native.Install(outDir);
+            Native.SetRoot(Host.Root);
+            Native.ResolveAssembliesFrom(outDir);
+            var assembly = Assembly.LoadFrom(assemblyPath);
+            var main = FindMain(assembly);
+            if (main == null)
+            {
+                Console.Error.WriteLine("launcher: " + assemblyName + " has no Main");
+                return 2;
+            }
+            Host.AppId = Host.Setting("appid", main.DeclaringType.Namespace?.ToLowerInvariant() ?? assemblyName.ToLowerInvariant());
+            Console.Error.WriteLine("launcher: " + main.DeclaringType.FullName + ".Main as " + Host.AppId + ", root " + Host.Root);
+
+            // The app's arguments are its extra data, key then value, as the platform passes a bundle.
+            string[] appArgs = extra.SelectMany(p => new[] { p.Key, p.Value }).ToArray();
+            try
+            {
+                object result = main.Invoke(null, main.GetParameters().Length == 0 ? null : new object[] { appArgs });
+                return result is int code ? code : 0;
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.Error.WriteLine("launcher: the program failed: " + e.InnerException);
+                return 1;
+            }
+        }
+
+        static string FindRepo(string from)
+        {
+            var dir = new DirectoryInfo(from);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Apps.sln")))
+            {
+                dir = dir.Parent;
+            }
+            return dir?.FullName ?? Directory.GetCurrentDirectory();
+        }
+
+        /// <summary>The AssemblyName that the part's csproj sets, else the folder's name.</summary>
+        static string AssemblyNameOf(string partPath)
+        {
+            var csproj = Directory.GetFiles(partPath, "*.csproj").FirstOrDefault();
+            if (csproj != null)
+            {
+                var m = Regex.Match(File.ReadAllText(csproj), "<AssemblyName>([^<]+)</AssemblyName>");
+                if (m.Success)
+                {
+                    return m.Groups[1].Value.Trim();
+                }
+            }
+            return Path.GetFileName(partPath);
+        }
+
+        /// <summary>Copies what the app ships in its part (res/, shared/res/) into the run's root, as installing it would.</summary>
+        static void Install(string partPath, string rootPath)
+        {
+            foreach (var sub in new[] { "res", "shared/res" })
+            {
+                string from = Path.Combine(partPath, sub);
+                if (!Directory.Exists(from))
+                {
+                    continue;
+                }
+                foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string to = Path.Combine(rootPath, sub, Path.GetRelativePath(from, file));
+                    if (!File.Exists(to))
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(to));
+                        File.Copy(file, to);
+                    }
+                }
+            }
+        }
+
+        static MethodInfo FindMain(Assembly assembly)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+            return types.Select(t => t.GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string[]) }, null)
+                                     ?? t.GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null))
+                        .FirstOrDefault(m => m != null);
+        }
+    }
+}

@@ -1,0 +1,344 @@
+// Stand-in for the platform's installed apps and packages. What is installed, and what runs, comes
+// from the run's settings:
+//   app.<appid>.package=<pkgid>       app.<appid>.label=<text>        app.<appid>.running=<pid while alive, or 1>
+//   app.<appid>.metadata.<key>=<value>   app.<appid>.type=<dotnet|...>  app.<appid>.nodisplay=true
+//   package.<pkgid>.path=<root folder: bin/, lib/, shared/res/>   package.<pkgid>.version=<v>
+//   package.<pkgid>.sharedres=<folder that stands for the package's shared/res/>
+// The running program is installed too: its id is Host.AppId and its root the run's root.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using StubHost;
+
+namespace Tizen.Applications
+{
+    public class ApplicationInfo : IDisposable
+    {
+        public ApplicationInfo(string applicationId)
+        {
+            ApplicationId = applicationId;
+        }
+
+        public string ApplicationId { get; }
+
+        public string PackageId => Host.Setting("app." + ApplicationId + ".package", ApplicationId == Host.AppId ? Host.AppId : ApplicationId);
+
+        public string Label => Host.Setting("app." + ApplicationId + ".label", ApplicationId);
+
+        public string ExecutablePath => Path.Combine(Package.RootOf(PackageId), "bin", ApplicationId + ".dll");
+
+        public string IconPath => Host.Setting("app." + ApplicationId + ".icon", Path.Combine(SharedResourcePath, "icon.png"));
+
+        public string ApplicationType => Host.Setting("app." + ApplicationId + ".type", "dotnet");
+
+        public bool IsNoDisplay => Host.Setting("app." + ApplicationId + ".nodisplay", "false") == "true";
+
+        public bool IsOnBoot => false;
+
+        public bool IsPreload => true;
+
+        public string SharedResourcePath => Package.SharedResourceOf(PackageId);
+
+        public string SharedDataPath => Path.Combine(Package.RootOf(PackageId), "shared", "data") + "/";
+
+        public string SharedTrustedPath => Path.Combine(Package.RootOf(PackageId), "shared", "trusted") + "/";
+
+        public string ExternalSharedDataPath => SharedDataPath;
+
+        public IDictionary<string, string> Metadata
+        {
+            get
+            {
+                string prefix = "app." + ApplicationId + ".metadata.";
+                lock (Host.Settings)
+                {
+                    return Host.Settings.Where(p => p.Key.StartsWith(prefix)).ToDictionary(p => p.Key.Substring(prefix.Length), p => p.Value);
+                }
+            }
+        }
+
+        public IEnumerable<string> Categories => Enumerable.Empty<string>();
+
+        public string GetLocalizedLabel(string locale) => Label;
+
+        /// <summary>Every app that the settings (or the running program) name as installed.</summary>
+        internal static IEnumerable<string> InstalledIds()
+        {
+            var ids = new List<string> { Host.AppId };
+            lock (Host.Settings)
+            {
+                foreach (var key in Host.Settings.Keys)
+                {
+                    if (!key.StartsWith("app."))
+                    {
+                        continue;
+                    }
+                    // app ids hold dots, so the id ends where the first field name begins
+                    int at = -1;
+                    foreach (var field in new[] { ".package", ".label", ".running", ".metadata.", ".type", ".nodisplay", ".icon" })
+                    {
+                        int i = key.IndexOf(field, 4, StringComparison.Ordinal);
+                        if (i > 4 && (at < 0 || i < at))
+                        {
+                            at = i;
+                        }
+                    }
+                    if (at > 4 && !ids.Contains(key.Substring(4, at - 4)))
+                    {
+                        ids.Add(key.Substring(4, at - 4));
+                    }
+                }
+            }
+            return ids;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class ApplicationInfoFilter
+    {
+        public static class Keys
+        {
+            public const string Id = "PACKAGE_INFO_PROP_APP_ID";
+            public const string Type = "PACKAGE_INFO_PROP_APP_TYPE";
+            public const string Category = "PACKAGE_INFO_PROP_APP_CATEGORY";
+            public const string NoDisplay = "PACKAGE_INFO_PROP_APP_NODISPLAY";
+            public const string TaskManage = "PACKAGE_INFO_PROP_APP_TASKMANAGE";
+        }
+
+        public IDictionary<string, string> Filter { get; } = new Dictionary<string, string>();
+
+        internal virtual bool Matches(ApplicationInfo info)
+        {
+            foreach (var pair in Filter)
+            {
+                string actual = pair.Key == Keys.Id ? info.ApplicationId
+                    : pair.Key == Keys.Type ? info.ApplicationType
+                    : pair.Key == Keys.NoDisplay ? (info.IsNoDisplay ? "true" : "false")
+                    : null;
+                if (actual != null && pair.Value != null && actual != pair.Value)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+
+    /// <summary>Apps whose metadata hold each key; a null value matches any value.</summary>
+    public class ApplicationInfoMetadataFilter : ApplicationInfoFilter
+    {
+        internal override bool Matches(ApplicationInfo info)
+        {
+            var metadata = info.Metadata;
+            foreach (var pair in Filter)
+            {
+                if (!metadata.TryGetValue(pair.Key, out var value) || (pair.Value != null && pair.Value != value))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+
+    public class ApplicationLaunchedEventArgs : EventArgs
+    {
+        public ApplicationRunningContext ApplicationRunningContext { get; internal set; }
+    }
+
+    public class ApplicationTerminatedEventArgs : EventArgs
+    {
+        public ApplicationRunningContext ApplicationRunningContext { get; internal set; }
+    }
+
+    public static class ApplicationManager
+    {
+        public static event EventHandler<ApplicationLaunchedEventArgs> ApplicationLaunched;
+        public static event EventHandler<ApplicationTerminatedEventArgs> ApplicationTerminated;
+
+        public static ApplicationInfo GetInstalledApplication(string applicationId)
+        {
+            if (applicationId == null || !ApplicationInfo.InstalledIds().Contains(applicationId))
+            {
+                throw new ArgumentException("No such application: " + applicationId);
+            }
+            return new ApplicationInfo(applicationId);
+        }
+
+        public static Task<IEnumerable<ApplicationInfo>> GetInstalledApplicationsAsync()
+        {
+            return GetInstalledApplicationsAsync(new ApplicationInfoFilter());
+        }
+
+        public static Task<IEnumerable<ApplicationInfo>> GetInstalledApplicationsAsync(ApplicationInfoFilter filter)
+        {
+            IEnumerable<ApplicationInfo> list = ApplicationInfo.InstalledIds().Select(id => new ApplicationInfo(id)).Where(filter.Matches).ToList();
+            return Task.FromResult(list);
+        }
+
+        public static Task<IEnumerable<ApplicationRunningContext>> GetRunningApplicationsAsync()
+        {
+            IEnumerable<ApplicationRunningContext> list = ApplicationInfo.InstalledIds().Where(IsRunning).Select(id => new ApplicationRunningContext(id)).ToList();
+            return Task.FromResult(list);
+        }
+
+        /// <summary>The running program, and each app whose settings give it a pid that is alive (or a word: 1, true).</summary>
+        public static bool IsRunning(string applicationId)
+        {
+            if (applicationId == Host.AppId)
+            {
+                return true;
+            }
+            string pid = Host.Setting("app." + applicationId + ".running");
+            return pid != null && (!int.TryParse(pid, out var n) || n <= 1 || Directory.Exists("/proc/" + n));
+        }
+
+        public static string GetAppId(int processId)
+        {
+            if (processId == Environment.ProcessId)
+            {
+                return Host.AppId;
+            }
+            foreach (var id in ApplicationInfo.InstalledIds())
+            {
+                if (Host.Setting("app." + id + ".running") == processId.ToString())
+                {
+                    return id;
+                }
+            }
+            throw new ArgumentException("No app runs with pid " + processId);
+        }
+    }
+
+    public class ApplicationRunningContext : IDisposable
+    {
+        public ApplicationRunningContext(string applicationId)
+        {
+            if (!ApplicationManager.IsRunning(applicationId))
+            {
+                throw new ArgumentException("Not running: " + applicationId);
+            }
+            ApplicationId = applicationId;
+        }
+
+        public string ApplicationId { get; }
+
+        public string PackageId => new ApplicationInfo(ApplicationId).PackageId;
+
+        public int ProcessId => ApplicationId == Host.AppId ? Environment.ProcessId : int.TryParse(Host.Setting("app." + ApplicationId + ".running"), out var pid) ? pid : 0;
+
+        public bool IsTerminated => !ApplicationManager.IsRunning(ApplicationId);
+
+        public void Terminate()
+        {
+            Host.Print("terminate", ApplicationId);
+        }
+
+        public void Resume()
+        {
+            Host.Print("resume", ApplicationId);
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class Package
+    {
+        internal Package(string id)
+        {
+            Id = id;
+        }
+
+        public string Id { get; }
+
+        public string Label => Id;
+
+        public string Version => Host.Setting("package." + Id + ".version", "1.0.0");
+
+        public string RootPath => RootOf(Id);
+
+        public string PackageType => "tpk";
+
+        public bool IsSystemPackage => false;
+
+        public bool IsPreloaded => true;
+
+        public IEnumerable<ApplicationInfo> GetApplications()
+        {
+            return ApplicationInfo.InstalledIds().Select(id => new ApplicationInfo(id)).Where(a => a.PackageId == Id).ToList();
+        }
+
+        internal static string RootOf(string pkgId)
+        {
+            string path = Host.Setting("package." + pkgId + ".path");
+            if (path != null)
+            {
+                return path;
+            }
+            return pkgId == new ApplicationInfo(Host.AppId).PackageId ? Host.EnsureRoot() : Path.Combine("/opt/usr/apps", pkgId);
+        }
+
+        internal static string SharedResourceOf(string pkgId)
+        {
+            string path = Host.Setting("package." + pkgId + ".sharedres");
+            return path != null ? path.TrimEnd('/') + "/" : Path.Combine(RootOf(pkgId), "shared", "res") + "/";
+        }
+
+        internal static bool Installed(string pkgId)
+        {
+            return ApplicationInfo.InstalledIds().Any(id => new ApplicationInfo(id).PackageId == pkgId) || Host.Setting("package." + pkgId + ".path") != null;
+        }
+    }
+
+    public static class PackageManager
+    {
+        public static event EventHandler<PackageManagerEventArgs> InstallProgressChanged;
+        public static event EventHandler<PackageManagerEventArgs> UninstallProgressChanged;
+        public static event EventHandler<PackageManagerEventArgs> UpdateProgressChanged;
+
+        public static Package GetPackage(string packageId)
+        {
+            if (string.IsNullOrEmpty(packageId) || !Package.Installed(packageId))
+            {
+                throw new ArgumentException("No such package: " + packageId);
+            }
+            return new Package(packageId);
+        }
+
+        public static string GetPackageIdByApplicationId(string applicationId)
+        {
+            return new ApplicationInfo(applicationId).PackageId;
+        }
+    }
+
+    public enum PackageEventType
+    {
+        Install = 0,
+        Uninstall,
+        Update,
+    }
+
+    public enum PackageEventState
+    {
+        Started = 0,
+        Processing,
+        Completed,
+        Failed,
+    }
+
+    public class PackageManagerEventArgs : EventArgs
+    {
+        public string PackageType { get; internal set; }
+        public string PackageId { get; internal set; }
+        public int Progress { get; internal set; }
+        public PackageEventState State { get; internal set; }
+        public PackageEventType EventType { get; internal set; }
+    }
+}
