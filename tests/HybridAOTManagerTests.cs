@@ -14,7 +14,7 @@ namespace Tests
         {
             string root = Run.NewRoot();
             string pkg = "pkgT" + Path.GetFileName(root).Substring(12);
-            string pkgRoot = Path.Combine(root, "pkg");
+            string pkgRoot = Path.Combine(root, pkg);
             foreach (var d in new[] { "bin", "lib", "shared/res" })
             {
                 Directory.CreateDirectory(Path.Combine(pkgRoot, d));
