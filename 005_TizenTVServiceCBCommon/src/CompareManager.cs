@@ -233,7 +233,7 @@ namespace Tizen.TV.Service.CBCommon
             if (appInfo != null)
             {
                 CBLog.Log();
-                System.Xml.XmlDocument manifestDoc = new System.Xml.XmlDocument();
+                global::System.Xml.XmlDocument manifestDoc = new global::System.Xml.XmlDocument();
                 try
                 {
                     string pkgId = appInfo.PackageId;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using Tizen.Applications;
 using Tizen;
+using DirectoryInfo = System.IO.DirectoryInfo; // Tizen.Applications has a DirectoryInfo too
 
 namespace ReflectionEliminatorService
 {

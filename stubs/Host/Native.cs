@@ -29,7 +29,22 @@ namespace StubHost
                 }
                 return stub;
             };
+            stub_set_setting_lookup(settingLookup);
         }
+
+        /// <summary>Hands the native stand-in a setting's value (malloc'd, the native side frees it), or null.</summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        delegate IntPtr SettingLookup(IntPtr key);
+
+        /// <summary>Kept in a field: the native stand-in holds its function pointer for the whole run.</summary>
+        static readonly SettingLookup settingLookup = key =>
+        {
+            string value = Host.Setting(Marshal.PtrToStringUTF8(key));
+            return value == null ? IntPtr.Zero : Marshal.StringToCoTaskMemUTF8(value);
+        };
+
+        [DllImport("libtizenstub.so")]
+        static extern void stub_set_setting_lookup(SettingLookup lookup);
 
         [DllImport("libtizenstub.so")]
         static extern void stub_set_root(string root);

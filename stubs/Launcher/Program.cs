@@ -15,6 +15,26 @@ namespace Launcher
     {
         public static int Main(string[] args)
         {
+            // The device's security label comes from the preloaded stand-in (stubs/native/preload):
+            // the launcher starts itself again with it when it is not loaded yet.
+            string preload = Path.Combine(AppContext.BaseDirectory, "libtizenpreload.so");
+            if (File.Exists(preload) && !(Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "").Contains(preload))
+            {
+                var psi = new System.Diagnostics.ProcessStartInfo(Environment.ProcessPath) { UseShellExecute = false };
+                if (Path.GetFileNameWithoutExtension(Environment.ProcessPath) == "dotnet")
+                {
+                    psi.ArgumentList.Add(typeof(Program).Assembly.Location);
+                }
+                foreach (var a in args)
+                {
+                    psi.ArgumentList.Add(a);
+                }
+                psi.Environment["LD_PRELOAD"] = (preload + " " + Environment.GetEnvironmentVariable("LD_PRELOAD")).Trim();
+                using var child = System.Diagnostics.Process.Start(psi);
+                child.WaitForExit();
+                return child.ExitCode;
+            }
+
             string settings = null, root = null, part = null, operation = null;
             int i = 0;
             for (; i < args.Length; i++)

@@ -40,11 +40,11 @@ namespace Tizen.TV.System
     public class UsbDeviceActionEventArgs : EventArgs
     {
         public string Action { get; set; }
+        public UsbDeviceData UsbDevice { get; set; }
     }
 
     public class UsbDeviceEventArgs : UsbDeviceActionEventArgs
     {
-        public UsbDeviceData UsbDevice { get; set; }
     }
 
     public static class UsbDevice

@@ -86,3 +86,52 @@ void create_pipe_client(const char *message)
 
 /* The run's root, given by the host when it starts. */
 void stub_set_root(const char *root) { if (root) snprintf(stub_root, sizeof stub_root, "%s", root); }
+
+/* System information (205's Interop.SystemInfo): a key read by name, platform or custom, comes
+   from the run's settings, `<key>=<value>` (the host hands the lookup, see Native.cs); a key the
+   settings lack stays unset. The keys read by number stay unset (generated.c). */
+typedef char *(*setting_lookup_fn)(const char *key);
+static setting_lookup_fn setting_lookup;
+
+void stub_set_setting_lookup(setting_lookup_fn fn) { setting_lookup = fn; }
+
+/* The value is malloc'd; the caller frees it. */
+static char *setting(const char *key) { return setting_lookup && key ? setting_lookup(key) : NULL; }
+
+static int info_bool(const char *key, unsigned char *value)
+{
+    char *v = setting(key);
+    if (v) { *value = strcasecmp(v, "true") == 0 || strcmp(v, "1") == 0; free(v); }
+    return 0;
+}
+
+static int info_int(const char *key, int *value)
+{
+    char *v = setting(key);
+    if (v) { *value = (int)strtol(v, NULL, 0); free(v); }
+    return 0;
+}
+
+/* The string goes to the caller, which frees it. */
+static int info_string(const char *key, char **value)
+{
+    char *v = setting(key);
+    if (v) *value = v;
+    return 0;
+}
+
+int system_info_get_platform_bool(const char *key, unsigned char *value) { return info_bool(key, value); }
+int system_info_get_platform_int(const char *key, int *value) { return info_int(key, value); }
+int system_info_get_platform_string(const char *key, char **value) { return info_string(key, value); }
+int system_info_get_custom_bool(const char *key, unsigned char *value) { return info_bool(key, value); }
+int system_info_get_custom_int(const char *key, int *value) { return info_int(key, value); }
+int system_info_get_custom_string(const char *key, char **value) { return info_string(key, value); }
+
+/* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zone
+   list is empty (a null list with no next zone). */
+static int audio_focus_zone;
+
+int rc_set_audio_focus(int zone_id) { audio_focus_zone = zone_id; return 0; }
+int rc_get_audio_focus(int *zone_id) { *zone_id = audio_focus_zone; return 0; }
+int rc_get_multiview_zone_list(void **zone_list) { *zone_list = NULL; return 0; }
+int rc_get_next_zone(void *zone_list, void **zone) { *zone = NULL; return -1; }

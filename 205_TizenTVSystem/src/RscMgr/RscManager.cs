@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 using Tizen.TV.Security.Privilege;
-using Tizen.Log;
+using Logger = Tizen.TV.System.RscManCenter.Logger;
 
 
 namespace Tizen.TV.System.RscMgr
