@@ -10,7 +10,7 @@ parts = sorted(d for d in os.listdir(repo) if re.match(r'^\d{3}_', d))
 hand = set(re.findall(r'^\w[\w\s\*]*?\b(\w+)\s*\(', open(os.path.join(here, 'stub.c')).read(), re.M))
 REAL = {'libc', 'libc.so.6', 'System.Native', 'kernel32', 'libdl.so.2', 'libpthread.so.0'}
 decl = re.compile(r'\[\s*(?:System\.Runtime\.InteropServices\.)?DllImport\s*\(([^)\]]*)\)[^\]]*\]'
-                  r'(?:\s*\[[^\]]*\])*\s*[\w\s]*?\bstatic\s+extern\s+(?:unsafe\s+)?([\w\.\[\]<>]+)\s+(\w+)\s*\(', re.S)
+                  r'(?:\s*\[[^\]]*\])*\s*[\w\s]*?\b(?:static\s+extern|extern\s+static)\s+(?:unsafe\s+)?([\w\.\[\]<>]+)\s+(\w+)\s*\(', re.S)
 names = {}
 for part in parts:
     for dirpath, _, files in os.walk(os.path.join(repo, part)):

@@ -135,3 +135,103 @@ int rc_set_audio_focus(int zone_id) { audio_focus_zone = zone_id; return 0; }
 int rc_get_audio_focus(int *zone_id) { *zone_id = audio_focus_zone; return 0; }
 int rc_get_multiview_zone_list(void **zone_list) { *zone_list = NULL; return 0; }
 int rc_get_next_zone(void *zone_list, void **zone) { *zone = NULL; return -1; }
+
+/* The TV's time bridge (libdotnet-native-bridge): the machine's local clock. tm9 is the first nine
+   fields of struct tm, as the managed TM holds them. */
+#include <time.h>
+#include <ctype.h>
+
+struct tm9 { int sec, min, hour, mday, mon, year, wday, yday, isdst; };
+
+int get_current_time(int *year, int *month, int *day, int *hour, int *min, int *sec)
+{
+    time_t now = time(NULL);
+    struct tm t;
+    localtime_r(&now, &t);
+    *year = t.tm_year + 1900; *month = t.tm_mon + 1; *day = t.tm_mday;
+    *hour = t.tm_hour; *min = t.tm_min; *sec = t.tm_sec;
+    return 0;
+}
+
+struct tm9 convert_to_utctime(struct tm9 local)
+{
+    struct tm t = {0}, u;
+    t.tm_sec = local.sec; t.tm_min = local.min; t.tm_hour = local.hour; t.tm_mday = local.mday;
+    t.tm_mon = local.mon; t.tm_year = local.year; t.tm_isdst = local.isdst;
+    time_t secs = mktime(&t);
+    gmtime_r(&secs, &u);
+    struct tm9 r = { u.tm_sec, u.tm_min, u.tm_hour, u.tm_mday, u.tm_mon, u.tm_year, u.tm_wday, u.tm_yday, u.tm_isdst };
+    return r;
+}
+
+/* ICU's locale parts (libicuuc) for names such as en_US.UTF-8 or zh_Hans_CN: part 0 the language,
+   1 the script (four letters), 2 the country (two letters or three digits), 3 the variant; what
+   follows '.' or '@' is dropped. Each returns the part's length; a part longer than the buffer
+   sets err to ICU's buffer overflow (15). */
+static int locale_part(const char *id, int which, char *out, int cap, int *err)
+{
+    char buf[256], *parts[8] = {0};
+    int n = 0, kind[8], len = 0;
+    snprintf(buf, sizeof buf, "%s", id ? id : "");
+    buf[strcspn(buf, ".@")] = 0;
+    for (char *p = buf; n < 8; ) {
+        parts[n++] = p;
+        p += strcspn(p, "_-");
+        if (!*p) break;
+        *p++ = 0;
+    }
+    for (int i = 0; i < n; i++) {
+        size_t l = strlen(parts[i]);
+        kind[i] = i == 0 ? 0 : (l == 4 && isalpha((unsigned char)parts[i][0])) ? 1
+                : (l == 2 || (l == 3 && isdigit((unsigned char)parts[i][0]))) ? 2 : 3;
+    }
+    const char *found = "";
+    for (int i = 0; i < n; i++) {
+        if (kind[i] == which) { found = parts[i]; break; }
+    }
+    len = (int)strlen(found);
+    if (err) *err = len >= cap ? 15 : 0;
+    for (int i = 0; i < len && i < cap; i++) {
+        int c = (unsigned char)found[i];
+        out[i] = which == 0 ? tolower(c) : which == 2 ? toupper(c) : which == 1 ? (i == 0 ? toupper(c) : tolower(c)) : c;
+    }
+    if (len < cap) out[len] = 0;
+    return len;
+}
+
+int uloc_getLanguage(const char *id, char *out, int cap, int *err) { return locale_part(id, 0, out, cap, err); }
+int uloc_getScript(const char *id, char *out, int cap, int *err) { return locale_part(id, 1, out, cap, err); }
+int uloc_getCountry(const char *id, char *out, int cap, int *err) { return locale_part(id, 2, out, cap, err); }
+int uloc_getVariant(const char *id, char *out, int cap, int *err) { return locale_part(id, 3, out, cap, err); }
+
+int uloc_canonicalize(const char *id, char *out, int cap, int *err)
+{
+    char lang[64], script[64], country[64];
+    locale_part(id, 0, lang, sizeof lang, NULL);
+    locale_part(id, 1, script, sizeof script, NULL);
+    locale_part(id, 2, country, sizeof country, NULL);
+    int len = snprintf(out, (size_t)cap, "%s%s%s%s%s", lang, script[0] ? "_" : "", script, country[0] ? "_" : "", country);
+    if (err) *err = len >= cap ? 15 : 0;
+    return len;
+}
+
+/* The TV service connection (libtvs-api): each method call goes to the handler that the host's
+   TV service stand-in registers (StubHost.TVServiceDaemon); without one a call succeeds with an
+   empty reply. The handler allocates the reply with stub_alloc; the caller frees it. */
+typedef int (*tvs_call_handler)(const char *iface, const char *method, int code, const void *request,
+                                int length, void **reply, int *reply_length);
+static tvs_call_handler tvs_handler;
+
+void stub_set_tvs_handler(tvs_call_handler handler) { tvs_handler = handler; }
+
+void *stub_alloc(int size) { return malloc(size > 0 ? (size_t)size : 1); }
+
+int TCIPCConnection_Call(const char *iface, const char *method, int code, const void *request, int length,
+                         void **reply, int *reply_length)
+{
+    *reply = NULL;
+    *reply_length = 0;
+    return tvs_handler ? tvs_handler(iface, method, code, request, length, reply, reply_length) : 0;
+}
+
+void TCIPCConnection_FreeReply(void *reply) { free(reply); }

@@ -1,0 +1,32 @@
+// Stand-in for the UI toolkit's text label: the text and its look kept as set; `dump` shows the text.
+using Tizen.NUI;
+
+namespace Tizen.NUI.BaseComponents
+{
+    public class TextLabel : View
+    {
+        public TextLabel()
+        {
+        }
+
+        public TextLabel(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; set; } = "";
+        public float PointSize { get; set; }
+        public float PixelSize { get; set; }
+        public Color TextColor { get; set; } = Color.Black;
+        public string FontFamily { get; set; }
+        public HorizontalAlignment HorizontalAlignment { get; set; }
+        public VerticalAlignment VerticalAlignment { get; set; }
+        public bool MultiLine { get; set; }
+        public bool Ellipsis { get; set; } = true;
+        public bool EnableAutoScroll { get; set; }
+        public bool MatchSystemLanguageDirection { get; set; }
+        public bool UnderlineEnabled { get; set; }
+
+        internal override string DumpDetails() => " text=\"" + Text + "\"" + base.DumpDetails();
+    }
+}

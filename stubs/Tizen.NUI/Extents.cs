@@ -1,0 +1,27 @@
+// Stand-in for the UI toolkit's extents (start, end, top, bottom), used for padding and margins.
+namespace Tizen.NUI
+{
+    public class Extents
+    {
+        public Extents()
+        {
+        }
+
+        public Extents(ushort start, ushort end, ushort top, ushort bottom)
+        {
+            Start = start;
+            End = end;
+            Top = top;
+            Bottom = bottom;
+        }
+
+        public ushort Start { get; set; }
+        public ushort End { get; set; }
+        public ushort Top { get; set; }
+        public ushort Bottom { get; set; }
+
+        public override bool Equals(object obj) => obj is Extents o && o.Start == Start && o.End == End && o.Top == Top && o.Bottom == Bottom;
+        public override int GetHashCode() => (Start, End, Top, Bottom).GetHashCode();
+        public override string ToString() => "(" + Start + ", " + End + ", " + Top + ", " + Bottom + ")";
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for the UI toolkit's key event data: the key's name, its state (down or up), the time
+// and the device it came from. The launcher's `key <Name>` makes one Down and one Up.
+namespace Tizen.NUI
+{
+    public class Key : BaseHandle
+    {
+        public enum StateType
+        {
+            Down,
+            Up,
+            Unknown,
+        }
+
+        public Key()
+        {
+        }
+
+        public Key(string keyName, StateType state, uint time)
+        {
+            KeyPressedName = keyName;
+            LogicalKey = keyName;
+            KeyString = keyName != null && keyName.Length == 1 ? keyName : "";
+            State = state;
+            Time = time;
+        }
+
+        public string KeyPressedName { get; set; }
+        public string LogicalKey { get; set; }
+        public string KeyString { get; set; }
+        public string KeyPressed => KeyString;
+        public int KeyCode { get; set; }
+        public int KeyModifier { get; set; }
+        public uint Time { get; set; }
+        public StateType State { get; set; }
+        public string DeviceName { get; set; } = "";
+
+        public bool IsShiftModifier() => (KeyModifier & 1) != 0;
+        public bool IsCtrlModifier() => (KeyModifier & 2) != 0;
+        public bool IsAltModifier() => (KeyModifier & 4) != 0;
+
+        public override string ToString() => KeyPressedName + " " + State;
+    }
+}

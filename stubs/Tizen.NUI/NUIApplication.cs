@@ -1,0 +1,75 @@
+// Stand-in for the UI toolkit's application: the app lifecycle of Tizen.Applications with the
+// default window; OnResume follows the first app control, OnPause comes before OnTerminate. While
+// it runs, the launcher's `key` goes to the window and `dump` prints the window's view tree.
+using System;
+using StubHost;
+using Tizen.Applications;
+
+namespace Tizen.NUI
+{
+    public class NUIApplication : CoreApplication
+    {
+        public enum WindowMode
+        {
+            Opaque,
+            Transparent,
+            Default = Opaque,
+        }
+
+        public NUIApplication() : this("", WindowMode.Opaque)
+        {
+        }
+
+        public NUIApplication(WindowMode windowMode) : this("", windowMode)
+        {
+        }
+
+        public NUIApplication(string styleSheet) : this(styleSheet, WindowMode.Opaque)
+        {
+        }
+
+        public NUIApplication(string styleSheet, WindowMode windowMode)
+        {
+            // A transparent window shows what is behind it wherever no view covers it.
+            Window.Instance.SetTransparency(windowMode == WindowMode.Transparent);
+            if (windowMode == WindowMode.Transparent)
+            {
+                Window.Instance.BackgroundColor = Color.Transparent;
+            }
+        }
+
+        public event EventHandler Resumed;
+        public event EventHandler Paused;
+
+        public Window Window => Window.Instance;
+
+        public static Window GetDefaultWindow() => Window.Instance;
+
+        protected virtual void OnResume()
+        {
+            Resumed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual void OnPause()
+        {
+            Paused?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void OnFirstAppControlHandled()
+        {
+            OnResume();
+        }
+
+        protected override void OnRunEnding()
+        {
+            OnPause();
+        }
+
+        public override void Run(string[] args)
+        {
+            Host.KeyHandler = name => Window.Instance.DeliverKey(name);
+            Host.DumpHandler = writer => Window.Instance.Dump(writer);
+            base.Run(args);
+        }
+    }
+}

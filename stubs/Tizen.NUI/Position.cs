@@ -1,0 +1,38 @@
+// Stand-in for the UI toolkit's float position (x, y, z).
+namespace Tizen.NUI
+{
+    public class Position
+    {
+        public Position()
+        {
+        }
+
+        public Position(float x, float y, float z = 0)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public Position(Position2D p) : this(p.X, p.Y, 0)
+        {
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Z { get; set; }
+
+        public static Position operator +(Position a, Position b) => new Position(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+        public static Position operator -(Position a, Position b) => new Position(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
+        public static Position operator *(Position a, float s) => new Position(a.X * s, a.Y * s, a.Z * s);
+        public static Position operator /(Position a, float s) => new Position(a.X / s, a.Y / s, a.Z / s);
+
+        public static implicit operator Position(Position2D p) => p == null ? null : new Position(p.X, p.Y, 0);
+        public static implicit operator Vector3(Position p) => p == null ? null : new Vector3(p.X, p.Y, p.Z);
+        public static implicit operator Position(Vector3 v) => v == null ? null : new Position(v.X, v.Y, v.Z);
+
+        public override bool Equals(object obj) => obj is Position o && o.X == X && o.Y == Y && o.Z == Z;
+        public override int GetHashCode() => (X, Y, Z).GetHashCode();
+        public override string ToString() => "(" + X + ", " + Y + ", " + Z + ")";
+    }
+}

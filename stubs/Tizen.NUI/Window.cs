@@ -1,0 +1,264 @@
+// Stand-in for the UI toolkit's window: the one default window (1920x1080) with its stack of
+// layers, background colour, transparency and opaque state, auxiliary hints, orientations, and its
+// events. Raise and Lower print `window: raise` / `window: lower`. Keys from the launcher's
+// `key <Name>` go Down then Up to the focused view and its parents, then, unless consumed, to
+// Window.KeyEvent, and an arrow key Down then moves the focus. `dump` prints the window's tree.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using StubHost;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public class Window : BaseHandle
+    {
+        public enum WindowOrientation
+        {
+            Portrait,
+            Landscape,
+            PortraitInverse,
+            LandscapeInverse,
+            NoOrientationPreference,
+        }
+
+        public class KeyEventArgs : EventArgs
+        {
+            public Key Key { get; set; }
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public Touch Touch { get; set; }
+        }
+
+        public class ResizedEventArgs : EventArgs
+        {
+            public Size2D WindowSize { get; set; }
+        }
+
+        public class FocusChangedEventArgs : EventArgs
+        {
+            public bool FocusGained { get; set; }
+        }
+
+        static Window instance;
+        static readonly Stopwatch clock = Stopwatch.StartNew();
+
+        readonly List<Layer> layers = new List<Layer>();
+        readonly List<(uint id, string hint, string value)> hints = new List<(uint, string, string)>();
+        readonly List<WindowOrientation> orientations = new List<WindowOrientation>();
+        Size2D windowSize = new Size2D(1920, 1080);
+        uint nextHintId = 1;
+        bool visible = true;
+
+        Window()
+        {
+            var layer = new Layer { Name = "DefaultLayer" };
+            AddLayer(layer);
+        }
+
+        /// <summary>The default window.</summary>
+        public static Window Instance => instance ??= new Window();
+
+        public event EventHandler<KeyEventArgs> KeyEvent;
+        public event EventHandler<TouchEventArgs> TouchEvent;
+        public event EventHandler<ResizedEventArgs> Resized;
+        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+
+        public Color BackgroundColor { get; set; } = Color.Black;
+        public string Title { get; set; } = "";
+        public Position2D WindowPosition { get; set; } = new Position2D(0, 0);
+        public bool Transparent { get; private set; }
+
+        public Size2D WindowSize
+        {
+            get => new Size2D(windowSize.Width, windowSize.Height);
+            set
+            {
+                if (value == null || value.Equals(windowSize))
+                {
+                    return;
+                }
+                windowSize = new Size2D(value.Width, value.Height);
+                Resized?.Invoke(this, new ResizedEventArgs { WindowSize = WindowSize });
+            }
+        }
+
+        public Size2D Size
+        {
+            get => WindowSize;
+            set => WindowSize = value;
+        }
+
+        public uint LayerCount => (uint)layers.Count;
+
+        public uint GetLayerCount() => LayerCount;
+
+        public Layer GetLayer(uint depth) => depth < layers.Count ? layers[(int)depth] : null;
+
+        public Layer GetDefaultLayer() => layers.FirstOrDefault(l => l.Name == "DefaultLayer") ?? layers.FirstOrDefault();
+
+        public void AddLayer(Layer layer)
+        {
+            if (layer == null || layers.Contains(layer))
+            {
+                return;
+            }
+            layer.window?.RemoveLayer(layer);
+            layers.Add(layer);
+            layer.window = this;
+            foreach (var child in layer.children.ToArray())
+            {
+                child.ConnectToWindow(true);
+            }
+        }
+
+        public void RemoveLayer(Layer layer)
+        {
+            if (layer == null || !layers.Remove(layer))
+            {
+                return;
+            }
+            layer.window = null;
+            foreach (var child in layer.children.ToArray())
+            {
+                child.ConnectToWindow(false);
+            }
+        }
+
+        internal int LayerIndex(Layer layer) => layers.IndexOf(layer);
+
+        internal void MoveLayer(Layer layer, int index)
+        {
+            if (layers.Remove(layer))
+            {
+                layers.Insert(Math.Clamp(index, 0, layers.Count), layer);
+            }
+        }
+
+        public void Add(View view) => GetDefaultLayer().Add(view);
+
+        public void Remove(View view) => GetDefaultLayer().Remove(view);
+
+        public void Raise() => Host.Print("window", "raise");
+
+        public void Lower() => Host.Print("window", "lower");
+
+        public void Show() => visible = true;
+
+        public void Hide() => visible = false;
+
+        public bool IsVisible() => visible;
+
+        public void SetTransparency(bool transparent) => Transparent = transparent;
+
+        public bool OpaqueState { get; private set; }
+
+        public void SetOpaqueState(bool opaque) => OpaqueState = opaque;
+
+        public bool IsOpaqueState() => OpaqueState;
+
+        public bool AcceptsFocus { get; private set; } = true;
+
+        public void SetAcceptFocus(bool accept) => AcceptsFocus = accept;
+
+        public bool IsFocusAcceptable() => AcceptsFocus;
+
+        /// <summary>Adds a hint; returns its id (0 when the hint is already there).</summary>
+        public uint AddAuxiliaryHint(string hint, string value)
+        {
+            if (hints.Any(h => h.hint == hint))
+            {
+                return 0;
+            }
+            uint id = nextHintId++;
+            hints.Add((id, hint, value));
+            return id;
+        }
+
+        public bool RemoveAuxiliaryHint(uint id) => hints.RemoveAll(h => h.id == id) > 0;
+
+        public bool SetAuxiliaryHintValue(uint id, string value)
+        {
+            int i = hints.FindIndex(h => h.id == id);
+            if (i < 0)
+            {
+                return false;
+            }
+            hints[i] = (id, hints[i].hint, value);
+            return true;
+        }
+
+        public string GetAuxiliaryHintValue(uint id) => hints.FirstOrDefault(h => h.id == id).value ?? "";
+
+        /// <summary>The id of the hint, 0 when it is not set.</summary>
+        public uint GetAuxiliaryHintId(string hint) => hints.FirstOrDefault(h => h.hint == hint).id;
+
+        public void AddAvailableOrientation(WindowOrientation orientation)
+        {
+            if (!orientations.Contains(orientation))
+            {
+                orientations.Add(orientation);
+            }
+        }
+
+        public void RemoveAvailableOrientation(WindowOrientation orientation) => orientations.Remove(orientation);
+
+        public WindowOrientation PreferredOrientation { get; private set; } = WindowOrientation.NoOrientationPreference;
+
+        public void SetPreferredOrientation(WindowOrientation orientation) => PreferredOrientation = orientation;
+
+        public WindowOrientation GetPreferredOrientation() => PreferredOrientation;
+
+        public WindowOrientation GetCurrentOrientation() => windowSize.Width >= windowSize.Height ? WindowOrientation.Landscape : WindowOrientation.Portrait;
+
+        /// <summary>A token standing for the native window, for the device libraries that take one.</summary>
+        public IntPtr GetNativeWindowHandler() => new IntPtr(0x1000);
+
+        /// <summary>A remote key, Down then Up, as the platform delivers it.</summary>
+        internal void DeliverKey(string keyName)
+        {
+            foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
+            {
+                var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds);
+                bool consumed = false;
+                for (var view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.GetParent() as View)
+                {
+                    consumed = view.EmitKeyEvent(key);
+                }
+                if (consumed)
+                {
+                    continue;
+                }
+                KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
+                if (state == Key.StateType.Down)
+                {
+                    FocusManager.Instance.MoveFocusByKey(keyName);
+                }
+            }
+        }
+
+        /// <summary>One line for the window, then each layer and its views, indented by depth.</summary>
+        internal void Dump(TextWriter writer)
+        {
+            string line = "Window size=" + windowSize.Width + "x" + windowSize.Height + " bg=" + BackgroundColor
+                + (Transparent ? " transparent" : "") + (OpaqueState ? " opaque" : "") + (visible ? "" : " hidden");
+            if (hints.Count > 0)
+            {
+                line += " hints=" + string.Join(",", hints.Select(h => h.hint + "=" + h.value));
+            }
+            writer.WriteLine(line);
+            foreach (var layer in layers)
+            {
+                writer.WriteLine("  Layer \"" + layer.Name + "\"" + (layer.Visibility ? "" : " hidden"));
+                foreach (var view in layer.children)
+                {
+                    view.Dump(writer, 2);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the platform's tracer (ttrace): a traced value goes to the log on standard error.
+namespace Tizen
+{
+    public static class Tracer
+    {
+        public static void TraceValue(int value, string tag)
+        {
+            Log.Debug("TRACE", tag + " = " + value);
+        }
+    }
+}
