@@ -225,12 +225,17 @@ namespace TVKeyRecommendDownloader
 
         private static async Task<string> RequestDataChunk()
         {
-            string url = "http://files.recommend.example/ERS/data/tvkeyrecommend/rsp_tvkeyrecommend_com.sec.android.widgetapp.ap.hero.accuweather-apac-us.json";
+            string url = Tizen.TV.System.Vconf.GetString("db/tvkeyrecommend/url");
+            if (url == "")
+                url = "http://files.recommend.example/ERS/data/tvkeyrecommend/rsp_tvkeyrecommend_com.sec.android.widgetapp.ap.hero.accuweather-apac-us.json";
             string profilePath = "livetv_tvkey";
 
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.UseDefaultCredentials = false;
-            IWebProxy proxy = new WebProxy("http://203.0.113.118:8080/", true);      //tizen test
+            string proxyAddress = Tizen.TV.System.Vconf.GetString("db/tvkeyrecommend/proxy");
+            if (proxyAddress == "")
+                proxyAddress = "http://203.0.113.118:8080/";
+            IWebProxy proxy = new WebProxy(proxyAddress, true);      //tizen test
             webRequest.Proxy = proxy;
             webRequest.PreAuthenticate = true;
             webRequest.Credentials = CredentialCache.DefaultCredentials;

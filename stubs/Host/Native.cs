@@ -53,6 +53,8 @@ namespace StubHost
         public static void SetRoot(string root)
         {
             stub_set_root(root);
+            // The TV service daemon's stand-in answers the native TV service connection.
+            TVServiceDaemon.Attach();
         }
 
         /// <summary>Resolves the assemblies of out/ by name, for programs loaded from there.</summary>

@@ -3,7 +3,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
     /// <summary>
     /// Tag class for Marshal and UnMarshal function in SpecialMarshalUtils
     /// </summary>
-    public class TagAttribute : System.Attribute
+    public class TagAttribute : global::System.Attribute
     {
         public short Tag { get; set; }
 
@@ -61,7 +61,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
             Tag = (short)tag;
         }
 
-        public TagAttribute(Component.Tag tag)
+        internal TagAttribute(Component.Tag tag)
         {
             Tag = (short)tag;
         }

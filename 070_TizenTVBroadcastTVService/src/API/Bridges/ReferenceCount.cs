@@ -48,7 +48,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             // Captured once when the instance is built; it is the id of the process that created
             // this object.
-            processId = System.Diagnostics.Process.GetCurrentProcess().Id;
+            processId = global::System.Diagnostics.Process.GetCurrentProcess().Id;
         }
 
         private void _AddInterfaceProfiling(MarshalHelperProxy helper)

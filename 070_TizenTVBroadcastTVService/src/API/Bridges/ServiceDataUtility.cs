@@ -1,8 +1,8 @@
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {
-    using System;
-    using System.Runtime.InteropServices;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Runtime.InteropServices;
+    using global::System.Collections.Generic;
     using Tizen.TV.Broadcast.TVService.API.Interface;
     using Tizen.TV.Broadcast.TVService.Core;
     using Tizen.TV.Broadcast.TVService.Types;
@@ -13,7 +13,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         public static extern bool TCServiceDataUtility_GetServiceName(ulong serviceId, ref uint sizeOfData, byte[] pData, bool remebered);
 
         [DllImport("libtvs-api.so", EntryPoint = "TCServiceDataUtility_GetMultilanguageServiceName")]
-        public static extern bool TCServiceDataUtility_GetMultilanguageServiceName(System.IntPtr serviceDataHandle, ref uint sizeOfData, byte[] pData, int preferLang);
+        public static extern bool TCServiceDataUtility_GetMultilanguageServiceName(global::System.IntPtr serviceDataHandle, ref uint sizeOfData, byte[] pData, int preferLang);
 
         internal ServiceDataUtility()
         {
@@ -36,7 +36,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             // Decodes the whole buffer as UTF-16 big-endian at two bytes per character, so the
             // 1024 bytes give 512 characters, including any zero padding.
-            string temp = System.Text.Encoding.BigEndianUnicode.GetString(pData);
+            string temp = global::System.Text.Encoding.BigEndianUnicode.GetString(pData);
             // Keeps only the first sizeOfData characters, which drops the unused tail of the
             // buffer.
             serviceName = temp.Substring(0, (int)sizeOfData);
@@ -65,7 +65,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 Logger.Info("ret=" + ret);
 
                 // Decoded and trimmed the same way as in GetServiceName.
-                string temp = System.Text.Encoding.BigEndianUnicode.GetString(pData);
+                string temp = global::System.Text.Encoding.BigEndianUnicode.GetString(pData);
                 serviceName = temp.Substring(0, (int)sizeOfData);
                 Logger.Debug("serviceName=" + serviceName);
             }

@@ -13,7 +13,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
     /// MarshalHelper, pushes its arguments in a fixed order, runs one FunctionCode, and returns the
     /// service's result code, or -1 when the call itself fails.
     /// </summary>
-    internal class ServiceNavigation : TVSDisposable, TVServiceAPI.IServiceNavigation
+    internal class ServiceNavigation : TVSDisposable, TVServiceAPI::IServiceNavigation
     {
         /// <summary>
         /// The numeric values are sent to the service as function identifiers, so existing numbers

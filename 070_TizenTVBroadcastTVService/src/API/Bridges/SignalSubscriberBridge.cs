@@ -71,7 +71,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         /// <summary>
         /// Orders keys by type, then profile, then screen, the order the sorted map relies on.
         /// </summary>
-        private class SignalKey : System.IComparable
+        private class SignalKey : global::System.IComparable
         {
             private SignalType type;
             private Profile profile;

@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {
-    internal class TVSDisposable: System.IDisposable
+    internal class TVSDisposable: global::System.IDisposable
     {
         /// <summary>
         /// Zero marks a trace number not yet assigned; the getter treats it as "assign now".

@@ -1,6 +1,6 @@
 using Tizen.TV.Security.Privilege;
 
-namespace Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core
+namespace Tizen.TV.Broadcast.TVService.Core
 {
     class Privilege
     {
@@ -23,11 +23,11 @@ namespace Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core
             if (Cynara.CynaraInitialize(false) != 0)
             {
                 Logger.Error("Cynara initialization fail");
-                throw new System.Exception("Cynara initialization fail");
+                throw new global::System.Exception("Cynara initialization fail");
             }
 
             // The process's Smack label is read once here and reused for every check.
-            smackLabel = System.IO.File.ReadAllText("/proc/self/attr/current");
+            smackLabel = global::System.IO.File.ReadAllText("/proc/self/attr/current");
             uid = Cynara.GetUid();
             clientSession = "";
         }
@@ -53,12 +53,12 @@ namespace Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core
                 else
                 {
                     Logger.Error("CynaraCheck fail");
-                    throw new System.MethodAccessException("http://tizen.org/privilege/internal/default/platform");
+                    throw new global::System.MethodAccessException("http://tizen.org/privilege/internal/default/platform");
                 }
             }
-            catch (System.ObjectDisposedException ex)
+            catch (global::System.ObjectDisposedException ex)
             {
-                throw new System.Exception("Cynara Initialization Fail", ex);
+                throw new global::System.Exception("Cynara Initialization Fail", ex);
             }
         }
     }

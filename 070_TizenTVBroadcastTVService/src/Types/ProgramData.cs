@@ -1,0 +1,9 @@
+namespace Tizen.TV.Broadcast.TVService.Types
+{
+    public class ProgramData
+    {
+        public enum Tag
+        {
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+
+namespace Tizen.TV.Broadcast.TVService.Types
+{
+    /// <summary>
+    /// One service (channel) of the channel list, as far as its columns were fetched; a column
+    /// that was not fetched keeps its default.
+    /// </summary>
+    public class ServiceData : IDisposable
+    {
+        /// <summary>
+        /// The tags are the column numbers of the channel list (CriteriaHelper.Column).
+        /// </summary>
+        public enum Tag
+        {
+            ChannelType = 1,
+            ServiceId = 12,
+            Major = 13,
+            Minor = 14,
+            OriginalNetworkId = 60,
+            TransportStreamId = 61,
+            ProgramNumber = 62,
+            ServiceName = 87
+        }
+
+        [Tag(Tag.ChannelType)]
+        private ChannelType channelType;
+        [Tag(Tag.ServiceId)]
+        private ulong serviceId;
+        [Tag(Tag.Major)]
+        private int major;
+        [Tag(Tag.Minor)]
+        private int minor;
+        [Tag(Tag.ServiceName)]
+        private string serviceName;
+
+        public ServiceData()
+        {
+        }
+
+        /// <summary>
+        /// A copy of that; null gives an empty service.
+        /// </summary>
+        public ServiceData(ServiceData that)
+        {
+            if (that != null)
+            {
+                channelType = that.channelType;
+                serviceId = that.serviceId;
+                major = that.major;
+                minor = that.minor;
+                serviceName = that.serviceName;
+            }
+        }
+
+        public ChannelType GetChannelType()
+        {
+            return channelType;
+        }
+
+        public ulong GetServiceId()
+        {
+            return serviceId;
+        }
+
+        public int GetMajor()
+        {
+            return major;
+        }
+
+        public int GetMinor()
+        {
+            return minor;
+        }
+
+        public string GetServiceName()
+        {
+            return serviceName;
+        }
+
+        public void SetChannelType(ChannelType value)
+        {
+            channelType = value;
+        }
+
+        public void SetServiceId(ulong value)
+        {
+            serviceId = value;
+        }
+
+        public void SetMajor(int value)
+        {
+            major = value;
+        }
+
+        public void SetMinor(int value)
+        {
+            minor = value;
+        }
+
+        public void SetServiceName(string value)
+        {
+            serviceName = value;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tizen.TV.Broadcast.TVService.Types
+{
+    public class VideoInformation
+    {
+        public enum Tag
+        {
+        }
+    }
+}
