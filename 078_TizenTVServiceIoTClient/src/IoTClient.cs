@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using Tizen.TV.Service.IoT.Client.Json;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System.Linq;
 using System.Globalization;
 
@@ -63,7 +64,7 @@ namespace Tizen.TV.Service.IoT.Client
         {
             lock (Sync) {
                 ClientService.InitClient();
-                ClientService.SubscribeClientEvent(EventCB, System.IntPtr.Zero);
+                ClientService.SubscribeClientEvent(EventCB, global::System.IntPtr.Zero);
             }
         }
         /// <summary>

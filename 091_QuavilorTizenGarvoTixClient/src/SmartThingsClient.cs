@@ -1148,7 +1148,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 {
                     type = EventType.Group;
                 }
-                else if (e.GroupType == GroupType.SubGroup)
+                else if (e.GroupType == GroupType.Subgroup)
                 {
                     type = EventType.Subgroup;
                 }

@@ -1,6 +1,5 @@
-using static FSLogger.ApplicationLogger;
-using FSLogger;
 using Tizen.TV.Broadcast.TVService;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
@@ -24,7 +23,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// <returns>channel string</returns>
         public string ChannelNumberString(Types.ServiceMode serviceMode, Types.ChannelType channelType, int major, int minor)
         {
-            FSLogger.FSLogger.Debug(() => "serviceMode: " + serviceMode + ", channelType: " + channelType + ", major: " + major
+            FSLogger.Debug("serviceMode: " + serviceMode + ", channelType: " + channelType + ", major: " + major
                 + ", minor: " + minor);
 
             //Received channel number is Integer. Integer is converted to string using different method depending upon region. 
@@ -74,7 +73,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 channelString = channelString + channelInfoFactory.Separator() + minor.ToString();
             }
 
-            FSLogger.FSLogger.Debug(() => "channelString: " + channelString);
+            FSLogger.Debug("channelString: " + channelString);
             return channelString;
         }
 
@@ -87,12 +86,12 @@ namespace Tizen.TV.Service.CoBA.Common
             int region;
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.RegionKind, out region);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)region;
-            FSLogger.FSLogger.Debug(() => "reginKind: " + region + ", systemInfoRegion: " + systemInfoRegion);
+            FSLogger.Debug("reginKind: " + region + ", systemInfoRegion: " + systemInfoRegion);
 
             int country;
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CountrySetting, out country);
             SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)country;
-            FSLogger.FSLogger.Debug(() => "country: " + country + ", systemInfoCountry: " + systemInfoCountry);
+            FSLogger.Debug("country: " + country + ", systemInfoCountry: " + systemInfoCountry);
 
             switch (systemInfoRegion)
             {

@@ -1,6 +1,5 @@
-using FSLogger;
 using Tizen.TV.Broadcast.TVService;
-using static FSLogger.ApplicationLogger;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
@@ -12,7 +11,7 @@ namespace Tizen.TV.Service.CoBA.Common
     {
         public override bool CheckValidMinor(int minor)
         {
-            FSLogger.FSLogger.Debug(() => "currentChannelType: " + currentChannelType + ", minor: " + minor);
+            FSLogger.Debug("currentChannelType: " + currentChannelType + ", minor: " + minor);
 
             if(currentChannelType == Types.ChannelType.ATSC_T || currentChannelType == Types.ChannelType.ATSC_C)
             {

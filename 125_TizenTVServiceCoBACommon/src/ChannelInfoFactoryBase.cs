@@ -1,6 +1,5 @@
-using FSLogger;
 using Tizen.TV.Broadcast.TVService;
-using static FSLogger.ApplicationLogger;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
@@ -21,7 +20,7 @@ namespace Tizen.TV.Service.CoBA.Common
         
         public virtual bool CheckValidMinor(int minor)
         {
-            FSLogger.FSLogger.Debug(() => "minor: " + minor);
+            FSLogger.Debug("minor: " + minor);
 
             // Valid minors are 1 to 999; zero or negative minors mean there is no minor part.
             if (minor > 0 && minor < 1000) //NTSC default
@@ -33,7 +32,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public virtual void Reset(Types.ChannelType channelType, int major, int minor)
         {
-            FSLogger.FSLogger.Debug(() => "channelType: " + channelType + ", major: " + major + ", minor: " + minor);
+            FSLogger.Debug("channelType: " + channelType + ", major: " + major + ", minor: " + minor);
 
             currentChannelType = channelType;
             currentMajor = major;

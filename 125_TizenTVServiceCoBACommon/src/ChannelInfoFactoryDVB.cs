@@ -1,6 +1,4 @@
-using FSLogger;
 using Tizen.TV.Broadcast.TVService;
-using static FSLogger.ApplicationLogger;
 
 namespace Tizen.TV.Service.CoBA.Common
 {

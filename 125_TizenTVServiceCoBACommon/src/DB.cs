@@ -93,7 +93,7 @@ namespace Tizen.TV.Service.CoBA.Common{
                 FSLogger.DebugC("Initialize ROOT: %s1", PATH_ROOT);
                 FSLogger.DebugC("Initialize DATA: %s1", PATH_DATA);
                 FSLogger.DebugC("Initialize SHARED TRUSTED: %s1", PATH_SHARED_TRUSTED);
-                System.IO.DirectoryInfo directoryInfo = new System.IO.DirectoryInfo(PATH_DATA);
+                global::System.IO.DirectoryInfo directoryInfo = new global::System.IO.DirectoryInfo(PATH_DATA);
                 // The data folder is created on first run. Any failure here or above is logged
                 // only, and any already assigned paths remain set.
                 if (!directoryInfo.Exists)

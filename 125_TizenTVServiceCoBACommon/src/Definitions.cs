@@ -39,6 +39,7 @@ namespace Tizen.TV.Service.CoBA.Common
         INF,
         CKT,
         EXCEPTION,
+        FATAL,
     }
 
     /// <summary>

@@ -2,8 +2,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using FSLogger;
-using static FSLogger.ApplicationLogger;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
@@ -50,7 +48,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             // The privilege check runs before anything is queued or fetched.
             FSPrivilegeUtil.PrivilegeChecker();
-            FSLogger.FSLogger.Debug(() => "GetPlacementData");
+            FSLogger.Debug("GetPlacementData");
             // The listener is only recorded in a weakly referenced list. Nothing shown here calls
             // OnDataUpdate; the result comes back through the returned task.
             st.AddListener(requestData, listener);
@@ -135,7 +133,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             public void AddListener(FSHttpRequest.RequestData requestData, ICielDataChangedListener listener)
             {
-                FSLogger.FSLogger.Debug(() => "AddListener");
+                FSLogger.Debug("AddListener");
                 NotifyKey notifyKey = new NotifyKey();
                 notifyKey.listener = listener;
                 JObject cielDataKey = new JObject();
@@ -167,7 +165,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
                 catch(Exception e)
                 {
-                    FSLogger.FSLogger.Error(e);
+                    FSLogger.Error(e);
                     return null;
                 }
             }
@@ -179,17 +177,17 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     foreach (KeyValuePair<JObject, string> pair in cielDataCache)
                     {
-                        FSLogger.FSLogger.Debug(() => "Cache: "+((object)pair.Key).ToString());
+                        FSLogger.Debug("Cache: "+((object)pair.Key).ToString());
                         // DeepEquals compares the api, header and parameter strings together.
                         if (JToken.DeepEquals(pair.Key, requestDataObject))
                         {
-                            FSLogger.FSLogger.Error(() => "CielDataCache have cache data");
+                            FSLogger.Error("CielDataCache have cache data");
                             data = pair.Value;
                             return true;
                         }
                     }
                 }
-                FSLogger.FSLogger.Error(() => "CielDataCache don't have cache data");
+                FSLogger.Error("CielDataCache don't have cache data");
                 return false;
             }
 
@@ -199,7 +197,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 if (string.IsNullOrEmpty(result) ==false && result != FSHttpRequest.CoBAHttpStatusCode.BadRequest.ToString()) {
                     lock (cielDataCache)
                     {
-                        FSLogger.FSLogger.Debug(() => "Add in CielDataCache");
+                        FSLogger.Debug("Add in CielDataCache");
                         // Dictionary.Add throws if this same JObject is already a key. The
                         // caller's catch then skips RemoveProgress.
                         cielDataCache.Add(requestDataObject, result);
@@ -208,7 +206,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 else
                 {
                     //Failed to receive data
-                    FSLogger.FSLogger.Error(() => "result is null or BasRequest");
+                    FSLogger.Error("result is null or BasRequest");
                 }
             }
 
@@ -221,7 +219,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         if(JToken.DeepEquals(obj, requestDataObject))
                         {
-                            FSLogger.FSLogger.Error(() => "Request is on progress");
+                            FSLogger.Error("Request is on progress");
                             isProgress = true;
                             break;
                         }
@@ -232,7 +230,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             private void AddProgress(JObject requestDataObject)
             {
-                FSLogger.FSLogger.Debug(() => "AddProgressList");
+                FSLogger.Debug("AddProgressList");
                 lock (progressList)
                 {
                     progressList.Add(requestDataObject);
@@ -241,7 +239,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             private void RemoveProgress(JObject requestDataObject)
             {
-                FSLogger.FSLogger.Debug(() => "RemoveProgressList");
+                FSLogger.Debug("RemoveProgressList");
                 lock(progressList)
                 {
                     progressList.Remove(requestDataObject);
@@ -268,7 +266,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                     if (IsProgress(requestObj))
                     {
-                        FSLogger.FSLogger.Error(() => "Wait...");
+                        FSLogger.Error("Wait...");
                         // Wait for the fetch already running for this key, then read its result
                         // from the cache. If that fetch failed or timed out, return empty.
                         await WaitForRequestDone(requestObj);
@@ -277,7 +275,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         {
                             return result;
                         }
-                        FSLogger.FSLogger.Error(() => "Failed to get GetCielDataCache");
+                        FSLogger.Error("Failed to get GetCielDataCache");
                         return "";
                     }
 
@@ -294,14 +292,14 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
                 catch(Exception e)
                 {
-                    FSLogger.FSLogger.Error(e);
+                    FSLogger.Error(e);
                 }
                 return result;
             }
 
             private async Task WaitForRequestDone(JObject key)
             {
-                FSLogger.FSLogger.Info(() => "WaitForRequestDone");
+                FSLogger.Info("WaitForRequestDone");
                 /*
                  * Wait until Request is done.
                  * Max wait time: 30 seconds
@@ -330,7 +328,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         {
                             return;
                         }
-                        System.Threading.Thread.Sleep(1000);
+                        global::System.Threading.Thread.Sleep(1000);
                     }
                 });
             }

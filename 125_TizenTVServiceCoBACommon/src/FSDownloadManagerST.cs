@@ -691,8 +691,8 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                     return null;
                 }
-                , time: 5000
-                , wait: false);
+                , waitMs: 5000
+                , syncflag: false);
             }
             catch (Exception e)
             {
@@ -1323,7 +1323,7 @@ namespace Tizen.TV.Service.CoBA.Common
             foreach (var item in listRemoved)
             {
                 FSLogger.DebugC("Cancel %s1", item.url.srcUrl);
-                item.listener(FSDLResult.Cancel, item.url);
+                item.listener.Invoke(FSDLResult.Cancel, item.url);
             }
             return true;
         }
@@ -1562,8 +1562,8 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
                 return null;
             }
-            , time: 5000
-            , wait: false);
+            , waitMs: 5000
+            , syncflag: false);
 
             timer.Stop();
         }

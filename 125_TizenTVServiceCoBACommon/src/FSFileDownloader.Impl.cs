@@ -101,7 +101,7 @@ namespace Tizen.TV.Service.CoBA.Common
           // category path.
           if(string.IsNullOrEmpty(url.fullfilename)){
             try{
-              System.IO.DriveInfo drv = new System.IO.DriveInfo(url.category);
+              global::System.IO.DriveInfo drv = new global::System.IO.DriveInfo(url.category);
               double per =(double)drv.AvailableFreeSpace / (double)drv.TotalSize;
               FSLogger.DebugC("Total:%d1, Free:%d2, availableFree:%d3 / per:%f1", drv.TotalSize, drv.TotalFreeSpace, drv.AvailableFreeSpace, per);
 

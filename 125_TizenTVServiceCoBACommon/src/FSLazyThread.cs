@@ -89,7 +89,7 @@ namespace Tizen.TV.Service.CoBA.Common
                             // in another exception is logged as an error rather than as a fatal
                             // exception. Either way the worker keeps running.
                             for (var ee = e; ee != null; ee = ee.InnerException) {
-                                if (ee is System.Threading.ThreadInterruptedException) {
+                                if (ee is global::System.Threading.ThreadInterruptedException) {
                                     fatal = false;
                                     FSLogger.ErrorC("ThreadInterruptedException");
                                     FSLogger.Error(e);

@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 ConnectionManager.ConnectionTypeChanged += OnConnectionTypeChanged;
                 result = true;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -62,7 +62,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 ConnectionManager.ConnectionTypeChanged -= OnConnectionTypeChanged;
                 result = true;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -132,7 +132,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     networkEventRegistered = RegisterNetworkEvent();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -193,7 +193,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         connectionType = connectionInfo.Type;
                         connectionState = connectionInfo.State;
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.Error(e);
                     }
@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 FSLogger.DebugC("CnrrentNetworkStatus flagOnline:%s1, connectionType: %s2, connectionState: %s3", flagOnline?"T":"F",
                     FSLogger.GetEnumName(connectionType), FSLogger.GetEnumName(connectionState));
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -246,7 +246,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 if (connectionInfo.State == ConnectionState.Connected)
                     return true;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -330,16 +330,16 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.InvalidOperationException e) // 이 예외는 WIFI의 신호가 약하거나 아예 없을 경우 발생 됨.
+            catch (global::System.InvalidOperationException e) // 이 예외는 WIFI의 신호가 약하거나 아예 없을 경우 발생 됨.
             {
                 FSLogger.DebugC("InvalidOperationException means no signal: %s1", e.Message);
                 return Status.WifiNoSignal;
             }
-            catch (System.NotSupportedException e)
+            catch (global::System.NotSupportedException e)
             {
                 FSLogger.DebugC("System Not Supported: %s1", e.Message);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -403,7 +403,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 // Any level outside Zero to Four throws, and the catch in WiFiStatus turns that
                 // into WifiNoSignal.
                 default:
-                    throw new System.Exception(string.Format("Invalid  RssiLevel: {0}", rssiLevel));
+                    throw new global::System.Exception(string.Format("Invalid  RssiLevel: {0}", rssiLevel));
             }
         }
     }

@@ -193,7 +193,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// <param name="obj">argment for job</param>
         /// <param name="syncflag">Wait until job finished</param>
         /// <returns>Return value of job</returns>
-        public static System.Object Task(WorkerTask job, System.Object obj = null, bool syncflag = false, int waitMs = 5000)
+        public static global::System.Object Task(WorkerTask job, global::System.Object obj = null, bool syncflag = false, int waitMs = 5000)
         {
             if (needCheckInstance)
             {

@@ -102,7 +102,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// <summary>
         /// Same as Run with force set to false.
         /// </summary>
-        public static bool Run<T>(FunctionCall<T> func, T obj, int timeout, [CallerMemberName] string memberName = "",
+        public static bool Run<T>(FunctionCall<T> func, T obj, int timeout = 5000, [CallerMemberName] string memberName = "",
                                     [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             return Run<T>(func, obj, timeout, false, memberName, sourceFilePath, sourceLineNumber);

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Threading;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Tizen.System;
 
 namespace Tizen.TV.Service.CoBA.Common
 {
@@ -531,10 +530,11 @@ namespace Tizen.TV.Service.CoBA.Common
 
         private long prevtime = 0;
 
-        /// <param name="name">로그에 출력될 함수명 또는 임의의 구분 이름</param>
-        public CheckTime(string name, [CallerMemberName] string memberName = "",
+        /// <param name="name">로그에 출력될 함수명 또는 임의의 구분 이름 (없으면 함수명)</param>
+        public CheckTime(string name = null, [CallerMemberName] string memberName = "",
                                             [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
+            name = name ?? memberName;
             FSPrivilegeUtil.PrivilegeChecker();
 
             this.watch = Stopwatch.StartNew();

@@ -1,4 +1,3 @@
-using FSLogger;
 using System;
 using System.IO;
 using Tizen.TV.Service.CoBA.Common;
@@ -10,7 +9,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Trace output is gated by a marker file that is checked once, in the constructor; creating or
     /// removing the file later has no effect on an existing instance.
     /// </summary>
-    internal class HWLogger : IInternalLogger
+    internal class HWLogger : FSLogger.IInternalLogger
     {
         private bool enable = false;
 
@@ -27,7 +26,7 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
-        public void Print(LogEvent ev)
+        public void Print(FSLogger.LogEvent ev)
         {
             if (!enable)
             {

@@ -52,7 +52,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                 // Waits at most five seconds; on timeout the current cached value is returned
                 // unlocked rather than blocking the caller.
-                System.Threading.Monitor.TryEnter(autolock, TimeSpan.FromMilliseconds(5000), ref TakeLock);
+                global::System.Threading.Monitor.TryEnter(autolock, TimeSpan.FromMilliseconds(5000), ref TakeLock);
                 if (TakeLock == true)
                 {
                     func();

@@ -122,7 +122,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         p = PackageManager.GetPackage(packageId);
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.Error(e);
                     }
@@ -194,7 +194,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Can't read the PackageManagerCache, %s1%s2 : %s3", DB.PATH_DATA, FILENAME_CACHE, e.Message);
             }
@@ -222,7 +222,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         }
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.ErrorC("Can't write the componentCache, %s1%s2 : %s3", DB.PATH_DATA, FILENAME_CACHE, e.Message);
                 }
@@ -277,7 +277,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -336,7 +336,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }

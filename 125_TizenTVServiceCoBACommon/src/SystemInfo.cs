@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             // Every entry under /proc is listed, and only names containing the keywords below are
             // read.
-            string[] filesList = System.IO.Directory.GetFiles ("/proc/", "*");
+            string[] filesList = global::System.IO.Directory.GetFiles ("/proc/", "*");
 
             foreach (var file in filesList) {
                 // Skipped before the keyword test, because "meminfo" would otherwise match this

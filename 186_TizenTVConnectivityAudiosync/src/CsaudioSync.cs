@@ -170,18 +170,18 @@ namespace Tizen.TV.Connectivity.Audiosync
             /// Cdecl must match the native callback signature, or the stack is unbalanced when the
             /// library calls back.
             /// </summary>
-            [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.UnmanagedFunctionPointer(global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             internal delegate void audiosync_rx_recv_callback(
-                    System.IntPtr message,
-                    System.Int32 length,
+                    global::System.IntPtr message,
+                    global::System.Int32 length,
                     ulong val);
-            [System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern void set_audio_receivingcb(audiosync_rx_recv_callback cb);
-            [System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern int start_audiodata_receiving(int packet_type);
-            [System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern int stop_audiodata_receiving();
-            [System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library_audiosync, CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern int audiosync_rx_is_running();
         }
     }

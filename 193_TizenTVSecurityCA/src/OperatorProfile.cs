@@ -230,7 +230,7 @@ namespace Tizen.TV.Security.CA
                     profileData.profileType = (OPProfileType)c_profile_data[i].profileType;
                     // The name is UTF-16 and read with an explicit length, unlike the ANSI,
                     // null-terminated paths below.
-                    profileData.name = Marshal.PtrToStringUni((System.IntPtr)c_profile_data[i].name, c_profile_data[i].name_length);
+                    profileData.name = Marshal.PtrToStringUni((global::System.IntPtr)c_profile_data[i].name, c_profile_data[i].name_length);
                     profileData.supportedAntennaModes = new List<AntennaMode>();
                     // Only the first numberOfSupportedAntennaModes items of the native array are
                     // meaningful.

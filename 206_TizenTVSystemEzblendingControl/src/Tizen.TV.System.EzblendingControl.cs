@@ -129,7 +129,7 @@ namespace Tizen.TV.System.EzblendingControl
                         // array. The band is the marks' Y span plus half of it on each side, in
                         // array units. Example: Y 200 and 300 with scaleRatio 2 give 100..150 and
                         // span 50, so the limits are 75..175.
-                        if (marks.Count > 1 && ImageStyle == ImageStyle.Horizontal && arrayWidth < arrayHeight)
+                        if (marks.Count > 1 && ImageStyle == ImageStyle.Landscape && arrayWidth < arrayHeight)
                         {
                             double top = marks.Min(m => m.Y) / scaleRatio;
                             double bottom = marks.Max(m => m.Y) / scaleRatio;
@@ -249,7 +249,7 @@ namespace Tizen.TV.System.EzblendingControl
                 int width = xList[i + 9] - xList[i];
                 // The minimum width is 1% of the array, integer-divided; e.g. a width of 640 needs
                 // more than 6. Horizontal style measures against width, otherwise against height.
-                bool wideEnough = isPattern && (ImageStyle == ImageStyle.Horizontal ? width > arrayWidth / 100 : width > arrayHeight / 100);
+                bool wideEnough = isPattern && (ImageStyle == ImageStyle.Landscape ? width > arrayWidth / 100 : width > arrayHeight / 100);
                 if (!wideEnough)
                 {
                     continue;
@@ -290,7 +290,7 @@ namespace Tizen.TV.System.EzblendingControl
                 }
 
                 int height = edges[i + 9] - edges[i];
-                bool tallEnough = isPattern && (ImageStyle == ImageStyle.Horizontal ? height > arrayWidth / 100 : height > arrayHeight / 100);
+                bool tallEnough = isPattern && (ImageStyle == ImageStyle.Landscape ? height > arrayWidth / 100 : height > arrayHeight / 100);
                 if (!tallEnough)
                 {
                     continue;
@@ -335,7 +335,7 @@ namespace Tizen.TV.System.EzblendingControl
             int value8 = GreenArray[(p8 + p9) / 2, hor];
             // The margin is 0.5% of the scaled image side; e.g. 1920 / 2 * 0.005 = 4.8, truncated
             // to 4.
-            int margin = ImageStyle == ImageStyle.Horizontal ? (int)(ImageWidth / scaleRatio * 0.005) : (int)(ImageHeight / scaleRatio * 0.005);
+            int margin = ImageStyle == ImageStyle.Landscape ? (int)(ImageWidth / scaleRatio * 0.005) : (int)(ImageHeight / scaleRatio * 0.005);
             if (value0 > value3 + margin && value2 > value3 + margin && value4 > value3 + margin && value4 > value5 + margin && value6 > value5 + margin && value8 > value5 + margin)
             {
                 return FoundMark(p0, p1, p2, p3, p4, p5, p6, p7, p8, p9);
@@ -352,7 +352,7 @@ namespace Tizen.TV.System.EzblendingControl
             int value5 = GreenArray[ver, (p5 + p6) / 2];
             int value6 = GreenArray[ver, (p6 + p7) / 2];
             int value8 = GreenArray[ver, (p8 + p9) / 2];
-            int margin = ImageStyle == ImageStyle.Horizontal ? (int)(ImageWidth / scaleRatio * 0.005) : (int)(ImageHeight / scaleRatio * 0.005);
+            int margin = ImageStyle == ImageStyle.Landscape ? (int)(ImageWidth / scaleRatio * 0.005) : (int)(ImageHeight / scaleRatio * 0.005);
             if (value0 > value3 + margin && value2 > value3 + margin && value4 > value3 + margin && value4 > value5 + margin && value6 > value5 + margin && value8 > value5 + margin)
             {
                 return FoundMark(p0, p1, p2, p3, p4, p5, p6, p7, p8, p9);

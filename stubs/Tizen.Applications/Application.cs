@@ -77,6 +77,11 @@ namespace Tizen.Applications
             DeviceOrientationChanged?.Invoke(this, e);
         }
 
+        /// <summary>Called on the main loop just before OnCreate (UI apps run OnPreCreate there).</summary>
+        internal virtual void BeforeCreate()
+        {
+        }
+
         /// <summary>Called on the main loop after the first app control is handled (UI apps resume there).</summary>
         protected virtual void OnFirstAppControlHandled()
         {
@@ -107,6 +112,7 @@ namespace Tizen.Applications
             quitAction = end;
             loop.Post(() =>
             {
+                BeforeCreate();
                 OnCreate();
                 DeliverAppControl(Host.LaunchOperation, Host.LaunchExtraData);
                 OnFirstAppControlHandled();

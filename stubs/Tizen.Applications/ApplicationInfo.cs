@@ -188,6 +188,13 @@ namespace Tizen.Applications
         }
 
         /// <summary>The running program, and each app whose settings give it a pid that is alive (or a word: 1, true).</summary>
+        /// <summary>The recently used apps, most recent first: setting apps.recent=id,id,...</summary>
+        public static IEnumerable<RecentApplicationInfo> GetRecentApplications()
+        {
+            return (Host.Setting("apps.recent") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                .Select(id => new RecentApplicationInfo(id)).ToList();
+        }
+
         public static bool IsRunning(string applicationId)
         {
             if (applicationId == Host.AppId)
@@ -234,6 +241,33 @@ namespace Tizen.Applications
 
         public bool IsTerminated => !ApplicationManager.IsRunning(ApplicationId);
 
+        public enum AppState
+        {
+            Undefined = 0,
+            Foreground,
+            Background,
+            Service,
+            Terminated,
+        }
+
+        /// <summary>Setting app.&lt;id&gt;.state (foreground, background, service); else the running program is in the foreground, other apps in the background.</summary>
+        public AppState State
+        {
+            get
+            {
+                if (IsTerminated)
+                {
+                    return AppState.Terminated;
+                }
+                string state = Host.Setting("app." + ApplicationId + ".state");
+                if (state != null && Enum.TryParse<AppState>(state, true, out var s))
+                {
+                    return s;
+                }
+                return ApplicationId == Host.AppId ? AppState.Foreground : AppState.Background;
+            }
+        }
+
         public void Terminate()
         {
             Host.Print("terminate", ApplicationId);
@@ -269,6 +303,9 @@ namespace Tizen.Applications
         public bool IsSystemPackage => false;
 
         public bool IsPreloaded => true;
+
+        /// <summary>Setting package.&lt;id&gt;.privileges=&lt;privilege&gt;,...</summary>
+        public IEnumerable<string> Privileges => (Host.Setting("package." + Id + ".privileges") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
 
         public IEnumerable<ApplicationInfo> GetApplications()
         {

@@ -1,5 +1,6 @@
 // Stand-in for the platform's message ports: a message sent prints; a message from the launcher's
-// `message <port> key=value ...` command reaches the local port listening under that name.
+// `message <port> key=value ...` command reaches the local port listening under that name, from
+// the launcher's caller app (`key[]=a,b,c` puts a string array under the key).
 using System;
 using System.Collections.Generic;
 using StubHost;
@@ -84,11 +85,27 @@ namespace Tizen.Applications.Messages
             var bundle = new Bundle();
             foreach (var pair in pairs)
             {
-                bundle.SetItem(pair.Key, pair.Value);
+                // key[]=a,b,c gives the key a string array.
+                if (pair.Key.EndsWith("[]", StringComparison.Ordinal))
+                {
+                    bundle.SetItem(pair.Key.Substring(0, pair.Key.Length - 2), pair.Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
+                }
+                else
+                {
+                    bundle.SetItem(pair.Key, pair.Value);
+                }
             }
             if (!Deliver(portName, bundle, Host.CallerAppId, "launcher"))
             {
                 Console.Error.WriteLine("launcher: no local port listens as " + portName);
+            }
+        }
+
+        internal static bool IsListening(string portName)
+        {
+            lock (listening)
+            {
+                return listening.Exists(p => p.PortName == portName);
             }
         }
 

@@ -62,27 +62,40 @@ namespace Tizen.NUI.BaseComponents
 
         internal void EmitFocusLost() => FocusLost?.Invoke(this, EventArgs.Empty);
 
-        /// <summary>Tells the view and its subtree that they came onto, or left, the window.</summary>
+        /// <summary>
+        /// Tells the view and its subtree that they came onto, or left, the window: the whole
+        /// subtree is on (or off) the window first, then each view hears it, parents first.
+        /// </summary>
         internal void ConnectToWindow(bool on)
+        {
+            var changed = new System.Collections.Generic.List<View>();
+            MarkOnWindow(on, changed);
+            foreach (var view in changed)
+            {
+                if (on)
+                {
+                    view.AddedToWindow?.Invoke(view, EventArgs.Empty);
+                    view.RequestRelayout();
+                }
+                else
+                {
+                    FocusManager.Instance.ViewLeftWindow(view);
+                    view.RemovedFromWindow?.Invoke(view, EventArgs.Empty);
+                }
+            }
+        }
+
+        void MarkOnWindow(bool on, System.Collections.Generic.List<View> changed)
         {
             if (onWindow == on)
             {
                 return;
             }
             onWindow = on;
-            if (on)
-            {
-                AddedToWindow?.Invoke(this, EventArgs.Empty);
-                RequestRelayout();
-            }
-            else
-            {
-                FocusManager.Instance.ViewLeftWindow(this);
-                RemovedFromWindow?.Invoke(this, EventArgs.Empty);
-            }
+            changed.Add(this);
             foreach (var child in children.ToArray())
             {
-                child.ConnectToWindow(on);
+                child.MarkOnWindow(on, changed);
             }
         }
 

@@ -82,6 +82,9 @@ namespace Tizen.NUI.BaseComponents
         public float CornerRadius { get; set; }
         public ClippingModeType ClippingMode { get; set; }
 
+        public HorizontalAlignmentType CellHorizontalAlignment { get; set; }
+        public VerticalAlignmentType CellVerticalAlignment { get; set; }
+
         public ResizePolicyType WidthResizePolicy { get; set; } = ResizePolicyType.Fixed;
         public ResizePolicyType HeightResizePolicy { get; set; } = ResizePolicyType.Fixed;
         public Vector3 SizeModeFactor { get; set; } = new Vector3(1, 1, 1);

@@ -1,4 +1,5 @@
-// Stand-in for the UI toolkit's handle base: disposing once, with the type of disposal.
+// Stand-in for the UI toolkit's handle base: disposing once, with the type of disposal; a handle
+// tests true (if (view) ...) while it exists and is not disposed.
 using System;
 using Tizen.NUI.Binding;
 
@@ -17,6 +18,13 @@ namespace Tizen.NUI
         public bool Disposed => disposed;
 
         public bool HasBody() => !disposed;
+
+        /// <summary>A handle tests true while it is there and not disposed.</summary>
+        public static bool operator true(BaseHandle handle) => handle is not null && !handle.disposed;
+
+        public static bool operator false(BaseHandle handle) => handle is null || handle.disposed;
+
+        public static bool operator !(BaseHandle handle) => handle is null || handle.disposed;
 
         public void Dispose()
         {

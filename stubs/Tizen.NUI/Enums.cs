@@ -27,6 +27,20 @@ namespace Tizen.NUI
         Bottom,
     }
 
+    public enum HorizontalAlignmentType
+    {
+        Left,
+        Center,
+        Right,
+    }
+
+    public enum VerticalAlignmentType
+    {
+        Top,
+        Center,
+        Bottom,
+    }
+
     public enum ClippingModeType
     {
         Disabled,

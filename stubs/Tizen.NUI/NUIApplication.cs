@@ -1,5 +1,5 @@
 // Stand-in for the UI toolkit's application: the app lifecycle of Tizen.Applications with the
-// default window; OnResume follows the first app control, OnPause comes before OnTerminate. While
+// default window; OnPreCreate comes before OnCreate, OnResume follows the first app control, OnPause comes before OnTerminate. While
 // it runs, the launcher's `key` goes to the window and `dump` prints the window's view tree.
 using System;
 using StubHost;
@@ -44,6 +44,13 @@ namespace Tizen.NUI
         public Window Window => Window.Instance;
 
         public static Window GetDefaultWindow() => Window.Instance;
+
+        /// <summary>Runs before OnCreate, once the window exists.</summary>
+        protected virtual void OnPreCreate()
+        {
+        }
+
+        internal override void BeforeCreate() => OnPreCreate();
 
         protected virtual void OnResume()
         {

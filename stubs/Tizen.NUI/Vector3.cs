@@ -14,6 +14,10 @@ namespace Tizen.NUI
             Z = z;
         }
 
+        public static Vector3 XAxis => new Vector3(1, 0, 0);
+        public static Vector3 YAxis => new Vector3(0, 1, 0);
+        public static Vector3 ZAxis => new Vector3(0, 0, 1);
+
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }

@@ -1,6 +1,7 @@
 // Stand-in for the UI toolkit's window: the one default window (1920x1080) with its stack of
 // layers, background colour, transparency and opaque state, auxiliary hints, orientations, and its
-// events. Raise and Lower print `window: raise` / `window: lower`. Keys from the launcher's
+// events. Raise, Lower and Activate print `window: raise` / `window: lower` / `window: activate`;
+// a window that does not accept the focus (SetAcceptFocus(false)) gets no keys. Keys from the launcher's
 // `key <Name>` go Down then Up to the focused view and its parents, then, unless consumed, to
 // Window.KeyEvent, and an arrow key Down then moves the focus. `dump` prints the window's tree.
 using System;
@@ -147,6 +148,9 @@ namespace Tizen.NUI
 
         public void Lower() => Host.Print("window", "lower");
 
+        /// <summary>Raises the window and gives it the focus.</summary>
+        public void Activate() => Host.Print("window", "activate");
+
         public void Show() => visible = true;
 
         public void Hide() => visible = false;
@@ -221,6 +225,11 @@ namespace Tizen.NUI
         /// <summary>A remote key, Down then Up, as the platform delivers it.</summary>
         internal void DeliverKey(string keyName)
         {
+            // A window that does not accept the focus gets no keys.
+            if (!AcceptsFocus)
+            {
+                return;
+            }
             foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
             {
                 var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds);

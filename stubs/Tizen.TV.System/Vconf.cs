@@ -16,6 +16,11 @@ namespace Tizen.TV.System
         public IntPtr keyname;
         public int type;
         public IntPtr value;
+
+        /// <summary>The value union as the platform's node names its members.</summary>
+        public int intValue => (int)(long)value;
+        public int boolValue => (int)(long)value;
+        public IntPtr strValue => value;
     }
 
     public static class Vconf

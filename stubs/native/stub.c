@@ -235,3 +235,384 @@ int TCIPCConnection_Call(const char *iface, const char *method, int code, const 
 }
 
 void TCIPCConnection_FreeReply(void *reply) { free(reply); }
+
+/* GLib's list walk (027's VA policy lists): a GList node is { data, next, prev }. */
+typedef struct stub_glist { void *data; struct stub_glist *next, *prev; } stub_glist;
+
+int g_list_length(stub_glist *list) { int n = 0; for (; list; list = list->next) n++; return n; }
+stub_glist *g_list_nth(stub_glist *list, int n) { while (list && n-- > 0) list = list->next; return list; }
+
+/* The signage player's storage API (040's EPStorageAPI): the attached USB storage devices come from
+   the run's settings usb.<n>.mount (its mount path), usb.<n>.name, usb.<n>.id (default usb<n>),
+   usb.<n>.partition (default 1), as the USB stand-in reads them. */
+typedef struct ep_usb { char name[256], id[64], path[1024]; int partition; } ep_usb;
+typedef struct ep_usb_list { int count, cursor; ep_usb usb[16]; } ep_usb_list;
+
+static int ep_usb_read(int n, ep_usb *usb)
+{
+    char key[64], *v;
+    snprintf(key, sizeof key, "usb.%d.mount", n);
+    if (!(v = setting(key))) return 0;
+    memset(usb, 0, sizeof *usb);
+    snprintf(usb->path, sizeof usb->path, "%s", v); free(v);
+    snprintf(key, sizeof key, "usb.%d.name", n);
+    if ((v = setting(key))) { snprintf(usb->name, sizeof usb->name, "%s", v); free(v); } else snprintf(usb->name, sizeof usb->name, "USB%d", n);
+    snprintf(key, sizeof key, "usb.%d.id", n);
+    if ((v = setting(key))) { snprintf(usb->id, sizeof usb->id, "%s", v); free(v); } else snprintf(usb->id, sizeof usb->id, "usb%d", n);
+    snprintf(key, sizeof key, "usb.%d.partition", n);
+    usb->partition = 1;
+    if ((v = setting(key))) { usb->partition = atoi(v); free(v); }
+    return 1;
+}
+
+static ep_usb_list *ep_usb_all(void)
+{
+    ep_usb_list *list = calloc(1, sizeof *list);
+    for (int n = 0; n < 16; n++)
+        if (ep_usb_read(n, &list->usb[list->count])) list->count++;
+    return list;
+}
+
+/* The device whose id or mount path matches (by_id: 1 for ids), copied into usb; 0 when none. */
+static int ep_usb_find(const char *key, int by_id, ep_usb *usb)
+{
+    ep_usb_list *list = ep_usb_all();
+    int found = 0;
+    for (int i = 0; i < list->count && !found; i++)
+        if (key && strcmp(by_id ? list->usb[i].id : list->usb[i].path, key) == 0) { *usb = list->usb[i]; found = 1; }
+    free(list);
+    return found;
+}
+
+int ep_storage_api_support(void) { return 1; }
+unsigned int ep_storage_get_usb_count(void) { ep_usb_list *l = ep_usb_all(); int n = l->count; free(l); return (unsigned int)n; }
+int ep_storage_is_usb_ready(void) { return ep_storage_get_usb_count() > 0; }
+ep_usb_list *ep_storage_get_usb_list(void) { return ep_usb_all(); }
+ep_usb *ep_storage_get_usb_info_first(ep_usb_list *l) { if (!l) return NULL; l->cursor = 0; return l->count > 0 ? &l->usb[0] : NULL; }
+ep_usb *ep_storage_get_usb_info_next(ep_usb_list *l) { if (!l || l->cursor + 1 >= l->count) return NULL; return &l->usb[++l->cursor]; }
+void ep_storage_destroy_usb_list(ep_usb_list **l) { if (l) { free(*l); *l = NULL; } }
+const char *ep_storage_get_usb_name(ep_usb *usb) { return usb ? usb->name : NULL; }
+const char *ep_storage_get_usb_id(ep_usb *usb) { return usb ? usb->id : NULL; }
+const char *ep_storage_get_usb_path(ep_usb *usb) { return usb ? usb->path : NULL; }
+int ep_storage_get_usb_partition_id(ep_usb *usb) { return usb ? usb->partition : 0; }
+ep_usb *ep_storage_get_usb_by_path(const char *path) { ep_usb u, *r = NULL; if (ep_usb_find(path, 0, &u)) { r = malloc(sizeof u); *r = u; } return r; }
+void ep_storage_destroy_usb(ep_usb **usb) { if (usb) { free(*usb); *usb = NULL; } }
+char *ep_storage_get_path_by_usb_id(const char *id) { ep_usb u; return ep_usb_find(id, 1, &u) ? strdup(u.path) : NULL; }
+char *ep_storage_get_usb_id_by_path(const char *path) { ep_usb u; return ep_usb_find(path, 0, &u) ? strdup(u.id) : NULL; }
+
+/* The sound bar bridge (082's ExternalSpeaker): keeps the sound mode (starts at Standard, 100),
+   the woofer level (starts at Zero, 12) and the 7-band equalizer (starts flat, 6); no sound bar is
+   connected and the mode list is empty. */
+static int ssc_mode = 100, ssc_woofer = 12, ssc_eq[7] = { 6, 6, 6, 6, 6, 6, 6 };
+
+int GetMode(void) { return ssc_mode; }
+int SetMode(int mode) { ssc_mode = mode; return 0; }
+int GetWooferLevel(void) { return ssc_woofer; }
+int SetWooferLevel(int level) { ssc_woofer = level; return 0; }
+void SetEqualizerLevel(const int *levels, int length) { for (int i = 0; i < length && i < 7; i++) ssc_eq[i] = levels[i]; }
+void GetEqualizerLevel(int **levels, int *length)
+{
+    int n = *length < 7 ? *length : 7;
+    for (int i = 0; i < n; i++) (*levels)[i] = ssc_eq[i];
+    *length = n;
+}
+void GetModeList(int **modes, int *length) { *length = 0; }
+
+/* The broadcast app helper (124's BroadcastAppUtil): a navigation mode info is { category,
+   parameter, sort }, freed with CMemoryFree; the current one is kept per antenna and service mode
+   (a copy goes out). */
+typedef struct cc_nav { int category; unsigned long long param; int sort; } cc_nav;
+static struct { int antenna, service, used; cc_nav nav; } cc_current[8];
+
+cc_nav *CCNavigationModeInfo_e_ull_e(int category, unsigned long long param, int sort)
+{
+    cc_nav *nav = malloc(sizeof *nav);
+    nav->category = category; nav->param = param; nav->sort = sort;
+    return nav;
+}
+cc_nav *CCNavigationModeInfo_E_cptrptr_i_E(int category, const char **list, int len, int sort) { return CCNavigationModeInfo_e_ull_e(category, (unsigned long long)len, sort); }
+int CGetCategory(cc_nav *nav) { return nav ? nav->category : -1; }
+void CMemoryFree(void *ptr) { free(ptr); }
+int CSetCurrentCategory(int antenna, int service, cc_nav *nav)
+{
+    if (!nav) return 0;
+    for (int i = 0; i < 8; i++)
+        if (!cc_current[i].used || (cc_current[i].antenna == antenna && cc_current[i].service == service)) {
+            cc_current[i].antenna = antenna; cc_current[i].service = service; cc_current[i].used = 1; cc_current[i].nav = *nav;
+            return 1;
+        }
+    return 0;
+}
+cc_nav *CGetCurrentCategory(int antenna, int service)
+{
+    for (int i = 0; i < 8; i++)
+        if (cc_current[i].used && cc_current[i].antenna == antenna && cc_current[i].service == service)
+            return CCNavigationModeInfo_e_ull_e(cc_current[i].nav.category, cc_current[i].nav.param, cc_current[i].nav.sort);
+    return NULL;
+}
+
+/* The audio sync receiver (186's CSaudioSync): reception runs between start (packet type 1 or 2)
+   and stop; no packets arrive on this machine. */
+typedef void (*audiosync_cb)(void *message, int length, unsigned long long val);
+static audiosync_cb audiosync_receiver;
+static int audiosync_running;
+
+void set_audio_receivingcb(audiosync_cb cb) { audiosync_receiver = cb; }
+int start_audiodata_receiving(int packet_type) { if (packet_type != 1 && packet_type != 2) return 0; audiosync_running = 1; return 1; }
+int stop_audiodata_receiving(void) { audiosync_running = 0; return 1; }
+int audiosync_rx_is_running(void) { return audiosync_running; }
+
+/* The voice assistant policy (027's CSVAPolicy): the device gives no policy list. (By hand: the
+   part's declarations carry a comment that gen_stubs.py does not read past.) */
+int get_VA_settings_policy_wrapper(void **list) { *list = NULL; return 0; }
+int get_VA_oobe_policy_wrapper(void **list) { *list = NULL; return 0; }
+
+/* The media content service's filters (081's interop): a filter keeps its condition, order
+   keyword, order and collation; the getters hand out copies that the caller frees. */
+typedef struct media_filter { char *condition, *keyword; int order, collation; } media_filter;
+
+int media_filter_create(media_filter **filter) { *filter = calloc(1, sizeof **filter); return 0; }
+int media_filter_destroy(media_filter *f) { if (f) { free(f->condition); free(f->keyword); free(f); } return 0; }
+int media_filter_set_condition(media_filter *f, const char *condition, int collation)
+{
+    if (!f) return -1;
+    free(f->condition); f->condition = condition ? strdup(condition) : NULL; f->collation = collation;
+    return 0;
+}
+int media_filter_set_order(media_filter *f, int order, const char *keyword, int collation)
+{
+    if (!f) return -1;
+    free(f->keyword); f->keyword = keyword ? strdup(keyword) : NULL; f->order = order; f->collation = collation;
+    return 0;
+}
+int media_filter_get_condition(media_filter *f, char **condition, int *collation)
+{
+    if (!f) return -1;
+    *condition = f->condition ? strdup(f->condition) : NULL; *collation = f->collation;
+    return 0;
+}
+int media_filter_get_order(media_filter *f, int *order, char **keyword, int *collation)
+{
+    if (!f) return -1;
+    *order = f->order; *keyword = f->keyword ? strdup(f->keyword) : NULL; *collation = f->collation;
+    return 0;
+}
+
+/* The IoT hub service's client library (078's SES client): connected when the setting
+   iot.connected is 1; the home model (client info) is the JSON file that iot.clientinfo names; the
+   account is iot.ssouid. A subscriber that connects gets the connection event at once. */
+typedef void (*ses_event_cb)(const char *details, void *user_data);
+static ses_event_cb ses_subscriber;
+
+static int ses_connected(void)
+{
+    char *v = setting("iot.connected");
+    int on = v && strcmp(v, "1") == 0;
+    free(v);
+    return on;
+}
+
+int ses_client_subscribe_event(ses_event_cb cb, void *user_data)
+{
+    ses_subscriber = cb;
+    if (cb && ses_connected())
+        cb("{\"ClientEvent\":{\"Type\":\"ConnectionStatusChanged\",\"Description\":\"Connected\"}}", user_data);
+    return 0;
+}
+int ses_client_unsubscribe_event(ses_event_cb cb) { if (ses_subscriber == cb) ses_subscriber = NULL; return 0; }
+int ses_client_get_connection_status(int *connected) { *connected = ses_connected(); return 0; }
+int ses_client_get_client_status(int *status) { *status = ses_connected() ? 3 : 0; return 0; }
+int ses_client_get_sso_uid(char **uid) { *uid = setting("iot.ssouid"); return 0; }
+int ses_client_get_client_info(char **info)
+{
+    char *file = setting("iot.clientinfo");
+    FILE *f = file ? fopen(file, "rb") : NULL;
+    free(file);
+    *info = NULL;
+    if (!f) return 0;
+    fseek(f, 0, SEEK_END);
+    long size = ftell(f);
+    fseek(f, 0, SEEK_SET);
+    *info = calloc(1, (size_t)size + 1);
+    if (fread(*info, 1, (size_t)size, f) != (size_t)size) (*info)[0] = 0;
+    fclose(f);
+    return 0;
+}
+
+/* The SmartThings client library (091's GarvoTix client). Connecting succeeds; the connection
+   callback comes from a thread of its own a moment later (status 1, connected). The account is the
+   setting garvotix.user (signed in when set). The cloud's devices, groups and scenes are read from
+   the settings when the client connects; fields split by '|', lists by ',':
+     garvotix.device.<n>=<id>|<name>|<nick>|<types>|<resource uris>|<1 online, 0 not>|<group id>
+     garvotix.group.<n>=<id>|<name>|<device ids>|<parent group id, empty for a group>
+     garvotix.scene.<n>=<id>|<value>
+   A device detail, group or scene is read by the keys of 091's DeviceDetailKeys, GroupKeys and
+   SceneKeys; strings go out as copies, string arrays stay the library's. */
+#define GT_MAX 16
+typedef struct gt_rec { char *buf; char *f[8]; int nf; char *list[2][GT_MAX]; int nlist[2]; } gt_rec;
+static gt_rec gt_devices[GT_MAX], gt_groups[GT_MAX], gt_scenes[GT_MAX];
+static int gt_ndevices, gt_ngroups, gt_nscenes;
+static gt_rec *gt_device_handles[GT_MAX], *gt_group_handles[GT_MAX], *gt_scene_handles[GT_MAX];
+static char *gt_subgroup_ids[GT_MAX];
+
+static void gt_split(char *s, char sep, char **out, int *n, int max)
+{
+    *n = 0;
+    if (!s || !*s) return;
+    for (char *p = s; *n < max; ) {
+        out[(*n)++] = p;
+        p = strchr(p, sep);
+        if (!p) break;
+        *p++ = 0;
+    }
+}
+
+static int gt_load_kind(const char *kind, gt_rec *recs, const int *list_fields, int nlists)
+{
+    int count = 0;
+    for (int i = 0; i < GT_MAX; i++) {
+        free(recs[i].buf);
+        memset(&recs[i], 0, sizeof recs[i]);
+    }
+    for (int n = 0; n < GT_MAX; n++) {
+        char key[64];
+        snprintf(key, sizeof key, "garvotix.%s.%d", kind, n);
+        char *v = setting(key);
+        if (!v) continue;
+        gt_rec *r = &recs[count++];
+        r->buf = v;
+        gt_split(v, '|', r->f, &r->nf, 8);
+        for (int l = 0; l < nlists; l++)
+            if (list_fields[l] < r->nf) gt_split(r->f[list_fields[l]], ',', r->list[l], &r->nlist[l], GT_MAX);
+    }
+    return count;
+}
+
+static const char *gt_field(gt_rec *r, int i) { return r && i < r->nf ? r->f[i] : ""; }
+static char *gt_dup(const char *s) { return s && *s ? strdup(s) : NULL; }
+
+typedef void (*gt_connection_cb)(int result, int status, void *user_data);
+static gt_connection_cb gt_connect_cb;
+static void *gt_connect_user_data;
+
+static void *gt_connect_thread(void *arg)
+{
+    usleep(20000);
+    if (gt_connect_cb) gt_connect_cb(0, 1, gt_connect_user_data);
+    return NULL;
+}
+
+int garvotix_client_connect(void **handle, gt_connection_cb cb, void *user_data)
+{
+    static const int device_lists[] = { 3, 4 }, group_lists[] = { 2 };
+    pthread_t t;
+    gt_ndevices = gt_load_kind("device", gt_devices, device_lists, 2);
+    gt_ngroups = gt_load_kind("group", gt_groups, group_lists, 1);
+    gt_nscenes = gt_load_kind("scene", gt_scenes, NULL, 0);
+    *handle = (void *)gt_devices;
+    gt_connect_cb = cb;
+    gt_connect_user_data = user_data;
+    pthread_create(&t, NULL, gt_connect_thread, NULL);
+    pthread_detach(t);
+    return 0;
+}
+int garvotix_client_get_client_state(void *handle, int *state) { *state = handle ? 2 : 0; return 0; }
+int garvotix_client_is_signed_in(void *handle, int *signed_in) { char *u = setting("garvotix.user"); *signed_in = u != NULL; free(u); return 0; }
+int garvotix_client_get_connected_user_id(void *handle, char **user) { *user = setting("garvotix.user"); return 0; }
+
+static gt_rec *gt_find(gt_rec *recs, int n, const char *id)
+{
+    for (int i = 0; i < n; i++)
+        if (id && strcmp(gt_field(&recs[i], 0), id) == 0) return &recs[i];
+    return NULL;
+}
+
+int garvotix_get_device_detail_list(void *handle, gt_rec ***details, int *size)
+{
+    for (int i = 0; i < gt_ndevices; i++) gt_device_handles[i] = &gt_devices[i];
+    *details = gt_device_handles;
+    *size = gt_ndevices;
+    return 0;
+}
+int garvotix_get_device_detail(void *handle, const char *id, gt_rec **detail)
+{
+    *detail = gt_find(gt_devices, gt_ndevices, id);
+    return *detail ? 0 : -1;
+}
+int garvotix_device_detail_get_string(gt_rec *d, int key, char **value)
+{
+    int field = key == 0 ? 0 : key == 1 ? 1 : key == 2 ? 2 : key == 6 ? 6 : -1;
+    *value = field < 0 ? NULL : gt_dup(gt_field(d, field));
+    return 0;
+}
+int garvotix_device_detail_get_int(gt_rec *d, int key, int *value)
+{
+    *value = key == 14 ? strcmp(gt_field(d, 5), "1") == 0 : key == 15 ? d->nlist[1] : 0;
+    return 0;
+}
+int garvotix_device_detail_get_string_array(gt_rec *d, int key, char ***values, unsigned int *length)
+{
+    int l = key == 11 ? 0 : (key == 12 || key == 13) ? 1 : -1;
+    *values = l < 0 ? NULL : d->list[l];
+    *length = l < 0 ? 0 : (unsigned int)d->nlist[l];
+    return 0;
+}
+
+/* Groups of type 1 have no parent; subgroups (type 2) name theirs. */
+static int gt_group_type(gt_rec *g) { return *gt_field(g, 3) ? 2 : 1; }
+
+int garvotix_get_group_list(void *handle, int type, gt_rec ***groups, int *size)
+{
+    int n = 0;
+    for (int i = 0; i < gt_ngroups; i++)
+        if (gt_group_type(&gt_groups[i]) == type) gt_group_handles[n++] = &gt_groups[i];
+    *groups = gt_group_handles;
+    *size = n;
+    return 0;
+}
+int garvotix_get_group(void *handle, const char *id, gt_rec **group)
+{
+    *group = gt_find(gt_groups, gt_ngroups, id);
+    return *group ? 0 : -3;
+}
+int garvotix_group_get_string(gt_rec *g, int key, char **value)
+{
+    *value = key == 0 ? gt_dup(gt_field(g, 0)) : key == 1 ? gt_dup(gt_field(g, 3)) : key == 2 ? gt_dup(gt_field(g, 1))
+           : key == 4 ? setting("garvotix.user") : key == 5 ? strdup(gt_group_type(g) == 1 ? "group" : "subgroup") : NULL;
+    return 0;
+}
+int garvotix_group_get_string_array(gt_rec *g, int key, char ***values, unsigned int *length)
+{
+    int n = 0;
+    if (key == 6) { *values = g->list[0]; *length = (unsigned int)g->nlist[0]; return 0; }
+    if (key == 7)
+        for (int i = 0; i < gt_ngroups; i++)
+            if (strcmp(gt_field(&gt_groups[i], 3), gt_field(g, 0)) == 0) gt_subgroup_ids[n++] = gt_groups[i].f[0];
+    *values = gt_subgroup_ids;
+    *length = (unsigned int)n;
+    return 0;
+}
+
+int garvotix_get_scene_list(void *handle, gt_rec ***scenes, int *size)
+{
+    for (int i = 0; i < gt_nscenes; i++) gt_scene_handles[i] = &gt_scenes[i];
+    *scenes = gt_scene_handles;
+    *size = gt_nscenes;
+    return 0;
+}
+int garvotix_get_scene(void *handle, const char *id, gt_rec **scene)
+{
+    *scene = gt_find(gt_scenes, gt_nscenes, id);
+    return *scene ? 0 : -1;
+}
+int garvotix_scene_get_string(gt_rec *s, int key, char **value) { *value = key <= 1 ? gt_dup(gt_field(s, key)) : NULL; return 0; }
+
+/* Running a scene answers at once with its value as the representation. */
+typedef void (*gt_scene_cb)(int result, const char *scene_id, const char *rep, const char *ocf_error, void *user_data);
+int garvotix_client_do_scene(void *handle, const char *scene_id, gt_scene_cb cb, void *user_data)
+{
+    gt_rec *scene = gt_find(gt_scenes, gt_nscenes, scene_id);
+    if (!scene) return -1;
+    if (cb) cb(0, scene_id, gt_field(scene, 1), "", user_data);
+    return 0;
+}

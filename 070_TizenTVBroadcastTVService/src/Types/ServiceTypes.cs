@@ -6,7 +6,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
     public enum Profile
     {
         Main = 0,
-        LIVETV
+        LIVETV,
+        PROFILE_SINGLE = Main
     }
 
     public enum AntennaMode
@@ -20,7 +21,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
     public enum ServiceMode
     {
         Unknown = 0,
-        ATSC
+        ATSC,
+        TV,
+        Tv = TV
     }
 
     public enum ChannelType
@@ -30,7 +33,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ChannelTypeDtv,
         ChannelTypeCableAtv,
         ChannelTypeCableDtv,
-        ChannelTypeVirtualChannel
+        ChannelTypeVirtualChannel,
+        ATSC_T,
+        ATSC_C
     }
 
     public enum ServiceListType

@@ -5,9 +5,7 @@ using System.IO.Compression;
 
 using Newtonsoft.Json;
 
-using FSUtil.Apps.Installer;
 
-using Tizen.TV.Service.CoBA.Common.Util;
 
 namespace Tizen.TV.Service.CoBA.Common.HttpRequest
 {

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Tizen.TV.Service.CoBA.Common.Util;
-using Tizen.TV.Service.CoBA.Common.Util.Net;
 
 namespace Tizen.TV.Service.CoBA.Common.HttpRequest
 {
@@ -204,7 +202,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         {
             FSLogger.ErrorC("uri: %s1", uri?.Uri?.ToString());
 
-            if (ex is System.Net.WebException    || 
+            if (ex is global::System.Net.WebException    || 
                 ex is InvalidOperationException  || 
                 ex is ArgumentException          || 
                 ex is TaskCanceledException      || 

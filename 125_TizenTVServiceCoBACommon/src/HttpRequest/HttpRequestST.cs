@@ -499,8 +499,8 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                         }
                         result.ResponseData = tmpResponseData;
                         // A 304 without a cached body cannot be answered, so it becomes Error with
-                        // an empty body rather than NoChange.
-                        result.ResultType = (getData == false) ? RequestResultType.Error : RequestResultType.NoChange;
+                        // an empty body rather than NotUpdated.
+                        result.ResultType = (getData == false) ? RequestResultType.Error : RequestResultType.NotUpdated;
                     }
                     break;
                 case HttpStatusCode.Unauthorized:

@@ -179,7 +179,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         /// Every key in the test data must be present in requestData with an exactly equal string
         /// value. Extra request keys are ignored, so an empty object or a null section matches.
         /// </summary>
-        static bool CompareInput(JToken testRawData, System.Collections.Specialized.NameValueCollection requestData)
+        static bool CompareInput(JToken testRawData, global::System.Collections.Specialized.NameValueCollection requestData)
         {
             if (testRawData == null)
                 return true;

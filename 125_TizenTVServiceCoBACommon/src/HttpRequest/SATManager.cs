@@ -75,9 +75,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             {
                 // Outside an application context there is no data folder, so a fixed shared path
                 // is used instead.
-                if (Application.Current != null)
+                if (Tizen.Applications.Application.Current != null)
                 {
-                    tokenPathPre = Application.Current.DirectoryInfo.Data;
+                    tokenPathPre = Tizen.Applications.Application.Current.DirectoryInfo.Data;
                 }
                 else
                 {
@@ -382,9 +382,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ModelId, out modelName);
             inputData.Header = new SortedDictionary<string, string>()
             {
-                { "Package-Name",Application.Current?.ApplicationInfo.ApplicationId },
-                { "Package-Version", PackageManager.GetPackage(Application.Current?.ApplicationInfo.ApplicationId)?.Version },
-                { "Client-OS-Version", Config.system_info.GetString(SystemInfoKeye.SYSTEM_SW_BUILD_DATE) },
+                { "Package-Name",Tizen.Applications.Application.Current?.ApplicationInfo.ApplicationId },
+                { "Package-Version", PackageManager.GetPackage(Tizen.Applications.Application.Current?.ApplicationInfo.ApplicationId)?.Version },
+                { "Client-OS-Version", Tizen.TV.System.Config.system_info.GetString(SystemInfoKeye.SYSTEM_SW_BUILD_DATE) },
                 { "Client-Model", modelName },
                 { "Content-Type",    "application/x-www-form-urlencoded" }
             };

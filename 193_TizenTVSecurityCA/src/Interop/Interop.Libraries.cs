@@ -62,16 +62,16 @@ namespace Tizen.TV.Security.CA.Interop
         /// behind it has to be kept alive for that long.
         /// </summary>
         [DllImport(CAClient, CallingConvention = CallingConvention.Cdecl)]
-        internal static extern System.IntPtr ca_sig_sub_create(System.IntPtr cb);
+        internal static extern global::System.IntPtr ca_sig_sub_create(global::System.IntPtr cb);
 
         [DllImport(CAClient, CallingConvention = CallingConvention.Cdecl)]
-        internal static extern void ca_sig_sub_release(System.IntPtr handle);
+        internal static extern void ca_sig_sub_release(global::System.IntPtr handle);
 
         [DllImport(CAClient, CallingConvention = CallingConvention.Cdecl)]
-        internal static extern bool ca_sig_subscribe(System.IntPtr handle, int type, System.IntPtr prvdata, int profileId, ushort screenId);
+        internal static extern bool ca_sig_subscribe(global::System.IntPtr handle, int type, global::System.IntPtr prvdata, int profileId, ushort screenId);
 
         [DllImport(CAClient, CallingConvention = CallingConvention.Cdecl)]
-        internal static extern bool ca_sig_unsubscribe(System.IntPtr handle, int type, int profileId, ushort screenId);
+        internal static extern bool ca_sig_unsubscribe(global::System.IntPtr handle, int type, int profileId, ushort screenId);
     }
 
     /// <summary>

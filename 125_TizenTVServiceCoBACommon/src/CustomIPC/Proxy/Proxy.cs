@@ -192,7 +192,7 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Proxy
                     Bundle resultbundle;
                     // The reply holds a function id and a result bundle. Only the bundle is
                     // returned.
-                    receivedPacket.ParseParcel(out funcId, out resultbundle);
+                    ParcelUtil.ParseParcel(receivedPacket, out funcId, out resultbundle);
                     receivedPacket.Dispose();
                     return resultbundle;
                 }

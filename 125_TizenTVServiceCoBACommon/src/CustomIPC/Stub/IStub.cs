@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.CoBA.Common.CustomIPC.Stub
         /// <summary>
         /// Server-side counterpart of IProxy. Listen takes a System.Type.
         /// </summary>
-        void Listen(System.Type type);
+        void Listen(global::System.Type type);
         IEnumerable<ServiceBase> GetServices();
     }
 }

@@ -15,46 +15,46 @@ namespace Tizen.TV.Network.P2PLegacy
             switch (error)
             {
                 case P2PLegacyError.InvalidParameter:
-                    throw new System.InvalidOperationException("Invalid Parameter");
+                    throw new global::System.InvalidOperationException("Invalid Parameter");
                 case P2PLegacyError.OutOfMemory:
-                    throw new System.InvalidOperationException("Out Of Memory");
+                    throw new global::System.InvalidOperationException("Out Of Memory");
                 case P2PLegacyError.PermissionDenied:
-                    throw new System.InvalidOperationException("Permission Denied");
+                    throw new global::System.InvalidOperationException("Permission Denied");
                 case P2PLegacyError.NotPermitted:
-                    throw new System.InvalidOperationException("Not Permitted");
+                    throw new global::System.InvalidOperationException("Not Permitted");
                 case P2PLegacyError.ResourceBusy:
-                    throw new System.InvalidOperationException("Resource Busy");
+                    throw new global::System.InvalidOperationException("Resource Busy");
                 case P2PLegacyError.ConnectionTimeOut:
-                    throw new System.InvalidOperationException("Connection TimeOut");
+                    throw new global::System.InvalidOperationException("Connection TimeOut");
                 case P2PLegacyError.Canceled:
-                    throw new System.InvalidOperationException("Canceled");
+                    throw new global::System.InvalidOperationException("Canceled");
                 case P2PLegacyError.NowInProgress:
-                    throw new System.InvalidOperationException("Now In Progress");
+                    throw new global::System.InvalidOperationException("Now In Progress");
                 case P2PLegacyError.NotSupported:
-                    throw new System.InvalidOperationException("Not Supported");
+                    throw new global::System.InvalidOperationException("Not Supported");
                 case P2PLegacyError.NoData:
-                    throw new System.InvalidOperationException("No Data");
+                    throw new global::System.InvalidOperationException("No Data");
                 // NotInitialized is the only code mapped to NotSupportedException. Callers can
                 // therefore tell a missing Initialize call apart from a failed operation, which
                 // always surfaces as InvalidOperationException.
                 case P2PLegacyError.NotInitialized:
-                    throw new System.NotSupportedException("Not Initialized");
+                    throw new global::System.NotSupportedException("Not Initialized");
                 case P2PLegacyError.ErrorInternal:
-                    throw new System.InvalidOperationException("Error Internal");
+                    throw new global::System.InvalidOperationException("Error Internal");
                 case P2PLegacyError.AlreadyDone:
-                    throw new System.InvalidOperationException("Already Done");
+                    throw new global::System.InvalidOperationException("Already Done");
                 case P2PLegacyError.OperationFailed:
-                    throw new System.InvalidOperationException("Operation Failed");
+                    throw new global::System.InvalidOperationException("Operation Failed");
                 case P2PLegacyError.IpAssignmentFailed:
-                    throw new System.InvalidOperationException("Ip Assignment Failed");
+                    throw new global::System.InvalidOperationException("Ip Assignment Failed");
                 case P2PLegacyError.AlreadyRegistered:
-                    throw new System.InvalidOperationException("Already Registered");
+                    throw new global::System.InvalidOperationException("Already Registered");
                 case P2PLegacyError.DBFailed:
-                    throw new System.InvalidOperationException("DB Failed");
+                    throw new global::System.InvalidOperationException("DB Failed");
                 case P2PLegacyError.NotRegistered:
-                    throw new System.InvalidOperationException("Not Registered");
+                    throw new global::System.InvalidOperationException("Not Registered");
                 default:
-                    throw new System.InvalidOperationException("UnhandledException");
+                    throw new global::System.InvalidOperationException("UnhandledException");
             }
         }
     }

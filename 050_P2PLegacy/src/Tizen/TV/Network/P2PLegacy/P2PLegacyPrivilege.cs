@@ -18,7 +18,7 @@ namespace Tizen.TV.Network.P2PLegacy
         {
             // A Cynara session is opened and closed on each call; nothing is kept between checks.
             if (Cynara.CynaraInitialize(false) != 0)
-                throw new System.Exception("Cynara Initialization Fail");
+                throw new global::System.Exception("Cynara Initialization Fail");
             // The process's own SMACK label identifies the app to Cynara.
             string smackLabel = File.ReadAllText("/proc/self/attr/current");
             string userId = Cynara.GetUid();

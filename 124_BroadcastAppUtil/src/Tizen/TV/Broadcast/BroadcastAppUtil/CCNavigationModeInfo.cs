@@ -32,7 +32,7 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
 		/// Creates a new CCNavigationModeInfo object.
 		/// </summary>
 		/// <privilege>http://tizen.org/privilege/internal/default/platform</privilege>
-		public CCNavigationModeInfo(Category eModeIn, System.Collections.Generic.List<string> listParamIn, SortMode eSortIn)
+		public CCNavigationModeInfo(Category eModeIn, global::System.Collections.Generic.List<string> listParamIn, SortMode eSortIn)
 		{
 			privilege.Check();
 			BroadcastAppUtilConnection conn = new BroadcastAppUtilConnection();

@@ -96,7 +96,7 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
 			return CCNavigationModeInfo_e_ull_e(eModeIn, nParamIn, eSortIn);
 		}
 
-		public IntPtr CreateCCNavigationModeInfo(Category eModeIn, System.Collections.Generic.List<string> listParamIn, SortMode eSortIn)
+		public IntPtr CreateCCNavigationModeInfo(Category eModeIn, global::System.Collections.Generic.List<string> listParamIn, SortMode eSortIn)
 		{
 			// The list is copied to an array because the native function takes a string array plus
 			// an explicit length.
@@ -159,7 +159,7 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
 				throw new Exception("Cynara initialization fail");
 			}
 			// The process security label is read once at construction and reused for every check.
-			smackLabel = System.IO.File.ReadAllText("/proc/self/attr/current");
+			smackLabel = global::System.IO.File.ReadAllText("/proc/self/attr/current");
 			uid = Cynara.GetUid();
 			clientSession = "";
 		}
@@ -184,7 +184,7 @@ namespace Tizen.TV.Broadcast.BroadcastAppUtil
 				{
 					// A denial is thrown instead of returned, so callers cannot go on without the
 					// privilege.
-					throw new System.MethodAccessException(platformPrivilege);
+					throw new global::System.MethodAccessException(platformPrivilege);
 				}
 			}
 			catch (ObjectDisposedException e)

@@ -67,7 +67,7 @@ namespace Tizen.TV.Service.Magicinfo.EpCommonApi
         {
             Log.Info(EPCommonDef.LogTag, "Not Supported API");
             int nLength = 256;
-            System.Text.StringBuilder str = new System.Text.StringBuilder("Not Available", nLength);
+            global::System.Text.StringBuilder str = new global::System.Text.StringBuilder("Not Available", nLength);
             return str.ToString();
         }
 

@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.Magicinfo.EpCommonApi
         {
             Log.Info(EPCommonDef.LogTag, "API Not Supported");
              // The capacity is only a size hint; the result is "Not AvailableNot Supported".
-             System.Text.StringBuilder str = new System.Text.StringBuilder("Not Available", 256);
+             global::System.Text.StringBuilder str = new global::System.Text.StringBuilder("Not Available", 256);
              str.Append("Not Supported");
              return str.ToString();
         }
@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.Magicinfo.EpCommonApi
         {
             Log.Info(EPCommonDef.LogTag, "API Not Supported");
             bool ret = true;
-            System.Text.StringBuilder str = new System.Text.StringBuilder("Not Available", 256);
+            global::System.Text.StringBuilder str = new global::System.Text.StringBuilder("Not Available", 256);
             str.Append("Not Supported");
             strPath = str.ToString();
             return ret;
@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.Magicinfo.EpCommonApi
         public static string GetDefaultStoragePath()
         {
             Log.Info(EPCommonDef.LogTag, "API Not Supported");
-            System.Text.StringBuilder str = new System.Text.StringBuilder("Not Available", 256);
+            global::System.Text.StringBuilder str = new global::System.Text.StringBuilder("Not Available", 256);
             str.Append("Not Supported");
             return str.ToString();
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Runtime.InteropServices;
-using Interop;
+using static Interop;
 using PlatformStorageAPI = Interop.EPStorageAPI;
 
 
@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.Magicinfo.EpEventManagerInterface
     {
         public static man_ep_storage_event_e GetEventType(IntPtr event_data)
         {
-            man_ep_storage_event_e nEventType = man_ep_storage_event_e.MAN_EP_STORAGE_EVENT_NONE;
+            man_ep_storage_event_e nEventType = man_ep_storage_event_e.EP_STORAGE_UNKNOWN_EVENT;
 
 	    nEventType = PlatformStorageAPI.ep_storage_get_event_type(event_data);
             return nEventType;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Runtime.InteropServices;
-using Interop;
+using static Interop;
 using Tizen.TV.Security.Privilege;
 using PlatformStorageAPI = Interop.EPStorageAPI;
 

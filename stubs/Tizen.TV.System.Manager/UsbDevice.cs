@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using StubHost;
 
-namespace Tizen.TV.System
+namespace Tizen.TV.System.Manager
 {
     public enum UsbClassE
     {

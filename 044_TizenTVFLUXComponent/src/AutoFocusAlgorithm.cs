@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// How FLUX moves the focus on an arrow key that nobody consumed: each component around the
+    /// focused view that manages its focus (<see cref="IFocusManageable"/>: lists, popups) is asked
+    /// first, innermost first; a component that lets the focus go passes it to the view set as its
+    /// neighbour in that direction, if any; else the focus goes to the nearest focusable view shown
+    /// in that direction (not one the focused view sits in), by the distance along the direction plus CustomWeight percent of the
+    /// distance across it (100 by default).
+    /// </summary>
+    public partial class AutoFocusAlgorithm : FocusManager.ICustomFocusAlgorithm
+    {
+        static AutoFocusAlgorithm instance;
+
+        AutoFocusAlgorithm()
+        {
+        }
+
+        public static AutoFocusAlgorithm Instance => instance ??= new AutoFocusAlgorithm();
+
+        /// <summary>Percent of the distance across the direction added to the distance along it.</summary>
+        public int CustomWeight { get; set; } = 100;
+
+        public View GetNextFocusableView(View current, View proposed, View.FocusDirection direction)
+        {
+            if (current == null)
+            {
+                return proposed;
+            }
+            for (var view = current; view != null; view = view.GetParent() as View)
+            {
+                if (view is IFocusManageable manageable)
+                {
+                    var next = manageable.GetNextFocusableFluxView(current, direction);
+                    if (next != null)
+                    {
+                        return next;
+                    }
+                    var neighbour = Neighbour(view, direction);
+                    if (neighbour != null)
+                    {
+                        return neighbour;
+                    }
+                }
+            }
+            return proposed ?? Nearest(current, direction);
+        }
+
+        static View Neighbour(View view, View.FocusDirection direction)
+        {
+            switch (direction)
+            {
+                case View.FocusDirection.Left: return view.LeftFocusableView;
+                case View.FocusDirection.Right: return view.RightFocusableView;
+                case View.FocusDirection.Up: return view.UpFocusableView;
+                case View.FocusDirection.Down: return view.DownFocusableView;
+                default: return null;
+            }
+        }
+
+        View Nearest(View from, View.FocusDirection direction)
+        {
+            var a = Centre(from);
+            View best = null;
+            float bestScore = float.MaxValue;
+            foreach (var view in Candidates())
+            {
+                if (view == from || IsAncestor(view, from))
+                {
+                    continue;
+                }
+                var b = Centre(view);
+                float dx = b.X - a.X, dy = b.Y - a.Y;
+                float along, across;
+                switch (direction)
+                {
+                    case View.FocusDirection.Left: along = -dx; across = dy; break;
+                    case View.FocusDirection.Right: along = dx; across = dy; break;
+                    case View.FocusDirection.Up: along = -dy; across = dx; break;
+                    case View.FocusDirection.Down: along = dy; across = dx; break;
+                    default: continue;
+                }
+                if (along <= 0)
+                {
+                    continue;
+                }
+                float score = along + Math.Abs(across) * CustomWeight / 100f;
+                if (score < bestScore)
+                {
+                    bestScore = score;
+                    best = view;
+                }
+            }
+            return best;
+        }
+
+        static bool IsAncestor(View view, View of)
+        {
+            for (var v = of.GetParent() as View; v != null; v = v.GetParent() as View)
+            {
+                if (v == view)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static Vector2 Centre(View view)
+        {
+            var p = view.ScreenPosition;
+            var s = view.CurrentSize;
+            return new Vector2(p.X + s.Width / 2, p.Y + s.Height / 2);
+        }
+
+        static IEnumerable<View> Candidates()
+        {
+            var window = Window.Instance;
+            for (uint i = 0; i < window.GetLayerCount(); i++)
+            {
+                var layer = window.GetLayer(i);
+                if (!layer.Visibility)
+                {
+                    continue;
+                }
+                foreach (var view in Walk(layer.Children))
+                {
+                    yield return view;
+                }
+            }
+        }
+
+        static IEnumerable<View> Walk(List<View> views)
+        {
+            foreach (var view in views.ToArray())
+            {
+                if (!view.Visibility)
+                {
+                    continue;
+                }
+                if (view.Focusable && view.Sensitive)
+                {
+                    yield return view;
+                }
+                foreach (var child in Walk(view.Children))
+                {
+                    yield return child;
+                }
+            }
+        }
+    }
+}

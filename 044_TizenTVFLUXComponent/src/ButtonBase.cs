@@ -1,0 +1,60 @@
+using System;
+using Tizen.NUI;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// The base of FLUX buttons: a component that takes the focus and raises Execute on Return,
+    /// with its label text (element "Text") and StateChangedEvent on each change of its state.
+    /// </summary>
+    public partial class ButtonBase : Component
+    {
+        public class StateChangedArgs : EventArgs
+        {
+            public string StateName { get; set; }
+        }
+
+        public ButtonBase() : this(null)
+        {
+        }
+
+        public ButtonBase(string preset) : base(preset)
+        {
+        }
+
+        public event EventHandler<StateChangedArgs> StateChangedEvent;
+
+        /// <summary>The label, where the button has one.</summary>
+        public virtual string Text
+        {
+            get => (GetElement("Text") as TextBox)?.Text ?? "";
+            set
+            {
+                if (GetElement("Text") is TextBox label)
+                {
+                    label.Text = value;
+                }
+            }
+        }
+
+        public string TtsText { get; set; }
+
+        /// <summary>Send the Return key on (to KeyEvent listeners) instead of raising Execute.</summary>
+        public bool SendKeyInsteadExecute { get; set; }
+
+        public override bool OnKey(Key key)
+        {
+            if (SendKeyInsteadExecute)
+            {
+                return false;
+            }
+            return base.OnKey(key);
+        }
+
+        internal override void OnStateChanged(string newState)
+        {
+            base.OnStateChanged(newState);
+            StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = newState });
+        }
+    }
+}

@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// The base of FLUX components and layouts: a FLUX view with layout parameters. UpdateLayout
+    /// sizes its FLUX children by their resize policies (<see cref="LayoutItemParam"/>) against
+    /// its inner area (its size less its padding), places them (a plain component keeps their
+    /// positions; a <see cref="Layout"/> places them by its type), then lays each of them out in
+    /// turn. Layout runs when UpdateLayout is called (adding or removing a child does not relayout).
+    /// </summary>
+    public partial class ComponentBase : FluxView
+    {
+        bool laidOut;
+
+        public ComponentBase()
+        {
+        }
+
+        public FluxLayoutParam LayoutParam { get; set; } = new FluxLayoutParam();
+
+        public object DataContext { get; set; }
+
+        /// <summary>Whether UpdateLayout has run once.</summary>
+        internal bool IsLaidOut => laidOut;
+
+        /// <summary>Adds <paramref name="child"/> before the other children.</summary>
+        public void AddToFirst(View child)
+        {
+            Add(child);
+            child.LowerToBottom();
+        }
+
+        /// <summary>Runs before the layout pass (components refresh what the pass reads).</summary>
+        internal virtual void PreUpdateLayout()
+        {
+        }
+
+        public virtual void UpdateLayout()
+        {
+            if (disposed)
+            {
+                return;
+            }
+            PreUpdateLayout();
+            laidOut = true;
+            Arrange();
+        }
+
+        // ---- the layout pass ----
+
+        internal static float Px(int unit) => DisplayMetrics.Instance.UnitToPixel(unit);
+
+        internal float PaddingLeft => Px(LayoutParam.Padding.Left);
+        internal float PaddingRight => Px(LayoutParam.Padding.Right);
+        internal float PaddingTop => Px(LayoutParam.Padding.Top);
+        internal float PaddingBottom => Px(LayoutParam.Padding.Bottom);
+
+        internal float InnerWidth => Math.Max(0, SizeWidth - PaddingLeft - PaddingRight);
+        internal float InnerHeight => Math.Max(0, SizeHeight - PaddingTop - PaddingBottom);
+
+        /// <summary>The children the layout pass places: FLUX views, shown ones only when <paramref name="shownOnly"/>.</summary>
+        internal virtual IEnumerable<View> LayoutChildren(bool shownOnly)
+            => Children.ToList().Where(c => c is FluxView && (!shownOnly || c.Visibility));
+
+        /// <summary>A plain component sizes its children by their policies and keeps where they are.</summary>
+        internal virtual void Arrange()
+        {
+            foreach (var child in LayoutChildren(false))
+            {
+                SizeChild(child, InnerWidth, InnerHeight, null, null);
+            }
+            LayoutDescendants();
+        }
+
+        internal void LayoutDescendants()
+        {
+            foreach (var child in LayoutChildren(false).OfType<ComponentBase>().ToList())
+            {
+                child.UpdateLayout();
+            }
+        }
+
+        internal static LayoutItemParam ParamOf(View view) => (view as ComponentBase)?.LayoutParam;
+
+        /// <summary>
+        /// The size a child takes on one side: its own (Fixed, Reserved, UseNaturalSize), the
+        /// inner size it fills (FillToParent, Shared across), or its children's extent (FitToChildren).
+        /// </summary>
+        internal static float ChildExtent(View child, bool horizontal, float inner)
+        {
+            var param = ParamOf(child);
+            var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
+            float own = horizontal ? child.SizeWidth : child.SizeHeight;
+            switch (policy)
+            {
+                case ResizePolicyTypes.FillToParent:
+                case ResizePolicyTypes.Shared:
+                case ResizePolicyTypes.SizeRelativeToParent:
+                    if (horizontal && param.ExpandWidthToUIArea)
+                    {
+                        return Window.Instance.WindowSize.Width;
+                    }
+                    return inner;
+                case ResizePolicyTypes.FitToChildren:
+                    return child is ComponentBase component ? component.FitExtent(horizontal) : own;
+                default:
+                    return own;
+            }
+        }
+
+        /// <summary>Sizes <paramref name="child"/> on both sides; a given size overrides its policy on that side.</summary>
+        internal void SizeChild(View child, float innerWidth, float innerHeight, float? width, float? height)
+        {
+            float w = width ?? ChildExtent(child, true, innerWidth);
+            float h = height ?? ChildExtent(child, false, innerHeight);
+            if (child is FluxView flux)
+            {
+                w = Clamp(w, flux.MinimumUnitSize?.Width ?? 0, flux.MaximumUnitSize?.Width ?? 0);
+                h = Clamp(h, flux.MinimumUnitSize?.Height ?? 0, flux.MaximumUnitSize?.Height ?? 0);
+            }
+            if (child.SizeWidth != w || child.SizeHeight != h)
+            {
+                child.Size = new Size(w, h, child.Size.Depth);
+            }
+        }
+
+        static float Clamp(float px, int minUnit, int maxUnit)
+        {
+            if (maxUnit > 0)
+            {
+                px = Math.Min(px, Px(maxUnit));
+            }
+            if (minUnit > 0)
+            {
+                px = Math.Max(px, Px(minUnit));
+            }
+            return px;
+        }
+
+        /// <summary>Places <paramref name="child"/>'s top-left corner at (x, y) inside this view, whatever its parent origin and pivot.</summary>
+        internal void PlaceChild(View child, float x, float y)
+        {
+            var origin = child.ParentOrigin ?? Tizen.NUI.ParentOrigin.TopLeft;
+            float px = x - origin.X * SizeWidth;
+            float py = y - origin.Y * SizeHeight;
+            if (child.PositionUsesPivotPoint)
+            {
+                var pivot = child.PivotPoint ?? Tizen.NUI.PivotPoint.Center;
+                px += pivot.X * child.SizeWidth;
+                py += pivot.Y * child.SizeHeight;
+            }
+            if (child.PositionX != px || child.PositionY != py)
+            {
+                child.Position = new Position(px, py, child.PositionZ);
+            }
+        }
+
+        /// <summary>The size on one side that holds this view's children, with its padding.</summary>
+        internal virtual float FitExtent(bool horizontal)
+        {
+            float extent = 0;
+            foreach (var child in LayoutChildren(true))
+            {
+                float start = horizontal ? child.PositionX : child.PositionY;
+                float size = ChildFitSize(child, horizontal);
+                extent = Math.Max(extent, Math.Max(0, start) + size);
+            }
+            return extent + (horizontal ? PaddingLeft + PaddingRight : PaddingTop + PaddingBottom);
+        }
+
+        /// <summary>A child's size on one side while measuring its parent (children that fill count as 0).</summary>
+        internal static float ChildFitSize(View child, bool horizontal)
+        {
+            var param = ParamOf(child);
+            var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
+            switch (policy)
+            {
+                case ResizePolicyTypes.FillToParent:
+                case ResizePolicyTypes.Shared:
+                case ResizePolicyTypes.SizeRelativeToParent:
+                    return 0;
+                case ResizePolicyTypes.FitToChildren:
+                    return child is ComponentBase component ? component.FitExtent(horizontal) : (horizontal ? child.SizeWidth : child.SizeHeight);
+                default:
+                    return horizontal ? child.SizeWidth : child.SizeHeight;
+            }
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// A FLUX image: the image's URL with how it is scaled into the box, drawn by a toolkit image
+    /// view that fills the box (the dump shows the URL there).
+    /// </summary>
+    public partial class ImageBox : Component
+    {
+        public enum ScaleTypes
+        {
+            FitXY,
+            FitCenter,
+            CenterCrop,
+            Center,
+            FitKeepRatio,
+            Fit = FitKeepRatio,
+        }
+
+        public enum LoadingStatusTypes
+        {
+            Preparing,
+            Ready,
+            Failed,
+        }
+
+        readonly ImageView image = new ImageView
+        {
+            WidthResizePolicy = ResizePolicyType.FillToParent,
+            HeightResizePolicy = ResizePolicyType.FillToParent,
+        };
+
+        public ImageBox() : this((string)null)
+        {
+        }
+
+        public ImageBox(string preset) : base(preset)
+        {
+            base.Add(image);
+        }
+
+        public string ResourceUrl
+        {
+            get => image.ResourceUrl;
+            set => image.ResourceUrl = value ?? "";
+        }
+
+        public ScaleTypes ScaleType { get; set; }
+
+        public bool SynchronousLoading { get; set; }
+
+        public LoadingStatusTypes LoadingStatus => string.IsNullOrEmpty(ResourceUrl) ? LoadingStatusTypes.Preparing : LoadingStatusTypes.Ready;
+
+        public string AlphaMaskUrl { get; set; }
+
+        public bool UseOverlayColor { get; set; }
+
+        public string ThemeOverlayColorChip
+        {
+            get => ThemeColor["OverlayColor"].ColorChip;
+            set => ThemeColor["OverlayColor"].ColorChip = value;
+        }
+
+        public string ThemeOverlayColorPreset
+        {
+            get => ThemeColor["OverlayColor"].ColorPreset;
+            set => ThemeColor["OverlayColor"].ColorPreset = value;
+        }
+
+        /// <summary>The toolkit view that shows the image.</summary>
+        internal ImageView ImageView => image;
+    }
+}

@@ -1,0 +1,48 @@
+using Tizen.NUI;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A FLUX toast: a short message ("Message") shown over the screen; it does not take the focus.</summary>
+    public partial class PopupToast : Component
+    {
+        readonly TextBox message = new TextBox("C_TextBoxMultiLine_01")
+        {
+            Name = "Message",
+            PointSize = Constant.T28,
+            MultiLine = true,
+            HorizontalAlign = HorizontalAlignment.Center,
+            VerticalAlign = VerticalAlignment.Center,
+        };
+
+        public PopupToast() : this("P_PopupToast_01")
+        {
+        }
+
+        public PopupToast(string preset) : base(preset)
+        {
+            EnablePropagateState = false;
+            message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            message.WidthResizePolicy = ResizePolicyType.FillToParent;
+            message.HeightResizePolicy = ResizePolicyType.FillToParent;
+            Add(message);
+            RegisterElement("Message", message);
+        }
+
+        public string MessageText
+        {
+            get => message.Text;
+            set => message.Text = value;
+        }
+
+        public HorizontalAlignment MessageAreaAlignment
+        {
+            get => message.HorizontalAlign;
+            set => message.HorizontalAlign = value;
+        }
+
+        public void ShowWithAppearAnimation() => Show();
+
+        public void HideWithDisappearAnimation() => Hide();
+    }
+}

@@ -1,0 +1,44 @@
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A FLUX text area (<see cref="TextAreaBasicPreset"/> presets): a long text, cut off or scrolling.</summary>
+    public partial class TextArea : Component
+    {
+        public enum ScrollTypes
+        {
+            Line,
+            Page,
+        }
+
+        public TextArea(string preset) : base(preset)
+        {
+        }
+
+        TextAreaBasicPreset AreaPreset => preset as TextAreaBasicPreset;
+
+        public string Text
+        {
+            get => AreaPreset?.Text;
+            set
+            {
+                if (AreaPreset != null)
+                {
+                    AreaPreset.Text = value;
+                }
+            }
+        }
+
+        public ScrollTypes ScrollType
+        {
+            get => AreaPreset?.ScrollType ?? ScrollTypes.Line;
+            set
+            {
+                if (AreaPreset != null)
+                {
+                    AreaPreset.ScrollType = value;
+                }
+            }
+        }
+
+        public void ScrollText(string direction) => AreaPreset?.ScrollText(direction);
+    }
+}

@@ -1,0 +1,177 @@
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// A FLUX text: the text with its size (points), weight, alignment, line mode, overflow option
+    /// and theme text colour, drawn by a toolkit text label that fills the box (the dump shows the
+    /// text there). LineCount is the number of lines the text runs to.
+    /// </summary>
+    public partial class TextBox : Component
+    {
+        /// <summary>The values of <see cref="OverflowOption"/>.</summary>
+        public static class OverflowOptions
+        {
+            public const int Clip = 0;
+            public const int Ellipsis = 1;
+            public const int Wrap = 2;
+            public const int WrapEllipsis = 3;
+            public const int Marquee = 4;
+            public const int MarqueeMulti = 5;
+        }
+
+        /// <summary>The same values under the other names callers use.</summary>
+        public static class Overflows
+        {
+            public const int Clip = OverflowOptions.Clip;
+            public const int Ellipsis = OverflowOptions.Ellipsis;
+            public const int Marquee = OverflowOptions.Marquee;
+        }
+
+        /// <summary>The same values under the other names callers use.</summary>
+        public static class TextOverflowOption
+        {
+            public const int clip = OverflowOptions.Clip;
+            public const int ellipsis = OverflowOptions.Ellipsis;
+            public const int Ellipsis = OverflowOptions.Ellipsis;
+            public const int WrapEllipsis = OverflowOptions.WrapEllipsis;
+            public const int marquee = OverflowOptions.Marquee;
+        }
+
+        readonly TextLabel label = new TextLabel
+        {
+            WidthResizePolicy = ResizePolicyType.FillToParent,
+            HeightResizePolicy = ResizePolicyType.FillToParent,
+        };
+
+        public TextBox() : this(null)
+        {
+        }
+
+        public TextBox(string preset) : base(preset)
+        {
+            base.Add(label);
+        }
+
+        public string Text
+        {
+            get => label.Text;
+            set => label.Text = value ?? "";
+        }
+
+        public string TranslatableText { get; set; }
+
+        public float PointSize
+        {
+            get => label.PointSize;
+            set => label.PointSize = value;
+        }
+
+        /// <summary>The font weight style, e.g. "QuavilorOneUI_600".</summary>
+        public string TextWeight
+        {
+            get => label.FontFamily;
+            set => label.FontFamily = value;
+        }
+
+        public HorizontalAlignment HorizontalAlign
+        {
+            get => label.HorizontalAlignment;
+            set => label.HorizontalAlignment = value;
+        }
+
+        public VerticalAlignment VerticalAlign
+        {
+            get => label.VerticalAlignment;
+            set => label.VerticalAlignment = value;
+        }
+
+        public bool MultiLine
+        {
+            get => label.MultiLine;
+            set => label.MultiLine = value;
+        }
+
+        public bool EnableMarkup { get; set; }
+
+        /// <summary>What happens to text longer than the box (see <see cref="OverflowOptions"/>).</summary>
+        public int OverflowOption
+        {
+            get => overflowOption;
+            set
+            {
+                overflowOption = value;
+                label.Ellipsis = value == OverflowOptions.Ellipsis || value == OverflowOptions.WrapEllipsis;
+                label.EnableAutoScroll = value == OverflowOptions.Marquee || value == OverflowOptions.MarqueeMulti;
+            }
+        }
+
+        int overflowOption = OverflowOptions.Ellipsis;
+
+        public bool EnableAutoScroll
+        {
+            get => label.EnableAutoScroll;
+            set => label.EnableAutoScroll = value;
+        }
+
+        public float AutoScrollLoopDelay { get; set; }
+
+        public int AutoScrollLoopCount { get; set; }
+
+        public Color TextColor
+        {
+            get => label.TextColor;
+            set => label.TextColor = value;
+        }
+
+        public string ThemeTextColorChip
+        {
+            get => ThemeColor["TextColor"].ColorChip;
+            set => ThemeColor["TextColor"].ColorChip = value;
+        }
+
+        public string ThemeTextColorPreset
+        {
+            get => ThemeColor["TextColor"].ColorPreset;
+            set => ThemeColor["TextColor"].ColorPreset = value;
+        }
+
+        /// <summary>Space around the text inside the box, in units.</summary>
+        public Extents UnitPadding { get; set; } = new Extents();
+
+        public float LineGap { get; set; }
+
+        public float OutStrokeWidth { get; set; }
+
+        /// <summary>The lines the text runs to: its line breaks, and more where a multi-line text is wider than the box.</summary>
+        public int LineCount
+        {
+            get
+            {
+                var text = Text ?? "";
+                if (text.Length == 0)
+                {
+                    return 0;
+                }
+                var lines = text.Split('\n');
+                if (!MultiLine)
+                {
+                    return lines.Length;
+                }
+                float width = SizeWidth;
+                float charWidth = PointSize > 0 ? PointSize * 0.55f : 12;
+                int count = 0;
+                foreach (var line in lines)
+                {
+                    count += width <= 0 ? 1 : global::System.Math.Max(1, (int)global::System.Math.Ceiling(line.Length * charWidth / width));
+                }
+                return count;
+            }
+        }
+
+        public void UpdateText()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tizen.TV.FLUX
+{
+    /// <summary>The direction the UI runs in: left to right, or mirrored for right-to-left languages.</summary>
+    public enum UIDirection
+    {
+        LTR,
+        RTL,
+    }
+}

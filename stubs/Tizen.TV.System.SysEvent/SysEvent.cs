@@ -1,0 +1,19 @@
+// Stand-in for the TV's system event helper (Tizen.TV.System.SysEvent): the message bus is always
+// ready here.
+namespace Tizen.TV.System.SysEvent
+{
+    public static class SysEvent
+    {
+        public enum BusType
+        {
+            SystemBus = 0,
+            SessionBus = 1,
+        }
+
+        /// <summary>0 when the bus is ready within the timeout (milliseconds).</summary>
+        public static int WaitDbusReady(BusType type, int timeout)
+        {
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the TV's UI resource lookup (Tizen.TV.UIFW.UIConfig.ResourceUtility): the path of
+// a file in an app's res/ folder (the app's package root from the settings, see README), and of
+// a common UI image by name and size class under the common resource folder (setting
+// `uifw.commonres.path`). Nothing is loaded; the paths are what views show.
+using System.IO;
+using StubHost;
+using Tizen.Applications;
+
+namespace Tizen.TV.UIFW.UIConfig
+{
+    public static class ResourceUtility
+    {
+        public enum ResourceSizes
+        {
+            Small,
+            FHD,
+            ImageTile,
+            _50,
+        }
+
+        /// <summary>Set by FLUX apps; kept as set.</summary>
+        public static bool IsFlux { get; set; }
+
+        public static string GetResourcePath(string appId, string fileName)
+        {
+            string root = Package.RootOf(new ApplicationInfo(appId).PackageId);
+            return Path.Combine(root, "res", fileName ?? "");
+        }
+
+        public static string GetCommonResourcePath(string name, ResourceSizes size = ResourceSizes.Small)
+        {
+            string root = Host.Setting("uifw.commonres.path", "/usr/share/uifw/res");
+            return Path.Combine(root, size.ToString().TrimStart('_').ToLowerInvariant(), (name ?? "") + ".png");
+        }
+    }
+}
