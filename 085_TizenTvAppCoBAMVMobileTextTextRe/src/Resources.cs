@@ -1,10 +1,10 @@
 namespace Tizen.Tv.App.CoBA.MVMobile.Text.TextResources
 {
-    using System.CodeDom.Compiler;
-    using System.Diagnostics;
-    using System.Globalization;
-    using System.ComponentModel;
-    using System.Resources;
+    using global::System.CodeDom.Compiler;
+    using global::System.Diagnostics;
+    using global::System.Globalization;
+    using global::System.ComponentModel;
+    using global::System.Resources;
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
@@ -17,9 +17,9 @@ namespace Tizen.Tv.App.CoBA.MVMobile.Text.TextResources
     [DebuggerNonUserCode]
     public class Resources
     {
-        private static System.Resources.ResourceManager resourceMan;
+        private static global::System.Resources.ResourceManager resourceMan;
 
-        private static System.Globalization.CultureInfo resourceCulture;
+        private static global::System.Globalization.CultureInfo resourceCulture;
 
         internal Resources()
         {
@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.CoBA.MVMobile.Text.TextResources
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Advanced)]
-        public static System.Resources.ResourceManager ResourceManager
+        public static global::System.Resources.ResourceManager ResourceManager
         {
             get
             {
@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.CoBA.MVMobile.Text.TextResources
         ///   resource lookups using this strongly typed resource class.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Advanced)]
-        public static System.Globalization.CultureInfo Culture
+        public static global::System.Globalization.CultureInfo Culture
         {
             get
             {

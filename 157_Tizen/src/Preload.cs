@@ -81,7 +81,7 @@ namespace Tizen
             byte[] buffer = new byte[length];
             Marshal.Copy(ptr, buffer, 0, length);
             free_native_data(ptr);
-            return System.Text.Encoding.UTF8.GetString(buffer);
+            return global::System.Text.Encoding.UTF8.GetString(buffer);
         }
     }
 
@@ -235,7 +235,7 @@ namespace Tizen
                 Match m = rx.Match("Dot 55 Perls");
 
                 Console.WriteLine("Preload DateTime");
-                string date = System.DateTime.Now.ToString("MM/dd/yyyy");
+                string date = global::System.DateTime.Now.ToString("MM/dd/yyyy");
                 Console.WriteLine("Current Time : " + date);
             }
             catch (Exception e)
@@ -262,7 +262,7 @@ namespace Tizen
             }
             catch (Exception e)
             {
-                System.Console.Error.WriteLine("Fail to Start Server for OT\n" + e.ToString());
+                global::System.Console.Error.WriteLine("Fail to Start Server for OT\n" + e.ToString());
             }
         }
 

@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp
         }
 
         private void OnCurrentDomainFirstChanceException(object sender,
-                System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs e)
+                global::System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs e)
         {
             Common.Logger.Fatal("FirstChanceException Encountered : " + e.Exception.Message);
         }

@@ -649,7 +649,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp
             NUI.Window.Instance.SetAcceptFocus(false);
             if (toastTimer == null)
             {
-                Common.Logger.Debug(string.Format("Create toastTimer: {0} {1}", iToastTimeout, System.DateTime.Now.ToLongTimeString()));
+                Common.Logger.Debug(string.Format("Create toastTimer: {0} {1}", iToastTimeout, global::System.DateTime.Now.ToLongTimeString()));
 
                 toastTimer = new Timer(iToastTimeout);
                 toastTimer.Tick += OnToastTimerTick;
@@ -658,7 +658,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp
             {
                 toastTimer.Stop();
             }
-            Common.Logger.Debug("Starting toastTimer: " + System.DateTime.Now.ToLongTimeString());
+            Common.Logger.Debug("Starting toastTimer: " + global::System.DateTime.Now.ToLongTimeString());
             toastTimer.Start();
         }
 
@@ -669,7 +669,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp
         /// </summary>
         private bool OnToastTimerTick(object source, Timer.TickEventArgs e)
         {
-            Common.Logger.Debug("OnToastTimerTick: " + System.DateTime.Now.ToLongTimeString());
+            Common.Logger.Debug("OnToastTimerTick: " + global::System.DateTime.Now.ToLongTimeString());
 
             if (isSaveMode)
             {

@@ -170,7 +170,7 @@ namespace Tizen.Applications
             return sb.Append('}').ToString();
         }
 
-        static string Quote(string s) => System.Text.Json.JsonSerializer.Serialize(s);
+        static string Quote(string s) => global::System.Text.Json.JsonSerializer.Serialize(s);
 
         /// <summary>key=value pairs for the printed lines.</summary>
         public override string ToString()

@@ -68,7 +68,7 @@ namespace Tizen.NUI.BaseComponents
         /// </summary>
         internal void ConnectToWindow(bool on)
         {
-            var changed = new System.Collections.Generic.List<View>();
+            var changed = new global::System.Collections.Generic.List<View>();
             MarkOnWindow(on, changed);
             foreach (var view in changed)
             {
@@ -85,7 +85,7 @@ namespace Tizen.NUI.BaseComponents
             }
         }
 
-        void MarkOnWindow(bool on, System.Collections.Generic.List<View> changed)
+        void MarkOnWindow(bool on, global::System.Collections.Generic.List<View> changed)
         {
             if (onWindow == on)
             {

@@ -260,7 +260,7 @@ namespace Tizen.NUI
             }
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
             {
-                return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+                return global::System.Convert.ChangeType(value, type, global::System.Globalization.CultureInfo.InvariantCulture);
             }
             var op = type.GetMethod("op_Implicit", new[] { value.GetType() });
             return op != null ? op.Invoke(null, new[] { value }) : value;

@@ -63,7 +63,7 @@ namespace Tizen.NUI
         {
             if (children.Remove(child))
             {
-                children.Insert(System.Math.Clamp(index, 0, children.Count), child);
+                children.Insert(global::System.Math.Clamp(index, 0, children.Count), child);
             }
         }
     }

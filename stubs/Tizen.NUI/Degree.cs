@@ -14,7 +14,7 @@ namespace Tizen.NUI
 
         public Degree(Radian radian)
         {
-            Value = radian.Value * 180f / (float)System.Math.PI;
+            Value = radian.Value * 180f / (float)global::System.Math.PI;
         }
 
         public float Value { get; set; }

@@ -14,7 +14,7 @@ namespace Tizen.NUI
 
         public Radian(Degree degree)
         {
-            Value = degree.Value * (float)System.Math.PI / 180f;
+            Value = degree.Value * (float)global::System.Math.PI / 180f;
         }
 
         public float Value { get; set; }

@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp.Common
                 view.Unparent();
                 view.Dispose();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Logger.Exception(e);
             }

@@ -23,8 +23,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp.Views
 
         private ListOption buttonListOption = null;
         private readonly FluxView parent = null;
-        public System.Action Destroyed { get; set; }
-        public System.Action MenuReturned { get; set; }
+        public global::System.Action Destroyed { get; set; }
+        public global::System.Action MenuReturned { get; set; }
         private readonly UnitSize normalSize = new UnitSize(39, 19);
 
         private readonly List<MenuItemData> dataList = null;
