@@ -183,12 +183,12 @@ namespace AppInfoViewer
             if (replyRequest.ExtraData == null) 
                 return;
 
-            if (replyRequest.ExtraData.TryGet("sesV", out var sesVersion))
+            if (replyRequest.ExtraData.TryGet("sesV", out string sesVersion))
             {
                 Log.Info(ComDef.LOG_TAG, "SES version: " + sesVersion);
                 sesVersionText.Text = sesVersion;
             }
-            if (replyRequest.ExtraData.TryGet("sesApiLevel", out var sesApiLevel))
+            if (replyRequest.ExtraData.TryGet("sesApiLevel", out string sesApiLevel))
             {
                 Log.Info(ComDef.LOG_TAG, "SES api level: " + sesApiLevel);
                 sesApiLevelText.Text = sesApiLevel;
@@ -399,7 +399,7 @@ namespace AppInfoViewer
 
             WASDebugInfoPopupCtr.Size = new Size(1000, 1000, 0);
             WASDebugInfoPopupCtr.TitleText = "WASDebugInfo";
-            WASDebugInfoPopupCtr.ParentOrigin = ParentOrigin.TopLeft;
+            WASDebugInfoPopupCtr.ParentOrigin = Tizen.NUI.ParentOrigin.TopLeft;
 
             string strDebugInfo = "[1] was1 : " +
             "\n" + "[2] was2 : ";
@@ -426,7 +426,7 @@ namespace AppInfoViewer
 
             popupCtr.Size = new Size(1800, 1000, 0);
             popupCtr.TitleText = "Information";
-            popupCtr.ParentOrigin = ParentOrigin.TopLeft;
+            popupCtr.ParentOrigin = Tizen.NUI.ParentOrigin.TopLeft;
             popupCtr.PivotPoint = Tizen.NUI.PivotPoint.TopLeft;
 
             string blockedSerial = Vconf.GetString("db/tv-viewer/blocked_serial");
@@ -616,7 +616,7 @@ namespace AppInfoViewer
                                        "\n[8] firmware_version : " + Vconf.GetString("db/comss/infolinkversion") +
                                        "\n[9] hubsite_status : NONE" +
                                        "\n[10] lineup_model : " + Config.system_info.GetString(Config.SystemInfoKeye.PRODUCT) +
-                                       "\n[11] local_set : " + Config.system_info.GetString(Config.SystemInfoKeye.LOCAL_SET) + 
+                                       "\n[11] local_set : " + Config.system_info.GetString(Config.SystemInfoKeye.LocalSet) + 
                                        "\n[12] local_time : " + DateTime.Now.ToLocalTime().ToString(ComDef.DATE_TIME_FORMAT) +
                                        "\n[13] mac_addr : " + Vconf.GetString("rtc/db/comss/pre_mac").Substring(0, 12) + // 12 length
                                        "\n[14] model_id : " + Vconf.GetString("db/comss/modelid") +

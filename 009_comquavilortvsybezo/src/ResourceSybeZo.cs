@@ -181,11 +181,11 @@ namespace com.quavilor.tv.sybezo
             {
                 // In right-to-left layouts the name is wrapped in direction marks so a
                 // left-to-right name keeps its order inside RTL text.
-                new_deviceName += "&#x200f;&#x200e;" + HttpUtility.HtmlEncode(Tizen.TV.System.SystemConfigUtil.Instance.GetDeviceName()) + " &#x200e;";
+                new_deviceName += "&#x200f;&#x200e;" + HttpUtility.HtmlEncode(SystemConfigUtil.Instance.GetDeviceName()) + " &#x200e;";
             }
             else
             {
-                new_deviceName = HttpUtility.HtmlEncode(Tizen.TV.System.SystemConfigUtil.Instance.GetDeviceName());
+                new_deviceName = HttpUtility.HtmlEncode(SystemConfigUtil.Instance.GetDeviceName());
             }
 
 
@@ -206,7 +206,7 @@ namespace com.quavilor.tv.sybezo
             try
             {
                 string cultureName;
-                Tizen.TV.System.SystemConfigUtil.Instance.GetLanguageCode(out cultureName);
+                SystemConfigUtil.Instance.GetLanguageCode(out cultureName);
                 if (cultureName != null)
                 {
                     Logger.Info("VCONF_MENU_LANGUAGE: " + cultureName);
@@ -227,7 +227,7 @@ namespace com.quavilor.tv.sybezo
         /// </summary>
         public static void CheckWorkMode(bool flagForce)
         {
-            if (Tizen.TV.System.SystemConfigUtil.Instance.GetDeviceFeatureSupport(DeviceFeature.IS_WORKMODE_SUPPORT) || flagForce)
+            if (SystemConfigUtil.Instance.GetDeviceFeatureSupport(DeviceFeature.IS_WORKMODE_SUPPORT) || flagForce)
             {
                 // SetCursor reads this flag, so it must be set before the window is created for
                 // the pointer size setting to apply.

@@ -373,7 +373,7 @@ namespace com.quavilor.tv.sybezo
         /// </summary>
         private void CreateTab()
         {
-            GuideTab = new TabControl();
+            GuideTab = new TabControl(program);
             WorkGuideTabLayout.Add(GuideTab.Tab);
             WorkGuideTabLayout.UpdateLayout();
             WorkGuideLayout.Add(WorkGuideTabLayout);

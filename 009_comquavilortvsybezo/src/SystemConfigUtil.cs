@@ -94,7 +94,7 @@ namespace com.quavilor.tv.sybezo
 			SystemInfoUtil.GetFMSKeyValue(keyTheWallVersion, out iValue);
 			// Any wall version of 2 or more counts as a wall; 0 from a failed read and 1 both give
 			// false.
-			this.values.Add(DeviceFeature.IS_WALL, iValue >= 2);
+			this.values.Add(DeviceFeature.IS_WALL_TV, iValue >= 2);
 
 			SystemInfoUtil.GetFMSKeyValue(keyProductType, out iValue);
 			// Only product type 4 is treated as LFD; a failed read yields 0 and so false.

@@ -14,8 +14,9 @@ namespace com.quavilor.tv.sybezo
         private Tab tab;
         public Tab Tab { get => tab; }
         private Program program = null;
-        public TabControl()
+        public TabControl(Program program)
         {
+            this.program = program;
             Logger.Info("Creating Tab Component");
 
             // The tab fills its parent; each unit is 240 by 10, and items are added in the order
@@ -94,8 +95,7 @@ namespace com.quavilor.tv.sybezo
                     Logger.Debug("SDHeader : " + e.Key.KeyPressedName + " is pressed");
                     switch (e.Key.KeyPressedName)
                     {
-                        // Back exits through program, which is never assigned in this class and
-                        // stays null.
+                        // Back exits the app.
                         case "XF86Back": program.Exit(); break;
                     }
                     return true;

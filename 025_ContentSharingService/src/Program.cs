@@ -129,7 +129,7 @@ namespace ContentSharingService
         {
             // Runs Exit later on the event loop, so it can be called from OnCreate before the
             // application loop is running.
-            FSEventManager.Send(delegate (object o) { Exit(); });
+            FSEventManager.Send(delegate (FSEventManager.Object o) { Exit(); });
         }
 
         /// <summary>

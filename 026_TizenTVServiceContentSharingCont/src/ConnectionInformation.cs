@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
                 connectionState = connectionItem.State;
                 FSLogger.Info(string.Format("connectionType : {0}, connectionState : {1}", connectionType, connectionState));
 
-                System.Net.IPAddress ipAddress;
+                global::System.Net.IPAddress ipAddress;
                 ipAddress = ConnectionManager.GetIPAddress(AddressFamily.IPv4);
                 string ipString = ipAddress.ToString();
                 if (string.IsNullOrEmpty(ipString) == false)
@@ -128,20 +128,20 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
         /// </summary>
         bool IsPortAvailable(string portStr)
         {
-            System.Globalization.NumberStyles ns = System.Globalization.NumberStyles.Any;
+            global::System.Globalization.NumberStyles ns = global::System.Globalization.NumberStyles.Any;
             // The input always comes from GetRandomPort, so it is a five-digit string that parses.
-            int port = int.Parse(portStr, ns, System.Globalization.CultureInfo.InvariantCulture);
-            System.Net.NetworkInformation.IPGlobalProperties ipGlobalProperties = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties();
-            System.Net.NetworkInformation.TcpConnectionInformation[] tcpConnectionInformationArray = ipGlobalProperties.GetActiveTcpConnections();
-            foreach (System.Net.NetworkInformation.TcpConnectionInformation tcpConnectionInformation in tcpConnectionInformationArray)
+            int port = int.Parse(portStr, ns, global::System.Globalization.CultureInfo.InvariantCulture);
+            global::System.Net.NetworkInformation.IPGlobalProperties ipGlobalProperties = global::System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties();
+            global::System.Net.NetworkInformation.TcpConnectionInformation[] tcpConnectionInformationArray = ipGlobalProperties.GetActiveTcpConnections();
+            foreach (global::System.Net.NetworkInformation.TcpConnectionInformation tcpConnectionInformation in tcpConnectionInformationArray)
             {
                 if (tcpConnectionInformation.LocalEndPoint.Port == port)
                 {
                     return false;
                 }
             }
-            System.Net.IPEndPoint[] ipEndPointArray = ipGlobalProperties.GetActiveTcpListeners();
-            foreach (System.Net.IPEndPoint endPoint in ipEndPointArray)
+            global::System.Net.IPEndPoint[] ipEndPointArray = ipGlobalProperties.GetActiveTcpListeners();
+            foreach (global::System.Net.IPEndPoint endPoint in ipEndPointArray)
             {
                 if (endPoint.Port == port)
                 {

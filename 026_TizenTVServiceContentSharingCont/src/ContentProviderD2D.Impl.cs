@@ -4,7 +4,6 @@ using Tizen.Network.Connection;
 using Tizen.TV.Security;
 using Newtonsoft.Json;
 using Tizen.TV.Service.ContentSharing.Provider;
-using Tizen.TV.Service.ContentSharing.KeySpace;
 using CoBA = Tizen.TV.Service.CoBA;
 using D2DSocket = Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Tizen.TV.Service.ContentSharing.Provider;
-using Tizen.TV.Service.ContentSharing.KeySpace;
 using CoBA = Tizen.TV.Service.CoBA;
 using D2DSocket = Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket;
 using Tizen.TV.Service.ContentSharing.ContentProvider;
@@ -152,7 +151,7 @@ CopyTo:
 
 		public void Query(SqlQuery sql, IRequestCallback cb, object userData)
 		{
-			var request = userData as Provider.Request;
+			var request = userData as Request;
 			if (request != null)
 			{
 				CoBA.Common.FSLogger.Info($"RequestID: {request.ID}");

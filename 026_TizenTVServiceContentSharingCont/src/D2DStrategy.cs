@@ -13,7 +13,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
         /// Listeners are weak references, so an implementation must skip ones that have been
         /// collected.
         /// </summary>
-        public abstract void D2DReadyToUse(string id, string contentInfo, System.Collections.Generic.List<WeakReference<IContentProviderListener>> listeners, ConnectData connectInfo);
+        public abstract void D2DReadyToUse(string id, string contentInfo, global::System.Collections.Generic.List<WeakReference<IContentProviderListener>> listeners, ConnectData connectInfo);
         public abstract void SendToDevice(string requestID, List<string> cids, List<string> sources, IRequestCallback cb, object userData);
     }
 }

@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
         /// Without an exception the ERROR event has no ErrorInfo, so handlers must allow it to be
         /// null.
         /// </summary>
-        public static ContentProviderEventArgs MakeErrorEventArgs(System.Exception e = null)
+        public static ContentProviderEventArgs MakeErrorEventArgs(global::System.Exception e = null)
         {
             ContentProviderEventArgs eventArgs =
                 new ContentProviderEventArgs()

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
         /// <summary>
         /// connectInfo is optional and passed through as null when omitted.
         /// </summary>
-        public void D2DReadyToUse(string id, string contentInfo, System.Collections.Generic.List<WeakReference<IContentProviderListener>> listeners, ConnectData connectInfo = null)
+        public void D2DReadyToUse(string id, string contentInfo, global::System.Collections.Generic.List<WeakReference<IContentProviderListener>> listeners, ConnectData connectInfo = null)
         {
             strategy.D2DReadyToUse(id, contentInfo, listeners, connectInfo);
 

@@ -128,7 +128,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
             long start = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             while (!connected || !loggedIn)
             {
-                System.Threading.Thread.Sleep(1000);
+                global::System.Threading.Thread.Sleep(1000);
                 long diff = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - start;
                 if (diff > MAX_TIMEOUT || diff < 0)
                 {
@@ -146,17 +146,17 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
             else
             {
                 FSLogger.Info();
-                throw new System.TimeoutException($"Cannot connect to [{UserName}@{Host}:{Port}]");
+                throw new global::System.TimeoutException($"Cannot connect to [{UserName}@{Host}:{Port}]");
             }
         }
 
         private void CreateTargetDirectory(string targetPath)
         {
-            string dirPath = System.IO.Path.GetDirectoryName(targetPath);
+            string dirPath = global::System.IO.Path.GetDirectoryName(targetPath);
 
             try
             {
-                System.IO.DirectoryInfo info = new DirectoryInfo(dirPath);
+                global::System.IO.DirectoryInfo info = new DirectoryInfo(dirPath);
 
                 if (!info.Exists)
                 {
@@ -193,7 +193,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
 
             loggedIn = success;
 
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 foreach (var item in listeners)
                 {
@@ -218,7 +218,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
 
             if(!connected)
             {
-                System.Threading.Tasks.Task.Run(() =>
+                global::System.Threading.Tasks.Task.Run(() =>
                 {
                     foreach (var item in listeners)
                     {
@@ -331,7 +331,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
 
             if(values == null || values.Count == 0)
             {
-                throw new System.ArgumentException("Invalid Query List");
+                throw new global::System.ArgumentException("Invalid Query List");
             }
 
             FTP.ClientData clientData = new FTP.ClientData
@@ -380,7 +380,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
                 FSLogger.Info("**SEM***AFTER*****");
             }
 
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 bool result = (clientData.DownloadInfo.DownloadList.Count > 0);
                 string requestID = Helper.Request.RequestID(clientData.UserData);
@@ -419,7 +419,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
                 return;
             }
 
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 string requestID = Helper.Request.RequestID(clientData.UserData);
                 var args = new RequestDoneEventArgs()

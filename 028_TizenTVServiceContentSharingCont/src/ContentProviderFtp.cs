@@ -80,7 +80,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
                 throw new ArgumentNullException("listener is null");
             }
 
-            listeners.Add(new System.WeakReference<IContentProviderListener>(listener));
+            listeners.Add(new global::System.WeakReference<IContentProviderListener>(listener));
         }
 
         public void SetUserConfigurationInfo(UserConfigurationInfo configurationInfo)
@@ -166,7 +166,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
                 WaitForConnectionComplete();
             }
 
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 return cbData.cb.OnRequestDone(new Resolver.RequestDoneEventArgs
                 {

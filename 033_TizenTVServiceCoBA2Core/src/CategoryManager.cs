@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.AddToHomeManager;
+using static Tizen.TV.Service.CoBA.Core.AddToHomeManager;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.TV.Service.CoBA2.Core

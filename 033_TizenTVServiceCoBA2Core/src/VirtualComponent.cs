@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
             if(CheckMainThread() == false)
             {
-                throw new System.Exception("Create not called by main thread");
+                throw new global::System.Exception("Create not called by main thread");
             }
             
             using (new CheckTime("Create " + id))
@@ -57,7 +57,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
             if(CheckMainThread() == false)
             {
-                throw new System.Exception("Destroy not called by main thread");
+                throw new global::System.Exception("Destroy not called by main thread");
             }
             
             FSLogger.DebugC(component?.ID, FSLogger.UNDEF_INT, FSLogger.UNDEF_INT, FSLogger.UNDEF_INT, FSLogger.UNDEF_INT, FSLogger.UNDEF_INT, FSLogger.UNDEF_STR, FSLogger.UNDEF_STR, FSLogger.UNDEF_STR, FSLogger.UNDEF_STR, FSLogger.UNDEF_STR, FSLogger.UNDEF_DBL, FSLogger.UNDEF_DBL, FSLogger.UNDEF_DBL, FSLogger.UNDEF_DBL, FSLogger.UNDEF_DBL);
@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.CoBA2.Core
         private static bool CheckMainThread()
         {
             int mainThreadId = BPIFactory.GetInstance().MainThreadID();
-            int currentThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int currentThreadId = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             
             if(mainThreadId != currentThreadId)
             {

@@ -10,7 +10,7 @@ namespace Tizen.TV.Service.Flux.SAF
     /// Base class for collection class. 
     /// The collection classes should inherit from this class.
     /// </summary>
-    public class DataCollectionBase : ModelBase, System.Collections.Specialized.INotifyCollectionChanged
+    public class DataCollectionBase : ModelBase, global::System.Collections.Specialized.INotifyCollectionChanged
     {
         /// <summary>
         /// Full type name of the concrete subclass, set once per instance and used only in the log

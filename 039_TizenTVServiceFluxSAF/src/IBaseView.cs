@@ -11,7 +11,15 @@ namespace Tizen.TV.Service.Flux.SAF
 		SUBVIEW,
 		POPUPVIEW,
 
-		MAX
+		MAX,
+
+		// Other names the apps give these kinds (099).
+		ViewType_View = DEFAULT,
+		VIEW_TYPE_CONTENT = DEFAULT,
+		PopupView = POPUPVIEW,
+		ePopUp = POPUPVIEW,
+		FULL_POPUP = POPUPVIEW,
+		OVERLAY = POPUPVIEW,
 	}
 
 	/// <summary>

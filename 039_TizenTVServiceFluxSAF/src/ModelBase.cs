@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.Flux.SAF
         /// like) are compared against the old value, so strings, structs and objects are always
         /// reassigned and always raise a change, even when equal.
         /// </summary>
-        protected bool SetProperty<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        protected bool SetProperty<T>(ref T field, T value, [global::System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             SAFLogger.Log("SetProperty, field = " + field + ", value = " + value + ",propertyName = " + propertyName);
 

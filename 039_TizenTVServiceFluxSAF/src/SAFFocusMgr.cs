@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.Flux.SAF
         /// </summary>
         public void SetNextItemRule(
             FluxView source,
-            NUI.BaseComponents.View.FocusDirection direction,
+            Tizen.NUI.BaseComponents.View.FocusDirection direction,
             FluxView target,
             bool bSetReverseRule = false)
         {
@@ -240,17 +240,17 @@ namespace Tizen.TV.Service.Flux.SAF
             {
                 // Only Left, Right, Up and Down are handled. Any other direction sets nothing, in
                 // either pass.
-                case NUI.BaseComponents.View.FocusDirection.Left:
+                case Tizen.NUI.BaseComponents.View.FocusDirection.Left:
                     source.LeftFocusableView = target;
                     break;
-                case NUI.BaseComponents.View.FocusDirection.Right:
+                case Tizen.NUI.BaseComponents.View.FocusDirection.Right:
                     source.RightFocusableView = target;
                     break;
-                case NUI.BaseComponents.View.FocusDirection.Up:
+                case Tizen.NUI.BaseComponents.View.FocusDirection.Up:
                     source.UpFocusableView = target;
                     break;
 
-                case NUI.BaseComponents.View.FocusDirection.Down:
+                case Tizen.NUI.BaseComponents.View.FocusDirection.Down:
                     source.DownFocusableView = target;
                     break;
                 default:
@@ -264,16 +264,16 @@ namespace Tizen.TV.Service.Flux.SAF
                 SAFLogger.Log("bSetReverseRule=" + bSetReverseRule);
                 switch (direction)
                 {
-                    case NUI.BaseComponents.View.FocusDirection.Left:
+                    case Tizen.NUI.BaseComponents.View.FocusDirection.Left:
                         target.RightFocusableView = source;
                         break;
-                    case NUI.BaseComponents.View.FocusDirection.Right:
+                    case Tizen.NUI.BaseComponents.View.FocusDirection.Right:
                         target.LeftFocusableView = source;
                         break;
-                    case NUI.BaseComponents.View.FocusDirection.Up:
+                    case Tizen.NUI.BaseComponents.View.FocusDirection.Up:
                         target.DownFocusableView = source;
                         break;
-                    case NUI.BaseComponents.View.FocusDirection.Down:
+                    case Tizen.NUI.BaseComponents.View.FocusDirection.Down:
                         target.UpFocusableView = source;
                         break;
                     default:

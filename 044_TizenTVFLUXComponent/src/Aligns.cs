@@ -33,5 +33,30 @@ namespace Tizen.TV.FLUX.Component
         VerticalCenter = CenterLeft,
         CenterVertical = CenterLeft,
         VCenter = CenterLeft,
+        TOP = Top,
+        MIDDLE = Middle,
+        BOTTOM = Bottom,
+        // Names the MyContents part (099) uses.
+        ALIGN_BOTTOM = Bottom,
+        ALIGN_CENTER = Center,
+        ALIGN_CENTER_HORIZONTAL = TopCenter,
+        AlignCenter = Center,
+        AlignCenterLeft = CenterLeft,
+        AlignRight = Right,
+        BOTTOM_RIGHT = BottomRight,
+        CenterCenter = Center,
+        HORIZONTAL_CENTER = TopCenter,
+        LEFT = Left,
+        MidCenter = Center,
+        MidRight = CenterRight,
+        TOP_CENTER = TopCenter,
+        VCENTER = CenterLeft,
+        // Names the account app (100 and its modules) uses.
+        BELOW_LEFT = BottomLeft,
+        BottomFill = Fill,
+        // Names the voice assistant setup app (073) uses.
+        CENTER_VERTICAL = CenterLeft,
+        BOTTOM_CENTER = BottomCenter,
+        Start = TopLeft,
     }
 }

@@ -84,6 +84,9 @@ namespace Tizen.TV.FLUX.Component
 
         public void NotifyDataAdded(int groupIndex, int itemIndex, int count) => NotifyDataInserted(groupIndex, itemIndex, count);
 
+        /// <summary><paramref name="count"/> items were added at the end of the group.</summary>
+        public void NotifyDataAdded(int groupIndex, int count) => NotifyDataInserted(groupIndex, GetItemCount(groupIndex) - count, count);
+
         public void NotifyDataRemoved(int groupIndex, int itemIndex, int count)
             => Raise(ItemEventArgs.Kinds.Removed, groupIndex, itemIndex, count, 0);
 

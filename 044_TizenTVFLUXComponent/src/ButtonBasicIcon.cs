@@ -20,7 +20,7 @@ namespace Tizen.TV.FLUX.Component
         {
         }
 
-        public ButtonBasicIcon(string preset) : this(preset, null)
+        public ButtonBasicIcon(string themeID) : this(themeID, null)
         {
         }
 

@@ -17,7 +17,7 @@ namespace Tizen.TV.FLUX.Component
         {
         }
 
-        public ButtonBasicText(string preset) : this(preset, null)
+        public ButtonBasicText(string themeID) : this(themeID, null)
         {
         }
 

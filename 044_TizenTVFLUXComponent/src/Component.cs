@@ -324,7 +324,7 @@ namespace Tizen.TV.FLUX.Component
 
         void LoadPreset(string presetName)
         {
-            var type = presetTypes.GetOrAdd(presetName.Replace("_", ""), FindPresetType);
+            var type = PresetManager.GetPreset(presetName) ?? presetTypes.GetOrAdd(presetName.Replace("_", ""), FindPresetType);
             if (type == null)
             {
                 FluxLogger.Debug("No preset class for " + presetName + "; " + GetType().Name + " keeps its own look");
@@ -364,7 +364,7 @@ namespace Tizen.TV.FLUX.Component
 
         void OnComponentFocusLost(object sender, EventArgs e) => OnFocusLost();
 
-        bool OnComponentKeyEvent(object sender, KeyEventArgs e) => OnKey(e.Key);
+        bool OnComponentKeyEvent(object sender, KeyEventArgs e) => OnKeyEvent(sender, e);
 
         void OnComponentDirectionChanged(object sender, DirectionChangedEventArgs e) => UIDirectionChanged(sender, e);
 

@@ -17,6 +17,7 @@ namespace Tizen.TV.FLUX.Component
             Center,
             FitKeepRatio,
             Fit = FitKeepRatio,
+            STRETCH_XY = FitXY,
         }
 
         public enum LoadingStatusTypes
@@ -24,6 +25,14 @@ namespace Tizen.TV.FLUX.Component
             Preparing,
             Ready,
             Failed,
+
+            // Names the MyContents part (099) uses: LOADING/READY/ERROR are the states above;
+            // UNKNOWN and LOAD_FINISHED are told apart from them in its switch.
+            LOADING = Preparing,
+            READY = Ready,
+            ERROR = Failed,
+            UNKNOWN,
+            LOAD_FINISHED,
         }
 
         readonly ImageView image = new ImageView
@@ -44,7 +53,11 @@ namespace Tizen.TV.FLUX.Component
         public string ResourceUrl
         {
             get => image.ResourceUrl;
-            set => image.ResourceUrl = value ?? "";
+            set
+            {
+                image.ResourceUrl = value ?? "";
+                RaiseResourceReady();
+            }
         }
 
         public ScaleTypes ScaleType { get; set; }

@@ -49,7 +49,10 @@ namespace Tizen.TV.FLUX.Component
                     ArrangeLinear(false);
                     break;
                 case LayoutTypes.Horizontal:
-                    ArrangeLinear(true);
+                    if (!ArrangeRows())
+                    {
+                        ArrangeLinear(true);
+                    }
                     break;
                 case LayoutTypes.Frame:
                     ArrangeFrame();

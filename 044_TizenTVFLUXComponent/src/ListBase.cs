@@ -37,9 +37,19 @@ namespace Tizen.TV.FLUX.Component
             TouchScrollStarted,
             TouchScrollFinished,
             TouchEditExit,
+            ItemClicked,
 
             FocusMove = FocusChange,
             FocusChanged = FocusChange,
+            // Names the MyContents part (099) uses.
+            FOCUS_CHANGED = FocusChange,
+            ContentChanged = FocusChange,
+            ItemSelected = FocusChange,
+            ListEvent_Focus_Updated = FocusChange,
+            // Names the account app (100 and its modules) uses.
+            ITEM_FOCUSED = FocusChange,
+            ItemFocused = FocusChange,
+            ItemUnfocused = FocusMoveOut,
         }
 
         public class ListEventArgs : EventArgs
@@ -321,7 +331,7 @@ namespace Tizen.TV.FLUX.Component
             return index + itemIndex;
         }
 
-        bool ToGroupItem(int index, out int groupIndex, out int itemIndex)
+        internal bool ToGroupItem(int index, out int groupIndex, out int itemIndex)
         {
             groupIndex = -1;
             itemIndex = -1;

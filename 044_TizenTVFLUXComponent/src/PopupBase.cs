@@ -21,10 +21,23 @@ namespace Tizen.TV.FLUX.Component
         {
             Selected,
             FocusChanged,
+            Back,
 
             Clicked = Selected,
             Click = Selected,
             ButtonClicked = Selected,
+            OnButtonClicked = Selected,
+            BUTTON_PRESSED = Selected,
+            ButtonFocusChanged = FocusChanged,
+            // Names the MyContents part (099) uses.
+            BUTTON_CLICKED = Selected,
+            EventTypeButtonClicked = Selected,
+            PopupButtonClicked = Selected,
+            PopupFocusChanged = FocusChanged,
+            // Names the account app (100 and its modules) uses.
+            Focus = FocusChanged,
+            FocusIn = FocusChanged,
+            FocusedChanged = FocusChanged,
         }
 
         public class ButtonEventArgs : EventArgs
@@ -70,6 +83,7 @@ namespace Tizen.TV.FLUX.Component
             RegisterElement("Title", title);
             RegisterElement("Message", message);
             RegisterElement("CustomArea", customArea);
+            RegisterElement("Custom", customArea);
             RegisterElement("ButtonArea", buttonArea);
             AddedToWindow += OnPopupAddedToWindow;
         }

@@ -40,8 +40,14 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The component this preset makes up, once attached.</summary>
         internal Component Owner { get; private set; }
 
+        /// <summary>Puts <paramref name="element"/> at <paramref name="treeIndex"/> with no name (GetElement finds it by its index).</summary>
+        protected internal void AddToElementTree(string treeIndex, ComponentBase element)
+        {
+            AddToElementTree(treeIndex, element, null);
+        }
+
         /// <summary>Puts <paramref name="element"/> at <paramref name="treeIndex"/> under <paramref name="name"/>; a null element leaves the slot empty.</summary>
-        internal void AddToElementTree(string treeIndex, ComponentBase element, string name)
+        protected internal void AddToElementTree(string treeIndex, ComponentBase element, string name)
         {
             if (name != null)
             {
@@ -61,8 +67,9 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        /// <summary>The element of that name, else the element at that tree index ("1-2-1").</summary>
         internal ComponentBase GetElement(string name)
-            => name != null && ElementName.TryGetValue(name, out var index) && tree.TryGetValue(index, out var element) ? element : null;
+            => name != null && tree.TryGetValue(ElementName.TryGetValue(name, out var index) ? index : name, out var element) ? element : null;
 
         /// <summary>Adds an element made after the tree was hung to the element above it (or to the component).</summary>
         internal void AddToParent(ComponentBase element)

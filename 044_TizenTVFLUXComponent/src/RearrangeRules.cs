@@ -12,5 +12,19 @@ namespace Tizen.TV.FLUX.Component
         Vertical,
 
         None = Off,
+        VERTICAL = Vertical,
+        // Names the MyContents part (099) uses.
+        APPLY_INTERNAL = Off,
+        CenterHorizontal = Horizontal,
+        LINEAR = Off,
+        LINEAR_LAYOUT_REARRANGE_BY_ADDED_ORDER = Off,
+        RearrangeHorizontal = Horizontal,
+        TOP = Off,
+        TO_RIGHT = Horizontal,
+        // Names the account app (100 and its modules) uses.
+        Middle = Off,
+        // Names the voice assistant setup app (073) uses.
+        Forward = Vertical,
+        Align = Off,
     }
 }

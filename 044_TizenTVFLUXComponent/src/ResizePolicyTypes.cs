@@ -23,6 +23,12 @@ namespace Tizen.TV.FLUX.Component
         FitToParent = FillToParent,
         FIT_TO_CHILDREN = FitToChildren,
         FitToChildrenSize = FitToChildren,
+        FitToContent = FitToChildren,
+        // Names the account app (100 and its modules) uses.
+        AutoFitToChildren = FitToChildren,
+        SameAsParent = FillToParent,
+        ResizeChildren = FillToParent,
+        ParentSizeMultipleChildSum = Shared,
         WrapContent = FitToChildren,
         Wrap = FitToChildren,
         HAJustToContent = FitToChildren,
@@ -30,5 +36,25 @@ namespace Tizen.TV.FLUX.Component
         USING_UNITSIZE = Fixed,
         Default = Fixed,
         Auto = UseNaturalSize,
+        FILL = FillToParent,
+        // Names the MyContents part (099) uses.
+        FIXED_TO_CHILDREN = FitToChildren,
+        FillRemainingSpace = Shared,
+        FillToExtra = FillToParent,
+        FillToParentWithRatio = SizeRelativeToParent,
+        FitToPadding = FillToParent,
+        FixedWithOriginSize = Fixed,
+        LAYOUT_RESIZE_POLICY_FILL_TO_PARENT = FillToParent,
+        LAYOUT_RESIZE_POLICY_WEIGHT_ADJUSTMENT_USING_HEIGHT = Shared,
+        RESIZE_POLICY_FIXED = Fixed,
+        RESIZE_POLICY_MATCH_PARENT = FillToParent,
+        UNIFORM_FILL = FillToParent,
+        UseMinimumOrLayoutParamSpec = UseNaturalSize,
+        // Names the voice assistant setup app (073) uses.
+        FillToChild = FitToChildren,
+        StretchToUIArea = FillToParent,
+        ShrinkToMinimum = FitToChildren,
+        ShrinkToMaximum = FitToChildren,
+        SizeFixedOffsetFromParent = FillToParent,
     }
 }

@@ -7,6 +7,10 @@ namespace Tizen.TV.FLUX.Component
         {
             Line,
             Page,
+
+            SINGLE_STEP = Line,
+            // Names the account app (100 and its modules) uses.
+            ScrollViewType = Page,
         }
 
         public TextArea(string preset) : base(preset)

@@ -19,6 +19,8 @@ namespace Tizen.TV.FLUX.Component
             public const int WrapEllipsis = 3;
             public const int Marquee = 4;
             public const int MarqueeMulti = 5;
+            /// <summary>The text shrinks to fit the box.</summary>
+            public const int Shrink = 6;
         }
 
         /// <summary>The same values under the other names callers use.</summary>
@@ -35,6 +37,7 @@ namespace Tizen.TV.FLUX.Component
             public const int clip = OverflowOptions.Clip;
             public const int ellipsis = OverflowOptions.Ellipsis;
             public const int Ellipsis = OverflowOptions.Ellipsis;
+            public const int ELLIPSIS = OverflowOptions.Ellipsis;
             public const int WrapEllipsis = OverflowOptions.WrapEllipsis;
             public const int marquee = OverflowOptions.Marquee;
         }

@@ -21,6 +21,8 @@ namespace Tizen.TV.FLUX.Component
 
         public TextTileBase(string preset, bool enableUIPlate = true, SelectionTypes selectionType = SelectionTypes.None) : base(preset)
         {
+            // A tile is an item the user moves onto and selects, as buttons are.
+            Focusable = true;
             EnableUIPlate = enableUIPlate;
             SelectionType = selectionType;
             var tilePreset = this.preset as TextTilePreset;

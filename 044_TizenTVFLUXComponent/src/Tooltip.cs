@@ -19,6 +19,8 @@ namespace Tizen.TV.FLUX.Component
             Leftmost,
             Rightmost,
             Center,
+            Up = Top,
+            Down = Bottom,
         }
 
         readonly TextBox ownLabel;

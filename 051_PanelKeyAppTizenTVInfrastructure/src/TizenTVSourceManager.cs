@@ -1,6 +1,6 @@
 using System;
 using PanelKeyApp.Core.Infrastructures;
-using static Tizen.TV.Broadcast.TVService.API.Interface;
+using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.Applications;
 using SourceList = Tizen.TV.Service.SourceList;
 using TV = Tizen.TV;

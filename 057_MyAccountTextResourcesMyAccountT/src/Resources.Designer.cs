@@ -2125,6 +2125,13 @@ namespace MyAccountTextResources.MyAccountTextResources
             }
         }
         
+        // Read by 042's RegistrationReadMorePopup (the settings path it names); the set lacked it.
+        public static string TV_SID_ACCOUNT_CAOTCV_ACCOUNT_QUAVILOR_ACCOUNT {
+            get {
+                return ResourceManager.GetString("TV_SID_ACCOUNT_CAOTCV_ACCOUNT_QUAVILOR_ACCOUNT", resourceCulture);
+            }
+        }
+        
         public static string TV_SID_QUAVILOR_ACCOUNT {
             get {
                 return ResourceManager.GetString("TV_SID_QUAVILOR_ACCOUNT", resourceCulture);

@@ -235,7 +235,7 @@ namespace CSAccount.Common_Util
             {
                 if (HasCMSApps())
                 {
-                    new Cms().CheckMandateRevised(strGUID, ref bResult);
+                    new Cms().CheckMandateRevised(strGUID, out bResult);
                     ret = true;
                 }
             }

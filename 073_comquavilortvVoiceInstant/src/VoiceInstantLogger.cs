@@ -7,10 +7,10 @@ namespace com.quavilor.tv.VoiceInstant
     /// Error-tagged logging helpers. Each delegate fills in the caller's file, member and line at
     /// the call site through the Caller* attributes, so callers pass only the text.
     /// </summary>
-    internal class VoiceInstantLogger
+    internal partial class VoiceInstantLogger
     {
         private const string LogTag = "SI-VOICE-INSTANT" ;
-        public delegate void VoiceInstantLog(string text, [CallerFilePath] string file = "", [CallerMemberName] string func = "", [CallerLineNumber] int line = 0);
+        public delegate void VoiceInstantLog(string text = "", [CallerFilePath] string file = "", [CallerMemberName] string func = "", [CallerLineNumber] int line = 0);
 
         /// <summary>
         /// One delegate per log level, all written under the "SI-VOICE-INSTANT" tag.

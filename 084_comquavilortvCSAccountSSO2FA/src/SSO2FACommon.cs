@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.AccountInfo;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.PageManager;
+using static CSAccount.Common_Util.AccountInfo;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.PageManager;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 
@@ -406,7 +406,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             switch (type)
             {
                 case ExitType.LoginSuccess:
-                    Modules.GetLauncher(ModuleLauncher.Logout)?.LauncherInner();
+                    Modules.GetLauncher(ModuleLauncher.SigninDone)?.LauncherInner();
                     break;
                 case ExitType.ByMessage:
                     SSOKPILog.Instance.SendEventLog(KPIEventCategory.TWO_STEP_METHOD_PAGE_MESSAGE, "");
@@ -469,7 +469,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             ActionAfterLoginFinish();
             expireTimer?.StopTimer();
             codeEntry?.DestroyImeView();
-            Modules.GetLauncher(ModuleLauncher.Logout)?.LauncherInner();
+            Modules.GetLauncher(ModuleLauncher.SigninDone)?.LauncherInner();
         }
         /// <summary>
         /// The raw response is stored first so the reset password popup's "Later" path can finish
@@ -683,7 +683,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
         {
             SSOLogger.Start();
             this.isFirstIn = true;
-            SSOUtil.SetSSOProcessVconf(ModuleLauncher.Account2FAPage.ToString());
+            SSOUtil.SetSSOProcessVconf(ModuleLauncher.SSO2FA.ToString());
             if (this.bIsLandscape)
             {
                 this.dividerLine?.Show();

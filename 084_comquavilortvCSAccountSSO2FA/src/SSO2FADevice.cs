@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.ActionHandler;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using Tizen.NUI;

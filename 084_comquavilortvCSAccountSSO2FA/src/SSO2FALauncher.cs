@@ -8,7 +8,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
     /// Entry point for the 2FA code-entry pages, reachable both from in-app module requests and
     /// from app-control launches.
     /// </summary>
-    [LauncherInfo(ModuleLauncher.SSO_2FA)]
+    [LauncherInfo(ModuleLauncher.SSO2FA)]
     internal class SSO2FALauncher : ModuleLauncherBase
     {
         public override ModuleLaunchStatus LauncherInner(ModuleLauncherInput input)
@@ -40,7 +40,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
 
             // Success is reported even when input is null or the page fails to open, so callers
             // cannot tell a launch failure from this status.
-            return ModuleLaunchStatus.Success;
+            return ModuleLaunchStatus.COMPLETE;
         }
 
         public override void Launch(AppControlReceivedEventArgs e)

@@ -1,5 +1,5 @@
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.ActionHandler;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using MyAccountTextResources;

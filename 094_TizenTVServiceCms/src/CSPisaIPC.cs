@@ -115,9 +115,9 @@ namespace Tizen.TV.Service.Cms
         /// </summary>
         Boolean SetConnectPisaService(string AppId)
         {
-            m_ProxyPisaService.RegisterUserCallback(PisaIPCProxyCallbackTypes.PISA_IPC_PROXY_CALLBACK_TYPE_OPEN, OnPisaServiceOpen, null);
-            m_ProxyPisaService.RegisterUserCallback(PisaIPCProxyCallbackTypes.PISA_IPC_PROXY_CALLBACK_TYPE_CLOSE, OnPisaServiceClose, null);
-            m_ProxyPisaService.RegisterUserCallback(PisaIPCProxyCallbackTypes.PISA_IPC_PROXY_CALLBACK_TYPE_MESSAGE, MessageCallback, null);
+            m_ProxyPisaService.RegisterUserCallback(PisaIPCProxyCallbackTypes.PisaIpcProxyCallbackOnOpen, OnPisaServiceOpen, null);
+            m_ProxyPisaService.RegisterUserCallback(PisaIPCProxyCallbackTypes.PisaIpcProxyCallbackOnClose, OnPisaServiceClose, null);
+            m_ProxyPisaService.RegisterUserCallback(PisaIPCProxyCallbackTypes.PisaIpcProxyCallbackOnMessage, MessageCallback, null);
 
             // Bundles from the broker are forwarded too, so the caller's callback may fire before
             // cms-daemon is connected.
@@ -142,9 +142,9 @@ namespace Tizen.TV.Service.Cms
         Boolean SetConnectCmsDaemon(string AppId)
         {
             Int32 cms_port = GetMyServicePort(m_ProxyPisaService, CMS_DAEMON_SERVICE_NAME);
-            m_ProxyCmsDaemon.RegisterUserCallback(PisaIPCProxyCallbackTypes.PISA_IPC_PROXY_CALLBACK_TYPE_OPEN, OnCmsDaemonOpen, null);
-            m_ProxyCmsDaemon.RegisterUserCallback(PisaIPCProxyCallbackTypes.PISA_IPC_PROXY_CALLBACK_TYPE_CLOSE, OnCmsDaemonClose, null);
-            m_ProxyCmsDaemon.RegisterUserCallback(PisaIPCProxyCallbackTypes.PISA_IPC_PROXY_CALLBACK_TYPE_MESSAGE, MessageCallback, null);
+            m_ProxyCmsDaemon.RegisterUserCallback(PisaIPCProxyCallbackTypes.PisaIpcProxyCallbackOnOpen, OnCmsDaemonOpen, null);
+            m_ProxyCmsDaemon.RegisterUserCallback(PisaIPCProxyCallbackTypes.PisaIpcProxyCallbackOnClose, OnCmsDaemonClose, null);
+            m_ProxyCmsDaemon.RegisterUserCallback(PisaIPCProxyCallbackTypes.PisaIpcProxyCallbackOnMessage, MessageCallback, null);
             CSLogger.Info("**************************************************RegisterBundleCallback   ******************************************************");
             m_ProxyCmsDaemon.RegisterBundleCallback(((b, data) =>
             {

@@ -1,16 +1,13 @@
 extern alias TizenSystemInformation;
-using Flux;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
-using MCTextResource;
+using TextResources.TextResources;
 using TizenSystemInformation::Tizen.TV.System.Information;
 using Tizen.TV.System;
 using Tizen.TV.Multimedia.ContentService;
 using System.Threading;
-using MyContents.FileNativeCS;
-
 namespace Tizen.TV.Service.MyContents
 {
     public class DeviceListCollection
@@ -353,8 +350,8 @@ namespace Tizen.TV.Service.MyContents
                 } else {
                     MCLogger.I("device is null");
                     // PTP devices always get partition index 1 and are not counted in usbCount.
-                    device = new MCDeviceModel(1, devName, (string) deviceData[STORAGE_MOUNT_PATH], (UInt64)Int64.Parse(deviceData[STORAGE_AVAILABLE_SIZE].ToString(), System.Globalization.CultureInfo.InvariantCulture),
-                            (UInt64)Int64.Parse(deviceData[STORAGE_TOTAL_SIZE].ToString(), System.Globalization.CultureInfo.InvariantCulture), devSN, (string) deviceData[STORAGE_ID], (string) deviceData[STORAGE_VENDOR], MCCommonDefine.DeviceType.DEVICE_TYPE_PTP,
+                    device = new MCDeviceModel(1, devName, (string) deviceData[STORAGE_MOUNT_PATH], (UInt64)Int64.Parse(deviceData[STORAGE_AVAILABLE_SIZE].ToString(), global::System.Globalization.CultureInfo.InvariantCulture),
+                            (UInt64)Int64.Parse(deviceData[STORAGE_TOTAL_SIZE].ToString(), global::System.Globalization.CultureInfo.InvariantCulture), devSN, (string) deviceData[STORAGE_ID], (string) deviceData[STORAGE_VENDOR], MCCommonDefine.DeviceType.DEVICE_TYPE_PTP,
                             (int)deviceData[STORAGE_ADDRESS], (int)deviceData[STORAGE_BUS], "", false);
                     device.IsGear360 = isGear360;
                     device.Id = deviceUniqueId;
@@ -429,8 +426,8 @@ namespace Tizen.TV.Service.MyContents
                         device.StorageId = (string)deviceData[STORAGE_ID];
                         device.Index = index;
                         device.SerialNumber = devSN;
-                        device.AvailableSize = Int64.Parse(deviceData[STORAGE_AVAILABLE_SIZE].ToString(), System.Globalization.CultureInfo.InvariantCulture);
-                        device.TotalSize = Int64.Parse(deviceData[STORAGE_TOTAL_SIZE].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                        device.AvailableSize = Int64.Parse(deviceData[STORAGE_AVAILABLE_SIZE].ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
+                        device.TotalSize = Int64.Parse(deviceData[STORAGE_TOTAL_SIZE].ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
                         device.Uhd = isUhd;
                         device.Name = (string) deviceData[STORAGE_NAME];
                         update?.Invoke(device);
@@ -440,8 +437,8 @@ namespace Tizen.TV.Service.MyContents
                         // dataList, so it matches the USB entries added here as long as removals
                         // find their entry.
                         usbCount++;
-                        device = new MCDeviceModel(index, devName, (string) deviceData[STORAGE_MOUNT_PATH], (UInt64)Int64.Parse(deviceData[STORAGE_AVAILABLE_SIZE].ToString(), System.Globalization.CultureInfo.InvariantCulture),
-                            (UInt64)Int64.Parse(deviceData[STORAGE_TOTAL_SIZE].ToString(), System.Globalization.CultureInfo.InvariantCulture), devSN, (string) deviceData[STORAGE_ID], (string) deviceData[STORAGE_VENDOR], MCCommonDefine.DeviceType.DEVICE_TYPE_USB,
+                        device = new MCDeviceModel(index, devName, (string) deviceData[STORAGE_MOUNT_PATH], (UInt64)Int64.Parse(deviceData[STORAGE_AVAILABLE_SIZE].ToString(), global::System.Globalization.CultureInfo.InvariantCulture),
+                            (UInt64)Int64.Parse(deviceData[STORAGE_TOTAL_SIZE].ToString(), global::System.Globalization.CultureInfo.InvariantCulture), devSN, (string) deviceData[STORAGE_ID], (string) deviceData[STORAGE_VENDOR], MCCommonDefine.DeviceType.DEVICE_TYPE_USB,
                             (int)deviceData[STORAGE_ADDRESS], (int)deviceData[STORAGE_BUS], "", false);
 
                         device.Id = deviceUniqueId;

@@ -274,7 +274,7 @@ namespace Tizen.TV.Service.MyContents
                     }
                 }
             }
-            catch (System.Exception error)
+            catch (global::System.Exception error)
             {
                 MCLogger.E("check ADB folder error: " + error.Message);
                 return e;
@@ -360,7 +360,7 @@ namespace Tizen.TV.Service.MyContents
                 // so both entries fall back to empty strings below.
                 dt = JsonMapper.ToObject(strUserProfile);
             }
-            catch(System.Exception error)
+            catch(global::System.Exception error)
             {
                 dt = "";
                 MCLogger.E("get tmp Value error: " + error.Message);
@@ -378,7 +378,7 @@ namespace Tizen.TV.Service.MyContents
                 }
 
             }
-            catch (System.Exception error)
+            catch (global::System.Exception error)
             {
                 strFirstFolderName = "";
                 strFirstPassword = "";
@@ -396,7 +396,7 @@ namespace Tizen.TV.Service.MyContents
                 }
 
             }
-            catch (System.Exception error)
+            catch (global::System.Exception error)
             {
                 strSecondFolderName = "";
                 strSecondPassword = "";

@@ -1,7 +1,7 @@
 using System;
 using Tizen.TV.Broadcast.Pvr.Types;
 using Tizen.TV.Service.Flux.SAF;
-using VI.Base;
+using static Tizen.TV.Service.MyContents.StreamLineLog;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -1,6 +1,7 @@
 using System;
 using Tizen.TV.Service.Flux.SAF;
-using static VI.Base.StreamLineLog;
+using Tizen.TV.Broadcast.Pvr.Types;
+using static Tizen.TV.Service.MyContents.StreamLineLog;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -26,7 +26,7 @@ using Tizen.TV.System.DeviceTracker;
 
 namespace Tizen.TV.Service.MyContents
 {
-	public static class MCAppControl
+	public static partial class MCAppControl
 	{
 
 		public static FluxView LastfocusedView = null;

@@ -5,7 +5,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Xaml;
 using Tizen.TV.Service.Flux.SAF;
-using static Tizen.TV.Service.Flux.SAF.SAFViewCanvas;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.Service.MyContents.MCCommonDefine;

@@ -8,7 +8,7 @@ namespace Tizen.TV.Service.MyContents
     /// Every constant here is matched by exact string or number against other code or other
     /// processes, so changing a value breaks that match without any compile error.
     /// </summary>
-    public static class MCCommonDefine
+    public static partial class MCCommonDefine
     {
         public const string AppVersion = "1.23.0614";
         public const string RequestType_Browser = "requestDataForBrowser";
@@ -585,7 +585,9 @@ namespace Tizen.TV.Service.MyContents
             eItemUpFolder,
             eItemPlaylist,
             eItemEmpty,
-            eItemTypeMax
+            eItemTypeMax,
+            // The last kind of media item (video to document); other code names it so.
+            eItemDst = eItemWps,
         } ;
 
         /// <summary>
@@ -752,6 +754,10 @@ namespace Tizen.TV.Service.MyContents
             eMsgBoxTypeWpsInstallNotification,
             eMsgBoxTypeNetworkException,
             eMsgBoxTypeAppExistInDangbei,
+            // Names other code uses: the device is offline (no network); the quick key that clears
+            // the thumbnail cache (no box of its own).
+            DEVICE_OFFLINE = eMsgBoxTypeNetworkException,
+            DLG_TYPE_QUICK_CLEAR_CACHE,
         }
         public enum PauseType
         {
@@ -788,7 +794,10 @@ namespace Tizen.TV.Service.MyContents
             LongPressOptionPopup,
             MusicplayerErrorPopup,
             InstallApkPopup,
-            MAX
+            MAX,
+            // The bounds PopupController checks under these names.
+            PopupTypeMin = NONE,
+            PopupTypeMax = MAX,
         }
         ///<summary>
         /// Seal send receive parameter

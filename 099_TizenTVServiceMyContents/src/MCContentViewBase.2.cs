@@ -10,9 +10,6 @@ using System.Globalization;
 
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-
-using Configuration = Tizen.NUI.Configuration;
-
 namespace Tizen.TV.Service.MyContents
 {
     public partial class MCContentViewBase : IBaseView

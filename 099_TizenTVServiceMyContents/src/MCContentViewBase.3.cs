@@ -5,15 +5,12 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using LitJson;
 using Tizen.TV.Service.Flux.SAF;
-using Tizen.TV.Screensaver.ServiceAgent.DTV;
 using Tizen.TV.Broadcast.Pvr;
 using static TextResources.TextResources.Resources;
-using TError = Tizen.TV.Broadcast.Common.Error;
-using static MyContents.MCCommonDefine.ContentUIConfig;
 using Tizen.Applications;
 using System.IO;
 using System.Runtime.CompilerServices;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 
 namespace Tizen.TV.Service.MyContents
 {
@@ -376,6 +373,10 @@ namespace Tizen.TV.Service.MyContents
         }
 
 
+        // checkApkInstallCondition is also in MCContentViewBase.8.cs, whose copy is built: it checks the
+        // network and looks the package up (the answer checkAppInfor reads); this copy asks an
+        // MCDTVHandler that no part has. Left out, not deleted.
+#if false
         /// <summary>
         /// async void: the caller does not wait, and exceptions not handled by the OnlyOnFaulted
         /// continuation are not observed by onItemPress.
@@ -417,6 +418,7 @@ namespace Tizen.TV.Service.MyContents
         }
 
 
+#endif
         /// <summary>
         /// Schedules a continuation on the UI task scheduler so the timer and popups are touched
         /// from the UI thread; the first task is empty and exists only to chain from.

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.CustomExt;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Multimedia.MediaPlayer;

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Service.MyContents
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
 
     using Tizen.NUI;
 

@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.MyContents
         /// </summary>
         public MCContentViewBase()
         {
-            Tizen.TV.Service.Flux.SAF.StreamLineLog.Start(24, Interop.Streamline.AnnotateColor.Red, "ContentViewBase.construct");
+            StreamLineLog.Start(24, Interop.Streamline.AnnotateColor.Red, "ContentViewBase.construct");
             MCLogger.E("constructor content type: [" + contentType + "]");
             this.contentViewModel = new MCContentViewModel();
             this.path = MCGlobal.GetInstance().CurrentPath;

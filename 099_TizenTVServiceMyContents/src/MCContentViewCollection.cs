@@ -478,9 +478,9 @@ namespace Tizen.TV.Service.MyContents
             MCCommonDefine.ContentItemType ct_type = MCUtility.GetInstance().convertMediaType((int)item["MEDIA_TYPE"]);
             MCLogger.E(string.Format("item : [{0}], type: [{1}]", item, ct_type));
 
-            // For PTP, photo through Dst is handled here. PVR inside that range gets no model, so
+            // For PTP, video through Dst (every media kind) is handled here. PVR inside that range gets no model, so
             // the method returns null for it.
-            if (ct_type >= MCCommonDefine.ContentItemType.eItemPhoto && ct_type <= MCCommonDefine.ContentItemType.eItemDst)
+            if (ct_type >= MCCommonDefine.ContentItemType.eItemVideo && ct_type <= MCCommonDefine.ContentItemType.eItemDst)
             {
                 if (ct_type == MCCommonDefine.ContentItemType.eItemPvr)
                 {
@@ -606,7 +606,7 @@ namespace Tizen.TV.Service.MyContents
             MCCommonDefine.ContentItemType ct_type = MCUtility.GetInstance().convertMediaType((int)item["MEDIA_TYPE"]);
             MCLogger.E(string.Format("type: [{0}]", ct_type));
             // PVR items are handled separately below.
-            if (ct_type >= MCCommonDefine.ContentItemType.eItemPhoto && ct_type <= MCCommonDefine.ContentItemType.eItemDst
+            if (ct_type >= MCCommonDefine.ContentItemType.eItemVideo && ct_type <= MCCommonDefine.ContentItemType.eItemDst
                 && ct_type != MCCommonDefine.ContentItemType.eItemPvr)
             {
                 Int64 modify = 0;

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 namespace Tizen.TV.Service.MyContents
 {
-    public class MCContentViewModel : ModelBase
+    public partial class MCContentViewModel : ModelBase
     {
         MCContentViewCollection contentViewCollection;
         public MCRequestOption requestOption;
@@ -174,7 +174,7 @@ namespace Tizen.TV.Service.MyContents
         /// </summary>
         private bool requestFirstStepthDataOfPtp()
         {
-            MCLogger.E("requestFirstStepthDataOfPtp thread id:" + System.Threading.Thread.CurrentThread.ManagedThreadId.ToString());
+            MCLogger.E("requestFirstStepthDataOfPtp thread id:" + global::System.Threading.Thread.CurrentThread.ManagedThreadId.ToString());
             bool result = false;
             try
             {
@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.MyContents
         /// </summary>
         private bool requestSmartViewData()
         {
-            MCLogger.E("requestSmartViewData thread id:" + System.Threading.Thread.CurrentThread.ManagedThreadId.ToString());
+            MCLogger.E("requestSmartViewData thread id:" + global::System.Threading.Thread.CurrentThread.ManagedThreadId.ToString());
             bool result = false;
             try
             {
@@ -347,7 +347,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("onUpdateCsfSendData update delete progress!");
                 // Counts and sizes are cast to long and double because JsonData holds only int,
                 // long, double, string and bool values.
-                lib.ShareStatusInfo shareStatusInfo = (lib.ShareStatusInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(pShareStatus, typeof(lib.ShareStatusInfo));
+                lib.ShareStatusInfo shareStatusInfo = (lib.ShareStatusInfo)global::System.Runtime.InteropServices.Marshal.PtrToStructure(pShareStatus, typeof(lib.ShareStatusInfo));
 
                 JsonData param = new JsonData();
                 param["param_event"] = (int)(eventtype);
@@ -387,7 +387,7 @@ namespace Tizen.TV.Service.MyContents
             }).ContinueWith((task) =>
             {
                 MCLogger.E("onUpdateCsfSendData update send progress!");
-                lib.ShareStatusInfo shareStatusInfo = (lib.ShareStatusInfo)System.Runtime.InteropServices.Marshal.PtrToStructure(pShareStatus, typeof(lib.ShareStatusInfo));
+                lib.ShareStatusInfo shareStatusInfo = (lib.ShareStatusInfo)global::System.Runtime.InteropServices.Marshal.PtrToStructure(pShareStatus, typeof(lib.ShareStatusInfo));
 
                 JsonData param = new JsonData();
                 param["param_event"] = (int)(eventtype);

@@ -7,7 +7,6 @@ using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
-using Label = Tizen.TV.FLUX.Component.Label;
 using LitJson;
 
 
@@ -325,7 +324,7 @@ namespace Tizen.TV.Service.MyContents
             // Overall progress is the share of finished files, rounded to two places before
             // scaling: 2 of 3 files gives 0.666…, rounded to 0.67, so the total bar shows 67.
             doublePercent = doneCount / (totalCount * 1.0);
-            doublePercent = System.Math.Round(doublePercent, 2);
+            doublePercent = global::System.Math.Round(doublePercent, 2);
             MCLogger.E("doublePercent = " + doublePercent.ToString());
             curValueCheck = (int)(doublePercent * 100);
             MCLogger.E("curValueCheck = " + curValueCheck.ToString());
@@ -443,7 +442,7 @@ namespace Tizen.TV.Service.MyContents
             // In single-file mode this count-based percent is only a starting value. For a single
             // file it is 0 until the file finishes, and size updates below set the real value.
             doublePercent = doneCount / (totalCount * 1.0);
-            doublePercent = System.Math.Round(doublePercent, 2);
+            doublePercent = global::System.Math.Round(doublePercent, 2);
             MCLogger.E("doublePercent = " + doublePercent.ToString());
             curValueCheck = (int)(doublePercent * 100);
 
@@ -501,8 +500,8 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("percent = " + fpercent);
                 if (null != firstProgressBar)
                 {
-                    firstProgressBar.TotalValue1Text = System.Math.Floor(fpercent * 100).ToString() + "%";
-                    firstProgressBar.CurrentValue = (int)System.Math.Floor(fpercent * 100);
+                    firstProgressBar.TotalValue1Text = global::System.Math.Floor(fpercent * 100).ToString() + "%";
+                    firstProgressBar.CurrentValue = (int)global::System.Math.Floor(fpercent * 100);
                 }
             }
             else if (eventType == MCCommonDefine.CSFEventType.CSF_EVENT_SHARE_FAIL) // SHARE_FAIL

@@ -6,7 +6,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 using LitJson;
-using MCTextResource;
+using TextResources.TextResources;
 using System.Globalization;
 
 namespace Tizen.TV.Service.MyContents
@@ -432,17 +432,17 @@ namespace Tizen.TV.Service.MyContents
 			guideTxtLabel.UnitSizeHeight = MCOSDDefines.FOOT_TITLE_TEXT_HEIGHT;
 			guideTxtLabel.PointSize = Constant.T28;
 			guideTxtLabel.ThemeTextColorPreset = "CP_Info1100";
-			guideTxtLabel.HorizontalAlign = HorizontalAlignment.LEFT;
-			guideTxtLabel.VerticalAlign = VerticalAlignment.TOP;
-			guideTxtLabel.OverflowOption = TextOverflowOption.ELLIPSIS;
+			guideTxtLabel.HorizontalAlign = HorizontalAlignment.Begin;
+			guideTxtLabel.VerticalAlign = VerticalAlignment.Top;
+			guideTxtLabel.OverflowOption = TextBox.TextOverflowOption.ELLIPSIS;
 			inforLayout.Add(guideTxtLabel);
 
 			MCLogger.E("select content text!");
 			
 			selectedCountTxtLbl = new TextBox("C_TextBoxSingleLine_01");
 			selectedCountTxtLbl.EnableMarkup = true;
-			selectedCountTxtLbl.HorizontalAlign = HorizontalAlignment.LEFT;
-			selectedCountTxtLbl.VerticalAlign = VerticalAlignment.TOP;
+			selectedCountTxtLbl.HorizontalAlign = HorizontalAlignment.Begin;
+			selectedCountTxtLbl.VerticalAlign = VerticalAlignment.Top;
 
 			selectedCountTxtLbl.Text = "";
 			if (string.IsNullOrEmpty(initSelectCountText) == false

@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.MyContents
         /// Returns the size in whole kilobytes, truncated: a 1500-byte file gives 1, a 1023-byte
         /// file gives 0. A missing or unreadable file also gives 0.
         /// </summary>
-        public static long GetFileLenth(string path)
+        public static ulong GetFileLenth(string path)
         {
             long iResult = 0;
             FileInfo fileInfo;
@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E(" GetFileLenth exception: [" + e.Message + "]");
             }
             fileInfo = null;
-            return iResult / 1024;
+            return (ulong)(iResult / 1024);
         }
 
         public static bool DirExists(string path)

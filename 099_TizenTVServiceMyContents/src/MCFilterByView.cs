@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Service.Flux.SAF;
-using TextResources;
+using TextResources.TextResources;
 using Tizen.TV.FLUX;
 using LitJson;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.Service.MyContents
 {

@@ -7,7 +7,7 @@ using Tizen.TV.FLUX.Component;
 using TextResources.TextResources;
 using Tizen.TV.Service.MyContents;
 using Tizen.TV.Service.Flux.SAF;
-using Interop.Streamline;
+using static Tizen.TV.Service.MyContents.Interop.Streamline;
 using LitJson;
 
 namespace Tizen.TV.Service.MyContents

@@ -1,22 +1,18 @@
 using System.Collections.Generic;
 using Tizen.Applications;
-using TextResources;
+using TextResources.TextResources;
 using Tizen.TV.Service.Settings;
 using Tizen.TV.System.Information;
 using Tizen.TV.System;
 using Tizen.Multimedia.Remoting;
-using Tizen.TV.Service.FMSUtil;
 using Tizen.TV.Network.TVConnection;
 using Tizen.Applications.Messages;
 using System;
-using Tizen.TV.Service.MyContents.Controls;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using System.Linq;
 using Tizen.TV.DownloadableApplications;
 using System.Globalization;
 using Tizen.Bixby;
-using Tizen.TV.Service.Flux.SAF.TVAPI;
-
 namespace Tizen.TV.Service.MyContents
 {
     public class MCGlobal

@@ -5,7 +5,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using TextResources;
-using Tizen.TV.Service.Flux.SAF.Model.Metadata;
 using global::System.Threading;
 
 
@@ -267,7 +266,7 @@ namespace Tizen.TV.Service.MyContents
             // This handler does not create the center image first, so it expects focusGained to
             // have created it already.
             thumbnailView.MainImg.ThemeOverlayColorChip = "CC_Basic1100";
-            if(MCCommonDefine.ContentViewType.ALL_CONTENTS_VIEW != viewType)
+            if(MCCommonDefine.ContentViewType.ALL != viewType)
             {
                 thumbnailView.updatefoldericon(false);
             }
@@ -289,7 +288,7 @@ namespace Tizen.TV.Service.MyContents
             // handlers must stay paired. Folder icons change with focus in every view except the
             // all-contents view.
             thumbnailView.MainImg.ThemeOverlayColorChip = "CC_Basic290";
-            if (MCCommonDefine.ContentViewType.ALL_CONTENTS_VIEW != viewType)
+            if (MCCommonDefine.ContentViewType.ALL != viewType)
             {
                 thumbnailView.updatefoldericon(true);
             }
@@ -309,15 +308,15 @@ namespace Tizen.TV.Service.MyContents
             Component itemView = null;
             switch (this.viewType)
             {
-                case MCCommonDefine.ContentViewType.ALL_CONTENTS_VIEW:
+                case MCCommonDefine.ContentViewType.ALL:
                     MCLogger.E("create ALL itemView");
                     itemView = new MCAllContentThumbnailView("C_ImageTileBotton_01_Custom");
                     break;
-                case MCCommonDefine.ContentViewType.ONLINE_VIEW:
-                case MCCommonDefine.ContentViewType.MEDIA_VIEW:
-                case MCCommonDefine.ContentViewType.APPS_VIEW:
-                case MCCommonDefine.ContentViewType.IOT_VIEW:
-                case MCCommonDefine.ContentViewType.FOLDER_VIEW:
+                case MCCommonDefine.ContentViewType.VIDEO:
+                case MCCommonDefine.ContentViewType.PHOTO:
+                case MCCommonDefine.ContentViewType.MUSIC:
+                case MCCommonDefine.ContentViewType.RECORD:
+                case MCCommonDefine.ContentViewType.DOCUMENT:
                     itemView = new MCThumbnailView("C_ImageTileBotton_01_Custom");
                     break;
                 default:

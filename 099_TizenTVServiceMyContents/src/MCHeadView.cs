@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.Flux.SAF;
-using TextResources = MyContents.Tizen.Resources;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 

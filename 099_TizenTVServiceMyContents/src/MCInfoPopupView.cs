@@ -15,8 +15,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIControls.Interfaces;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.FLUX;
-using Tizen.TV.Service.CommonFLUX;
-
 namespace Tizen.TV.Service.MyContents
 {
     /// <summary>
@@ -187,12 +185,12 @@ namespace Tizen.TV.Service.MyContents
             // show custom layout, hide text label --> GetElement("LabelName")
             basePopup.GetElement("Message").Hide();
 
-            customerLayout = new Layout(Component.LayoutTypes.SIMPLE_VBOX);
+            customerLayout = new Layout(LayoutTypes.SIMPLE_VBOX);
 
             // this name is get by tts in
             customerLayout.Name = "InfoPopupLayout";
-            customerLayout.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
-            customerLayout.LayoutParam.HeightResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
+            customerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            customerLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
             customerLayout.BackgroundColor = Color.Transparent;
             customerLayout.LayoutParam.Align = Aligns.MIDDLE;
             customerLayout.LayoutParam.Padding.Left = 0;
@@ -481,7 +479,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 // The size text is parsed as a long using invariant culture. Text that is not a
                 // whole number makes long.Parse throw.
-                size = MCUtility.GetInstance().ConvertSizeToText(long.Parse(dmrParam["Size"].ToString(), System.Globalization.CultureInfo.InvariantCulture));
+                size = MCUtility.GetInstance().ConvertSizeToText(long.Parse(dmrParam["Size"].ToString(), global::System.Globalization.CultureInfo.InvariantCulture));
                 // add for "2KB" tts
                 ttsStrSize = MCUtility.GetInstance().FormatSizeForTTS(dmrParam["Size"].ToString());
             }
@@ -824,7 +822,7 @@ namespace Tizen.TV.Service.MyContents
 
             // ModifiedMonth must match "yyyyMMdd" exactly, otherwise ParseExact throws and the DTV
             // rows are not built.
-            newTimeStamp = DateTime.ParseExact(item.ModifiedMonth, "yyyyMMdd", System.Globalization.CultureInfo.CurrentCulture);
+            newTimeStamp = DateTime.ParseExact(item.ModifiedMonth, "yyyyMMdd", global::System.Globalization.CultureInfo.CurrentCulture);
 
             //Title, TV mode, signal type, channel number/name, date
             dispInfo = item.ProgramTitle
@@ -866,8 +864,8 @@ namespace Tizen.TV.Service.MyContents
             SetPvrItemInfor((ResourcesMyContents.Resources.SID_LOCATION_GUIDE + ": " + TempLocation));
 
             //set synopsis
-            synopsis = new Layout(Component.LayoutTypes.SIMPLE_VBOX);
-            synopsis.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
+            synopsis = new Layout(LayoutTypes.SIMPLE_VBOX);
+            synopsis.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
             synopsis.UnitSizeHeight = MCOSDDefines.POPUP_SYNOPSIS_HEIGHT;
             synopsis.LayoutParam.Padding.Left = 2;
             synopsis.LayoutParam.ItemGap = 0;
@@ -883,8 +881,8 @@ namespace Tizen.TV.Service.MyContents
             }
             else
             {
-                contentTextContainer = new Layout(Component.LayoutTypes.FIXED_HBOX);
-                contentTextContainer.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
+                contentTextContainer = new Layout(LayoutTypes.FIXED_HBOX);
+                contentTextContainer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
                 contentTextContainer.LayoutParam.Align = Aligns.VCENTER;
                 contentTextContainer.LayoutParam.ItemGap = 2;
                 contentTextContainer.UnitSizeHeight = MCOSDDefines.POPUP_ITEM_HEIGHT;
@@ -1021,9 +1019,9 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("dispInfo: " + Info);
             // itemBg is overwritten on every row, so it only ever refers to the last row added.
             // Earlier rows stay owned by customerLayout.
-            itemBg = new Layout(Component.LayoutTypes.FIXED_HBOX) { Name = "itemLayout" };
+            itemBg = new Layout(LayoutTypes.FIXED_HBOX) { Name = "itemLayout" };
             itemBg.UnitSizeHeight = MCOSDDefines.POPUP_ITEM_HEIGHT;
-            itemBg.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
+            itemBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
             itemBg.LayoutParam.ItemGap = 0;
             itemBg.LayoutParam.Padding.Left = 1;
             customerLayout.Add(itemBg);
@@ -1074,12 +1072,12 @@ namespace Tizen.TV.Service.MyContents
         public void setEachItemInfor(string Info, string dispInfo)
         {
             MCLogger.E("dispInfo: " + dispInfo);
-            itemBg = new Layout(Component.LayoutTypes.FIXED_HBOX) { Name = "itemLayout" };
-            itemBg.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
+            itemBg = new Layout(LayoutTypes.FIXED_HBOX) { Name = "itemLayout" };
+            itemBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
             itemBg.UnitSizeHeight = MCOSDDefines.POPUP_ITEM_HEIGHT;
             // TO_RIGHT lays out the label, colon and value from left to right in the order they
             // are added.
-            itemBg.LayoutParam.Rearrange = Component.RearrangeRules.TO_RIGHT;
+            itemBg.LayoutParam.Rearrange = RearrangeRules.TO_RIGHT;
             itemBg.LayoutParam.Padding.Left = 0;
             itemBg.LayoutParam.ItemGap = 0;
             customerLayout.Add(itemBg);
@@ -1087,24 +1085,24 @@ namespace Tizen.TV.Service.MyContents
             TextBox titleBox = new TextBox("C_TextBoxSingleLine_01");
             titleBox.Text = Info;
             titleBox.TextWeight = "QuavilorOneUI_500";
-            titleBox.LayoutParam.HeightResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
-            titleBox.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.USE_NATURAL_SIZE;
+            titleBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            titleBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USE_NATURAL_SIZE;
             titleBox.LayoutParam.Weight = MCOSDDefines.POPUP_TITLE_WIDTH;
             itemBg.Add(titleBox);
 
             TextBox midBox = new TextBox("C_TextBoxSingleLine_01");
             midBox.Text = ResourcesMyContents.Resources.COM_SID_COLON;
             midBox.TextWeight = "QuavilorOneUI_500";
-            midBox.LayoutParam.HeightResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
-            midBox.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.USE_NATURAL_SIZE;
+            midBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            midBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USE_NATURAL_SIZE;
             midBox.LayoutParam.Weight = MCOSDDefines.POPUP_COLON_WIDTH;
             itemBg.Add(midBox);
 
             TextBox dispBox = new TextBox("C_TextBoxSingleLine_01");
             dispBox.Text = dispInfo;
             dispBox.TextWeight = "QuavilorOneUI_500";
-            dispBox.LayoutParam.HeightResizePolicy = Component.ResizePolicyTypes.FILL_TO_PARENT;
-            dispBox.LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.USE_NATURAL_SIZE;
+            dispBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            dispBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USE_NATURAL_SIZE;
             dispBox.LayoutParam.Weight = MCOSDDefines.POPUP_CONTENT_WIDTH;
             // The value is aligned to the start so values line up under each other.
             dispBox.HorizontalAlign = HorizontalAlignment.Begin;

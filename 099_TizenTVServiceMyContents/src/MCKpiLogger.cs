@@ -80,7 +80,7 @@ namespace Tizen.TV.Service.MyContents
                 var description = BuildDes(optionDes);
                 MCLogger.Log("description = " + description);
 
-                Logger.AddEventLogSync(serviceName, eventName, eventItems[eventName], description);
+                Tizen.TV.Logger.Logger.AddEventLogSync(serviceName, eventName, eventItems[eventName], description);
             }
             catch (Exception e)
             {

@@ -24,7 +24,7 @@ namespace Tizen.TV.Service.MyContents
         /// The caller attributes let the compiler fill in the source file, member and line, so
         /// callers should not pass them.
         /// </summary>
-        public static void Log(string text, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+        public static void Log(string text = "", [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
         {
             InternalLog.Error(mycontentLogTag, text, file, member, line);
         }
@@ -39,7 +39,7 @@ namespace Tizen.TV.Service.MyContents
             InternalLog.Info(mycontentLogTag, text, file, member, line);
         }
 
-        public static void E(string text, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+        public static void E(string text = "", [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
         {
             InternalLog.Error(mycontentLogTag, text, file, member, line);
         }

@@ -14,7 +14,6 @@ using Tizen.TV.Service.Settings;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
-using TextResources = MCTextResource;
 
 namespace Tizen.TV.Service.MyContents
 {

@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using TextResources = MyContents.Tizen.Resources;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.MyContents
                         if (disableItemIndex[j])
                         {
                             MCLogger.E("disableItemIndex[i] i = " + j);
-                            buttonDropDown.GetListOption()?.DisableItem(j, bSet: true);
+                            buttonDropDown.GetListOption()?.DisableItem(j, true);
                         }
                     }
                     ListOption listOption = buttonDropDown.GetListOption();
@@ -189,9 +189,9 @@ namespace Tizen.TV.Service.MyContents
                     break;
 
                 case MCCommonDefine.ContentViewType.VIDEO:
-                case MCCommonDefine.ContentViewType.AUDIO:
+                case MCCommonDefine.ContentViewType.MUSIC:
                 case MCCommonDefine.ContentViewType.PHOTO:
-                case MCCommonDefine.ContentViewType.PERSON:
+                case MCCommonDefine.ContentViewType.DOCUMENT:
                 case MCCommonDefine.ContentViewType.RECORD:
                     createContentOptionText();
                     break;
@@ -379,9 +379,9 @@ namespace Tizen.TV.Service.MyContents
                         firstEnter = false;
                     }
                     MCLogger.E("voiceText = " + voiceText);
-                    // stop: false queues the speech instead of cutting off whatever is already
-                    // being read.
-                    MCTts.Play(voiceText, stop: false);
+                    // continuousReading: true queues the speech instead of cutting off whatever is
+                    // already being read.
+                    MCTts.Play(voiceText, continuousReading: true);
                 }
             }
         }

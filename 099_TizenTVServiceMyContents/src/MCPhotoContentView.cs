@@ -1,7 +1,6 @@
 using System;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.Service.SourceList.Service;
 using TextResources;
 
 namespace Tizen.TV.Service.MyContents

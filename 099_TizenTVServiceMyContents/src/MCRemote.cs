@@ -1,8 +1,6 @@
 using System;
 using Tizen.TV.FLUX;
 using Tizen.TV.Network.TVConnection;
-using Tizen.TV.Service.FLUX.SAF;
-
 namespace Tizen.TV.Service.MyContents
 {
     /// <summary>

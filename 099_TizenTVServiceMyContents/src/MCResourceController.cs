@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.MyContents
 
         static void getInstallPath()
         {
-            System.Reflection.Assembly assembly = System.Reflection.Assembly.GetEntryAssembly();
+            global::System.Reflection.Assembly assembly = global::System.Reflection.Assembly.GetEntryAssembly();
             String dir = Path.GetDirectoryName(assembly.Location);
             if (dir != null && !dir.Equals(""))
             {

@@ -11,6 +11,7 @@ namespace Tizen.TV.Service.MyContents
 	public enum SeekMachineStatus : int
     {
         STATUS_PLAYING = 0,
+        STATUS_PLAY = STATUS_PLAYING,
         STATUS_PAUSE_SET_TIMER,
         STATUS_DO_SEEK,          
         STATUS_SEEK_COMPLETE,

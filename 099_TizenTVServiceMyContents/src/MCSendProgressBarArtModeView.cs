@@ -8,7 +8,7 @@ using Tizen.TV.Service.Flux.SAF;
 using LitJson;
 using Tizen.TV.System;
 using Tizen.TV.Service.Settings;
-using TextResources;
+using TextResources.TextResources;
  
 namespace Tizen.TV.Service.MyContents
 {

@@ -4,7 +4,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.Service.SourceList.Service;
 using TextResources;
 using Tizen.NUI;
 using Resources = TextResources.TextResources.Resources;

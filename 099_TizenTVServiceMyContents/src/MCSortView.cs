@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Service.Flux.SAF;
-using TextResources;
+using TextResources.TextResources;
 using LitJson;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListOption;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListOption;
+using static Tizen.TV.FLUX.Component.ListBase;
 
 namespace Tizen.TV.Service.MyContents
 {

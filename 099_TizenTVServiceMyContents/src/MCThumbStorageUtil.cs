@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.MyContents
     /// Thumbnail caches live under one base path; the browser cache covers the whole base and the
     /// music cache its musicplayer subfolder.
     /// </summary>
-    public static class MCThumbStorageUtil
+    public static partial class MCThumbStorageUtil
     {
         public static string SMART_HUB_RESET = MCCommonDefine.DB_MYCONTENT_RESET;
         public const string THUMB_BASE_PATH = "/opt/usr/home/owner/share/mycontents_temp/app/";

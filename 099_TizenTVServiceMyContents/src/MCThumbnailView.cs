@@ -61,8 +61,8 @@ namespace Tizen.TV.Service.MyContents
 				TopLayerImage.Name = "FolderTopLayer";
 				TopLayerImage.Size2D = new Size2D(
 					(int)DisplayMetrics.Instance.UnitToPixel(MCOSDDefines.BROWSER_FOLDERIMG_SIZE), (int)DisplayMetrics.Instance.UnitToPixel(MCOSDDefines.BROWSER_FOLDERIMG_SIZE));
-				TopLayerImage.ParentOrigin = ParentOrigin.Center;
-				TopLayerImage.PivotPoint = ParentOrigin.Center;
+				TopLayerImage.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
+				TopLayerImage.PivotPoint = Tizen.NUI.ParentOrigin.Center;
 				TopLayerImage.PositionUsesPivotPoint = true;
 				TopLayerImage.PositionY = (int)DisplayMetrics.Instance.UnitToPixel(MCOSDDefines.BROWSER_FOLDERIMGL_POS_Y);
 			}
@@ -78,8 +78,8 @@ namespace Tizen.TV.Service.MyContents
 				UpdateFolderImage.Name = "UpdateFolderImage";
 				UpdateFolderImage.Size2D = new Size2D(
 					(int)DisplayMetrics.Instance.UnitToPixel(MCOSDDefines.BROWSER_FOLDERIMG_SIZE), (int)DisplayMetrics.Instance.UnitToPixel(MCOSDDefines.BROWSER_FOLDERIMG_SIZE));
-				UpdateFolderImage.ParentOrigin = ParentOrigin.Center;
-				UpdateFolderImage.PivotPoint = ParentOrigin.Center;
+				UpdateFolderImage.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
+				UpdateFolderImage.PivotPoint = Tizen.NUI.ParentOrigin.Center;
 				UpdateFolderImage.PositionUsesPivotPoint = true;
 				UpdateFolderImage.ResourceUrl =  MCResourceController.GetMyContentsResourcePath("folder/mycontents_icon_folder_preview.svg");
 				UpdateFolderImage.PositionY = (int)DisplayMetrics.Instance.UnitToPixel(MCOSDDefines.BROWSER_FOLDERIMGL_POS_Y);
@@ -93,8 +93,8 @@ namespace Tizen.TV.Service.MyContents
 			if (null == MainImg) {
 				MainImg = new ImageBox();
 				MainImg.UnitSize = new UnitSize(MCOSDDefines.BROWSER_MAINIMG_SIZE, MCOSDDefines.BROWSER_MAINIMG_SIZE);
-				MainImg.ParentOrigin = ParentOrigin.Center;
-				MainImg.PivotPoint = ParentOrigin.Center;
+				MainImg.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
+				MainImg.PivotPoint = Tizen.NUI.ParentOrigin.Center;
 				MainImg.PositionUsesPivotPoint = true;
 			}
 		}
@@ -108,8 +108,8 @@ namespace Tizen.TV.Service.MyContents
 			    FolderThumbnailImage = new ImageBox ();
 	            FolderThumbnailImage.Name = "FolderThumbnail";
 				FolderThumbnailImage.UnitSize = new UnitSize(MCOSDDefines.BROWSER_THUMBNAIL_WIDTH, MCOSDDefines.BROWSER_THUMBNAIL_HEIGHT);
-				FolderThumbnailImage.ParentOrigin = ParentOrigin.Center;
-				FolderThumbnailImage.PivotPoint = ParentOrigin.Center;
+				FolderThumbnailImage.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
+				FolderThumbnailImage.PivotPoint = Tizen.NUI.ParentOrigin.Center;
 				FolderThumbnailImage.PositionUsesPivotPoint = true;
 				FolderThumbnailImage.UnitPositionY = MCOSDDefines.BROWSER_THUMBNAIL_POS_Y;
 			}
@@ -125,8 +125,8 @@ namespace Tizen.TV.Service.MyContents
 		        FolderThumbnailBGImage = new ImageBox ();
 	       	 	FolderThumbnailBGImage.Name = "FolderThumbnailBGImage";
 			 	FolderThumbnailBGImage.UnitSize = new UnitSize(MCOSDDefines.BROWSER_THUMBNAIL_WIDTH, MCOSDDefines.BROWSER_THUMBNAIL_HEIGHT);
-				FolderThumbnailBGImage.ParentOrigin = ParentOrigin.Center;
-				FolderThumbnailBGImage.PivotPoint = ParentOrigin.Center;
+				FolderThumbnailBGImage.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
+				FolderThumbnailBGImage.PivotPoint = Tizen.NUI.ParentOrigin.Center;
 				FolderThumbnailBGImage.PositionUsesPivotPoint = true;
 				FolderThumbnailBGImage.UnitPositionY = MCOSDDefines.BROWSER_THUMBNAIL_POS_Y;
 			}

@@ -2,8 +2,6 @@ using System;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using System.Collections.Generic;
-using Tizen.TV.FLUX.Base;
-
 namespace Tizen.TV.Service.MyContents
 {
     /// <summary>

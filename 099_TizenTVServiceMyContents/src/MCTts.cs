@@ -38,7 +38,7 @@ namespace Tizen.TV.Service.MyContents
         /// <summary>
         /// The content is logged in full before it is spoken.
         /// </summary>
-        public static void Play(string content, bool continuousReading)
+        public static void Play(string content, bool continuousReading = false)
         {
             try
             {

@@ -8,10 +8,8 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.CustomControl;
 using TextResources;
 using System.Timers;
-using TruemotionForTizenDTV;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using TVPlayer;
 using System.Threading.Tasks;
 using LitJson;
 using System.Reflection;
@@ -963,12 +961,10 @@ namespace Tizen.TV.Service.MyContents
                     else
                     {
                         JsonData data = new JsonData();
-                        data.Add("mode",
-                                 "deeplink");
-                        data.Add("command",
-                                 "grid");
-                        data.Add("id", "MY-C0002");
-                        data.Add("content_type", "C_MYPHOTOS");
+                        data["mode"] = "deeplink";
+                        data["command"] = "grid";
+                        data["id"] = "MY-C0002";
+                        data["content_type"] = "C_MYPHOTOS";
                         Dictionary<string, string> dict = new Dictionary<string, string>();
                         dict.Add("deeplink",
                                  data.ToString());

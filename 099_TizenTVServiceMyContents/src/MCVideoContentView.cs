@@ -1,6 +1,6 @@
 namespace Tizen.TV.Service.MyContents
 {
-    using System;
+    using global::System;
     using Tizen.TV.Service.Flux.SAF;
 
     /// <summary>

@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.MyContents
                 // and fail inside their own try blocks.
                 MediaControlServer.Start();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("ContentPanelController start MediaControlServer error: " + e.Message);
             }
@@ -103,7 +103,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("ContentPanelController stop to stop media control server");
                 MediaControlServer.Stop();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("ContentPanelController stop MediaControlServer error: " + e.Message);
             }
@@ -142,7 +142,7 @@ namespace Tizen.TV.Service.MyContents
                 MediaControlServer.ShuffleModeCommandReceived += MediaControlServer_ShuffleModeCommandReceived;
                 MediaControlServer.PlaybackActionCommandReceived += MediaControlServer_PlaybackActionCommandReceived;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("Initialize error: [" + e.Message + "]");
             }
@@ -165,7 +165,7 @@ namespace Tizen.TV.Service.MyContents
                 // server's event dispatch.
                 EventMediator.Trigger("contentPanelAction", e.Command.Action);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 MCLogger.E("MediaControlServer_PlaybackActionCommandReceived error: [" + ex.Message + "]");
             }
@@ -185,7 +185,7 @@ namespace Tizen.TV.Service.MyContents
                 // MCCommonDefine.ContentPanelRepeatType. The listener has to map it back.
                 EventMediator.Trigger("contentPanelRepeatCB", e.Command.Mode);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 MCLogger.E("MediaControlServer_RepeatModeCommandReceived error: [" + ex.Message + "]");
             }
@@ -202,7 +202,7 @@ namespace Tizen.TV.Service.MyContents
                 // The shuffle request is forwarded as a plain bool under "contentPanelShuffleCB".
                 EventMediator.Trigger("contentPanelShuffleCB", e.Command.Enabled);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 MCLogger.E("MediaControlServer_ShuffleModeCommandReceived error: [" + ex.Message + "]");
             }
@@ -317,7 +317,7 @@ namespace Tizen.TV.Service.MyContents
                 // this point skips the update entirely.
                 MediaControlServer.SetMetadata(metadata);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 MCLogger.E("set metadata error: [" + ex.Message + "]");
             }
@@ -479,7 +479,7 @@ namespace Tizen.TV.Service.MyContents
                     MCLogger.E("set metadata  param is null");
                 }
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 MCLogger.E("set metadata error: [" + ex.Message + "]");
             }
@@ -489,7 +489,7 @@ namespace Tizen.TV.Service.MyContents
         /// Maps the player state to the panel state. currentTime is passed through without
         /// conversion, so the caller must use the unit the server expects.
         /// </summary>
-        public void SetPlaybackState(MCCommonDefine.ContentPlayState state, int currentTime)
+        public void SetPlaybackState(MCCommonDefine.ContentPlayState state, int currentTime = 0)
         {
             MCLogger.E(string.Format(
                     "SetPlaybackState state = [{0}], currentTime = [{1}]",
@@ -568,7 +568,7 @@ namespace Tizen.TV.Service.MyContents
                         }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("set contentpanel state, error: [" + e.Message + "]");
             }
@@ -610,7 +610,7 @@ namespace Tizen.TV.Service.MyContents
                         }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("MediaControlServer set repeat state, error: [" + e.Message + "]");
             }
@@ -633,7 +633,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("MediaControlServer set shuffle mode");
                 MediaControlServer.SetShuffleModeEnabled(mode);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 MCLogger.E("MediaControlServer set shuffle mode, error: [" + ex.Message + "]");
             }

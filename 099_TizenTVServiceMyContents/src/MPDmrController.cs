@@ -35,7 +35,7 @@ namespace Tizen.TV.Service.MyContents
                 MediaControlServer.Start();
                 MCLogger.E($" ....... dmr is running =  [{MediaControlServer.IsRunning}]");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("... start media control error : [" + e.Message + "]");
             }
@@ -53,9 +53,9 @@ namespace Tizen.TV.Service.MyContents
                 // InitializeAsync twice before stopping leaves each handler subscribed twice, and
                 // then every play, pause, stop or seek request fires its app event twice.
                 MediaControlServer.PlaybackActionCommandReceived +=
-                    new System.EventHandler<PlaybackActionCommandReceivedEventArgs>(MediaControlServer_PlaybackActionCommandReceived);
+                    new global::System.EventHandler<PlaybackActionCommandReceivedEventArgs>(MediaControlServer_PlaybackActionCommandReceived);
                 MediaControlServer.PlaybackPositionCommandReceived +=
-                    new System.EventHandler<PlaybackPositionCommandReceivedEventArgs>(MediaControlServer_PlaybackPositionCommandReceived);
+                    new global::System.EventHandler<PlaybackPositionCommandReceivedEventArgs>(MediaControlServer_PlaybackPositionCommandReceived);
                 // 1. send app control msg to dmr app
                 var bundle = new Bundle();
                 if (bundle != null)
@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.MyContents
                 }
                 bundle = null;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E(" send async command  error: " + e.Message);
             }
@@ -145,7 +145,7 @@ namespace Tizen.TV.Service.MyContents
                 // of a new media file, before the player's own position is trusted.
                 MediaControlServer.SetPlaybackState(MediaControlPlaybackState.Playing, timePosition);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("... set media control start time is error : [" + e.Message + "]");
             }
@@ -212,7 +212,7 @@ namespace Tizen.TV.Service.MyContents
                 MediaControlServer.SetMetadata(metadata);
                 MCLogger.E($"set metadata ...... [{metadata}]");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("set metadata error: [" + e.Message + "]");
             }
@@ -253,7 +253,7 @@ namespace Tizen.TV.Service.MyContents
                 }
                 MCLogger.E($"......  timePosition = [{timePosition}]");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("update play status eror = [" + e.Message + "]");
             }
@@ -305,7 +305,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 MediaControlServer.Stop();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("... to stop media control error : [" + e.Message + "]");
             }
@@ -335,14 +335,14 @@ namespace Tizen.TV.Service.MyContents
                 // RequestCommandAsync throws, the handlers stay subscribed, and later remote
                 // requests keep raising app events.
                 MediaControlServer.PlaybackActionCommandReceived -=
-                    new System.EventHandler<PlaybackActionCommandReceivedEventArgs>(MediaControlServer_PlaybackActionCommandReceived);
+                    new global::System.EventHandler<PlaybackActionCommandReceivedEventArgs>(MediaControlServer_PlaybackActionCommandReceived);
                 MediaControlServer.PlaybackPositionCommandReceived -=
-                        new System.EventHandler<PlaybackPositionCommandReceivedEventArgs>(MediaControlServer_PlaybackPositionCommandReceived);
+                        new global::System.EventHandler<PlaybackPositionCommandReceivedEventArgs>(MediaControlServer_PlaybackPositionCommandReceived);
                 MCLogger.E(" stop dmr end");
                 // release resource
                 bundle = null;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("  stop dmr error: " + e.Message);
 
@@ -379,7 +379,7 @@ namespace Tizen.TV.Service.MyContents
                 }
                 bundle = null;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("  detach dmr error: " + e.Message);
             }

@@ -4,6 +4,8 @@ using System.Globalization;
 using System.Threading;
 using System.Collections.Generic;
 using FLUX = Tizen.TV.FLUX;
+using Tizen.TV.FLUX;
+using Tizen.TV.System;
 using NUI = Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.TV.Service.Flux.SAF;
@@ -13,7 +15,7 @@ using LitJson;
 
 namespace Tizen.TV.Service.MyContents
 {
-    public class MPDmrView : NUI.BaseComponents.View, IBaseView
+    public class MPDmrView : Tizen.NUI.BaseComponents.View, IBaseView
     {
         private FLUX.Component.Layout parent = null;
         private Layout bgView;
@@ -58,7 +60,7 @@ namespace Tizen.TV.Service.MyContents
         private string title = "";
         private char noBreakSpace = '\u00A0';
         private bool seekFlag = true;
-        private NUI.Timer exitTimer;
+        private Tizen.NUI.Timer exitTimer;
         public string btnIconPlay = MCResourceController.GetCommonResourcePath("i_icon_function_play");
         public string btnIconPause = MCResourceController.GetCommonResourcePath("i_icon_function_pause");
         public string sliderPlayIcon = MCResourceController.GetCommonResourcePath("i_icon_info_play");
@@ -67,7 +69,7 @@ namespace Tizen.TV.Service.MyContents
         private TextBox currentTimeObj = null;
         private TextBox totalTimeObj = null;
         public Tizen.TV.Multimedia.Player player = null;
-        private NUI.Timer timerUpdate = null;
+        private Tizen.NUI.Timer timerUpdate = null;
         public PlayerState mmplayerStatus;
         private string instIdFromServApp = "";
         public MPDmrView()
@@ -232,13 +234,13 @@ namespace Tizen.TV.Service.MyContents
                 // The thumbnail area is opaque black only in high contrast mode. Otherwise its
                 // alpha is 0.
                 color = MPMusicPlayerUtility.Instance.GetHighContrast("#000000", isHighContrastVisible ? 255 : 0);
-                thumbareaView.BackgroundColor = new NUI.Color(color[0], color[1], color[2], color[3]);
+                thumbareaView.BackgroundColor = new Tizen.NUI.Color(color[0], color[1], color[2], color[3]);
             }
 
             color = MPMusicPlayerUtility.Instance.GetHighContrast(isHighContrastVisible ? "#363636" : "#000000", isHighContrastVisible ? 255 : 0);
-            progressArea.BackgroundColor = new NUI.Color(color[0], color[1], color[2], color[3]);
+            progressArea.BackgroundColor = new Tizen.NUI.Color(color[0], color[1], color[2], color[3]);
             color = MPMusicPlayerUtility.Instance.GetHighContrast(isHighContrastVisible ? "#262626" : "#000000", isHighContrastVisible ? 255 : 0);
-            bottomBgLayout.BackgroundColor = new NUI.Color(color[0], color[1], color[2], color[3]);
+            bottomBgLayout.BackgroundColor = new Tizen.NUI.Color(color[0], color[1], color[2], color[3]);
         }
 
         private void onSetFocus(object o)
@@ -405,7 +407,7 @@ namespace Tizen.TV.Service.MyContents
             setSeekToAsync(seektime);
         }
 
-        public void OnButtonClick(System.Object source)
+        public void OnButtonClick(global::System.Object source)
         {
             MCLogger.E("OnButtonClick source: " + source);
             if (source == null)
@@ -595,7 +597,7 @@ namespace Tizen.TV.Service.MyContents
             try
             {
                 MCLogger.E("DestroyView to clear focus!");
-                NUI.FocusManager.Instance.ClearFocus();
+                Tizen.NUI.FocusManager.Instance.ClearFocus();
                 // write to vconf content_playing_info
                 writeDmrMusicPlayerStatus(false);
 
@@ -860,9 +862,9 @@ namespace Tizen.TV.Service.MyContents
                 titleText = new TextBox("C_TextBoxMultiLine_01");
                 titleText.Name = "dmrMusicplayerTitleText";
                 titleText.PointSize = 48;
-                titleText.TextColor = NUI.Color.White;
-                titleText.HorizontalAlign = NUI.HorizontalAlignment.Center;
-                titleText.VerticalAlign = NUI.VerticalAlignment.Center;
+                titleText.TextColor = Tizen.NUI.Color.White;
+                titleText.HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center;
+                titleText.VerticalAlign = Tizen.NUI.VerticalAlignment.Center;
                 titleText.Focusable = false;
                 titleText.MinimumUnitSize = new UnitSize(1,1);
                 titleText.MaximumUnitSize.Height = MCOSDDefines.TITLE_MAX_HEIGHT;
@@ -879,17 +881,17 @@ namespace Tizen.TV.Service.MyContents
                     titleText.Text = TextResources.TextResources.Resources.COM_SID_UNKNOWN;
                 }
                 // Long titles shrink to fit within TITLE_MAX_HEIGHT instead of growing the layout.
-                titleText.OverflowOption = TextBoxOverflowOptions.Shrink;
+                titleText.OverflowOption = TextBox.OverflowOptions.Shrink;
                 MCCommonFunction.UpdateLayout(titleText);
                 textLayout.Add(titleText);
 
                 //add artist text area
                 artistText = new TextBox("C_TextBoxSingleLine_01");
                 artistText.Name = "dmrMusicplayerArtistText";
-                artistText.HorizontalAlign = NUI.HorizontalAlignment.Center;
-                artistText.VerticalAlign = NUI.VerticalAlignment.Center;
+                artistText.HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center;
+                artistText.VerticalAlign = Tizen.NUI.VerticalAlignment.Center;
                 artistText.PointSize = 28;
-                artistText.TextColor = NUI.Color.White;
+                artistText.TextColor = Tizen.NUI.Color.White;
                 artistText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
                 artistText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIXED_TO_CHILDREN;
                 artistText.LayoutParam.Weight = MCOSDDefines.ARTIST_WEIGHT;
@@ -959,7 +961,7 @@ namespace Tizen.TV.Service.MyContents
             thumbImage.ResourceUrl = imageurl;
         }
 
-        private void buttonFocusGained(System.Object sender, EventArgs e)
+        private void buttonFocusGained(global::System.Object sender, EventArgs e)
         {
             MCLogger.E("DmrView buttonFocusGained");
             ButtonBasicIcon button = sender as ButtonBasicIcon;
@@ -1108,13 +1110,13 @@ namespace Tizen.TV.Service.MyContents
 
             MCLogger.E("DMRView set focus om pause button");
             // Focus starts on pause, the main action. ResumeView restores the same target.
-            NUI.FocusManager.Instance.SetCurrentFocusView(pauseiconBtn);
+            Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(pauseiconBtn);
 
             MCLogger.E("DMRView set focus manager");
             screeniconBtn.Show();
 
             // set slider next move rule
-            SAFFocusMgr.GetInstance().SetNextItemRule(slider, NUI.BaseComponents.View.FocusDirection.Down, pauseiconBtn);
+            SAFFocusMgr.GetInstance().SetNextItemRule(slider, Tizen.NUI.BaseComponents.View.FocusDirection.Down, pauseiconBtn);
         }
 
         public ButtonBasicIcon AddButton(string btnName, string url, bool disableFlag)
@@ -1188,7 +1190,7 @@ namespace Tizen.TV.Service.MyContents
             }
             MCLogger.E("touch button name :" + button.Name);
             // Only touch release counts as a click, so holding a button does not fire repeatedly.
-            if (e.Touch.GetState(0) == NUI.PointStateType.Up)
+            if (e.Touch.GetState(0) == Tizen.NUI.PointStateType.Up)
             {
                 MCLogger.E(" button touch up");
                 OnButtonClick(button);
@@ -1294,7 +1296,7 @@ namespace Tizen.TV.Service.MyContents
                 ImageBox imagebox = slider.GetElement("StateIcon") as ImageBox;
                 if (null != imagebox)
                 {
-                    imagebox.BackgroundColor = NUI.Color.Transparent;
+                    imagebox.BackgroundColor = Tizen.NUI.Color.Transparent;
                 }
                 currentTimeObj = slider.GetElement("CurrentTime") as TextBox;
                 totalTimeObj = slider.GetElement("TotalTime") as TextBox;
@@ -1321,10 +1323,10 @@ namespace Tizen.TV.Service.MyContents
         }
 
         //dmr button event
-        private bool onBtnKeyEvent(object sender, NUI.BaseComponents.View.KeyEventArgs e)
+        private bool onBtnKeyEvent(object sender, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
             MCLogger.E("onBtnKeyEvent key pressed name: " + e.Key.KeyPressedName);
-            if (e.Key.State == NUI.Key.StateType.Down)
+            if (e.Key.State == Tizen.NUI.Key.StateType.Down)
             {
                 if (e.Key.KeyPressedName == "Return")
                 {
@@ -1336,7 +1338,7 @@ namespace Tizen.TV.Service.MyContents
             return false;
         }
 
-        private void sliderFocusGained(System.Object sender, EventArgs e)
+        private void sliderFocusGained(global::System.Object sender, EventArgs e)
         {
             PlaybackSlider slider = sender as PlaybackSlider;
             if (slider == null)
@@ -1643,7 +1645,7 @@ namespace Tizen.TV.Service.MyContents
         public void ResumeView(ViewInfo viewInfo = null)
         {
             MCLogger.E("DMRView ResumeView!");
-            NUI.FocusManager.Instance.SetCurrentFocusView(pauseiconBtn);
+            Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(pauseiconBtn);
         }
 
         public void PauseView(ViewInfo viewInfo = null)
@@ -1692,9 +1694,9 @@ namespace Tizen.TV.Service.MyContents
         }
 
         //add for keyevent
-        public bool SliderOnKeyPressed(object source, NUI.BaseComponents.View.KeyEventArgs e)
+        public bool SliderOnKeyPressed(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
-            if (e.Key.State == NUI.Key.StateType.Down)
+            if (e.Key.State == Tizen.NUI.Key.StateType.Down)
             {
                 MCLogger.E("DMRView SliderOnKeyPressed keyName = " + e.Key.KeyPressedName);
                 // Only left and right seek, by 10 seconds each. Other keys are not consumed and
@@ -1717,11 +1719,11 @@ namespace Tizen.TV.Service.MyContents
         }
 
         //add for keypressed event
-        private bool onKeyPressedEvent(object source, NUI.BaseComponents.View.KeyEventArgs e)
+        private bool onKeyPressedEvent(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
             // Every key-up event falls through to return true, so releases are consumed as well.
             // Only unhandled key-downs return false and propagate.
-            if (e.Key.State == NUI.Key.StateType.Down)
+            if (e.Key.State == Tizen.NUI.Key.StateType.Down)
             {
                 MCLogger.E("DMRView onKeyPressedEvent e.KeyPressedName = " + e.Key.KeyPressedName);
                 if (e.Key.KeyPressedName == "XF86Back" || e.Key.KeyPressedName == "XF86AudioStop")
@@ -1745,12 +1747,12 @@ namespace Tizen.TV.Service.MyContents
                     // fileSize must parse as a number. Otherwise long.Parse throws out of this
                     // handler.
                     retJsonData["Size"] = long.Parse(param["fileSize"].ToString(), CultureInfo.InvariantCulture);
-                    MCLogger.E("DMRView OnKeyPressed Info key, currnet focused view name = " + NUI.FocusManager.Instance.GetCurrentFocusView()?.ToString());
-                    if (NUI.FocusManager.Instance.GetCurrentFocusView() != null)
+                    MCLogger.E("DMRView OnKeyPressed Info key, currnet focused view name = " + Tizen.NUI.FocusManager.Instance.GetCurrentFocusView()?.ToString());
+                    if (Tizen.NUI.FocusManager.Instance.GetCurrentFocusView() != null)
                     {
                         // The focused view name is saved so focus can be restored when the info
                         // popup closes.
-                        focusedWidget = NUI.FocusManager.Instance.GetCurrentFocusView().Name;
+                        focusedWidget = Tizen.NUI.FocusManager.Instance.GetCurrentFocusView().Name;
                     }
                     MCLogger.E("DMRView OnKeyPressed Info key, focusedWidget = " + focusedWidget);
                     MPMusicPlayerUtility.Instance.ShowInfoPopup(MCCommonDefine.PopupType.DmrInforPopup, retJsonData);
@@ -1920,7 +1922,7 @@ namespace Tizen.TV.Service.MyContents
                 StopUpdateTimer();
             }
             MCLogger.E("begin update timer every 500 milliseconds");
-            timerUpdate = new NUI.Timer(600);
+            timerUpdate = new Tizen.NUI.Timer(600);
             timerUpdate.Tick += updateCurrentPlayPos;
             timerUpdate.Start();
         }
@@ -2095,7 +2097,7 @@ namespace Tizen.TV.Service.MyContents
                 // Any earlier exit timer is removed, so only the new 3-second timer can fire.
                 StopTimer();
 
-                exitTimer = new NUI.Timer(3000);
+                exitTimer = new Tizen.NUI.Timer(3000);
                 exitTimer.Tick += exitTimerTick;
                 exitTimer.Start();
             }
@@ -2136,7 +2138,7 @@ namespace Tizen.TV.Service.MyContents
             MCRouter.GetInstance().Back();
         }
 
-        private bool exitTimerTick(object source, NUI.Timer.TickEventArgs e)
+        private bool exitTimerTick(object source, Tizen.NUI.Timer.TickEventArgs e)
         {
             MCLogger.E("exitTimerTick");
 

@@ -5,7 +5,6 @@ using Tizen.TV.Service.MyContents;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Bixby;
 using LitJson;
 using Tizen.Applications;
 using Tizen.TV.Broadcast.Pvr;

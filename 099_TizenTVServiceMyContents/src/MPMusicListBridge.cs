@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.MyContents
                 equalizerAnimation.LiteAnimationOff = false;
                 StreamLineLog.End(62u);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 MCLogger.E("create equalizer error: " + e.Message);
             }

@@ -1,10 +1,10 @@
 namespace Tizen.TV.Service.MyContents
 {
-    using System;
+    using global::System;
     using Tizen.TV.FLUX.Component;
     using Tizen.NUI.BaseComponents;
     using Resources = global::TextResources.TextResources.Resources;
-    using System.Reflection;
+    using global::System.Reflection;
 
     /// <summary>
     /// Singleton reached through Instance. It holds player-wide flags and formatting helpers.
@@ -72,7 +72,7 @@ namespace Tizen.TV.Service.MyContents
             PopupController.ShowPopup(MCCommonDefine.PopupType.MusicplayerErrorPopup, null, Param, null);
         }
 
-        public void ShowInfoPopup(MCCommonDefine.PopupType type, LitJson.JsonData parameter, object obj)
+        public void ShowInfoPopup(MCCommonDefine.PopupType type, LitJson.JsonData parameter, object obj = null)
         {
             MCLogger.E("Show musicplayer Info Popup!");
             PopupController.ShowPopup(type, null, parameter, obj);
@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.MyContents
             if (alpha != 0)
             {
                 // Integer division truncates, so 50 percent becomes 127 rather than 127.5.
-                a = int.Parse(((255 * alpha) / 100).ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                a = int.Parse(((255 * alpha) / 100).ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
             }
 
             ret[0] = (float)(r / 255d);
@@ -203,7 +203,7 @@ namespace Tizen.TV.Service.MyContents
         /// If total_ms is 0 or less, only the spoken current position is returned, without the
         /// control-bar prefix. Otherwise both times are put into the "time of total" template.
         /// </summary>
-        public string GetSliderVoiceText(long cur_ms, long total_ms)
+        public string GetSliderVoiceText(long cur_ms, long total_ms = 0)
         {
             MCLogger.E(string.Format("GetSliderVoiceText cur_ms = [{0}],total_ms = [{1}]", cur_ms, total_ms));
             string str = "";

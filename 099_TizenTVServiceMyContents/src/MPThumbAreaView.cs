@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Interop;
+using static Tizen.TV.Service.MyContents.Interop;
 using Tizen.NUI;
 using Tizen.TV.Service.Flux.SAF;
 using Tizen.TV.FLUX;
@@ -355,7 +355,7 @@ namespace Tizen.TV.Service.MyContents
         /// </summary>
         private bool checkThumbnailCache(string thumb)
         {
-            if (System.IO.File.Exists(thumb))
+            if (global::System.IO.File.Exists(thumb))
             {
                 MCLogger.E("thumb: [" + thumb + "] Exists");
                 return true;

@@ -13,9 +13,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.TV.System;
 using LitJson;
-using Tizen.TV.Service.MyContents.Bixby;
-using Tizen.TV.Service.MyContents.TextResources;
-
 namespace Tizen.TV.Service.MyContents
 {
     class MyContentsApp : SAFUIApplication
@@ -24,11 +21,11 @@ namespace Tizen.TV.Service.MyContents
 
         private const string mcVersionNO = "1.23.0614";
 
-        private static NUI.Timer timerForContinueResetProcess;
+        private static Tizen.NUI.Timer timerForContinueResetProcess;
         private bool firstEnterPtp = true;  // just for PTP mode
         private PointStateType mouseState = PointStateType.Down;
         private FluxView mouseLastFocusWgt = null;
-        public MyContentsApp() : base("com.quavilor.tv.mycontents", true)
+        public MyContentsApp() : base("com.quavilor.tv.mycontents", WindowMode.Transparent)
         {
             MCLogger.E("constructor");
         }
@@ -41,7 +38,7 @@ namespace Tizen.TV.Service.MyContents
         private static void Main(string[] args)
         {
             StreamLineLog.Init();
-            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_START_PERFORMANCE, global::Interop.Streamline.AnnotateColor.Red, "Mycontents.Main");
+            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_START_PERFORMANCE, Interop.Streamline.AnnotateColor.Red, "Mycontents.Main");
             MCLogger.Log("Start with version : [" + mcVersionNO + "]");
 
             Tracer.TraceValue(0, "MYCONTENTS:MAIN");
@@ -69,7 +66,7 @@ namespace Tizen.TV.Service.MyContents
 
         protected override void OnCreate()
         {
-            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_CREATE, global::Interop.Streamline.AnnotateColor.Red, "Mycontents.OnCreate");
+            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_CREATE, Interop.Streamline.AnnotateColor.Red, "Mycontents.OnCreate");
             MCLogger.E("Start, MyContents Version = [" + mcVersionNO + "]");
 
             ComponentEntry.Initialize();
@@ -79,7 +76,7 @@ namespace Tizen.TV.Service.MyContents
 
             // The window stays hidden until an app-control launch decides whether this is a
             // visible launch or a silent preload.
-            NUI.Window.Instance.Hide();
+            Tizen.NUI.Window.Instance.Hide();
             //Init UI-view
             MCLayoutControl.CreateRootLayout();
 
@@ -120,7 +117,7 @@ namespace Tizen.TV.Service.MyContents
 
         protected override void OnAppControlReceived(AppControlReceivedEventArgs e)
         {
-            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_APP_CONTROL, global::Interop.Streamline.AnnotateColor.Red, "Mycontents.OnAppControlReceived");
+            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_APP_CONTROL, Interop.Streamline.AnnotateColor.Red, "Mycontents.OnAppControlReceived");
 
             MCLogger.E("Start");
             base.OnAppControlReceived(e);
@@ -251,7 +248,7 @@ namespace Tizen.TV.Service.MyContents
                     || MCLaunchParamters.GetInstance().ParamLaunchType == MCCommonDefine.LaunchType.LAUNCH_TYPE_ART)
             {
                 MCLogger.E(" launch type : Mycontent or art");
-                NUI.Window.Instance.Show();
+                Tizen.NUI.Window.Instance.Show();
                 MCLayoutControl.GetRootParent()?.Show();
 
                 // This must run before the thumbnail base directory is created and before the
@@ -278,7 +275,7 @@ namespace Tizen.TV.Service.MyContents
                 // Hiding the root before showing the window and then showing it again forces it to
                 // re-show on top of the new window state.
                 MCLayoutControl.GetRootParent()?.Hide();
-                NUI.Window.Instance.Show();
+                Tizen.NUI.Window.Instance.Show();
                 MCLayoutControl.GetRootParent()?.Show();
                 MCThumbStorageUtil.CreateThumbnailBaseDir();
                 MPMusicController.enterMusicPlayer(dataCollection);
@@ -292,7 +289,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 MCLogger.E(" launch type : AvControl");
                 MCLayoutControl.GetRootParent()?.Hide();
-                NUI.Window.Instance.Show();
+                Tizen.NUI.Window.Instance.Show();
                 MCLayoutControl.GetRootParent()?.Show();
                 // When an AVControl player is already open, the earlier focus is kept. Taking it
                 // again would store a view inside the player.
@@ -309,7 +306,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 MCLogger.E(" launch type : DMR");
                 MCLayoutControl.GetRootParent()?.Hide();
-                NUI.Window.Instance.Show();
+                Tizen.NUI.Window.Instance.Show();
                 MCLayoutControl.GetRootParent()?.Show();
                 MCGlobal.GetInstance().PauseType = MCCommonDefine.PauseType.Dmr;
                 MCLogger.E(" set DMR pausetype = Dmr");
@@ -334,8 +331,8 @@ namespace Tizen.TV.Service.MyContents
             if (MCUtility.GetInstance().GetCalledAppName() == "org.tizen.remotepc")
             {
                 MCLogger.E("Mouse is clicked!");
-                TVWindow.GetCursor(NUI.Window.Instance).Enable(false);
-                NUI.Window.Instance.TouchEvent += Instance_TouchEvent;
+                TVWindow.GetCursor(Tizen.NUI.Window.Instance).Enable(false);
+                Tizen.NUI.Window.Instance.TouchEvent += Instance_TouchEvent;
             }
         }//initMouse
 
@@ -938,7 +935,7 @@ namespace Tizen.TV.Service.MyContents
         protected override void OnResume()
         {
             MCLogger.E("Start, MyContents Version = [" + mcVersionNO + "]");
-            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_RESUME, global::Interop.Streamline.AnnotateColor.Red, "OnResume");
+            StreamLineLog.Start((uint)StreamLineLog.StreamLineTag.STREAM_LINE_TAG_RESUME, Interop.Streamline.AnnotateColor.Red, "OnResume");
             base.OnResume();
             MCAppControl.OnResume();
 

@@ -1,11 +1,11 @@
-using Interop.Streamline;
+using static Tizen.TV.Service.MyContents.Interop.Streamline;
 
 namespace Tizen.TV.Service.MyContents
 {
     /// <summary>  
     /// StreamLineLog class. To log streamline. 
     /// </summary>
-    static public class StreamLineLog
+    static public partial class StreamLineLog
     {
         /// <summary>
         /// This method is to indicate start of a task. 

@@ -88,7 +88,7 @@ namespace CSAccount
             {
                 messagePortIn = new MessagePort(Common_Data.MESSAGEPORTIN, false);
                 messagePortIn.MessageReceived += MessageReceived_Callback;
-                _ = messagePortIn.Listen();
+                messagePortIn.Listen();
             }
             catch (Exception e)
             {
@@ -202,7 +202,7 @@ namespace CSAccount
                             launchType == MOBILEOOBE_ACTION_REQUEST_AGREE ||
                             launchType == MOBILEOOBE_ACTION_SET_SKIP)
                     {
-                        _ = GetLauncher(ModuleLauncher.LauncherCSAccountMobileOOBE);
+                        _ = GetLauncher(ModuleLauncher.TVRegistration);
                         EventMediator.Trigger(EVENT_KEY_TVREGISTRATION_MOBILE_OOBE, launchType);
                         return;
                     }

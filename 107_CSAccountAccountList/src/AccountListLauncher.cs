@@ -1,10 +1,9 @@
 using Tizen.Applications;
 using CSAccount.Common_Util;
-using UIKeyEvent = Tizen.NUI.KeyEventArgs;
 
 namespace CSAccount.AccountList
 {
-    [LauncherInfo(ModuleLauncher.LAUNCHER_ACCOUNTLIST)]
+    [LauncherInfo(ModuleLauncher.AccountList)]
     internal class AccountListLauncher : ModuleLauncherBase
     {
         /// <summary>
@@ -21,7 +20,7 @@ namespace CSAccount.AccountList
             PageManager.Instance.Launch(ModulePages.ID_PAGE_ACCOUNT_LIST, param);
             // Launch is asynchronous, so this returns LAUNCH_FAIL_WAIT_CALLBACK and the final
             // status is expected through a later callback.
-            return ModuleLaunchStatus.LAUNCH_FAIL_WAIT_CALLBACK;
+            return ModuleLaunchStatus.RUNNING;
         }
 
         public override void Launch(AppControlReceivedEventArgs e)

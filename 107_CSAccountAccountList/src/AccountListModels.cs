@@ -1,5 +1,4 @@
 using CSAccount.Common_Util;
-using CSAccount.Common_Views;
 using System.Collections.Generic;
 
 namespace CSAccount.AccountList

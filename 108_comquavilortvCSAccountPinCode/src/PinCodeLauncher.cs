@@ -13,7 +13,7 @@ using static CSAccount.Common_Util.Widget.SSOLoading;
 
 namespace com.quavilor.tv.CSAccount.PinCode
 {
-    [LauncherInfo(ModuleLauncher.PinCodeLauncher)]
+    [LauncherInfo(ModuleLauncher.PinCode)]
     public class PinCodeLauncher : ModuleLauncherBase
     {
         public static PINLaunchSate eLaunchSate; //0-Idle, 1-Processing, 2-Launched
@@ -71,11 +71,11 @@ namespace com.quavilor.tv.CSAccount.PinCode
                             PageManager.Instance.Launch(ModulePages.PinCodeSetupV4, new PageParams { Param1 = SSO_PIN_METHOD_INTER_MYACCOUNT_E, Param2 = true, Param3 = account });
                         }
 
-                        return ModuleLaunchStatus.Success;
+                        return ModuleLaunchStatus.COMPLETE;
                     }
                     else
                     {
-                        return ModuleLaunchStatus.Failed;
+                        return ModuleLaunchStatus.ERRORPARAM;
                     }
 
                 }
@@ -96,11 +96,11 @@ namespace com.quavilor.tv.CSAccount.PinCode
                             ParamCB =(e,v)=>input.CB?.Invoke(e.ToString(), v, null)
                         });
 
-                        return ModuleLaunchStatus.Success;
+                        return ModuleLaunchStatus.COMPLETE;
                     }
                     else
                     {
-                        return ModuleLaunchStatus.Failed;
+                        return ModuleLaunchStatus.ERRORPARAM;
                     }
                 }
                 else if (input.Page == ModulePages.InputPinPopup)
@@ -112,24 +112,24 @@ namespace com.quavilor.tv.CSAccount.PinCode
                     // InvalidExtInfo rather than Failed.
                     if (!PinCodeViewManager.IsValidVerificationAction(input.Data))
                     {
-                        return ModuleLaunchStatus.InvalidExtInfo;
+                        return ModuleLaunchStatus.SKIP;
                     }
 
                     AccountInfo.Account currentAccount = AccountInfo.GetCurrentAccountInfo(input.AccountId, true);
                     if (currentAccount == null)
                     {
-                        return ModuleLaunchStatus.Failed;
+                        return ModuleLaunchStatus.ERRORPARAM;
                     }
                     // No callback is passed here, so the result reaches the caller only through
                     // the AppControl reply.
                     if (!Launcher(input.Data, input.AccountId, null))
                     {
-                        return ModuleLaunchStatus.Failed;
+                        return ModuleLaunchStatus.ERRORPARAM;
                     }
 
                 }
             }
-            return ModuleLaunchStatus.Success;
+            return ModuleLaunchStatus.COMPLETE;
         }
 
         public override void Dispose(OnLauncherCB cb)
@@ -420,7 +420,7 @@ namespace com.quavilor.tv.CSAccount.PinCode
                         if (ev == ExitType.NoPasswordPagePin)
                         {
                             SSOLogger.Info("Launch password verification");
-                            if (Modules.GetLauncher(ModuleLauncher.AccountLogin)?.LauncherInner(new ModuleLauncherInput
+                            if (Modules.GetLauncher(ModuleLauncher.Verification)?.LauncherInner(new ModuleLauncherInput
                             {
                                 AccountId = currentAccount.LoginId,
                                 AppControlArgs = appControl,
@@ -440,7 +440,7 @@ namespace com.quavilor.tv.CSAccount.PinCode
                                         OnReceivedAppExitReply(PIN_COMPLETE, string.Format("{0}", ExitType.ResponseCodeFail), appControl);
                                     }
                                 }
-                            }) != ModuleLaunchStatus.Success)
+                            }) != ModuleLaunchStatus.COMPLETE)
                             {
                                 OnReceivedAppExitReply(PIN_COMPLETE, string.Format("{0}", ExitType.ResponseCodeFail), appControl);
                             }
@@ -502,7 +502,7 @@ namespace com.quavilor.tv.CSAccount.PinCode
 
             // The app is disposed and exited even when building or sending the reply threw, so a
             // failed reply still ends the session.
-            Modules.GetLauncher(ModuleLauncher.PinCodeLauncher)?.Dispose(null);
+            Modules.GetLauncher(ModuleLauncher.PinCode)?.Dispose(null);
             SSOUtil.AppExit();
             SSOLogger.End();
 

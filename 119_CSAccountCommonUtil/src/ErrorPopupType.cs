@@ -9,7 +9,7 @@ namespace CSAccount.Common_Util
 	public class ErrorPopupType : Attribute
 	{
 		public PopupType[] Type { get; set; }
-		public ErrorPopupType(PopupType[] t)
+		public ErrorPopupType(params PopupType[] t)
 		{
 			Type = t;
 		}

@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.CoBA.Common{
             }
         }
 
-        public static void Initialize(string packageName, Tizen.Applications.DirectoryInfo info)
+        public static void Initialize(string packageName, Tizen.Applications.DirectoryInfo info = null)
         {
             FSPrivilegeUtil.PrivilegeChecker();
             // Only the first call takes effect. Later calls with another package name are ignored.

@@ -15,6 +15,15 @@ namespace Tizen.TV.Service.CoBA.Common
         RemoveItem,
         MoveItem,
         UpdateChild,
+        Invalid = None,
+        ADD = AddItem,
+        INSERT = InsertItem,
+        UPDATE = UpdateItem,
+        REMOVE = RemoveItem,
+        MOVE = MoveItem,
+        InsertItems = 7,
+        RemoveItemTree = 8,
+        DeleteAndInsertItemTree = 9,
     }
 
     /// <summary>

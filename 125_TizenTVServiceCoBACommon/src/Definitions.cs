@@ -14,6 +14,7 @@ namespace Tizen.TV.Service.CoBA.Common
         Fail,
         Equal,
         Cancel,
+        SUCCESS = Success,
     }
 
     /// <summary>
@@ -49,6 +50,7 @@ namespace Tizen.TV.Service.CoBA.Common
     {
         OCF,
         MSF,
+        WIFI,
     }
 
     ///!< IMobileConnectionListener Interface

@@ -368,7 +368,6 @@ namespace Tizen.TV.Service.CoBA.Common
             STORAGE_ST_SAVE_TIME,
             SYSINFO_COUNTRY,
             SYSTEM_ACCESSIBILITY,
-            SYSTEM_INFO_TOTAL_DDR,
             SYSTEM_SERVICE_READY,
             SYSTEM_USB_DEVICE_CONNECTED,
             TIZEN_TESTMODE,
@@ -438,6 +437,7 @@ namespace Tizen.TV.Service.CoBA.Common
             SERVICE_RESET_COUNTER = ServiceResetCount,
             StIntKey38_PipOnOff = PipOnOff,
             SYSTEM_DDR_MEMORY_SIZE = DdrMemorySize,
+            SYSTEM_INFO_TOTAL_DDR = DdrMemorySize,
             UserMode = UseMode,
         }
 

@@ -63,6 +63,7 @@ namespace Tizen.TV.Service.CoBA.Common
             FS_EVENT_PRIORITY_DEFAULT = Low,
             Post = Low,
             DATABASE_EVENT = Low,
+            MID_PRI_1 = Middle,
         }
 
         public delegate void FunctionCallback<in T>(T obj);
@@ -114,7 +115,7 @@ namespace Tizen.TV.Service.CoBA.Common
             Send<Object>(callback, obj, priority, memberName, sourceFilePath, sourceLineNumber);
         }
 
-        public static void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
+        public static void Send<T>(FunctionCallback<T> callback, T obj = default, Priority priority = Priority.Low, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             if (callback == null)
             {

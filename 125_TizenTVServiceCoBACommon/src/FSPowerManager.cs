@@ -222,7 +222,16 @@ namespace Tizen.TV.Service.CoBA.Common {
             /// <summary>
             /// TV power off
             /// </summary>
-            Off
+            Off,
+
+            // The other names the callers use for the same states (instant-on is a standby).
+            ON = On,
+            STANDBY = Standby,
+            OFF = Off,
+            Active = On,
+            ACTIVE = On,
+            PowerActive = On,
+            INSTANTON = Standby,
         }
 
         /// <summary>

@@ -11,6 +11,9 @@ namespace Tizen.TV.Service.CoBA.Common
     {
         public delegate void FunctionCall<in T>(T obj);
 
+        /// <summary>The time limit (ms) of a call that gives none.</summary>
+        public const int DEFAULT_TIMEOUT = 5000;
+
         /// <summary>
         /// TizenLite의 경우, 타임체크 후 타임아웃체크를 포기합니다.
         /// </summary>

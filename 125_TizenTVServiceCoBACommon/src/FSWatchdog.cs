@@ -460,7 +460,7 @@ namespace Tizen.TV.Service.CoBA.Common
         private string checkName = "";
 
         /// <param name="name">로그에 남는 함수명</param>
-        public CheckDeadlock(string name, [CallerMemberName] string memberName = "",
+        public CheckDeadlock(string name = "", [CallerMemberName] string memberName = "",
                             [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             FSPrivilegeUtil.PrivilegeChecker();

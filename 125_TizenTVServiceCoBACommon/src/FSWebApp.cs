@@ -87,7 +87,11 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// WasAcceleratorNormalSize
             /// </summary>
-            WasAcceleratorNormalSize
+            WasAcceleratorNormalSize,
+            LauncherUnfocused = WasLauncherNormalSize,
+            LauncherFocused = WasLauncherFocusedSize,
+            ATTRIBUTE_UNFOCUSED = WasLauncherNormalSize,
+            ATTRIBUTE_FOCUSED = WasLauncherFocusedSize,
         }
 
 

@@ -37,6 +37,10 @@ namespace CSAccount.Common_Util
             OPT = 2,// 2fa type is otp
             BackCode = 3,
             PUSH = 4,
+
+            // The same values under the other names the account app uses.
+            Phone = SMS,
+            Device = PUSH,
         }
 
         public const string PKG_NAME_UGBRIDGE = "com.quavilor.tv.UGBridge";
@@ -246,7 +250,12 @@ namespace CSAccount.Common_Util
         public enum DetailViewType
         {
             TNC , // terms and condition
-            PP, // PrivacyPolicy
+            PP, // PrivacyPolicy,
+
+            // The same views under the other names the account app uses, and the audience measurement terms.
+            Terms = TNC,
+            PrivacyPolicy = PP,
+            AudienceMeasurement,
         }
 
         /// <summary>

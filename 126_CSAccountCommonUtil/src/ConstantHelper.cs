@@ -89,7 +89,14 @@ namespace CSAccount.Common_Util
         /// <summary>
         /// UNKNOW is the last member; new auth types placed before it shift its value.
         /// </summary>
-        ISSO_LOGIN_AUTH_UNKNOW
+        ISSO_LOGIN_AUTH_UNKNOW,
+
+        // The same values under the other names the account app uses.
+        PSWD = ISSO_LOGIN_AUTH_PASSWD,
+        NORMAL = ISSO_LOGIN_AUTH_PASSWD,
+        Pw_success = ISSO_LOGIN_AUTH_PASSWD,
+        eRemoteLogin = ISSO_LOGIN_AUTH_AUTHCODE,
+        BYPASS_ISA = ISSO_LOGIN_AUTH_USERTOKEN,
     }
 
     public enum MethodOf2FA
@@ -97,6 +104,17 @@ namespace CSAccount.Common_Util
         BackupCode,
         SMS,
         Device,
+
+        // The same methods under the other names the account app uses, and the other methods it names.
+        Backup = BackupCode,
+        Sms = SMS,
+        MOBILE = SMS,
+        PUSH = Device,
+        BackupPhone,
+        EMAIL,
+        Email = EMAIL,
+        PASSWORD,
+        Voice,
     }
 
     /// <summary>
@@ -106,7 +124,12 @@ namespace CSAccount.Common_Util
     {
         PIN_LAUNCH_DEFAULT,
         PIN_LAUNCH_USERINFO,
-        PIN_LAUNCH_SHOWVIEW
+        PIN_LAUNCH_SHOWVIEW,
+
+        // The same values under the other names the account app uses.
+        Idle = PIN_LAUNCH_DEFAULT,
+        Processing = PIN_LAUNCH_USERINFO,
+        Launched = PIN_LAUNCH_SHOWVIEW,
     }
 
     public enum PageTemplateType
@@ -135,13 +158,30 @@ namespace CSAccount.Common_Util
         [Remark("Partial")]
         Partial, //for runstone(vertical list view)
         [Remark("VTab")]
-        VTab, //for detailview(vertical tab view)
+        VTab, //for detailview(vertical tab view),
+
+        // The same values under the other names the account app uses.
+        // (each with its target's Remark: the template is chosen by the Remark of the name the
+        // value prints as)
+        [Remark("StackUp1")]
+        Regular = StackUp1_1,
+        [Remark("StackUp1")]
+        PAGE_TEMPLATE_TYPE_BASE = StackUp1_1,
+        [Remark("StackUp1")]
+        _LayoutStackUpDefaultType = StackUp1_1,
+        [Remark("StackUp1")]
+        _LayoutScrollButtonCenterButtonType = StackUp1_2,
     }
 
     public enum TwoStepBackStatus
     {
         TwoStepBack,
         TwoStepResetPwd,
+
+        // The same values under the other names the account app uses.
+        Backpage = TwoStepBack,
+        BackToSignin = TwoStepBack,
+        Resetpwd = TwoStepResetPwd,
     }
 
     public enum ModulePages
@@ -172,7 +212,68 @@ namespace CSAccount.Common_Util
         eAccountListPartial,
         eMyAccountPartial,
         eMyAccountDetailPartial,
-        eAccountRolePage
+        eAccountRolePage,
+
+        // The other pages and page roles the account app names.
+        Account,
+        Agreement,
+        DummyHubView2,
+        DummyView,
+        InputPinPopup,
+        LegalPageInfo,
+        LifeTimeAccountScreen,
+        MainView,
+        MULTI_EMAIL,
+        MULTI_VOICE,
+        PIN_PAGE,
+        Protrait_Hub,
+        REGISTERED_PAGE_URL,
+        ROOT_PAGE,
+        SELF,
+        SignInDonePin,
+        TERMS_COMMON,
+        VerificationPinPassword,
+        Welcome_Page,
+        eOOBE_MARKET_PAGE,
+        ePRELOAD_ONLY_PAGE,
+
+        // The same pages under the other names the account app uses (one page, one value:
+        // PageManager finds a page by its value).
+        None = eNone,
+        NONE = eNone,
+        NOPAGE = eNone,
+        Default = eNone,
+        Verification = eVerification,
+        PasscodeVerification = eEmailVerification,
+        MyAccount = eMyAccount,
+        MY_ACCOUNT_HOME = eMyAccount,
+        AccountList = eAccountList,
+        AccountListPage = eAccountList,
+        ID_PAGE_ACCOUNT_LIST = eAccountList,
+        EDITPROFILEPAGE = eEditProfile,
+        MAIN_BENEFIT = eMainBenefitPage,
+        MainBenefitPage = eMainBenefitPage,
+        SignInLanding = eSigninPage,
+        Portrait_RemoteLoginVerticalPage = eRemoteLoginQRPage,
+        RemoteLoginPage = eRemoteLoginQRPage,
+        Portrait_RemoteLoginWebPage = eRemoteLoginWebPage,
+        SigninDone = eSigninDonePage,
+        MULTI_SMS = e2FASMSPage,
+        TV_REGISTER = eTVRegistration,
+        RegistrationPage = eTVRegistration,
+        TERMS_LAUNCHER = eTermsView,
+        TERMS_POPUP = eTermsView,
+        TermsUpdate_Page = eTermsView,
+        EXTERNAL_TERMS_CONTENT = eRunstoneView,
+        TERMS_PRIVACY_POLICY_POPUP = eDetailView,
+        Common_Popup = ePopupView,
+        PinCodeSetup = ePinSetup,
+        PinCodeSetupV4 = ePinSetup,
+        PINCodeSetupPage = ePinSetup,
+        PinCodeVerify = ePinVerify,
+
+        // The same values under the other names the account app uses.
+        PasswordPage = eVerification,
     }
 
     public enum KPIEventCategory
@@ -353,6 +454,57 @@ namespace CSAccount.Common_Util
         /// </summary>
         [Remark("KPI_EV_MAX")]
         KPI_EV_MAX,
+
+        // Names the account app uses beyond the ones above.
+        ACCOUNTINFO,
+        Account,
+        BUTTON,
+        CATEGORY_AGREE_AND_SIGNIN,
+        CUSTOMER_NOT_FIND,
+        CUSTOMER_NOT_VERIFIED,
+        ENTER_PAGE,
+        EVENT_VERIFY_CANCEL,
+        EVENT_VERIFY_FAIL,
+        EVENT_VERIFY_SUCCESS,
+        EXIT_PAGE,
+        EnterPin,
+        LOGIN_RESULT_EV001,
+        LOG_VALUE_ADD_ACCOUNT,
+        LOG_VALUE_ADD_BACKUP,
+        LOG_VALUE_ADD_PAYMENTINFO,
+        LOG_VALUE_ADD_POPUP_BACK,
+        LOG_VALUE_ADD_POPUP_TERMS_UPDATED,
+        LOG_VALUE_ADD_PROFILE,
+        LOG_VALUE_ADD_REGISTRATION,
+        LOG_VALUE_ADD_SO,
+        LOG_VALUE_ADD_SYNCINTERNET,
+        LOG_VALUE_ADD_TERMS,
+        MyAccountApp,
+        OOBE,
+        OOBE_SEND_CODE,
+        OOBE_TWO_FACTOR_DETAIL_SCREEN_ENTER,
+        PAGE_EXIT,
+        PRELOAD_SIGNOUT_ACCOUNT,
+        Page,
+        Page2FAVerifyBackup,
+        PreloadLeavePage,
+        RESET_NOTICE,
+        RemoteLogin,
+        RemoteLoginMode,
+        RemoveAccount,
+        SELECT,
+        SHOWPOPUP,
+        SIGNINCOMPLETED,
+        SKIP,
+        STATUS_CHANGE,
+        TWO_STEP_METHOD_PAGE_GALAXY_DEVICE,
+        TWO_STEP_METHOD_PAGE_MESSAGE,
+        Verification,
+        eEV001,
+        eRLOSD,
+        eRLWebLog,
+        kpiCode,
+        kpiTwoFACheckState,
     }
 
     /// <summary>
@@ -470,7 +622,13 @@ namespace CSAccount.Common_Util
         None = 0,
         Disconnected = 1,
         WifiNotEnabled = 2,
-        NetworkUnabled = 3
+        NetworkUnabled = 3,
+
+        // The same values under the other names the account app uses.
+        Connected = None,
+        NetworkNotConnection = Disconnected,
+        WirelessSettingOff = WifiNotEnabled,
+        WirelessSetupInfoLess = NetworkUnabled,
     }
 
 

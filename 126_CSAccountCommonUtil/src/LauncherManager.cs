@@ -11,7 +11,7 @@ namespace CSAccount.Common_Util
     {
         public ModuleLauncher[] Launcher { get; set; }
 
-        public LauncherInfo(ModuleLauncher[] launcher)
+        public LauncherInfo(params ModuleLauncher[] launcher)
         {
             Launcher = launcher;
         }
@@ -212,7 +212,7 @@ namespace CSAccount.Common_Util
                     var executablePath = Path.GetDirectoryName(Application.Current?.ApplicationInfo?.ExecutablePath);
                     if (!string.IsNullOrEmpty(executablePath))
                     {
-                        var workingDir = new DirectoryInfo(executablePath);
+                        var workingDir = new System.IO.DirectoryInfo(executablePath);
 
                         // The pattern matches any dll whose file name contains the package name,
                         // searched through every subdirectory under the executable's folder.

@@ -85,7 +85,7 @@ namespace CSAccount.Common_Util
             string networkType = string.Empty;
             // Called through reflection by assembly and type name. A null or non-string result
             // leaves networkType empty, which falls through to Disconnected.
-            string getNetworkType = SSOUtil.ReflectMethodInvoke("Tizen.TV.Network.TVConnection", "Tizen.TV.Network.TVConnection.NetworkAPIs", "GetNetworkType") as string;
+            string getNetworkType = SSOUtil.ReflectMethodInvoke("Tizen.TV.Network.TVConnection", "Tizen.TV.Network.TVConnection.NetworkAPIs", "GetNetworkType", null, null) as string;
             if (getNetworkType != null)
             {
                 networkType = getNetworkType;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using CSAccount.Common_util;
+using CSAccount.Common_Util;
 using Tizen.Applications;
 using Tizen.TV.Logger;
 using Tizen.TV.NUI;
@@ -13,6 +13,15 @@ namespace CSAccount.Common_Util
     /// </summary>
     public class SSOKPILog
     {
+        /// <summary>The button a page was left by, as the KPI "button_name" field names it.</summary>
+        public enum KPIButtonCode
+        {
+            NA,
+            OK,
+            CL,
+            EX,
+        }
+
         /// <summary>
         /// ssodemo log를 전송하기위해...
         /// </summary>

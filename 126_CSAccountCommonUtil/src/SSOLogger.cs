@@ -18,7 +18,7 @@ namespace CSAccount.Common_Util
             Tizen.InternalLog.Error(Common_Log.LOG_TAG, text, file, member, line);
         }
 
-        public static void Info(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void Info(string text = "", [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.InternalLog.Error(Common_Log.LOG_TAG, text, file, member, line);
         }

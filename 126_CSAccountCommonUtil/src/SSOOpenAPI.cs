@@ -199,14 +199,14 @@ namespace CSAccount.Common_Util
             return;
         }
 
-        public static void Post(Dictionary<string, string> header, string url, string body, ServerCallBack callback, string cbName, bool needRetry = true)
+        public static void Post(Dictionary<string, string> header, string url, string body, ServerCallBack callback, string cbName = "", bool needRetry = true)
         {
             ExecuteRequest(HttpMethod.Post, header, url, body, callback, cbName, needRetry);
             return;
         }
 
 
-        public static void Get(Dictionary<string, string> header, string url, ServerCallBack callback, string cbName, bool needRetry = true)
+        public static void Get(Dictionary<string, string> header, string url, ServerCallBack callback, string cbName = "", bool needRetry = true)
         {
             ExecuteRequest(HttpMethod.Get, header, url, null, callback, cbName, needRetry);
             return;

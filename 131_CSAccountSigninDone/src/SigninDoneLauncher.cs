@@ -5,10 +5,9 @@ using System.Runtime.InteropServices;
 using Tizen.Applications;
 using CSAccount.Common_Util;
 using CSAccount.Common_Util.Widget;
-using CSAccount.Common_Util.SSOOpenAPI;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.SSOOpenAPI;
+using static CSAccount.Common_Util.SSOServerResponse;
 using Tizen.TV.System;
-using static CSAccount.Common_Util.LocalStringResource.MyAccount;
 
 namespace CSAccount.SigninDone
 {
@@ -24,11 +23,11 @@ namespace CSAccount.SigninDone
         {
             // A second request while the module is starting is ignored, so only one launch and one
             // user info request run at a time.
-            if (this.currentStatus != ModuleLaunchStatus.Starting)
+            if (this.currentStatus != ModuleLaunchStatus.LOADING)
             {
                 SSOLogger.Info("start SigninDone");
                 this.Launch(null);
-                this.currentStatus = ModuleLaunchStatus.Starting;
+                this.currentStatus = ModuleLaunchStatus.LOADING;
             }
             else
             {
@@ -181,7 +180,7 @@ namespace CSAccount.SigninDone
             PageManager.Instance.Launch(ModulePages.SigninDone, param, ModulePages.Account);
             // After a launch, the status is no longer Starting, so a later request starts the
             // module again.
-            currentStatus = ModuleLaunchStatus.Success;
+            currentStatus = ModuleLaunchStatus.COMPLETE;
         }
     }
 }

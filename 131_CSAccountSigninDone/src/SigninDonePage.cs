@@ -1,7 +1,6 @@
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.AccountInfo;
-using CSAccount.Common_Util.Delegation;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.AccountInfo;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using MyAccountTextResources;
@@ -11,7 +10,7 @@ using System.Diagnostics;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using static CSAccount.Common_Util.Views.OSDDefines;
-using static MyAccountTextResources.MyAccountTextResources;
+using MyAccountTextResources.MyAccountTextResources;
 
 namespace CSAccount.SigninDone
 {
@@ -32,10 +31,10 @@ namespace CSAccount.SigninDone
             // The checkbox is built here, before rendering, because the content layout and focus
             // wiring both reuse this same instance.
             _sCheckBoxStaySignin = new SSOCheckBox(
-                widgetSize: new WidgetSize(95, 9),
-                mainText: Resources.TV_SID_ACCOUNT_STAY_SIGNED_IN,
-                bFromSetting: true,
-                textStyle: "C_TextTileSingleLine_02")
+                size: new WidgetSize(95, 9),
+                title: Resources.TV_SID_ACCOUNT_STAY_SIGNED_IN,
+                defaultValue: true,
+                preset: "C_TextTileSingleLine_02")
             {
                 FocusAction = this.SetFocusGained,
                 WidgetSize = new WidgetSize(106, 8),
@@ -47,7 +46,7 @@ namespace CSAccount.SigninDone
             // spoken even though it sits in a separate text box.
             _sCheckBoxStaySignin.TtsExtendText = textInfoStaySignin;
 
-            _sDoneButton = new SSOButtonText(style: "C_ButtonBasicText_01", hasFocusEffect: false, needScale: false)
+            _sDoneButton = new SSOButtonText(style: "C_ButtonBasicText_01")
             {
                 Text = bIsWizardOOBE ? Resources.COM_BUTTON_NEXT : Resources.COM_SID_DONE,
                 WidgetSize = new WidgetSize(COMMON_NORMAL_BTN_W, COMMON_NORMAL_BTN_H),
@@ -109,7 +108,7 @@ namespace CSAccount.SigninDone
         {
             SSOLogger.Start();
             // Records the current SSO step as SIGNIN_DONE before the view becomes visible.
-            SSOUtil.SetSSOProcessVconf(ModuleLauncher.SIGNIN_DONE.ToString());
+            SSOUtil.SetSSOProcessVconf(ModuleLauncher.SigninDone.ToString());
             base.ShowView();
         }
 
@@ -200,7 +199,7 @@ namespace CSAccount.SigninDone
 
             // If no TV_REGISTRATION launcher exists, the null-conditional yields a null task, and
             // awaiting it throws inside this async void method.
-            ModuleLaunchStatus status = await Modules.GetLauncher(ModuleLauncher.TV_REGISTRATION)?.LauncherInnerSync(
+            ModuleLaunchStatus status = await Modules.GetLauncher(ModuleLauncher.TVRegistration)?.LauncherInnerSync(
                 new ModuleLauncherInput
                 {
                     AccountId = accountId,
@@ -215,9 +214,9 @@ namespace CSAccount.SigninDone
             {
                 // On success this page does nothing more; the registration module takes over the
                 // flow from here.
-                case ModuleLaunchStatus.SUCCESS:
+                case ModuleLaunchStatus.COMPLETE:
                     break;
-                case ModuleLaunchStatus.NETWORK_CONNECTION_ERROR:
+                case ModuleLaunchStatus.NETWORKERROR:
 
                     // After the user dismisses the network error popup, the flow is handled the
                     // same way as a skip.
@@ -293,7 +292,7 @@ namespace CSAccount.SigninDone
                 }
 
                 //start PIN setup
-                var pinSetup = Modules.GetLauncher(ModuleLauncher.PINSETUP);
+                var pinSetup = Modules.GetLauncher(ModuleLauncher.PinCode);
                 // 23RC devices skip PIN setup and go straight to registration.
                 if (pinSetup != null && !SSOUtil.Is23RC())
                 {
@@ -338,7 +337,7 @@ namespace CSAccount.SigninDone
                     WidgetSize = new WidgetSize(119, 42),
                     MaxWidgetSize = new WidgetSize(119, 42),
                     MinWidgetSize = new WidgetSize(119, 42),
-                    ["Image"] = imageBox = new SSOImageBox(needScale:true)
+                    ["Image"] = imageBox = new SSOImageBox()
                     {
                         ResourceUrl = loginAccountInfo?.GetUserProfileImage(),
                         WidgetSize = new WidgetSize(23, 23)

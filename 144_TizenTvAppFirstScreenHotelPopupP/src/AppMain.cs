@@ -190,7 +190,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage
             Logger.Fatal("UnhandledException Encountered : " + (e.ExceptionObject as Exception)?.StackTrace);
         }
 
-        private void OnCurrentDomainFirstChanceException(object sender, System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs e)
+        private void OnCurrentDomainFirstChanceException(object sender, global::System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs e)
         {
             Logger.Fatal("FirstChanceException Encountered : " + e.Exception.Message);
         }

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BusinessData;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.DeviceInfo;
 using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.ViewDB

@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         private List<ImplEntity> updateImplEntityList = new List<ImplEntity>();
         private List<int> removeUIDList = new List<int>();
         private List<int> removeChildUIDList = new List<int>();
-        private System.Timers.Timer notifyChangeDBTimer = null;
+        private global::System.Timers.Timer notifyChangeDBTimer = null;
         private int notifyTimerInterval = 500;
         /// <summary>
         /// Sentinel parent used only to mark a timer-driven flush. Its identity, not its contents,
@@ -39,9 +39,9 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         {
             try
             {
-                notifyChangeDBTimer = new System.Timers.Timer();
+                notifyChangeDBTimer = new global::System.Timers.Timer();
                 notifyChangeDBTimer.Interval = notifyTimerInterval;
-                notifyChangeDBTimer.Elapsed += new System.Timers.ElapsedEventHandler(CbTimerElapsed);
+                notifyChangeDBTimer.Elapsed += new global::System.Timers.ElapsedEventHandler(CbTimerElapsed);
                 // AutoReset keeps ticking until a flush call leaves the timer stopped.
                 notifyChangeDBTimer.AutoReset = true;
             }
@@ -86,7 +86,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         /// The timer thread does no DB work itself. It posts to FSEventManager so the flush runs on
         /// the event thread that handles requests.
         /// </summary>
-        private void CbTimerElapsed(object source, System.Timers.ElapsedEventArgs e)
+        private void CbTimerElapsed(object source, global::System.Timers.ElapsedEventArgs e)
         {
             FSLogger.InfoC("[Object (%s1)]", s1: source.GetType().FullName);
 

@@ -343,7 +343,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     resp.TryGetItem(CommonKey.KEY_RETURN_VALUE, out string outValue);
                     // A missing return value leaves outValue null, so int.Parse throws and the
                     // answer ends up false.
-                    int retVal = int.Parse(outValue, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    int retVal = int.Parse(outValue, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     resp.Dispose();
 
                     return retVal == 1 ? true : false;
@@ -566,9 +566,9 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             }
 
             // VconfKeyNode: 콜백된 Vconf에 대한 정보를 갖는 Node
-            VconfKeyNode keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            VconfKeyNode keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
 
-            string keyValue = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+            string keyValue = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
             int intValue = (int)keyNode.intValue;
 
             FSLogger.ErrorC("keyNode name: %s1, value: %d1", intValue, s1: keyValue);

@@ -82,7 +82,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 FSLogger.DebugC("Receive Show param1: %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, param1);
                 CompEventHandler.GetInstance().SetCompEvent(param1, "OnShow");
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -98,7 +98,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 FSLogger.DebugC("Receive Hide param1: %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, param1);
                 CompEventHandler.GetInstance().SetCompEvent(param1, "OnHide");
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 EntityCache.GetInstance().SetFocusedID(focusedId);
                 CompEventHandler.GetInstance().SetCompEvent(param1, "OnFocused");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -137,7 +137,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 EntityCache.GetInstance().SetFocusedID(-1);
                 CompEventHandler.GetInstance().SetCompEvent(param1, "OnUnfocused");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -177,7 +177,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     }
                 }
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -205,7 +205,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     }
                 }
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -238,7 +238,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     }
                 }
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -320,7 +320,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
 
                 BPIStateManager.GetInstance().SendBpiEvent(bpiEvent);
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -349,7 +349,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
 
                 CallbackManager.GetInstance().InvokeReplyCallback?.Invoke(param1, values);
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -370,7 +370,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 FSLogger.DebugC("Receive DelegateInvokeMsgBoxButtonCB id: %d1, buttonIndex: %d2", id, buttonIndex);
                 CallbackManager.GetInstance().InvokeButtonHandler(id, buttonIndex);
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -385,7 +385,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 // param1 is passed through unchecked, and may be null if the item is absent.
                 CompEventHandler.GetInstance().SetSotredData(param1);
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -407,7 +407,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 }
                 CallbackManager.GetInstance().InvokeCommonEventCallBack(param);
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

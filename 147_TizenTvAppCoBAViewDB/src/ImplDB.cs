@@ -4,7 +4,7 @@ using SQLite;
 
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Net;
+using Library = Tizen.TV.Service.CoBA.BPI.Library;
 
 namespace Tizen.Tv.App.CoBA.ViewDB
 {

@@ -1,7 +1,7 @@
 namespace Tizen.Tv.App.CoBA.ViewDB
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
 
     using Tizen.Applications;
     using Tizen.TV.Service.CoBA.BPI;

@@ -12,7 +12,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
     internal class ServiceApp : ServiceApplication
     {
         private delegate void idleCallbackFunctionDelegate();
-        private System.Delegate idleEventDelegate;
+        private global::System.Delegate idleEventDelegate;
         private List<BPIMain> apps;
 
         private ServiceApp serviceApp = null;
@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
 
         public static Boolean FileExist(string str)
         {
-            return System.IO.File.Exists(str);
+            return global::System.IO.File.Exists(str);
         }
 
         public void RegisterApp(BPIMain app)
@@ -101,7 +101,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             arg.receivedApp = receivedApp;
             arg.CallerAppId = receivedApp?.CallerApplicationId;
             var list = e.ReceivedAppControl?.ExtraData;
-            arg.control = new System.Collections.Generic.Dictionary<string, string>();
+            arg.control = new global::System.Collections.Generic.Dictionary<string, string>();
             // With no extra data, plug-ins still receive the request with an empty control
             // dictionary.
             if (list?.GetKeys() != null)

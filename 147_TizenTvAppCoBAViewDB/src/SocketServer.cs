@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         // several reads, arrives cut short and fails JSON parsing.
         byte[] receiveBuffer = new byte[1024];
         clientSocket.Receive(receiveBuffer);
-        string received = System.Text.Encoding.ASCII.GetString(receiveBuffer);
+        string received = global::System.Text.Encoding.ASCII.GetString(receiveBuffer);
         // The buffer is zero-filled and sized past the payload, so trailing NUL bytes are trimmed
         // before parsing.
         received = received.Trim('\0').Trim();

@@ -4,9 +4,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using SQLite;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.CAS;
 using Tizen.TV.Service.CoBA.BusinessData;
-using Tizen.TV.Service.CoBA.BusinessData.Element;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.ViewDB

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using SQLite;
 using Tizen.TV.Service.CoBA.BPI;
-using thinClient = Tizen.TV.Service.CoBA.BPI.thinClient;
-using ControlDBUtil = Tizen.TV.Service.CoBA.Common.ControlDBUtil;
 using Tizen.TV.Service.CoBA.Common;
 using Debug = Tizen.TV.Service.CoBA.Common.FSLogger;
 using System.Text.Json;

@@ -6,7 +6,6 @@ using System.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BusinessData;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.System.Service;
 namespace Tizen.Tv.App.CoBA.ViewDB
 {
     internal partial class ViewDB

@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 // and a log entry, not an exception to the caller.
                 if (dbElement == null)
                 {
-                    throw new System.Exception("TableElement is null");
+                    throw new global::System.Exception("TableElement is null");
                 }
 
                 bool ret = false;

@@ -85,8 +85,9 @@ namespace Tizen.TV.Security.CA
 
             THUMBNAIL_ERROR,
 
-            SAC_STATUS_CHANGE
-
+            SAC_STATUS_CHANGE,
+            SIGNALID_OPERATOR_DL_ACTIVATE_SERVICE,
+            SIGNALID_OPERATOR_DL_REMOVE_SERVICE,
         };
 
         /// <summary>

@@ -27,7 +27,16 @@ namespace Tizen.TV.Service.CoBA.Core
             Setup,
             Hotplug,
             ManualSetup,
-            User
+            User,
+            IoHot = Hotplug,
+            InitialLaunch = 4,
+            AddZoneChanged,
+            SOURCE_LAUNCHER_FOR_LIVE_TV,
+            SOURCE_LAUNCHER_FOR_DIRECTLAUNCH,
+            SIDEBAR,
+            SMARTTHINGS,
+            SOURCE_PANEL,
+            RWWorkspace,
         }
 
         internal class AddInfo

@@ -143,7 +143,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         BPIFactory.GetInstance().SetFocus(focus.Node);
                     }
-                    catch (System.Exception ex)
+                    catch (global::System.Exception ex)
                     {
                         FSLogger.Exception(ex);
                     }

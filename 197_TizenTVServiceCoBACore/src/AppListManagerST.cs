@@ -60,7 +60,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         FSLogger.Exception(ex);
                         // This rethrows as a plain Exception, so the original exception is logged
                         // above but not chained into the new one.
-                        throw new System.Exception("Should invoke ComponentManager::AllocInstance");
+                        throw new global::System.Exception("Should invoke ComponentManager::AllocInstance");
                     }
                     ct.Check();
                     // Fetching the singleton here is what creates the thread pool, before LoadApp

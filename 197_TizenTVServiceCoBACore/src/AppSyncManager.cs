@@ -234,7 +234,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     appSyncDic.Add(storeId, new AppSyncData(false, 0, "", appSyncDic));
                 }
 
-                appSyncDic[storeId].listListener.Add(new System.WeakReference<IAppSync>(listener));
+                appSyncDic[storeId].listListener.Add(new global::System.WeakReference<IAppSync>(listener));
             }
         }
 
@@ -273,7 +273,7 @@ namespace Tizen.TV.Service.CoBA.Core
             using (new CheckTime("AppSyncManager:AppInstall"))
             {
                 FSLogger.Debug("AppInstall");
-                System.Threading.Tasks.Task.Run(() => 
+                global::System.Threading.Tasks.Task.Run(() => 
                 {
                     if (IsAvailableToInstallByStoredId(storedId))
                     {

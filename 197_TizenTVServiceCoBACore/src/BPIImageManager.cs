@@ -96,7 +96,7 @@ namespace Tizen.TV.Service.CoBA.Core
             if ((localUrl == "" || File.Exists(localUrl) == false) && requestNotify)
             {
                 FSLogger.DebugC("Request Again");
-                dm.RequestDownloadImage(new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl));
+                dm.RequestDownloadImage(new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl), (FSListener)null);
                 // A url requested twice is added twice, but a single success removes only one
                 // entry.
                 reqDownloadNotify.Add(srcUrl);

@@ -90,7 +90,7 @@ namespace Tizen.TV.Service.CoBA.Core
 				bpiBase = BPIFactory.AllocInstance(initData.presentationDllName, initData.presentationPackageName);
 				if (bpiBase == null)
 				{
-					throw new System.Exception("Check the bpi type !!!");
+					throw new global::System.Exception("Check the bpi type !!!");
 				}
 			}
 
@@ -339,7 +339,7 @@ namespace Tizen.TV.Service.CoBA.Core
 				Component comp = Singleton<ComponentManager>.GetInstance().Instance(compID);
 				if (comp == null)
 				{
-					FSLogger.Exception(new System.Exception("Component Alloc Fail : " + compID));
+					FSLogger.Exception(new global::System.Exception("Component Alloc Fail : " + compID));
 					return;
 				}
 

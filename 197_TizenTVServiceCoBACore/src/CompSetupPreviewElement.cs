@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
-    using ColorType = ResourceSetup.ResourceText.ColorType;
     using Newtonsoft.Json.Linq;
     using Tizen.Applications;
     using Tizen.TV.UIFW.UIConfig;

@@ -11,14 +11,14 @@ using Tizen.Applications;
 using Tizen.TV.Application;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.Core.Components.Apps.AppScripter;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
     /// <summary>
     /// Webapp Component
     /// </summary>
-    public class CompWebApp : BPI.Component, IChangedWebAppListener, ITimer, IContentStatusListener, IAppSync
+    public class CompWebApp : Component, IChangedWebAppListener, ITimer, IContentStatusListener, IAppSync
     {
         public static readonly string CLASS_ID = "d/webapp";
         private PreviewManager previewManager = null;
@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         /// <param name="parent">Parent component</param>
         /// <param name="instanceId">Instance ID</param>
-        public CompWebApp(BPI.Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
+        public CompWebApp(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
             using (new CheckTime("CompWebApp:" + ID))
             {
@@ -153,7 +153,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         /// <param name="parent">Parent</param>
         /// <param name="instanceId">storeID of WebApp</param>
-        public static Component Alloc(BPI.Component parent, string instanceId)
+        public static Component Alloc(Component parent, string instanceId)
         {
             return new CompWebApp(parent, instanceId);
         }

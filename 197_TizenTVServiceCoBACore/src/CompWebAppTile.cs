@@ -4,9 +4,7 @@ using System;
 using System.Globalization;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Fiber.Application;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.TV.Service.CoBA.Core

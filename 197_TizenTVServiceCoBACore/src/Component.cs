@@ -10,7 +10,7 @@ namespace Tizen.TV.Service.CoBA.Core
     /// Base for every tile and section in the launcher tree. Each instance links to its parent,
     /// keeps its children in m_control, and hands UI work to a version-specific m_base.
     /// </summary>
-    public abstract class Component : Entity
+    public abstract partial class Component : Entity
     {
         /// <summary>
         /// Stays -1 until the first focus that happens while the Idle flag is 1. After that it is

@@ -6,8 +6,8 @@ using System.Threading;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Entity;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 
@@ -381,7 +381,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 using (new CheckTime("OnMakeYourSmartHub done"))
                 {
-                    BPIFactory bpiFactory = BPIFactory.GetInstance();
+                    BPIBase bpiFactory = BPIFactory.GetInstance();
                     // The whole rebuild runs as one bulk operation. Voice commands are dropped
                     // before the children are removed, then the app list is loaded again.
                     using (bpiFactory.NewBulkOperation())

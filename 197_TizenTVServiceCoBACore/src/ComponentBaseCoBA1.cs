@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.CoBA.Core
         bool CheckMainThread(bool exception = true)
         {
             long mainThreadId = BPIFactory.GetInstance().MainThreadID();
-            long nowThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            long nowThreadId = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             if (mainThreadId != nowThreadId)
             {
                 if (exception)

@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			// On the main thread with the pool enabled, the pool does the work and useThread is
 			// ignored. Otherwise useThread starts a separate thread, which then allocates on a
 			// parallel task.
-			if( System.Threading.Thread.CurrentThread.ManagedThreadId == BPIFactory.GetInstance().MainThreadID()
+			if( global::System.Threading.Thread.CurrentThread.ManagedThreadId == BPIFactory.GetInstance().MainThreadID()
 			    && Singleton<ComponentThreadPool>.GetInstance().Enable() )
 			{
 				FSLogger.DebugC("CASE1:%s1", m_component.ID);
@@ -65,7 +65,7 @@ namespace Tizen.TV.Service.CoBA.Core
 				if( useThread )
 				{
 					FSLogger.DebugC("CASE2:%s1", m_component.ID);
-					System.Threading.Thread th = new System.Threading.Thread(unused => ThreadAlloc(ids, false, true));
+					global::System.Threading.Thread th = new global::System.Threading.Thread(unused => ThreadAlloc(ids, false, true));
 					th.Start();
 				}
 				else
@@ -74,7 +74,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					// On the main thread, allocation and adding happen in the same call (sync).
 					// Off the main thread, the result is posted back as an event so the list is
 					// changed only on the main thread.
-					if(  System.Threading.Thread.CurrentThread.ManagedThreadId == BPIFactory.GetInstance().MainThreadID() )
+					if(  global::System.Threading.Thread.CurrentThread.ManagedThreadId == BPIFactory.GetInstance().MainThreadID() )
 					{
 						ThreadAlloc(ids, true);
 					}
@@ -968,7 +968,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					throw new Exception("Component is null");
 				}
 				FSLogger.DebugC("Before Wait : %s1", id);
-				th = new System.Threading.Thread(unused => MAlloc());
+				th = new global::System.Threading.Thread(unused => MAlloc());
 				th.Start();
 			}
 

@@ -1,11 +1,11 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
     #region Using directives
-    using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.IO;
-    using System.Threading;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Globalization;
+    using global::System.IO;
+    using global::System.Threading;
     using Tizen.Applications;
     using Tizen.TV.Service.CoBA.Common;
 
@@ -237,7 +237,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     // spreading the package scans out.
                     if (count != 0)
                     {
-                        System.Threading.Thread.Sleep(30);
+                        global::System.Threading.Thread.Sleep(30);
                     }
                 })
             , "ComponentFileManager.RequestCheck", null);

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.IO;
 using Tizen.Applications;
 using Tizen.TV.Dotnet.ReflectionEliminator;
-using Tizen.TV.Service.CoBA.BPI.Query;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core
@@ -125,7 +124,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			{
 				Tizen.TV.Application.Fiber.Fiber fiber = Tizen.TV.Application.Fiber.FiberFactory.Create
 				(
-					new System.Func<Tizen.TV.Application.Fiber.Fiber, System.Threading.Tasks.Task>(async f => 
+					new global::System.Func<Tizen.TV.Application.Fiber.Fiber, global::System.Threading.Tasks.Task>(async f => 
 					{
 						using (CheckTime task = new CheckTime("ComponentManager Start", "Start"))
 						{
@@ -968,7 +967,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			/// </summary>
 			/// <param name="id">ID</param>
 			/// <returns></returns>
-			internal Component Instance(string id, Component parent)
+			internal Component Instance(string id, Component parent = null)
 			{
 				string factoryId;
 				string instanceId;

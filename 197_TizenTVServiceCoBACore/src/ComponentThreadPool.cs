@@ -271,7 +271,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Runs the component only when it still has an entry in hash; the entry is removed under
         /// the lock first, so a concurrent call runs it once.
         /// </summary>
-        public bool RunComponent(Component comp, bool useThread)
+        public bool RunComponent(Component comp, bool useThread = true)
         {
             bool bPass = false;
             String[] ids = null;

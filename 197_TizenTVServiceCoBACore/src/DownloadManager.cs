@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.CoBA.Core
     ///   DownloadManager is deprecated, please use <see cref="FSDownloadManager"/> 
     /// </remarks>
     /// <since_tizen> 3 </since_tizen>
-    [System.Obsolete("DownloadManager is deprecated, please use FSDownloadManager(Tizen.TV.Service.CoBA.Common) instead.")]
+    [global::System.Obsolete("DownloadManager is deprecated, please use FSDownloadManager(Tizen.TV.Service.CoBA.Common) instead.")]
     public sealed class DownloadManager
     {
         /// <summary>

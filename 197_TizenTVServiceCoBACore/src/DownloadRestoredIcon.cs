@@ -132,7 +132,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 FSLogger.DebugC("");
 
-                var data = new HttpRequest.RequestDataPackage();
+                var data = new RequestDataPackage();
                 data.API = "/store/firstscreen/v1/restore";
 
                 //2. parameter
@@ -207,7 +207,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// This is async void, so the caller never waits for it. An exception outside these try
         /// blocks is not returned to RequestIconPath.
         /// </summary>
-        private async void DoHttpAsync(HttpRequest.RequestDataPackage inputData)
+        private async void DoHttpAsync(RequestDataPackage inputData)
         {
             bool ret = false;
             string jsonData = "";
@@ -215,8 +215,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
             try
             {
-                var httpRequest = new HttpRequest.HttpRequest();
-                jsonData = await httpRequest.RequestData(inputData, HttpRequest.RequestMethodType.GET, null);
+                var httpRequest = new HttpRequest();
+                jsonData = await httpRequest.RequestData(inputData, RequestMethodType.GET, null);
             }
             catch (WebException webException)
             {

@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.CoBA.Core
     ///   FileDownloader is deprecated, please use <see cref="FSFileDownloader"/> 
     /// </remarks>
     /// <since_tizen> 3 </since_tizen>
-    [System.Obsolete("FileDownloader is deprecated, please use FSFileDownloader(Tizen.TV.Service.CoBA.Common) instead.")]
+    [global::System.Obsolete("FileDownloader is deprecated, please use FSFileDownloader(Tizen.TV.Service.CoBA.Common) instead.")]
     public sealed class FileDownloader
     {
         /// <summary>

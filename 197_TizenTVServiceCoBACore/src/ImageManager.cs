@@ -45,7 +45,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.DebugC("    ITEM: %s1", url);
 	            // The download is requested before the URL is stored, so a URL is recorded only
 	            // after its request is made.
-	            dm.RequestDownloadImage(new FSDownloadManager.FSUrl(packageName, key, url), null);
+	            dm.RequestDownloadImage(new FSDownloadManager.FSUrl(packageName, key, url), (FSListener)null);
                 lists.Add(url);
             }
         }

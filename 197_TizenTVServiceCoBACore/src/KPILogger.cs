@@ -160,7 +160,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(ugVconf,this);
         }
 
-        internal void SetHideReason(string reason, Component clickedComp)
+        internal void SetHideReason(string reason, Component clickedComp = null)
         {
             FSLogger.DebugC(clickedComp?.ID);
             this.hideReason = reason;

@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 return;
             }
 
-            FSLogger.DebugC(tag: string.Empty);
+            FSLogger.DebugC(format: string.Empty);
 
             base.RequestMakeYourSmartHub(listener);
         }
@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 if (AllData["rsp"] == null)
                 {
-                    FSLogger.ErrorC(tag: "The JSON is different.");
+                    FSLogger.ErrorC(format: "The JSON is different.");
                     return false;
                 }
 
@@ -55,19 +55,19 @@ namespace Tizen.TV.Service.CoBA.Core
                 // flag is stored as "false" even if the reply carries homeRecommendation.
                 if (IsEdenForceDisableUG)
                 {
-                    FSLogger.ErrorC(tag: "UG is force disabled");
+                    FSLogger.ErrorC(format: "UG is force disabled");
                     FSConfigAdapter.GetInstance().SetConfigStr(configKey, "false");
                 }
                 else if (AllData["rsp"]["homeRecommendation"] != null)
                 {
-                    FSLogger.ErrorC(tag: "%s1:", rawData1: AllData["rsp"]["homeRecommendation"].ToString());
+                    FSLogger.ErrorC(format: "%s1:", s1: AllData["rsp"]["homeRecommendation"].ToString());
                     // The token's JSON text is stored as is, so a boolean true becomes "true" but
                     // a string value keeps its quotes.
                     FSConfigAdapter.GetInstance().SetConfigStr(configKey, AllData["rsp"]["homeRecommendation"].ToString());
                 }
                 else
                 {
-                    FSLogger.ErrorC(tag: "No homeRecommendation info");
+                    FSLogger.ErrorC(format: "No homeRecommendation info");
                     // A reply without the field resets the flag to "false" so no earlier value is
                     // left in configuration.
                     FSConfigAdapter.GetInstance().SetConfigStr(configKey, "false");
@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             catch (Newtonsoft.Json.JsonReaderException e)
             {
-                FSLogger.DebugC(tag: "JsonReaderException : %s1", rawData1: e.Message);
+                FSLogger.DebugC(format: "JsonReaderException : %s1", s1: e.Message);
             }
             catch (global::System.Exception e)
             {
@@ -105,7 +105,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     if (isEdenForceDisableUG == null)
                     {
                         isEdenForceDisableUG = system_info.GetCustomBoolean("com.quavilor/featureconf/eden.force_disable_ug");
-                        FSLogger.InfoC(tag: "IsEdenForceDisableUG: %s1", rawData1: isEdenForceDisableUG.Value ? "T" : "F");
+                        FSLogger.InfoC(format: "IsEdenForceDisableUG: %s1", s1: isEdenForceDisableUG.Value ? "T" : "F");
                     }
                     return isEdenForceDisableUG.Value;
                 }

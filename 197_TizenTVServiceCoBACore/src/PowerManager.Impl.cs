@@ -51,10 +51,18 @@ namespace Tizen.TV.Service.CoBA.Core
     ///}
     ///]]>
     /// </example>
-    [System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    [global::System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+    [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     public sealed class PowerManager
     {
+        /// <summary>The power state of the TV as its peripherals see it: 0 on, 1 off or suspended, 2 hibernating.</summary>
+        public enum FSPeripheralPowerState
+        {
+            On = 0,
+            Off = 1,
+            Hibernating = 2,
+        }
+
         /// <summary>
         /// Guards stCnt and st across all instances, since constructors and finalizers can run on
         /// different threads.
@@ -129,8 +137,8 @@ namespace Tizen.TV.Service.CoBA.Core
         /// }
         /// ]]>
         /// </example>
-        [System.Obsolete("SetListener of PowerManager is deprecated, please use SetListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("SetListener of PowerManager is deprecated, please use SetListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public void SetListener(IListener listener) { st.AddListener(listener); }
 
         /// <summary>
@@ -183,8 +191,8 @@ namespace Tizen.TV.Service.CoBA.Core
         /// }
         /// ]]>
         /// </example>
-        [System.Obsolete("RemoveListener of PowerManager is deprecated, please use RemoveListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("RemoveListener of PowerManager is deprecated, please use RemoveListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public void RemoveListener(IListener listener) { st.RemoveListener(listener); }
 
         /// <summary>
@@ -237,8 +245,8 @@ namespace Tizen.TV.Service.CoBA.Core
         /// }
         /// ]]>
         /// </example>
-        [System.Obsolete("SetPowerState of PowerManager is deprecated, please use SetPowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("SetPowerState of PowerManager is deprecated, please use SetPowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public void SetPowerState(State state) { st.SetPowerState(state); }
 
         /// <summary>
@@ -291,16 +299,16 @@ namespace Tizen.TV.Service.CoBA.Core
         /// }
         /// ]]>
         /// </example>
-        [System.Obsolete("PowerState of PowerManager is deprecated, please use PowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("PowerState of PowerManager is deprecated, please use PowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public State PowerState() { return st.PowerState(); }
 
         /// <summary>
         /// PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.
         /// </summary>
         /// <since_tizen> 5 </since_tizen>
-        [System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public PowerManager()
         {
             // The privilege check and creation run only for the first instance. Later instances
@@ -426,8 +434,8 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Listen target is PowerManager.
         /// </summary>
         /// <since_tizen> 5 </since_tizen>
-        [System.Obsolete("IListener of PowerManager is deprecated, please use IListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("IListener of PowerManager is deprecated, please use IListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public interface IListener
         {
             /// <summary>
@@ -445,8 +453,8 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Enumeration for the Power State.
         /// </summary>
         /// <since_tizen> 5 </since_tizen>
-        [System.Obsolete("State of PowerManager is deprecated, please use State of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.Obsolete("State of PowerManager is deprecated, please use State of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public enum State
         {
             /// <summary>

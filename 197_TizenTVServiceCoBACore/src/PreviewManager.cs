@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <param name="value">The value</param>
         /// <param name="save">If true, save</param>
         /// <since>5</since>
-        public void Set(string id, string key, string value, bool save)
+        public void Set(string id, string key, string value, bool save = false)
         {
             FSLogger.DebugC("id:%s, key:%s, value:%s", id, key, value);
             singleton.Set(id, key, value, save);

@@ -328,7 +328,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
 
                 // Work queued during this pause, or while the batch ran, goes into the next batch.
-                System.Threading.Thread.Sleep(100);
+                global::System.Threading.Thread.Sleep(100);
             }
         }
 

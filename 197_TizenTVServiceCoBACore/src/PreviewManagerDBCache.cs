@@ -16,9 +16,9 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         protected Entry dummy = new Entry();
 
-System.Threading.Thread saveTask = null;
+global::System.Threading.Thread saveTask = null;
         private bool escape = false;
-        private System.Threading.Semaphore sem = null;
+        private global::System.Threading.Semaphore sem = null;
 
         private CSTimer saveTimer = null;
         private static readonly uint SAVE_TIMER = 60000;// 1 minute
@@ -70,13 +70,13 @@ System.Threading.Thread saveTask = null;
                     removeList = new List<string>();
                     // Starts at zero so the save thread blocks until Save releases it. needToSave
                     // keeps at most one release pending, well under the limit of 10.
-                    sem = new System.Threading.Semaphore(0, 10);
+                    sem = new global::System.Threading.Semaphore(0, 10);
 
                     FSEventManager.Send(o =>
                     {
                         FSLogger.DebugC("");
 
-                        saveTask = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart((o1) => SaveLater()));
+                        saveTask = new global::System.Threading.Thread(new global::System.Threading.ParameterizedThreadStart((o1) => SaveLater()));
                         saveTask.Start();
 
                         FSLogger.DebugC("");

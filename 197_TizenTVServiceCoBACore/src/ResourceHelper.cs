@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private static string basePath = null;
 
         private List<string> dllCultures = new List<string>();
-        private ResourceManager resourceManager = null;
+        private global::System.Resources.ResourceManager resourceManager = null;
 
         /// <summary>
         /// Resolved once and cached; the fixed system path wins when the primary dll exists there,
@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     throw new Exception("primaryDll is not null!");
                 }
 
-                resourceManager = new ResourceManager(TEXT_RESOURCE_NAMESPACE, primaryDll);
+                resourceManager = new global::System.Resources.ResourceManager(TEXT_RESOURCE_NAMESPACE, primaryDll);
             }
         }
 

@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.Core.Util;

@@ -429,7 +429,7 @@ namespace Tizen.TV.Service.Pisa.IPC
                 return false;
             }
 
-            Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", "value of root object : " + System.Text.Encoding.UTF8.GetString(this.JsonParam.ToArray()));
+            Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", "value of root object : " + global::System.Text.Encoding.UTF8.GetString(this.JsonParam.ToArray()));
             JsonDocument jsonDoc = JsonDocument.Parse(this.JsonParam.ToArray());
             JsonElement reader = jsonDoc.RootElement;
 

@@ -80,7 +80,7 @@ namespace Tizen.TV.Service.Pisa.IPC
                         InternalLog.Error("PISA_DOT_NET_IPC", "Version is wrong : " + version);
                     }
 
-                    var numberCultureInfo = new System.Globalization.CultureInfo("en-US");
+                    var numberCultureInfo = new global::System.Globalization.CultureInfo("en-US");
 
                     PisaIPCVersionMajor = int.Parse(matches[0].Value, numberCultureInfo);
                     PisaIPCVersionMinor = int.Parse(matches[1].Value, numberCultureInfo);

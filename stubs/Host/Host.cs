@@ -41,6 +41,8 @@ namespace StubHost
         public static Action<string> KeyHandler;
         public static Action<string, List<KeyValuePair<string, string>>> MessageHandler;
         public static Action<TextWriter> DumpHandler;
+        /// <summary>Set by the event manager stand-in: a system or user event by name, with its data.</summary>
+        public static Action<string, List<KeyValuePair<string, string>>> EventHandler;
 
         /// <summary>Prints one line for something the app sends out.</summary>
         public static void Print(string kind, string text)
@@ -174,6 +176,26 @@ namespace StubHost
                     if (words.Count > 1)
                     {
                         MessageHandler?.Invoke(words[1], Pairs(words, 2));
+                    }
+                    break;
+                case "setting":
+                    // Another app writes system settings: setting key=value ...
+                    foreach (var pair in Pairs(words, 1))
+                    {
+                        Tizen.TV.System.Vconf.WriteFromOutside(pair.Key, pair.Value);
+                    }
+                    break;
+                case "package":
+                    // The package manager installs, updates or uninstalls a package: package <install|update|uninstall> <pkgid>
+                    if (words.Count > 2)
+                    {
+                        Tizen.Applications.PackageManager.ChangeFromOutside(words[1], words[2]);
+                    }
+                    break;
+                case "event":
+                    if (words.Count > 1)
+                    {
+                        EventHandler?.Invoke(words[1], Pairs(words, 2));
                     }
                     break;
                 case "dump":

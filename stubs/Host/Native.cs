@@ -49,6 +49,12 @@ namespace StubHost
         [DllImport("libtizenstub.so")]
         static extern void stub_set_root(string root);
 
+        [DllImport("libtizenstub.so")]
+        static extern int stub_key_grabbed(string name);
+
+        /// <summary>Whether the native key router grabbed the key for the window.</summary>
+        public static bool KeyGrabbed(string keyName) => installed && stub_key_grabbed(keyName) != 0;
+
         /// <summary>Tells the native stand-in the run's root, where its named pipes live.</summary>
         public static void SetRoot(string root)
         {

@@ -11,6 +11,8 @@
 //                           are numbers, strings or booleans.
 //   tuner.antenna=<n|name>  and tuner.service_mode=<n|name>: what GetTvMode answers (else nothing,
 //                           and the caller keeps its defaults).
+//   tv.source=<n|name>      the current source, what ISourceControl.GetCurrentSourceInfo answers
+//                           (result 1); else result 0 and no output.
 //
 // Columns (the numbers of the client's CriteriaHelper.Column / ServiceData.Tag): channel_type 1,
 // service_id 12, major 13, minor 14, version 16, service_type 22, onid 60, tsid 61, sid 62,
@@ -154,6 +156,18 @@ namespace StubHost
                     WriteLeaf(reply, 0, ResultNone);
                     WriteSetting(reply, 1, "tuner.antenna");
                     WriteSetting(reply, 2, "tuner.service_mode");
+                    break;
+                case "ISourceControl.GetCurrentSourceInfo":
+                    // Found (1) with the source that tv.source names; else no outputs.
+                    if (!string.IsNullOrEmpty(Host.Setting("tv.source")))
+                    {
+                        WriteLeaf(reply, 0, 1);
+                        WriteSetting(reply, 1, "tv.source");
+                    }
+                    else
+                    {
+                        WriteLeaf(reply, 0, ResultNone);
+                    }
                     break;
                 default:
                     WriteLeaf(reply, 0, ResultNone);

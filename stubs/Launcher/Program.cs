@@ -92,6 +92,7 @@ namespace Launcher
             Host.CallerAppId = Host.Setting("caller", "launcher");
             Host.Commands = Console.In;
 
+            MarkPlatformReady();
             Native.Install(outDir);
             Native.SetRoot(Host.Root);
             Native.ResolveAssembliesFrom(outDir);
@@ -119,6 +120,26 @@ namespace Launcher
             }
         }
 
+        /// <summary>The platform's services are up: the app manager's and the source service's ready markers.</summary>
+        static void MarkPlatformReady()
+        {
+            foreach (var marker in new[] { "/run/.amd_ready", "/run/user/5001/source_service_ready" })
+            {
+                try
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(marker));
+                    if (!File.Exists(marker))
+                    {
+                        File.WriteAllText(marker, "");
+                    }
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    Console.Error.WriteLine("launcher: cannot mark " + marker + " ready: " + e.Message);
+                }
+            }
+        }
+
         static string FindRepo(string from)
         {
             var dir = new DirectoryInfo(from);
@@ -129,10 +150,21 @@ namespace Launcher
             return dir?.FullName ?? Directory.GetCurrentDirectory();
         }
 
-        /// <summary>The AssemblyName that the part's csproj sets, else the folder's name.</summary>
+        /// <summary>
+        /// The AssemblyName that the part's csproj sets, else the folder's name. A part without a
+        /// csproj of its own is built by the csproj of another part that compiles its folder
+        /// (Include="../&lt;part folder&gt;/..."): that csproj's AssemblyName.
+        /// </summary>
         static string AssemblyNameOf(string partPath)
         {
             var csproj = Directory.GetFiles(partPath, "*.csproj").FirstOrDefault();
+            if (csproj == null)
+            {
+                string folder = Path.GetFileName(partPath);
+                csproj = Directory.GetDirectories(Path.GetDirectoryName(partPath))
+                    .SelectMany(d => Directory.GetFiles(d, "*.csproj"))
+                    .FirstOrDefault(f => File.ReadAllText(f).Contains("Include=\"../" + folder + "/"));
+            }
             if (csproj != null)
             {
                 var m = Regex.Match(File.ReadAllText(csproj), "<AssemblyName>([^<]+)</AssemblyName>");

@@ -1,5 +1,5 @@
 // Stand-in for the platform's app control: a launch request with its extra data. Sending one
-// prints it; there is no other app here to answer it.
+// prints it; an app that the settings give a reply (app.<id>.reply.<key>=<value>) answers it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,7 +82,7 @@ namespace Tizen.Applications
         public AppControlLaunchMode LaunchMode { get; set; }
         public ExtraDataCollection ExtraData { get; }
 
-        /// <summary>Prints the request; its reply callback is kept but no other app answers here.</summary>
+        /// <summary>Prints the request; the reply callback gets the reply the settings give the app, if any.</summary>
         public static void SendLaunchRequest(AppControl launchRequest)
         {
             SendLaunchRequest(launchRequest, null);
@@ -95,6 +95,31 @@ namespace Tizen.Applications
                 throw new ArgumentNullException(nameof(launchRequest));
             }
             Host.Print("launch", launchRequest.Describe());
+            ReplyAsSettingsSay(launchRequest, replyAfterLaunching);
+        }
+
+        /// <summary>
+        /// An app that the settings give a reply (app.&lt;id&gt;.reply.&lt;key&gt;=&lt;value&gt;) answers the
+        /// request with those extra data, Succeeded, on the main loop.
+        /// </summary>
+        static void ReplyAsSettingsSay(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)
+        {
+            string prefix = "app." + launchRequest.ApplicationId + ".reply.";
+            List<KeyValuePair<string, string>> extras;
+            lock (Host.Settings)
+            {
+                extras = Host.Settings.Where(p => p.Key.StartsWith(prefix)).ToList();
+            }
+            if (replyAfterLaunching == null || launchRequest.ApplicationId == null || extras.Count == 0)
+            {
+                return;
+            }
+            var reply = new AppControl { ApplicationId = Host.AppId };
+            foreach (var pair in extras)
+            {
+                reply.ExtraData.Add(pair.Key.Substring(prefix.Length), pair.Value);
+            }
+            Host.Loop.Post(() => replyAfterLaunching(launchRequest, reply, AppControlReplyResult.Succeeded));
         }
 
         public static Task<AppControlResult> SendLaunchRequestAsync(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)

@@ -5,6 +5,7 @@
 //   package.<pkgid>.path=<root folder: bin/, lib/, shared/res/>   package.<pkgid>.version=<v>
 //   package.<pkgid>.sharedres=<folder that stands for the package's shared/res/>
 // The running program is installed too: its id is Host.AppId and its root the run's root.
+// The launcher's `package install|update|uninstall <pkgid>` raises the package manager's events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -298,7 +299,7 @@ namespace Tizen.Applications
 
         public string RootPath => RootOf(Id);
 
-        public string PackageType => "tpk";
+        public PackageType PackageType => PackageType.Tpk;
 
         public bool IsSystemPackage => false;
 
@@ -310,6 +311,12 @@ namespace Tizen.Applications
         public IEnumerable<ApplicationInfo> GetApplications()
         {
             return ApplicationInfo.InstalledIds().Select(id => new ApplicationInfo(id)).Where(a => a.PackageId == Id).ToList();
+        }
+
+        /// <summary>The package's apps of the type (app.&lt;id&gt;.type: "service" for service apps, anything else UI).</summary>
+        public IEnumerable<ApplicationInfo> GetApplications(ApplicationType type)
+        {
+            return GetApplications().Where(a => type == ApplicationType.All || (a.ApplicationType == "service") == (type == ApplicationType.Service)).ToList();
         }
 
         internal static string RootOf(string pkgId)
@@ -353,6 +360,47 @@ namespace Tizen.Applications
         {
             return new ApplicationInfo(applicationId).PackageId;
         }
+
+        public delegate void RequestEventCallback(string type, string packageId, PackageEventType eventType, PackageEventState eventState, int progress);
+
+        /// <summary>Asks the platform to install the package file at path (printed); the request is taken.</summary>
+        public static bool Install(string path, PackageType type, InstallationMode mode = InstallationMode.Normal)
+        {
+            Host.Print("package", "install " + path);
+            return true;
+        }
+
+        /// <summary>Asks the platform to uninstall the package (printed); the request is taken.</summary>
+        public static bool Uninstall(string packageId, RequestEventCallback eventCallback = null)
+        {
+            Host.Print("package", "uninstall " + packageId);
+            return true;
+        }
+
+        /// <summary>
+        /// The launcher's `package install|update|uninstall &lt;pkgid&gt;`: the package manager's events
+        /// of that change (Started, then Completed); what is installed still comes from the settings.
+        /// </summary>
+        internal static void ChangeFromOutside(string change, string packageId)
+        {
+            if (!Enum.TryParse<PackageEventType>(change, true, out var type))
+            {
+                Console.Error.WriteLine("launcher: package install|update|uninstall <pkgid>");
+                return;
+            }
+            var handler = type == PackageEventType.Install ? InstallProgressChanged : type == PackageEventType.Update ? UpdateProgressChanged : UninstallProgressChanged;
+            foreach (var state in new[] { PackageEventState.Started, PackageEventState.Completed })
+            {
+                handler?.Invoke(null, new PackageManagerEventArgs
+                {
+                    PackageType = PackageType.Tpk,
+                    PackageId = packageId,
+                    Progress = state == PackageEventState.Completed ? 100 : 0,
+                    State = state,
+                    EventType = type,
+                });
+            }
+        }
     }
 
     public enum PackageEventType
@@ -368,11 +416,33 @@ namespace Tizen.Applications
         Processing,
         Completed,
         Failed,
+        Pending,
+    }
+
+    public enum PackageType
+    {
+        Unknown = 0,
+        Tpk,
+        Wgt,
+        TPK = Tpk,
+        WGT = Wgt,
+    }
+
+    public enum InstallationMode
+    {
+        Normal = 0,
+    }
+
+    public enum ApplicationType
+    {
+        All = 0,
+        Ui,
+        Service,
     }
 
     public class PackageManagerEventArgs : EventArgs
     {
-        public string PackageType { get; internal set; }
+        public PackageType PackageType { get; internal set; }
         public string PackageId { get; internal set; }
         public int Progress { get; internal set; }
         public PackageEventState State { get; internal set; }

@@ -1,6 +1,9 @@
 // Stand-in for the platform's message ports: a message sent prints; a message from the launcher's
 // `message <port> key=value ...` command reaches the local port listening under that name, from
-// the launcher's caller app (`key[]=a,b,c` puts a string array under the key).
+// the launcher's caller app (`key[]=a,b,c` puts a string array under the key; `key:i32=1,2`,
+// `key:f32=0.5,1` and `key:hex=0a0b` put bytes: the numbers little-endian, one after the other).
+// Where no message port but an RPC stub listens under the name, the message is an RPC call
+// (RPCPort/LauncherClient.cs).
 using System;
 using System.Collections.Generic;
 using StubHost;
@@ -85,8 +88,14 @@ namespace Tizen.Applications.Messages
             var bundle = new Bundle();
             foreach (var pair in pairs)
             {
+                // key:i32=1,2 / key:f32=0.5,1 / key:hex=0a0b give the key bytes (numbers little-endian).
+                int colon = pair.Key.LastIndexOf(':');
+                if (colon > 0 && TryBytes(pair.Key.Substring(colon + 1), pair.Value, out byte[] bytes))
+                {
+                    bundle.SetItem(pair.Key.Substring(0, colon), bytes);
+                }
                 // key[]=a,b,c gives the key a string array.
-                if (pair.Key.EndsWith("[]", StringComparison.Ordinal))
+                else if (pair.Key.EndsWith("[]", StringComparison.Ordinal))
                 {
                     bundle.SetItem(pair.Key.Substring(0, pair.Key.Length - 2), pair.Value.Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
@@ -95,10 +104,39 @@ namespace Tizen.Applications.Messages
                     bundle.SetItem(pair.Key, pair.Value);
                 }
             }
-            if (!Deliver(portName, bundle, Host.CallerAppId, "launcher"))
+            if (!Deliver(portName, bundle, Host.CallerAppId, "launcher") && !Tizen.Applications.RPCPort.LauncherClient.Deliver(portName, bundle))
             {
-                Console.Error.WriteLine("launcher: no local port listens as " + portName);
+                Console.Error.WriteLine("launcher: no local port or RPC stub listens as " + portName);
             }
+        }
+
+        static bool TryBytes(string type, string text, out byte[] bytes)
+        {
+            var list = new List<byte>();
+            var invariant = global::System.Globalization.CultureInfo.InvariantCulture;
+            switch (type)
+            {
+                case "i32":
+                    foreach (var item in text.Split(',', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        list.AddRange(BitConverter.GetBytes(int.Parse(item, invariant)));
+                    }
+                    break;
+                case "f32":
+                    foreach (var item in text.Split(',', StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        list.AddRange(BitConverter.GetBytes(float.Parse(item, invariant)));
+                    }
+                    break;
+                case "hex":
+                    list.AddRange(Convert.FromHexString(text));
+                    break;
+                default:
+                    bytes = null;
+                    return false;
+            }
+            bytes = list.ToArray();
+            return true;
         }
 
         internal static bool IsListening(string portName)

@@ -32,8 +32,25 @@ namespace Tizen.Applications.Messages
             return ApplicationManager.IsRunning(AppId);
         }
 
+        /// <summary>The port's registration changes; the host never changes it during a run, so
+        /// subscribers are kept and not called.</summary>
+        public event EventHandler<RemotePortStateChangedEventArgs> RemotePortStateChanged;
+
         public void Dispose()
         {
         }
+    }
+
+    public enum State
+    {
+        Registered = 1,
+        Unregistered = 2,
+    }
+
+    public class RemotePortStateChangedEventArgs : EventArgs
+    {
+        public RemotePort RemotePort { get; internal set; }
+
+        public State Status { get; internal set; }
     }
 }

@@ -16,6 +16,10 @@ namespace Tizen.NUI.BaseComponents
 
         public string Text { get; set; } = "";
         public float PointSize { get; set; }
+        /// <summary>Font weight as a number (400 regular, 500 medium ...) (kept).</summary>
+        public float Weight { get; set; }
+        /// <summary>Smallest line height in pixels (kept).</summary>
+        public float MinLineSize { get; set; }
         public float PixelSize { get; set; }
         public Color TextColor { get; set; } = Color.Black;
         public string FontFamily { get; set; }

@@ -30,6 +30,17 @@ namespace Tizen.NUI
             public View.FocusDirection Direction { get; set; }
         }
 
+        public class FocusGroupChangedEventArgs : EventArgs
+        {
+            public View CurrentView { get; set; }
+            public bool ForwardDirection { get; set; }
+        }
+
+        public class FocusedViewActivatedEventArgs : EventArgs
+        {
+            public View View { get; set; }
+        }
+
         static FocusManager instance;
         View current;
         ICustomFocusAlgorithm algorithm;
@@ -42,6 +53,8 @@ namespace Tizen.NUI
 
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
         public event EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> PreFocusChange;
+        public event EventHandler<FocusGroupChangedEventArgs> FocusGroupChanged;
+        public event EventHandler<FocusedViewActivatedEventArgs> FocusedViewActivated;
 
         public View FocusIndicator { get; set; }
 

@@ -1,5 +1,6 @@
 // Stand-in for the UI toolkit's application: the app lifecycle of Tizen.Applications with the
-// default window; OnPreCreate comes before OnCreate, OnResume follows the first app control, OnPause comes before OnTerminate. While
+// default window; OnPreCreate comes before OnCreate, OnResume follows the first app control (then the window
+// gains the focus), OnPause comes before OnTerminate (after the window loses the focus). While
 // it runs, the launcher's `key` goes to the window and `dump` prints the window's view tree.
 using System;
 using StubHost;
@@ -43,7 +44,21 @@ namespace Tizen.NUI
 
         public Window Window => Window.Instance;
 
+        /// <summary>The resources the app's translatable texts come from (kept).</summary>
+        public static global::System.Resources.ResourceManager MultilingualResourceManager { get; set; }
+
         public static Window GetDefaultWindow() => Window.Instance;
+
+        /// <summary>Runs the callback (a parameterless delegate) once on the main loop when it is idle; false for a null or parameterful one.</summary>
+        public bool AddIdle(Delegate func)
+        {
+            if (func == null || func.Method.GetParameters().Length != 0)
+            {
+                return false;
+            }
+            Host.Loop.Post(() => func.DynamicInvoke());
+            return true;
+        }
 
         /// <summary>Runs before OnCreate, once the window exists.</summary>
         protected virtual void OnPreCreate()
@@ -65,10 +80,13 @@ namespace Tizen.NUI
         protected override void OnFirstAppControlHandled()
         {
             OnResume();
+            // Shown on top, the window gets the focus.
+            Window.Instance.ChangeFocus(true);
         }
 
         protected override void OnRunEnding()
         {
+            Window.Instance.ChangeFocus(false);
             OnPause();
         }
 

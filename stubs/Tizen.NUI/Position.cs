@@ -18,6 +18,10 @@ namespace Tizen.NUI
         {
         }
 
+        /// <summary>The top-left corner as a parent origin and as a pivot point (as PivotPoint.TopLeft).</summary>
+        public static Position ParentOriginTopLeft => new Position(0, 0, 0.5f);
+        public static Position PivotPointTopLeft => new Position(0, 0, 0.5f);
+
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }

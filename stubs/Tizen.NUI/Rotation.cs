@@ -1,7 +1,7 @@
 // Stand-in for the UI toolkit's rotation: an angle about an axis (kept, not composed).
 namespace Tizen.NUI
 {
-    public class Rotation
+    public class Rotation : global::System.IDisposable
     {
         public Rotation()
         {
@@ -29,5 +29,9 @@ namespace Tizen.NUI
 
         public override bool Equals(object obj) => obj is Rotation o && o.Angle.Value == Angle.Value && Equals(o.Axis, Axis);
         public override int GetHashCode() => Angle.Value.GetHashCode();
+
+        public void Dispose()
+        {
+        }
     }
 }

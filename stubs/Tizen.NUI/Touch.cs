@@ -9,5 +9,14 @@ namespace Tizen.NUI
         public Vector2 GetScreenPosition(uint point) => new Vector2();
         public Vector2 GetLocalPosition(uint point) => new Vector2();
         public uint GetTime() => 0;
+        public MouseButton GetMouseButton(uint point) => MouseButton.Invalid;
+    }
+
+    public enum MouseButton
+    {
+        Invalid = -1,
+        Primary = 1,
+        Secondary = 3,
+        Tertiary = 2,
     }
 }

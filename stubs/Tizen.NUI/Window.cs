@@ -1,9 +1,11 @@
 // Stand-in for the UI toolkit's window: the one default window (1920x1080) with its stack of
 // layers, background colour, transparency and opaque state, auxiliary hints, orientations, and its
 // events. Raise, Lower and Activate print `window: raise` / `window: lower` / `window: activate`;
-// a window that does not accept the focus (SetAcceptFocus(false)) gets no keys. Keys from the launcher's
-// `key <Name>` go Down then Up to the focused view and its parents, then, unless consumed, to
-// Window.KeyEvent, and an arrow key Down then moves the focus. `dump` prints the window's tree.
+// a window that does not accept the focus (SetAcceptFocus(false)) gets only the keys grabbed for it
+// (the native key router, stubs/native/stub.c). Keys from the launcher's `key <Name>` (key code
+// from the setting keycode.<Name>, else 0) go Down then Up to the focused view and its parents, then,
+// unless consumed, to Window.KeyEvent, and an arrow key Down then moves the focus. `dump` prints the
+// window's tree.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -63,6 +65,12 @@ namespace Tizen.NUI
 
         /// <summary>The default window.</summary>
         public static Window Instance => instance ??= new Window();
+
+        /// <summary>The window a view is on: the one window.</summary>
+        public static Window Get(Tizen.NUI.BaseComponents.View view) => Instance;
+
+        /// <summary>Touches before the views get them (the launcher has no pointer, so never raised).</summary>
+        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouchEvent;
 
         public event EventHandler<KeyEventArgs> KeyEvent;
         public event EventHandler<TouchEventArgs> TouchEvent;
@@ -165,6 +173,16 @@ namespace Tizen.NUI
 
         public bool IsOpaqueState() => OpaqueState;
 
+        public WindowType Type { get; set; } = WindowType.Normal;
+
+        public NotificationLevel NotificationLevel { get; private set; } = NotificationLevel.None;
+
+        public bool SetNotificationLevel(NotificationLevel level)
+        {
+            NotificationLevel = level;
+            return true;
+        }
+
         public bool AcceptsFocus { get; private set; } = true;
 
         public void SetAcceptFocus(bool accept) => AcceptsFocus = accept;
@@ -222,17 +240,24 @@ namespace Tizen.NUI
         /// <summary>A token standing for the native window, for the device libraries that take one.</summary>
         public IntPtr GetNativeWindowHandler() => new IntPtr(0x1000);
 
+        /// <summary>The window gains or loses the focus (shown on top, or covered / closing).</summary>
+        internal void ChangeFocus(bool gained)
+        {
+            FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = gained });
+        }
+
         /// <summary>A remote key, Down then Up, as the platform delivers it.</summary>
         internal void DeliverKey(string keyName)
         {
-            // A window that does not accept the focus gets no keys.
-            if (!AcceptsFocus)
+            // A window that does not accept the focus gets only the keys grabbed for it.
+            if (!AcceptsFocus && !Native.KeyGrabbed(keyName))
             {
                 return;
             }
+            int.TryParse(Host.Setting("keycode." + keyName), out int keyCode);
             foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
             {
-                var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds);
+                var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds) { KeyCode = keyCode };
                 bool consumed = false;
                 for (var view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.GetParent() as View)
                 {

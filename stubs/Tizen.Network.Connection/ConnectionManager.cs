@@ -3,6 +3,7 @@
 //   network.type=Disconnected|Wifi|Cellular|Ethernet|Bluetooth   (default Disconnected)
 //   network.state=Deactivated|Disconnected|Association|Configuration|Connected
 //                 (default Connected for a type other than Disconnected)
+//   network.ip=<the device's IPv4 address> (default 127.0.0.1), network.ipv6=<IPv6> (default ::1)
 using System;
 using StubHost;
 
@@ -16,6 +17,7 @@ namespace Tizen.Network.Connection
         Ethernet = 3,
         Bluetooth = 4,
         NetProxy = 5,
+        WiFi = Wifi,
     }
 
     public enum ConnectionState
@@ -37,6 +39,22 @@ namespace Tizen.Network.Connection
         public ConnectionType ConnectionType { get; }
     }
 
+    /// <summary>A change of the Ethernet cable (no stand-in changes it).</summary>
+    public class EthernetCableStateEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>A change of the IP or proxy address (no stand-in changes it).</summary>
+    public class AddressEventArgs : EventArgs
+    {
+    }
+
+    public enum AddressFamily
+    {
+        IPv4 = 0,
+        IPv6 = 1,
+    }
+
     /// <summary>The connection the device uses now.</summary>
     public class ConnectionItem
     {
@@ -53,6 +71,15 @@ namespace Tizen.Network.Connection
     public static class ConnectionManager
     {
         public static event EventHandler<ConnectionTypeEventArgs> ConnectionTypeChanged;
+        public static event EventHandler<EthernetCableStateEventArgs> EthernetCableStateChanged;
+        public static event EventHandler<AddressEventArgs> IPAddressChanged;
+        public static event EventHandler<AddressEventArgs> ProxyAddressChanged;
+
+        /// <summary>The device's address: setting network.ip (IPv4, default 127.0.0.1) or network.ipv6 (default ::1).</summary>
+        public static global::System.Net.IPAddress GetIPAddress(AddressFamily family)
+        {
+            return global::System.Net.IPAddress.Parse(family == AddressFamily.IPv6 ? Host.Setting("network.ipv6", "::1") : Host.Setting("network.ip", "127.0.0.1"));
+        }
 
         public static ConnectionItem CurrentConnection
         {

@@ -24,6 +24,11 @@ namespace Tizen.Network.WiFi
         Two = 2,
         Three = 3,
         Four = 4,
+        Level0 = Zero,
+        Level1 = One,
+        Level2 = Two,
+        Level3 = Three,
+        Level4 = Four,
     }
 
     public class WiFiNetwork
@@ -53,10 +58,59 @@ namespace Tizen.Network.WiFi
             }
         }
 
+        /// <summary>The connection state changes; the run's settings do not change during a run, so
+        /// subscribers are kept and not called.</summary>
+        public static event EventHandler<ConnectionStateChangedEventArgs> ConnectionStateChanged;
+
+        /// <summary>The Wi-Fi device turns on or off (never during a run).</summary>
+        public static event EventHandler<DeviceStateChangedEventArgs> DeviceStateChanged;
+
+        /// <summary>The signal level changes (never during a run).</summary>
+        public static event EventHandler<RssiLevelChangedEventArgs> RssiLevelChanged;
+
+        /// <summary>The networks set up on the TV: setting wifi.configurations=essid,essid,...</summary>
+        public static global::System.Collections.Generic.IEnumerable<WiFiConfiguration> GetWiFiConfigurations()
+        {
+            var list = new global::System.Collections.Generic.List<WiFiConfiguration>();
+            foreach (string essid in (Host.Setting("wifi.configurations") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            {
+                list.Add(new WiFiConfiguration(essid));
+            }
+            return list;
+        }
+
         /// <summary>The connected access point; null when none is connected.</summary>
         public static WiFiAP GetConnectedAP()
         {
             return ConnectionState == WiFiConnectionState.Connected ? new WiFiAP() : null;
         }
+    }
+
+    public class ConnectionStateChangedEventArgs : EventArgs
+    {
+        public WiFiConnectionState State { get; internal set; }
+
+        public WiFiAP AP { get; internal set; }
+    }
+
+    public class DeviceStateChangedEventArgs : EventArgs
+    {
+        public bool State { get; internal set; }
+    }
+
+    public class RssiLevelChangedEventArgs : EventArgs
+    {
+        public WiFiRssiLevel Level { get; internal set; }
+    }
+
+    /// <summary>A network set up on the TV.</summary>
+    public class WiFiConfiguration
+    {
+        public WiFiConfiguration(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the platform's reflection-eliminator.dll (namespace Tizen.TV.Dotnet.ReflectionEliminator):
-// the loaders that create plug-in objects from their DLLs. ReflectionEliminatorService (part 159)
+// the direct calls of the installed plug-ins' entry points. ReflectionEliminatorService (part 159)
 // rewrites a copy of this DLL and adds to DirectInvoker.Invoke one direct call a plug-in entry point,
-// so that the loaders reach the installed plug-ins without reflection.
+// so that the project's loaders (ComponentLoader in 197, BPILoader in 196) reach the installed
+// plug-ins without reflection; they fall back to reflection where it gives null.
 namespace Tizen.TV.Dotnet.ReflectionEliminator
 {
     public static class DirectInvoker

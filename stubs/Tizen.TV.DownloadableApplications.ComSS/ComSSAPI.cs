@@ -28,5 +28,17 @@ namespace Tizen.TV.DownloadableApplications.ComSS
                 throw new ComSSAPIException(-4, "No target group tag for " + service);
             }
         }
+
+        /// <summary>The service's last terms error code: setting comss.term_error, "" when none.</summary>
+        public void GetTermError(out string error)
+        {
+            error = Host.Setting("comss.term_error", "");
+        }
+
+        /// <summary>The message of that error: setting comss.term_error_info, "" when none.</summary>
+        public void GetTermErrorInfo(out string errorInfo)
+        {
+            errorInfo = Host.Setting("comss.term_error_info", "");
+        }
     }
 }

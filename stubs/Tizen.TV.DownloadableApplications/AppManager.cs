@@ -2,10 +2,13 @@
 // are read from the run's settings by store id:
 //   store.<storeId>.appid=<appId>   store.<storeId>.title=...   store.<storeId>.type=...
 //   store.<storeId>.usb=true   store.<storeId>.locked=true   store.<storeId>.need_uninstall=true
-//   store.<storeId>.icondir=<dir/>   store.<storeId>.iconpath=<file>
+//   store.<storeId>.icondir=<dir/>   store.<storeId>.iconpath=<file>   store.<storeId>.version=<v>
+//   store.<storeId>.contentid=   store.<storeId>.package=   store.<storeId>.runtitle=   store.<storeId>.builtin=true
 // An install request prints `appstore: install <storeId>` and is refused as unpaid (the handler
 // gets STATUS_INSTALL_FAILED on the main loop); an uninstall prints `appstore: uninstall <storeId>`.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using StubHost;
 
 namespace Tizen.TV.DownloadableApplications
@@ -36,6 +39,37 @@ namespace Tizen.TV.DownloadableApplications
         public bool IsNeedUninstall => Get("need_uninstall", "false") == "true";
         public string FirstscreenIconDir => Get("icondir");
         public string FirstscreenIconPath => Get("iconpath");
+        public string Version => Get("version", "");
+        public string ContentID => Get("contentid", "");
+        public string PackageName => Get("package", AppId);
+        public string Runtitle => Get("runtitle", "");
+
+        public enum AppsType
+        {
+            BuiltIn,
+            Download,
+            Web,
+        }
+
+        /// <summary>store.&lt;storeId&gt;.builtin=true for an app that comes with the TV.</summary>
+        public AppsType AppType => Get("builtin", "false") == "true" ? AppsType.BuiltIn : AppsType.Download;
+    }
+
+    /// <summary>Whether the store's app list is in step with the server: setting appstore.dbsync (Ok unless Fail).</summary>
+    public enum WASDBSyncState
+    {
+        Ok,
+        Fail,
+    }
+
+    public enum APPFeature
+    {
+        All,
+    }
+
+    public enum APPViewMode
+    {
+        Normal,
     }
 
     public class AppDB
@@ -54,6 +88,21 @@ namespace Tizen.TV.DownloadableApplications
         {
             return string.IsNullOrEmpty(storeId) ? null : Host.Setting("store." + storeId + ".appid");
         }
+
+        public void GetDBSyncStatus(out WASDBSyncState state)
+        {
+            state = Host.Setting("appstore.dbsync", "Ok") == "Fail" ? WASDBSyncState.Fail : WASDBSyncState.Ok;
+        }
+
+        /// <summary>The installed apps: each store id that has store.&lt;id&gt;.appid.</summary>
+        public List<DownloadableApp> GetAppList(APPFeature feature, APPViewMode viewMode)
+        {
+            lock (Host.Settings)
+            {
+                return Host.Settings.Keys.Where(k => k.StartsWith("store.") && k.EndsWith(".appid"))
+                    .Select(k => new DownloadableApp(k.Substring(6, k.Length - 12))).ToList();
+            }
+        }
     }
 
     /// <summary>The app an install or uninstall request is for.</summary>
@@ -65,6 +114,8 @@ namespace Tizen.TV.DownloadableApplications
         }
 
         public string StoreId { get; }
+
+        public string Id => StoreId;
     }
 
     public class AppManager
@@ -86,12 +137,105 @@ namespace Tizen.TV.DownloadableApplications
             STATUS_UPGRADE_COMPLETED,
             STATUS_UPGRADE_FAILED,
             STATUS_BROKEN,
+
+            // The names that the CoBA core uses.
+            InstallStart = STATUS_QUEUE_DOWNLOAD,
+            DownloadProgress = STATUS_DOWNLOADING,
+            DownloadSuccess = STATUS_DOWNLOAD_COMPLETED,
+            DownloadFailure = STATUS_DOWNLOAD_FAILED,
+            DownloadCancel = STATUS_DOWNLOAD_CANCELED,
+            InstallProgress = STATUS_INSTALLING,
+            InstallSuccess = STATUS_INSTALLED,
+            InstallFailure = STATUS_INSTALL_FAILED,
         }
 
         public enum ErrorCodeEnum
         {
             WAS_ERROR_NONE = 0,
             WAS_ERROR_NOT_PURCHASED = -1,
+        }
+
+        /// <summary>The store service's state for a debug screen: settings appstore.debug.&lt;Name&gt;=...</summary>
+        public class DebugInfo
+        {
+            static string Get(string name) => Host.Setting("appstore.debug." + name, "");
+
+            public string AppsDBStatus => Get("AppsDBStatus");
+            public string CategoryType => Get("CategoryType");
+            public string ChipInfo => Get("ChipInfo");
+            public string Country => Get("Country");
+            public string Duid => Get("Duid");
+            public string FirmwareVer => Get("FirmwareVer");
+            public string HubsiteStatus => Get("HubsiteStatus");
+            public string Lineup => Get("Lineup");
+            public string LocalSet => Get("LocalSet");
+            public string LocalTime => Get("LocalTime");
+            public string Mac => Get("Mac");
+            public string ModelId => Get("ModelId");
+            public string ProductType => Get("ProductType");
+            public string ServerType => Get("ServerType");
+            public string SyncStatus => Get("SyncStatus");
+            public string WebAppLaunchFail => Get("WebAppLaunchFail");
+        }
+
+        /// <summary>The store service's debug info; it fails when the settings give none (appstore.debug=false or no appstore.debug.* key).</summary>
+        public DebugInfo GetDebugInfo()
+        {
+            bool any;
+            lock (Host.Settings)
+            {
+                any = Host.Settings.Keys.Any(k => k.StartsWith("appstore.debug."));
+            }
+            if (!any || Host.Setting("appstore.debug") == "false")
+            {
+                throw new DownLoadableAppException("The store service gives no debug info");
+            }
+            return new DebugInfo();
+        }
+
+        public enum SyncResult
+        {
+            Running,
+            Success,
+            FailureRetry,
+            FailureNeedDeleteAll,
+        }
+
+        public class SyncResultEventArgs : EventArgs
+        {
+            public string StoreId { get; set; }
+            public SyncResult Result { get; set; }
+            public int Progress { get; set; }
+        }
+
+        public class MgrListEventArgs : EventArgs
+        {
+            public List<DownloadableApp> AppsList { get; set; } = new List<DownloadableApp>();
+        }
+
+        public event EventHandler<SyncResultEventArgs> SyncResultNotify;
+        public event EventHandler<MgrListEventArgs> SyncListNotify;
+
+        /// <summary>Asks the store to bring the installed apps in step; the stand-in has none to sync (printed).</summary>
+        public void AppSync(IntPtr userData)
+        {
+            Host.Print("appstore", "sync");
+        }
+
+        public enum AppStatus
+        {
+            Unknown = 0,
+            Found = 1,
+            Retry = 2,
+        }
+
+        public delegate void RequestStoreidHandler(string storeId, AppStatus appStatus, string eTag, IntPtr userData);
+
+        /// <summary>The store id of the app with runtitle (setting runtitle.&lt;runtitle&gt;=storeId), told on the main loop.</summary>
+        public void RequestStoreidByRuntitle(string runtitle, string eTag, RequestStoreidHandler handler, IntPtr userData)
+        {
+            string storeId = Host.Setting("runtitle." + runtitle);
+            Host.Loop.Post(() => handler?.Invoke(storeId, storeId != null ? AppStatus.Found : AppStatus.Unknown, eTag, userData));
         }
 
         public delegate void InstallEventHandler(string storeId, CallBackEventType type, int progress, ErrorCodeEnum errorcode, IntPtr userData);

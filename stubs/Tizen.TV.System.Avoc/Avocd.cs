@@ -22,6 +22,16 @@ namespace Tizen.TV.System.Avoc
             }
         }
 
+        /// <summary>The picture mode: setting avoc.picturemode (a mode name), else the standard mode.</summary>
+        public static int AvocGetPictureMode(out AvocPictureModee mode, AvocSaveTypee saveType)
+        {
+            if (!global::System.Enum.TryParse(Host.Setting("avoc.picturemode", ""), out mode))
+            {
+                mode = AvocPictureModee.AvocPictureModeStandard;
+            }
+            return 0;
+        }
+
         public static int AvocGetBacklight(out int value, AvocSaveTypee saveType)
         {
             value = Backlight;

@@ -8,11 +8,46 @@ namespace Tizen.TV.System.Avoc
         {
             AvocSaveTypeOn,
             USER,
+            saveTypeCurrent,
         }
 
         public enum AvocPictureModee
         {
             AvocPictureModeStandard,
+            pictureModeAi,
+            pictureModeAiPlus,
+            pictureModeAmbient,
+            pictureModeAmbientBasic,
+            pictureModeDolbyVision,
+            pictureModeEco,
+            pictureModeGame,
+            pictureModeHdr,
+            pictureModeHdr10Plus,
+            pictureModeHdr10Plus24,
+            pictureModeHdr10PlusVsNormal,
+            pictureModeHdrDynamic,
+            pictureModeHdrIllusion,
+            pictureModeHdrPlus,
+            pictureModeHdrPlusPictrueMode,
+            pictureModeHdrSports,
+            pictureModeHgExport,
+            pictureModeNone,
+            pictureModeOptimization,
+            pictureModePcOptimization,
+            pictureModeRetailDemoMode,
+            pictureModeRetailMode,
+            pictureModeSdExport,
+            pictureModeSecDynamic,
+            pictureModeSecEco,
+            pictureModeSecEcoDynamic,
+            pictureModeSecHdSports,
+            pictureModeSecSdr,
+            pictureModeSecStandard,
+            pictureModeVoovAiIllusion,
+            pictureModeVoovGame,
+            pictureModeVoovGame2,
+            pictureModeVoovIllusion,
+            pictureModeVoovSports,
         }
 
         public enum AvocAutoMotionPluse

@@ -10,10 +10,10 @@ namespace Tizen.TV.System.SysEvent
             SessionBus = 1,
         }
 
-        /// <summary>0 when the bus is ready within the timeout (milliseconds).</summary>
+        /// <summary>1 when the bus is ready within the timeout (milliseconds), 0 when it is not.</summary>
         public static int WaitDbusReady(BusType type, int timeout)
         {
-            return 0;
+            return 1;
         }
     }
 }

@@ -14,13 +14,22 @@ namespace Tizen.TV.System
     public struct VconfKeyNode
     {
         public IntPtr keyname;
-        public int type;
+        public VconfType type;
         public IntPtr value;
 
         /// <summary>The value union as the platform's node names its members.</summary>
         public int intValue => (int)(long)value;
         public int boolValue => (int)(long)value;
         public IntPtr strValue => value;
+    }
+
+    /// <summary>The types a key node holds, as the platform numbers them.</summary>
+    public enum VconfType
+    {
+        VCONF_TYPE_STRING = 40,
+        VCONF_TYPE_INT = 41,
+        VCONF_TYPE_DOUBLE = 42,
+        VCONF_TYPE_BOOL = 43,
     }
 
     public static class Vconf
@@ -71,6 +80,21 @@ namespace Tizen.TV.System
             return (int)Result.VCONF_OK;
         }
 
+        /// <summary>
+        /// Another app on the TV writes the key (the launcher's `setting key=value`): kept and
+        /// passed to the listeners as an int, a bool (true/false) or a string node; not printed.
+        /// </summary>
+        internal static void WriteFromOutside(string key, string value)
+        {
+            lock (Host.Settings)
+            {
+                Host.Settings[key] = value;
+            }
+            int type = value == "true" || value == "false" ? VCONF_TYPE_BOOL
+                : int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out _) ? VCONF_TYPE_INT : VCONF_TYPE_STRING;
+            Notify(key, value, type);
+        }
+
         static void Notify(string key, string value, int type)
         {
             List<(VconfCallBack cb, IntPtr data)> list;
@@ -104,7 +128,7 @@ namespace Tizen.TV.System
             var node = new VconfKeyNode
             {
                 keyname = Marshal.StringToHGlobalAnsi(key),
-                type = type,
+                type = (VconfType)type,
                 value = type == VCONF_TYPE_STRING ? Marshal.StringToHGlobalAnsi(value) : (IntPtr)ParseInt(value),
             };
             IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf<VconfKeyNode>());
@@ -116,7 +140,7 @@ namespace Tizen.TV.System
         {
             var node = Marshal.PtrToStructure<VconfKeyNode>(p);
             Marshal.FreeHGlobal(node.keyname);
-            if (node.type == VCONF_TYPE_STRING)
+            if ((int)node.type == VCONF_TYPE_STRING)
             {
                 Marshal.FreeHGlobal(node.value);
             }
@@ -219,8 +243,8 @@ namespace Tizen.TV.System
         }
 
         public static string KeynodeGetName(ref VconfKeyNode node) => Marshal.PtrToStringAnsi(node.keyname);
-        public static int KeynodeGetInt(ref VconfKeyNode node) => node.type == VCONF_TYPE_STRING ? 0 : (int)node.value;
+        public static int KeynodeGetInt(ref VconfKeyNode node) => (int)node.type == VCONF_TYPE_STRING ? 0 : (int)node.value;
         public static int KeynodeGetBool(ref VconfKeyNode node) => KeynodeGetInt(ref node) != 0 ? 1 : 0;
-        public static string KeynodeGetStr(ref VconfKeyNode node) => node.type == VCONF_TYPE_STRING ? Marshal.PtrToStringAnsi(node.value) : null;
+        public static string KeynodeGetStr(ref VconfKeyNode node) => (int)node.type == VCONF_TYPE_STRING ? Marshal.PtrToStringAnsi(node.value) : null;
     }
 }

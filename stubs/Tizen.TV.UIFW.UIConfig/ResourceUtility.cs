@@ -21,16 +21,18 @@ namespace Tizen.TV.UIFW.UIConfig
         /// <summary>Set by FLUX apps; kept as set.</summary>
         public static bool IsFlux { get; set; }
 
-        public static string GetResourcePath(string appId, string fileName)
+        public static string GetResourcePath(string fileApp, string relativePath)
         {
-            string root = Package.RootOf(new ApplicationInfo(appId).PackageId);
-            return Path.Combine(root, "res", fileName ?? "");
+            string root = Package.RootOf(new ApplicationInfo(fileApp).PackageId);
+            return Path.Combine(root, "res", relativePath ?? "");
         }
 
-        public static string GetCommonResourcePath(string name, ResourceSizes size = ResourceSizes.Small)
+        /// <summary>A name without an extension is a .png image.</summary>
+        public static string GetCommonResourcePath(string relativePath, ResourceSizes size = ResourceSizes.Small)
         {
             string root = Host.Setting("uifw.commonres.path", "/usr/share/uifw/res");
-            return Path.Combine(root, size.ToString().TrimStart('_').ToLowerInvariant(), (name ?? "") + ".png");
+            string name = relativePath ?? "";
+            return Path.Combine(root, size.ToString().TrimStart('_').ToLowerInvariant(), Path.HasExtension(name) ? name : name + ".png");
         }
     }
 }

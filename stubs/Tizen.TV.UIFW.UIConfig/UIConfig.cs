@@ -1,5 +1,6 @@
 // Stand-in for the TV's UI configuration (Tizen.TV.UIFW.UIConfig.UIConfig): the pointing mode the
-// device supports, from the setting `uifw.pointingmode` (a PointingMode name; default none).
+// device supports, from the setting `uifw.pointingmode` (a PointingMode name; default none), or
+// the one an app declares for its UI.
 using System;
 using StubHost;
 
@@ -12,9 +13,16 @@ namespace Tizen.TV.UIFW.UIConfig
             PointingModeNone,
             TouchPad,
             DirectionOnTouchTouch,
+            MOUSE_POINTING_MODE,
         }
 
+        static PointingMode? declared;
+
+        /// <summary>The mode an app declares for its UI (kept), else the device's.</summary>
         public static PointingMode SupportPointingMode
-            => Enum.TryParse(Host.Setting("uifw.pointingmode", ""), true, out PointingMode mode) ? mode : PointingMode.PointingModeNone;
+        {
+            get => declared ?? (Enum.TryParse(Host.Setting("uifw.pointingmode", ""), true, out PointingMode mode) ? mode : PointingMode.PointingModeNone);
+            set => declared = value;
+        }
     }
 }

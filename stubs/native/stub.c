@@ -616,3 +616,98 @@ int garvotix_client_do_scene(void *handle, const char *scene_id, gt_scene_cb cb,
     if (cb) cb(0, scene_id, gt_field(scene, 1), "", user_data);
     return 0;
 }
+
+/* The sound wall's visualiser (154's libgl-demo-app.so, which no registry serves): what the app
+   hands its renderer on a frame prints as `visualiser: ...` (enum values as their numbers);
+   nothing is drawn. Creating, drawing and ending the GL app stay generated (return 0). */
+typedef struct { int bandNum; float *bands; } visual_bands;
+typedef struct { int level; float beats; } visual_beats;
+
+static void visual(const char *fmt, ...)
+{
+    va_list ap;
+    va_start(ap, fmt);
+    fputs("visualiser: ", stdout);
+    vprintf(fmt, ap);
+    fputc('\n', stdout);
+    fflush(stdout);
+    va_end(ap);
+}
+
+void UpdateBandsInfo(visual_bands *info)
+{
+    char line[512];
+    int len = snprintf(line, sizeof line, "bands %d", info ? info->bandNum : 0);
+    for (int i = 0; info && info->bands && i < info->bandNum && i < 16 && len < (int)sizeof line - 16; i++)
+        len += snprintf(line + len, sizeof line - (size_t)len, " %g", info->bands[i]);
+    visual("%s", line);
+}
+
+void UpdateSoundClass(int soundClass) { visual("soundclass %d", soundClass); }
+void UpdateSpeakerInfo(int speakerInfo) { visual("speaker %d", speakerInfo); }
+void UpdateTrackChange(void) { visual("track change"); }
+void UpdateBeatsInfo(visual_beats *beats) { visual("beats %d %g", beats ? beats->level : 0, beats ? beats->beats : 0); }
+void StartRotatingDevice(int toRotation) { visual("rotate to %d", toRotation); }
+void UpdateRotationDegree(float degree) { visual("rotation %g", degree); }
+
+/* The web app service's database (002's Interop.WASDBAPI): a config value by name comes from the
+   run's settings, was.config.<name>=<value>; a name the settings lack reads as "". */
+int WASInnerGetConfigInfo(const char *key, char **value)
+{
+    char name[512];
+    snprintf(name, sizeof name, "was.config.%s", key ? key : "");
+    char *v = setting(name);
+    *value = v ? v : strdup("");
+    return 0;
+}
+
+/* The TV's source list (201's Interop.SourceAPI.get_source_list): the JSON array of source items
+   is the run's setting sourcelist=<JSON>; none gives NULL (the list is empty). */
+char *get_source_list(void) { return setting("sourcelist"); }
+
+/* The window key router (092's Interop.KeyRouter): keys added to the list are grabbed for the
+   window by SetKeyList and released by UnSetKeyList; a grabbed key reaches the window even when it
+   does not take the focus (stub_key_grabbed, asked by the window's stand-in). */
+#define KEYROUTER_MAX 64
+static char keyrouter_list[KEYROUTER_MAX][64];
+static int keyrouter_count;
+static char keyrouter_grabbed[KEYROUTER_MAX][64];
+static int keyrouter_grabbed_count;
+
+int Csharp_DaliExt_KeyRouterInitialize(void) { return 1; }
+void Csharp_DaliExt_KeyRouterFinalize(void) { keyrouter_count = 0; keyrouter_grabbed_count = 0; }
+void Csharp_DaliExt_KeyRouterResetKeyList(void) { keyrouter_count = 0; }
+
+int Csharp_DaliExt_KeyRouterAddKey(const char *name, int mode)
+{
+    if (!name || keyrouter_count >= KEYROUTER_MAX) return 0;
+    snprintf(keyrouter_list[keyrouter_count++], 64, "%s", name);
+    return 1;
+}
+
+int stub_key_grabbed(const char *name)
+{
+    for (int i = 0; name && i < keyrouter_grabbed_count; i++)
+        if (strcmp(keyrouter_grabbed[i], name) == 0) return 1;
+    return 0;
+}
+
+int Csharp_DaliExt_KeyRouterSetKeyList(void *window)
+{
+    for (int i = 0; i < keyrouter_count; i++)
+        if (!stub_key_grabbed(keyrouter_list[i]) && keyrouter_grabbed_count < KEYROUTER_MAX)
+            snprintf(keyrouter_grabbed[keyrouter_grabbed_count++], 64, "%s", keyrouter_list[i]);
+    return 1;
+}
+
+int Csharp_DaliExt_KeyRouterUnSetKeyList(void *window)
+{
+    for (int i = 0; i < keyrouter_count; i++)
+        for (int j = 0; j < keyrouter_grabbed_count; j++)
+            if (strcmp(keyrouter_grabbed[j], keyrouter_list[i]) == 0) {
+                memmove(keyrouter_grabbed[j], keyrouter_grabbed[j + 1], (size_t)(keyrouter_grabbed_count - j - 1) * 64);
+                keyrouter_grabbed_count--;
+                break;
+            }
+    return 1;
+}

@@ -126,7 +126,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
             try
             {
                 FSLogger.Info("IP : " + socketItem.ip + " , Port : " + socketItem.port);
-                socketItem.sClient = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, ProtocolType.Tcp);
+                socketItem.sClient = new Socket(AddressFamily.InterNetwork, global::System.Net.Sockets.SocketType.Stream, ProtocolType.Tcp);
 
 
                 IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(socketItem.ip), int.Parse(socketItem.port, NumberStyles.Any, CultureInfo.InvariantCulture));
@@ -260,7 +260,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
             Dictionary<string, string> values = new Dictionary<string, string>();
             values.Add("d2d_info", contentInfo);
 
-            Send(EventArgsManager.MakeEventArgs(Provider.ContentProviderEventType.CONTENT_PROVIDER_INFO, values));
+            Send(EventArgsManager.MakeEventArgs(ContentProviderEventType.CONTENT_PROVIDER_INFO, values));
         }
 
         private void SendError(Exception exception = null)

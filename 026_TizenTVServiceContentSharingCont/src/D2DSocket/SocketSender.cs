@@ -10,12 +10,12 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
     public class SocketSender
     {
         private SocketItem socketItem = null;
-        private System.Net.Security.SslStream sslStream = null;
+        private global::System.Net.Security.SslStream sslStream = null;
 
-        private System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>
-                          sendCompleteItemList = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
+        private global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<string>>
+                          sendCompleteItemList = new global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<string>>();
 
-        public SocketSender(SocketItem item, System.Net.Security.SslStream stream)
+        public SocketSender(SocketItem item, global::System.Net.Security.SslStream stream)
         {
             socketItem = item;
             sslStream = stream;
@@ -143,8 +143,8 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
             {
                 //File name setting
                 string timeStamp = DateTimeOffset.Now.ToUnixTimeMilliseconds().ToString();
-                System.Text.StringBuilder SN = new System.Text.StringBuilder();
-                System.Text.StringBuilder deviceID = new System.Text.StringBuilder();
+                global::System.Text.StringBuilder SN = new global::System.Text.StringBuilder();
+                global::System.Text.StringBuilder deviceID = new global::System.Text.StringBuilder();
                 Network.Curl.CurlManager.GetDUIDValue(out SN, out deviceID);
                 string restrictFileName = Path.GetFileNameWithoutExtension(fullFilePath);
                 string fileExtension = Path.GetExtension(fullFilePath);
@@ -217,7 +217,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
         /// <returns></returns>byte[]
         private byte[] StringToByte(string str)
         {
-            byte[] strByte = System.Text.Encoding.UTF8.GetBytes(str);
+            byte[] strByte = global::System.Text.Encoding.UTF8.GetBytes(str);
             return strByte;
         }
 
@@ -231,9 +231,9 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
         {
             FSLogger.Info(string.Format("index:{0}, total:{1}, result:{2}", index, total, result));
 
-            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>
-                              ContentInfoList = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
-            System.Collections.Generic.List<string> value = new System.Collections.Generic.List<string>();
+            global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<string>>
+                              ContentInfoList = new global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<string>>();
+            global::System.Collections.Generic.List<string> value = new global::System.Collections.Generic.List<string>();
             value.Add(socketItem.fileList[index]);
             ContentInfoList.Add("CID", value);
             sendCompleteItemList.Add(index.ToString(), value);

@@ -147,14 +147,14 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
                     // Results 0 and 2 from the install both let credential setup go on; any other
                     // code skips it, and the read is then skipped too.
                     if(ret == 0 || ret == 2) {
-                        ret = SecureStorage.API.InitCredentials(ref credentials, 4278039518, 13648646720091151879, 15607714731546712831, 1, 0);
+                        ret = Security.SecureStorage.API.InitCredentials(ref credentials, 4278039518, 13648646720091151879, 15607714731546712831, 1, 0);
                     } else {
                         FSLogger.Info("InstallFromFile failed");
                     }
                     if(ret == 0)
                     {
                         string cfgkey = "CertKeyPass";
-                        ret = SecureStorage.API.Read(ref byteValue, cfgkey, credentials);
+                        ret = Security.SecureStorage.API.Read(ref byteValue, cfgkey, credentials);
                     }
                     else
                     {
@@ -173,13 +173,13 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
                     }
                     // Decodes with the platform default encoding, so the stored bytes must be in
                     // that encoding to match the certificate password.
-                    string serverPassword = System.Text.Encoding.Default.GetString(byteValue);
+                    string serverPassword = global::System.Text.Encoding.Default.GetString(byteValue);
                     serverCertificate = new X509Certificate2(Define.BASE_PATH + "ContentSharingService.p12", serverPassword);
 
-                    socketItem.sListener = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, ProtocolType.Tcp);
+                    socketItem.sListener = new Socket(AddressFamily.InterNetwork, global::System.Net.Sockets.SocketType.Stream, ProtocolType.Tcp);
                     // Throws if the port string is not numeric; the catch below turns that into an
                     // error event.
-                    IPEndPoint ep = new IPEndPoint(IPAddress.Any, int.Parse(socketItem.port, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
+                    IPEndPoint ep = new IPEndPoint(IPAddress.Any, int.Parse(socketItem.port, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture));
                     socketItem.sListener.Bind(ep);
                     socketItem.sListener.Listen(10);
                     FSLogger.Info("Listen............");

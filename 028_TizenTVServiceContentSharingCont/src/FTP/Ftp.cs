@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
             data.handler.Downloaded = handler;
             // Changes into the file's parent directory; the 250 reply then triggers PASV and RETR
             // of the full path.
-            statemachine.Send("CWD " + System.IO.Path.GetDirectoryName(path));
+            statemachine.Send("CWD " + global::System.IO.Path.GetDirectoryName(path));
         }
 
         void OnReceive(string message)

@@ -104,6 +104,29 @@ namespace Tizen.TV.Broadcast.TVService.Types
             where.Add(new Condition { column = column, comparison = Comparison.In, value = new List<int>(values) });
         }
 
+        public void Fetch(RetrievedField field)
+        {
+            foreach (Column column in global::System.Enum.GetValues(typeof(Column)))
+            {
+                Fetch(column);
+            }
+        }
+
+        public void Where(TvsDbField column, object value)
+        {
+            Where((int)column, value);
+        }
+
+        public void WhereNot(TvsDbField column, object value)
+        {
+            WhereNot((int)column, value);
+        }
+
+        public void WhereIn(TvsDbField column, List<int> values)
+        {
+            WhereIn((int)column, values);
+        }
+
         /// <summary>
         /// Services come in the order of this column, then of the columns ordered by after it.
         /// </summary>

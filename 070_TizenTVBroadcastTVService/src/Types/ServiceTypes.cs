@@ -7,7 +7,14 @@ namespace Tizen.TV.Broadcast.TVService.Types
     {
         Main = 0,
         LIVETV,
-        PROFILE_SINGLE = Main
+        PROFILE_SINGLE = Main,
+        Viewing = LIVETV,
+        DEFAULT = Main,
+        MODE_NORMAL = Main,
+        PROFILE_BROADCASTING = 2,
+        Single = Main,
+        Source = 3,
+        TVS_TVPROFILE_BROAD_MEDIAPEDIA = 4,
     }
 
     public enum AntennaMode
@@ -15,7 +22,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Undefined = 0,
         Air,
         Cable,
-        Satellite
+        Satellite,
+        AIR = Air,
+        CABLE = Cable,
+        IP = 4,
     }
 
     public enum ServiceMode
@@ -23,7 +33,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Unknown = 0,
         ATSC,
         TV,
-        Tv = TV
+        Tv = TV,
+        Undefined = Unknown,
+        Dtv = 3,
+        Otantv = 4,
     }
 
     public enum ChannelType
@@ -35,12 +48,23 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ChannelTypeCableDtv,
         ChannelTypeVirtualChannel,
         ATSC_T,
-        ATSC_C
+        ATSC_C,
+        ChannelTypeOtaAtv = ChannelTypeAtv,
+        TVPlus = 8,
+        TVS_CHANNEL_TYPE_TV = 9,
+        TVS_CHANNEL_TYPE_RADIO = 10,
+        TVS_CHANNEL_TYPE_DATA = 11,
+        TVS_CHANNEL_TYPE_DAB = 12,
+        TVS_CHANNEL_TYPE_CATV = 13,
+        TVS_CHANNEL_TYPE_TVPLUS = TVPlus,
     }
 
     public enum ServiceListType
     {
-        Displayable = 0
+        Displayable = 0,
+        Editor = 1,
+        SERVICELIST_TV = Displayable,
+        TVS_SERVICE_LIST_TYPE_NORMAL_SERVICE = Displayable,
     }
 
     public enum ServiceChangeDirection

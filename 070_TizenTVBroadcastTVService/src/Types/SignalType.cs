@@ -5,5 +5,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
     /// </summary>
     public enum SignalType
     {
+        SignalScanDone,
+        SignalDbUpdated,
+        SignalMiscEvent,
+        SignalSiDynamicUpdate,
+        SignalTerminated,
+        SIGNAL_ANTENNATYPE_CHANGED,
+        SIGNAL_SOURCE_CHANGE_COMPLETED,
     }
 }

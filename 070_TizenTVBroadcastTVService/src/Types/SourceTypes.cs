@@ -2,7 +2,40 @@ namespace Tizen.TV.Broadcast.TVService.Types
 {
     public enum Source
     {
-        Undefined = -1
+        Undefined = -1,
+        Unknown,
+        ATV,
+        AV,
+        AV2,
+        AV3,
+        Svideo,
+        Svideo2,
+        Svideo3,
+        Component,
+        Component2,
+        Component3,
+        PC,
+        BNC,
+        Scart,
+        Scart2,
+        Scart3,
+        Scart4,
+        Port1HDMI,
+        Port2HDMI,
+        Port3HDMI,
+        Port4HDMI,
+        Dvi,
+        Dvi2,
+        Dvi3,
+        Dvi4,
+        SideAV,
+        SideSVideo,
+        SideComponent,
+        Sv_USBIn,
+        DpMediaTV,
+        None,
+        AirTvService,
+        AirCableTvService,
     }
 
     public enum SourceState

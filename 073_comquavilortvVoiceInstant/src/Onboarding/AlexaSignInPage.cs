@@ -10,7 +10,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using VoiceInstantTextResources;
 using static com.quavilor.tv.VoiceInstant.Common.CommonFunc;
-using static com.quavilor.tv.VoiceInstant.Common.VoiceInstantLogger;
+using static com.quavilor.tv.VoiceInstant.VoiceInstantLogger;
 using static com.quavilor.tv.VoiceInstant.Control.ProgramControl;
 using static com.quavilor.tv.VoiceInstant.Common.TextConfig;
 using static com.quavilor.tv.VoiceInstant.Common.CommonEnum;

@@ -811,7 +811,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
                         }
                     }
                     break;
-                case ELoadTimerEventID.RECEIVE_BIXBY_TERMS:
+                case ELoadTimerEventID.FETCH_BIXBY_TERMS_SUCCESS:
                     {
                         // Acts only if the user is waiting on loading and the page is fully built.
                         // Otherwise the terms are checked later through NextButtonClick.

@@ -1104,7 +1104,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
             LoadBixbyTermsTimer.Instance.DestroyTimer();
             switch (e.evtID)
             {
-                case ELoadTimerEventID.LOAD_TERMS_DONE:
+                case ELoadTimerEventID.FETCH_BIXBY_TERMS_SUCCESS:
                     RevisedBixbyTermsList.Clear();
                     TermsUtil.GetBixbyTerms(out RevisedBixbyTermsList);
                     VoiceInstantLogger.E("RevisedBixbyTermsList size is:" + RevisedBixbyTermsList.Count.ToString());

@@ -18,15 +18,15 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
 
             // The lambda forwards every button event, so the handler itself must filter on event
             // type and index.
-            ButtonEvent = (object sender, ButtonEventArgs e)=> { PerAccountVoiceSetupClickEvent(sender, e); };
+            ButtonEvent = (object sender, PopupBottom.ButtonEventArgs e)=> { PerAccountVoiceSetupClickEvent(sender, e); };
             AddButtonText(VoiceInstantTextResources.TextResources.Resources.TV_SID_BIXBY_SETUP_NOW);    // index 0
             AddButtonText(VoiceInstantTextResources.TextResources.Resources.COM_SID_CANCEL);            // index 1
         }
 
-        public void PerAccountVoiceSetupClickEvent(object sender, ButtonEventArgs e)
+        public void PerAccountVoiceSetupClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.E("PerAccountVoiceSetupClickEvent: type : " + e.EventType + ", index : " + e.ButtonIndex);
-            if (e.EventType == PopupBase.EventTypes.OnButtonClicked)
+            if (e.EventType == PopupBottom.EventTypes.OnButtonClicked)
             {
                 if(e.ButtonIndex == 0)
                 {

@@ -29,11 +29,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.TV_SID_CONNECT);
             AddButtonText(Resources.COM_SID_CANCEL);
         }
-        public void SkipBixbyPopupClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void SkipBixbyPopupClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("SkipBixbyPopupClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {
@@ -67,11 +67,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.COM_SID_SKIP);
             KPIType = "BIXBYSETUP";
         }
-        public void TermsPageInfoClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void TermsPageInfoClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("TermsPageInfoClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 // Return only closes this popup and leaves the page underneath in place; Skip logs
                 // the choice and exits.
@@ -107,11 +107,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.SID_SETUP);
             AddButtonText(Resources.COM_SID_CANCEL);
         }
-        public void TermsConditionsConfirmClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void TermsConditionsConfirmClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("TermsConditionsConfirmClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {
@@ -152,11 +152,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             ButtonEvent = VINotAvailableClickEvent;
             AddButtonText(Resources.COM_SID_OK);
         }
-        public void VINotAvailableClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void VINotAvailableClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("VINotAvailableClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {

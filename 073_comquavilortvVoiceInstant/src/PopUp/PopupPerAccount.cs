@@ -26,11 +26,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.COM_SID_CANCEL);
             KPIType = "BIXBYTERMREVISED";
         }
-        public void PerAccountBixbyTermsClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void PerAccountBixbyTermsClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("PerAccountBixbyTermsClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {
@@ -62,11 +62,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.COM_SID_CANCEL);
             KPIType = "ACCOUNT";
         }
-        public void AccountLogInClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void AccountLogInClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("AccountLogInClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {
@@ -102,11 +102,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.COM_SET_UP_LATER);
             KPIType = "UNLINK";
         }
-        public void BixbyNeedToLinkConfirmClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void BixbyNeedToLinkConfirmClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("BixbyNeedToLinkConfirmClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {
@@ -161,11 +161,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             AddButtonText(Resources.TV_SID_BIXBY_SETUP_NOW);
             AddButtonText(Resources.COM_SID_CANCEL);
         }
-        public void PerAccountBixbyDeleteDoneClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void PerAccountBixbyDeleteDoneClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("PerAccountBixbyDeleteDoneClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {
@@ -202,11 +202,11 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             KeyEvent = PerAccountBixbyDeleteIngKeyEvent;
             AddButtonText(Resources.COM_SID_OK);
         }
-        public void PerAccountBixbyDeleteIngClickEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void PerAccountBixbyDeleteIngClickEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.Info("PerAccountBixbyDeleteIngClickEvent: type : " + e.EventType.ToString() + ", index : " + e.ButtonIndex.ToString());
 
-            if (e.EventType == PopupBase.EventTypes.BUTTON_PRESSED)
+            if (e.EventType == PopupBottom.EventTypes.BUTTON_PRESSED)
             {
                 if (e.ButtonIndex == 0)
                 {

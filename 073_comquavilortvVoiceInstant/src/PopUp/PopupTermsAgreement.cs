@@ -133,10 +133,10 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             return false;
         }
 
-        public void PopupTerms_ButtonEvent(object sender, ButtonEventArgs e)
+        public void PopupTerms_ButtonEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.E("PopupTerms_ButtonEvent: type : " + e.EventType + ", index : " + e.ButtonIndex);
-            if (e.EventType == PopupBase.EventTypes.OnButtonClicked)
+            if (e.EventType == PopupBottom.EventTypes.OnButtonClicked)
             {
                 // Order matters: the consent result is sent before the popup is destroyed and
                 // onboarding advances.

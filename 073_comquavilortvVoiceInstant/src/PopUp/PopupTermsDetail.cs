@@ -49,13 +49,13 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             VoiceInstantLogger.E($"Title :{Title}, Message :{Message}");
         }
 
-        public void PopupTermsDetail_ButtonEvent(object sender, PopupBase.ButtonEventArgs e)
+        public void PopupTermsDetail_ButtonEvent(object sender, PopupBottom.ButtonEventArgs e)
         {
             VoiceInstantLogger.E($"");
 
             switch (e.EventType)
             {
-                case EventTypes.Clicked:
+                case PopupBottom.EventTypes.Clicked:
                     // Closes by the fixed id "TermsPageViewDetail", not by this popup's own id,
                     // the same as the back key in TermsDetailModel.handleScroll.
                     PopUpController.Instance.DestroyPopup("TermsPageViewDetail");

@@ -171,7 +171,7 @@ namespace com.quavilor.tv.VoiceInstant.Widget
             if (itemType == ETermsItemType.SETUP_ITEM)
             {
                 // SubText1 is hidden so the setup tile shows the title on a single line.
-                textTile = new TextTileSingleLine("C_TextTileSingleLine_02", isUIPlateSharing: true);
+                textTile = new TextTileSingleLine("C_TextTileSingleLine_02", enableUIPlte: true);
 
                 ComponentBase subText1 = textTile.GetElement("SubText1");
                 if (subText1 != null)
@@ -195,7 +195,7 @@ namespace com.quavilor.tv.VoiceInstant.Widget
             }
             else if (itemType == ETermsItemType.POPUP_ITEM)
             {
-                textTile = new TextTileSingleLine("C_TextTileSingleLine_01", isUIPlateSharing: true);
+                textTile = new TextTileSingleLine("C_TextTileSingleLine_01", enableUIPlte: true);
                 textTile.UnitSize = width <= 135 ? new UnitSize(76, 8) : new UnitSize(93, 8);
                 // Popup tiles take no focus and never hook the focus handlers, so only the button
                 // is read aloud there.

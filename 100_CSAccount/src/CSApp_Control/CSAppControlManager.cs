@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CSAccount.CMS;
-using CSAccount.CMS.Schema;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.Util;
 using CSAccount.Common_Util.Widget;
 using Tizen.Applications;
 using Tizen.NUI;

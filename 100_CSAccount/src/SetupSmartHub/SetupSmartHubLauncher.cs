@@ -5,7 +5,7 @@ using Tizen.NUI;
 
 namespace CSAccount.SetupSmartHub
 {
-	[LauncherInfo(ModuleLauncher.SetUpSmartHub)]
+	[LauncherInfo(ModuleLauncher.SetupSmartHub)]
 	internal class SetupSmartHubLauncher : ModuleLauncherBase
 	{
 		public SetupSmartHubLauncher()
@@ -16,7 +16,7 @@ namespace CSAccount.SetupSmartHub
 		{
 			SetUpSmartHubPopup.Instance.Init(input?.AppControlArgs, input?.CB);
 			SetUpSmartHubPopup.Instance.Create();
-			return ModuleLaunchStatus.InProgress;
+			return ModuleLaunchStatus.RUNNING;
 		}
 
 		public override void Launch(AppControlReceivedEventArgs e)
@@ -46,7 +46,7 @@ namespace CSAccount.SetupSmartHub
 			{
 				if (e != null)
 				{
-					Modules.GetLauncher(ModuleLauncher.AccountsPage)?.Launch(e);
+					Modules.GetLauncher(ModuleLauncher.AccountList)?.Launch(e);
 				}
 			}
 		}

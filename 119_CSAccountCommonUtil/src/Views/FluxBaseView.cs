@@ -143,7 +143,7 @@ namespace CSAccount.Common_Util.Views
             rootTemplate?.UpdateSubTitle(subTitle1);
         }
 
-        protected void RefreshSubTitles(string subTitle1, string subTitle2)
+        protected void RefreshSubTitles(string subTitle1, string subTitle2 = null)
         {
             SSOLogger.Start();
 
@@ -175,7 +175,7 @@ namespace CSAccount.Common_Util.Views
                 rootTemplate?.AddLayoutToTemplateBody(body);
         }
 
-        protected void AddButtonInTemplateButton(SSOButtonText[] button)
+        protected void AddButtonInTemplateButton(params SSOButtonText[] button)
         {
             SSOLogger.Start();
             rootTemplate?.AddButtonInTemplateButton(button);
@@ -479,7 +479,7 @@ namespace CSAccount.Common_Util.Views
                 (var before, var all) = SSOUtil.GetStepsInOOBE();
                 // The format arguments are passed as (all, before). The resource string decides
                 // which one is shown where.
-                strSteps = string.Format(MyAccountTextResources.Resources.TV_SID_MIX_STEP_OF, all, before);
+                strSteps = string.Format(MyAccountTextResources.MyAccountTextResources.Resources.TV_SID_MIX_STEP_OF, all, before);
             }
             SSOLogger.Info($"GetStepsTextInOOBE {strSteps}");
             return strSteps;
@@ -524,7 +524,7 @@ namespace CSAccount.Common_Util.Views
             if (SSOUtil.Is23RC() & isLogin && !string.IsNullOrEmpty(accountId))
             {
                 SSOLogger.Info("New account " + accountId + " login and go to SigninDone");
-                Modules.GetLauncher(ModuleLauncher.LaunchForCommonLoginDone)?.LauncherInner(null);
+                Modules.GetLauncher(ModuleLauncher.SigninDone)?.LauncherInner(null);
             }
         }
 

@@ -13,7 +13,7 @@ namespace CSAccount.Common_Util.Views
 		{
 			Task.Factory.StartNew(() =>
 			{
-				bool isAvail = Terms.GetInstance().IsServiceAvailable();
+				bool isAvail = Tizen.TV.Device.Terms.Terms.GetInstance().IsServiceAvailable();
 				SSOLogger.Info($"Terms.GetInstance().IsServiceAvailable() : {isAvail}");
 			});
 		}

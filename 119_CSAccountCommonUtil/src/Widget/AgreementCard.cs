@@ -68,8 +68,8 @@ namespace CSAccount.Common_Util.Widget
             this.FocusGained += OnFocusGained;
             this.FocusLost += OnFocusLost;
 
-            this.LayoutParam.HeightResizePolicy = h;
-            this.LayoutParam.WidthResizePolicy = w;
+            this.LayoutParam.HeightResizePolicy = (ResizePolicyTypes)h;
+            this.LayoutParam.WidthResizePolicy = (ResizePolicyTypes)w;
 
             mouseSupport.SetMouseEvent(this, this);
 

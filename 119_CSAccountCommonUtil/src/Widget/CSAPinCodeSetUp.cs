@@ -5,8 +5,8 @@ using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Animation;
-using Tizen.TV.FLUX.Component.PopupBase;
-using Tizen.TV.FLUX.Component.PopupToastBase;
+using static Tizen.TV.FLUX.Component.PopupBase;
+using static Tizen.TV.FLUX.Component.PopupToastBase;
 using MyAccountTextResources.MyAccountTextResources;
 using CSAccount.Common_Util.Views;
 

@@ -5,6 +5,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
 using CSAccount.Common_Util;
 using Tizen.TV.FLUX;
+using static Tizen.TV.FLUX.Component.PopupBase;
 
 namespace CSAccount.Common_Util.Widget
 {
@@ -70,8 +71,8 @@ namespace CSAccount.Common_Util.Widget
         }
 
         private void RenderUIPlate() {
-            ParentOrigin = ParentOrigin.Center;
-            PivotPoint = PivotPoint.Center;
+            ParentOrigin = Tizen.NUI.ParentOrigin.Center;
+            PivotPoint = Tizen.NUI.PivotPoint.Center;
             PositionUsesPivotPoint = true;
             Name = "UIPlate";
             UnitPosition = new UnitPosition(0, 3);
@@ -102,8 +103,8 @@ namespace CSAccount.Common_Util.Widget
             {
                 Name = "spinControlLayout",
                 UnitSize = new UnitSize(66, 9),
-                ParentOrigin = ParentOrigin.Center,
-                PivotPoint = PivotPoint.Center,
+                ParentOrigin = Tizen.NUI.ParentOrigin.Center,
+                PivotPoint = Tizen.NUI.PivotPoint.Center,
                 PositionUsesPivotPoint = true,
                 LayoutParam =
                  {

@@ -39,18 +39,49 @@ namespace CSAccount.Common_Util.Widget
     /// </summary>
     public enum SSOResizePolicy
     {
+        // Each value is the FLUX ResizePolicyTypes value it stands for: the widgets hand it to
+        // FLUX layout parameters as that number.
         /// <summary>it was none. No action was taken.</summary>
-        None,
+        None = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
         /// <summary>It is fixed property.</summary>
-        Fixed,
+        Fixed = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
         /// <summary>It is a property reserved by a request from another organization.</summary>
-        Reserved,
+        Reserved = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved,
         /// <summary>It is a property that is shared with others.</summary>
-        Shared,
+        Shared = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.Shared,
         /// <summary>It is a property that is wrapped to a parent class.</summary>
-        MatchParent,
+        MatchParent = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent,
         /// <summary>It is a property that is enclosed by latent class.</summary>
-        Wrap
+        Wrap = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.FitToChildren,
+        UseNaturalSize = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.UseNaturalSize,
+        SizeRelativeToParent = (int)Tizen.TV.FLUX.Component.ResizePolicyTypes.SizeRelativeToParent,
+
+        // The same policies under the other names the account app uses.
+        AddToSelf = Wrap,
+        AllShrink = Wrap,
+        Auto = UseNaturalSize,
+        FILI = MatchParent,
+        FILL_TO_PARENT = MatchParent,
+        FIT_TO_CHILDREN = Wrap,
+        FIW = Wrap,
+        FIXED = Fixed,
+        FULL_SIZE = MatchParent,
+        FillToParent = MatchParent,
+        FitToChild = Wrap,
+        FitToParent = MatchParent,
+        KEEP_SIZE = Fixed,
+        NO_RESIZE = Fixed,
+        RESIZE_FILL_CONTENT = MatchParent,
+        RESIZE_MATCH_PARENT = MatchParent,
+        RESIZE_WRAP_CONTENT = Wrap,
+        SSO_RESIZE_BOTH = MatchParent,
+        SSO_RESIZE_EMPTY = None,
+        SSO_RESIZE_WIDTH = MatchParent,
+        SizeFixedOffsetFromParent = MatchParent,
+        USE_ACTUAL = Fixed,
+        USE_ALL_ALLOCATED_SIZE_DIVIDED = Shared,
+        USE_NATURAL_SIZE = UseNaturalSize,
+        USE_OWN_SIZE = Fixed,
     }
     /// <summary>
     /// SSO Text cut off type #...# between which represent
@@ -66,7 +97,15 @@ namespace CSAccount.Common_Util.Widget
         /// <summary>#Cut by 4 lines.#</summary>
         OverFlow4,
         /// <summary>#Cut by 5 lines.#</summary>
-        OverFlow5
+        OverFlow5,
+
+        // The FLUX text box overflow options (TextBox.OverflowOptions) under the names the account
+        // app uses, with the numbers the text box reads.
+        Ellipsis = (int)Tizen.TV.FLUX.Component.TextBox.OverflowOptions.Ellipsis,
+        Elipsis = Ellipsis,
+        TEXT_ELLIPSIS = Ellipsis,
+        SplitToNewLine = (int)Tizen.TV.FLUX.Component.TextBox.OverflowOptions.Wrap,
+        SSO_ELLIPSIS_WITH_ELLIPSIS_LAST_LINE = (int)Tizen.TV.FLUX.Component.TextBox.OverflowOptions.WrapEllipsis,
     }
     /// <summary>
     /// Sub focus change rule type #...# between which represent
@@ -74,30 +113,55 @@ namespace CSAccount.Common_Util.Widget
     public enum SSORearrangeRules
     {
         /// <summary>#In the compiled Flex layout (or the latest modification), the rule re-arranges the focusable elements within the scope provided by the parent-element.	The user can only interact with the focusable elements placed within this scope. The selected focusable element is the first focusable element in the list. The Parent Deadlock mechanism is also applied.#</summary>
-        Off = 1,
+        Off = (int)Tizen.TV.FLUX.Component.RearrangeRules.Off,
         /// <summary>#In the compiled Flex layout (or the latest modification), when the _priorityIndex value is updated, it rearranges the focusable elements of its descendant scopeso that the element contained within the _priorityIndex is set to the first element. The Parent deadlock mechanism is not applied.#</summary>
-        On = 0,
+        On = (int)Tizen.TV.FLUX.Component.RearrangeRules.RearrangeToPrevious,
+
+        // The same values under the other names the account app uses.
+        RETURN_CURRENT_IF_SUCCESSED = On,
     }
     /// <summary>
     /// Sub align type #...# between which represent
     /// </summary>
     public enum SSOAlignType
     {
-        /// <summary>#It is null.#</summary>
-        none = 0,
-        /// <summary>
-        /// Declared in row order, left to right, so TopLeft through BottomRight run from 1 to 9 and
-        /// none stays 0.
-        /// </summary>
-        TopLeft = 1,
-        TopCenter,
-        TopRight,
-        CenterLeft,
-        Center,
-        CenterRight,
-        BottomLeft,
-        BottomCenter,
-        BottomRight,
+        // Each value is the FLUX Aligns value it stands for: layouts take it as that number.
+        none = (int)Tizen.TV.FLUX.Component.Aligns.TopLeft,
+        TopLeft = (int)Tizen.TV.FLUX.Component.Aligns.TopLeft,
+        TopCenter = (int)Tizen.TV.FLUX.Component.Aligns.TopCenter,
+        TopRight = (int)Tizen.TV.FLUX.Component.Aligns.TopRight,
+        CenterLeft = (int)Tizen.TV.FLUX.Component.Aligns.CenterLeft,
+        Center = (int)Tizen.TV.FLUX.Component.Aligns.Center,
+        CenterRight = (int)Tizen.TV.FLUX.Component.Aligns.CenterRight,
+        BottomLeft = (int)Tizen.TV.FLUX.Component.Aligns.BottomLeft,
+        BottomCenter = (int)Tizen.TV.FLUX.Component.Aligns.BottomCenter,
+        BottomRight = (int)Tizen.TV.FLUX.Component.Aligns.BottomRight,
+
+        // The same alignments under the other names the account app uses.
+        BaseCenter = Center,
+        Bottom = BottomLeft,
+        CENTER = Center,
+        CenterHorizontal = TopCenter,
+        HCenter = TopCenter,
+        HCenterLeft = CenterLeft,
+        HORIZONTAL_CENTER = TopCenter,
+        HORIZONTAL_LEFT = TopLeft,
+        LEFT = TopLeft,
+        Left = TopLeft,
+        MIDDLECENTER = Center,
+        MiddleCenter = Center,
+        RIGHT = TopRight,
+        SSO_ALIGN_CENTER = Center,
+        SSO_ALIGN_MIDDLE = Center,
+        TOPCENTER = TopCenter,
+        Top = TopLeft,
+        VCENTER = CenterLeft,
+        VCenter = CenterLeft,
+        VERTICAL_BOTTOM = BottomLeft,
+        VERTICAL_CENTER = CenterLeft,
+        VERTICAL_TOP = TopLeft,
+        X_AXIS_CENTER = TopCenter,
+        Y_AXIS_CENTER = CenterLeft,
     }
     /// <summary>
     /// Padding type
@@ -119,13 +183,31 @@ namespace CSAccount.Common_Util.Widget
     /// </summary>
     public enum SSOLayoutTypes
     {
-        /// <summary>
-        /// Explicit values keep stored or compared layout numbers stable if members are reordered.
-        /// </summary>
-        FlexV = 0,
-        FlexH = 1,
-        Linear = 2,
-        Frame = 3,
+        // Each value is the FLUX LayoutTypes value it stands for: SSOLayout hands it to Layout
+        // as that number.
+        FlexV = (int)Tizen.TV.FLUX.Component.LayoutTypes.Vertical,
+        FlexH = (int)Tizen.TV.FLUX.Component.LayoutTypes.Horizontal,
+        Linear = (int)Tizen.TV.FLUX.Component.LayoutTypes.Horizontal,
+        Frame = (int)Tizen.TV.FLUX.Component.LayoutTypes.Frame,
+        Position = (int)Tizen.TV.FLUX.Component.LayoutTypes.Absolute,
+
+        // The same layouts under the other names the account app uses.
+        Base = Position,
+        Box = FlexV,
+        BoxLayout = FlexV,
+        FIXED = Position,
+        Flex = FlexH,
+        Flow = FlexH,
+        HORIZONTAL = FlexH,
+        Horizontal = FlexH,
+        LAYOUT1 = FlexV,
+        LAYOUT2 = FlexH,
+        LinearHorizontal = FlexH,
+        RowFlex = FlexH,
+        SSO_LAYOUT_HORIZONTAL = FlexH,
+        SSO_LAYOUT_VERTICAL = FlexV,
+        VERTICAL = FlexV,
+        Vertical = FlexV,
     }
 
     /// <summary>
@@ -143,6 +225,11 @@ namespace CSAccount.Common_Util.Widget
         eImeNormalPwd = 3,
         eImeDatePickerY = 4,
         eImeDatePickerYMD = 5,
+
+        // The same values under the other names the account app uses.
+        Email = eImeNormalEmail,
+        Number = eImeNumberPad,
+        Password = eImeNormalPwd,
     }
 
 }

@@ -225,7 +225,7 @@ namespace CSAccount.Common_Util.Widget
                 MinimumUnitSize = new UnitSize(OSDDefines.ENTRY_INPUTFIELD_W_PASSWD_P, OSDDefines.ENTRY_INPUTFIELD_H),
                 MaximumUnitSize = new UnitSize(OSDDefines.ENTRY_INPUTFIELD_W_PASSWD, OSDDefines.ENTRY_INPUTFIELD_H),
                 AutoCapitalType = InputBox.AutoCapitalTypes.None,     // 입력 시 자동 SF(첫 글자 대문자 변경) disable
-                PivotPoint = PivotPoint.CenterLeft,
+                PivotPoint = Tizen.NUI.PivotPoint.CenterLeft,
                 Focusable = true,
                 Text = initText,
                 HintText = hintText,

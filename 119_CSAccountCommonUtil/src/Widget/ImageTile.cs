@@ -142,7 +142,7 @@ namespace CSAccount.Common_Util.Widget
             }
             // One check icon per tile, created once and then added or removed as the checked state
             // changes.
-            checkIcon = SSOImageTile.RenderCheckIcon(usize, Tizen.TV.FLUX.Component.SelectType.Select);
+            checkIcon = SSOImageTile.RenderCheckIcon(usize, SelectType.Select);
 
             mouseSupport.SetMouseEvent(this, this);
         }

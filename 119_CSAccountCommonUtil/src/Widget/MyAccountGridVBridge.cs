@@ -6,7 +6,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFramework.FluxApi;
 
-using static CSAccount.Common_Data;
+using static CSAccount.Common_Util.Common_Data;
 
 namespace CSAccount.Common_Util.Widget
 {

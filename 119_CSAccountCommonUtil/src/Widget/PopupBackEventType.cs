@@ -14,6 +14,13 @@ namespace CSAccount.Common_Util.Widget
         Button2Click,
         Button3Click,
         Timeout,
-        FocusLost
+        FocusLost,
+
+        // The same values under the other names the account app uses.
+        BackKey = XF86Back,
+        ReturnKey = Button1Click,
+        YesKey = Button1Click,
+        NoKey = Button2Click,
+        TimeOutTry = Timeout,
     }
 }

@@ -8,6 +8,20 @@ namespace CSAccount.Common_Util.Widget
         /// <summary> Warning level popup </summary> 
         Warning,
         /// <summary> Error level popup </summary> 
-        Error
+        Error,
+
+        // The same values under the other names the account app uses.
+        Normal = Information,
+        Level_0 = Information,
+        PopupWithMessage = Information,
+        PopupWithMessageTitle = Information,
+        System = Warning,
+        Level2 = Warning,
+        Level_2 = Warning,
+        POPUP_LEVEL_2 = Warning,
+        P1_WARRING = Warning,
+        MAJOR = Error,
+        P1_ERROR = Error,
+        Blocking = Error,
     }
 }

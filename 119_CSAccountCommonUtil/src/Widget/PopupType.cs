@@ -44,6 +44,28 @@ namespace CSAccount.Common_Util.Widget
         /// <summary> 2-signed verification user code parameters need to be updated, the title 1 button ok </summary> 
         RefreshRemoteLoginUserCode,
         /// <summary> Sign-In method, title 3 button 1. Identify the child's account with the kids to use the Services 2. Identify your child's account 3.Cancel </summary> 
-        SigninWithChildAccount
+        SigninWithChildAccount,
+
+        // Names the account app uses beyond the ones above.
+        AccountLoggedResetPwdNotice,
+        AccountNotSignIn_retryWith_RemoteLogin,
+        BackToSignInPage2FA,
+        MktAgree,
+        NeedTvReset,
+        NoNetworkUseRetry,
+        SSOErrorAccountBlocked,
+        SSOErrorAccountBlockedMildLevel,
+        TYPE_ALPHA_1_2_3,
+        TYPE_ALPHA_1_3_1,
+        TYPE_NEW_1_3_1,
+        TfaAgree,
+        Type_1_2_0,
+        Type_1_2_1,
+        Type_1_2_2,
+        Type_1_2_3,
+        Type_1_2_4,
+        Type_1_2_5,
+        VerificationIncorrect,
+        VvmAgree,
     }
 }

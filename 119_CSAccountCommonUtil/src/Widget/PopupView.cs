@@ -9,10 +9,7 @@ using Tizen.TV.FLUX.Component;
 
 namespace CSAccount.Common_Util.Widget
 {
-    /// <summary>
-    /// Receives the pressed key name for each key-down while the popup is shown.
-    /// </summary>
-    public delegate void HandleExtendKeyAction(string KeyName);
+    // HandleExtendKeyAction is declared once, in Definition.cs.
 
     /// <summary>
     /// Holds the settings for one popup; the page reads these fields when it renders, so set them

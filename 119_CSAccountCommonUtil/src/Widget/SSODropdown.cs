@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using System;

@@ -45,7 +45,7 @@ namespace CSAccount.Common_Util.Widget
 
         public void SetHeightResizePolicy(SSOResizePolicy p)
         {
-            LayoutParam.HeightResizePolicy = p;
+            LayoutParam.HeightResizePolicy = (ResizePolicyTypes)p;
         }
 
         public void HideScrollBar()

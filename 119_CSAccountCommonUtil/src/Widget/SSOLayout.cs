@@ -64,7 +64,7 @@ namespace CSAccount.Common_Util.Widget
         }
         public SSORearrangeRules Rearrange
         {
-            set { LayoutParam.Rearrange = value; }
+            set { LayoutParam.Rearrange = (RearrangeRules)value; }
         }
         public bool AutoResize { get; set; }
         public WidgetSize StartPoint { get; set; }
@@ -87,9 +87,9 @@ namespace CSAccount.Common_Util.Widget
         /// </summary>
         public SSOLayout(SSOLayoutTypes type, SSOResizePolicy width, SSOResizePolicy height, SSOAlignType align = SSOAlignType.Center, int itemGap = 1, SSOPadding padding = null) : base((LayoutTypes)type)
         {
-            LayoutParam.WidthResizePolicy = width;
-            LayoutParam.HeightResizePolicy = height;
-            LayoutParam.Align = align;
+            LayoutParam.WidthResizePolicy = (ResizePolicyTypes)width;
+            LayoutParam.HeightResizePolicy = (ResizePolicyTypes)height;
+            LayoutParam.Align = (Aligns)align;
             LayoutParam.ItemGap = itemGap;
 
             if (padding != null)
@@ -147,7 +147,7 @@ namespace CSAccount.Common_Util.Widget
 
                     string nameSpace = child.GetType()?.Namespace;
 
-                    if (string.IsNullOrEmpty(nameSpace) || nameSpace.IsTextStartsWithEN("CSAccount.Common_Util.Widget"))
+                    if (string.IsNullOrEmpty(nameSpace) || SSOUtil.IsTextStartsWithEN(nameSpace, "CSAccount.Common_Util.Widget"))
                     {
                         if (child is SSOLayout || child.GetType().IsSubclassOf(typeof(SSOLayout)))
                         {
@@ -178,6 +178,14 @@ namespace CSAccount.Common_Util.Widget
                 Add(value);
                 childViews[name] = value;
             }
+        }
+        /// <summary>
+        /// Add Child View with Name, and give the layout back so that adds can be chained.
+        /// </summary>
+        public SSOLayout Add(string name, View value)
+        {
+            AddView(name, value);
+            return this;
         }
         /// <summary>
         /// Remove the Child View With Name

@@ -39,7 +39,7 @@ namespace CSAccount.Common_Util.Widget
             set;
         }
 
-        public SelectDoneBtnEventArgs(string inputString, object userData)
+        public SelectDoneBtnEventArgs(string inputString, object userData = null)
         {
             InputString = inputString;
             UserData = userData;

@@ -29,8 +29,8 @@ namespace CSAccount.Common_Util.Widget
 		/// </summary>
 		public SSOPin1Line(SSOResizePolicy width, SSOResizePolicy height, string Message,bool focusable = true,uint pinBoxCount = 4u) : base(pinBoxCount)
 		{
-			base.LayoutParam.WidthResizePolicy = width;
-			base.LayoutParam.HeightResizePolicy = height;
+			base.LayoutParam.WidthResizePolicy = (ResizePolicyTypes)width;
+			base.LayoutParam.HeightResizePolicy = (ResizePolicyTypes)height;
 			base.MessageText = Message;
 			base.Focusable = focusable;
 			base.PinInputEvent += SetPinInputEvent;

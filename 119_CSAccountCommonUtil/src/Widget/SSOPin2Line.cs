@@ -27,8 +27,8 @@ namespace CSAccount.Common_Util.Widget
         /// <param name="pinBoxCount"></param>
         public SSOPin2Line(SSOResizePolicy width, SSOResizePolicy height, string EnterMessage, string ConfirmMessage, bool focusable = true, uint pinBoxCount = 4) : base(pinBoxCount)
         {
-            this.LayoutParam.WidthResizePolicy = width;
-            this.LayoutParam.HeightResizePolicy = height;
+            this.LayoutParam.WidthResizePolicy = (ResizePolicyTypes)width;
+            this.LayoutParam.HeightResizePolicy = (ResizePolicyTypes)height;
             this.EnterMessageText = EnterMessage;
             this.ConfirmMessageText = ConfirmMessage;
             this.Focusable = focusable;
@@ -106,7 +106,7 @@ namespace CSAccount.Common_Util.Widget
         /// <param name="w"></param>
         /// <param name="h"></param>
         /// <param name="OverflowOption"></param>
-        public void SetAttributeOfEnterMessage(TextBox t, WidgetSize w, HorizontalAlignment h, int OverflowOption)
+        public void SetAttributeOfEnterMessage(TextBox t, WidgetSize w, HorizontalAlignment h, int OverflowOption = TextBox.OverflowOptions.Ellipsis)
         {
             SSOLogger.Info("Change EnterMessage size");
             // The size comes from w, but alignment is always centered regardless of h.

@@ -3,8 +3,8 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Animation;
-using Tizen.TV.FLUX.Component.PopupBase;
-using Tizen.TV.FLUX.Component.PopupToastBase;
+using static Tizen.TV.FLUX.Component.PopupBase;
+using static Tizen.TV.FLUX.Component.PopupToastBase;
 using MyAccountTextResources.MyAccountTextResources;
 
 namespace CSAccount.Common_Util.Widget

@@ -72,10 +72,10 @@ namespace Tizen.TV.FLUX
         }
 
         /// <summary>The smallest unit size the view takes (0 = no limit on that side).</summary>
-        public UnitSize MinimumUnitSize { get; set; }
+        public UnitSize MinimumUnitSize { get; set; } = new UnitSize(0, 0);
 
         /// <summary>The largest unit size the view takes (0 = no limit on that side).</summary>
-        public UnitSize MaximumUnitSize { get; set; }
+        public UnitSize MaximumUnitSize { get; set; } = new UnitSize(0, 0);
 
         /// <summary>Margin around the view, in units, kept by the layouts that place it.</summary>
         public Extents UnitMargin { get; set; } = new Extents();

@@ -5,5 +5,9 @@ namespace Tizen.TV.FLUX
     {
         LTR,
         RTL,
+
+        LeftToRight = LTR,
+        RightToLeft = RTL,
+        Rtl = RTL,
     }
 }

@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.CoBA.Common.Socket
         /// Values are fixed at 0 and 1, so OnSelected is the default.
         /// </summary>
         OnSelected = 0,
-        WantToFocus = 1
-
+        WantToFocus = 1,
+        SELECT = 2,
     }
 }

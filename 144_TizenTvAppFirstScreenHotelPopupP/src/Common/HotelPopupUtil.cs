@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Common
                     view.Unparent();
                     view.Dispose();
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     Logger.Exception(e);
                 }
@@ -171,7 +171,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Common
                 // Text-to-speech failures are logged and swallowed, so the popup keeps running.
                 TtsService.Instance.Play(voiceGuide, onEnterVoiceGuideDone);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Logger.Exception(e);
             }

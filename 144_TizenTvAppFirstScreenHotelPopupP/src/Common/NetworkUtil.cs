@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Common
                     result = true;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Logger.Error("Exception: " + e.Message);
             }

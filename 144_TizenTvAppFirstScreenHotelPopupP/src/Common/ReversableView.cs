@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Common
                     if (value && Value.PositionUsesPivotPoint == false)
                     {
                         Value.PositionUsesPivotPoint = true;
-                        Value.PivotPoint = PivotPoint.TopLeft;
+                        Value.PivotPoint = Tizen.NUI.PivotPoint.TopLeft;
                     }
                     // Mirrors immediately when the flag toggles while the layout is RTL. Enabling
                     // puts the element in its RTL place, and disabling puts it back. This relies

@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Views
                 // Only the fact that the key was read is logged, never the key itself.
                 Logger.Debug("TetheringGetSecurityKey - Security Key retrieved");
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 Logger.Error("SoftAP API exception: " + ex.Message);
             }
@@ -143,7 +143,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Views
             base.Dispose(type);
         }
 
-        private void OnConnectionChanged(object sender, System.EventArgs e)
+        private void OnConnectionChanged(object sender, global::System.EventArgs e)
         {
             Logger.Debug("OnConnectionChanged start");
 

@@ -253,12 +253,12 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Views
             layout_1_3.UpdateLayout();
 
             // Focus links follow list order, which matches the order items were added to
-            // layout_1_3. In the non-RTL branch Right moves to the earlier item and Left to the
-            // later one; the RTL branch swaps this. The first item has no link on one side and the
+            // layout_1_3. Left to right, Left moves to the earlier item and Right to the later
+            // one; the mirrored RTL row swaps this. The first item has no link on one side and the
             // last none on the other, so focus stops at both ends.
             for (int i = 0; i < lstConnectionItem.Count; i++)
             {
-                if (SystemProperty.Instance.UIDirection.Equals(UIDirection.RTL))
+                if (SystemProperty.Instance.UIDirection.Equals(UIDirection.LTR))
                 {
                     if (i - 1 >= 0)
                     {

@@ -131,7 +131,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Views
                 {
                     // Long labels scroll as a marquee instead of being cut off. The tile is
                     // narrow, 34 units wide.
-                    textBox.OverflowOption = NUI.TextLabel.OverflowOptions.Marquee;
+                    textBox.OverflowOption = TextBox.OverflowOptions.Marquee;
                     textBox.AutoScrollLoopDelay = 1.0f;
                     textBox.HorizontalAlign = NUI.HorizontalAlignment.Center;
                 }

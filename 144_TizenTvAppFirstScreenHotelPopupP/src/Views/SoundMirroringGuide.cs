@@ -38,9 +38,9 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Views
         /// </summary>
         public SoundMirroringGuide()
           : base(
-                strTopText: TextResourceHPA.TV_SID_CONNECTION_SMPARTPHONE,
-                strMainText: TextResourceHPA.TV_SID_SOUND_MIRRORING,
-                strIconPath: GUIResourceManager.GetImagePath(eResourceType: GUIResourceManager.Images.SoundForeground))
+                deviceType: TextResourceHPA.TV_SID_CONNECTION_SMPARTPHONE,
+                featureName: TextResourceHPA.TV_SID_SOUND_MIRRORING,
+                featureUsagePath: GUIResourceManager.GetImagePath(eResourceType: GUIResourceManager.Images.SoundForeground))
         {
             Focusable = true;
         }

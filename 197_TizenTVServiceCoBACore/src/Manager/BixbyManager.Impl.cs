@@ -162,7 +162,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         }
         #endregion
 
-        System.Reflection.MethodInfo GetMethod(Type type, string methodName)
+        global::System.Reflection.MethodInfo GetMethod(Type type, string methodName)
         {
             FSLogger.DebugC("GetMethod %s1 in %s2", methodName, type.Name);
             var methodInfos = from method in type.GetMethods()

@@ -20,14 +20,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         bool isInitialized = false;
         object bixbyObj = null;
-        System.Reflection.PropertyInfo Instance = null;
-        System.Reflection.PropertyInfo ActionExecutionRequestedEventHandler = null;
+        global::System.Reflection.PropertyInfo Instance = null;
+        global::System.Reflection.PropertyInfo ActionExecutionRequestedEventHandler = null;
         object ExecutionRequestHandlerMap = null;
-        Dictionary<BixbyMethods, System.Reflection.MethodInfo> methods = null;
+        Dictionary<BixbyMethods, global::System.Reflection.MethodInfo> methods = null;
 
         private BixbyManager()
         {
-            methods = new Dictionary<BixbyMethods, System.Reflection.MethodInfo>();
+            methods = new Dictionary<BixbyMethods, global::System.Reflection.MethodInfo>();
         }
 
         ~BixbyManager()

@@ -33,6 +33,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             /// Source is selected as TV Plus.
             /// </summary>
             Selected_TVPlus,
+            FRONT = Selected,
+            VC = Selected_TVPlus,
+            BACKGROUND = None,
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     {
                         Mbr.GetActivityInfoForLastStb(out ActivityInfoUnit infoUnit);
                         type = (SourceType)infoUnit.videoSource;
-                        index = infoUnit.activityIndex;
+                        index = (SourceMbrActivityIndex)infoUnit.activityIndex;
                     },
                     null,
                     MBR_TIMEOUT);

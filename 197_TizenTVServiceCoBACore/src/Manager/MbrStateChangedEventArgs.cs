@@ -1,4 +1,5 @@
 using System;
+using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {

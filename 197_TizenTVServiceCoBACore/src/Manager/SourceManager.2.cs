@@ -6,7 +6,6 @@ using System.Threading;
 
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Config;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Mbr;

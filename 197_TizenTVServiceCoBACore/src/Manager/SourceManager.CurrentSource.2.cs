@@ -5,7 +5,6 @@ using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
-using static Tizen.TV.Service.CoBA.Core.Manager.SourceInformation;
 using Tizen.TV.System.Mbr;
 using System.Linq;
 
@@ -22,6 +21,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             Init = 0,
             Vconf = 1,
             User = 2,
+            SourceList = 3,
+            Update = 4,
         }
 
         /// <summary>
@@ -43,6 +44,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             Phase1 = 1,
             Phase2 = 2,
             Done = 3,
+            Source = Phase2,
         }
 
         private enum SourceChangeEventType
@@ -57,7 +59,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// finds the source; every other branch leaves the result false even when it sets sourceID.
         /// On a TV service timeout both outputs hold the previous values instead.
         /// </summary>
-        private bool GetCurrentSourceID(string key_value, out string sourceID, out string systemSourceType)
+        private bool GetCurrentSourceInfoInternal(string key_value, out string sourceID, out string systemSourceType)
         {
             DebugC($"key_value : {key_value}");
 
@@ -140,12 +142,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         case Manager.SourceServiceType.VcService:
                         {
                             // Set from the enum name, so it is "TV", not a generated ID.
-                            sourceID = SourceType.TV.ToString();
+                            sourceID = Common.SourceType.TV.ToString();
                             break;
                         }
                         case Manager.SourceServiceType.Rvu:
                         {
-                            var sourceType = SourceType.RVU;
+                            var sourceType = Common.SourceType.RVU;
                             var uuid = (obj["uuid"]).ToString();
                             // The key is url followed by "uiid:" and the uiid, e.g. url "abc" and
                             // uiid "7" give "abcuiid:7".
@@ -257,7 +259,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                                 {
                                     // Known USB entries are matched on UsbDevicePath. A newly
                                     // generated entry carries the mount path in UniqueKey.
-                                    var kvp = previousSourceInfoList.Where(kvp => kvp.Value.SourceType == SourceType.USB)
+                                    var kvp = previousSourceInfoList.Where(kvp => kvp.Value.SourceType == Common.SourceType.USB)
                                         .Where(kvp => kvp.Value.UsbDevicePath == mountPath)
                                         .FirstOrDefault();
 
@@ -269,7 +271,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             {
                                 var sInfo = new SourceInfo
                                 {
-                                    SourceType = SourceType.USB,
+                                    SourceType = Common.SourceType.USB,
                                     UniqueKey = mountPath
                                 };
 
@@ -382,7 +384,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 case Source.AirTvService when bNoSources:
                 case Source.AirCableTvService when bNoSources:
                 {
-                    SourceMbrActivityIndex currentActivityIndex = Mbr.GetActivityIndex();
+                    SourceMbrActivityIndex currentActivityIndex = (SourceMbrActivityIndex)Mbr.GetActivityIndex();
                     DebugC($"Current Activity Index : [{currentActivityIndex.GetEnumName()}]");
 
                     lock (sourceInfoLock)

@@ -470,18 +470,18 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             {
                                 switch(sourceInfo.SourceType)
                                 {
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.TV:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.TV:
                                         FSConfigAdapter.GetInstance().
                                             SetConfigStr(StrKey.AUTO_SHOW_AD_CURRENT_SOURCE, sourceInfo.SourceType.ToString());
                                         break;
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI1:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI2:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI3:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI4:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI5:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI6:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI7:
-                                    case Tizen.TV.Service.CoBA.Core.Manager.SourceType.HDMI8:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI1:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI2:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI3:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI4:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI5:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI6:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI7:
+                                    case Tizen.TV.Service.CoBA.Common.SourceType.HDMI8:
                                         if(sourceManager.IsLiveTVCableBox(sourceInfo))
                                             FSConfigAdapter.GetInstance().
                                                 SetConfigStr(StrKey.AUTO_SHOW_AD_CURRENT_SOURCE, sourceInfo.SourceType.ToString());

@@ -42,13 +42,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 				FSLogger.Exception(exception);
 				// A thrown call yields Invalid, which is distinct from None. None means the call
 				// worked but the device type has no category.
-				return SourceCategory.Invalid;
+				return Manager.SourceCategory.Invalid;
 			}
 
 			FSLogger.InfoC("%s1 - SourceDeviceType : %d1", s1: FSLogger.GetEnumName(sourceInfo.SourceType), d1: deviceType);
 			FSLogger.InfoC("%s1 - SourceDeviceType : %s2", s1: FSLogger.GetEnumName(sourceInfo.SourceType), s2: FSLogger.GetEnumName((DeviceType)Enum.Parse(typeof(DeviceType), deviceType.ToString())));
 
-			SourceCategory category = SourceCategory.None;
+			SourceCategory category = Manager.SourceCategory.None;
 			try
 			{
 				// Types not listed here, including 0 after a timeout and the explicitly grouped
@@ -59,27 +59,27 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 					case DeviceType.SatiSTB:
 					case DeviceType.PVRSTB:
 					case DeviceType.STB:
-						category = SourceCategory.CABLE_BOX;
+						category = Manager.SourceCategory.CABLE_BOX;
 						break;
 					case DeviceType.Game:
-						category = SourceCategory.GAME_CONSOLE;
+						category = Manager.SourceCategory.GAME_CONSOLE;
 						break;
 					case DeviceType.PC:
 					case DeviceType.DVIPC:
-						category = SourceCategory.PC;
+						category = Manager.SourceCategory.PC;
 						break;
 					case DeviceType.VCR:
 					case DeviceType.DVD:
 					case DeviceType.BluRay:
 					case DeviceType.HDDVD:
 					case DeviceType.BDDVR:
-						category = SourceCategory.DISC_PLAYER;
+						category = Manager.SourceCategory.DISC_PLAYER;
 						break;
 					case DeviceType.HTS:
-						category = SourceCategory.HOME_THEATER;
+						category = Manager.SourceCategory.HOME_THEATER;
 						break;
 					case DeviceType.OTT:
-						category = SourceCategory.OTT;
+						category = Manager.SourceCategory.OTT;
 						break;
 					case DeviceType.AVRCV:
 					case DeviceType.Cam:
@@ -93,7 +93,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 			catch (Exception exception)
 			{
 				FSLogger.Error(exception);
-				category = SourceCategory.Invalid;
+				category = Manager.SourceCategory.Invalid;
 			}
 
 			return category;
@@ -236,28 +236,28 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 			switch (sourceType)
 			{
-				case SourceType.HDMI1:
+				case Common.SourceType.HDMI1:
 					FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi1Connection,    out state);
 					break;
-				case SourceType.HDMI2:
+				case Common.SourceType.HDMI2:
 					FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi2Connection,    out state);
 					break;
-				case SourceType.HDMI3:
+				case Common.SourceType.HDMI3:
 					FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi3Connection,    out state);
 					break;
-				case SourceType.HDMI4:
+				case Common.SourceType.HDMI4:
 					FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi4Connection,    out state);
 					break;
-				case SourceType.HDMI5:
+				case Common.SourceType.HDMI5:
 					FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi5Connection,    out state);
 					break;
-                case SourceType.HDMI6:
+                case Common.SourceType.HDMI6:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi6Connection,    out state);
 					break;
-                case SourceType.HDMI7:
+                case Common.SourceType.HDMI7:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi7Connection,    out state);
 					break;
-				case SourceType.HDMI8:
+				case Common.SourceType.HDMI8:
 					FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DeviceHdmi8Connection,    out state);
 					break;
 				default:
@@ -279,28 +279,28 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 			switch(sourceType)
 			{
-				case SourceType.HDMI1:
+				case Common.SourceType.HDMI1:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi1InfoVersion3;
 					break;
-				case SourceType.HDMI2:
+				case Common.SourceType.HDMI2:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi2InfoVersion3;
 					break;
-				case SourceType.HDMI3:
+				case Common.SourceType.HDMI3:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi3InfoVersion3;
 					break;
-				case SourceType.HDMI4:
+				case Common.SourceType.HDMI4:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi4InfoVersion3;
 					break;
-				case SourceType.HDMI5:
+				case Common.SourceType.HDMI5:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi5InfoVersion3;
 					break;
-				case SourceType.HDMI6:
+				case Common.SourceType.HDMI6:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi6InfoVersion3;
 					break;
-				case SourceType.HDMI7:
+				case Common.SourceType.HDMI7:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi7InfoVersion3;
 					break;
-				case SourceType.HDMI8:
+				case Common.SourceType.HDMI8:
 					strKey = FSConfigAdapter.StrKey.CecDeviceHdmi8InfoVersion3;
 					break;
 				default:

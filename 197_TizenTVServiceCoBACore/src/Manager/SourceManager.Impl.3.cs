@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.BPI.Before4_0;
 using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter;
-using static Tizen.TV.Service.CoBA.Common.FSPlatformAdapter.SupportModel;
-using Tizen.TV.Service.CoBA.BPI.Before4_0.Types;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Tizen.TV.Service.CoBA.BPI.Before4_0.Component.Common;
-using Tizen.TV.Service.CoBA.BPI.Before4_0.Constant;
 using Tizen.TV.System.Hdmicec;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
-using static Tizen.TV.Service.CoBA.BPI.Before4_0.ApiWrapper;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
@@ -92,8 +86,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 				// A home theater counts as a cable box only when it has an MBR activity index of
 				// MBR_1 or higher and its activity mode is STBHTS.
-				return (sourceInfo.SourceCategory == SourceCategory.CABLE_BOX) || 
-					(sourceInfo.SourceCategory == SourceCategory.HOME_THEATER &&
+				return (sourceInfo.SourceCategory == Manager.SourceCategory.CABLE_BOX) || 
+					(sourceInfo.SourceCategory == Manager.SourceCategory.HOME_THEATER &&
 						((int)sourceInfo.MbrActivityIndex >= (int)SourceMbrActivityIndex.MBR_1 &&
 							(sourceInfo.MbrActivityMode == SourceMbrActivityMode.STBHTS)
 						)
@@ -103,7 +97,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 				try
 				{
 					SourceCategory sc = _SourceCategory(sourceInfo);
-					if (sc == SourceCategory.CABLE_BOX)
+					if (sc == Manager.SourceCategory.CABLE_BOX)
 					{
 						return true;
 					}
@@ -115,7 +109,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 						// The activity mode is fetched only for a home theater with an MBR index,
 						// so other categories never pay for that lookup.
-						if( sc == SourceCategory.HOME_THEATER
+						if( sc == Manager.SourceCategory.HOME_THEATER
 							&& (int)sourceInfo.MbrActivityIndex >= (int)SourceMbrActivityIndex.MBR_1)
 						{
 							SourceMbrActivityMode mAM = _MbrActivityMode(sourceInfo);
@@ -151,13 +145,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 			try
 			{
 				SourceCategory sc = _SourceCategory(sourceInfo);
-				if (sc != SourceCategory.CABLE_BOX)
+				if (sc != Manager.SourceCategory.CABLE_BOX)
 				{
 					FSLogger.ErrorC("Invalid Source: [%s1] [ORG:%s2]", 
 						s1: FSLogger.GetEnumName(sc),
 						s2: FSLogger.GetEnumName(sourceInfo.SourceCategory));
 
-					if( sc == SourceCategory.HOME_THEATER
+					if( sc == Manager.SourceCategory.HOME_THEATER
 						&& (int)sourceInfo.MbrActivityIndex >= (int)SourceMbrActivityIndex.MBR_1)
 					{
 						SourceMbrActivityMode mAM = _MbrActivityMode(sourceInfo);
@@ -226,9 +220,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 			switch(sourceType)
 			{
-				case SourceType.HDMI1: case SourceType.HDMI2: case SourceType.HDMI3: case SourceType.HDMI4:
-				case SourceType.HDMI1_DVI: case SourceType.EXTERNAL_SOURCE_1PERIOD3:
-				case SourceType.EXTERNAL_SOURCE_1PERIOD: case SourceType.EXTERNAL_SOURCE_1PERIOD2:
+				case Common.SourceType.HDMI1: case Common.SourceType.HDMI2: case Common.SourceType.HDMI3: case Common.SourceType.HDMI4:
+				case Common.SourceType.HDMI1_DVI: case Common.SourceType.EXTERNAL_SOURCE_1PERIOD3:
+				case Common.SourceType.EXTERNAL_SOURCE_1PERIOD: case Common.SourceType.EXTERNAL_SOURCE_1PERIOD2:
 					int portIndex = SourceTypeConverter.GetHdmiPortIndex(sourceType);
 					if (portIndex >= 1 && portIndex <= port)
 					{
@@ -285,7 +279,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 				// orgDeviceType keeps the raw value, including null, for the checks that follow.
 				if (string.IsNullOrEmpty(deviceType))
 				{
-					deviceType = SourceCategory.None.ToString();
+					deviceType = Manager.SourceCategory.None.ToString();
 				}
 
 				if (string.IsNullOrEmpty(sourceName))

@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         if(msoConfig == null || msoConfig.Length == 0)
         {
             FSLogger.ErrorC("mso config is unset!!!");
-            sourceType = SourceType.Undefined;
+            sourceType = Common.SourceType.Undefined;
             return false;
         }
         FSLogger.InfoC("mso config : %s1", msoConfig);
@@ -80,41 +80,41 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             switch(strTvSource)
             {
                 case "TV":
-                    sourceType = SourceType.TV;
+                    sourceType = Common.SourceType.TV;
                     break;
                 case "HDMI1":
-                    sourceType = SourceType.HDMI1;
+                    sourceType = Common.SourceType.HDMI1;
                     break;
                 case "HDMI2":
-                    sourceType = SourceType.HDMI2;
+                    sourceType = Common.SourceType.HDMI2;
                     break;
                 case "HDMI3":
-                    sourceType = SourceType.HDMI3;
+                    sourceType = Common.SourceType.HDMI3;
                     break;
                 case "HDMI4":
-                    sourceType = SourceType.HDMI4;
+                    sourceType = Common.SourceType.HDMI4;
                     break;
                 case "HDMI5":
-                    sourceType = SourceType.HDMI5;
+                    sourceType = Common.SourceType.HDMI5;
                     break;
                 case "HDMI6":
-                    sourceType = SourceType.HDMI6;
+                    sourceType = Common.SourceType.HDMI6;
                     break;
                 case "HDMI7":
-                    sourceType = SourceType.HDMI7;
+                    sourceType = Common.SourceType.HDMI7;
                     break;
                 case "HDMI8":
-                    sourceType = SourceType.HDMI8;
+                    sourceType = Common.SourceType.HDMI8;
                     break;
                 // "AV" and "COMP" map only to the first input of each kind.
                 case "AV":
-                    sourceType = SourceType.AV1;
+                    sourceType = Common.SourceType.AV1;
                     break;
                 case "COMP":
-                    sourceType = SourceType.COMP1;
+                    sourceType = Common.SourceType.COMP1;
                     break;
                 default:
-                    sourceType = SourceType.Undefined;
+                    sourceType = Common.SourceType.Undefined;
                     break;
             }
             return true;
@@ -122,7 +122,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         catch(Exception e)
         {
             FSLogger.Error(e);
-            sourceType = SourceType.Undefined;
+            sourceType = Common.SourceType.Undefined;
             return false;
         }
     }
@@ -180,29 +180,29 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         String sourceID = sourceInfo.SourceType.ToString();
         switch(sourceInfo.SourceType)
         {
-          case SourceType.USB:
-          case SourceType.PTP:
-          case SourceType.DLNA:
-          case SourceType.RVU:
-          case SourceType.WIDI:
+          case Common.SourceType.USB:
+          case Common.SourceType.PTP:
+          case Common.SourceType.DLNA:
+          case Common.SourceType.RVU:
+          case Common.SourceType.WIDI:
           {
             sourceID += "/" + sourceInfo.UniqueKey;
             break;
           }
-          case SourceType.AV1:
-          case SourceType.AV2:
-          case SourceType.AV3:
-          case SourceType.COMP1:
-          case SourceType.COMP2:
-          case SourceType.COMP3:
-          case SourceType.HDMI1:
-          case SourceType.HDMI2:
-          case SourceType.HDMI3:
-          case SourceType.HDMI4:
-          case SourceType.HDMI5:
-          case SourceType.HDMI6:
-          case SourceType.HDMI7:
-          case SourceType.HDMI8:
+          case Common.SourceType.AV1:
+          case Common.SourceType.AV2:
+          case Common.SourceType.AV3:
+          case Common.SourceType.COMP1:
+          case Common.SourceType.COMP2:
+          case Common.SourceType.COMP3:
+          case Common.SourceType.HDMI1:
+          case Common.SourceType.HDMI2:
+          case Common.SourceType.HDMI3:
+          case Common.SourceType.HDMI4:
+          case Common.SourceType.HDMI5:
+          case Common.SourceType.HDMI6:
+          case Common.SourceType.HDMI7:
+          case Common.SourceType.HDMI8:
           {
             // External inputs get an activity index suffix only when it is non-negative, e.g.
             // HDMI1 with index 2 gives "HDMI1/2"; otherwise the bare type name is the ID.
@@ -328,12 +328,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
       // Categories without a matching device type, including None, yield DeviceType.Undefined.
       switch(sourceCategory)
       {
-        case SourceCategory.CABLE_BOX:    { deviceType = DeviceType.CableSTB;  break; }
-        case SourceCategory.GAME_CONSOLE: { deviceType = DeviceType.Game;      break; }
-        case SourceCategory.PC:           { deviceType = DeviceType.PC;        break; }
-        case SourceCategory.DISC_PLAYER:  { deviceType = DeviceType.DVD;       break; }
-        case SourceCategory.HOME_THEATER: { deviceType = DeviceType.HTS;       break; }
-        case SourceCategory.None:
+        case Manager.SourceCategory.CABLE_BOX:    { deviceType = DeviceType.CableSTB;  break; }
+        case Manager.SourceCategory.GAME_CONSOLE: { deviceType = DeviceType.Game;      break; }
+        case Manager.SourceCategory.PC:           { deviceType = DeviceType.PC;        break; }
+        case Manager.SourceCategory.DISC_PLAYER:  { deviceType = DeviceType.DVD;       break; }
+        case Manager.SourceCategory.HOME_THEATER: { deviceType = DeviceType.HTS;       break; }
+        case Manager.SourceCategory.None:
         default:
         {
           break;
@@ -359,7 +359,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         // device differing only in UsbDevicePath.
         SourceInfo info = new SourceInfo()
         {
-          SourceType = SourceType.USB,
+          SourceType = Common.SourceType.USB,
           EditName = "Mass Storage Device",
           DetectedName = "",
           IconPath = "",

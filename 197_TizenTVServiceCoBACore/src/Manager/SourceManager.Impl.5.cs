@@ -4,33 +4,16 @@ using System.Linq;
 using Newtonsoft.Json;
 using Tizen.Applications;
 using Tizen.System;
-using Tizen.TV.Log;
 using Tizen.TV.Service.Bnr;
 using Tizen.TV.Service.ContentService;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.ErrorMgr;
-using Tizen.TV.Service.CoBA.Common.PowerAction;
-using Tizen.TV.Service.CoBA.Core.CAapiWrap;
-using Tizen.TV.Service.CoBA.Core.Manager.Adapter;
-using Tizen.TV.Service.CoBA.Core.Manager.Cache;
-using Tizen.TV.Service.CoBA.Core.Manager.System;
-using Tizen.TV.Service.CoBA.Core.Manager.Timer;
-using Tizen.TV.Service.CoBA.Core.Model.CoBAData;
-using Tizen.TV.Service.CoBA.Core.Model.CoBAData.Listener;
-using Tizen.TV.Service.CoBA.Core.Test;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.SourceList;
 using Tizen.TV.Service.Sso;
-using Tizen.TV.Service.Sso.AppManager;
-using Tizen.TV.Service.Sso.Fiber;
-using Tizen.TV.Service.Sso.Service.MyContents.Common;
-using Tizen.TV.Service.Sso.Service.MyContents.SourceProvider;
 using Tizen.TV.System;
-using Tizen.TV.System.CecManager;
 using Tizen.TV.System.Mbr;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
-using static Tizen.TV.Service.CoBA.Core.CoBAEvent;
 using static Tizen.TV.Service.CoBA.Core.Manager.SourceManager;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
@@ -56,7 +39,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             string editedIconPath = (string.IsNullOrEmpty(sourceInfo.EditName) || !sourceInfo.EditIconPath.ContainsKey(sourceInfo.EditName)) ? "-" : sourceInfo.EditIconPath[sourceInfo.EditName];
             // USB-only fields are logged just for USB sources; every other type gets an empty
             // suffix line.
-            string usb = (sourceInfo.SourceType == SourceType.USB) ? "usb => [" + sourceInfo.UsbCalledApp + " | D:" + sourceInfo.UsbDeviceType + " | D:" + sourceInfo.UsbDeviceName + " | Ven:" + sourceInfo.UsbVendorName + " | Vol:" + sourceInfo.UsbVolumeName + " | M:" + sourceInfo.UsbDevicePath + "]" : "";
+            string usb = (sourceInfo.SourceType == Common.SourceType.USB) ? "usb => [" + sourceInfo.UsbCalledApp + " | D:" + sourceInfo.UsbDeviceType + " | D:" + sourceInfo.UsbDeviceName + " | Ven:" + sourceInfo.UsbVendorName + " | Vol:" + sourceInfo.UsbVolumeName + " | M:" + sourceInfo.UsbDevicePath + "]" : "";
 
             // Internal is true when called from the change-args dump, which separates routine list
             // dumps from direct single-source prints.

@@ -26,9 +26,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         private FSPowerManager powerManager = null;
         private string[] sourceTypesForMyContentsPreloading = new string[]
             {
-                SourceType.USB.ToString(),
-                SourceType.PTP.ToString(),
-                SourceType.DLNA.ToString(),
+                Common.SourceType.USB.ToString(),
+                Common.SourceType.PTP.ToString(),
+                Common.SourceType.DLNA.ToString(),
             };
         private string previousStringToHash = null;
 
@@ -363,7 +363,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
                 else
                 {
-                    return SourceType.Undefined;
+                    return Common.SourceType.Undefined;
                 }
             }
         }

@@ -64,13 +64,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 SourceInfo source = SourceListHelper.BuildSourceInfo(item);
                 switch (source.SourceType)
                 {
-                    case SourceType.AV1:
-                    case SourceType.AV2:
-                    case SourceType.AV3:
-                    case SourceType.COMP1:
-                    case SourceType.COMP2:
-                    case SourceType.COMP3:
-                    case SourceType.DISPLAYPORT:
+                    case Common.SourceType.AV1:
+                    case Common.SourceType.AV2:
+                    case Common.SourceType.AV3:
+                    case Common.SourceType.COMP1:
+                    case Common.SourceType.COMP2:
+                    case Common.SourceType.COMP3:
+                    case Common.SourceType.DISPLAYPORT:
                         {
                             SourceListHelper.BuildSourceCondition(ref source);
                             source.SourceCategory = _SourceCategory(source);
@@ -78,15 +78,15 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             break;
                         }
 
-                    case SourceType.HDMI1:
-                    case SourceType.HDMI2:
-                    case SourceType.HDMI3:
-                    case SourceType.HDMI4:
-                    case SourceType.HDMI5:
-                    case SourceType.HDMI6:
-                    case SourceType.USB_C:
-                    case SourceType.HDMI7:
-                    case SourceType.HDMI8:
+                    case Common.SourceType.HDMI1:
+                    case Common.SourceType.HDMI2:
+                    case Common.SourceType.HDMI3:
+                    case Common.SourceType.HDMI4:
+                    case Common.SourceType.HDMI5:
+                    case Common.SourceType.HDMI6:
+                    case Common.SourceType.USB_C:
+                    case Common.SourceType.HDMI7:
+                    case Common.SourceType.HDMI8:
                         {
                             SourceListHelper.BuildSourceCondition(ref source);
                             // Needs sourceList as built so far and hdmiDepth, so the order of
@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             break;
                         }
 
-                    case SourceType.USB:
+                    case Common.SourceType.USB:
                         {
                             SourceListHelper.UpdateUSBInfo(ref source, item.uniqueKey);
 
@@ -108,7 +108,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             break;
                         }
 
-                    case SourceType.DLNA:
+                    case Common.SourceType.DLNA:
                         {
                             if (!string.IsNullOrEmpty(source.IconPath))
                             {
@@ -183,7 +183,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     SourceListHelper.RemoveCachedMountedItem(tempSourceID, source);
                 }
 
-                if (source.SourceCategory == SourceCategory.PC)
+                if (source.SourceCategory == Manager.SourceCategory.PC)
                 {
                     ++pcCountInSourceList;
                     FSLogger.InfoC("{0} is PC. [pcCount: {1}]", tempSourceID, pcCountInSourceList);

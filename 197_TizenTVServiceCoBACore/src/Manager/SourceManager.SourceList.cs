@@ -7,36 +7,19 @@ using System.Threading;
 using Newtonsoft.Json;
 using Tizen.Applications;
 using Tizen.System;
-using Tizen.TV.Log;
 using Tizen.TV.Service.Bnr;
 using Tizen.TV.Service.ContentService;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.ErrorMgr;
-using Tizen.TV.Service.CoBA.Common.PowerAction;
-using Tizen.TV.Service.CoBA.Core.CAapiWrap;
-using Tizen.TV.Service.CoBA.Core.Manager.Adapter;
-using Tizen.TV.Service.CoBA.Core.Manager.Cache;
-using Tizen.TV.Service.CoBA.Core.Manager.Timer;
-using Tizen.TV.Service.CoBA.Core.Model.CoBAData;
-using Tizen.TV.Service.CoBA.Core.Model.CoBAData.Listener;
-using Tizen.TV.Service.CoBA.Core.Test;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA2.BPI;
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.Service.Sso.AppManager;
-using Tizen.TV.Service.Sso.Fiber;
-using Tizen.TV.Service.Sso.Service.MyContents.Common;
-using Tizen.TV.Service.Sso.Service.MyContents.SourceProvider;
 using Tizen.TV.System;
-using Tizen.TV.System.CecManager;
 using Tizen.TV.System.Mbr;
 
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
 using static Tizen.TV.Service.CoBA.Common.FSParallelThread;
-using static Tizen.TV.Service.CoBA.Common.Util.FSUtil;
-using static Tizen.TV.Service.CoBA.Core.CoBAEvent;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
@@ -154,7 +137,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             Dictionary<string, SourceInfo> sourceCacheList = (Dictionary<string, SourceInfo>)((object[])context.param)[1];
                             foreach (var pair in sourceCacheList)
                             {
-                                if (pair.Value.SourceType == SourceType.DLNA)
+                                if (pair.Value.SourceType == Common.SourceType.DLNA)
                                 {
                                     // DLNA icon paths depend on the current profile, so cached
                                     // values are dropped and must be set again.

@@ -9,7 +9,6 @@ using Tizen.TV.System;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Broadcast.Hybridcast;
-using Tizen.TV.Broadcast.Hybridcast.Types;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
@@ -141,7 +140,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
                 // 2017-03-14 : SourceID => SourceRF
-                if (sourceID == (SourceType.TV.ToString()) && systemSourceType == "tv-service")
+                if (sourceID == (Common.SourceType.TV.ToString()) && systemSourceType == "tv-service")
                 {
                     #region crashfix 20171019
                     sourceID = "RF";
@@ -352,14 +351,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             switch (realSourceType)
             {
                 // 2017-04-11 : Wrong Source ID (G2 PVR Spec)
-                case SourceType.TV:
-                case SourceType.AV1:
-                case SourceType.AV2:
-                case SourceType.AV3:
-                case SourceType.COMP1:
-                case SourceType.COMP2:
-                case SourceType.COMP3:
-                case SourceType.USB_C: // 2017-10-24 : Fix for Updated sourceID
+                case Common.SourceType.TV:
+                case Common.SourceType.AV1:
+                case Common.SourceType.AV2:
+                case Common.SourceType.AV3:
+                case Common.SourceType.COMP1:
+                case Common.SourceType.COMP2:
+                case Common.SourceType.COMP3:
+                case Common.SourceType.USB_C: // 2017-10-24 : Fix for Updated sourceID
 
                     // Types that can share a generated ID reuse the first known list entry of the
                     // same type rather than generating a new ID.
@@ -387,14 +386,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     break;
 
-                case SourceType.HDMI1:
-                case SourceType.HDMI2:
-                case SourceType.HDMI3:
-                case SourceType.HDMI4:
-                case SourceType.HDMI5:
-                case SourceType.HDMI6:
-                case SourceType.HDMI7:
-                case SourceType.HDMI8:
+                case Common.SourceType.HDMI1:
+                case Common.SourceType.HDMI2:
+                case Common.SourceType.HDMI3:
+                case Common.SourceType.HDMI4:
+                case Common.SourceType.HDMI5:
+                case Common.SourceType.HDMI6:
+                case Common.SourceType.HDMI7:
+                case Common.SourceType.HDMI8:
 
                     if (needToGenerateID == false)
                     {
@@ -437,14 +436,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     break;
 
                 // Playback is reported as live TV.
-                case SourceType.PLAYBACK:
+                case Common.SourceType.PLAYBACK:
                     FSLogger.DebugC("PLAYBACK ---> Set Focus on LiveTV");
-                    sourceID = SourceType.TV.ToString();
+                    sourceID = Common.SourceType.TV.ToString();
                     break;
 
-                case SourceType.HDMIPBP:
+                case Common.SourceType.HDMIPBP:
                     FSLogger.DebugC("HDMIPBP");
-                    sourceID = SourceType.HDMIPBP.ToString();
+                    sourceID = Common.SourceType.HDMIPBP.ToString();
                     break;
 
                 default:

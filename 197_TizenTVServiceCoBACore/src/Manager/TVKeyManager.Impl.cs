@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Tasks.TV;
 
 using Tizen.TV.Security.CA;
 using Tizen.TV.Broadcast.TVService.Types;

@@ -9,7 +9,6 @@ using TVS = Tizen.TV.Broadcast.TVService;
 using TVSType = Tizen.TV.Broadcast.TVService.Types;
 using APN = Tizen.Applications.PackageManager;
 using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
-using CoBALog = Tizen.TV.Service.CoBA.Common.CoBALog;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {

@@ -1,8 +1,8 @@
 namespace Tizen.TV.Service.CoBA.Core.Util
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Diagnostics;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Diagnostics;
     using Tizen;
     using Tizen.Applications;
     using Tizen.Applications.Exceptions;

@@ -8,7 +8,7 @@ namespace Tizen.TV.System.Manager
     /// part: the daemon is not here, so the power state comes from the run's settings,
     /// power.state=&lt;PowerState name&gt; (default Normal). No state change is raised.
     /// </summary>
-    public static class Deviced
+    public static partial class Deviced
     {
         public static event EventHandler<PowerStateChangedEventArgs> StateChanged;
 

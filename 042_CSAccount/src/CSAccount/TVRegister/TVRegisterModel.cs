@@ -1,5 +1,5 @@
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.SSOServerResponse;
 using MyAccountTextResources;
 
 namespace CSAccount.TVRegister

@@ -1,12 +1,12 @@
 using CSAccount.Common_Util;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
-using CSAccount.Common_Util.PageManager;
-using CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.PageManager;
+using static CSAccount.Common_Util.ActionHandler;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using CSAccount.Common_Util.AccountInfo;
+using static CSAccount.Common_Util.AccountInfo;
 
 namespace CSAccount.TVRegister
 {
@@ -166,7 +166,7 @@ namespace CSAccount.TVRegister
                 SSOLogger.Info("launch signin done because of TVRegistration page alone");
                 BackToPrevPage((ExitType o, string v) =>
                 {
-                    var module = Modules.GetLauncher(ModuleLauncher.ReloginView);
+                    var module = Modules.GetLauncher(ModuleLauncher.SigninDone);
                     module?.LauncherInner(null);
                     DestroyView();
                 }, ExitType.SystemPopup);
@@ -210,7 +210,7 @@ namespace CSAccount.TVRegister
             }
             EnableAndSetLastFocus();
             // Records this view as the current SSO process step before the base view is shown.
-            SSOUtil.SetSSOProcessVconf(ModuleLauncher.TVRegisterView.ToString());
+            SSOUtil.SetSSOProcessVconf(ModuleLauncher.TVRegistration.ToString());
             base.ShowView();
         }
 
@@ -233,7 +233,7 @@ namespace CSAccount.TVRegister
             isFromMyAccount = navigateInfo?.FromViewID == ModulePages.MainView;
             isLaunchAlone = navigateInfo?.FromViewID == ModulePages.Default;
 
-            SSOKPILog.Instance.EnterPage(KPIPageCategory.TVREGIST);
+            SSOKPILog.Instance.EnterPage(KPIPageCategory.PG016);
 
             var param = navigateInfo?.PageParam;
             if (param != null)

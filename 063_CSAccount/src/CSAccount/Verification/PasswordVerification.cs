@@ -352,7 +352,7 @@ namespace CSAccount.Verification
 
                 // The remark on the popup type chooses which agreement is shown.
                 string data = RemarkAttribute.GetRemark(popType);
-                Modules.GetLauncher(ModuleLauncher.AgreementLauncher)?.LauncherInner(new ModuleLauncherInput()
+                Modules.GetLauncher(ModuleLauncher.Terms)?.LauncherInner(new ModuleLauncherInput()
                 {
                     Data = data,
                     Page = ModulePages.Agreement,

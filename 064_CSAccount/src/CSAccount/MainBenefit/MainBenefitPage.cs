@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.PageManager;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.PageManager;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using MyAccountTextResources;
@@ -14,6 +14,9 @@ namespace CSAccount.MainBenefit
     /// </summary>
     public class MainBenefitPage : FluxBaseView
     {
+        /// <summary>The KPI page event's input when the page is destroyed.</summary>
+        private static readonly string DestroyPageKey = "destroy";
+
         private bool firstShow = true;
 
         private readonly SSOButtonText signInButton;
@@ -109,7 +112,7 @@ namespace CSAccount.MainBenefit
             InitTtsText();
             // This records the page as active; AccountStatusChangeCB compares against this same
             // string to decide whether this page is the one on screen.
-            SSOUtil.SetSSOProcessVconf(ModuleLauncher.ActiveMainBenefitPage.ToString());
+            SSOUtil.SetSSOProcessVconf(ModuleLauncher.MainBenefit.ToString());
 
             // Focus already held, for example on return from another page, is kept; only an
             // unfocused page falls back to the sign-in button.
@@ -150,7 +153,7 @@ namespace CSAccount.MainBenefit
                 {
                     SSOLogger.Info("OOBE: Main Benefit Page back");
 
-                    SSOKPILog.Instance.OnExitPage(isDetail: false, setExitBy: KPIConst.SetExitBy(KPIConst.ETC));
+                    SSOKPILog.Instance.OnExitPage(false, KPIConst.SetExitBy(KPIConst.ETC));
                     this.DestroyView();
                     SendResponseToSSOUGInOOBE("PREV_KEY");
                 }
@@ -164,14 +167,14 @@ namespace CSAccount.MainBenefit
             // cannot launch twice during the animation.
             if (renderComplete)
             {
-                SSOKPILog.Instance.OnExitPage(isDetail: false,
-                                              setExitBy: KPIConst.SetExitBy(KPIConst.SI));
+                SSOKPILog.Instance.OnExitPage(false, 
+                                              KPIConst.SetExitBy(KPIConst.SI));
                 // Focus moves to the pressed button and is then disabled, so further key presses
                 // cannot reach the page while the next page loads.
                 SetFocusItem(sender).DisableFocus();
                 // The null-conditional call means a missing launcher does nothing after the exit
                 // was logged and focus disabled, leaving focus disabled.
-                Modules.GetLauncher(ModuleLauncher.MainBenefitToSignInAccountPage)?.LauncherInner(new ModuleLauncherInput
+                Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Signin)?.LauncherInner(new ModuleLauncherInput
                 {
                     Page = ModulePages.MainBenefitPage,
                     ExtInfo = false
@@ -188,11 +191,11 @@ namespace CSAccount.MainBenefit
             SSOLogger.Start();
             if (renderComplete)
             {
-                SSOKPILog.Instance.OnExitPage(isDetail: false,
-                                              setExitBy: KPIConst.SetExitBy(KPIConst.SU));
+                SSOKPILog.Instance.OnExitPage(false, 
+                                              KPIConst.SetExitBy(KPIConst.SU));
                 SetFocusItem(sender).DisableFocus();
                 // Account creation goes to the privacy link page first, not straight to sign up.
-                Modules.GetLauncher(ModuleLauncher.MainBenefitToPrivacyLinkPage)?.LauncherInner(new ModuleLauncherInput
+                Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Create)?.LauncherInner(new ModuleLauncherInput
                 {
                     Page = ModulePages.MainBenefitPage,
                     ExtInfo = true
@@ -461,28 +464,28 @@ namespace CSAccount.MainBenefit
 
             // The exit is logged before the previous key reply so the analytics record is written
             // while the page is still active.
-            SSOKPILog.Instance.OnExitPage(isDetail: false, setExitBy: KPIConst.SetExitBy(KPIConst.ETC));
+            SSOKPILog.Instance.OnExitPage(false, KPIConst.SetExitBy(KPIConst.ETC));
             SendResponseToSSOUGInOOBE("PREV_KEY");
         }
 
         protected override void RightKeyClickHandlerInOOBE()
         {
             // The exit reason is logged first, then the base class handles the right key move.
-            SSOKPILog.Instance.OnExitPage(isDetail: false, setExitBy: KPIConst.SetExitBy(KPIConst.ETC));
+            SSOKPILog.Instance.OnExitPage(false, KPIConst.SetExitBy(KPIConst.ETC));
 
             base.RightKeyClickHandlerInOOBE();
         }
 
         protected override void ExitKeyClickExtendHandler()
         {
-            SSOKPILog.Instance.OnExitPage(isDetail: false, setExitBy: KPIConst.SetExitBy(KPIConst.ETC));
+            SSOKPILog.Instance.OnExitPage(false, KPIConst.SetExitBy(KPIConst.ETC));
         }
 
         protected override void BackKeyEventHandler()
         {
             // The back key is logged as RETURN, apart from the ETC exits of the wizard keys and
             // the exit key.
-            SSOKPILog.Instance.OnExitPage(isDetail: false, setExitBy: KPIConst.SetExitBy(KPIConst.RETURN));
+            SSOKPILog.Instance.OnExitPage(false, KPIConst.SetExitBy(KPIConst.RETURN));
 
             base.BackKeyEventHandler();
         }
@@ -498,7 +501,7 @@ namespace CSAccount.MainBenefit
                 DestroyView();
                 // LauncherInner gets null input here, unlike the button launchers, which pass the
                 // source page and ExtInfo.
-                Modules.GetLauncher(ModuleLauncher.MainBenefitToLifeTimeAccountPage)?.LauncherInner(null);
+                Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Signin)?.LauncherInner(null);
             }
 
             SSOLogger.End();
@@ -514,7 +517,7 @@ namespace CSAccount.MainBenefit
             SSOLogger.Start($"isLogin: {isLogin}, bIsWizardOOBE: {bIsWizardOOBE}");
 
             var vconf = SSOUtil.GetSSOProcessVconf();
-            var checkvconf = ModuleLauncher.ActiveMainBenefitPage.ToString();
+            var checkvconf = ModuleLauncher.MainBenefit.ToString();
             // The check stops a login change from moving back when another page has since written
             // a different value.
             var bIsMainBenefitPage = vconf == checkvconf;

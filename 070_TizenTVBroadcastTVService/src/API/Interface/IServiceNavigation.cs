@@ -15,7 +15,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Interface
         int SetTvModeInfo(TvMode tvMode, bool cacheOnly);
         int GetCurrentServiceInfo(TvMode tvMode, CriteriaHelper fetchCriteria, ServiceData service);
         int GetCurrentServiceInfo(CriteriaHelper fetchCriteria, ServiceData service);
-        int GetServiceList(CriteriaHelper criteria, List<ServiceData> services, TvMode tvMode, ServiceListType serviceListType, bool includeDefaultCurrent);
+        int GetServiceList(CriteriaHelper criteria, List<ServiceData> services, TvMode tvMode, ServiceListType serviceListType, bool includeDefaultCurrent = false);
         int GetServiceList(CriteriaHelper criteria, List<ServiceData> services);
         int GetServiceCount(CriteriaHelper criteria, ref int count, TvMode tvMode, ServiceListType serviceListType);
         int GetServiceCount(CriteriaHelper criteria, ref int count);

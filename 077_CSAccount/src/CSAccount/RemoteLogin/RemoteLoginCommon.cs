@@ -4,9 +4,9 @@ using System.Threading.Tasks;
 using CSAccount.Common_Util;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
-using CSAccount.Common_Util.AccountInfo;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.AccountInfo;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.SSOServerResponse;
 using MyAccountTextResources.MyAccountTextResources;
 
 namespace CSAccount.RemoteLogin
@@ -82,7 +82,7 @@ namespace CSAccount.RemoteLogin
             // Each exit type picks where to go next. Types that are not listed here do nothing.
             if (type == ExitType.eExitThenBackToPreviousPage)
             {
-                Modules.GetLauncher(ModuleLauncher.eQR_LOGIN_PAGE)?.LauncherInner(null);
+                Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Signin)?.LauncherInner(null);
             }
             else if (type == ExitType.eExitThenLaunchNewPrvPage)
             {
@@ -100,7 +100,7 @@ namespace CSAccount.RemoteLogin
                     }
                     else
                     {
-                        Modules.GetLauncher(ModuleLauncher.eOOBE_LOGIN_PAGE)?.LauncherInner(new ModuleLauncherInput()
+                        Modules.GetLauncher(ModuleLauncher.MainBenefit)?.LauncherInner(new ModuleLauncherInput()
                         {
                             Page = ModulePages.eOOBE_MARKET_PAGE
                         });
@@ -112,7 +112,7 @@ namespace CSAccount.RemoteLogin
             {
                 DestroyView();
 
-                Modules.GetLauncher(ModuleLauncher.eQR_MOREINFO_PAGE)?.LauncherInner(null);
+                Modules.GetLauncher(ModuleLauncher.MainBenefit)?.LauncherInner(null);
             }
         }
 
@@ -348,7 +348,7 @@ namespace CSAccount.RemoteLogin
                                 Count = accountList == null ? 0 : accountList.Count,
                                 CheckedAuto = 0
                             });
-                            Modules.GetLauncher(ModuleLauncher.eQR_LOGIN_PAGE)?.LauncherInner(null);
+                            Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Signin)?.LauncherInner(null);
                         }
                     }
                     else

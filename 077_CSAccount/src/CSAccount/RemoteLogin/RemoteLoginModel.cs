@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.SSOServerResponse;
 
 namespace CSAccount.RemoteLogin
 {

@@ -1,7 +1,7 @@
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.PageManager;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.PageManager;
+using static CSAccount.Common_Util.SSOServerResponse;
 using CSAccount.Common_Util.Widget;
 using CSAccount.Common_Util.Views;
 using com.quavilor.tv.CSAccount.RemoteLogin;
@@ -382,7 +382,7 @@ namespace CSAccount.RemoteLogin
             DeviceInfo.RequestSSOAtokenForLogin();
             SSOKPILog.Instance.SendEventLog(KPIEventCategory.RemoteLogin, KPIConst.RCU, isForCreate ? KPIConst.SU : KPIConst.SI);
             // The launcher may be absent; in that case the click only logs and changes focus.
-            Modules.GetLauncher(ModuleLauncher.Ext4WifiP2PLauncher)?.LauncherInner(new ModuleLauncherInput { Page = ModulePages.RemoteLoginPage, ExtInfo = isForCreate });
+            Modules.GetLauncher(ModuleLauncher.Signin)?.LauncherInner(new ModuleLauncherInput { Page = ModulePages.RemoteLoginPage, ExtInfo = isForCreate });
             SSOLogger.End();
         }
 
@@ -464,7 +464,7 @@ namespace CSAccount.RemoteLogin
             // The hidden view is reset and a new code is always fetched each time the page is
             // shown, instead of reusing an old one.
             DeviceInfo.CheckEnforceLoginUserFirstExperience();
-            SSOUtil.SetSSOProcessVconf(isForCreate ? ModuleLauncher.Ext5RemoteLoginCreateLauncher.ToString() : ModuleLauncher.Ext6RemoteLoginSignInLauncher.ToString());
+            SSOUtil.SetSSOProcessVconf(isForCreate ? ModuleLauncher.RemoteLoginQR_Create.ToString() : ModuleLauncher.RemoteLoginQR_Signin.ToString());
             if (bIsLandscape)
             {
                 dividerLine.Show();

@@ -254,7 +254,7 @@ namespace CSAccount.RemoteLogin
             });
             // The value written records whether this session is for creating an account or for
             // signing in.
-            SSOUtil.SetSSOProcessVconf(isForCreate ? ModuleLauncher.RemoteLoginWebCreate.ToString() : ModuleLauncher.RemoteLoginWebSignin.ToString());
+            SSOUtil.SetSSOProcessVconf(isForCreate ? ModuleLauncher.RemoteLoginWeb_Create.ToString() : ModuleLauncher.RemoteLoginWeb_Signin.ToString());
             // Keeps any focus already set, for example on return, and otherwise defaults to
             // cancel.
             if (GetFocusItem() == null)

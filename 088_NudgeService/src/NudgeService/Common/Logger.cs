@@ -23,7 +23,7 @@ namespace NudgeService.Common
             Tizen.InternalLog.Error(Common_Log.LOG_TAG, text, file, member, line);
         }
 
-        public static void Info(string text, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+        public static void Info(string text = "", [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
         {
             Tizen.InternalLog.Info(Common_Log.LOG_TAG, text, file, member, line);
         }

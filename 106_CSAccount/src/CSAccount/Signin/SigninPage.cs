@@ -4,8 +4,8 @@ using System.Threading.Tasks;
 using System.Runtime;
 using Tizen.Applications;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.SSOServerResponse;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using Tizen.NUI.BaseComponents;
@@ -308,7 +308,7 @@ namespace CSAccount.Signin
             // sign-in page is launched only after the account has been saved.
             RequestManager.AccountLoginInDAO(idEntry.Text, passwdEntry.Text, Common_Data.DefaultAutoLogin, LoginAuthType.PSWD, 0, xmlInfo);
 
-            Modules.GetLauncher(ModuleLauncher.SMARTTV_DEVICESIGNIN_PAGE)?.LauncherInner(null);
+            Modules.GetLauncher(ModuleLauncher.SigninDone)?.LauncherInner(null);
 
             var accountList = RequestManager.GetAccountListInDAO();
             SSOKPILog.Instance.SendEventLog(KPIEventCategory.ACCOUNTINFO, KPIConst.RCU, new KPIDataForEV001 { Method = Common_Data.SECURITY_LOW, Count = accountList == null ? 0 : accountList.Count, CheckedAuto = 0 });
@@ -446,7 +446,7 @@ namespace CSAccount.Signin
                 // ExtInfo so the terms page gets it back.
                 this.DisableFocus();
                 string remark = RemarkAttribute.GetRemark(popType);
-                Modules.GetLauncher(ModuleLauncher.SMARTTV_TNCRESIGNIN_PAGE)?.LauncherInner(new ModuleLauncherInput
+                Modules.GetLauncher(ModuleLauncher.Terms)?.LauncherInner(new ModuleLauncherInput
                 {
                     Data = remark,
                     Page = ModulePages.REGISTERED_PAGE_URL,
@@ -507,7 +507,7 @@ namespace CSAccount.Signin
                     }
 
                     SSOLogger.Err("need 2FA");
-                    Modules.GetLauncher(ModuleLauncher.SMARTTV_PHONE_2FA_PAGE)?.LauncherInner(new ModuleLauncherInput
+                    Modules.GetLauncher(ModuleLauncher.SSO2FA)?.LauncherInner(new ModuleLauncherInput
                     {
                         AccountId = idEntry.Text,
                         Data = passwdEntry.Text,
@@ -534,7 +534,7 @@ namespace CSAccount.Signin
                 HideView();
                 DestroyView();
 
-                Modules.GetLauncher(ModuleLauncher.MYACCOUNT)?.LauncherInner(new ModuleLauncherInput
+                Modules.GetLauncher(ModuleLauncher.MyAccount)?.LauncherInner(new ModuleLauncherInput
                 {
                     Page = ModulePages.ROOT_PAGE,
                     ExtInfo = false
@@ -1004,7 +1004,7 @@ namespace CSAccount.Signin
         public override void ShowView()
         {
             SSOLogger.Start();
-            SSOUtil.SetSSOProcessVconf(ModuleLauncher.SIGN_IN_PAGE.ToString());
+            SSOUtil.SetSSOProcessVconf(ModuleLauncher.Signin.ToString());
 
             SetResetFromBackTTsText();
 

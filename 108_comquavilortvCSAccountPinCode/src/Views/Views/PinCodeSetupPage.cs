@@ -4,11 +4,10 @@ using Tizen.NUI.BaseComponents;
 using Tizen.Applications;
 using MyAccountTextResources;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.PageManager;
-using CSAccount.Common_Util.NoticeQueue;
+using static CSAccount.Common_Util.PageManager;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
-using CSAccount.Common_Util.AccountInfo;
+using static CSAccount.Common_Util.AccountInfo;
 
 using com.quavilor.tv.CSAccount.PinCode.Common;
 
@@ -56,7 +55,7 @@ namespace com.quavilor.tv.CSAccount.PinCode.Views.Views
 
                 if (isVerify)
                 {
-                    if (ModuleLaunchStatus.SUCCESS != Modules.GetLauncher(ModuleLauncher.PasswordVerification)?.LauncherInner(new ModuleLauncherInput()
+                    if (ModuleLaunchStatus.COMPLETE != Modules.GetLauncher(ModuleLauncher.Verification)?.LauncherInner(new ModuleLauncherInput()
                     {
                         AccountId = this.loginAccount?.LoginId,
                         Page = ModulePages.PINCodeSetupPage,

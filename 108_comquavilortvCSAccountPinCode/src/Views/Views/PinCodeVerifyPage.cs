@@ -5,9 +5,8 @@ using Tizen.Applications;
 using MyAccountTextResources;
 using System;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.AccountInfo;
-using CSAccount.Common_Util.NoticeQueue;
-using CSAccount.Common_Util.PageManager;
+using static CSAccount.Common_Util.AccountInfo;
+using static CSAccount.Common_Util.PageManager;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using com.quavilor.tv.CSAccount.PinCode.Common;
@@ -72,7 +71,7 @@ namespace com.quavilor.tv.CSAccount.PinCode.Views.Views
                     PageManager.Instance.Back(
                         (ev, r) =>
                         {
-                            Modules.GetLauncher(ModuleLauncher.AccountListPage)?.LauncherInner();
+                            Modules.GetLauncher(ModuleLauncher.AccountList)?.LauncherInner();
                         }, ExitType.SwitchToA);
                 }
             }
@@ -107,7 +106,7 @@ namespace com.quavilor.tv.CSAccount.PinCode.Views.Views
         /// </summary>
         private static void LaunchVerification(PageExitCB PINCodeReplyEventH, string methodType, Account acc, AppControlReceivedEventArgs appControl)
         {
-            if (ModuleLaunchStatus.SUCCESS != Modules.GetLauncher(ModuleLauncher.PasswordVerification)?.LauncherInner(new ModuleLauncherInput()
+            if (ModuleLaunchStatus.COMPLETE != Modules.GetLauncher(ModuleLauncher.Verification)?.LauncherInner(new ModuleLauncherInput()
             {
                 AccountId = acc.LoginId,
                 AppControlArgs = appControl,

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.AccountInfo;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.AccountInfo;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.SSOServerResponse;
 using CSAccount.Common_Util.Widget;
 using CSAccount.Common_Util.Views;
 using Tizen.NUI;
@@ -347,9 +347,9 @@ namespace CSAccount.EditProfile
             };
 
 
-            leftBlock.Add("iconTile", new SSOImageBox(isRoundCorner: true) { StartPoint = new WidgetSize(5, 0) }
-                                                .SetResourceUrl(userShowInfo.GetUserProfileImage())
-                                                .SetWidgetSize(18, 18));
+            leftBlock.Add("iconTile", new SSOImageBox(needAlphaMask: true) { StartPoint = new WidgetSize(5, 0),
+                                                ResourceUrl = userShowInfo.GetUserProfileImage(),
+                                                WidgetSize = new WidgetSize(18, 18) });
 
             leftBlock.Add("ID", new SSOTextBox("C_TextBoxSingleLine_01", false)
 

@@ -6,7 +6,7 @@ using com.quavilor.tv.CSAccount.Terms.entity;
 using com.quavilor.tv.CSAccount.Terms.Refactoring.Common;
 namespace CSAccount.Terms
 {
-    [LauncherInfo(new [] {ModuleLauncher.TERMS_AGREE_POPUP_1})]
+    [LauncherInfo(new [] {ModuleLauncher.Terms})]
     internal class TermsLauncher : ModuleLauncherBase
     {
         private AppControlReceivedEventArgs appControlReceivedEvent;
@@ -28,7 +28,7 @@ namespace CSAccount.Terms
             if(input != null) {
                 if(input.Page == ModulePages.TERMS_COMMON) {
                     if(string.IsNullOrEmpty(DeviceInfo.CountryCode)) {
-                        return ModuleLaunchStatus.CANNOT_DO_IT_NOW;
+                        return ModuleLaunchStatus.SKIP;
                     }
                     PageManager.Instance.Launch(ModulePages.TERMS_POPUP, null, ModulePages.SELF);
                     Common_Component.backFocusView = input.ExtInfo as Tizen.NUI.BaseComponents.View;
@@ -45,7 +45,7 @@ namespace CSAccount.Terms
                     });
                 }
             }
-            return ModuleLaunchStatus.SUCCESS;
+            return ModuleLaunchStatus.COMPLETE;
         }
 
         public override void Dispose(OnLauncherCB cb)

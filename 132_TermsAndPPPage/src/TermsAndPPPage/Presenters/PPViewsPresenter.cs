@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Tizen.NUI;
 
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.Auth;
 using com.quavilor.tv.CSAccount.Terms.entity;
 
 using TermsAndPPPage.Models;

@@ -8,7 +8,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.System;
 using MyAccountTextResources;
 using CSAccount.Common_Util.Views;
-using CSAccount.Common_Util.PlatformWrapper;
 using CSAccount.Common_Util.Widget;
 
 namespace TermsAndPPPage.Utils

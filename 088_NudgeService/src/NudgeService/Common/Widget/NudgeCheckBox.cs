@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.FLUX;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.NUI.Animation;
+using static Tizen.NUI.Animation;
 
 namespace NudgeService.Common.Widget
 {

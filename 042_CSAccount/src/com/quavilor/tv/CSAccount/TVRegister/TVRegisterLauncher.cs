@@ -12,7 +12,7 @@ using Widget = CSAccount.Common_Util.Widget;
 namespace com.quavilor.tv.CSAccount.TVRegister
 {
 
-    [LauncherInfo(ModuleLauncher.LAUNCH_TV_REGISTER)]
+    [LauncherInfo(ModuleLauncher.TVRegistration)]
     internal class TVRegisterLauncher : ModuleLauncherBase
     {
         private AppControlReceivedEventArgs appControl = null;
@@ -116,7 +116,7 @@ namespace com.quavilor.tv.CSAccount.TVRegister
                         SSOLogger.Err("Get user info succeed");
                         Account curAccount = AccountInfo.GetCurrentAccountInfo(loginId, true);
                         string serialNum = DeviceInfo.SerialNumber;
-                        TVRegisterModel model = new TVRegisterModel(ModuleLauncher.LAUNCH_TV_REGISTER.ToString());
+                        TVRegisterModel model = new TVRegisterModel(ModuleLauncher.TVRegistration.ToString());
 
                         // The reply goes out from the completion callback, so it carries the
                         // model's final result and error code. The device id is null if no support
@@ -168,7 +168,7 @@ namespace com.quavilor.tv.CSAccount.TVRegister
             }
             else
             {
-                return ModuleLaunchStatus.FAIL_NO_USER;
+                return ModuleLaunchStatus.ERRORPARAM;
             }
         }
 
@@ -201,8 +201,8 @@ namespace com.quavilor.tv.CSAccount.TVRegister
                         // reported before any parsing.
                         if (response == null || response == Common_Data.HTTPREQUEST_NETWORKERROR)
                         {
-                            cb?.Invoke(ModuleLaunchStatus.FAIL_NETWORK_ERROR.ToString(), string.Empty, this.appControl);
-                            return ModuleLaunchStatus.FAIL_NETWORK_ERROR;
+                            cb?.Invoke(ModuleLaunchStatus.NETWORKERROR.ToString(), string.Empty, this.appControl);
+                            return ModuleLaunchStatus.NETWORKERROR;
                         }
 
                         SSOServerResponse.SNCheckResponse snCheckResponse= SSOServerResponse.ResponseBase<SSOServerResponse.SNCheckResponse>.GetResult(response);
@@ -218,16 +218,16 @@ namespace com.quavilor.tv.CSAccount.TVRegister
                                 Param3 = snCheckResponse.DeviceId
                             }, fromPage);
                             // On both success paths the callback is not invoked.
-                            return ModuleLaunchStatus.SUCCESS;
+                            return ModuleLaunchStatus.COMPLETE;
                         }
                         else if (needRegisteredPopup)
                         {
                             TVRegisteredPopup popup = new TVRegisteredPopup(loginId, serialNum);
                             popup.Create();
-                            return ModuleLaunchStatus.SUCCESS;
+                            return ModuleLaunchStatus.COMPLETE;
                         }
-                        cb?.Invoke(ModuleLaunchStatus.SUCCESS_NO_NEED_TV_DATA_REG.ToString(), string.Empty, this.appControl);
-                        return ModuleLaunchStatus.SUCCESS_NO_NEED_TV_DATA_REG;
+                        cb?.Invoke(ModuleLaunchStatus.NONEEDCHECK.ToString(), string.Empty, this.appControl);
+                        return ModuleLaunchStatus.NONEEDCHECK;
                     }
                 }
             }
@@ -237,8 +237,8 @@ namespace com.quavilor.tv.CSAccount.TVRegister
             }
             // Reached when no user is signed in, the account lookup returns null, or an exception
             // occurs; all are reported as no-user.
-            cb?.Invoke(ModuleLaunchStatus.FAIL_NO_USER.ToString(), string.Empty, this.appControl);
-            return ModuleLaunchStatus.FAIL_NO_USER;
+            cb?.Invoke(ModuleLaunchStatus.ERRORPARAM.ToString(), string.Empty, this.appControl);
+            return ModuleLaunchStatus.ERRORPARAM;
         }
 
         public override void Launch(AppControlReceivedEventArgs e)
@@ -293,7 +293,7 @@ namespace com.quavilor.tv.CSAccount.TVRegister
                 return;
             }
 
-            if (result == ModuleLaunchStatus.FAIL_NETWORK_ERROR.ToString())
+            if (result == ModuleLaunchStatus.NETWORKERROR.ToString())
             {
                 SSOLogger.Start();
                 Widget.PopupView popup = new Widget.PopupView(Widget.PopupLevel.Normal);
@@ -304,18 +304,18 @@ namespace com.quavilor.tv.CSAccount.TVRegister
                 // the popup, so the error stays visible until then.
                 popup.PopupBackEvent = (ev, popupInfo) =>
                 {
-                    SendMessageToUG(ModuleLaunchStatus.SUCCESS_NO_NEED_TV_DATA_REG.ToString());
+                    SendMessageToUG(ModuleLaunchStatus.NONEEDCHECK.ToString());
                 };
                 popup.CreatePopup();
             }
-            else if (result == ModuleLaunchStatus.SUCCESS_NO_NEED_TV_DATA_REG.ToString())
+            else if (result == ModuleLaunchStatus.NONEEDCHECK.ToString())
             {
                 SendMessageToUG(result);
             }
-            else if (result == ModuleLaunchStatus.FAIL_NO_USER.ToString())
+            else if (result == ModuleLaunchStatus.ERRORPARAM.ToString())
             {
                 SSOLogger.Info($"Something wrong when check user SN register, skip in OOBE");
-                SendMessageToUG(ModuleLaunchStatus.SUCCESS_NO_NEED_TV_DATA_REG.ToString());
+                SendMessageToUG(ModuleLaunchStatus.NONEEDCHECK.ToString());
             }
         }
     }

@@ -7,7 +7,7 @@ using com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel;
 
 namespace com.quavilor.tv.CSAccount.MyAccount
 {
-    [LauncherInfo(ModuleLauncher.MyAccount, ModuleLauncher.SlideMenu)]
+    [LauncherInfo(ModuleLauncher.MyAccount, ModuleLauncher.My_Account)]
     internal class MyAccountLauncher : ModuleLauncherBase
     {
         private AppControlReceivedEventArgs appControlReceivedEvnet = null;
@@ -47,10 +47,10 @@ namespace com.quavilor.tv.CSAccount.MyAccount
                     }
                 }, input.AppControlArgs);
 
-                return ModuleLaunchStatus.Local;
+                return ModuleLaunchStatus.RUNNING;
             }
 
-            return ModuleLaunchStatus.Error;
+            return ModuleLaunchStatus.ERRORPARAM;
         }
 
         public override void Dispose(OnLauncherCB cb)

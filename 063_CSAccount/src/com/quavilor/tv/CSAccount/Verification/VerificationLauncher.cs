@@ -4,7 +4,7 @@ using CSAccount.Common_Util;
 using Tizen.NUI;
 using Tizen.Security.SecureRepository;
 using static CSAccount.Common_Util.PageManager;
-using static MyAccountTextResources.MyAccountTextResources;
+using MyAccountTextResources.MyAccountTextResources;
 using Tizen.Messaging.Push;
 using CSAccount.Common_Util.Widget;
 using Widget = CSAccount.Common_Util.Widget;
@@ -64,7 +64,7 @@ namespace com.quavilor.tv.CSAccount.Verification
                 if (input.ExtInfo is string extInfo && !string.IsNullOrEmpty(extInfo))
                 {
                     LaunchVerificationMethod("Y" == extInfo, verifyType, true);
-                    return ModuleLaunchStatus.SUCCESS;
+                    return ModuleLaunchStatus.COMPLETE;
                 }
                 string inputId = input.AccountId;
                 SSOLogger.Start(verifyType + ", " + inputId);
@@ -74,7 +74,7 @@ namespace com.quavilor.tv.CSAccount.Verification
                 if (string.IsNullOrEmpty(inputId))
                 {
                     SSOLogger.Err("Account id is empty : ");
-                    return ModuleLaunchStatus.FAIL;
+                    return ModuleLaunchStatus.ERRORPARAM;
                 }
 
                 strLauncherApp = Common_Data.CSACCOUNTAPPNAME;
@@ -95,7 +95,7 @@ namespace com.quavilor.tv.CSAccount.Verification
                 if (accountInfo == null)
                 {
                     SSOLogger.Err("Cannot get account info from wrapper");
-                    return ModuleLaunchStatus.FAIL;
+                    return ModuleLaunchStatus.ERRORPARAM;
                 }
                 if (input.AppControlArgs != null)
                 {
@@ -118,9 +118,9 @@ namespace com.quavilor.tv.CSAccount.Verification
                 }
                 );
                 // ASYNC: the outcome arrives later through OnTerminate and the stored callback.
-                return ModuleLaunchStatus.ASYNC;
+                return ModuleLaunchStatus.RUNNING;
             }
-            return ModuleLaunchStatus.INVALID;
+            return ModuleLaunchStatus.ERRORPARAM;
         }
         /// <summary>
         /// Launch verification according to appControl.
@@ -186,7 +186,7 @@ namespace com.quavilor.tv.CSAccount.Verification
                         // through to password or passcode verification, and only FAIL exits; any
                         // other status is left to that module.
                         ModuleLaunchStatus launchStatus = launcher.LauncherInner(new ModuleLauncherInput { AccountId = inputId, Data = verifyType, Page = ModulePages.Verification, AppControlArgs = e });
-                        if (launchStatus == ModuleLaunchStatus.NOT_HANDLED)
+                        if (launchStatus == ModuleLaunchStatus.SKIP)
                         {
                             // Only KEY_SWITCHACCOUNT survives as a verify type; every other action
                             // is cleared to empty before generic verification.
@@ -200,7 +200,7 @@ namespace com.quavilor.tv.CSAccount.Verification
                                 SSOUtil.AppExit(false);
                             }
                         }
-                        else if (launchStatus == ModuleLaunchStatus.FAIL)
+                        else if (launchStatus == ModuleLaunchStatus.ERRORPARAM)
                         {
                             SSOLogger.Err("Fail to launcher of PIN Code verify");
                             SSOUtil.AppExit(false);

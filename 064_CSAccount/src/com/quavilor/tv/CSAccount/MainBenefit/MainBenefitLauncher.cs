@@ -3,14 +3,14 @@ using Tizen.Applications;
 
 namespace com.quavilor.tv.CSAccount.MainBenefit
 {
-    [LauncherInfo(ModuleLauncher.MAIN_BENEFIT)]
+    [LauncherInfo(ModuleLauncher.MainBenefit)]
     class MainBenefitLauncher : ModuleLauncherBase
     {
         public override ModuleLaunchStatus LauncherInner(ModuleLauncherInput input = null)
         {
             // input may be null, so Param1 becomes null and no sub-page is requested.
             PageManager.Instance.Launch(ModulePages.MAIN_BENEFIT, new PageParams() { Param1 = input?.Page });
-            return ModuleLaunchStatus.PENDING;
+            return ModuleLaunchStatus.RUNNING;
         }
 
         //Normal Launch case

@@ -4,7 +4,7 @@ using Tizen.Applications;
 
 namespace com.quavilor.tv.CSAccount.RemoteLogin
 {
-    [LauncherInfo(ModuleLauncher.RemoteLoginCallblockView, ModuleLauncher.RemoteLoginVerticalView, ModuleLauncher.RemoteLoginWebCreate, ModuleLauncher.RemoteLoginWebSignin)]
+    [LauncherInfo(ModuleLauncher.RemoteLoginQR_Create, ModuleLauncher.RemoteLoginQR_Signin, ModuleLauncher.RemoteLoginWeb_Create, ModuleLauncher.RemoteLoginWeb_Signin)]
     class RemoteLoginLauncher : ModuleLauncherBase
     {
         /// <summary>
@@ -43,7 +43,7 @@ namespace com.quavilor.tv.CSAccount.RemoteLogin
 
             PageManager.Instance.Launch(ModulePages.Portrait_RemoteLoginVerticalPage, new PageParams { Param1 = isForCreate },
                     pages);
-            return ModuleLaunchStatus.Succeed;
+            return ModuleLaunchStatus.COMPLETE;
         }
 
         public override void Launch(AppControlReceivedEventArgs e)
@@ -57,7 +57,7 @@ namespace com.quavilor.tv.CSAccount.RemoteLogin
             e?.ReceivedAppControl?.ExtraData?.TryGet(Common_Data.Launch_Type, out action);
             if (!string.IsNullOrEmpty(action))
             {
-                p = (action == ModuleLauncher.RemoteLoginWebSignin.ToString() || action == ModuleLauncher.RemoteLoginWebCreate.ToString()) ? ModulePages.Portrait_RemoteLoginWebPage : ModulePages.Portrait_RemoteLoginVerticalPage;
+                p = (action == ModuleLauncher.RemoteLoginWeb_Signin.ToString() || action == ModuleLauncher.RemoteLoginWeb_Create.ToString()) ? ModulePages.Portrait_RemoteLoginWebPage : ModulePages.Portrait_RemoteLoginVerticalPage;
                 // Create versus sign-in is chosen by a substring match on the action name, not by
                 // an exact value.
                 isForCreate = action.Contains("Create");
@@ -107,5 +107,8 @@ namespace CSAccount.RemoteLogin
         Default,
         Prev_Page,
         Next_Page,
+
+        // The same values under the other names the account app uses.
+        Normal_Page = Default,
     }
 }

@@ -39,7 +39,7 @@ namespace com.quavilor.tv.CSAccount.Signin
             }
             PageManager.Instance.Launch(ModulePages.SignInLanding, args, preIndex);
             // The status is NeedNextLaunch whether or not the page opened.
-            return ModuleLaunchStatus.NeedNextLaunch;
+            return ModuleLaunchStatus.RUNNING;
         }
 
         public override void Launch(AppControlReceivedEventArgs e)

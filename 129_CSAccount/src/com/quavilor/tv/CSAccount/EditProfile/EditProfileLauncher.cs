@@ -1,4 +1,3 @@
-using CSAccount.Common;
 using CSAccount.Common_Util;
 using CSAccount.Common_Util.Widget;
 using System;
@@ -8,7 +7,7 @@ using Tizen.Applications;
 
 namespace com.quavilor.tv.CSAccount.EditProfile
 {
-    [LauncherInfo(ModuleLauncher.EDITPROFILE)]
+    [LauncherInfo(ModuleLauncher.EditProfile)]
     class EditProfileLauncher : ModuleLauncherBase
     {
         public async override Task<ModuleLaunchStatus> LauncherInnerSync(ModuleLauncherInput input)
@@ -18,7 +17,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
             {
                 return await Launcher(input.AccountId);
             }
-            return ModuleLaunchStatus.FAIL;
+            return ModuleLaunchStatus.ERRORPARAM;
         }
 
         public override void Launch(AppControlReceivedEventArgs e)
@@ -47,7 +46,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
 
         private async static Task<ModuleLaunchStatus> Launcher(string accountId)
         {
-            ModuleLaunchStatus launchStatus = ModuleLaunchStatus.SUCCESS;
+            ModuleLaunchStatus launchStatus = ModuleLaunchStatus.COMPLETE;
             SSOLogger.Start();
 
             // No account for this id fails before any loading view is shown, so there is nothing
@@ -56,7 +55,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
             if (account != null)
                 SSOLoading.ShowLoadingView();
             else
-                return ModuleLaunchStatus.FAIL;
+                return ModuleLaunchStatus.ERRORPARAM;
 
             string responseMsg = await RequestManager.GetUserInfoSync(account);
 
@@ -67,7 +66,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
             SSOLoading.HideLoadingView();
 
             if (Common_Data.HTTPREQUEST_NETWORKERROR == responseMsg)
-                return ModuleLaunchStatus.NETWORK_ERROR;
+                return ModuleLaunchStatus.NETWORKERROR;
 
             try
             {
@@ -88,7 +87,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
                         PageParams pageParams = new PageParams() { Param1 = accountId };
                         PageManager.Instance.Launch(ModulePages.EDITPROFILEPAGE, pageParams);
                         // EXIT_APP here means the edit page has taken over.
-                        return ModuleLaunchStatus.EXIT_APP;
+                        return ModuleLaunchStatus.RUNNING;
                     }
                 }
             }
@@ -96,7 +95,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
             {
                 SSOLogger.Err($"{ex.GetType()} : {ex.Message}");
             }
-            return ModuleLaunchStatus.FAIL;
+            return ModuleLaunchStatus.ERRORPARAM;
         }
 
     }

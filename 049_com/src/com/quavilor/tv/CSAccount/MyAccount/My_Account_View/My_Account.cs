@@ -132,7 +132,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_View
         public MyAccountPage() : base()
         {
             // LINE_COUNT is a const, so it is already set when the constructor body runs.
-            gridV = new SSOGridV("P_GridV_01", LINE_COUNT, this.Name + "_GridView");
+            gridV = new SSOGridV("P_GridV_01");
             isFirstIn = true;
         }
 

@@ -10,7 +10,7 @@ using Tizen.TV.Service.Billing;
 using CSAccount.Common_Util;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
-using CSAccount.Common_Util.SSOServerResponse;
+using static CSAccount.Common_Util.SSOServerResponse;
 using MyAccountTextResources;
 using TextResources = MyAccountTextResources.MyAccountTextResources.Resources;
 
@@ -256,7 +256,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                         string result = RequestManager.AccountLogOut(LoginAccountId);
 
                         SSOLogger.Info(result);
-                        ActionResult actionResult = ActionResultFromWrapper.GetResult(result);
+                        ActionResultFromWrapper actionResult = ActionResultFromWrapper.GetResult(result);
                         // A null result also counts as failure here, because null is not equal to
                         // 0.
                         if (actionResult?.result != 0)
@@ -483,7 +483,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                     throw new Exception("Country Default is null");
                 }
 
-                Modules.GetLauncher(ModuleLauncher.ModuleLegalInfoLauncher)
+                Modules.GetLauncher(ModuleLauncher.Terms)
                             ?.LauncherInner(new ModuleLauncherInput
                             {
                                 Page = ModulePages.LegalPageInfo,
@@ -604,7 +604,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                 // Anonymous function body in StartNew without return statement will be converted to Func<T> - function with return type
                 // So, ignore the return value of CheckMandateRevised by assigning to local variable, this local variable will be updated
                 // after function is returned
-                CMSAPIWrapper.CheckMandateRevised(ref checkMandateResult);
+                CMSAPIWrapper.CheckMandateRevised(out checkMandateResult);
                 SSOLogger.Info($"CheckMandateRevised {checkMandateResult}");
             }).ContinueWith(task =>
             {
@@ -716,7 +716,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
 
             if (networkType.Equals(NetworkStatusForErrorPopup.Connected))
             {
-                IModuleLauncher loginWebLauncher = Modules.GetLauncher(ModuleLauncher.ModuleLoginWebLauncher);
+                IModuleLauncher loginWebLauncher = Modules.GetLauncher(ModuleLauncher.EditProfile);
                 if (loginWebLauncher != null)
                 {
                     result = await loginWebLauncher.LauncherInnerSync(new ModuleLauncherInput
@@ -726,15 +726,15 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                     SSOLogger.Info($"check EditProfile Launcher status {result}");
                     // When the launcher is not BondWithProcess, this page keeps control, so focus
                     // is restored here. BondWithProcess leaves focus to the launched module.
-                    if (result == ModuleLaunchStatus.Fail)
+                    if (result == ModuleLaunchStatus.ERRORPARAM)
                     {
                         SSOPopupUtil.ShowClientErrorPopup(8888);
                     }
-                    else if (result == ModuleLaunchStatus.NetworkError)
+                    else if (result == ModuleLaunchStatus.NETWORKERROR)
                     {
                         SSOPopupUtil.HandleNetworkError(focusItem);
                     }
-                    else if (result != ModuleLaunchStatus.BondWithProcess && focusItem != null)
+                    else if (result != ModuleLaunchStatus.RUNNING && focusItem != null)
                     {
                         FocusManager.Instance.SetCurrentFocusView(focusItem);
                     }
@@ -811,15 +811,15 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
 
                 // A launch that does not return Fail hands control to the password module. Only a
                 // Fail, or a missing launcher, falls through to restore focus here.
-                if (Modules.GetLauncher(ModuleLauncher.ModulePasswordLauncher) != null)
+                if (Modules.GetLauncher(ModuleLauncher.Verification) != null)
                 {
-                    if (Modules.GetLauncher(ModuleLauncher.ModulePasswordLauncher)
+                    if (Modules.GetLauncher(ModuleLauncher.Verification)
                             ?.LauncherInner(new ModuleLauncherInput
                             {
                                 AccountId = LoginAccountId,
                                 ExtInfo = LoginAccountInfo,
                                 Page = ModulePages.PasswordPage
-                            }) != ModuleLaunchStatus.Fail)
+                            }) != ModuleLaunchStatus.ERRORPARAM)
                     {
                         SSOLogger.End();
                         return;
@@ -851,7 +851,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                 // a failure before any focus handling.
                 launchResult =
                     await
-                        (Modules.GetLauncher(ModuleLauncher.ModuleRegistrationLauncher)
+                        (Modules.GetLauncher(ModuleLauncher.TVRegistration)
                                     ?.LauncherInnerSync(new ModuleLauncherInput
                                     {
                                         AccountId = LoginAccountId,
@@ -860,11 +860,11 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                 SSOLogger.Info($"{launchResult}");
                 // Focus is restored unless the module bonded with its own process or a network
                 // error popup took over.
-                if (launchResult == ModuleLaunchStatus.NetworkError)
+                if (launchResult == ModuleLaunchStatus.NETWORKERROR)
                 {
                     SSOPopupUtil.HandleNetworkError(focusItem);
                 }
-                else if (launchResult != ModuleLaunchStatus.BondWithProcess)
+                else if (launchResult != ModuleLaunchStatus.RUNNING)
                 {
                     FocusManager.Instance.SetCurrentFocusView(focusItem);
                 }

@@ -1,5 +1,5 @@
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.ActionHandler;
 using CSAccount.Common_Util.Widget;
 using System;
 using Tizen.NUI;
@@ -22,7 +22,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.Common
 
         public static bool isLauncherInner = false;
 
-        public static View backFocusView = null;
+        public static Tizen.NUI.BaseComponents.View backFocusView = null;
 
         private static readonly SSOTimer titleChangeTimer = new SSOTimer();
 

@@ -14,7 +14,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.Common
         {
             SSOLogger.Start("");
 
-            Widget.SSOLoading.HideLoadingView();
+            global::CSAccount.Common_Util.Widget.SSOLoading.HideLoadingView();
 
             PopupView popupView = new PopupView(PopupLevel.Error);
             popupView.MessageText =  MyAccountTextResources.MyAccountTextResources.Resources.COM_SID_PRINCIPLE_CCOCT_UNABLE_CONNECT_SERVER_UNPLUG_POWER_RESET_PATH;
@@ -55,7 +55,11 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.Common
         /// subtracts 3 more.
         /// </summary>
         Normal = 261 - 200,
-        Agreement = 208 - 160
+        Agreement = 208 - 160,
+
+        // The same values under the other names the account app uses.
+        Height61 = Normal,
+        Height48 = Agreement,
     }
 
     public delegate void detailViewFunc();

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using CSAccount.Common_Navigator;
 using CSAccount.Common_Util;
-using CSAccount.Common_Util.ActionHandler;
-using CSAccount.Common_Util.Common_Data;
-using CSAccount.Common_Util.PageManager;
+using static CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.Common_Data;
+using static CSAccount.Common_Util.PageManager;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using com.quavilor.tv.CSAccount.Terms.Refactoring.Common;
-using com.quavilor.tv.CSAccount.Terms.Refactoring.Common.Common_Component;
+using static com.quavilor.tv.CSAccount.Terms.Refactoring.Common.Common_Component;
 using com.quavilor.tv.CSAccount.Terms.Refactoring.Event;
 using TermsAndPPPage;
 using TermsAndPPPage.Models;
@@ -17,6 +16,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using View = Tizen.NUI.BaseComponents.View;
+using DetailViewHeight = com.quavilor.tv.CSAccount.Terms.Refactoring.Common.DetailViewHeight;
 
 namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
 {
@@ -458,7 +458,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
                 ThemeBackgroundColorChip = "CC_BG200",
             };
 
-            Layout_1_2_3["Layout_1_2_3_1"]["Layout_1_2_3_1_1"] = Layout_1_2_3_1_1 = new SSOLayout(LayoutTypes.LAYOUT_LINEAR)
+            ((SSOLayout)Layout_1_2_3["Layout_1_2_3_1"])["Layout_1_2_3_1_1"] = Layout_1_2_3_1_1 = new SSOLayout(LayoutTypes.LAYOUT_LINEAR)
             {
                 WidgetSize = new WidgetSize(74, (int)detailViewHeight),
                 MaxWidgetSize = new WidgetSize(74, (int)detailViewHeight),
@@ -470,7 +470,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
                 }
             };
 
-            Layout_1_2_3["Layout_1_2_3_1"]["Layout_1_2_3_1_2"] = Layout_1_2_3_1_2 = new SSOLayout(LayoutTypes.LAYOUT_STACK)
+            ((SSOLayout)Layout_1_2_3["Layout_1_2_3_1"])["Layout_1_2_3_1_2"] = Layout_1_2_3_1_2 = new SSOLayout(LayoutTypes.LAYOUT_STACK)
             {
                 WidgetSize = new WidgetSize(74, (int)detailViewHeight),
                 MaxWidgetSize = new WidgetSize(74, (int)detailViewHeight),

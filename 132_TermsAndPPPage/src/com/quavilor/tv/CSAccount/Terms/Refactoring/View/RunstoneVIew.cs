@@ -10,11 +10,10 @@ using com.quavilor.tv.CSAccount.Terms.Refactoring.Common;
 using CSAccount.Common_Util;
 using CSAccount.Common_Util.Widget;
 using CSAccount.Common_Util.Views;
-using CSAccount.Common_Util.ForegroundView.Widget;
 using TermsAndPPPage;
 
 using MyAccountTextResources;
-using static MyAccountTextResources.MyAccountTextResources;
+using MyAccountTextResources.MyAccountTextResources;
 
 namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
 {

@@ -1,4 +1,4 @@
-using CSAccount.Common_Util.ActionHandler;
+using static CSAccount.Common_Util.ActionHandler;
 using CSAccount.Common_Util.Views;
 using CSAccount.Common_Util.Widget;
 using CSAccount.Common_Util;
@@ -6,7 +6,7 @@ using MyAccountTextResources;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
-using com.quavilor.tv.CSAccount.Terms.Refactoring.Common.Common_Component;
+using static com.quavilor.tv.CSAccount.Terms.Refactoring.Common.Common_Component;
 using static CSAccount.Common_Util.Common_Data;
 using static CSAccount.Common_Util.NavigateInfo;
 

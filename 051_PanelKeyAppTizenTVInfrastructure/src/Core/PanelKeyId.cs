@@ -1,0 +1,13 @@
+namespace PanelKeyApp.Core.Shared
+{
+    /// <summary>The keys of the TV's panel.</summary>
+    public enum PanelKeyId
+    {
+        Enter,
+        Exit,
+        Up,
+        Down,
+        Minus,
+        Plus,
+    }
+}

@@ -1,0 +1,24 @@
+namespace Tizen.TV.FLUX
+{
+    /// <summary>
+    /// How a FLUX window grabs remote keys (<see cref="TVWindow.GrabAllKey"/>): alone (Exclusive,
+    /// OverrideExclusive), before the other grabbers (TopPosition), or together with them (Shared).
+    /// The upper-case names are the same modes under the names callers use.
+    /// </summary>
+    public enum TVKeyGrabModes
+    {
+        Exclusive = 1,
+        OverrideExclusive,
+        TopPosition,
+        Shared,
+
+        SHARED = Shared,
+        // Names the account app (100 and its modules) uses.
+        SharedOvr = Shared,
+        OvrBottom = OverrideExclusive,
+        EXCLUSIVE = Exclusive,
+        // Names the voice assistant setup app (073) uses.
+        GRAB_SHARED = Shared,
+        GRAB_TOP_POSITION = TopPosition,
+    }
+}

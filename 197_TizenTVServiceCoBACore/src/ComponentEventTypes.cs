@@ -1,0 +1,44 @@
+namespace Tizen.TV.Service.CoBA.Core
+{
+    /// <summary>
+    /// An event of a component that ComponentObserver hands to its listeners; the value is the
+    /// listener slot, the bit of Mask.EventType (Begin is the focus).
+    /// </summary>
+    public enum CompEventType
+    {
+        Begin = 1,
+        Unfocused = 2,
+        Selected = 3,
+        MenuSet = 5,
+        AddItem = 6,
+        UpdateItem = 7,
+        InsertItem = 8,
+        Show = 9,
+        Hide = 10,
+    }
+
+    /// <summary>
+    /// A notification of ComponentObserver; the value is the slot of Mask.NotifyType (a component
+    /// added to the tree shares the slot of Mask.EventType.Run).
+    /// </summary>
+    public enum CompNotifyType
+    {
+        ComponentAdd = 4,
+        Run = 11,
+        Exit = 12,
+        MenuSelected = 13,
+        Create = 14,
+        ComponentRemove = 15,
+    }
+
+    /// <summary>How a list of the launcher changed.</summary>
+    public enum ChangeType
+    {
+        Init,
+        Add,
+        Insert,
+        Remove,
+        Move,
+        Rename,
+    }
+}

@@ -1,0 +1,133 @@
+using System;
+
+namespace Tizen.TV.Service.CoBA.Core.Manager
+{
+    /// <summary>What kind of device a source is, for the launcher.</summary>
+    public enum SourceCategory
+    {
+        Invalid = -1,
+        None,
+        CABLE_BOX,
+        GAME_CONSOLE,
+        PC,
+        DISC_PLAYER,
+        HOME_THEATER,
+        OTT,
+        MEDIA,
+        NONE = None,
+        AV = 8,
+    }
+
+    /// <summary>The kind of an HDMI-CEC device (the platform's numbers; 0 when it is not known).</summary>
+    public enum DeviceType
+    {
+        Undefined = 0,
+        TV,
+        VCR,
+        STB,
+        CableSTB,
+        SatiSTB,
+        PVRSTB,
+        DVD,
+        BluRay,
+        HDDVD,
+        BDDVR,
+        Game,
+        PC,
+        DVI,
+        DVIPC,
+        DVIDevices,
+        HTS,
+        AVRCV,
+        Cam,
+        IPTV,
+        OTT,
+        HDBT,
+    }
+
+    /// <summary>The universal-remote (MBR) activity that a source belongs to.</summary>
+    public enum SourceMbrActivityIndex
+    {
+        Invalid = -1,
+        MBR_1 = 1,
+    }
+
+    public enum SourceMbrActivityMode
+    {
+        None,
+        STB,
+        STBHTS,
+    }
+
+    /// <summary>Whether an AV receiver sits between the TV and the source (CEC); -1 when unknown.</summary>
+    public enum ReceiverConnectionState
+    {
+        Unknown = -1,
+        Receiver = 1,
+        Detected2nd = 2,
+    }
+
+    public enum SourceSettingMethod
+    {
+        None,
+        Manual,
+        AutoDetection,
+        NONE = None,
+        NORMAL = Manual,
+    }
+
+    public enum SourcePowerState
+    {
+        Unknown,
+    }
+
+    /// <summary>What holds for a source (flags).</summary>
+    [Flags]
+    public enum SourceCondition
+    {
+        None = 0,
+        Edited = 1,
+        Mbr = 2,
+        MbrChanged = 4,
+        BrandLogo = 8,
+        BrandsPowerOn = 16,
+        IsSourceNameReplaced = 32,
+        UltraHD = 64,
+        HDBT = 128,
+    }
+
+    /// <summary>The service a source shows.</summary>
+    public enum SourceServiceType
+    {
+        Unknown,
+        TvService,
+        VcService,
+        AppSource,
+        Usb,
+        UsbCam,
+        Dlna,
+        Ptp,
+        Widi,
+        Rvu,
+        RemoteWorkspace,
+    }
+
+    /// <summary>The broadcast that a TV source gives.</summary>
+    public enum TVSourceType
+    {
+        RF,
+        TVPlus,
+    }
+
+    /// <summary>How the universal-remote set-up of a device changed.</summary>
+    public enum MbrStateEvent
+    {
+        UNDEFINED,
+        ADD,
+        DELETE,
+        MODIFY,
+        OPTICAL_ADD,
+        OPTICAL_DELETE,
+        UPDATED_CODESET,
+    }
+}

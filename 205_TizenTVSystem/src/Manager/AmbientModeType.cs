@@ -1,0 +1,22 @@
+using System;
+using StubHost;
+
+namespace Tizen.TV.System.Manager
+{
+    /// <summary>What the ambient mode shows (flags).</summary>
+    [Flags]
+    public enum AmbientModeType
+    {
+        None = 0,
+        FRAME_ART = 1,
+    }
+
+    public static partial class Deviced
+    {
+        /// <summary>The ambient mode's type: the setting ambient.type (a number, default 0).</summary>
+        public static AmbientModeType GetAmbientModeType()
+        {
+            return (AmbientModeType)(int.TryParse(Host.Setting("ambient.type", "0"), out int type) ? type : 0);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the UI toolkit's tap gesture detector (Tizen.NUI.TapGestureDetector): it keeps the
+// views it watches; the launcher sends no touches, so no tap is ever detected.
+using System.Collections.Generic;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public class TapGestureDetector : BaseHandle
+    {
+        readonly List<View> attached = new List<View>();
+
+        public void Attach(View view)
+        {
+            if (view != null && !attached.Contains(view))
+            {
+                attached.Add(view);
+            }
+        }
+
+        public void DetachAll()
+        {
+            attached.Clear();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for the TV's virtual input device (Tizen.TV.Application.Window.VirtualKey): a key an
+// app sends as if from the remote goes to the system; each send prints
+// `virtualkey: <device> <code> <action>`.
+using StubHost;
+
+namespace Tizen.TV.Application.Window
+{
+    /// <summary>Whether the sent key is pressed or released.</summary>
+    public enum ActionType
+    {
+        Down,
+        Up,
+    }
+
+    /// <summary>The key codes a virtual key sends (the input layer's numbers).</summary>
+    public static class KeyCode
+    {
+        public const uint KeyExit = 174;
+    }
+
+    public class VirtualKey
+    {
+        public VirtualKey(string deviceName)
+        {
+            DeviceName = deviceName;
+        }
+
+        public string DeviceName { get; }
+
+        public void Send(uint code, ActionType type)
+        {
+            Host.Print("virtualkey", DeviceName + " " + (code == KeyCode.KeyExit ? "KeyExit" : code.ToString()) + " " + type);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the TV's Hybridcast service: its TV Plus (internet channels) API. TV Plus is on
+// while the setting tvplus.enabled is not 0; SetTVPlusOnOff changes it.
+namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
+{
+    public interface ITVPlus
+    {
+        bool SetTVPlusOnOff(bool on);
+
+        bool IsTVPlusLaunched();
+    }
+
+    internal class TVPlusAPI : ITVPlus
+    {
+        public bool SetTVPlusOnOff(bool on)
+        {
+            lock (StubHost.Host.Settings)
+            {
+                StubHost.Host.Settings["tvplus.enabled"] = on ? "1" : "0";
+            }
+            StubHost.Host.Print("tvplus", on ? "on" : "off");
+            return true;
+        }
+
+        public bool IsTVPlusLaunched()
+        {
+            return StubHost.Host.Setting("tvplus.enabled", "1") != "0";
+        }
+    }
+}

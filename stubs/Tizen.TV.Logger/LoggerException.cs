@@ -1,0 +1,13 @@
+// Stand-in for the usage-log library's exception: the stand-in's calls never fail, so nothing
+// throws it.
+using System;
+
+namespace Tizen.TV.Logger
+{
+    public class LoggerException : Exception
+    {
+        public LoggerException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the TV's CPU boost service (Tizen.TV.System.Boost): a boost request for an app
+// being launched is printed (`boost: <appId>`); the boost info written back is the request's.
+using StubHost;
+
+namespace Tizen.TV.System.Boost
+{
+    public enum BoostTypeFramework
+    {
+        App,
+    }
+
+    public enum BoostCsfsEvent
+    {
+        ChGo,
+    }
+
+    public class BoostInfo
+    {
+        public BoostTypeFramework frameworkType;
+    }
+
+    public class BoostCsfsInfo
+    {
+        public BoostInfo parent;
+        public BoostCsfsEvent csfsEvent;
+        public int boostingTimeMs;
+    }
+
+    public class Boost
+    {
+        public int BoostRequestByAppId(string appId, int pid, out BoostCsfsInfo info)
+        {
+            Host.Print("boost", appId);
+            info = new BoostCsfsInfo { parent = new BoostInfo { frameworkType = BoostTypeFramework.App }, csfsEvent = BoostCsfsEvent.ChGo, boostingTimeMs = 0 };
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the TV's HDMI-CEC service (Tizen.TV.System.Hdmicec): what the CEC bus reports
+// comes from the settings: hdmicec.receiver.<port>=1 when only an AV receiver answers on the
+// port, hdmicec.seconddepth=1 when a device behind it can be reached.
+using StubHost;
+
+namespace Tizen.TV.System.Hdmicec
+{
+    public static class HdmiCec
+    {
+        public static int CecIsOnlyReceiverConnected(int port)
+        {
+            return int.TryParse(Host.Setting("hdmicec.receiver." + port, "0"), out int v) ? v : 0;
+        }
+
+        public static int CecCheckIsSecondDepthAvailable()
+        {
+            return int.TryParse(Host.Setting("hdmicec.seconddepth", "0"), out int v) ? v : 0;
+        }
+    }
+}
