@@ -9,6 +9,7 @@ using Tizen.TV.Network.Curl;
 using Tizen.TV.Service.Sso;
 using Tizen;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using System.Net.NetworkInformation;
 using System.IO;
 using Com.Quavilor.TV.CLServerConnectionLCC.Internal;

@@ -58,5 +58,10 @@ namespace Tizen.TV.FLUX.Component
         CENTER_VERTICAL = CenterLeft,
         BOTTOM_CENTER = BottomCenter,
         Start = TopLeft,
+        // Names the ambient walkthrough (152) uses.
+        RIGHT = Right,
+        ContentsAlignCenter = Center,
+        // Name the visual controller (212) uses.
+        FILL = Fill,
     }
 }

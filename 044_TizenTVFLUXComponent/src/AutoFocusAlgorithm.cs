@@ -68,7 +68,7 @@ namespace Tizen.TV.FLUX.Component
             var a = Centre(from);
             View best = null;
             float bestScore = float.MaxValue;
-            foreach (var view in Candidates())
+            foreach (var view in Candidates(Window.Get(from)))
             {
                 if (view == from || IsAncestor(view, from))
                 {
@@ -118,9 +118,9 @@ namespace Tizen.TV.FLUX.Component
             return new Vector2(p.X + s.Width / 2, p.Y + s.Height / 2);
         }
 
-        static IEnumerable<View> Candidates()
+        /// <summary>The focusable, shown views of the window the focus is on.</summary>
+        static IEnumerable<View> Candidates(Window window)
         {
-            var window = Window.Instance;
             for (uint i = 0; i < window.GetLayerCount(); i++)
             {
                 var layer = window.GetLayer(i);

@@ -5,10 +5,10 @@ namespace Tizen.TV.FLUX.Component
     public partial class Component
     {
         /// <summary>
-        /// Each key event that reaches the component (its KeyEvent handler); true consumes it. By
-        /// default the key goes to <see cref="OnKey"/>; a component that overrides this handles the
-        /// whole event itself.
+        /// A component's own handling of each key event that reaches it (its KeyEvent); true
+        /// consumes the key. A key it leaves goes on to <see cref="OnKey"/> (Return raising
+        /// Execute). By default a component handles none itself.
         /// </summary>
-        protected virtual bool OnKeyEvent(object sender, View.KeyEventArgs e) => OnKey(e.Key);
+        protected virtual bool OnKeyEvent(object sender, View.KeyEventArgs e) => false;
     }
 }

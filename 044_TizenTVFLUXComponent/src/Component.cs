@@ -364,7 +364,7 @@ namespace Tizen.TV.FLUX.Component
 
         void OnComponentFocusLost(object sender, EventArgs e) => OnFocusLost();
 
-        bool OnComponentKeyEvent(object sender, KeyEventArgs e) => OnKeyEvent(sender, e);
+        bool OnComponentKeyEvent(object sender, KeyEventArgs e) => OnKeyEvent(sender, e) || OnKey(e.Key);
 
         void OnComponentDirectionChanged(object sender, DirectionChangedEventArgs e) => UIDirectionChanged(sender, e);
 

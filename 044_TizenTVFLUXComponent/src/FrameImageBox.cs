@@ -56,6 +56,10 @@ namespace Tizen.TV.FLUX.Component
             Cancel,
             Discard,
             StopFinal,
+
+            // Names the voice assistant setup app (073) uses: stop where it is.
+            GO_TO_CURRENT_FRAME_INDEX = Cancel,
+            StopAnimation = Cancel,
         }
 
         public void Stop() => IsPlaying = false;

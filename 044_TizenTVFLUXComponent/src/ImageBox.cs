@@ -18,6 +18,10 @@ namespace Tizen.TV.FLUX.Component
             FitKeepRatio,
             Fit = FitKeepRatio,
             STRETCH_XY = FitXY,
+            // Names the ambient walkthrough (152) uses.
+            INSIDE = FitKeepRatio,
+            Cover = CenterCrop,
+            AutoCenter = Center,
         }
 
         public enum LoadingStatusTypes
@@ -33,6 +37,8 @@ namespace Tizen.TV.FLUX.Component
             ERROR = Failed,
             UNKNOWN,
             LOAD_FINISHED,
+            // The name the ambient walkthrough (152) uses for a loaded image.
+            Finished = Ready,
         }
 
         readonly ImageView image = new ImageView

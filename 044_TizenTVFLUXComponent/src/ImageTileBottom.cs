@@ -21,6 +21,8 @@ namespace Tizen.TV.FLUX.Component
             column.LayoutParam.ItemGap = 2;
             textTile.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             (textTile.GetElement("MainText") as TextBox).HorizontalAlign = HorizontalAlignment.Center;
+            // The text tile is a part of this tile, which takes the focus itself.
+            textTile.Focusable = false;
             column.Add(imageArea);
             column.Add(textTile);
             Add(column);

@@ -7,7 +7,8 @@ namespace Tizen.TV.FLUX.Component
     /// What FLUX text input fields share: a plate ("UIPlate") holding the input box ("InputBox",
     /// also named "InputText"), whose text, hint, input method and limits the field hands on.
     /// Keys that reach the field while it has the focus type into the box. The on-screen keyboard
-    /// (input panel) is the host's: showing or hiding it only raises InputPanelVisibilityChanged.
+    /// (input panel) is the host's: showing or hiding it raises InputPanelVisibilityChanged, and
+    /// while it is open Return is its Done key (InputPanelKey).
     /// </summary>
     public partial class InputFieldBase : Component
     {
@@ -34,7 +35,7 @@ namespace Tizen.TV.FLUX.Component
 
         public event EventHandler<int> MaxLengthReached;
 
-        /// <summary>A key pressed on the on-screen keyboard: its name (the host keyboard sends none).</summary>
+        /// <summary>A key pressed on the on-screen keyboard: its name (the host keyboard's Done is Return while it is open).</summary>
         public event EventHandler<string> InputPanelKey;
 
         /// <summary>A command the on-screen keyboard sent.</summary>
@@ -123,6 +124,12 @@ namespace Tizen.TV.FLUX.Component
         {
             if (box.Type(key))
             {
+                return true;
+            }
+            // While the on-screen keyboard is open, Return (Select, KP_Enter) is its Done key.
+            if (panelShown && key.State == Key.StateType.Down && (key.KeyPressedName == "Return" || key.KeyPressedName == "Select" || key.KeyPressedName == "KP_Enter"))
+            {
+                InputPanelKey?.Invoke(this, key.KeyPressedName);
                 return true;
             }
             return base.OnKey(key);

@@ -25,7 +25,18 @@ namespace Tizen.TV.FLUX.Component
             LayoutType = layoutType;
         }
 
-        public LayoutTypes LayoutType { get; set; }
+        LayoutTypes layoutType;
+
+        /// <summary>How the layout places its children; a type set through LayoutParam.type wins until this is set again.</summary>
+        public LayoutTypes LayoutType
+        {
+            get => LayoutParam.type ?? layoutType;
+            set
+            {
+                layoutType = value;
+                LayoutParam.type = null;
+            }
+        }
 
         public LayoutTypes Type
         {

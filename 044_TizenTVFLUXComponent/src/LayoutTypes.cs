@@ -68,5 +68,11 @@ namespace Tizen.TV.FLUX.Component
         Linear_Horizontal = Horizontal,
         Linear_Vertical = Vertical,
         Horizon = Horizontal,
+        // Names the ambient walkthrough (152) uses.
+        FIT_CHILD_VERTICAL = Vertical,
+        FIT_CHILD_HORIZONTAL = Horizontal,
+        COLLAGE_RELATIVE = Absolute,
+        // Name the visual controller (212) uses: children on top of each other.
+        OVERLAY = Frame,
     }
 }

@@ -79,6 +79,7 @@ namespace Tizen.TV.FLUX.Component
         Bridge bridge;
         int focusGroup;
         int focusItem;
+        bool focusAnnounced;
         float scroll;
         (int group, int from, int to) editableRange = (0, 0, int.MaxValue);
 
@@ -161,6 +162,7 @@ namespace Tizen.TV.FLUX.Component
             bridge = newBridge;
             bridge.ItemEvent += OnBridgeItemEvent;
             focusGroup = 0;
+            focusAnnounced = false;
             focusItem = 0;
             SyncViews();
         }
@@ -255,6 +257,17 @@ namespace Tizen.TV.FLUX.Component
 
         public override bool OnKey(Key key)
         {
+            // An arrow moves the focus along the items before anyone else sees the key, so the
+            // app's handlers on the list may keep every key in it; at an end the key goes on.
+            if (key.State == Key.StateType.Down && ArrowDirection(key.KeyPressedName) is View.FocusDirection direction)
+            {
+                var current = FocusManager.Instance.GetCurrentFocusView();
+                if (current != this && IsInside(current) && GetNextFocusableFluxView(current, direction) is View next)
+                {
+                    FocusManager.Instance.SetCurrentFocusView(next);
+                    return true;
+                }
+            }
             if (key.KeyPressedName == "Return" && IsInside(FocusManager.Instance.GetCurrentFocusView()))
             {
                 if (key.State == Key.StateType.Down)
@@ -268,6 +281,18 @@ namespace Tizen.TV.FLUX.Component
                 return true;
             }
             return false;
+        }
+
+        static View.FocusDirection? ArrowDirection(string keyName)
+        {
+            switch (keyName)
+            {
+                case "Left": return View.FocusDirection.Left;
+                case "Right": return View.FocusDirection.Right;
+                case "Up": return View.FocusDirection.Up;
+                case "Down": return View.FocusDirection.Down;
+                default: return null;
+            }
         }
 
         protected virtual void OnItemClicked(int groupIndex, int itemIndex, Component itemView)
@@ -365,12 +390,15 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Makes (g, i) the focused item and raises FocusChange when it changed.</summary>
         void MoveFocusIndex(int groupIndex, int itemIndex)
         {
-            if (groupIndex == focusGroup && itemIndex == focusItem)
+            // The first item to take the focus after the bridge is set counts as a change from
+            // none (-1, -1), so listeners learn the focused item even when it is the first one.
+            if (groupIndex == focusGroup && itemIndex == focusItem && focusAnnounced)
             {
                 ScrollIntoView(GetLoadedItemView(groupIndex, itemIndex));
                 return;
             }
-            int previousGroup = focusGroup, previousItem = focusItem;
+            int previousGroup = focusAnnounced ? focusGroup : -1, previousItem = focusAnnounced ? focusItem : -1;
+            focusAnnounced = true;
             var previousView = GetLoadedItemView(previousGroup, previousItem);
             focusGroup = groupIndex;
             focusItem = itemIndex;

@@ -86,6 +86,7 @@ namespace Tizen.TV.FLUX.Component
             RegisterElement("Custom", customArea);
             RegisterElement("ButtonArea", buttonArea);
             AddedToWindow += OnPopupAddedToWindow;
+            RemovedFromWindow += (sender, e) => shownOnWindow = false;
         }
 
         public event EventHandler<ButtonEventArgs> ButtonEvent;
@@ -159,6 +160,12 @@ namespace Tizen.TV.FLUX.Component
                 if (focusedButtonIndex >= buttons.Count)
                 {
                     focusedButtonIndex = Math.Max(0, buttons.Count - 1);
+                }
+                // A popup on the window that gets its buttons only now takes the focus, as it
+                // does when it comes on the window with them.
+                if (shownOnWindow && buttons.Count > 0 && !HasFocusInside())
+                {
+                    TakeFocus();
                 }
             }
         }
@@ -292,8 +299,12 @@ namespace Tizen.TV.FLUX.Component
             return target != null && FocusManager.Instance.SetCurrentFocusView(target);
         }
 
+        /// <summary>Whether the popup is on the window (buttons given after it came there take the focus, see ButtonCount).</summary>
+        bool shownOnWindow;
+
         void OnPopupAddedToWindow(object sender, EventArgs e)
         {
+            shownOnWindow = true;
             if (!HasFocusInside() && (buttons.Count > 0 || Focusable))
             {
                 TakeFocus();

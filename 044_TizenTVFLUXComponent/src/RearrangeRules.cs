@@ -26,5 +26,10 @@ namespace Tizen.TV.FLUX.Component
         // Names the voice assistant setup app (073) uses.
         Forward = Vertical,
         Align = Off,
+        // Names the ambient walkthrough (152) uses.
+        SAME_WITH_ITEM = Off,
+        SAME_WITH_LARGEST = Off,
+        // Name the visual controller (212) uses: children kept left to right in every language.
+        LTR = Off,
     }
 }

@@ -56,5 +56,13 @@ namespace Tizen.TV.FLUX.Component
         ShrinkToMinimum = FitToChildren,
         ShrinkToMaximum = FitToChildren,
         SizeFixedOffsetFromParent = FillToParent,
+        // Names the ambient walkthrough (152) uses.
+        USE_UNIT_SIZE = Fixed,
+        DEPEND_ON_SELF = Fixed,
+        SAME_AS_OPPOSIDE = Fixed,
+        FIT_CHILD = FitToChildren,
+        FillToParentFixed = FillToParent,
+        // Name the visual controller (212) uses: the virtual screen keeps its own size.
+        ExceptFrame = Fixed,
     }
 }

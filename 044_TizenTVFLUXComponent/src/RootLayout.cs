@@ -24,6 +24,7 @@ namespace Tizen.TV.FLUX.Component
         {
             FitWindow();
             base.UpdateLayout();
+            OnUpdateLayoutFinished();
         }
 
         void FitWindow()

@@ -12,7 +12,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Moves the bar to <paramref name="value"/>, kept between MinValue and MaxValue.</summary>
         public void SetCurrentValue(float value)
         {
-            CurrentValue = global::System.Math.Clamp(value, MinValue, global::System.Math.Max(MinValue, MaxValue));
+            CurrentValue = (uint)global::System.Math.Clamp(value, MinValue, global::System.Math.Max(MinValue, MaxValue));
         }
     }
 }

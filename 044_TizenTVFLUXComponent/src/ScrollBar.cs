@@ -11,11 +11,11 @@ namespace Tizen.TV.FLUX.Component
         {
         }
 
-        public float MinValue { get; set; }
+        public uint MinValue { get; set; }
 
-        public float MaxValue { get; set; } = 100;
+        public uint MaxValue { get; set; } = 100;
 
-        public float CurrentValue { get; set; }
+        public uint CurrentValue { get; set; }
 
         public float ScrollPosition { get; set; }
 

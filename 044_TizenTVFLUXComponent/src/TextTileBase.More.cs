@@ -18,7 +18,11 @@ namespace Tizen.TV.FLUX.Component
 
         string mainImageResourceURL;
 
-        /// <summary>The size of the component area (the "ComponentArea" element, where the preset has one), in units.</summary>
+        /// <summary>
+        /// The size of the component area (the "ComponentArea" element), in units. Presets leave
+        /// the area out until it is sized: the first size makes it, a layout at its place in the
+        /// tile (after the main info), where the app puts its own views.
+        /// </summary>
         public UnitSize ComponentAreaUnitSize
         {
             get => GetElement("ComponentArea")?.UnitSize ?? componentAreaUnitSize;
@@ -26,6 +30,20 @@ namespace Tizen.TV.FLUX.Component
             {
                 componentAreaUnitSize = value;
                 var area = GetElement("ComponentArea");
+                if (area == null && value != null)
+                {
+                    area = new Layout(LayoutTypes.Frame) { Name = "ComponentArea" };
+                    if (preset != null)
+                    {
+                        preset.AddToElementTree("1-2-4", area, "ComponentArea");
+                        preset.AddToParent(area);
+                    }
+                    else
+                    {
+                        Add(area);
+                        RegisterElement("ComponentArea", area);
+                    }
+                }
                 if (area != null && value != null)
                 {
                     area.UnitSize = value;

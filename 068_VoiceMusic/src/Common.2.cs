@@ -114,7 +114,8 @@ namespace VoiceMusic
     public enum AppLaunchMode
     {
         Foreground,
-        Background
+        Background,
+        DeepLink
     }
 
     public enum AppStatus

@@ -9,7 +9,7 @@ using NativePackageManager = Tizen.Applications.PackageManager;
 
 namespace VoiceMusic
 {
-    public class Dbg
+    public partial class Dbg
     {
         public const string APP_TAG = "VOICEMUSIC";
         /// <summary>

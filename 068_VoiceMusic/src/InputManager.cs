@@ -7,7 +7,7 @@ namespace VoiceMusic
     /// <summary>
     /// Class IManager for processing events from Bixby, Remote keys
     /// </summary>
-    class InputManager : IInputManager
+    partial class InputManager : IInputManager
     {
         /// <summary>
         /// Key event object

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 
 namespace VoiceMusic
 {
+#if LOCALNLG_OWN_RESPONSE_IDS
+    // Left out of the build: ResponseIdEnum stands in Common.2.cs (the fuller list, the one
+    // BixbyClient hands to RequestNlg); its None is this copy's Unknown.
     /// <summary>
     /// Ids of the spoken replies. Unknown and OK are never spoken: RequestNlg returns early for
     /// both, so they need no entry in the phrase table.
@@ -20,6 +23,7 @@ namespace VoiceMusic
         EnjoyAmbAfterLoginSpotify,
         ProposeLoginBecause1MinContent,
     }
+#endif
 
     /// <summary>
     /// Local store of short spoken replies, keyed first by response id and then by language code,
@@ -429,7 +433,7 @@ namespace VoiceMusic
         public static void RequestNlg(ResponseIdEnum responseId)
         {
             // These ids mean there is nothing to say, so no text is looked up or spoken.
-            if (responseId == ResponseIdEnum.Unknown || responseId == ResponseIdEnum.OK)
+            if (responseId == ResponseIdEnum.None || responseId == ResponseIdEnum.OK)
             {
                 Tizen.Log.Info("VOICEMUSIC", $"This Nlg not need to be shown, ignored");
                 return;

@@ -728,7 +728,7 @@ namespace VoiceMusic
             Log.Info("VOICEMUSIC", "Dbg.AovPreloading:" + Dbg.AovPreloading.ToString() + "  TvModeEnum:" + TvModeManager.GetTvModeEnum().ToString() + "  " + eventArgs?.ToString());
             // On Load in a preloading mode, the default CP's web app is preloaded if that CP
             // supports it. The app then stays alive even with no source.
-            if (eventArgs.Operation == PreloadAppEventArgs.OperationE.Load)
+            if (eventArgs.Operation == PreloadAppEventArgs.OperationE.Preload)
             {
                 bool bNeedPreloading = false;
 

@@ -209,7 +209,7 @@ namespace VoiceMusic
 				Log.Info("VOICEMUSIC", "");
 				// Reading Metadata inside the try means a failing getter is logged and listeners
 				// are not called.
-				Metadata metadata = ea.Metadata;
+				MediaControlMetadata metadata = ea.Metadata;
 				if (MetadataUpdated != null)
 				{
 					MetadataUpdated(sender, ea);

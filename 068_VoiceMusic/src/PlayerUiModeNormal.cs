@@ -662,11 +662,11 @@ namespace VoiceMusic
             // States other than playing or paused leave the icon path empty, so no play or pause
             // mark is shown.
             string playMark = "";
-            if (m_playerUiArg.PlayerState == MusicConst.PLAYER_STATE_PLAYING)
+            if (m_playerUiArg.PlayerState == PlayerUiArg.PlayerStates.PLAYING)
             {
                 playMark = UIUtils.getResourceFullPath("/icon_music_play.png");
             }
-            else if (m_playerUiArg.PlayerState == MusicConst.PLAYER_STATE_PAUSED)
+            else if (m_playerUiArg.PlayerState == PlayerUiArg.PlayerStates.PAUSED)
             {
                 playMark = UIUtils.getResourceFullPath("/icon_music_pause.png");
             }
@@ -681,7 +681,7 @@ namespace VoiceMusic
 
         private void updateEqualizerIcon()
         {
-            if (m_playerUiArg.PlayerState == MusicConst.PLAYER_STATE_PLAYING)
+            if (m_playerUiArg.PlayerState == PlayerUiArg.PlayerStates.PLAYING)
             {
                 m_equalizerImage.Play();
             }
@@ -766,7 +766,7 @@ namespace VoiceMusic
                 Log.Debug("IsNoMediaUi");
                 newTtsContent += TextResources.Resources.TV_SID_PLAY_MUSIC_YOUR_MOBILE_DEVICE;
             }
-            else if (m_playerUiArg.PlayerState == MusicConst.PLAYER_STATE_PAUSED)
+            else if (m_playerUiArg.PlayerState == PlayerUiArg.PlayerStates.PAUSED)
             {
                 Log.Debug(".PAUSED");
                 newTtsContent += TextResources.Resources.TV_SID_OOBE_PAUSED;

@@ -5,6 +5,9 @@ using Tizen.TV.Application.Window;
 using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.TV.NUI;
+// Tizen.TV.NUI names its own TVKeyGrabModes and TVWindow; this file grabs keys the FLUX way.
+using TVKeyGrabModes = Tizen.TV.FLUX.TVKeyGrabModes;
+using TVWindow = Tizen.TV.FLUX.TVWindow;
 
 
 namespace VoiceMusic

@@ -7,6 +7,9 @@ using Tizen.NUI.GraphicsSystem;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI;
+// Tizen.TV.NUI names its own TVKeyGrabModes and TVWindow; this file grabs keys the FLUX way.
+using TVKeyGrabModes = Tizen.TV.FLUX.TVKeyGrabModes;
+using TVWindow = Tizen.TV.FLUX.TVWindow;
 
 using VoiceAssistantMusicTextResources.TextResources;
 

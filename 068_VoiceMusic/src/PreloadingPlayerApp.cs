@@ -13,7 +13,7 @@ namespace VoiceMusic {
         public static bool IsSupportedPreloading(CPId cpId) {
             CpInfo defaultCp = CpInfoMap.GetDefaultCp();
             // True only when cpId is the default provider and that provider is marked Preload.
-            if (defaultCp.GetCpId() == cpId && defaultCp.GetPreloading() == CpInfo.PreloadingEnum.Preload) {
+            if (defaultCp.GetCpId() == cpId && defaultCp.GetPreloading() == CpInfo.PreloadingEnum.Supported) {
                 return true;
             }
             return false;

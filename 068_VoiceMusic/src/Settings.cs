@@ -9,7 +9,7 @@ using Tizen.TV.Application;
 
 namespace VoiceMusic
 {
-    class Settings
+    partial class Settings
     {
         public const string DEBUG_TAG_NAME = "VOICEMUSIC";
         public const string OwnPackageId = "com.quavilor.tv.voiceassistant-music";

@@ -1,6 +1,5 @@
 using System;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
 using Tizen.TV.System;
 using Tizen.System;
 using Newtonsoft.Json;
@@ -174,14 +173,14 @@ namespace VoiceMusic
                     m_searchRequest.SetPendingAction(() => {
                         Log.Info(Settings.tag, "Pending action");
                         RequestNlg(NLGType.OK);
-                        _AppManager.LaunchWebApp(m_musicEventArgs, IAppManager.AppLaunchMode.Background);
+                        _AppManager.LaunchWebApp(m_musicEventArgs, AppLaunchMode.Background);
                     });
                 }
                 else
                 {
                     Log.Info(Settings.tag);
                     RequestNlg(NLGType.OK);
-                    _AppManager.LaunchWebApp(m_musicEventArgs, IAppManager.AppLaunchMode.Background);
+                    _AppManager.LaunchWebApp(m_musicEventArgs, AppLaunchMode.Background);
                 }
             }
             else
@@ -225,7 +224,7 @@ namespace VoiceMusic
                             m_searchRequest.SetPendingAction(() => {
                                 Log.Info(Settings.tag, "Pending action");
                                 RequestNlg(NLGType.OK);
-                                _AppManager.LaunchWebApp(musicEa, IAppManager.AppLaunchMode.Background);
+                                _AppManager.LaunchWebApp(musicEa, AppLaunchMode.Background);
                                 // Stored only when the queued action runs, not when it is queued.
                                 m_musicEventArgs = musicEa;
                             });
@@ -234,7 +233,7 @@ namespace VoiceMusic
                         {
                             Log.Info(Settings.tag);
                             RequestNlg(NLGType.OK);
-                            _AppManager.LaunchWebApp(musicEa, IAppManager.AppLaunchMode.Background);
+                            _AppManager.LaunchWebApp(musicEa, AppLaunchMode.Background);
                         }
                     }
                     else
@@ -260,7 +259,7 @@ namespace VoiceMusic
                 m_bNeedStopPlayer = false;
                 if (_AppManager.IsAppInstalled(GetCpId())) {
                     RequestNlg(NLGType.OK);
-                    _AppManager.LaunchWebApp(musicEa, IAppManager.AppLaunchMode.Foreground);
+                    _AppManager.LaunchWebApp(musicEa, AppLaunchMode.Foreground);
                 }
                 else
                 {

@@ -63,7 +63,7 @@ namespace VoiceMusic
                             // The default provider is read again here rather than using the cached
                             // m_cpInfo, so the preload follows the current default.
                             CpInfo cpInfoDef = CpInfoMap.GetDefaultCp();
-                            if(cpInfoDef.GetPreloading() == CpInfo.PreloadingEnum.Required)
+                            if(cpInfoDef.GetPreloading() == CpInfo.PreloadingEnum.Supported)
                             {
                                 WebApps.PreloadWebAppIfNotLoaded(cpInfoDef.GetAppId());
                             }

@@ -6,7 +6,7 @@ namespace VoiceMusic
 	/// Event data passed between player, interface and services; one instance carries both the
 	/// request type and the current media metadata.
 	/// </summary>
-	public class UIEventArgs : System.EventArgs 
+	public partial class UIEventArgs : System.EventArgs 
 	{
 		public bool NoMediaUI = false;				// True if request must be processed with no UI (in background) 
 		public bool SoundWall = false;

@@ -135,7 +135,7 @@ namespace VoiceMusic
 			else
 			{
 
-			  if (ea.GuiType == GuiEventArgs.GuiTypeEnum.MiniPlayer)
+			  if (ea.GuiType == GuiEventArgs.GuiTypeEnum.Other)
 			  {
 				// Leaving for the mini player or ambient mode closes a pending exit popup so it
 				// does not remain over the new screen.

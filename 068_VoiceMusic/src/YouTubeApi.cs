@@ -8,7 +8,6 @@ using Tizen.TV.NUI.GUIBuilder;
 using Tizen.TV.NUI;
 using Newtonsoft.Json;
 
-using Interop = Tizen.TV.UIControls.Interop;
 
 using System.Web;
 

@@ -1,6 +1,5 @@
 using System;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
 using Tizen.TV.System;
 using Tizen.System;
 using Newtonsoft.Json;

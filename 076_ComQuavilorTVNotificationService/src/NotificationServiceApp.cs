@@ -121,6 +121,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 Thread.Sleep(1000);
                 time++;
             }
+            InitPushManager();
         }
 
         protected override void OnAppControlReceived(AppControlReceivedEventArgs args)

@@ -13,6 +13,8 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
     /// <summary>
     /// Enter backup code page class which inherited from <see cref="SSO2FACommon"/>
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.e2FABackUpPage, ModuleLauncher.SSO2FA, PageTemplateType.StackUp1_2)]
     internal class SSO2FABackCode : SSO2FACommon
     {
         private readonly SSOButtonText smsButton;

@@ -10,6 +10,8 @@ using TextResources = MyAccountTextResources.MyAccountTextResources;
 
 namespace com.quavilor.tv.CSAccount.SSO2FA
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.e2FADevicePage, ModuleLauncher.SSO2FA, PageTemplateType.StackUp1_2)]
     internal class SSO2FADevice : SSO2FACommon
     {
         private readonly SSOButtonText backCodeButton;
@@ -21,7 +23,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             SSOLogger.Start();
             method = MethodOf2FA.Device;
             smsButton = ButtonFor2FAMethod(MethodOf2FA.SMS);
-            backCodeButton = ButtonFor2FAMethod(MethodOf2FA.BackupPhone);
+            backCodeButton = ButtonFor2FAMethod(MethodOf2FA.BackupCode);
 
             smsButton.FocusAction = o =>
             {

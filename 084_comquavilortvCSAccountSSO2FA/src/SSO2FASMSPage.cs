@@ -10,6 +10,8 @@ using Tizen.TV.FLUX.Component;
 
 namespace com.quavilor.tv.CSAccount.SSO2FA
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.e2FASMSPage, ModuleLauncher.SSO2FA, PageTemplateType.StackUp1_2)]
     internal class SSO2FASMSPage : SSO2FACommon
     {
         private bool isMultiPhoneNumbers;
@@ -50,7 +52,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
                  BaseView.TtsReader(MyAccountTextResources.MyAccountTextResources.Resources.COM_SID_POPUP_WIDGET_SHOW_GUIDE + ", " + phonenumber + ", " + String.Format(MyAccountTextResources.MyAccountTextResources.Resources.COM_IDS_CATEGORY_CALENDAR_BUTTON, (index + 1).ToString()))
             );
 
-            backCodeButton = ButtonFor2FAMethod(MethodOf2FA.PASSWORD);
+            backCodeButton = ButtonFor2FAMethod(MethodOf2FA.BackupCode);
             deviceButton = ButtonFor2FAMethod(MethodOf2FA.PUSH);
             
             // The send button carries a DisableTime of 60 and a NewBtnText for the resend label.

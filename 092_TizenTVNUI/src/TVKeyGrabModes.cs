@@ -9,5 +9,14 @@ namespace Tizen.TV.NUI
     {
         /// <summary>Only this window gets the key.</summary>
         GRAB_EXCLUSIVE = 0x1,
+
+        /// <summary>The window gets the key ahead of the other grabbers.</summary>
+        TopAndGet = 0x2,
+
+        /// <summary>The key is shared with the other grabbers.</summary>
+        SharedExclusive = 0x4,
+
+        /// <summary>The grab overrides an earlier exclusive grab.</summary>
+        OverridePreGrab = 0x8,
     }
 }

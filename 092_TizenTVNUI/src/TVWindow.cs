@@ -50,5 +50,15 @@ namespace Tizen.TV.NUI
             }
             return Interop.KeyRouter.UnSetKeyList(window.GetNativeWindowHandler());
         }
+
+        /// <summary>Lets every remote key pass the window by (to the windows under it); false when the router refuses.</summary>
+        public static bool IgnoreKeyEvent(Window window)
+        {
+            if (window == null || !EnsureRouter())
+            {
+                return false;
+            }
+            return Interop.KeyRouter.RegisterIgnoreAllKey(window.GetNativeWindowHandler());
+        }
     }
 }

@@ -8,5 +8,11 @@ namespace Tizen.TV.NUI
     {
         Ltr,
         Rtl,
+
+        // The names the TV's list view (190) and the shortcut overlay (176) use.
+        LTR = Ltr,
+        RTL = Rtl,
+        LEFT_TO_RIGHT = Ltr,
+        RIGHT_TO_LEFT = Rtl,
     }
 }

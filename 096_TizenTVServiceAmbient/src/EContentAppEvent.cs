@@ -12,5 +12,13 @@ namespace Tizen.TV.Service.Ambient
         E_EVENT_INTENSITY_CHANGED = 4,
         E_EVENT_REQUEST_MUSIC_PLAY = 5,
         E_EVENT_REQUEST_MUSIC_STOP = 6,
+
+        // The names the three app bases give the background music starting and ending.
+        E_EVENT_MUSIC_PLAY = E_EVENT_BG_MUSIC_START,
+        E_EVENT_MUSIC_STOP = E_EVENT_BG_MUSIC_END,
+        E_EVENT_MUSIC_STATUS_PLAYED = E_EVENT_BG_MUSIC_START,
+        E_EVENT_MUSIC_STATUS_STOPPED = E_EVENT_BG_MUSIC_END,
+        E_EVENT_MUSIC_WILL_PLAY = E_EVENT_BG_MUSIC_START,
+        E_EVENT_MUSIC_WILL_STOP = E_EVENT_BG_MUSIC_END,
     }
 }

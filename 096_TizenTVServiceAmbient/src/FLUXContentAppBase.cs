@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.Ambient
         public FLUXContentAppBase(NUIApplication.WindowMode windowMode = NUIApplication.WindowMode.Transparent, bool isPlayMusic = false) : base(windowMode)
         {
             baseControl = new ContentAppBaseControl();
-            baseControl.UIContext = System.Threading.SynchronizationContext.Current;
+            baseControl.UIContext = global::System.Threading.SynchronizationContext.Current;
         }
 
         public override void Run(string[] args)
@@ -195,7 +195,7 @@ namespace Tizen.TV.Service.Ambient
             string Value = string.Empty;
             // Metadata may be null, in which case the null-conditional and "?? false" skip all
             // rotation setup. "true" and "rotation_all" give the same behaviour.
-            if (Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation", out Value) ?? false)
+            if (Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation", out Value) ?? false)
             {
                 SerialLog.E("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation : " + Value);
                 if (Value == "true" || Value == "rotation_all")
@@ -229,7 +229,7 @@ namespace Tizen.TV.Service.Ambient
 
             // Value is reused from the rotation lookup; TryGetValue overwrites it, and the hint is
             // added only when this second key equals "true".
-            if ((Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out Value) ?? false)
+            if ((Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out Value) ?? false)
                 && Value == "true")
             {
                 SerialLog.E("Add window hint : wm.screencontroller.rotation.effect , dim");
@@ -322,7 +322,7 @@ namespace Tizen.TV.Service.Ambient
                     try
                     {
                         HWLog.H("[HW][TOMATO][ContentAppBase] Start Launch Timer");
-                        string appInfo = Application.Current.ApplicationInfo.ApplicationId;
+                        string appInfo = Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId;
                         baseControl.StartLaunchTimer(appInfo);
                     }
                     catch (Exception ex)
@@ -460,7 +460,7 @@ namespace Tizen.TV.Service.Ambient
         [Obsolete("This method is obsolete. Please do NOT use it.", false)]
         protected string GetAppConfigPath()
         {
-            string path = "/home/owner/share/AmbientConfigs/" + Application.Current.ApplicationInfo.ApplicationId + "/Configfile.json";
+            string path = "/home/owner/share/AmbientConfigs/" + Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId + "/Configfile.json";
             Console.WriteLine(" Config Path : " + path);
             HWLog.H("[HW][TOMATO][ContentAppBase] GetAppConfigPath ");
             return path;

@@ -197,7 +197,7 @@ namespace Tizen.TV.Service.Ambient
 
             // A missing Metadata dictionary or a missing key both read as false, so neither
             // rotation mode is set up. metadataValue is reused by the second lookup below.
-            if (Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation", out metadataValue) ?? false)
+            if (Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation", out metadataValue) ?? false)
             {
                 // Support 360 degree
                 if (metadataValue == "true"
@@ -222,7 +222,7 @@ namespace Tizen.TV.Service.Ambient
             }
 
             // Check metadata : need_ambient_rotation_effect
-            if (Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out metadataValue) ?? false)
+            if (Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out metadataValue) ?? false)
             {
                 if (metadataValue == "true")
                 {
@@ -320,7 +320,7 @@ namespace Tizen.TV.Service.Ambient
             // Notify launch event to service extension (launch timer closing)
             try
             {
-                string appId = Application.Current.ApplicationInfo.ApplicationId;
+                string appId = Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId;
                 baseControl.StartLaunchTimer(appId);
             }
             catch (Exception ex)
@@ -475,7 +475,7 @@ namespace Tizen.TV.Service.Ambient
         [Obsolete("This method is obsolete. Please do NOT use it.")]
         protected string GetAppConfigPath()
         {
-            string appId = Application.Current.ApplicationInfo.ApplicationId;
+            string appId = Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId;
             string config_path = "/home/owner/share/AmbientConfigs/" + appId + "/Configfile.json";
 
             Console.WriteLine(" Config Path : " + config_path);

@@ -79,7 +79,7 @@ namespace Tizen.TV.Service.MyContents
             response_data["user_response"]["responseSID"] = response;
 
             MCLogger.E("Mycontent Music response: " + response_data.ToString());
-            return response_data.ToString();
+            return response_data.ToJson();
         }
 
         /// <summary>
@@ -266,8 +266,8 @@ namespace Tizen.TV.Service.MyContents
             response_data["result_code"] = "SUCCESS";
             MCLogger.E("Mycontent TrackNext response: " + response_data.ToString());
 
-            e.Response = response_data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToString());
+            e.Response = response_data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToJson());
         }
 
         static void TrackPrevious(object sender, ActionRequestEventArgs e)
@@ -280,8 +280,8 @@ namespace Tizen.TV.Service.MyContents
             response_data["result_code"] = "SUCCESS";
             MCLogger.E("Mycontent TrackPrevious response: " + response_data.ToString());
 
-            e.Response = response_data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToString());
+            e.Response = response_data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToJson());
         }
 
         static void Restart(object sender, ActionRequestEventArgs e)
@@ -294,8 +294,8 @@ namespace Tizen.TV.Service.MyContents
             response_data["result_code"] = "SUCCESS";
             MCLogger.E("Mycontent Restart response: " + response_data.ToString());
 
-            e.Response = response_data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToString());
+            e.Response = response_data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToJson());
         }
 
         /// <summary>
@@ -327,8 +327,8 @@ namespace Tizen.TV.Service.MyContents
                 response_data["result_code"] = "SUCCESS";
                 MCLogger.E("Mycontent changeUSB response: " + response_data.ToString());
 
-                e.Response = response_data.ToString();
-                sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToString());
+                e.Response = response_data.ToJson();
+                sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToJson());
             }
         }
 
@@ -346,8 +346,8 @@ namespace Tizen.TV.Service.MyContents
             response_data["result_code"] = "SUCCESS";
             MCLogger.E("Mycontent changeUSB response: " + response_data.ToString());
 
-            e.Response = response_data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToString());
+            e.Response = response_data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, response_data.ToJson());
         }
 
         /// <summary>

@@ -586,8 +586,9 @@ namespace Tizen.TV.Service.MyContents
             eItemPlaylist,
             eItemEmpty,
             eItemTypeMax,
-            // The last kind of media item (video to document); other code names it so.
-            eItemDst = eItemWps,
+            // The last kind of listed item (video to folder; the upper folder is handled apart);
+            // other code names it so.
+            eItemDst = eItemFolder,
         } ;
 
         /// <summary>

@@ -166,13 +166,13 @@ namespace Tizen.TV.Service.MyContents
                     // normal branch below. A non-numeric value makes int.Parse throw, and the
                     // outer catch then drops the whole event. InvariantCulture keeps the parse
                     // independent of the TV's locale.
-                    if (eventData["RequestCode"] != null && "" != (eventData["RequestCode"]).ToString())
+                    if ((eventData.ContainsKey("RequestCode") && eventData["RequestCode"] != null) && "" != (eventData["RequestCode"]).ToString())
                         eventCode = int.Parse((eventData["RequestCode"]).ToString(), CultureInfo.InvariantCulture);
                     MCLogger.E(string.Format("onContentDataReady dataReady eventCode: [{0}]", eventCode));
 
                     // bool.Parse accepts only "True" or "False" in any letter case. Any other text
                     // throws and ends handling of this event in the outer catch.
-                    if (eventData["PartialEvent"] != null && "" != (eventData["PartialEvent"]).ToString())
+                    if ((eventData.ContainsKey("PartialEvent") && eventData["PartialEvent"] != null) && "" != (eventData["PartialEvent"]).ToString())
                         partialEvent = bool.Parse((eventData["PartialEvent"]).ToString());
                     MCLogger.E(string.Format("onContentDataReady dataReady partialEvent: [{0}]", partialEvent));
 

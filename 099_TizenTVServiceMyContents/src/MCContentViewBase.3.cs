@@ -561,7 +561,7 @@ namespace Tizen.TV.Service.MyContents
                         MCLogger.E(string.Format("app list infor exist? :[{0}]", listExist));
                         if (listExist)
                         {
-                            if (infoData["list"] != null)
+                            if ((infoData.ContainsKey("list") && infoData["list"] != null))
                             {
                                 MCLogger.E(string.Format("in dangbei store  appdate count : {0}", infoData["list"].Count));
 

@@ -193,7 +193,7 @@ namespace Tizen.TV.Service.MyContents
             jd["folder_id_count"] = id_count.ToString();
             // The lists are stored as JSON text inside the outer object, not as nested arrays. The
             // counts are stored as strings.
-            jd["folder_id_list"] = id_list.ToString();
+            jd["folder_id_list"] = id_list.ToJson();
 
             string[] folder_path = MCGlobal.GetInstance().GetFolderPathArray();
             int path_count = MCGlobal.GetInstance().GetPathStackDepth();
@@ -206,12 +206,12 @@ namespace Tizen.TV.Service.MyContents
             }
 
             jd["folder_name_count"] = path_count.ToString();
-            jd["folder_name_list"] = path_list.ToString();
+            jd["folder_name_list"] = path_list.ToJson();
 
             jd["is_smartview"] = MCCommonFunction.IsSmartViewDevice(MCLaunchParamters.GetInstance().DeviceType);
             // The folder stacks and smart view flag are saved to vconf before any player is
             // launched.
-            Tizen.TV.System.Vconf.SetString(MCCommonDefine.DB_MEMORY_LAST_INFO, jd.ToString());
+            Tizen.TV.System.Vconf.SetString(MCCommonDefine.DB_MEMORY_LAST_INFO, jd.ToJson());
 
             JsonData extraKpiLogInfo = new JsonData();
             extraKpiLogInfo["type"] = MCGlobal.GetInstance().getItemTypeString(item.MediaItemType);

@@ -478,7 +478,7 @@ namespace Tizen.TV.Service.MyContents
             MCCommonDefine.ContentItemType ct_type = MCUtility.GetInstance().convertMediaType((int)item["MEDIA_TYPE"]);
             MCLogger.E(string.Format("item : [{0}], type: [{1}]", item, ct_type));
 
-            // For PTP, video through Dst (every media kind) is handled here. PVR inside that range gets no model, so
+            // For PTP, video through Dst (every media kind and folders) is handled here. PVR inside that range gets no model, so
             // the method returns null for it.
             if (ct_type >= MCCommonDefine.ContentItemType.eItemVideo && ct_type <= MCCommonDefine.ContentItemType.eItemDst)
             {
@@ -846,7 +846,7 @@ namespace Tizen.TV.Service.MyContents
                     // empty.
                     data.Hd = MCCommonDefine.VideoHDValue.NONE;
 
-                    if (item["HD"] != null
+                    if ((item.ContainsKey("HD") && item["HD"] != null)
                         && item["HD"].ToString() != "")
                     {
                         data.Hd = (MCCommonDefine.VideoHDValue)Int32.Parse(item["HD"].ToString(), CultureInfo.InvariantCulture);

@@ -61,7 +61,7 @@ namespace Tizen.TV.Service.MyContents
                 JsonData param = o as JsonData;
                 String requestType = "";
 
-                if (param != null && param["RequestType"] != null && param["RequestType"].ToString() != "")
+                if (param != null && (param.ContainsKey("RequestType") && param["RequestType"] != null) && param["RequestType"].ToString() != "")
                 {
                     requestType = param["RequestType"].ToString();
                     MCLogger.E(" dataReady requestType = ["+requestType+"]");

@@ -107,7 +107,7 @@ namespace Tizen.TV.Service.MyContents
             des = "{";
             // Values are not escaped, so a key or value holding '=', ';' or '}' makes the string
             // ambiguous.
-            Dictionary<string, string> jsonItemsDict = JsonMapper.ToObject<Dictionary<string, string>>(jsonObj.ToString());
+            Dictionary<string, string> jsonItemsDict = JsonMapper.ToObject<Dictionary<string, string>>(jsonObj.ToJson());
             foreach (KeyValuePair<string, string> keyValue in jsonItemsDict)
             {
                 des += keyValue.Key;

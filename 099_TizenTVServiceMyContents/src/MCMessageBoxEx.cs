@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.MyContents
                     {
                         paras.msgStyle = MCMessageBox.MessageBoxStyle.OneButton;
                         paras.title = Resources.COM_TEXT_INFORMATION_P;
-                        if (null != jsonParam && null != jsonParam["title"])
+                        if (null != jsonParam && (jsonParam.ContainsKey("title") && null != jsonParam["title"]))
                         {
                             paras.title = jsonParam["title"].ToString();
                         }
@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.MyContents
                         paras.msgStyle = MCMessageBox.MessageBoxStyle.OneButton;
                         paras.title = Resources.COM_TEXT_INFORMATION_P;
 
-                        if (null != jsonParam && null != jsonParam["title"])
+                        if (null != jsonParam && (jsonParam.ContainsKey("title") && null != jsonParam["title"]))
                         {
                             paras.title = jsonParam["title"].ToString();
                         }
@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.MyContents
                         paras.msgStyle = MCMessageBox.MessageBoxStyle.OneButton;
                         paras.title = Resources.COM_TEXT_INFORMATION_P;
 
-                        if (null != jsonParam && null != jsonParam["title"])
+                        if (null != jsonParam && (jsonParam.ContainsKey("title") && null != jsonParam["title"]))
                         {
                             paras.title = jsonParam["title"].ToString();
                         }
@@ -496,7 +496,7 @@ namespace Tizen.TV.Service.MyContents
                             // "ExitMultiSelection" after it; a missing param or delType just skips
                             // the extra triggers.
                             if (null != msgBoxEvent.param &&
-                                null != msgBoxEvent.param["delType"] &&
+                                (msgBoxEvent.param.ContainsKey("delType") && null != msgBoxEvent.param["delType"]) &&
                                 (int)msgBoxEvent.param["delType"] == 
                                 (int)MCCommonDefine.TriggerDeleteType.TRI_DEL_TYPE_LONGPRESS_DEL)
                             {
@@ -506,7 +506,7 @@ namespace Tizen.TV.Service.MyContents
                             EventMediator.Trigger("DeleteSelected");
 
                             if (null != msgBoxEvent.param && 
-                                null != msgBoxEvent.param["delType"] && 
+                                (msgBoxEvent.param.ContainsKey("delType") && null != msgBoxEvent.param["delType"]) && 
                                 (int)msgBoxEvent.param["delType"] == 
                                 (int)MCCommonDefine.TriggerDeleteType.TRI_DEL_TYPE_DEL_ALL)
                             {

@@ -297,9 +297,9 @@ namespace Tizen.TV.Service.MyContents
                         image_exts.Add(ext);
                     }
 
-                    if(!string.IsNullOrEmpty(image_exts.ToString()))
+                    if(!string.IsNullOrEmpty(image_exts.ToJson()))
                     {
-                        appControl.ExtraData.Add("media_extension_image", image_exts.ToString());
+                        appControl.ExtraData.Add("media_extension_image", image_exts.ToJson());
                     }
                 }
                 AppControl.SendLaunchRequest(appControl);

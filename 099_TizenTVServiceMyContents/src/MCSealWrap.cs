@@ -404,7 +404,7 @@ namespace Tizen.TV.Service.MyContents
 
                     MCLogger.E("get USB list device info: " + deviceInfo.ToString());
 
-                    devicesList.Add(deviceInfo.ToString());
+                    devicesList.Add(deviceInfo.ToJson());
 
                     storageItem.Dispose();
                 }
@@ -476,7 +476,7 @@ namespace Tizen.TV.Service.MyContents
 
                 // Unlike GetUSBList, an entry is added even when storageItem is null, as an empty
                 // object.
-                devicesList.Add(deviceInfo.ToString());
+                devicesList.Add(deviceInfo.ToJson());
             }
 
             string strDevices = string.Join(",", devicesList.ToArray());
@@ -802,7 +802,7 @@ namespace Tizen.TV.Service.MyContents
                 JsonData item = new JsonData();
                 item["MEDIA_TYPE"] = mediaType;
                 item["FILE_PATH"] = filePath;
-                itemList.Add(item.ToString());
+                itemList.Add(item.ToJson());
             }
 
             JsonData itemData = new JsonData();

@@ -390,7 +390,7 @@ namespace Tizen.TV.Service.MyContents
             dataStr["browser"]["device_name"] = deviceName;
             dataStr["browser"]["active"] = activeStr;
 
-            strValue = dataStr.ToString();
+            strValue = dataStr.ToJson();
             MCLogger.E("set  content_playing_info strValue: [" + strValue + "]");
 
             try{
@@ -967,7 +967,7 @@ namespace Tizen.TV.Service.MyContents
                         data["content_type"] = "C_MYPHOTOS";
                         Dictionary<string, string> dict = new Dictionary<string, string>();
                         dict.Add("deeplink",
-                                 data.ToString());
+                                 data.ToJson());
                         dict.Add("mode",
                                  "deeplink");
                         foreach (var elem in dict)
@@ -1321,7 +1321,9 @@ namespace Tizen.TV.Service.MyContents
         public async Task<string> GetHttpContentAsync(string pkgName)
         {
             MCLogger.E("get http content, pkgName : ["+pkgName+"]");
-            string getUrl = "https://down.dangbei.net/dbapinew/acheck.php?packagename=com.quavilor.dangbeimarket&vcode=114&chanel=quavilor";
+            // The store's address (scheme and host, e.g. http://127.0.0.1:8080) is the setting
+            // db/mycontents/appstore_server, so a run asks a server on this machine.
+            string getUrl = Tizen.TV.System.Vconf.GetString("db/mycontents/appstore_server") + "/dbapinew/acheck.php?packagename=com.quavilor.dangbeimarket&vcode=114&chanel=quavilor";
             
             // mtime is the current Unix time in milliseconds, computed from UTC against
             // 1970-01-01.

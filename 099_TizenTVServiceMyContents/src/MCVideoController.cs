@@ -287,9 +287,9 @@ namespace Tizen.TV.Service.MyContents
                         {
                             mediaTypeJson.Add(typeArray);
                         }
-                        if (!string.IsNullOrEmpty(mediaTypeJson.ToString()))
+                        if (!string.IsNullOrEmpty(mediaTypeJson.ToJson()))
                         {
-                            appControl.ExtraData.Add("media_extension_video", mediaTypeJson.ToString());
+                            appControl.ExtraData.Add("media_extension_video", mediaTypeJson.ToJson());
                         }
                     }
                 }

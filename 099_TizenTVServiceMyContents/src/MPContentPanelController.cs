@@ -362,7 +362,7 @@ namespace Tizen.TV.Service.MyContents
                     // Each key is read several times. If a key is missing or holds a non-string
                     // value, the indexer or the string cast can throw. The catch then logs the
                     // error and SetMetadata is skipped.
-                    if ((musicItem["title"] != null) && (
+                    if (((musicItem.ContainsKey("title") && musicItem["title"] != null)) && (
                         (string)musicItem["title"]) != "")
                     {
                         MCLogger.E("metadata title = [" + (string)musicItem["title"] + "]");
@@ -373,7 +373,7 @@ namespace Tizen.TV.Service.MyContents
                         MCLogger.E("to set metadata, title is null!");
                         // Unlike the model variant, the title falls back to "description" here,
                         // not to a display name.
-                        if ((musicItem["description"] != null) && (
+                        if (((musicItem.ContainsKey("description") && musicItem["description"] != null)) && (
                             (string)musicItem["description"]) != "")
                         {
                             metadata.Title = (string)musicItem["description"];
@@ -385,7 +385,7 @@ namespace Tizen.TV.Service.MyContents
                         }
                     }
 
-                    if ((musicItem["artist"] != null) && (
+                    if (((musicItem.ContainsKey("artist") && musicItem["artist"] != null)) && (
                         (string)musicItem["artist"]) != "")
                     {
                         metadata.Artist = (string)musicItem["artist"];
@@ -397,7 +397,7 @@ namespace Tizen.TV.Service.MyContents
                         metadata.Artist = TextResources.TextResources.Resources.COM_SID_UNKNOWN;
                     }
 
-                    if ((musicItem["album"] != null) && (
+                    if (((musicItem.ContainsKey("album") && musicItem["album"] != null)) && (
                         (string)musicItem["album"]) != "")
                     {
                         metadata.Album = (string)musicItem["album"];
@@ -409,7 +409,7 @@ namespace Tizen.TV.Service.MyContents
                         metadata.Album = "";
                     }
 
-                    if ((musicItem["genre"] != null) && (
+                    if (((musicItem.ContainsKey("genre") && musicItem["genre"] != null)) && (
                         (string)musicItem["genre"]) != "")
                     {
                         metadata.Genre = (string)musicItem["genre"];
@@ -423,7 +423,7 @@ namespace Tizen.TV.Service.MyContents
 
                     // Duration and lastsaved go through ToString, so numeric JSON values are
                     // accepted. The other fields require JSON strings.
-                    if ((musicItem["duration"] != null) && (
+                    if (((musicItem.ContainsKey("duration") && musicItem["duration"] != null)) && (
                         musicItem["duration"].ToString()) != "")
                     {
                         metadata.Duration = musicItem["duration"].ToString();
@@ -435,7 +435,7 @@ namespace Tizen.TV.Service.MyContents
                         MCLogger.E("to set metadata, duration is null!");
                     }
 
-                    if ((musicItem["lastsaved"] != null) && (
+                    if (((musicItem.ContainsKey("lastsaved") && musicItem["lastsaved"] != null)) && (
                         musicItem["lastsaved"].ToString() != ""))
                     {
                         metadata.Date = musicItem["lastsaved"].ToString();
@@ -447,7 +447,7 @@ namespace Tizen.TV.Service.MyContents
                         MCLogger.E("to set metadata, lastsaved is null!");
                     }
 
-                    if ((musicItem["description"] != null) && (
+                    if (((musicItem.ContainsKey("description") && musicItem["description"] != null)) && (
                         (string)musicItem["description"]) != "")
                     {
                         metadata.Description = (string)musicItem["description"];
@@ -460,7 +460,7 @@ namespace Tizen.TV.Service.MyContents
                     }
 
                     // As in the model variant, the content path doubles as the album art path.
-                    if ((musicItem["content_path"] != null) && (
+                    if (((musicItem.ContainsKey("content_path") && musicItem["content_path"] != null)) && (
                         (string)musicItem["content_path"]) != "")
                     {
                         metadata.AlbumArtPath = (string)musicItem["content_path"];

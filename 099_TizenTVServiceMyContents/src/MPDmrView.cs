@@ -2273,7 +2273,7 @@ namespace Tizen.TV.Service.MyContents
             content_playing_info["player"]["content_name"] = playing ? curTitle : "";
             content_playing_info["player"]["media_type"] = playing ? "music" : "";
 
-            strValue = content_playing_info.ToString();
+            strValue = content_playing_info.ToJson();
             MCLogger.E("writeDmrMusicPlayerStatus strValue:" + strValue);
             try
             {

@@ -210,12 +210,12 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E(" ");
             // skipflag is only read from the parameters when "msgContent" is present. Without a
             // message, the popup keeps skipflag true and shows an empty message.
-            if (null != param && param["msgContent"] != null)
+            if (null != param && (param.ContainsKey("msgContent") && param["msgContent"] != null))
             {
                 msgContent = param["msgContent"].ToString();
                 MCLogger.E(" msgContent = [" + msgContent + "]");
 
-                if (param["showskip"] != null)
+                if ((param.ContainsKey("showskip") && param["showskip"] != null))
                 {
                     // "showskip" is cast straight to bool. A non-boolean JSON value here throws
                     // instead of falling back to the default of true.

@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.MyContents
             }
             // An empty "url" is skipped, so the launch parameter only starts playback when it
             // names something.
-            if (extraParam != null && extraParam["url"] != null && (string)extraParam["url"] != "")
+            if (extraParam != null && (extraParam.ContainsKey("url") && extraParam["url"] != null) && (string)extraParam["url"] != "")
             {
                 var url = (string)extraParam["url"];
                 MCLogger.E("url is not null, url = [" + url + "], to set sealayer url");
@@ -532,7 +532,7 @@ namespace Tizen.TV.Service.MyContents
                 // Selected play needs both select_play "SELECTED" and non-empty prepare_data.
                 // Otherwise the request uses the fixed "musicplayer" prepare data.
                 if (param != null
-                    && param["select_play"] != null
+                    && (param.ContainsKey("select_play") && param["select_play"] != null)
                     && (string)param["select_play"] == "SELECTED"
                     && !String.IsNullOrEmpty(param["prepare_data"].ToString()))
                 {
@@ -546,7 +546,7 @@ namespace Tizen.TV.Service.MyContents
                 // Device removal is watched from launch on, so unplugging the playing USB device
                 // exits the page. DestroyView unregisters it.
                 MCDeviceProvider.GetInstance().RegisterListener(null, onDeviceDisconnect, null);
-                if (param != null && param["category_type"] != null && (string)param["category_type"] != "")
+                if (param != null && (param.ContainsKey("category_type") && param["category_type"] != null) && (string)param["category_type"] != "")
                 {
                     SortType = (string)param["category_type"];
                 }
@@ -555,13 +555,13 @@ namespace Tizen.TV.Service.MyContents
                     SortType = "CATEGORY-FOLDER-TITLE";
                 }
 
-                if (param != null && param["play_index"] != null)
+                if (param != null && (param.ContainsKey("play_index") && param["play_index"] != null))
                 {
                     playIndex = int.Parse(param["play_index"].ToString(), CultureInfo.InvariantCulture);
                     MCLogger.E(" search played index ...... " + playIndex.ToString());
                 }
 
-                if (param != null && param["called_app"] != null && (string)param["called_app"] != "")
+                if (param != null && (param.ContainsKey("called_app") && param["called_app"] != null) && (string)param["called_app"] != "")
                 {
                     MPMusicPlayerUtility.Instance.SetCalledAppName((string)param["called_app"]);
 
@@ -612,23 +612,23 @@ namespace Tizen.TV.Service.MyContents
                     MPMusicPlayerUtility.Instance.SetCalledAppName("");
                 }
                 // An empty content_path keeps the default USB scan path.
-                if (param != null && param["content_path"] != null && (string)param["content_path"] != "")
+                if (param != null && (param.ContainsKey("content_path") && param["content_path"] != null) && (string)param["content_path"] != "")
                 {
                     scanPath = (string)param["content_path"];
                 }
                 MCLogger.E(" scanPath = " + scanPath);
-                if (param != null && param["content_id"] != null && (string)param["content_id"] != "")
+                if (param != null && (param.ContainsKey("content_id") && param["content_id"] != null) && (string)param["content_id"] != "")
                 {
                     contentId = (string)param["content_id"];
                     MCLogger.E("contentId = [" + contentId + "]");
                 }
-                if (param != null && param["device_type"] != null)
+                if (param != null && (param.ContainsKey("device_type") && param["device_type"] != null))
                 {
                     deviceType = (string)param["device_type"];
                     MCLogger.E("deviceType = [" + deviceType + "]");
                     // folder_id is read only for DLNA sources. makeDataSource sends it only for
                     // them.
-                    if (deviceType == "SOURCE_DLNA" && param != null && param["folder_id"] != null)
+                    if (deviceType == "SOURCE_DLNA" && param != null && (param.ContainsKey("folder_id") && param["folder_id"] != null))
                     {
                         folderId = (string)param["folder_id"];
                         MCLogger.E("folderId = [" + folderId + "]");

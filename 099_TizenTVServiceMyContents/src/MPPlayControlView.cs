@@ -689,7 +689,7 @@ namespace Tizen.TV.Service.MyContents
             contentPlayingInfo["player"]["content_name"] = playing ? title : "";
             contentPlayingInfo["player"]["media_type"] = playing ? "music" : "";
             contentPlayingInfo["player"]["date"] = playing ? MPMusicPlayerUtility.Instance.GetDateString(lastsaved) : "";
-            strValue = contentPlayingInfo.ToString();
+            strValue = contentPlayingInfo.ToJson();
 
             MCLogger.E("set  content_playing_info strValue: [" + strValue + "]");
             
@@ -1519,7 +1519,7 @@ namespace Tizen.TV.Service.MyContents
             }
 
 			// A missing or empty title falls back to the localized Unknown string.
-			if (param["title"] == null || (param["title"] != null && string.IsNullOrEmpty(param["title"].ToString())))
+			if ((!param.ContainsKey("title") || param["title"] == null) || ((param.ContainsKey("title") && param["title"] != null) && string.IsNullOrEmpty(param["title"].ToString())))
             {
                 title = TextResources.TextResources.Resources.COM_SID_UNKNOWN;
             }
@@ -1527,7 +1527,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 title = (String)param["title"];
             }
-            if (param["lastsaved"] != null)
+            if ((param.ContainsKey("lastsaved") && param["lastsaved"] != null))
             {
                 // Parses with the invariant culture so a device locale cannot change how the
                 // number is read. A non-numeric value throws here.

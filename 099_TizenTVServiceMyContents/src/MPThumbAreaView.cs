@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.MyContents
             // "<content_id>.jpg" exists in the music player thumbnail folder; otherwise the
             // default image is kept. The existence check runs first so the image box is never
             // pointed at a missing file.
-            if ((param != null) && (param["content_id"] != null) && (!string.IsNullOrEmpty(param["content_id"].ToString())) && (checkThumbnailCache(MCThumbStorageUtil.GetMusicPlayerThumbnailBasePath() + param["content_id"].ToString() + ".jpg") == true))
+            if ((param != null) && ((param.ContainsKey("content_id") && param["content_id"] != null)) && (!string.IsNullOrEmpty(param["content_id"].ToString())) && (checkThumbnailCache(MCThumbStorageUtil.GetMusicPlayerThumbnailBasePath() + param["content_id"].ToString() + ".jpg") == true))
             {
                 MCLogger.E(" param[content_id] = [" + param["content_id"].ToString() + "]");
                 thumb.ResourceUrl = MCThumbStorageUtil.GetMusicPlayerThumbnailBasePath() + param["content_id"].ToString() + ".jpg";
@@ -173,7 +173,7 @@ namespace Tizen.TV.Service.MyContents
 
             // A title key that is present but empty is shown as it is; only a missing or null
             // value falls back to "unknown".
-            if ((param != null) && (param["title"] != null))
+            if ((param != null) && ((param.ContainsKey("title") && param["title"] != null)))
             {
                 titleText.Text = (string)param["title"];
             }
@@ -206,7 +206,7 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("render create artist");
             // The same rule as for the title: only a missing or null artist falls back to
             // "unknown".
-            if ((param != null) && (param["artist"] != null))
+            if ((param != null) && ((param.ContainsKey("artist") && param["artist"] != null)))
             {
                 artistText.Text = (string)param["artist"];
             }

@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("ShowMessageBox");
             // Both the whole param and the msgBoxType key are checked before the cast; the value
             // must be an int stored in JSON.
-            if(param == null || param["msgBoxType"] == null)
+            if(param == null || (!param.ContainsKey("msgBoxType") || param["msgBoxType"] == null))
             {
                 MCLogger.E("Error: msgbox type not support!");
                 return;

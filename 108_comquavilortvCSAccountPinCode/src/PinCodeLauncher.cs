@@ -209,12 +209,12 @@ namespace com.quavilor.tv.CSAccount.PinCode
                     e.ReceivedAppControl?.ExtraData.TryGet(KEY_PAGE, out strBundlePageValue);
                     SSOLogger.Info("Debug page " + strBundlePageValue);
 
-                    if (strBundlePageValue == ModulePages.PinCodeSetupV4.ToString())
+                    if (strBundlePageValue == nameof(ModulePages.PinCodeSetupV4))
                     {
                         PageManager.Instance.Launch(ModulePages.PinCodeSetupV4, new PageParams { Param1 = SSO_PIN_METHOD_SETUP_E, Param2 = false, Param3 = null,
                             ParamCB = (ev, res) => OnReceivedAppExitReply(PIN_COMPLETE, string.Format("{0}", ev), appControl)});
                     }
-                    else if (strBundlePageValue == ModulePages.PinCodeVerify.ToString())
+                    else if (strBundlePageValue == nameof(ModulePages.PinCodeVerify))
                     {
                         PageManager.Instance.Launch(ModulePages.PinCodeVerify, 
                             new PageParams { Param1 = SSO_PIN_METHOD_SETUP_NACCOUNT_E, Param3 = null,

@@ -15,6 +15,9 @@ namespace Tizen.TV.Service.CoBA.Common
         Equal,
         Cancel,
         SUCCESS = Success,
+        // The older names: a download done, or one already held (the same file) in the cache.
+        FSDL_SUCCESS = Success,
+        FSDL_CACHED = Equal,
     }
 
     /// <summary>

@@ -17,7 +17,12 @@ namespace Tizen.TV.Service.CoBA.Common
         public enum ImageResolution
         {
             Image2K,
-            Image4K
+            Image4K,
+            // Callers name the two resolutions also by their panel names.
+            FHD = Image2K,
+            UHD = Image4K,
+            Type4K = Image4K,
+            FOUR_K = Image4K,
         }
 
         /// <summary>

@@ -121,7 +121,6 @@ namespace CSAccount.Common_Util
         ByMessage,
         ByPP,
         ByWebpage,
-        CANCEL,
         ChangeAccount,
         Click_Account_Switch_Exit,
         Click_None_Exit,

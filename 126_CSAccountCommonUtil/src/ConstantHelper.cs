@@ -110,10 +110,8 @@ namespace CSAccount.Common_Util
         Sms = SMS,
         MOBILE = SMS,
         PUSH = Device,
-        BackupPhone,
         EMAIL,
         Email = EMAIL,
-        PASSWORD,
         Voice,
     }
 
@@ -219,7 +217,6 @@ namespace CSAccount.Common_Util
         Agreement,
         DummyHubView2,
         DummyView,
-        InputPinPopup,
         LegalPageInfo,
         LifeTimeAccountScreen,
         MainView,
@@ -271,6 +268,7 @@ namespace CSAccount.Common_Util
         PinCodeSetupV4 = ePinSetup,
         PINCodeSetupPage = ePinSetup,
         PinCodeVerify = ePinVerify,
+        InputPinPopup = eVerification,
 
         // The same values under the other names the account app uses.
         PasswordPage = eVerification,

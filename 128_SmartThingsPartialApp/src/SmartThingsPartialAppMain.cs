@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using Tizen.Applications;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.STApi;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
 using Log = SmartThingsPartialApp.Common.Logger;

@@ -18,6 +18,8 @@ namespace CSAccount.SigninDone
     /// Account screen shown after a successful sign-in. In first-time setup (OOBE) confirming
     /// advances the setup wizard; otherwise a skipped or failed registration exits the app.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eSigninDonePage, ModuleLauncher.SigninDone, PageTemplateType.StackUp1_1)]
     class SigninDonePage : FluxBaseView
     {
         /// <summary>

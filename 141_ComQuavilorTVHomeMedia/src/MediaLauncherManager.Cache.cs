@@ -16,6 +16,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using System.Threading.Tasks;
 
 namespace Com.Quavilor.TV.Home.Media

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Tizen.Applications;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Property;
+using Tizen.Tv.App.FirstScreen.Hotel;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;

@@ -13,7 +13,7 @@ using Newtonsoft.Json;
 using Tizen.Applications;
 using System.Linq;
 using static PhotoCommonLCC.DATA_TYPE;
-using Tizen.TV.Service.CoBA.Common.SATUtil;
+using Tizen.TV.Service.CoBA.Common.HttpRequest;
 using Tizen.TV.System;
 
 namespace PhotoCommonLCC

@@ -27,7 +27,11 @@ namespace PhotoCommonLCC
             LETTER_BOX,
             ZOOM,
             SMART_CROP,
-            NONE
+            NONE,
+
+            // The names the buffer and visual image boxes give the letter box.
+            FIT = LETTER_BOX,
+            CUT = LETTER_BOX,
         };
 
         /// <summary>

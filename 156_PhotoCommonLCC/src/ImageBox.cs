@@ -3,7 +3,6 @@ using Tizen;
 using Tizen.NUI;
 using Tizen.Common;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Image;
 
 namespace PhotoCommonLCC
 {

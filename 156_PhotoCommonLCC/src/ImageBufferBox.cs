@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GUIComponents;
 using Tizen.TV.NUI;
 
 namespace PhotoCommonLCC

@@ -1,5 +1,5 @@
 using System;
-using CLServerConnectionLCC;
+using Com.Quavilor.TV.CLServerConnectionLCC;
 using Tizen.TV.Service.IoT.Server;
 using Tizen.TV.System;
 

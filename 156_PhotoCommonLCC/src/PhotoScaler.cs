@@ -25,15 +25,15 @@ namespace PhotoCommonLCC
             int panelWidth = 0;
             int panelHeight = 0;
 
-            if(Convert.ToDouble(Config.system_info.GetString(Config.SystemInfoKeye.ApiVersion)) < 6.0)
+            if(Convert.ToDouble(Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.ApiVersion)) < 6.0)
             {
-                panelWidth = Config.system_info.GetInt(Config.SystemInfoKeye.PanelResolutionWidth);
-                panelHeight = Config.system_info.GetInt(Config.SystemInfoKeye.PanelResolutionHeight);
+                panelWidth = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.PanelResolutionWidth);
+                panelHeight = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.PanelResolutionHeight);
             }
             else
             {
-                panelWidth = Config.system_info.GetCustomInt("com.quavilor/featureconf/panel_resolution_width");
-                panelHeight = Config.system_info.GetCustomInt("com.quavilor/featureconf/panel_resolution_height");
+                panelWidth = Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/panel_resolution_width");
+                panelHeight = Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/panel_resolution_height");
             }
 
             LOG.E("GetPanelResolution width : " + panelWidth);

@@ -180,7 +180,7 @@ namespace PhotoCommonLCC
 
                 req.Headers["Package-Name"] = Application.Current.ApplicationInfo.ApplicationId;
                 req.Headers["Package-Version"] = Tizen.Applications.PackageManager.GetPackage(Application.Current.ApplicationInfo.ApplicationId)?.Version;
-                req.Headers["Client-OS-Version"] = Config.system_info.GetString(Config.SystemInfoKeye.CORE_RT_BUILD_VERSION);
+                req.Headers["Client-OS-Version"] = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.CORE_RT_BUILD_VERSION);
                 req.Headers["Client-Model"] = Vconf.GetString("db/comss/modelid");
 
                 req.SetBody(body);

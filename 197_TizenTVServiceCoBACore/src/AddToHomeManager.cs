@@ -19,7 +19,14 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             None,
             App,
-            Source
+            Source,
+            // Callers name the add of a source (or of a source-like component by its ID: a
+            // sidebar source, a SmartThings device) also by these names; it is queued by
+            // SourceAppManager and added through WantToAddSource/AddSource.
+            SOURCE = Source,
+            CATEGORY = Source,
+            HOME = Source,
+            COMPONENT = Source,
         }
 
         public enum AddToHomeFrom

@@ -257,7 +257,9 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             All,
             App,
-            System
+            System,
+            // The launcher's own entries (the app entries of the launcher layer).
+            Launcher = App,
         };
 
         public void UpdateAll()

@@ -1,6 +1,7 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
-    public abstract partial class Component
+    // A component is shown by a first-generation presentation through its Node (BPIFactory2's bridge).
+    public abstract partial class Component : Tizen.TV.Service.CoBA2.BPI.IEntityNode
     {
         /// <summary>
         /// Gives the component another instance id (a renamed launcher item keeps its component);

@@ -40,5 +40,11 @@ namespace Tizen.TV.Service.CoBA.Core
         Remove,
         Move,
         Rename,
+        // The media launcher names them the older way: a whole list loaded or synced is an Init,
+        // an id replaced by another (old id, new id) a Rename.
+        CHANGETYPE_LOADED = Init,
+        CHANGETYPE_SYNC = Init,
+        CHANGETYPE_INSERT = Insert,
+        CHANGETYPE_UPDATE = Rename,
     }
 }

@@ -372,7 +372,7 @@ namespace Tizen.TV.Service.IoTPlayer
             {
                 CheckDisposed();
                 int ret = _native.AllocatePipResource(_handle);
-                if (ret == (int)IoTPlayerError.ResourceExhausted)
+                if (ret == (int)IoTPlayerError.ResourceAllocationFailed)
                 {
                     return false;
                 }

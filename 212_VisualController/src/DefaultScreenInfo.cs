@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using TV.UIFW.UIConfig;
+using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.FLUX;
 using Newtonsoft.Json;
 

@@ -167,5 +167,13 @@ namespace VisualController
 
         internal static readonly int WINDOW_32BIT = 32;
         internal static readonly int WINDOW_24BIT = 24;
+
+        // Quick setting panel (units): the window's short side (135) and long side (240); the move
+        // panel's three columns share the long side (3 x 80) and, turned, the short side (45 + 45 + 45).
+        internal static readonly int PANEL_WIDTH = 135;
+        internal static readonly int PANEL_HEIGHT = 240;
+        internal static readonly int PANEL_SMALL_HEIGHT = 80;
+        internal static readonly int PANEL_BASIC_HEIGHT = 45;
+        internal static readonly int PANEL_BASIC_WIDTH = 45;
     }
 }

@@ -4,7 +4,7 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.System.Vconf;
+using static Tizen.TV.System.Vconf;
 using TextResourcesVisualController;
 using static VisualController.DEFINE;
 namespace VisualController

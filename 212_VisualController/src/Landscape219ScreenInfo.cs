@@ -1,4 +1,4 @@
-using TV.UIFW.UIConfig;
+using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.FLUX;
 using Newtonsoft.Json;
 

@@ -80,7 +80,7 @@ namespace VisualController
         private QuickSettingView()
         {
             LOG.E("Start!");
-            UIConfig.ColorChipTable.Instance.UpdateColorChipTable(Application.Current.DirectoryInfo.Resource + DEFINE.CUSTOM_COLOR_CHIP);
+            ColorChipTable.Instance.UpdateColorChipTable(Application.Current.DirectoryInfo.Resource + DEFINE.CUSTOM_COLOR_CHIP);
             InitRootLayout();
             InitScreenScaleLayout();
             InitMoveScreenLayout();

@@ -418,20 +418,20 @@ namespace VisualController
         /// yield Portrait or Landscape, so inverse orientations are lost there. The layout is
         /// recomputed after each change.
         /// </summary>
-        public void SetOrientation(DisplayRotator.DisplayRotatorOrientation orientation)
+        public void SetOrientation(DisplayRotatorOrientation orientation)
         {
             switch (orientation)
             {
-                case DisplayRotator.DisplayRotatorOrientation.Portrait:
+                case DisplayRotatorOrientation.Portrait:
                     orientationType = OrientationType.Portrait;
                     break;
-                case DisplayRotator.DisplayRotatorOrientation.Landscape:
+                case DisplayRotatorOrientation.Landscape:
                     orientationType = OrientationType.Landscape;
                     break;
-                case DisplayRotator.DisplayRotatorOrientation.PortraitInverse:
+                case DisplayRotatorOrientation.PortraitInverse:
                     orientationType = OrientationType.PortraitInverse;
                     break;
-                case DisplayRotator.DisplayRotatorOrientation.LandscapeInverse:
+                case DisplayRotatorOrientation.LandscapeInverse:
                     orientationType = OrientationType.LandscapeInverse;
                     break;
                 default:

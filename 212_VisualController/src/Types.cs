@@ -1,6 +1,7 @@
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.System;
+using Tizen.TV.System.DisplayRotator;
 
 namespace VisualController
 {
@@ -71,7 +72,7 @@ namespace VisualController
         #region Current Screen Configuration Info Methods
         bool IsPortrait();
         OrientationType GetOrientation();
-        void SetOrientation(DisplayRotator.DisplayRotatorOrientation orientation);
+        void SetOrientation(DisplayRotatorOrientation orientation);
         void SetOrientation(float angle);
         UnitSize GetScreenUnitSize();
         void SetScreenOutputType(ScreenOutputType type);
@@ -110,7 +111,8 @@ namespace VisualController
         Min,            // Virtual Screen size is fix to Min
         FullScreen,
         Oobe,           // Set basic size in oobe flow
-        Normal         // Size adjustable mode
+        Normal,        // Size adjustable mode
+        Loading,        // Size fixed while the screen loads
     }
 
     public enum Direction

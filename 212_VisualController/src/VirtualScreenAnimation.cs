@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Debug = Tizen.TV.Logger.LOG;
+using Debug = VisualController.LOG;
 
 namespace VisualController
 {

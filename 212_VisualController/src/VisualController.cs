@@ -8,7 +8,6 @@ using Tizen.TV.Logger;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.System;
-using Module = Tizen.TV.FLUX.Module;
 using Utility = Tizen.TV.Application.Utility;
 
 namespace VisualController

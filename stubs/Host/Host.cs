@@ -39,10 +39,14 @@ namespace StubHost
         /// <summary>Set by the app framework stand-ins: a new app control, a key, a message, a dump.</summary>
         public static Action<string, List<KeyValuePair<string, string>>> AppControlHandler;
         public static Action<string> KeyHandler;
+        /// <summary>The device the launcher's current key comes from (`key <Name> <device>`), "" when none.</summary>
+        public static string KeyDevice { get; set; } = "";
         public static Action<string, List<KeyValuePair<string, string>>> MessageHandler;
         public static Action<TextWriter> DumpHandler;
         /// <summary>Set by the event manager stand-in: a system or user event by name, with its data.</summary>
         public static Action<string, List<KeyValuePair<string, string>>> EventHandler;
+        /// <summary>Set by the running application: the system's low-memory signal with its status (1 normal, 2 soft, 4 hard warning).</summary>
+        public static Action<int> LowMemoryHandler;
 
         /// <summary>Prints one line for something the app sends out.</summary>
         public static void Print(string kind, string text)
@@ -161,8 +165,10 @@ namespace StubHost
             switch (cmd)
             {
                 case "key":
+                    // key <Name> [device]: the device the key comes from (e.g. wheel), else none.
                     if (words.Count > 1)
                     {
+                        KeyDevice = words.Count > 2 ? words[2] : "";
                         KeyHandler?.Invoke(words[1]);
                     }
                     break;
@@ -196,6 +202,15 @@ namespace StubHost
                     if (words.Count > 1)
                     {
                         EventHandler?.Invoke(words[1], Pairs(words, 2));
+                    }
+                    break;
+                case "lowmemory":
+                    // The system runs low on memory: lowmemory <status>; as on the TV, the status is
+                    // set in memory/sysman/low_memory and the app hears its low-memory event.
+                    if (words.Count > 1 && int.TryParse(words[1], out int lowStatus))
+                    {
+                        Tizen.TV.System.Vconf.WriteFromOutside("memory/sysman/low_memory", words[1]);
+                        LowMemoryHandler?.Invoke(lowStatus);
                     }
                     break;
                 case "dump":

@@ -61,6 +61,8 @@ namespace StubHost
             stub_set_root(root);
             // The TV service daemon's stand-in answers the native TV service connection.
             TVServiceDaemon.Attach();
+            // The IoT cloud's stand-in answers the native digital-butler library's service calls.
+            IoTCloud.Attach();
         }
 
         /// <summary>Resolves the assemblies of out/ by name, for programs loaded from there.</summary>

@@ -87,6 +87,7 @@ namespace Launcher
             }
             Host.Root = root;
             Install(Path.Combine(repo, partDir), Host.EnsureRoot());
+            LinkBin(Host.Root, outDir);
             Host.LaunchOperation = Host.Operation(operation);
             Host.LaunchExtraData.AddRange(extra);
             Host.CallerAppId = Host.Setting("caller", "launcher");
@@ -111,7 +112,11 @@ namespace Launcher
             try
             {
                 object result = main.Invoke(null, main.GetParameters().Length == 0 ? null : new object[] { appArgs });
-                return result is int code ? code : 0;
+                // The app's process ends with its Main, as the TV's launcher ends it: worker
+                // threads the app leaves running (retry loops, delayed flags) are not waited for.
+                Console.Out.Flush();
+                Environment.Exit(result is int code ? code : 0);
+                return 0;
             }
             catch (TargetInvocationException e)
             {
@@ -120,10 +125,10 @@ namespace Launcher
             }
         }
 
-        /// <summary>The platform's services are up: the app manager's and the source service's ready markers.</summary>
+        /// <summary>The platform's services are up: the app manager's, the source service's and the security labels' (smack) ready markers.</summary>
         static void MarkPlatformReady()
         {
-            foreach (var marker in new[] { "/run/.amd_ready", "/run/user/5001/source_service_ready" })
+            foreach (var marker in new[] { "/run/.amd_ready", "/run/user/5001/source_service_ready", "/tmp/smack_early_ready" })
             {
                 try
                 {
@@ -174,6 +179,19 @@ namespace Launcher
                 }
             }
             return Path.GetFileName(partPath);
+        }
+
+        /// <summary>
+        /// The app's bin/ holds its assemblies and the libraries it ships (code loads some of them
+        /// by path, as bin/Tizen.Bixby.dll): the run's root gets bin/ as a link to the built ones.
+        /// </summary>
+        static void LinkBin(string rootPath, string outDir)
+        {
+            string bin = Path.Combine(rootPath, "bin");
+            if (!Directory.Exists(bin) && !File.Exists(bin))
+            {
+                Directory.CreateSymbolicLink(bin, Path.GetFullPath(outDir));
+            }
         }
 
         /// <summary>Copies what the app ships in its part (res/, shared/res/) into the run's root, as installing it would.</summary>

@@ -175,11 +175,11 @@ namespace Tizen.Applications
                 {
                     throw new ArgumentNullException(nameof(key));
                 }
-                if (items.ContainsKey(key))
+                // As the platform's app control does, adding a key that is there replaces its value.
+                if (!items.ContainsKey(key))
                 {
-                    throw new ArgumentException("Key already exists: " + key);
+                    order.Add(key);
                 }
-                order.Add(key);
                 items[key] = value;
             }
 

@@ -100,6 +100,7 @@ namespace Tizen.Applications
             SynchronizationContext.SetSynchronizationContext(new TizenSynchronizationContext());
             Host.AppControlHandler = (operation, extra) => DeliverAppControl(operation, extra);
             Host.MessageHandler = Tizen.Applications.Messages.MessagePort.Deliver;
+            Host.LowMemoryHandler = status => OnLowMemory(new LowMemoryEventArgs((LowMemoryStatus)status));
             bool ended = false;
             Action end = () =>
             {

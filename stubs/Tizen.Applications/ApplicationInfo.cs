@@ -332,7 +332,7 @@ namespace Tizen.Applications
         internal static string SharedResourceOf(string pkgId)
         {
             string path = Host.Setting("package." + pkgId + ".sharedres");
-            return path != null ? path.TrimEnd('/') + "/" : Path.Combine(RootOf(pkgId), "shared", "res") + "/";
+            return path != null ? Path.GetFullPath(path).TrimEnd('/') + "/" : Path.Combine(RootOf(pkgId), "shared", "res") + "/";
         }
 
         internal static bool Installed(string pkgId)

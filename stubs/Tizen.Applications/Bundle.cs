@@ -23,6 +23,20 @@ namespace Tizen.Applications
         {
         }
 
+        /// <summary>A copy of the bundle the handle stands for.</summary>
+        public Bundle(SafeBundleHandle handle)
+        {
+            if (handle?.Owner != null)
+            {
+                foreach (var key in handle.Owner.order)
+                {
+                    Put(key, handle.Owner.items[key], true);
+                }
+            }
+        }
+
+        public SafeBundleHandle SafeBundleHandle => new SafeBundleHandle(this);
+
         public int Count => items.Count;
 
         public IEnumerable<string> Keys => order.ToList();

@@ -1,7 +1,9 @@
 // Stand-in for the platform's voice assistant link (Tizen.Bixby.Bixby): a voice request reaches
 // the app as the launcher's `message bixby action=<action name> key=value ...` (the other pairs
-// are the action's parameters; `message bixby state=request` asks for the app's state). The app's
-// answer prints as `bixby: <action name> <response>` (`bixby: state <state>`).
+// are the action's parameters; `message bixby state=request` asks for the app's state). A request
+// given as `message bixby actionId=<action name> key=value ...` keeps all its pairs, actionId too,
+// as parameters (an action parameter named action then stays one). The app's answer prints as
+// `bixby: <action name> <response>` (`bixby: state <state>`). Handler keys are numbers.
 using System;
 using System.Collections.Generic;
 using StubHost;
@@ -12,7 +14,7 @@ namespace Tizen.Bixby
 {
     public class ActionRequestEventArgs : EventArgs
     {
-        public string ActionHandlerKey { get; set; }
+        public int ActionHandlerKey { get; set; }
         public string ActionName { get; set; }
         public Bundle Parameters { get; set; }
         public string Response { get; set; }
@@ -20,7 +22,7 @@ namespace Tizen.Bixby
 
     public class StateRequestEventArgs : EventArgs
     {
-        public string AppStateHandlerKey { get; set; }
+        public int AppStateHandlerKey { get; set; }
         public string ApplicationState { get; set; }
     }
 
@@ -28,7 +30,7 @@ namespace Tizen.Bixby
     {
         static Bixby instance;
         readonly MessagePort port;
-        readonly Dictionary<string, string> actionOfKey = new Dictionary<string, string>();
+        readonly Dictionary<int, string> actionOfKey = new Dictionary<int, string>();
         int next;
 
         Bixby()
@@ -48,13 +50,14 @@ namespace Tizen.Bixby
         void OnMessage(object sender, MessageReceivedEventArgs e)
         {
             var message = e.Message;
-            string key = (++next).ToString();
-            if (message.TryGetItem("action", out string action))
+            int key = ++next;
+            bool byId = message.TryGetItem("actionId", out string action);
+            if (byId || message.TryGetItem("action", out action))
             {
                 var parameters = new Bundle();
                 foreach (var k in message.Keys)
                 {
-                    if (k != "action" && message.TryGetItem(k, out string v))
+                    if ((byId || k != "action") && message.TryGetItem(k, out string v))
                     {
                         parameters.AddItem(k, v);
                     }
@@ -75,13 +78,13 @@ namespace Tizen.Bixby
             }
         }
 
-        public void CompleteExecutionRequestHandler(string actionHandlerKey, string response)
+        public void CompleteExecutionRequestHandler(int actionHandlerKey, string response)
         {
-            actionOfKey.TryGetValue(actionHandlerKey ?? "", out string action);
-            Host.Print("bixby", (action ?? actionHandlerKey) + " " + response);
+            actionOfKey.TryGetValue(actionHandlerKey, out string action);
+            Host.Print("bixby", (action ?? actionHandlerKey.ToString()) + " " + response);
         }
 
-        public void CompleteApplicationStateRequestHandler(string appStateHandlerKey, string state)
+        public void CompleteApplicationStateRequestHandler(int appStateHandlerKey, string state)
         {
             Host.Print("bixby", "state " + state);
         }

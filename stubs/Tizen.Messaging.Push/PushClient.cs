@@ -1,7 +1,8 @@
 // Stand-in for the platform's push service client (Tizen.Messaging.Push). Connecting reports the
 // state the run's settings give: `push.regid=<id>` registered (with that id), else unregistered;
 // registering with the server answers `push.register=Success|...` (default Success, and then the
-// client is registered). Nothing arrives from a push server.
+// client is registered). The push server is not rebuilt: while connected, a push arrives as the
+// launcher's `event push appData=<data> message=<message>` (JSON written with single quotes).
 using System;
 using System.Threading.Tasks;
 using StubHost;
@@ -54,9 +55,21 @@ namespace Tizen.Messaging.Push
         public static event EventHandler<PushMessageEventArgs> NotificationReceived;
 
         /// <summary>Connects; the state follows on the main loop.</summary>
+        static Tizen.Applications.EventManager.EventReceiver pushes;
+
         public static void PushServiceConnect(string pushAppId)
         {
             Host.Print("push", "connect " + pushAppId);
+            if (pushes == null)
+            {
+                pushes = new Tizen.Applications.EventManager.EventReceiver("push");
+                pushes.Received += (sender, e) =>
+                {
+                    e.Data.TryGetItem("appData", out string appData);
+                    e.Data.TryGetItem("message", out string message);
+                    NotificationReceived?.Invoke(null, new PushMessageEventArgs { AppData = appData, Message = message });
+                };
+            }
             regId = Host.Setting("push.regid");
             var state = regId != null ? PushConnectionStateEventArgs.PushState.Registered : PushConnectionStateEventArgs.PushState.Unregistered;
             Host.Loop.Post(() => StateChanged?.Invoke(null, new PushConnectionStateEventArgs { State = state }));
@@ -65,6 +78,8 @@ namespace Tizen.Messaging.Push
         public static void PushServiceDisconnect()
         {
             Host.Print("push", "disconnect");
+            pushes?.Dispose();
+            pushes = null;
         }
 
         public static Task<ServerResponse> PushServerRegister()

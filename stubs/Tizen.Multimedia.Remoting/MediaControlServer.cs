@@ -34,6 +34,8 @@ namespace Tizen.Multimedia.Remoting
         FastForward,
         Rewind,
         Toggle,
+
+        Prev = Previous,
     }
 
     public enum MediaControlRepeatMode
@@ -56,6 +58,8 @@ namespace Tizen.Multimedia.Remoting
         Video,
         Music,
         Other,
+
+        Audio = Music,
     }
 
     public class MediaControlMetadata

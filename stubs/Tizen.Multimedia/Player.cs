@@ -3,7 +3,8 @@
 // (`player: start <uri>`, `player: pause`, `player: stop`, `player: seek <ms>`), and counts the
 // position in real time while playing. A source that is a local file which does not exist fails
 // to prepare. Nothing is decoded: a stream lasts `player.duration=<ms>` from the run's settings
-// (default 180000), after which PlaybackCompleted is raised on the main loop.
+// (default 180000), after which PlaybackCompleted is raised on the main loop (a looping player
+// starts again from the beginning instead).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -126,6 +127,12 @@ namespace Tizen.Multimedia
 
         public bool IsSeekAvailable => State != PlayerState.Idle;
 
+        /// <summary>Playing on from the start at the end instead of completing.</summary>
+        public bool IsLooping { get; set; }
+
+        /// <summary>The playback volume, 0 to 1 (kept).</summary>
+        public float Volume { get; set; } = 1f;
+
         internal int Duration => int.TryParse(Host.Setting("player.duration", "180000"), out int d) ? d : 180000;
 
         public event EventHandler<EventArgs> PlaybackCompleted;
@@ -242,7 +249,13 @@ namespace Tizen.Multimedia
             completion = Host.Loop.PostDelayed(left, () =>
             {
                 completion = -1;
-                if (State == PlayerState.Playing)
+                if (State == PlayerState.Playing && IsLooping)
+                {
+                    startPosition = 0;
+                    clock.Restart();
+                    ScheduleCompletion();
+                }
+                else if (State == PlayerState.Playing)
                 {
                     clock.Stop();
                     PlaybackCompleted?.Invoke(this, EventArgs.Empty);

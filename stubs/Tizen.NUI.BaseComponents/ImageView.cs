@@ -1,5 +1,8 @@
 // Stand-in for the UI toolkit's image view: the image's URL kept as set (nothing is loaded);
-// `dump` shows it.
+// `dump` shows it. A URL set counts as loaded: ResourceReady and ResourcesLoaded follow on the
+// main loop, as the toolkit reports a load.
+using System;
+using StubHost;
 using Tizen.NUI;
 
 namespace Tizen.NUI.BaseComponents
@@ -15,7 +18,48 @@ namespace Tizen.NUI.BaseComponents
             ResourceUrl = url;
         }
 
-        public string ResourceUrl { get; set; } = "";
+        public enum LoadingStatusType
+        {
+            Preparing,
+            Ready,
+            Failed,
+        }
+
+        public class ResourceReadyEventArgs : EventArgs
+        {
+        }
+
+        string resourceUrl = "";
+
+        public string ResourceUrl
+        {
+            get => resourceUrl;
+            set
+            {
+                resourceUrl = value ?? "";
+                if (resourceUrl.Length > 0)
+                {
+                    Host.Loop.Post(() =>
+                    {
+                        if (!disposed && resourceUrl.Length > 0)
+                        {
+                            ResourceReady?.Invoke(this, new ResourceReadyEventArgs());
+                            ResourcesLoaded?.Invoke(this, EventArgs.Empty);
+                        }
+                    });
+                }
+            }
+        }
+
+        public event EventHandler<ResourceReadyEventArgs> ResourceReady;
+        public event EventHandler ResourcesLoaded;
+
+        public LoadingStatusType LoadingStatus => resourceUrl.Length > 0 ? LoadingStatusType.Ready : LoadingStatusType.Preparing;
+
+        public bool IsResourceReady() => LoadingStatus == LoadingStatusType.Ready;
+
+        /// <summary>The part of the image shown (x, y, width, height as fractions of the image); kept.</summary>
+        public RelativeVector4 PixelArea { get; set; } = new RelativeVector4(0, 0, 1, 1);
         public bool SynchronosLoading { get; set; }
         public bool BorderOnly { get; set; }
         public Rectangle Border { get; set; }

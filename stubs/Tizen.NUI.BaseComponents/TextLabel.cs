@@ -30,6 +30,10 @@ namespace Tizen.NUI.BaseComponents
         public bool EnableAutoScroll { get; set; }
         public bool MatchSystemLanguageDirection { get; set; }
         public bool UnderlineEnabled { get; set; }
+        /// <summary>The text's outline (color, width) (kept).</summary>
+        public PropertyMap Outline { get; set; }
+        /// <summary>The lines the text takes: one a line break (nothing is laid out).</summary>
+        public int LineCount => string.IsNullOrEmpty(Text) ? 0 : Text.Split('\n').Length;
 
         internal override string DumpDetails() => " text=\"" + Text + "\"" + base.DumpDetails();
     }

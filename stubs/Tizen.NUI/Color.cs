@@ -17,6 +17,10 @@ namespace Tizen.NUI
             A = a;
         }
 
+        public Color(float[] array) : this(array[0], array[1], array[2], array[3])
+        {
+        }
+
         public Color(Color other) : this(other.R, other.G, other.B, other.A)
         {
         }

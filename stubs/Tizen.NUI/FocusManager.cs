@@ -157,7 +157,7 @@ namespace Tizen.NUI
             var a = Centre(from);
             View best = null;
             float bestScore = float.MaxValue;
-            foreach (var view in Candidates())
+            foreach (var view in Candidates(Window.Get(from)))
             {
                 if (view == from)
                 {
@@ -195,9 +195,8 @@ namespace Tizen.NUI
             return new Vector2(p.X + s.Width / 2, p.Y + s.Height / 2);
         }
 
-        static IEnumerable<View> Candidates()
+        static IEnumerable<View> Candidates(Window window)
         {
-            var window = Window.Instance;
             for (uint i = 0; i < window.LayerCount; i++)
             {
                 var layer = window.GetLayer(i);

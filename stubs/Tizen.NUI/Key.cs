@@ -34,6 +34,9 @@ namespace Tizen.NUI
         public StateType State { get; set; }
         public string DeviceName { get; set; } = "";
 
+        /// <summary>The key came from a wheel (the remote's rotary wheel): its device name says "wheel".</summary>
+        public bool IsWheelEvent() => DeviceName != null && DeviceName.IndexOf("wheel", global::System.StringComparison.OrdinalIgnoreCase) >= 0;
+
         public bool IsShiftModifier() => (KeyModifier & 1) != 0;
         public bool IsCtrlModifier() => (KeyModifier & 2) != 0;
         public bool IsAltModifier() => (KeyModifier & 4) != 0;

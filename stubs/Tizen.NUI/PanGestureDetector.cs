@@ -22,6 +22,8 @@ namespace Tizen.NUI
         public class DetectedEventArgs : EventArgs
         {
             public View View { get; set; }
+
+            public PanGesture PanGesture { get; set; } = new PanGesture();
         }
 
         public event EventHandler<DetectedEventArgs> Detected;

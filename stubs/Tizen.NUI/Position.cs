@@ -20,6 +20,8 @@ namespace Tizen.NUI
 
         /// <summary>The top-left corner as a parent origin and as a pivot point (as PivotPoint.TopLeft).</summary>
         public static Position ParentOriginTopLeft => new Position(0, 0, 0.5f);
+        /// <summary>The centre-left anchor point, as a view's ParentOrigin / PivotPoint value names it (view.ParentOrigin.CenterLeft).</summary>
+        public Position CenterLeft => new Position(0, 0.5f, 0.5f);
         public static Position PivotPointTopLeft => new Position(0, 0, 0.5f);
 
         public float X { get; set; }

@@ -22,6 +22,8 @@ namespace Tizen.NUI
         public float Height { get; set; }
         public float Depth { get; set; }
 
+        public static Size Zero => new Size(0, 0, 0);
+
         public static Size operator +(Size a, Size b) => new Size(a.Width + b.Width, a.Height + b.Height, a.Depth + b.Depth);
         public static Size operator -(Size a, Size b) => new Size(a.Width - b.Width, a.Height - b.Height, a.Depth - b.Depth);
         public static Size operator *(Size a, float s) => new Size(a.Width * s, a.Height * s, a.Depth * s);

@@ -7,6 +7,10 @@ namespace Tizen.NUI
         {
         }
 
+        public Vector4(float[] array) : this(array[0], array[1], array[2], array[3])
+        {
+        }
+
         public Vector4(float x, float y, float z, float w)
         {
             X = x;

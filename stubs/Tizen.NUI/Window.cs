@@ -47,6 +47,11 @@ namespace Tizen.NUI
             public bool FocusGained { get; set; }
         }
 
+        public class WheelEventArgs : EventArgs
+        {
+            public Wheel Wheel { get; set; }
+        }
+
         static Window instance;
         static readonly Stopwatch clock = Stopwatch.StartNew();
 
@@ -63,11 +68,60 @@ namespace Tizen.NUI
             AddLayer(layer);
         }
 
+        /// <summary>A further window of the app (its own layers; shown in `dump` after the default one).</summary>
+        public Window(Rectangle windowPosition, bool isTranslucent) : this(null, windowPosition, isTranslucent)
+        {
+        }
+
+        public Window(string name, Rectangle windowPosition, bool isTranslucent) : this()
+        {
+            WindowName = name ?? "";
+            if (windowPosition != null)
+            {
+                windowSize = new Size2D(windowPosition.Width, windowPosition.Height);
+                WindowPosition = new Position2D(windowPosition.X, windowPosition.Y);
+            }
+            Transparent = isTranslucent;
+            lock (others)
+            {
+                others.Add(this);
+            }
+        }
+
+        static readonly List<Window> others = new List<Window>();
+
+        public string WindowName { get; private set; } = "";
+
+        /// <summary>The areas that take pointer input (kept; the launcher has no pointer).</summary>
+        public List<Rectangle> InputRegions { get; } = new List<Rectangle>();
+        public List<Rectangle> ExcludedInputRegions { get; } = new List<Rectangle>();
+
+        public void IncludeInputRegion(Rectangle inputRegion)
+        {
+            InputRegions.Add(inputRegion);
+        }
+
+        public void ExcludeInputRegion(Rectangle inputRegion)
+        {
+            ExcludedInputRegions.Add(inputRegion);
+        }
+
+        /// <summary>Mouse wheel turns (the launcher has no pointer, so never raised).</summary>
+        public event EventHandler<WheelEventArgs> WheelEvent;
+
         /// <summary>The default window.</summary>
         public static Window Instance => instance ??= new Window();
 
-        /// <summary>The window a view is on: the one window.</summary>
-        public static Window Get(Tizen.NUI.BaseComponents.View view) => Instance;
+        /// <summary>The window a view is on (the window of the layer it hangs under; the default window otherwise).</summary>
+        public static Window Get(Tizen.NUI.BaseComponents.View view)
+        {
+            Container c = view;
+            while (c is View v)
+            {
+                c = v.GetParent();
+            }
+            return (c as Layer)?.window ?? Instance;
+        }
 
         /// <summary>Touches before the views get them (the launcher has no pointer, so never raised).</summary>
         public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouchEvent;
@@ -152,12 +206,17 @@ namespace Tizen.NUI
 
         public void Remove(View view) => GetDefaultLayer().Remove(view);
 
-        public void Raise() => Host.Print("window", "raise");
+        public void Raise() => Host.Print("window", "raise" + (WindowName.Length > 0 ? " " + WindowName : ""));
 
-        public void Lower() => Host.Print("window", "lower");
+        public void Lower() => Host.Print("window", "lower" + (WindowName.Length > 0 ? " " + WindowName : ""));
 
         /// <summary>Raises the window and gives it the focus.</summary>
         public void Activate() => Host.Print("window", "activate");
+
+        public delegate void FrameCallbackType(int frameId);
+
+        /// <summary>The callback runs once, on the main loop, when the next frame has been shown.</summary>
+        public void AddFramePresentedCallback(FrameCallbackType callback, int frameId) => Host.Loop.Post(() => callback?.Invoke(frameId));
 
         public void Show() => visible = true;
 
@@ -257,7 +316,7 @@ namespace Tizen.NUI
             int.TryParse(Host.Setting("keycode." + keyName), out int keyCode);
             foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
             {
-                var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds) { KeyCode = keyCode };
+                var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds) { KeyCode = keyCode, DeviceName = Host.KeyDevice ?? "" };
                 bool consumed = false;
                 for (var view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.GetParent() as View)
                 {
@@ -278,7 +337,7 @@ namespace Tizen.NUI
         /// <summary>One line for the window, then each layer and its views, indented by depth.</summary>
         internal void Dump(TextWriter writer)
         {
-            string line = "Window size=" + windowSize.Width + "x" + windowSize.Height + " bg=" + BackgroundColor
+            string line = "Window" + (WindowName.Length > 0 ? " \"" + WindowName + "\"" : "") + " size=" + windowSize.Width + "x" + windowSize.Height + " bg=" + BackgroundColor
                 + (Transparent ? " transparent" : "") + (OpaqueState ? " opaque" : "") + (visible ? "" : " hidden");
             if (hints.Count > 0)
             {
@@ -291,6 +350,18 @@ namespace Tizen.NUI
                 foreach (var view in layer.children)
                 {
                     view.Dump(writer, 2);
+                }
+            }
+            if (this == instance)
+            {
+                Window[] more;
+                lock (others)
+                {
+                    more = others.Where(w => !w.disposed).ToArray();
+                }
+                foreach (var w in more)
+                {
+                    w.Dump(writer);
                 }
             }
         }

@@ -6,11 +6,15 @@ namespace Tizen.NUI
     {
         Normal,
         Notification,
+        Dialog,
     }
 
     public enum NotificationLevel
     {
         None,
         Base,
+        Medium,
+        High,
+        Top,
     }
 }

@@ -11,16 +11,22 @@ namespace Tizen.System
         Weak,
         Medium,
         Strong,
+        // The name the voice music player (068) uses: the first level.
+        Lv1 = Weak,
     }
 
     public enum CpuBoostingFlag
     {
         None = 0,
+        Instant = 1,
     }
 
-    public class ResourcePidInfo
+    /// <summary>A process (and some of its threads), given by value: callers fill its fields in place.</summary>
+    public struct ResourcePidInfo
     {
-        public int Pid { get; set; }
+        public int Pid;
+        public global::System.IntPtr Tid;
+        public int TidCount;
     }
 
     public static class Resource
@@ -35,6 +41,33 @@ namespace Tizen.System
                 boosted[pid.Pid] = level;
             }
             Host.Print("boost", "set " + pid.Pid + " " + level);
+        }
+
+        static readonly global::System.Collections.Generic.HashSet<string> inheritanceDestinations = new global::System.Collections.Generic.HashSet<string>();
+
+        /// <summary>Registers <paramref name="destination"/> as a CPU inheritance destination (printed `boost: destination <name>`).</summary>
+        public static void ResourceRegisterCpuInheritanceDestination(string destination, ResourcePidInfo pid)
+        {
+            lock (boosted)
+            {
+                inheritanceDestinations.Add(destination);
+            }
+            Host.Print("boost", "destination " + destination);
+        }
+
+        public static void ResourceUnregisterCpuInheritanceDestination(string destination)
+        {
+            lock (boosted)
+            {
+                inheritanceDestinations.Remove(destination);
+            }
+            Host.Print("boost", "destination removed " + destination);
+        }
+
+        /// <summary>Lends the CPU share of thread <paramref name="sourceTid"/> to a registered destination for a while (printed).</summary>
+        public static void ResourceSetCpuInheritance(int sourceTid, string destination, int timeoutMsec)
+        {
+            Host.Print("boost", "inherit " + sourceTid + " " + destination + " " + timeoutMsec);
         }
 
         public static void ResourceClearCpuBoosting(ResourcePidInfo pid)

@@ -1,6 +1,8 @@
 // Stand-in for the live TV part of the TV's Hybridcast service: what an app tells it is printed
 // (`hybridcast: ...`).
+using System.Collections.Generic;
 using StubHost;
+using Tizen.TV.Broadcast.Hybridcast.Types;
 
 namespace Tizen.TV.Broadcast.Hybridcast.Live
 {
@@ -8,6 +10,9 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
     {
         /// <summary>Tells live TV that the preview downloader of appId has finished.</summary>
         void NotifyPreviewDownloaderFinish(string appId);
+
+        /// <summary>The featured live channels for an activity (none: the TV has no live service).</summary>
+        bool GetFeaturedChannels(LiveContentActivity activity, out List<LiveChannelAttribute> channels);
     }
 
     internal class LiveAPI : ILive
@@ -15,6 +20,12 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
         public void NotifyPreviewDownloaderFinish(string appId)
         {
             Host.Print("hybridcast", "NotifyPreviewDownloaderFinish " + appId);
+        }
+
+        public bool GetFeaturedChannels(LiveContentActivity activity, out List<LiveChannelAttribute> channels)
+        {
+            channels = new List<LiveChannelAttribute>();
+            return true;
         }
     }
 }

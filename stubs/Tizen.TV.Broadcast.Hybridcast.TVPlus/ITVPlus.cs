@@ -7,6 +7,9 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
         bool SetTVPlusOnOff(bool on);
 
         bool IsTVPlusLaunched();
+
+        /// <summary>The logo file of a TV Plus channel (none here: false).</summary>
+        bool GetChannelLogo(ulong serviceId, Tizen.TV.Broadcast.Hybridcast.Types.ChannelLogoSize size, out string logoPath);
     }
 
     internal class TVPlusAPI : ITVPlus
@@ -19,6 +22,12 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
             }
             StubHost.Host.Print("tvplus", on ? "on" : "off");
             return true;
+        }
+
+        public bool GetChannelLogo(ulong serviceId, Tizen.TV.Broadcast.Hybridcast.Types.ChannelLogoSize size, out string logoPath)
+        {
+            logoPath = "";
+            return false;
         }
 
         public bool IsTVPlusLaunched()

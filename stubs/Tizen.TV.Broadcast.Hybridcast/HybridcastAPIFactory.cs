@@ -1,6 +1,7 @@
 // Stand-in for the TV's Hybridcast (broadcast and web) service: the factory of its API objects.
 using Tizen.TV.Broadcast.Hybridcast.Live;
 using Tizen.TV.Broadcast.Hybridcast.TVPlus;
+using Tizen.TV.Broadcast.Hybridcast.Thumbnail;
 
 namespace Tizen.TV.Broadcast.Hybridcast
 {
@@ -25,6 +26,20 @@ namespace Tizen.TV.Broadcast.Hybridcast
         public static ITVPlus GetTVPlusAPI()
         {
             return tvPlus;
+        }
+
+        static readonly IServiceFinder serviceFinder = new ServiceFinderAPI();
+
+        public static IServiceFinder GetServiceFinderAPI()
+        {
+            return serviceFinder;
+        }
+
+        static readonly IThumbnail thumbnail = new ThumbnailAPI();
+
+        public static IThumbnail GetThumbnailAPI()
+        {
+            return thumbnail;
         }
     }
 }

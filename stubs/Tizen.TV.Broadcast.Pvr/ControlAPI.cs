@@ -19,6 +19,20 @@ namespace Tizen.TV.Broadcast.Pvr
                 .Select(ulong.Parse).ToArray();
         }
 
+        /// <summary>Whether a recording runs now (setting pvr.recording not empty).</summary>
+        public int IsRecordingNow(ref bool isRecording)
+        {
+            isRecording = Recording().Length > 0;
+            return 0;
+        }
+
+        /// <summary>Whether time shift runs now (setting pvr.timeshift=1).</summary>
+        public int IsTimeshiftingNow(ref bool isTimeshifting)
+        {
+            isTimeshifting = Host.Setting("pvr.timeshift", "0") == "1";
+            return 0;
+        }
+
         public int IsChChangeAvailableOnRecording(ulong serviceId, ref bool isAvailable)
         {
             isAvailable = Recording().Length == 0 || Host.Setting("pvr.blockchange", "0") != "1";

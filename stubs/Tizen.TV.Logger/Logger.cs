@@ -1,5 +1,6 @@
 // Stand-in for the TV's usage log service (Tizen.TV.Logger.Logger): each event the app logs is
 // sent out and printed as `kpi: <service> <event> <id> <description>`.
+using System;
 using StubHost;
 
 namespace Tizen.TV.Logger
@@ -10,6 +11,12 @@ namespace Tizen.TV.Logger
         {
             Host.Print("kpi", serviceName + " " + eventName + " " + eventId + " " + description);
             return 0;
+        }
+
+        /// <summary>As AddEventLogSync; the result is left to the service (the callback is kept, not called).</summary>
+        public static int AddEventLogAsync(string serviceName, string eventName, string eventId, string description, NativeCallback callback, IntPtr userData)
+        {
+            return AddEventLogSync(serviceName, eventName, eventId, description);
         }
     }
 }

@@ -3,7 +3,8 @@
 // Storage.cs), keeps one entry a sub-folder and one a file whose extension is in the request's
 // extension lists (and fits its ContentType), and answers on a worker thread, as the service
 // does. Each entry is a JSON object with the keys the service gives (ID_CSF, MEDIA_TYPE,
-// FILE_PATH, DISPLAY_NAME, TITLE, SIZE, MODIFIED_TIME ...). The page style picks what a page holds
+// FILE_PATH, DISPLAY_NAME, TITLE, SIZE, MODIFIED_TIME, a picture's WIDTH and HEIGHT from its
+// header ...). The page style picks what a page holds
 // (an up-folder entry, folders, groups by month, or the selected entries). Batch jobs delete,
 // copy or move the selected files on a worker thread and report each file to the share callback.
 using System;
@@ -31,6 +32,8 @@ namespace Tizen.TV.Multimedia.ContentService
             public string Month;
             public int PlayedCount;
             public int GroupCount;
+            public int Width;
+            public int Height;
         }
 
         static readonly Dictionary<string, MediaType> Categories = new Dictionary<string, MediaType>
@@ -192,7 +195,12 @@ namespace Tizen.TV.Multimedia.ContentService
                 {
                     continue;
                 }
-                files.Add(Make(type, info.FullName, info.Name, info.Length, info.LastWriteTime));
+                var entry = Make(type, info.FullName, info.Name, info.Length, info.LastWriteTime);
+                if (type == MediaType.Image)
+                {
+                    ImageSize(info.FullName, out entry.Width, out entry.Height);
+                }
+                files.Add(entry);
             }
             if ((param.SortCategory ?? "").Contains("DATE"))
             {
@@ -204,6 +212,60 @@ namespace Tizen.TV.Multimedia.ContentService
             }
             folders.AddRange(files);
             return folders;
+        }
+
+        /// <summary>A picture's size from its header (PNG, JPEG, GIF, BMP); 0 x 0 when it cannot be read.</summary>
+        static void ImageSize(string path, out int width, out int height)
+        {
+            width = 0;
+            height = 0;
+            try
+            {
+                using var f = File.OpenRead(path);
+                var head = new byte[26];
+                int n = f.Read(head, 0, head.Length);
+                if (n >= 24 && head[0] == 0x89 && head[1] == (byte)'P' && head[2] == (byte)'N' && head[3] == (byte)'G')
+                {
+                    width = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
+                    height = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
+                }
+                else if (n >= 10 && head[0] == (byte)'G' && head[1] == (byte)'I' && head[2] == (byte)'F')
+                {
+                    width = head[6] | head[7] << 8;
+                    height = head[8] | head[9] << 8;
+                }
+                else if (n >= 26 && head[0] == (byte)'B' && head[1] == (byte)'M')
+                {
+                    width = BitConverter.ToInt32(head, 18);
+                    height = Math.Abs(BitConverter.ToInt32(head, 22));
+                }
+                else if (n >= 2 && head[0] == 0xFF && head[1] == 0xD8)
+                {
+                    // JPEG: walk the segments to the first start-of-frame.
+                    f.Position = 2;
+                    var seg = new byte[9];
+                    while (f.Read(seg, 0, 4) == 4 && seg[0] == 0xFF)
+                    {
+                        int marker = seg[1];
+                        int length = seg[2] << 8 | seg[3];
+                        if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                        {
+                            if (f.Read(seg, 0, 5) == 5)
+                            {
+                                height = seg[1] << 8 | seg[2];
+                                width = seg[3] << 8 | seg[4];
+                            }
+                            break;
+                        }
+                        f.Position += length - 2;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                width = 0;
+                height = 0;
+            }
         }
 
         public ErrorCode Disconnect()
@@ -283,8 +345,8 @@ namespace Tizen.TV.Multimedia.ContentService
                 ["DATE_TAKEN"] = e.Month,
                 ["FORMAT"] = Path.GetExtension(e.Name ?? "").TrimStart('.').ToUpperInvariant(),
                 ["DURATION"] = 0,
-                ["WIDTH"] = 0,
-                ["HEIGHT"] = 0,
+                ["WIDTH"] = e.Width,
+                ["HEIGHT"] = e.Height,
                 ["STITCH_TYPE"] = 0,
                 ["THUMBNAIL_PATH"] = "",
                 ["PLAYED_COUNT"] = e.PlayedCount,

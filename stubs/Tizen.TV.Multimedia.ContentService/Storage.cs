@@ -70,29 +70,33 @@ namespace Tizen.TV.Multimedia.ContentService
             return list;
         }
 
-        /// <summary>The folder a list request browses: DLNA by server id or folder id, else the path itself.</summary>
+        /// <summary>
+        /// The folder a list request browses: for DLNA the server's folder (named by its id or
+        /// name) or, inside it, the folder the request's folder id names ("/" is the server's
+        /// root); for a camera its folder or a folder inside it; else the scan path itself.
+        /// </summary>
         internal static string FolderOf(string source, string scanPath, string folderId)
         {
+            string root = null;
             if (source == "SOURCE_DLNA")
             {
-                if (!string.IsNullOrEmpty(folderId) && Directory.Exists(folderId))
-                {
-                    return folderId;
-                }
-                foreach (var s in List(StorageDeviceType.Dlna))
-                {
-                    if (s.Id == scanPath || s.Name == scanPath)
-                    {
-                        return s.MountPath;
-                    }
-                }
+                root = List(StorageDeviceType.Dlna).Find(s => s.Id == scanPath || s.Name == scanPath)?.MountPath;
             }
-            if (source == "SOURCE_PTP" && string.IsNullOrEmpty(scanPath))
+            else if (source == "SOURCE_PTP")
             {
                 var cameras = List(StorageDeviceType.Ptp);
-                return cameras.Count > 0 ? cameras[0].MountPath : null;
+                root = cameras.Count > 0 ? cameras[0].MountPath : null;
             }
-            return scanPath;
+            else
+            {
+                return scanPath;
+            }
+            if (root != null && !string.IsNullOrEmpty(folderId) && folderId != "/"
+                && Path.GetFullPath(folderId).StartsWith(Path.GetFullPath(root), StringComparison.Ordinal) && Directory.Exists(folderId))
+            {
+                return folderId;
+            }
+            return root;
         }
 
         internal static string IdOf(string mountPath)

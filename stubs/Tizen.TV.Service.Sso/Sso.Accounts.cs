@@ -29,6 +29,7 @@ namespace Tizen.TV.Service.Sso
             LoginFailed = 2,
             Logout = 3,
             SSOLoggedIN = LoginSucceed,
+            Login = LoginSucceed,
         }
 
         public struct LoginInfo

@@ -1,5 +1,6 @@
 // Stand-in for the TV's CPU boost service (Tizen.TV.System.Boost): a boost request for an app
-// being launched is printed (`boost: <appId>`); the boost info written back is the request's.
+// being launched is printed (`boost: <appId>`, by process id `boost: pid <pid>`); the boost info
+// written back is the request's.
 using StubHost;
 
 namespace Tizen.TV.System.Boost
@@ -7,6 +8,7 @@ namespace Tizen.TV.System.Boost
     public enum BoostTypeFramework
     {
         App,
+        UiNotification,
     }
 
     public enum BoostCsfsEvent
@@ -32,6 +34,14 @@ namespace Tizen.TV.System.Boost
         {
             Host.Print("boost", appId);
             info = new BoostCsfsInfo { parent = new BoostInfo { frameworkType = BoostTypeFramework.App }, csfsEvent = BoostCsfsEvent.ChGo, boostingTimeMs = 0 };
+            return 0;
+        }
+
+        /// <summary>A boost request for a process (printed `boost: pid <pid>`); the info written back is a fresh one.</summary>
+        public int BoostRequestByPid(int pid, out BoostGenericInfo info)
+        {
+            Host.Print("boost", "pid " + pid);
+            info = new BoostGenericInfo();
             return 0;
         }
     }

@@ -1,7 +1,10 @@
 // Stand-in for the TV's display rotator (Tizen.TV.System.DisplayRotator): a screen that turns
 // between landscape and portrait. Whether the device has one, and how it stands, come from the
 // settings `displayrotator.supported=true` and `displayrotator.orientation=Landscape|Portrait`
-// (default: none, Landscape); nothing turns during a run.
+// (default: none, Landscape). The screen turns when another app writes `displayrotator.angle`
+// (launcher: `setting displayrotator.angle=90`): the rotators raise DataUpdated with that angle,
+// status Idle (turned) and the orientation it gives (90 Portrait, 180 LandscapeInverse, 270
+// PortraitInverse, else Landscape).
 using System;
 using StubHost;
 
@@ -11,12 +14,24 @@ namespace Tizen.TV.System.DisplayRotator
     {
         Landscape,
         Portrait,
+        LandscapeInverse,
+        PortraitInverse,
+        LandscapeFlipped = LandscapeInverse,
+        PortraitFlipped = PortraitInverse,
     }
 
     public enum DisplayRotatorStatus
     {
         Landscape,
         Portrait,
+        Idle,
+        Stop,
+        TurnLeft,
+        TurnRight,
+        // A rotation under way, held, or done (the voice music player, 068).
+        Ongoing,
+        Paused,
+        Finished,
     }
 
     public class DisplayRotatorDataUpdatedEventArgs : EventArgs
@@ -28,15 +43,32 @@ namespace Tizen.TV.System.DisplayRotator
 
     public class DisplayRotator
     {
+        const string AngleKey = "displayrotator.angle";
+        DisplayRotatorOrientation? turned;
+
+        public DisplayRotator()
+        {
+            Vconf.NotifyKeyChanged(AngleKey, OnAngleWritten);
+        }
+
+        void OnAngleWritten(IntPtr node, IntPtr userData)
+        {
+            float.TryParse(Host.Setting(AngleKey, "0"), global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out float angle);
+            var orientation = angle == 90f ? DisplayRotatorOrientation.Portrait : angle == 180f ? DisplayRotatorOrientation.LandscapeInverse
+                : angle == 270f ? DisplayRotatorOrientation.PortraitInverse : DisplayRotatorOrientation.Landscape;
+            turned = orientation;
+            DataUpdated?.Invoke(this, new DisplayRotatorDataUpdatedEventArgs { Angle = angle, Status = DisplayRotatorStatus.Idle, Orientation = orientation });
+        }
+
         public static bool IsSupported => Host.Setting("displayrotator.supported", "false") == "true";
 
         public DisplayRotatorOrientation Orientation
-            => Enum.TryParse(Host.Setting("displayrotator.orientation", ""), true, out DisplayRotatorOrientation o) ? o : DisplayRotatorOrientation.Landscape;
+            => turned ?? (Enum.TryParse(Host.Setting("displayrotator.orientation", ""), true, out DisplayRotatorOrientation o) ? o : DisplayRotatorOrientation.Landscape);
 
         public DisplayRotatorStatus Status
-            => Orientation == DisplayRotatorOrientation.Portrait ? DisplayRotatorStatus.Portrait : DisplayRotatorStatus.Landscape;
+            => Orientation == DisplayRotatorOrientation.Portrait || Orientation == DisplayRotatorOrientation.PortraitInverse ? DisplayRotatorStatus.Portrait : DisplayRotatorStatus.Landscape;
 
-        /// <summary>Raised when the screen turns (never during a run).</summary>
+        /// <summary>Raised when the screen turns (displayrotator.angle written from outside).</summary>
         public event EventHandler<DisplayRotatorDataUpdatedEventArgs> DataUpdated;
     }
 }

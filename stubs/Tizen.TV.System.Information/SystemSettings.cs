@@ -29,11 +29,28 @@ namespace Tizen.TV.System.Information
         CtcModelId,
         MenuLanguage,
         AccessibilityTtsEnable,
+        // Keys the voice apps (073, 068) read.
+        TizenInformationBuildModel,
+        SystemInfoCountry,
+        SystemSmarthubCountry,
+        MusicActivatedProfile,
+        MemoryVoiceAppMusicState,
+        AmbientBgmStatus,
+        // Keys the notification app (056) and service (076) read and write.
+        SmartHubPreviewJustResetAllClear,
+        SmartHubPreviewReset,
+        FactoryResetNotificationState,
+        BadgeCountReceiveState,
+        // Keys the shortcut overlay (176) reads.
+        AccessibilityTts,
+        SocialSupportPinupInUse,
+        FlipCountryCode,
+        MemoryEdenSourceCurrentSource,
     }
 
     public delegate void SystemSettingsChangedCallback(SystemSettingsKey key, global::System.IntPtr userData);
 
-    public static class SystemSettings
+    public static partial class SystemSettings
     {
         static readonly global::System.Collections.Generic.Dictionary<SystemSettingsKey, SystemSettingsChangedCallback> changed = new global::System.Collections.Generic.Dictionary<SystemSettingsKey, SystemSettingsChangedCallback>();
 
@@ -76,7 +93,7 @@ namespace Tizen.TV.System.Information
             return 0;
         }
 
-        public static int SetChangedCb(SystemSettingsKey key, SystemSettingsChangedCallback callback, global::System.IntPtr userData)
+        internal static int SetChangedCb(SystemSettingsKey key, SystemSettingsChangedCallback callback, global::System.IntPtr userData)
         {
             changed[key] = (k, _) => callback(k, userData);
             return 0;

@@ -3,6 +3,8 @@ namespace Tizen
 {
     public static class Tracer
     {
+        public static void TraceValue(string tag, int value) => TraceValue(value, tag);
+
         public static void TraceValue(int value, string tag)
         {
             Log.Debug("TRACE", tag + " = " + value);

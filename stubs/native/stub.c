@@ -89,7 +89,7 @@ void stub_set_root(const char *root) { if (root) snprintf(stub_root, sizeof stub
 
 /* System information (205's Interop.SystemInfo): a key read by name, platform or custom, comes
    from the run's settings, `<key>=<value>` (the host hands the lookup, see Native.cs); a key the
-   settings lack stays unset. The keys read by number stay unset (generated.c). */
+   settings lack stays unset. The keys read by number: see system_info_get_value_bool below. */
 typedef char *(*setting_lookup_fn)(const char *key);
 static setting_lookup_fn setting_lookup;
 
@@ -126,6 +126,22 @@ int system_info_get_platform_string(const char *key, char **value) { return info
 int system_info_get_custom_bool(const char *key, unsigned char *value) { return info_bool(key, value); }
 int system_info_get_custom_int(const char *key, int *value) { return info_int(key, value); }
 int system_info_get_custom_string(const char *key, char **value) { return info_string(key, value); }
+
+/* The keys read by number (205's system_info.GetBoolean/GetInt with a SystemInfoKeye): the run's
+   settings `systeminfo.<number>=<value>`; a key the settings lack stays unset. */
+int system_info_get_value_bool(int key, unsigned char *value)
+{
+    char name[48];
+    snprintf(name, sizeof name, "systeminfo.%d", key);
+    return info_bool(name, value);
+}
+
+int system_info_get_value_int(int key, int *value)
+{
+    char name[48];
+    snprintf(name, sizeof name, "systeminfo.%d", key);
+    return info_int(name, value);
+}
 
 /* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zone
    list is empty (a null list with no next zone). */
@@ -710,4 +726,400 @@ int Csharp_DaliExt_KeyRouterUnSetKeyList(void *window)
                 break;
             }
     return 1;
+}
+
+/* The deadlock watchdog service: an app registers with its timeout (seconds) and then notifies it
+   while alive; both print (watchdog: register <seconds> / watchdog: notify). */
+int smart_deadlock_register_watchdog_service(int time)
+{
+    printf("watchdog: register %d\n", time);
+    fflush(stdout);
+    return 0;
+}
+
+int smart_deadlock_watchdog_notify(void)
+{
+    printf("watchdog: notify\n");
+    fflush(stdout);
+    return 0;
+}
+
+/* The digital-butler framework library (dbf_*), through which the GarvaVel/GarvoTix client (089)
+   reaches the IoT cloud and the TV's IR, Bluetooth, Wi-Fi and source services. Its data are kept
+   here for real: properties (name, type, value), named property lists, endpoints (device fields and
+   extra data by key) and endpoint lists; a string read from them stays the library's. The services
+   behind it (plugins, sessions, searches, requests) hand each call to the handler that the host's
+   IoT cloud stand-in registers (StubHost.IoTCloud: the devices, rooms and scenes of the file the run
+   names); it answers later through stub_dbf_* below, which call the client's callbacks. Without a
+   handler a plugin fails to load and nothing is found. */
+typedef struct { const char *str; unsigned int size; } dbf_string_t;
+typedef struct { const char *ptr; unsigned int size; } dbf_c_string_t;
+
+enum { DBF_BOOL, DBF_INT, DBF_INT64, DBF_STRING, DBF_JSON, DBF_BYTES, DBF_DOUBLE };
+enum { DBF_NONE = 0, DBF_INVALID_PARAMETER = 4, DBF_INVALID_PROPERTY_TYPE = 5 };
+
+typedef struct dbf_prop { char *name; int type; long long i; double d; char *s; struct dbf_prop *next; } dbf_prop;
+typedef struct { char *name; dbf_prop *head; } dbf_plist;
+typedef struct dbf_extra { char *key; int type; long long i; char *s; struct dbf_extra *next; } dbf_extra;
+typedef struct dbf_ep { char *f[9]; dbf_extra *extra; struct dbf_ep *next; } dbf_ep;
+typedef struct { dbf_ep *head; } dbf_eplist;
+
+static char *dbf_dup(const char *s) { return strdup(s ? s : ""); }
+static char *dbf_sdup(dbf_string_t s) { return dbf_dup(s.str); }
+
+static dbf_prop *dbf_prop_new(dbf_string_t name, int type)
+{
+    dbf_prop *p = calloc(1, sizeof *p);
+    p->name = dbf_sdup(name);
+    p->type = type;
+    return p;
+}
+void *dbf_property_create_bool(dbf_string_t name, int value) { dbf_prop *p = dbf_prop_new(name, DBF_BOOL); p->i = value != 0; return p; }
+void *dbf_property_create_int(dbf_string_t name, int value) { dbf_prop *p = dbf_prop_new(name, DBF_INT); p->i = value; return p; }
+void *dbf_property_create_int64(dbf_string_t name, long long value) { dbf_prop *p = dbf_prop_new(name, DBF_INT64); p->i = value; return p; }
+void *dbf_property_create_double(dbf_string_t name, double value) { dbf_prop *p = dbf_prop_new(name, DBF_DOUBLE); p->d = value; return p; }
+void *dbf_property_create_string(dbf_string_t name, dbf_string_t value) { dbf_prop *p = dbf_prop_new(name, DBF_STRING); p->s = dbf_sdup(value); return p; }
+void *dbf_property_create_json_string(dbf_string_t name, dbf_string_t value) { dbf_prop *p = dbf_prop_new(name, DBF_JSON); p->s = dbf_sdup(value); return p; }
+void *dbf_property_copy(dbf_prop *p)
+{
+    if (!p) return NULL;
+    dbf_prop *c = calloc(1, sizeof *c);
+    *c = *p;
+    c->name = dbf_dup(p->name);
+    c->s = p->s ? dbf_dup(p->s) : NULL;
+    c->next = NULL;
+    return c;
+}
+const char *dbf_property_get_name(dbf_prop *p) { return p ? p->name : NULL; }
+int dbf_property_get_type(dbf_prop *p) { return p ? p->type : -1; }
+int dbf_property_get_bool(dbf_prop *p, int *v) { if (!p || !v) return DBF_INVALID_PARAMETER; if (p->type != DBF_BOOL) return DBF_INVALID_PROPERTY_TYPE; *v = (int)p->i; return DBF_NONE; }
+int dbf_property_get_int(dbf_prop *p, int *v) { if (!p || !v) return DBF_INVALID_PARAMETER; if (p->type != DBF_INT) return DBF_INVALID_PROPERTY_TYPE; *v = (int)p->i; return DBF_NONE; }
+int dbf_property_get_int64(dbf_prop *p, long long *v) { if (!p || !v) return DBF_INVALID_PARAMETER; if (p->type != DBF_INT64 && p->type != DBF_INT) return DBF_INVALID_PROPERTY_TYPE; *v = p->i; return DBF_NONE; }
+int dbf_property_get_double(dbf_prop *p, double *v) { if (!p || !v) return DBF_INVALID_PARAMETER; if (p->type != DBF_DOUBLE) return DBF_INVALID_PROPERTY_TYPE; *v = p->d; return DBF_NONE; }
+dbf_c_string_t dbf_property_get_string(dbf_prop *p)
+{
+    dbf_c_string_t r = { NULL, 0 };
+    if (p && (p->type == DBF_STRING || p->type == DBF_JSON) && p->s) { r.ptr = p->s; r.size = (unsigned int)strlen(p->s); }
+    return r;
+}
+dbf_c_string_t dbf_property_get_json_string(dbf_prop *p) { return dbf_property_get_string(p); }
+void dbf_property_destroy(dbf_prop *p) { if (p) { free(p->name); free(p->s); free(p); } }
+
+void *dbf_property_list_create(void) { return calloc(1, sizeof(dbf_plist)); }
+int dbf_property_list_set_name(dbf_plist *l, dbf_string_t name) { if (!l) return DBF_INVALID_PARAMETER; free(l->name); l->name = dbf_sdup(name); return DBF_NONE; }
+const char *dbf_property_list_get_name(dbf_plist *l) { return l ? (l->name ? l->name : "") : NULL; }
+int dbf_property_list_push_property(dbf_plist *l, dbf_prop *p, int error)
+{
+    if (!l || !p) return DBF_INVALID_PARAMETER;
+    dbf_prop **t = &l->head;
+    while (*t) t = &(*t)->next;
+    p->next = NULL;
+    *t = p;
+    return DBF_NONE;
+}
+void *dbf_property_list_copy(dbf_plist *l)
+{
+    if (!l) return NULL;
+    dbf_plist *c = dbf_property_list_create();
+    c->name = l->name ? dbf_dup(l->name) : NULL;
+    for (dbf_prop *p = l->head; p; p = p->next) dbf_property_list_push_property(c, dbf_property_copy(p), 0);
+    return c;
+}
+int dbf_property_list_pop(dbf_plist *l, dbf_prop **out, int *error)
+{
+    if (!l || !l->head) return 0;
+    dbf_prop *p = l->head;
+    l->head = p->next;
+    p->next = NULL;
+    if (out) *out = p; else dbf_property_destroy(p);
+    if (error) *error = DBF_NONE;
+    return 1;
+}
+void *dbf_property_list_find(dbf_plist *l, dbf_string_t name)
+{
+    for (dbf_prop *p = l ? l->head : NULL; p; p = p->next)
+        if (name.str && strcmp(p->name, name.str) == 0) return p;
+    return NULL;
+}
+void *dbf_property_list_get_first(dbf_plist *l) { return l ? l->head : NULL; }
+void *dbf_property_list_get_next(dbf_plist *l, dbf_prop *cur) { return cur ? cur->next : NULL; }
+int dbf_property_list_empty(dbf_plist *l) { return !l || !l->head; }
+void dbf_property_list_destroy(dbf_plist *l)
+{
+    if (!l) return;
+    while (l->head) { dbf_prop *p = l->head; l->head = p->next; dbf_property_destroy(p); }
+    free(l->name);
+    free(l);
+}
+
+/* Endpoint fields, in order: device name, device type, sub device type, device id, service name,
+   interface type, interface name, address, ui meta. Unset fields and unknown extra keys read "". */
+enum { EP_NAME, EP_TYPE, EP_SUBTYPE, EP_ID, EP_SERVICE, EP_IFTYPE, EP_IFNAME, EP_ADDRESS, EP_UIMETA };
+void *dbf_endpoint_create(void) { return calloc(1, sizeof(dbf_ep)); }
+static void dbf_ep_set(dbf_ep *e, int f, dbf_string_t v) { if (e) { free(e->f[f]); e->f[f] = dbf_sdup(v); } }
+static const char *dbf_ep_get(dbf_ep *e, int f) { return e ? (e->f[f] ? e->f[f] : "") : NULL; }
+void dbf_endpoint_set_device_name(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_NAME, v); }
+void dbf_endpoint_set_device_type(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_TYPE, v); }
+void dbf_endpoint_set_sub_device_type(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_SUBTYPE, v); }
+void dbf_endpoint_set_device_id(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_ID, v); }
+void dbf_endpoint_set_service_name(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_SERVICE, v); }
+void dbf_endpoint_set_interface_type(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_IFTYPE, v); }
+void dbf_endpoint_set_interface_name(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_IFNAME, v); }
+void dbf_endpoint_set_address(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_ADDRESS, v); }
+void dbf_endpoint_set_ui_meta(dbf_ep *e, dbf_string_t v) { dbf_ep_set(e, EP_UIMETA, v); }
+const char *dbf_endpoint_get_device_name(dbf_ep *e) { return dbf_ep_get(e, EP_NAME); }
+const char *dbf_endpoint_get_device_type(dbf_ep *e) { return dbf_ep_get(e, EP_TYPE); }
+const char *dbf_endpoint_get_sub_device_type(dbf_ep *e) { return dbf_ep_get(e, EP_SUBTYPE); }
+const char *dbf_endpoint_get_device_id(dbf_ep *e) { return dbf_ep_get(e, EP_ID); }
+const char *dbf_endpoint_get_service_name(dbf_ep *e) { return dbf_ep_get(e, EP_SERVICE); }
+const char *dbf_endpoint_get_interface_type(dbf_ep *e) { return dbf_ep_get(e, EP_IFTYPE); }
+const char *dbf_endpoint_get_interface_name(dbf_ep *e) { return dbf_ep_get(e, EP_IFNAME); }
+const char *dbf_endpoint_get_address(dbf_ep *e) { return dbf_ep_get(e, EP_ADDRESS); }
+const char *dbf_endpoint_get_ui_meta(dbf_ep *e) { return dbf_ep_get(e, EP_UIMETA); }
+
+static dbf_extra *dbf_extra_find(dbf_ep *e, const char *key)
+{
+    for (dbf_extra *x = e ? e->extra : NULL; x; x = x->next)
+        if (key && strcmp(x->key, key) == 0) return x;
+    return NULL;
+}
+static dbf_extra *dbf_extra_put(dbf_ep *e, dbf_string_t key, int type)
+{
+    if (!e) return NULL;
+    dbf_extra *x = dbf_extra_find(e, key.str);
+    if (!x) {
+        dbf_extra **t = &e->extra;
+        while (*t) t = &(*t)->next;
+        x = *t = calloc(1, sizeof *x);
+        x->key = dbf_sdup(key);
+    }
+    free(x->s);
+    x->s = NULL;
+    x->type = type;
+    return x;
+}
+void dbf_endpoint_set_extra_data(dbf_ep *e, dbf_string_t key, dbf_string_t v) { dbf_extra *x = dbf_extra_put(e, key, DBF_STRING); if (x) x->s = dbf_sdup(v); }
+void dbf_endpoint_set_extra_data_int(dbf_ep *e, dbf_string_t key, int v) { dbf_extra *x = dbf_extra_put(e, key, DBF_INT); if (x) x->i = v; }
+void dbf_endpoint_set_extra_data_bool(dbf_ep *e, dbf_string_t key, int v) { dbf_extra *x = dbf_extra_put(e, key, DBF_BOOL); if (x) x->i = v != 0; }
+const char *dbf_endpoint_get_extra_data(dbf_ep *e, dbf_string_t key)
+{
+    dbf_extra *x = dbf_extra_find(e, key.str);
+    return x && x->type == DBF_STRING ? x->s : (e ? "" : NULL);
+}
+int dbf_endpoint_get_extra_data_int(dbf_ep *e, dbf_string_t key) { dbf_extra *x = dbf_extra_find(e, key.str); return x && x->type != DBF_STRING ? (int)x->i : 0; }
+int dbf_endpoint_get_extra_data_bool(dbf_ep *e, dbf_string_t key) { dbf_extra *x = dbf_extra_find(e, key.str); return x && x->type != DBF_STRING ? x->i != 0 : 0; }
+void *dbf_endpoint_copy(dbf_ep *e)
+{
+    if (!e) return NULL;
+    dbf_ep *c = dbf_endpoint_create();
+    for (int i = 0; i < 9; i++) c->f[i] = e->f[i] ? dbf_dup(e->f[i]) : NULL;
+    for (dbf_extra *x = e->extra; x; x = x->next) {
+        dbf_string_t k = { x->key, 0 };
+        dbf_extra *y = dbf_extra_put(c, k, x->type);
+        y->i = x->i;
+        y->s = x->s ? dbf_dup(x->s) : NULL;
+    }
+    return c;
+}
+int dbf_endpoint_destroy(dbf_ep *e)
+{
+    if (!e) return DBF_INVALID_PARAMETER;
+    for (int i = 0; i < 9; i++) free(e->f[i]);
+    while (e->extra) { dbf_extra *x = e->extra; e->extra = x->next; free(x->key); free(x->s); free(x); }
+    free(e);
+    return DBF_NONE;
+}
+
+void *dbf_endpoint_list_create(void) { return calloc(1, sizeof(dbf_eplist)); }
+int dbf_endpoint_list_push_endpoint(dbf_eplist *l, dbf_ep *e, int error)
+{
+    if (!l || !e) return DBF_INVALID_PARAMETER;
+    dbf_ep **t = &l->head;
+    while (*t) t = &(*t)->next;
+    e->next = NULL;
+    *t = e;
+    return DBF_NONE;
+}
+void *dbf_endpoint_list_copy(dbf_eplist *l)
+{
+    if (!l) return NULL;
+    dbf_eplist *c = dbf_endpoint_list_create();
+    for (dbf_ep *e = l->head; e; e = e->next) dbf_endpoint_list_push_endpoint(c, dbf_endpoint_copy(e), 0);
+    return c;
+}
+int dbf_endpoint_list_pop(dbf_eplist *l, dbf_ep **out, int *error)
+{
+    if (!l || !l->head) return 0;
+    dbf_ep *e = l->head;
+    l->head = e->next;
+    e->next = NULL;
+    if (out) *out = e; else dbf_endpoint_destroy(e);
+    if (error) *error = DBF_NONE;
+    return 1;
+}
+void *dbf_endpoint_list_find(dbf_eplist *l, dbf_string_t id)
+{
+    for (dbf_ep *e = l ? l->head : NULL; e; e = e->next)
+        if (id.str && e->f[EP_ID] && strcmp(e->f[EP_ID], id.str) == 0) return e;
+    return NULL;
+}
+void *dbf_endpoint_list_get_first(dbf_eplist *l) { return l ? l->head : NULL; }
+void *dbf_endpoint_list_get_next(dbf_eplist *l, dbf_ep *cur) { return cur ? cur->next : NULL; }
+int dbf_endpoint_list_empty(dbf_eplist *l) { return !l || !l->head; }
+void dbf_endpoint_list_destroy(dbf_eplist *l)
+{
+    if (!l) return;
+    while (l->head) { dbf_ep *e = l->head; l->head = e->next; dbf_endpoint_destroy(e); }
+    free(l);
+}
+
+dbf_string_t dbf_string_new(const char *str, unsigned int size)
+{
+    dbf_string_t r = { NULL, size };
+    char *s = calloc(1, (size_t)size + 1);
+    if (str) memcpy(s, str, strnlen(str, size));
+    r.str = s;
+    return r;
+}
+dbf_string_t dbf_string_set(const char *str)
+{
+    dbf_string_t r = { dbf_dup(str), str ? (unsigned int)strlen(str) : 0 };
+    return r;
+}
+
+/* The services: the client's callbacks are kept here; every call goes to the cloud handler. */
+typedef void (*dbf_plugin_loaded_cb)(dbf_string_t plugin, int result, void *user_data);
+typedef void (*dbf_device_cb)(void *client, dbf_string_t service, int result, void *endpoint, void *user_data);
+typedef void (*dbf_notification_cb)(dbf_string_t service, void *session, void *property_list, void *transaction, int error, void *user_data);
+typedef void (*dbf_result_cb)(void *client, void *session, void *property_list, void *transaction, int error, void *user_data);
+typedef int (*dbf_cloud_handler)(const char *call, const char *service, void *arg, void *transaction);
+
+#define DBF_MAX 16
+static dbf_cloud_handler dbf_cloud;
+static pthread_mutex_t dbf_lock = PTHREAD_MUTEX_INITIALIZER;
+static int dbf_client_handle;
+static struct { char *name; dbf_plugin_loaded_cb cb; void *ud; } dbf_plugins[DBF_MAX];
+static struct { char *name; dbf_notification_cb cb; void *ud; } dbf_sessions[DBF_MAX];
+static struct { char *name; dbf_device_cb cb; void *ud; int list; } dbf_searches[DBF_MAX];
+static struct { long id; dbf_result_cb cb; void *ud; void *session; } dbf_requests[64];
+static long dbf_next_transaction = 0x1000;
+
+void stub_set_dbf_handler(dbf_cloud_handler handler) { dbf_cloud = handler; }
+static int dbf_call(const char *call, const char *service, void *arg, void *transaction)
+{
+    return dbf_cloud ? dbf_cloud(call, service ? service : "", arg, transaction) : -1;
+}
+static int dbf_slot(char **names, size_t stride, const char *name)
+{
+    int free_slot = -1;
+    for (int i = 0; i < DBF_MAX; i++) {
+        char *n = *(char **)((char *)names + i * stride);
+        if (n && strcmp(n, name) == 0) return i;
+        if (!n && free_slot < 0) free_slot = i;
+    }
+    if (free_slot >= 0) *(char **)((char *)names + free_slot * stride) = dbf_dup(name);
+    return free_slot;
+}
+#define DBF_SLOT(table, key) dbf_slot(&table[0].name, sizeof table[0], key)
+
+int dbf_initialize(void) { return DBF_NONE; }
+int dbf_finalize(void) { return DBF_NONE; }
+void *dbf_client_create(dbf_string_t name) { return &dbf_client_handle; }
+int dbf_client_destroy(void *client) { return DBF_NONE; }
+
+int dbf_plugin_load(dbf_string_t name, dbf_plugin_loaded_cb cb, void *ud)
+{
+    pthread_mutex_lock(&dbf_lock);
+    int i = DBF_SLOT(dbf_plugins, name.str ? name.str : "");
+    if (i >= 0) { dbf_plugins[i].cb = cb; dbf_plugins[i].ud = ud; }
+    pthread_mutex_unlock(&dbf_lock);
+    if (dbf_call("plugin_load", name.str, NULL, NULL) != 0 && cb) cb(name, 1, ud);
+    return DBF_NONE;
+}
+int dbf_plugin_unload(dbf_string_t name) { dbf_call("plugin_unload", name.str, NULL, NULL); return DBF_NONE; }
+int dbf_plugin_unload_all(void) { dbf_call("plugin_unload", "", NULL, NULL); return DBF_NONE; }
+
+void *dbf_client_subscribe_service(void *client, dbf_string_t service, dbf_notification_cb cb, void *ud)
+{
+    pthread_mutex_lock(&dbf_lock);
+    int i = DBF_SLOT(dbf_sessions, service.str ? service.str : "");
+    if (i >= 0) { dbf_sessions[i].cb = cb; dbf_sessions[i].ud = ud; }
+    pthread_mutex_unlock(&dbf_lock);
+    if (i < 0) return NULL;
+    dbf_call("subscribe", service.str, NULL, NULL);
+    return &dbf_sessions[i];
+}
+
+static int dbf_search(const char *call, dbf_string_t service, dbf_device_cb cb, void *ud, int list, unsigned int timeout)
+{
+    pthread_mutex_lock(&dbf_lock);
+    int i = DBF_SLOT(dbf_searches, service.str ? service.str : "");
+    if (i >= 0 && cb) { dbf_searches[i].cb = cb; dbf_searches[i].ud = ud; dbf_searches[i].list = list; }
+    pthread_mutex_unlock(&dbf_lock);
+    dbf_call(call, service.str, (void *)(long)timeout, NULL);
+    return DBF_NONE;
+}
+int dbf_client_start_passive_search(void *c, dbf_string_t s, dbf_device_cb cb, void *ud) { return dbf_search("passive_search", s, cb, ud, 0, 0); }
+int dbf_client_start_active_search(void *c, dbf_string_t s, dbf_device_cb cb, unsigned int timeout, void *ud) { return dbf_search("active_search", s, cb, ud, 0, timeout); }
+int dbf_client_start_active_search_all(void *c, dbf_string_t s, dbf_device_cb cb, unsigned int timeout, void *ud) { return dbf_search("active_search_all", s, cb, ud, 1, timeout); }
+int dbf_client_set_device_list_discovered_callback(void *c, dbf_string_t s, dbf_device_cb cb, void *ud) { return dbf_search("device_list_callback", s, cb, ud, 1, 0); }
+int dbf_client_stop_passive_search(void *c, dbf_string_t s) { dbf_call("stop_search", s.str, NULL, NULL); return DBF_NONE; }
+int dbf_client_stop_active_search(void *c, dbf_string_t s) { dbf_call("stop_search", s.str, NULL, NULL); return DBF_NONE; }
+int dbf_client_add_device(void *c, char **session, dbf_ep *e) { dbf_call("add_device", session ? *session : "", e, NULL); return DBF_NONE; }
+
+int dbf_client_request_service(void *c, char **session, dbf_plist *l, dbf_result_cb cb, unsigned int timeout, void **transaction, void *ud)
+{
+    if (!session || !l) return DBF_INVALID_PARAMETER;
+    pthread_mutex_lock(&dbf_lock);
+    long id = ++dbf_next_transaction;
+    int slot = (int)(id % 64);
+    dbf_requests[slot].id = id; dbf_requests[slot].cb = cb; dbf_requests[slot].ud = ud; dbf_requests[slot].session = session;
+    pthread_mutex_unlock(&dbf_lock);
+    if (transaction) *transaction = (void *)id;
+    dbf_call("request", *session, l, (void *)id);
+    return DBF_NONE;
+}
+int dbf_client_cancel_transaction(void *c, void *session, void *transaction) { return DBF_NONE; }
+
+/* What the cloud handler answers with (on a thread of its own, as the library does). */
+void stub_dbf_plugin_loaded(const char *name, int result)
+{
+    pthread_mutex_lock(&dbf_lock);
+    int i = DBF_SLOT(dbf_plugins, name);
+    dbf_plugin_loaded_cb cb = i >= 0 ? dbf_plugins[i].cb : NULL;
+    void *ud = i >= 0 ? dbf_plugins[i].ud : NULL;
+    pthread_mutex_unlock(&dbf_lock);
+    dbf_string_t s = { name, (unsigned int)strlen(name) };
+    if (cb) cb(s, result, ud);
+}
+void stub_dbf_discovered(const char *service, int result, void *endpoint_or_list)
+{
+    pthread_mutex_lock(&dbf_lock);
+    int i = DBF_SLOT(dbf_searches, service);
+    dbf_device_cb cb = i >= 0 ? dbf_searches[i].cb : NULL;
+    void *ud = i >= 0 ? dbf_searches[i].ud : NULL;
+    pthread_mutex_unlock(&dbf_lock);
+    dbf_string_t s = { service, (unsigned int)strlen(service) };
+    if (cb) cb(&dbf_client_handle, s, result, endpoint_or_list, ud);
+}
+void stub_dbf_notify(const char *service, void *property_list, void *transaction)
+{
+    pthread_mutex_lock(&dbf_lock);
+    int i = DBF_SLOT(dbf_sessions, service);
+    dbf_notification_cb cb = i >= 0 ? dbf_sessions[i].cb : NULL;
+    void *ud = i >= 0 ? dbf_sessions[i].ud : NULL;
+    pthread_mutex_unlock(&dbf_lock);
+    dbf_string_t s = { service, (unsigned int)strlen(service) };
+    if (cb) cb(s, i >= 0 ? &dbf_sessions[i] : NULL, property_list, transaction, DBF_NONE, ud);
+}
+void stub_dbf_reply(void *transaction, void *property_list, int error)
+{
+    long id = (long)transaction;
+    pthread_mutex_lock(&dbf_lock);
+    int slot = (int)(id % 64);
+    dbf_result_cb cb = dbf_requests[slot].id == id ? dbf_requests[slot].cb : NULL;
+    void *ud = dbf_requests[slot].ud, *session = dbf_requests[slot].session;
+    if (cb) dbf_requests[slot].id = 0;
+    pthread_mutex_unlock(&dbf_lock);
+    if (cb) cb(&dbf_client_handle, session, property_list, transaction, error, ud);
 }

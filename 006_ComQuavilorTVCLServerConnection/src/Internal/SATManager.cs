@@ -13,6 +13,7 @@ using Tizen.TV.Network.Curl;
 using System.IO;
 using Tizen.Applications;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Com.Quavilor.TV.CLServerConnection.Internal
 {

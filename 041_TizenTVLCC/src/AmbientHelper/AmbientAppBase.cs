@@ -18,6 +18,8 @@ using FocusManager = Tizen.NUI.FocusManager;
 
 namespace Tizen.TV.LCC.AmbientHelper
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     public partial class AmbientAppBase : NUIContentAppBase
     {
         private readonly IPlayer player = null;

@@ -11,6 +11,8 @@ using Tizen.TV.Service.Ambient.Util;
 
 namespace Tizen.TV.LCC.AmbientHelper
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     /// <summary>
     /// Ambient GL API에 대한 공통 인터페이스를 구현한다.
     /// Normal application과 Light application에 대한 공통 API를 구현한다.
@@ -226,17 +228,17 @@ namespace Tizen.TV.LCC.AmbientHelper
                 player?.RegisterAudioStop(stopAudio);
                 Log.E("RegisterAudioStop!", Log.LOGTAG);
             }
-            catch(System.InvalidOperationException e)
+            catch(global::System.InvalidOperationException e)
             {
                 Log.E("InvalidOperationException"+e.Message.ToString(), Log.LOGTAG);
                 Log.E("Throw Exception when music can not be played. playAudio and stopAudio are null.", Log.LOGTAG);
             }
-            catch (System.ArgumentException e)
+            catch (global::System.ArgumentException e)
             {
                 Log.E("ArgumentException" + e.Message.ToString(), Log.LOGTAG);
                 Log.E("Throw Exception when there is no audio file.", Log.LOGTAG);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Log.E("Exception : " + e.Message.ToString(), Log.LOGTAG);
             }

@@ -8,6 +8,8 @@ using Tizen.TV.LCC.Common;
 
 namespace Tizen.TV.LCC.AmbientHelper
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     /// <summary>
     /// Holds one settings object as JSON, seeded from a string map, optionally mirrored to a file
     /// after each change.
@@ -284,7 +286,7 @@ namespace Tizen.TV.LCC.AmbientHelper
                 Log.E("ArgumentException" + AEx.Message.ToString());
                 Log.E(" path is a zero-length string. ");
             }
-            catch (System.IO.IOException IOEx)
+            catch (global::System.IO.IOException IOEx)
             {
                 Log.E("IOException" + IOEx.Message.ToString());
                 Log.E("An I/O error occurred while creating the file.");

@@ -20,6 +20,12 @@ namespace Tizen.TV.LCC.Common
         public static ContentLog D = (object str, string tag, string file, string func, int line) => InternalLog.Debug(tag, (string)str, file, func, line);
         public static ContentLog E = (object str, string tag, string file, string func, int line) => InternalLog.Error(tag, (string)str, file, func, line);
 
+        /// <summary>The tag the logs go out under, for callers that pass it themselves.</summary>
+        public const string LOGTAG = LOG_TAG;
+
+        /// <summary>The same as <see cref="I"/>, under the name some callers use.</summary>
+        public static ContentLog Info = I;
+
         public Log()
         {
         }

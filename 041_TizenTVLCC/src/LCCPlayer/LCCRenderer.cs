@@ -3,6 +3,8 @@ using Tizen.TV.LCC.LCCPlayer.Interop;
 
 namespace Tizen.TV.LCC.LCCPlayer
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     /// <summary>
     /// Drives the native player: Initialize must succeed before Draw renders anything, and rotation
     /// requests are applied on the next Draw.
@@ -71,7 +73,7 @@ namespace Tizen.TV.LCC.LCCPlayer
                 // false and Draw keeps returning early.
                 IsInit = true;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Log.E(e.ToString());
             }
@@ -93,7 +95,7 @@ namespace Tizen.TV.LCC.LCCPlayer
                 needRotate = true;
                 this.orientation = orientation;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Log.E(e.ToString());
             }

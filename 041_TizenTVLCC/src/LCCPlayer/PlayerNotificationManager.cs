@@ -4,6 +4,8 @@ using Tizen.TV.LCC.Common;
 
 namespace Tizen.TV.LCC.LCCPlayer
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     /// <summary>
     /// Tracks posted notices by title and turns button or dismissal app controls back into the ok
     /// or cancel callbacks.

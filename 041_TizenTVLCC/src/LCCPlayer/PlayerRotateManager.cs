@@ -8,6 +8,8 @@ using AppControlReceivedEventArgs = Tizen.Applications.AppControlReceivedEventAr
 
 namespace Tizen.TV.LCC.LCCPlayer
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     /// <summary>
     /// Follows the screen angle and raises WindowOrientationChanged only when an app control brings
     /// a different, recognized orientation.

@@ -250,38 +250,38 @@ namespace Tizen.TV.LCC.LegacyPlayer
     {
         private const string libName = "libgl-demo-app.so";
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void OnCreateGlApp(string resPath, string configPath, DeviceType deviceType);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void OnUpdateGlApp();
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void OnConfigUpdateGlApp(string configPath);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void OnTerminateGlApp();
         
         /// <summary>
         /// Marshalled as a narrow C string, so characters outside the ANSI code page may not reach
         /// native code intact.
         /// </summary>
-        [System.Runtime.InteropServices.DllImport(libName)]
-        public static extern void InformationCallback([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)]string information);
+        [global::System.Runtime.InteropServices.DllImport(libName)]
+        public static extern void InformationCallback([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.LPStr)]string information);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void RegisterAudioPlay(PlayBgAudio PlayAudio);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void RegisterAudioStop(StopBgAudio StopAudio);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void UpdateFontColor(Fontcolor fontColor);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void GetCountryCode(string countryCode);
 
-        [System.Runtime.InteropServices.DllImport(libName)]
+        [global::System.Runtime.InteropServices.DllImport(libName)]
         public static extern void UpdateRotateInfo(RotationInfo rotateInfo);
     }
 }

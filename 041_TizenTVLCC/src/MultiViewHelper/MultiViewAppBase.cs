@@ -10,6 +10,7 @@ using Tizen.TV.LCC.Common.Weather;
 namespace Tizen.TV.LCC.MultiViewHelper
 {
     using Log = Tizen.TV.LCC.Common.Log;
+    using GLSurfaceView = Tizen.TV.FLUX.GLSurfaceView;
 
     /// <summary>
     /// Opaque-window base for multi-view apps: draws the background image and GL scene, sends audio
@@ -166,7 +167,7 @@ namespace Tizen.TV.LCC.MultiViewHelper
         /// Applies a pending logo URL on the UI thread. If SetImage throws, the flag stays set and
         /// the next tick tries again.
         /// </summary>
-        protected bool OnUpdate(System.Object source, Timer.TickEventArgs e)
+        protected bool OnUpdate(global::System.Object source, Timer.TickEventArgs e)
         {
             if (updateWeatherLogo)
             {

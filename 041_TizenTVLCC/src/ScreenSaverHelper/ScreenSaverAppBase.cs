@@ -11,6 +11,7 @@ using Tizen.TV.LCC.Common.Weather;
 namespace Tizen.TV.LCC.ScreenSaverHelper
 {
     using Log = Tizen.TV.LCC.Common.Log;
+    using GLSurfaceView = Tizen.TV.FLUX.GLSurfaceView;
 
     /// <summary>
     /// Transparent-window base for screen-saver apps: draws the GL scene, shows the weather
@@ -178,7 +179,7 @@ namespace Tizen.TV.LCC.ScreenSaverHelper
         /// Applies a pending logo URL on the UI thread. A failed SetImage leaves the flag set, so
         /// it is retried on the next tick. Returning true keeps the timer running.
         /// </summary>
-        protected bool OnUpdate(System.Object source, Timer.TickEventArgs e)
+        protected bool OnUpdate(global::System.Object source, Timer.TickEventArgs e)
         {
             if (updateWeatherLogo)
             {

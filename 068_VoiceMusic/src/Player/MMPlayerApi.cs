@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 
 using Tizen;
 
-using Interop = VoiceMusic.Interop;
 
 namespace VoiceMusic.Player
 {

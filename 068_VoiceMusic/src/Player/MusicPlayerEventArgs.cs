@@ -1,5 +1,5 @@
 using Newtonsoft.Json.Linq;
-using Capi = Interop.MMPlayer;
+using Tizen.Multimedia;
 using NMM = Tizen.Multimedia;
 
 namespace VoiceMusic.Player

@@ -1,5 +1,5 @@
 using System;
-using Interop;
+using static Interop;
 using Tizen.Applications;
 using Tizen;
 

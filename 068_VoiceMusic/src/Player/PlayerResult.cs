@@ -1,4 +1,4 @@
-using Capi = Interop.MMPlayer;
+using Capi = Interop.MMPlayerLib;
 using NMM = Tizen.Multimedia;
 
 namespace VoiceMusic.Player

@@ -122,7 +122,7 @@ namespace MimeVex.STLayout
             Log.Start();
             // Every subscription goes into disposeBag so Dispose ends it. Work coming from the
             // view model is marshalled onto the UI context before it touches any layout.
-            var vm = GarvoTixViewModel.GetInstance(false);
+            var vm = SmartThingsViewModel.GetInstance(false);
             // Detect PP Skipped
             disposeBag.Add(PPGuideHelper.GetInstance(context).PPSkippedEvent.ObserveOn(context).Subscribe(OnPPSkipped));
 
@@ -382,7 +382,7 @@ namespace MimeVex.STLayout
                 if (cloudDevices.TryGetValue(currentSelectedLocation.LocationId, out var list))
                 {
                     bool hasCloudDevices = list.Count() > 0;
-                    string localFriendlyName = GarvoTixViewModel.GetInstance(false).GetSelfTVLocationAndRoom().Item1;
+                    string localFriendlyName = SmartThingsViewModel.GetInstance(false).GetSelfTVLocationAndRoom().Item1;
                     Log.Info($"Curr Location [{currentSelectedLocation.LocationId}] - device count [{ list.Count()}]");
                     Log.Info("Self Location [" + localFriendlyName + "]");
                     Log.Info($"Extra Devices count [{ extraDevices.Count}]");

@@ -5,7 +5,7 @@ using MimeVex.STComponent.CustomCard;
 using MimeVex.STComponent.DynamicList.Card;
 using MimeVex.STComponent.ViewModels.Items;
 using ZenlaLix.Common;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

@@ -17,7 +17,7 @@ using RendaVan.STViewModel;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using MimeVex.Scene3DMap;
 using MimeVex.Utility;
 using static ZenlaLix.Enum.Things;
@@ -107,7 +107,7 @@ namespace MimeVex.STPage
         {
             Logger.Start();
 
-            var viewModel = GarvoTixViewModel.GetInstance(false);
+            var viewModel = SmartThingsViewModel.GetInstance(false);
 
             var allDevices = viewModel.GetAllDevices();
 
@@ -549,7 +549,7 @@ namespace MimeVex.STPage
                     PointSize = Constant.T28,
                     TextWeight = "QuavilorOneUI_400",
                     OverflowOption = 2,
-                    Text = MimeVexResources.TextResources.Resources.TV_SID_IOTTHINGS_PRESS_SELECT_BUTTON_REFRESH,
+                    Text = SmartThingsAppResources.TextResources.Resources.TV_SID_IOTTHINGS_PRESS_SELECT_BUTTON_REFRESH,
                     VerticalAlign = VerticalAlignment.Center,
                     HorizontalAlign = HorizontalAlignment.Center
                 };

@@ -32,13 +32,13 @@ namespace MimeVex.Scene3DMap
             Logger.InfoTag(Scene3DOption.LogTag, "Launch IR Plugin");
             // First() throws if the location or room is missing from the current rooms, and
             // nothing here catches it.
-            List<Room> rooms = GarvoTixViewModel.GetInstance(false).GetCurrentRooms().First(kv => kv.Key.LocationId.Equals(locationId)).Value;
+            List<Room> rooms = SmartThingsViewModel.GetInstance(false).GetCurrentRooms().First(kv => kv.Key.LocationId.Equals(locationId)).Value;
             string locationName = rooms.First(room => room.RoomId.Equals(roomId)).LocationName;
             string roomName = rooms.First(room => room.RoomId.Equals(roomId)).Name;
             Logger.InfoTag(Scene3DOption.LogTag, "currentLocation => location id " + locationId + " location name : " + locationName
                 + " / currentRoom => room id " + roomId + " room name : " + roomName);
 
-            RendaVan.Common.CommonUtility.LaunchGarvoTixPartialApp(clickedDevice, locationName, roomName);
+            RendaVan.Common.CommonUtility.LaunchSmartThingsPartialApp(clickedDevice, locationName, roomName);
         }
 
         

@@ -29,7 +29,7 @@ using MimeVex.STComponent.Popups;
 using RendaVan.STMapModel;
 using System.Reactive.Linq;
 using System.Reactive.Concurrency;
-using TextResources = MimeVexResources.TextResources.Resources;
+using TextResources = SmartThingsAppResources.TextResources.Resources;
 
 namespace MimeVex.Scene3DMap
 {
@@ -457,7 +457,7 @@ namespace MimeVex.Scene3DMap
         private void Bind()
         {
             Logger.StartTag(Scene3DOption.LogTag);
-            var viewModel = GarvoTixViewModel.GetInstance();
+            var viewModel = SmartThingsViewModel.GetInstance();
             disposeBag.Add(viewModel.LocationMapUpdated
                 .SubscribeOn(scheduler)
                 .ObserveOn(context)
@@ -1606,7 +1606,7 @@ namespace MimeVex.Scene3DMap
             // pending, and is reset afterward whether the request succeeds or fails.
             sceneComponent?.PlayFocusEffectAnimation(currentView == RequestedMapViewType.TopView ? focusedEffect2D : focusedEffect3D, true);
 
-            if (!await GarvoTixViewModel.GetInstance().DeviceMainActionRequestAsync(deviceItem.DeviceId))
+            if (!await SmartThingsViewModel.GetInstance().DeviceMainActionRequestAsync(deviceItem.DeviceId))
             {
                 Logger.Error("Device main action is failed.");
             }

@@ -1,6 +1,5 @@
 namespace com.quavilor.tv.VoiceInstant.Common
 {
-    using com.quavilor.tv.VoiceInstant.Analyzer;
     using System;
 
     /// <summary>

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Tizen.Applications;
-using Tizen.Applications.MessagePort;
 using Tizen.TV.Logger;
 
 namespace com.quavilor.tv.VoiceInstant.Common

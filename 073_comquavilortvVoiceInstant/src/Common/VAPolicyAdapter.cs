@@ -1,11 +1,10 @@
 using com.quavilor.tv.VoiceInstant.Common;
 using System.Collections.Generic;
 using Tizen.TV.Logger;
-using Tizen.TV.VAPolicy;
 
 namespace com.quavilor.tv.VoiceInstant.Common
 {
-    class VAPolicyAdapter
+    partial class VAPolicyAdapter
     {
         /// <summary>
         /// Nothing here fills these lists; the getters return the shared instances, so changes made

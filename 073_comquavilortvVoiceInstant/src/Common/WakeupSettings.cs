@@ -92,7 +92,7 @@ namespace com.quavilor.tv.VoiceInstant.Common
                 else
                     farfieldData.VoiceApp = "off";
             }
-            SaveConfig<FarfieldOnOff>(VConfKeyControl.ASSISTANT_FARFIELD, farfieldData);
+            SaveConfig(VConfKeyControl.ASSISTANT_FARFIELD, farfieldData);
         }
 
         public string GetWakeUpWord()

@@ -1,6 +1,5 @@
 using System;
 using Tizen.TV.System;
-using VoiceInstant.Resources.Strings;
 using com.quavilor.tv.VoiceInstant.Common;
 
 namespace com.quavilor.tv.VoiceInstant.Control

@@ -3,7 +3,6 @@ using Tizen.TV.System;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Information;
 using Tizen.TV.VoiceAppConfig;
-using VoiceInstant.Resources.Strings;
 using com.quavilor.tv.VoiceInstant.Common;
 
 namespace com.quavilor.tv.VoiceInstant.Control

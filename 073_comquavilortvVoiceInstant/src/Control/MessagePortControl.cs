@@ -1,5 +1,4 @@
 using System;
-using Tizen.TV.Log;
 using Tizen.Applications;
 using com.quavilor.tv.VoiceInstant.Common;
 

@@ -1,6 +1,5 @@
 using System;
 using Tizen.System;
-using Tizen.TV.Log;
 using Tizen.TV.Network.TVConnection;
 
 

@@ -3,7 +3,6 @@ using com.quavilor.tv.VoiceInstant.Onboarding;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
-using Tizen.TV.Log;
 
 
 namespace com.quavilor.tv.VoiceInstant.Control

@@ -1,6 +1,5 @@
 using com.quavilor.tv.VoiceInstant.Common;
 using Newtonsoft.Json.Linq;
-using Tizen.TV.Log;
 using Tizen.TV.Service.Sso;
 
 namespace com.quavilor.tv.VoiceInstant.Control

@@ -1,7 +1,6 @@
 using Tizen.Uix.Tts;
 
 
-using com.quavilor.tv.VoiceInstant.Command;
 using com.quavilor.tv.VoiceInstant.Common;
 using System;
 using System.Collections.Generic;

@@ -12,8 +12,6 @@ using VoiceInstantTextResources;
 using static com.quavilor.tv.VoiceInstant.Common.CommonFunc;
 using static com.quavilor.tv.VoiceInstant.VoiceInstantLogger;
 using static com.quavilor.tv.VoiceInstant.Control.ProgramControl;
-using static com.quavilor.tv.VoiceInstant.Common.TextConfig;
-using static com.quavilor.tv.VoiceInstant.Common.CommonEnum;
 using Tizen.NUI.Binding;
 using static com.quavilor.tv.VoiceInstant.Control.AccessibilityControl;
 using com.quavilor.tv.VoiceInstant.Control;

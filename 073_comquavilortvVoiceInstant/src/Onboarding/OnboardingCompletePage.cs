@@ -4,8 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Showcase;
-using Tizen.TV.FLUX.Template;
 
 using com.quavilor.tv.VoiceInstant.Control;
 using com.quavilor.tv.VoiceInstant.Common;

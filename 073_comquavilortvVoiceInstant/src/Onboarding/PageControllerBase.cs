@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
-using VoiceInstant.Resources.Strings;
 using System.IO;
 using Window = Tizen.NUI.Window;
 using com.quavilor.tv.VoiceInstant.Common;

@@ -18,6 +18,8 @@ namespace com.quavilor.tv.VoiceInstant.Widget
 	{
 		NONE = -1,
 		FULLSCREEN_ITEM = 0,
-		POPUP_ITEM
+		POPUP_ITEM,
+		// The setup pages' items (TermsItemWidget's name for them).
+		SETUP_ITEM = FULLSCREEN_ITEM
 	}
 }

@@ -32,7 +32,7 @@ namespace com.quavilor.tv.VoiceInstant.Widget
             get { return isShowing; }
         }
 
-        public void ShowLoading(View layout)
+        public void ShowLoading(View layout = null)
         {
             VoiceInstantLogger.E("Show Loading.");
 

@@ -20,7 +20,6 @@ using Tizen.TV.GarvaVel;
 
 using Tizen.TV.System;
 
-using RendaVan.Views;
 
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;

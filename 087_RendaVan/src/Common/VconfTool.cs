@@ -4,14 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using ZenlaLix.Common;
-using ZenlaLix.Common.Data;
-using ZenlaLix.Common.Enums;
 using ZenlaLix.Enum;
 using RendaVan.Config;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.GarvaVel;
 using Tizen.TV.System;
-using static RendaVan.CommonUtility;
+using static RendaVan.Common.CommonUtility;
 
 namespace RendaVan.Common
 {

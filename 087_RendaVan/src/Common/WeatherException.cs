@@ -1,8 +1,7 @@
 using System;
 using Newtonsoft.Json.Linq;
-using ZenlaLix.BridgeData.ChannelData;
 using ZenlaLix.Common;
-using static RendaVan.CommonUtility;
+using static RendaVan.Common.CommonUtility;
 
 namespace RendaVan.Common
 {

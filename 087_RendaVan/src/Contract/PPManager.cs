@@ -38,16 +38,16 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/kr/ko/ppa_main.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType =
-                                GarvoTixPNType.RemoteExperienceAndSmartTasks_PersonalInformationCollect,
+                            SmartThingsPNType =
+                                SmartThingsPNType.RemoteExperienceAndSmartTasks_PersonalInformationCollect,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         },
                         new PPContents("https://static.bada.com/contents/legal/kor/kor/locationinfortnc.html")
                         {
                             PPType = PPType.TnC,
-                            GarvoTixPNType =
-                                GarvoTixPNType.RemoteExperienceAndSmartTasks_PersonalInformationCollect,
+                            SmartThingsPNType =
+                                SmartThingsPNType.RemoteExperienceAndSmartTasks_PersonalInformationCollect,
                             Name = "tnc_sec_location",
                             LocksmithKey = "pp_location"
                         }
@@ -60,7 +60,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/us/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Service_PersonalInformationCollect,
+                            SmartThingsPNType = SmartThingsPNType.Service_PersonalInformationCollect,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -73,7 +73,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/europe/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Need_Agreement,
+                            SmartThingsPNType = SmartThingsPNType.Need_Agreement,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -86,7 +86,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/br/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Need_Agreement,
+                            SmartThingsPNType = SmartThingsPNType.Need_Agreement,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -99,7 +99,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/latin/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Need_Agreement,
+                            SmartThingsPNType = SmartThingsPNType.Need_Agreement,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -112,7 +112,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/tr/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.ConsentToCommunicatingPersonalInformationToPRC,
+                            SmartThingsPNType = SmartThingsPNType.ConsentToCommunicatingPersonalInformationToPRC,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         },
@@ -120,7 +120,7 @@ namespace RendaVan.Contract
                             "https://eula.quaviloriotcloud.com/legal/tr/en/cross_border_data_transfer.html#InformationSharing")
                         {
                             PPType = PPType.CrossBorderDataTransfer,
-                            GarvoTixPNType = GarvoTixPNType.ConsentToCommunicatingPersonalInformationToPRC,
+                            SmartThingsPNType = SmartThingsPNType.ConsentToCommunicatingPersonalInformationToPRC,
                             Name = "cross_border_data_transfer",
                             LocksmithKey = "pp_main"
                         }
@@ -133,7 +133,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/global/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Deleting_GarvotixAccount,
+                            SmartThingsPNType = SmartThingsPNType.Deleting_GarvotixAccount,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -146,7 +146,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/ca/en/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Deleting_GarvotixAccount,
+                            SmartThingsPNType = SmartThingsPNType.Deleting_GarvotixAccount,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -159,7 +159,7 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.com/legal/hk/zh/pps.html")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.Deleting_GarvotixAccount,
+                            SmartThingsPNType = SmartThingsPNType.Deleting_GarvotixAccount,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -172,14 +172,14 @@ namespace RendaVan.Contract
                         new PPContents("https://eula.quaviloriotcloud.cn/legal/cn/zh/pps.html#InformationWeObtain")
                         {
                             PPType = PPType.Main,
-                            GarvoTixPNType = GarvoTixPNType.ThirdParthDataSharing,
+                            SmartThingsPNType = SmartThingsPNType.ThirdParthDataSharing,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         },
                         new PPContents("https://eula.quaviloriotcloud.cn/legal/cn/zh/pps.html#InformationSharing")
                         {
                             PPType = PPType.CrossBorderDataTransfer,
-                            GarvoTixPNType = GarvoTixPNType.ThirdParthDataSharing,
+                            SmartThingsPNType = SmartThingsPNType.ThirdParthDataSharing,
                             Name = "main",
                             LocksmithKey = "pp_main"
                         }
@@ -208,25 +208,25 @@ namespace RendaVan.Contract
             return instance.Value;
         }
 
-        public GarvoTixPNType GetPNType()
+        public SmartThingsPNType GetPNType()
         {
             Start();
             var regionName = GetRegionName();
             if (regionName.IsNullOrEmpty())
             {
                 Error("region name is null or empty.");
-                return GarvoTixPNType.NoNeedDefiningForNotInstalledPPExecutor;
+                return SmartThingsPNType.NoNeedDefiningForNotInstalledPPExecutor;
             }
 
             Info("Current region name : " + regionName);
             if (defaultPPs.TryGetValue(regionName, out var contents))
             {
-                var pnType = contents.First().GarvoTixPNType;
+                var pnType = contents.First().SmartThingsPNType;
                 Info($"PN type : {pnType}");
                 return pnType;
             }
 
-            return GarvoTixPNType.NoNeedDefiningForNotInstalledPPExecutor;
+            return SmartThingsPNType.NoNeedDefiningForNotInstalledPPExecutor;
         }
 
         public bool IsPPAgreedInConfig(PPType type, DateTime now)
@@ -764,7 +764,7 @@ namespace RendaVan.Contract
             if (accessToken.IsNullOrEmpty())
             {
                 Info("access token is empty. Need to get latest token from st api.");
-                (accessToken, uId) = await GarvoTixViewModel.GetInstance(false).GetUserAccessInfoAsync();
+                (accessToken, uId) = await SmartThingsViewModel.GetInstance(false).GetUserAccessInfoAsync();
             }
 
             Fatal($"access token : {(accessToken.IsNullOrEmpty() ? "empty" : "present")} | uId : " + uId);

@@ -1,7 +1,7 @@
 using System;
 
 using ZenlaLix.MapData;
-using static ZenlaLix.Enum.Things;
+using ZenlaLix.Enum.Things;
 
 using CoreEnum = ZenlaLix.Enum.Things;
 using ZenlaLix.Common;

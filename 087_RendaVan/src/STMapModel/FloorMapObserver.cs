@@ -4,7 +4,7 @@ using System.Linq;
 using ZenlaLix.MapData;
 using ZenlaLix.Common;
 using RendaVan.STMapModel.Communication;
-using RendaVan.STMapModel.Communication.CommonDefine;
+using static RendaVan.STMapModel.Communication.CommonDefine;
 
 using CommDefine = RendaVan.STMapModel.Communication.CommonDefine;
 

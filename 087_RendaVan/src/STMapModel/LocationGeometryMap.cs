@@ -5,14 +5,12 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
-using SmartThings.SQLite;
 using ZenlaLix.MapData;
 using ZenlaLix.Common;
 using Logger = ZenlaLix.Common.Logger;
 using Extensions = ZenlaLix.Common.Extensions;
 using DisposeBag = RendaVan.Common.DisposeBag;
 using static RendaVan.Common.ResourceProvider;
-using LocationConstants = ZenlaLix.Enum.LocationConstants;
 using ZenlaLix.Enum;
 using ZenlaLix.AppCoreData;
 

@@ -8,7 +8,6 @@ using System.Reactive.Disposables;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Runtime.CompilerServices;
-using Util = RendaVan.Common.Util;
 using Tizen.TV.GarvaVel;
 using RendaVan.Event;
 using RendaVan.Common;

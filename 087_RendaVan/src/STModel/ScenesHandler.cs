@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using Extensions = ZenlaLix.Common.Extensions;
 using Logger = ZenlaLix.Common.Logger;
 using ZenlaLix.Enum;
-using STModeChangedEventArgs = Tizen.TV.GarvaVel.STModeChangedEventArgs;
 using RendaVan.Event;
 using System.Reactive.Subjects;
 using RendaVan.Database;

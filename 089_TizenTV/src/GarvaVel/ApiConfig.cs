@@ -31,7 +31,7 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// Lazy defaults to thread-safe creation, so racing callers share one instance.
         /// </summary>
-        private static readonly System.Lazy<ApiConfig> instance = new System.Lazy<ApiConfig>(()=>{ return new ApiConfig();});
+        private static readonly global::System.Lazy<ApiConfig> instance = new global::System.Lazy<ApiConfig>(()=>{ return new ApiConfig();});
         public static ApiConfig Instance => instance.Value;
     }
 }

@@ -13,7 +13,7 @@ namespace Tizen.TV.GarvaVel
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum IrDeviceType { AirConditioner, Fan, AirPurifier, Humidifier, RobotVacuumCleaner }
     [JsonConverter(typeof(StringEnumConverter))]
-    public enum InvokeType { NoInvoke, Invoke, Deferred }
+    public enum InvokeType { NoInvoke, Invoke, Deferred, None = NoInvoke, Skip = NoInvoke, Nothingchanged = NoInvoke }
     /// <summary>
     /// The explicit powers of two let states combine, for example DualPower|NoWind = 5. Default = 0
     /// means no state bit is set.

@@ -1,4 +1,4 @@
-using Interop;
+using static Interop;
 using Newtonsoft.Json;
 
 namespace Tizen.TV.GarvaVel

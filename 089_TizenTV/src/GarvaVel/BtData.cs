@@ -73,7 +73,7 @@ namespace Tizen.TV.GarvaVel
             // anything changed.
             var calledHandler = PropertyListHandlerFactory.Create(serviceName, plName).Handler();
             var resType = calledHandler(propertyList);
-            if (PropertyListHandlerType.NONE == resType.InvokeType)
+            if (InvokeType.NoInvoke == resType.InvokeType)
             {
                 Logger.Info($"Nothing Changed - ");
                 return;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Interop;
+using static Interop;
 using Newtonsoft.Json;
 
 namespace Tizen.TV.GarvaVel

@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
-using Tizen.TV.GarvaVel.Interop3;
+using static Tizen.TV.GarvaVel.Interop3;
 
 namespace Tizen.TV.GarvaVel
 {

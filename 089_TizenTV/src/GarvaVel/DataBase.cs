@@ -1,7 +1,7 @@
 namespace Tizen.TV.GarvaVel
 {
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
 
     /// <summary>
     /// Base for a cached collection of one item type: diffs full snapshots against the cache,

@@ -465,7 +465,7 @@ namespace Tizen.TV.GarvaVel
         {
             // The list's name is read from native memory as an ANSI string before the wrapper is
             // built.
-            var name = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Tizen.TV.GarvaVel.Interop3.SmartthingsPropertyList.GetName(propertyListH));
+            var name = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Tizen.TV.GarvaVel.Interop3.SmartthingsPropertyList.GetName(propertyListH));
             var p = new PropertyList(name, propertyListH);
             return p;
         }

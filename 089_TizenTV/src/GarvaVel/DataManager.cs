@@ -492,7 +492,7 @@ namespace Tizen.TV.GarvaVel
                 Logger.Info($"GetIRsByQuery() column:{query.Key}");
                 var list = query.Key switch
                 {
-                    DeviceDataKey.DetectionType => GetIRsByDetectionType(query),
+                    DynamicDataKey.DetectionType => GetIRsByDetectionType(query),
                     _ => throw new NotSupportedException("Not supported key for GetIRsByQuery")
                 };
                 PrintList(list);

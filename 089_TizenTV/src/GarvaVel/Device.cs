@@ -13,7 +13,7 @@ namespace Tizen.TV.GarvaVel
     /// </summary>
     internal class Device : IDevice
     {
-        public ServiceTypes ServiceType => ServiceTypes.GarvoTix;
+        public ServiceTypes ServiceType => ServiceTypes.SmartThings;
 
         public string Id { get; set; }
         public string LocationId { get; set; }
@@ -80,7 +80,7 @@ namespace Tizen.TV.GarvaVel
         public async Task<ApiResult> DoMainActionAsync()
         {
             Logger.Info("DoMainActionAsync() called  id : " + Id + ", ActionUrl : " + ActionUrl + ", ServiceName : "
-                         + ServiceNames.GarvoTix);
+                         + ServiceNames.SmartThings);
 
             PropertyList properties = await Requester.RequestAsync(new MainActionRequestParam()
             {

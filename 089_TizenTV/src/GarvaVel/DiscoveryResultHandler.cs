@@ -50,7 +50,7 @@ namespace Tizen.TV.GarvaVel
 
             // Only SmartThings discovery checks the result code; the other handlers convert the
             // handle whatever the result.
-            if (result != EndpointDiscoveryResult.SUCCESS)
+            if (result != EndpointDiscoveryResult.DISCOVERY_RESULT_DISCOVERED)
                 return;
 
             StDataParam stData = new StDataParam();

@@ -212,12 +212,12 @@ namespace Tizen.TV.GarvaVel
 
 
         /// <summary>
-        /// Reports success as true only when the native destroy returns SmartthingsError.None; any
+        /// Reports success as true only when the native destroy returns Error.None; any
         /// other error code maps to false.
         /// </summary>
         internal bool Destroy()
         {
-            if(Interop3.SmartthingsEndpoint.Destroy(endpoint) != SmartthingsError.None)
+            if(Interop3.SmartthingsEndpoint.Destroy(endpoint) != Error.None)
             {
                return false;
             }

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ST_SERVICE = Tizen.TV.GarvaVel.Common.ServiceNames;
-using PRO = Tizen.TV.GarvaVel.Common.PropertyKey;
+using ST_SERVICE = Tizen.TV.GarvaVel.ServiceNames;
+using PRO = Tizen.TV.GarvaVel.PropertyKey;
 
 namespace Tizen.TV.GarvaVel
 {

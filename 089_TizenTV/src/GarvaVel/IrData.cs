@@ -19,7 +19,7 @@ namespace Tizen.TV.GarvaVel
             Logger.Info($"type: {query.Type}, key: {query.Key}");
 
             // DetectionType is the only supported query key; any other key throws.
-            if (query.Key == ItemQueryKey.DetectionType)
+            if (query.Key == DynamicDataKey.DetectionType)
             {
                 ClearbyDetectionType(query);
             }
@@ -90,7 +90,7 @@ namespace Tizen.TV.GarvaVel
             var operation = propertyListHandler.Handler();
             var result = operation(propertyList);
 
-            if (result.InvokeType == PropertyHandlerResultType.NoInvoke)
+            if (result.InvokeType == InvokeType.NoInvoke)
             {
                 Logger.Info("[Ir][" + codeset + "] Nothing Changed - ");
                 return;

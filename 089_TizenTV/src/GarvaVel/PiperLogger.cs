@@ -25,7 +25,7 @@ namespace Tizen.TV.GarvaVel {
                 return instance.Value;
             }
         }
-        private System.Timers.Timer timer = new System.Timers.Timer(flushingIntervalMs);
+        private global::System.Timers.Timer timer = new global::System.Timers.Timer(flushingIntervalMs);
         private CancellationTokenSource tokenSource = new CancellationTokenSource();
         private ConcurrentDictionary<string, PiperItem> countableDict = new ConcurrentDictionary<string, PiperItem>();
         private ConcurrentBag<PiperItem> uncountableBag = new ConcurrentBag<PiperItem>();
@@ -165,7 +165,7 @@ namespace Tizen.TV.GarvaVel {
                     }
                     // Items are sent one at a time, awaiting each result, so sentCount counts only
                     // sends that reported success.
-                    System.Threading.Tasks.Task<bool> task = item?.SendAsync();
+                    global::System.Threading.Tasks.Task<bool> task = item?.SendAsync();
                     if (await task) {
                         sentCount++;
                     }

@@ -17,12 +17,12 @@ namespace Tizen.TV.GarvaVel
         public event EventHandler<ServiceStateArgs> PluginLoaded;
 
         /// <summary>
-        /// Raises PluginLoaded exactly once per completed call: Available only on PLUGIN_LOAD_OK,
+        /// Raises PluginLoaded exactly once per completed call: Available only on LOAD_RESULT_LOADED,
         /// Unavailable for every other result.
         /// </summary>
         public virtual async Task LoadPlugin()
         {
-            if (await LoadPluginAsync(PluginName) != PluginLoadResult.PLUGIN_LOAD_OK)
+            if (await LoadPluginAsync(PluginName) != PluginLoadResult.LOAD_RESULT_LOADED)
             {
                 PluginLoaded?.Invoke(this, new ServiceStateArgs(ServiceType, ServiceStates.ServiceUnavailable));
                 return;

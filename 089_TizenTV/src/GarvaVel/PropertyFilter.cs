@@ -194,7 +194,7 @@ namespace Tizen.TV.GarvaVel
     /// </summary>
     class LifeServiceCode
     {
-        internal static readonly string Energy = "PUBLIC_DR";
+        internal const string Energy = "PUBLIC_DR";
         internal static readonly string HomeCare = "HCW";
     }
 
@@ -204,10 +204,10 @@ namespace Tizen.TV.GarvaVel
     /// </summary>
     class SubDeviceTypeKey
     {
-        internal static readonly string Camera = "oic.d.camera";
-        internal static readonly string RingDoorbell = "x.com.st.d.doorbell";
-        internal static readonly string Refrigerator = "oic.d.refrigerator";
-        internal static readonly string Hub = "x.com.st.d.hub";
+        internal const string Camera = "oic.d.camera";
+        internal const string RingDoorbell = "x.com.st.d.doorbell";
+        internal const string Refrigerator = "oic.d.refrigerator";
+        internal const string Hub = "x.com.st.d.hub";
     }
 
     /// <summary>
@@ -371,44 +371,44 @@ namespace Tizen.TV.GarvaVel
         /// overwrite the caller's location in the log.
         /// </summary>
         public static void Verbose(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.Log.Verbose(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Debug(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.Log.Debug(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Info(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.Log.Info(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Warn(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.Log.Warn(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Error(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.Log.Error(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Fatal(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             Tizen.Log.Fatal(ApiConfig.Instance.LogTag, message, file, func, line);
         }
@@ -422,9 +422,9 @@ namespace Tizen.TV.GarvaVel
     {
 
         public static void Verbose(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             // With Details "abc" and message "start", the logged text is "[abc] start". A null
             // Details gives "[] start".
@@ -432,41 +432,41 @@ namespace Tizen.TV.GarvaVel
             Tizen.Log.Verbose(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Debug(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             message = string.Format("[{0}] {1}", ApiConfig.Instance.Details, message);
             Tizen.Log.Debug(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Info(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             message = string.Format("[{0}] {1}", ApiConfig.Instance.Details, message);
             Tizen.Log.Info(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Warn(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             message = string.Format("[{0}] {1}", ApiConfig.Instance.Details, message);
             Tizen.Log.Warn(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Error(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             message = string.Format("[{0}] {1}", ApiConfig.Instance.Details, message);
             Tizen.Log.Error(ApiConfig.Instance.LogTag, message, file, func, line);
         }
         public static void Fatal(string message,
-            [System.Runtime.CompilerServices.CallerFilePath] string file = "",
-            [System.Runtime.CompilerServices.CallerMemberName] string func = "",
-            [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+            [global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+            [global::System.Runtime.CompilerServices.CallerMemberName] string func = "",
+            [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             message = string.Format("[{0}] {1}", ApiConfig.Instance.Details, message);
             Tizen.Log.Fatal(ApiConfig.Instance.LogTag, message, file, func, line);

@@ -1,7 +1,7 @@
 namespace Tizen.TV.GarvaVel
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// Maps a service name and a property-list name to the handler that processes that message.

@@ -227,9 +227,9 @@ namespace Tizen.TV.GarvaVel
             DetailLogger.Info(string.Format("ModeType: {0}",excuteModeParam.Type));
 
             var reqData = new PropertyList(excuteModeParam.RequestName);
-            // Only NormalMode builds a request. Any other Type value throws NotSupportedException,
+            // Only Scene builds a request. Any other Type value throws NotSupportedException,
             // so nothing is sent for it.
-            if (excuteModeParam.Type == (int)ModeType.NormalMode)
+            if (excuteModeParam.Type == (int)ModeType.Scene)
             {
                 reqData.PushProperty(PropertyKey.LocationId, excuteModeParam.LocationId);
                 reqData.PushProperty(PropertyKey.SceneId, excuteModeParam.SceneId);

@@ -1,6 +1,6 @@
 namespace Tizen.TV.GarvaVel
 {
-    using System;
+    using global::System;
     using Newtonsoft.Json.Linq;
 
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using Interop;
+using static Interop;
 using Newtonsoft.Json;
 
 namespace Tizen.TV.GarvaVel
@@ -14,15 +14,15 @@ namespace Tizen.TV.GarvaVel
     }
 
     public class IrDeviceTypeString {
-        public static readonly string AirConditioner = "Air Conditioner";
+        public const string AirConditioner = "Air Conditioner";
 
-        public static readonly string Fan = "Fan";
+        public const string Fan = "Fan";
 
-        public static readonly string AirPurifier = "Air Purifier";
+        public const string AirPurifier = "Air Purifier";
 
-        public static readonly string Humidifier = "Humidifier";
+        public const string Humidifier = "Humidifier";
 
-        public static readonly string RobotVacuumCleaner = "Robot Vacuum Cleaner";
+        public const string RobotVacuumCleaner = "Robot Vacuum Cleaner";
     }
 
 

@@ -1,5 +1,5 @@
-using ST_SERVICE = Tizen.TV.GarvaVel.Common.ServiceNames;
-using PRO = Tizen.TV.GarvaVel.Common.PropertyKey;
+using ST_SERVICE = Tizen.TV.GarvaVel.ServiceNames;
+using PRO = Tizen.TV.GarvaVel.PropertyKey;
 
 namespace Tizen.TV.GarvaVel
 {

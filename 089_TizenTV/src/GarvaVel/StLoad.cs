@@ -32,12 +32,12 @@ namespace Tizen.TV.GarvaVel
     /// </summary>
     internal class ServiceNames
     {
-        internal static readonly string SmartThings = "smartthings";
-        internal static readonly string Ir = "legacyir";
-        internal static readonly string BT = "bt";
-        internal static readonly string Ble = "ble";
-        internal static readonly string Wifi = "wifi";
-        internal static readonly string Source = "sourcelist";
+        internal const string SmartThings = "smartthings";
+        internal const string Ir = "legacyir";
+        internal const string BT = "bt";
+        internal const string Ble = "ble";
+        internal const string Wifi = "wifi";
+        internal const string Source = "sourcelist";
     }
     internal class EndpointType
     {
@@ -61,17 +61,17 @@ namespace Tizen.TV.GarvaVel
     {
         internal static readonly string SendActiveUserEvent = "st_send_active_user_event";
         internal static readonly string DoMainAction = "st_do_main_action";
-        internal static readonly string DeviceStateUpdated = "st_device_state_updated";
+        internal const string DeviceStateUpdated = "st_device_state_updated";
         /// <summary>
         /// The Mode entries map to scene request names, so the create, delete and update mode calls
         /// are scene operations on the wire.
         /// </summary>
         internal static readonly string CreateMode = "st_create_scene";
         internal static readonly string DeleteMode = "st_delete_scene";
-        internal static readonly string UpdateMode = "st_update_scene";
+        internal const string UpdateMode = "st_update_scene";
         internal static readonly string ExecuteScene = "st_execute_scene";
         internal static readonly string CreateRoutine = "st_create_routine";
-        internal static readonly string UpdateRoutine = "st_update_routine";
+        internal const string UpdateRoutine = "st_update_routine";
         internal static readonly string DeleteRoutine = "st_delete_routine";
         internal static readonly string UpdateRoutineEnableStatus = "st_update_routine_enable_status";
         internal static readonly string CreateRoom = "st_create_room";
@@ -113,9 +113,9 @@ namespace Tizen.TV.GarvaVel
         internal static readonly string SetCameraNotification = "st_set_camera_notification";
         internal static readonly string UnsetCameraNotification = "st_unset_camera_notification";
         internal static readonly string GetInstalledServiceAppInfo = "st_get_installed_service_app_info";
-        internal static readonly string InstalledAppInfoUpdated = "st_installed_service_app_info_updated";
+        internal const string InstalledAppInfoUpdated = "st_installed_service_app_info_updated";
         internal static readonly string GetEnergyInfo = "st_get_energy_info";
-        internal static readonly string EnergyInfoUpdated = "st_energy_info_updated";
+        internal const string EnergyInfoUpdated = "st_energy_info_updated";
         internal static readonly string OnboardIrDevice = "st_onboard_ir_device";
         internal static readonly string GetWifiLockerUserSetting = "get_wifi_locker_user_setting";
         internal static readonly string SetWifiLockerUserSetting = "set_wifi_locker_user_setting";
@@ -143,7 +143,7 @@ namespace Tizen.TV.GarvaVel
         internal static readonly string GetManualDeviceTypes = "get_manual_device_types";
         internal static readonly string GetManualBrands = "get_manual_brands";
         internal static readonly string GetManualDevices = "get_manual_devices";
-        internal static readonly string UpdateVisibility = "update_visibility";
+        internal const string UpdateVisibility = "update_visibility";
         internal static readonly string IrCommand = "ir_command";
         internal static readonly string GetAirconState = "get_aircon_state";
     }
@@ -181,10 +181,10 @@ namespace Tizen.TV.GarvaVel
     {
         internal static readonly string Disconnected = "DEVICE_DISCONNECT";
         internal static readonly string SwitchSource = "SWITCH_SOURCE";
-        internal static readonly string NameChanged = "NAME_CHANGED";
-        internal static readonly string PowerStateChanged = "POWER_STATE_CHANGED";
-        internal static readonly string IconUrlChanged = "ICON_URL_CHANGED";
-        internal static readonly string ConnStateChanged = "CONN_STATE_CHANGED";
+        internal const string NameChanged = "NAME_CHANGED";
+        internal const string PowerStateChanged = "POWER_STATE_CHANGED";
+        internal const string IconUrlChanged = "ICON_URL_CHANGED";
+        internal const string ConnStateChanged = "CONN_STATE_CHANGED";
     }
 
     internal class SourcePropertyKey
@@ -212,9 +212,9 @@ namespace Tizen.TV.GarvaVel
         internal static readonly string ConnectAudio = "DG_CONNECT_BT_AUDIO";
         internal static readonly string DisconnectAudio = "DG_DISCONNECT_BT_AUDIO";
         internal static readonly string RemoveBond = "REMOVE_BOND";
-        internal static readonly string ConnectionUpdated = "bt_conn_change_event";
-        internal static readonly string DeviceBondCreated = "BT_DEVICE_BOND_CREATED";
-        internal static readonly string DeviceBondDestroyed = "BT_DEVICE_BOND_DESTROYED";
+        internal const string ConnectionUpdated = "bt_conn_change_event";
+        internal const string DeviceBondCreated = "BT_DEVICE_BOND_CREATED";
+        internal const string DeviceBondDestroyed = "BT_DEVICE_BOND_DESTROYED";
     }
 
     internal class BtPropertyKey

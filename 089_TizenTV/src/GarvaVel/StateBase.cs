@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ST_SERVICE = Tizen.TV.GarvaVel.Common.ServiceNames;
+using ST_SERVICE = Tizen.TV.GarvaVel.ServiceNames;
 
 namespace Tizen.TV.GarvaVel
 {

@@ -12,8 +12,8 @@ namespace Tizen.TV.GarvaVel
         public Task<PropertyList> Task => this.taskSource.Task;
 
         private string requestName { get; set; }
-        private System.IntPtr handle { get; set; }
-        public Transaction(System.IntPtr transactionHandle, string requestName)
+        private global::System.IntPtr handle { get; set; }
+        public Transaction(global::System.IntPtr transactionHandle, string requestName)
         {
             this.requestName = requestName;
         this.handle = transactionHandle;

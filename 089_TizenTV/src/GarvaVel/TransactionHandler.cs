@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace Tizen.TV.GarvaVel
 {
-    using MyHashMap = Dictionary<System.IntPtr, Transaction>;
+    using MyHashMap = Dictionary<global::System.IntPtr, Transaction>;
 
     /// <summary>
     /// Maps native handles to pending transactions. The map is guarded by lockObject because
@@ -16,7 +16,7 @@ namespace Tizen.TV.GarvaVel
         private readonly object lockObject = new object();
         private bool disposed = false;
 
-        public async Task<PropertyList> RunTask(System.IntPtr handle, string requestName)
+        public async Task<PropertyList> RunTask(global::System.IntPtr handle, string requestName)
         {
             // use result of Task
             var newTransaction = new Transaction(handle, requestName);
@@ -46,7 +46,7 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// A result for an unknown or already removed handle is logged and ignored.
         /// </summary>
-        public void SetResult(System.IntPtr handle, in PropertyList propertyList)
+        public void SetResult(global::System.IntPtr handle, in PropertyList propertyList)
         {
             lock (this.lockObject)
             {
@@ -67,7 +67,7 @@ namespace Tizen.TV.GarvaVel
         /// Completes the pending task with Result=false, so the awaiting caller resumes and reads a
         /// failure instead of hanging.
         /// </summary>
-        public void HandleErrorResult(System.IntPtr handle)
+        public void HandleErrorResult(global::System.IntPtr handle)
         {
             Logger.Info("HandleErrorResult");
 
@@ -128,7 +128,7 @@ namespace Tizen.TV.GarvaVel
         }
         #endregion
 
-        private bool AddTransaction(System.IntPtr handle, in Transaction transaction)
+        private bool AddTransaction(global::System.IntPtr handle, in Transaction transaction)
         {
             lock (this.lockObject)
             {
@@ -148,7 +148,7 @@ namespace Tizen.TV.GarvaVel
             }
         }
 
-        private void RemoveTransaction(System.IntPtr handle)
+        private void RemoveTransaction(global::System.IntPtr handle)
         {
             lock (this.lockObject)
             {

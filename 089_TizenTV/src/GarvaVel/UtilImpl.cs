@@ -17,7 +17,7 @@ namespace Tizen.TV.GarvaVel
         {
             string_t value;
             value.str = str;
-            value.size = (uint)System.Text.Encoding.UTF8.GetByteCount(str);
+            value.size = (uint)global::System.Text.Encoding.UTF8.GetByteCount(str);
             return value;
         }
 

@@ -618,7 +618,7 @@ namespace Tizen.TV.GarvoTix
             // return below.
             serviceManager.UpdateSession(client, endpoint, session, sessionStatus, endpointList);
 
-            if (DbfSessionStatus.DBF_SESSION_CONNECTED != sessionStatus)
+            if (DbfSessionStatus.DBF_SESSION_STATUS_CONNECTED != sessionStatus)
             {
                 return;
             }

@@ -1,6 +1,6 @@
 using System;
 using Tizen;
-using Interop;
+using static Interop;
 
 namespace Tizen.TV.GarvoTix
 {

@@ -516,6 +516,7 @@ namespace Tizen.TV.GarvaVel
     internal enum Error
     {
         CAPI_ERROR_NONE = 0,
+        None = CAPI_ERROR_NONE,
         CAPI_ERROR_TIMEOUT = 1,
         CAPI_ERROR_INTERNAL_ERROR = 2,
         CAPI_ERROR_INVALID_HANDLE = 3,

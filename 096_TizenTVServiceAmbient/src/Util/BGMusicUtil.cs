@@ -35,12 +35,12 @@ namespace Tizen.TV.Service.Ambient.Util
         private string audioPath = null;
         private bool isLooping = false;
         public delegate void MusicPlaybackCompleteHandler();
-        public event System.EventHandler<ContentAppEventArgs> UtilEventHandler;
+        public event global::System.EventHandler<ContentAppEventArgs> UtilEventHandler;
         public event MusicPlaybackCompleteHandler MusicPlaybackCompleted;
         public bool MusicFeasibility { get; set; }
 
-        private System.Timers.Timer startPlayTimer;
-        private System.Timers.Timer endPlayTimer;
+        private global::System.Timers.Timer startPlayTimer;
+        private global::System.Timers.Timer endPlayTimer;
         private const float startVolume = 0.1f;
         private const int timeInterval = 100;
         private const float volumeInterval = 0.1f;
@@ -136,7 +136,7 @@ namespace Tizen.TV.Service.Ambient.Util
                     // volume before it drops to 0.1.
                     player.Volume = startVolume;
                     currentVolume = player.Volume;
-                    startPlayTimer = new System.Timers.Timer(timeInterval);
+                    startPlayTimer = new global::System.Timers.Timer(timeInterval);
                     startPlayTimer.Elapsed += OnPlayBgMusic;
                     startPlayTimer.Start();
                 }
@@ -158,7 +158,7 @@ namespace Tizen.TV.Service.Ambient.Util
         {
             try
             {
-                endPlayTimer = new System.Timers.Timer(timeInterval);
+                endPlayTimer = new global::System.Timers.Timer(timeInterval);
                 endPlayTimer.Elapsed += OnStopBgMusic;
                 endPlayTimer.Start();
             }

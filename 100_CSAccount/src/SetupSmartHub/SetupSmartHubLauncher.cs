@@ -35,9 +35,9 @@ namespace CSAccount.SetupSmartHub
 		void OnLauncherCB(string result, string detailInfo, AppControlReceivedEventArgs e)
 		{
 			SSOLogger.Start();
-			// Cancel reports the result through the common callback and then exits; any other
-			// result with args opens the accounts page.
-			if (result == ExitType.CANCEL.ToString())
+			// Cancel (the popup's Later button) reports the result through the common callback and
+			// then exits; any other result with args opens the accounts page.
+			if (result == ExitType.Later.ToString())
 			{
 				ModuleLauncherInput.CommonLaunchCB(result, detailInfo, e);
 				SSOUtil.AppExit(false);

@@ -129,6 +129,8 @@ namespace CSAccount.Common_Util.Widget
     /// Partial page that builds the popup from a PopupView and turns button clicks, the timeout and
     /// focus loss into PopupBackEventType results.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.ePopupView, ModuleLauncher.None, PageTemplateType.Partial)]
     public class SSOPopupView : FluxPartialView
     {
         private SSOPopupBottom popupView = null;

@@ -22,6 +22,9 @@ namespace Tizen.TV.FLUX
         public class DirectionChangedEventArgs : EventArgs
         {
             public UIDirection UIDirection { get; set; }
+
+            /// <summary>The direction the view now follows (its parent's or the system's): the same value.</summary>
+            public UIDirection ParentUIDirection => UIDirection;
         }
 
         UIDirection? ownDirection;

@@ -62,6 +62,7 @@ namespace Tizen.TV.FLUX
         public void SetRenderer(IGLSurfaceViewRenderer glRenderer)
         {
             renderer = glRenderer;
+            (glRenderer as GLSurfaceViewBaseRenderer)?.AttachTo(this);
             Schedule();
         }
 

@@ -20,5 +20,12 @@ namespace Tizen.TV.FLUX
         // Names the voice assistant setup app (073) uses.
         GRAB_SHARED = Shared,
         GRAB_TOP_POSITION = TopPosition,
+        // Names the ambient walkthrough (152) uses.
+        KeyTopExclusive = Exclusive,
+        // Names the ambient content app base (096) uses.
+        TopmostPositionGrab = TopPosition,
+        SharedGrab = Shared,
+        // Name the visual controller (212) uses.
+        TopmostPosition = TopPosition,
     }
 }

@@ -10,24 +10,19 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.FLUX;
-using Tizen.Tv.SmartThingsAppResources;
 
 using SmartThingsPartialApp.Common;
 using SmartThingsPartialApp.STComponent;
 using SmartThingsPartialApp.STComponent.IRControl;
 using SmartThingsPartialApp.STComponent.Popups;
 using SmartThingsPartialApp.NotiManager;
-using SmartThingsPartialApp.STComponent.Button;
-using SmartThingsPartialApp.SmartThingsCapability;
 using SmartThingsPartialApp.SmartThingsCore;
 using SmartThingsPartialApp.SmartThingsCore.Enum;
 using SmartThingsPartialApp.SmartThingsCore.IRDeviceManager;
-using SmartThingsPartialApp.NotiManager.IRPopupManager;
 using System.Collections.Immutable;
 
 
 using IRUtils = SmartThingsPartialApp.STComponent.IRControl.IRUtils;
-using WindowUtils = SmartThingsPartialApp.Utility.Window;
 using TizenSTApi = Tizen.TV.GarvaVel;
 using Newtonsoft.Json;
 

@@ -8,8 +8,6 @@ using Tizen.Applications;
 using SmartThingsPartialApp.SmartThingsCore.Event;
 using SmartThingsPartialApp.SmartThingsCore.Data;
 using SmartThingsPartialApp.Common;
-using SmartThingsPartialApp.SmartThingsCore.View;
-using SmartThingsPartialApp.SmartThingsCore.Platform.EventBus;
 using IrDeviceParam = Tizen.TV.GarvaVel.IrDeviceParam;
 using IrCommand = Tizen.TV.GarvaVel.IrCommand;
 

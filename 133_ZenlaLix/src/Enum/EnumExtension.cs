@@ -76,7 +76,7 @@ namespace ZenlaLix.Enum
                     return CloudDeviceStatus.Connected;
                 case DeviceCloudState.Disconnected:
                     return CloudDeviceStatus.Disconnected;
-                case DeviceCloudState.InActive:
+                case DeviceCloudState.Inactive:
                     return CloudDeviceStatus.InActive;
                 default:
                     return CloudDeviceStatus.UnKnown;
@@ -342,13 +342,13 @@ namespace ZenlaLix.Enum
         {
             switch (type)
             {
-                case DeviceTypes.DEVICE_TYPES_DEFAULT:
+                case DeviceTypes.Default:
                     return DeviceType.Default;
-                case DeviceTypes.DEVICE_TYPES_HUB:
+                case DeviceTypes.Hub:
                     return DeviceType.Hub;
-                case DeviceTypes.DEVICE_TYPES_CAMERA:
+                case DeviceTypes.Camera:
                     return DeviceType.Camera;
-                case DeviceTypes.DEVICE_TYPES_REFRIGERATOR:
+                case DeviceTypes.Refrigerator:
                     return DeviceType.Refrigerator;
                 default:
                     return DeviceType.Unknown;
@@ -363,11 +363,11 @@ namespace ZenlaLix.Enum
         {
             switch (type)
             {
-                case SourceType.USB:
+                case SourceType.Usb:
                     return D2DDeviceType.SourceUSB;
-                case SourceType.HDMI:
+                case SourceType.Hdmi:
                     return D2DDeviceType.SourceHDMI;
-                case SourceType.HDMISpeaker:
+                case SourceType.HdmiSpeaker:
                     return D2DDeviceType.SourceHDMISpeaker;
                 default:
                     return D2DDeviceType.Default;
@@ -404,9 +404,9 @@ namespace ZenlaLix.Enum
         {
             switch (type)
             {
-                case BleDeviceType.BLE_DEVICE_NAME_ANDROID:
+                case BleDeviceType.Android:
                     return D2DDeviceType.BLEAndroid;
-                case BleDeviceType.BLE_DEVICE_NAME_IOS:
+                case BleDeviceType.Ios:
                     return D2DDeviceType.BLEIOS;
                 default:
                     return D2DDeviceType.Default;
@@ -421,17 +421,17 @@ namespace ZenlaLix.Enum
         {
             switch (type)
             {
-                case BTDeviceTypes.BT_DEVICE_TYPE_PHONE:
+                case BTDeviceTypes.Phone:
                     return D2DDeviceType.BTPhone;
-                case BTDeviceTypes.BT_DEVICE_TYPE_HEADPHONE:
+                case BTDeviceTypes.HeadPhone:
                     return D2DDeviceType.BTHeadPhone;
-                case BTDeviceTypes.BT_DEVICE_TYPE_SPEAKER:
+                case BTDeviceTypes.Speaker:
                     return D2DDeviceType.BTSpeaker;
-                case BTDeviceTypes.BT_DEVICE_TYPE_KEYBOARD:
+                case BTDeviceTypes.Keyboard:
                     return D2DDeviceType.BTKeyboard;
-                case BTDeviceTypes.BT_DEVICE_TYPE_MOUSE:
+                case BTDeviceTypes.Mouse:
                     return D2DDeviceType.BTMouse;
-                case BTDeviceTypes.BT_DEVICE_TYPE_GAMEPAD:
+                case BTDeviceTypes.Gamepad:
                     return D2DDeviceType.BTGamePad;
                 default:
                     return D2DDeviceType.Default;
@@ -445,15 +445,15 @@ namespace ZenlaLix.Enum
         {
             switch (type)
             {
-                case IrDeviceType.AIR_CONDITIONER:
+                case IrDeviceType.AirConditioner:
                     return D2DDeviceType.IRAirConditioner;
-                case IrDeviceType.FAN:
+                case IrDeviceType.Fan:
                     return D2DDeviceType.IRFan;
-                case IrDeviceType.AIR_PURIFIER:
+                case IrDeviceType.AirPurifier:
                     return D2DDeviceType.IRAirPurifier;
-                case IrDeviceType.HUMIDIFIER:
+                case IrDeviceType.Humidifier:
                     return D2DDeviceType.IRHumidifier;
-                case IrDeviceType.ROBOT_VACUUM_CLEANER:
+                case IrDeviceType.RobotVacuumCleaner:
                     return D2DDeviceType.IRRobotVacuumCleaner;
                 default:
                     return D2DDeviceType.Default;
@@ -461,21 +461,21 @@ namespace ZenlaLix.Enum
         }
 
         /// <summary>
-        /// BT_PROFILE_TYPE_BY_TTC maps to Default, not Unknown. The A2DP audio gateway becomes
-        /// AudioA2DPSrc and the handsfree audio gateway becomes AudioA2DPSink. Unlisted profiles
+        /// The Default profile maps to Default, not Unknown. The A2DP source becomes
+        /// AudioA2DPSrc and the A2DP sink becomes AudioA2DPSink. Unlisted profiles
         /// give Unknown.
         /// </summary>
         public static BTProfileType GetBTProfileType(this BTProfileTypes type)
         {
             switch (type)
             {
-                case BTProfileTypes.BT_PROFILE_TYPE_BY_TTC:
+                case BTProfileTypes.Default:
                     return BTProfileType.Default;
-                case BTProfileTypes.BT_PROFILE_TYPE_A2DP_AUDIO_GATEWAY:
+                case BTProfileTypes.BTConnAudioA2dpSrc:
                     return BTProfileType.AudioA2DPSrc;
-                case BTProfileTypes.BT_PROFILE_TYPE_HID:
+                case BTProfileTypes.BTConnHid:
                     return BTProfileType.Hid;
-                case BTProfileTypes.BT_PROFILE_TYPE_A2DP_HANDSFREE_AUDIO_GW:
+                case BTProfileTypes.BTConnAudioA2dpSink:
                     return BTProfileType.AudioA2DPSink;
                 default:
                     return BTProfileType.Unknown;
@@ -484,22 +484,22 @@ namespace ZenlaLix.Enum
         }
 
         /// <summary>
-        /// The normal state maps to Default. DUAL_COOL becomes DualPower and MULTI_FAN becomes
+        /// The Default state maps to Default, DualPower to DualPower and DualFanSpeed to
         /// DualFanSpeed. Unlisted states give Unknown.
         /// </summary>
         public static IRControlState GetIRControlState(this IrControlState type)
         {
             switch (type)
             {
-                case IrControlState.IR_DEVICE_NORMAL_STATE:
+                case IrControlState.Default:
                     return IRControlState.Default;
-                case IrControlState.IR_DEVICE_DUAL_COOL_STATE:
+                case IrControlState.DualPower:
                     return IRControlState.DualPower;
-                case IrControlState.IR_DEVICE_MULTI_FAN_STATE:
+                case IrControlState.DualFanSpeed:
                     return IRControlState.DualFanSpeed;
-                case IrControlState.IR_DEVICE_NO_WIND_STATE:
+                case IrControlState.NoWind:
                     return IRControlState.NoWind;
-                case IrControlState.IR_DEVICE_NO_POWER_STATE:
+                case IrControlState.NoPower:
                     return IRControlState.NoPower;
                 default:
                     return IRControlState.Unknown;
@@ -609,23 +609,23 @@ namespace ZenlaLix.Enum
         }
 
         /// <summary>
-        /// NOT_EXIST_REQUESTID_PARAM is reported as InvalidParameter and
-        /// ALREADY_REGISTERED_REQUESTID as AlreadyExist. NO_FAILED_REASON maps to NoReason, which
+        /// InvalidParameter is reported as InvalidParameter and
+        /// AlreadyExist as AlreadyExist. NoReason maps to NoReason, which
         /// is a value distinct from Unknown.
         /// </summary>
         public static ErrorCode GetErrorCode(this FailedReason reason)
         {
             switch(reason)
             {
-                case FailedReason.NO_FAILED_REASON:
+                case FailedReason.NoReason:
                     return ErrorCode.NoReason;
-                case FailedReason.REQUEST_FAILED:
+                case FailedReason.RequestFailed:
                     return ErrorCode.RequestFailed;
-                case FailedReason.NOT_EXIST_REQUESTID_PARAM:
+                case FailedReason.InvalidParameter:
                     return ErrorCode.InvalidParameter;
-                case FailedReason.ALREADY_REGISTERED_REQUESTID:
+                case FailedReason.AlreadyExist:
                     return ErrorCode.AlreadyExist;
-                case FailedReason.ALREADY_REQUESTED:
+                case FailedReason.AlreadyRequested:
                     return ErrorCode.AlreadyRequested;
                 default:
                     return ErrorCode.Unknown;

@@ -7,7 +7,7 @@ using Tizen.TV.UIFW.UIConfig;
 
 namespace Com.Quavilor.TV.AmbientFTE.Common
 {
-	class AmbientFTEUtil
+	partial class AmbientFTEUtil
 	{
         private static string csfsAppID;
         public static string CSFSAppID

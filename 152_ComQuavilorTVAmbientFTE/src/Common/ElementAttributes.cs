@@ -9,7 +9,7 @@ namespace Com.Quavilor.TV.AmbientFTE.Common
     /// <summary>
     /// 각 Element의 속성값을 정의
     /// </summary>
-    public static class ElementAttributes
+    public static partial class ElementAttributes
     {
         /// <summary>
         /// 기본 Widget 속성값

@@ -5,6 +5,7 @@ using Tizen.System;
 using Tizen.TV.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Com.Quavilor.TV.AmbientFTE.Control
 {
@@ -130,7 +131,7 @@ namespace Com.Quavilor.TV.AmbientFTE.Control
         /// <summary>
         /// Read once, so a UI direction change at run time is not reflected.
         /// </summary>
-        private static bool isRTL = SystemProperty.Instance.UIDirection == UIDirection.RTL;
+        private static bool isRTL = Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == Tizen.TV.FLUX.UIDirection.RTL;
         public static bool IsRTL
         {
             get

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using Tizen.Uix.Tts;
 using Tizen.TV.Service.CoBA.Common;
+using Com.Quavilor.TV.AmbientFTE.Common;
 using Tizen.TV.System;
 
 namespace Com.Quavilor.TV.AmbientFTE.Control

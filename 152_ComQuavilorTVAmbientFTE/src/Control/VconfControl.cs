@@ -2,7 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using Tizen.TV.Service.CoBA.Common;
+using Com.Quavilor.TV.AmbientFTE.Common;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.UIFW.UIConfig;
 
 

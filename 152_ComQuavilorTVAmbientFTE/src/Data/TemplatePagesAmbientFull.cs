@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Tizen.Uix.VoiceControl;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.Service.CoBA.Common;
 using Com.Quavilor.TV.AmbientFTE.UIView.Pages;
 using Com.Quavilor.TV.AmbientFTE.Common;

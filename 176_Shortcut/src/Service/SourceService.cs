@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.System.Information;
+// The TV service's namespaces as this file names them (Types.Source, API.Interface).
+using Types = Tizen.TV.Broadcast.TVService.Types;
+using API = Tizen.TV.Broadcast.TVService.API;
 
 namespace Shortcut.Service
 {

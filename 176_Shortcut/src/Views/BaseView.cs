@@ -7,7 +7,7 @@ using Tizen.TV.NUI;
 using Tizen.NUI.BaseComponents;
 using TTSService = Shortcut.Service.TtsService;
 using Log = Shortcut.Service.Logger;
-using Interop = Tizen.TV.Service.SourceList;
+using SourceListApi = Tizen.TV.Service.SourceList;
 using SCViewMgr = Shortcut.Views.SCViewMgr;
 using TextResourcesShortcut;
 
@@ -68,7 +68,7 @@ namespace Shortcut.Views {
 		}
 
 		~BaseView() {
-			Interop.SourceList.IgnoreSourceListChanged(SourceListChanged);
+			SourceListApi.SourceList.IgnoreSourceListChanged(SourceListChanged);
 		}
 
 		public void Init() {
@@ -91,8 +91,8 @@ namespace Shortcut.Views {
 
 			// The source list is filled once now, before subscribing. From then on, only change
 			// notifications refill it.
-			SourceListChanged(Interop.SourceChangedEventType.DataChanged, (IntPtr)0);
-			Interop.SourceList.NotifySourceListChanged(SourceListChanged);
+			SourceListChanged(SourceListApi.SourceChangedEventType.DataChanged, (IntPtr)0);
+			SourceListApi.SourceList.NotifySourceListChanged(SourceListChanged);
 
 			Service.SourceService.Instance.currentSourceChanged = CurrentSourceChanged;
 
@@ -111,7 +111,7 @@ namespace Shortcut.Views {
 		public void OnPause() {
 			// This unsubscribes while paused, so source changes don't refresh a hidden row.
 			// LateInit subscribes again.
-			Interop.SourceList.IgnoreSourceListChanged(SourceListChanged);
+			SourceListApi.SourceList.IgnoreSourceListChanged(SourceListChanged);
 
 			FocusManager.Instance.ClearFocus();
 
@@ -308,8 +308,8 @@ namespace Shortcut.Views {
 			SourceView.AttachScrollBar(sourceScrollBar);
 		}
 
-		private void SourceListChanged(Interop.SourceChangedEventType eventType, IntPtr userData) {
-			if (eventType == Interop.SourceChangedEventType.DataChanged) {
+		private void SourceListChanged(SourceListApi.SourceChangedEventType eventType, IntPtr userData) {
+			if (eventType == SourceListApi.SourceChangedEventType.DataChanged) {
 				List<object> viewlist = new List<object>();
 				Model.SourceDataModel.GetList(viewlist);
 				SourceView.ResetList(viewlist);
@@ -317,7 +317,7 @@ namespace Shortcut.Views {
 		}
 
 		private void CurrentSourceChanged() {
-			SourceListChanged(Interop.SourceChangedEventType.DataChanged, (IntPtr)0);
+			SourceListChanged(SourceListApi.SourceChangedEventType.DataChanged, (IntPtr)0);
 		}
 
 		/// <summary>

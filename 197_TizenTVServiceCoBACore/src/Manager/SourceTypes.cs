@@ -16,6 +16,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         MEDIA,
         NONE = None,
         AV = 8,
+        // A set-top box is the cable box.
+        Stb = CABLE_BOX,
     }
 
     /// <summary>The kind of an HDMI-CEC device (the platform's numbers; 0 when it is not known).</summary>
@@ -52,6 +54,15 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         MBR_1 = 1,
     }
 
+    /// <summary>
+    /// Whether a source's universal-remote activity is there: an activity index of
+    /// STATE_UNAVAILABLE (the index of no activity, as SourceMbrActivityIndex.Invalid) means none.
+    /// </summary>
+    public enum SourceAvailability
+    {
+        STATE_UNAVAILABLE = SourceMbrActivityIndex.Invalid,
+    }
+
     public enum SourceMbrActivityMode
     {
         None,
@@ -74,6 +85,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         AutoDetection,
         NONE = None,
         NORMAL = Manual,
+        AUTO_DETECTION = AutoDetection,
     }
 
     public enum SourcePowerState
@@ -117,6 +129,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     {
         RF,
         TVPlus,
+        // The TV source: the tuner's.
+        TV = RF,
     }
 
     /// <summary>How the universal-remote set-up of a device changed.</summary>

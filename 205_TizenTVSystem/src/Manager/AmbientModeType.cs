@@ -9,6 +9,7 @@ namespace Tizen.TV.System.Manager
     {
         None = 0,
         FRAME_ART = 1,
+        FRAMEART = FRAME_ART,
     }
 
     public static partial class Deviced

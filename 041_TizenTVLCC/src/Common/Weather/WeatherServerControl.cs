@@ -111,7 +111,7 @@ namespace Tizen.TV.LCC.Common.Weather
 
                 Com.Quavilor.TV.CLServerConnectionLCC.CLHttpRequest req =
                     new CLHttpRequest(weatherAPI,
-                    new System.Collections.Generic.Dictionary<string, string>()
+                    new global::System.Collections.Generic.Dictionary<string, string>()
                     {
                         { "action", "retrieve" },{"countrycode", countryCode},{"serviceid", appID}
                     },

@@ -86,7 +86,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
 
                     this.sizeLimitPopup = null;
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     Log.E(e.ToString(), TAG);
                 }

@@ -19,7 +19,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
         public delegate void TVSettingChanged(string item, string value);
         public event TVSettingChanged tvSettingChanged = null;
             
-        private readonly string optionPath = Application.Current.DirectoryInfo.SharedTrusted + "configvalue.json";
+        private readonly string optionPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted + "configvalue.json";
 
         private JObject configJObject = new JObject();
         private const string TAG = "LCC";

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.VideoWindowControl;
 using Tizen.TV.LCC.Common;
 using Tizen.Multimedia;
 using Tizen.NUI;

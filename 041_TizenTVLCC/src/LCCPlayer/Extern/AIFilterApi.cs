@@ -13,8 +13,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Extern
     class AIFilterApi
     {
         private const string TAG = "LCC";
-        private readonly string resPath = Application.Current.DirectoryInfo.Resource + "AIFilter/";
-        private readonly string aiFilterOutputPath = $"{Application.Current.DirectoryInfo.Data}tempFilterFile.png";
+        private readonly string resPath = Tizen.Applications.Application.Current.DirectoryInfo.Resource + "AIFilter/";
+        private readonly string aiFilterOutputPath = $"{Tizen.Applications.Application.Current.DirectoryInfo.Data}tempFilterFile.png";
 
         public enum FilterType
         {

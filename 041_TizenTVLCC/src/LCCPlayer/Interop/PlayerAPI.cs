@@ -9,6 +9,8 @@ using System.Globalization;
 
 namespace Tizen.TV.LCC.LCCPlayer.Interop
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     static internal class PlayerLib
     {
         /// <summary>
@@ -386,7 +388,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
         /// properties per index, then commit. A null or empty list sends nothing, so any earlier
         /// set stays in place.
         /// </summary>
-        public static void SetMobilePhoto(System.Collections.Generic.List<DownloadInfo> photos, string source)
+        public static void SetMobilePhoto(global::System.Collections.Generic.List<DownloadInfo> photos, string source)
         {
             try
             {

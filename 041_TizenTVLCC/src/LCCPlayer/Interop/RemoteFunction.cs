@@ -8,10 +8,13 @@ using Tizen.TV.LCC.LCCPlayer.Common;
 using Tizen.TV.LCC.LCCPlayer.Extern;
 using Tizen.TV.LCC.LCCPlayer.Photo;
 using Tizen.TV.Logger;
-using Tizen.TV.Service.PhotoAnalysis;
+using PhotoRect = PhotoCommonLCC.PhotoRect;
+using TypeResultInfo = PhotoCommonLCC.TypeResultInfo;
 
 namespace Tizen.TV.LCC.LCCPlayer.Interop
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
     class RemoteFunction
     {
         /// <summary>
@@ -155,8 +158,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 c[0].Height = targetH;
                 TypeResultInfo resultInfo = new TypeResultInfo();
                 // The analysis is initialised again on every crop request before Run is called.
-                Tizen.TV.Service.PhotoAnalysis.PhotoAnalysis.Init();
-                Tizen.TV.Service.PhotoAnalysis.PhotoAnalysis.Run(path1, c, ref resultInfo, 1);
+                PhotoCommonLCC.PhotoAnalysis.Init();
+                PhotoCommonLCC.PhotoAnalysis.Run(path1, c, ref resultInfo, 1);
                 Log.E("[ApiToPlayer : SmartCrop] TargetSize[" + targetW + "x"
                         + targetH + "] crop[" + resultInfo.Sx[0]
                         + ", " + resultInfo.Sy[0] + ", "

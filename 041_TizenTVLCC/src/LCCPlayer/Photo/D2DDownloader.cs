@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json.Linq;
-using PhotoCommonLCC.DATA_TYPE;
+using static PhotoCommonLCC.DATA_TYPE;
 using Tizen.Applications;
 using Tizen.TV.LCC.Common;
 using Tizen.TV.LCC.Common.Mobile;
@@ -24,8 +24,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Photo
         /// These paths are computed once, when the type is first used, from the SSO GUID at that
         /// moment. A GUID that changes later is not reflected here.
         /// </summary>
-        private static readonly string photoD2DPath = Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/" + "coss" + "/" + provider + "/" + "d2d" + "/";
-        private static readonly string photoScloudPath = Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/" + "scloud" + "/" + "download";
+        private static readonly string photoD2DPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/" + "coss" + "/" + provider + "/" + "d2d" + "/";
+        private static readonly string photoScloudPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/" + "scloud" + "/" + "download";
 
         private ContentResolver contentResolver = null;
         private string d2dUserData;
@@ -136,7 +136,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Photo
                     CacheMode = Service.ContentSharing.CacheMode.SearchSerial,
                     CachePath = Sso.GetGuid(),
 
-                    HostInfo = new System.Collections.Generic.Dictionary<string, string>()
+                    HostInfo = new global::System.Collections.Generic.Dictionary<string, string>()
                     {
                         {"content_info", d2dUserData??"" }
                     }

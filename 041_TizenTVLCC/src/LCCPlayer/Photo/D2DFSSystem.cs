@@ -3,7 +3,6 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.LCC.LCCPlayer.Common;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIBuilder;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ContentSharing.Resolver;
 using static Tizen.TV.LCC.Common.Log;

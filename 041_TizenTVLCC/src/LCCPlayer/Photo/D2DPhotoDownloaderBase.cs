@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Tizen.TV.NUI.GUIBuilder;
 using Tizen.TV.Service.ContentSharing.Resolver;
 using static Tizen.TV.LCC.Common.Log;
 

@@ -6,7 +6,6 @@ using Tizen.NUI;
 using Tizen.TV.LCC.LCCPlayer.Common;
 using Tizen.TV.Service.ContentSharing;
 using Tizen.TV.Service.ContentSharing.Resolver;
-using Tizen.TV.SmartView.UI.Indicator;
 using System.Timers;
 using Timer = System.Timers.Timer;
 

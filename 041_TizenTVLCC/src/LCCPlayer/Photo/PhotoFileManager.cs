@@ -8,19 +8,21 @@ using Log = Tizen.TV.LCC.Common.Log;
 
 namespace Tizen.TV.LCC.LCCPlayer.Photo
 {
+    using Log = Tizen.TV.LCC.Common.Log;
+
 	static class PhotoFileManager
 	{
 
 		public static readonly string provider = "d2d-provider";
-		public static readonly string sharedDataPath = Application.Current.DirectoryInfo.SharedData;
+		public static readonly string sharedDataPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedData;
 		public static readonly string resetMyPhotoPath = sharedDataPath + "ResetMyPhoto.Flag";
 		/// <summary>
 		/// These paths take the SSO GUID once, when the class is first used, so they do not follow
 		/// a later change of GUID.
 		/// </summary>
-		public static readonly string photoInfoPath = Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/currentPhotoInfo.json";
-		public static readonly string photoD2DPath = Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/coss/" + provider + "/d2d/";
-		public static readonly string photoScloudPath = Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/scloud/download/";
+		public static readonly string photoInfoPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/currentPhotoInfo.json";
+		public static readonly string photoD2DPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/coss/" + provider + "/d2d/";
+		public static readonly string photoScloudPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted + Sso.GetGuid() + "/scloud/download/";
 
 		public struct PhotoInfo
 		{
@@ -228,7 +230,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Photo
 
 				
 
-				string sharedTrustedPath = Application.Current.DirectoryInfo.SharedTrusted;
+				string sharedTrustedPath = Tizen.Applications.Application.Current.DirectoryInfo.SharedTrusted;
 				if (Directory.Exists(sharedTrustedPath))
 				{
 					string curGuid = Sso.GetGuid();

@@ -10,6 +10,8 @@ using static CSAccount.Common_Util.AccountInfo;
 
 namespace CSAccount.TVRegister
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eTVRegistration, ModuleLauncher.TVRegistration, PageTemplateType.StackUp1_2)]
     internal class TVRegisterPage : FluxBaseView
     {
         private readonly SSOButtonText L_Button;

@@ -12,6 +12,8 @@ using CSAccount.Common_Util;
 
 namespace CSAccount.Verification
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eEmailVerification, ModuleLauncher.Verification, PageTemplateType.StackUp1_2)]
     internal class EmailVerification : FluxBaseView
     {
         /// <summary>

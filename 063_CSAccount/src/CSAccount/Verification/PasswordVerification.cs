@@ -11,6 +11,8 @@ namespace CSAccount.Verification
     /// <summary>
     /// Password input Page
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eVerification, ModuleLauncher.Verification, PageTemplateType.Partial)]
     internal class PasswordVerification : FluxPartialView
     {
         private EntryView imeView;

@@ -12,6 +12,8 @@ namespace CSAccount.MainBenefit
     /// <summary>
     /// defines page layout of Main Benefit Page
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eMainBenefitPage, ModuleLauncher.MainBenefit, PageTemplateType.StackUp1_2)]
     public class MainBenefitPage : FluxBaseView
     {
         /// <summary>The KPI page event's input when the page is destroyed.</summary>

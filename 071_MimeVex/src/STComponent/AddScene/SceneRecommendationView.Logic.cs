@@ -75,8 +75,8 @@ namespace MimeVex.STComponent.AddScene
                 SceneType = sceneType;
                 Name = SceneType switch
                 {
-                    ZenlaLix.Enum.CreateSceneType.Movie => MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_MOVIE_SCENE,
-                    ZenlaLix.Enum.CreateSceneType.Game => MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_GAME_SCENE,
+                    ZenlaLix.Enum.CreateSceneType.Movie => SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_MOVIE_SCENE,
+                    ZenlaLix.Enum.CreateSceneType.Game => SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_GAME_SCENE,
                     _ => string.Empty
                 };
 

@@ -25,7 +25,7 @@ namespace MimeVex.STComponent.AddScene
         private readonly List<ZenlaLix.AppCoreData.Device> lights = new List<ZenlaLix.AppCoreData.Device>();
         private readonly List<ZenlaLix.AppCoreData.Device> blinds = new List<ZenlaLix.AppCoreData.Device>();
         private readonly List<ZenlaLix.AppCoreData.Device> robotcleaners = new List<ZenlaLix.AppCoreData.Device>();
-        private readonly GarvoTixViewModel vm = GarvoTixViewModel.GetInstance(false);
+        private readonly SmartThingsViewModel vm = SmartThingsViewModel.GetInstance(false);
         private readonly DisposeBag disposeBag = new DisposeBag();
 
         /// <summary>
@@ -581,7 +581,7 @@ namespace MimeVex.STComponent.AddScene
             {
                 Name = "Save",
                 UnitSize = SceneRecommendation.CheckBoxTextSize,
-                Text = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SET_AS_FAVORITES,
+                Text = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SET_AS_FAVORITES,
                 TextWeight = Constant.FontAttribute.QuavilorOneUI500,
                 OverflowOption = TextBox.TextOverflowOption.WrapEllipsis,
                 PointSize = Constant.T28,
@@ -610,13 +610,13 @@ namespace MimeVex.STComponent.AddScene
             addButton = new ButtonBasicText(Constant.Style.StyleButton1)
             {
                 UnitSize = SceneRecommendation.ButtonSize,
-                Text = MimeVexResources.TextResources.Resources.COM_BUTTON_ADD_KR_WEB,
+                Text = SmartThingsAppResources.TextResources.Resources.COM_BUTTON_ADD_KR_WEB,
                 Focusable = true,
             };
             CancelButton = new ButtonBasicText(Constant.Style.StyleButton1)
             {
                 UnitSize = SceneRecommendation.ButtonSize,
-                Text = MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6,
+                Text = SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6,
                 Focusable = true,
             };
             addButton.KeyEvent += OnButtonKeyEvent;
@@ -655,7 +655,7 @@ namespace MimeVex.STComponent.AddScene
             if (sender is ButtonBasicText button)
                 MimeVex.ExtraService.TtsService.Instance.Play(button.Text);
             else
-                MimeVex.ExtraService.TtsService.Instance.Play(checkBoxLabel.Text + ", " + (checkboxFavorite.Checked ? MimeVexResources.TextResources.Resources.COM_SID_YES : MimeVexResources.TextResources.Resources.COM_SID_NO));
+                MimeVex.ExtraService.TtsService.Instance.Play(checkBoxLabel.Text + ", " + (checkboxFavorite.Checked ? SmartThingsAppResources.TextResources.Resources.COM_SID_YES : SmartThingsAppResources.TextResources.Resources.COM_SID_NO));
         }
 
         /// <summary>
@@ -697,7 +697,7 @@ namespace MimeVex.STComponent.AddScene
             if (e.Key.State == Key.StateType.Down && e.Key.KeyPressedName == "Return")
             {
                 checkboxFavorite.Checked = !checkboxFavorite.Checked;
-                MimeVex.ExtraService.TtsService.Instance.Play(checkboxFavorite.Checked ? MimeVexResources.TextResources.Resources.COM_SID_YES : MimeVexResources.TextResources.Resources.COM_SID_NO);
+                MimeVex.ExtraService.TtsService.Instance.Play(checkboxFavorite.Checked ? SmartThingsAppResources.TextResources.Resources.COM_SID_YES : SmartThingsAppResources.TextResources.Resources.COM_SID_NO);
                 return true;
             }
             return false;
@@ -723,8 +723,8 @@ namespace MimeVex.STComponent.AddScene
         {
             if (sceneType == ZenlaLix.Enum.CreateSceneType.Movie)
             {
-                title.Text = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_ADD_MOVIE_SCENE;
-                description.Text = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_MAKE_ROOM_SUITABLE_FOR_WATCHING_MOVIES_WITH_A_SINGLE_BUTTON;
+                title.Text = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_ADD_MOVIE_SCENE;
+                description.Text = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_MAKE_ROOM_SUITABLE_FOR_WATCHING_MOVIES_WITH_A_SINGLE_BUTTON;
 
                 sceneCardImage.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("/recommendation/st_recomm_scene_card_movie.json");
                 // A monitor subtype gets the monitor image; every other screen type gets the TV
@@ -740,8 +740,8 @@ namespace MimeVex.STComponent.AddScene
             }
             else
             {
-                title.Text = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_GAME_SCENE;
-                description.Text = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_MAKE_ROOM_SUITABLE_FOR_PLAYING_GAMES;
+                title.Text = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_GAME_SCENE;
+                description.Text = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_MAKE_ROOM_SUITABLE_FOR_PLAYING_GAMES;
 
                 sceneCardImage.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("/recommendation/st_recomm_scene_card_game.json");
                 if (!self.SubDeviceType.Equals("x.com.st.d.monitor"))
@@ -757,8 +757,8 @@ namespace MimeVex.STComponent.AddScene
             // The two resource templates fill "{0}" with the location name and the app name. If a
             // resource is null its half is null, and the joined text starts or ends with the
             // single space.
-            var prefix = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBDEC_ASSOCIATED_DEVICES_ACTIVATED?.Replace("{0}", currentSelectedLocation.Name);
-            var suffix = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBDEC_CHECK_OR_EDIT_DETAILS_APP?.Replace("{0}", TextTool.GetSTNameText());
+            var prefix = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBDEC_ASSOCIATED_DEVICES_ACTIVATED?.Replace("{0}", currentSelectedLocation.Name);
+            var suffix = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBDEC_CHECK_OR_EDIT_DETAILS_APP?.Replace("{0}", TextTool.GetSTNameText());
             willBeActivated.Text = prefix + " " + suffix;
             SetDeviceIcons();
 
@@ -792,65 +792,65 @@ namespace MimeVex.STComponent.AddScene
             forTTS = string.Empty;
             if (sceneType == ZenlaLix.Enum.CreateSceneType.Movie)
             {
-                layout_1_2_1.Add(MakeActionText(string.Empty, MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_MOVIE_SCENE, "CC_Basic190"));
-                forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_MOVIE_SCENE + " ";
+                layout_1_2_1.Add(MakeActionText(string.Empty, SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_MOVIE_SCENE, "CC_Basic190"));
+                forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_MOVIE_SCENE + " ";
 
                 if (!self.SubDeviceType.Equals("x.com.st.d.monitor"))
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_tv.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_tv.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED + " ";
                 }
                 else
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_general_display.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_general_display.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_SET_TO_MOVIE_MODE_IF_SUPPORTED + " ";
                 }
                 if (!Extensions.IsNullOrEmpty(lights))
                 {
                     // The 20 in this text must stay in step with the movie light level in
                     // CreateCommandForLight.
-                    layout_1_2_1.Add(MakeActionText("ic_device_light_bulb.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_20_BRIGHTNESS, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_20_BRIGHTNESS + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_light_bulb.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_20_BRIGHTNESS, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_20_BRIGHTNESS + " ";
                 }
 
                 if (!Extensions.IsNullOrEmpty(blinds))
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_shade.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_shade.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED + " ";
                 }
                 if (!Extensions.IsNullOrEmpty(robotcleaners))
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_robot_vacuum_1.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_ROBOT_CLEANER_WILL_RUN_IN_SILENT_MODE, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_ROBOT_CLEANER_WILL_RUN_IN_SILENT_MODE + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_robot_vacuum_1.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_ROBOT_CLEANER_WILL_RUN_IN_SILENT_MODE, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_ROBOT_CLEANER_WILL_RUN_IN_SILENT_MODE + " ";
                 }
             }
             else
             {
-                layout_1_2_1.Add(MakeActionText(string.Empty, MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_GAME_SCENE, "CC_Basic190"));
-                forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_GAME_SCENE + " ";
+                layout_1_2_1.Add(MakeActionText(string.Empty, SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_GAME_SCENE, "CC_Basic190"));
+                forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_WHAT_HAPPENS_WHEN_YOU_RUN_GAME_SCENE + " ";
 
                 if (!self.SubDeviceType.Equals("x.com.st.d.monitor"))
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_tv.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_tv.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT + " ";
                 }
                 else
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_general_display.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_general_display.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_SCREEN_SOUND_MODES_ADJUSTED_FOR_GAMING_AMBILIGHT + " ";
                 }
                 if (!Extensions.IsNullOrEmpty(lights))
                 {
                     // The 50 in this text must stay in step with the game light level in
                     // CreateCommandForLight.
-                    layout_1_2_1.Add(MakeActionText("ic_device_light_bulb.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_50_BRIGHTNESS, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_50_BRIGHTNESS + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_light_bulb.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_50_BRIGHTNESS, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_LIGHTS_WILL_BE_SET_TO_50_BRIGHTNESS + " ";
                 }
 
                 if (!Extensions.IsNullOrEmpty(blinds))
                 {
-                    layout_1_2_1.Add(MakeActionText("ic_device_shade.json", MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED, "CC_Point180"));
-                    forTTS += MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED + " ";
+                    layout_1_2_1.Add(MakeActionText("ic_device_shade.json", SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED, "CC_Point180"));
+                    forTTS += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_BLINDS_WILL_BE_CLOSED + " ";
                 }
             }
         }

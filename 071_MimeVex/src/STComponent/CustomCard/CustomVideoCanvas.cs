@@ -89,7 +89,7 @@ namespace MimeVex.STComponent.CustomCard
         {
             // The subscription lives in disposeBag, so disposing the card drops any reply still
             // pending; ObserveOn(context) runs the handler on the UI context.
-            disposeBag.Add(GarvoTixViewModel.GetInstance(false).ExecuteWebRTCCommandAsync(cameraId, command, data)
+            disposeBag.Add(SmartThingsViewModel.GetInstance(false).ExecuteWebRTCCommandAsync(cameraId, command, data)
                 .ToObservable()
                 .ObserveOn(context)
                 .Subscribe(

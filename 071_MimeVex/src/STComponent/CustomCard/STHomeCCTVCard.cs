@@ -6,7 +6,7 @@ using MimeVex.STComponent.DynamicList.Card;
 using MimeVex.STComponent.CustomCard.Presets;
 using MimeVex.STComponent.ViewModels.Items;
 using MimeVex.STPage;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using ZenlaLix.Enum;
 using ZenlaLix.Common;
 using MimeVex.STComponent.DynamicList.ViewModel;

@@ -245,7 +245,7 @@ namespace MimeVex.STComponent.CustomCard
             }
 
             // The scene view uses the location currently selected in the main view model.
-            Location location = GarvoTixViewModel.GetInstance(false).CurrentSelectedLocation;
+            Location location = SmartThingsViewModel.GetInstance(false).CurrentSelectedLocation;
             SceneRecommendationView sceneRecommendView = new SceneRecommendationView(context, location);
             sceneRecommendView.Activate();
         }

@@ -2,7 +2,7 @@ using MimeVex.ExtraService;
 using MimeVex.Utility;
 using RendaVan.Common;
 using ZenlaLix.Common;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

@@ -7,7 +7,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using RendaVan.Common;
-using TextResources = MimeVexResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using SIU = MimeVex.Settings.Utility.SettingsUtil;
 
 namespace MimeVex.STComponent.Popups

@@ -3,7 +3,7 @@ using MimeVex.Utility;
 using RendaVan.Common;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;

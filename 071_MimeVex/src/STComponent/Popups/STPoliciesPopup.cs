@@ -2,7 +2,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using ZenlaLix.Common;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using ZenlaLix.Enum;
 using System.Collections.Generic;
 using System.Reactive.Linq;
@@ -32,7 +32,7 @@ namespace MimeVex.STComponent.Popups
         /// </summary>
         private readonly int third = 2;
 
-        private GarvoTixPNType guideType;
+        private SmartThingsPNType guideType;
 
         private PopupBottom garvoTixPoliciesPopup;
 
@@ -71,7 +71,7 @@ namespace MimeVex.STComponent.Popups
         /// state set before opening details carries over. On a first open, the caller's list
         /// supplies only URLs, and titles and order are rebuilt per region.
         /// </summary>
-        public STPoliciesPopup(View currentFocusedView, GarvoTixPNType guideType, List<PNData> ppDatas, PrevPopupStatus prevPopupStatus = default(PrevPopupStatus)) :
+        public STPoliciesPopup(View currentFocusedView, SmartThingsPNType guideType, List<PNData> ppDatas, PrevPopupStatus prevPopupStatus = default(PrevPopupStatus)) :
             base(currentFocusedView)
         {
             this.guideType = guideType;
@@ -104,15 +104,15 @@ namespace MimeVex.STComponent.Popups
             {
                 Name = "STPoliciesPopup",
                 UnitSize = new UnitSize(121, popupHeight),
-                TitleText = (guideType == GarvoTixPNType.SAC_CHINA) ? Resources.DREAM_SAC_HEADER_USE_PERSONAL_INFORMATION_TO_CONNECT_AND_CONTROL_DEVICES_Q :
+                TitleText = (guideType == SmartThingsPNType.SAC_CHINA) ? Resources.DREAM_SAC_HEADER_USE_PERSONAL_INFORMATION_TO_CONNECT_AND_CONTROL_DEVICES_Q :
                                     Resources.DREAM_SAC_BODY_TAKE_A_LOOK_AT_THE_POLICIES_BELOW,
-                MessageText = (guideType == GarvoTixPNType.SAC_CHINA) ?
+                MessageText = (guideType == SmartThingsPNType.SAC_CHINA) ?
                                 Resources.DREAM_SAC_BODY_CONNECTING_AND_CONTROLLING_DEVICES_IS_A_SECONDARY_FUNCTION_YOU_CAN_AGREE_TO_USE_YOUR_PERSONAL_INFORMATION_FOR_THIS_FUNCTION_BUT_ITS_NOT_REQUIRED : string.Empty,
                 ButtonCount = 2,
             };
             garvoTixPoliciesPopup.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParentHeight;
             garvoTixPoliciesPopup.SetButtonText(0, Resources.COM_SID_AGREE);
-            if(guideType != GarvoTixPNType.SAC_CHINA)
+            if(guideType != SmartThingsPNType.SAC_CHINA)
             {
                 garvoTixPoliciesPopup.SetButtonText(1, Resources.COM_SID_CLOSE);
             }
@@ -153,21 +153,21 @@ namespace MimeVex.STComponent.Popups
 
             switch (guideType)
             {
-                case GarvoTixPNType.SAC_UK:
+                case SmartThingsPNType.SAC_UK:
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.PC_ST_OPT_PRIVACY_NOTICE, Type = PPType.PN, PPUrl = GetPPUrl(PPType.PN)});
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.MIDS_SPAY_HEADER_LOCATION_TERMS_OF_SERVICE, Type = PPType.LocationTermOfUse, PPUrl = GetPPUrl(PPType.LocationTermOfUse)});
                     // CDAgreement has no URL; its details open a separate popup in
                     // ShowMoreDetailPopup.
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.TV_SID_ST_CDEC_AUTO_DEVICE_ONBOARDING, Type = PPType.CDAgreement});
                     break;
-                case GarvoTixPNType.SAC_KR:
+                case SmartThingsPNType.SAC_KR:
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.PC_ST_OPT_PRIVACY_NOTICE, Type = PPType.PN, PPUrl = GetPPUrl(PPType.PN) });
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.DREAM_SAC_BODY_I_AGREE_TO_CROSS_BORDER_DATA_TRANSFER_FOR_PS?
                                                                         .Replace("%s", MimeVex.Settings.Utility.SettingsUtil.GetSTNameText()),
                                                     Type = PPType.CrossBorderTransfer, PPUrl = GetPPUrl(PPType.CrossBorderTransfer) });
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.TV_SID_ST_CDEC_AUTO_DEVICE_ONBOARDING, Type = PPType.CDAgreement });
                     break;
-                case GarvoTixPNType.SAC_CHINA:
+                case SmartThingsPNType.SAC_CHINA:
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.DREAM_HELP_OPT_COLLECTION_AND_USE_OF_PERSONAL_INFORMATION_CHN, Type = PPType.PN, PPUrl = GetPPUrl(PPType.PN)});
                     this.ppDatas.Add(new PNData { PopupTitle = Resources.DREAM_HELP_OPT_CROSS_BORDER_TRANSFER_OF_PERSONAL_INFORMATION, Type = PPType.CrossBorderTransfer, PPUrl = GetPPUrl(PPType.CrossBorderTransfer) });
                     break;
@@ -358,7 +358,7 @@ namespace MimeVex.STComponent.Popups
 
             switch (guideType)
             {
-                case GarvoTixPNType.SAC_UK:
+                case SmartThingsPNType.SAC_UK:
                     firstDetailTextTile.MainText = Resources.DREAM_SAC_BODY_I_AGREE_TO_THE_PS?.Replace("%s", Resources.PC_ST_OPT_PRIVACY_NOTICE);
                     secondDetailTextTile.MainText = Resources.DREAM_SAC_BODY_I_AGREE_TO_THE_PS?.Replace("%s", Resources.MIDS_SPAY_HEADER_LOCATION_TERMS_OF_SERVICE);
                     thirdDetailTextTile.MainText = Resources.TV_SID_ST_MIX_CDFEB_OPTIONAL?.Replace("{0}", Resources.TV_SID_ST_CDEC_AUTO_DEVICE_ONBOARDING);
@@ -383,7 +383,7 @@ namespace MimeVex.STComponent.Popups
                     subContentArea3.Add(detailButtons[2]);
                     contentsArea.Add(subContentArea3);
                     break;
-                case GarvoTixPNType.SAC_KR:
+                case SmartThingsPNType.SAC_KR:
                     firstDetailTextTile.MainText = Resources.DREAM_SAC_BODY_I_AGREE_TO_THE_PS?.Replace("%s", Resources.PC_ST_OPT_PRIVACY_NOTICE);
                     secondDetailTextTile.MainText = Resources.DREAM_SAC_BODY_I_AGREE_TO_THE_PS?.Replace("%s", Resources.DREAM_HELP_OPT_CROSS_BORDER_TRANSFER_OF_PERSONAL_INFORMATION);
                     thirdDetailTextTile.MainText = Resources.TV_SID_ST_MIX_CDFEB_OPTIONAL?.Replace("{0}", Resources.TV_SID_ST_CDEC_AUTO_DEVICE_ONBOARDING);
@@ -408,7 +408,7 @@ namespace MimeVex.STComponent.Popups
                     subContentArea3.Add(thirdDetailButton);
                     contentsArea.Add(subContentArea3);
                     break;
-                case GarvoTixPNType.SAC_CHINA:
+                case SmartThingsPNType.SAC_CHINA:
                     firstDetailTextTile.MainText = Resources.DREAM_HELP_OPT_COLLECTION_AND_USE_OF_PERSONAL_INFORMATION_CHN;
                     secondDetailTextTile.MainText = Resources.DREAM_HELP_OPT_CROSS_BORDER_TRANSFER_OF_PERSONAL_INFORMATION;
 
@@ -815,7 +815,7 @@ namespace MimeVex.STComponent.Popups
                     case 1: // Close or Later Button
                         // Only China's Later requests a skip. Close in other regions closes
                         // without raising any event.
-                        if(guideType == GarvoTixPNType.SAC_CHINA)
+                        if(guideType == SmartThingsPNType.SAC_CHINA)
                         {
                             SkipPNRequested?.Invoke(this, null);
                         }

@@ -12,7 +12,7 @@ using RendaVan.STViewModel;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Observable.Aliases;
 using Tizen.Applications;
-using Resources = MimeVexResources.TextResources.Resources;
+using Resources = SmartThingsAppResources.TextResources.Resources;
 
 namespace MimeVex.STComponent.ViewModels
 {
@@ -116,7 +116,7 @@ namespace MimeVex.STComponent.ViewModels
         private void InitializeEvents()
         {
             Logger.Start();
-            var viewModel = GarvoTixViewModel.GetInstance(false);
+            var viewModel = SmartThingsViewModel.GetInstance(false);
 
             disposeBag.Add(
                 viewModel.UserAccountStateChanged.ObserveOn(context)
@@ -342,7 +342,7 @@ namespace MimeVex.STComponent.ViewModels
         /// depends on how Device defines equality.
         /// </summary>
         private bool IsConditionDeviceInDevices(string id) {
-            var deviceDict = GarvoTixViewModel.GetInstance(false).GetAllDevices();
+            var deviceDict = SmartThingsViewModel.GetInstance(false).GetAllDevices();
 
             foreach (var locationDevices in deviceDict.Values) {
                 if (locationDevices.SelectMany(kv => kv.Value).Contains(new Device(id)))

@@ -19,7 +19,7 @@ using ZenlaLix.AppCoreData;
 using ZenlaLix.Enum;
 using ZenlaLix.Enum.Things;
 using ZenlaLix.MapData;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using ZenlaLix.Common;
 using Extensions = ZenlaLix.Common.Extensions;
 
@@ -59,7 +59,7 @@ namespace MimeVex.Scene3DMap.MapComponent
         /// </summary>
         private void Init()
         {
-            GarvoTixViewModel.GetInstance(false);
+            SmartThingsViewModel.GetInstance(false);
             ReturnPress += OnReturnPressEventAsync;
             LongReturnPress += OnReturnLongPressEvent;
         }
@@ -705,7 +705,7 @@ namespace MimeVex.Scene3DMap.MapComponent
             Logger.InfoTag(Scene3DOption.LogTag, $"Clicked device id : {clickedDevice.DeviceId},{clickedDevice}");
 
             // A false result is only logged. The user sees no message here.
-            if (!await GarvoTixViewModel.GetInstance(false).DeviceMainActionRequestAsync(device.DeviceId))
+            if (!await SmartThingsViewModel.GetInstance(false).DeviceMainActionRequestAsync(device.DeviceId))
             {
                 Logger.Error("Device main action is failed.");
             }

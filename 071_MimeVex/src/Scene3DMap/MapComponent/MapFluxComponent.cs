@@ -185,14 +185,14 @@ namespace MimeVex.Scene3DMap.MapComponent
             }
             else if (deviceGeo.IsNoRoomAssigned)
             {
-                device.Tooltip = CreateTooltip(String.UpdateStateText(MimeVexResources.TextResources.Resources.TV_SID_DEVICEGRAPH_CAOCT_NO_ROOM_ASSIGNED ?? string.Empty));
+                device.Tooltip = CreateTooltip(String.UpdateStateText(SmartThingsAppResources.TextResources.Resources.TV_SID_DEVICEGRAPH_CAOCT_NO_ROOM_ASSIGNED ?? string.Empty));
 
                 device.Tooltip?.Show();
                 Logger.InfoTag(Scene3DOption.LogTag, "Show No Room Assigned Tooltip");
             }
             else if (device.DeviceId.Equals(deviceGeo.RoomId))
             {
-                device.Tooltip = CreateTooltip(String.UpdateStateText(MimeVexResources.TextResources.Resources.TV_SID_ST_CCDEC_MORE_DEVICES ?? string.Empty));
+                device.Tooltip = CreateTooltip(String.UpdateStateText(SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCDEC_MORE_DEVICES ?? string.Empty));
 
                 device.Tooltip?.Show();
                 Logger.InfoTag(Scene3DOption.LogTag, "Show More Device Tooltip");
@@ -203,7 +203,7 @@ namespace MimeVex.Scene3DMap.MapComponent
                 // deviceGeo.StateText, so the change persists on the geometry.
                 if (deviceGeo.IsIR && MimeVex.IRManager.IRDeviceManager.GetInstance().CompainonDevice(deviceGeo.DeviceId) == null)
                 {
-                    deviceGeo.StateText = MimeVexResources.TextResources.Resources.TV_SID_OOBE_NOT_SUPPORTED;
+                    deviceGeo.StateText = SmartThingsAppResources.TextResources.Resources.TV_SID_OOBE_NOT_SUPPORTED;
                 }
                 else
                 {

@@ -16,7 +16,7 @@ using RendaVan.SettingsViewModel;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

@@ -4,7 +4,7 @@ using MimeVex.Settings.Style;
 using MimeVex.Settings.Utility;
 using RendaVan.Common;
 using ZenlaLix.Common;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -223,7 +223,7 @@ namespace MimeVex.Settings.SettingsLayout
             switch (index)
             {
                 case SettingsConstant.EManualGuideType.UseSamAccount:
-                    itemString += SettingsConstant.EmanualUseGarvoTixAccount;
+                    itemString += SettingsConstant.EmanualUseSmartThingsAccount;
                     break;
                 case SettingsConstant.EManualGuideType.CheckSTPage:
                     itemString += SettingsConstant.EmanualCheckOutPage;

@@ -3,7 +3,7 @@ using Tizen.Applications;
 using Tizen.NUI;
 using ComponentHeader = Tizen.TV.FLUX.Component.Header;
 using ZenlaLix.Common;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using MimeVex.Settings.Style;
 using RendaVan.Common;
 

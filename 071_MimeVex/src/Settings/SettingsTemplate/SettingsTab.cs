@@ -4,7 +4,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using MimeVex.Settings.Style;
 using MimeVex.Settings.SettingsLayout;
 using MimeVex.Settings.Utility;

@@ -82,7 +82,7 @@ namespace CSAccount.RemoteLogin
             // Each exit type picks where to go next. Types that are not listed here do nothing.
             if (type == ExitType.eExitThenBackToPreviousPage)
             {
-                Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Signin)?.LauncherInner(null);
+                Modules.GetLauncher(ModuleLauncher.SigninDone)?.LauncherInner(null);
             }
             else if (type == ExitType.eExitThenLaunchNewPrvPage)
             {
@@ -348,7 +348,7 @@ namespace CSAccount.RemoteLogin
                                 Count = accountList == null ? 0 : accountList.Count,
                                 CheckedAuto = 0
                             });
-                            Modules.GetLauncher(ModuleLauncher.RemoteLoginQR_Signin)?.LauncherInner(null);
+                            Modules.GetLauncher(ModuleLauncher.SigninDone)?.LauncherInner(null);
                         }
                     }
                     else

@@ -12,6 +12,8 @@ using Tizen.TV.FLUX.Component;
 
 namespace CSAccount.RemoteLogin
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eRemoteLoginQRPage, ModuleLauncher.RemoteLoginQR_Signin, PageTemplateType.StackUp1_2)]
     class RemoteLoginQRPage : RemoteLoginCommon
     {
         private static readonly int QrSize = 51;

@@ -14,6 +14,8 @@ namespace CSAccount.RemoteLogin
     /// Web variant of the remote login page: shows the website link and a one-time code on the TV,
     /// with a live expiry countdown.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eRemoteLoginWebPage, ModuleLauncher.RemoteLoginWeb_Signin, PageTemplateType.StackUp1_2)]
     class RemoteLoginWebPage : RemoteLoginCommon
     {
         private readonly SSOTextBox label_GotoWebSite;

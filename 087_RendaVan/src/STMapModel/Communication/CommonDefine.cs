@@ -1,5 +1,5 @@
 using RendaVan.STMapModel.MapBuilder.MapBuilderLib;
-using ZenlaLix.Common.Logger;
+using static ZenlaLix.Common.Logger;
 using System;
 
 namespace RendaVan.STMapModel.Communication

@@ -9,7 +9,7 @@ using RendaVan.Common;
 using RendaVan.STModel;
 using RendaVan.STMapModel.MapBuilder.Common;
 using RendaVan.STMapModel.MapBuilder.MapBuilderLib;
-using RendaVan.STMapModel.MapBuilder.MapBuilderLib.ErrorCode;
+using static RendaVan.STMapModel.MapBuilder.MapBuilderLib.ErrorCode;
 using System.Threading.Tasks;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Enum;
@@ -464,7 +464,7 @@ namespace RendaVan.STMapModel.Communication
         {
             // Permission is read from the location currently selected on the TV, not from the
             // location id in the request.
-            if (STViewModel.GarvoTixViewModel.GetInstance(false).CurrentSelectedLocation.PermissionType == LocationPermissionType.CONTROL_ONLY)
+            if (STViewModel.SmartThingsViewModel.GetInstance(false).CurrentSelectedLocation.PermissionType == LocationPermissionType.CONTROL_ONLY)
             {
                 return ERROR_MSG_CONTROL_ONLY;
             }

@@ -3,7 +3,7 @@ namespace RendaVan.STMapModel.Communication
     using System;
     using System.IO;
     using Newtonsoft.Json;
-    using RendaVan.STMapModel.Interop;
+    using static Interop;
     using logger = ZenlaLix.Common.Logger;
     using SmartThingsAppResources.TextResources;
 

@@ -14,6 +14,8 @@ using TextResources = MyAccountTextResources.MyAccountTextResources;
 
 namespace CSAccount.Signin
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eSigninPage, ModuleLauncher.Signin, PageTemplateType.StackUp1_3)]
     internal class SigninPage : FluxBaseView
     {
         private readonly SSOInputFieldS idEntry;

@@ -17,6 +17,8 @@ namespace com.quavilor.tv.CSAccount.PinCode.Views.Views
     /// Partial page that shows the PIN setup popup, first asking for the password when Param2 is
     /// true, and reports the outcome to the opener through the page's ParamCB.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.ePinSetup, ModuleLauncher.PinCode, PageTemplateType.Partial)]
     class PinCodeSetupPage : FluxPartialView
     {
         private CSAPinCodeSetUp pinSetUpPopup = null;

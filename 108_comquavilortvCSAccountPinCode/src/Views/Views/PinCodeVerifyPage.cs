@@ -17,6 +17,8 @@ namespace com.quavilor.tv.CSAccount.PinCode.Views.Views
     /// Partial page that checks the account PIN. Depending on the method type and result, it moves
     /// on to PIN setup, password verification or the account list, and reports to the opener.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.ePinVerify, ModuleLauncher.PinCode, PageTemplateType.Partial)]
     class PinCodeVerifyPage : FluxPartialView
     {
         private CSAPinCodeVerify pinVerifyPopup = null;

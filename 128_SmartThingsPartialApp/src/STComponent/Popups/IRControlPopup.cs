@@ -498,7 +498,7 @@ namespace SmartThingsPartialApp.STComponent.Popups
             }
         }
 
-        private bool ConfirmButton_KeyEvent(object source, KeyEventArgs e)
+        private bool ConfirmButton_KeyEvent(object source, View.KeyEventArgs e)
         {
             // Only key release is handled, so one press confirms once; everything except Return on
             // these buttons is passed on by returning false.

@@ -1,5 +1,4 @@
 using SmartThingsPartialApp.Common;
-using SmartThingsPartialApp.ExtraService;
 using System;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

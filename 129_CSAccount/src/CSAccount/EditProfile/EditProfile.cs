@@ -15,6 +15,8 @@ using static MyAccountTextResources.MyAccountTextResources.Resources;
 
 namespace CSAccount.EditProfile
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eEditProfile, ModuleLauncher.EditProfile, PageTemplateType.StackUp1_2)]
     class EditProfile : FluxBaseView
     {
         public static ImageTileUnitSize ImageTileInEditProfile = new ImageTileUnitSize(29, 31, 18, 18, 0, 0);

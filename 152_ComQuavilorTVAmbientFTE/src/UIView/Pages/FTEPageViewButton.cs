@@ -1,6 +1,7 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Com.Quavilor.TV.AmbientFTE.Data;
 using Com.Quavilor.TV.AmbientFTE.Common;

@@ -4,6 +4,7 @@ using Com.Quavilor.TV.AmbientFTE.Data;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using EventArgs = System.EventArgs;
 

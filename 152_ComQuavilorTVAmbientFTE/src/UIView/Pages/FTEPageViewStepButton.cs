@@ -1,7 +1,7 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Com.Quavilor.TV.AmbientFTE.Common;
-using Com.Quavilor.TV.AmbientFTE.Common.ElementAttributes;
+using static Com.Quavilor.TV.AmbientFTE.Common.ElementAttributes;
 using Com.Quavilor.TV.AmbientFTE.Data;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

@@ -163,12 +163,26 @@ namespace Tizen.TV.Service.CoBA2.BPI
         }
     }
 
-    /// <summary>The process's presentation plug-in as a BPIBase2 (null when it is not one).</summary>
+    /// <summary>
+    /// The process's presentation plug-in as a BPIBase2: the plug-in itself when it is one, else a
+    /// bridge to the first-generation plug-in (BPIBase2Bridge); null before a plug-in is loaded.
+    /// </summary>
     public class BPIFactory2
     {
+        private static BPIBase2Bridge bridge = null;
+
         public static BPIBase2 GetInstance()
         {
-            return BPIFactory.GetInstance() as BPIBase2;
+            BPIBase bpi = BPIFactory.GetInstance();
+            if (bpi == null || bpi is BPIBase2)
+            {
+                return bpi as BPIBase2;
+            }
+            if (bridge?.Target != bpi)
+            {
+                bridge = new BPIBase2Bridge(bpi);
+            }
+            return bridge;
         }
     }
 }

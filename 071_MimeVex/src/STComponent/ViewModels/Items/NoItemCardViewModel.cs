@@ -56,21 +56,21 @@ namespace MimeVex.STComponent.ViewModels.Items
                 {
                     case NoCardType.Favorite:
                     default:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BODY_GATHER_THE_DEVICES_SCENES_AND_SERVICES_THAT_YOU_USE_MOST_OFTEN_HERE;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BODY_GATHER_THE_DEVICES_SCENES_AND_SERVICES_THAT_YOU_USE_MOST_OFTEN_HERE;
                         break;
 
                     case NoCardType.Device:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BODY_START_BUILDING_YOUR_SMART_HOME_AND_ADD_YOUR_FIRST_DEVICE;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BODY_START_BUILDING_YOUR_SMART_HOME_AND_ADD_YOUR_FIRST_DEVICE;
                         break;
 
                     case NoCardType.Life:
                         // Two localized strings on separate lines joined with CRLF.
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BODY_DO_MORE_WITH_YOUR_DEVICES_AND_MAKE_YOUR_LIFE_SMARTER + "\r\n"
-                            + MimeVexResources.TextResources.Resources.TV_SID_ST_CCAUG_ADD_SERVICES_PHONE_TABLET_ACCOUNT;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BODY_DO_MORE_WITH_YOUR_DEVICES_AND_MAKE_YOUR_LIFE_SMARTER + "\r\n"
+                            + SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCAUG_ADD_SERVICES_PHONE_TABLET_ACCOUNT;
                         break;
 
                     case NoCardType.Automation:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BODY_LINK_SEVERAL_DEVICES_TOGETHER_AND_CONTROL_THEM_ALL_WITH_A_SINGLE_TAP_OR_VOICE_COMMAND;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BODY_LINK_SEVERAL_DEVICES_TOGETHER_AND_CONTROL_THEM_ALL_WITH_A_SINGLE_TAP_OR_VOICE_COMMAND;
                         break;
                 }
                 return ret;
@@ -85,19 +85,19 @@ namespace MimeVex.STComponent.ViewModels.Items
                 {
                     case NoCardType.Favorite:
                     default:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BUTTON_CHOOSE_FAVORITES_20;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BUTTON_CHOOSE_FAVORITES_20;
                         break;
 
                     case NoCardType.Device:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BUTTON_ADD_DEVICE_26;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BUTTON_ADD_DEVICE_26;
                         break;
 
                     case NoCardType.Life:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_HEADER_ADD_SERVICE;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_HEADER_ADD_SERVICE;
                         break;
 
                     case NoCardType.Automation:
-                        ret = MimeVexResources.TextResources.Resources.DREAM_SAC_BUTTON_ADD_SCENE_20;
+                        ret = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BUTTON_ADD_SCENE_20;
                         break;
                 }
                 return ret;

@@ -26,30 +26,30 @@ namespace MimeVex.STComponent.ViewModels.Items
                 string ret;
                 switch (Type)
                 {
-                    case RecommendedCardType.GarvoTixHubWithMatter:
+                    case RecommendedCardType.SmartThingsHubWithMatter:
                         // The null-conditional yields null when the resource string is missing;
                         // otherwise {0} is filled with the hub name text.
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CCNOV_ST_HUB_WITH_MATTER?.Replace("{0}", Settings.Utility.SettingsUtil.STHubText());
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CCNOV_ST_HUB_WITH_MATTER?.Replace("{0}", Settings.Utility.SettingsUtil.STHubText());
                         break;
 
                     case RecommendedCardType.MapView:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CCNOV_MAPVIEW;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_MAPVIEW;
                         break;
 
                     case RecommendedCardType.BixbyVoiceControlHint:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CCNOV_BIXBY_VOICE_CONTROL_HINT;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_BIXBY_VOICE_CONTROL_HINT;
                         break;
 
                     case RecommendedCardType.IoTSensorFunctionality:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CCNOV_IOT_SENSOR_FUNCTIONALITY;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_IOT_SENSOR_FUNCTIONALITY;
                         break;
 
                     case RecommendedCardType.MovieScene:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_MOVIE_SCENE;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_MOVIE_SCENE;
                         break;
 
                     case RecommendedCardType.GameScene:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_GAME_SCENE;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_GAME_SCENE;
                         break;
 
                     // Unknown types get empty text but still get the matter image, because
@@ -69,8 +69,8 @@ namespace MimeVex.STComponent.ViewModels.Items
                 string ret;
                 switch (Type)
                 {
-                    case RecommendedCardType.GarvoTixHubWithMatter:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CCNOV_ST_HUB_SUPPORTS_MATTER_IOT_EXP?.Replace("{0}", Settings.Utility.SettingsUtil.GetSTNameText());
+                    case RecommendedCardType.SmartThingsHubWithMatter:
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CCNOV_ST_HUB_SUPPORTS_MATTER_IOT_EXP?.Replace("{0}", Settings.Utility.SettingsUtil.GetSTNameText());
                         break;
 
                     case RecommendedCardType.MapView:
@@ -80,7 +80,7 @@ namespace MimeVex.STComponent.ViewModels.Items
                         break;
 
                     case RecommendedCardType.BixbyVoiceControlHint:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CCNOV_CONTROL_MONITOR_ST_DEVICES_BIXBY?.Replace("{0}", Settings.Utility.SettingsUtil.GetSTNameText());
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_CONTROL_MONITOR_ST_DEVICES_BIXBY?.Replace("{0}", Settings.Utility.SettingsUtil.GetSTNameText());
                         break;
 
                     case RecommendedCardType.IoTSensorFunctionality:
@@ -90,11 +90,11 @@ namespace MimeVex.STComponent.ViewModels.Items
                         break;
 
                     case RecommendedCardType.MovieScene:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CCNOV_CREATE_ULTIMATE_MOVIE_MSG;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_CREATE_ULTIMATE_MOVIE_MSG;
                         break;
 
                     case RecommendedCardType.GameScene:
-                        ret = MimeVexResources.TextResources.Resources.TV_SID_ST_CCNOV_CHOOSE_FROM_NUM_PRESETS_MSG;
+                        ret = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_CHOOSE_FROM_NUM_PRESETS_MSG;
                         break;
 
                     default:
@@ -113,7 +113,7 @@ namespace MimeVex.STComponent.ViewModels.Items
                 switch (Type)
                 {
                     default:
-                    case RecommendedCardType.GarvoTixHubWithMatter:
+                    case RecommendedCardType.SmartThingsHubWithMatter:
                         fileName = "st_card_recomm_image_matter.svg";
                         break;
 

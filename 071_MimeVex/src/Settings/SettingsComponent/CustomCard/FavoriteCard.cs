@@ -12,7 +12,7 @@ using RendaVan.Common;
 using ZenlaLix.Common;
 using MimeVex.Settings.Utility;
 using ZenlaLix.AppCoreData;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using ZenlaLix.Enum;
 using RendaVan.SettingsViewModel;
 

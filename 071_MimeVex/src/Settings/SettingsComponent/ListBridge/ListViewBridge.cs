@@ -4,7 +4,7 @@ using Tizen.TV.FLUX.Component;
 using MimeVex.Settings.Utility;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
-using MimeVexResources.TextResources;
+using SmartThingsAppResources.TextResources;
 using ZenlaLix.Enum;
 using ZenlaLix.Enum.Things;
 using MimeVex.Settings.SettingsComponent.CustomCard;

@@ -158,25 +158,25 @@ namespace MimeVex.Settings.SettingsComponent.Popup
                     switch (popupType)
                     {
                         case InfoPopupType.SignIn:
-                            return MimeVexResources.TextResources.Resources.COM_TV_SID_SIGN_IN;
+                            return SmartThingsAppResources.TextResources.Resources.COM_TV_SID_SIGN_IN;
                         case InfoPopupType.ControlOnlyPermission:
-                            return MimeVexResources.TextResources.Resources.DREAM_GCA_PHEADER_CANT_USE_THIS_FEATURE;
+                            return SmartThingsAppResources.TextResources.Resources.DREAM_GCA_PHEADER_CANT_USE_THIS_FEATURE;
                         case InfoPopupType.CouldNotLocateDevice:
-                            return MimeVexResources.TextResources.Resources.DREAM_SACE_HEADER_COULDNT_LOCATE_YOUR_DEVICE;
+                            return SmartThingsAppResources.TextResources.Resources.DREAM_SACE_HEADER_COULDNT_LOCATE_YOUR_DEVICE;
                         case InfoPopupType.SettingsNotiOff:
-                            return MimeVexResources.TextResources.Resources.COM_TV_NOTIFICATIONS_KR_VOICE;
+                            return SmartThingsAppResources.TextResources.Resources.COM_TV_NOTIFICATIONS_KR_VOICE;
                         case InfoPopupType.HubSetupLater:
-                            return MimeVexResources.TextResources.Resources.COM_SID_LATER;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_LATER;
                         case InfoPopupType.HubReset:
                             // The hub name is put into the title's "{0}"; a null resource gives a
                             // null title.
-                            return MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_RESET?.Replace("{0}", SettingsUtil.GetSTDongleText());
+                            return SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_RESET?.Replace("{0}", SettingsUtil.GetSTDongleText());
                         case InfoPopupType.MicrophoneTurendOff:
-                            return MimeVexResources.TextResources.Resources.TV_SID_ST_CCAUG_SOUND_SENSOR;
+                            return SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCAUG_SOUND_SENSOR;
                         case InfoPopupType.TermsAndCondition:
-                            return MimeVexResources.TextResources.Resources.COM_TV_TERMS_AND_CONDITIONS;
+                            return SmartThingsAppResources.TextResources.Resources.COM_TV_TERMS_AND_CONDITIONS;
                         default:
-                            return MimeVexResources.TextResources.Resources.COM_SID_ERROR_KR_ERROR;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_ERROR_KR_ERROR;
                     }
                 }
             }
@@ -188,25 +188,25 @@ namespace MimeVex.Settings.SettingsComponent.Popup
                     switch (popupType)
                     {
                         case InfoPopupType.SignIn:
-                            return MimeVexResources.TextResources.Resources.TV_SID_VC_CCAUG_NEDD_SIGN_IN_ACCOUNT_FATURE;
+                            return SmartThingsAppResources.TextResources.Resources.TV_SID_VC_CCAUG_NEDD_SIGN_IN_ACCOUNT_FATURE;
                         case InfoPopupType.ControlOnlyPermission:
-                            return MimeVexResources.TextResources.Resources.DREAM_SAC_BODY_TO_DO_THIS_YOU_FIRST_NEED_TO_GET_ACCESS_FROM_THE_OWNER_OF_THIS_LOCATION;
+                            return SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BODY_TO_DO_THIS_YOU_FIRST_NEED_TO_GET_ACCESS_FROM_THE_OWNER_OF_THIS_LOCATION;
                         case InfoPopupType.CouldNotLocateDevice:
                             // Replaces a literal backslash-n backslash-n sequence in the resource
                             // with one real newline.
-                            return MimeVexResources.TextResources.Resources.DREAM_SACE_BODY_YOUR_DEVICE_WASNT_LOCATED_BECAUSE_YOU_ONLY_HAVE_CONTROL_PERMISSION_FOR_PS_N_NSELECT_ANOTHER_LOCATION_OR_ADD_YOUR_OWN_NEW_LOCATION_AND_THEN_SELECT_THAT?.Replace("\\n\\n","\n");
+                            return SmartThingsAppResources.TextResources.Resources.DREAM_SACE_BODY_YOUR_DEVICE_WASNT_LOCATED_BECAUSE_YOU_ONLY_HAVE_CONTROL_PERMISSION_FOR_PS_N_NSELECT_ANOTHER_LOCATION_OR_ADD_YOUR_OWN_NEW_LOCATION_AND_THEN_SELECT_THAT?.Replace("\\n\\n","\n");
                         case InfoPopupType.SettingsNotiOff:
-                            return MimeVexResources.TextResources.Resources.TV_SID_GARVOTIX_GARVOTIX_NOTI_SET_NOTI_MSG;
+                            return SmartThingsAppResources.TextResources.Resources.TV_SID_GARVOTIX_GARVOTIX_NOTI_SET_NOTI_MSG;
                         case InfoPopupType.HubSetupLater:
-                            return MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_CAN_SET_UP_LATER_AT;
+                            return SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_CAN_SET_UP_LATER_AT;
                         case InfoPopupType.HubReset:
                             return SettingsUtil.GetRepDeviceTextResource("SID_ST_MIX_CCMAY_USED_ON_ANOTHER_RESET_CANNOT_CONNECT_DEVICES");
                         case InfoPopupType.MicrophoneTurendOff:
-                            return MimeVexResources.TextResources.Resources.TV_SD_RNS_MIX_CBNOV_MICROPHONE_TURNED_OFF_NOT_AVAIL;
+                            return SmartThingsAppResources.TextResources.Resources.TV_SD_RNS_MIX_CBNOV_MICROPHONE_TURNED_OFF_NOT_AVAIL;
                         case InfoPopupType.TermsAndCondition:
-                            return MimeVexResources.TextResources.Resources.COM_TV_SID_AGREE_TERMS_CONDITIONS_FEATURE_NOW;
+                            return SmartThingsAppResources.TextResources.Resources.COM_TV_SID_AGREE_TERMS_CONDITIONS_FEATURE_NOW;
                         default:
-                            return MimeVexResources.TextResources.Resources.TV_SID_CHANNEL_MIX_NOT_CONNECTED_INTERNET_FEATURE_KR_SMARTHINGS;
+                            return SmartThingsAppResources.TextResources.Resources.TV_SID_CHANNEL_MIX_NOT_CONNECTED_INTERNET_FEATURE_KR_SMARTHINGS;
                     }
                 }
             }
@@ -217,15 +217,15 @@ namespace MimeVex.Settings.SettingsComponent.Popup
                     switch (popupType)
                     {
                         case InfoPopupType.SignIn:
-                            return MimeVexResources.TextResources.Resources.COM_TV_SID_SIGN_IN;
+                            return SmartThingsAppResources.TextResources.Resources.COM_TV_SID_SIGN_IN;
                         case InfoPopupType.SettingsNotiOff:
-                            return MimeVexResources.TextResources.Resources.COM_SID_OK;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_OK;
                         case InfoPopupType.HubReset:
-                            return MimeVexResources.TextResources.Resources.COM_SID_OK;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_OK;
                         case InfoPopupType.TermsAndCondition:
-                            return MimeVexResources.TextResources.Resources.COM_STR_SETUP;
+                            return SmartThingsAppResources.TextResources.Resources.COM_STR_SETUP;
                         default:
-                            return MimeVexResources.TextResources.Resources.COM_SID_OK;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_OK;
                     }
                 }
             }
@@ -237,13 +237,13 @@ namespace MimeVex.Settings.SettingsComponent.Popup
                     switch (popupType)
                     {
                         case InfoPopupType.SignIn:
-                            return MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
                         case InfoPopupType.SettingsNotiOff:
-                            return MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
                         case InfoPopupType.HubReset:
-                            return MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
                         case InfoPopupType.TermsAndCondition:
-                            return MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
+                            return SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6;
                         default:
                             return string.Empty;
                     }

@@ -42,14 +42,14 @@ namespace MimeVex.Settings.SettingsComponent.Popup
             popupBottom = new PopupBottom("P_PopupBasicBottom_01")
             {
                 Name = "FavSync",
-                TitleText = MimeVexResources.TextResources.Resources.TV_SID_ST_CBDEC_START_SYNCING_FAVORITES,
+                TitleText = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CBDEC_START_SYNCING_FAVORITES,
                 MessageText = GetDescription(),
                 MessageOverflowOption = 3,
                 ButtonCount = 2,
             };
 
-            popupBottom.SetButtonText(0, MimeVexResources.TextResources.Resources.COM_SID_START);
-            popupBottom.SetButtonText(1, MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6);
+            popupBottom.SetButtonText(0, SmartThingsAppResources.TextResources.Resources.COM_SID_START);
+            popupBottom.SetButtonText(1, SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6);
             popupBottom.ButtonEvent += ButtonEvent;
 
             // Speaks title, message and the Start label; the Cancel label is only read when focus
@@ -79,7 +79,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
                 {
                     // The stored time looks like "2024-01-05T10:20:30Z", so it is shown as
                     // "2024-01-05 10:20:30 ". A null resource string leaves output null.
-                    output = MimeVexResources.TextResources.Resources.DREAM_SAC_OPT_LAST_SYNCED_C_P1SS_FROM_P2SS?
+                    output = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_OPT_LAST_SYNCED_C_P1SS_FROM_P2SS?
                         .Replace("%1$s", timeStamp.Replace("T", " ").Replace("Z", " "))
                         .Replace("%2$s", model);
                 }

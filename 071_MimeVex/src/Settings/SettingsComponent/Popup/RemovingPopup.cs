@@ -38,14 +38,14 @@ namespace MimeVex.Settings.SettingsComponent.Popup
             popupBottom = new PopupBottom("P_PopupBasicBottom_01")
             {
                 Name = "SignInPopup",
-                TitleText = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_REMOVING?.Replace("{0}", SettingsUtil.STHubText()),
+                TitleText = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_REMOVING?.Replace("{0}", SettingsUtil.STHubText()),
                 MessageText = GetDescription(),
                 MessageOverflowOption = 3,
             };
 
             popupBottom.ButtonCount = 2;
-            popupBottom.SetButtonText(0, MimeVexResources.TextResources.Resources.COM_SID_OK);
-            popupBottom.SetButtonText(1, MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6);
+            popupBottom.SetButtonText(0, SmartThingsAppResources.TextResources.Resources.COM_SID_OK);
+            popupBottom.SetButtonText(1, SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6);
             popupBottom.ButtonEvent += ButtonEvent;
         }
 
@@ -63,7 +63,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
 
             // Appending a null string adds nothing, so a missing resource leaves only the account
             // warning.
-            description += MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_REMOVED_ALL_DEVICES_REGISTERED_INITIALIZED_CONTINUE?.Replace("{0}", SettingsUtil.STHubText());
+            description += SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_REMOVED_ALL_DEVICES_REGISTERED_INITIALIZED_CONTINUE?.Replace("{0}", SettingsUtil.STHubText());
 
             return description;
         }

@@ -34,7 +34,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
             {
                 // Same text as built in CreatePopup, rebuilt here because LoginID is still unset
                 // while the base constructor builds the popup; call this after setting LoginID.
-                popupBottom.MessageText = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_WANT_TO_SETUP?.Replace( "{0}", Utility.SettingsUtil.STHubText() )  + "\n" + MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_ACCOUNT?.Replace( "{0}", LoginID );
+                popupBottom.MessageText = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_WANT_TO_SETUP?.Replace( "{0}", Utility.SettingsUtil.STHubText() )  + "\n" + SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_ACCOUNT?.Replace( "{0}", LoginID );
             }
         }
 
@@ -54,15 +54,15 @@ namespace MimeVex.Settings.SettingsComponent.Popup
             popupBottom = new PopupBottom( "P_PopupBasicBottom_01" )
             {
                 Name = "UsingHubPopup", //A unique name for identification purposes.
-                TitleText = MimeVexResources.TextResources.Resources.TV_SID_DIGITALBUTLER_MIX_CADEC_USING?.Replace( "{0}", Utility.SettingsUtil.STHubText() ),
-                MessageText = MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_WANT_TO_SETUP?.Replace( "{0}", Utility.SettingsUtil.STHubText() ) + "\n" + MimeVexResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_ACCOUNT?.Replace( "{0}", LoginID ),
+                TitleText = SmartThingsAppResources.TextResources.Resources.TV_SID_DIGITALBUTLER_MIX_CADEC_USING?.Replace( "{0}", Utility.SettingsUtil.STHubText() ),
+                MessageText = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_WANT_TO_SETUP?.Replace( "{0}", Utility.SettingsUtil.STHubText() ) + "\n" + SmartThingsAppResources.TextResources.Resources.TV_SID_ST_MIX_CBAUG_ACCOUNT?.Replace( "{0}", LoginID ),
                 MessageOverflowOption = 3
             };
 
             // Button index 0 is Setup and 1 is Cancel; ButtonEvent relies on this order.
             popupBottom.ButtonCount = 2;
-            popupBottom.SetButtonText( 0, MimeVexResources.TextResources.Resources.COM_STR_SETUP );
-            popupBottom.SetButtonText( 1, MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6 );
+            popupBottom.SetButtonText( 0, SmartThingsAppResources.TextResources.Resources.COM_STR_SETUP );
+            popupBottom.SetButtonText( 1, SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6 );
             popupBottom.ButtonEvent += ButtonEvent;
 
             // Create a base Layout contain the background color and internal layout of the popup
@@ -108,7 +108,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
             {
                 // The ?. chain yields null if the resource is missing, and concatenating null adds
                 // nothing, so the middle bullet is then just "*".
-                description = description + MimeVexResources.TextResources.Resources.TV_SID_MIX_ST_CDAPR_TURN_OFF_FUNCTION_DISCONNECTED_RE_REG?.Replace( "{0}", Utility.SettingsUtil.STHubText() )?.Replace( "{1}", Utility.SettingsUtil.GetSTNameText() );
+                description = description + SmartThingsAppResources.TextResources.Resources.TV_SID_MIX_ST_CDAPR_TURN_OFF_FUNCTION_DISCONNECTED_RE_REG?.Replace( "{0}", Utility.SettingsUtil.STHubText() )?.Replace( "{1}", Utility.SettingsUtil.GetSTNameText() );
             }
             else
             {

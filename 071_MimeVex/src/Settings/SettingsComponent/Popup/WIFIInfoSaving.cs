@@ -42,15 +42,15 @@ namespace MimeVex.Settings.SettingsComponent.Popup
             popupBottom = new PopupBottom( "P_PopupBasicBottom_01" )
             {
                 Name = "Stop saving Wi-Fi information?", //A unique name for identification purposes.
-                TitleText = MimeVexResources.TextResources.Resources.DREAM_SAC_HEADER_STOP_SAVING_WI_FI_INFORMATION_Q,
-                MessageText = MimeVexResources.TextResources.Resources.DREAM_SAC_BODY_SAVED_WI_FI_NETWORK_INFORMATION_WILL_BE_DELETED_WHEN_YOU_ADD_NEW_DEVICES_TO_PS_YOULL_NEED_TO_MANUALLY_SELECT_A_WI_FI_NETWORK_AND_ENTER_THE_PASSWORD?.Replace( "%s", Utility.SettingsUtil.GetSTNameText() ),
+                TitleText = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_HEADER_STOP_SAVING_WI_FI_INFORMATION_Q,
+                MessageText = SmartThingsAppResources.TextResources.Resources.DREAM_SAC_BODY_SAVED_WI_FI_NETWORK_INFORMATION_WILL_BE_DELETED_WHEN_YOU_ADD_NEW_DEVICES_TO_PS_YOULL_NEED_TO_MANUALLY_SELECT_A_WI_FI_NETWORK_AND_ENTER_THE_PASSWORD?.Replace( "%s", Utility.SettingsUtil.GetSTNameText() ),
                 MessageOverflowOption = 3
             };
 
             // Button index 0 is Off and 1 is Cancel; ButtonEvent relies on this order.
             popupBottom.ButtonCount = 2;
-            popupBottom.SetButtonText( 0, MimeVexResources.TextResources.Resources.COM_SID_OFF );
-            popupBottom.SetButtonText( 1, MimeVexResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6 );
+            popupBottom.SetButtonText( 0, SmartThingsAppResources.TextResources.Resources.COM_SID_OFF );
+            popupBottom.SetButtonText( 1, SmartThingsAppResources.TextResources.Resources.COM_SID_CANCEL_ABBR_6 );
             popupBottom.ButtonEvent += ButtonEvent;
         }
 

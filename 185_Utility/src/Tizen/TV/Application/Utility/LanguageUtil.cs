@@ -22,7 +22,7 @@ namespace Tizen.TV.Application.Utility
             return err > 0 ? "" : part.ToString();
         }
 
-        public static string ConvertTizenLocaleToDotnetLocale(string locale)
+        public static string ConvertTizenLocaleToDotnetLocale(this string locale)
         {
             var canonical = new StringBuilder(Capacity);
             Interop.Icu.Canonicalize(locale ?? "", canonical, Capacity, out _);

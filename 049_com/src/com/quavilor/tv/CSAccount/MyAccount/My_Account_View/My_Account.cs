@@ -95,6 +95,8 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_View
     /// Account page with a five-line grid of IconInfo tiles; each tile's click and focus call back
     /// into the IconInfo it was bound to.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eMyAccount, ModuleLauncher.MyAccount, PageTemplateType.StackUp3)]
     public class MyAccountPage : FluxBaseView
     {
         private readonly SSOGridV gridV;

@@ -20,6 +20,8 @@ using DetailViewHeight = com.quavilor.tv.CSAccount.Terms.Refactoring.Common.Deta
 
 namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eDetailView, ModuleLauncher.Terms, PageTemplateType.VTab)]
     internal class DetailView : FluxPartialView
     {
 

@@ -21,6 +21,8 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
     /// Popup view for the customization service: shows its explanation text and offers Close or
     /// opening the service's web page in the browser.
     /// </summary>
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eRunstoneView, ModuleLauncher.Terms, PageTemplateType.Partial)]
     internal class RunstoneView:FluxPartialView
     {
         /// <summary>

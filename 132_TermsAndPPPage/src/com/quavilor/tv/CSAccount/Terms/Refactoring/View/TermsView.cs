@@ -12,6 +12,8 @@ using static CSAccount.Common_Util.NavigateInfo;
 
 namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
 {
+    // Registers the page for PageManager.Launch (pages are found by this attribute).
+    [PageInfo(ModulePages.eTermsView, ModuleLauncher.Terms, PageTemplateType.Partial)]
     class TermsView : FluxPartialView
     {
         private SSOLayout Layout_1_2_3 = null;

@@ -1,0 +1,8 @@
+namespace Tizen.TV.FLUX.Component
+{
+    public partial class FluxLayoutParam
+    {
+        /// <summary>The type of the layout that holds this parameter (null: the layout's own, <see cref="Layout.LayoutType"/>).</summary>
+        public LayoutTypes? type { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VoiceMusic
+{
+    partial class Settings
+    {
+        public const string tag = DEBUG_TAG_NAME;
+    }
+}

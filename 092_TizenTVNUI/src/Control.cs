@@ -1,0 +1,14 @@
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.NUI
+{
+    /// <summary>
+    /// The base of the TV's controls (lists, tiles): a view that can take the focus.
+    /// </summary>
+    public class Control : View
+    {
+        public Control()
+        {
+        }
+    }
+}

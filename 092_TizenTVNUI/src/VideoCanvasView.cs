@@ -1,0 +1,19 @@
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.NUI
+{
+    /// <summary>
+    /// A view that shows a video player's picture (Interop.VideoCanvasView): the player's video
+    /// window is placed where the view stands.
+    /// </summary>
+    public class VideoCanvasView : View
+    {
+        private Tizen.TV.Multimedia.VideoWindowControl videoWindow;
+
+        /// <summary>Shows the picture of the player whose video window this is.</summary>
+        public void SetPlayer(Tizen.TV.Multimedia.VideoWindowControl videoWindowControl)
+        {
+            videoWindow = videoWindowControl;
+        }
+    }
+}

@@ -1,0 +1,248 @@
+// Stand-in for the TV window manager's virtual screens (Tizen.TV.Application.Window.VirtualScreenLinker):
+// screens by id, each with a geometry per state, a dim colour, a focus and the windows and processes
+// assigned to it. What an app asks of the window manager prints one line
+// `virtualscreen: <request> ...` (enable, disable, geometry, state, dim, undim, raise, lower, assign,
+// show); focus, timeouts, policies and move/resize sync are kept. Enabling a screen answers the
+// enable callbacks with true. The window manager's messages (client lists, new clients, conflicts:
+// JSON) reach the message callbacks when another app writes the setting `virtualscreen.message`
+// with the path of a JSON file (launcher: `setting virtualscreen.message=FILE`), and once on enable
+// from the file the setting `virtualscreen.clients` names, if any.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using StubHost;
+using Tizen.TV.System;
+
+namespace Tizen.TV.Application.Window
+{
+    /// <summary>A screen's rectangle in pixels, as the window manager takes it (by pointer).</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct VirtualScreenRect
+    {
+        public int x;
+        public int y;
+        public int width;
+        public int height;
+    }
+
+    /// <summary>Which windows' resizes the window manager reports for a screen.</summary>
+    public enum TargetWindowDepth
+    {
+        ALL = 0,
+        DEPTH_24 = 24,
+        DEPTH_32 = 32,
+    }
+
+    public delegate void VirtualScreenEnableCallback(bool enableStatus, IntPtr data);
+
+    public delegate void VirtualScreenMessageCallback(string json, IntPtr data);
+
+    public delegate void VirtualScreenWindowResizeCallback(int virtualScreenId, int pid, int windowId, int width, int height, IntPtr data);
+
+    public class VirtualScreenLinker
+    {
+        const string MessageKey = "virtualscreen.message";
+        static VirtualScreenLinker instance;
+
+        readonly List<(VirtualScreenEnableCallback cb, IntPtr data)> enableCallbacks = new List<(VirtualScreenEnableCallback, IntPtr)>();
+        readonly List<(VirtualScreenMessageCallback cb, IntPtr data)> messageCallbacks = new List<(VirtualScreenMessageCallback, IntPtr)>();
+        readonly List<(VirtualScreenWindowResizeCallback cb, IntPtr data)> resizeCallbacks = new List<(VirtualScreenWindowResizeCallback, IntPtr)>();
+
+        /// <summary>Geometry of each screen, by state name then screen id.</summary>
+        public Dictionary<string, Dictionary<int, VirtualScreenRect>> Geometries { get; } = new Dictionary<string, Dictionary<int, VirtualScreenRect>>();
+        public Dictionary<int, int[]> Dims { get; } = new Dictionary<int, int[]>();
+        public Dictionary<int, int> PidScreens { get; } = new Dictionary<int, int>();
+        public Dictionary<int, int> WindowScreens { get; } = new Dictionary<int, int>();
+        public Dictionary<int, TargetWindowDepth> ResizeNotifyPolicies { get; } = new Dictionary<int, TargetWindowDepth>();
+        public Dictionary<int, VirtualScreenRect> MoveResizeSync { get; } = new Dictionary<int, VirtualScreenRect>();
+        public int EnabledScreen { get; private set; } = -1;
+        public int FocusedScreen { get; private set; } = -1;
+        public string State { get; private set; } = "";
+        public int BackgroundTimeout { get; private set; }
+
+        VirtualScreenLinker()
+        {
+            Vconf.NotifyKeyChanged(MessageKey, (node, data) => SendMessageFile(Host.Setting(MessageKey)));
+        }
+
+        public static VirtualScreenLinker Instance()
+        {
+            return instance ??= new VirtualScreenLinker();
+        }
+
+        static void Print(string text) => Host.Print("virtualscreen", text);
+
+        void SendMessageFile(string path)
+        {
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            {
+                return;
+            }
+            string json = File.ReadAllText(path);
+            foreach (var (cb, data) in messageCallbacks.ToArray())
+            {
+                cb(json, data);
+            }
+        }
+
+        public bool EnableVirtualScreen(int virtualScreenId)
+        {
+            EnabledScreen = virtualScreenId;
+            Print("enable " + virtualScreenId);
+            Host.Loop.Post(() =>
+            {
+                foreach (var (cb, data) in enableCallbacks.ToArray())
+                {
+                    cb(true, data);
+                }
+                SendMessageFile(Host.Setting("virtualscreen.clients"));
+            });
+            return true;
+        }
+
+        public bool DisableVirtualScreen()
+        {
+            EnabledScreen = -1;
+            Print("disable");
+            return true;
+        }
+
+        public bool SetVirtualScreenEnableCallback(VirtualScreenEnableCallback callback, IntPtr data)
+        {
+            enableCallbacks.Add((callback, data));
+            return true;
+        }
+
+        public bool RemoveVirtualScreenEnableCallback(VirtualScreenEnableCallback callback)
+        {
+            return enableCallbacks.RemoveAll(c => c.cb == callback) > 0;
+        }
+
+        public bool SetVirtualScreenMessageCallback(VirtualScreenMessageCallback callback, IntPtr data)
+        {
+            messageCallbacks.Add((callback, data));
+            return true;
+        }
+
+        public bool RemoveVirtualScreenMessageCallback(VirtualScreenMessageCallback callback)
+        {
+            return messageCallbacks.RemoveAll(c => c.cb == callback) > 0;
+        }
+
+        public bool SetVirtualScreenWindowResizeCallback(VirtualScreenWindowResizeCallback callback, IntPtr data)
+        {
+            resizeCallbacks.Add((callback, data));
+            return true;
+        }
+
+        public bool RemoveVirtualScreenWindowResizeCallback(VirtualScreenWindowResizeCallback callback)
+        {
+            return resizeCallbacks.RemoveAll(c => c.cb == callback) > 0;
+        }
+
+        public bool SetVirtualScreenBackgroundTimeout(int timeout)
+        {
+            BackgroundTimeout = timeout;
+            return true;
+        }
+
+        public bool EnableFluxResizeNotifyPolicy(int virtualScreenId, TargetWindowDepth depth)
+        {
+            ResizeNotifyPolicies[virtualScreenId] = depth;
+            return true;
+        }
+
+        /// <summary>The screen's rectangle in a state; rect points at a VirtualScreenRect.</summary>
+        public bool SetVirtualScreenGeometry(string stateName, int virtualScreenId, IntPtr rect)
+        {
+            if (rect == IntPtr.Zero)
+            {
+                return false;
+            }
+            var r = Marshal.PtrToStructure<VirtualScreenRect>(rect);
+            if (!Geometries.TryGetValue(stateName ?? "", out var screens))
+            {
+                Geometries[stateName ?? ""] = screens = new Dictionary<int, VirtualScreenRect>();
+            }
+            screens[virtualScreenId] = r;
+            Print("geometry " + stateName + " " + virtualScreenId + " " + r.x + "," + r.y + " " + r.width + "x" + r.height);
+            return true;
+        }
+
+        public bool RequestVirtualScreenStateChange(string stateName)
+        {
+            State = stateName ?? "";
+            Print("state " + stateName);
+            return true;
+        }
+
+        public bool EnableVirtualScreenDim(int virtualScreenId, int type, int r, int g, int b, int a)
+        {
+            Dims[virtualScreenId] = new[] { r, g, b, a };
+            Print("dim " + virtualScreenId + " " + r + "," + g + "," + b + "," + a);
+            return true;
+        }
+
+        public bool DisableVirtualScreenDim(int virtualScreenId)
+        {
+            Dims.Remove(virtualScreenId);
+            Print("undim " + virtualScreenId);
+            return true;
+        }
+
+        public bool RaiseVirtualScreen(int virtualScreenId)
+        {
+            Print("raise " + virtualScreenId);
+            return true;
+        }
+
+        public bool LowerVirtualScreen(int virtualScreenId)
+        {
+            Print("lower " + virtualScreenId);
+            return true;
+        }
+
+        public bool SetVirtualScreenFocus(int virtualScreenId)
+        {
+            FocusedScreen = virtualScreenId;
+            return true;
+        }
+
+        public bool AssignWindowToVirtualScreen(int resourceId, int virtualScreenId)
+        {
+            WindowScreens[resourceId] = virtualScreenId;
+            Print("assign window " + resourceId + " " + virtualScreenId);
+            return true;
+        }
+
+        public bool VirtualScreenAssignPID(int pid, int virtualScreenId)
+        {
+            PidScreens[pid] = virtualScreenId;
+            Print("assign pid " + pid + " " + virtualScreenId);
+            return true;
+        }
+
+        public bool ShowVirtualScreenClient(int resourceId)
+        {
+            Print("show " + resourceId);
+            return true;
+        }
+
+        public bool SetOpaqueBackgroundOfVirtualScreen(int virtualScreenId, int opaque)
+        {
+            return true;
+        }
+
+        public bool SetVirtualScreenMoveResizeSyncOn(int virtualScreenId, int x, int y, int width, int height)
+        {
+            MoveResizeSync[virtualScreenId] = new VirtualScreenRect { x = x, y = y, width = width, height = height };
+            return true;
+        }
+
+        public bool SetVirtualScreenMoveResizeSyncOff(int virtualScreenId)
+        {
+            return MoveResizeSync.Remove(virtualScreenId);
+        }
+    }
+}

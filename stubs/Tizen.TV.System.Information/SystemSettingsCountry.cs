@@ -1,0 +1,15 @@
+// Stand-in for the TV's country codes (Tizen.TV.System.Information.SystemSettingsCountry), as the
+// setting FlipCountryCode holds them (the low values of the countries apps name).
+namespace Tizen.TV.System.Information
+{
+    public enum SystemSettingsCountry
+    {
+        Unknown = 0,
+        NetherlandsLow = 1,
+        BelgiumLow = 2,
+        AustraliaLow = 3,
+        GermanyLow = 4,
+        UnitedKingdomLow = 5,
+        FranceLow = 6,
+    }
+}

@@ -1,0 +1,133 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Issue 11: the account app (100 with its page modules) and the sign-in reminder (088).</summary>
+    public class AccountTests
+    {
+        const string AccountApp = "appid=com.quavilor.tv.CSAccount";
+        const string NudgeApp = "appid=com.quavilor.tv.AccountNudgeService";
+
+        [Fact]
+        public void QrSignInRepliesToTheNudgeAndSignsInWhenTheServerConfirms()
+        {
+            // The account server is a listener on this machine, reached through the curl.server setting.
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            using var http = new HttpListener();
+            http.Prefixes.Add(server);
+            http.Start();
+            Task.Run(() =>
+            {
+                while (http.IsListening)
+                {
+                    var ctx = http.GetContext();
+                    string path = ctx.Request.Url.AbsolutePath;
+                    string body = path.EndsWith("/usercode") ? "<rsp stat=\"ok\"><expiryinsec>300</expiryinsec><url>http://127.0.0.1/signin</url><qrcode>http://127.0.0.1/qr</qrcode><trxcode>T1</trxcode><usercode>ABCD</usercode><polling_interval_msec>1000</polling_interval_msec></rsp>"
+                        : path.EndsWith("/remotelogin") ? "<rsp stat=\"ok\"><loginid>carol@example.com</loginid><guid>g-carol</guid><userauth_token>tok</userauth_token></rsp>"
+                        : "<rsp stat=\"fail\"><err code=\"404\" msg=\"no\"/></rsp>";
+                    byte[] b = Encoding.UTF8.GetBytes(body);
+                    ctx.Response.OutputStream.Write(b, 0, b.Length);
+                    ctx.Response.Close();
+                }
+            });
+
+            var run = Run.Start("100", new[] { "LAUNCH_TYPE=RemoteLoginQR_Signin", "page=98", "data={\"request_action\":\"signin\",\"mode\":\"0\"}" },
+                new[] { AccountApp, "caller=com.quavilor.tv.AccountNudgeService", "network.type=Ethernet", "network.state=Connected", "curl.server=" + server, "db/comss/ssoatoken=atoken-1" },
+                "wait 800\ndump\nwait 4000\ndump\n");
+
+            Assert.Contains("SSOImageBox \"QrCodeImage\"", run.Out);
+            Assert.Contains("reply: Succeeded Result=Complete", run.Out);
+            Assert.Contains("sso: login carol@example.com", run.Out);
+            Assert.Contains("RootLayout \"Template_RootLayoutSigninDone\"", run.Out);
+        }
+
+        [Fact]
+        public void WithoutAnAccountTheDefaultModuleOpens()
+        {
+            var run = Run.Start("100", new string[0], new[] { AccountApp }, "wait 1500\ndump\n");
+
+            Assert.Contains("text=\"TV_SID_ACCOUNT_CBAUG_USE_VARIOUS_APPS\"", run.Out);
+            Assert.Contains("text=\"COM_SID_ACCOUNT_CCNOV_SIGN_IN\"", run.Out);
+        }
+
+        [Fact]
+        public void PickingAnAccountFromTheListSignsItInAfterItsPassword()
+        {
+            var run = Run.Start("100", new string[0],
+                new[] { AccountApp, "sso.accounts=alice@example.com,bob@example.com", "sso.account.alice@example.com.password=pw1" },
+                "wait 800\ndump\nkey Return\nwait 500\nkey p\nkey w\nkey 1\nkey Return\nwait 800\n");
+
+            Assert.Matches("SSOButtonText \"alice@example.com\" .*\\[focused\\]", run.Out);
+            Assert.Contains("SSOButtonText \"bob@example.com\"", run.Out);
+            Assert.Contains("sso: login alice@example.com", run.Out);
+        }
+
+        [Fact]
+        public void MyAccountOpensForTheSignedInAccount()
+        {
+            var run = Run.Start("100", new[] { "LAUNCH_TYPE=MyAccount", "ACCOUNT_ID=alice@example.com" },
+                new[] { AccountApp, "sso.accounts=alice@example.com", "sso.login=1" }, "wait 800\ndump\n");
+
+            Assert.Contains("text=\"COM_TV_SID_MY_ACCOUNT\"", run.Out);
+            Assert.Contains("SSOImageTileBottom \"TV_SID_EDIT_PROFILE_KR_MODY\"", run.Out);
+        }
+
+        [Fact]
+        public void WizardStepsComeByMessagePortAndLaunchSuccessIsSentBack()
+        {
+            var run = Run.Start("100", new[] { "RUN_MODE=WizardOOBE" },
+                new[] { "appid=com.quavilor.tv.CSAccountOOBE", "app.com.quavilor.tv.CSAccountOOBE.package=com.quavilor.tv.CSAccount", "caller=org.tizen.wizard", "app.org.tizen.wizard.running=1" },
+                "wait 800\nmessage SSO_CSAccount_MessagePort LAUNCH_TYPE=MainBenefit Total_Step_Count=5 Current_Step_Num=2\nwait 800\ndump\n" +
+                "message SSO_CSAccount_MessagePort LAUNCH_TYPE=condition\nmessage SSO_CSAccount_MessagePort LAUNCH_TYPE=LaunchSuccess\nwait 300\n");
+
+            Assert.Contains("text=\"TV_SID_ACCOUNT_CBAUG_USE_VARIOUS_APPS\"", run.Out);
+            Assert.Contains("message: org.tizen.wizard/CSAccount_SSO_MessagePort REPLY_MESSAGE={\"command\":\"condition\",\"result\":\"0\"}", run.Out);
+            Assert.Contains("message: org.tizen.wizard/CSAccount_SSO_MessagePort REPLY_MESSAGE=LaunchSuccess", run.Out);
+        }
+
+        [Fact]
+        public void SetupSmartHubLaterRepliesAndSetUpOpensTheAccounts()
+        {
+            string[] settings = { AccountApp, "sso.accounts=alice@example.com" };
+            var later = Run.Start("100", new[] { "LAUNCH_TYPE=SetupSmartHub" }, settings, "wait 800\nkey Right\nkey Return\nwait 300\n");
+            var setUp = Run.Start("100", new[] { "LAUNCH_TYPE=SetupSmartHub" }, settings, "wait 800\nkey Return\nwait 800\ndump\n");
+
+            Assert.Contains("reply: Succeeded Result=Later", later.Out);
+            Assert.Contains("SSOButtonText \"alice@example.com\"", setUp.Out);
+        }
+
+        [Fact]
+        public void NudgeShowsTheBenefitsAndLaunchesTheAccountApp()
+        {
+            var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp, "sso.accountui=com.quavilor.tv.CSAccount" }, "dump\nkey Return\nwait 100\n");
+
+            Assert.Matches("NudgeCheckBox \"checkbox\" [^\\n]*screen=[0-9,]+\\n", run.Out);
+            Assert.Contains("launch: com.quavilor.tv.CSAccount http://tizen.org/appcontrol/operation/default caller=com.quavilor.tv.AccountNudgeService page=98 LAUNCH_TYPE=RemoteLoginQR_Signin", run.Out);
+        }
+
+        [Fact]
+        public void NudgeClosedWithTheBoxTickedWritesTheState()
+        {
+            var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp },
+                "key Right\nkey Right\nkey Right\nkey Return\nkey Return\nwait 100\n");
+
+            Assert.Contains("setting: db/login_nudge/state=2", run.Out);
+        }
+
+        [Fact]
+        public void NudgeExitsWhenSignedIn()
+        {
+            var run = Run.Start("088", new string[0], new[] { NudgeApp, "sso.login=1" }, "dump\n");
+
+            Assert.Equal(0, run.Code);
+            Assert.DoesNotContain("NudgeLayout", run.Out);
+        }
+    }
+}
