@@ -8,7 +8,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using EzcalApp.Configs;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Controls;
 using EzcalApp.Managers;
 using EzcalApp.Service.MSF;

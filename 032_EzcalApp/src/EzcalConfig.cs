@@ -4,7 +4,6 @@ using Tizen.NUI.Components;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.Common;
 using EzcalApp.Helpers;
-using EzcalApp.Repository;
 using EzcalApp.Managers;
 
 namespace EzcalApp

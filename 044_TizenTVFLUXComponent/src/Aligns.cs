@@ -63,5 +63,11 @@ namespace Tizen.TV.FLUX.Component
         ContentsAlignCenter = Center,
         // Name the visual controller (212) uses.
         FILL = Fill,
+        // Names the camera launcher (003) uses.
+        MIDDLE_CENTER = Center,
+        TOP_RIGHT = TopRight,
+        // Names the voice music player (068) uses.
+        VCenterRight = CenterRight,
+        CenterHorizontally = TopCenter,
     }
 }

@@ -11,6 +11,13 @@ namespace Tizen.TV.FLUX.Component
         PressIsFocus,
         /// <summary>The focus moves onto the component only when the press executes it.</summary>
         ExecuteIsFocus,
+
+        // Names the camera launcher (003) uses.
+        Default = Execute,
+        Automatic = Execute,
+        Button = Execute,
+        LongKey = Repeat,
+        TouchReceive = PressIsFocus,
     }
 
     public partial class ButtonBasicIcon

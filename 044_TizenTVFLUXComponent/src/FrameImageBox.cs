@@ -60,6 +60,8 @@ namespace Tizen.TV.FLUX.Component
             // Names the voice assistant setup app (073) uses: stop where it is.
             GO_TO_CURRENT_FRAME_INDEX = Cancel,
             StopAnimation = Cancel,
+            // The name the voice music player (068) uses.
+            Pause = Cancel,
         }
 
         public void Stop() => IsPlaying = false;

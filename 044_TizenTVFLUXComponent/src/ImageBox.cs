@@ -17,6 +17,8 @@ namespace Tizen.TV.FLUX.Component
             Center,
             FitKeepRatio,
             Fit = FitKeepRatio,
+            // The name the camera launcher (003) uses.
+            ScaleToFill = FitXY,
             STRETCH_XY = FitXY,
             // Names the ambient walkthrough (152) uses.
             INSIDE = FitKeepRatio,

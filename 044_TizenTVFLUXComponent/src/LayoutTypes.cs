@@ -74,5 +74,12 @@ namespace Tizen.TV.FLUX.Component
         COLLAGE_RELATIVE = Absolute,
         // Name the visual controller (212) uses: children on top of each other.
         OVERLAY = Frame,
+        // Names the camera launcher (003) uses.
+        ABSOLUTE = Absolute,
+        FREE_BOX = Absolute,
+        Fixed = Absolute,
+        HLAYOUT = Horizontal,
+        HORIZONTAL_BOX = Horizontal,
+        List = Horizontal,
     }
 }

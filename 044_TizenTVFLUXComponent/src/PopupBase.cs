@@ -38,6 +38,9 @@ namespace Tizen.TV.FLUX.Component
             Focus = FocusChanged,
             FocusIn = FocusChanged,
             FocusedChanged = FocusChanged,
+            // Names the voice music player (068) uses.
+            ButtonSelect = Selected,
+            ButtonChange = FocusChanged,
         }
 
         public class ButtonEventArgs : EventArgs

@@ -25,7 +25,10 @@ namespace Tizen.TV.FLUX.Component
         internal StateUtility StateUtility { get; } = new StateUtility();
 
         /// <summary>Tree index of each element name.</summary>
-        internal Dictionary<string, string> ElementName { get; } = new Dictionary<string, string>();
+        protected internal Dictionary<string, string> ElementName { get; } = new Dictionary<string, string>();
+
+        /// <summary>The elements by tree index, for presets that fill the tree by hand (elements["1-1"] = ...).</summary>
+        protected internal Dictionary<string, ComponentBase> elements => tree;
 
         internal string ThemeBackgroundColorChip { get; set; }
 

@@ -31,5 +31,12 @@ namespace Tizen.TV.FLUX.Component
         SAME_WITH_LARGEST = Off,
         // Name the visual controller (212) uses: children kept left to right in every language.
         LTR = Off,
+        // Names the camera launcher (003) uses.
+        ALIGN_CENTER = Off,
+        ALL = Off,
+        FirstOrder = Off,
+        // Names the voice music player (068) uses.
+        HtoH = Horizontal,
+        Ltor = Horizontal,
     }
 }

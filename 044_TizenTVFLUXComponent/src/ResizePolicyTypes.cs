@@ -64,5 +64,20 @@ namespace Tizen.TV.FLUX.Component
         FillToParentFixed = FillToParent,
         // Name the visual controller (212) uses: the virtual screen keeps its own size.
         ExceptFrame = Fixed,
+        // Names the camera launcher (003) uses.
+        CHILDREN_MOST_GROW_SIZE = FitToChildren,
+        ConstrainByParent = FillToParent,
+        ConstrainBySibling = FillToParent,
+        ExpandToFill = FillToParent,
+        FillAmountInRequest = Shared,
+        Free = Fixed,
+        ResizeToFillParent = FillToParent,
+        UIComponent = Fixed,
+        UseParentSize = FillToParent,
+        UseUnitSize = Fixed,
+        // Names the voice music player (068) uses.
+        LimitSizeToParent = Fixed,
+        FillToParentWidth = FillToParent,
+        FillToParentHeight = FillToParent,
     }
 }

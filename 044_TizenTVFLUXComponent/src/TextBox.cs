@@ -21,6 +21,15 @@ namespace Tizen.TV.FLUX.Component
             public const int MarqueeMulti = 5;
             /// <summary>The text shrinks to fit the box.</summary>
             public const int Shrink = 6;
+            /// <summary>The name the camera launcher (003) uses: overflowing text scrolls.</summary>
+            public const int TextOverflowingOption = Marquee;
+        }
+
+        /// <summary>The names the camera launcher (003) uses for a text that does not scroll (ellipsis).</summary>
+        public static class MarqueeOption
+        {
+            public const int None = OverflowOptions.Ellipsis;
+            public const int Marquee = OverflowOptions.Marquee;
         }
 
         /// <summary>The same values under the other names callers use.</summary>

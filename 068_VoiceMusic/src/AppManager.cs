@@ -5,8 +5,6 @@ using Tizen.Applications;
 using Tizen.TV.System;
 using Tizen.TV.DownloadableApplications;
 
-using CPPlayer;
-using LuxoLightHome;
 
 using Newtonsoft.Json.Linq;
 

@@ -1,5 +1,4 @@
 using System;
-using Interface;
 using Tizen;
 
 namespace VoiceMusic

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen;
-using Tizen.TV.Logger.Models;
 using Tizen.TV.Logger;
 
 namespace VoiceMusic

@@ -4,13 +4,17 @@ using Tizen;
 namespace VoiceMusic
 {
     /// <summary>
-    /// The tag every VoiceMusic log line carries (Dbg.APP_TAG), under the names the files use;
-    /// LogTag alone is imported for every file (see the csproj).
+    /// The tag every VoiceMusic log line carries (Dbg.APP_TAG), under the names the files use.
     /// </summary>
     static class Globals
     {
         public const string LogTag = Dbg.APP_TAG;
         public const string Tag = Dbg.APP_TAG;
+    }
+
+    static class LogTag
+    {
+        public const string TAG = Dbg.APP_TAG;
     }
 
     static class Main

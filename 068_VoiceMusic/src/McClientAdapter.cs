@@ -5,7 +5,6 @@ using Tizen.Applications;
 using Tizen.Multimedia;
 using Tizen.Multimedia.Remoting;
 
-using VoiceMusic.PlayInfo;
 using MyMediaControlPlaybackState = Tizen.Multimedia.Remoting.MediaControlPlaybackState;
 using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;

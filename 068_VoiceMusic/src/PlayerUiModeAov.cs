@@ -160,7 +160,7 @@ namespace VoiceMusic
             m_titleText.PointSize = 20;
             m_titleText.TextWeight = "QuavilorOneUI_400";
             m_titleText.ThemeColor["TextColor"].ColorChip = "CC_Basic1100";
-            m_titleText.OverflowOption = (TextOverflowOption)(4 + 1);
+            m_titleText.OverflowOption = (4 + 1);
             // Loop count 0 with a 2 second delay between passes, combined with the overflow option
             // set just above, for long titles.
             m_titleText.AutoScrollLoopCount = 0;

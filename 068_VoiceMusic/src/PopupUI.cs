@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.GraphicsSystem;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI;

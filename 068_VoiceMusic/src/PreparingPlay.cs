@@ -1,5 +1,4 @@
 using NUI = Tizen.NUI;
-using Tizen.TV.NUI.Constants;
 using Tizen;
 
 namespace VoiceMusic {

@@ -1,6 +1,5 @@
 using System;
 using NUI = Tizen.NUI;
-using Tizen.TV.NUI.Constants;
 using Tizen;
 
 namespace VoiceMusic {

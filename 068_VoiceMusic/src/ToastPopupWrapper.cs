@@ -1,7 +1,6 @@
 using System;
 
 using Tizen.NUI;
-using Tizen.NUI.GraphicsSystem;
 
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

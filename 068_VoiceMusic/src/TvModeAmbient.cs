@@ -1,6 +1,7 @@
 using System;
 using Tizen.TV.FLUX;
 using Tizen.TV.System.Information;
+using Tizen.TV.System;
 using static Tizen.TV.System.Vconf;
 using Tizen.Applications;
 

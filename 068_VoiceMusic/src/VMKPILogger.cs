@@ -5,6 +5,7 @@ using Tizen.Multimedia;
 using Tizen.TV.NUI;
 using Tizen.TV.Logger;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace VoiceMusic
 {

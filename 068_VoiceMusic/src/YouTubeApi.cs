@@ -1,10 +1,8 @@
 using System;
 using Tizen;
 using Tizen.Applications;
-using Tizen.Applications.Common;
 using Tizen.TV.System;
 using Tizen.TV.System.Manager;
-using Tizen.TV.NUI.GUIBuilder;
 using Tizen.TV.NUI;
 using Newtonsoft.Json;
 

@@ -18,5 +18,17 @@ namespace Tizen.TV.NUI
 
         /// <summary>The grab overrides an earlier exclusive grab.</summary>
         OverridePreGrab = 0x8,
+
+        /// <summary>The window gets the key after the other grabbers.</summary>
+        BackgroundPosition = 0x10,
+
+        // The names the shortcut overlay (176) uses.
+        Exclusive = GRAB_EXCLUSIVE,
+        TopmostPosition = TopAndGet,
+        // The names the voice music player (068) uses.
+        EXCLUSIVE = GRAB_EXCLUSIVE,
+        TOP_POSITION = TopAndGet,
+        OVERRIDE_EXCLUSIVE = OverridePreGrab,
+        BACKGROUND_POSITION = BackgroundPosition,
     }
 }

@@ -8,7 +8,7 @@ namespace Tizen.TV.NUI
     /// (Interop.KeyRouter). A grab builds a one-key list and applies it to the window; releasing
     /// builds the same list and unsets it, so a key is released in the mode it was grabbed in.
     /// </summary>
-    public static class TVWindow
+    public static partial class TVWindow
     {
         static bool routerReady;
 
@@ -33,7 +33,7 @@ namespace Tizen.TV.NUI
             {
                 return false;
             }
-            return Interop.KeyRouter.SetKeyList(window.GetNativeWindowHandler());
+            return Interop.KeyRouter.SetKeyList(window.GetNativeWindowHandler()) && Grabbed(window, keyName, mode, true);
         }
 
         /// <summary>Releases a key grabbed with GrabKey in the same mode.</summary>
@@ -48,7 +48,7 @@ namespace Tizen.TV.NUI
             {
                 return false;
             }
-            return Interop.KeyRouter.UnSetKeyList(window.GetNativeWindowHandler());
+            return Interop.KeyRouter.UnSetKeyList(window.GetNativeWindowHandler()) && Grabbed(window, keyName, mode, false);
         }
 
         /// <summary>Lets every remote key pass the window by (to the windows under it); false when the router refuses.</summary>

@@ -20,5 +20,11 @@ namespace Tizen.TV.Service.Ambient
         E_EVENT_MUSIC_STATUS_STOPPED = E_EVENT_BG_MUSIC_END,
         E_EVENT_MUSIC_WILL_PLAY = E_EVENT_BG_MUSIC_START,
         E_EVENT_MUSIC_WILL_STOP = E_EVENT_BG_MUSIC_END,
+
+        // The names the LCC app bases (041) give a key from the host and a font colour change.
+        Key = E_EVENT_KEY_RECEIVED,
+        Color = E_EVENT_FONT_COLOR_CHANGED,
+        CONTENT_APP_EVENT_KEY_SELECTED = E_EVENT_KEY_RECEIVED,
+        CONTENT_APP_EVENT_FONT_COLOR_CHANGED = E_EVENT_FONT_COLOR_CHANGED,
     }
 }

@@ -73,6 +73,12 @@ namespace Tizen.TV.Service.Ambient
             baseControl.UIContext = SynchronizationContext.Current;
         }
 
+        /// <summary>As above, for a GL context of the given version (the window takes one sample).</summary>
+        public GLContentAppBase(int width, int height, bool isTransparent, string windowTitle, string windowClassName, CONTENT_GL_VERSION glVersion)
+            : this(width, height, isTransparent, windowTitle, windowClassName)
+        {
+        }
+
         public void PlayAudio(string path, bool isLooping)
         {
             HWLog.H.Invoke("[HW][TOMATO][ContentAppBase] PlayAudio ");

@@ -2063,7 +2063,12 @@ namespace Tizen.TV.Service.MyContents
         private void onExitDmr(object o)
         {
             // An empty or missing reason makes this a no-op, so the sender is not told anything.
-            string exitReason = (string)o;
+            // Some senders give the reason as its DmrPlayerStoppedReason number (0..4, in the order
+            // of the DMR_STOP_REASON_* strings).
+            string exitReason = o is int reason && reason >= 0 && reason <= 4
+                ? new[] { MCCommonDefine.DMR_STOP_REASON_END_OF_PLAY, MCCommonDefine.DMR_STOP_REASON_USER_INTERRUPT, MCCommonDefine.DMR_STOP_REASON_ERROR,
+                    MCCommonDefine.DMR_STOP_REASON_EXTERNAL_REQUEST, MCCommonDefine.DMR_STOP_REASON_UNKNOWN }[reason]
+                : o as string;
             MCLogger.E("onExitDmr exitReason: " + exitReason);
             if (string.IsNullOrEmpty(exitReason))
             {

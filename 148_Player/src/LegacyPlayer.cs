@@ -227,7 +227,7 @@ namespace Player
             if (!Enum.IsDefined(typeof(RotationInfo), info))
             {
                 Common.Log.E(string.Format("RotationInfo[{0}] is Wrong, so it changes to default rotation info[LandScape]", info));
-                AppInformation.Instance.RotationInfo = RotationInfo.LandScape;
+                AppInformation.Instance.RotationInfo = RotationInfo.Landscape;
             }
             else
             {

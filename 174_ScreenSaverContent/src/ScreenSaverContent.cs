@@ -1,6 +1,6 @@
-using ScreenSaverHelper;
-using Player;
-using Common;
+using Tizen.TV.LCC.ScreenSaverHelper;
+using Tizen.TV.LCC.LegacyPlayer;
+using Tizen.TV.LCC.Common;
 using Tizen.Applications;
 namespace ScreenSaverContent
 {

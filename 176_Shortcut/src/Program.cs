@@ -36,7 +36,7 @@ namespace Shortcut
                 ret = true;
             }
 
-            if (Deviced.GetAmbientMode() != Deviced.AmbientMode.Off)
+            if (Deviced.GetAmbientMode() != AmbientMode.Off)
             {
                 Service.Logger.Info("Exit: AmbientMode is activated");
             }

@@ -258,15 +258,22 @@ namespace StubHost
             return list;
         }
 
-        /// <summary>Splits on spaces; double quotes keep spaces inside a word and are removed.</summary>
+        /// <summary>Splits on spaces; double quotes keep spaces inside a word and are removed; \" is a double quote kept in the word.</summary>
         public static List<string> SplitWords(string line)
         {
             var words = new List<string>();
             var cur = new System.Text.StringBuilder();
             bool quoted = false, any = false;
-            foreach (char c in line)
+            for (int i = 0; i < line.Length; i++)
             {
-                if (c == '"')
+                char c = line[i];
+                if (c == '\\' && i + 1 < line.Length && line[i + 1] == '"')
+                {
+                    cur.Append('"');
+                    any = true;
+                    i++;
+                }
+                else if (c == '"')
                 {
                     quoted = !quoted;
                     any = true;

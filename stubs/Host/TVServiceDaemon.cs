@@ -13,6 +13,14 @@
 //                           and the caller keeps its defaults).
 //   tv.source=<n|name>      the current source, what ISourceControl.GetCurrentSourceInfo answers
 //                           (result 1); else result 0 and no output.
+//   tuner.current=<id>      the service on air, what IServiceNavigation.GetCurrentServiceInfo
+//                           answers (default: the first channel of the current antenna).
+//   A channel may say which antenna and service mode it is on ("antenna": n, "service_mode": n);
+//   the service list and count for a TV mode then hold the channels of that mode (and those that
+//   say none). SetTvMode keeps
+//   the new mode in tuner.antenna / tuner.service_mode, prints `tvservice: SetTvMode <antenna>
+//   <service_mode> <appId>` and answers 1. A service always carries its identity columns
+//   (channel_type, service_id, major, minor, name) besides the fetched ones.
 //
 // Columns (the numbers of the client's CriteriaHelper.Column / ServiceData.Tag): channel_type 1,
 // service_id 12, major 13, minor 14, version 16, service_type 22, onid 60, tsid 61, sid 62,
@@ -67,6 +75,12 @@ namespace StubHost
 
         [DllImport("libtizenstub.so")]
         static extern IntPtr stub_alloc(int size);
+
+        /// <summary>The pseudo-column of a channel's antenna ("antenna" in the channel file).</summary>
+        const int AntennaColumn = -1;
+        /// <summary>The pseudo-column of a channel's service mode ("service_mode" in the channel file).</summary>
+        const int ServiceModeColumn = -2;
+        static readonly int[] IdentityColumns = { 1, 12, 13, 14, 34, 87 };
 
         static CallHandler handler;
         static List<Dictionary<int, object>> channels;
@@ -136,7 +150,7 @@ namespace StubHost
                 case "IServiceNavigation.GetServiceList":
                     {
                         Node criteria = Input(inputs, 2);
-                        var found = Select(criteria);
+                        var found = OnAntenna(Select(criteria), Input(inputs, 3));
                         var fetched = Fetched(criteria);
                         WriteLeaf(reply, 0, ResultNone);
                         WriteNode(reply, ListNode, 1, body =>
@@ -150,7 +164,36 @@ namespace StubHost
                     break;
                 case "IServiceNavigation.GetServiceCount":
                     WriteLeaf(reply, 0, ResultNone);
-                    WriteLeaf(reply, 1, Select(Input(inputs, 2)).Count);
+                    WriteLeaf(reply, 1, OnAntenna(Select(Input(inputs, 2)), Input(inputs, 3)).Count);
+                    break;
+                case "IServiceNavigation.GetCurrentServiceInfo":
+                    {
+                        string current = Host.Setting("tuner.current");
+                        long.TryParse(Host.Setting("tuner.antenna"), out long antenna);
+                        var onAir = Channels().FirstOrDefault(ch => current != null ? Canonical(ch.GetValueOrDefault(12)) == current
+                            : !ch.ContainsKey(AntennaColumn) || Convert.ToInt64(ch[AntennaColumn], CultureInfo.InvariantCulture) == antenna);
+                        if (onAir == null)
+                        {
+                            WriteLeaf(reply, 0, ResultElementNotFound);
+                        }
+                        else
+                        {
+                            WriteLeaf(reply, 0, ResultNone);
+                            WriteChannel(reply, 1, onAir, Fetched(Input(inputs, 2)));
+                        }
+                    }
+                    break;
+                case "IServiceNavigation.SetTvMode":
+                    {
+                        object antenna = Leaf(Input(inputs, 2)), serviceMode = Leaf(Input(inputs, 3));
+                        lock (Host.Settings)
+                        {
+                            Host.Settings["tuner.antenna"] = Canonical(antenna);
+                            Host.Settings["tuner.service_mode"] = Canonical(serviceMode);
+                        }
+                        Host.Print("tvservice", "SetTvMode " + Canonical(antenna) + " " + Canonical(serviceMode) + " " + Text(Input(inputs, 4)));
+                        WriteLeaf(reply, 0, 1);
+                    }
                     break;
                 case "IServiceNavigation.GetTvMode":
                     WriteLeaf(reply, 0, ResultNone);
@@ -208,7 +251,15 @@ namespace StubHost
                     foreach (var property in item.EnumerateObject())
                     {
                         int column;
-                        if (!Columns.TryGetValue(property.Name, out column) && !int.TryParse(property.Name, out column))
+                        if (property.Name == "antenna")
+                        {
+                            column = AntennaColumn;
+                        }
+                        else if (property.Name == "service_mode")
+                        {
+                            column = ServiceModeColumn;
+                        }
+                        else if (!Columns.TryGetValue(property.Name, out column) && !int.TryParse(property.Name, out column))
                         {
                             continue;
                         }
@@ -234,6 +285,24 @@ namespace StubHost
                 default:
                     return e.ToString();
             }
+        }
+
+        /// <summary>The channels on the antenna of the TV mode (a structure: 0 antenna, 1 service mode); all without one.</summary>
+        static List<Dictionary<int, object>> OnAntenna(List<Dictionary<int, object>> found, Node tvMode)
+        {
+            object antenna = Leaf(Child(tvMode, 0)), serviceMode = Leaf(Child(tvMode, 1));
+            return found.Where(ch => (antenna == null || !ch.ContainsKey(AntennaColumn) || Canonical(ch[AntennaColumn]) == Canonical(antenna))
+                && (serviceMode == null || !ch.ContainsKey(ServiceModeColumn) || Canonical(ch[ServiceModeColumn]) == Canonical(serviceMode))).ToList();
+        }
+
+        /// <summary>The text of a string input (a string leaf, or the first one inside a structure).</summary>
+        static string Text(Node node)
+        {
+            if (node == null)
+            {
+                return "";
+            }
+            return node.Type == LeafNode ? Leaf(node) as string ?? "" : node.Children.Select(Text).FirstOrDefault(t => t.Length > 0) ?? "";
         }
 
         /// <summary>The channels that meet every condition of the criteria, in the criteria's order.</summary>
@@ -320,7 +389,7 @@ namespace StubHost
             {
                 foreach (var column in channel.Keys.OrderBy(k => k))
                 {
-                    if (fetched == null || fetched.Contains(column))
+                    if (column >= 0 && (fetched == null || fetched.Contains(column) || IdentityColumns.Contains(column)))
                     {
                         WriteLeaf(body, (short)column, channel[column]);
                     }

@@ -68,6 +68,11 @@ namespace Launcher
             string repo = FindRepo(outDir);
             string partDir = Directory.GetDirectories(repo).Select(Path.GetFileName)
                 .FirstOrDefault(d => d == part || Regex.IsMatch(d, "^" + Regex.Escape(part) + "_"));
+            // A program of its own in the repository (an example, e.g. examples/NAME) is named by its folder.
+            if (partDir == null && part.Contains('/') && Directory.Exists(Path.Combine(repo, part)))
+            {
+                partDir = part;
+            }
             if (partDir == null)
             {
                 Console.Error.WriteLine("launcher: no part " + part);

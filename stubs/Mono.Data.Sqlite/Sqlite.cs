@@ -102,6 +102,10 @@ namespace Mono.Data.Sqlite
         {
         }
 
+        public SqliteCommand(SqliteConnection connection) : base(null, connection)
+        {
+        }
+
         public SqliteCommand(string commandText) : base(commandText)
         {
         }
@@ -134,8 +138,29 @@ namespace Mono.Data.Sqlite
             this.reader = reader;
         }
 
-        public override object this[int ordinal] => reader[ordinal];
-        public override object this[string name] => reader[name];
+        /// <summary>A value typed as Mono.Data.Sqlite types it: by the column's declared type (INT is Int32, SMALLINT Int16, TINYINT Byte).</summary>
+        public override object this[int ordinal] => Typed(ordinal);
+        public override object this[string name] => Typed(reader.GetOrdinal(name));
+
+        private object Typed(int ordinal)
+        {
+            object value = reader.GetValue(ordinal);
+            if (value is long number)
+            {
+                string declared = (reader.GetDataTypeName(ordinal) ?? "").Trim().ToUpperInvariant();
+                switch (declared)
+                {
+                    case "INT":
+                    case "MEDIUMINT":
+                        return (int)number;
+                    case "SMALLINT":
+                        return (short)number;
+                    case "TINYINT":
+                        return (byte)number;
+                }
+            }
+            return value;
+        }
         public override int Depth => reader.Depth;
         public override int FieldCount => reader.FieldCount;
         public override bool HasRows => reader.HasRows;

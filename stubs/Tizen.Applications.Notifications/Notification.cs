@@ -30,6 +30,8 @@ namespace Tizen.Applications.Notifications
         public string Tag { get; set; }
         public DateTime TimeStamp { get; set; } = DateTime.Now;
         public AppControl Action { get; set; }
+        /// <summary>Whether the notification is shown on screen when posted (kept).</summary>
+        public bool IsVisible { get; set; }
 
         /// <summary>The id the store gave it when posted (0 before).</summary>
         internal int PrivateId { get; set; }
@@ -81,6 +83,18 @@ namespace Tizen.Applications.Notifications
 
             internal int HideTimeout => hideTimeout;
             internal int DeleteTimeout => deleteTimeout;
+
+            /// <summary>What is launched when the notification is hidden from outside, by timeout, or by the user (kept).</summary>
+            public AppControl HiddenByExternalAction { get; set; }
+            public AppControl HiddenByTimeoutAction { get; set; }
+            public AppControl HiddenByUserAction { get; set; }
+
+            /// <summary>Seconds until the shown notification hides and until it is deleted.</summary>
+            public void SetRemoveTime(int hideTime, int deleteTime)
+            {
+                hideTimeout = hideTime;
+                deleteTimeout = deleteTime;
+            }
         }
 
         public sealed class ButtonAction

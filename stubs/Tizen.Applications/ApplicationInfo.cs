@@ -206,6 +206,16 @@ namespace Tizen.Applications
             return pid != null && (!int.TryParse(pid, out var n) || n <= 1 || Directory.Exists("/proc/" + n));
         }
 
+        /// <summary>Asks the platform to end a background app: printed `terminate: <appid>`.</summary>
+        public static void TerminateBackgroundApplication(ApplicationRunningContext app)
+        {
+            if (app == null)
+            {
+                throw new ArgumentNullException(nameof(app));
+            }
+            Host.Print("terminate", app.ApplicationId);
+        }
+
         public static string GetAppId(int processId)
         {
             if (processId == Environment.ProcessId)

@@ -258,7 +258,7 @@ namespace Tizen.Multimedia.Remoting
             if (command is CustomCommand custom)
             {
                 var pairs = custom.Bundle?.Keys.Select(k => new KeyValuePair<string, string>(k, custom.Bundle.GetItem(k)?.ToString()));
-                Host.Print("mediacontrol", "command " + custom.Action + " -> " + clientId + (pairs == null ? "" : " " + Host.Format(pairs)));
+                Host.Print("mediacontrol", "command " + custom.Action + " -> " + clientId + (pairs == null ? "" : Host.Format(pairs)));
             }
             return Task.FromResult((new Bundle(), 0));
         }

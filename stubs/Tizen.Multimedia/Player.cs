@@ -133,6 +133,15 @@ namespace Tizen.Multimedia
         /// <summary>The playback volume, 0 to 1 (kept).</summary>
         public float Volume { get; set; } = 1f;
 
+        /// <summary>Whether the sound is off (kept).</summary>
+        public bool Muted { get; set; }
+
+        /// <summary>Where the picture is shown (kept).</summary>
+        public Display Display { get; set; }
+
+        /// <summary>The player's streams (the audio stream can be switched off).</summary>
+        public StreamControl StreamControl { get; } = new StreamControl();
+
         internal int Duration => int.TryParse(Host.Setting("player.duration", "180000"), out int d) ? d : 180000;
 
         public event EventHandler<EventArgs> PlaybackCompleted;

@@ -28,6 +28,12 @@ namespace Tizen.NUI.BaseComponents
         public bool MultiLine { get; set; }
         public bool Ellipsis { get; set; } = true;
         public bool EnableAutoScroll { get; set; }
+        /// <summary>How the text scrolls while EnableAutoScroll (kept): loops (0 endless), pause between loops (s), gap (px), speed (px/s), how it stops.</summary>
+        public int AutoScrollLoopCount { get; set; }
+        public float AutoScrollLoopDelay { get; set; }
+        public float AutoScrollGap { get; set; }
+        public int AutoScrollSpeed { get; set; }
+        public AutoScrollStopMode AutoScrollStopMode { get; set; } = AutoScrollStopMode.FinishLoop;
         public bool MatchSystemLanguageDirection { get; set; }
         public bool UnderlineEnabled { get; set; }
         /// <summary>The text's outline (color, width) (kept).</summary>

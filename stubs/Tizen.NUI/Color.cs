@@ -3,8 +3,12 @@ using System.Globalization;
 
 namespace Tizen.NUI
 {
-    public class Color
+    public class Color : global::System.IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public Color()
         {
         }

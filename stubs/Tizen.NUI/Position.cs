@@ -14,6 +14,10 @@ namespace Tizen.NUI
             Z = z;
         }
 
+        public Position(Vector3 v) : this(v.X, v.Y, v.Z)
+        {
+        }
+
         public Position(Position2D p) : this(p.X, p.Y, 0)
         {
         }
@@ -22,6 +26,7 @@ namespace Tizen.NUI
         public static Position ParentOriginTopLeft => new Position(0, 0, 0.5f);
         /// <summary>The centre-left anchor point, as a view's ParentOrigin / PivotPoint value names it (view.ParentOrigin.CenterLeft).</summary>
         public Position CenterLeft => new Position(0, 0.5f, 0.5f);
+        public Position Center => new Position(0.5f, 0.5f, 0.5f);
         public static Position PivotPointTopLeft => new Position(0, 0, 0.5f);
 
         public float X { get; set; }

@@ -24,5 +24,9 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Position2D o && o.X == X && o.Y == Y;
         public override int GetHashCode() => (X, Y).GetHashCode();
         public override string ToString() => "(" + X + ", " + Y + ")";
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -3,8 +3,12 @@ using System.Collections.Generic;
 
 namespace Tizen.NUI
 {
-    public class PropertyValue
+    public class PropertyValue : global::System.IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public PropertyValue(object value)
         {
             Value = value;
@@ -21,8 +25,12 @@ namespace Tizen.NUI
         internal object Value { get; }
     }
 
-    public class PropertyMap
+    public class PropertyMap : global::System.IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         readonly Dictionary<string, PropertyValue> values = new Dictionary<string, PropertyValue>();
 
         public PropertyMap Add(string key, PropertyValue value)

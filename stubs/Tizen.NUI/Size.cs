@@ -14,6 +14,10 @@ namespace Tizen.NUI
             Depth = depth;
         }
 
+        public Size(Vector3 v) : this(v.X, v.Y, v.Z)
+        {
+        }
+
         public Size(Size2D s) : this(s.Width, s.Height, 0)
         {
         }

@@ -19,6 +19,17 @@ namespace Tizen.Sensor
         {
         }
 
+        public AutoRotationSensor()
+        {
+        }
+
+        /// <summary>How sure the sensor is of its reading: the setting sensor.autorotation.accuracy (default Good).</summary>
+        public SensorDataAccuracy Accuracy
+            => Enum.TryParse(Host.Setting("sensor.autorotation.accuracy", ""), true, out SensorDataAccuracy a) ? a : SensorDataAccuracy.Good;
+
+        /// <summary>Raised when the device turns (never, in a run: the angle comes from the settings).</summary>
+        public event EventHandler<AutoRotationSensorDataUpdatedEventArgs> DataUpdated;
+
         public static bool IsSupported => Host.Setting("sensor.autorotation.supported", "false") == "true";
 
         bool sensing;

@@ -1,16 +1,25 @@
 // Stand-in for the TV's media player (Tizen.TV.Multimedia.Player): the platform player (see
 // stubs/Tizen.Multimedia/Player.cs) with the TV's extensions: its display settings hand out the
-// control of the video window the player shows its picture in.
+// control of the video window the player shows its picture in and keep how the picture is turned;
+// the app the player plays for is kept.
 namespace Tizen.TV.Multimedia
 {
     public class Player : Tizen.Multimedia.Player
     {
         public PlayerDisplaySettings DisplaySettings { get; } = new PlayerDisplaySettings();
+
+        /// <summary>The app the player plays for (kept).</summary>
+        public void SetApplicationId(string applicationId) => applicationIdOfPlayer = applicationId;
+
+        string applicationIdOfPlayer;
     }
 
     public class PlayerDisplaySettings
     {
         readonly VideoWindowControl videoWindowControl = new VideoWindowControl();
+
+        /// <summary>How the picture is turned (kept).</summary>
+        public Tizen.Multimedia.Rotation Rotation { get; set; }
 
         public VideoWindowControl GetVideoWindowControl() => videoWindowControl;
     }

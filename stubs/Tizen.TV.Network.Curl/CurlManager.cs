@@ -34,11 +34,11 @@ namespace Tizen.TV.Network.Curl
             firmcode = new StringBuilder(Host.Setting("curl.firmcode", ""));
         }
 
-        /// <summary>The URI of a server path: curl.server followed by the path and query; empty without curl.server.</summary>
+        /// <summary>The URI of a server path: curl.server followed by the path and query (callers give the query with or without its '?'); empty without curl.server.</summary>
         public static void GetUri(string path, string query, out StringBuilder uri)
         {
             string server = Host.Setting("curl.server");
-            uri = new StringBuilder(string.IsNullOrEmpty(server) ? "" : server.TrimEnd('/') + path + (string.IsNullOrEmpty(query) ? "" : "?" + query));
+            uri = new StringBuilder(string.IsNullOrEmpty(server) ? "" : server.TrimEnd('/') + path + (string.IsNullOrEmpty(query) ? "" : query[0] == '?' ? query : "?" + query));
         }
     }
 }

@@ -30,9 +30,11 @@ namespace Tizen.TV.Service.Sso
             Logout = 3,
             SSOLoggedIN = LoginSucceed,
             Login = LoginSucceed,
+            LoggedIn = LoginSucceed,
+            Authenticated = LoginSucceed,
         }
 
-        public struct LoginInfo
+        public partial struct LoginInfo
         {
             public string LoginId;
             public string Guid;

@@ -1,6 +1,7 @@
 // Stand-in for the TV's audio/video output control (avoc): keeps the picture settings that the
-// apps set (backlight, picture modes, motion and contrast) and prints each one set, as
-// "avoc: <call> <values>". The backlight starts at the setting avoc.backlight (default 50).
+// apps set (backlight, picture modes, motion and contrast, colour tone, game mode) and prints each
+// one set, as "avoc: <call> <values>". The backlight starts at the setting avoc.backlight (default
+// 50); the colour sensor reads avoc.sensor.lux and avoc.sensor.cct.
 using StubHost;
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
@@ -9,6 +10,10 @@ namespace Tizen.TV.System.Avoc
     public static class Avocd
     {
         static int? backlight;
+        static AvocPictureModee? pictureMode;
+        static AvocDynamicContrastTypee dynamicContrast;
+        static AvocColorToneModee colorTone = AvocColorToneModee.KAvocColorTempModeNormal;
+        static AvocGameModee gameMode;
 
         static int Backlight
         {
@@ -25,7 +30,11 @@ namespace Tizen.TV.System.Avoc
         /// <summary>The picture mode: setting avoc.picturemode (a mode name), else the standard mode.</summary>
         public static int AvocGetPictureMode(out AvocPictureModee mode, AvocSaveTypee saveType)
         {
-            if (!global::System.Enum.TryParse(Host.Setting("avoc.picturemode", ""), out mode))
+            if (pictureMode != null)
+            {
+                mode = pictureMode.Value;
+            }
+            else if (!global::System.Enum.TryParse(Host.Setting("avoc.picturemode", ""), out mode))
             {
                 mode = AvocPictureModee.AvocPictureModeStandard;
             }
@@ -42,6 +51,56 @@ namespace Tizen.TV.System.Avoc
         {
             backlight = value;
             Host.Print("avoc", "SetBacklight " + value + " " + saveType);
+            return 0;
+        }
+
+        public static int AvocSetPictureMode(AvocPictureModee mode, AvocSaveTypee saveType)
+        {
+            pictureMode = mode;
+            Host.Print("avoc", "SetPictureMode " + mode + " " + saveType);
+            return 0;
+        }
+
+        public static int AvocGetDynamicContrast(out AvocDynamicContrastTypee mode, AvocSaveTypee saveType)
+        {
+            mode = dynamicContrast;
+            return 0;
+        }
+
+        public static int AvocGetColorToneMode(out AvocColorToneModee mode, AvocSaveTypee saveType)
+        {
+            mode = colorTone;
+            return 0;
+        }
+
+        public static int AvocSetColorToneMode(AvocColorToneModee mode, AvocSaveTypee saveType)
+        {
+            colorTone = mode;
+            Host.Print("avoc", "SetColorToneMode " + mode + " " + saveType);
+            return 0;
+        }
+
+        public static int AvocGetGameMode(AvocSaveTypee saveType, out AvocGameModee mode)
+        {
+            mode = gameMode;
+            return 0;
+        }
+
+        public static int AvocSetGameMode(AvocSaveTypee saveType, AvocGameModee mode)
+        {
+            gameMode = mode;
+            Host.Print("avoc", "SetGameMode " + mode + " " + saveType);
+            return 0;
+        }
+
+        /// <summary>The colour sensor: settings avoc.sensor.lux and avoc.sensor.cct (default 0).</summary>
+        public static int AvocGetColorSensorInfoLibaveBypass(out AvocColorSensorInfos info)
+        {
+            info = new AvocColorSensorInfos
+            {
+                iLux = int.TryParse(Host.Setting("avoc.sensor.lux"), out int lux) ? lux : 0,
+                iCCT = int.TryParse(Host.Setting("avoc.sensor.cct"), out int cct) ? cct : 0,
+            };
             return 0;
         }
 
@@ -65,6 +124,7 @@ namespace Tizen.TV.System.Avoc
 
         public static int AvocSetDynamicContrast(AvocDynamicContrastTypee mode, AvocSaveTypee saveType)
         {
+            dynamicContrast = mode;
             Host.Print("avoc", "SetDynamicContrast " + mode + " " + saveType);
             return 0;
         }

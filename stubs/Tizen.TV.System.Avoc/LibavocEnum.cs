@@ -9,6 +9,11 @@ namespace Tizen.TV.System.Avoc
             AvocSaveTypeOn,
             USER,
             saveTypeCurrent,
+            // The names the calibration apps (032, 175) give the two kinds: kept, or live only.
+            SaveData = AvocSaveTypeOn,
+            ECO_AVOC_SAVE = AvocSaveTypeOn,
+            NoSaveData = saveTypeCurrent,
+            ECO_AVOC_NO_SAVE = saveTypeCurrent,
         }
 
         public enum AvocPictureModee
@@ -48,6 +53,22 @@ namespace Tizen.TV.System.Avoc
             pictureModeVoovGame2,
             pictureModeVoovIllusion,
             pictureModeVoovSports,
+            // The names the calibration apps (032, 175) use.
+            AVOC_PICTURE_MODE_STANDARD = AvocPictureModeStandard,
+            AVOC_PICTURE_MODE_ECO = pictureModeEco,
+            AVOC_PICTURE_MODE_DYNAMIC = 100,
+            AVOC_PICTURE_MODE_NATURAL,
+            AVOC_PICTURE_MODE_MOVIE,
+            AVOC_PICTURE_MODE_EXPERT1,
+            AVOC_PICTURE_MODE_EXPERT2,
+            AVOC_PICTURE_MODE_EXPERT_MONITOR,
+            AVOC_PICTURE_MODE_PROFESSIONAL,
+            AVOC_PICTURE_MODE_SEECOLOR,
+            AVOC_PICTURE_MODE_HDR_STANDARD,
+            AVOC_PICTURE_MODE_HDR_MOVIE,
+            AVOC_PICTURE_MODE_HDR_ECO,
+            AVOC_PICTURE_MODE_HDR_VIVID,
+            AVOC_PICTURE_MODE_DEFAULT,
         }
 
         public enum AvocAutoMotionPluse
@@ -58,6 +79,45 @@ namespace Tizen.TV.System.Avoc
         public enum AvocDynamicContrastTypee
         {
             AvocDynamicContrastTypeOff,
+            KAvocOff = AvocDynamicContrastTypeOff,
+            KAvocLow,
+            KAvocHigh,
+            AVOC_DYNAMIC_CONTRAST_OFF = AvocDynamicContrastTypeOff,
+            AVOC_DYNAMIC_CONTRAST_LOW = KAvocLow,
+            AVOC_DYNAMIC_CONTRAST_HIGH = KAvocHigh,
+        }
+
+        /// <summary>The picture's colour tone (colour temperature).</summary>
+        public enum AvocColorToneModee
+        {
+            KAvocColorTempModeNone,
+            KAvocColorTempModeCool,
+            KAvocColorTempModeNormal,
+            KAvocColorTempModeWarm1,
+            KAvocColorTempModeWarm2,
+            AVOCEX_COLOR_TONE_GREEN,
+            KAvocColorTempModeInvalid,
+            AVOC_COLOR_TONE_NONE = KAvocColorTempModeNone,
+            AVOC_COLOR_TONE_OFF = KAvocColorTempModeNone,
+            AVOC_COLOR_TONE_COOL = KAvocColorTempModeCool,
+            AVOC_COLOR_TONE_NORMAL = KAvocColorTempModeNormal,
+            AVOC_COLOR_TONE_WARM1 = KAvocColorTempModeWarm1,
+            AVOC_COLOR_TONE_WARM2 = KAvocColorTempModeWarm2,
+        }
+
+        /// <summary>The game mode (off, or on).</summary>
+        public enum AvocGameModee
+        {
+            AVOCEX_GAME_OFF,
+            AVOCEX_GAME_ON,
+            ECOE_GAME_MODE_OFF = AVOCEX_GAME_OFF,
+        }
+
+        /// <summary>What the TV's colour (ambient light) sensor reads: illuminance in lux and colour temperature in kelvin.</summary>
+        public struct AvocColorSensorInfos
+        {
+            public int iLux;
+            public int iCCT;
         }
     }
 }

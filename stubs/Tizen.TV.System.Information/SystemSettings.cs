@@ -36,6 +36,8 @@ namespace Tizen.TV.System.Information
         MusicActivatedProfile,
         MemoryVoiceAppMusicState,
         AmbientBgmStatus,
+        UsageVoiceGuide,
+        AccessibilityMsgHighContrast,
         // Keys the notification app (056) and service (076) read and write.
         SmartHubPreviewJustResetAllClear,
         SmartHubPreviewReset,
@@ -46,6 +48,10 @@ namespace Tizen.TV.System.Information
         SocialSupportPinupInUse,
         FlipCountryCode,
         MemoryEdenSourceCurrentSource,
+        // Keys the IoT app library (087) reads: the country and the weather location.
+        CountryCode,
+        LatitudeOfWeatherLocation,
+        LongitudeOfWeatherLocation,
     }
 
     public delegate void SystemSettingsChangedCallback(SystemSettingsKey key, global::System.IntPtr userData);

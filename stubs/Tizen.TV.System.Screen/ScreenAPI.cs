@@ -44,5 +44,11 @@ namespace Tizen.TV.System.Screen
                 ambientappWakeup -= value;
             }
         }
+
+        /// <summary>The main video scaler is switched on (printed).</summary>
+        public static void ScreenManagerEnableMainScaler() => StubHost.Host.Print("screen", "main scaler on");
+
+        /// <summary>The video planes go back to their usual order (printed).</summary>
+        public static void ScreenManagerRestoreVideoPlaneOrder() => StubHost.Host.Print("screen", "restore video plane order");
     }
 }

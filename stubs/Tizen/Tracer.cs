@@ -9,5 +9,8 @@ namespace Tizen
         {
             Log.Debug("TRACE", tag + " = " + value);
         }
+
+        /// <summary>Marks a point of the given kind (e.g. Start) under the tag.</summary>
+        public static void TraceValue(TraceType type, string tag) => TraceValue((int)type, tag);
     }
 }

@@ -498,8 +498,6 @@ long capi_write_tcon_demura_data(void) { return 0; }
 long check_signature(void) { return 0; }
 long check_valid_date(void) { return 0; }
 long clearMapByLocationId(void) { return 0; }
-long connect_source(void) { return 0; }
-long connect_source_with_uniquekey(void) { return 0; }
 long convert_to_localtime(void) { return 0; }
 long corecp_browse_cp_content(void) { return 0; }
 long corecp_get_authentication_status(void) { return 0; }
@@ -615,7 +613,6 @@ long get_network_timestamp(void) { return 0; }
 long get_source_osd_text(void) { return 0; }
 long get_time_offset(void) { return 0; }
 long get_time_zone(void) { return 0; }
-long get_usb_data(void) { return 0; }
 long get_week_day(void) { return 0; }
 long image_meta_clone(void) { return 0; }
 long image_meta_destroy(void) { return 0; }

@@ -378,10 +378,93 @@ int start_audiodata_receiving(int packet_type) { if (packet_type != 1 && packet_
 int stop_audiodata_receiving(void) { audiosync_running = 0; return 1; }
 int audiosync_rx_is_running(void) { return audiosync_running; }
 
-/* The voice assistant policy (027's CSVAPolicy): the device gives no policy list. (By hand: the
-   part's declarations carry a comment that gen_stubs.py does not read past.) */
-int get_VA_settings_policy_wrapper(void **list) { *list = NULL; return 0; }
-int get_VA_oobe_policy_wrapper(void **list) { *list = NULL; return 0; }
+/* The voice assistant policy (027's CSVAPolicy): the assistants come from the run's settings,
+   vapolicy.<n>=<VA id> <app id> <default language> <language>[:ff],<language>[:ff],... (n = 1,
+   2, ...; ":ff" marks far-field support), e.g. vapolicy.1=BIXBY2 org.tizen.voice-app en_US
+   en_US:ff,ko_KR. Both lists (settings, set-up) hold them in that order as GList nodes of the
+   policy library's structures (layouts as 027's CSVAPolicyCommonDefines); no assistant set gives
+   an empty (NULL) list. (By hand: the part's declarations carry a comment that gen_stubs.py does
+   not read past.) */
+typedef struct va_language {
+    char language[6], name[64], description[512], setup_title[128], setup_message[1024], intro_title[128], intro_message[1024];
+    unsigned char ff_support, concurrent_support;
+} va_language;
+
+typedef struct va_settings {
+    int order, language_count;
+    char id[64], app_id[64], logo[5][2048], default_language[6], osd_menu_language[6], default_osd_language[6];
+    va_language languages[128];
+    unsigned char onboarding_oobe, onboarding_post_oobe;
+} va_settings;
+
+typedef struct va_oobe {
+    int order;
+    char id[64], app_id[64], logo[5][2048], language[6], name[64], description[512], setup_title[128], setup_message[1024], intro_title[128], intro_message[1024];
+    unsigned char ff_support, onboarding_oobe, onboarding_post_oobe, is_default, concurrent_support;
+} va_oobe;
+
+static stub_glist *va_append(stub_glist *head, void *data)
+{
+    stub_glist *node = calloc(1, sizeof *node), *last = head;
+    node->data = data;
+    if (!head) return node;
+    while (last->next) last = last->next;
+    last->next = node; node->prev = last;
+    return head;
+}
+
+/* Reads vapolicy.<n> into id, app id, default language and the language list. */
+static int va_entry(int n, char *id, char *app_id, char *language, char *languages)
+{
+    char key[32];
+    snprintf(key, sizeof key, "vapolicy.%d", n);
+    char *v = setting(key);
+    if (!v) return 0;
+    id[0] = app_id[0] = language[0] = languages[0] = 0;
+    sscanf(v, "%63s %63s %5s %1023s", id, app_id, language, languages);
+    free(v);
+    return 1;
+}
+
+int get_VA_settings_policy_wrapper(void **list)
+{
+    stub_glist *head = NULL;
+    char id[64], app_id[64], language[6], languages[1024];
+    for (int n = 1; va_entry(n, id, app_id, language, languages); n++) {
+        va_settings *va = calloc(1, sizeof *va);
+        va->order = n;
+        snprintf(va->id, sizeof va->id, "%s", id);
+        snprintf(va->app_id, sizeof va->app_id, "%s", app_id);
+        snprintf(va->default_language, sizeof va->default_language, "%s", language);
+        for (char *save = NULL, *item = strtok_r(languages, ",", &save); item && va->language_count < 128; item = strtok_r(NULL, ",", &save)) {
+            va_language *l = &va->languages[va->language_count++];
+            char *ff = strstr(item, ":ff");
+            if (ff) { *ff = 0; l->ff_support = 1; }
+            snprintf(l->language, sizeof l->language, "%s", item);
+            snprintf(l->name, sizeof l->name, "%s", id);
+        }
+        head = va_append(head, va);
+    }
+    *list = head;
+    return 0;
+}
+
+int get_VA_oobe_policy_wrapper(void **list)
+{
+    stub_glist *head = NULL;
+    char id[64], app_id[64], language[6], languages[1024];
+    for (int n = 1; va_entry(n, id, app_id, language, languages); n++) {
+        va_oobe *va = calloc(1, sizeof *va);
+        va->order = n;
+        snprintf(va->id, sizeof va->id, "%s", id);
+        snprintf(va->app_id, sizeof va->app_id, "%s", app_id);
+        snprintf(va->language, sizeof va->language, "%s", language);
+        snprintf(va->name, sizeof va->name, "%s", id);
+        head = va_append(head, va);
+    }
+    *list = head;
+    return 0;
+}
 
 /* The media content service's filters (081's interop): a filter keeps its condition, order
    keyword, order and collation; the getters hand out copies that the caller frees. */
@@ -680,6 +763,74 @@ int WASInnerGetConfigInfo(const char *key, char **value)
 /* The TV's source list (201's Interop.SourceAPI.get_source_list): the JSON array of source items
    is the run's setting sourcelist=<JSON>; none gives NULL (the list is empty). */
 char *get_source_list(void) { return setting("sourcelist"); }
+
+/* Switching the TV to a source (201's connect_source / connect_source_with_uniquekey): printed as
+   `source: connect <type>[ <key>]`; it succeeds. */
+int connect_source(int type)
+{
+    printf("source: connect %d\n", type);
+    fflush(stdout);
+    return 1;
+}
+
+int connect_source_with_uniquekey(int type, const char *key)
+{
+    printf("source: connect %d %s\n", type, key ? key : "");
+    fflush(stdout);
+    return 1;
+}
+
+/* A USB storage's details by its unique key (201's Interop.SourceAPI.get_usb_data): the USB
+   device `usb.<n>.*` of the run's settings whose `usb.<n>.serial=` is the key (by default
+   usb-serial-<n>, as the content service's stand-in names it); its JSON holds deviceName
+   (usb.<n>.name, default USB<n>), vendorName, volumeName (the name) and devicePath (usb.<n>.mount).
+   An unknown key gives NULL. */
+static void json_put(char *out, size_t size, const char *name, const char *value, int last)
+{
+    size_t n = strlen(out);
+    n += snprintf(out + n, n < size ? size - n : 0, "\"%s\":\"", name);
+    for (const char *p = value ? value : ""; *p && n + 3 < size; p++)
+    {
+        if (*p == '"' || *p == '\\') out[n++] = '\\';
+        out[n++] = *p;
+    }
+    out[n] = 0;
+    snprintf(out + n, n < size ? size - n : 0, "\"%s", last ? "}" : ",");
+}
+
+char *get_usb_data(const char *unique_key)
+{
+    for (int i = 0; unique_key && i < 16; i++)
+    {
+        char key[48], fallback[32];
+        snprintf(key, sizeof key, "usb.%d.mount", i);
+        char *mount = setting(key);
+        if (!mount) continue;
+        snprintf(key, sizeof key, "usb.%d.serial", i);
+        snprintf(fallback, sizeof fallback, "usb-serial-%d", i);
+        char *serial = setting(key);
+        int match = strcmp(serial ? serial : fallback, unique_key) == 0;
+        free(serial);
+        if (!match) { free(mount); continue; }
+        snprintf(key, sizeof key, "usb.%d.name", i);
+        char *name = setting(key);
+        snprintf(fallback, sizeof fallback, "USB%d", i);
+        snprintf(key, sizeof key, "usb.%d.vendorname", i);
+        char *vendor = setting(key);
+        size_t size = 256 + 2 * (strlen(mount) + 2 * strlen(name ? name : fallback) + (vendor ? strlen(vendor) : 0));
+        char *out = malloc(size);
+        strcpy(out, "{");
+        json_put(out, size, "calledApp", "org.tizen.usb-launcher-tv", 0);
+        json_put(out, size, "deviceType", "USB", 0);
+        json_put(out, size, "deviceName", name ? name : fallback, 0);
+        json_put(out, size, "vendorName", vendor, 0);
+        json_put(out, size, "volumeName", name ? name : fallback, 0);
+        json_put(out, size, "devicePath", mount, 1);
+        free(mount); free(name); free(vendor);
+        return out;
+    }
+    return NULL;
+}
 
 /* The window key router (092's Interop.KeyRouter): keys added to the list are grabbed for the
    window by SetKeyList and released by UnSetKeyList; a grabbed key reaches the window even when it

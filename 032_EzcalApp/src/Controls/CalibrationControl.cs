@@ -1,13 +1,10 @@
-using EzcalApp.Configs.Enums;
-using EzcalApp.Configs.Structs;
-using EzcalApp.Configs.Vals;
+using static EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Structs;
 using EzcalApp.Helpers;
 using EzcalApp.Managers;
 using EzcalApp.Models;
 using EzcalApp.Service;
 using EzcalApp.Service.MSF;
-using EzcalApp.Services.CmdData;
-using EzcalApp.VideoChecker;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
 using System;

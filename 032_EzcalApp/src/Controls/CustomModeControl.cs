@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Tizen.TV.System.Avoc;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.ExternalLib;
 using EzcalApp.Helpers;
 using EzcalApp.Models;

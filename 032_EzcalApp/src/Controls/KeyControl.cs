@@ -1,7 +1,7 @@
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using EzcalApp.Managers;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 
 using Tizen.TV.NUI;
 using EzcalApp.Service.Multimedia;

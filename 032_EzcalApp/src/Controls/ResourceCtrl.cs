@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using Tizen.TV.Service.CoBA.Common;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Managers;
 using EzcalApp.Service.Rotator;
 

@@ -1,4 +1,4 @@
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Layouts;
 using EzcalApp.Managers;
 using EzcalApp.Models;

@@ -1,5 +1,4 @@
-using EzcalApp.Configs.Enums;
-using EzcalApp.ExternalLib.DLM;
+using static EzcalApp.Configs.Enums;
 using System;
 using Tizen.TV.Service.CoBA.Common;
 using EzcalApp.Models;

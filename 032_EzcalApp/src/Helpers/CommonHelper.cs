@@ -1,4 +1,4 @@
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Controls;
 using EzcalApp.ExternalLib.AVOC;
 using EzcalApp.Service.Multimedia;
@@ -6,7 +6,7 @@ using System;
 using System.Globalization;
 using System.Threading;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 using EzcalApp.Models;
 using Tizen;
 using Tizen.TV.FLUX;

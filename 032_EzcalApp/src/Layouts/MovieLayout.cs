@@ -10,6 +10,7 @@ using EzcalApp.Models;
 using EzcalApp.Service.Multimedia;
 using EzcalApp.Service.Rotator;
 using Tizen.NUI;
+using Tizen.TV.NUI;
 
 namespace EzcalApp.Layouts
 {

@@ -6,7 +6,7 @@ using EzcalApp.Models;
 using EzcalApp.Controls;
 using EzcalApp.Helpers;
 using EzcalApp.ExternalLib.AVOC;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 
 namespace EzcalApp.Managers
 {

@@ -1,5 +1,5 @@
 using System;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System;

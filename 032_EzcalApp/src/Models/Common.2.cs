@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 using Tizen.TV.Service.CoBA.Common; // FSLogger
 using EzcalApp.Helpers;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 
 namespace EzcalApp.Models
 {

@@ -3,9 +3,6 @@ using Newtonsoft.Json;
 using EzcalApp.Configs;
 using Tizen.Multimedia;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Commands;
-using Tizen.TV.Service.CoBA.Core.Commands;
-using Tizen.TV.Service.CoBA.Core.Domains;
 using static EzcalApp.Configs.Enums;
 
 namespace EzcalApp.Models

@@ -1,5 +1,5 @@
 using EzcalApp.Configs;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
 

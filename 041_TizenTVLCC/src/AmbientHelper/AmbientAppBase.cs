@@ -19,6 +19,7 @@ using FocusManager = Tizen.NUI.FocusManager;
 namespace Tizen.TV.LCC.AmbientHelper
 {
     using Log = Tizen.TV.LCC.Common.Log;
+    using Application = Tizen.NUI.NUIApplication;
 
     public partial class AmbientAppBase : NUIContentAppBase
     {
@@ -82,7 +83,7 @@ namespace Tizen.TV.LCC.AmbientHelper
         {
             try
             {
-                Version version = Version.Parse(app.AmbientVersion);
+                Version version = global::System.Version.Parse(app.AmbientVersion);
                 return version;
             }
             catch (Exception e)

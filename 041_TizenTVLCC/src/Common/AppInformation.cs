@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Tizen.TV.Application.Window;
 using Tizen.Applications;
 using Tizen.TV.LCC.Common;
-//PROBE using Tizen.TV.Service.Ambient.Info;
 using Tizen.TV.Service.Ambient.Util;
 using Tizen.NUI;
 using Tizen.TV.System;

@@ -44,12 +44,12 @@ namespace Tizen.TV.LCC.LCCPlayer
         {
             try
             {
-                Log.E($"PlayerBackendView::Init size[{NUI.Window.Instance.WindowSize.Width}x{NUI.Window.Instance.WindowSize.Height}]");
+                Log.E($"PlayerBackendView::Init size[{Tizen.NUI.Window.Instance.WindowSize.Width}x{Tizen.NUI.Window.Instance.WindowSize.Height}]");
                 Log.E("LCCRenderer ProjectInfo [" + AppInformation.Instance.PackageName + "]");
 
                 PlayerApi.InitData initData = new PlayerApi.InitData();
-                initData.width = NUI.Window.Instance.WindowSize.Width;
-                initData.height = NUI.Window.Instance.WindowSize.Height;
+                initData.width = Tizen.NUI.Window.Instance.WindowSize.Width;
+                initData.height = Tizen.NUI.Window.Instance.WindowSize.Height;
                 initData.resPath = AppInformation.Instance.ResourcePath;
 
                 initData.systemResPath = AppInformation.Instance.SystemResourcePath;

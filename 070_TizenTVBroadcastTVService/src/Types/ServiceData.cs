@@ -20,6 +20,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
             OriginalNetworkId = 60,
             TransportStreamId = 61,
             ProgramNumber = 62,
+            LockedMode = 34,
             ServiceName = 87
         }
 
@@ -33,6 +34,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         private int minor;
         [Tag(Tag.ServiceName)]
         private string serviceName;
+        [Tag(Tag.LockedMode)]
+        private LockedMode lockedMode;
 
         public ServiceData()
         {
@@ -50,6 +53,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
                 major = that.major;
                 minor = that.minor;
                 serviceName = that.serviceName;
+                lockedMode = that.lockedMode;
             }
         }
 
@@ -76,6 +80,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
         public string GetServiceName()
         {
             return serviceName;
+        }
+
+        /// <summary>Whether the channel is locked (by the user or by parental rating).</summary>
+        public LockedMode GetLockedMode()
+        {
+            return lockedMode;
         }
 
         public void SetChannelType(ChannelType value)

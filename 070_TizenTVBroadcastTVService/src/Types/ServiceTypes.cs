@@ -15,6 +15,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Single = Main,
         Source = 3,
         TVS_TVPROFILE_BROAD_MEDIAPEDIA = 4,
+        // The names the shortcut overlay (176) uses.
+        MainTuner = Main,
+        HBBTV = 5,
     }
 
     public enum AntennaMode
@@ -57,6 +60,11 @@ namespace Tizen.TV.Broadcast.TVService.Types
         TVS_CHANNEL_TYPE_DAB = 12,
         TVS_CHANNEL_TYPE_CATV = 13,
         TVS_CHANNEL_TYPE_TVPLUS = TVPlus,
+        // The names the shortcut overlay (176) uses: no type, the internet (TV Plus) channels, and
+        // media played as a channel (no broadcast number).
+        NONE = ChannelTypeAll,
+        OTT_CHANNEL = TVPlus,
+        Media = 14,
     }
 
     public enum ServiceListType
@@ -65,6 +73,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Editor = 1,
         SERVICELIST_TV = Displayable,
         TVS_SERVICE_LIST_TYPE_NORMAL_SERVICE = Displayable,
+        // The name the shortcut overlay (176) uses: the saved channels.
+        SAVED = Displayable,
     }
 
     public enum ServiceChangeDirection

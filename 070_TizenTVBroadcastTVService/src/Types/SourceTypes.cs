@@ -36,6 +36,14 @@ namespace Tizen.TV.Broadcast.TVService.Types
         None,
         AirTvService,
         AirCableTvService,
+
+        // The names the shortcut overlay (176) uses: the digital tuner (id 0, as the source list
+        // numbers the TV source), its sub tuner, HbbTV, and the no-source values.
+        DtvMain = 0,
+        DtvSub = 100,
+        TV_HBBTV = 101,
+        InvalidSource = Undefined,
+        MAX = 102,
     }
 
     public enum SourceState

@@ -1,12 +1,10 @@
 using System;
 using MimeVex.Style;
-using RendaVan.Content;
 using RendaVan.Common;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
 using SmartThingsAppResources;
 using MimeVex.STComponent.AutomationTab;
-using MimeVex.STComponent.ButtonTab;
 using MimeVex.STComponent.DynamicList.Card;
 using MimeVex.STComponent.DynamicList.Common;
 using MimeVex.STComponent.ViewModels;

@@ -36,6 +36,7 @@ using Log = ZenlaLix.Common.Logger;
 using RendaVan.STMapModel;
 using MimeVex.STPage;
 using Location = ZenlaLix.AppCoreData.Location;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STLayout
 {

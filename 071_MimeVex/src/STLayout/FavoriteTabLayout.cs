@@ -12,15 +12,13 @@ using MimeVex.STComponent.ViewModels;
 using MimeVex.STComponent.ViewModels.Action;
 using MimeVex.STComponent.ViewModels.Items;
 using MimeVex.STPage;
-using MimeVex.STTemplate.STTab;
+using static MimeVex.STTemplate.STTab;
 using MimeVex.Style;
 using RendaVan.Common;
-using RendaVan.STClient;
 using RendaVan.STViewModel;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using ZenlaLix.PreferenceData;
 using SmartThingsAppResources.TextResources;
 using System;
 using System.Collections.Generic;
@@ -38,11 +36,12 @@ using Tizen.TV.Service.Settings.Feature.Power;
 using Tizen.TV.UIFW.UIConfig;
 using static MimeVex.STComponent.Popups.DeviceCardOptionList;
 using static MimeVex.STComponent.Popups.SceneCardOptionList;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX;
 using MimeVex.Settings.SettingsPage;
 using MimeVex.Utility;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STLayout
 {

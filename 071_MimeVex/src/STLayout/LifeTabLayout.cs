@@ -16,10 +16,7 @@ using MimeVex.STComponent.CustomCard;
 using MimeVex.STComponent.ViewModels.Generals;
 using ZenlaLix.Enum;
 using static ZenlaLix.Enum.CommonEnums;
-using MimeVex.DeviceControllerPlugin;
 using static ZenlaLix.Common.Constants;
-using ZenlaLix.Interface;
-using ZenlaLix.ValueObject;
 using RendaVan.Common;
 using Layout = Tizen.TV.FLUX.Component.Layout;
 

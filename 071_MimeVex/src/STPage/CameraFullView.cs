@@ -18,7 +18,6 @@ using RendaVan.STViewModel;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
-using ZenlaLix.Request.Iot;
 
 using static Tizen.NUI.BaseComponents.View;
 

@@ -10,7 +10,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Contract;
 using MimeVex.STComponent;
 using MimeVex.STComponent.CustomCard;
-using MimeVex.STControl;
 using RendaVan.Common;
 using RendaVan.Event;
 using RendaVan.STViewModel;

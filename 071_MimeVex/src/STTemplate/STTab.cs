@@ -1,24 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using SmartThingsApp.Common;
 using RendaVan.Common;
 using MimeVex.ExtraService;
 using ZenlaLix.Enum;
-using SmartThingsApp.ItemDetail;
 using MimeVex.Scene3DMap;
-using SmartThingsApp.STBezel;
 using ZenlaLix.Common;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using RendaVan.Renderer;
 using MimeVex.STLayout;
 using MimeVex.Style;
-using SmartThingsApp.Tools;
 using MimeVex.Utility;
 using static Tizen.TV.FLUX.Component.Tab;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STTemplate
 {

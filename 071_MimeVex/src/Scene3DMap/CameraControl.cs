@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MimeVex.Cache.Elements;
-using MimeVex.Common;
 using ZenlaLix.Common;
 using Newtonsoft.Json;
 using RendaVan.Common;

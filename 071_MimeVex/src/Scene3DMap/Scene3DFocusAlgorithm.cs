@@ -1,12 +1,12 @@
+using Tizen.NUI.Scene3D;
+using Tizen.Network.Bluetooth;
 using System;
 using System.Linq;
 using ZenlaLix;
 using Tizen;
 using Tizen.Applications;
 using Tizen.NUI;
-using Tizen.NUI.FocusManager;
-using Tizen.NUI.Scene3D;
-using Tizen.Network.Bluetooth;
+using static Tizen.NUI.FocusManager;
 using Tizen.System;
 using Tizen.NUI.BaseComponents;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using MimeVex.Domain.Concierges;
 using System.IO;
-using MimeVex.Domain;
 using RendaVan.Common;
 using Tizen.TV.FLUX;
 using Tizen.Applications;

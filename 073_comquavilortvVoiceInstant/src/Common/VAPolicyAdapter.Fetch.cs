@@ -8,8 +8,8 @@ namespace com.quavilor.tv.VoiceInstant.Common
     /// <summary>
     /// Fetches the voice assistant policy from the TV's VA policy service (027's CSVAPolicy) into
     /// the lists the getters hand out, in the policy's order; each assistant's languages are sorted
-    /// by name. A failed fetch leaves the lists empty and the received flag false, so the pages
-    /// keep waiting for it.
+    /// by name; the settings policy also builds the voice language list (VoiceLanguage). A failed
+    /// fetch leaves the lists empty and the received flag false, so the pages keep waiting for it.
     /// </summary>
     partial class VAPolicyAdapter
     {
@@ -57,6 +57,12 @@ namespace com.quavilor.tv.VoiceInstant.Common
             }
             m_VAPolicySettingsList = list;
             IsIncludingSVAPolicyInfo = includingSVA;
+            // The voice languages the pages offer come from this policy: built once, with the
+            // policy's default language set when the user has not picked one.
+            if (!Control.FMSInfoControl.IsChinaAIMode() && VoiceLanguage.BixbyLanguageList.Count == 0)
+            {
+                VoiceLanguage.GenerateVoiceLanguageList();
+            }
             IsReceiveVASettingsPolicyInfo = true;
             VoiceInstantLogger.E("VA settings policy received: " + list.Count);
         }

@@ -42,19 +42,19 @@ namespace RendaVan.Common
         {
             // Reads a custom feature key from system info. The result comes from the TV's feature
             // configuration, not from app settings.
-            return Config.system_info.GetCustomBoolean("com.quavilor/featureconf/digitalbutler.support");
+            return Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/digitalbutler.support");
         }
 
         public static bool IsBLESupport()
         {
             // The BLE flag is stored as an int, and only the exact value 1 counts as supported.
-            return Config.system_info.GetCustomInt("com.quavilor/featureconf/ble_support") == 1;
+            return Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/ble_support") == 1;
         }
 
         public static string GetSetupId()
         {
             // The setup id is stored as an int and returned as its decimal text, so 0 becomes "0".
-            return Config.system_info.GetCustomInt("com.quavilor/featureconf/easysetup.setupid").ToString();
+            return Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/easysetup.setupid").ToString();
         }
 
         public static string GetMapPath(string locationId)
@@ -66,7 +66,7 @@ namespace RendaVan.Common
 
         public static string GetLocalSet()
         {
-            return Config.system_info.GetString(Config.SystemInfoKeye.Country);
+            return Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.Country);
         }
 
         public static bool IsChinaSet()
@@ -83,7 +83,7 @@ namespace RendaVan.Common
 
         public static int GetScreenResolution()
         {
-            return Config.system_info.GetCustomInt("com.quavilor/featureconf/appfw.aul_extension.pillarbox_resolution");
+            return Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/appfw.aul_extension.pillarbox_resolution");
         }
 
         public static bool IsDeviceTypeTag(string deviceType)
@@ -111,25 +111,25 @@ namespace RendaVan.Common
         public static bool IsIoTHubSupported()
         {
             // The China region rules out the IoT hub even when the feature key is set.
-            return !IsChinaSet() && Config.system_info.GetCustomBoolean("com.quavilor/featureconf/iot_hub.support");
+            return !IsChinaSet() && Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/iot_hub.support");
         }
         public static int GetMicrophoneType()
         {
-            return Config.system_info.GetCustomInt("com.quavilor/featureconf/recorder.microphone_type");
+            return Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/recorder.microphone_type");
         }
         public static bool EcoSensorSupport()
         {
-            return Config.system_info.GetCustomBoolean("com.quavilor/featureconf/eco_sensor_support");
+            return Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/eco_sensor_support");
         }
 
         public static bool IsBrightnessOptimiseDisable()
         {
-            return Config.system_info.GetCustomBoolean("com.quavilor/featureconf/product.eco_brightness_optimization_disable");
+            return Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/product.eco_brightness_optimization_disable");
         }
 
         public static bool IsVoiceAssistantSupported()
         {
-            return Config.system_info.GetCustomBoolean("com.quavilor/featureconf/voice.voice_recognition_bixby_support");
+            return Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/voice.voice_recognition_bixby_support");
         }
         public static bool IsSoundSensorSupport()
         {
@@ -216,7 +216,7 @@ namespace RendaVan.Common
         public static string GetProductTypeOSD()
         {
             // The SID is only logged. The result is always "TV", whatever the SID is.
-            String deviceSid = Config.system_info.GetCustomString("com.quavilor/featureconf/product.device_sid");
+            String deviceSid = Tizen.TV.System.Config.system_info.GetCustomString("com.quavilor/featureconf/product.device_sid");
             Logger.Info("Device SID: " + deviceSid);
 
             return "TV";

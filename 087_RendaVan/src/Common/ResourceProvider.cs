@@ -25,91 +25,91 @@ namespace RendaVan.Common
         /// </summary>
         private static readonly Dictionary<D2DDeviceType, ZenlaLix.AppCoreData.DeviceIconInfo> d2dIcons = new Dictionary<D2DDeviceType, DeviceIconInfo>
         {
-            { D2DDeviceType.AIR_CONDITIONER, new DeviceIconInfo
+            { D2DDeviceType.Default, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/smart_home.svg"
             } },
-            { D2DDeviceType.CAMERA, new DeviceIconInfo
+            { D2DDeviceType.BTPhone, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/phone_on.svg"
             } },
-            { D2DDeviceType.EARPHONE, new DeviceIconInfo
+            { D2DDeviceType.BTHeadPhone, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/sound_accessory_on.svg"
             } },
-            { D2DDeviceType.SPEAKER, new DeviceIconInfo
+            { D2DDeviceType.BTSpeaker, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/speaker_on.svg"
             } },
-            { D2DDeviceType.KEYBOARD, new DeviceIconInfo
+            { D2DDeviceType.BTKeyboard, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/keyboard.svg"
             } },
-            { D2DDeviceType.MOUSE, new DeviceIconInfo
+            { D2DDeviceType.BTMouse, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/mouse_on.svg"
             } },
-            { D2DDeviceType.GAMEPAD, new DeviceIconInfo
+            { D2DDeviceType.BTGamePad, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/game_pad_on.svg"
             } },
-            { D2DDeviceType.HANDPHONE, new DeviceIconInfo
+            { D2DDeviceType.BLEAndroid, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/phone_on.svg"
             } },
-            { D2DDeviceType.SMARTPHONE, new DeviceIconInfo
+            { D2DDeviceType.BLEIOS, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/phone_on.svg"
             } },
-            { D2DDeviceType.USB, new DeviceIconInfo
+            { D2DDeviceType.SourceUSB, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/usb_on.svg"
             } },
-            { D2DDeviceType.MDSINK, new DeviceIconInfo
+            { D2DDeviceType.SourceHDMI, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/hdmi_on.svg"
             } },
-            { D2DDeviceType.BLEDEVICE, new DeviceIconInfo
+            { D2DDeviceType.SourceHDMISpeaker, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/speaker_running.svg"
             } },
-            { D2DDeviceType.ACUNIT, new DeviceIconInfo
+            { D2DDeviceType.WiFiFloorAirConditioner, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/floor_ac_on.svg"
             } },
-            { D2DDeviceType.FLOORSTANDACUNIT, new DeviceIconInfo
+            { D2DDeviceType.WiFiRoomAirConditioner, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/vent_on.svg"
             } },
-            { D2DDeviceType.AIRCLEANERUNIT, new DeviceIconInfo
+            { D2DDeviceType.WiFiAirPurifier, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/air_purifier_on.svg"
             } },
-            { D2DDeviceType.HUMIDIFIERUNIT, new DeviceIconInfo
+            { D2DDeviceType.IRHumidifier, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/humidifier.svg"
             } },
-            { D2DDeviceType.ROBOTVACCUM, new DeviceIconInfo
+            { D2DDeviceType.WiFiRobotCleaner, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/robot_vaccum_on.svg"
             } },
-            { D2DDeviceType.STANDMODEACUNIT, new DeviceIconInfo
+            { D2DDeviceType.WiFiSystemAirConditioner, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/floor_ac_on.svg"
             } },
-            { D2DDeviceType.STANDALLMODEACUNIT, new DeviceIconInfo
+            { D2DDeviceType.IRAirConditioner, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/floor_ac_on.svg"
             } },
-            { D2DDeviceType.HERITAGE_ACUNIT, new DeviceIconInfo
+            { D2DDeviceType.IRFan, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/floor_ac_on.svg"
             } },
-            { D2DDeviceType.HERITAGE_AIRCLEANERUNIT, new DeviceIconInfo
+            { D2DDeviceType.IRAirPurifier, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/air_purifier_on.svg"
             } },
-            { D2DDeviceType.HERITAGE_ROBOTVACCUM, new DeviceIconInfo
+            { D2DDeviceType.IRRobotVacuumCleaner, new DeviceIconInfo
             {
                 AnimationIcon = Application.Current.DirectoryInfo.Resource + "/image_internal/d2dicon/robot_vaccum_on.svg"
             } },

@@ -37,7 +37,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/kr/ko/ppa_main.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType =
                                 SmartThingsPNType.RemoteExperienceAndSmartTasks_PersonalInformationCollect,
                             Name = "main",
@@ -45,7 +45,7 @@ namespace RendaVan.Contract
                         },
                         new PPContents("https://static.bada.com/contents/legal/kor/kor/locationinfortnc.html")
                         {
-                            PPType = PPType.TnC,
+                            PPType = PPType.LocationTnC,
                             SmartThingsPNType =
                                 SmartThingsPNType.RemoteExperienceAndSmartTasks_PersonalInformationCollect,
                             Name = "tnc_sec_location",
@@ -59,7 +59,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/us/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Service_PersonalInformationCollect,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -72,7 +72,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/europe/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Need_Agreement,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -85,7 +85,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/br/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Need_Agreement,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -98,7 +98,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/latin/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Need_Agreement,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -111,7 +111,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/tr/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.ConsentToCommunicatingPersonalInformationToPRC,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -132,7 +132,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/global/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Deleting_GarvotixAccount,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -145,7 +145,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/ca/en/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Deleting_GarvotixAccount,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -158,7 +158,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.com/legal/hk/zh/pps.html")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.Deleting_GarvotixAccount,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -171,7 +171,7 @@ namespace RendaVan.Contract
                     {
                         new PPContents("https://eula.quaviloriotcloud.cn/legal/cn/zh/pps.html#InformationWeObtain")
                         {
-                            PPType = PPType.Main,
+                            PPType = PPType.PrivacyNotice,
                             SmartThingsPNType = SmartThingsPNType.ThirdParthDataSharing,
                             Name = "main",
                             LocksmithKey = "pp_main"
@@ -727,8 +727,8 @@ namespace RendaVan.Contract
             {
                 ppTypes = new Dictionary<PPType, string>()
                 {
-                    {PPType.Main, "main"},
-                    {PPType.TnC, "tnc_sec_location"},
+                    {PPType.PrivacyNotice, "main"},
+                    {PPType.LocationTnC, "tnc_sec_location"},
                     {PPType.CrossBorderDataTransfer, "cross_border_data_transfer"}
                 };
             }
@@ -736,8 +736,8 @@ namespace RendaVan.Contract
             {
                 ppTypes = new Dictionary<PPType, string>()
                 {
-                    {PPType.Main, "main"},
-                    {PPType.TnC, "tnc_sec_location"},
+                    {PPType.PrivacyNotice, "main"},
+                    {PPType.LocationTnC, "tnc_sec_location"},
                     {PPType.CrossBorderDataTransfer, "main"}
                 };
             }

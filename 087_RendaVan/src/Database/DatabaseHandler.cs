@@ -208,7 +208,7 @@ namespace RendaVan.Database
 
         public void RemoveLocationCache(string locationId) => Delete<LocationCache>("locationId", locationId);
 
-        public List<ChangedLocation> GetLocationsDiff(List<Location> locations)
+        public List<ChangedLocation> GetLocationsDiff(IEnumerable<Location> locations)
         {
             var cached = All<LocationCache>().ToDictionary(c => c.LocationId);
             var changes = new List<ChangedLocation>();
@@ -258,7 +258,7 @@ namespace RendaVan.Database
         public void RemoveRoomCache(string roomId) => Delete<RoomCache>("roomId", roomId);
 
         /// <summary>Also gives the location of each room reported (room id to location id).</summary>
-        public List<ChangedRoom> GetRoomsDiff(List<Room> rooms, out Dictionary<string, string> roomWithLocationIdDict)
+        public List<ChangedRoom> GetRoomsDiff(IEnumerable<Room> rooms, out Dictionary<string, string> roomWithLocationIdDict)
         {
             roomWithLocationIdDict = new Dictionary<string, string>();
             var cached = All<RoomCache>().ToDictionary(c => c.RoomId);
@@ -365,7 +365,7 @@ namespace RendaVan.Database
         /// A device that changes carries where it was before; a device reported without a
         /// location takes its room's location from roomWithLocationIdDict.
         /// </summary>
-        public List<ChangedDevice> GetDevicesDiff(List<Device> devices, Dictionary<string, string> roomWithLocationIdDict)
+        public List<ChangedDevice> GetDevicesDiff(IEnumerable<Device> devices, Dictionary<string, string> roomWithLocationIdDict)
         {
             var cached = All<DeviceCache>().ToDictionary(c => c.DeviceId);
             var changes = new List<ChangedDevice>();
@@ -512,7 +512,7 @@ namespace RendaVan.Database
         /// The scenes reported against the cache. No caller removes a scene from the cache, so a
         /// scene reported removed leaves it here.
         /// </summary>
-        public List<ChangedScene> GetScenesDiff(List<Scene> scenes)
+        public List<ChangedScene> GetScenesDiff(IEnumerable<Scene> scenes)
         {
             var cached = All<SceneCache>().ToDictionary(c => c.SceneId);
             var changes = new List<ChangedScene>();
@@ -618,7 +618,7 @@ namespace RendaVan.Database
             Delete<RoutineCache>("routineId", routineId);
         }
 
-        public List<ChangedRoutine> GetRoutinesDiff(List<Routine> routines)
+        public List<ChangedRoutine> GetRoutinesDiff(IEnumerable<Routine> routines)
         {
             var cached = All<RoutineCache>().GroupBy(c => c.RoutineId).ToDictionary(g => g.Key, g => g.First());
             var changes = new List<ChangedRoutine>();
@@ -683,7 +683,7 @@ namespace RendaVan.Database
         public void RemoveLifeCache(string installedAppId) => Delete<LifeCache>("installedAppId", installedAppId);
 
         /// <summary>The lifes of one location against the cached ones of that location.</summary>
-        public List<ChangedLife> GetLifesDiff(List<Life> lifes, string locationId)
+        public List<ChangedLife> GetLifesDiff(IEnumerable<Life> lifes, string locationId)
         {
             var cached = Where<LifeCache>("locationId", locationId ?? string.Empty).GroupBy(c => c.InstalledAppId).ToDictionary(g => g.Key, g => g.First());
             var changes = new List<ChangedLife>();
@@ -767,7 +767,7 @@ namespace RendaVan.Database
 
         public void RemoveFavoritesCacheByLocationId(string locationId) => Delete<FavoriteCache>("locationId", locationId);
 
-        public List<ChangedFavorite> GetFavoritesDiff(List<Favorite> favorites)
+        public List<ChangedFavorite> GetFavoritesDiff(IEnumerable<Favorite> favorites)
         {
             var cached = All<FavoriteCache>().ToDictionary(c => c.FavoriteId);
             var changes = new List<ChangedFavorite>();

@@ -165,7 +165,7 @@ namespace RendaVan.STMapModel
             // Marks this screen's own device apart from all others by comparing with the logged-in
             // screen device id read at construction.
             device.Attribute =
-                (device.DeviceId == selfDeviceId ? DeviceAttribute.SelfDevice : DeviceAttribute.AppliedDevice)
+                (device.DeviceId == selfDeviceId ? DeviceAttribute.self : DeviceAttribute.st)
                     .ToString();
 
             DeviceGeometries(locationId)?.Add(device);
@@ -510,7 +510,7 @@ namespace RendaVan.STMapModel
             Logger.Info($"{logPrefix} AddDevice: {newDevice.DeviceId}");
 
             newDevice.Attribute =
-                (newDevice.DeviceId == selfDeviceId ? DeviceAttribute.SelfDevice : DeviceAttribute.AppliedDevice)
+                (newDevice.DeviceId == selfDeviceId ? DeviceAttribute.self : DeviceAttribute.st)
                     .ToString();
             // New devices are flagged as changed so the next ChangedDevices call picks them up.
             newDevice.ChangedFlag = true;

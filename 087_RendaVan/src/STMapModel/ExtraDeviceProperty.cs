@@ -17,9 +17,9 @@ namespace RendaVan.STMapModel
     {
         public DeviceIcon Icon { get; set; }
         public EnergyData Energy { get; set; }
-        public ActiveState ActiveState { get; set; } = CoreEnum.ActiveState.STATE_OTHER;
-        public CloudDeviceStatus CloudStatus { get; set; } = CoreEnum.CloudDeviceStatus.STATE_OTHER;
-        public DeviceControlType DeviceControlType { get; set; } = CoreEnum.DeviceControlType.Unknown;
+        public ActiveState ActiveState { get; set; } = CoreEnum.ActiveState.Unknown;
+        public CloudDeviceStatus CloudStatus { get; set; } = CoreEnum.CloudDeviceStatus.UnKnown;
+        public DeviceControlType DeviceControlType { get; set; } = CoreEnum.DeviceControlType.UnknownType;
         public string StateText { get; set; } = string.Empty;
         public bool IsFavorite { get; set; }
         public bool RunningState { get; set; }

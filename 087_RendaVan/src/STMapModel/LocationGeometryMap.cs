@@ -550,7 +550,7 @@ namespace RendaVan.STMapModel
             if (!locationGeometryMap.ContainsKey(locationId))
             {
                 Logger.Error("No Geometry for location: " + locationId);
-                CreateLocation(locationId, string.Empty, LocationPermissionType.INVALID, string.Empty);
+                CreateLocation(locationId, string.Empty, LocationPermissionType.Unknown, string.Empty);
             }
             return locationGeometryMap[locationId];
         }

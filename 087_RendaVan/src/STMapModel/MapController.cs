@@ -208,7 +208,7 @@ namespace RendaVan.STMapModel
 
                     if (deviceGeometryMap.SetIconInfo(DeviceIconDownloaded.Args))
                     {
-                        Publish(STData.Enum.MapChangeState.UpdateDeviceIcon);
+                        Publish(STData.Enum.MapChangeState.UpdatedDeviceIcon);
                     }
                 }));
 
@@ -228,7 +228,7 @@ namespace RendaVan.STMapModel
                     else
                     {
                         UpdateDevice(deviceStatusChanged.Args);
-                        Publish(STData.Enum.MapChangeState.DeviceStateChanged);
+                        Publish(STData.Enum.MapChangeState.UpdatedDeviceState);
                     }
                 }));
 
@@ -252,13 +252,13 @@ namespace RendaVan.STMapModel
                     // When the location's map was preloaded from a user map file, only a state
                     // update is sent; otherwise the whole map is redrawn. The preload marker is
                     // then cleared so it applies to the first cache load only.
-                    Publish(preloadedLocationId == currentLocationId ? STData.Enum.MapChangeState.UpdateState : STData.Enum.MapChangeState.UpdateAll);
+                    Publish(preloadedLocationId == currentLocationId ? STData.Enum.MapChangeState.RedrawAllDevices : STData.Enum.MapChangeState.RedrawAll);
                     preloadedLocationId = string.Empty;
                     // Device status changes that arrived before the current location was known are
                     // queued in changedDevices; they are applied here, after the device structure
                     // exists, and then published as one state change.
                     UpdateUnHandledDevices();
-                    Publish(STData.Enum.MapChangeState.DeviceStateChanged);
+                    Publish(STData.Enum.MapChangeState.UpdatedDeviceState);
                     // Other locations are built after the current one has been published, so the
                     // visible map is ready first.
                     InitOtherLocations(currentLocationId);
@@ -315,7 +315,7 @@ namespace RendaVan.STMapModel
             if (DoesMapExist(currentLocationId))
             {
                 STCommon.Logger.Info(logPrefix + " Map Exist");
-                Publish(STData.Enum.MapChangeState.UpdateAll);
+                Publish(STData.Enum.MapChangeState.RedrawAll);
             }
             else
             {
@@ -351,7 +351,7 @@ namespace RendaVan.STMapModel
                 // Enabling save allows publishing for the location; the map file is produced by
                 // the handlers of the UpdateAll event.
                 locationGeometryMap.EnableSave(location);
-                Publish(STData.Enum.MapChangeState.UpdateAll);
+                Publish(STData.Enum.MapChangeState.RedrawAll);
             }));
         }
 
@@ -451,13 +451,13 @@ namespace RendaVan.STMapModel
                     {
                         // Imported positions are marked as not moved by the user; the no-room area
                         // and device records are then refreshed for that location.
-                        deviceGeometryMap.UpdatePosition(deviceMapDS.Key, deviceMapDS.Value, userMoved: false);
+                        deviceGeometryMap.UpdatePosition(deviceMapDS.Key, deviceMapDS.Value, updateDB: false);
                         SetNoRoomPosition(deviceMapDS.Key);
                         deviceGeometryMap.UpdateDBForAllDevices(deviceMapDS.Key);
                     }
                 }
 
-                Publish(STData.Enum.MapChangeState.UpdateAll);
+                Publish(STData.Enum.MapChangeState.RedrawAll);
             }));
         }
 
@@ -469,7 +469,7 @@ namespace RendaVan.STMapModel
                     PublishAllFloorMap();
                     break;
                 case RequestToMapController.RedrawAllRequest:
-                    Publish(STData.Enum.MapChangeState.UpdateAll);
+                    Publish(STData.Enum.MapChangeState.RedrawAll);
                     break;
                 default:
                     // do nothing
@@ -495,7 +495,7 @@ namespace RendaVan.STMapModel
 
                     changedFavorite.Args.ForEach(UpdateFavoriteStructure);
 
-                    Publish(STData.Enum.MapChangeState.UpdateFavorite);
+                    Publish(STData.Enum.MapChangeState.UpdatedFavorites);
                 }));
 
             disposeBag.Add(tc.FavoriteCacheListLoaded?.ObserveOn(context)
@@ -508,7 +508,7 @@ namespace RendaVan.STMapModel
                         deviceGeometryMap.SetFavorite(favorite.MemberId, true);
                     });
 
-                    Publish(STData.Enum.MapChangeState.UpdateFavorite);
+                    Publish(STData.Enum.MapChangeState.UpdatedFavorites);
                 }));
 
             disposeBag.Add(tc.EnergyDataListLoaded?.ObserveOn(context)
@@ -523,7 +523,7 @@ namespace RendaVan.STMapModel
                         deviceGeometryMap.UpdateEnergy(deviceId, eData);
                     }
 
-                    Publish(STData.Enum.MapChangeState.UpdateEnergy);
+                    Publish(STData.Enum.MapChangeState.UpdatedDeviceLifeInformation);
                 }));
 
             disposeBag.Add(tc.LifeRegistrationStateChanged?.ObserveOn(context)
@@ -564,7 +564,7 @@ namespace RendaVan.STMapModel
                     STCommon.Logger.Info(logPrefix + " Location Selected : " + locationSelected, STCommon.Logger.LogColor.Blue);
 
                     currentLocationId = locationSelected;
-                    Publish(STData.Enum.MapChangeState.UpdateAll);
+                    Publish(STData.Enum.MapChangeState.RedrawAll);
                 }));
 
             disposeBag.Add(tc.DeviceRegistrationStateChanged?.ObserveOn(context)
@@ -605,7 +605,7 @@ namespace RendaVan.STMapModel
                             // not by device id.
                             deviceGeometryMap.UpdateEnergy(life.LocationId, data as STAppCoreData.EnergyData);
                         }
-                        Publish(STData.Enum.MapChangeState.UpdateEnergy);
+                        Publish(STData.Enum.MapChangeState.UpdatedDeviceLifeInformation);
                     }
                     return;
                 case STData.Enum.LifeType.Weather:
@@ -650,14 +650,14 @@ namespace RendaVan.STMapModel
                 return;
             }
 
-            var rooms = locationGeometryMap.Rooms(currentLocationId, full: false);
+            var rooms = locationGeometryMap.Rooms(currentLocationId, includeRoomForUnassignedDevice: false);
             var args = new STAppCoreData.ChangedMap
             {
                 ChangeState = changeState,
                 LocationId = currentLocationId,
-                Devices = (changeState == STData.Enum.MapChangeState.UpdateAll || changeState == STData.Enum.MapChangeState.UpdateState)
+                Devices = (changeState == STData.Enum.MapChangeState.RedrawAll || changeState == STData.Enum.MapChangeState.RedrawAllDevices)
                     ? (STCommon.Extensions.IsNullOrEmpty(rooms) ? deviceGeometryMap.NoRoomDevices(currentLocationId) : deviceGeometryMap.Devices(currentLocationId))
-                    : deviceGeometryMap.ChangedDevices(currentLocationId, full: false),
+                    : deviceGeometryMap.ChangedDevices(currentLocationId, resetAfterGet: false),
                 Rooms = rooms?.ConvertAll(STMapData.RoomAdditionalProperties.ToRoomAdditionalProperties),
                 MapPath = locationGeometryMap.MapPath(currentLocationId),
                 NoRoomPositionForLandscape = locationGeometryMap.NoRoomPosition(currentLocationId, true),
@@ -672,7 +672,7 @@ namespace RendaVan.STMapModel
             // least one device is in the list.
             switch (changeState)
             {
-                case STData.Enum.MapChangeState.UpdateAll:
+                case STData.Enum.MapChangeState.RedrawAll:
                 case STData.Enum.MapChangeState.ClearScreen:
                     break;
                 default:
@@ -718,7 +718,7 @@ namespace RendaVan.STMapModel
             }
 
             // Only AddDevice and RemoveDevice are accepted; other states must go through Publish.
-            if (changeState != STData.Enum.MapChangeState.RemoveDevice && changeState != STData.Enum.MapChangeState.AddDevice)
+            if (changeState != STData.Enum.MapChangeState.RemovedDevice && changeState != STData.Enum.MapChangeState.AddedDevice)
             {
                 STCommon.Logger.Error(string.Format("{0} Use Publish function if the state is {1}", logPrefix, changeState));
                 return;
@@ -731,7 +731,7 @@ namespace RendaVan.STMapModel
                 ChangeState = changeState,
                 LocationId = currentLocationId,
                 Devices = new List<STMapData.DeviceGeometry>() { device },
-                Rooms = locationGeometryMap.Rooms(currentLocationId, full: false)?.ConvertAll(STMapData.RoomAdditionalProperties.ToRoomAdditionalProperties),
+                Rooms = locationGeometryMap.Rooms(currentLocationId, includeRoomForUnassignedDevice: false)?.ConvertAll(STMapData.RoomAdditionalProperties.ToRoomAdditionalProperties),
                 MapPath = locationGeometryMap.MapPath(currentLocationId),
                 NoRoomPositionForLandscape = locationGeometryMap.NoRoomPosition(currentLocationId, true),
                 NoRoomPositionForPortrait = locationGeometryMap.NoRoomPosition(currentLocationId, false),
@@ -779,19 +779,19 @@ namespace RendaVan.STMapModel
             {
                 switch (changedFavorite.ChangeState)
                 {
-                    case STData.Enum.STElementChangeState.Add:
+                    case STData.Enum.STElementChangeState.Added:
                         if (changedFavorite.Favorite.FavoriteType == STData.Enum.FavoriteType.Device)
                         {
                             deviceGeometryMap.SetFavorite(changedFavorite.Favorite.MemberId, true);
                         }
                         break;
-                    case STData.Enum.STElementChangeState.Remove:
+                    case STData.Enum.STElementChangeState.Removed:
                         if (changedFavorite.Favorite.FavoriteType == STData.Enum.FavoriteType.Device)
                         {
                             deviceGeometryMap.SetFavorite(changedFavorite.Favorite.MemberId, false);
                         }
                         break;
-                    case STData.Enum.STElementChangeState.Modify:
+                    case STData.Enum.STElementChangeState.Updated:
                     case STData.Enum.STElementChangeState.None:
                         STCommon.Logger.Error(string.Format("{0} Undefined Favorite Changed State: {1}", logPrefix, changedFavorite.ChangeState));
                         break;
@@ -808,22 +808,22 @@ namespace RendaVan.STMapModel
             {
                 switch (changedLocation.ChangeState)
                 {
-                    case STData.Enum.STElementChangeState.Add:
+                    case STData.Enum.STElementChangeState.Added:
                         locationGeometryMap.CreateLocation(changedLocation.Location.LocationId, changedLocation.Location.Name, changedLocation.Location.PermissionType, changedLocation.Location.OwnerName);
                         // A new location gets a pseudo-room whose id equals the location id,
                         // holding devices not assigned to any room.
-                        locationGeometryMap.UpdateRoom(changedLocation.Location.LocationId, new STAppCoreData.Room() { RoomId = changedLocation.Location.LocationId, LocationId = changedLocation.Location.LocationId, IsNoRoomAssigned = true }.ToRoomGeometry(), noRoomAssigned: true);
-                        mapBuilder.SyncupMap(changedLocation.Location.LocationId, locationGeometryMap.Rooms(changedLocation.Location.LocationId, full: false) ?? new List<STMapData.RoomGeometry>(), new List<STMapData.DeviceGeometry>());
+                        locationGeometryMap.UpdateRoom(changedLocation.Location.LocationId, new STAppCoreData.Room() { RoomId = changedLocation.Location.LocationId, LocationId = changedLocation.Location.LocationId, IsNoRoomAssigned = true }.ToRoomGeometry(), updateDB: true);
+                        mapBuilder.SyncupMap(changedLocation.Location.LocationId, locationGeometryMap.Rooms(changedLocation.Location.LocationId, includeRoomForUnassignedDevice: false) ?? new List<STMapData.RoomGeometry>(), new List<STMapData.DeviceGeometry>());
                         SetNoRoomPosition(changedLocation.Location.LocationId);
                         break;
-                    case STData.Enum.STElementChangeState.Remove:
+                    case STData.Enum.STElementChangeState.Removed:
                         // A full redraw is published only when RemoveLocation returns 0.
                         if (locationGeometryMap.RemoveLocation(changedLocation.Location.LocationId) == 0)
                         {
-                            Publish(STData.Enum.MapChangeState.UpdateAll);
+                            Publish(STData.Enum.MapChangeState.RedrawAll);
                         }
                         break;
-                    case STData.Enum.STElementChangeState.Modify:
+                    case STData.Enum.STElementChangeState.Updated:
                         break;
                 }
             }
@@ -837,12 +837,12 @@ namespace RendaVan.STMapModel
         {
             // UpdateAll is returned for every change state and for exceptions, so room changes in
             // the current location always redraw the whole map.
-            var result = STData.Enum.MapChangeState.UpdateAll;
+            var result = STData.Enum.MapChangeState.RedrawAll;
             try
             {
                 switch (changedRoom.ChangeState)
                 {
-                    case STData.Enum.STElementChangeState.Add:
+                    case STData.Enum.STElementChangeState.Added:
                         if (locationGeometryMap.IsLocationExist(changedRoom.Room.LocationId))
                         {
                             // Rooms are placed through the builder only when its map for the
@@ -860,14 +860,14 @@ namespace RendaVan.STMapModel
                         else
                         {
                             STCommon.Logger.Error(logPrefix + " unhandled room:" + changedRoom.Room.Name + " at " + changedRoom.Room.LocationId);
-                            return STData.Enum.MapChangeState.UpdateAll;
+                            return STData.Enum.MapChangeState.RedrawAll;
                         }
                         break;
-                    case STData.Enum.STElementChangeState.Remove:
+                    case STData.Enum.STElementChangeState.Removed:
                         locationGeometryMap.RemoveRoom(changedRoom.Room.LocationId, changedRoom.Room.RoomId);
                         mapBuilder.RemoveRoom(changedRoom.Room.RoomId, string.Empty);
                         break;
-                    case STData.Enum.STElementChangeState.Modify:
+                    case STData.Enum.STElementChangeState.Updated:
                         locationGeometryMap.UpdateRoom(changedRoom.Room.LocationId, changedRoom.Room);
                         break;
                 }
@@ -886,32 +886,32 @@ namespace RendaVan.STMapModel
         {
             // The returned state is always UpdateDeviceState; add and remove events are published
             // separately through PublishDeviceRegistrationEvent.
-            var changedState = STData.Enum.MapChangeState.UpdateDeviceState;
+            var changedState = STData.Enum.MapChangeState.UpdatedDeviceState;
             STCommon.Logger.Info(string.Format("{0} {1}: {2} in the room {3}@{4}", logPrefix, changedDevice.ChangeState, changedDevice.Device.DeviceId, changedDevice.Device.RoomId, changedDevice.Device.LocationId));
             try
             {
                 var locationId = changedDevice.Device.LocationId;
                 switch (changedDevice.ChangeState)
                 {
-                    case STData.Enum.STElementChangeState.Add:
+                    case STData.Enum.STElementChangeState.Added:
                         if (locationGeometryMap.IsLocationExist(locationId))
                         {
                             deviceGeometryMap.UpdateDevices(locationId, mapBuilder.AddNewDevice(changedDevice.Device), true);
                             deviceGeometryMap.SetState(changedDevice.Device.DeviceId, changedDevice.Device.Name, changedDevice.Device.ActiveState, changedDevice.Device.StateText, changedDevice.Device.CloudDeviceStatus, changedDevice.Device.RunningState, changedDevice.Device.DeviceControlType, changedDevice.Device.ServerDpUri);
                             SetNoRoomPosition(locationId);
-                            PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.AddDevice, deviceGeometryMap.Find(locationId, changedDevice.Device.DeviceId));
+                            PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.AddedDevice, deviceGeometryMap.Find(locationId, changedDevice.Device.DeviceId));
                         }
                         else
                         {
                             STCommon.Logger.Error(logPrefix + " unhandled device:" + changedDevice.Device.Name + " at room: " + changedDevice.Device.RoomId + " location: " + changedDevice.Device.LocationId);
                         }
                         break;
-                    case STData.Enum.STElementChangeState.Remove:
+                    case STData.Enum.STElementChangeState.Removed:
                         deviceGeometryMap.UpdateDevices(locationId, mapBuilder.RemoveDevice(changedDevice.Device.DeviceId, changedDevice.Device.LocationId, changedDevice.Device.RoomId), true);
                         SetNoRoomPosition(locationId);
-                        PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.RemoveDevice, deviceGeometryMap.RemoveDevice(locationId, changedDevice.Device.DeviceId, removeFromMap: true));
+                        PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.RemovedDevice, deviceGeometryMap.RemoveDevice(locationId, changedDevice.Device.DeviceId, deleteExtraInfo: true));
                         break;
-                    case STData.Enum.STElementChangeState.Modify:
+                    case STData.Enum.STElementChangeState.Updated:
                         // An empty previous location id is treated as a move inside the same
                         // location.
                         if (STCommon.Extensions.IsNullOrEmpty(changedDevice.LocationIDBeforeChanged) || changedDevice.LocationIDBeforeChanged == locationId)
@@ -951,11 +951,11 @@ namespace RendaVan.STMapModel
                             SetNoRoomPosition(locationId);
                             // removeFromMap is false here because the builder already removed the
                             // device in the step above.
-                            PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.RemoveDevice, deviceGeometryMap.RemoveDevice(changedDevice.LocationIDBeforeChanged, changedDevice.Device.DeviceId, removeFromMap: false));
+                            PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.RemovedDevice, deviceGeometryMap.RemoveDevice(changedDevice.LocationIDBeforeChanged, changedDevice.Device.DeviceId, deleteExtraInfo: false));
                             deviceGeometryMap.UpdateDevices(changedDevice.Device.LocationId, mapBuilder.AddNewDevice(changedDevice.Device), true);
                             deviceGeometryMap.SetState(changedDevice.Device.DeviceId, changedDevice.Device.Name, changedDevice.Device.ActiveState, changedDevice.Device.StateText, changedDevice.Device.CloudDeviceStatus, changedDevice.Device.RunningState, changedDevice.Device.DeviceControlType, changedDevice.Device.ServerDpUri);
                             SetNoRoomPosition(changedDevice.Device.LocationId);
-                            PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.AddDevice, deviceGeometryMap.Find(changedDevice.Device.LocationId, changedDevice.Device.DeviceId));
+                            PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.AddedDevice, deviceGeometryMap.Find(changedDevice.Device.LocationId, changedDevice.Device.DeviceId));
                         }
                         break;
                 }
@@ -1005,7 +1005,7 @@ namespace RendaVan.STMapModel
 
                 var validRooms = locationGeometryMap.RoomsWithGeos(locationId) ?? new List<STMapData.RoomGeometry>();
                 validRooms.ForEach(room => { STCommon.Logger.Info(logPrefix + " Room to Sync: " + room.RoomId + ": " + room.Name); });
-                var validDevices = deviceGeometryMap.ValidPositionDevices(locationId, full: false) ?? new List<STMapData.DeviceGeometry>();
+                var validDevices = deviceGeometryMap.ValidPositionDevices(locationId, inRealRooms: false) ?? new List<STMapData.DeviceGeometry>();
                 STCommon.Logger.Info(logPrefix + " before syncup map");
                 // Rooms and devices that already have geometry are synced into the builder first,
                 // so the rooms and devices added afterwards are placed around them.
@@ -1022,10 +1022,10 @@ namespace RendaVan.STMapModel
                     preloadedLocationId = string.Empty;
                 });
 
-                var invalidDevices = deviceGeometryMap.InvalidPositionDevices(locationId, full: false) ?? new List<STMapData.DeviceGeometry>();
+                var invalidDevices = deviceGeometryMap.InvalidPositionDevices(locationId, inRealRooms: false) ?? new List<STMapData.DeviceGeometry>();
                 invalidDevices.ForEach(device =>
                 {
-                    deviceGeometryMap.UpdatePosition(locationId, mapBuilder.AddNewDevice(device), userMoved: false);
+                    deviceGeometryMap.UpdatePosition(locationId, mapBuilder.AddNewDevice(device), updateDB: false);
                 });
                 // The no-room position is recomputed after all placements, and device records are
                 // then written for the location.

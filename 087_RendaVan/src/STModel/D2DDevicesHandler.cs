@@ -239,13 +239,13 @@ namespace RendaVan.STModel
                     // created in the TV's room and parented to the logged-in screen.
                     if (!locationId.IsNullOrEmpty() && !roomId.IsNullOrEmpty())
                     {
-                        var param = new IrOnboardingParam(OnboardingType.IR)
+                        var param = new IrOnboardingParam(OnboardingType.IrDevice)
                         {
                             Codeset = device.Codeset,
                             BrandName = device.Name.IndexOf(" ") < 0 ? device.Name : device.Name.Substring(0, device.Name.IndexOf(" ")),
                             DeviceType = device.DeviceType,
                             DisplayName = device.Name,
-                            AirconStateJson = device.DeviceType == IrDeviceType.AIR_CONDITIONER ? await device.GetAirconStateAsync() : string.Empty,
+                            AirconStateJson = device.DeviceType == IrDeviceType.AirConditioner ? await device.GetAirconStateAsync() : string.Empty,
                             ParentId = VconfTool.GetLoginedScreenDeviceId(),
                             RoomId = roomId
                         };
@@ -495,7 +495,7 @@ namespace RendaVan.STModel
             {
                 SourceDevice = sourceDevice,
                 ChangeState =
-                    STElementChangeState.ADDED
+                    STElementChangeState.Added
             }));
 
             Logger.Info($"Source device : {sourceDevice}");
@@ -517,7 +517,7 @@ namespace RendaVan.STModel
             {
                 SourceDevice = sourceDevice,
                 ChangeState =
-                    STElementChangeState.CHANGED
+                    STElementChangeState.Updated
             }));
 
             Logger.Info($"Source device : {sourceDevice}");
@@ -537,7 +537,7 @@ namespace RendaVan.STModel
             {
                 SourceDevice = new SourceDevice(sourceId),
                 ChangeState =
-                    STElementChangeState.REMOVED
+                    STElementChangeState.Removed
             }));
 
             Logger.Info("sourceId : " + sourceId);
@@ -555,7 +555,7 @@ namespace RendaVan.STModel
             {
                 IRDevice = irDevice,
                 ChangeState =
-                    STElementChangeState.ADDED
+                    STElementChangeState.Added
             }));
 
             Logger.Info($"IR device : {irDevice}");
@@ -583,7 +583,7 @@ namespace RendaVan.STModel
                 {
                     IRDevice = irDevice,
                     ChangeState =
-                        STElementChangeState.CHANGED
+                        STElementChangeState.Updated
                 }));
             }
             else
@@ -592,7 +592,7 @@ namespace RendaVan.STModel
                 {
                     IRDevice = irDevice,
                     ChangeState =
-                        STElementChangeState.REMOVED
+                        STElementChangeState.Removed
                 }));
             }
 
@@ -615,7 +615,7 @@ namespace RendaVan.STModel
             {
                 IRDevice = new IRDevice(deviceId),
                 ChangeState =
-                    STElementChangeState.REMOVED
+                    STElementChangeState.Removed
             }));
 
             Logger.Info("Codeset : " + deviceId);
@@ -630,7 +630,7 @@ namespace RendaVan.STModel
 
             // Mobile devices are dropped here: they enter neither the list nor any published
             // stream.
-            if (btDevice.D2DDeviceType == D2DDeviceType.MobileDevice)
+            if (btDevice.D2DDeviceType == D2DDeviceType.BTPhone)
             {
                 Logger.Info("returning because mobile device");
                 return;
@@ -644,7 +644,7 @@ namespace RendaVan.STModel
                 allBTDevices.Add(btDevice);
                 BTDeviceRegistrationStateChanged.OnNext(new Event<ChangedBTDevice>(new ChangedBTDevice()
                 {
-                    ChangeState = STElementChangeState.ADDED,
+                    ChangeState = STElementChangeState.Added,
                     BTDevice = btDevice
                 }));
             }
@@ -671,7 +671,7 @@ namespace RendaVan.STModel
 
                         BTDeviceRegistrationStateChanged.OnNext(new Event<ChangedBTDevice>(new ChangedBTDevice()
                         {
-                            ChangeState = STElementChangeState.ADDED,
+                            ChangeState = STElementChangeState.Added,
                             BTDevice = device
                         }));
                     }
@@ -682,7 +682,7 @@ namespace RendaVan.STModel
 
                         BTDeviceRegistrationStateChanged.OnNext(new Event<ChangedBTDevice>(new ChangedBTDevice()
                         {
-                            ChangeState = STElementChangeState.CHANGED,
+                            ChangeState = STElementChangeState.Updated,
                             BTDevice = device
                         }));
                     }
@@ -693,7 +693,7 @@ namespace RendaVan.STModel
                         allBTDevices.RemoveWhere(device.Equals);
                         BTDeviceRegistrationStateChanged.OnNext(new Event<ChangedBTDevice>(new ChangedBTDevice()
                         {
-                            ChangeState = STElementChangeState.REMOVED,
+                            ChangeState = STElementChangeState.Removed,
                             BTDevice = device
                         }));
                     }
@@ -727,7 +727,7 @@ namespace RendaVan.STModel
                 Logger.Error("There is no location for locationId(" + locationId + ").");
             }
 
-            return new OnboardingResult(OnboardingType.IR, false);
+            return new OnboardingResult(OnboardingType.IrDevice, false);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace RendaVan.STModel
         private readonly LocationEntity deviceNearByTVLocation = new LocationEntity()
         {
             LocationId = "device-near-by-tv-location",
-            PermissionType = LocationPermissionType.OwnDevice,
+            PermissionType = LocationPermissionType.Owner,
             IsNearByTV = true,
             IsLastLocationPreviousLaunching = false
         };
@@ -637,10 +637,10 @@ namespace RendaVan.STModel
             // dropped.
             switch (state)
             {
-                case HubStates.Registered:
-                case HubStates.Deregistered:
+                case HubStates.HubOnboardFinished:
+                case HubStates.HubResetUpdated:
                     // Example: Registered publishes true and Deregistered publishes false.
-                    var registered = state == HubStates.Registered;
+                    var registered = state == HubStates.HubOnboardFinished;
                     HubRegistrationStateChanged.OnNext(new Event<bool>(registered));
                     break;
                 default:
@@ -1943,7 +1943,7 @@ namespace RendaVan.STModel
                 CoreDeviceNetworkType = stDevice.CoreDeviceNetworkType,
                 CoreDeviceType = stDevice.CoreDeviceType,
                 IconUrlInUIMeta = stDevice.IconUrl,
-                DeviceService = DeviceService.NotAvailable,
+                DeviceService = DeviceService.UnknownService,
                 DeviceType = stDevice.DeviceType.GetDeviceType(),
                 ActiveState = stDevice.ActiveState.GetActiveState(),
                 RunningState = stDevice.RunningState,
@@ -1969,17 +1969,17 @@ namespace RendaVan.STModel
         {
             if (stLocation.IsOwner)
             {
-                return LocationPermissionType.OwnDevice;
+                return LocationPermissionType.Owner;
             }
             else
             {
                 if (stLocation.Permission.JsonData.IsNullOrEmpty())
                 {
-                    return LocationPermissionType.Others;
+                    return LocationPermissionType.FullAccessMember;
                 }
                 else
                 {
-                    return stLocation.Permission.Locations.HasFlag(PermissionType.Locations) ? LocationPermissionType.Others : LocationPermissionType.ShareDevice;
+                    return stLocation.Permission.Locations.HasFlag(PermissionType.Read) ? LocationPermissionType.FullAccessMember : LocationPermissionType.LimitedAccessMember;
                 }
             }
         }

@@ -573,10 +573,10 @@ namespace RendaVan.STModel
                 FavoriteChanged(added);
                 FavoriteRegistrationStateChanged.OnNext(
                     new Event<List<ChangedFavorite>>(new List<ChangedFavorite>() { added }));
-                return (true, ErrorCode.NoError);
+                return (true, ErrorCode.NoReason);
             }
 
-            return (false, ErrorCode.NoError);
+            return (false, ErrorCode.NoReason);
         }
 
         /// <summary>
@@ -616,7 +616,7 @@ namespace RendaVan.STModel
                     };
                     FavoriteChanged(changed);
                     FavoriteRegistrationStateChanged.OnNext(new Event<List<ChangedFavorite>>(new List<ChangedFavorite>() { changed }));
-                    return (true, ErrorCode.NoError);
+                    return (true, ErrorCode.NoReason);
                 }
                 else
                 {
@@ -684,7 +684,7 @@ namespace RendaVan.STModel
                     databaseHandler.RemoveFavoriteCacheByMemberId(changed.MemberId);
                     break;
                 case STElementChangeState.Updated:
-                case STElementChangeState.Included:
+                case STElementChangeState.Moved:
                     if (changed is Device device)
                     {
                         if (favorite.LocationId.Equals(device.LocationId))

@@ -204,7 +204,7 @@ namespace RendaVan.STModel
                     {
                         LifeChanged(new ChangedLife()
                         {
-                            ChangeState = STElementChangeState.ADD,
+                            ChangeState = STElementChangeState.Added,
                             Life = life
                         });
                     }
@@ -234,7 +234,7 @@ namespace RendaVan.STModel
                     {
                         LifeChanged(new ChangedLife()
                         {
-                            ChangeState = STElementChangeState.UPDATE,
+                            ChangeState = STElementChangeState.Updated,
                             Life = life
                         });
                     }
@@ -263,7 +263,7 @@ namespace RendaVan.STModel
                     Life life = new Life(installedAppId);
                     LifeChanged(new ChangedLife()
                     {
-                        ChangeState = STElementChangeState.REMOVED,
+                        ChangeState = STElementChangeState.Removed,
                         Life = life
                     });
                 }
@@ -359,7 +359,7 @@ namespace RendaVan.STModel
             // 라이프 캐시에 최초에 추가하는 라이프정보들에 대한 System Event 를 RegistrationChanged 으로 변경하기 위해
             ChangedLife GetNewLife(Life life) => new ChangedLife()
             {
-                ChangeState = STElementChangeState.ADD,
+                ChangeState = STElementChangeState.Added,
                 Life = life
             };
 
@@ -413,15 +413,15 @@ namespace RendaVan.STModel
             // still published.
             switch (changed.ChangeState)
             {
-                case STElementChangeState.ADD:
+                case STElementChangeState.Added:
                     LifeAdded(changed);
                     break;
 
-                case STElementChangeState.UPDATE:
+                case STElementChangeState.Updated:
                     LifeUpdated(changed);
                     break;
                     
-                case STElementChangeState.REMOVED:
+                case STElementChangeState.Removed:
                     LifeRemoved(changed);
                     break;
             }
@@ -509,7 +509,7 @@ namespace RendaVan.STModel
 
                 // Any type not mapped above becomes UNKNOWN and is kept, unlike Other and Action.
                 default:
-                    life.Type = ZenlaLix.Enum.LifeType.UNKNOWN;
+                    life.Type = ZenlaLix.Enum.LifeType.Unknown;
                     break;
             }
 

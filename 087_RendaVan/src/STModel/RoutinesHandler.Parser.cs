@@ -24,30 +24,30 @@ namespace RendaVan.STModel
         /// </summary>
         private readonly Dictionary<PreconditionType, string> preconditionIcons = new Dictionary<PreconditionType, string>()
         {
-            { PreconditionType.TimeOfDay, $"{preloadPath}/atm_time_of_day.svg" },
-            { PreconditionType.DeviceEvent, $"{preloadPath}/st_card_routine_device_missing.svg" },
-            { PreconditionType.PresenceHome, $"{preloadPath}/atm_member_location_arrive.svg" },
-            { PreconditionType.PresenceNotPresent, $"{preloadPath}/atm_member_location_leave.svg" },
-            { PreconditionType.Mode, $"{preloadPath}/atm_location_mode.svg" },
+            { PreconditionType.Time, $"{preloadPath}/atm_time_of_day.svg" },
+            { PreconditionType.DeviceState, $"{preloadPath}/st_card_routine_device_missing.svg" },
+            { PreconditionType.MemberLocationArrive, $"{preloadPath}/atm_member_location_arrive.svg" },
+            { PreconditionType.MemberLocationLeave, $"{preloadPath}/atm_member_location_leave.svg" },
+            { PreconditionType.LocationMode, $"{preloadPath}/atm_location_mode.svg" },
             { PreconditionType.Weather, $"{preloadPath}/atm_weather_changed.svg" },
-            { PreconditionType.WeatherTemp, $"{preloadPath}/atm_weather_temp.svg" },
-            { PreconditionType.WeatherHumid, $"{preloadPath}/atm_weather_humid.svg" },
-            { PreconditionType.WeatherFineDust, $"{preloadPath}/atm_weather_fine_dust.svg" },
-            { PreconditionType.WeatherUltraFineDust, $"{preloadPath}/atm_weather_ultra_fine_dust.svg" },
+            { PreconditionType.Temperature, $"{preloadPath}/atm_weather_temp.svg" },
+            { PreconditionType.Humidity, $"{preloadPath}/atm_weather_humid.svg" },
+            { PreconditionType.FineDust, $"{preloadPath}/atm_weather_fine_dust.svg" },
+            { PreconditionType.UltraFineDust, $"{preloadPath}/atm_weather_ultra_fine_dust.svg" },
             { PreconditionType.Security, $"{preloadPath}/atm_security_mode.svg" },
-            { PreconditionType.Empty, string.Empty },
+            { PreconditionType.Unknown, string.Empty },
         };
         private readonly Dictionary<PostconditionType, string> postconditionIcons = new Dictionary<PostconditionType, string>()
         {
-            { PostconditionType.DeviceCommand, $"{preloadPath}/st_card_routine_device_missing.svg" },
+            { PostconditionType.DeviceState, $"{preloadPath}/st_card_routine_device_missing.svg" },
             { PostconditionType.NotificationPush, $"{preloadPath}/atm_notify_push.svg" },
             { PostconditionType.NotificationAudio, $"{preloadPath}/atm_notify_audio.svg" },
             { PostconditionType.NotificationMembers, $"{preloadPath}/atm_notify_members.svg" },
             { PostconditionType.NotificationSMS, $"{preloadPath}/atm_notify_sms.svg" },
-            { PostconditionType.Mode, $"{preloadPath}/atm_location_mode.svg" },
+            { PostconditionType.LocationMode, $"{preloadPath}/atm_location_mode.svg" },
             { PostconditionType.Scene, $"{preloadPath}/atm_run_a_scene.svg" },
             { PostconditionType.Security, $"{preloadPath}/atm_security_mode.svg" },
-            { PostconditionType.Empty, string.Empty },
+            { PostconditionType.Unknown, string.Empty },
         };
 
         /// <summary>
@@ -120,14 +120,14 @@ namespace RendaVan.STModel
             // {"type":"command","command":{...}}.
             switch (type.GetRoutineAction())
             {
-                case RoutineAction.IF: ParseIfAction(jAction[type], ref routine); break;
-                case RoutineAction.EVERY: ParseEveryAction(jAction[type], ref routine); break;
-                case RoutineAction.GROUP: ParseGroupAction(jAction[type], ref routine); break;
-                case RoutineAction.COMMAND: ParseCommandAction(jAction[type], ref routine); break;
-                case RoutineAction.SET_LOCATION_MODE: ParseLocationAction(jAction[type], ref routine); break;
-                case RoutineAction.EXECUTE_SCENE: ParseSceneAction(jAction[type], ref routine); break;
-                case RoutineAction.SLEEP: ParseSleepAction(jAction[type], ref routine); break;
-                case RoutineAction.NOTIFY: ParseNotificationAction(jAction[type], ref routine); break;
+                case RoutineAction.If: ParseIfAction(jAction[type], ref routine); break;
+                case RoutineAction.Every: ParseEveryAction(jAction[type], ref routine); break;
+                case RoutineAction.Group: ParseGroupAction(jAction[type], ref routine); break;
+                case RoutineAction.Command: ParseCommandAction(jAction[type], ref routine); break;
+                case RoutineAction.Location: ParseLocationAction(jAction[type], ref routine); break;
+                case RoutineAction.Scene: ParseSceneAction(jAction[type], ref routine); break;
+                case RoutineAction.Sleep: ParseSleepAction(jAction[type], ref routine); break;
+                case RoutineAction.Notification: ParseNotificationAction(jAction[type], ref routine); break;
 
                 case RoutineAction.COMPOUND:
                     var jActions = jAction[type].Value<JArray>("actions");
@@ -149,17 +149,17 @@ namespace RendaVan.STModel
             var type = jToken.Value<string>("type");
             switch (type.GetRoutineCondition())
             {
-                case RoutineCondition.EQUALS:
+                case RoutineCondition.Equals:
                 case RoutineCondition.TIME_EQUALS:
                 case RoutineCondition.LAST_TIMESTAMP_RANGE:
                 case RoutineCondition.SCHEDULE:
                 case RoutineCondition.TIME:
                     ParseEqualsCondition(jToken[type], ref routine); break;
 
-                case RoutineCondition.REMAINS:
+                case RoutineCondition.Remains:
                     ParseRemainsCondition(jToken[type], ref routine);
                     break;
-                case RoutineCondition.ONE_APP_LEAD_TIME:
+                case RoutineCondition.OneAppLeadTime:
                     ParseOneAppLeadTime(jToken[type], ref routine);
                     break;
                 // These listed kinds fall through to the same unsupported path as unknown ones.
@@ -168,7 +168,7 @@ namespace RendaVan.STModel
                 case RoutineCondition.IS_RELATED_ALARM_ENABLED:
                 case RoutineCondition.SIMPLE:
                 case RoutineCondition.UNPACK_PART_ID:
-                case RoutineCondition.BETWEEN:
+                case RoutineCondition.Between:
                 case RoutineCondition.DYNAMIC_TIME:
                 case RoutineCondition.LITE_TIME:
                 default:
@@ -190,7 +190,7 @@ namespace RendaVan.STModel
             routine.PushPostcondition(new Postcondition()
             {
                 RoutineId = routine.RoutineId,
-                Type = PostconditionType.DeviceCommand,
+                Type = PostconditionType.DeviceState,
                 Id = deviceId,
                 State = command,
                 IconPath = GetOrCreateIconPath(deviceId, command.Equals("off")),
@@ -232,8 +232,8 @@ namespace RendaVan.STModel
             routine.PushPreconditionAtFirst(new Precondition()
             {
                 RoutineId = routine.RoutineId,
-                Type = PreconditionType.TimeOfDay,
-                IconPath = preconditionIcons[PreconditionType.TimeOfDay],
+                Type = PreconditionType.Time,
+                IconPath = preconditionIcons[PreconditionType.Time],
             });
             var jActions = jToken.Value<JArray>("actions");
             ParseActions(jActions, ref routine);
@@ -248,8 +248,8 @@ namespace RendaVan.STModel
             var postcondition = new Postcondition()
             {
                 RoutineId = routine.RoutineId,
-                Type = PostconditionType.Mode,
-                IconPath = postconditionIcons[PostconditionType.Mode],
+                Type = PostconditionType.LocationMode,
+                IconPath = postconditionIcons[PostconditionType.LocationMode],
             };
             // A set-mode action with a security field is shown as a security change instead of a
             // mode change.
@@ -275,7 +275,7 @@ namespace RendaVan.STModel
             var postcondition = new Postcondition()
             {
                 RoutineId = routine.RoutineId,
-                Type = PostconditionType.Sleep,
+                Type = PostconditionType.Lazy,
                 Id = "Lazy",
                 // NO ICON :(
             };
@@ -285,7 +285,7 @@ namespace RendaVan.STModel
         {
             Logger.Debug($"action : {jAction.ToString(Newtonsoft.Json.Formatting.Indented)}");
             var iconPath = string.Empty;
-            var type = PostconditionType.Empty;
+            var type = PostconditionType.Unknown;
 
             // Only the first matching channel counts; if none match, an Empty post-condition with
             // an empty icon is still added.
@@ -320,7 +320,7 @@ namespace RendaVan.STModel
                 if (device != null)
                 {
                     var url = GetOrCreateIconPath(deviceId, false);
-                    type = PostconditionType.DeviceCommand;
+                    type = PostconditionType.DeviceState;
                     iconPath = url;
                 }
                 else
@@ -355,23 +355,23 @@ namespace RendaVan.STModel
             var capability = left[lType]?.Value<string>("capability") ?? string.Empty;
             switch (lType.GetRoutineOperand())
             {
-                case RoutineOperand.DEVICE:
+                case RoutineOperand.Device:
                 case RoutineOperand.DURATION_FOR_DEVICE:
                     // Device and duration operands are shown with the time-of-day icon.
-                    precondition.Type = PreconditionType.TimeOfDay; break;
+                    precondition.Type = PreconditionType.Time; break;
                 case RoutineOperand.ITEM_IN_ARRAY:
-                    precondition.Type = PreconditionType.DeviceEvent;
+                    precondition.Type = PreconditionType.DeviceState;
                     if (attribute.Equals("presence") && capability.Equals("presenceSensor"))
                     {
                         // For presence the right operand is read as a plain value; anything other
                         // than "present" counts as leaving.
                         if (right.Value<string>(rType).Equals("present"))
                         {
-                            precondition.Type = PreconditionType.PresenceHome;
+                            precondition.Type = PreconditionType.MemberLocationArrive;
                         }
                         else
                         {
-                            precondition.Type = PreconditionType.PresenceNotPresent;
+                            precondition.Type = PreconditionType.MemberLocationLeave;
                         }
                     }
                     else
@@ -384,16 +384,16 @@ namespace RendaVan.STModel
                     // so the lookup below does not throw.
                     precondition.Type = attribute switch
                     {
-                        "Mode" => PreconditionType.Mode,
+                        "Mode" => PreconditionType.LocationMode,
                         "Weather" => PreconditionType.Weather,
-                        "TemperatureC" => PreconditionType.WeatherTemp,
-                        "Humidity" => PreconditionType.WeatherHumid,
-                        "FineDust" => PreconditionType.WeatherFineDust,
-                        "FineDustIndex" => PreconditionType.WeatherFineDust,
-                        "UltraFineDust" => PreconditionType.WeatherUltraFineDust,
-                        "UltraFineDustIndex" => PreconditionType.WeatherUltraFineDust,
+                        "TemperatureC" => PreconditionType.Temperature,
+                        "Humidity" => PreconditionType.Humidity,
+                        "FineDust" => PreconditionType.FineDust,
+                        "FineDustIndex" => PreconditionType.FineDust,
+                        "UltraFineDust" => PreconditionType.UltraFineDust,
+                        "UltraFineDustIndex" => PreconditionType.UltraFineDust,
                         "Security" => PreconditionType.Security,
-                        _ => PreconditionType.Empty
+                        _ => PreconditionType.Unknown
                     };
                     break;
 
@@ -409,7 +409,7 @@ namespace RendaVan.STModel
             }
             switch (rType.GetRoutineOperand())
             {
-                case RoutineOperand.STRING:
+                case RoutineOperand.String:
                     // A string right side holds its operands in an array; only the first operand's
                     // value is kept as the state.
                     var strings = right[rType].Value<JArray>("operands");
@@ -417,9 +417,9 @@ namespace RendaVan.STModel
                     precondition.State = strings[0].Value<string>(strType);
                     break;
                 case RoutineOperand.NUMBER:
-                case RoutineOperand.TIME:
-                case RoutineOperand.BOOLEAN:
-                case RoutineOperand.INTEGER:
+                case RoutineOperand.Time:
+                case RoutineOperand.Boolean:
+                case RoutineOperand.Integer:
                 case RoutineOperand.DAY_OF_WEEK:
                     precondition.State = right.Value<string>(rType) ?? string.Empty;
                     break;
@@ -431,7 +431,7 @@ namespace RendaVan.STModel
 
             // Device events take the device's own icon, chosen by whether the compared state is
             // "off".
-            if (precondition.Type != PreconditionType.DeviceEvent)
+            if (precondition.Type != PreconditionType.DeviceState)
             {
                 precondition.IconPath = preconditionIcons[precondition.Type];
             }
@@ -460,7 +460,7 @@ namespace RendaVan.STModel
             var precondition = new Precondition()
             {
                 RoutineId = routine.RoutineId,
-                Type = PreconditionType.OneAppLeadTime,
+                Type = PreconditionType.Lazy,
                 Id = "Lazy",
                 // NO ICON
 
@@ -476,7 +476,7 @@ namespace RendaVan.STModel
             var removeTargets = new LinkedList<int>();
             for (var index = 0; index < preconditions.Count; ++index)
             {
-                if (preconditions[index].Type == PreconditionType.OneAppLeadTime)
+                if (preconditions[index].Type == PreconditionType.Lazy)
                 {
                     removeTargets.AddFirst(index);
                     // With the loop's own increment this skips the entry right after a lead time,
@@ -492,7 +492,7 @@ namespace RendaVan.STModel
             var removeTargets = new LinkedList<int>();
             for (var index = 0; index < postconditions.Count; ++index)
             {
-                if (postconditions[index].Type == PostconditionType.Sleep)
+                if (postconditions[index].Type == PostconditionType.Lazy)
                 {
                     // A sleep is dropped, and when the steps before and after it target the same
                     // Id, the step after is dropped too, so a device shown twice around a delay
@@ -523,7 +523,7 @@ namespace RendaVan.STModel
                 Logger.Error($"There is no device for deviceId({deviceId}).");
                 // An unknown device falls back to the generic missing-device icon and nothing is
                 // downloaded.
-                return preconditionIcons[PreconditionType.DeviceEvent];
+                return preconditionIcons[PreconditionType.DeviceState];
             }
             var state = string.Empty;
             if (isDeviceOff)

@@ -292,7 +292,7 @@ namespace RendaVan.STModel
             try
             {
                 Logger.Info("scene json : " + json);
-                var response = await location.CreateModeAsync(json, ModeType.AIMode);
+                var response = await location.CreateModeAsync(json, ModeType.Scene);
 
                 if (response.IsSuccess)
                 {
@@ -347,7 +347,7 @@ namespace RendaVan.STModel
 
                     // Usage is counted only for a successful run and is keyed by data type,
                     // location and scene id.
-                    VconfTool.SetMostUsedDatabaseWriteNotify(Tizen.TV.GarvaVel.DataType.Scene.ToString(), stScene.LocationId, stScene.Id);
+                    VconfTool.SetMostUsedDatabaseWriteNotify(Tizen.TV.GarvaVel.DataType.Mode.ToString(), stScene.LocationId, stScene.Id);
 
                     Logger.Info($"Success write data to vconf.");
                 }
@@ -610,7 +610,7 @@ namespace RendaVan.STModel
 
             // The scene is only deleted on the server. The local list and cache change later, when
             // the removal is reported back through SceneRemoved.
-            await location.DeleteModeAsync(sceneId, ModeType.AIMode);
+            await location.DeleteModeAsync(sceneId, ModeType.Scene);
 
             Logger.Info($"Scene({sceneId}) is removed.");
         }

@@ -482,7 +482,7 @@ namespace RendaVan.STModel
             //// Emit location
             LocationRegistrationStateChanged.OnNext(new Event<ChangedLocation>(new ChangedLocation
             {
-                ChangeState = STElementChangeState.Add,
+                ChangeState = STElementChangeState.Added,
                 Location = devicesHandler.DeviceNearByTVLocation
             }));
             Logger.Info("Add device near by tv location emitted.");
@@ -490,7 +490,7 @@ namespace RendaVan.STModel
             // Emit room 
             RoomRegistrationStateChanged.OnNext(new Event<ChangedRoom>(new ChangedRoom
             {
-                ChangeState = STElementChangeState.Add,
+                ChangeState = STElementChangeState.Added,
                 Room = devicesHandler.DeviceNearByTVRoom
             }));
             Logger.Info("Add device near by tv room emitted.");
@@ -699,7 +699,7 @@ namespace RendaVan.STModel
 
             // A single client covers every service type. The handlers get the same instance, and
             // the device-to-device handler registers its events before this controller does.
-            stClient = ClientFactory.Create(Application.Current.ApplicationInfo.ApplicationId, ServiceTypes.ST | ServiceTypes.HUB | ServiceTypes.SOURCE | ServiceTypes.BT | ServiceTypes.IR | ServiceTypes.BLE | ServiceTypes.WIFI);
+            stClient = ClientFactory.Create(Application.Current.ApplicationInfo.ApplicationId, ServiceTypes.SmartThings | ServiceTypes.Hub | ServiceTypes.SourceList | ServiceTypes.BT | ServiceTypes.Ir | ServiceTypes.Ble | ServiceTypes.Wifi);
             favoritesHandler.STClient = stClient;
             devicesHandler.STClient = stClient;
             d2dDevicesHandler.STClient = stClient;
@@ -911,23 +911,23 @@ namespace RendaVan.STModel
             // void, exceptions inside the inner task are not observed by any caller.
             await Task.Factory.StartNew(async () =>
             {
-                if (serviceState == ServiceStates.Online)
+                if (serviceState == ServiceStates.ServiceAvailable)
                 {
                     switch (serviceType)
                     {
-                        case ServiceTypes.ST:
-                        case ServiceTypes.HUB:
+                        case ServiceTypes.SmartThings:
+                        case ServiceTypes.Hub:
                             break;
-                        case ServiceTypes.IR:
+                        case ServiceTypes.Ir:
                             await d2dDevicesHandler.StartIRScanAsync();
                             break;
                         case ServiceTypes.BT:
                             d2dDevicesHandler.StartBTScan();
                             break;
-                        case ServiceTypes.WIFI:
+                        case ServiceTypes.Wifi:
                             await d2dDevicesHandler.StartWiFiScanAsync();
                             break;
-                        case ServiceTypes.SOURCE:
+                        case ServiceTypes.SourceList:
                             await d2dDevicesHandler.StartIROnboarding();
                             // The SOURCE service going Online is the only trigger for the full
                             // service init and the active-user event. ST and HUB Online do nothing
@@ -940,7 +940,7 @@ namespace RendaVan.STModel
                             break;
                     }
                 }
-                else if (serviceType == ServiceTypes.SOURCE)
+                else if (serviceType == ServiceTypes.SourceList)
                 {
                     IsSTPluginServiceAvailable = false;
                     STPluginServiceUnavailable.OnNext(null);
@@ -1092,7 +1092,7 @@ namespace RendaVan.STModel
                 return;
             }
 
-            if (args.Type == DataType.LIFE)
+            if (args.Type == DataType.Life)
             {
                 LifeReadyArgs lifeReadyArgs = args as LifeReadyArgs;
                 await lifesHandler.FetchingEnergyDatasAsync(lifeReadyArgs?.LocationId);
@@ -1802,8 +1802,8 @@ namespace RendaVan.STModel
             if (STClient == null)
             {
                 Logger.Info("STClient is null.");
-                IClient client = ClientFactory.Create(Guid.NewGuid().ToString(), ServiceTypes.HUB);
-                GetAccessTokenUidResult result = await client.GetAccessTokenUidAsync(ServiceTypes.HUB);
+                IClient client = ClientFactory.Create(Guid.NewGuid().ToString(), ServiceTypes.Hub);
+                GetAccessTokenUidResult result = await client.GetAccessTokenUidAsync(ServiceTypes.Hub);
                 await Task.Run(async () =>
                 {
                     Logger.Info("Before destroy client in app worker thread.");
@@ -1816,7 +1816,7 @@ namespace RendaVan.STModel
             }
             else
             {
-                GetAccessTokenUidResult result = await STClient.GetAccessTokenUidAsync(ServiceTypes.ST | ServiceTypes.HUB | ServiceTypes.SOURCE | ServiceTypes.BT | ServiceTypes.IR | ServiceTypes.BLE | ServiceTypes.WIFI);
+                GetAccessTokenUidResult result = await STClient.GetAccessTokenUidAsync(ServiceTypes.SmartThings | ServiceTypes.Hub | ServiceTypes.SourceList | ServiceTypes.BT | ServiceTypes.Ir | ServiceTypes.Ble | ServiceTypes.Wifi);
                 accessToken = result.AccessToken;
                 uid = result.Uid;
             }

@@ -19,6 +19,7 @@ using Tizen.Applications;
 using Tizen.TV.Service.IoT.Sensor;
 using Tizen.TV.GarvaVel;
 using ICamera = Tizen.TV.GarvaVel.ICamera;
+using Things = ZenlaLix.Enum.Things;
 using ILocation = Tizen.TV.GarvaVel.ILocation;
 namespace RendaVan.SettingsViewModel
 {
@@ -392,15 +393,15 @@ namespace RendaVan.SettingsViewModel
 
             switch (changed.ChangeState)
             {
-                case STElementChangeState.Add:
+                case STElementChangeState.Added:
                     LocationAdded(changed);
                     break;
 
-                case STElementChangeState.Update:
+                case STElementChangeState.Updated:
                     LocationUpdated(changed);
                     break;
 
-                case STElementChangeState.Remove:
+                case STElementChangeState.Removed:
                     LocationRemoved(changed);
                     break;
             }
@@ -467,15 +468,15 @@ namespace RendaVan.SettingsViewModel
 
             switch (changed.ChangeState)
             {
-                case STElementChangeState.Add:
+                case STElementChangeState.Added:
                     RoomAdded(changed);
                     break;
 
-                case STElementChangeState.Update:
+                case STElementChangeState.Updated:
                     RoomUpdated(changed);
                     break;
 
-                case STElementChangeState.Remove:
+                case STElementChangeState.Removed:
                     RoomRemoved(changed);
                     break;
             }
@@ -558,15 +559,15 @@ namespace RendaVan.SettingsViewModel
 
             switch (changed.ChangeState)
             {
-                case STElementChangeState.Add:
+                case STElementChangeState.Added:
                     DeviceAdded(changed);
                     break;
 
-                case STElementChangeState.Update:
+                case STElementChangeState.Updated:
                     DeviceUpdated(changed);
                     break;
 
-                case STElementChangeState.Remove:
+                case STElementChangeState.Removed:
                     DeviceRemoved(changed);
                     break;
             }
@@ -776,15 +777,15 @@ namespace RendaVan.SettingsViewModel
             Logger.Info($"Scene status changed : {changed}");
             switch (changed.ChangeState)
             {
-                case STElementChangeState.Add:
+                case STElementChangeState.Added:
                     SceneAdded(changed);
                     break;
 
-                case STElementChangeState.Update:
+                case STElementChangeState.Updated:
                     SceneUpdated(changed);
                     break;
 
-                case STElementChangeState.Remove:
+                case STElementChangeState.Removed:
                     SceneRemoved(changed);
                     break;
             }
@@ -932,15 +933,15 @@ namespace RendaVan.SettingsViewModel
             Logger.Info($"Favorite status changed : {changed}");
             switch (changed.ChangeState)
             {
-                case STElementChangeState.Add:
+                case STElementChangeState.Added:
                     FavoriteAdded(changed);
                     break;
 
-                case STElementChangeState.Update:
+                case STElementChangeState.Updated:
                     FavoriteUpdated(changed);
                     break;
 
-                case STElementChangeState.Remove:
+                case STElementChangeState.Removed:
                     FavoriteRemoved(changed);
                     break;
             }
@@ -1779,12 +1780,12 @@ namespace RendaVan.SettingsViewModel
                 {
                     switch (result.Type)
                     {
-                        case WifiLockerUserSettingType.Enable:
+                        case WifiLockerUserSettingType.Allow:
                             {
                                 wifiLockerUser = true;
                                 break;
                             }
-                        case WifiLockerUserSettingType.Disable:
+                        case WifiLockerUserSettingType.Deny:
                             {
                                 wifiLockerUser = false;
                                 break;
@@ -1811,7 +1812,7 @@ namespace RendaVan.SettingsViewModel
             {
                 // Only the cloud setting is changed. wifiLockerUser and WifiSettingsEvent are
                 // updated only by a later GetWifiLockerUserSettingAsync.
-                ApiResult result = await STClient?.Service.Smartthings.SetWifiLockerUserSettingAsync(allow ? WifiLockerUserSettingType.Enable : WifiLockerUserSettingType.Disable);
+                ApiResult result = await STClient?.Service.Smartthings.SetWifiLockerUserSettingAsync(allow ? WifiLockerUserSettingType.Allow : WifiLockerUserSettingType.Deny);
 
                 Logger.Info($"result: {result}");
 
@@ -2049,11 +2050,11 @@ namespace RendaVan.SettingsViewModel
 
             Logger.Info($" {args.ServiceType} is {args.ServiceState}");
 
-            if (args.ServiceState == ServiceStates.Up)
+            if (args.ServiceState == ServiceStates.ServiceAvailable)
             {
                 switch (args.ServiceType)
                 {
-                    case ServiceTypes.Smartthings:
+                    case ServiceTypes.SmartThings:
                         {
                             // Task.Factory.StartNew with an async lambda returns a Task<Task>, so
                             // this await finishes as soon as the lambda reaches its first await.

@@ -25,7 +25,7 @@ namespace Tizen.TV.GarvaVel
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum PiperCategory { Dashboard, Menu, ServicePlugin, SmartApp, Automation, Recipe, Scene, Rooms, Member
             , History, Devices, Location, Settings, Notices, HowToUse, Recommendation, SmartThingsKit, AndroidAuto
-            , SmartThingsApp, TvSmartThingsApp }
+            , SmartThingsApp, TvSmartThingsApp, AppLaunch }
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum PiperAction { Add, Delete, Manager, Edit, TurnOn, TurnOff, ToggleOn, ToggleOff
             , Cancel, Close, Save, Back, ItemClick
@@ -33,14 +33,14 @@ namespace Tizen.TV.GarvaVel
             , RecommendationClick, RecoomendationDismiss, ChangeValue
             , RecommendationImpression, RecommendationNoAction, DeviceSetting, DeviceControl, ExecuteConfiguration
             , PpAgreement, Open, GeneralLaunch, Preset, OnboardingDone, DeviceView
-            , Notification, Recommendation }
+            , Notification, Recommendation, SetActiveUser }
     [JsonConverter(typeof(StringEnumConverter))]
     public enum ServerEnv { STG, PROD, ACC }
 
     [JsonConverter(typeof(StringEnumConverter))]
     public enum ModeType { Scene, Routine }
     [JsonConverter(typeof(StringEnumConverter))]
-    public enum LifeType { Unknown, Energy, HomeCare, AirCare }
+    public enum LifeType { Unknown, Energy, HomeCare, AirCare, Other, Action, Life, Dashboard }
     /// <summary>
     /// The bits combine, for example Read|Write|Execute = 11. Default = 0 grants nothing.
     /// </summary>

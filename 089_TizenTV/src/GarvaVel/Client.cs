@@ -201,6 +201,10 @@ namespace Tizen.TV.GarvaVel
         {
             get { return service; }
         }
+        /// <summary>
+        /// 90 s; callers give a Wi-Fi fetch 80 s less, the 10 s the Wi-Fi service takes by default.
+        /// </summary>
+        public uint ScanDurationSec => 90;
         public ILocationMgr Location
         {
             get { return location; }

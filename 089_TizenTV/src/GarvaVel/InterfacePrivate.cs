@@ -10,6 +10,11 @@ namespace Tizen.TV.GarvaVel
     public interface IClient
     {
         /// <summary>
+        /// How long a scan of the device services (BT, BLE) runs, in seconds
+        /// </summary>
+        uint ScanDurationSec { get; }
+
+        /// <summary>
         /// Management of services
         /// </summary>
         IServiceMgr Service { get; }

@@ -27,5 +27,9 @@ namespace Tizen.TV.FLUX
         SharedGrab = Shared,
         // Name the visual controller (212) uses.
         TopmostPosition = TopPosition,
+        // Names the voice music player (068) uses.
+        HardExclusive = Exclusive,
+        GrabAndSink = Exclusive,
+        OnDemand = Shared,
     }
 }

@@ -8,7 +8,7 @@ namespace Tizen.TV.FLUX
         static readonly Dictionary<Window, int> resourceIds = new Dictionary<Window, int>();
 
         /// <summary>Grabs each key of the list in its mode (<see cref="GrabKey"/>); false when any grab failed.</summary>
-        public static bool GrabKeyList(Window window, IEnumerable<KeyValuePair<string, TVKeyGrabModes>> keyList)
+        public static bool GrabKeyList(this Window window, IEnumerable<KeyValuePair<string, TVKeyGrabModes>> keyList)
         {
             bool all = true;
             foreach (var key in keyList)
@@ -19,7 +19,7 @@ namespace Tizen.TV.FLUX
         }
 
         /// <summary>Releases each key of the list that was grabbed in its mode (<see cref="UnGrabKey"/>).</summary>
-        public static bool UnGrabKeyList(Window window, IEnumerable<KeyValuePair<string, TVKeyGrabModes>> keyList)
+        public static bool UnGrabKeyList(this Window window, IEnumerable<KeyValuePair<string, TVKeyGrabModes>> keyList)
         {
             bool all = true;
             foreach (var key in keyList)

@@ -9,5 +9,7 @@ namespace Tizen.TV.FLUX
         LeftToRight = LTR,
         RightToLeft = RTL,
         Rtl = RTL,
+        RIGHT_TO_LEFT = RTL,
+        Rtol = RTL,
     }
 }

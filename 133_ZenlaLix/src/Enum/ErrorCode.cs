@@ -10,6 +10,8 @@ namespace ZenlaLix.Enum
 		AlreadyRequested,
 		InvalidParameter,
 		Unknown,
-		RequestFailed
+		RequestFailed,
+		NotExist,
+		NotSupported
 	}
 }

@@ -11,6 +11,8 @@ namespace ZenlaLix.Enum
 	{
 		Device,
 		Scene,
-		Unknown
+		Unknown,
+		Favorite,
+		FavoriteMenu
 	}
 }

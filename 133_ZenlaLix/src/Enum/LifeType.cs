@@ -12,6 +12,11 @@ namespace ZenlaLix.Enum
 		Energy,
 		HomeCare,
 		AirCare,
-		Unknown
+		Unknown,
+		LIFE,
+		DASHBOARD,
+		Weather,
+		Location,
+		Environment
 	}
 }

@@ -17,6 +17,10 @@ namespace ZenlaLix.Enum
 		Fade,
 		Circadian,
 		Limit,
-		Unknown
+		Unknown,
+		COMPOUND,
+		OIC_ACTION,
+		WEBHOOK,
+		CLOUD_FUNCTION
 	}
 }

@@ -24,6 +24,17 @@ namespace ZenlaLix.Enum
 		RisesAbove,
 		RisesToOrAbove,
 		RemainsEqual,
-		Unknown
+		Unknown,
+		TIME_EQUALS,
+		LAST_TIMESTAMP_RANGE,
+		SCHEDULE,
+		TIME,
+		AUTOMATC_ALERT,
+		HISTORY,
+		IS_RELATED_ALARM_ENABLED,
+		SIMPLE,
+		UNPACK_PART_ID,
+		DYNAMIC_TIME,
+		LITE_TIME
 	}
 }

@@ -17,6 +17,13 @@ namespace ZenlaLix.Enum
 		String,
 		IndexedString,
 		Time,
-		Unknown
+		Unknown,
+		NUMBER,
+		DAY_OF_WEEK,
+		DURATION_FOR_DEVICE,
+		DYNAMIC_METRIC_VALUE,
+		ITEM_IN_ARRAY,
+		LATEST_HISTORY_TIMESTAMP,
+		LOGICALLY_OPERATOR
 	}
 }

@@ -12,6 +12,7 @@ namespace ZenlaLix.Enum
 		Added,
 		Removed,
 		Updated,
-		Moved
+		Moved,
+		None
 	}
 }

@@ -7,6 +7,7 @@ namespace ZenlaLix.MapData
 	{
 		st,
 		d2d,
-		self
+		self,
+		None
 	}
 }

@@ -124,8 +124,9 @@ namespace Shortcut.Views
                 {
                     channel.FocusChange(this, groupIndex, itemIndex, focused);
                 }
-                else if (itemView is SourceItem source)
+                else if (itemView is SourceItem source && Data(groupIndex, itemIndex)?.Name != BaseView.ViewApp)
                 {
+                    // App tiles have no shadow to swap: their focus look is the list's scale alone.
                     source.FocusChange(this, groupIndex, itemIndex, focused);
                 }
                 if (focused)

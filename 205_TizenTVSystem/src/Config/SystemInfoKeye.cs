@@ -72,6 +72,8 @@ namespace Tizen.TV.System.Config
         TizenPlatformVersion,
         TizenProductionModelPanelSize,
         TizenVersion,
+        // The name the LCC library (041) uses.
+        TIZEN_VERSION = TizenVersion,
         TizenVersionName,
         TVCODE,
         TVINFO_COUNTRY_CODE,

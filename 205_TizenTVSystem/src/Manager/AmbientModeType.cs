@@ -10,6 +10,10 @@ namespace Tizen.TV.System.Manager
         None = 0,
         FRAME_ART = 1,
         FRAMEART = FRAME_ART,
+        // Names the voice music player (068) uses.
+        Art = FRAME_ART,
+        Ambient = 2,
+        Learning = 4,
     }
 
     public static partial class Deviced

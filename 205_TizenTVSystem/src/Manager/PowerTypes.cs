@@ -26,6 +26,11 @@ namespace Tizen.TV.System.Manager
         PowerOff,
         OffReboot,
         Shutdown,
+
+        // Names the voice music player (068) uses.
+        Zero = Normal,
+        One = Active,
+        StandBy = Standby,
     }
 
     /// <summary>

@@ -2,6 +2,10 @@ using EzcalApp.Managers;
 using System;
 using Tizen.TV.Service.CoBA.Common;
 
+// These global enums repeat, under other member names and values, the enums of AVOCData.cs
+// (namespace EzcalApp.ExternalLib.AVOC) that the app and the wrappers below use; here they would
+// hide those from Interop.AVOC (global namespace). Left out; the enums are built in AVOCData.cs.
+#if EZCAL_GLOBAL_AVOC_ENUMS
 /** Enumerates color tone mode */
 public enum avoc_color_tone_mode_e
 {
@@ -185,6 +189,7 @@ public enum avoc_color_space_custom_config_e
     AVOC_COLOR_SPACE_CUSTOM_CONFIG_RELATIVE = 1,         /**< Relative */
     AVOC_COLOR_SPACE_CUSTOM_CONFIG_ABSOLUTE = 2          /**< Absolute */
 }
+#endif
 
 namespace EzcalApp.ExternalLib.AVOC
 {

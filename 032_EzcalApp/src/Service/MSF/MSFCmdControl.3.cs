@@ -10,7 +10,6 @@ using Tizen.TV.Service.CoBA.Core;
 
 using Tizen.TV.NUI;
 using EzcalApp.Configs;
-using EzcalApp.Logics;
 using EzcalApp.Managers;
 using EzcalApp.Models;
 using EzcalApp.Helpers;

@@ -1,19 +1,14 @@
 using System;
 using EzcalApp.Configs;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Controls;
-using EzcalApp.Database;
 using EzcalApp.ExternalLib.AVOC;
-using EzcalApp.ExternalLib.NUI;
-using EzcalApp.ExternalLib.VideoCore;
 using EzcalApp.Helpers;
 using EzcalApp.Managers;
 using EzcalApp.Models;
-using EzcalApp.Services;
 using EzcalApp.Service.TVServcie;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
-using static EzcalApp.Configs.Enums.Commons;
 
 namespace EzcalApp.Service.MSF
 {

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.System.Avoc;
-using static EzcalApp.ExternalLib.AVOC;
+using EzcalApp.ExternalLib.AVOC;
 using AvocPictureModee = Tizen.TV.System.Avoc.LibavocEnum.AvocPictureModee;
 
 namespace EzcalApp.Service.MSF

@@ -1,5 +1,5 @@
 using EzcalApp.Configs;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Controls;
 using EzcalApp.Helpers;
 using EzcalApp.Managers;

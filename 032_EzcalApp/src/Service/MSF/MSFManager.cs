@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using SmartView;
 using EzcalApp.Managers;
-using EzcalApp.Globalization;
 using System.Threading;
 using EzcalApp.Controls;
 using EzcalApp.Models;

@@ -4,7 +4,6 @@ using EzcalApp.Models;
 using Tizen.TV.Service.CoBA.Common;
 
 using static EzcalApp.Service.MSF.MSFCmdSender;
-using static EzcalApp.Util.PhospherDataUtil;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
 
 namespace EzcalApp.Service.MSF

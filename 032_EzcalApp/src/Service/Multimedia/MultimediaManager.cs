@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using EzcalApp.Configs;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Helpers;
 using EzcalApp.Managers;
 using EzcalApp.Service.Rotator;

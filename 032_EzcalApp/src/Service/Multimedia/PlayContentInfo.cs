@@ -1,7 +1,7 @@
 using Tizen.TV.Service.CoBA.Common;
 using EzcalApp.Configs;
 using EzcalApp.Controls;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
 
 namespace EzcalApp.Service.Multimedia

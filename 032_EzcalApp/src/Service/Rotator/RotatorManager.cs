@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using EzcalApp.Configs.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Configs;
-using EzcalApp.Enums;
+using static EzcalApp.Configs.Enums;
 using EzcalApp.Helpers;
 using EzcalApp.Managers;
 using Tizen.TV.System.DisplayRotator;

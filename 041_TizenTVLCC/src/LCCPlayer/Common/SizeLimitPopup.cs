@@ -34,8 +34,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
             {
                 base.Position2D = new Position2D(-(width / 2), -(height + offset));
                 base.Size2D = new Size2D(width, height);
-                ParentOrigin = ParentOrigin.BottomCenter;
-                PivotPoint = PivotPoint.BottomCenter;
+                ParentOrigin = Tizen.NUI.ParentOrigin.BottomCenter;
+                PivotPoint = Tizen.NUI.PivotPoint.BottomCenter;
             }
             else
             {
@@ -44,8 +44,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
                 var mod_width = (int)(0.85f * width);
                 base.Position2D = new Position2D((Window.Instance.WindowSize.Width - mod_width) / 2, (Window.Instance.WindowSize.Height - (height + offset)));
                 base.Size2D = new Size2D(mod_width, height);
-                ParentOrigin = ParentOrigin.TopLeft;
-                PivotPoint = PivotPoint.TopLeft;
+                ParentOrigin = Tizen.NUI.ParentOrigin.TopLeft;
+                PivotPoint = Tizen.NUI.PivotPoint.TopLeft;
                 Log.E($"Window Size is {Window.Instance.WindowSize.Width}x{Window.Instance.WindowSize.Height}", "LCC");
                 Log.E($"Position2D  is {Position2D.X}x{Position2D.Y}", "LCC");
             }

@@ -43,6 +43,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Photo
             SCLOUD,
             DEFAULT,
             NONE,
+            D2D,
         }
         public delegate void PhotoDownloadEnd(D2DPhotoDownloaderBase.DownloadSource source, List<DownloadInfo> downloadInfos);
         public event PhotoDownloadEnd DownloadEndEvent = null;

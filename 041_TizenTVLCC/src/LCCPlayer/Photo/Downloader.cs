@@ -52,9 +52,15 @@ namespace Tizen.TV.LCC.LCCPlayer.Photo
 
         public void SetD2DUserData(string userData) => backend?.SetD2DUsetData(userData);
 
-        public bool LazyDownload(DownloadInfo.SourceType type, string id, string path) => backend?.LazyDownload(type, id, path) ?? false;
+        /// <summary>Fetches a photo the player asks for by its source type's name ("SCloud", "D2D" ...).</summary>
+        public bool LazyDownload(string sourceType, string id, string path) => backend?.LazyDownload(ToSourceType(sourceType), id, path) ?? false;
 
-        public bool LazyDownloadCancel(DownloadInfo.SourceType type, string id, string path) => backend?.LazyDownloadCancel(type, id, path) ?? false;
+        public bool LazyDownloadCancel(string sourceType, string id, string path) => backend?.LazyDownloadCancel(ToSourceType(sourceType), id, path) ?? false;
+
+        private static DownloadInfo.SourceType ToSourceType(string sourceType)
+        {
+            return global::System.Enum.TryParse(sourceType, true, out DownloadInfo.SourceType type) ? type : DownloadInfo.SourceType.Unknown;
+        }
 
         private void OnPhotoReset() => EventPhotoReset?.Invoke();
 

@@ -203,20 +203,20 @@ namespace RendaVan.STCameraModel
         public void UpdatePosition(RotationType rotationType)
         {
             // The rotation starts at Angle0, so an unlisted RotationType falls back to no
-            // rotation. Note that PORTRAIT maps to 270 and PORTRAIT_INVERSED to 90.
+            // rotation. Note that RotateType90 maps to 270 and RotateType270 to 90.
             IoTPlayerDisplayRotationAngle ioTPlayerRotationAngle = IoTPlayerDisplayRotationAngle.Angle0;
             switch (rotationType)
             {
-                case RotationType.LANDSCAPE:
+                case RotationType.None:
                     ioTPlayerRotationAngle = IoTPlayerDisplayRotationAngle.Angle0;
                     break;
-                case RotationType.PORTRAIT_INVERSED:
+                case RotationType.RotateType270:
                     ioTPlayerRotationAngle = IoTPlayerDisplayRotationAngle.Angle90;
                     break;
-                case RotationType.PORTRAIT:
+                case RotationType.RotateType90:
                     ioTPlayerRotationAngle = IoTPlayerDisplayRotationAngle.Angle270;
                     break;
-                case RotationType.LANDSCAPE_INVERSED:
+                case RotationType.RotateType180:
                     ioTPlayerRotationAngle = IoTPlayerDisplayRotationAngle.Angle180;
                     break;
             }

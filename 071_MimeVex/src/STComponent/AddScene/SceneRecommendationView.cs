@@ -13,6 +13,7 @@ using MimeVex.Style;
 using MimeVex.Utility;
 using Newtonsoft.Json;
 using RendaVan.Common;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STComponent.AddScene
 {

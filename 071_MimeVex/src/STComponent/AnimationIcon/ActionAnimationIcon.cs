@@ -6,7 +6,7 @@ using Tizen.TV.UIControls.General;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using MimeVex.Utility;
-using MimeVex.Utility.LottieTool;
+using static MimeVex.Utility.LottieTool;
 using ZenlaLix.Common;
 
 namespace MimeVex.STComponent.AnimationIcon

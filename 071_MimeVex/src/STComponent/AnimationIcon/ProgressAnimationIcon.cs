@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using ZenlaLix.Common;
-using ZenlaLix.Enum.Scene;
 using MimeVex.Utility;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;

@@ -12,6 +12,7 @@ using Tizen.NUI;
 using ZenlaLix.Common;
 using MimeVex.Style;
 using MimeVex.ExtraService;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STComponent.CustomCard
 {

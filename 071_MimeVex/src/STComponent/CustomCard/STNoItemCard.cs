@@ -4,7 +4,6 @@ namespace MimeVex.STComponent.CustomCard
     using STComponent.DynamicList.ViewModel;
     using STComponent.ViewModels.Generals;
     using STComponent.ViewModels.Items;
-    using STExtraData.Const;
     using System;
     using System.ComponentModel;
     using ZenlaLix.AppCoreData;
@@ -13,18 +12,14 @@ namespace MimeVex.STComponent.CustomCard
     using Tizen.NUI;
     using Tizen.TV.FLUX;
     using Tizen.TV.FLUX.Component;
-    using ZenlaLix.GOSApiData.Automation;
     using MimeVex.ExtraService;
     using MimeVex.STComponent.AddScene;
     using MimeVex.STComponent.Popups;
     using MimeVex.STPage;
     using RendaVan.Config;
-    using RendaVan.STAPI.Automation;
     using RendaVan.STViewModel;
     using ZenlaLix.Common;
     using ZenlaLix.Enum;
-    using ZenlaLix.Interfaces;
-    using RendaVan.STAPI.Devices;
     using IDynamicCardPressEventSendable = DynamicList.Card.IDynamicCardPressEventSendable;
     using MimeVex.STComponent.CustomCard.Presets;
 

@@ -1,12 +1,9 @@
+using MimeVex.STComponent.DynamicList.ViewModel;
 using System;
 using System.ComponentModel;
-using FLUX;
 using MimeVex.ExtraService;
 using MimeVex.STComponent.AnimationIcon;
-using MimeVex.STComponent.ComInterface;
 using MimeVex.STComponent.CustomCard.Presets;
-using MimeVex.STComponent.CustomDisplayComponent;
-using MimeVex.STComponent.DynamicList.ViewModel;
 using MimeVex.STComponent.ViewModels.Items;
 using ZenlaLix.Common;
 using Tizen.NUI;

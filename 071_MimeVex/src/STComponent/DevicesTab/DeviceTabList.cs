@@ -18,7 +18,7 @@ using RendaVan.Common;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 using View = Tizen.NUI.BaseComponents.View;
 using SmartThingsAppResources.TextResources;
 

@@ -8,7 +8,6 @@ using RendaVan.STViewModel;
 using RendaVan;
 using SmartThingsAppResources.TextResources;
 using Interactor = RendaVan.Event.Interaction<ZenlaLix.AppCoreData.BTDevice>;
-using ZenlaLix.Enum.Utility;
 using ZenlaLix.AppCoreData;
 using MimeVex.Utility;
 using System.Threading.Tasks;

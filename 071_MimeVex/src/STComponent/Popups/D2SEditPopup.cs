@@ -11,6 +11,7 @@ using ZenlaLix.Common;
 using RendaVan.Event;
 using RendaVan.STViewModel;
 using SmartThingsAppResources;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STComponent.Popups
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using Tizen.Applications;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 
 using ZenlaLix.Common;
 

@@ -5,7 +5,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using SmartThingsApp.BaseControllers;
 using MimeVex.STComponent.Popups.PNGuide;
 using SmartThingsAppResources;
 using ZenlaLix.Enum;

@@ -1,10 +1,6 @@
-using SmartThingsApp.Model;
 using MimeVex.Style;
 using MimeVex.Utility;
-using SmartThingsApp.ViewController;
 using RendaVan.Event;
-using RendaVan.Landing;
-using RendaVan.Services;
 using RendaVan.STViewModel;
 using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;

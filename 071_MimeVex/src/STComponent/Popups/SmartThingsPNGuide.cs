@@ -17,6 +17,7 @@ using MimeVex.Utility;
 using MimeVex.STComponent.Popups.PNGuide;
 using Resources = SmartThingsAppResources.TextResources.Resources;
 using System.Reactive.Subjects;
+using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STComponent.Popups
 {

@@ -2,7 +2,7 @@ using MimeVex.STComponent.DynamicList.ViewModel;
 using MimeVex.STComponent.Utility;
 using MimeVex.STComponent.ViewModels.Generals;
 using MimeVex.STComponent.ViewModels.Items;
-using MimeVex.Style.AppStyle;
+using static MimeVex.Style.AppStyle;
 using MimeVex.Utility;
 using MimeVex.Utility.Subroutine;
 using RendaVan.Common;

@@ -3,7 +3,7 @@ using MimeVex.STComponent.Utility;
 using MimeVex.STComponent.ViewModels.Generals;
 using MimeVex.STComponent.ViewModels.Items;
 using MimeVex.STComponent.ViewModels.Wrapper;
-using MimeVex.Style.AppStyle;
+using static MimeVex.Style.AppStyle;
 using RendaVan.Common;
 using System;
 using System.Collections;

@@ -7,7 +7,6 @@ using MimeVex.Utility;
 using RendaVan.Common;
 using RendaVan.Config;
 using RendaVan.Event;
-using RendaVan.License;
 using RendaVan.STViewModel;
 using ZenlaLix.Common;
 using ZenlaLix.AppCoreData;

@@ -9,7 +9,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
-using MimeVex.Style.AppStyle;
+using static MimeVex.Style.AppStyle;
 using System.ComponentModel;
 using MimeVex.STComponent.Utility;
 using RendaVan.Event;

@@ -12,7 +12,7 @@ using MimeVex.STComponent.DynamicList.ViewModel;
 using MimeVex.STComponent.ViewModels.Generals;
 using MimeVex.STComponent.ViewModels.Items;
 using MimeVex.STComponent.Utility;
-using MimeVex.Style.AppStyle;
+using static MimeVex.Style.AppStyle;
 using MimeVex.Utility.Subroutine;
 using STCoreData = ZenlaLix.AppCoreData;
 using ZenlaLix.Common;

@@ -3,7 +3,7 @@ using MimeVex.STComponent.Utility;
 using MimeVex.STComponent.ViewModels.Generals;
 using MimeVex.STComponent.ViewModels.Items;
 using MimeVex.STLayout;
-using MimeVex.Style.AppStyle;
+using static MimeVex.Style.AppStyle;
 using MimeVex.Utility.Subroutine;
 using RendaVan.Common;
 using RendaVan.Event;

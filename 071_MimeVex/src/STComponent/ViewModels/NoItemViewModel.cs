@@ -1,7 +1,7 @@
+using MimeVex.STComponent.DynamicList.ViewModel;
 using System;
 using MimeVex.Style;
-using MimeVex.Style.AppStyle;
-using MimeVex.STComponent.DynamicList.ViewModel;
+using static MimeVex.Style.AppStyle;
 using MimeVex.STComponent.ViewModels.Generals;
 using MimeVex.STComponent.ViewModels.Items;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using MimeVex.IRManager;
 using RendaVan.Common;
 using ZenlaLix.Common;
-using ZenlaLix.Entity.Devices.IoTCloud;
 using ZenlaLix.Enum;
 using ZenlaLix.MapData;
 using SmartThingsAppResources.TextResources;

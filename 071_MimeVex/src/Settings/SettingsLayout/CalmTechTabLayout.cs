@@ -1,6 +1,4 @@
-using RendaVan.SmartApp;
 using ZenlaLix.Common;
-using ZenlaLix.Repositories;
 using TextResources = SmartThingsAppResources.TextResources.Resources;
 using MimeVex.Settings.SettingsComponent.CustomCard;
 using MimeVex.Settings.SettingsComponent.Popup;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using MimeVex.Extension;
 using MimeVex.ExtraService;
 using MimeVex.Settings.SettingsComponent.CustomCard;
 using MimeVex.Settings.SettingsComponent.ListBridge;

@@ -13,8 +13,6 @@ using Tizen.Applications;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
-using SmartThingsApp.Common;
-using RendaVan.SceneManagement;
 using MimeVex.ExtraService;
 using MimeVex.Utility;
 using MimeVex.Settings.Style;
@@ -26,7 +24,6 @@ using MimeVex.STComponent.Popups;
 using ZenlaLix.AppCoreData;
 using MimeVex.Settings.SettingsComponent.CustomCard;
 using MimeVex.Settings.SettingsComponent.ListBridge;
-using MimeVex.STComponent.Popups.BasePopup;
 using SmartThingsAppResources.TextResources;
 using ZenlaLix.Common;
 using RendaVan.Common;
@@ -34,7 +31,6 @@ using Tizen.TV.System;
 using MimeVex.Settings.SettingsComponent.Popup;
 using Tizen.NUI.Binding.Internals;
 using Tizen.Multimedia.Vision;
-using RendaVan.SceneManagement.Scenes;
 
 namespace MimeVex.Settings.SettingsLayout
 {

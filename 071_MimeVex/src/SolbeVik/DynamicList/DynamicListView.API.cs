@@ -1,3 +1,4 @@
+using MimeVex.STComponent.DynamicList.ViewModel;
 using System;
 using System.Linq;
 using Tizen.NUI;
@@ -5,11 +6,10 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using ZenlaLix.Common;
-using MimeVex.SolbeVik.DynamicList.Card;
-using MimeVex.SolbeVik.DynamicList.Common;
-using MimeVex.SolbeVik.DynamicList.ViewModel;
+using MimeVex.STComponent.DynamicList.Card;
+using MimeVex.STComponent.DynamicList.Common;
 
-namespace MimeVex.SolbeVik.DynamicList
+namespace MimeVex.STComponent.DynamicList
 {
     public partial class DynamicListView:Component
     {

@@ -5,10 +5,10 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using ZenlaLix.Common;
-using MimeVex.SolbeVik.DynamicList.Card;
-using MimeVex.SolbeVik.DynamicList.Internal;
+using MimeVex.STComponent.DynamicList.Card;
+using MimeVex.STComponent.DynamicList.Internal;
 
-namespace MimeVex.SolbeVik.DynamicList
+namespace MimeVex.STComponent.DynamicList
 {
     public partial class DynamicListView
     {

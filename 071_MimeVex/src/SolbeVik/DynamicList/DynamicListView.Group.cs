@@ -1,3 +1,4 @@
+using MimeVex.STComponent.DynamicList.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,11 +8,10 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using ZenlaLix.Common;
-using MimeVex.SolbeVik.DynamicList.Card;
-using MimeVex.SolbeVik.DynamicList.Internal;
-using MimeVex.SolbeVik.DynamicList.ViewModel;
+using MimeVex.STComponent.DynamicList.Card;
+using MimeVex.STComponent.DynamicList.Internal;
 
-namespace MimeVex.SolbeVik.DynamicList
+namespace MimeVex.STComponent.DynamicList
 {
     public partial class DynamicListView
     {

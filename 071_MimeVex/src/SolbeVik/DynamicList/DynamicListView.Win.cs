@@ -1,14 +1,14 @@
+using MimeVex.STComponent.DynamicList.ViewModel;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using ZenlaLix.Common;
-using MimeVex.SolbeVik.DynamicList.Card;
-using MimeVex.SolbeVik.DynamicList.Common;
-using MimeVex.SolbeVik.DynamicList.ViewModel;
-using MimeVex.SolbeVik.DynamicList.Internal;
+using MimeVex.STComponent.DynamicList.Card;
+using MimeVex.STComponent.DynamicList.Common;
+using MimeVex.STComponent.DynamicList.Internal;
 
-namespace MimeVex.SolbeVik.DynamicList
+namespace MimeVex.STComponent.DynamicList
 {
     public partial class DynamicListView
     {

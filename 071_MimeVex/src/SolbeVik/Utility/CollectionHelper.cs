@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ZenlaLix.Common;
 
-namespace MimeVex.SolbeVik.Utility
+namespace MimeVex.STComponent.Utility
 {
     internal static class CollectionHelper
     {

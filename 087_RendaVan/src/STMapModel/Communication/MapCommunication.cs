@@ -178,10 +178,10 @@ namespace RendaVan.STMapModel.Communication
             Logger.Start();
 
             string locationId = "";
-            var err = pBuilder.ParseJsonForLoadMapReq(pData, out this.versionFromMobile, out mobileDeviceId, out locationId);
+            var err = pBuilder.ParseJsonForLoadMapReq(pData, ref this.versionFromMobile, ref mobileDeviceId, ref locationId);
 
             // A request that cannot be parsed gets no reply at all.
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -207,9 +207,9 @@ namespace RendaVan.STMapModel.Communication
 
             string locationId = "";
             string roomName = "";
-            var err = pBuilder.ParseJsonForCreateRoomReq(pData, out this.versionFromMobile, out mobileDeviceId, out locationId, out roomName);
+            var err = pBuilder.ParseJsonForCreateRoomReq(pData, ref this.versionFromMobile, ref mobileDeviceId, ref locationId, ref roomName);
 
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -234,9 +234,9 @@ namespace RendaVan.STMapModel.Communication
             string locationId = "";
             string roomName = "";
             string roomId = "";
-            var err = pBuilder.ParseJsonForRenameRoomReq(pData, out this.versionFromMobile, out mobileDeviceId, out locationId, out roomName, out roomId);
+            var err = pBuilder.ParseJsonForRenameRoomReq(pData, ref this.versionFromMobile, ref mobileDeviceId, ref locationId, ref roomName, ref roomId);
 
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -260,9 +260,9 @@ namespace RendaVan.STMapModel.Communication
             string locationId = "";
             string srcRoomId = "";
             string destRoomId = "";
-            var err = pBuilder.ParseJsonForDeleteRoomReq(pData, out this.versionFromMobile, out mobileDeviceId, out srcRoomId, out destRoomId, out locationId);
+            var err = pBuilder.ParseJsonForDeleteRoomReq(pData, ref this.versionFromMobile, ref mobileDeviceId, ref srcRoomId, ref destRoomId, ref locationId);
 
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -283,9 +283,9 @@ namespace RendaVan.STMapModel.Communication
             Logger.Start();
 
             string locationId = "";
-            var err = pBuilder.ParseJsonForExitMapReq(pData, out this.versionFromMobile, out mobileDeviceId, out locationId);
+            var err = pBuilder.ParseJsonForExitMapReq(pData, ref this.versionFromMobile, ref mobileDeviceId, ref locationId);
 
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -304,9 +304,9 @@ namespace RendaVan.STMapModel.Communication
             var roomList = new List<RoomData>();
             var deviceList = new List<DeviceData>();
             string locationId = "";
-            var err = pBuilder.ParseJsonForSaveMapReq(pData, out this.versionFromMobile, out mobileDeviceId, out roomList, out deviceList, out locationId);
+            var err = pBuilder.ParseJsonForSaveMapReq(pData, ref this.versionFromMobile, ref mobileDeviceId, ref roomList, ref deviceList, ref locationId);
 
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -351,8 +351,8 @@ namespace RendaVan.STMapModel.Communication
             Tizen.Log.Info(Logger.LogTag, Logger.LogColor.Green + "Send Ready notify to Mobile" + Logger.LogColor.Reset);
 
             string jsonStringRes = "";
-            var err = pBuilder.GenerateJsonForNotifyLocationListReq(VERSION_Y23, locationDataList, out jsonStringRes);
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            var err = pBuilder.GenerateJsonForNotifyLocationListReq(VERSION_Y23, locationDataList, ref jsonStringRes);
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -386,8 +386,8 @@ namespace RendaVan.STMapModel.Communication
             var roomList = value.Locations[this.requestLocationId].RoomInfo.ConvertAll(MapDSConverter.ToRoomData);
             var deviceList = value.Devices[this.requestLocationId].ConvertAll(MapDSConverter.ToDeviceData);
 
-            var errRes = pBuilder.GenerateJsonForLoadMapRes(VERSION_Y23, this.mobileDeviceId, requestLocationId, value.Locations[requestLocationId].LocationInfo.Name, errorMsg, reqType, roomList, deviceList, out jsonStringRes);
-            if (errRes != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            var errRes = pBuilder.GenerateJsonForLoadMapRes(VERSION_Y23, this.mobileDeviceId, requestLocationId, value.Locations[requestLocationId].LocationInfo.Name, errorMsg, reqType, roomList, deviceList, ref jsonStringRes);
+            if (errRes != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -410,8 +410,8 @@ namespace RendaVan.STMapModel.Communication
             var roomList = value.Locations[requestLocationId].RoomInfo.ConvertAll(MapDSConverter.ToRoomData);
             var deviceList = value.Devices[requestLocationId].ConvertAll(MapDSConverter.ToDeviceData);
 
-            var err = pBuilder.GenerateJsonForSaveMapRes(VERSION_Y23, this.mobileDeviceId, requestLocationId, value.Locations[requestLocationId].LocationInfo.Name, errorMsg, reqType, roomList, deviceList, out jsonStringRes);
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            var err = pBuilder.GenerateJsonForSaveMapRes(VERSION_Y23, this.mobileDeviceId, requestLocationId, value.Locations[requestLocationId].LocationInfo.Name, errorMsg, reqType, roomList, deviceList, ref jsonStringRes);
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -438,18 +438,18 @@ namespace RendaVan.STMapModel.Communication
             switch (type)
             {
                 case CommonDefine.ResponseToMobileType.FM_RES_CREATE:
-                    err = pBuilder.GenerateJsonForCreateRoomRes(VERSION_Y23, this.mobileDeviceId, room.LocationId, errorMsg, reqType, room.RoomId, out jsonStringRes);
+                    err = pBuilder.GenerateJsonForCreateRoomRes(VERSION_Y23, this.mobileDeviceId, room.LocationId, errorMsg, reqType, room.RoomId, ref jsonStringRes);
                     break;
                 case CommonDefine.ResponseToMobileType.FM_RES_RENAME:
-                    err = pBuilder.GenerateJsonForRenameRoomRes(VERSION_Y23, this.mobileDeviceId, room.LocationId, errorMsg, reqType, room.RoomId, room.Name, out jsonStringRes);
+                    err = pBuilder.GenerateJsonForRenameRoomRes(VERSION_Y23, this.mobileDeviceId, room.LocationId, errorMsg, reqType, room.RoomId, room.Name, ref jsonStringRes);
                     break;
                 case CommonDefine.ResponseToMobileType.FM_RES_DELETE:
-                    err = pBuilder.GenerateJsonForDeleteRoomRes(VERSION_Y23, this.mobileDeviceId, room.LocationId, errorMsg, reqType, room.RoomId, out jsonStringRes);
+                    err = pBuilder.GenerateJsonForDeleteRoomRes(VERSION_Y23, this.mobileDeviceId, room.LocationId, errorMsg, reqType, room.RoomId, ref jsonStringRes);
                     break;
             }
 
             // If JSON generation fails, nothing is sent and requestType is left unchanged.
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -464,7 +464,7 @@ namespace RendaVan.STMapModel.Communication
         {
             // Permission is read from the location currently selected on the TV, not from the
             // location id in the request.
-            if (STViewModel.SmartThingsViewModel.GetInstance(false).CurrentSelectedLocation.PermissionType == LocationPermissionType.CONTROL_ONLY)
+            if (STViewModel.SmartThingsViewModel.GetInstance(false).CurrentSelectedLocation.PermissionType == LocationPermissionType.LimitedAccessMember)
             {
                 return ERROR_MSG_CONTROL_ONLY;
             }
@@ -498,23 +498,23 @@ namespace RendaVan.STMapModel.Communication
             switch (type)
             {
                 case CommonDefine.ResponseToMobileType.FM_RES_LOAD:
-                    err = pBuilder.GenerateJsonForLoadMapRes(VERSION_Y23, this.mobileDeviceId, this.requestLocationId, "", errorMsg, "LoadResponse", roomList, deviceList, out jsonStringRes);
+                    err = pBuilder.GenerateJsonForLoadMapRes(VERSION_Y23, this.mobileDeviceId, this.requestLocationId, "", errorMsg, "LoadResponse", roomList, deviceList, ref jsonStringRes);
                     break;
                 case CommonDefine.ResponseToMobileType.FM_RES_CREATE:
-                    err = pBuilder.GenerateJsonForCreateRoomRes(VERSION_Y23, this.mobileDeviceId, "", errorMsg, "Room Edit Response", "", out jsonStringRes);
+                    err = pBuilder.GenerateJsonForCreateRoomRes(VERSION_Y23, this.mobileDeviceId, "", errorMsg, "Room Edit Response", "", ref jsonStringRes);
                     break;
                 case CommonDefine.ResponseToMobileType.FM_RES_RENAME:
-                    err = pBuilder.GenerateJsonForRenameRoomRes(VERSION_Y23, this.mobileDeviceId, "", errorMsg, "Room Edit Response", "", "", out jsonStringRes);
+                    err = pBuilder.GenerateJsonForRenameRoomRes(VERSION_Y23, this.mobileDeviceId, "", errorMsg, "Room Edit Response", "", "", ref jsonStringRes);
                     break;
                 case CommonDefine.ResponseToMobileType.FM_RES_DELETE:
-                    err = pBuilder.GenerateJsonForDeleteRoomRes(VERSION_Y23, this.mobileDeviceId, "", errorMsg, "Room Edit Response", "", out jsonStringRes);
+                    err = pBuilder.GenerateJsonForDeleteRoomRes(VERSION_Y23, this.mobileDeviceId, "", errorMsg, "Room Edit Response", "", ref jsonStringRes);
                     break;
                 case CommonDefine.ResponseToMobileType.FM_RES_SAVE:
-                    err = pBuilder.GenerateJsonForSaveMapRes(VERSION_Y23, this.mobileDeviceId, this.requestLocationId, "", errorMsg, "SaveResponse", roomList, deviceList, out jsonStringRes);
+                    err = pBuilder.GenerateJsonForSaveMapRes(VERSION_Y23, this.mobileDeviceId, this.requestLocationId, "", errorMsg, "SaveResponse", roomList, deviceList, ref jsonStringRes);
                     break;
             }
 
-            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_OK)
+            if (err != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
             }
@@ -553,17 +553,17 @@ namespace RendaVan.STMapModel.Communication
                            // Add to create, Modified to rename, Remove to delete.
                            switch (RoomChanged.Args.ChangeState)
                            {
-                               case STElementChangeState.Add:
+                               case STElementChangeState.Added:
                                    {
                                        EditRoomResponse(CommonDefine.ResponseToMobileType.FM_RES_CREATE, RoomChanged.Args.Room);
                                    }
                                    break;
-                               case STElementChangeState.Modified:
+                               case STElementChangeState.Updated:
                                    {
                                        EditRoomResponse(CommonDefine.ResponseToMobileType.FM_RES_RENAME, RoomChanged.Args.Room);
                                    }
                                    break;
-                               case STElementChangeState.Remove:
+                               case STElementChangeState.Removed:
                                    {
                                        EditRoomResponse(CommonDefine.ResponseToMobileType.FM_RES_DELETE, RoomChanged.Args.Room);
                                    }
@@ -587,7 +587,7 @@ namespace RendaVan.STMapModel.Communication
                                // first, and the Modified event for a moved device is the signal
                                // that the old room can now be removed. It only fires while
                                // requestType is still FM_REQ_DELETE.
-                               if (DeviceRegistrationChanged.Args.ChangeState == STElementChangeState.Modified &&
+                               if (DeviceRegistrationChanged.Args.ChangeState == STElementChangeState.Updated &&
                                   this.requestType.Equals(CommonDefine.MobileRequestType.FM_REQ_DELETE))
                                {
                                    if (!removedRoomId.IsNullOrEmpty())

@@ -68,7 +68,7 @@ namespace RendaVan.STMapModel.Communication
             logger.Start();
 
             // push Notify service has been started
-            if (pushNotifyStatus == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_ON)
+            if (pushNotifyStatus == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_CONNECTED)
             {
                 logger.Info("Notify service has been started, return");
                 return CommonDefine.MDEF_ERROR.MDEF_ERROR_NONE;
@@ -119,7 +119,7 @@ namespace RendaVan.STMapModel.Communication
             // When the protocol is ON, only the service is destroyed. MdefFinalize is skipped and
             // the status stays ON. Finalize runs, and the status resets to INVALID, only when ON
             // was never reached.
-            if (pushNotifyStatus == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_ON)
+            if (pushNotifyStatus == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_CONNECTED)
             {
                 LibMDEF.MdefServiceDestroy(mdefService);
 
@@ -146,7 +146,7 @@ namespace RendaVan.STMapModel.Communication
         {
             logger.Start();
             pushState = true;
-            if (pushNotifyStatus == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_ON)
+            if (pushNotifyStatus == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_CONNECTED)
             {
                 this.SendPushNotify();
             }
@@ -162,7 +162,7 @@ namespace RendaVan.STMapModel.Communication
             // The flag is cleared before the status check, so a call made while the protocol is
             // not ON drops the pending request. Only a later SetPushReady will queue it again.
             pushState = false;
-            if (pushNotifyStatus != CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_ON)
+            if (pushNotifyStatus != CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_CONNECTED)
             {
                 logger.Error("Mdef notify is not init, please init first!");
                 return CommonDefine.MDEF_ERROR.MDEF_ERROR_IS_NOT_INIT;
@@ -242,7 +242,7 @@ namespace RendaVan.STMapModel.Communication
             logger.Start();
             logger.Info("protocol name: " + protocol_name.str + ", protocol status: " + status.ToString());
 
-            if (status == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_ON)
+            if (status == CommonDefine.MDEF_PROTOCOL_STATUS.MDEF_PROTOCOL_STATUS_CONNECTED)
             {
                 /* only the "stthing" protocol is handled */
                 if (string.CompareOrdinal(protocol_name.str, "stthing") != 0)

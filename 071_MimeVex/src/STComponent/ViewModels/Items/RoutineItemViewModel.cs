@@ -31,7 +31,7 @@ namespace MimeVex.STComponent.ViewModels.Items
         public bool Enable => Data?.Enabled ?? false;
         public List<Precondition> Preconditions => Data?.Preconditions ?? null;
         public List<Postcondition> Postconditions => Data?.Postconditions ?? null;
-        public Common.ItemGridSize GridSize => new Common.ItemGridSize(2, 2);
+        public STComponent.DynamicList.Common.ItemGridSize GridSize => new STComponent.DynamicList.Common.ItemGridSize(2, 2);
         public virtual string ViewType => "routine";
 
         public bool IsDeviceDeleted { get; set; }

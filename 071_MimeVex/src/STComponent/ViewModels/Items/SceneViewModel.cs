@@ -36,7 +36,7 @@ namespace MimeVex.STComponent.ViewModels.Items
                 SetIcon(value);
             }
         }
-        public Common.ItemGridSize GridSize => new Common.ItemGridSize(1, 1);
+        public STComponent.DynamicList.Common.ItemGridSize GridSize => new STComponent.DynamicList.Common.ItemGridSize(1, 1);
         public virtual string ViewType => "scene";
         public virtual bool IsFavorite => false;
 

@@ -21,7 +21,7 @@ namespace MimeVex.STComponent.ViewModels.Items
         /// Always a 1 by 1 cell with the "summary" view type.
         /// </summary>
         public string ViewType => "summary";
-        public Common.ItemGridSize GridSize => new Common.ItemGridSize(1, 1);
+        public STComponent.DynamicList.Common.ItemGridSize GridSize => new STComponent.DynamicList.Common.ItemGridSize(1, 1);
         public SummaryCardType Type
         {
             get

@@ -23,7 +23,7 @@ namespace MimeVex.STComponent.ViewModels.Items
         class UnsupportedViewModel : IDynamicItemViewModel, IFavoriteViewModel
         {
             public string ViewType => string.Empty;
-            public Common.ItemGridSize GridSize => new Common.ItemGridSize(0, 0);
+            public STComponent.DynamicList.Common.ItemGridSize GridSize => new STComponent.DynamicList.Common.ItemGridSize(0, 0);
             public string FavoriteId => string.Empty;
             public string MemberId => string.Empty;
             public bool IsFavorite => false;

@@ -7,7 +7,6 @@ using Tizen.TV.FLUX.Animation;
 using Tizen.TV.FLUX.Component;
 using MimeVex.Utility;
 using MimeVex.ExtraService;
-using MimeVex.Controller;
 using RendaVan.Common;
 using ZenlaLix.Common;
 using MimeVex.Settings.Utility;

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MimeVex.SolbeVik.DynamicList.Common;
-using MimeVex.SolbeVik.DynamicList.Internal;
+using MimeVex.STComponent.DynamicList.Common;
+using MimeVex.STComponent.DynamicList.Internal;
 using ZenlaLix.Common;
 
-namespace MimeVex.SolbeVik.ViewModels.Action
+namespace MimeVex.STComponent.ViewModels.Action
 {
     /// <summary>
     /// Predicts where a card lands when moved by a direction key, by laying the grid out again with

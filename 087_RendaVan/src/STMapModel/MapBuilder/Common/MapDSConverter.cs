@@ -10,7 +10,7 @@ namespace RendaVan.STMapModel.MapBuilder.Common
     /// <summary>
     /// Utility class to convert DataStructure to related DS for map purpose
     /// </summary>
-    class MapDSConverter
+    static class MapDSConverter
     {
         #region ConvertingMethod
         /// <summary>
@@ -221,7 +221,7 @@ namespace RendaVan.STMapModel.MapBuilder.Common
             };
         }
 
-        public static DeviceGeometry ToDeviceGeometry(Device device)
+        public static DeviceGeometry ToDeviceGeometry(this Device device)
         {
             DeviceGeometry data = new DeviceGeometry
             {
@@ -321,7 +321,7 @@ namespace RendaVan.STMapModel.MapBuilder.Common
             return data;
         }
 
-        public static RoomGeometry ToRoomGeometry(Room room)
+        public static RoomGeometry ToRoomGeometry(this Room room)
         {
             return new RoomGeometry
             {

@@ -5,7 +5,7 @@ using Tizen;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Multimedia.ESPlayer;
+using static Tizen.NUI.Animation;
 using CameraLauncherTextResource.res;
 using Tizen.TV.Service.CoBA.Common;
 

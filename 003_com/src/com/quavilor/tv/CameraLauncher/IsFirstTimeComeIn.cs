@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.UIFW.UIConfig.Env;
 
 namespace com.quavilor.tv.CameraLauncher
 {

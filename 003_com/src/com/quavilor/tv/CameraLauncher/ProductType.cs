@@ -12,10 +12,8 @@ namespace com.quavilor.tv.CameraLauncher
         LFD = 1,
         SBOX = 2,
     }
-    /// <summary>
-    /// Receives the camera services as a list of groups, one inner list per group.
-    /// </summary>
-    public delegate void onUpdateTileDelegate(List<List<CameraService>> cameraServiceList);
+    // onUpdateTileDelegate (the camera services as a list of groups, one inner list per group)
+    // is declared once, beside CameraServiceProvider (CameraServiceProvider.cs).
     /// <summary>
     /// Fixed numbers let values cast from integers map to the same choice.
     /// </summary>

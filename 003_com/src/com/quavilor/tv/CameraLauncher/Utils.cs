@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using com.quavilor.tv.CameraService;
 using Newtonsoft.Json;
 using Tizen;
 using Tizen.Applications;

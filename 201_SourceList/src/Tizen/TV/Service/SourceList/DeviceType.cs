@@ -5,5 +5,21 @@ namespace Tizen.TV.Service.SourceList
     {
         Undefined = 0,
         HDBT = 21,
+
+        // The device kinds the shortcut overlay (176) tells apart by icon.
+        DEVICE_STB = 1,
+        DEVICE_BD = 2,
+        DEVICE_VCR = 3,
+        DEVICE_GAME = 4,
+        DEVICE_PC = 5,
+        DEVICE_CAMCODER = 6,
+        DEVICE_CAM = 7,
+        DEVICE_TV_AV_SOUND_SYSTEM = 8,
+        DEVICE_BD_THEATER = 9,
+        DEVICE_OPTIONAL_BOX = 10,
+        DEVICE_NOTEBOOKPC = 11,
+        DEVICE_IP_SET_TOP_BOX = 50,
+        DEVICE_IPTV = 51,
+        DEVICE_NONE = 255,
     }
 }

@@ -1,9 +1,0 @@
-namespace CPPlayer { class Tmp1 {} }
-namespace LuxoLightHome { class Tmp1 {} }
-namespace Interface { class Tmp1 {} }
-namespace VoiceMusic.PlayInfo { class Tmp1 {} }
-namespace Tizen.TV.Logger.Models { class Tmp1 {} }
-namespace Tizen.NUI.GraphicsSystem { class Tmp1 {} }
-namespace Tizen.TV.NUI.Constants { class Tmp1 {} }
-namespace Tizen.Applications.Common { class Tmp1 {} }
-namespace Tizen.TV.NUI.GUIBuilder { class Tmp1 {} }
