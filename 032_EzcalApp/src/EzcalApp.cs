@@ -61,7 +61,7 @@ namespace EzcalApp
             if (Singleton<EWBSControl>.GetInstance().IsEWBSWarning == true)
             {
                 var state = Singleton<PowerManager>.GetInstance().PowerState;
-                if (state == POWER_STATE.INIT || state == POWER_STATE.PAUSE || state == POWER_STATE.TERMINATE)
+                if (state == POWER_STATE.NONE || state == POWER_STATE.PAUSE || state == POWER_STATE.TERMINATE)
                 {
                     FSLogger.Error($"{nameof(EWBSControl.IsEWBSWarning)} is true. Exit app");
                     Singleton<PowerManager>.GetInstance().ExitApp();

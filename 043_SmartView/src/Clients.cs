@@ -56,6 +56,12 @@ namespace SmartView
             myClientId = id;
         }
 
+        /// <summary>How many clients are connected to the channel, this app's own included.</summary>
+        public int Size()
+        {
+            return clients.Count;
+        }
+
         /// <summary>This app's own client; null before the channel is connected.</summary>
         public Client Me()
         {

@@ -27,5 +27,11 @@ namespace SmartView
         {
             return new Error(e.HResult, e.GetType().Name, e.Message);
         }
+
+        /// <summary>An error under a name of its own: a service lookup's error is named after the host it asked.</summary>
+        public static Error Create(long code, string name, string message)
+        {
+            return new Error(code, name, message);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Text.Json;
 using System.Threading.Tasks;
+using Tizen.TV.System;
 
 namespace SmartView
 {
@@ -14,6 +15,7 @@ namespace SmartView
     public class Service
     {
         private const string LocalServiceUri = "http://127.0.0.1:8001/api/v2/";
+        private const string LocalServiceUriKey = "memory/msf/local_uri";
         private const int LocalServiceTimeout = 5000;
 
         private Service(string id, string name, Uri uri)
@@ -38,11 +40,11 @@ namespace SmartView
                 {
                     using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromMilliseconds(LocalServiceTimeout) })
                     {
-                        string json = await client.GetStringAsync(LocalServiceUri).ConfigureAwait(false);
+                        string json = await client.GetStringAsync(LocalUri()).ConfigureAwait(false);
                         Dictionary<string, object> description = JsonSerializer.Deserialize<Dictionary<string, object>>(json);
                         description.TryGetValue("id", out object id);
                         description.TryGetValue("name", out object name);
-                        string uri = description.TryGetValue("uri", out object u) ? u?.ToString() : LocalServiceUri;
+                        string uri = description.TryGetValue("uri", out object u) ? u?.ToString() : LocalUri();
                         handler?.Invoke(new Service(id?.ToString(), name?.ToString(), new Uri(uri)), null);
                     }
                 }
@@ -51,6 +53,41 @@ namespace SmartView
                     handler?.Invoke(null, Error.Create(e));
                 }
             });
+        }
+
+        /// <summary>
+        /// Asks the server at the address for its description, waiting at most timeout ms; the
+        /// handler gets the service, or an error named after the address's host (what a search
+        /// keeps its hosts by).
+        /// </summary>
+        public static void GetByURI(Uri uri, int timeout, OnResultHandler<Service> handler)
+        {
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromMilliseconds(timeout) })
+                    {
+                        string json = await client.GetStringAsync(uri).ConfigureAwait(false);
+                        Dictionary<string, object> description = JsonSerializer.Deserialize<Dictionary<string, object>>(json);
+                        description.TryGetValue("id", out object id);
+                        description.TryGetValue("name", out object name);
+                        string serviceUri = description.TryGetValue("uri", out object u) ? u?.ToString() : uri.ToString();
+                        handler?.Invoke(new Service(id?.ToString(), name?.ToString(), new Uri(serviceUri)), null);
+                    }
+                }
+                catch (Exception e)
+                {
+                    handler?.Invoke(null, Error.Create(e.HResult, uri.Host, e.Message));
+                }
+            });
+        }
+
+        /// <summary>This TV's server: the address the system settings give (memory/msf/local_uri), else the v2 API of port 8001 here.</summary>
+        private static string LocalUri()
+        {
+            string uri = Vconf.GetString(LocalServiceUriKey);
+            return string.IsNullOrEmpty(uri) ? LocalServiceUri : uri;
         }
 
         /// <summary>The channel with this id on the service (not connected yet).</summary>

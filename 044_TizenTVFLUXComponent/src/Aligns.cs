@@ -69,5 +69,14 @@ namespace Tizen.TV.FLUX.Component
         // Names the voice music player (068) uses.
         VCenterRight = CenterRight,
         CenterHorizontally = TopCenter,
+        // Names the IoT app (071) uses.
+        AllBase = TopLeft,
+        AlignTopRight = TopRight,
+        // Names the IoT apps (071, 087) use.
+        CENTER_VERTICAL_LEFT = CenterLeft,
+        CenterBottom = BottomCenter,
+        CenterTop = TopCenter,
+        HeaderCenter = Center,
+        TL = TopLeft
     }
 }

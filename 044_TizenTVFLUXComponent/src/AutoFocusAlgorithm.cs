@@ -10,7 +10,7 @@ namespace Tizen.TV.FLUX.Component
     /// focused view that manages its focus (<see cref="IFocusManageable"/>: lists, popups) is asked
     /// first, innermost first; a component that lets the focus go passes it to the view set as its
     /// neighbour in that direction, if any; else the focus goes to the nearest focusable view shown
-    /// in that direction (not one the focused view sits in), by the distance along the direction plus CustomWeight percent of the
+    /// in that direction (not one the focused view sits in, nor one whose area holds it), by the distance along the direction plus CustomWeight percent of the
     /// distance across it (100 by default).
     /// </summary>
     public partial class AutoFocusAlgorithm : FocusManager.ICustomFocusAlgorithm
@@ -70,7 +70,9 @@ namespace Tizen.TV.FLUX.Component
             float bestScore = float.MaxValue;
             foreach (var view in Candidates(Window.Get(from)))
             {
-                if (view == from || IsAncestor(view, from))
+                // A view whose area holds the whole focused view (a full-screen root on the same
+                // layer, say) lies in no direction from it, as in DALi's focus finder.
+                if (view == from || IsAncestor(view, from) || Encloses(view, from))
                 {
                     continue;
                 }
@@ -109,6 +111,15 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
             return false;
+        }
+
+        static bool Encloses(View outer, View inner)
+        {
+            var p = outer.ScreenPosition;
+            var s = outer.CurrentSize;
+            var q = inner.ScreenPosition;
+            var t = inner.CurrentSize;
+            return p.X <= q.X && p.Y <= q.Y && p.X + s.Width >= q.X + t.Width && p.Y + s.Height >= q.Y + t.Height;
         }
 
         static Vector2 Centre(View view)

@@ -22,6 +22,9 @@ namespace Tizen.TV.FLUX.Component
             Up = UP,
             // The name the voice assistant setup app (073) uses.
             Right = ARROW,
+            // Names the IoT apps (071, 087) use.
+            Bottom = DOWN,
+            Down = DOWN
         }
 
         public enum ListOptionTypes
@@ -33,6 +36,11 @@ namespace Tizen.TV.FLUX.Component
             Popup = OUTER_LIST_OPTION,
             // The name the voice assistant setup app (073) uses.
             Default = INNER_LIST_OPTION,
+            // Names the IoT apps (071, 087) use.
+            List = INNER_LIST_OPTION,
+            Wrap = INNER_LIST_OPTION,
+            WrapLayout = INNER_LIST_OPTION,
+            WrapList = INNER_LIST_OPTION
         }
 
         TextBox label;

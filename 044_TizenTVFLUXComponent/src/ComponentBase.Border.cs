@@ -8,6 +8,6 @@ namespace Tizen.TV.FLUX.Component
         public Color BorderColor { get; set; } = new Color(0, 0, 0, 0);
 
         /// <summary>The width of that line in pixels (0: none; kept).</summary>
-        public int BorderWidth { get; set; }
+        public uint BorderWidth { get; set; }
     }
 }

@@ -17,8 +17,15 @@ namespace Tizen.TV.FLUX.Component
 
         internal Component Owner { get; set; }
 
-        /// <summary>The full name of the state the component is in.</summary>
-        public string CurrentState => Owner?.CurrentState ?? StateUtility.Normal;
+        /// <summary>
+        /// The full name of the state the component is in. Setting it shows the values of the
+        /// state given (the look only: the component's flags stay as they are).
+        /// </summary>
+        public string CurrentState
+        {
+            get => Owner?.CurrentState ?? StateUtility.Normal;
+            set => Owner?.ApplyStateProperty(value ?? StateUtility.Normal);
+        }
 
         /// <summary>The values of one state (made on first use).</summary>
         public StateProperty this[string state]

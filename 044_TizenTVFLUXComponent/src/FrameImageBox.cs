@@ -62,6 +62,10 @@ namespace Tizen.TV.FLUX.Component
             StopAnimation = Cancel,
             // The name the voice music player (068) uses.
             Pause = Cancel,
+            // The name the calibration app (032) uses: back to the first frame.
+            Reset = Discard,
+            // Names the IoT apps (071, 087) use.
+            DisplayFirstFrameImage = Discard
         }
 
         public void Stop() => IsPlaying = false;

@@ -24,6 +24,13 @@ namespace Tizen.TV.FLUX.Component
             INSIDE = FitKeepRatio,
             Cover = CenterCrop,
             AutoCenter = Center,
+            // Names the IoT apps (071, 087) use.
+            CenterInside = FitKeepRatio,
+            DiscardToFit = CenterCrop,
+            Fill = FitXY,
+            FitInside = FitKeepRatio,
+            FitWidth = FitKeepRatio,
+            Scale = FitXY
         }
 
         public enum LoadingStatusTypes

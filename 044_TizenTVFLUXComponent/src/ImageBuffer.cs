@@ -7,6 +7,8 @@ namespace Tizen.TV.FLUX.Component
     public enum Interpolation
     {
         NearestNeighbour,
+        /// <summary>The same as NearestNeighbour.</summary>
+        Point = NearestNeighbour,
         Linear,
         Cubic,
     }
@@ -15,7 +17,7 @@ namespace Tizen.TV.FLUX.Component
     /// Pixels an image box shows instead of a file (ImageBox.ImageBuffer): the bytes, their size
     /// and pixel format. Scale changes the size the buffer is shown at (nothing is resampled).
     /// </summary>
-    public class ImageBuffer : IDisposable
+    public partial class ImageBuffer : IDisposable
     {
         public ImageBuffer(byte[] buffer, uint bufferSize, uint width, uint height, PixelFormat pixelFormat)
         {

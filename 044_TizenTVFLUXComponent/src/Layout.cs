@@ -68,6 +68,9 @@ namespace Tizen.TV.FLUX.Component
                 case LayoutTypes.Frame:
                     ArrangeFrame();
                     break;
+                case LayoutTypes.Table:
+                    ArrangeTable();
+                    break;
                 default:
                     base.Arrange();
                     return;

@@ -2,8 +2,9 @@ namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
     /// How a <see cref="Layout"/> places its children: in a column (Vertical), in a row
-    /// (Horizontal), on top of each other (Frame), or where each child's position puts it
-    /// (Absolute). The other names are the same four under the names callers use.
+    /// (Horizontal), on top of each other (Frame), in the cells of a grid (Table), or where each
+    /// child's position puts it (Absolute). The other names are the same under the names callers
+    /// use.
     /// </summary>
     public enum LayoutTypes
     {
@@ -11,6 +12,7 @@ namespace Tizen.TV.FLUX.Component
         Vertical,
         Horizontal,
         Frame,
+        Table,
 
         None = Absolute,
         AbsoluteLayout = Absolute,
@@ -81,5 +83,27 @@ namespace Tizen.TV.FLUX.Component
         HLAYOUT = Horizontal,
         HORIZONTAL_BOX = Horizontal,
         List = Horizontal,
+        // Names the IoT app (071) uses.
+        Hbox = Horizontal,
+        HBox = Horizontal,
+        // Name the calibration app (032) uses.
+        HorizontalFlow = Horizontal,
+        // Names the IoT apps (071, 087) use.
+        FRAME = Frame,
+        FlexHorizontal = Horizontal,
+        FlexVertical = Vertical,
+        FlexibleLayout = Horizontal,
+        Grid = Table,
+        HStack = Horizontal,
+        LINEAR_BOX_LAYOUT = Vertical,
+        LinearLayout_Vertical = Vertical,
+        Liner = Horizontal,
+        MaskLayout = Frame,
+        OVERLAP = Frame,
+        TableView_1x1 = Table,
+        Type1 = Horizontal,
+        Unknown = Absolute,
+        Vbox = Vertical,
+        XYLayout = Absolute
     }
 }

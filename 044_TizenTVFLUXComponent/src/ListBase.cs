@@ -50,6 +50,8 @@ namespace Tizen.TV.FLUX.Component
             ITEM_FOCUSED = FocusChange,
             ItemFocused = FocusChange,
             ItemUnfocused = FocusMoveOut,
+            // Names the IoT apps (071, 087) use.
+            ItemFocusGained = FocusChange
         }
 
         public class ListEventArgs : EventArgs

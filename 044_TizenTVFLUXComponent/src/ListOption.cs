@@ -15,6 +15,10 @@ namespace Tizen.TV.FLUX.Component
             public string MainText { get; set; }
             public string SubText { get; set; }
             public bool Disabled { get; set; }
+            /// <summary>An image before the text, its size and the colour preset over it (kept).</summary>
+            public string MainImageURL { get; set; }
+            public UnitSize MainImageSize { get; set; }
+            public string ThemeOverlayColorPreset { get; set; }
         }
 
         /// <summary>An option: its text (element "MainText") across the row.</summary>

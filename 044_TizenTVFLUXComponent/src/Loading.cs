@@ -23,6 +23,6 @@ namespace Tizen.TV.FLUX.Component
             Focusable = true;
         }
 
-        public IndicatorSizeType IndicatorSize { get; set; } = IndicatorSizeType.Medium;
+        public global::Tizen.TV.FLUX.Component.IndicatorSizeType IndicatorSize { get; set; } = global::Tizen.TV.FLUX.Component.IndicatorSizeType.Medium;
     }
 }

@@ -41,6 +41,11 @@ namespace Tizen.TV.FLUX.Component
             // Names the voice music player (068) uses.
             ButtonSelect = Selected,
             ButtonChange = FocusChanged,
+            // Names the IoT apps (071, 087) use.
+            ButtonClick = Selected,
+            Highlight = FocusChanged,
+            Moved = FocusChanged,
+            Up = Back
         }
 
         public class ButtonEventArgs : EventArgs
@@ -198,6 +203,8 @@ namespace Tizen.TV.FLUX.Component
                 buttons[index].Text = text;
             }
         }
+
+        public void SetButtonText(uint index, string text) => SetButtonText((int)index, text);
 
         public string GetButtonText(int index) => index >= 0 && index < buttons.Count ? buttons[index].Text : null;
 

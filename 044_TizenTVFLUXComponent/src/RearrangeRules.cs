@@ -38,5 +38,8 @@ namespace Tizen.TV.FLUX.Component
         // Names the voice music player (068) uses.
         HtoH = Horizontal,
         Ltor = Horizontal,
+        // Names the IoT apps (071, 087) use.
+        ByPolicies = Off,
+        HighestPriority = Off
     }
 }

@@ -64,6 +64,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 return;
             }
+            float before = scrollY;
             float limit = global::System.Math.Max(0, content.SizeHeight - InnerHeight);
             var focused = FocusManager.Instance.GetCurrentFocusView();
             if (focused != null && Contains(focused))
@@ -82,6 +83,7 @@ namespace Tizen.TV.FLUX.Component
             }
             scrollY = global::System.Math.Clamp(scrollY, 0, limit);
             PlaceChild(content, PaddingLeft, PaddingTop - scrollY);
+            RaiseScrolled(before);
         }
 
         protected override void Dispose(DisposeTypes type)

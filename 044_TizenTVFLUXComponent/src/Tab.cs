@@ -20,6 +20,7 @@ namespace Tizen.TV.FLUX.Component
             ON_TAB_ITEM_CLICKED_EVENT,
 
             SelectedItemChanged = ON_TAB_INDEX_SELECTED_EVENT,
+            ItemFocusedEventType = ON_TAB_INDEX_SELECTED_EVENT,
         }
 
         /// <summary>One tab: its text, and the presets of its text box and tile.</summary>
@@ -37,6 +38,12 @@ namespace Tizen.TV.FLUX.Component
             public string TextBoxThemeID { get; }
 
             public string TileThemeID { get; }
+
+            /// <summary>The tab's icon (the tile's main image).</summary>
+            public string ResourceURL { get; set; }
+
+            /// <summary>The colour preset laid over the icon (kept).</summary>
+            public string ThemeIconOverlayColorPreset { get; set; }
         }
 
         public class TabEventArgs : EventArgs
@@ -48,6 +55,9 @@ namespace Tizen.TV.FLUX.Component
 
             /// <summary>ON_TAB_INDEX_SELECTED_EVENT: the previous and the new tab item views (object[2]).</summary>
             public object data;
+
+            /// <summary>The previous and the new item index (ON_TAB_INDEX_SELECTED_EVENT; -1: none), or the pressed item twice.</summary>
+            public int[] index = { -1, -1 };
         }
 
         /// <summary>The items of the tab for its list: one group, a text tile an item.</summary>
@@ -66,7 +76,7 @@ namespace Tizen.TV.FLUX.Component
 
             public override Component OnCreateItemView(string viewType)
             {
-                var view = (tab.preset as TabPresetBase)?.CreateTabItemView() ?? new TextTileSingleLine("C_TextTileSingleLine_01", true);
+                var view = tab.itemTileThemeID != null ? new TextTileSingleLine(tab.itemTileThemeID, true) : (tab.preset as TabPresetBase)?.CreateTabItemView() ?? new TextTileSingleLine("C_TextTileSingleLine_01", true);
                 view.Focusable = true;
                 return view;
             }
@@ -76,6 +86,10 @@ namespace Tizen.TV.FLUX.Component
                 if (itemView is TextTileSingleLine tile && itemIndex < tab.items.Count)
                 {
                     tile.MainText = tab.items[itemIndex].MainTextString;
+                    if (!string.IsNullOrEmpty(tab.items[itemIndex].ResourceURL))
+                    {
+                        tile.MainImageResourceURL = tab.items[itemIndex].ResourceURL;
+                    }
                 }
                 itemView.Selected = itemIndex == tab.selectedIndex;
             }
@@ -113,7 +127,7 @@ namespace Tizen.TV.FLUX.Component
         public event EventHandler<TabEventArgs> TabEvent;
 
         /// <summary>The size of a tab item in units (the preset's, else 49x9).</summary>
-        UnitSize ItemSize => (preset as TabPresetBase)?.TabItemSize ?? new UnitSize(49, 9);
+        UnitSize ItemSize => tabItemSize ?? (preset as TabPresetBase)?.TabItemSize ?? new UnitSize(49, 9);
 
         /// <summary>Adds a tab after the others.</summary>
         public void AddTabItem(TabItemData itemData)
@@ -173,7 +187,7 @@ namespace Tizen.TV.FLUX.Component
 
         void OnItemClicked(object sender, ListBase.ItemClickEventArgs e)
         {
-            TabEvent?.Invoke(this, new TabEventArgs { EventType = EventTypes.ON_TAB_ITEM_CLICKED_EVENT, clickItemIndex = e.ItemIndex });
+            TabEvent?.Invoke(this, new TabEventArgs { EventType = EventTypes.ON_TAB_ITEM_CLICKED_EVENT, clickItemIndex = e.ItemIndex, index = new[] { e.ItemIndex, e.ItemIndex } });
         }
 
         /// <summary>Makes the item the selected tab; a change raises ON_TAB_INDEX_SELECTED_EVENT.</summary>
@@ -184,6 +198,7 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
             var previous = list.GetLoadedItemView(0, selectedIndex);
+            int previousIndex = selectedIndex;
             selectedIndex = index;
             for (int i = 0; i < items.Count; i++)
             {
@@ -193,7 +208,7 @@ namespace Tizen.TV.FLUX.Component
                     view.Selected = i == selectedIndex;
                 }
             }
-            TabEvent?.Invoke(this, new TabEventArgs { EventType = EventTypes.ON_TAB_INDEX_SELECTED_EVENT, clickItemIndex = index, data = new object[] { previous, list.GetLoadedItemView(0, index) } });
+            TabEvent?.Invoke(this, new TabEventArgs { EventType = EventTypes.ON_TAB_INDEX_SELECTED_EVENT, clickItemIndex = index, index = new[] { previousIndex, index }, data = new object[] { previous, list.GetLoadedItemView(0, index) } });
         }
     }
 }

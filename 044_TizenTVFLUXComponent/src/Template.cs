@@ -19,6 +19,9 @@ namespace Tizen.TV.FLUX.Component
         static readonly Dictionary<string, (string name, int unitHeight)[]> TemplateAreas = new Dictionary<string, (string, int)[]>
         {
             { "StackUp3", new[] { ("NECK", 49), ("BODY", 86) } },
+            // A vertical tab page (the IoT dashboard's settings, 071): the header, the tab bar
+            // and the page the tab shows ("SKIN").
+            { "VTab", new[] { ("TOP", 0), ("BODY", 0), ("SKIN", 0) } },
         };
 
         static readonly (string name, int unitHeight)[] DefaultAreas = { ("TOP", 0), ("NECK", 0), ("BODY", 0), ("BUTTONS", 0) };

@@ -49,6 +49,17 @@ namespace Tizen.TV.FLUX.Component
             public const int ELLIPSIS = OverflowOptions.Ellipsis;
             public const int WrapEllipsis = OverflowOptions.WrapEllipsis;
             public const int marquee = OverflowOptions.Marquee;
+            /// <summary>The names the IoT dashboard (071) uses.</summary>
+            public const int AutoScrollMarquee = OverflowOptions.Marquee;
+            public const int Truncation = OverflowOptions.Clip;
+            public const int WordWrap = OverflowOptions.Wrap;
+        }
+
+        /// <summary>The names the IoT dashboard (071) uses: Stop = a text that does not scroll (clipped).</summary>
+        public static class TextOverflowOptionType
+        {
+            public const int Ellipsis = OverflowOptions.Ellipsis;
+            public const int Stop = OverflowOptions.Clip;
         }
 
         readonly TextLabel label = new TextLabel

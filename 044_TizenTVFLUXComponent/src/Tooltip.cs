@@ -21,6 +21,11 @@ namespace Tizen.TV.FLUX.Component
             Center,
             Up = Top,
             Down = Bottom,
+            // Names the IoT apps (071, 087) use.
+            TopLeft = Center + 1,
+            TopRight,
+            BottomLeft,
+            BottomRight
         }
 
         readonly TextBox ownLabel;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace Tizen.TV.ScreenOnScreen
 {

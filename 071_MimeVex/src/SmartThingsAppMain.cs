@@ -12,6 +12,7 @@ using ZenlaLix.Enum;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DirectoryInfo = System.IO.DirectoryInfo;
 using System.Threading;
 using System.Threading.Tasks;
 using Tizen.Applications;
@@ -111,7 +112,7 @@ namespace MimeVex
 
                     isNeededToInitUI = false;
                     break;
-                case LaunchMode.ShowHubOnboarding:
+                case LaunchMode.HubOnboarding:
                     Logger.Info($"Start to show Hub Onboading Menu");
                     appMainPage?.ShowHubOnboarding();
                     break;
@@ -119,11 +120,11 @@ namespace MimeVex
                     Logger.Info($"Start to process Bixby");
                     var bixbyControl = BixbyControl.Instance;
                     break;
-                case LaunchMode.ViewAllCameras:
+                case LaunchMode.HomeCCTV:
                     Logger.Info($"Show ViewAllCameras Page");
                     appMainPage?.ShowHomeCCTVCameras();
                     break;
-                case LaunchMode.Multiview:
+                case LaunchMode.MultiView:
                     Logger.Info($"Start to support Multiview");
                     // Multiview forces landscape before the view model and camera view are
                     // initialised.
@@ -143,12 +144,12 @@ namespace MimeVex
                     break;
                 case LaunchMode.AutoControl:
                     break;
-                case LaunchMode.ShowDisclaimer:
+                case LaunchMode.TermsAndCondition:
                     Logger.Info($"Show Disclamer");
                     CommonUtility.LaunchTermsAndCondition();
                     break;
 
-                case LaunchMode.Default:
+                case LaunchMode.Normal:
                 case LaunchMode.Abort:
                 default:
                     isNeededToInitUI = false;
@@ -158,7 +159,7 @@ namespace MimeVex
 
             // Abort and Default both end in a home-requested exit. The other modes that clear
             // isNeededToInitUI do not exit.
-            if (launchMode == LaunchMode.Abort || launchMode == LaunchMode.Default)
+            if (launchMode == LaunchMode.Abort || launchMode == LaunchMode.Normal)
             {
                 ExitManager.GetInstance().RequestExit(ExitRequester.HomeRequested);
             }
@@ -197,13 +198,13 @@ namespace MimeVex
 
             // In Multiview, pausing ends the app. In MapViewShow, the first pause only reverts the
             // mode, so a second pause exits.
-            if (RuntimeConfig.Instance.Mode == LaunchMode.Multiview)
+            if (RuntimeConfig.Instance.Mode == LaunchMode.MultiView)
             {
                 ExitManager.GetInstance().RequestExit(ExitRequester.MapOnPause);
             }
             else if (RuntimeConfig.Instance.Mode == LaunchMode.MapViewShow)
             {
-                RuntimeConfig.Instance.Mode = LaunchMode.Multiview;
+                RuntimeConfig.Instance.Mode = LaunchMode.MultiView;
             }
             // Do not delete this line
             base.OnPause();
@@ -475,11 +476,11 @@ namespace MimeVex
                 }
                 else if (caller.Equals("com.quavilor.tv.multiscreen"))
                 {
-                    mode = LaunchMode.Multiview;
+                    mode = LaunchMode.MultiView;
                 }
                 else if (caller.Equals("org.tizen.alert-syspopup"))
                 {
-                    mode = LaunchMode.ShowDisclaimer;
+                    mode = LaunchMode.TermsAndCondition;
                 }
             }
             else
@@ -520,13 +521,13 @@ namespace MimeVex
                     }
                     else if (modeType.Equals("start_hub_onboarding"))
                     {
-                        mode = LaunchMode.ShowHubOnboarding;
+                        mode = LaunchMode.HubOnboarding;
                     }
                     else if (modeType.Equals("camera"))
                     {
-                        mode = LaunchMode.ViewAllCameras;
+                        mode = LaunchMode.HomeCCTV;
                     }
-                    else if (mode == LaunchMode.Multiview)
+                    else if (mode == LaunchMode.MultiView)
                     {
                         if (modeType.Equals("camera-full") || modeType.Equals("saved-camera"))
                         {
@@ -590,8 +591,8 @@ namespace MimeVex
 
             Logger.Info($"LaunchMode is {mode}");
 
-            //if Multi view, livetv started, and LaunchMode.Multiview launching, change to LaunchMode.MapViewShow..
-            if (RuntimeConfig.Instance.Mode != LaunchMode.Default && mode == LaunchMode.Multiview)
+            //if Multi view, livetv started, and LaunchMode.MultiView launching, change to LaunchMode.MapViewShow..
+            if (RuntimeConfig.Instance.Mode != LaunchMode.Normal && mode == LaunchMode.MultiView)
             {
                 RuntimeConfig.Instance.Mode = LaunchMode.MapViewShow;
             }

@@ -30,5 +30,7 @@ namespace Tizen.TV.NUI
         TOP_POSITION = TopAndGet,
         OVERRIDE_EXCLUSIVE = OverridePreGrab,
         BACKGROUND_POSITION = BackgroundPosition,
+        // The name the panel service app (175) uses.
+        Top = TopAndGet,
     }
 }

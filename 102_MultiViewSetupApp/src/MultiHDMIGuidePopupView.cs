@@ -1,6 +1,6 @@
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 using Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
 using Tizen.TV.UIFW.UIConfig;

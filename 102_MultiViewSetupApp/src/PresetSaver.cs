@@ -7,7 +7,7 @@ using Tizen.TV.ScreenOnScreen.MMOSaveData;
 using Tizen.TV.Service.CoBA.Common;
 using static MultiViewSetupApp.UI.AppSourceSelectPage.AppSourceSelectPageContext;
 using static MultiViewSetupApp.MMOConfig;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.Common;
 using MultiViewSetupApp.UI.AppSourceSelectPage;
 using MultiViewSetupApp.Controls;

@@ -1,4 +1,5 @@
 using Tizen.TV.System.Videoenhancer;
+using VideoenhancerEnum = Tizen.TV.System.Videoenhancer.VideoenhancerEnum;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -78,7 +78,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         LargeThumbnailUrl = detailThumbnailUrl,
                         SmallThumbnailUrl = previewThumbnailUrl,
                         ContentType = itemType == STRING_VIDEO_CONTENT ?
-                            ContentDefine.ContentType.StaticVideo : ContentDefine.ContentType.StaticImage,
+                            ContentDefine.ContentType.Video : ContentDefine.ContentType.StaticImage,
                         Tags = null,
                         AppID = "com.quavilor.tv.contentimageapp",
                         Attribute = attr,

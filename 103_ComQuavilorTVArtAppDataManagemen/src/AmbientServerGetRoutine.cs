@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Com.Quavilor.TV.ArtApp.ArtUtility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Network.Curl;

@@ -1,5 +1,4 @@
 using System;
-using Com.Quavilor.TV.ArtApp.ArtUtility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.System.Screen;

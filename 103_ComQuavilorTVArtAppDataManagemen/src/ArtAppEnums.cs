@@ -103,6 +103,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         Video = 103,
         Routine = 104,
 
+        /// <summary>
+        /// Below every store section: a type greater than this one is shown as a category tile.
+        /// </summary>
+        SimpleCategory = 500,
         Artist = 501,
         ArtistAll = 502,
         Recent = 503,
@@ -124,7 +128,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     {
         Guest,
         Public,
-        Admin
+        Admin,
+        None
     }
 
     public enum WallpaperTypes
@@ -308,14 +313,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         SyncMembershipStatus,
     }
 
-    internal enum HomeDataUpdateType
-    {
-        All,
-        FavouriteUpdate,
-        RoutineUpdate,
-        ServerSyncUpdate,
-        FrameRecentRowUpdate,
-    }
+    // HomeDataUpdateType is built from AmbientTileManager.cs (the members the callers use, with the
+    // values the published JSON carries).
 
     public enum BackgroundMusicStatus
     {
@@ -333,6 +332,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         DuringTrial3,
         AfterTrial1,
         AfterTrial2,
+        None,
     }
 
     internal enum NetworkStatus
@@ -395,6 +395,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         AmbientApp,
         AmbientImage,
         AmbientPhoto,
+        /// <summary>
+        /// The home thumbnails: not in the size table (StorageDefine.GetMemory).
+        /// </summary>
+        Home,
     }
 
     public enum ImageType

@@ -1043,7 +1043,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             DataEventManager.Instance.SendEvent(
                 new DataEventArgs((activate == 1)
-                                    ? DataEventType.LifestyleAppActivate : DataEventType.LifestyleAppDeactivate, dm)
+                                    ? DataEventType.ActivateUI : DataEventType.DeactivateUI, dm)
                                     , DataManager.GetMainContext());
         }
 

@@ -103,7 +103,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             this.Type = ConvertCategoryTypeToBrowserType(category.CategoryType);
 
             DeepLinkInfo = new DeepLinkItem();
-            DeepLinkInfo.Mode = ServerDefine.DeepLink.CommandModeDeepLink;
+            DeepLinkInfo.Mode = DeepLinkDefine.ModeDeepLink;
             DeepLinkInfo.ID = category.CategoryID;
             // Only the first tag is kept; a null tag list or an empty one gives null.
             this.Tag = category.Tag?.FirstOrDefault();
@@ -124,10 +124,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // Server categories always open as an art sub-category grid, whatever their own type.
             DeepLinkInfo = new DeepLinkItem();
-            DeepLinkInfo.Mode = ServerDefine.DeepLink.CommandModeDeepLink;
+            DeepLinkInfo.Mode = DeepLinkDefine.ModeDeepLink;
             DeepLinkInfo.ID = categoryItem.ItemID;
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandGrid;
-            DeepLinkInfo.ContentType = ServerDefine.ContentType.ArtSubCategory;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandGrid;
+            DeepLinkInfo.ContentType = DeepLinkDefine.ContentTypeSubCategory;
         }
 
         // for BrowserBackend : ContentArea
@@ -141,10 +141,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             this.Type = BrowserItemType.Server;
 
             DeepLinkInfo = new DeepLinkItem();
-            DeepLinkInfo.Mode = ServerDefine.DeepLink.CommandModeDeepLink;
+            DeepLinkInfo.Mode = DeepLinkDefine.ModeDeepLink;
             DeepLinkInfo.ID = contentItem.ItemID;
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandFullScreen;
-            DeepLinkInfo.ContentType = ServerDefine.ContentType.Art;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandFullscreen;
+            DeepLinkInfo.ContentType = DeepLinkDefine.ContentTypeArtContent;
             // Extra carries the owning category so full screen can know which category the art
             // came from.
             DeepLinkInfo.Extra = categoryID;
@@ -217,15 +217,15 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             switch (category.CategoryType)
             {
-                case ServerDefine.CategoryType.CSamCategory:
+                case ContentDefine.CategoryType.FreeArtwork:
                     ArtLog.E.Invoke($"{category.CategoryType},{category.CategoryID}, {category.EnglishName}");
                     // The two free categories have fixed artwork; other sam categories try the
                     // representative content's thumbnail.
-                    if (category.CategoryID == ServerDefine.FreeCategoryID.FreeClassic)
+                    if (category.CategoryID == ContentDefine.CategoryID.Classic)
                     {
                         return Config.GetResourcePath("com.quavilor.tv.coba.art", "category/lifestyle_home_category_classic.webp");
                     }
-                    else if (category.CategoryID == ServerDefine.FreeCategoryID.FreeContemporary)
+                    else if (category.CategoryID == ContentDefine.CategoryID.Contemporary)
                     {
                         return Config.GetResourcePath("com.quavilor.tv.coba.art", "category/lifestyle_home_category_contemporary.webp");
                     }
@@ -240,13 +240,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     }
                     break;
 
-                case ServerDefine.CategoryType.CFavorite:
+                case ContentDefine.CategoryType.Favorite:
                     return Config.GetResourcePath("com.quavilor.tv.coba.art", "mypage/lifestyle_home_mypage_favorites.webp");
 
-                case ServerDefine.CategoryType.CStoreArtistAll:
+                case ContentDefine.CategoryType.StoreArtistAll:
                     return Config.GetResourcePath("com.quavilor.tv.coba.art", "lifestyle_home_img_artist_normal.svg");
 
-                case ServerDefine.CategoryType.CMyPhoto:
+                case ContentDefine.CategoryType.MyPhotos:
                     return Config.GetResourcePath("com.quavilor.tv.coba.art", "lifestyle_home_img_myphotos.webp");
             }
 

@@ -91,11 +91,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         public bool IsStoreCategoryType()
         {
-            if (CategoryType == ServerDefine.CategoryType.MStore
-                || CategoryType == ServerDefine.CategoryType.CStoreArtist
-                || CategoryType == ServerDefine.CategoryType.CStoreCategory
-                || CategoryType == ServerDefine.CategoryType.CStoreFeatured
-                || CategoryType == ServerDefine.CategoryType.CStoreSubscribe)
+            if (CategoryType == ContentDefine.CategoryType.Store
+                || CategoryType == ContentDefine.CategoryType.StoreArtist
+                || CategoryType == ContentDefine.CategoryType.StoreCategory
+                || CategoryType == ContentDefine.CategoryType.StoreFeatured
+                || CategoryType == ContentDefine.CategoryType.StoreSubscribe)
             {
                 return true;
             }
@@ -103,6 +103,24 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// A category does not serve as a list source (as Content); Clone copies its fields.
+        /// </summary>
+        public override bool GetContents(List<ContentBase> list)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override bool GetContent(ref ContentBase contentBase, string id)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override object Clone()
+        {
+            return MemberwiseClone();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         public CategoryCommonBrowserItem(Category category) : base(category)
         {
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandGrid;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandGrid;
             DeepLinkInfo.ContentType = category.CategoryType;
 
             SetThumbPathIfNeeded(category);

@@ -3,16 +3,8 @@ using System.Threading;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
-    /// <summary>
-    /// An interface for commands.
-    /// </summary>
-    public interface IExecute
-    {
-        /// <summary>
-        /// Executes a command.
-        /// </summary>
-        void Execute();
-    }
+    // IExecute is built from IExecute.cs (the fuller declaration: the context, response and state
+    // CommandTask uses).
 
     /// <summary>
     /// The base <see langword="class">class</see> of the command.

@@ -1,4 +1,3 @@
-using Com.Quavilor.TV.ArtApp.DataManagement.Util;
 using System;
 using System.IO;
 using Tizen.Applications;

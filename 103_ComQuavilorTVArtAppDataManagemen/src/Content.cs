@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

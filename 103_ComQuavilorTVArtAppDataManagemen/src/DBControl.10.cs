@@ -5,10 +5,8 @@ using System.Text;
 
 using Mono.Data.Sqlite;
 
-using Tizen.TV.DataAccess.Diagnosis;
 
 using Com.Quavilor.TV.ArtApp;
-using Com.Quavilor.TV.ArtApp.SystemInfo;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -406,7 +404,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             var result = dbDiagnosisService.CheckDBAllValidation();
             ArtLog.E($"CheckDBAllValidation result({result})");
-            if (result != DiagnosisDefine.Result.Success)
+            if (result != DiagnosisDefine.Result.STABLE_OK)
             {
                 return false;
             }

@@ -1,19 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Com.Quavilor.TV.ArtApp.DataStructures;
 using Mono.Data.Sqlite;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ContentService;
-using Tizen.TV.Service.Sso.Common;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
     internal partial class DBControl
     {
-        SqliteConnection connection;
-        DiagnosisService dbDiagnosisService;
-        List<string> tableList;
+        // connection and dbDiagnosisService are declared in DBControl.cs, tableList (with its tables)
+        // in DBControl.13.cs.
 
 
         /// <summary>
@@ -32,7 +29,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                     if(dbDiagnosisService == null)
                     {
-                        dbDiagnosisService = new DiagnosisService(new DBItemInformation( DBDefine.DBPath.File, tableList, nameof(DBDefine.Table.ContentTableVersion), nameof(DBDefine.Table.ArtAppBasicInfo), "lifestyle_23_0001" ));
+                        dbDiagnosisService = new DiagnosisService(new DBItemInformation( DBDefine.DBPath.File, tableList, nameof(DBDefine.KeyName.BasicInfoTable.ContentTableVersion), nameof(DBDefine.TableName.ArtAppBasicInfo), "lifestyle_23_0001" ));
                     }
                     
                     DiagnosisDefine.Result result = dbDiagnosisService.CheckDBAllValidation();
@@ -45,8 +42,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                             // These results are not migrated: throwing goes straight to the catch,
                             // which recreates the database.
                             throw new Exception("Invalid DB");
-                        case DiagnosisDefine.Result.DB_SCHEMA_CHANGED:
-                        case DiagnosisDefine.Result.NEED_MIGRATION:
+                        case DiagnosisDefine.Result.VALIDATION_FAIL_ESSENTIAL_TABLE_ERROR:
+                        case DiagnosisDefine.Result.VALIDATION_FAIL_OLD_VERSION_ERROR:
                             if(NeedMigration())
                             {
                                 // Migration is not run on the main thread; the status is only
@@ -87,7 +84,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                             break;
                     }
 
-                    if (result != DiagnosisDefine.Result.OK)
+                    if (result != DiagnosisDefine.Result.STABLE_OK)
                     {
                         throw new Exception("nvalid DB");
                     }

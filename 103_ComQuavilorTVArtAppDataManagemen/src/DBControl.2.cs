@@ -17,7 +17,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         internal bool GetAutoFreeTrialMessage(out AutoFreeTrialMessage info, MessageType messageType)
         {
-            string commandText = string.Format("SELECT * FROM {0} WHERE {1} = \"{2}\";", "AutoFreetrialMessage", ColumnName.MessageType, messageType);
+            string commandText = string.Format("SELECT * FROM {0} WHERE {1} = \"{2}\";", "AutoFreetrialMessage", DBDefine.FieldName.AutoFreetrialMessageTable.MessageType, messageType);
             ArtLog.I($"commandText: {commandText}");
             return GetAutoFreeTrialMessageByCommand(out info, commandText);
         }
@@ -72,7 +72,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 autoFreetrialMessage = null;
 
-                string rawMessageType = reader[ColumnName.MessageType]?.ToString();
+                string rawMessageType = reader[DBDefine.FieldName.AutoFreetrialMessageTable.MessageType]?.ToString();
                 MessageType messageType = (MessageType)Enum.Parse(typeof(MessageType), rawMessageType);
 
                 if (GetRawMessageData(out string value, messageType))
@@ -82,14 +82,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 if (autoFreetrialMessage != null)
                 {
-                    NumericUtil.TryParse(reader[ColumnName.ShowType]?.ToString(), out int iShowType);
+                    NumericUtil.TryParse(reader[DBDefine.FieldName.AutoFreetrialMessageTable.ShowType]?.ToString(), out int iShowType);
                     ShowType showType = (ShowType)iShowType;
 
-                    NumericUtil.TryParse(reader[ColumnName.Frequency]?.ToString(), out int frequency);
-                    NumericUtil.TryParse(reader[ColumnName.Interval]?.ToString(), out int interval);
-                    NumericUtil.TryParse(reader[ColumnName.StartDate]?.ToString(), out int startDate);
-                    NumericUtil.TryParse(reader[ColumnName.EndDate]?.ToString(), out int endDate);
-                    NumericUtil.TryParse(reader[ColumnName.LastShownDate]?.ToString(), out int lastShownDate);
+                    NumericUtil.TryParse(reader[DBDefine.FieldName.AutoFreetrialMessageTable.Frequency]?.ToString(), out int frequency);
+                    NumericUtil.TryParse(reader[DBDefine.FieldName.AutoFreetrialMessageTable.Interval]?.ToString(), out int interval);
+                    NumericUtil.TryParse(reader[DBDefine.FieldName.AutoFreetrialMessageTable.StartDate]?.ToString(), out int startDate);
+                    NumericUtil.TryParse(reader[DBDefine.FieldName.AutoFreetrialMessageTable.EndDate]?.ToString(), out int endDate);
+                    NumericUtil.TryParse(reader[DBDefine.FieldName.AutoFreetrialMessageTable.LastShownDate]?.ToString(), out int lastShownDate);
 
                     autoFreetrialMessage.MessageType = messageType;
                     autoFreetrialMessage.ShowType = showType;
@@ -128,9 +128,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             value = string.Empty;
             try
             {
-                string commandText = string.Format("SELECT {0} FROM {1} WHERE {2} = \"{3}\" ;", ColumnName.MessageData, "AutoFreetrialMessage", ColumnName.MessageType, type);
+                string commandText = string.Format("SELECT {0} FROM {1} WHERE {2} = \"{3}\" ;", DBDefine.FieldName.AutoFreetrialMessageTable.MessageData, "AutoFreetrialMessage", DBDefine.FieldName.AutoFreetrialMessageTable.MessageType, type);
                 ArtLog.E(commandText ?? "");
-                bool ret = GetBLOBValueByCommand(out value, ColumnName.MessageData, commandText);
+                bool ret = GetBLOBValueByCommand(out value, DBDefine.FieldName.AutoFreetrialMessageTable.MessageData, commandText);
                 ArtLog.E("value : " + value);
                 return ret;
             }
@@ -152,7 +152,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             ShowType showType = (ShowType)Enum.Parse(typeof(ShowType), message.ShowType, true); ;
 
             return "INSERT OR REPLACE INTO " + "AutoFreetrialMessage"
-                                + " ( " + ColumnName.MessageType + ", " + ColumnName.ShowType + ", " + ColumnName.Frequency + ", " + ColumnName.Interval + ", " + ColumnName.StartDate + ", " + ColumnName.EndDate
+                                + " ( " + DBDefine.FieldName.AutoFreetrialMessageTable.MessageType + ", " + DBDefine.FieldName.AutoFreetrialMessageTable.ShowType + ", " + DBDefine.FieldName.AutoFreetrialMessageTable.Frequency + ", " + DBDefine.FieldName.AutoFreetrialMessageTable.Interval + ", " + DBDefine.FieldName.AutoFreetrialMessageTable.StartDate + ", " + DBDefine.FieldName.AutoFreetrialMessageTable.EndDate
                                 + ") VALUES (\"" + convertedType.ToString()
                                 + "\", \"" + ((int)showType).ToString()
                                 + "\", \"" + message.Frequency.ToString()
@@ -223,7 +223,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             try
             {
-                string commandText = "UPDATE " + "AutoFreetrialMessage" + " SET " + ColumnName.LastShownDate + " = \""+ currentUTC + "\" WHERE " + ColumnName.MessageType + " = \"" + messageType.ToString() + "\";";
+                string commandText = "UPDATE " + "AutoFreetrialMessage" + " SET " + DBDefine.FieldName.AutoFreetrialMessageTable.LastShownDate + " = \""+ currentUTC + "\" WHERE " + DBDefine.FieldName.AutoFreetrialMessageTable.MessageType + " = \"" + messageType.ToString() + "\";";
                 ArtLog.E(commandText ?? "");
                 if (ExecuteDB(commandText) == false)
                 {

@@ -27,16 +27,16 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     		// where that column name could be ambiguous.
     		return "( " + tableName + ".Deleted = 0 " + 
 					"AND ContentVersion " + " != " + "\"Migrated\"" + ") AND (" +
-					"(" + ArtAppCol.Attribute + " = " + "\"NoMatte\" " + 
-					"AND " + ArtAppCol.ImageWidth + " = " + "\"" + maxWidth + "\" " + 
-					"AND " + ArtAppCol.ImageHeight + " = " + "\"" + maxHeight + "\"" + ")" +
-					" OR " + "(" + ArtAppCol.Attribute + " != " + "\"NoMatte\"" + 
+					"(" + DBDefine.FieldName.ContentTable.Attribute + " = " + "\"NoMatte\" " + 
+					"AND " + DBDefine.FieldName.ContentTable.ImageWidth + " = " + "\"" + maxWidth + "\" " + 
+					"AND " + DBDefine.FieldName.ContentTable.ImageHeight + " = " + "\"" + maxHeight + "\"" + ")" +
+					" OR " + "(" + DBDefine.FieldName.ContentTable.Attribute + " != " + "\"NoMatte\"" + 
 					")" + ") AND " + 
-					"((" + ArtAppCol.MasterKeyID + " = " + "\"" + SecurityDefine.MasterKeyID + "\"" +
-					" OR " + ArtAppCol.MasterKeyID + " = " + "\"" + SecurityDefine.Define2020.MasterKeyID + "\"" + ") " + 
-					" OR (" + ArtAppCol.ContentType + " != " + "\"" + ((int)ContentTypes.WallPaper).ToString() + "\"" + " AND " +
-					"" + ArtAppCol.ContentType + " != " + "\"" + ((int)ContentTypes.Story).ToString() + "\"" + " AND " +
-					              "" + ArtAppCol.ContentType + " != " + "\"" + ((int)ContentTypes.LiveStory).ToString() + "\"" + "))";
+					"((" + DBDefine.FieldName.ContentTable.MasterKeyID + " = " + "\"" + SecurityDefine.MasterKeyID + "\"" +
+					" OR " + DBDefine.FieldName.ContentTable.MasterKeyID + " = " + "\"" + SecurityDefine.Define2020.MasterKeyID + "\"" + ") " + 
+					" OR (" + DBDefine.FieldName.ContentTable.ContentType + " != " + "\"" + ((int)ContentTypes.WallPaper).ToString() + "\"" + " AND " +
+					"" + DBDefine.FieldName.ContentTable.ContentType + " != " + "\"" + ((int)ContentTypes.Story).ToString() + "\"" + " AND " +
+					              "" + DBDefine.FieldName.ContentTable.ContentType + " != " + "\"" + ((int)ContentTypes.LiveStory).ToString() + "\"" + "))";
     	}
 
 

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using System.Transactions;
 using ArtAppTextResources;
 
-using Config = ArtAppTextResources.ConfigurationsDefine;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -55,7 +55,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         internal bool IsCurrencySymbolPositionBack()
         {
-            GetBasicInfoValue(out string value, BasicInfo.CurrencySymbolPosition);
+            GetBasicInfoValue(out string value, DBDefine.KeyName.BasicInfoTable.CurrencySymbolPosition);
             if (value == ServerDefine.CurrencySymbolPosition.Back)
                 return true;
 

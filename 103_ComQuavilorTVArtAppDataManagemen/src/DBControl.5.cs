@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Transactions;
-using Com.Quavilor.TV.ArtAppTextResources;
 using Mono.Data.Sqlite;
 using Newtonsoft.Json.Linq;
-using Tizen.TV.Database;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -315,7 +315,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 {
                     title = DataUtil.GetStrDateTime(imagePhotoDate, languageCode);
                 }
-                if (type.Equals(ContentDefine.ContentType.PanaroImage) || type.Equals(ContentDefine.ContentType.Server) || type.Equals(ContentDefine.ContentType.LimitedExhibition))
+                if (type.Equals(ContentDefine.ContentType.Preinstall) || type.Equals(ContentDefine.ContentType.Server) || type.Equals(ContentDefine.ContentType.LimitedExhibition))
                 {
                     // Billing titles are stored with carets in place of double quotes for
                     // server-updated items, and are turned back here.
@@ -552,8 +552,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         internal bool GetNonExistArtStoreContentList(out List<string> list)
         {
-            string type = ((int)ContentType.ArtStore).ToString();
-            string type1 = ((int)ContentType.FavoriteStore).ToString();
+            string type = ((int)ContentType.Server).ToString();
+            string type1 = ((int)ContentType.LimitedExhibition).ToString();
             string commandText = "SELECT * FROM AllContentView "
                 + "LEFT OUTER JOIN ContentList USING(ContentID) "
                 + "WHERE ContentList.ContentID IS NULL AND ( ContentType = \"" + type + "\" OR ContentType = \"" + type1 + "\" ) "

@@ -125,7 +125,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 				// On a Frame device with an FHD panel, preinstalled items are stored as 1920x1080
 				// whatever size the JSON gives. This keeps them passing the NoMatte size match in
 				// GetContentListCondition.
-				if (SystemInfoUtil.LifeStyleType == LifeStyleTypes.Frame && PanelInfo.CurrentResolution == ResolutionTypes.FHD)
+				if (SystemInfoUtil.LifeStyleType == LifeStyleTypes.Frame && PanelInfo.CurrentResolution == PanelInfo.Resolution.FHD)
 				{
 					if (item["PreInstalled"]?.ToString() == "1")
 					{
@@ -389,7 +389,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
 			var cmd = "SELECT * " +
 				"FROM " + TableName +
-				string.Format(" WHERE {0} = \"{1}\";", ArtAppCol.ContentType, contentType);
+				string.Format(" WHERE {0} = \"{1}\";", DBDefine.FieldName.ContentTable.ContentType, contentType);
 
 			ArtLog.E ("commandText: " + cmd);
 
@@ -407,8 +407,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 			try
 			{	
 				var cmd = "UPDATE " + TableName +
-						" SET " + ArtAppCol.AppID + " = " + "\"" + EscapeSql(appID) + "\"" + 
-						string.Format(", {0} = \"{1}\"", ArtAppCol.UseNetwork, (useNetwork ? 1 : 0)) + 
+						" SET " + DBDefine.FieldName.ContentTable.AppID + " = " + "\"" + EscapeSql(appID) + "\"" + 
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.UseNetwork, (useNetwork ? 1 : 0)) + 
 						" WHERE ContentID = " + "\"" + EscapeSql(contentID) + "\" ;";
 
 				if (!ExecuteDB(cmd))
@@ -468,21 +468,21 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     	"ArtistName = " + "\"" + EscapeSql(content.ArtistName) + "\", " +
 						"ArtworkTitle = " + "\"" + EscapeSql(content.Title) + "\", " +
                     	"Description = " + "\"" + EscapeSql(content.Description) + "\"" +
-						string.Format(", {0} = \"{1}\"", ArtAppCol.PreInstalled, (content.PreInstalled ? 1 : 0)) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.PreInstalled, (content.PreInstalled ? 1 : 0)) +
 						", MasterKeyID = " + "\"" + EscapeSql(content.MasterKeyID) + "\", " +
                     	"ContentsKey = " + "\"" + EscapeSql(content.ContentKey) + "\", " +
                     	"URL = " + "\"" + EscapeSql(content.Url) + "\", " +
                     	"LargeThumbnailURL = " + "\"" + EscapeSql(content.LargeThumbnailUrl) + "\", " +
                     	"SmallThumbnailURL = " + "\"" + EscapeSql(content.SmallThumbnailUrl) + "\"" + 
-						string.Format(", {0} = \"{1}\"", ArtAppCol.ImageCRC32, content.ImageCRC32) +
-						string.Format(", {0} = \"{1}\"", ArtAppCol.ContentType, (int)content.ContentType) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.ImageCRC32, content.ImageCRC32) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.ContentType, (int)content.ContentType) +
                     	", ImagePhotoDate = " + "\"" + EscapeSql(content.ImagePhotoDate) + "\"" +
 						", Tags = " + "\"" + EscapeSql(content.Tags == null ? string.Empty : string.Join(",", content.Tags)) + "\"" +
 						", Attribute = " + "\"" + EscapeSql(content.Attribute == null ? string.Empty : string.Join(",", content.Attribute)) + "\"" +
-						string.Format(", {0} = \"{1}\"", ArtAppCol.UseWallpaper, (content.UseWallPaper ? 1 : 0)) +
-						string.Format(", {0} = \"{1}\"", ArtAppCol.UseFrame, (content.UseFrame ? 1 : 0)) +
-						string.Format(", {0} = \"{1}\"", ArtAppCol.UseVideo, (content.UseVideo ? 1 : 0)) +
-						string.Format(", {0} = \"{1}\"", ArtAppCol.UseNetwork, (content.UseNetwork ? 1 : 0)) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.UseWallpaper, (content.UseWallPaper ? 1 : 0)) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.UseFrame, (content.UseFrame ? 1 : 0)) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.UseVideo, (content.UseVideo ? 1 : 0)) +
+						string.Format(", {0} = \"{1}\"", DBDefine.FieldName.ContentTable.UseNetwork, (content.UseNetwork ? 1 : 0)) +
 						", BixbyName = \"" + EscapeSql(content.BixbyName) + "\"" +
 						", SourceStorage = \"" + EscapeSql(content.SourceStorage) + "\"" +
 						", SourceID = \"" + EscapeSql(content.SourceID) + "\"" +
@@ -504,8 +504,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 		/// </summary>
 		internal string GetValidFavoriteCondition()
 		{
-			return "((" + ArtAppCol.BillingProductInfo + " = " + "\"\" OR " + ArtAppCol.BillingPrice + " = " + "\"\"" + ") OR " + 
-					"(Purchased = \"Y\") OR (" + ArtAppCol.ContentType + " = \"" + ((int)ContentTypes.LiveStory).ToString() + "\"))";
+			return "((" + DBDefine.FieldName.ContentTable.BillingProductInfo + " = " + "\"\" OR " + DBDefine.FieldName.ContentTable.BillingPrice + " = " + "\"\"" + ") OR " + 
+					"(Purchased = \"Y\") OR (" + DBDefine.FieldName.ContentTable.ContentType + " = \"" + ((int)ContentTypes.LiveStory).ToString() + "\"))";
 		}
 
 		internal bool GetContentsByMood(out List<Content> list, string tags)

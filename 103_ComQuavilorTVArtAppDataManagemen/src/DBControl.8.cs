@@ -6,8 +6,6 @@ using System.Text;
 using System.Transactions;
 using Mono.Data.Sqlite;
 using Newtonsoft.Json;
-using Com.Quavilor.TV.ArtApp.CoBA;
-using Com.Quavilor.TV.ArtApp.DataStructures;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
@@ -202,7 +200,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // The same string is used in the SELECT list and as the reader column name, so both
             // uses must stay identical.
-            string column = $"COUNT(DISTINCT ContentList.{DBDefine.Column.ContentID} )";
+            string column = $"COUNT(DISTINCT ContentList.{DBDefine.FieldName.ContentlistTable.ContentID} )";
             string commandText = "SELECT *, " + column + " FROM ContentList JOIN AllContentView " +
                     " USING(ContentID) WHERE ArtistID != \"\" AND " +
                     GetContentListCondition("AllContentView") + " GROUP BY ArtistID ;";
@@ -297,7 +295,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         internal bool GetArtistCategory(out Category category, string parentID, string originalCategoryType, string artistID)
         {
-            string column = $"COUNT(DISTINCT ContentList.{DBDefine.Column.ContentID} )";
+            string column = $"COUNT(DISTINCT ContentList.{DBDefine.FieldName.ContentlistTable.ContentID} )";
             string commandText = "SELECT *, " + column + " FROM ContentList JOIN AllContentView " +
                     " USING(ContentID) WHERE ArtistID = @artistID AND " +
                     GetContentListCondition("AllContentView") + " GROUP BY ArtistID ;";
@@ -383,7 +381,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         string categoryId = item.CategoryID;
                         ArtLog.I(" DELETE categoryID: " + categoryId);
                         var deleteCommand =
-                            "DELETE FROM ContentList WHERE " + DBDefine.Column.CategoryID + " = " + ToSqlText(categoryId) + " ; ";
+                            "DELETE FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.CategoryID + " = " + ToSqlText(categoryId) + " ; ";
 
                         sbCommand.Append(deleteCommand);
                     }
@@ -419,10 +417,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             try
             {
                 var deleteByCategoryID =
-                    "DELETE FROM ContentList WHERE " + DBDefine.Column.CategoryID + " = " + ToSqlText(categoryID) + "  AND " + DBDefine.Column.CategoryType + " != \"C_MYPHOTOS\" ; ";
+                    "DELETE FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.CategoryID + " = " + ToSqlText(categoryID) + "  AND " + DBDefine.FieldName.ContentlistTable.CategoryType + " != \"C_MYPHOTOS\" ; ";
 
                 var deleteByParentID =
-                    "DELETE FROM ContentList WHERE " + DBDefine.Column.ParentID + " = " + ToSqlText(categoryID) + "  AND " + DBDefine.Column.CategoryType + " != \"C_MYPHOTOS\" ; ";
+                    "DELETE FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.ParentID + " = " + ToSqlText(categoryID) + "  AND " + DBDefine.FieldName.ContentlistTable.CategoryType + " != \"C_MYPHOTOS\" ; ";
 
                 string command = deleteByCategoryID + deleteByParentID;
 
@@ -468,11 +466,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // added.
                     if (categoryID == list[0].CategoryID)
                     {
-                        deleteCategoryCommand = "DELETE FROM ContentList WHERE " + DBDefine.Column.CategoryID + " = " + ToSqlText(categoryID) + " ; ";
+                        deleteCategoryCommand = "DELETE FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.CategoryID + " = " + ToSqlText(categoryID) + " ; ";
                     }
                     else if (categoryID == list[0].ParentID)
                     {
-                        deleteCategoryCommand = "DELETE FROM ContentList WHERE " + DBDefine.Column.ParentID + " = " + ToSqlText(categoryID) + " ; ";
+                        deleteCategoryCommand = "DELETE FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.ParentID + " = " + ToSqlText(categoryID) + " ; ";
                     }
                     sbCommand.Append(deleteCategoryCommand);
 
@@ -561,7 +559,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                             return x.Equals(cl);
                         });
 
-                        if(equalCategoryList && cl.CategoryType == ContentDataManager.C_SAM_CATEGORY)
+                        if(equalCategoryList && cl.CategoryType == ContentDefine.CategoryType.FreeArtwork)
                         {
                             ArtLog.I(string.Format("[arthome] skip! CategoryID: {0} , CategoryType: {1}, {2}", cl.CategoryID, cl.CategoryType, cl.ContentOrder));
                             continue;
@@ -604,7 +602,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
 
             // Rows tagged FreeArtwork or MyPhotos are never removed by a version change.
-            var deleteByCategoryID = "DELETE FROM ContentList WHERE " + DBDefine.Column.CategoryVersion + " != " + ToSqlText(categoryVersion) + " AND " + DBDefine.Column.CategoryVersion + " != \"FreeArtwork\" AND " + DBDefine.Column.CategoryVersion + " != \"MyPhotos\" ;";
+            var deleteByCategoryID = "DELETE FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.CategoryVersion + " != " + ToSqlText(categoryVersion) + " AND " + DBDefine.FieldName.ContentlistTable.CategoryVersion + " != \"FreeArtwork\" AND " + DBDefine.FieldName.ContentlistTable.CategoryVersion + " != \"MyPhotos\" ;";
 
             int updated;
             bool result = this.ExecuteDB(deleteByCategoryID, out updated);
@@ -616,7 +614,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
         internal bool IsExistContentList(string contentID)
         {
-            var commandText = "SELECT * FROM ContentList WHERE " + DBDefine.Column.ContentID +
+            var commandText = "SELECT * FROM ContentList WHERE " + DBDefine.FieldName.ContentlistTable.ContentID +
                         " = " + ToSqlText(contentID) + " ;";
 
             return IsExistContentID(contentID, commandText);

@@ -368,7 +368,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         var diagnosis = new DiagnosisService(new DBItemInformation(DBDefine.DBPath.MigrationDBBackup, tableList, "ContentTableVersion", "ArtAppBasicInfo", "lifestyle_23_0001", SQLiteJournalModeEnum.Delete, "NOT_YET", false));
                         var result = diagnosis.CheckDBAllValidation();
                         ArtLog.E(String.Format("[DBMigration] result : {0}", result));
-                        if (result == DiagnosisDefine.Result.FileDBValid)
+                        if (result == DiagnosisDefine.Result.STABLE_OK)
                         {
                             ArtLog.I("[DBMigration] Migration is success. Copy migrationDB to artDB");
                             // The restore runs before the status is cleared. If the restore is

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 using Tizen.Applications;
-using Tizen.TV.Logger;
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
     /// <summary>

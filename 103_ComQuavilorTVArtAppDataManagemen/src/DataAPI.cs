@@ -1,5 +1,5 @@
-using ScreenSettingsCases = Com.Quavilor.TV.ArtApp.DataManagement.SettingControl.ScreenSettingsCases;
-using StyleAndSettingsCases = Com.Quavilor.TV.ArtApp.DataManagement.SettingControl.StyleAndSettingsCases;
+using ScreenSettingsCases = Com.Quavilor.TV.ArtApp.DataManagement.ScreenSettingsCases;
+using StyleAndSettingsCases = Com.Quavilor.TV.ArtApp.DataManagement.StyleAndSettingsCases;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Tizen.TV.System.Screen;

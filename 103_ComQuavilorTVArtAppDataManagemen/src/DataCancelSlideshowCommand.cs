@@ -1,6 +1,4 @@
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -29,7 +29,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 return;
             }
             
-            var ret = DBControl.Instance.GetBasicInfoValue(out string dbArtStoreSupport, BasicInfo.ArtStoreSupport.ToString());
+            var ret = DBControl.Instance.GetBasicInfoValue(out string dbArtStoreSupport, DBDefine.KeyName.BasicInfoTable.ArtStoreSupport.ToString());
             // A missing, empty or "none" store-support value means the billing country was never
             // synced, so a full server sync runs instead of the account-specific one.
             if (ret == false || string.IsNullOrEmpty(dbArtStoreSupport) || dbArtStoreSupport == "none")

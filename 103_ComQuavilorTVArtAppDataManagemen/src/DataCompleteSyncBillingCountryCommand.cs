@@ -20,11 +20,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public override void Execute()
         {
             // The old value is read before it is overwritten, so that a change can be detected.
-            var ret = DBControl.Instance.GetBasicInfoValue(out string dbArtStoreSupport, BasicInfo.ArtStoreSupport.ToString());
+            var ret = DBControl.Instance.GetBasicInfoValue(out string dbArtStoreSupport, DBDefine.KeyName.BasicInfoTable.ArtStoreSupport.ToString());
             ArtLog.E($"dbArtStoreSupport({dbArtStoreSupport}), support({support})");
 
-            DBControl.Instance.SetBasicInfoValue(BasicInfo.ArtStoreSupport.ToString(), support);
-            DBControl.Instance.SetBasicInfoValue(BasicInfo.CurrencySymbolPosition.ToString(), currencySymbolPosition);
+            DBControl.Instance.SetBasicInfoValue(DBDefine.KeyName.BasicInfoTable.ArtStoreSupport.ToString(), support);
+            DBControl.Instance.SetBasicInfoValue(DBDefine.KeyName.BasicInfoTable.CurrencySymbolPosition.ToString(), currencySymbolPosition);
 
             // On the first sync there is no stored value to compare, so no change event is sent.
             if (ret)

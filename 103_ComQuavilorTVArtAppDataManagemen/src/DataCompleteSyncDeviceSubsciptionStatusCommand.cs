@@ -18,7 +18,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             ArtLog.E("isSubscribed: " + status.IsSubscribed);
             bool ret;
-            ret = DBControl.Instance.SetBasicInfoValue(BasicInfo.DeviceSubscriptionStatus.ToString(), this.status.IsSubscribed);
+            ret = DBControl.Instance.SetBasicInfoValue(DBDefine.KeyName.BasicInfoTable.DeviceSubscriptionStatus.ToString(), this.status.IsSubscribed);
             // If the flag could not be saved, the raw data is not written either, so the two do
             // not disagree.
             if (ret)

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ArtAppTextResources;
-using Com.Quavilor.TV.ArtApp.CoBA.Logic;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ArtAppTextResources;
-using Com.Quavilor.TV.ArtApp.DataManagement.Attribute;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;

@@ -204,7 +204,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 list.Add(modelContentList);
             }
 
-            DBControl.Instance.UpdateContentListByCategoryID(list, category.CategoryID);
+            DBControl.Instance.UpdateContentListByCategoryID(list, category.CategoryID, string.Empty);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public List<AmbientBanner> GetBannerList()
         {
             string bannerList;
-            DBControl.Instance.GetRawData(out bannerList, KeyValueDBAttribute.HomeBanner);
+            DBControl.Instance.GetRawData(out bannerList, DBDefine.KeyName.RawdataTable.HomeBanner);
 
             // An empty or missing stored value yields null rather than an empty list, so callers
             // must check for null.
@@ -34,7 +34,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public List<AmbientLauncherItem> GetLauncherList()
         {
             string launcherList;
-            DBControl.Instance.GetRawData(out launcherList, KeyValueDBAttribute.HomeLauncher);
+            DBControl.Instance.GetRawData(out launcherList, DBDefine.KeyName.RawdataTable.HomeLauncher);
 
             if (!string.IsNullOrEmpty(launcherList))
             {
@@ -56,9 +56,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Single quotes in categoryId are doubled so the value stays inside the SQL literal; a
             // null categoryId becomes '' and matches only rows with an empty CategoryID.
             string query = "SELECT * FROM " +
-                    ContentListDBAttribute.TableName +
-                    " JOIN " + ContentDBAttribute.AllContentView + " USING(" + ContentDBAttribute.ContentID + ")" +
-                    " WHERE " + ContentListDBAttribute.CategoryID + " = " + "'" + categoryId?.Replace("'", "''") + "'" + " ;";
+                    DBDefine.TableName.ContentList +
+                    " JOIN " + DBDefine.ViewName.AllContentView + " USING(" + DBDefine.FieldName.ContentTable.ContentID + ")" +
+                    " WHERE " + DBDefine.FieldName.ContentlistTable.CategoryID + " = " + "'" + categoryId?.Replace("'", "''") + "'" + " ;";
 
             // Logs the full query text, including the category ID.
             ArtLog.I(query);
@@ -71,8 +71,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Same quoting rule as GetAmbientContents, but reads the ContentList table alone,
             // without the content view join.
             string query = "SELECT * FROM " +
-                    ContentListDBAttribute.TableName +
-                        " WHERE " + ContentListDBAttribute.CategoryID + " = " + "'" + categoryId?.Replace("'", "''") + "'" + " ;";
+                    DBDefine.TableName.ContentList +
+                        " WHERE " + DBDefine.FieldName.ContentlistTable.CategoryID + " = " + "'" + categoryId?.Replace("'", "''") + "'" + " ;";
 
             DBControl.Instance.GetContentListListByCommand(out List<ContentList> contentLists, query);
             return contentLists;

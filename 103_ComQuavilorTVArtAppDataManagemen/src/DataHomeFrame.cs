@@ -153,7 +153,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         {
                             if (DBControl.Instance.GetRepresentativeContentItem(item.ItemID, out string contentId))
                             {
-                                if (!DBControl.Instance.GetContentValue(out string value, ContentDBAttribute.SmallThumbnailURL, contentId) || string.IsNullOrEmpty(value))
+                                if (!DBControl.Instance.GetContentValue(out string value, DBDefine.FieldName.ContentTable.SmallThumbnailURL, contentId) || string.IsNullOrEmpty(value))
                                 {
                                     ArtLog.I($"      {item} skip! {contentId} url is null! ");
                                     continue;
@@ -302,7 +302,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     break;
                 case "SEC_ART_STORE_FEATURED":
                 case "SEC_ART_STORE_FEATURED_SLIDESHOW":
-                    DataContent.Instance.GetContentList(out var featured, sectionCategoryID, sectionCategoryType);
+                    DataContent.Instance.GetContentList(out List<Content> featured, sectionCategoryID, sectionCategoryType);
 
                     foreach (Content content in featured)
                     {

@@ -1,6 +1,4 @@
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -23,7 +21,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 ArtScreenAPI.Initialize();
                 ArtLog.C("screen init done");
                 HotelCloneControl.Instance.BackupDBFileProcessing();
-                DataBase.DBControl.DBControl.Instance.InitializeDB(false);
+                DBControl.Instance.InitializeDB(false);
                 DataManager.Instance.IsInitialized = true;
             }
             // Reading these singletons forces them to be constructed here, in this order, before

@@ -61,12 +61,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // The ?. after the null test is still needed: when saveFullScreen is null the
                 // first clause is already true, but a null Category makes the CategoryID
                 // comparison count as different, so the view is recorded.
-                if (DataFullScreen.Instance.GetSaveFullScreenInfo(out SaveFullScreen saveFullScreen, out bool isRoutine) && (saveFullScreen == null || saveFullScreen.Type == RequestFullScreenType.Routine || saveFullScreen?.Category?.CategoryID != ServerDefine.CategoryID.MyphotoSlideshow))
+                if (DataFullScreen.Instance.GetSaveFullScreenInfo(out SaveFullScreen saveFullScreen, out bool isRoutine) && (saveFullScreen == null || fullScreenInfo.Type == RequestFullScreenType.Routine || saveFullScreen?.Category?.CategoryID != ContentDefine.CategoryID.MyPhotos))
                 {
                     string categoryID = fullScreenInfo.Category?.CategoryID;
                     ArtLog.E("affiliatedID : " + categoryID);
 
-                    if (!DBControl.Instance.UpdateRecentContent(fullScreenInfo.Content?.ContentID, categoryID, fullScreenInfo.Type))
+                    if (!DBControl.Instance.UpdateRecentContent(fullScreenInfo.Content?.ContentID, categoryID, (int)fullScreenInfo.Type))
                     {
                         ArtLog.I("Fail to update recent database");
                         // On failure the error is reported back through the request object, and no
@@ -79,8 +79,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         // is refreshed only on Frame lifestyle sets, and connected phones are told
                         // through an IoT broadcast.
                         DataEventMessage message = new DataEventMessage();
-                        message.AddItem(DataUpdadateKey.Mode, DataUpdatedMode.UpdateList);
-                        message.AddItem(DataUpdadateKey.CategoryID, ServerDefine.CategoryID.Recent);
+                        message.AddItem(LaunchDefine.Mode, DataUpdatedMode.UpdateList);
+                        message.AddItem(LaunchDefine.CategoryID, ContentDefine.CategoryID.Recent);
                         DataEventManager.Instance.SendEvent(new DataEventArgs(DataEventType.DataUpdated, message), DataManager.GetMainContext());
 
                         if (SystemInfoUtil.LifeStyleType == LifeStyleTypes.Frame)

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataBase.DBControl;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Server;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

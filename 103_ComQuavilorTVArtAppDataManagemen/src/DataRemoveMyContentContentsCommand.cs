@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

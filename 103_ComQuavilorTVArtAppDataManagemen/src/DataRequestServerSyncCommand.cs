@@ -1,7 +1,5 @@
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
 using System;
 using Tizen.System;
-using Com.Quavilor.TV.ArtApp.Log;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -49,7 +47,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             // Local data is cleared only for a Normal sync on Frame devices, and not while
             // lifestyle mode is active.
-            if (this.mode == ServerSyncType.Normal && SystemInfoUtil.LifeStyleType == LifeStyleTypes.Frame)
+            if (this.mode == ServerSyncType.None && SystemInfoUtil.LifeStyleType == LifeStyleTypes.Frame)
             {
                 if (DataVconfCallback.IsLifeStyle())
                 {

@@ -1,5 +1,4 @@
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -1,5 +1,3 @@
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 using System.Threading;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
@@ -17,7 +15,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             ArtLog.I($"isChecked : {this.isChecked}");
             // Stored in basic info as "Y" or "N"; State reports whether the write succeeded.
-            State = DataBase.DBControl.DBControl.Instance.SetBasicInfoValue("EdenViewChecked", this.isChecked ? "Y" : "N");
+            State = DBControl.Instance.SetBasicInfoValue("EdenViewChecked", this.isChecked ? "Y" : "N");
         }
 
         public override string ToString()

@@ -1,10 +1,6 @@
 using System;
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataBase.DBControl;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Server;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -14,7 +10,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         private readonly string contentID;
         private Category category;
 
-        public DataSetFavoriteContentCommand(bool favorite, string contentID, Category category)
+        public DataSetFavoriteContentCommand(bool favorite, string contentID, Category category = null)
         {
             this.contentID = contentID;
             this.favorite = favorite;

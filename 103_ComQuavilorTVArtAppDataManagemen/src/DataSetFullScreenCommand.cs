@@ -305,7 +305,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 ArtLog.E("[" + fullScreenInfo.Content.ContentID + "] compose by buffer");
                 ImageProcessingControl.Instance.Compose(decryptedBuffer, fullScreenInfo, ref buffer, out var errorType);
-                if (errorType != ErrorDefine.ErrorType.Success)
+                if (errorType != ErrorDefine.ErrorType.None)
                 {
                     ArtLog.E($"[{fullScreenInfo.Content.ContentID}] errorType: {errorType}");
                     fullScreenInfo.ErrorType = errorType;
@@ -325,7 +325,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 ArtLog.E("[" + fullScreenInfo.Content.ContentID + "] compose by filepath, imagePath = " + imagePath);
                 ImageProcessingControl.Instance.Compose(imagePath, fullScreenInfo, ref buffer, out var errorType);
-                if (errorType != ErrorDefine.ErrorType.Success)
+                if (errorType != ErrorDefine.ErrorType.None)
                 {
                     ArtLog.E($"[{fullScreenInfo.Content.ContentID}] errorType: {errorType}");
                     fullScreenInfo.ErrorType = errorType;
@@ -430,7 +430,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 ? fullScreenInfo.Content.PortraitMatteType
                 : fullScreenInfo.Content.MatteType;
             MatteControl.Instance.GetMatteInfo(matteType, out var matteInfo);
-            if (matteInfo.MatteType == Matte.MatteType.None)
+            if (matteInfo.MatteType == MatteType.None)
             {
                 ArtLog.I("None Matte!");
                 return true;

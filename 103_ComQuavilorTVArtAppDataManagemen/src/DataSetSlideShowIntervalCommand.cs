@@ -1,9 +1,6 @@
-using Tizen.TV.UIControl;
-using Tizen.TV.NUIComponent.Rotation;
 using Tizen.TV.System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUIComponent;
 using Newtonsoft.Json;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

@@ -61,7 +61,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             ArtLog.E("+");
             // The sync state is set to Finish before the event goes out, so listeners see a state
             // that is already finished.
-            ServerManager.Instance.SetServerSyncState(ServerSyncState.Finish);
+            ServerManager.Instance.SetServerSyncState(ServerSyncState.Finish, ServerSyncType.None);
             ArtLog.E($"{result}");
             ArtLog.E("Server sync");
             var message = new DataEventMessage();

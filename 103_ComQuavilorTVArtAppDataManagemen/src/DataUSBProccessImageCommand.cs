@@ -23,7 +23,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             var content = DataManager.Instance.GetUnprocessedUSBContent();
             if (content == null)
             {
-                ArtLog.Info("no content to process");
+                ArtLog.I("no content to process");
                 return;
             }
 
@@ -43,7 +43,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 ArtLog.I("failed to process");
                 if (!DBControl.Instance.UpdateUSBContentInvalid(content.ContentID))
                 {
-                    ArtLog.Error("db failure");
+                    ArtLog.E("db failure");
                 }
             }
 
@@ -58,7 +58,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // recursive call
             if (DataManager.Instance.GetUnprocessedUSBContent() != null)
             {
-                ArtLog.Info("GetUnprocessedUSBContent()!=null");
+                ArtLog.I("GetUnprocessedUSBContent()!=null");
                 CommandTask.QuickRequestCommand(DataAPI.DataCommand, new DataUSBProccessImageCommand());
             }
             else
@@ -67,7 +67,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 KPILog.Instance.EV008_MYPHOTO_COPY.SendKPILog(KPIServiceType.Art);
             }
 
-            ArtLog.Info("DataUSBProccessImageCommand done");
+            ArtLog.I("DataUSBProccessImageCommand done");
         }
 
         public override string ToString()

@@ -36,7 +36,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 // Every category is rewritten from the map, and only categories present in the map
                 // are touched.
-                DBControl.Instance.UpdateContentListByCategoryID(item.Value, item.Key);
+                DBControl.Instance.UpdateContentListByCategoryID(item.Value, item.Key, item.Value.Count > 0 ? item.Value[0].CategoryVersion : string.Empty);
             }
         }
 

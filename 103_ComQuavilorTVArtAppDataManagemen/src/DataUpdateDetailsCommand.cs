@@ -38,7 +38,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 data = this.contentsData.ContentList;
 
                 bool ret = DataContent.Instance.UpdateContent(ref data, changedLanguage);
-                ret &= DBControl.Instance.UpdateRelatedInfoList(this.contentsData.RelatedInfo);
+                ret &= DBControl.Instance.UpdateRelatedInfoList(this.contentsData.RelatedInfo, this.contentsData.PageVersion);
                 // The page version is recorded even when the updates above returned false, so
                 // State is the only signal of a partial update.
                 DBControl.Instance.SetPageVersion(this.pageID, this.pageVersion);

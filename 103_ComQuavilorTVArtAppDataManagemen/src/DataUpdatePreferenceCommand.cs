@@ -32,7 +32,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // sends nothing.
             if (this.eventType != DataEventType.None && this.eventMessage != null)
             {
-                ArtLog.Info($"SendEvent [{this.eventType}][{this.eventMessage}]");
+                ArtLog.I($"SendEvent [{this.eventType}][{this.eventMessage}]");
                 DataEventManager.Instance.SendEvent(new DataEventArgs(this.eventType, this.eventMessage), DataManager.GetMainContext());
             }
 

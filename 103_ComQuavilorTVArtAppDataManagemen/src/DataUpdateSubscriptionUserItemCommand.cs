@@ -35,7 +35,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // The sync is requested whatever the outcome of the writes; ret is only logged.
             Singleton<HomeDataManager>.GetInstance().RequestSyncMembershipStatus();
 
-            ArtLog.Info($"ret: {ret}");
+            ArtLog.I($"ret: {ret}");
         }
 
         public override string ToString()

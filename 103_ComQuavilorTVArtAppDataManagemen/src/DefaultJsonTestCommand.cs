@@ -37,7 +37,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
         public override void Execute()
         {
-            ArtLog.Error("DefaultJsonTestCommand Execute+");
+            ArtLog.E("DefaultJsonTestCommand Execute+");
 
             bool result = true;
 
@@ -62,19 +62,19 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 if (result)
                 {
-                    ArtLog.Error("All json files are valid!");
+                    ArtLog.E("All json files are valid!");
                 }
                 else
                 {
-                    ArtLog.Error("Default json test is failed!");
+                    ArtLog.E("Default json test is failed!");
                 }
             }
             catch (Exception e)
             {
                 // An exception aborts the remaining types, so the database is closed here to
                 // release the connection and remove the test file.
-                ArtLog.Error(e.ToString());
-                ArtLog.Error("Default json test is failed!");
+                ArtLog.E(e.ToString());
+                ArtLog.E("Default json test is failed!");
                 closeDB();
             }
         }
@@ -97,12 +97,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // Get update command from Default Json
                 string jsonPath = DBControl.Instance.GetDefaultJsonPath(type);
 
-                ArtLog.Error("JSON Path : " + jsonPath);
+                ArtLog.E("JSON Path : " + jsonPath);
                 // A missing path or file fails this type without throwing, so the loop in Execute
                 // goes on to the next type.
                 if (string.IsNullOrEmpty(jsonPath) || !File.Exists(jsonPath))
                 {
-                    ArtLog.Error("json file " + jsonPath + " not exists");
+                    ArtLog.E("json file " + jsonPath + " not exists");
                     return false;
                 }
 
@@ -116,13 +116,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // category
                 if (jo["category"] == null)
                 {
-                    ArtLog.Error("Category is null");
+                    ArtLog.E("Category is null");
                     result = false;
                 }
                 else
                 {
                     commandText = DBControl.Instance.GetCommandUpdateDefaultCategory(jo["category"]);
-                    ArtLog.Error("Category : " + commandText);
+                    ArtLog.E("Category : " + commandText);
                     // ExecuteDB returns false instead of throwing, so a bad SQL statement fails
                     // the type without stopping the later sections.
                     result &= ExecuteDB(commandText);
@@ -132,13 +132,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // contentList
                 if (jo["contentList"] == null)
                 {
-                    ArtLog.Error("contentList is null");
+                    ArtLog.E("contentList is null");
                     result = false;
                 }
                 else
                 {
                     commandText = DBControl.Instance.GetCommandUpdateDefaultContentList(jo["contentList"]);
-                    ArtLog.Error("ContentList : " + commandText);
+                    ArtLog.E("ContentList : " + commandText);
                     result &= ExecuteDB(commandText);
                 }
                 
@@ -146,13 +146,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // content
                 if (jo["content"] == null)
                 {
-                    ArtLog.Error("content is null");
+                    ArtLog.E("content is null");
                     result = false;
                 }
                 else
                 {
                     commandText = DBControl.Instance.GetCommandUpdateDefaultContent(jo["content"]);
-                    ArtLog.Error("Content : " + commandText);
+                    ArtLog.E("Content : " + commandText);
                     result &= ExecuteDB(commandText);
                 }
                  
@@ -160,7 +160,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // HomeBanner
                 if (jo["homeBanner"] == null)
                 {
-                    ArtLog.Error("homeBanner is null");
+                    ArtLog.E("homeBanner is null");
                     result = false;
                 }
                 else
@@ -170,7 +170,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // quoted literal and is not a parameter, so only the UPDATE binds a value.
                     commandText = "INSERT INTO RawData(Name, Data) SELECT \"homeBanner\", \" ? \" WHERE NOT EXISTS (SELECT * FROM RawData " +
                       " WHERE Name=\"homeBanner\"); UPDATE RawData SET Data = ? WHERE Name = \"homeBanner\" ;";
-                    ArtLog.Information(commandText);
+                    ArtLog.I(commandText);
                     // Unlike ExecuteDB, ExecuteDBRawData rethrows on failure, so an error here
                     // ends the whole run through the catch in Execute.
                     result &= ExecuteDBRawData(commandText, jo["homeBanner"].ToString());
@@ -195,13 +195,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 using (SqliteCommand cmd = new SqliteCommand(commandText, connection))
                 {
                     int nUpdate = cmd.ExecuteNonQuery();
-                    ArtLog.Information(string.Format("nUpdate: {0}", nUpdate));
+                    ArtLog.I(string.Format("nUpdate: {0}", nUpdate));
                 }
             }
             catch (Exception e)
             {
-                ArtLog.Error("commandText: " + commandText);
-                ArtLog.Error(e.ToString());
+                ArtLog.E("commandText: " + commandText);
+                ArtLog.E(e.ToString());
                 return false;
             }
             return true;
@@ -219,12 +219,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     var parameter = new SqliteParameter(DbType.Binary) { Value = raw_data };
                     cmd.Parameters.Add(parameter);
                     int nUpdate = cmd.ExecuteNonQuery();
-                    ArtLog.Information(string.Format("nUpdate: {0}", nUpdate));
+                    ArtLog.I(string.Format("nUpdate: {0}", nUpdate));
                 }
             }
             catch (Exception e)
             {
-                ArtLog.Error(e.ToString());
+                ArtLog.E(e.ToString());
                 throw e;
             }
             return true;
@@ -239,7 +239,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // A null connection only logs; the test file is then neither copied nor deleted.
             if (connection == null)
             {
-                ArtLog.Error("no connection");
+                ArtLog.E("no connection");
             }
             else
             {

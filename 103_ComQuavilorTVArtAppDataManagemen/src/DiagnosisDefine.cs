@@ -25,7 +25,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             RECOVER_FAIL_ESSENTIAL_TABLE_ERROR,
             RECOVER_FAIL_OLD_VERSION_ERROR,
 
-            DB_ERROR
+            DB_ERROR,
+
+            // Results of a product, marketing-version or reserved-migration check that the DB
+            // initialisation handles (the database is made anew); this service's validation does
+            // not return them.
+            MIGRATION_RESERVED,
+            PRODUCT_CODE_CHANGED,
+            MARKETING_VERSION_CHANGED,
         }
 
         /// <summary>

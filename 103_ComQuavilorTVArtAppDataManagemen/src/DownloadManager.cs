@@ -261,7 +261,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             url.category = GetCategoryByImageType(info.DownloadImageType);
             url.priority = info.Urgent?FSDownloadManager.Priority.High:FSDownloadManager.Priority.Low;
             ArtLog.E($"start download - key:{info.UrlKey}, url:{info.DownloadUrl}, category: {url.category}, priority : {url.priority}");
-            downloadManager.RequestDownloadImage(url, null, info.FilePath);
+            downloadManager.RequestDownloadImage(url, (FSListener)null, info.FilePath);
             return true;
         }
 

@@ -99,20 +99,20 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 }
 
                 // An unknown method string is logged and then sent as GET.
-                RequestMethodType method = RequestMethodType.Get;
+                RequestMethodType method = RequestMethodType.GET;
                 switch (Method)
                 {
                     case "POST":
-                        method = RequestMethodType.Post;
+                        method = RequestMethodType.POST;
                         break;
                     case "PUT":
-                        method = RequestMethodType.Put;
+                        method = RequestMethodType.PUT;
                         break;
                     case "GET":
-                        method = RequestMethodType.Get;
+                        method = RequestMethodType.GET;
                         break;
                     case "DELETE":
-                        method = RequestMethodType.Delete;
+                        method = RequestMethodType.DELETE;
                         break;
                     default:
                         ArtLog.E.Invoke("Not support method : " + Method);

@@ -613,7 +613,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             tile.position = position;
             // Template app tiles get a trailing '#' on the tile ID, so they stay distinct from
             // other items with the same ID.
-            tile.tile_id = item.ItemID + (item.DeepLinkInfo.ContentType == ContentType2.FSTemplateApp.ToString() ? "#" : "");
+            tile.tile_id = item.ItemID + (item.DeepLinkInfo.ContentType == DeepLinkDefine.ContentTypeTemplateApp ? "#" : "");
 
             //deep link info will also be delivered to 3rd party ap if
             //this tile is been selected
@@ -637,7 +637,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             // This relies on enum order: every type declared after SimpleCategory is treated as a
             // category tile.
-            if (item.Type > BrowserItem.BrowserItemType.SimpleCategory)
+            if (item.Type > BrowserItemType.SimpleCategory)
             {
                 return BuildCategoryTile(item, position, parentCategoryID, parentDynamicType);
             }

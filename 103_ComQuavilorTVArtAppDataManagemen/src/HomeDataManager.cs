@@ -352,7 +352,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 // If Position does not parse, the tile position is whatever TryParse leaves in its
                 // out value.
-                NumericUtil.TryParse(nftTile.Position, out var p);
+                NumericUtil.TryParse(nftTile.Position, out int p);
                 tile.position = p;
 
                 tile.tile_id = nftTile.ID.ToString();

@@ -51,7 +51,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             try
             {
-                ArtLog.Info("Format following the rule#1 -- Start");
+                ArtLog.I("Format following the rule#1 -- Start");
                 if (rows != null)
                 {
                     rows.Sort((HomeUIRow row1, HomeUIRow row2) => 
@@ -123,11 +123,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         }
                     }
                 }
-                ArtLog.Info("Format following the rule#1 -- End");
+                ArtLog.I("Format following the rule#1 -- End");
             }
             catch (Exception ex)
             {
-                ArtLog.Error(ex.Message);
+                ArtLog.E(ex.Message);
             }
         }
     }

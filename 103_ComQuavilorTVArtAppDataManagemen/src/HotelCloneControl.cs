@@ -6,7 +6,6 @@ using Tizen.Applications.Messages;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.NUI;
-using Tizen.TV.Service.Libtvtimer;
 using Tizen.TV.System.SysEvent;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

@@ -377,7 +377,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public void ConvertFromRGBAtoBGR(IntPtr buffer, int width, int height, out byte[] outBuffer)
         {
             outBuffer = new byte[height * width * 3];
-            using Mat src = new Mat(height, width, MatType.CV_8UC4, buffer);
+            using Mat src = Mat.FromPixelData(height, width, MatType.CV_8UC4, buffer);
             Cv2.CvtColor(src, src, ColorConversionCodes.RGBA2BGR);
             System.Runtime.InteropServices.Marshal.Copy(src.Data, outBuffer, 0, height * width * 3);
             src.Dispose();
@@ -391,7 +391,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// <param name="height"> height </param>
         public void ConvertFromRGBtoBGR(IntPtr buffer, int width, int height)
         {
-            using Mat src = new Mat(height, width, MatType.CV_8UC3, buffer);
+            using Mat src = Mat.FromPixelData(height, width, MatType.CV_8UC3, buffer);
             // The conversion runs in place on memory wrapped from the caller, so the caller's
             // buffer itself comes back in BGR order. The buffer must hold at least width*height*3
             // bytes.
@@ -407,7 +407,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// <param name="height"> height </param>
         public void ConvertFromBGRtoRGB(IntPtr buffer, int width, int height)
         {
-            using Mat src = new Mat(height, width, MatType.CV_8UC3, buffer);
+            using Mat src = Mat.FromPixelData(height, width, MatType.CV_8UC3, buffer);
             // This swap is done in place on the caller's memory, the same as the RGB-to-BGR case.
             Cv2.CvtColor(src, src, ColorConversionCodes.BGR2RGB);
             src.Dispose();
@@ -618,7 +618,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 byte[] buffer = File.ReadAllBytes(imagePath);
 
                 // Apply matte only
-                if (matteType != MatteType.ORIGINAL)
+                if (matteType != MatteType.None)
                 {
                     // The same array is passed as both source and destination. After Compose,
                     // buffer holds the matted image when a result was made, and the original file
@@ -899,7 +899,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     ArtLog.E($"StyleTransfer -");
                     // The Mat wraps the engine's output buffer. It is cloned so the result owns
                     // its memory before styleTransfer is disposed.
-                    using (Mat dest = new Mat(rows, cols, MatType.CV_8UC3, outputData.GetBuffer(), 0))
+                    using (Mat dest = Mat.FromPixelData(rows, cols, MatType.CV_8UC3, outputData.GetBuffer(), 0))
                     {
                         result = dest.Clone();
                         dest.Dispose();

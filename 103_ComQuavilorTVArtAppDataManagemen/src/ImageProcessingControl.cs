@@ -174,11 +174,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // takes effect on the next call.
             if (PanelInfo.CurrentResolution == PanelInfo.Resolution.UHD)
             {
-                composeMode = (rotationState == PanelInfo.RotationState.Portrait || rotationState == PanelInfo.RotationState.PortraitReverse) ? ComposeMode.Resized2160 : ComposeMode.Resized3840;
+                composeMode = (rotationState == PanelInfo.RotationState.Portrait || rotationState == PanelInfo.RotationState.PortraitReverse) ? ComposeMode.Portrait_4K : ComposeMode.Landscape_4K;
             }
             else if (PanelInfo.CurrentResolution == PanelInfo.Resolution.FHD)
             {
-                composeMode = (rotationState == PanelInfo.RotationState.Portrait || rotationState == PanelInfo.RotationState.PortraitReverse) ? ComposeMode.Resized1080 : ComposeMode.Resized1920;
+                composeMode = (rotationState == PanelInfo.RotationState.Portrait || rotationState == PanelInfo.RotationState.PortraitReverse) ? ComposeMode.Portrait_2K : ComposeMode.Landscape_2K;
             }
 
             ArtLog.E($"ComposeMode: {composeMode}");

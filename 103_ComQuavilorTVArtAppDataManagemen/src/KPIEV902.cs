@@ -169,7 +169,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     Category defaultCategory;
                     if (string.IsNullOrEmpty(promotionCategoryId)
                         && string.IsNullOrEmpty(promotionContentId)
-                        && DataCategory.Instance.GetDefaultCategory(out defaultCategory, promotionContentId))
+                        && DataCategory.Instance.GetDefaultCategory(out defaultCategory, promotionContentId, false))
                     {
                         promotionCategoryId = defaultCategory.CategoryID;
                     }

@@ -1,13 +1,13 @@
 using System.Linq;
 using System.Collections.Generic;
 using System.IO;
-using Com.Quavilor.TV.ArtApp.DataManagement.SVCControl;
 
 using Tizen.Applications;
 
 using Tizen.TV.System.Screen;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Videoenhancer;
+using VideoenhancerEnum = Tizen.TV.System.Videoenhancer.VideoenhancerEnum;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -49,6 +49,29 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         private KPILogUtil()
         {
             ArtLog.E("Create KPILog Instance");
+        }
+
+        /// <summary>
+        /// Sends one usage event to the service of the given type (the art store's or ambient's).
+        /// </summary>
+        public void SendTVKPILog(KPIServiceType type, string eventName, string category, string data)
+        {
+            string serviceName = type == KPIServiceType.Ambient ? ambientServiceName : artServiceName;
+            int ret = Tizen.TV.Logger.Logger.AddEventLogSync(serviceName, eventName, category, data);
+            ArtLog.I($"{serviceName} {category} {eventName} ret : {ret}");
+        }
+
+        /// <summary>
+        /// Sends an event that only the art service keeps: for any other service type it is dropped.
+        /// </summary>
+        public void SendArtOnlyKPILog(KPIServiceType type, string eventName, string category, string data)
+        {
+            if (type != KPIServiceType.Art)
+            {
+                ArtLog.I($"{category} is an art only log, not sent for {type}");
+                return;
+            }
+            SendTVKPILog(type, eventName, category, data);
         }
 
         public enum AccessDeviceTypes
@@ -505,13 +528,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // The struct is zeroed before the call, so any field the call does not fill reads as
             // zero.
             sensorInfo = default(VideoenhancerEnum.VEPPIColorSensorInfo_t);
-            Videoenhancer.CsVeGetColorsensorInfo(ref sensorInfo);
+            Videoenhancer.CsVeGetColorsensorInfo(out sensorInfo);
         }
 
         public static KPIServiceType GetKPIServiceType()
         {
             // Every lifestyle type other than Frame is reported as Ambient.
-            return Util.SystemInfoUtil.LifeStyleType != LifeStyleTypes.Frame ? KPIServiceType.Ambient : KPIServiceType.Art;
+            return SystemInfoUtil.LifeStyleType != LifeStyleTypes.Frame ? KPIServiceType.Ambient : KPIServiceType.Art;
         }
 
         public static ContentType GetContentType(Content content)

@@ -94,7 +94,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     /// </summary>
     public class CapabilityDefines
     {
-        public static readonly int NudgePopupAvaliableYear = 23;
+        public const int NudgePopupAvaliableYear = 23;
         public static readonly int NudgePopupAvaliableVersion = 1006;
     }
 }

@@ -133,7 +133,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         }
         private static string GetTizenVersion()
         {
-            return system_info.GetString(SystemInfoKeyDefine.PlatformVersion);
+            return system_info.GetPlatformString(SystemInfoKeyDefine.PlatformVersion);
         }
 
         private static KeyValuePair<int,int> GetInfoLinkVersion()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.TV.NUI;
+using Tizen.TV.FLUX.Component;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

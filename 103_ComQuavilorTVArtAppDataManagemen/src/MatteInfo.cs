@@ -1,4 +1,4 @@
-using Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 using System.Text;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

@@ -1,5 +1,4 @@
 using Mono.Data.Sqlite;
-using Tizen.TV.Logger;
 using System.Timers;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

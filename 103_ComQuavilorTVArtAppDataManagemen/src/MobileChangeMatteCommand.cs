@@ -55,7 +55,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             }
             // Rejects mattes that cannot be composed with this image's size in the chosen
             // orientation.
-            if (!MatteControl.IsAvailableCompose(content.ImageWidth, content.ImageHeight, matteInfo.MatteType, changeToPortrait))
+            if (!MatteControl.IsAvailableCompose(content.ImageWidth, content.ImageHeight, matteInfo.MatteType, changeToPortrait, content.IsMyPhotoContentType()))
             {
                 ArtLog.E($"INVALID_PARAMETER ( IsAvailableCompose return false! ) matteInfo.MatteType:{matteInfo.MatteType}/ content.ImageWidth:{ content.ImageWidth}, content.ImageHeight:{content.ImageHeight} ");
 

@@ -11,6 +11,15 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     public class MobileDefine
     {
         /// <summary>
+        /// The rotation reported to the phone as a number.
+        /// </summary>
+        internal enum MobileRotationMode
+        {
+            ROTATION_HORIZONTAL = 0,
+            ROTATION_VERTICAL = 1,
+        }
+
+        /// <summary>
         /// Zero means success and every failure is negative, so callers can test for "&lt; 0". The
         /// numbers are sent as they are, so existing values must not be renumbered.
         /// </summary>

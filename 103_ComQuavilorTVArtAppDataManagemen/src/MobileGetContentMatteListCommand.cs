@@ -28,8 +28,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 JObject jsonObj = JObject.Parse(Data);
                 // A missing key yields null through the null-conditional, so absence is caught by
                 // the empty check below rather than by the catch.
-                categoryID = jsonObj[MobileDefine.MobileJsonKey.CATEGORY_ID]?.ToString();
-                subCategoryID = jsonObj[MobileDefine.MobileJsonKey.SUB_CATEGORY_ID]?.ToString();
+                categoryID = jsonObj[MobileDefine.ResponseDataKey.CategoryID]?.ToString();
+                subCategoryID = jsonObj[MobileDefine.ResponseDataKey.SubCategoryID]?.ToString();
             } catch (Exception ex) {
                 ArtLog.E(ex.ToString());
                 IoTServerControl.Instance.SendError(MobileDefine.MobileErrorCode.REQUEST_PARSE_FAIL, RequestID, Data);
@@ -58,13 +58,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Make content list
             JArray contentList = new JArray();
             foreach (Content content in contents) {
-                JObject jObject = new JObject { { MobileDefine.MobileJsonKey.CONTENT_ID, content.ContentID }, { MobileDefine.MobileJsonKey.MATTE_ID, content.MatteType }, { MobileDefine.MobileJsonKey.PORTRAIT_MATTE_ID, content.PortraitMatteType } };
+                JObject jObject = new JObject { { MobileDefine.ResponseDataKey.ContentID, content.ContentID }, { MobileDefine.ResponseDataKey.MatteID, content.MatteType }, { MobileDefine.ResponseDataKey.PortraitMatteID, content.PortraitMatteType } };
                 contentList.Add(jObject);
             }
 
             // The list is stored as a JSON string inside the reply, not as a nested array, so the
             // phone must parse it a second time.
-            root[MobileDefine.MobileJsonKey.CONTENT_MATTE_LIST] = contentList.ToString();
+            root[MobileDefine.ResponseDataKey.ContentMatteList] = contentList.ToString();
 
             string sendMessage = root.ToString();
             ArtLog.I("MobileGetContentMatteListCommand Execute - sendMessage : " + sendMessage);

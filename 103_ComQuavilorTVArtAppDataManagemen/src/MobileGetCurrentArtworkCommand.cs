@@ -32,9 +32,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // When no content is set, these three fields are sent as JSON null rather than
             // omitted.
-            root[MobileDefine.MobileJsonKey.CONTENT_ID] = fsInfo.Content?.ContentID;
-            root[MobileDefine.MobileJsonKey.MATTE_ID] = fsInfo.Content?.MatteType;
-            root[MobileDefine.MobileJsonKey.PORTRAIT_MATTE_ID] = fsInfo.Content?.PortraitMatteType;
+            root[MobileDefine.ResponseDataKey.ContentID] = fsInfo.Content?.ContentID;
+            root[MobileDefine.ResponseDataKey.MatteID] = fsInfo.Content?.MatteType;
+            root[MobileDefine.ResponseDataKey.PortraitMatteID] = fsInfo.Content?.PortraitMatteType;
 
             string sendMessage = root.ToString();
             ArtLog.I("MobileGetCurrentArtworkCommand Execute - sendMessage : " + sendMessage);

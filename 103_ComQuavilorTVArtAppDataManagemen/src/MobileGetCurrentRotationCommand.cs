@@ -20,7 +20,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // Portrait maps to the vertical rotation code and everything else to horizontal, sent
             // as an integer.
-            root[MobileDefine.MobileJsonKey.CURRENT_ROTATION_STATUS] =
+            root[MobileDefine.ResponseDataKey.CurrentRotationStatus] =
                 PanelInfo.IsPortraitMode() ? (int)MobileDefine.MobileRotationMode.ROTATION_VERTICAL : (int)MobileDefine.MobileRotationMode.ROTATION_HORIZONTAL;
 
             string sendMessage = root.ToString();

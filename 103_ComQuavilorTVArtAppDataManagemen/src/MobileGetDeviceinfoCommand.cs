@@ -1,5 +1,5 @@
 using Newtonsoft.Json.Linq;
-using Com.Quavilor.TV.ArtApp.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 using System.Collections.Generic;
 using static Com.Quavilor.TV.ArtApp.DataManagement.IoTServerControl;
 
@@ -32,20 +32,20 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             ArtLog.I("+");
             // Create common response
             JObject root = GetCommonResponse();
-            root[MobileDefine.MobileJsonKey.CURRENT_ROTATION_STATUS] =
+            root[MobileDefine.ResponseDataKey.CurrentRotationStatus] =
                 PanelInfo.IsPortraitMode() ? (int)MobileDefine.MobileRotationMode.ROTATION_VERTICAL : (int)MobileDefine.MobileRotationMode.ROTATION_HORIZONTAL;
             // The brightness sensor is reported unsupported only when the light sensor is set to
             // be ignored.
-            root[MobileDefine.MobileJsonKey.SUPPORT_BRIGHTNESS_SENSOR] =
+            root[MobileDefine.ResponseDataKey.SupportBrightnessSensor] =
                 SystemInfoUtil.IsIgnoreLightsensor() ? "FALSE" : "TRUE"; // FALSE is only disabled
-            root[MobileDefine.MobileJsonKey.SUPPORT_MOTION_SENSOR] =
+            root[MobileDefine.ResponseDataKey.SupportMotionSensor] =
                 SensorUtil.IsMotionSensorSupported() ? "TRUE" : "FALSE";
-            root[MobileDefine.MobileJsonKey.RESOLUTION_TYPE] = PanelInfo.CurrentResolution.ToString();
+            root[MobileDefine.ResponseDataKey.ResolutionType] = PanelInfo.CurrentResolution.ToString();
             // Color tone support is always reported as TRUE and My Shelf always as FALSE.
-            root[MobileDefine.MobileJsonKey.SUPPORT_COLOR_TONE] = "TRUE";
+            root[MobileDefine.ResponseDataKey.SupportColorTone] = "TRUE";
             // A variable for getting the Storage Device Size
-            root[MobileDefine.MobileJsonKey.TV_FLASH_SIZE] = GetFlashSize();
-            root[MobileDefine.MobileJsonKey.SUPPORT_MYSHELF] = "FALSE";
+            root[MobileDefine.ResponseDataKey.FlashSize] = GetFlashSize();
+            root[MobileDefine.ResponseDataKey.SupportMyShelf] = "FALSE";
             string sendMessage = root.ToString();
             ArtLog.I("Execute - sendMessage : " + sendMessage);
             IoTServerControl.Instance.Send(sendMessage);

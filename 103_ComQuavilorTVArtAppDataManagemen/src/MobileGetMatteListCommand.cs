@@ -21,7 +21,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             var matteList = new JArray();
             MatteControl.Instance.GetSupportMatteTypeList(out List<string> supportMatteList);
             foreach (var item in supportMatteList) {
-                JObject temp = new JObject { { MobileDefine.MobileJsonKey.MATTE_TYPE, item } };
+                JObject temp = new JObject { { MobileDefine.ResponseDataKey.MatteType, item } };
                 matteList.Add(temp);
             }
 
@@ -29,13 +29,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // Each color name is sent with its R, G and B components as separate fields.
             foreach (var item in MatteControl.Instance.GetMatteColorRGBDictionary()) {
-                JObject temp = new JObject { { MobileDefine.MobileJsonKey.COLOR, item.Key }, { MobileDefine.MobileJsonKey.RGB_R, item.Value.R }, { MobileDefine.MobileJsonKey.RGB_G, item.Value.G }, { MobileDefine.MobileJsonKey.RGB_B, item.Value.B } };
+                JObject temp = new JObject { { MobileDefine.ResponseDataKey.Color, item.Key }, { MobileDefine.ResponseDataKey.R, item.Value.R }, { MobileDefine.ResponseDataKey.G, item.Value.G }, { MobileDefine.ResponseDataKey.B, item.Value.B } };
                 matteColorList.Add(temp);
             }
 
             // Both lists are sent as JSON strings embedded in the reply, not as nested arrays.
-            root[MobileDefine.MobileJsonKey.MATTE_TYPE_LIST] = matteList.ToString();
-            root[MobileDefine.MobileJsonKey.MATTE_COLOR_LIST] = matteColorList.ToString();
+            root[MobileDefine.ResponseDataKey.MatteTypeList] = matteList.ToString();
+            root[MobileDefine.ResponseDataKey.MatteColorList] = matteColorList.ToString();
 
             string sendMessage = root.ToString();
             ArtLog.I("MobileGetMatteListCommand Execute - sendMessage : " + sendMessage);

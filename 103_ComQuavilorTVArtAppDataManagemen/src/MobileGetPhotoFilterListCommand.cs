@@ -20,14 +20,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Each filter ID goes in its own object so the phone reads the list the same way as
             // the thumbnail request's list.
             foreach (var item in GetPhotoFilterList()) {
-                JObject temp = new JObject { { MobileDefine.MobileJsonKey.FILTER_ID, item } };
+                JObject temp = new JObject { { MobileDefine.ResponseDataKey.FilterID, item } };
                 filterIdArray.Add(temp);
             }
 
             // Create common response
             JObject root = GetCommonResponse();
 
-            root[MobileDefine.MobileJsonKey.FILTER_LIST] = filterIdArray.ToString();
+            root[MobileDefine.ResponseDataKey.FilterList] = filterIdArray.ToString();
 
             string sendMessage = root.ToString();
             ArtLog.I("MobileGetPhotoFilterListCommand Execute - sendMessage : " + sendMessage);

@@ -31,7 +31,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 JObject jsonObj = JObject.Parse(Data);
                 // A missing list key gives JArray.Parse a null argument, which throws and is
                 // reported as a parse failure.
-                requestFilterIDList = JArray.Parse(jsonObj[MobileJsonKey.FILTER_ID_LIST]?.ToString());
+                requestFilterIDList = JArray.Parse(jsonObj[MobileDefine.RequestDataKey.FilterIDList]?.ToString());
             } catch (Exception ex) {
                 ArtLog.E(ex.ToString());
                 IoTServerControl.Instance.SendError(MobileErrorCode.REQUEST_PARSE_FAIL, RequestID, Data);
@@ -48,7 +48,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             JObject root = GetCommonResponse();
             // The connection info reply goes out before the thumbnails so the phone can open the
             // channel that receives them.
-            root[MobileDefine.MobileJsonKey.CONN_INFO] = d2dInfo;
+            root[MobileDefine.ResponseDataKey.ConnectionInfo] = d2dInfo;
 
             string sendMessage = root.ToString();
             ArtLog.I("MobileGetPhotoFilterThumbnailCommand Execute - sendMessage : " + sendMessage);
@@ -74,7 +74,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Unknown filter IDs are skipped silently; result and thumbnail lists stay
             // index-aligned because they are added in pairs.
             foreach (JToken item in requestFilterIDList) {
-                string itemFilterID = item[MobileJsonKey.FILTER_ID]?.ToString();
+                string itemFilterID = item[MobileDefine.ResponseDataKey.FilterID]?.ToString();
                 bool ret = filterThumbnailDic.TryGetValue(itemFilterID, out string fileName);
                 if (ret) {
                     string imagePath = Config.GetResourcePath("art/style/" + fileName);

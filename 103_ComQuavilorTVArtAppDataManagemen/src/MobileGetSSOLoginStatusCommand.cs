@@ -19,7 +19,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             JObject root = GetCommonResponse();
 
             // The phone expects the strings "Yes" and "No", not a JSON boolean.
-            root[MobileDefine.MobileJsonKey.IS_LOGGED_IN] = SSOControl.Instance.IsSSOLoginStatus() ? "Yes" : "No";
+            root[MobileDefine.ResponseDataKey.IsLoggedIn] = SSOControl.Instance.IsSSOLoginStatus() ? "Yes" : "No";
 
             string sendMessage = root.ToString();
             ArtLog.I("MobileGetSSOLoginStatusCommand Execute - sendMessage : " + sendMessage);

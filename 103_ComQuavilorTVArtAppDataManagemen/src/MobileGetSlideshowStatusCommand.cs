@@ -34,12 +34,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // FullScreen mode
                 ArtLog.E("current fullscreen Type is ArtFullScreenType.FullScreen");
                 JObject fsRoot = GetCommonResponse();
-                fsRoot[MobileDefine.MobileJsonKey.VALUE] = "off";
-                fsRoot[MobileDefine.MobileJsonKey.CATEGORY_ID] = string.Empty;
-                fsRoot[MobileDefine.MobileJsonKey.SUB_CATEGORY_ID] = string.Empty;
-                fsRoot[MobileDefine.MobileJsonKey.CURRENT_CONTENT_ID] = string.Empty;
-                fsRoot[MobileDefine.MobileJsonKey.TYPE] = string.Empty;
-                fsRoot[MobileDefine.MobileJsonKey.CONTENT_LIST] = string.Empty;
+                fsRoot[MobileDefine.ResponseDataKey.Value] = "off";
+                fsRoot[MobileDefine.ResponseDataKey.CategoryID] = string.Empty;
+                fsRoot[MobileDefine.ResponseDataKey.SubCategoryID] = string.Empty;
+                fsRoot[MobileDefine.ResponseDataKey.CurrentContentID] = string.Empty;
+                fsRoot[MobileDefine.ResponseDataKey.Type] = string.Empty;
+                fsRoot[MobileDefine.ResponseDataKey.ContentList] = string.Empty;
                 string fsMessage = JsonConvert.SerializeObject(fsRoot);
 
                 ArtLog.I("MobileGetSlideshowStatusCommand Execute - emptyMessage send : " + fsMessage);
@@ -78,13 +78,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 foreach (Content content in contents) {
                     JObject jObject = new JObject {
-                        { MobileDefine.MobileJsonKey.CONTENT_ID, content.ContentID },
-                        { MobileDefine.MobileJsonKey.CATEGORY_ID, categoryId },
-                        { MobileDefine.MobileJsonKey.SUB_CATEGORY_ID, subCategoryId },
-                        { MobileDefine.MobileJsonKey.MATTE_ID, content.MatteType },
-                        { MobileDefine.MobileJsonKey.PORTRAIT_MATTE_ID, content.PortraitMatteType },
-                        { MobileDefine.MobileJsonKey.WIDTH, content.ImageWidth },
-                        { MobileDefine.MobileJsonKey.HEIGHT, content.ImageHeight }
+                        { MobileDefine.ResponseDataKey.ContentID, content.ContentID },
+                        { MobileDefine.ResponseDataKey.CategoryID, categoryId },
+                        { MobileDefine.ResponseDataKey.SubCategoryID, subCategoryId },
+                        { MobileDefine.ResponseDataKey.MatteID, content.MatteType },
+                        { MobileDefine.ResponseDataKey.PortraitMatteID, content.PortraitMatteType },
+                        { MobileDefine.ResponseDataKey.Width, content.ImageWidth },
+                        { MobileDefine.ResponseDataKey.Height, content.ImageHeight }
                     };
                     contentList.Add(jObject);
                 }
@@ -95,16 +95,16 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // A slideshow with no category is reported as "off" while still carrying the slideshow
             // type below.
-            root[MobileDefine.MobileJsonKey.VALUE] = string.IsNullOrEmpty(categoryId) ? "off" : intervalSeconds.ToString();
-            root[MobileDefine.MobileJsonKey.CATEGORY_ID] = categoryId;
-            root[MobileDefine.MobileJsonKey.SUB_CATEGORY_ID] = subCategoryId;
-            root[MobileDefine.MobileJsonKey.CURRENT_CONTENT_ID] = string.IsNullOrEmpty(categoryId) ? string.Empty : fsInfo.Content?.ContentID;
+            root[MobileDefine.ResponseDataKey.Value] = string.IsNullOrEmpty(categoryId) ? "off" : intervalSeconds.ToString();
+            root[MobileDefine.ResponseDataKey.CategoryID] = categoryId;
+            root[MobileDefine.ResponseDataKey.SubCategoryID] = subCategoryId;
+            root[MobileDefine.ResponseDataKey.CurrentContentID] = string.IsNullOrEmpty(categoryId) ? string.Empty : fsInfo.Content?.ContentID;
             // Only random order is reported as shuffle; any other type is reported as a plain
             // slideshow.
-            root[MobileDefine.MobileJsonKey.TYPE] = type == SlideShowType.Random ? "shuffleslideshow" : "slideshow";
+            root[MobileDefine.ResponseDataKey.Type] = type == SlideShowType.Random ? "shuffleslideshow" : "slideshow";
             // The content list is sent as a JSON string inside the reply, or an empty string with
             // no category.
-            root[MobileDefine.MobileJsonKey.CONTENT_LIST] = string.IsNullOrEmpty(categoryId) ? string.Empty : JsonConvert.SerializeObject(contentList);
+            root[MobileDefine.ResponseDataKey.ContentList] = string.IsNullOrEmpty(categoryId) ? string.Empty : JsonConvert.SerializeObject(contentList);
 
             string sendMessage = JsonConvert.SerializeObject(root);
 

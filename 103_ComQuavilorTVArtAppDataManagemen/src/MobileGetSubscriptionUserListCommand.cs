@@ -3,7 +3,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     using Newtonsoft.Json.Linq;
     using System;
     using System.Threading;
-    using Tizen.TV.Service.Common;
     using Tizen.TV.Service.Sso;
 
     /// <summary>

@@ -4,8 +4,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     using System.Collections.Generic;
     using System.Threading;
     using Newtonsoft.Json.Linq;
-    using Tizen.TV.Service.Common;
-    using Tizen.TV.Service.CoSS;
 
     /// <summary>
     /// Identifies one artwork thumbnail to share: its content ID, file type and small thumbnail

@@ -5,8 +5,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     using System.Linq;
     using System.Threading;
     using Newtonsoft.Json.Linq;
-    using Tizen.TV.Service.Common;
-    using Tizen.TV.Service.CoSS;
 
     /// <summary>
     /// MobileImageOfListAddedCommand class.

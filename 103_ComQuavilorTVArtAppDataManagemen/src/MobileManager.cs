@@ -1,5 +1,4 @@
 using System.Threading;
-using Tizen.TV.NUIComponent;
 using Tizen.Applications;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

@@ -4,7 +4,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     using System.Threading;
     using Newtonsoft.Json.Linq;
     using Tizen.Applications;
-    using Tizen.TV.Service.Common;
 
     /// <summary>
     /// MobilePreviewImageCommand class.

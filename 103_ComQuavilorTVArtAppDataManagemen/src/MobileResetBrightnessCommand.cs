@@ -2,7 +2,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
     using Newtonsoft.Json.Linq;
     using System.Threading;
-    using Tizen.TV.Service.Common;
 
     /// <summary>
     /// MobileResetBrightnessCommand class

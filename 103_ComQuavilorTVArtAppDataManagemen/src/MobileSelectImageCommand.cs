@@ -1,12 +1,11 @@
 using System;
 using System.Threading;
 using ArtAppTextResources;
-using Com.Quavilor.TV.ArtApp.Common;
 using Tizen.Applications;
 using Tizen.Multimedia;
 using Tizen.NUI.Binding;
 using Tizen.TV.UIFW;
-using static Com.Quavilor.TV.ArtApp.Common.MobileDefine;
+using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -29,7 +28,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 ArtLog.I($"status : {staus}");
                 // While full screen, a selection is refused unless launching is currently allowed,
                 // so the phone gets TEMPORARILY_UNAVAILABLE instead of a silent no-op.
-                if (staus == AppUIStatus.Fullscreen && MobileManager.Instance.IsPossibleToLaunch() == false)
+                if (staus == AppUIStatus.FullScreen && MobileManager.Instance.IsPossibleToLaunch() == false)
                 {
                     ArtLog.I("TEMPORARILY_UNAVAILABLE data " + Data);
                     IoTServerControl.Instance.SendError(MobileErrorCode.TEMPORARILY_UNAVAILABLE, RequestID, Data);
@@ -89,7 +88,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         if (string.IsNullOrEmpty(updateCategoryID))
                         {
                             Category defaultCategory;
-                            DataCategory.Instance.GetDefaultCategory(out defaultCategory, contentID);
+                            DataCategory.Instance.GetDefaultCategory(out defaultCategory, contentID, false);
                             updateCategoryID = defaultCategory.CategoryID;
                             ArtLog.E("categoryID is null. Set DefaultCategory : " + updateCategoryID);
                         }
@@ -114,7 +113,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                                 RequestFullScreen request1 = new RequestFullScreen(item, content, FullScreenRequester.mobile,
                                     RequestFullScreenType.Full, content.ImagePath);
-                                DataSetFullScreenCommand setDataCommand = new DataSetFullScreenCommand(request1);
+                                DataSetFullScreenCommand setDataCommand = new DataSetFullScreenCommand(request1, null);
 
                                 // The reply and the image-selected broadcast are sent only after
                                 // the set command's callback runs, so the phone hears back once

@@ -1,13 +1,10 @@
 using System;
 using System.IO;
 using ArtAppTextResources;
-using Com.Quavilor.TV.ArtApp.Common;
-using Com.Quavilor.TV.ArtApp.DataManagement.Common;
 using Tizen.Multimedia;
 using Tizen.TV.UIFW;
-using Tizen.TV.Log;
 using static Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine;
-using static Com.Quavilor.TV.ArtApp.Common.MobileDefine;
+using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
 using System.Collections.Generic;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

@@ -1,4 +1,3 @@
-using Com.Quavilor.TV.ArtApp.DataManagement.Common;
 using System;
 using System.Threading;
 using Tizen.TV.UIFW;

@@ -1,5 +1,4 @@
 using System;
-using Com.Quavilor.TV.ArtApp.Common;
 using Tizen.Applications;
 using Tizen.Multimedia;
 using Tizen.TV.UIFW;
@@ -55,14 +54,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 // "on" only launches from Fullscreen or Navigation; in any other UI state nothing
                 // is sent back.
-                if (staus == AppUIStatus.Fullscreen || staus == AppUIStatus.Navigation)
+                if (staus == AppUIStatus.FullScreen || staus == AppUIStatus.Navigation)
                 {
                     // launch with fullscreen-forced
                     if (MobileManager.Instance.IsPossibleToLaunch())
                     {
                         // Already in full screen launches as "fullscreen"; from Navigation full
                         // screen is forced.
-                        var mode = staus == AppUIStatus.Fullscreen ? "fullscreen" : "fullscreen-forced";
+                        var mode = staus == AppUIStatus.FullScreen ? "fullscreen" : "fullscreen-forced";
                         ArtLog.E($"AppUIStatus : {staus} , launch mode : {mode}");
                         LaunchWithMode(mode, sendMessage);
                     }
@@ -77,7 +76,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             else if (status == "off")
             {
                 // launch with exit
-                if (staus != AppUIStatus.Fullscreen)
+                if (staus != AppUIStatus.FullScreen)
                 {
                     LaunchWithMode("exit", sendMessage);
                 }

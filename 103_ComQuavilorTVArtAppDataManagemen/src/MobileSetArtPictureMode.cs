@@ -1,4 +1,3 @@
-using Com.Quavilor.TV.ArtApp.Common;
 using Tizen.TV.System.Screen;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

@@ -1,5 +1,4 @@
 using Com.Quavilor.TV.ArtApp;
-using Com.Quavilor.TV.ArtApp.Util;
 using System;
 using System.Threading;
 

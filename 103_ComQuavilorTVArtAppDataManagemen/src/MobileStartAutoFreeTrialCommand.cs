@@ -1,9 +1,8 @@
 using Tizen.Applications;
-using Com.Quavilor.TV.ArtApp.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Newtonsoft.Json.Linq;
-using Com.Quavilor.TV.ArtApp.Config.ContentTypeIDs;
 using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
-using Com.Quavilor.TV.ArtApp.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -1,10 +1,9 @@
 using System;
 using Tizen.Applications;
-using Com.Quavilor.TV.ArtApp.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Newtonsoft.Json.Linq;
-using Com.Quavilor.TV.ArtApp.Config.ContentTypeIDs;
 using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
-using Com.Quavilor.TV.ArtApp.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -29,7 +28,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             // Only the cover state is gated by the launch check; in other UI states the request
             // goes ahead.
-            if(ArtScreenAPI.GetUIStatus() == AppUIStatus.Cover && MobileManager.Instance.IsPossibleToLaunch() ==false)
+            if(ArtScreenAPI.GetUIStatus() == AppUIStatus.None && MobileManager.Instance.IsPossibleToLaunch() ==false)
             {
                 ArtLog.I.Log("TEMPORARILY_UNAVAILABLE data " + Data);
                 IoTServerControl.Instance.SendError(MobileErrorCode.TEMPORARILY_UNAVAILABLE, RequestID, Data);
@@ -78,7 +77,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // so the launched preview may use a different category than requested.
             if (!DataCategory.Instance.GetCategoryItem(out Category category, previewCategoryID))
             {
-                if (DataCategory.Instance.GetDefaultCategory(out category, contentID) && category != null)
+                if (DataCategory.Instance.GetDefaultCategory(out category, contentID, false) && category != null)
                 {
                     ArtLog.E.Log("categoryID(" + previewCategoryID + ") get fail!! Change to GetDefaultCategory(" + category.CategoryID + ")!");
                     previewCategoryID = category.CategoryID;

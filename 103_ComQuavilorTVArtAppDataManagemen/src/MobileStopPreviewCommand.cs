@@ -1,5 +1,5 @@
 using Tizen.Applications;
-using Com.Quavilor.TV.ArtApp.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Newtonsoft.Json.Linq;
 using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
 

@@ -1,10 +1,9 @@
 using System;
 using Tizen.Applications;
-using Com.Quavilor.TV.ArtApp.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Newtonsoft.Json.Linq;
-using Com.Quavilor.TV.ArtApp.Config.ContentTypeIDs;
 using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
-using Com.Quavilor.TV.ArtApp.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -58,7 +57,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 ArtLog.E.Log("SSO is not login yet!");
 
-                if (status == AppUIStatus.Cover)
+                if (status == AppUIStatus.None)
                 {
                     SSOControl.Instance.LaunchSSOLogin();
                 }

@@ -1,9 +1,8 @@
 using Tizen.Applications;
-using Com.Quavilor.TV.ArtApp.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Newtonsoft.Json.Linq;
-using Com.Quavilor.TV.ArtApp.Config.ContentTypeIDs;
 using static Com.Quavilor.TV.ArtApp.DataManagement.MobileDefine;
-using Com.Quavilor.TV.ArtApp.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -30,7 +29,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 ArtLog.E.Log("SSO is not login yet");
 
-                if (status == AppUIStatus.Cover)
+                if (status == AppUIStatus.None)
                 {
                     SSOControl.Instance.LaunchSSOLogin();
                 }

@@ -99,7 +99,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         WallpaperControl.Instance.CurrentWallpaperInfo = new WallpaperControl.BGInfoSimple() { ID = wallpaperID, Type = wallpaperType };
                         SendResponse(true);
                     }
-                    else if (wallpaperType == WallpaperTypes.WallpaperBLUELINE)
+                    else if (wallpaperType == WallpaperTypes.WallpaperBlueline)
                     {
                         var index = WallpaperControl.Instance.GetUserBGList().FindIndex(x => x.ID == wallpaperID);
                         if (index != -1)

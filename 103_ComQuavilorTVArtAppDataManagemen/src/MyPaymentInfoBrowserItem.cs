@@ -7,7 +7,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         public MyPaymentInfoBrowserItem(Category category) : base(category)
         {
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandPaymentInfo;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandPaymentInfo;
 
             SetThumbPathIfNeeded(category);
         }

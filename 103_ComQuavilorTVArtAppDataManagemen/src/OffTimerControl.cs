@@ -17,11 +17,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         private OffTimerControl()
         {
             //set the default vconf value as 4h
-            VconfKeyUtil.GetVconfInt(VconfKeys.VconfKeyOffTimer, out int vconfVal);
+            VconfKeyUtil.GetVconfInt(VconfKeyDefine.OffTimer, out int vconfVal);
             // -1 marks an unset key, which is then set to 4 hours.
             if(vconfVal == -1)
             {
-                VconfKeyUtil.SetVconfInt(VconfKeys.VconfKeyOffTimer, 4);
+                VconfKeyUtil.SetVconfInt(VconfKeyDefine.OffTimer, 4);
             }
         }
 
@@ -31,13 +31,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // concurrent calls can race.
             Task.Run(async () =>
             {
-                if (VconfKeyUtil.GetVconfInt(VconfKeys.VconfKeyOffTimer, out int offTimerValue) == false)
+                if (VconfKeyUtil.GetVconfInt(VconfKeyDefine.OffTimer, out int offTimerValue) == false)
                 {
-                    ArtLog.E("Fail to get vconf keys {VconfKeys.VconfKeyOffTimer}");
+                    ArtLog.E("Fail to get vconf keys {VconfKeyDefine.OffTimer}");
                     return;
                 }
 
-                if (offTimerValue == (int)OffTimerValues.Off || offTimerValue == (int)OffTimerValues.Invalid)
+                if (offTimerValue == (int)OffTimerValue.Off || offTimerValue == (int)OffTimerValue.Invalid)
                 {
                     ArtLog.I($"setting is off or invalid. value : {offTimerValue}");
                     return;
@@ -140,7 +140,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             }
             else
             {
-                VconfKeyUtil.GetVconfInt(VconfKeys.VconfKeyOffTimer, out int vconfOffTimerValue);
+                VconfKeyUtil.GetVconfInt(VconfKeyDefine.OffTimer, out int vconfOffTimerValue);
                 // Large hour values overflow int; past about 596 hours the result wraps and may be
                 // rejected as not positive.
                 time = (int)vconfOffTimerValue * 60 * 60 * 1000;

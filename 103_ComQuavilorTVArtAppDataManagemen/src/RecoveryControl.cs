@@ -609,7 +609,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     return;
                 }
 
-                DirectoryInfo originalDir = new DirectoryInfo(src + resolution + "/");
+                System.IO.DirectoryInfo originalDir = new System.IO.DirectoryInfo(src + resolution + "/");
                 foreach (var fileInfo in originalDir.GetFiles())
                 {
                     string contentID = Path.GetFileNameWithoutExtension(fileInfo.FullName);

@@ -29,7 +29,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             Sso.UnsubscribeLoginState();
         }
 
-        private static Sso.SubscribeLoginStateCallback ssoLoginStateCallback;
+        private static Sso.LoginStateCallback ssoLoginStateCallback;
 
         /// <summary>
         /// Only logs; calling it forces the singleton, and so the subscription, to exist.

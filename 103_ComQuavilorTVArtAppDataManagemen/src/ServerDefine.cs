@@ -11,6 +11,25 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     public class ServerDefine
     {
         /// <summary>
+        /// The server's artwork genre tags asked for in a tag-detail request, by number.
+        /// </summary>
+        internal enum TAGID
+        {
+            PHOTOGRAPH = 1,
+            MODERN_ART,
+            RENAISSANCE,
+            ISLAMIC_ART,
+            ASIAN_ART,
+            ILLUSTRATION,
+            DIGITAL_ART,
+            PORTRAITS,
+            LANDSCAPE,
+            ABSTRACT,
+            SCULPTURE,
+            CULTURAL_ART,
+        }
+
+        /// <summary>
         /// Prefix for a year value; kept here so callers build year strings the same way.
         /// </summary>
         internal static readonly string FrameAPIYearPrefix = "20";

@@ -1,15 +1,12 @@
 using System;
-using Com.Quavilor.TV.ArtApp.Config.ContentTypeIDs;
-using Com.Quavilor.TV.ArtApp.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using Tizen.Security.SecureStorage;
 using Tizen.Applications;
-using Com.Quavilor.TV.ArtApp.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using System.IO;
 using System.Threading.Tasks;
-using Com.Quavilor.TV.ArtApp.Config.Utils;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

@@ -1,5 +1,4 @@
 using System;
-using Com.Quavilor.TV.ArtApp.Log;
 using Newtonsoft.Json.Linq;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

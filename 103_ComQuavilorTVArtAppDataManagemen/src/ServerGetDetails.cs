@@ -191,7 +191,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 bool isDownload = (this.preInstalledContents != null && this.preInstalledContents.Exists(content => content.ContentID == contentID)) ? true : false;
                 // Download takes precedence over a limited exhibition, which takes precedence over
                 // the default type.
-                ContentDefine.ContentType rawValue = isDownload ? ContentDefine.ContentType.DOWNLOAD : (isLimitedExhibition ? ContentDefine.ContentType.LIVE_EXHIBITION : ContentDefine.ContentType.VALUE);
+                ContentDefine.ContentType rawValue = isDownload ? ContentDefine.ContentType.Preinstall : (isLimitedExhibition ? ContentDefine.ContentType.LimitedExhibition : ContentDefine.ContentType.Server);
                 DataUtil.GetContentPath(contentID, isDownload, out string contentFilePath, out string thumbnailPath, out string preData);
                 string cpThumbnailPath = string.Empty;
 

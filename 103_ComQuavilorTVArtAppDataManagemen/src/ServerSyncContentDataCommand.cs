@@ -68,8 +68,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             switch (syncType)
             {
-                case ServerSyncType.SatisfyMemberToNonmember:
-                case ServerSyncType.ChangedApplyStateMember:
+                case ServerSyncType.ChangedCancelState:
+                case ServerSyncType.ChangedSubscriptionState:
                     memberType = ServerDefine.MemberType.Member;
                     break;
                 case ServerSyncType.ChangedCancelStateNonmember:
@@ -128,7 +128,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                             // A plain SyncAll that has to send terms is reported as a privacy
                             // agreement sync instead, and the server sync state is restarted with
                             // that type.
-                            if (syncType == ServerSyncType.SyncAll)
+                            if (syncType == ServerSyncType.None)
                             {
                                 syncType = ServerSyncType.ChangedFramePrivacyDisclaimerAgree;
                                 ServerManager.Instance.SetServerSyncState(ServerSyncState.Start, syncType);
@@ -256,7 +256,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 // Skips only a plain SyncAll with unchanged language whose home-provided version
                 // already equals the stored one; any other sync type always refetches.
-                if (changedLanguage == false && this.latestDynamicThumbVersion == dbVersion && syncType == ServerSyncType.SyncAll)
+                if (changedLanguage == false && this.latestDynamicThumbVersion == dbVersion && syncType == ServerSyncType.None)
                 {
                     ArtLog.E("[DynamicThumb] same version(" + this.latestDynamicThumbVersion + ") skip!");
                     return;
@@ -441,7 +441,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // Sends "null" to force the full config whenever the stored version carries a
                 // "_fail" mark, the language changed, or this is not a plain SyncAll; e.g. a
                 // stored "123_fail" is never sent back.
-                string homeVersion = dbHomeVersion.Contains("fail") || changedLanguage || syncType != ServerSyncType.SyncAll ? "null" : dbHomeVersion;
+                string homeVersion = dbHomeVersion.Contains("fail") || changedLanguage || syncType != ServerSyncType.None ? "null" : dbHomeVersion;
                 var home = new ServerGetHomescreenConfig(memberType, isSupportArtStore, homeVersion);
                 isSuccessSync = await home.RequestSyncServerDataAsync(false);
                 ArtLog.I($"[arthome] HomescreenConfig sync  result({isSuccessSync})");
@@ -1003,7 +1003,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 // Personal sections are only skipped on a plain SyncAll, since a membership change
                 // can alter their content without a version change.
-                if (changedLanguage == false && DataCategory.Instance.GetCategoryItem(out Category categoryInDb, section.SectionID) && categoryInDb.CategoryVersion == section.SectionUpdateDate && !categoryInDb.Deleted && syncType == ServerSyncType.SyncAll)
+                if (changedLanguage == false && DataCategory.Instance.GetCategoryItem(out Category categoryInDb, section.SectionID) && categoryInDb.CategoryVersion == section.SectionUpdateDate && !categoryInDb.Deleted && syncType == ServerSyncType.None)
                 {
                     ArtLog.E($"[arthome] [{section.SectionID}] Version is same! skip! ({categoryInDb.CategoryVersion})==({section.SectionUpdateDate}) / Deleted({categoryInDb.Deleted})");
                     return true;
@@ -1310,7 +1310,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 // For other sync types an unchanged section is still refetched when it has
                 // personal items, since membership can change its content.
-                if (syncType == ServerSyncType.SyncAll)
+                if (syncType == ServerSyncType.None)
                 {
                     ArtLog.E($"[{section.SectionID}][{section.SectionEnglishName}][{syncType}] skip! db({sectionCategoryInDb.CategoryVersion}) == section({section.SectionUpdateDate})");
                     return true;
@@ -1358,7 +1358,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 // 정보 변경 되었는지 확인
                 // category id 가 동일하고 contents 정보만 변경되는 경우 있으므로, 타입이 personal 인 경우 강제 업데이트 하도록 함
-                if (changedLanguage == false && categoryInDb != null && categoryInDb.CategoryVersion == item.CategoryVersion && categoryInDb.ParentID == item.ParentID && !categoryInDb.Deleted && (syncType == ServerSyncType.SyncAll || item.SubCategoryType != ServerDefine.SubCategoryType.Personal))
+                if (changedLanguage == false && categoryInDb != null && categoryInDb.CategoryVersion == item.CategoryVersion && categoryInDb.ParentID == item.ParentID && !categoryInDb.Deleted && (syncType == ServerSyncType.None || item.SubCategoryType != ServerDefine.SubCategoryType.Personal))
                 {
                     continue;
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Tizen.TV.Logger;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
@@ -69,14 +68,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                             //Update Coupon
                             if (resultCouponDetail)
                             {
-                                DataManager.Instance.RequestCommand(new DataCompleteSyncCouponCommand(couponDetail, couponVersion?.UpdateDate));
+                                DataManager.Instance.RequestCommand(new DataCompleteSyncCouponCommand(couponDetail, couponVersion?.UpdateDate, true));
                             }
                         }
                         else if (couponVersion.IsCouponExist == "No")
                         {
                             // Passing null details with the new version records that the server
                             // has no coupons, so the stored version still advances.
-                            DataManager.Instance.RequestCommand(new DataCompleteSyncCouponCommand(null, couponVersion.UpdateDate));
+                            DataManager.Instance.RequestCommand(new DataCompleteSyncCouponCommand(null, couponVersion.UpdateDate, true));
                         }
                     }
                     ArtLog.E("--");

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Tizen.TV.Logger;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {

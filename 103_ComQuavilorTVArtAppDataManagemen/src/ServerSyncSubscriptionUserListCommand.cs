@@ -72,7 +72,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 									if (findServerSubscriptionUser.CancelStatus != findSubscriptionInfo?.CancelStatus
 										&& findServerSubscriptionUser.CancelStatus == "Yes")
 									{
-										serverSyncType = findServerSubscriptionUser.IsSubscribed == "Yes" ? ServerSyncType.NotChangedSubscriptionState : ServerSyncType.ChangedSubscriptionState;
+										serverSyncType = findServerSubscriptionUser.IsSubscribed == "Yes" ? ServerSyncType.ChangedCancelState : ServerSyncType.ChangedSubscriptionState;
 
 										ArtLog.E($"[CancelSubscription] break! Request sync ArtServerSyncContentDataCommand {serverSyncType}");
 

@@ -1,8 +1,5 @@
 using System;
-using Com.Quavilor.TV.ArtApp.DataBase.DBControl;
 using System.Threading;
-using Com.Quavilor.TV.ArtApp.DataManagement.EventManager;
-using Com.Quavilor.TV.ArtApp.Log;
 using System.Threading.Tasks;
 
 namespace Com.Quavilor.TV.ArtApp.DataManagement

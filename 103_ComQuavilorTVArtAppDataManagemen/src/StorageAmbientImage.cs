@@ -41,7 +41,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // A content counts as installed when any file under art/images, at any depth,
                     // has a name containing its SourceID. This is a substring match, so one
                     // SourceID that is part of another can match the wrong file.
-                    DirectoryInfo dirInfo = new DirectoryInfo(appInfo.SharedTrustedPath + "art/images/");
+                    System.IO.DirectoryInfo dirInfo = new System.IO.DirectoryInfo(appInfo.SharedTrustedPath + "art/images/");
                     List<FileInfo> files = dirInfo.GetFiles("*", System.IO.SearchOption.AllDirectories)?.ToList();
                     if (files == null)
                     {

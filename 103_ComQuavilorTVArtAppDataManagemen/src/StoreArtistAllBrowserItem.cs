@@ -7,8 +7,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         public StoreArtistAllBrowserItem(Category category) : base(category)
         {
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandBookmark;
-            DeepLinkInfo.ContentType = ServerDefine.DeepLink.TypeCategory;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandBookmark;
+            DeepLinkInfo.ContentType = DeepLinkDefine.ContentTypeCategory;
 
             SetThumbPathIfNeeded(category);
         }

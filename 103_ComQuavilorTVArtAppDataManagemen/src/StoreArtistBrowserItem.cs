@@ -16,8 +16,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             }
 
             ArtLog.E.Invoke("StoreArtist[" + category.CategoryID + "] RepresentativeContentID:" + category.RepresentativeContentID);
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandGrid;
-            DeepLinkInfo.ContentType = ServerDefine.ContentType.ArtArtist;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandGrid;
+            DeepLinkInfo.ContentType = DeepLinkDefine.ContentTypeArtist;
             // A preinstalled representative thumbnail is preferred; the default image still
             // applies when there is no URL.
             if (IsPreinstallContentThumbnail(category.RepresentativeContentID, out string preinstallThumbnailPath))

@@ -15,8 +15,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 throw new ArgumentException("There is no content in the category. " + category.CategoryType + "," + category.SubCategoryType + ", " + category.DynamicType + "," + category.CategoryID + ", " + category.LogoURL + ", " + category.LogoPath);
             }
 
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandGrid;
-            DeepLinkInfo.ContentType = ServerDefine.ContentType.ArtSubCategory;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandGrid;
+            DeepLinkInfo.ContentType = DeepLinkDefine.ContentTypeSubCategory;
 
             // Dynamic categories keep the server logo URL as is and skip thumbnail lookups.
             if (category.DynamicType == ServerDefine.DynamicType.Partner ||

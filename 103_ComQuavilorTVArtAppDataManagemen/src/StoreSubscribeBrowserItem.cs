@@ -7,7 +7,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         public StoreSubscribeBrowserItem(Category category) : base(category)
         {
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandMembership;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandMembership;
             SetThumbPathIfNeeded(category);
         }
     }

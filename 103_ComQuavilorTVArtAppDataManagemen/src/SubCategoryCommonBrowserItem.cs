@@ -7,8 +7,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// </summary>
         public SubCategoryCommonBrowserItem(Category category) : base(category)
         {
-            DeepLinkInfo.Command = ServerDefine.DeepLink.CommandGrid;
-            DeepLinkInfo.ContentType = ServerDefine.ContentType.ArtSubCategory;
+            DeepLinkInfo.Command = DeepLinkDefine.CommandGrid;
+            DeepLinkInfo.ContentType = DeepLinkDefine.ContentTypeSubCategory;
 
             SetThumbPathIfNeeded(category);
         }

@@ -111,5 +111,23 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             return true;
         }
+
+        /// <summary>
+        /// A subscription does not serve as a list source (as Content); Clone copies its fields.
+        /// </summary>
+        public override bool GetContents(global::System.Collections.Generic.List<ContentBase> list)
+        {
+            throw new global::System.NotSupportedException();
+        }
+
+        public override bool GetContent(ref ContentBase contentBase, string id)
+        {
+            throw new global::System.NotSupportedException();
+        }
+
+        public override object Clone()
+        {
+            return MemberwiseClone();
+        }
     }
 }

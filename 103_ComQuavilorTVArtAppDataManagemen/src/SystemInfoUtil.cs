@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Tizen;
 using Tizen.Content.MediaContent;
-using ArtANRMonitor;
 using Tizen.Applications;
 using Tizen.TV.System.Config;
 

@@ -9,7 +9,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     {
         public override void Execute()
         {
-            ArtLog.Error("+");
+            ArtLog.E("+");
 
             // Reset at server
             AutoFreeTrialResetResponse response = null;
@@ -18,7 +18,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             Task.Run(async () =>
             {
                 response = await ServerManager.Instance.ResetAutoFreeTrialAsync();
-                ArtLog.Error("result : " + response?.Result + ", resultCode : " + response?.ResultCode);
+                ArtLog.E("result : " + response?.Result + ", resultCode : " + response?.ResultCode);
             }).Wait();
 
             // Sync subscription user list of system
@@ -30,7 +30,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // the result as it is.
                 if (!await serverSyncSubscriptionUserList.RequestSyncServerDataAsync(false))
                 {
-                    ArtLog.Error("ServerSyncSubscriptionUserList fail");
+                    ArtLog.E("ServerSyncSubscriptionUserList fail");
                 }
             }).Wait();
 
@@ -39,7 +39,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Passes the sync object on to another command rather than applying the subscription
             // data here.
             DataManager.Instance.RequestCommand(new DataCompleteSyncSubscriptionUserListCommand(serverSyncSubscriptionUserList, DataCompleteSyncSubscriptionUserListCommand.Type.ServerSync));
-            ArtLog.Error("-");
+            ArtLog.E("-");
         }
 
         public override string ToString()

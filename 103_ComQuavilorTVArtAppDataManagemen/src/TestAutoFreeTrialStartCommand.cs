@@ -32,7 +32,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 Task.Run(async () =>
                 {
                     long currentUTC = DataUtil.GetUtcDateTimeSeconds();
-                    ArtLog.Error($"{mode}/{result}/{currentUTC}");
+                    ArtLog.E($"{mode}/{result}/{currentUTC}");
 
                     // Three-second pause before the simulated result is sent, imitating a server
                     // round trip.
@@ -77,14 +77,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // carrying the event message built above.
                     CommandTask.RequestCommand("ArtDataManager",
                         new DataUpdatePreferenceCommand(PreferenceKeyDefine.AutoFreeTrialStatus, autoFreeTrialInfo, DataEventType.DataUpdated, message));
-                    ArtLog.Error("--");
+                    ArtLog.E("--");
                 }).Wait();
             }
             catch (Exception e)
             {
-                ArtLog.Error(e.ToString());
+                ArtLog.E(e.ToString());
             }
-            ArtLog.Error("TestAutoFreeTrialStartCommand Execute-");
+            ArtLog.E("TestAutoFreeTrialStartCommand Execute-");
         }
 
         public override string ToString()

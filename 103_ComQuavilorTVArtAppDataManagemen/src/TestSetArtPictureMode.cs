@@ -35,7 +35,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 JObject dataJson = JObject.Parse(Data);
                 // A missing or unparsable value leaves pictureModeValue unchanged, so the value
                 // from the constructor, 0, is used.
-                NumericUtil.TryParse(dataJson[MobileDefine.MobileAttribute.ART_PICTURE_MODE]?.ToString(), out this.pictureModeValue);
+                NumericUtil.TryParse(dataJson[MobileDefine.RequestDataKey.PictureMode]?.ToString(), out this.pictureModeValue);
             }
             catch (Exception e) 
             {
@@ -78,7 +78,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             JObject response = GetCommonResponse();
             // Echoes the requested value, even when it was only stored for later.
-            response[MobileDefine.MobileAttribute.VALUE] = pictureModeValue.ToString();
+            response[MobileDefine.ResponseDataKey.Value] = pictureModeValue.ToString();
             String sendMessage = response.ToString();
 
             ArtLog.I($"MobileSetArtPictureMode Execute - sendMessage : {sendMessage}");

@@ -268,7 +268,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // The thumbnail shares the id as its file name. Arrange resets everything when
                     // no thumbnail matches the full-size file.
                     ImageProcessing.Instance.Resize(downloadedMainPath,
-                        thumbnailPath, 320, 320);
+                        thumbnailPath, 320, 320, false);
                     result = Arrange(out var _);
                 }
 

@@ -139,7 +139,7 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 FSLogger.ErrorC("Initialize");
 
-                var block = new System.Threading.ManualResetEvent(false);
+                var block = new global::System.Threading.ManualResetEvent(false);
 
                 try
                 {

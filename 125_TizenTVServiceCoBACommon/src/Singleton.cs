@@ -18,6 +18,9 @@ namespace Tizen.TV.Service.CoBA.Common
         {
         }
 
+        /// <summary>The log tag of the singleton's class (its name).</summary>
+        protected static string Tag => typeof(T).Name;
+
         public static T GetInstance()
         {
             if (instance == null)

@@ -6,7 +6,7 @@ namespace Tizen.TV.Connectivity.TIM
     /// <summary>
     /// Carries a State value that was checked as defined before being raised.
     /// </summary>
-    public class StateChangedEventArgs : System.EventArgs
+    public class StateChangedEventArgs : global::System.EventArgs
     {
         internal StateChangedEventArgs(State _state)
         {
@@ -14,7 +14,7 @@ namespace Tizen.TV.Connectivity.TIM
         }
         public State State { get; }
     }
-    public class DeviceFoundEventArgs : System.EventArgs
+    public class DeviceFoundEventArgs : global::System.EventArgs
     {
         internal DeviceFoundEventArgs(DeviceInfo deviceInfo)
         {
@@ -25,7 +25,7 @@ namespace Tizen.TV.Connectivity.TIM
     /// <summary>
     /// Carries a request result code already checked against RequestInitiatingResult.
     /// </summary>
-    public class RequestIntiatingResultEventArgs : System.EventArgs
+    public class RequestIntiatingResultEventArgs : global::System.EventArgs
     {
         internal RequestIntiatingResultEventArgs(RequestInitiatingResult result)
         {

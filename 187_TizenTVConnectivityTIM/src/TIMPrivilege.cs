@@ -30,7 +30,7 @@ namespace Tizen.TV.Connectivity.TIM
                 }
 
                 // The process's own security label is the subject checked against each privilege.
-                string smackLabel = System.IO.File.ReadAllText("/proc/self/attr/current");
+                string smackLabel = global::System.IO.File.ReadAllText("/proc/self/attr/current");
 
                 string uid = Cynara.GetUid();
                 string session = "";

@@ -10,5 +10,9 @@ namespace Tizen.TV.Service.IoTPlayer
         Paused,
         Stopped,
         Max,
+        // Names the IoT apps (071, 087) use.
+        Enabled = Started,
+        Disabled = Stopped,
+        Invalid = None
     }
 }

@@ -9,5 +9,7 @@ namespace Tizen.TV.Service.IoTPlayer
         BT_RC,
         Farfield,
         Max,
+        // Names the IoT apps (071, 087) use.
+        Default = None
     }
 }

@@ -8,6 +8,11 @@ namespace Tizen.TV.Service.IoTPlayer
         DisplayAngle0,
         DisplayAngle90,
         DisplayAngle180,
-        DisplayAngle270
+        DisplayAngle270,
+        // Names the IoT apps (071, 087) use.
+        Angle0 = DisplayAngle0,
+        Angle90 = DisplayAngle90,
+        Angle180 = DisplayAngle180,
+        Angle270 = DisplayAngle270
     }
 }

@@ -7,5 +7,7 @@ namespace Tizen.TV.Service.IoTPlayer
     {
         None,
         IMAGE_CAPTURED,
+        // Names the IoT apps (071, 087) use.
+        CAPTURE = IMAGE_CAPTURED
     }
 }

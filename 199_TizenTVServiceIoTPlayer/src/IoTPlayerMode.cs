@@ -8,5 +8,8 @@ namespace Tizen.TV.Service.IoTPlayer
         Full,
         PIP,
         PIP_WITH_AUDIO_CONTROL,
+        // Names the IoT apps (071, 087) use.
+        Viewer = Full,
+        Conference = PIP_WITH_AUDIO_CONTROL
     }
 }

@@ -10,5 +10,7 @@ namespace Tizen.TV.Service.IoTPlayer
         TCP = 0x1 << 1,
         HTTP = 0x1 << 2,
         TLS = 0x1 << 3,
+        // Names the IoT apps (071, 087) use.
+        Auto = TCP
     }
 }

@@ -11,6 +11,9 @@ namespace Tizen.TV.Service.IoTPlayer
         Connected,      /** IoT Player is in connected state */
         Playing,        /** IoT Player is in playing state */
         Paused,         /** IoT Player is in paused state */
-        Disconnected
+        Disconnected,
+        // Names the IoT apps (071, 087) use.
+        Ready,
+        Error
     }
 }

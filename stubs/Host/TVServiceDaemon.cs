@@ -13,6 +13,8 @@
 //                           and the caller keeps its defaults).
 //   tv.source=<n|name>      the current source, what ISourceControl.GetCurrentSourceInfo answers
 //                           (result 1); else result 0 and no output.
+//   tv.sourcestate=<n>      the state of the current source, what ISourceControl.GetSourceState
+//                           answers (result 1); else result 0 and no output (the caller keeps None).
 //   tuner.current=<id>      the service on air, what IServiceNavigation.GetCurrentServiceInfo
 //                           answers (default: the first channel of the current antenna).
 //   A channel may say which antenna and service mode it is on ("antenna": n, "service_mode": n);
@@ -199,6 +201,19 @@ namespace StubHost
                     WriteLeaf(reply, 0, ResultNone);
                     WriteSetting(reply, 1, "tuner.antenna");
                     WriteSetting(reply, 2, "tuner.service_mode");
+                    break;
+                case "ISourceControl.GetSourceState":
+                    // The state of the current source that tv.sourcestate gives (a number); else
+                    // no outputs (the caller keeps None).
+                    if (!string.IsNullOrEmpty(Host.Setting("tv.sourcestate")))
+                    {
+                        WriteLeaf(reply, 0, 1);
+                        WriteSetting(reply, 1, "tv.sourcestate");
+                    }
+                    else
+                    {
+                        WriteLeaf(reply, 0, ResultNone);
+                    }
                     break;
                 case "ISourceControl.GetCurrentSourceInfo":
                     // Found (1) with the source that tv.source names; else no outputs.

@@ -99,6 +99,7 @@ namespace Launcher
             Host.Commands = Console.In;
 
             MarkPlatformReady();
+            MsfServer.Start();
             Native.Install(outDir);
             Native.SetRoot(Host.Root);
             Native.ResolveAssembliesFrom(outDir);

@@ -1,7 +1,7 @@
 // Replacement for Mono.Data.Sqlite (not served by the registry): the connection, command,
 // parameter, connection string and exception hand on to Microsoft.Data.Sqlite; the data reader
-// wraps Microsoft's reader. A command made with a connection of this namespace returns a reader of
-// this namespace.
+// wraps Microsoft's reader and, as Mono's, stands on the first row before Read(). A command made
+// with a connection of this namespace returns a reader of this namespace.
 using System;
 using System.Collections;
 using System.Data;
@@ -11,7 +11,7 @@ using MS = Microsoft.Data.Sqlite;
 
 namespace Mono.Data.Sqlite
 {
-    public class SqliteConnectionStringBuilder : MS.SqliteConnectionStringBuilder
+    public partial class SqliteConnectionStringBuilder : MS.SqliteConnectionStringBuilder
     {
         public SqliteConnectionStringBuilder()
         {
@@ -22,7 +22,7 @@ namespace Mono.Data.Sqlite
         }
     }
 
-    public class SqliteConnection : MS.SqliteConnection
+    public partial class SqliteConnection : MS.SqliteConnection
     {
         /// <summary>
         /// Runs before Microsoft's connection sets its own native library: the SQLite provider
@@ -142,8 +142,29 @@ namespace Mono.Data.Sqlite
         public override object this[int ordinal] => Typed(ordinal);
         public override object this[string name] => Typed(reader.GetOrdinal(name));
 
+        /// <summary>
+        /// Mono's reader has stepped to the first row when the command returns it, so a value read
+        /// before Read() is the first row's (DBNull when there is none), and the first Read() then
+        /// stays on that row. -2: not stepped yet; -1: stepped to the first row, Read() not called;
+        /// 0: on a row; 1: no more rows.
+        /// </summary>
+        private int readingState = -2;
+
+        private bool OnRow()
+        {
+            if (readingState == -2)
+            {
+                readingState = reader.Read() ? -1 : 1;
+            }
+            return readingState != 1;
+        }
+
         private object Typed(int ordinal)
         {
+            if (!OnRow())
+            {
+                return DBNull.Value;
+            }
             object value = reader.GetValue(ordinal);
             if (value is long number)
             {
@@ -185,11 +206,24 @@ namespace Mono.Data.Sqlite
         public override string GetName(int ordinal) => reader.GetName(ordinal);
         public override int GetOrdinal(string name) => reader.GetOrdinal(name);
         public override string GetString(int ordinal) => reader.GetString(ordinal);
-        public override object GetValue(int ordinal) => reader.GetValue(ordinal);
+        public override object GetValue(int ordinal) => OnRow() ? reader.GetValue(ordinal) : DBNull.Value;
         public override int GetValues(object[] values) => reader.GetValues(values);
         public override bool IsDBNull(int ordinal) => reader.IsDBNull(ordinal);
         public override bool NextResult() => reader.NextResult();
-        public override bool Read() => reader.Read();
+        public override bool Read()
+        {
+            if (readingState == -1)
+            {
+                readingState = 0;
+                return true;
+            }
+            if (readingState == 1)
+            {
+                return false;
+            }
+            readingState = reader.Read() ? 0 : 1;
+            return readingState == 0;
+        }
         public override DataTable GetSchemaTable() => reader.GetSchemaTable();
 
         public override void Close()

@@ -318,6 +318,9 @@ namespace Tizen.Applications
         /// <summary>Setting package.&lt;id&gt;.privileges=&lt;privilege&gt;,...</summary>
         public IEnumerable<string> Privileges => (Host.Setting("package." + Id + ".privileges") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
 
+        /// <summary>The package's first app (its main app); null when it has none.</summary>
+        public ApplicationInfo MainApplication => GetApplications().FirstOrDefault();
+
         public IEnumerable<ApplicationInfo> GetApplications()
         {
             return ApplicationInfo.InstalledIds().Select(id => new ApplicationInfo(id)).Where(a => a.PackageId == Id).ToList();

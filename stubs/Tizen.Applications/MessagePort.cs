@@ -85,6 +85,12 @@ namespace Tizen.Applications.Messages
         /// <summary>A message from the launcher to the local port of that name.</summary>
         internal static void Deliver(string portName, List<KeyValuePair<string, string>> pairs)
         {
+            // The phone's side of the multi-screen channel (port msf) goes to the MSF server stand-in,
+            // of the IoT server's channels (port iot) to the IoT server stand-in.
+            if (StubHost.MsfServer.Deliver(portName, pairs) || Tizen.TV.Service.IoT.Server.ServerFactory.Deliver(portName, pairs))
+            {
+                return;
+            }
             var bundle = new Bundle();
             foreach (var pair in pairs)
             {

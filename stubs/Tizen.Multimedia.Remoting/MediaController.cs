@@ -5,9 +5,9 @@
 //                                     "album": "...", "genre": "...", "mood": "...",
 //                                     "duration": <seconds>, "albumart": "..."}, ...], ...}
 // ("mood" is matched by the Tpo search category.) Every app of the file runs a server from the
-// start (GetActiveControllers). A request to a server
-// prints `mediacontrol: request <app> <command> k=v ...`; the server answers as a music app does,
-// on the main loop: a search gets a bundle with search_response_id, then a custom command
+// start (GetActiveControllers). A request to a server prints `mediacontrol: request <app>
+// <command> k=v ...`; the server answers as a music app does, on the main loop: a search (each
+// condition's keyword found in its field) gets a bundle with search_response_id, then a custom command
 // "searchresponseevent" (search_result success_searchitem or error_searchitem); a found track is
 // played: its metadata (MetadataUpdated), state Playing (PlaybackStateUpdated) and the custom
 // command "customevent" ui_event=player_gui_show. Play, Pause, Stop change the state; Next and

@@ -9,6 +9,7 @@ namespace Tizen.Multimedia.Vision
     {
         Numeric,
         AlphaNumeric,
+        Alphanumeric = AlphaNumeric,
         Byte,
         Utf8,
     }

@@ -26,6 +26,8 @@ namespace Tizen.Multimedia
     public class StreamControl
     {
         public AudioStreamControl Audio { get; } = new AudioStreamControl();
+
+        public VideoStreamControl Video { get; } = new VideoStreamControl();
     }
 
     public class AudioStreamControl

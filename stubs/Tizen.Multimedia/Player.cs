@@ -107,6 +107,15 @@ namespace Tizen.Multimedia
         }
 
         public int GetDuration() => player.Duration;
+
+        /// <summary>The video stream's properties: its size is the setting player.videosize=WxH (default 1920x1080).</summary>
+        public VideoStreamProperties GetVideoProperties()
+        {
+            var parts = Host.Setting("player.videosize", "1920x1080").Split('x');
+            int width = parts.Length == 2 && int.TryParse(parts[0], out int w) ? w : 1920;
+            int height = parts.Length == 2 && int.TryParse(parts[1], out int h) ? h : 1080;
+            return new VideoStreamProperties(new Size(width, height));
+        }
     }
 
     public class Player : IDisposable

@@ -44,7 +44,7 @@ namespace Tizen.NUI.BaseComponents
                         if (!disposed && resourceUrl.Length > 0)
                         {
                             ResourceReady?.Invoke(this, new ResourceReadyEventArgs());
-                            ResourcesLoaded?.Invoke(this, EventArgs.Empty);
+                            RaiseResourcesLoaded();
                         }
                     });
                 }
@@ -52,14 +52,16 @@ namespace Tizen.NUI.BaseComponents
         }
 
         public event EventHandler<ResourceReadyEventArgs> ResourceReady;
-        public event EventHandler ResourcesLoaded;
 
         public LoadingStatusType LoadingStatus => resourceUrl.Length > 0 ? LoadingStatusType.Ready : LoadingStatusType.Preparing;
 
-        public bool IsResourceReady() => LoadingStatus == LoadingStatusType.Ready;
+        internal override bool ResourceReadyNow() => LoadingStatus == LoadingStatusType.Ready;
 
         /// <summary>The part of the image shown (x, y, width, height as fractions of the image); kept.</summary>
         public RelativeVector4 PixelArea { get; set; } = new RelativeVector4(0, 0, 1, 1);
+        /// <summary>The size the image is decoded to (kept; 0 = its own size).</summary>
+        public int DesiredWidth { get; set; }
+        public int DesiredHeight { get; set; }
         public bool SynchronosLoading { get; set; }
         public bool BorderOnly { get; set; }
         public Rectangle Border { get; set; }

@@ -12,6 +12,6 @@ namespace Tizen.NUI.BaseComponents
         public void AddVisual(string visualName, VisualMap visualMap) => visuals[visualName] = visualMap;
 
         /// <summary>Whether the view has something to show (a visual added).</summary>
-        public bool IsResourceReady() => visuals.Count > 0;
+        internal override bool ResourceReadyNow() => visuals.Count > 0;
     }
 }

@@ -17,6 +17,9 @@ namespace Tizen.NUI.BaseComponents
     {
         float scrollX, scrollY;
 
+        /// <summary>Whether the page takes mouse events (kept).</summary>
+        public bool MouseEventsEnabled { get; set; } = true;
+
         public WebView()
         {
         }

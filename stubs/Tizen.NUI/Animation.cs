@@ -26,6 +26,13 @@ namespace Tizen.NUI
             Paused,
         }
 
+        /// <summary>How AnimateBetween blends between key frames (both blend linearly here).</summary>
+        public enum Interpolation
+        {
+            Linear,
+            Cubic,
+        }
+
         const int FrameMs = 16;
 
         class Animator
@@ -39,6 +46,7 @@ namespace Tizen.NUI
             public AlphaFunction Alpha;
             public object From;
             public object To;
+            public KeyFrames Keys;
         }
 
         readonly List<Animator> animators = new List<Animator>();
@@ -97,6 +105,24 @@ namespace Tizen.NUI
         public void AnimateBy(View target, string property, object relativeValue, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true, 0, -1, alphaFunction);
         public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime) => Add(target, property, relativeValue, true, startTime, endTime, null);
         public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true, startTime, endTime, alphaFunction);
+
+        public void AnimateBetween(View target, string property, KeyFrames keyFrames) => AnimateBetween(target, property, keyFrames, Interpolation.Linear, null);
+        public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation) => AnimateBetween(target, property, keyFrames, interpolation, null);
+        public void AnimateBetween(View target, string property, KeyFrames keyFrames, AlphaFunction alphaFunction) => AnimateBetween(target, property, keyFrames, Interpolation.Linear, alphaFunction);
+
+        /// <summary>Plays the property through the key frames over the duration.</summary>
+        public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation, AlphaFunction alphaFunction)
+        {
+            if (keyFrames == null || keyFrames.Frames.Count == 0)
+            {
+                return;
+            }
+            Add(target, property, keyFrames.Frames[keyFrames.Frames.Count - 1].Value, false, 0, -1, alphaFunction);
+            animators[animators.Count - 1].Keys = keyFrames;
+        }
+
+        /// <summary>Plays after a delay (milliseconds) on the main loop.</summary>
+        public void PlayAfter(int delayMilliseconds) => Host.Loop.PostDelayed(Math.Max(0, delayMilliseconds), Play);
 
         void Add(object target, string property, object value, bool relative, int start, int end, AlphaFunction alpha)
         {
@@ -178,7 +204,7 @@ namespace Tizen.NUI
         {
             foreach (var a in animators)
             {
-                a.From = a.Property.GetValue(a.Target);
+                a.From = a.Keys != null ? Convert(a.Keys.Frames[0].Value, a.Property.PropertyType) : a.Property.GetValue(a.Target);
                 var value = Convert(a.Value, a.Property.PropertyType);
                 a.To = a.Relative ? Sum(a.From, value) : value;
             }
@@ -217,7 +243,7 @@ namespace Tizen.NUI
                     }
                     float p = end <= a.Start || t >= end ? 1f : (t - a.Start) / (float)(end - a.Start);
                     float k = (a.Alpha ?? DefaultAlphaFunction ?? new AlphaFunction()).Evaluate(p);
-                    a.Property.SetValue(a.Target, Lerp(a.From, a.To, k));
+                    a.Property.SetValue(a.Target, a.Keys != null ? KeyValue(a, k) : Lerp(a.From, a.To, k));
                 }
                 Schedule();
                 return;
@@ -284,6 +310,28 @@ namespace Tizen.NUI
         }
 
         static float L(float a, float b, float k) => a + (b - a) * k;
+
+        /// <summary>The value at progress k between the key frames around it.</summary>
+        static object KeyValue(Animator a, float k)
+        {
+            var frames = a.Keys.Frames;
+            var type = a.Property.PropertyType;
+            if (k <= frames[0].Progress)
+            {
+                return Convert(frames[0].Value, type);
+            }
+            for (int i = 1; i < frames.Count; i++)
+            {
+                if (k <= frames[i].Progress)
+                {
+                    var (p0, v0, _) = frames[i - 1];
+                    var (p1, v1, _) = frames[i];
+                    float local = p1 <= p0 ? 1f : (k - p0) / (p1 - p0);
+                    return Lerp(Convert(v0, type), Convert(v1, type), local);
+                }
+            }
+            return Convert(frames[frames.Count - 1].Value, type);
+        }
 
         /// <summary>The value a share k of the way from a to b; types that do not blend jump at the end.</summary>
         static object Lerp(object a, object b, float k)

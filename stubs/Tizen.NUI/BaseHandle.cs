@@ -26,14 +26,26 @@ namespace Tizen.NUI
 
         public static bool operator !(BaseHandle handle) => handle is null || handle.disposed;
 
+        /// <summary>Whether the handle holds a live object.</summary>
+        public static explicit operator bool(BaseHandle handle) => handle is not null && !handle.disposed;
+
         public void Dispose()
         {
             if (disposed)
             {
                 return;
             }
-            Dispose(DisposeTypes.Explicit);
+            Dispose(true);
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>Explicit (true) or implicit disposal, handed on as its DisposeTypes.</summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposed)
+            {
+                Dispose(disposing ? DisposeTypes.Explicit : DisposeTypes.Implicit);
+            }
         }
 
         protected virtual void Dispose(DisposeTypes type)

@@ -29,6 +29,23 @@ namespace Tizen.NUI
         {
         }
 
+        /// <summary>A colour from "#RRGGBB" or "#RRGGBBAA" (anything else: transparent black).</summary>
+        public Color(string hex)
+        {
+            var h = (hex ?? "").TrimStart('#');
+            if ((h.Length == 6 || h.Length == 8) && uint.TryParse(h, global::System.Globalization.NumberStyles.HexNumber, null, out uint v))
+            {
+                if (h.Length == 6)
+                {
+                    v = (v << 8) | 0xFF;
+                }
+                R = ((v >> 24) & 0xFF) / 255f;
+                G = ((v >> 16) & 0xFF) / 255f;
+                B = ((v >> 8) & 0xFF) / 255f;
+                A = (v & 0xFF) / 255f;
+            }
+        }
+
         public float R { get; set; }
         public float G { get; set; }
         public float B { get; set; }

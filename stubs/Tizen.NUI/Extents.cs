@@ -15,6 +15,9 @@ namespace Tizen.NUI
             Bottom = bottom;
         }
 
+        /// <summary>The same extent on all four sides.</summary>
+        public static implicit operator Extents(ushort all) => new Extents(all, all, all, all);
+
         public ushort Start { get; set; }
         public ushort End { get; set; }
         public ushort Top { get; set; }

@@ -63,7 +63,7 @@ namespace Tizen.NUI
         /// <summary>Focuses a focusable view that is on the window; false otherwise.</summary>
         public bool SetCurrentFocusView(View view)
         {
-            if (view == null || view.Disposed || !view.Focusable || !view.IsOnWindowNow())
+            if (view == null || view.Disposed || !view.Focusable || !view.IsOnWindowNow() || view.InUnfocusableParent())
             {
                 return false;
             }
@@ -222,6 +222,10 @@ namespace Tizen.NUI
                 if (view.Focusable && view.Sensitive)
                 {
                     yield return view;
+                }
+                if (!view.FocusableChildren)
+                {
+                    continue;
                 }
                 foreach (var child in Walk(view.children))
                 {

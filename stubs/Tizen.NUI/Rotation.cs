@@ -27,6 +27,32 @@ namespace Tizen.NUI
             return true;
         }
 
+        /// <summary>The rotation b followed by a (quaternion product), as an angle about an axis.</summary>
+        public static Rotation operator *(Rotation a, Rotation b)
+        {
+            var (aw, ax, ay, az) = a.Quaternion();
+            var (bw, bx, by, bz) = b.Quaternion();
+            float w = aw * bw - ax * bx - ay * by - az * bz;
+            float x = aw * bx + ax * bw + ay * bz - az * by;
+            float y = aw * by - ax * bz + ay * bw + az * bx;
+            float z = aw * bz + ax * by - ay * bx + az * bw;
+            float s = (float)global::System.Math.Sqrt(global::System.Math.Max(0, 1 - w * w));
+            float angle = 2 * (float)global::System.Math.Acos(global::System.Math.Clamp(w, -1f, 1f));
+            return s < 1e-6f ? new Rotation() : new Rotation(new Radian(angle), new Vector3(x / s, y / s, z / s));
+        }
+
+        (float, float, float, float) Quaternion()
+        {
+            float len = Axis == null ? 0 : Axis.Length();
+            if (len < 1e-6f)
+            {
+                return (1, 0, 0, 0);
+            }
+            float half = Angle.Value / 2;
+            float s = (float)global::System.Math.Sin(half) / len;
+            return ((float)global::System.Math.Cos(half), Axis.X * s, Axis.Y * s, Axis.Z * s);
+        }
+
         public override bool Equals(object obj) => obj is Rotation o && o.Angle.Value == Angle.Value && Equals(o.Axis, Axis);
         public override int GetHashCode() => Angle.Value.GetHashCode();
 

@@ -1,8 +1,12 @@
 // Stand-in for the UI toolkit's float size (width, height, depth).
 namespace Tizen.NUI
 {
-    public class Size
+    public class Size : global::System.IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public Size()
         {
         }

@@ -10,6 +10,8 @@ namespace Tizen.NUI
         public enum TTSMode
         {
             Default,
+            Notification,
+            ScreenReader,
         }
 
         static readonly Dictionary<TTSMode, TTSPlayer> players = new Dictionary<TTSMode, TTSPlayer>();
@@ -31,5 +33,10 @@ namespace Tizen.NUI
         public static TTSPlayer Instance => Get(TTSMode.Default);
 
         public void Play(string text) => Host.Print("tts", text ?? "");
+
+        /// <summary>Stops speaking (nothing is voiced, so nothing changes).</summary>
+        public void Stop()
+        {
+        }
     }
 }

@@ -10,6 +10,8 @@ namespace Tizen.NUI
         public Vector2 GetLocalPosition(uint point) => new Vector2();
         public uint GetTime() => 0;
         public MouseButton GetMouseButton(uint point) => MouseButton.Invalid;
+        public Tizen.NUI.BaseComponents.View GetHitView(uint point) => null;
+        public string GetTypeName() => "Touch";
     }
 
     public enum MouseButton

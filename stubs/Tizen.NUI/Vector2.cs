@@ -3,6 +3,8 @@ namespace Tizen.NUI
 {
     public class Vector2
     {
+        public static Vector2 Zero => new Vector2(0, 0);
+
         public Vector2()
         {
         }

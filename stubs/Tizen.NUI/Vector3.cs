@@ -14,6 +14,13 @@ namespace Tizen.NUI
             Z = z;
         }
 
+        /// <summary>All three components the same.</summary>
+        public Vector3(float xyz) : this(xyz, xyz, xyz)
+        {
+        }
+
+        public static Vector3 Zero => new Vector3(0, 0, 0);
+        public static Vector3 One => new Vector3(1, 1, 1);
         public static Vector3 XAxis => new Vector3(1, 0, 0);
         public static Vector3 YAxis => new Vector3(0, 1, 0);
         public static Vector3 ZAxis => new Vector3(0, 0, 1);
@@ -26,6 +33,8 @@ namespace Tizen.NUI
         public float Depth { get => Z; set => Z = value; }
 
         public float this[uint index] => index == 0 ? X : index == 1 ? Y : Z;
+
+        public float Length() => (float)global::System.Math.Sqrt(X * X + Y * Y + Z * Z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);

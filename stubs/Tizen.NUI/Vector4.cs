@@ -3,6 +3,9 @@ namespace Tizen.NUI
 {
     public class Vector4
     {
+        /// <summary>A radius given per corner where one radius is kept: the first corner's.</summary>
+        public static implicit operator float(Vector4 v) => v?.X ?? 0f;
+
         public Vector4()
         {
         }

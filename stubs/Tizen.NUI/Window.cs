@@ -92,6 +92,17 @@ namespace Tizen.NUI
 
         public string WindowName { get; private set; } = "";
 
+        /// <summary>The window this one is shown over (kept).</summary>
+        public Window ParentWindow { get; private set; }
+
+        public void SetParent(Window parent)
+        {
+            ParentWindow = parent;
+        }
+
+        /// <summary>Whether the window is turning now (never during a run).</summary>
+        public bool IsWindowRotating() => false;
+
         /// <summary>The areas that take pointer input (kept; the launcher has no pointer).</summary>
         public List<Rectangle> InputRegions { get; } = new List<Rectangle>();
         public List<Rectangle> ExcludedInputRegions { get; } = new List<Rectangle>();
@@ -212,6 +223,11 @@ namespace Tizen.NUI
 
         /// <summary>Raises the window and gives it the focus.</summary>
         public void Activate() => Host.Print("window", "activate");
+
+        /// <summary>Draws one frame now (nothing is drawn).</summary>
+        public void RenderOnce()
+        {
+        }
 
         public delegate void FrameCallbackType(int frameId);
 

@@ -1,6 +1,6 @@
 // Stand-in for the device's auto-rotation sensor (Tizen.Sensor.AutoRotationSensor): how the
 // device stands. Whether it has one, and the angle it reads, come from the settings
-// `sensor.autorotation.supported=true` and `sensor.autorotation.rotation=Degree_0|Degree_270`
+// `sensor.autorotation.supported=true` and `sensor.autorotation.rotation=Degree_0|Degree_90|Degree_180|Degree_270`
 // (default: none, Degree_0).
 using System;
 using StubHost;
@@ -11,6 +11,8 @@ namespace Tizen.Sensor
     {
         Degree_0,
         Degree_270,
+        Degree_90,
+        Degree_180,
     }
 
     public class AutoRotationSensor : IDisposable

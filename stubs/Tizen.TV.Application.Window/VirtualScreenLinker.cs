@@ -36,6 +36,23 @@ namespace Tizen.TV.Application.Window
 
     public delegate void VirtualScreenEnableCallback(bool enableStatus, IntPtr data);
 
+    /// <summary>The role the window manager gives a screen.</summary>
+    public enum VirtualScreenType
+    {
+        Default = 0,
+        MainScreen = 1,
+        SubScreen = 2,
+    }
+
+    /// <summary>How a requested state change ended (0 = done).</summary>
+    public enum StateChangeResult
+    {
+        Success = 0,
+        Fail = 1,
+    }
+
+    public delegate void VirtualScreenStateChangeCallback(string previousStateName, string currentStateName, StateChangeResult result, IntPtr data);
+
     public delegate void VirtualScreenMessageCallback(string json, IntPtr data);
 
     public delegate void VirtualScreenWindowResizeCallback(int virtualScreenId, int pid, int windowId, int width, int height, IntPtr data);
@@ -48,6 +65,11 @@ namespace Tizen.TV.Application.Window
         readonly List<(VirtualScreenEnableCallback cb, IntPtr data)> enableCallbacks = new List<(VirtualScreenEnableCallback, IntPtr)>();
         readonly List<(VirtualScreenMessageCallback cb, IntPtr data)> messageCallbacks = new List<(VirtualScreenMessageCallback, IntPtr)>();
         readonly List<(VirtualScreenWindowResizeCallback cb, IntPtr data)> resizeCallbacks = new List<(VirtualScreenWindowResizeCallback, IntPtr)>();
+        readonly List<(VirtualScreenStateChangeCallback cb, IntPtr data)> stateCallbacks = new List<(VirtualScreenStateChangeCallback, IntPtr)>();
+        public Dictionary<int, VirtualScreenType> Types { get; } = new Dictionary<int, VirtualScreenType>();
+        public Dictionary<int, int> FocusSkips { get; } = new Dictionary<int, int>();
+        public int AnimationDuration { get; private set; }
+        public int HighlightedScreen { get; private set; } = -1;
 
         /// <summary>Geometry of each screen, by state name then screen id.</summary>
         public Dictionary<string, Dictionary<int, VirtualScreenRect>> Geometries { get; } = new Dictionary<string, Dictionary<int, VirtualScreenRect>>();
@@ -172,9 +194,73 @@ namespace Tizen.TV.Application.Window
 
         public bool RequestVirtualScreenStateChange(string stateName)
         {
+            string previous = State;
             State = stateName ?? "";
             Print("state " + stateName);
+            // The window manager answers a state change with its done callback.
+            Host.Loop.Post(() =>
+            {
+                foreach (var (cb, data) in stateCallbacks.ToArray())
+                {
+                    cb(previous, State, StateChangeResult.Success, data);
+                }
+            });
             return true;
+        }
+
+        public bool SetVirtualScreenStateChangeCallback(VirtualScreenStateChangeCallback callback, IntPtr data)
+        {
+            stateCallbacks.Add((callback, data));
+            return true;
+        }
+
+        /// <summary>Synchronous enable: the same as EnableVirtualScreen.</summary>
+        public bool EnableVirtualScreenSync(int virtualScreenId) => EnableVirtualScreen(virtualScreenId);
+
+        public bool DisableVirtualScreenSync() => DisableVirtualScreen();
+
+        public bool SetVirtualScreenAnimationDuration(int duration)
+        {
+            AnimationDuration = duration;
+            return true;
+        }
+
+        public bool SetVirtualScreenFocusSkip(int virtualScreenId, int onoff)
+        {
+            FocusSkips[virtualScreenId] = onoff;
+            return true;
+        }
+
+        public bool SetVirtualScreenFocusVisibilitySkip(int virtualScreenId, int timeout)
+        {
+            return true;
+        }
+
+        public bool SetVirtualScreenHighLight(int virtualScreenId)
+        {
+            HighlightedScreen = virtualScreenId;
+            Print("highlight " + virtualScreenId);
+            return true;
+        }
+
+        public bool SetVirtualScreenType(int virtualScreenId, VirtualScreenType type)
+        {
+            Types[virtualScreenId] = type;
+            return true;
+        }
+
+        /// <summary>The top window's process of a screen: the process assigned to it last, else -1.</summary>
+        public bool GetVirtualScreenTopWindowPID(int virtualScreenId, ref int pid, ref int parentPid)
+        {
+            foreach (var pair in PidScreens)
+            {
+                if (pair.Value == virtualScreenId)
+                {
+                    pid = pair.Key;
+                    parentPid = pair.Key;
+                }
+            }
+            return pid != -1;
         }
 
         public bool EnableVirtualScreenDim(int virtualScreenId, int type, int r, int g, int b, int a)

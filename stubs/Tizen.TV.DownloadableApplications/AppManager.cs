@@ -43,6 +43,46 @@ namespace Tizen.TV.DownloadableApplications
         public string ContentID => Get("contentid", "");
         public string PackageName => Get("package", AppId);
         public string Runtitle => Get("runtitle", "");
+        public string InstalledPath => Get("installedpath", "");
+        public string IconPath => Get("iconpath", "");
+        public string AppsPanelIconPath => Get("panelicon", "");
+        public string InstallDate => Get("installdate", "");
+        public string WidgetCategory => Get("widgetcategory", "");
+        public long Size => long.TryParse(Get("size", "0"), out var v) ? v : 0;
+        public int UseCount => int.TryParse(Get("usecount", "0"), out var v) ? v : 0;
+        public int AppIndex => int.TryParse(Get("index", "0"), out var v) ? v : 0;
+        public int InstallState => int.TryParse(Get("installstate", "0"), out var v) ? v : 0;
+        public bool IsHidden => Get("hidden", "false") == "true";
+        public bool IsSupportVoice => Get("voice", "false") == "true";
+        public bool IsSupportGesture => Get("gesture", "false") == "true";
+        public bool IsNetwork => Get("network", "false") == "true";
+        public bool IsRemovable => Get("removable", "true") == "true";
+        public bool IsDisplay => Get("display", "true") == "true";
+        public bool IsNeedLogin => Get("need_login", "false") == "true";
+        public bool IsNeedUpdate => Get("need_update", "false") == "true";
+        public int InstalledSourceType => int.TryParse(Get("sourcetype", "0"), out var v) ? v : 0;
+        public bool IsUpdated => Get("updated", "false") == "true";
+        public bool IsTicker => Get("ticker", "false") == "true";
+        public bool IsMultiScreen2 => Get("multiscreen2", "false") == "true";
+        public bool IsMultiTasking => Get("multitasking", "false") == "true";
+        public bool IsAgeAuth => Get("ageauth", "false") == "true";
+        public int AgeLimit => int.TryParse(Get("agelimit", "0"), out var v) ? v : 0;
+        public bool Gamepad => Get("gamepad", "false") == "true";
+
+        public enum AppsFeature
+        {
+            None,
+            Featured,
+        }
+
+        public enum AppsPremiumGame
+        {
+            None,
+            Premium,
+        }
+
+        public AppsFeature Featured => Get("featured", "false") == "true" ? AppsFeature.Featured : AppsFeature.None;
+        public AppsPremiumGame IsPremiumGame => Get("premiumgame", "false") == "true" ? AppsPremiumGame.Premium : AppsPremiumGame.None;
 
         public enum AppsType
         {
@@ -60,6 +100,9 @@ namespace Tizen.TV.DownloadableApplications
     {
         Ok,
         Fail,
+        // The names the art app uses.
+        Ready = Ok,
+        SYNC_DONE = Ok,
     }
 
     public enum APPFeature
@@ -137,6 +180,7 @@ namespace Tizen.TV.DownloadableApplications
             STATUS_UPGRADE_COMPLETED,
             STATUS_UPGRADE_FAILED,
             STATUS_BROKEN,
+            STATUS_UNINSTALLED,
 
             // The names that the CoBA core uses.
             InstallStart = STATUS_QUEUE_DOWNLOAD,
@@ -147,12 +191,24 @@ namespace Tizen.TV.DownloadableApplications
             InstallProgress = STATUS_INSTALLING,
             InstallSuccess = STATUS_INSTALLED,
             InstallFailure = STATUS_INSTALL_FAILED,
+
+            // The names that the art app uses.
+            DownloadFail = STATUS_DOWNLOAD_FAILED,
+            InstallFail = STATUS_INSTALL_FAILED,
+            UninstallSuccess = STATUS_UNINSTALLED,
+
+            // The name that the MobileBFF component (014) uses.
+            CompleteInstall = STATUS_INSTALLED,
         }
 
         public enum ErrorCodeEnum
         {
             WAS_ERROR_NONE = 0,
             WAS_ERROR_NOT_PURCHASED = -1,
+            WAS_ERROR_NETWORK = -2,
+            // The names that the art app uses.
+            None = WAS_ERROR_NONE,
+            NetworkFail = WAS_ERROR_NETWORK,
         }
 
         /// <summary>The store service's state for a debug screen: settings appstore.debug.&lt;Name&gt;=...</summary>
@@ -227,6 +283,8 @@ namespace Tizen.TV.DownloadableApplications
             Unknown = 0,
             Found = 1,
             Retry = 2,
+            Detail = 3,
+            Purchase = 4,
         }
 
         public delegate void RequestStoreidHandler(string storeId, AppStatus appStatus, string eTag, IntPtr userData);
@@ -250,6 +308,27 @@ namespace Tizen.TV.DownloadableApplications
         public void Uninstall(InstallControl control, InstallEventHandler handler)
         {
             Host.Print("appstore", "uninstall " + (control?.StoreId ?? ""));
+        }
+
+        /// <summary>An install asked for with an app control (extra data "id" = the store id): as Install, refused as unpaid.</summary>
+        public void InstallApp(Tizen.Applications.AppControl control, InstallEventHandler handler, IntPtr userData)
+        {
+            string storeId = "";
+            if (control != null && control.ExtraData.TryGet("id", out string id))
+            {
+                storeId = id;
+            }
+            Host.Print("appstore", "install " + storeId);
+            Host.Loop.Post(() => handler?.Invoke(storeId, CallBackEventType.STATUS_INSTALL_FAILED, 0, ErrorCodeEnum.WAS_ERROR_NOT_PURCHASED, userData));
+        }
+
+        /// <summary>Watching an install: no install runs here, so nothing is ever told.</summary>
+        public void MonitorInstall(InstallControl control, InstallEventHandler handler)
+        {
+        }
+
+        public void CancelMonitorInstall(InstallControl control)
+        {
         }
     }
 }

@@ -5,6 +5,14 @@ using StubHost;
 
 namespace Tizen.TV.Logger
 {
+    /// <summary>The results the usage log service gives a sent event.</summary>
+    public enum KPIErrorType
+    {
+        Success = 0,
+        InvalidParameter = -1,
+        NotConnected = -2,
+    }
+
     public static class Logger
     {
         public static int AddEventLogSync(string serviceName, string eventName, string eventId, string description)

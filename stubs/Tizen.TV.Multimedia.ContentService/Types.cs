@@ -116,6 +116,9 @@ namespace Tizen.TV.Multimedia.ContentService
         ExternalDevice = 0,
         Ptp = 1,
         Dlna = 2,
+        // The names the art app uses: a USB storage is an external device; the TV's memory card.
+        Usb = ExternalDevice,
+        Mmc = 3,
     }
 
     /// <summary>A storage's class: 1 is a camera (PTP), 0 a mass storage.</summary>

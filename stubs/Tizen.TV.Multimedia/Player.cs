@@ -22,6 +22,19 @@ namespace Tizen.TV.Multimedia
         public Tizen.Multimedia.Rotation Rotation { get; set; }
 
         public VideoWindowControl GetVideoWindowControl() => videoWindowControl;
+
+        /// <summary>Whether the picture shows while the player prepares (kept).</summary>
+        public bool VisibleAtPreparing { get; private set; }
+
+        public void SetVisibleAtPreparing(bool visible) => VisibleAtPreparing = visible;
+
+        /// <summary>The region of the screen the picture shows in when the mode is Roi (kept).</summary>
+        public Tizen.Multimedia.Rectangle Roi { get; private set; }
+
+        public void SetRoi(Tizen.Multimedia.Rectangle roi) => Roi = roi;
+
+        /// <summary>How the picture fills the display (kept).</summary>
+        public Tizen.Multimedia.PlayerDisplayMode Mode { get; set; }
     }
 
     /// <summary>The video window a player shows its picture in (a canvas view takes it).</summary>

@@ -27,6 +27,9 @@ namespace Tizen.TV.Network.Curl
             value = new StringBuilder(Host.Setting("curl.client.value", ""));
         }
 
+        /// <summary>The country header's name and the TV's country code: settings curl.country.key/value.</summary>
+        public static void GetCountyCode(out StringBuilder key, out StringBuilder value) => Pair("country", "X-Country", out key, out value);
+
         /// <summary>The TV's firmware version and firmware code: settings curl.firmversion, curl.firmcode.</summary>
         public static void GetInfoLinkFirmcodeout(out StringBuilder firmVersion, out StringBuilder firmcode)
         {

@@ -3,7 +3,7 @@
 // have), so it holds no payment data and nothing is ever paid for.
 namespace Tizen.TV.Service.Billing
 {
-    public class BillingPlugin
+    public partial class BillingPlugin
     {
     }
 }

@@ -6,7 +6,7 @@ using StubHost;
 
 namespace Tizen.TV.Service.Settings
 {
-    public static class Settings
+    public static partial class Settings
     {
         static readonly Dictionary<string, List<string>> disabled = new Dictionary<string, List<string>>();
 

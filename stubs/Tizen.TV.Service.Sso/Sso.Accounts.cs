@@ -25,6 +25,7 @@ namespace Tizen.TV.Service.Sso
         public enum LoginState
         {
             NotLoggedIn = 0,
+            None = NotLoggedIn,
             LoginSucceed = 1,
             LoginFailed = 2,
             Logout = 3,
@@ -32,6 +33,9 @@ namespace Tizen.TV.Service.Sso
             Login = LoginSucceed,
             LoggedIn = LoginSucceed,
             Authenticated = LoginSucceed,
+            // The names that the art app uses.
+            LOGIN = LoginSucceed,
+            LOGOUT = Logout,
         }
 
         public partial struct LoginInfo

@@ -41,6 +41,22 @@ namespace Tizen.TV.System.Avoc
             return 0;
         }
 
+        static AvocSettingOnOffe panelMute;
+
+        /// <summary>Whether the panel is to be muted (setting avoc.panelmute=on), else off.</summary>
+        public static AvocErrore AvocGetPanelMuteCaseStatus(out AvocSettingOnOffe status)
+        {
+            status = Host.Setting("avoc.panelmute", "off") == "on" ? AvocSettingOnOffe.AVOC_ON : AvocSettingOnOffe.AVOC_OFF;
+            return AvocErrore.AVOC_OK;
+        }
+
+        public static AvocErrore AvocSetPanelMute(AvocSettingOnOffe value)
+        {
+            panelMute = value;
+            Host.Print("avoc", "SetPanelMute " + value);
+            return AvocErrore.AVOC_OK;
+        }
+
         public static int AvocGetBacklight(out int value, AvocSaveTypee saveType)
         {
             value = Backlight;

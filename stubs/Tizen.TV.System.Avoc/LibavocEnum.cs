@@ -69,6 +69,7 @@ namespace Tizen.TV.System.Avoc
             AVOC_PICTURE_MODE_HDR_ECO,
             AVOC_PICTURE_MODE_HDR_VIVID,
             AVOC_PICTURE_MODE_DEFAULT,
+            AVOC_PICTURE_MODE_FILMMAKER,
         }
 
         public enum AvocAutoMotionPluse
@@ -103,6 +104,20 @@ namespace Tizen.TV.System.Avoc
             AVOC_COLOR_TONE_NORMAL = KAvocColorTempModeNormal,
             AVOC_COLOR_TONE_WARM1 = KAvocColorTempModeWarm1,
             AVOC_COLOR_TONE_WARM2 = KAvocColorTempModeWarm2,
+        }
+
+        /// <summary>An on/off setting (the panel mute).</summary>
+        public enum AvocSettingOnOffe
+        {
+            AVOC_OFF,
+            AVOC_ON,
+        }
+
+        /// <summary>The result of a call.</summary>
+        public enum AvocErrore
+        {
+            AVOC_OK,
+            AVOC_FAIL,
         }
 
         /// <summary>The game mode (off, or on).</summary>

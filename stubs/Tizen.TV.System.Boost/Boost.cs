@@ -9,11 +9,19 @@ namespace Tizen.TV.System.Boost
     {
         App,
         UiNotification,
+        CSFS,
+        Multiview,
     }
 
     public enum BoostCsfsEvent
     {
         ChGo,
+        Increase,
+    }
+
+    public enum BoostMultiviewEvent
+    {
+        Normal,
     }
 
     public class BoostInfo
@@ -23,8 +31,15 @@ namespace Tizen.TV.System.Boost
 
     public class BoostCsfsInfo
     {
-        public BoostInfo parent;
+        public BoostInfo parent = new BoostInfo();
         public BoostCsfsEvent csfsEvent;
+        public int boostingTimeMs;
+    }
+
+    public class BoostMultiviewInfo
+    {
+        public BoostInfo parent = new BoostInfo();
+        public BoostMultiviewEvent multiviewEvent;
         public int boostingTimeMs;
     }
 
@@ -34,6 +49,13 @@ namespace Tizen.TV.System.Boost
         {
             Host.Print("boost", appId);
             info = new BoostCsfsInfo { parent = new BoostInfo { frameworkType = BoostTypeFramework.App }, csfsEvent = BoostCsfsEvent.ChGo, boostingTimeMs = 0 };
+            return 0;
+        }
+
+        public int BoostRequestByAppId(string appId, int pid, out BoostMultiviewInfo info)
+        {
+            Host.Print("boost", appId);
+            info = new BoostMultiviewInfo { parent = new BoostInfo { frameworkType = BoostTypeFramework.Multiview }, multiviewEvent = BoostMultiviewEvent.Normal, boostingTimeMs = 0 };
             return 0;
         }
 

@@ -18,6 +18,13 @@ namespace Tizen.TV.System.DisplayRotator
         PortraitInverse,
         LandscapeFlipped = LandscapeInverse,
         PortraitFlipped = PortraitInverse,
+        // The name the camera launcher (003) uses.
+        PortraitReversed = PortraitInverse,
+        // The names by the angle of the panel (the calibration app, 032): 90 stands as landscape.
+        Orientation90 = Landscape,
+        Orientation270 = LandscapeInverse,
+        Orientation0 = Portrait,
+        Orientation180 = PortraitInverse,
     }
 
     public enum DisplayRotatorStatus
@@ -32,6 +39,8 @@ namespace Tizen.TV.System.DisplayRotator
         Ongoing,
         Paused,
         Finished,
+        // A rotation under way (the camera launcher, 003).
+        Rotating,
     }
 
     public class DisplayRotatorDataUpdatedEventArgs : EventArgs

@@ -11,7 +11,7 @@ namespace Tizen.TV.System.Screen
         public int value;
     }
 
-    public static class ScreenAPI
+    public static partial class ScreenAPI
     {
         /// <summary>The port that stands for the screen service's ambient wake-up signal.</summary>
         public const string AmbientappWakeupPort = "ScreenAPI.AmbientappWakeup";

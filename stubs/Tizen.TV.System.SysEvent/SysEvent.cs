@@ -8,6 +8,13 @@ namespace Tizen.TV.System.SysEvent
         {
             SystemBus = 0,
             SessionBus = 1,
+            Media = 2,
+        }
+
+        /// <summary>1: the bus is ready (always, here).</summary>
+        public static int IsDbusReady(BusType type)
+        {
+            return 1;
         }
 
         /// <summary>1 when the bus is ready within the timeout (milliseconds), 0 when it is not.</summary>

@@ -21,6 +21,9 @@ namespace Tizen.TV.UIFW.UIConfig
         /// <summary>Set by FLUX apps; kept as set.</summary>
         public static bool IsFlux { get; set; }
 
+        /// <summary>Whether the high-contrast accessibility setting is on: vconf db/menu/accessibility/high_contrast (default off).</summary>
+        public static bool IsHighContrast => Tizen.TV.System.Vconf.GetBool("db/menu/accessibility/high_contrast", out bool on) == 0 && on;
+
         public static string GetResourcePath(string fileApp, string relativePath)
         {
             string root = Package.RootOf(new ApplicationInfo(fileApp).PackageId);

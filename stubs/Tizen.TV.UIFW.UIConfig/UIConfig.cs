@@ -14,6 +14,10 @@ namespace Tizen.TV.UIFW.UIConfig
             TouchPad,
             DirectionOnTouchTouch,
             MOUSE_POINTING_MODE,
+            /// <summary>The app follows whatever pointer the device has (the camera launcher, 003).</summary>
+            Auto,
+            /// <summary>The pointer moves as a touch on the screen (the IoT dashboard, 071).</summary>
+            VIRTUAL_TOUCH,
         }
 
         static PointingMode? declared;

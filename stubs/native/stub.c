@@ -1274,3 +1274,350 @@ void stub_dbf_reply(void *transaction, void *property_list, int error)
     pthread_mutex_unlock(&dbf_lock);
     if (cb) cb(&dbf_client_handle, session, property_list, transaction, error, ud);
 }
+
+/* The TV's picture settings (libavoc: 032's and 175's Interop.AVOC). A write keeps the value and
+   prints `avoc: <function> <arguments>` (numbers; a white balance as its six values); a read gives
+   back what was written last for the same setting (picture mode, interval and channel), else 0.
+   The master commands (avoc_set_master_value) print their condition, three numbers and text, and
+   avoc_get_master_value gives back the last ones set for that condition. The other avoc calls stay
+   generated (return 0). */
+typedef struct { int offset_r, offset_g, offset_b, gain_r, gain_g, gain_b; } avoc_wb;
+typedef struct { unsigned char red, green, blue; } avoc_rgb;
+typedef struct { int arg1, arg2, arg3; char args[10]; } avoc_master;
+
+static pthread_mutex_t avoc_lock = PTHREAD_MUTEX_INITIALIZER;
+static struct { char key[64]; avoc_master value; } avoc_values[512];
+static int avoc_count;
+
+static avoc_master *avoc_slot(const char *key)
+{
+    for (int i = 0; i < avoc_count; i++)
+        if (strcmp(avoc_values[i].key, key) == 0) return &avoc_values[i].value;
+    if (avoc_count >= (int)(sizeof avoc_values / sizeof avoc_values[0])) return NULL;
+    snprintf(avoc_values[avoc_count].key, sizeof avoc_values[0].key, "%s", key);
+    memset(&avoc_values[avoc_count].value, 0, sizeof(avoc_master));
+    return &avoc_values[avoc_count++].value;
+}
+
+static void avoc_put(const char *key, int value)
+{
+    pthread_mutex_lock(&avoc_lock);
+    avoc_master *slot = avoc_slot(key);
+    if (slot) slot->arg1 = value;
+    pthread_mutex_unlock(&avoc_lock);
+}
+
+static int avoc_take(const char *key)
+{
+    pthread_mutex_lock(&avoc_lock);
+    avoc_master *slot = avoc_slot(key);
+    int value = slot ? slot->arg1 : 0;
+    pthread_mutex_unlock(&avoc_lock);
+    return value;
+}
+
+static void avoc_print(const char *fmt, ...)
+{
+    va_list ap;
+    va_start(ap, fmt);
+    fputs("avoc: ", stdout);
+    vprintf(fmt, ap);
+    fputc('\n', stdout);
+    fflush(stdout);
+    va_end(ap);
+}
+
+/* Settings of a picture mode: (desktop_id, value, save_type). */
+int avoc_set_backlight(int desktop_id, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "backlight.%d", desktop_id);
+    avoc_put(key, value);
+    avoc_print("avoc_set_backlight %d %d %d", desktop_id, value, save_type);
+    return 0;
+}
+
+int avoc_get_backlight(int desktop_id, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "backlight.%d", desktop_id);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+int avoc_set_gamma(int desktop_id, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "gamma.%d", desktop_id);
+    avoc_put(key, value);
+    avoc_print("avoc_set_gamma %d %d %d", desktop_id, value, save_type);
+    return 0;
+}
+
+int avoc_get_gamma(int desktop_id, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "gamma.%d", desktop_id);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+int avoc_set_color_tone_mode(int desktop_id, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "color_tone_mode.%d", desktop_id);
+    avoc_put(key, value);
+    avoc_print("avoc_set_color_tone_mode %d %d %d", desktop_id, value, save_type);
+    return 0;
+}
+
+int avoc_get_color_tone_mode(int desktop_id, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "color_tone_mode.%d", desktop_id);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+int avoc_set_color_space(int desktop_id, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "color_space.%d", desktop_id);
+    avoc_put(key, value);
+    avoc_print("avoc_set_color_space %d %d %d", desktop_id, value, save_type);
+    return 0;
+}
+
+int avoc_get_color_space(int desktop_id, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "color_space.%d", desktop_id);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+int avoc_set_20p_white_balance(int desktop_id, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "20p_white_balance.%d", desktop_id);
+    avoc_put(key, value);
+    avoc_print("avoc_set_20p_white_balance %d %d %d", desktop_id, value, save_type);
+    return 0;
+}
+
+int avoc_get_20p_white_balance(int desktop_id, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "20p_white_balance.%d", desktop_id);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+/* Settings of the whole set: (value, save_type). */
+int avoc_set_gamma_config(int value, int save_type)
+{
+    avoc_put("gamma_config", value);
+    avoc_print("avoc_set_gamma_config %d %d", value, save_type);
+    return 0;
+}
+
+int avoc_get_gamma_config(int *value, int save_type)
+{
+    if (value) *value = avoc_take("gamma_config");
+    return 0;
+}
+
+int avoc_set_20p_white_balance_interval(int value, int save_type)
+{
+    avoc_put("20p_white_balance_interval", value);
+    avoc_print("avoc_set_20p_white_balance_interval %d %d", value, save_type);
+    return 0;
+}
+
+int avoc_get_20p_white_balance_interval(int *value, int save_type)
+{
+    if (value) *value = avoc_take("20p_white_balance_interval");
+    return 0;
+}
+
+int avoc_set_32p_white_balance(int value, int save_type)
+{
+    avoc_put("32p_white_balance", value);
+    avoc_print("avoc_set_32p_white_balance %d %d", value, save_type);
+    return 0;
+}
+
+int avoc_get_32p_white_balance(int *value, int save_type)
+{
+    if (value) *value = avoc_take("32p_white_balance");
+    return 0;
+}
+
+int avoc_set_dicom_mode(int value, int save_type)
+{
+    avoc_put("dicom_mode", value);
+    avoc_print("avoc_set_dicom_mode %d %d", value, save_type);
+    return 0;
+}
+
+int avoc_get_dicom_mode(int *value, int save_type)
+{
+    if (value) *value = avoc_take("dicom_mode");
+    return 0;
+}
+
+int avoc_set_color_temperature(int value, int save_type)
+{
+    avoc_put("color_temperature", value);
+    avoc_print("avoc_set_color_temperature %d %d", value, save_type);
+    return 0;
+}
+
+int avoc_get_color_temperature(int *value, int save_type)
+{
+    if (value) *value = avoc_take("color_temperature");
+    return 0;
+}
+
+int avoc_set_white_balance(int desktop_id, avoc_wb *wb)
+{
+    if (!wb) return -1;
+    char key[64];
+    snprintf(key, sizeof key, "white_balance.%d", desktop_id);
+    pthread_mutex_lock(&avoc_lock);
+    avoc_master *slot = avoc_slot(key);
+    if (slot) memcpy(slot, wb, sizeof *wb < sizeof *slot ? sizeof *wb : sizeof *slot);
+    pthread_mutex_unlock(&avoc_lock);
+    avoc_print("avoc_set_white_balance %d gain %d %d %d offset %d %d %d", desktop_id, wb->gain_r, wb->gain_g, wb->gain_b,
+               wb->offset_r, wb->offset_g, wb->offset_b);
+    return 0;
+}
+
+int avoc_get_white_balance(int desktop_id, avoc_wb *wb)
+{
+    if (!wb) return -1;
+    char key[64];
+    snprintf(key, sizeof key, "white_balance.%d", desktop_id);
+    pthread_mutex_lock(&avoc_lock);
+    avoc_master *slot = avoc_slot(key);
+    memset(wb, 0, sizeof *wb);
+    if (slot) memcpy(wb, slot, sizeof *wb < sizeof *slot ? sizeof *wb : sizeof *slot);
+    pthread_mutex_unlock(&avoc_lock);
+    return 0;
+}
+
+int avoc_set_20p_white_balance_by_interval(int desktop_id, int interval, int rgb, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "20p_wb.%d.%d.%d", desktop_id, interval, rgb);
+    avoc_put(key, value);
+    avoc_print("avoc_set_20p_white_balance_by_interval %d %d %d %d %d", desktop_id, interval, rgb, value, save_type);
+    return 0;
+}
+
+int avoc_get_20p_white_balance_by_interval(int desktop_id, int interval, int rgb, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "20p_wb.%d.%d.%d", desktop_id, interval, rgb);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+int avoc_set_32p_white_balance_by_interval(int interval, int rgb, int value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "32p_wb.%d.%d", interval, rgb);
+    avoc_put(key, value);
+    avoc_print("avoc_set_32p_white_balance_by_interval %d %d %d %d", interval, rgb, value, save_type);
+    return 0;
+}
+
+int avoc_get_32p_white_balance_by_interval(int interval, int rgb, int *value, int save_type)
+{
+    char key[64];
+    snprintf(key, sizeof key, "32p_wb.%d.%d", interval, rgb);
+    if (value) *value = avoc_take(key);
+    return 0;
+}
+
+int avoc_set_color_space_custom_rgb(int desktop_id, int color, avoc_rgb *rgb)
+{
+    if (!rgb) return -1;
+    char key[64];
+    snprintf(key, sizeof key, "custom_rgb.%d.%d", desktop_id, color);
+    avoc_put(key, rgb->red | rgb->green << 8 | rgb->blue << 16);
+    avoc_print("avoc_set_color_space_custom_rgb %d %d %d %d %d", desktop_id, color, rgb->red, rgb->green, rgb->blue);
+    return 0;
+}
+
+int avoc_get_color_space_custom_rgb(int desktop_id, int color, avoc_rgb *rgb)
+{
+    if (!rgb) return -1;
+    char key[64];
+    snprintf(key, sizeof key, "custom_rgb.%d.%d", desktop_id, color);
+    int v = avoc_take(key);
+    rgb->red = (unsigned char)(v & 0xff);
+    rgb->green = (unsigned char)(v >> 8 & 0xff);
+    rgb->blue = (unsigned char)(v >> 16 & 0xff);
+    return 0;
+}
+
+int avoc_set_ezcal_status(int mode)
+{
+    avoc_put("ezcal_status", mode);
+    avoc_print("avoc_set_ezcal_status %d", mode);
+    return 0;
+}
+
+int avoc_get_ezcal_status(int *mode)
+{
+    if (mode) *mode = avoc_take("ezcal_status");
+    return 0;
+}
+
+int avoc_set_master_value(int condition, avoc_master value)
+{
+    char key[64];
+    snprintf(key, sizeof key, "master.%d", condition);
+    value.args[sizeof value.args - 1] = 0;
+    pthread_mutex_lock(&avoc_lock);
+    avoc_master *slot = avoc_slot(key);
+    if (slot) *slot = value;
+    pthread_mutex_unlock(&avoc_lock);
+    avoc_print("avoc_set_master_value %d %d %d %d %s", condition, value.arg1, value.arg2, value.arg3, value.args);
+    return 0;
+}
+
+int avoc_get_master_value(int condition, avoc_master *value)
+{
+    if (!value) return -1;
+    char key[64];
+    snprintf(key, sizeof key, "master.%d", condition);
+    pthread_mutex_lock(&avoc_lock);
+    avoc_master *slot = avoc_slot(key);
+    if (slot) *value = *slot; else memset(value, 0, sizeof *value);
+    pthread_mutex_unlock(&avoc_lock);
+    return 0;
+}
+
+/* The panel's timing controller (175's Interop.DisplayPanel, libdisplay-panel): its test patterns
+   and its demura (uniformity) data. Each call prints `panel: <function> <arguments>` and
+   succeeds. */
+static void panel_print(const char *fmt, ...)
+{
+    va_list ap;
+    va_start(ap, fmt);
+    fputs("panel: ", stdout);
+    vprintf(fmt, ap);
+    fputc('\n', stdout);
+    fflush(stdout);
+    va_end(ap);
+}
+
+int capi_show_tcon_color_pattern(int pattern, unsigned int level) { panel_print("show_tcon_color_pattern %d %u", pattern, level); return 0; }
+int capi_show_tcon_dot_pattern(int on_off) { panel_print("show_tcon_dot_pattern %d", on_off); return 0; }
+int capi_show_tcon_dot_pattern_2(int on_off) { panel_print("show_tcon_dot_pattern_2 %d", on_off); return 0; }
+int capi_set_tcon_demura_bypass(int on_off) { panel_print("set_tcon_demura_bypass %d", on_off); return 0; }
+int capi_write_tcon_demura_data(const char *file_name) { panel_print("write_tcon_demura_data %s", file_name ? file_name : ""); return 0; }
+int capi_reload_tcon_demura_data(void) { panel_print("reload_tcon_demura_data"); return 0; }
+int capi_erase_tcon_demura_data(int size) { panel_print("erase_tcon_demura_data %d", size); return 0; }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using Tizen.Applications;
 using Tizen.Applications.Exceptions;
 using Tizen.Tv.App.CoBA.Components.Controls;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace Tizen.Tv.App.CoBA.Components.MVContents
 {

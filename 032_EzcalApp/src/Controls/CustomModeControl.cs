@@ -3,6 +3,7 @@ using System.Linq;
 using Tizen.TV.System.Avoc;
 using static EzcalApp.Configs.Enums;
 using EzcalApp.ExternalLib;
+using AVOC = EzcalApp.ExternalLib.AVOC;
 using EzcalApp.Helpers;
 using EzcalApp.Models;
 using EzcalApp.Managers;
@@ -558,7 +559,7 @@ namespace EzcalApp.Controls
             }
 
             // Completion is sent even when a power change ended the calibration early.
-            Singleton<MSFCmdSender>.GetInstance().SendDataToMobile(new TvMsfMessage("adjustCustomDataCompleted", Singleton<EzCalGraphManager>.GetInstance().GetResultGraphJSON()));
+            Singleton<MSFCmdSender>.GetInstance().SendDataToMobile(new TvMsfMessage("adjustCustomDataCompleted", Singleton<EzCalGraphManager>.GetInstance().GetResultGraphJSON(false)));
         }
         /// <summary>
         /// Reads the panel's current SDR settings and camera readings, then does the same for HDR.

@@ -69,10 +69,10 @@ namespace EzcalApp.Controls
                     if (IsEWBSWarning == true)
                     {
                         var state = Singleton<Managers.PowerManager>.GetInstance().PowerState;
-                        // The app exits only when the power state is in the inclusive RESUME to
-                        // PAUSE range of the enum, or is TERMINATE; in any other state only the
+                        // The app exits only when the power state is in the inclusive PAUSE to
+                        // RESUME range of the enum, or is TERMINATE; in any other state only the
                         // flag is updated.
-                        if ((state >= Configs.Enums.POWER_STATE.RESUME && state <= Configs.Enums.POWER_STATE.PAUSE) || state == Configs.Enums.POWER_STATE.TERMINATE)
+                        if ((state >= Configs.Enums.POWER_STATE.PAUSE && state <= Configs.Enums.POWER_STATE.RESUME) || state == Configs.Enums.POWER_STATE.TERMINATE)
                         {
                             FSLogger.Error($"IsEWBSWarning is true. Exit app");
                             Singleton<Managers.PowerManager>.GetInstance().ExitApp();

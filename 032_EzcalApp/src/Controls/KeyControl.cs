@@ -4,6 +4,8 @@ using EzcalApp.Managers;
 using static EzcalApp.Configs.Enums;
 
 using Tizen.TV.NUI;
+using TVWindow = Tizen.TV.FLUX.TVWindow;
+using TVKeyGrabModes = Tizen.TV.FLUX.TVKeyGrabModes;
 using EzcalApp.Service.Multimedia;
 
 namespace EzcalApp.Controls

@@ -312,7 +312,7 @@ namespace EzcalApp.Controls
         /// </summary>
         public string GetCalibrationTargetInfo()
         {
-            if (!Singleton<EzcalApp.Configs.EzcalConfig>.GetInstance().IsUsedFactoryCalData)
+            if (!Singleton<global::EzcalApp.Configs.EzcalConfig>.GetInstance().IsUsedFactoryCalData)
             {
                 FSLogger.Error("IsUsedFactoryCalData is false. skip get calibrationTargetInfo from factory");
                 return null;
@@ -1923,7 +1923,7 @@ namespace EzcalApp.Controls
                 }, new FSEventManager.Object(this), FSEventManager.Priority.NORMAL, "StorePictureInfo");
                 return null;
                 })
-            , null, expectFinishInMilliSeconds: 5000);
+            , null, waitMs: 5000);
 
             Singleton<ViewControl>.GetInstance().HideMuteLayout();
         }

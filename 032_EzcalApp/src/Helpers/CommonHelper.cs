@@ -21,7 +21,7 @@ namespace EzcalApp.Helpers
     /// Static helpers for files, colour-temperature indexes, the current test pattern, picture
     /// modes, and numeric conversion.
     /// </summary>
-    class CommonHelper
+    static class CommonHelper
     {
         private const int PcStandardPictureMode = 65541;
         private const int ExpertPictureModeStart = 458752;
@@ -412,7 +412,7 @@ namespace EzcalApp.Helpers
             return System.Convert.ToInt32(input, CultureInfo.InvariantCulture);
         }
 
-        public static int ToInt16(string input)
+        public static int ToInt16(this string input)
         {
             return Convert.ToInt16(input, CultureInfo.InvariantCulture);
         }
@@ -422,7 +422,7 @@ namespace EzcalApp.Helpers
             return Convert.ToInt16(input, CultureInfo.InvariantCulture);
         }
 
-        public static int ToInt32(string input)
+        public static int ToInt32(this string input)
         {
             return Convert.ToInt32(input, CultureInfo.InvariantCulture);
         }
@@ -442,7 +442,7 @@ namespace EzcalApp.Helpers
             return Convert.ToInt64(input, CultureInfo.InvariantCulture);
         }
 
-        public static double ToDouble(string input)
+        public static double ToDouble(this string input)
         {
             return Convert.ToDouble(input, CultureInfo.InvariantCulture);
         }

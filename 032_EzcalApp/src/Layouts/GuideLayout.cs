@@ -387,7 +387,7 @@ namespace EzcalApp.Layouts
                 VerticalAlign = VerticalAlignment.Top,
                 PointSize = Constant.T20,
                 TextWeight = "QuavilorOneUI-600",
-                TextColor = Tizen.TV.NUI.Utility.Hex2Color(helpText_ColorCode, helpText_Opacity),
+                TextColor = Tizen.TV.FLUX.Component.Utility.Hex2Color(helpText_ColorCode, helpText_Opacity),
                 Text = textResource
             };
             guideBottomLayout.Add(helpText);

@@ -241,7 +241,7 @@ namespace EzcalApp.Layouts
                 VerticalAlign = VerticalAlignment.Top,
                 PointSize = Constant.T24,
                 TextWeight = "QuavilorOneUI-600",
-                TextColor = Tizen.TV.NUI.Utility.Hex2Color(color, transparentValue),
+                TextColor = Tizen.TV.FLUX.Component.Utility.Hex2Color(color, transparentValue),
                 TranslatableText = "COM_SID_SIGNAGE_CCFEB_MEASURING_COMPLETE_SAVE_RESULT_MOBILE_APP"
             };
 

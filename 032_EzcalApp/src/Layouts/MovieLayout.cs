@@ -119,14 +119,16 @@ namespace EzcalApp.Layouts
             {
                 videoCanvasView = new VideoCanvasView
                 {
-                    UnitSize = new UnitSize(osdWidthUnitSize, osdHeightUnitSize)
+                    // A video canvas is a plain view: its unit size is set as pixels.
+                    Size2D = new Size2D(DisplayMetrics.Instance.UnitToPixel(osdWidthUnitSize), DisplayMetrics.Instance.UnitToPixel(osdHeightUnitSize))
                 };
             }
             else
             {
                 videoCanvasView = new VideoCanvasView
                 {
-                    UnitSize = new UnitSize(osdHeightUnitSize, osdWidthUnitSize)
+                    // A video canvas is a plain view: its unit size is set as pixels.
+                    Size2D = new Size2D(DisplayMetrics.Instance.UnitToPixel(osdHeightUnitSize), DisplayMetrics.Instance.UnitToPixel(osdWidthUnitSize))
                 };
             }
             

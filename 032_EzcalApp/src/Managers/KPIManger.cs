@@ -3,6 +3,7 @@ using static EzcalApp.Configs.Enums;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace EzcalApp.Managers
 {

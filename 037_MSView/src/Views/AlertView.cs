@@ -17,7 +17,7 @@ using MSView.Models;
 using MSView.Models.Multiview;
 using MSView.Models.Layout;
 using MSView.Models.Play;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MultiScreen.Views;
 
 namespace MSView.Views

@@ -1,4 +1,3 @@
-using Tizen.TV.ScreenOnScreen.Common.Token;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.ScreenOnScreen.MMOSaveData
@@ -51,6 +50,15 @@ namespace Tizen.TV.ScreenOnScreen.MMOSaveData
         PIP_2_REVERSE       = 208,
         PIP_3_REVERSE       = 209,
         ThreeScreen_None_None_None = 210,
-        PAM_LS              = 301
+        PAM_LS              = 301,
+
+        // The names the save-data recovery uses for the styles 1-6: screens by count, with or
+        // without a mobile (portrait) screen; FourScreen_1D3 is one large screen and three.
+        TwoScreen                   = CPAP_MM,
+        TwoScreen_HasMobileApp      = PAM_SL,
+        ThreeScreen                 = ThreeScreen_None_Large_None,
+        ThreeScreen_HasMobileApp    = ThreeScreen_Portrait_Large_None,
+        FourScreen_1D3              = FourScreen_None_Large_None,
+        FourScreen_1D3_HasMobileApp = FourScreen_Portrait_Large_None
     };
 }

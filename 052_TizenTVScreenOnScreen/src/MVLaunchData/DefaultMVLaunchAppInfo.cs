@@ -1,5 +1,5 @@
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 namespace Tizen.TV.ScreenOnScreen.MVLaunchData
 {

@@ -38,7 +38,7 @@ namespace Tizen.TV.ScreenOnScreen.MVLaunchData
             // The call runs under a deadlock watch so that a hang in the source-list service is
             // reported with this name.
             using (new CheckDeadlock("SourceList.GetSourceList"))
-                SourceList.SourceList.GetSourceList(out fullList);
+                SourceList.GetSourceList(out fullList);
 
             if (fullList == null)
                 throw new InvalidOperationException("GetSourceList returns NULL");
@@ -55,7 +55,7 @@ namespace Tizen.TV.ScreenOnScreen.MVLaunchData
                 // Stays INVALID if the lookup leaves the value unchanged, so such entries never
                 // match a device-type search.
                 int deviceType = (int)DeviceType.INVALID;
-                SourceList.SourceList.GetSourceDeviceType(item.sourceType, out deviceType, item.mbrActivityIndex);
+                SourceList.GetSourceDeviceType(item.sourceType, out deviceType, item.mbrActivityIndex);
                 FSLogger.Error($"   deviceType : {deviceType} [{(DeviceType)deviceType}]");
 
                 data.DeviceType = (DeviceType)deviceType;

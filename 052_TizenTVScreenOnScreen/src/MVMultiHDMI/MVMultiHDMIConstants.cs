@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.System;
-using ConfigInfo = Tizen.TV.ScreenOnScreen.Common.MVConfigInfo.MVConfigInfo;
 using TVSource = Tizen.TV.Broadcast.TVService.Types.Source;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
 {

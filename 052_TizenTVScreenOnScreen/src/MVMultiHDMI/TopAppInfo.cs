@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.SourceList;
 
 namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.ScreenOnScreen.StateMachine

@@ -39,7 +39,7 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen
             // Only 10 to 200 percent is accepted.
             if (ratio < 10 || 200 < ratio)
             {
-                FSLogger.Exception(new System.Exception($"size is invalid ({ratio})"));
+                FSLogger.Exception(new global::System.Exception($"size is invalid ({ratio})"));
                 return baserect;
             }
 
@@ -55,7 +55,7 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen
             // default rect is rejected.
             if (new_rect.w > 1920 || new_rect.h > 1080)
             {
-                FSLogger.Exception(new System.Exception($"caculated rect is invalid ({new_rect})"));
+                FSLogger.Exception(new global::System.Exception($"caculated rect is invalid ({new_rect})"));
                 return baserect;
             }
 

@@ -43,9 +43,9 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen
             {
                 vsmapData = File.ReadAllText(this.MapPath);
             }
-            catch (System.Exception err)
+            catch (global::System.Exception err)
             {
-                FSLogger.Exception(new System.Exception("Fail to load file err:" + err.Message));
+                FSLogger.Exception(new global::System.Exception("Fail to load file err:" + err.Message));
             }
 
             // Empty text or a missing list deserializes to nothing, so the loop sees an empty

@@ -113,6 +113,23 @@ namespace Tizen.TV.Broadcast.TVService.Types
             serviceName = value;
         }
 
+        /// <summary>
+        /// The column of that tag (the field marked with it), boxed; null when this class keeps no
+        /// such column.
+        /// </summary>
+        public object Get(ServiceDataTag tag)
+        {
+            foreach (var field in GetType().GetFields(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.NonPublic))
+            {
+                var attribute = (TagAttribute)global::System.Attribute.GetCustomAttribute(field, typeof(TagAttribute));
+                if (attribute != null && attribute.Tag == (short)tag)
+                {
+                    return field.GetValue(this);
+                }
+            }
+            return null;
+        }
+
         public void Dispose()
         {
         }

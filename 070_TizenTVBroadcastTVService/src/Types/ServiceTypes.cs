@@ -18,6 +18,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
         // The names the shortcut overlay (176) uses.
         MainTuner = Main,
         HBBTV = 5,
+        // The name the calibration app (032) uses.
+        BroadCast = PROFILE_BROADCASTING,
+        // The profile of the multi-view screen (the view plug-ins' common controller, 203).
+        MultiView = 6,
+        // The name the MobileBFF component (014) uses: the profile of what is watched, the main one.
+        PROFILE_CURRENT = Main,
     }
 
     public enum AntennaMode
@@ -65,6 +71,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
         NONE = ChannelTypeAll,
         OTT_CHANNEL = TVPlus,
         Media = 14,
+        // The names the MobileBFF component (014) uses for the services that are not the tuner's
+        // (RF): an IP (DVB-A) service and a TV Plus one.
+        SERVICE_DVB_A = 15,
+        SERVICE_DVB_PLUS = TVPlus,
     }
 
     public enum ServiceListType

@@ -44,11 +44,30 @@ namespace Tizen.TV.Broadcast.TVService.Types
         TV_HBBTV = 101,
         InvalidSource = Undefined,
         MAX = 102,
+
+        // The names Multi View (052, 037) uses: the TV (the digital tuner), the numbered inputs,
+        // and the inputs this list had no name for.
+        TV = DtvMain,
+        Tv = DtvMain,
+        Hdmi1 = Port1HDMI,
+        Hdmi2 = Port2HDMI,
+        Hdmi3 = Port3HDMI,
+        Hdmi4 = Port4HDMI,
+        Dvi1 = Dvi,
+        Component1 = Component,
+        Variable = 33,
+        Whitescreen = 34,
+        DisplayPort = 35,
+        USBType = 36,
+        // The name the MobileBFF component (014) uses: the tuner's video, what live TV shows.
+        SOURCE_VIDEO = DtvMain,
     }
 
     public enum SourceState
     {
-        None = 0
+        None = 0,
+        // The source gives a signal the TV cannot show (the view plug-ins' common controller, 203).
+        SignalNotSupported = 1,
     }
 
     public enum SourceStatus

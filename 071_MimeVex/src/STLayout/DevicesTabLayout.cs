@@ -374,7 +374,7 @@ namespace MimeVex.STLayout
                 if (extraDevices.Count == 0)
                 {
                     Log.Info("There are no D2D device. Show No Item.");
-                    sideBar.SetDeviceListClosedIcon(DeviceComponentType.DEVICE_LIST);
+                    sideBar.SetDeviceListClosedIcon(DeviceComponentType.DeviceList);
                     return true;
                 }
             }
@@ -393,7 +393,7 @@ namespace MimeVex.STLayout
                     {
                         sideBar.Hide();
                         Log.Info("There are no D2D device. Show No Item.");
-                        sideBar.SetDeviceListClosedIcon(DeviceComponentType.DEVICE_LIST);
+                        sideBar.SetDeviceListClosedIcon(DeviceComponentType.DeviceList);
                         return true;
                     }
                 }
@@ -434,10 +434,10 @@ namespace MimeVex.STLayout
                     // Device exist, read data saved before. Then show corresponding layout.
                     var lastSelectedComponent = AppConfig.Instance.Data.LastSelectedComponent switch
                     {
-                        "2D" => DeviceComponentType.MAP_2D,
-                        "3D" => DeviceComponentType.MAP_3D,
-                        "LIST" => DeviceComponentType.DEVICE_LIST,
-                        _ => DeviceComponentType.DEVICE_LIST
+                        "2D" => DeviceComponentType.Map2D,
+                        "3D" => DeviceComponentType.Map3D,
+                        "LIST" => DeviceComponentType.DeviceList,
+                        _ => DeviceComponentType.DeviceList
                     };
                     Log.Info($"lastSelectedComponent : {lastSelectedComponent}");
 
@@ -456,13 +456,13 @@ namespace MimeVex.STLayout
 
                     switch (lastSelectedComponent)
                     {
-                        case DeviceComponentType.MAP_2D:
+                        case DeviceComponentType.Map2D:
                             Show2DMap();
                             break;
-                        case DeviceComponentType.MAP_3D:
+                        case DeviceComponentType.Map3D:
                             Show3DMap();
                             break;
-                        case DeviceComponentType.DEVICE_LIST:
+                        case DeviceComponentType.DeviceList:
                             ShowDeviceList();
                             break;
                     }
@@ -500,7 +500,7 @@ namespace MimeVex.STLayout
             DeviceViewStayTime.GetInstance().EnterShow3D();
             AddMapOrGuide();
             ChangeLayoutListToMap();
-            sideBar.SetDeviceListClosedIcon(DeviceComponentType.MAP_3D);
+            sideBar.SetDeviceListClosedIcon(DeviceComponentType.Map3D);
 
             // When the guide is shown, only its button is linked to the sidebar for focus. The 3D
             // map focus neighbour and the camera are only updated when a real map is present. The
@@ -547,7 +547,7 @@ namespace MimeVex.STLayout
             DeviceViewStayTime.GetInstance().EnterShow2D();
             AddMapOrGuide();
             ChangeLayoutListToMap();
-            sideBar.SetDeviceListClosedIcon(DeviceComponentType.MAP_2D);
+            sideBar.SetDeviceListClosedIcon(DeviceComponentType.Map2D);
 
             if (buildMapGuide != null && mapLayout.Children.Contains(buildMapGuide.Layout))
             {
@@ -599,7 +599,7 @@ namespace MimeVex.STLayout
                     FocusManager.Instance.SetCurrentFocusView(STCustomFocusAlgorithm.Instance.GetConstView(ConstViewItem.NO_ITEM_CARD));
                 }
                 scene3DMapManager.StopDeviceAnimation();
-                sideBar.SetDeviceListClosedIcon(DeviceComponentType.DEVICE_LIST);
+                sideBar.SetDeviceListClosedIcon(DeviceComponentType.DeviceList);
                 // The choice is only saved on an actual switch from the map. Refreshes while the
                 // list is already shown do not write the config.
                 AppConfig.Instance.Data.LastSelectedComponent = "LIST";

@@ -1,3 +1,4 @@
+using System;
 using Tizen.TV.FLUX.Component;
 
 namespace MimeVex.STLayout
@@ -6,7 +7,7 @@ namespace MimeVex.STLayout
     /// The content of one main tab (Favorites, Devices, Automations, Life): its layout, whether the
     /// tab is selected, its delayed building, the focus it takes and its scroll back to the top.
     /// </summary>
-    public interface ITabLayout
+    public interface ITabLayout : IDisposable
     {
         Layout Layout { get; }
 
@@ -19,7 +20,5 @@ namespace MimeVex.STLayout
         bool DoAutomaticFocus();
 
         void ScrollToTop();
-
-        void Dispose();
     }
 }

@@ -4,6 +4,7 @@ using ZenlaLix.Common;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using MimeVex.STComponent.LifeTab;
 using MimeVex.STComponent.ViewModels;
@@ -15,8 +16,6 @@ using System.ComponentModel;
 using MimeVex.STComponent.CustomCard;
 using MimeVex.STComponent.ViewModels.Generals;
 using ZenlaLix.Enum;
-using static ZenlaLix.Enum.CommonEnums;
-using static ZenlaLix.Common.Constants;
 using RendaVan.Common;
 using Layout = Tizen.TV.FLUX.Component.Layout;
 

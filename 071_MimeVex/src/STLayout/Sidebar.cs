@@ -772,7 +772,7 @@ namespace MimeVex.STLayout
                     }
 
                     // In the list view this device check is skipped and focus always leaves.
-                    if (selectedComponentType == DeviceComponentType.Default || selectedComponentType == DeviceComponentType.Graph2D)
+                    if (selectedComponentType == DeviceComponentType.Map3D || selectedComponentType == DeviceComponentType.Map2D)
                     {
                         Logger.Info($"IsMapFocusable : {scene3DMapManager.IsMapFocusable}");
 
@@ -904,7 +904,7 @@ namespace MimeVex.STLayout
                 
                 if (ShowMap3D())
                 {
-                    selectedComponentType = DeviceComponentType.Default;
+                    selectedComponentType = DeviceComponentType.Map3D;
                     closedVIewButton.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("st_devicetab_menu_3D.svg");
                 }
             }
@@ -913,7 +913,7 @@ namespace MimeVex.STLayout
                 Logger.Info("Show 2d");
                 if (ShowMap2D())
                 {
-                    selectedComponentType = DeviceComponentType.Graph2D;
+                    selectedComponentType = DeviceComponentType.Map2D;
                     closedVIewButton.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("st_devicetab_menu_2D.svg");
                 }
             }
@@ -922,7 +922,7 @@ namespace MimeVex.STLayout
                 Logger.Info("Show list");
                 if (ShowDeviceList())
                 {
-                    selectedComponentType = DeviceComponentType.List;
+                    selectedComponentType = DeviceComponentType.DeviceList;
                     closedVIewButton.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("st_devicetab_menu_card.svg");
                 }
             }
@@ -934,9 +934,9 @@ namespace MimeVex.STLayout
         private void OnSelectedButton()
         {
             Logger.Start();
-            button3D.Selected = selectedComponentType == DeviceComponentType.Default;
-            button2D.Selected = selectedComponentType == DeviceComponentType.Graph2D;
-            buttonList.Selected = selectedComponentType == DeviceComponentType.List;
+            button3D.Selected = selectedComponentType == DeviceComponentType.Map3D;
+            button2D.Selected = selectedComponentType == DeviceComponentType.Map2D;
+            buttonList.Selected = selectedComponentType == DeviceComponentType.DeviceList;
         }
 
         /// <summary>
@@ -1009,15 +1009,15 @@ namespace MimeVex.STLayout
 
             switch (type)
             {
-                case DeviceComponentType.Default:
+                case DeviceComponentType.Map3D:
                     closedVIewButton.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("st_devicetab_menu_3D.svg");
                     break;
 
-                case DeviceComponentType.Graph2D:
+                case DeviceComponentType.Map2D:
                     closedVIewButton.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("st_devicetab_menu_2D.svg");
                     break;
 
-                case DeviceComponentType.List:
+                case DeviceComponentType.DeviceList:
                     closedVIewButton.ResourceUrl = GlobalImageResourceManager.GetImageResourcePath("st_devicetab_menu_card.svg");
                     break;
             }
@@ -1037,16 +1037,16 @@ namespace MimeVex.STLayout
                 switch (AppConfig.Instance.Data.LastSelectedComponent)
                 {
                     case "2D":
-                        lastViewType = DeviceComponentType.Graph2D;
+                        lastViewType = DeviceComponentType.Map2D;
                         break;
                     case "3D":
-                        lastViewType = DeviceComponentType.Default;
+                        lastViewType = DeviceComponentType.Map3D;
                         break;
                     case "LIST":
-                        lastViewType = DeviceComponentType.List;
+                        lastViewType = DeviceComponentType.DeviceList;
                         break;
                     default:
-                        lastViewType = DeviceComponentType.List;
+                        lastViewType = DeviceComponentType.DeviceList;
                         break;
                 }
 
@@ -1059,12 +1059,12 @@ namespace MimeVex.STLayout
 
             switch (selectedComponentType)
             {
-                case DeviceComponentType.Default:
+                case DeviceComponentType.Map3D:
                 default:
                     return button3D;
-                case DeviceComponentType.Graph2D:
+                case DeviceComponentType.Map2D:
                     return button2D;
-                case DeviceComponentType.List:
+                case DeviceComponentType.DeviceList:
                     return buttonList;
             }
         }
@@ -1157,7 +1157,7 @@ namespace MimeVex.STLayout
         /// </summary>
         private void ToggleIcons()
         {
-            if (selectedComponentType == DeviceComponentType.List)
+            if (selectedComponentType == DeviceComponentType.DeviceList)
             {
                 HideMapRelatedButtons();
             }

@@ -6,6 +6,7 @@ using MimeVex.STComponent.DynamicList.Card;
 using MimeVex.STComponent.ViewModels.Items;
 using ZenlaLix.Common;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

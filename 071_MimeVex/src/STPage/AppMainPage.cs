@@ -240,7 +240,7 @@ namespace MimeVex.STPage
             var divider = new Divider("I_DividerH_Shadow")
             {
                 UnitSize = new UnitSize(240, 1),
-                LayoutParam = new LayoutItemParam()
+                LayoutParam = new FluxLayoutParam()
                 {
                     WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
                     HeightResizePolicy = ResizePolicyTypes.FIXED,
@@ -259,7 +259,7 @@ namespace MimeVex.STPage
             stTab.Tab.LowerBelow(stHeader.MainHeader);
 
             rootLayout.UpdateLayout();
-            stTab.ShowAndFocusTab(TabTitle.MAIN, DeviceComponentType.AIRCONDITIONER);
+            stTab.ShowAndFocusTab(TabTitle.MAIN, DeviceComponentType.None);
 
             // Records the focus set by ShowAndFocusTab before the custom focus algorithm is
             // installed, so the algorithm starts from a known view.
@@ -404,9 +404,9 @@ namespace MimeVex.STPage
 
             _ = new ViewAllCameras(FocusManager.Instance.GetCurrentFocusView(),
                     context: context,
-                    location: location,
-                    device: null,
-                    launchMode: LaunchMode.VOICE);
+                    currentLocation: location,
+                    selectedDevice: null,
+                    fromLoaded: LaunchMode.VOICE);
         }
 
         internal void ShowMultiviewCamera()
@@ -423,7 +423,7 @@ namespace MimeVex.STPage
                             Name = AppConfig.Instance.Data.MultiviewData.CameraName,
                             DeviceId = AppConfig.Instance.Data.MultiviewData.CameraId
                         }, context,
-                        launchMode: LaunchMode.MULTIVIEW);
+                        fromLoaded: LaunchMode.MultiView);
             }
             else
             {
@@ -456,7 +456,7 @@ namespace MimeVex.STPage
                 if (!refrigeratorId.IsNullOrEmpty())
                 {
                     Logger.Info("refrigeratorId : " + refrigeratorId);
-                    _ = new RefrigeratorInnerView(FocusManager.Instance.GetCurrentFocusView(), refrigeratorId, context);
+                    new RefrigeratorInnerView(FocusManager.Instance.GetCurrentFocusView(), refrigeratorId, context);
                 }
                 else
                 {

@@ -134,7 +134,7 @@ namespace MimeVex.STPage
                 // Without two-way talk, this page gives way to the all-cameras view, except under
                 // Multiview. It removes itself and disposes at once. The resize handler is not
                 // unsubscribed on this path.
-                if (!streamingUrlInfo.Is2WayTalkSupported && this.fromLoaded != LaunchMode.Multiview)
+                if (!streamingUrlInfo.Is2WayTalkSupported && this.fromLoaded != LaunchMode.MultiView)
                 {
                     Location lastSelectedLocation = SmartThingsViewModel.GetInstance().CurrentSelectedLocation;
                     if (lastSelectedLocation.LocationId.IsNullOrEmpty())
@@ -176,7 +176,7 @@ namespace MimeVex.STPage
         {
             Logger.Start();
 
-            if (this.fromLoaded == LaunchMode.Multiview || this.fromLoaded == LaunchMode.QuickPanel)
+            if (this.fromLoaded == LaunchMode.MultiView || this.fromLoaded == LaunchMode.QuickPanel)
             {
                 Logger.Info($"Launch mode is {this.fromLoaded}. Request camera streaming url.");
                 Logger.Info($"Device : {this.camera}");
@@ -588,7 +588,7 @@ namespace MimeVex.STPage
 
             this.HideLoading();
 
-            if (this.IsVoiceSupportModel() && this.cameraStreamingUrl.Is2WayTalkSupported && this.fromLoaded != LaunchMode.Multiview)
+            if (this.IsVoiceSupportModel() && this.cameraStreamingUrl.Is2WayTalkSupported && this.fromLoaded != LaunchMode.MultiView)
             {
                 this.ShowButtons();
                 FocusManager.Instance.SetCurrentFocusView(this.micButton);

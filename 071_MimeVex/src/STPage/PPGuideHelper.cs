@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Concurrency;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -132,8 +133,8 @@ namespace MimeVex.STPage
             {
                 var availablePPUrls = PPManager.GetInstance().GetAvailablePPUrls()?.Select(tuple => new PNData
                 {
-                    Type = tuple.pp,
-                    PPUrl = tuple.url
+                    Type = tuple.ppType,
+                    PPUrl = tuple.ppUrl
                 })?.ToList();
                 STPoliciesPopup popup = new STPoliciesPopup(FocusManager.Instance.GetCurrentFocusView(), SmartThingsPNType.Policies, availablePPUrls);
                 popup.PoliciesPopupClosed += OnPoliciesPopupClosed;
@@ -145,7 +146,7 @@ namespace MimeVex.STPage
             }
         }
 
-        private void OnPoliciesPopupClosed(object sender, PNGuide.PNEventArgs e)
+        private void OnPoliciesPopupClosed(object sender, STComponent.Popups.PNGuide.PNEventArgs e)
         {
             Logger.Start();
             var states = e.AgreeStates;
@@ -212,8 +213,8 @@ namespace MimeVex.STPage
 
             var availableUrls = ppManager.GetAvailablePPUrls()?.Select(tuple => new PNData
                                 {
-                                    Type = tuple.pp,
-                                    PPUrl = tuple.url
+                                    Type = tuple.ppType,
+                                    PPUrl = tuple.ppUrl
                                 })?.ToList();
             if (availableUrls == null)
             {

@@ -7,7 +7,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Contract;
 using MimeVex.STComponent;
 using MimeVex.STComponent.CustomCard;
 using RendaVan.Common;
@@ -19,7 +18,7 @@ using ZenlaLix.Enum;
 using SmartThingsAppResources.TextResources;
 using MimeVex.Scene3DMap;
 using MimeVex.Utility;
-using static ZenlaLix.Enum.Things;
+using ZenlaLix.Enum.Things;
 
 namespace MimeVex.STPage
 {

@@ -102,7 +102,7 @@ namespace MimeVex.STTemplate
                 UnitSize = Style.Tab.TabSize,
                 UnitPositionY = unitPositionY, 
                 TabItemSize = Style.Tab.ItemSize, 
-                LayoutParam = new LayoutItemParam() 
+                LayoutParam = new FluxLayoutParam() 
                 { 
                     WidthResizePolicy = Style.Tab.WidthResizePolicy, 
                     HeightResizePolicy = Style.Tab.HeightResizePolicy 
@@ -255,7 +255,7 @@ namespace MimeVex.STTemplate
         /// Only moves focus on the tab bar; the tab switch itself happens through the resulting
         /// OnTabEvent. Map3D also opens the 3D map in the devices tab.
         /// </summary>
-        public void ShowAndFocusTab(TabTitle tabTitle, DeviceComponentType deviceTabType = DeviceComponentType.CardList)
+        public void ShowAndFocusTab(TabTitle tabTitle, DeviceComponentType deviceTabType = DeviceComponentType.DeviceList)
         {
             Logger.Info($"state: current [{this.currentTab}] to [{tabTitle}]");
 

@@ -9,6 +9,7 @@ using Tizen.NUI;
 using static Tizen.NUI.FocusManager;
 using Tizen.System;
 using Tizen.NUI.BaseComponents;
+using Common = ZenlaLix.Common;
 
 namespace MimeVex.Scene3DMap
 {

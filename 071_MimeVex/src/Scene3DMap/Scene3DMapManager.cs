@@ -1,4 +1,3 @@
-using Tizen.TV.FLUX.Shader;
 using System;
 using Tizen.Applications;
 using Tizen.TV.FLUX;
@@ -17,7 +16,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI.Scene3D;
 using MimeVex.Scene3DMap.MapComponent;
 using MimeVex.Utility;
-using static ZenlaLix.Enum.Things.CapabilityParameter;
 using ZenlaLix.MapData;
 using RendaVan.Config;
 using RendaVan.Common;
@@ -1070,7 +1068,7 @@ namespace MimeVex.Scene3DMap
                     Logger.InfoTag(Scene3DOption.LogTag, $"Show Map : {currentSelectedViewType}");
 
                     // The card view starts on the top camera.
-                    if (currentSelectedViewType.Equals(DeviceComponentType.CardView))
+                    if (currentSelectedViewType.Equals(DeviceComponentType.DeviceList))
                     {
                         Logger.InfoTag(Scene3DOption.LogTag, "Top View Selected => Show Map");
                         cameraControl.SelectTopCamera();

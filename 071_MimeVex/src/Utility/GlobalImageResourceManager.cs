@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using RendaVan.Common;
 using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
 using Tizen.Applications;
 using ZenlaLix.Common;
 

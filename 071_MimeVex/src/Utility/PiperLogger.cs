@@ -35,6 +35,9 @@ namespace MimeVex.Utility
             device_tab_2D_device_card,
             device_tab_3D_device_card,
             preview_device_card,
+            // Names the IoT apps (071, 087) use.
+            DeviceCardView2DMap = device_tab_2D_device_card,
+            DeviceCardView3DMap = device_tab_3D_device_card
         }
 
         public enum PresetType

@@ -63,7 +63,7 @@ namespace MimeVex.Utility
             return v;
         }
 
-        public View GetNextFocusableView(View current, View proposed, View.FocusDirection direction)
+        public View GetNextFocusableView(View current = null, View proposed = null, View.FocusDirection direction = View.FocusDirection.Down)
         {
             Logger.Start();
 

@@ -29,7 +29,7 @@ namespace MimeVex.Utility
         /// numeric cleanups, so "Connected" never reaches the regex branches. Throws if text is
         /// null.
         /// </summary>
-        public static string UpdateStateText(string text)
+        public static string UpdateStateText(this string text)
         {
             string convertedText = string.Empty;
 
@@ -71,7 +71,7 @@ namespace MimeVex.Utility
         /// Both the raw and the localized forms count, so the check works before and after
         /// UpdateStateText; "Checking Status" is treated as disconnected too.
         /// </summary>
-        public static bool IsDisconnected(string text)
+        public static bool IsDisconnected(this string text)
         {
             if (text.Equals("Disconnected")
                 || text.Equals(Resources.COM_TV_SID_DISCONNECTED_KR_BLANK)

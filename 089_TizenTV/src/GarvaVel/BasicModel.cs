@@ -25,7 +25,10 @@ namespace Tizen.TV.GarvaVel
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum PiperCategory { Dashboard, Menu, ServicePlugin, SmartApp, Automation, Recipe, Scene, Rooms, Member
             , History, Devices, Location, Settings, Notices, HowToUse, Recommendation, SmartThingsKit, AndroidAuto
-            , SmartThingsApp, TvSmartThingsApp, AppLaunch }
+            , SmartThingsApp, TvSmartThingsApp, AppLaunch,
+            // Names the IoT apps (071, 087) use.
+            feature,
+            view }
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum PiperAction { Add, Delete, Manager, Edit, TurnOn, TurnOff, ToggleOn, ToggleOff
             , Cancel, Close, Save, Back, ItemClick
@@ -33,7 +36,13 @@ namespace Tizen.TV.GarvaVel
             , RecommendationClick, RecoomendationDismiss, ChangeValue
             , RecommendationImpression, RecommendationNoAction, DeviceSetting, DeviceControl, ExecuteConfiguration
             , PpAgreement, Open, GeneralLaunch, Preset, OnboardingDone, DeviceView
-            , Notification, Recommendation, SetActiveUser }
+            , Notification, Recommendation, SetActiveUser,
+            // Names the IoT apps (071, 087) use.
+            card_on,
+            card_selected,
+            list_on,
+            list_selected,
+            notification_notify }
     [JsonConverter(typeof(StringEnumConverter))]
     public enum ServerEnv { STG, PROD, ACC }
 

@@ -117,7 +117,9 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// The sound outputs from the other devices.
         /// </summary>
-        OtherSpeaker
+        OtherSpeaker,
+        // Names the IoT apps (071, 087) use.
+        Tv = TvSpeaker
     }
 
     /// <summary>

@@ -217,7 +217,14 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// Hub reset updated
         /// </summary>
-        HubResetUpdated
+        HubResetUpdated,
+        // Names the IoT apps (071, 087) use.
+        None,
+        Initialized,
+        DongleReconnected,
+        OnBoarding = HubOnboardProgressing,
+        Onboarded = HubOnboardFinished,
+        Removed = HubResetUpdated
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.ScreenOnScreen.MVMultiHDMI;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace MultiViewSetupApp.Controls
 {

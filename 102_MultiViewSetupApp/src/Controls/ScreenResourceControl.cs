@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace MultiViewSetupApp.Controls

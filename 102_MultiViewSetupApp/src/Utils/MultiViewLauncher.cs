@@ -1,7 +1,7 @@
 using System;
 using MultiViewSetupApp.Controls;
 using MultiViewSetupApp.UI.AppSourceSelectPage;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.Service.CoBA.Common;
 

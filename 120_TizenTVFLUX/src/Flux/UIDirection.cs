@@ -10,6 +10,9 @@ namespace Tizen.TV.FLUX
         RightToLeft = RTL,
         Rtl = RTL,
         RIGHT_TO_LEFT = RTL,
+        // Names the camera launcher (003) uses.
+        Layout_LTR = LTR,
+        Layout_RTL = RTL,
         Rtol = RTL,
     }
 }

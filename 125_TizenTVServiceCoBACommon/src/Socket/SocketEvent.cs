@@ -13,5 +13,7 @@ namespace Tizen.TV.Service.CoBA.Common.Socket
         OnSelected = 0,
         WantToFocus = 1,
         SELECT = 2,
+        // The name the view plug-ins' socket client (203) uses.
+        Want = WantToFocus,
     }
 }

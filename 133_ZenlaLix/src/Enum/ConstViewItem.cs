@@ -12,6 +12,16 @@ namespace ZenlaLix.Enum
 		FavoritesTab,
 		DevicesTab,
 		LifeTab,
-		AutomationsTab
+		AutomationsTab,
+		// Names the IoT apps (071, 087) use.
+		DevicesTabSearch,
+		KEYHANDLER,
+		NO_ITEM_CARD,
+		TabLayout1,
+		AddDevice = AddDeviceButton,
+		DropDown = LocationDropBox,
+		HeaderSSettings = SettingButton,
+		Setting = SettingButton,
+		Sso = AccountButton
 	}
 }

@@ -30,6 +30,15 @@ namespace ZenlaLix.Enum
 		IRFan,
 		IRAirPurifier,
 		IRHumidifier,
-		IRRobotVacuumCleaner
+		IRRobotVacuumCleaner,
+		// Names the IoT apps (071, 087) use.
+		D2D_DEVICE_TYPE_HEADSET,
+		D2D_DEVICE_TYPE_HEARING_AID,
+		D2D_DEVICE_TYPE_MOBILE_PHONE,
+		D2D_DEVICE_TYPE_OTHER,
+		D2D_DEVICE_TYPE_REMOTE_CONTROLLER,
+		D2D_DEVICE_TYPE_UNKNOWN,
+		HDMISPEAKER = SourceHDMISpeaker,
+		SPEAKER = BTSpeaker
 	}
 }

@@ -12,6 +12,10 @@ namespace ZenlaLix.Enum
 		Unknown,
 		RequestFailed,
 		NotExist,
-		NotSupported
+		NotSupported,
+		// Names the IoT apps (071, 087) use.
+		DuplicatedRequest = AlreadyRequested,
+		ERROR_FA_DUPLVALUE = AlreadyExist,
+		ERROR_FA_REQUEST_ALREADY = AlreadyRequested
 	}
 }

@@ -7,6 +7,17 @@ namespace ZenlaLix.Enum
 	{
 		User,
 		MapCommunication,
-		Unknown
+		Unknown,
+		// Names the IoT apps (071, 087) use.
+		BIXBY,
+		ExitPopup,
+		HomeRequested,
+		MapOnPause,
+		PrivacyNotice,
+		REQUESTER_AWARENESS,
+		REQUESTER_COMMON,
+		REQUESTER_LOCAL_PANEL,
+		SettingsReset,
+		MapComminicationOnly = MapCommunication
 	}
 }

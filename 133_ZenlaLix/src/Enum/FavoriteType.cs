@@ -13,6 +13,9 @@ namespace ZenlaLix.Enum
 		Scene,
 		Unknown,
 		Favorite,
-		FavoriteMenu
+		FavoriteMenu,
+		// Names the IoT apps (071, 087) use.
+		DEVICE = Device,
+		SCENE = Scene
 	}
 }

@@ -12,6 +12,14 @@ namespace ZenlaLix.Enum
 		Projector,
 		SmartMonitor,
 		GameScreenMonitor,
-		Screen
+		Screen,
+		// Names the IoT apps (071, 087) use.
+		MICRO_LED = MicroLED,
+		NONE = None,
+		ODYSSEY_ARK = GameScreenMonitor,
+		PROJECTOR = Projector,
+		SCREEN = Screen,
+		SMART_MONITOR = SmartMonitor,
+		WALL = Wall
 	}
 }

@@ -10,6 +10,9 @@ namespace ZenlaLix.Enum
 	public enum IconType
 	{
 		Lottie,
-		Image
+		Image,
+		// Names the IoT apps (071, 087) use.
+		IspLottie = Lottie,
+		PNG = Image
 	}
 }

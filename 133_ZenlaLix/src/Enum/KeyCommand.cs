@@ -11,6 +11,21 @@ namespace ZenlaLix.Enum
 		Left,
 		Right,
 		Click,
-		BackPress
+		BackPress,
+		// Names the IoT apps (071, 087) use.
+		F10,
+		Exit,
+		BACK = BackPress,
+		BACKWARD = Left,
+		Back = BackPress,
+		DOWN = Down,
+		ENTER = Click,
+		Enter = Click,
+		FORWARD = Right,
+		LEFT = Left,
+		RIGHT = Right,
+		Return = Click,
+		UP = Up,
+		UpArrow = Up
 	}
 }

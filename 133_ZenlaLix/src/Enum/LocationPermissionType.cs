@@ -8,6 +8,24 @@ namespace ZenlaLix.Enum
 		FullAccessMember,
 		Owner,
 		LimitedAccessMember,
-		Unknown = int.MaxValue
+		Unknown = int.MaxValue,
+		// Names the IoT apps (071, 087) use.
+		owner = Owner,
+		Admin = FullAccessMember,
+		Collaborator = FullAccessMember,
+		Control = LimitedAccessMember,
+		ControlOnly = LimitedAccessMember,
+		LIMITED = LimitedAccessMember,
+		Monitor = LimitedAccessMember,
+		None = Unknown,
+		Operate = LimitedAccessMember,
+		Public = LimitedAccessMember,
+		READONLY = LimitedAccessMember,
+		READ_ONLY = LimitedAccessMember,
+		ReadMember = LimitedAccessMember,
+		SharedHub = LimitedAccessMember,
+		TV_None = Unknown,
+		TokenDeleted = Unknown,
+		VIEWER = LimitedAccessMember
 	}
 }

@@ -15,6 +15,10 @@ namespace ZenlaLix.Enum
 		UpdatedFavorites,
 		ClearScreen,
 		JustDrawMap,
-		RedrawAllDevices
+		RedrawAllDevices,
+		// Names the IoT apps (071, 087) use.
+		UpdatedDeviceStatus,
+		UpdatedMapImage,
+		CREATED = RedrawAll
 	}
 }

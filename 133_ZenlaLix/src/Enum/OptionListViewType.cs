@@ -6,6 +6,13 @@ namespace ZenlaLix.Enum
 	public enum OptionListViewType
 	{
 		DeviceCardView,
-		MapView
+		MapView,
+		// Names the IoT apps (071, 087) use.
+		Group,
+		MenuTile,
+		Popup,
+		Standard,
+		DeviceCard = DeviceCardView,
+		Map3DTopView = MapView
 	}
 }

@@ -13,6 +13,14 @@ namespace ZenlaLix.Enum
 		LocationTnC,
 		CrossBorderDataTransfer,
 		CalmTech,
-		Unknown
+		Unknown,
+		// Names the IoT apps (071, 087) use.
+		CDAgreement,
+		PrivacyNoticeConsult,
+		SmartThingsEUmarketingConsent,
+		PN = PrivacyNotice,
+		PP = PrivacyNotice,
+		CrossBorderTransfer = CrossBorderDataTransfer,
+		LocationTermOfUse = LocationTnC
 	}
 }

@@ -12,6 +12,21 @@ namespace ZenlaLix.Enum
 		CalmTech,
 		STHub,
 		Guide,
-		Unknown
+		Unknown,
+		// Names the IoT apps (071, 087) use.
+		None = Invalid,
+		FIRST = Favorites,
+		Favorite = Favorites,
+		SECOND = Notification,
+		Push_notification = Notification,
+		THIRD = Sensors,
+		SensorFunctionality = Sensors,
+		FOURTH = CalmTech,
+		FIFTH = STHub,
+		SmartThings = STHub,
+		MatterAccessMatterHub = STHub,
+		LAST = Guide,
+		GENERAL = Guide,
+		Settings = Guide
 	}
 }

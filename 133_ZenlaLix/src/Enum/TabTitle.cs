@@ -8,6 +8,9 @@ namespace ZenlaLix.Enum
 		Invalid = -1,
 		Favorites,
 		Devices,
-		Automations
+		Automations,
+		// Names the IoT apps (071, 087) use.
+		MAIN = Favorites,
+		Map = Devices
 	}
 }

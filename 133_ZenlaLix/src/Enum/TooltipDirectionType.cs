@@ -8,6 +8,9 @@ namespace ZenlaLix.Enum
 		Init = -1,
 		Left,
 		Center,
-		Right
+		Right,
+		// Names the IoT apps (071, 087) use.
+		Max,
+		None = Init
 	}
 }

@@ -2,7 +2,7 @@ using SPDeviceManager.Managers;
 using Tizen.TV.NUI;
 using Tizen.NUI;
 using static Tizen.TV.Service.CoBA.Common.Singleton<SPDeviceManager.Controls.KeyControl>;
-using SPDeviceManager.Configs.Enums;
+using static SPDeviceManager.Configs.Enums;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace SPDeviceManager.Controls

@@ -18,6 +18,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         AV = 8,
         // A set-top box is the cable box.
         Stb = CABLE_BOX,
+        // The name the view plug-ins' common controller (203) uses.
+        GameConsole = GAME_CONSOLE,
+        // The names the MobileBFF component (014) uses: a set-top box gives live TV (guide,
+        // recordings, channels), a disc player is the media device (disc and title menus).
+        LiveTv = CABLE_BOX,
+        MediaDevice = DISC_PLAYER,
     }
 
     /// <summary>The kind of an HDMI-CEC device (the platform's numbers; 0 when it is not known).</summary>
@@ -52,6 +58,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     {
         Invalid = -1,
         MBR_1 = 1,
+        // The name the MobileBFF component (014) uses for a source bound to no activity.
+        MBR_ACTIVITY_INDEX_NOT_USE = Invalid,
     }
 
     /// <summary>
@@ -91,6 +99,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     public enum SourcePowerState
     {
         Unknown,
+        ON,
     }
 
     /// <summary>What holds for a source (flags).</summary>
@@ -131,6 +140,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         TVPlus,
         // The TV source: the tuner's.
         TV = RF,
+        HDMI,
+        // The name the MobileBFF component (014) uses.
+        TVPLUS = TVPlus,
     }
 
     /// <summary>How the universal-remote set-up of a device changed.</summary>

@@ -74,6 +74,9 @@ namespace Tizen.TV.System.Config
         TizenVersion,
         // The name the LCC library (041) uses.
         TIZEN_VERSION = TizenVersion,
+        // The names the IoT dashboard (071) uses.
+        tizenVersion = TizenVersion,
+        modelName = ModelName,
         TizenVersionName,
         TVCODE,
         TVINFO_COUNTRY_CODE,

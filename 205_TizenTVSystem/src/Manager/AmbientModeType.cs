@@ -12,6 +12,8 @@ namespace Tizen.TV.System.Manager
         FRAMEART = FRAME_ART,
         // Names the voice music player (068) uses.
         Art = FRAME_ART,
+        // The name the art app (103) uses.
+        Frame = FRAME_ART,
         Ambient = 2,
         Learning = 4,
     }

@@ -31,6 +31,9 @@ namespace Tizen.TV.System.Manager
         Zero = Normal,
         One = Active,
         StandBy = Standby,
+        // Names the calibration app (032) uses: the panel off (LUX0) and the power off.
+        LUX0 = PictureOff,
+        PWROFF = PowerOff,
     }
 
     /// <summary>
@@ -51,6 +54,8 @@ namespace Tizen.TV.System.Manager
         Disabled,
         Exit,
         False,
+        // The name the MobileBFF component (014) uses.
+        ON = On,
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ namespace EzcalApp.ExternalLib.AVOC {
     public enum avoc_error_e
     {
         AVOC_EXIT_SUCCESS = 0,
+        AVOC_EXIT_NORMAL = AVOC_EXIT_SUCCESS,
         AVOC_EXIT_FAILURE = -1,
 
         AVOC_EXIT_CHECK_INVISIBLE = 2,

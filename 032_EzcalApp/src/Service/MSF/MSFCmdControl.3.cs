@@ -577,13 +577,13 @@ namespace EzcalApp.Service.MSF
             RGB rgbTBalance = new RGB(targetRGB_BlackMixed[0] / targetXYZ_White[0] - 1, targetRGB_BlackMixed[1] / targetXYZ_White[1] - 1, targetRGB_BlackMixed[2] / targetXYZ_White[2] - 1);
             
             var payload = new CheckTargetResponse(
-                result: result == 1,
-                nextxyY: new XYY(nextxyY[0], nextxyY[1], nextxyY[2]),
+                isComplete: result == 1,
+                nextTarget: new XYY(nextxyY[0], nextxyY[1], nextxyY[2]),
                 nextOSD: new RGB(roundedOsd[0], roundedOsd[1], roundedOsd[2]),
                 bestOSD: new RGB(bestosd[0], bestosd[1], bestosd[2]),
-                bestxyY: new XYY(ref_xyY[0], ref_xyY[1], ref_xyY[2]),
-                bestdE: ref_deltaE,
-                bestgamma: ref_gamma,
+                xyY: new XYY(ref_xyY[0], ref_xyY[1], ref_xyY[2]),
+                deltaE: ref_deltaE,
+                gamma: ref_gamma,
                 cct: ColorMathHelper.CCT(ref_xyY[0], ref_xyY[1]),
                 rgbBalance: rgbBalance,
                 rgbTBalance: rgbTBalance);
@@ -619,6 +619,7 @@ namespace EzcalApp.Service.MSF
             if (payload.isComplete || retry == 10 || CommonHelper.GetCurVideoTag() == "ETC")
             {
                 FSLogger.Error($"[{checkTargetLog}][RESULT][isComplete] {payload.isComplete}");
+                Singleton<ReportManager>.GetInstance().AppendLine($"{checkTargetLog}[isComplete: {payload.isComplete}][xyY: {CommonHelper.Pad(payload.xyY.x, 4)}, {CommonHelper.Pad(payload.xyY.y, 4)}, {CommonHelper.Pad(payload.xyY.Y, 4)}][deltaE: {CommonHelper.Pad(payload.deltaE, 4)}][gamma: {CommonHelper.Pad(payload.gamma, 4)}][cct: {CommonHelper.Pad(payload.cct, 2)}][osd: {payload.bestOSD.R}, {payload.bestOSD.G}, {payload.bestOSD.B}]");
                 FSLogger.Error($"[{checkTargetLog}][RESULT][xyY]"
                     + $"x: {CommonHelper.Pad(payload.xyY.x, 4)}, y: {CommonHelper.Pad(payload.xyY.y, 4)}, Y: {CommonHelper.Pad(payload.xyY.Y, 4)}"
                     + $", [Target xyY] x: {CommonHelper.Pad(WhiteTarget[0], 4)}, y: {CommonHelper.Pad(WhiteTarget[1], 4)}, Y: {CommonHelper.Pad(currentGamma, 4)}");

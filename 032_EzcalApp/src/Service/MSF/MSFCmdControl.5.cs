@@ -49,6 +49,12 @@ namespace EzcalApp.Service.MSF
             // Unrecognised values store NONE, yet the reply below still echoes the raw value back
             // to the phone.
             calibraionDataControl.CalibrationMode = mode;
+            // Each calibration writes its report (ReportManager): a new file for the mode.
+            if (mode != Enums.CALIBRATION_MODE.NONE)
+            {
+                Singleton<ReportManager>.GetInstance().CreateReportFile(value);
+                Singleton<ReportManager>.GetInstance().SetDescription(value);
+            }
             Singleton<MSFCmdSender>.GetInstance().SendDataToMobile(new TvMsfMessage("setCalibrationMode", value));
         }
 

@@ -4,6 +4,7 @@ using System.Text;
 using Tizen.TV.Service.CoBA.Common;
 using EzcalApp.Helpers;
 using EzcalApp.ExternalLib;
+using EzcalApp.ExternalLib.AVOC;
 using Tizen.TV.Service.CoBA.Core;
 using EzcalApp.Controls;
 using Tizen.TV.System.Config;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.ScreenOnScreen.MVMultiHDMI;
 using Tizen.TV.ScreenOnScreen.StateMachine;

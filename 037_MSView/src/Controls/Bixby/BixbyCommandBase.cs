@@ -3,7 +3,7 @@ using MSView.Models.Layout;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using Tizen.Bixby;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace MSView.Controls.Bixby

@@ -1,5 +1,5 @@
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.Bixby;
 using MSView.Models.MVLayout;
 using MSView.Controls.Screen;

@@ -1,6 +1,6 @@
 using Tizen.Bixby;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Controls.Screen;
 using Newtonsoft.Json.Linq;
 using MSView.Models.Layout;

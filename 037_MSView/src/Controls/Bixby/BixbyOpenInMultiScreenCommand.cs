@@ -6,7 +6,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.DownloadableApplications;
 using MSView.Models.AppInfo;
 using MSView.Controls.AppInfo;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Controls.StateChange;

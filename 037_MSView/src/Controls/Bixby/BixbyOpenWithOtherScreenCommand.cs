@@ -1,6 +1,6 @@
 using Tizen.Bixby;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Models.MVLayout;
 using MSView.Controls.Layout;
 using MSView.Models.Layout;

@@ -1,6 +1,6 @@
 using System;
 using Tizen.Bixby;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Common;
 using MSView.Controls.ContextualMenu;

@@ -4,7 +4,7 @@ using MSView.Common;
 using MSView.Controls.StateChange;
 using MSView.Controls.VirtualScreen;
 using Tizen.TV.ScreenOnScreen.Common.Type;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Models.MVLayout;
 using Tizen.TV.ScreenOnScreen.StateMachine.Event;

@@ -1,7 +1,7 @@
 using System;
 using Tizen.Bixby;
 using MSView.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Controls.Screen;
 using MSView.Models.MVLayout;

@@ -4,7 +4,7 @@ using static MSView.Common.MVConfig;
 
 using MSView.Common;
 using MSView.Controls.AppInfo;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.Rdm.Model;
 

@@ -3,7 +3,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Common;
 using MSView.Controls.Common;
 using MSView.Controls.Layout;

@@ -5,7 +5,7 @@ using MSView.Common;
 using MSView.Controls.MVLayout;
 using MSView.Controls.SettingsMenu;
 using MSView.Models.MVLayout;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace MSView.Controls.ContextualMenu

@@ -2,7 +2,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVMultiHDMI;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Controls.Common;

@@ -1,6 +1,6 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Controls.Sound;
 using MSView.Models.Multiview;
 using MSView.Controls.Layout;

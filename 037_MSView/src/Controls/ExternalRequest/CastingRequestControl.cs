@@ -22,7 +22,7 @@ using MSView.Models.MVLayout;
 using MSView.Controls.Config;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.ScreenOnScreen.StateMachine;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 
 namespace MSView.Controls.ExternalRequest

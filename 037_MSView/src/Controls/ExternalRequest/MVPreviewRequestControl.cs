@@ -22,7 +22,7 @@ using MSView.MoveToSoS.GameBar;
 using Newtonsoft.Json;
 using Tizen.Applications;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MMOSaveData;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.Service.CoBA.Common;

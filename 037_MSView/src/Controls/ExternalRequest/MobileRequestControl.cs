@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Tizen.Applications;
 using Tizen.NUI;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Common;
 using MSView.Controls.Layout;

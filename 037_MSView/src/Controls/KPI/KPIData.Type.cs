@@ -1,5 +1,5 @@
 using System;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Models.Layout;
 using Tizen.TV.Service.CoBA.Common;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Tizen.Applications.AppControl;
 using Tizen.TV.Logger;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;

@@ -8,7 +8,7 @@ using MSView.Models.Multiview;
 using MSView.Models.MVLayout;
 using MSView.Views.PopupState;
 using System;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 
 using Tizen.NUI;

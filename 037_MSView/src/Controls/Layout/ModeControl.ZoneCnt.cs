@@ -1,4 +1,4 @@
-using Tizen.TV.ScreenOnScreen.Common.MVInfo; using Tizen.TV.ScreenOnScreen.MVLaunchData; using Tizen.TV.ScreenOnScreen.StateMachine; using Tizen.TV.Service.CoBA.Common; using MSView.Controls.AppInfo; using MSView.Controls.Common; using MSView.Controls.Screen; using MSView.Controls.StateChange; using MSView.Controls.VirtualScreen; using MSView.Controls.Voice;               using MSView.Models.Layout; using MSView.Models.Multiview; using MSView.Models.Screen;   using MSView.Models.VirtualScreeen.VSInfo;   
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo; using Tizen.TV.ScreenOnScreen.MVLaunchData; using Tizen.TV.ScreenOnScreen.StateMachine; using Tizen.TV.Service.CoBA.Common; using MSView.Controls.AppInfo; using MSView.Controls.Common; using MSView.Controls.Screen; using MSView.Controls.StateChange; using MSView.Controls.VirtualScreen; using MSView.Controls.Voice;               using MSView.Models.Layout; using MSView.Models.Multiview; using MSView.Models.Screen;   using MSView.Models.VirtualScreeen.VSInfo;   
 using ScreenContentType = MSView.Models.Screen.Screen.ScreenContentType;
 
 using System;

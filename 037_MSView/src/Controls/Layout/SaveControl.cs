@@ -20,7 +20,7 @@ using MSView.TextResource;
 using MSView.Views.PopupState;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MMOSaveData;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.System;

@@ -7,7 +7,7 @@ using MSView.Models.Multiview;
 using MSView.Views;
 using MSView.Views.Setting;
 using MSView.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Models.VirtualScreeen.VSInfo;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using MSView.Controls.KPI;

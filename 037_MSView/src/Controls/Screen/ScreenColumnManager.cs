@@ -9,7 +9,7 @@ using MSView.Controls.MVLayout;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using MSView.Controls.StateChange;
 
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 namespace MSView.Controls.Screen
 {
     internal class ScreenColumnManager : Singleton<ScreenColumnManager>

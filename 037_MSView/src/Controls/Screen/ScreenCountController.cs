@@ -3,7 +3,7 @@ using MSView.Common;
 using MSView.Controls.VirtualScreen;
 using MSView.Models.AppInfo;
 using MSView.Models.VirtualScreeen.VSInfo;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace MSView.Controls.Screen

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using MSView.Common;
 using MSView.Models.Screen;
 using MSView.Models.MVLayout;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Controls.AppInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Models.AppInfo;

@@ -3,7 +3,7 @@ using MSView.Controls.Layout;
 using MSView.Controls.MVLayout;
 using MSView.Controls.StateChange;
 using MSView.Models.MVLayout;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.Service.CoBA.Common;
 

@@ -18,7 +18,7 @@ using MSView.Models.MVLayout;
 using NUI = Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.Multimedia;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Application;

@@ -6,7 +6,7 @@ using Tizen.TV.Multimedia;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Network.BluetoothDevice;
 using Tizen.TV.System;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Common;
 using MSView.Controls.Screen;
 using MSView.Controls.Mobile;

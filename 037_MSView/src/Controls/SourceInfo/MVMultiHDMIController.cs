@@ -9,7 +9,7 @@ using MSView.Controls.VirtualScreen;
 using MSView.Models.AppInfo;
 using MSView.Models.Layout;
 using MSView.Models.VirtualScreeen.VSInfo;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVMultiHDMI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Avoc;

@@ -6,7 +6,7 @@ using MSView.Controls.Effector;
 using MSView.Controls.Common;
 using MSView.Controls.KPI;
 using MSView.Controls.MVLayout;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Controls.VirtualScreen;
 using MSView.Models.Layout;
 using MSView.Controls.StateChange;

@@ -9,7 +9,7 @@ using MSView.Controls.Effector;
 using MSView.Controls.MVLayout;
 using MSView.Controls.Screen;
 using MSView.Controls.VirtualScreen;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;

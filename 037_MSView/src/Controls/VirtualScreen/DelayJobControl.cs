@@ -9,7 +9,7 @@ using Tizen.Applications;
 using Tizen.TV.Multimedia.HttpService;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.ScreenOnScreen.VirtualScreen.Events;
 using Tizen.TV.Service.CoBA.Common;

@@ -10,7 +10,7 @@ using Tizen.TV.Application.Utility;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Logger;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;

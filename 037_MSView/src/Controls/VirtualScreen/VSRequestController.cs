@@ -3,7 +3,7 @@ using MSView.Controls.StateChange;
 using MSView.Models.EventArgs;
 using MSView.Models.MVLayout;
 using MSView.Models.VirtualScreeen.VSInfo;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.NUI;

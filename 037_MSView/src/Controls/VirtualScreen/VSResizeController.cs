@@ -11,7 +11,7 @@ using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.Multiview;
 using MSView.Models.Screen;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.ScreenOnScreen.VirtualScreen.Events;
 using Tizen.TV.Service.CoBA.Common;

@@ -6,7 +6,7 @@ using MSView.Controls.Mobile;
 using MSView.Controls.Screen;
 using MSView.Models.AppInfo;
 using MSView.Models.Layout;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.Service.CoBA.Common;
 using static VirtualScreenContext;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen.Events;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;

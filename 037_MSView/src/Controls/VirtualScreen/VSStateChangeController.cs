@@ -14,7 +14,7 @@ using MSView.Models.Multiview;
 using MSView.Models.MVLayout;
 using MSView.Models.Screen;
 using MSView.Models.VirtualScreeen.VSInfo;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;

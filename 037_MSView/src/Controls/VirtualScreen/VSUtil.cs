@@ -1,6 +1,6 @@
 using MSView.Controls.Screen;
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.NUI.GraphicsProvider;
 using Tizen.TV.NUI.UIComponents;
 using Tizen.TV.NUI;

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.ScreenOnScreen.Common;
 using Tizen.TV.ScreenOnScreen.StateMachine;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 

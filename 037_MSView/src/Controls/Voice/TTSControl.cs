@@ -2,7 +2,7 @@ using MSView.Models.Layout;
 using MSView.TextResource;
 using MSView.Controls.StateChange;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Common;
 using MSView.Models.MVLayout;
 using MSView.Models.CoBAComponent;

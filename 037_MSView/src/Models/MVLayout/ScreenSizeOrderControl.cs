@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.ScreenOnScreen.StateMachine;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Controls.ContextualMenu;
 using MSView.Controls.Layout;
 using MSView.Controls.ScreenSize;

@@ -9,7 +9,7 @@ using static Tizen.NUI.Animation;
 using View = Tizen.NUI.BaseComponents.View;
 using Tizen.TV.Service.CoBA.Common;
 using Command = Tizen.NUI.Binding.Command;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Models.Multiview;
 using MSView.Models.Layout;
 using MSView.Controls.MultiScreen;

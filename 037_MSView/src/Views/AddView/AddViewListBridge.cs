@@ -8,7 +8,7 @@ using MSView.Controls.AddView;
 using MSView.Controls.Touch;
 using MSView.Controls.Utils;
 using MSView.Controls.Voice;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 namespace MSView.Views.AddView
 {
     /// <summary>

@@ -1,6 +1,6 @@
 using MSView.Common;
 using MSView.Models.MVLayout;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 namespace MSView.Views.AddView
 {
     class MVAddScreenButtonConstants

@@ -15,7 +15,7 @@ using static MSView.Common.MVConstants;
 using System;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.Common.Layout;
 using Tizen.TV.ScreenOnScreen.Common.Layout.MVLayout;
 using MSView.Controls.Voice;

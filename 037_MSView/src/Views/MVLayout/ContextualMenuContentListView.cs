@@ -24,7 +24,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI.GraphicsProcessor;
 using Tizen.TV.ScreenOnScreen.AppData.RecentApps;
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Events;
 using Tizen.TV.Service.CoBA.Core.UIComponent.Data;

@@ -24,7 +24,7 @@ using MSView.Controls.System;
 
 using MultiScreen.Views;
 using ScreenOnScreen.Models.Text;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace MSView.Views.MVLayout
 {

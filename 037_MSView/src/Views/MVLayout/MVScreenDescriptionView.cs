@@ -1,5 +1,5 @@
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 using MSView.Controls.Screen;

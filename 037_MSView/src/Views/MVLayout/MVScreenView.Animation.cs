@@ -5,7 +5,7 @@ using MSView.Models.MVLayout;
 using System;
 using Tizen.TV.NUI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using MSView.Models.Layout;

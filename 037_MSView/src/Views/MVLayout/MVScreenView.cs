@@ -1,7 +1,7 @@
 using System;
 
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.FLUX.Component;
 using MSView.Common;
 using MSView.Controls.Screen;

@@ -9,7 +9,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Views.MVLayout;
 using static MSView.Utils.EraseUtil;
 

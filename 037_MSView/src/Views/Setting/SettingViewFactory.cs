@@ -1,7 +1,7 @@
 using MSView.Models.Layout;
 using MSView.Models.Multiview;
 using MSView.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace MSView.Views.Setting
 {

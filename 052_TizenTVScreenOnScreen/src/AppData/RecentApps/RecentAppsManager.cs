@@ -273,7 +273,7 @@ namespace Tizen.TV.ScreenOnScreen.AppData.RecentApps
         /// Any matching event triggers a full reload, which only raises a change event when the
         /// contents differ.
         /// </summary>
-        private void OnChanged(System.Object source, FileSystemEventArgs e)
+        private void OnChanged(global::System.Object source, FileSystemEventArgs e)
         {
             FSLogger.Error(string.Format("OnChanged {0} event:{1}", CacheFilePath, e.ChangeType));
 

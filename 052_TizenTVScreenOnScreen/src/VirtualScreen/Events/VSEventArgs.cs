@@ -95,7 +95,7 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen.Events
         public int vsid;
 
         [JsonProperty("virtualScreenStackInfo")]
-        public System.Collections.Generic.List<StackInfo> infoList = null;
+        public global::System.Collections.Generic.List<StackInfo> infoList = null;
 
         /// <summary>
         /// List.ToString prints the type name, not the entries.

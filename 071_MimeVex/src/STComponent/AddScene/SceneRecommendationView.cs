@@ -14,6 +14,7 @@ using MimeVex.Utility;
 using Newtonsoft.Json;
 using RendaVan.Common;
 using Layout = Tizen.TV.FLUX.Component.Layout;
+using Tizen.NUI.BaseComponents;
 
 namespace MimeVex.STComponent.AddScene
 {
@@ -85,7 +86,7 @@ namespace MimeVex.STComponent.AddScene
         /// before any view is built. If the screen is in no room of this location, self stays null
         /// and Init closes the view.
         /// </summary>
-        public SceneRecommendationView(TizenSynchronizationContext context, ZenlaLix.AppCoreData.Location currentSelectedLocation, ZenlaLix.Enum.CreateSceneType type)
+        public SceneRecommendationView(TizenSynchronizationContext context, ZenlaLix.AppCoreData.Location currentSelectedLocation, ZenlaLix.Enum.CreateSceneType type = ZenlaLix.Enum.CreateSceneType.Movie)
         {
             Logger.Start();
             this.context = context;

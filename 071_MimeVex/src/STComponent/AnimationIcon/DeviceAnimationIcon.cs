@@ -300,7 +300,7 @@ namespace MimeVex.STComponent.AnimationIcon
 
                 Logger.Info($"play for : {name} : {scene.Range.Start.Value}-{scene.Range.End.Value} x {scene.Loop}");
                 // Update is false; the range still applies when Play runs below.
-                SetMinandMaxFrame(scene.Range.Start.Value, scene.Range.End.Value, Update: false); // range was already collected from LottieCache, but maxframe will again parsed in framebox.play
+                SetMinandMaxFrame(scene.Range.Start.Value, scene.Range.End.Value, false); // range was already collected from LottieCache, but maxframe will again parsed in framebox.play
                 // The loop count comes from the marker, which decides whether UpdateTarget waits
                 // for Finished or interrupts.
                 LoopCount = scene.Loop;

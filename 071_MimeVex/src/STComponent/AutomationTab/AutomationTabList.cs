@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Scene3D;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.Applications;
 using Tizen.NUI.BaseComponents;
@@ -17,7 +18,6 @@ using RendaVan.Common;
 using ZenlaLix.Common;
 using MimeVex.STPage;
 using SmartThingsAppResources.TextResources;
-using static ZenlaLix.Common.Constant;
 
 namespace MimeVex.STComponent.AutomationTab
 {
@@ -52,7 +52,7 @@ namespace MimeVex.STComponent.AutomationTab
             {
                 UnitSize = new UnitSize(Style.Layout.List_Width,100),
                 Focusable = false,
-                LayoutParam = new LayoutItemParam
+                LayoutParam = new FluxLayoutParam
                 {
                     WidthResizePolicy = ResizePolicyTypes.FitToParent,
                     HeightResizePolicy = ResizePolicyTypes.FitToParent,

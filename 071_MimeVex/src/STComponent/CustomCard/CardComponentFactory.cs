@@ -118,7 +118,7 @@ namespace MimeVex.STComponent.CustomCard
                 UnitSize = new UnitSize(100, 6),
                 OverflowOption = 3,
                 UnitPadding = new Tizen.NUI.Extents(4, 0, 0, 0),
-                LayoutParam = new LayoutItemParam
+                LayoutParam = new FluxLayoutParam
                 {
                     HeightResizePolicy = ResizePolicyTypes.Fixed,
                 },

@@ -159,7 +159,7 @@ namespace MimeVex.STComponent.CustomCard
             context.Post(d => ErrorOccurred?.Invoke(), null);
         }
 
-        public async void StartAsync(bool isFull)
+        public async void StartAsync(bool isFull = true)
         {
             Logger.Error("Start");
             // Assumes CreateIoTPlayaer ran first; with no player this line throws. Without a video

@@ -5,6 +5,7 @@ using System.IO;
 using Tizen.Applications;
 using Tizen.TV.FLUX.Component;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Collections.Generic;
 using Tizen.NUI.Scene3D;
 using System.Reactive;

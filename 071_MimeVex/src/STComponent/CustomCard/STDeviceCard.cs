@@ -19,7 +19,6 @@ using MimeVex.ExtraService;
 using static Tizen.TV.FLUX.FluxView;
 
 using static MimeVex.Style.Card;
-using static Tizen.TV.FLUX.Router;
 using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace MimeVex.STComponent.CustomCard

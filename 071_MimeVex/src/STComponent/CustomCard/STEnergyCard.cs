@@ -170,7 +170,7 @@ namespace MimeVex.STComponent.CustomCard
             {
                 UnitSize = new Tizen.TV.FLUX.UnitSize(firstGraphLen, 3),
                 ScaleType = ImageBox.ScaleTypes.FitCenter,
-                ResourceUrl = Utility.GlobalImageResourceManager.GetImageResourcePath("st_servicecard_graph_blue.9.png")
+                ResourceUrl = MimeVex.Utility.GlobalImageResourceManager.GetImageResourcePath("st_servicecard_graph_blue.9.png")
             };
 
             firstGraphCost = new TextBox("C_TextBoxSingleLine_01")
@@ -215,7 +215,7 @@ namespace MimeVex.STComponent.CustomCard
             {
                 UnitSize = new Tizen.TV.FLUX.UnitSize(secondGraphLen, 3),
                 ScaleType = ImageBox.ScaleTypes.FitCenter,
-                ResourceUrl = Utility.GlobalImageResourceManager.GetImageResourcePath("st_servicecard_graph_gray.9.png")
+                ResourceUrl = MimeVex.Utility.GlobalImageResourceManager.GetImageResourcePath("st_servicecard_graph_gray.9.png")
             };
 
             secondGraphCost = new TextBox("C_TextBoxSingleLine_01")

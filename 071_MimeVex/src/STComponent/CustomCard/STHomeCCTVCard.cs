@@ -170,7 +170,7 @@ namespace MimeVex.STComponent.CustomCard
             // Opens the camera view only on a "ViewAllCameras" change whose flag is true; it uses
             // the location stored by the last UpdateData call, before this event's data is read.
             if (e.PropertyName == "ViewAllCameras" &&
-                viewModel.IsViewAllCameras) { new ViewAllCameras(this, context, currentLocation, null, LaunchMode.HomeCCTVMode); }
+                viewModel.IsViewAllCameras) { new ViewAllCameras(this, context, currentLocation, null, LaunchMode.HomeCCTV); }
 
             UpdateData(viewModel);
             PlayDeviceAnimation();

@@ -12,6 +12,7 @@ using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 namespace MimeVex.STComponent.CustomCard

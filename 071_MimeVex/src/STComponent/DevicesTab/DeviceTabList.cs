@@ -22,6 +22,8 @@ using static Tizen.TV.FLUX.Component.ListBase;
 using View = Tizen.NUI.BaseComponents.View;
 using SmartThingsAppResources.TextResources;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.DevicesTab
 {
     /// <summary>
@@ -81,14 +83,14 @@ namespace MimeVex.STComponent.DevicesTab
                 UnitSizeWidth = 218,
                 Focusable = false,
                 DataTemplate = CardComponentFactory.Instance,
-                LayoutParam = new LayoutItemParam
+                LayoutParam = new FluxLayoutParam
                 {
                     WidthResizePolicy = ResizePolicyTypes.FillToParent,
                     HeightResizePolicy = ResizePolicyTypes.FillToParent
                 },
                 ListPadding =
                 {
-                    Top = Layout.Device_Padding_Top,
+                    Top = MimeVex.Style.Layout.Device_Padding_Top,
                     Left = TVWindow.GetWindowUnitSize(Tizen.NUI.Window.Instance).Width > 300 ? 11 : 0,
                     Right = TVWindow.GetWindowUnitSize(Tizen.NUI.Window.Instance).Width > 300 ? 11 : 0
                 }

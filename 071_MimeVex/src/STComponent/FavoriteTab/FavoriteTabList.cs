@@ -57,7 +57,7 @@ namespace MimeVex.STComponent.FavoriteTab
             {
                 UnitSize = new UnitSize(MimeVex.Style.Layout.List_Width, 108),
                 Focusable = false,
-                LayoutParam = new LayoutItemParam()
+                LayoutParam = new FluxLayoutParam()
                 {
                     WidthResizePolicy = ResizePolicyTypes.FitToChildrenS,
                     HeightResizePolicy = ResizePolicyTypes.FitToChildrenS

@@ -5,7 +5,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using MimeVex.Style;
-using SmartThingsAppResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using System.Reactive.Observable.Aliases;

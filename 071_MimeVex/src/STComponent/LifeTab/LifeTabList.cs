@@ -48,7 +48,7 @@ namespace MimeVex.STComponent.LifeTab
             {
                 UnitSize = new UnitSize(218, 100),
                 Focusable = false,
-                LayoutParam = new Tizen.TV.FLUX.Component.LayoutItemParam()
+                LayoutParam = new Tizen.TV.FLUX.Component.FluxLayoutParam()
                 {
                     WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Scale,
                     HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Scale,

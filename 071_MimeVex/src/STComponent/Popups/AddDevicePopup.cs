@@ -15,7 +15,6 @@ using BTService = MimeVex.BluetoothHandler;
 using SettingsPage = MimeVex.Settings.SettingsPage;
 using Resources = SmartThingsAppResources.TextResources.Resources;
 using Bixby = Tizen.Bixby;
-using Extension = MimeVex.Utility.NUIControlUtil;
 using Logger = ZenlaLix.Common.Logger;
 using Extensions = ZenlaLix.Common.Extensions;
 using ImageResourceUtility = MimeVex.Utility.GlobalImageResourceManager;
@@ -616,7 +615,7 @@ namespace MimeVex.STComponent.Popups
                 Padding = new Tizen.NUI.Extents(2, 2, 0, 4),
                 UnitSizeHeight = 20,
                 Focusable = false,
-                LayoutParam = new Component.LayoutItemParam()
+                LayoutParam = new Component.FluxLayoutParam()
                 {
                     WidthResizePolicy = Component.ResizePolicyTypes.FillToParent,
                     HeightResizePolicy = Component.ResizePolicyTypes.FillToParent
@@ -667,7 +666,7 @@ namespace MimeVex.STComponent.Popups
                 Padding = new Tizen.NUI.Extents(2, 2, 0, 4),
                 UnitSizeHeight = 20,
                 Focusable = false,
-                LayoutParam = new Component.LayoutItemParam()
+                LayoutParam = new Component.FluxLayoutParam()
                 {
                     WidthResizePolicy = Component.ResizePolicyTypes.FillToParent,
                     HeightResizePolicy = Component.ResizePolicyTypes.FillToParent

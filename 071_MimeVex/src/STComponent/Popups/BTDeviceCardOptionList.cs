@@ -7,6 +7,7 @@ using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using Tizen.Applications;
 
 namespace MimeVex.STComponent.Popups

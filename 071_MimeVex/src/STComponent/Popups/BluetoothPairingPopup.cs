@@ -7,6 +7,7 @@ using ZenlaLix.Enum;
 using RendaVan.STViewModel;
 using RendaVan;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using Interactor = RendaVan.Event.Interaction<ZenlaLix.AppCoreData.BTDevice>;
 using ZenlaLix.AppCoreData;
 using MimeVex.Utility;

@@ -6,6 +6,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Container = Tizen.NUI.Container;
 using TFluxComponent = Tizen.TV.FLUX.Component;
+using Tizen.TV.FLUX;
 
 namespace MimeVex.STComponent.Popups
 {

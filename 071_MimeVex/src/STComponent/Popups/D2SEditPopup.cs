@@ -10,7 +10,7 @@ using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using RendaVan.Event;
 using RendaVan.STViewModel;
-using SmartThingsAppResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using Layout = Tizen.TV.FLUX.Component.Layout;
 
 namespace MimeVex.STComponent.Popups

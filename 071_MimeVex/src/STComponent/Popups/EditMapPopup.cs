@@ -84,7 +84,7 @@ namespace MimeVex.STComponent.Popups
                 Name = "TextBox_01",
                 TextWeight = "QuavilorOneUI_500",
                 PointSize = Constant.T28,
-                OverflowOption = TextOverflowOption.WordWrap,
+                OverflowOption = TextBox.TextOverflowOption.WordWrap,
                 Text = SIU.GetRepDeviceTextResource("SID_ST_MIX_CBDEC_INFO_MSG_START_EDITING_MAP")?.Replace("{0}", TextTool.GetSTNameText())
             };
             textbox_01.ThemeColor["TextColor"].ColorChip = "CC_Basic180";

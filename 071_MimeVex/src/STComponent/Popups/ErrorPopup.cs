@@ -23,7 +23,7 @@ namespace MimeVex.STComponent.Popups
         public string Param2 { get; set; }
         private PopupBottom errorPopup;
 
-        public ErrorPopup(View currentFocusedView, ErrorPopupType errorType, string param1, string param2) : base(currentFocusedView)
+        public ErrorPopup(View currentFocusedView, ErrorPopupType errorType, string param1 = "", string param2 = "") : base(currentFocusedView)
         {
             Logger.Start();
             ErrorType = errorType;

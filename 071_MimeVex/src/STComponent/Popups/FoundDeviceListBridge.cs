@@ -139,7 +139,7 @@ namespace MimeVex.STComponent.Popups
                 return;
             }
             devices[groupIndex].RemoveAt(getPosition);
-            NotifyDataRemoved(groupIndex, index: getPosition, count: 1);
+            NotifyDataRemoved(groupIndex, itemIndex: getPosition, count: 1);
         }
         public override int GetGroupCount()
         {

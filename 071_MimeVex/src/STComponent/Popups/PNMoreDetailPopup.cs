@@ -6,7 +6,7 @@ using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using MimeVex.STComponent.Popups.PNGuide;
-using SmartThingsAppResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using ZenlaLix.Enum;
 
 namespace MimeVex.STComponent.Popups

@@ -38,7 +38,7 @@ namespace MimeVex.STComponent.Popups
             {
                 Name = "Scan Popup",
                 UnitSize = new UnitSize(121, 86),
-                TitleText = MimeVex.Settings.Utility.SettingsUtil.GetRepDeviceTextResource("SID_ST_MIX_CBOCT_ADD_DEVICE_APP_FIRST")?.Replace("{1}", Utility.TextTool.GetSTNameText()),
+                TitleText = MimeVex.Settings.Utility.SettingsUtil.GetRepDeviceTextResource("SID_ST_MIX_CBOCT_ADD_DEVICE_APP_FIRST")?.Replace("{1}", MimeVex.Utility.TextTool.GetSTNameText()),
                 MessageText = CommonUtility.IsChinaSet() ? Resources.TV_SID_SMARTTHINGS_CONTORL_DEVIES_SMARTHINGS_MOBILE_CHI : Resources.TV_SID_DEVICEGRAPH_CAOCT_SCAN_QR_CODE_SEUPT_ONCE_INSTALLED,
             };
             newScenePopup.ButtonCount = 1;
@@ -92,7 +92,7 @@ namespace MimeVex.STComponent.Popups
                 // app is not supported china model
                 // so that we did not check is china set value.
                 ResourceUrl = Settings.Utility.QRCodeUtil.GetQRCodeImage(240, 240),
-                LayoutParam = new LayoutItemParam()
+                LayoutParam = new FluxLayoutParam()
                 {
                     WidthResizePolicy = ResizePolicyTypes.Fixed,
                     HeightResizePolicy = ResizePolicyTypes.Fixed

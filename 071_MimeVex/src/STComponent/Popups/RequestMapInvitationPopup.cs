@@ -29,7 +29,7 @@ namespace MimeVex.STComponent.Popups
             {
                 Name = "Edit Map Popup",
                 TitleText = Resources.TV_SID_ST_CBAUT_REQUEST_INVITATION,
-                MessageText = Resources.TV_SID_ST_MIX_CBDEC_REGISTERED_TO_ACCOUNT?.Replace("{0}", CommonUtility.GetTVRegisteredAccount()) + " " + Resources.TV_SID_ST_MIX_CBDEC_OWNER_INVITE_FROM_APP?.Replace("{0}", Utility.TextTool.GetSTNameText())
+                MessageText = Resources.TV_SID_ST_MIX_CBDEC_REGISTERED_TO_ACCOUNT?.Replace("{0}", CommonUtility.GetTVRegisteredAccount()) + " " + Resources.TV_SID_ST_MIX_CBDEC_OWNER_INVITE_FROM_APP?.Replace("{0}", MimeVex.Utility.TextTool.GetSTNameText())
             };
             newScenePopup.ButtonCount = 1;
             newScenePopup.SetButtonText(0, Resources.COM_SID_OK);

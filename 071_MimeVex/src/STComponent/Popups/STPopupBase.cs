@@ -125,7 +125,7 @@ namespace MimeVex.STComponent.Popups
                 {
                     // Focus moves to the next focusable view downward, as found by
                     // STCustomFocusAlgorithm, rather than to previousFocusedView.
-                    FocusManager.Instance.SetCurrentFocusView(Utility.STCustomFocusAlgorithm.Instance.GetNextFocusableView(null, null, View.FocusDirection.Down));
+                    FocusManager.Instance.SetCurrentFocusView(MimeVex.Utility.STCustomFocusAlgorithm.Instance.GetNextFocusableView(null, null, View.FocusDirection.Down));
                 }
             }
         }

@@ -189,7 +189,7 @@ namespace MimeVex.STComponent.Popups
             return new Divider("I_DividerH")
             {
                 UnitSize = new UnitSize(140, 1),
-                LayoutParam = new LayoutItemParam
+                LayoutParam = new FluxLayoutParam
                 {
                     WidthResizePolicy = ResizePolicyTypes.FillToParent,
                     HeightResizePolicy = ResizePolicyTypes.ResizeByChild,

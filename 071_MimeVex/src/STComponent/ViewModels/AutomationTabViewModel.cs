@@ -137,13 +137,13 @@ namespace MimeVex.STComponent.ViewModels
             disposeBag.Add(
                 viewModel.SceneCacheListLoaded.SubscribeOn(scheduler).ObserveOn(context)
                     .Subscribe(
-                        tuple => tabContext.Subroutine.Post(OnCacheLoaded(tuple.LastLocation, tuple.Data))
+                        tuple => tabContext.Subroutine.Post(OnCacheLoaded(tuple.Item1, tuple.Item2))
                     )
             );
             disposeBag.Add(
                 viewModel.RoutineCacheListLoaded.SubscribeOn(scheduler).ObserveOn(context)
                     .Subscribe(
-                        tuple => tabContext.Subroutine.Post(OnCacheLoaded(tuple.LastLocation, tuple.Data))
+                        tuple => tabContext.Subroutine.Post(OnCacheLoaded(tuple.Item1, tuple.Item2))
                     )
             );
 
@@ -154,7 +154,7 @@ namespace MimeVex.STComponent.ViewModels
                     .Subscribe(cache => {
                         // Flattens location -> group -> device list and looks for the device this
                         // TV is logged in as; when none matches, the previous location id is kept.
-                        var lt = cache.Data.Values.SelectMany(kv => kv.Values).SelectMany(c => c).FirstOrDefault(
+                        var lt = cache.Item2.Values.SelectMany(kv => kv.Values).SelectMany(c => c).FirstOrDefault(
                             device => device.DeviceId.Equals(VconfTool.GetLoginedScreenDeviceId()));
                         Logger.Info($"current screen device : {lt}");
                         if (lt != null)

@@ -324,7 +324,7 @@ namespace MimeVex.STComponent.ViewModels
             Logger.Debug("icon updated: " + args.Item2.DeviceId + " : " + STModelHelper.GetIconPath(args.Item2));
 
             // Only the first item in the room with a matching DeviceId gets the new icon.
-            tabContext.Subroutine.Post(new Action(() =>
+            tabContext.Subroutine.Post(new System.Action(() =>
             {
                 if (roomViewModels.TryGetValue(args.Item1, out var roomViewModel))
                 {

@@ -91,7 +91,7 @@ namespace MimeVex.STComponent.ViewModels
         {
             // Restyles every item whenever any selector property changes, not only the current
             // style.
-            DynamicCollectionHelper.ApplyStyle((ObservableCollection<IDynamicItemViewModel>)this, SummaryGroupStyle.CurrentStyle);
+            this.ApplyStyle(SummaryGroupStyle.CurrentStyle);
         }
     }
 }

@@ -88,7 +88,7 @@ namespace MimeVex.STComponent.ViewModels
                 .Subscribe(
                     cache =>
                     {
-                        context.Subroutine.Post(OnDeviceCacheLoaded(cache.lastSelectedLocation, cache.allDevices));
+                        context.Subroutine.Post(OnDeviceCacheLoaded(cache.Item1, cache.Item2));
                     }));
 
             this.disposeBag.Add(smartthings.LocationSelected

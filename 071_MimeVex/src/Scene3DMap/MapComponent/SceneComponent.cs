@@ -241,7 +241,7 @@ namespace MimeVex.Scene3DMap.MapComponent
         /// Clicked plays the loading loop. Otherwise the "on" range plays. Stopping first lets the
         /// new marker range start from its beginning.
         /// </summary>
-        public void PlayFocusEffectAnimation(LottieAnimationView lottie, bool clicked, int loopCount)
+        public void PlayFocusEffectAnimation(LottieAnimationView lottie, bool clicked, int? loopCount = null)
         {
             if (lottie?.ResourceUrl?.IsNullOrEmpty() ?? true)
             {
@@ -258,7 +258,8 @@ namespace MimeVex.Scene3DMap.MapComponent
             {
                 lottie.SetMinMaxFrameByMarker("on:start", "on:end");
             }
-            lottie.LoopCount = loopCount;
+            // Without a count the loading loop repeats until stopped and the "on" range plays once.
+            lottie.LoopCount = loopCount ?? (clicked ? -1 : 1);
             lottie.Play();
         }
 

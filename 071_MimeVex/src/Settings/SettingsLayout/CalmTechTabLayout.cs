@@ -147,8 +147,8 @@ namespace MimeVex.Settings.SettingsLayout
         private void UIInit()
         {
             Logger.Start();
-            layout = SettingsUtil.GenerateLayout(LayoutTypes.Frame, padding: new Padding { All = 0 },
-                                            width: 181, height: 119);
+            layout = SettingsUtil.GenerateLayout(LayoutTypes.Frame, p: new Padding { All = 0 },
+                                            unitwdth: 181, unitheight: 119);
             layout.LayoutParam.WidthResizePolicy = Style.SettingsLayout.WidthResizePolicy;
             layout.LayoutParam.HeightResizePolicy = Style.SettingsLayout.HeightResizePolicy;
             AddDividertoLayout();
@@ -171,9 +171,9 @@ namespace MimeVex.Settings.SettingsLayout
 
         private void CreateComponents()
         {
-            calmTechMenuContainer = SettingsUtil.GenerateLayout(LayoutTypes.Flex, 2, padding: new Padding { Left = 13, Top = 6, Right = 5 },
-                                                                    width: 179,
-                                                                    height: 119);
+            calmTechMenuContainer = SettingsUtil.GenerateLayout(LayoutTypes.Flex, 2, p: new Padding { Left = 13, Top = 6, Right = 5 },
+                                                                    unitwdth: 179,
+                                                                    unitheight: 119);
 
             calmTechMenuContainer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.SIZE_FIXED_OFFSET_FROM_PARENT;
             calmTechMenuContainer.LayoutParam.HeightResizePolicy = ResizePolicyTypes.SIZE_RELATIVE_TO_PARENT;
@@ -205,10 +205,10 @@ namespace MimeVex.Settings.SettingsLayout
             onboardingCard.FocusGained += OnboardingCardFocusGained;
 
             onboardingDescription = SettingsUtil.CreateTextBox("C_TextBoxMultiLine_01",
-                                   fontFamily: "QuavilorOneUI_400", width: 100, height: 10,
+                                   TextWeight: "QuavilorOneUI_400", width: 100, height: 10,
                                    text: TextResources.TV_SID_ST_CDFEB_ALLOW_DEVICE_SCAN_ST_AUTO_MSG,
-                                   fontSize: Constant.T24,
-                                   lineCount: 3, HorizontalAlignment.Begin, VerticalAlignment.Top);
+                                   pointsize: Constant.T24,
+                                   Overflow: 3, HorizontalAlignment.Begin, VerticalAlignment.Top);
             onboardingDescription.ThemeColor["TextColor"].ColorChip = "CC_Basic170";
             onboardingDescription.MinimumUnitSize = new UnitSize(100, 10);
             onboardingDescription.LayoutParam.WidthResizePolicy = (Window.Instance.GetCurrentOrientation() == Window.WindowOrientation.Landscape)
@@ -235,12 +235,12 @@ namespace MimeVex.Settings.SettingsLayout
             wifiCard.FocusGained += WifiCardFocusGained;
 
             wifiInfo = SettingsUtil.CreateTextBox("C_TextBoxMultiLine_01",
-                                   fontFamily: "QuavilorOneUI_400", width: 100, height: 10,
+                                   TextWeight: "QuavilorOneUI_400", width: 100, height: 10,
                                    text: TextResources.DREAM_SAC_BODY_P1SS_WILL_REMEMBER_THE_WI_FI_NETWORKS_YOU_CONNECT_TO_WHEN_YOU_ADD_A_NEW_DEVICE_TO_P2SS_THE_SAVED_NETWORKS_WILL_BE_USED_TO_CONNECT_THE_DEVICE_MSG
                                    ?.Replace("%1$s", SettingsUtil.GetSTNameText())
                                    .Replace("%2$s", SettingsUtil.GetSTNameText()),
-                                   fontSize: Constant.T24,
-                                   lineCount: 3, HorizontalAlignment.Begin, VerticalAlignment.Top);
+                                   pointsize: Constant.T24,
+                                   Overflow: 3, HorizontalAlignment.Begin, VerticalAlignment.Top);
             wifiInfo.ThemeColor["TextColor"].ColorChip = "CC_Basic170";
             wifiInfo.MinimumUnitSize = new UnitSize(100, 10);
             wifiInfo.LayoutParam.WidthResizePolicy = (Window.Instance.GetCurrentOrientation() == Window.WindowOrientation.Landscape)
@@ -248,10 +248,10 @@ namespace MimeVex.Settings.SettingsLayout
 
 
             wifisyncAccnt = SettingsUtil.CreateTextBox("C_TextBoxMultiLine_01",
-                                  fontFamily: "QuavilorOneUI_400", width: 100, height: 10,
+                                  TextWeight: "QuavilorOneUI_400", width: 100, height: 10,
                                   text: TextResources.TV_SID_ST_CDJAN_WIFI_INFO_SYNCED_ACCOUNT,
-                                  fontSize: Constant.T24,
-                                  lineCount: 3, HorizontalAlignment.Begin, VerticalAlignment.Top);
+                                  pointsize: Constant.T24,
+                                  Overflow: 3, HorizontalAlignment.Begin, VerticalAlignment.Top);
             wifisyncAccnt.ThemeColor["TextColor"].ColorChip = "CC_Basic170";
             wifisyncAccnt.MinimumUnitSize = new UnitSize(100, 10);
             wifisyncAccnt.LayoutParam.WidthResizePolicy = (Window.Instance.GetCurrentOrientation() == Window.WindowOrientation.Landscape)
@@ -276,8 +276,8 @@ namespace MimeVex.Settings.SettingsLayout
 
         private Layout GapLayout(int height)
         {
-            return SettingsUtil.GenerateLayout(LayoutTypes.Flex, padding: new Padding { All = 0 },
-                                                width: 60, height: height);
+            return SettingsUtil.GenerateLayout(LayoutTypes.Flex, p: new Padding { All = 0 },
+                                                unitwdth: 60, unitheight: height);
         }
 
         /// <summary>

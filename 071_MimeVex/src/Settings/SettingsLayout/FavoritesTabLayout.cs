@@ -16,6 +16,7 @@ using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

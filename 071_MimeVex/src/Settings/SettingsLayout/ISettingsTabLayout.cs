@@ -1,3 +1,4 @@
+using System;
 using Tizen.TV.FLUX.Component;
 
 namespace MimeVex.Settings.SettingsLayout
@@ -6,7 +7,7 @@ namespace MimeVex.Settings.SettingsLayout
     /// The content of one settings tab: its layout, whether the tab is selected, its delayed
     /// building, its binding to the view model and the focus it takes.
     /// </summary>
-    public interface ISettingsTabLayout
+    public interface ISettingsTabLayout : IDisposable
     {
         Layout Layout { get; }
 
@@ -19,7 +20,5 @@ namespace MimeVex.Settings.SettingsLayout
         void Bind();
 
         bool DoAutomaticFocus();
-
-        void Dispose();
     }
 }

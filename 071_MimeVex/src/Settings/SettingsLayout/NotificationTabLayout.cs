@@ -18,7 +18,6 @@ using MimeVex.Utility;
 using MimeVex.Settings.Style;
 using MimeVex.Settings.Utility;
 
-using static MimeVex.Settings.SettingsLayout.TabLayout.TabClassLayout;
 using static MimeVex.STComponent.Popups.ToastPopup;
 using MimeVex.STComponent.Popups;
 using ZenlaLix.AppCoreData;
@@ -29,7 +28,6 @@ using ZenlaLix.Common;
 using RendaVan.Common;
 using Tizen.TV.System;
 using MimeVex.Settings.SettingsComponent.Popup;
-using Tizen.NUI.Binding.Internals;
 using Tizen.Multimedia.Vision;
 
 namespace MimeVex.Settings.SettingsLayout
@@ -797,7 +795,7 @@ namespace MimeVex.Settings.SettingsLayout
         {
             if (!RendaVan.Common.CommonUtility.IsNetworkAvailable())
             {
-                var _ = ToastPopup.Instance.Show(Resources.TV_SID_TVPLUS_CHECK_NETWORK_CONNECTION_TRY);
+                ToastPopup.Instance.Show(Resources.TV_SID_TVPLUS_CHECK_NETWORK_CONNECTION_TRY);
                 return;
             }
             else if (settingsVM.CurrentSelectedLocation.PermissionType == ZenlaLix.Enum.LocationPermissionType.ControlOnly)

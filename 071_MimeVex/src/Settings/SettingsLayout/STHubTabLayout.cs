@@ -2,7 +2,6 @@ using System;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.STApi;
 using Tizen.TV.Service.Sso;
 using System.Globalization;
 using MimeVex.Settings.Utility;
@@ -20,6 +19,7 @@ using Tizen.Applications;
 using System.Reactive.Linq;
 using RendaVan.SettingsViewModel;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using Tizen.TV.GarvaVel;
 using Newtonsoft.Json;
 

@@ -4,6 +4,7 @@ using Tizen.NUI;
 using ComponentHeader = Tizen.TV.FLUX.Component.Header;
 using ZenlaLix.Common;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using MimeVex.Settings.Style;
 using RendaVan.Common;
 

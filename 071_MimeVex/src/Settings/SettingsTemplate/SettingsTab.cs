@@ -5,6 +5,7 @@ using Tizen.TV.FLUX.Component;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using MimeVex.Settings.Style;
 using MimeVex.Settings.SettingsLayout;
 using MimeVex.Settings.Utility;
@@ -65,7 +66,7 @@ namespace MimeVex.Settings.SettingsTemplate
                 Name = "SettingsTab",
                 UnitSize = Style.SettingsTab.TabSize,
                 TabItemSize = Style.SettingsTab.ItemSize,
-                LayoutParam = new LayoutItemParam()
+                LayoutParam = new FluxLayoutParam()
                 {
                     WidthResizePolicy = Style.SettingsTab.WidthResizePolicy,
                     HeightResizePolicy = Style.SettingsTab.HeightResizePolicy,

@@ -18,7 +18,6 @@ using Tizen.NUI;
 using MimeVex.Utility;
 using Tizen.System;
 using Tizen.Multimedia.Vision;
-using Tizen.TV.FLUX.ComponentResource;
 using Tizen.NUI.BaseComponents;
 using System.Collections.Generic;
 using Color = Tizen.NUI.Color;

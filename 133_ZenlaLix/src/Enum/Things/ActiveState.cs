@@ -11,6 +11,13 @@ namespace ZenlaLix.Enum.Things
 	{
 		Active,
 		InActive,
-		Unknown
+		Unknown,
+		// Names the IoT apps (071, 087) use.
+		Inactive = InActive,
+		InactiveUnreachable,
+		Offline,
+		On = Active,
+		Online = Active,
+		Ready
 	};
 }

@@ -12,6 +12,17 @@ namespace ZenlaLix.Enum.Things
 		InActive,
 		Disconnected,
 		Connected,
-		UnKnown
+		UnKnown,
+		// Names the IoT apps (071, 087) use.
+		Active = Connected,
+		Failure = Disconnected,
+		Invalid = UnKnown,
+		Normal = Connected,
+		OK = Connected,
+		Off = InActive,
+		OffLine = Disconnected,
+		Offline = Disconnected,
+		Online = Connected,
+		Stopped = InActive
 	}
 }

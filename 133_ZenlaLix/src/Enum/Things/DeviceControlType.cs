@@ -16,6 +16,13 @@ namespace ZenlaLix.Enum.Things
 		PlayPause,
 		PlayStop,
 		PushButton,
-		UnknownType
+		UnknownType,
+		// Names the IoT apps (071, 087) use.
+		AirPurifier,
+		Light,
+		None = Empty,
+		Switch,
+		SwitchLevel,
+		Unknown = UnknownType
 	}
 }

@@ -13,6 +13,12 @@ namespace ZenlaLix.Enum.Things
 		Hub,
 		Camera,
 		Refrigerator,
-		Unknown
+		Unknown,
+		// Names the IoT apps (071, 087) use.
+		CAMERA = Camera,
+		CCTV = Camera,
+		IOT_TYPE_REFRIGERATOR = Refrigerator,
+		IpCamera = Camera,
+		Light = Default
 	}
 }

@@ -39,7 +39,7 @@ namespace MobileBFF.Domain.AITech.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

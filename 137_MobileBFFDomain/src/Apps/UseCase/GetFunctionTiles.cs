@@ -45,7 +45,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(new Exception("AppTile is null."));
                     // Returning null from the subscribe delegate means no disposal action; the
                     // work has already run synchronously.
-                    return null;
+                    return (Action)null;
                 }
 
                 try
@@ -60,7 +60,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

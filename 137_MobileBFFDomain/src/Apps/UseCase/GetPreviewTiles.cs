@@ -41,7 +41,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                 if (this._appTile == null)
                 {
                     emitter.OnError(new Exception("AppTile is null."));
-                    return null;
+                    return (Action)null;
                 }
 
                 // One list then completion on success; a thrown service error becomes OnError.
@@ -55,7 +55,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

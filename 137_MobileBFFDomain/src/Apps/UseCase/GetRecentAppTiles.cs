@@ -43,7 +43,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

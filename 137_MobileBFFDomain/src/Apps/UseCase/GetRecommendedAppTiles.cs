@@ -42,7 +42,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

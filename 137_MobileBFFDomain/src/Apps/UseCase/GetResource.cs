@@ -38,7 +38,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                 if (this._res == null)
                 {
                     emitter.OnError(new Exception("resource is null."));
-                    return null;
+                    return (Action)null;
                 }
 
                 // On success the ResourceResponse is emitted once, then the sequence completes; a
@@ -53,7 +53,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

@@ -41,7 +41,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                 if (this._appTileToLaunch == null)
                 {
                     emitter.OnError(new Exception("ID is null."));
-                    return null;
+                    return (Action)null;
                 }
 
                 // The service result is emitted once and followed by completion; a thrown error
@@ -56,7 +56,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

@@ -41,7 +41,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                 if (this._functiontileID == null)
                 {
                     emitter.OnError(new Exception("Empty function tile exception"));
-                    return null;
+                    return (Action)null;
                 }
 
                 // One value then completion on success, or OnError if the service throws.
@@ -55,7 +55,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

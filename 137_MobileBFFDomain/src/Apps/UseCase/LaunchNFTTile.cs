@@ -45,7 +45,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                 if (_launchTileID == null)
                 {
                     emitter.OnError(new Exception("ID is null."));
-                    return null;
+                    return (Action)null;
                 }
 
                 // Emits the returned tile and completes, or reports the service exception as
@@ -61,7 +61,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

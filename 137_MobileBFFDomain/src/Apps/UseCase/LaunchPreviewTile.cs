@@ -40,7 +40,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                 if (_launchTileID == null)
                 {
                     emitter.OnError(new Exception("No preview tile find exception throws."));
-                    return null;
+                    return (Action)null;
                 }
 
                 // One value then completion; a service exception is delivered as OnError.
@@ -54,7 +54,7 @@ namespace MobileBFF.Domain.Apps.UseCase
                     emitter.OnError(e);
                 }
 
-                return null;
+                return (Action)null;
             });
         }
     }

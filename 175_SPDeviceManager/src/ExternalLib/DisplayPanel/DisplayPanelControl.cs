@@ -13,22 +13,22 @@ namespace SPDeviceManager.ExternalLib.DisplayPanel
         /// </summary>
         public static int showTconColorPattern(DispPanelTconColorPattern_k pattern, uint level)
         {
-            return Interop2.DisplayPanel.showTconColorPattern(pattern, level);
+            return Interop.DisplayPanel.showTconColorPattern(pattern, level);
         }
 
         public static int showTconDotPattern(bool onOff)
         {
-            return Interop2.DisplayPanel.showTconDotPattern(onOff);
+            return Interop.DisplayPanel.showTconDotPattern(onOff);
         }
 
         public static int showTconDotPattern2(bool onOff)
         {
-            return Interop2.DisplayPanel.showTconDotPattern2(onOff);
+            return Interop.DisplayPanel.showTconDotPattern2(onOff);
         }
 
         public static int setTconDemuraBypass(bool onOff)
         {
-            return Interop2.DisplayPanel.setTconDemuraBypass(onOff);
+            return Interop.DisplayPanel.setTconDemuraBypass(onOff);
         }
 
         /// <summary>
@@ -37,17 +37,17 @@ namespace SPDeviceManager.ExternalLib.DisplayPanel
         /// </summary>
         public static int writeTconDemuraData(string file_name)
         {
-            return Interop2.DisplayPanel.writeTconDemuraData(file_name);
+            return Interop.DisplayPanel.writeTconDemuraData(file_name);
         }
 
         public static int reloadTconDemuraData()
         {
-            return Interop2.DisplayPanel.reloadTconDemuraData();
+            return Interop.DisplayPanel.reloadTconDemuraData();
         }
         
         public static int eraseTconDemuraData(int size)
         {
-            return Interop2.DisplayPanel.eraseTconDemuraData(size);
+            return Interop.DisplayPanel.eraseTconDemuraData(size);
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.ScreenOnScreen.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.Hybridcast;
 using Tizen.TV.ScreenOnScreen.PIP;
 using Tizen.TV.ScreenOnScreen.SPlayer;

@@ -212,7 +212,7 @@ namespace MimeVex.STComponent.CustomCard.CardAction
             // OnResponseCloudAction.
             if (cloudDeviceViewModel.DeviceData?.DeviceType == DeviceType.Light)
             {
-                card.PlayActionAnimation(markerType: "progress");
+                card.PlayActionAnimation(marker: "progress");
             }
         }
 
@@ -241,7 +241,7 @@ namespace MimeVex.STComponent.CustomCard.CardAction
             switch (cloudDeviceViewModel?.DeviceData?.DeviceType)
             {
                 case DeviceType.Light:
-                    card.PlayActionAnimation(markerType: success ? "success" : "fail");
+                    card.PlayActionAnimation(marker: success ? "success" : "fail");
                     break;
 
                 case DeviceType.Refrigerator:

@@ -2,6 +2,8 @@ using MimeVex.Style;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
     /// <summary>
@@ -161,7 +163,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
                 component.UnitSize = Style.NormalCard.TextBox;
                 component.TextWeight = FontWeightInfo.QuavilorOneUI600;
                 component.PointSize = Constant.T24;
-                component.OverflowOption = Utility.TextOverflowOption.Ellipsis;
+                component.OverflowOption = TextBox.TextOverflowOption.Ellipsis;
                 component.HorizontalAlign = HorizontalAlignment.Begin;
                 component.VerticalAlign = VerticalAlignment.Center;
                 component.UnitPadding = new Extents(2, 0, 0, 0);

@@ -2,6 +2,8 @@ using MimeVex.Style;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
     /// <summary>
@@ -82,7 +84,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
                     UnitSize = Style.NormalCard.TextBox,
                     TextWeight = FontWeightInfo.QuavilorOneUI600,
                     PointSize = Constant.T20,
-                    OverflowOption = Utility.TextOverflowOption.Ellipsis,
+                    OverflowOption = TextBox.TextOverflowOption.Ellipsis,
                     HorizontalAlign = HorizontalAlignment.Begin,
                     VerticalAlign = VerticalAlignment.Center,
                     UnitPadding = new Extents(2, 0, 0, 0),
@@ -104,7 +106,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
                     UnitSize = Style.NormalCard.TextBox,
                     TextWeight = FontWeightInfo.QuavilorOneUI600,
                     PointSize = Constant.T16,
-                    OverflowOption = Utility.TextOverflowOption.Ellipsis,
+                    OverflowOption = TextBox.TextOverflowOption.Ellipsis,
                     HorizontalAlign = HorizontalAlignment.Begin,
                     VerticalAlign = VerticalAlignment.Center,
                     UnitPadding = new Extents(2, 0, 0, 0),

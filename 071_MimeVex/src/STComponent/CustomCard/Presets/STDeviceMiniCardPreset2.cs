@@ -2,6 +2,8 @@ using MimeVex.Style;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
     /// <summary>

@@ -2,6 +2,8 @@ using MimeVex.Style;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
     /// <summary>
@@ -75,7 +77,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
             {
                 HorizontalAlign = Tizen.NUI.HorizontalAlignment.Begin,
                 VerticalAlign = Tizen.NUI.VerticalAlignment.Top,
-                OverflowOption = Utility.TextOverflowOption.WrapEllipsis,
+                OverflowOption = TextBox.TextOverflowOption.WrapEllipsis,
                 PointSize = pointSize,
                 LayoutParam = { WidthResizePolicy = ResizePolicyTypes.FillToParent, HeightResizePolicy = ResizePolicyTypes.Fixed },
                 TextWeight = FontWeightInfo.QuavilorOneUI600

@@ -2,6 +2,8 @@ using MimeVex.Style;
 using MimeVex.Utility;
 using Tizen.TV.FLUX.Component;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
     /// <summary>
@@ -100,7 +102,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
                 {
                     HorizontalAlign = Tizen.NUI.HorizontalAlignment.Begin,
                     VerticalAlign = Tizen.NUI.VerticalAlignment.Top,
-                    OverflowOption = Utility.TextOverflowOption.WrapEllipsis,
+                    OverflowOption = TextBox.TextOverflowOption.WrapEllipsis,
                     PointSize = Constant.T20,
                     LayoutParam =
                     {
@@ -144,7 +146,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
                     },
                     HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center,
                     VerticalAlign = Tizen.NUI.VerticalAlignment.Center,
-                    OverflowOption = Utility.TextOverflowOption.WrapEllipsis,
+                    OverflowOption = TextBox.TextOverflowOption.WrapEllipsis,
                     PointSize = Constant.T28,
                     TextWeight = FontWeightInfo.QuavilorOneUI500
                 };

@@ -3,6 +3,8 @@ using MimeVex.Utility;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
   /// <summary>

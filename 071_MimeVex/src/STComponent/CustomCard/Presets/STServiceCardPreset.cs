@@ -3,6 +3,8 @@ using MimeVex.Style;
 using MimeVex.Utility;
 using NUIColor = Tizen.NUI.Color;
 
+using Layout = Tizen.TV.FLUX.Component.Layout;
+
 namespace MimeVex.STComponent.CustomCard.Presets
 {
   /// <summary>

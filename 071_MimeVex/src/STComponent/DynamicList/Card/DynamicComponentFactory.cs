@@ -77,7 +77,7 @@ namespace MimeVex.STComponent.DynamicList.Card
                 Text = titleText,                
                 UnitSize = new UnitSize(20, 6),
                 OverflowOption = TextBox.TextOverflowOptionType.Ellipsis,
-                LayoutParam = new LayoutItemParam
+                LayoutParam = new FluxLayoutParam
                 {
                     HeightResizePolicy = ResizePolicyTypes.USE_NATURAL_SIZE,
                 }

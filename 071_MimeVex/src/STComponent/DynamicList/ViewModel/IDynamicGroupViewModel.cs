@@ -27,5 +27,8 @@ namespace MimeVex.STComponent.DynamicList.ViewModel
         int GroupGap { get; }
 
         Padding TablePadding { get; }
+
+        /// <summary>Whether the group shows dimmed (groups that do not say: no).</summary>
+        bool Dimmed => false;
     }
 }

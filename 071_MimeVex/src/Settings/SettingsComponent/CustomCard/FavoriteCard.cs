@@ -3,7 +3,6 @@ using System.Text;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Animation;
 using Tizen.TV.FLUX.Component;
 using MimeVex.Utility;
 using MimeVex.ExtraService;

@@ -14,6 +14,7 @@ using ZenlaLix.AppCoreData;
 using ZenlaLix.Common;
 using ZenlaLix.Enum;
 using SmartThingsAppResources.TextResources;
+using TextResources = SmartThingsAppResources.TextResources;
 using RendaVan.SettingsViewModel;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

@@ -25,7 +25,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
         /// The popup is built here in the constructor, so InfoType, Param1 and Param2 must be set
         /// before CreatePopup runs; changing them afterwards has no effect on the shown text.
         /// </summary>
-        public InfoPopup(View currentFocusedView, InfoPopupType infoType, string param1, string param2) : base(currentFocusedView)
+        public InfoPopup(View currentFocusedView, InfoPopupType infoType, string param1 = "", string param2 = "") : base(currentFocusedView)
         {
             Logger.Start();
             InfoType = infoType;

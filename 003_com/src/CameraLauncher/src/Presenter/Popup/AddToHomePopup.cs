@@ -153,7 +153,7 @@ namespace CameraLauncher.src.Presenter.Popup
             previousFocus = FocusManager.Instance.GetCurrentFocusView();
             // Each Show puts focus back on Run App, whatever button was focused when the popup was
             // last closed.
-            popupBottom.FocusedButtonIndex = (uint)ButtonType.RunAppBtn;
+            popupBottom.FocusedButtonIndex = (int)ButtonType.RunAppBtn;
 
             popupLayout.Show();
         }
@@ -209,8 +209,8 @@ namespace CameraLauncher.src.Presenter.Popup
 
             popupBottom.UnitSizeHeight = 97;
             popupBottom.UnitSizeWidth = 159;
-            popupBottom.SetButtonText((uint)ButtonType.RunAppBtn, Resources.TV_SID_CE_CCAUG_RUN_APP);
-            popupBottom.SetButtonText((uint)ButtonType.AddtoHomeBtn, Resources.COM_TV_SID_ADD_TO_HOME);
+            popupBottom.SetButtonText((int)ButtonType.RunAppBtn, Resources.TV_SID_CE_CCAUG_RUN_APP);
+            popupBottom.SetButtonText((int)ButtonType.AddtoHomeBtn, Resources.COM_TV_SID_ADD_TO_HOME);
             popupBottom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ConstrainByParent;
             popupBottom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ConstrainByParent;
             popupBottom.ButtonEvent += OnPopupButtonEvent;
@@ -222,7 +222,7 @@ namespace CameraLauncher.src.Presenter.Popup
             UpdatePopupInfo();
             popupLayout.UpdateLayout();
             // Focus is set after UpdateLayout, so it goes to a button that is already laid out.
-            popupBottom.FocusedButtonIndex = (uint)ButtonType.RunAppBtn;
+            popupBottom.FocusedButtonIndex = (int)ButtonType.RunAppBtn;
         }
         private void RenderCenterLayout()
         {

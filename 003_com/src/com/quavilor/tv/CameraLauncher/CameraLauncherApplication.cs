@@ -181,6 +181,13 @@ namespace com.quavilor.tv.CameraLauncher
             FSDebug.Initialize();
         }
 
+        protected override void OnResume()
+        {
+            base.OnResume();
+            Tizen.Log.Info("CameraLauncher", "OnResume");
+            EventMediator.Trigger<object>("ON_RESUME_APPLICAION", null);
+        }
+
         protected override void OnPause()
         {
             base.OnPause();

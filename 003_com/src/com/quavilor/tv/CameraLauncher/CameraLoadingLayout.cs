@@ -29,7 +29,7 @@ namespace com.quavilor.tv.CameraLauncher
             layout.LayoutParam.Align = Aligns.Center;
              loading=new Loading("C_Loading_01"){
                    UnitSize=new UnitSize(75,18),
-                IndicatorSize=Loading.IndicatorSizeType.Large,
+                IndicatorSize=IndicatorSizeType.Large,
                 Name="Loading",
                 Text1=Resources.TV_SID_USBCAME_CASEP_PREPARING_CAMERA_SCREEN
                               };

@@ -7,7 +7,7 @@ namespace com.quavilor.tv.CameraLauncher
     /// Shared settings, resource names, identifiers and timings used across the launcher; every
     /// member is static and read-only, so values are fixed for the life of the process.
     /// </summary>
-    internal static class Constants
+    internal static partial class Constants
     {
         /// <summary>
         /// Control points of a cubic Bezier easing curve; a y value above 1 makes the animation

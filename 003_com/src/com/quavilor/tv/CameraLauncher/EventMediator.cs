@@ -122,6 +122,12 @@ namespace com.quavilor.tv.CameraLauncher
         /// <param name="o">target object</param>
         /// <typeparam name="T">type of object can be accepted (string, int, byte[], object..)</typeparam>
         /// <returns>true if success, but false if no event exists or Action is null</returns>
+        /// <summary>Raises the event with no data (or an untyped one).</summary>
+        public static bool Trigger(string eventName, object o = null)
+        {
+            return Trigger<object>(eventName, o);
+        }
+
         public static bool Trigger<T>(string eventName, T o)
         {
             Log.Info(Constants.TAG, "Trigger event: " + eventName);

@@ -68,11 +68,11 @@ namespace com.quavilor.tv.CameraLauncher
         //  CTOR & DTOR
         public FirstTimeExperiencePage()
         {
-            EventMediator.On(EventDefinitions.SET_FOCUS_ON_CLOSE_BUTTON_IN_FTE_PAGE, OnFTEPageSetButtonFocus);
+            EventMediator.On(EventType.SET_FOCUS_ON_CLOSE_BUTTON_IN_FTE_PAGE, OnFTEPageSetButtonFocus);
             RenderRootView();
             RenderMainLayout();
 
-            Log.Info(Config.TAG, string.Format(" CreateFTEPage - {0}", curPageIndex));
+            Log.Info(Constants.TAG, string.Format(" CreateFTEPage - {0}", curPageIndex));
 
             // The screen stays hidden until OnBGImageReady shows it, so it never appears before
             // the first image has loaded.
@@ -114,7 +114,7 @@ namespace com.quavilor.tv.CameraLauncher
             {
                 return;
             }
-            Log.Info(Config.TAG, string.Format("IsFirstTimeComeIn.GetInstance().IsFirstIn():{0},curPageIndex : {1}", Singleton<IsFirstTimeComeIn>.GetInstance().IsFirstIn(), curPageIndex));
+            Log.Info(Constants.TAG, string.Format("IsFirstTimeComeIn.GetInstance().IsFirstIn():{0},curPageIndex : {1}", Singleton<IsFirstTimeComeIn>.GetInstance().IsFirstIn(), curPageIndex));
             // The introductory phrase is added only on the first page, and only during the first
             // visit.
             if (Singleton<IsFirstTimeComeIn>.GetInstance().IsFirstIn() && curPageIndex == 0)
@@ -137,7 +137,7 @@ namespace com.quavilor.tv.CameraLauncher
             }
             ttsText = ttsText +","+ Resources.TV_SID_BUTTON;
             Singleton<TtsService>.GetInstance().TtsPlay(ttsText);
-            Log.Info(Config.TAG, "ttsText:" + ttsText);
+            Log.Info(Constants.TAG, "ttsText:" + ttsText);
         }
 
         private void WindowChanged(object o, Window.ResizedEventArgs e)
@@ -150,7 +150,7 @@ namespace com.quavilor.tv.CameraLauncher
                 // using the new WindowWidth.
                 SetImageMoveAnmiation(curPageIndex);
 
-                Log.Info(Config.TAG, string.Format(" WindowWidth - {0}", WindowWidth));
+                Log.Info(Constants.TAG, string.Format(" WindowWidth - {0}", WindowWidth));
 
                 RefreshRootLayoutSize();
 
@@ -333,8 +333,8 @@ namespace com.quavilor.tv.CameraLauncher
             for (int index = 0; index < Singleton<PromotionDatas>.GetInstance().GetDatas()?.Count; index++)
             {
                 ItemPromotion item = Singleton<PromotionDatas>.GetInstance().GetDatas()[index];
-                Log.Info(Config.TAG, "CreatePageLayout index=" + index.ToString());
-                Log.Info(Config.TAG, "CreatePageLayout imageURl:" + item.Image.ToString() + " message:" + item.Message);
+                Log.Info(Constants.TAG, "CreatePageLayout index=" + index.ToString());
+                Log.Info(Constants.TAG, "CreatePageLayout imageURl:" + item.Image.ToString() + " message:" + item.Message);
 
                 listPages.Add(CreateTextLayout(item.Message));
 
@@ -346,7 +346,7 @@ namespace com.quavilor.tv.CameraLauncher
                 imageFrameLayout.Attach(listImages[index]);
             }
 
-            Log.Info(Config.TAG, string.Format(" curPageIndex - {0} listPages.Count - {1}", curPageIndex, listPages.Count));
+            Log.Info(Constants.TAG, string.Format(" curPageIndex - {0} listPages.Count - {1}", curPageIndex, listPages.Count));
             if (curPageIndex < listPages.Count)
             {
                 listPages[curPageIndex].RaiseToTop();
@@ -397,7 +397,7 @@ namespace com.quavilor.tv.CameraLauncher
                 ImageBox obj = sender as ImageBox;
                 if (obj != null)
                 {
-                    Log.Info(Config.TAG, "imageBox.ResourceReady " + obj.ResourceUrl);
+                    Log.Info(Constants.TAG, "imageBox.ResourceReady " + obj.ResourceUrl);
                     OnBGImageReady(index);
                 }
             };
@@ -410,14 +410,14 @@ namespace com.quavilor.tv.CameraLauncher
             // to the last page created.
             textLayout = new Layout(LayoutTypes.Absolute) { Name = "fte_textLayout_1_1_1_2", LayoutParam = { WidthResizePolicy = ResizePolicyTypes.Fixed, HeightResizePolicy = ResizePolicyTypes.Fixed , Padding = { Top=3} } };
             textLayout.Opacity = 0;
-            textbox = new TextBox("C_TextBoxMultiLine_01") { Name = "fte_textbox", PointSize = Component.Constant.T68, VerticalAlign = VerticalAlignment.Center, HorizontalAlign = HorizontalAlignment.Begin, Text = message, TextWeight = Constants.TEXT_FONTFAMILY_ONE700, ThemeTextColorChip = "CC_Basic1100", OverflowOption=(int)OverflowOptions.Ellipsis, LayoutParam = { WidthResizePolicy = ResizePolicyTypes.Fixed }  };
+            textbox = new TextBox("C_TextBoxMultiLine_01") { Name = "fte_textbox", PointSize = Constant.T68, VerticalAlign = VerticalAlignment.Center, HorizontalAlign = HorizontalAlignment.Begin, Text = message, TextWeight = Constants.TEXT_FONTFAMILY_ONE700, ThemeTextColorChip = "CC_Basic1100", OverflowOption=(int)TextBox.OverflowOptions.Ellipsis, LayoutParam = { WidthResizePolicy = ResizePolicyTypes.Fixed }  };
 
             string languageCode = Utils.GetLanguageCode();
             // These two language prefixes use the smaller T56 size instead of T68, so that their
             // text fits.
             if (languageCode.StartsWith("ml_IN") || languageCode.StartsWith("ta_IN"))
             {
-                textbox.PointSize = Component.Constant.T56;
+                textbox.PointSize = Constant.T56;
             }
 
             if (Utils.orientation == Utils.TvOrientation.Horizontal)
@@ -499,7 +499,7 @@ namespace com.quavilor.tv.CameraLauncher
             // timer. Other images loading late do not retrigger it.
             if (index == 0)
             {
-                Log.Info(Config.TAG, "OnBGImageReady");
+                Log.Info(Constants.TAG, "OnBGImageReady");
                 imageReady = true;
                 template.Show();
                 SetFTEStartAnimator();
@@ -510,10 +510,10 @@ namespace com.quavilor.tv.CameraLauncher
 
         void SetAutoScrollTimer()
         {
-            Log.Info(Config.TAG, string.Format("SetAutoScrollTimer  {0}", enableAutoScroll));
+            Log.Info(Constants.TAG, string.Format("SetAutoScrollTimer  {0}", enableAutoScroll));
             if (enableAutoScroll)
             {
-                Log.Info(Config.TAG, string.Format("autoScrollTimerInterval before:{0}", autoScrollTimerInterval));
+                Log.Info(Constants.TAG, string.Format("autoScrollTimerInterval before:{0}", autoScrollTimerInterval));
                 if (autoScrollTimer == null)
                 {
                     // The interval is 21000 ms when speech is on and 7000 ms otherwise, giving
@@ -529,7 +529,7 @@ namespace com.quavilor.tv.CameraLauncher
                     if (!autoScrollTimerInterval.Equals((uint)(Singleton<TtsService>.GetInstance().IsTTSON() ? 21000 : 7000)))
                     {
                         autoScrollTimer.Interval= (uint)(Singleton<TtsService>.GetInstance().IsTTSON() ? 21000 : 7000);
-                        Log.Info(Config.TAG, string.Format("autoScrollTimerInterval after:{0}", autoScrollTimer.Interval));
+                        Log.Info(Constants.TAG, string.Format("autoScrollTimerInterval after:{0}", autoScrollTimer.Interval));
                     }
                 }
                 // Restarting here on every navigation resets the countdown, so a manual page
@@ -551,13 +551,13 @@ namespace com.quavilor.tv.CameraLauncher
             // later calls Start again when the user navigates.
             if (enableAutoScroll && curPageIndex != Singleton<PromotionDatas>.GetInstance().GetDatas().Count-1)
             {
-                Log.Info(Config.TAG, "OnAutoScrollTimerTick GotoNextPage");
+                Log.Info(Constants.TAG, "OnAutoScrollTimerTick GotoNextPage");
                 GotoNextPage();
                 return true;
             }
             else
             {
-                Log.Info(Config.TAG, "OnAutoScrollTimerTick Cancel");
+                Log.Info(Constants.TAG, "OnAutoScrollTimerTick Cancel");
                 return false;
             }
         }
@@ -615,7 +615,7 @@ namespace com.quavilor.tv.CameraLauncher
         {
             if (e.Key.State == Key.StateType.Down)
             {
-                Log.Info(Config.TAG, "OnButtonKeyEvent - " + e.Key.KeyPressedName);
+                Log.Info(Constants.TAG, "OnButtonKeyEvent - " + e.Key.KeyPressedName);
                 // Both Return and Back close the page and consume the key. Other keys fall
                 // through.
                 if (e.Key.KeyPressedName == KEYS.Return)
@@ -719,7 +719,7 @@ namespace com.quavilor.tv.CameraLauncher
 
         void SetFTEStartAnimator()
         {
-            Log.Info(Config.TAG, "SetStartAnimator");
+            Log.Info(Constants.TAG, "SetStartAnimator");
             ClearAnimator(FTEStartShowAnimator, EndActions.StopFinal);
 
             RootLayout rootLayout = template.GetAreaLayout("RootLayout") as RootLayout;
@@ -736,7 +736,7 @@ namespace com.quavilor.tv.CameraLauncher
 
         void SetFTEEndAnimator()
         {
-            Log.Info(Config.TAG, "SetFTEEndAnimator");
+            Log.Info(Constants.TAG, "SetFTEEndAnimator");
             ClearAnimator(FTEEndHideAnimator, EndActions.StopFinal);
 
             RootLayout rootLayout = template.GetAreaLayout("RootLayout") as RootLayout;
@@ -758,7 +758,7 @@ namespace com.quavilor.tv.CameraLauncher
 
             ClearAnimator(textHideAnimator, EndActions.StopFinal);
             ClearAnimator(textShowAnimator, EndActions.StopFinal);
-            Log.Info(Config.TAG, "textHideAnimator start");
+            Log.Info(Constants.TAG, "textHideAnimator start");
             textHideAnimator.AnimateTo(currentLayout, "Opacity", 0.0f, 0, 200, TEXT_MOVE_CURVE);
             textShowAnimator.AnimateTo(nextLayout, "Opacity", 1.0f, 0, 1000);
 
@@ -784,7 +784,7 @@ namespace com.quavilor.tv.CameraLauncher
 
         public void GotoSpecficPage(int nextIndex)
         {
-            Log.Info(Config.TAG, string.Format("GotoSpecficPage {0} => {1}", curPageIndex, nextIndex));
+            Log.Info(Constants.TAG, string.Format("GotoSpecficPage {0} => {1}", curPageIndex, nextIndex));
 
             // OnPageChange runs before curPageIndex is updated, so the button label and step
             // indicator already reflect nextIndex. SetTextAnimator must also run before the
@@ -834,7 +834,7 @@ namespace com.quavilor.tv.CameraLauncher
 
         private void OnButtonExecute(object sender, Component.ExecuteEventArgs e)
         {
-            Log.Info(Config.TAG, "Mouse / Touch Excute CB for skip/close button");
+            Log.Info(Constants.TAG, "Mouse / Touch Excute CB for skip/close button");
             Close();
         }
 
@@ -843,7 +843,7 @@ namespace com.quavilor.tv.CameraLauncher
         public void Close()
         {
             SetFTEEndAnimator();
-            EventMediator.Trigger(EventDefinitions.HIDE_FIRST_TIME_EXPERIENCE_PAGE);
+            EventMediator.Trigger(EventType.HIDE_FIRST_TIME_EXPERIENCE_PAGE);
         }
 
         public void Show()
@@ -862,7 +862,7 @@ namespace com.quavilor.tv.CameraLauncher
         //  Destroy
         public void Destroy()
         {
-            Log.Info(Config.TAG, "Destroy");
+            Log.Info(Constants.TAG, "Destroy");
             // Destroying the page clears the first-visit flag, so a later instance will not
             // prepend the intro phrase to page 0 speech.
             Singleton<IsFirstTimeComeIn>.GetInstance().SetFirst(false);
@@ -891,7 +891,7 @@ namespace com.quavilor.tv.CameraLauncher
                 rootLayout.KeyEvent -= OnKeyEvent;
             }
 
-            EventMediator.Remove(EventDefinitions.SET_FOCUS_ON_CLOSE_BUTTON_IN_FTE_PAGE, OnFTEPageSetButtonFocus);
+            EventMediator.Remove(EventType.SET_FOCUS_ON_CLOSE_BUTTON_IN_FTE_PAGE, OnFTEPageSetButtonFocus);
 
             // Views are destroyed only after every handler is detached above, so no event can
             // reach a half-destroyed page. The template goes after its children.
@@ -919,10 +919,10 @@ namespace com.quavilor.tv.CameraLauncher
             Utils.DestroyView(ref mainLayout);
             Utils.DestroyTemplate(ref template);
 
-            Utils.DestroyAnimation(ref moveAnimator);
-            Utils.DestroyAnimation(ref textShowAnimator);
-            Utils.DestroyAnimation(ref FTEStartShowAnimator);
-            Utils.DestroyAnimation(ref FTEEndHideAnimator);
+            EraseUtil.DisposeAndEraseAni(ref moveAnimator);
+            EraseUtil.DisposeAndEraseAni(ref textShowAnimator);
+            EraseUtil.DisposeAndEraseAni(ref FTEStartShowAnimator);
+            EraseUtil.DisposeAndEraseAni(ref FTEEndHideAnimator);
         }
         #endregion functions list
     }

@@ -208,7 +208,7 @@ namespace com.quavilor.tv.CameraLauncher
         /// foot tile ownFocus
         /// </summary>
         /// <returns></returns>
-        public bool TryOwnFocus(int groupIndex, int itemIndex)
+        public bool TryOwnFocus(int groupIndex = 0, int itemIndex = 0)
         {
             // Throws if SetupTile has not created the tile view yet.
             return serviceTileLayout.SetFocusTo(groupIndex, itemIndex);

@@ -9,7 +9,7 @@ using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.UIFW.UIConfig;
 using static MSView.Views.MVLayout.Views.MVControlModeView.MVControlModeViewConstants;
 

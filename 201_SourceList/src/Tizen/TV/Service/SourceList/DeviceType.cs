@@ -21,5 +21,10 @@ namespace Tizen.TV.Service.SourceList
         DEVICE_IP_SET_TOP_BOX = 50,
         DEVICE_IPTV = 51,
         DEVICE_NONE = 255,
+
+        // The names Multi View (052) uses: no device looked up yet, and the ATSC 3.0 tuner box
+        // it prefers for the TV source.
+        INVALID = -1,
+        ATSC = 52,
     }
 }

@@ -9,7 +9,8 @@ using Tizen.TV.Application.Utility;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.Tv.App.CoBA.Components.MultiScreen.Text;
+using TextResources = Tizen.Tv.App.QuareMex.Components.MultiScreen.Text.TextResources;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {

@@ -1,0 +1,77 @@
+// Replacement for Mono.Data.Sqlite (not served): the connection string's journal mode and read-only
+// flag. Microsoft's connection string knows no journal mode, so the builder writes "Journal Mode=<mode>"
+// into the string it gives, the connection takes it out again and sets it (PRAGMA journal_mode) when it
+// opens. Read-only is Microsoft's Mode=ReadOnly.
+using System;
+using System.Data.Common;
+using MS = Microsoft.Data.Sqlite;
+
+namespace Mono.Data.Sqlite
+{
+    public enum SQLiteJournalModeEnum
+    {
+        Delete = 0,
+        Persist = 1,
+        Off = 2,
+    }
+
+    public partial class SqliteConnectionStringBuilder
+    {
+        internal const string JournalModeKeyword = "Journal Mode";
+
+        private SQLiteJournalModeEnum? journalMode;
+
+        public SQLiteJournalModeEnum JournalMode
+        {
+            get => journalMode ?? SQLiteJournalModeEnum.Delete;
+            set => journalMode = value;
+        }
+
+        public bool ReadOnly
+        {
+            get => Mode == MS.SqliteOpenMode.ReadOnly;
+            set => Mode = value ? MS.SqliteOpenMode.ReadOnly : MS.SqliteOpenMode.ReadWriteCreate;
+        }
+
+        /// <summary>The connection string, with the journal mode when one was set.</summary>
+        public new string ConnectionString
+        {
+            get => journalMode == null ? base.ConnectionString : base.ConnectionString + ";" + JournalModeKeyword + "=" + journalMode;
+            set => base.ConnectionString = value;
+        }
+    }
+
+    public partial class SqliteConnection
+    {
+        private string journalModeToSet;
+
+        public override string ConnectionString
+        {
+            get => base.ConnectionString;
+            set
+            {
+                var builder = new DbConnectionStringBuilder { ConnectionString = value ?? "" };
+                if (builder.TryGetValue(SqliteConnectionStringBuilder.JournalModeKeyword, out var mode))
+                {
+                    journalModeToSet = Enum.TryParse(mode?.ToString(), true, out SQLiteJournalModeEnum parsed) ? parsed.ToString().ToUpperInvariant() : null;
+                    builder.Remove(SqliteConnectionStringBuilder.JournalModeKeyword);
+                    value = builder.ConnectionString;
+                }
+                base.ConnectionString = value;
+            }
+        }
+
+        public override void Open()
+        {
+            base.Open();
+            if (journalModeToSet != null)
+            {
+                using (var command = CreateCommand())
+                {
+                    command.CommandText = "PRAGMA journal_mode=" + journalModeToSet + ";";
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+    }
+}
