@@ -29,7 +29,7 @@ namespace Tests
         public void ExitOnTheBannerDeletesItsNotification()
         {
             var app = Run.Start("056", new[] { "view=banner", "title=Test", "button_num=0" }, new[] { "appid=com.quavilor.tv.notification-app" },
-                "wait 600\nkey XF86Exit\nwait 4500\n");
+                "wait 1500\nkey XF86Exit\nwait 4500\n");
 
             Assert.Contains("notification: posted 1 app=com.quavilor.tv.notification-app tag=test title=Test", app.Out);
             Assert.Contains("notification: event 1 DeleteNotification\nnotification: deleted 1\n", app.Out.Replace("\r", ""));
