@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 AssemblyLoadContext.Default.LoadFromAssemblyPath(dllPath + Globals.RESOURCE_LOGIC_DLL);
                 flagLoadResource = true;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("Exception: " + e.Message);
             }

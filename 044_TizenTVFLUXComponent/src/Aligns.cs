@@ -77,6 +77,9 @@ namespace Tizen.TV.FLUX.Component
         CenterBottom = BottomCenter,
         CenterTop = TopCenter,
         HeaderCenter = Center,
-        TL = TopLeft
+        TL = TopLeft,
+        // Names the IR partial app (128) uses.
+        FROM_RIGHT_EDGE = CenterRight,
+        VerticalFill = Fill
     }
 }

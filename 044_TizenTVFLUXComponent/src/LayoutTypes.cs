@@ -104,6 +104,11 @@ namespace Tizen.TV.FLUX.Component
         Type1 = Horizontal,
         Unknown = Absolute,
         Vbox = Vertical,
-        XYLayout = Absolute
+        XYLayout = Absolute,
+        // Names the IR partial app (128) uses.
+        BaseLayout = Horizontal,
+        Normal = Absolute,
+        // The name the digital butler plug-in (046) uses.
+        RELATIVE = Absolute
     }
 }

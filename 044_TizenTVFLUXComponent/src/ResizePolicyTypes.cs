@@ -115,6 +115,11 @@ namespace Tizen.TV.FLUX.Component
         VERTICAL_RESIZE_HBODY = FillToParent,
         VERTICAL_RESIZE_HBODY_COML = FillToParent,
         VstToHst = Fixed,
-        WrapChildren = FitToChildren
+        WrapChildren = FitToChildren,
+        // Names the IR partial app (128) uses.
+        Fix = Fixed,
+        // Names the digital butler plug-in (046) uses: keep the given size / fill the card.
+        AlignToParent = Fixed,
+        DEVICE = FillToParent
     }
 }

@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 using Tizen.TV.Service.SourceList;
 
 namespace Com.Quavilor.TV.ArtApp.UI

@@ -5,7 +5,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 using Com.Quavilor.TV.ArtApp.DataManagement;
 namespace Com.Quavilor.TV.ArtApp.UI
 {

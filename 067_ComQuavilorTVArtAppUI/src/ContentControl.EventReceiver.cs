@@ -4,7 +4,7 @@ using Tizen.TV.Application;
 using Tizen.TV.Application.Window;
 using Tizen.TV.Service.CoBA.Common;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -1,6 +1,6 @@
 using System;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine;
+using static Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

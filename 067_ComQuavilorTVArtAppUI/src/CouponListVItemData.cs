@@ -1,9 +1,9 @@
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Tizen.NUI;
 using Tizen.NUI.Components;
 using Tizen.NUI.Constants;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 using Tizen.TV.Service.SourceList;
 
 namespace Com.Quavilor.TV.ArtApp.UI

@@ -11,8 +11,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Screen;
 
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
-using Com.Quavilor.TV.ArtApp.DataManagement.KPIEV028;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.KPIEV028;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

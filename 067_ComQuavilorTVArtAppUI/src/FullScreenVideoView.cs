@@ -1,6 +1,6 @@
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
-using Com.Quavilor.TV.ArtApp.DataManagement.KPIEV028;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.KPIEV028;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -17,7 +17,7 @@ using Tizen.TV.Multimedia.Aifw.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.UIFW.UIConfig.ResourceUtility;
+using static Tizen.TV.UIFW.UIConfig.ResourceUtility;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

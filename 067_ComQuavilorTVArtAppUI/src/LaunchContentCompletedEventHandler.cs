@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 using ContentBase = Com.Quavilor.TV.ArtApp.DataManagement.ContentBase;
 using Tizen.TV.System.PAM;
 using Tizen.TV.System.Screen;

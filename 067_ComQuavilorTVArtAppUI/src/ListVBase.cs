@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ListBase;
+using static Tizen.TV.FLUX.Component.ListBase;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -3,7 +3,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config.Define;
 using Tizen.Multimedia;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.NUI;

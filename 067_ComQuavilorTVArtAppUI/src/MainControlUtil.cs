@@ -1,5 +1,5 @@
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using System;
 using System.Collections.Generic;
 using System.IO;

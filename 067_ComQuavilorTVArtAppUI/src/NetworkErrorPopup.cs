@@ -6,7 +6,7 @@ using Tizen.NUI;
 using Tizen.TV.Network.TVConnection;
 using Tizen.TV.System;
 using Tizen.Network.Connection;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using Com.Quavilor.TV.ArtApp.DataManagement;
 
 using Tizen.Applications;

@@ -6,7 +6,7 @@ using Tizen.Applications.Notifications;
 using Newtonsoft.Json.Linq;
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using Tizen.TV.System;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

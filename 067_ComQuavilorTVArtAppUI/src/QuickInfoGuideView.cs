@@ -6,7 +6,7 @@ using Tizen.NUI.Binding;
 using Tizen.TV.Application;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI;
-using Tizen.TV.UIFW.UIConfig.ResourceUtility;
+using static Tizen.TV.UIFW.UIConfig.ResourceUtility;
 
 using Com.Quavilor.TV.ArtApp.DataManagement;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

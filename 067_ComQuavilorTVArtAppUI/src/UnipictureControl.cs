@@ -6,7 +6,7 @@ using Tizen.TV.Multimedia;
 using Tizen.NUI;
 using Tizen.TV.NUI;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.ErrorDefine;
+using static Com.Quavilor.TV.ArtApp.DataManagement.ErrorDefine;
 using Tizen.TV.System.PAM;
 
 namespace Com.Quavilor.TV.ArtApp.UI

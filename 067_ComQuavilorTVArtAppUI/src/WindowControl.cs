@@ -7,7 +7,7 @@ using Tizen.TV.NUI.VideoWindowControl;
 using Tizen.TV.System;
 using Tizen.TV.System.Screen;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Config;
+using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
 using FSEventManager = Tizen.TV.Service.CoBA.Common.FSEventManager;
 
 namespace Com.Quavilor.TV.ArtApp.UI

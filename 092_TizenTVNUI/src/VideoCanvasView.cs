@@ -15,5 +15,15 @@ namespace Tizen.TV.NUI
         {
             videoWindow = videoWindowControl;
         }
+
+        private Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl playerWindow;
+
+        /// <summary>Shows the picture of a player that places its own video window (the IoT camera player): it is placed over the view.</summary>
+        public void SetPlayer(Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl videoWindowControl)
+        {
+            playerWindow = videoWindowControl;
+            var position = ScreenPosition;
+            playerWindow?.SetDisplayArea((int)position.X, (int)position.Y, (int)SizeWidth, (int)SizeHeight);
+        }
     }
 }

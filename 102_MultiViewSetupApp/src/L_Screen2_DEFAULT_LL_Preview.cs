@@ -1,6 +1,6 @@
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using Tizen.TV.ScreenOnScreen.Common;using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace MultiViewSetupApp

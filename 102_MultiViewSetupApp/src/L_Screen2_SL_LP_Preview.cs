@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
+using Tizen.TV.ScreenOnScreen.Common;using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace MultiViewSetupApp

@@ -3,6 +3,9 @@ using Tizen.TV.System.Config;
 
 namespace MultiViewSetupApp
 {
+#if false
+    // ProductMRTResolutionType and MV4KScreenPosition stand twice in this namespace: they are built
+    // from ConstantPOD.cs (the numbering MSView and 052 share), so these copies stay out.
     /// <summary>
     /// Values from the product resolution feature key. The order must match the integers the key
     /// returns, starting at HD = 0.
@@ -23,6 +26,7 @@ namespace MultiViewSetupApp
         LEFT    = 2,
         RIGHT   = 3,
     }
+#endif
 
     /// <summary>
     /// Device panel features read once from system_info and cached in static nullable fields.

@@ -1,4 +1,5 @@
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.ScreenOnScreen.Common;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace MultiViewSetupApp

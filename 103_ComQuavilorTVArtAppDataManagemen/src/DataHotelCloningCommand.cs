@@ -8,10 +8,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         private string request = string.Empty;
         private string path = string.Empty;
 
-        /// <summary>
-        /// The arguments are stored but Execute does not read them; it always runs the same
-        /// initialization.
-        /// </summary>
         public DataHotelCloningCommand(string caller, string request, string path)
         {
             this.caller = caller;
@@ -20,12 +16,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         }
 
         /// <summary>
-        /// Runs the hotel clone initialization with no parameters.
+        /// Runs the hotel clone initialization (the cloning app's message port), then the
+        /// request that came with the app control (backup or restore into path).
         /// </summary>
         public override void Execute()
         {
             ArtLog.E("+");
             HotelCloneControl.Instance.Initialize();
+            HotelCloneControl.Instance.HandleCloningRequest(caller, request, path);
             ArtLog.E("-");
         }
 

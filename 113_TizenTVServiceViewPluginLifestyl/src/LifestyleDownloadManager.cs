@@ -6,8 +6,6 @@ using System.Threading;
 using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.Service.CoBA.Common.FSDownloadManager;
-using Tizen.TV.Service.CoBA.Common.Security;
-using Tizen.TV.Service.LifestyleHome.Container;
 using Tizen.TV.Service.LifestyleHome.Util;
 
 namespace Tizen.TV.Service.ViewPlugin.Lifestyle

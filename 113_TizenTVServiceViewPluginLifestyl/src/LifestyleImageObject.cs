@@ -1,10 +1,8 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using static Tizen.TV.Service.CoBA.BPI.AppConfig;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.Service.LifestyleHome.Container;
 
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

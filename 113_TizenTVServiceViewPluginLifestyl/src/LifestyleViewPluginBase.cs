@@ -4,11 +4,8 @@ using Tizen.TV.FLUX;
 using System;
 using System.Collections.Generic;
 using static Tizen.TV.Service.ViewPlugin.Lifestyle.LifestyleDownloadManager;
-using static Tizen.TV.Service.CoBA.Common.Define;
 using static Tizen.TV.Service.LifestyleHome.Util.CommonFunction;
-using static Tizen.TV.Service.ViewPlugin.Lifestyle.LifestyleConstant;
 using Tizen.TV.Service.CoBA.Common;
-using static Tizen.TV.Service.CoBA.Common.Logger;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
 using Newtonsoft.Json.Linq;
 

@@ -1,15 +1,9 @@
-using CategoryListModel;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.LifestyleHome.Container;
 using Tizen.TV.Service.LifestyleHome.Util;
-using Tizen.TV.Service.LifestyleHome.View;
-using Tizen.TV.Service.LifestyleHome.Wrapper;
-using Tizen.TV.Service.ViewPlugin.CoBAService;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Lifestyle.View;
 using View = Tizen.TV.Service.LifestyleHome.View.View;
 
 namespace Tizen.TV.Service.ViewPlugin.Lifestyle

@@ -10,7 +10,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.ViewPlugin.Lifestyle;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.LifestyleHome.JSON;
 using Tizen.TV.Service.LifestyleHome.Util;
 using Tizen.TV.Service.ViewPlugin.Common;
 

@@ -92,6 +92,7 @@ namespace Tizen.TV.Service.CoBA.Common
             LauncherFocused = WasLauncherFocusedSize,
             ATTRIBUTE_UNFOCUSED = WasLauncherNormalSize,
             ATTRIBUTE_FOCUSED = WasLauncherFocusedSize,
+            NORMAL = WasLauncherNormalSize,
         }
 
 

@@ -100,7 +100,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
             string packageName = string.Empty;
             try
             {
-                if(Singleton<WebAppCommon>.GetInstance().GetPackageName2(storeId, out packageName))
+                if(Singleton<WebAppCommon>.GetInstance().GetPackageName2(storeId, ref packageName))
                 {
                     FSLogger.Error($"GetPackageByStoreId storeId : {storeId}, packageName : {packageName}");
                     return Applications.PackageManager.GetPackage(packageName);
@@ -111,7 +111,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
                     return Applications.PackageManager.GetPackage(storeId);
                 }
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Error($"Fail to get package {packageName} error = {e.Message}");
                 return null;

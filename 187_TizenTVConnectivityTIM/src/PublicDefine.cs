@@ -9,6 +9,10 @@ namespace Tizen.TV.Connectivity.TIM
         Scanning,
         Requesting,
         NotReady,
+
+        // The names the multi-view setup app (102) uses: nothing going on, a connection asked for.
+        Idle = Ready,
+        Connecting = Requesting,
     }
 
     public enum RequestInitiatingResult
@@ -36,5 +40,8 @@ namespace Tizen.TV.Connectivity.TIM
         Interval_150,
         Interval_200,
         Interval_300,
+
+        // The name the multi-view setup app (102) uses: the first (0) interval.
+        Default = Interval_50,
     }
 }

@@ -491,7 +491,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// Joins class and instance with '@'. For example, "s/app" and "7" give "s/app@7". An empty
         /// or null instance gives the class ID alone.
         /// </summary>
-        public static string ComponentID(string classID, string instanceId)
+        public static string ComponentID(string classID, string instanceId = null)
         {
             if (!string.IsNullOrEmpty(instanceId))
             {

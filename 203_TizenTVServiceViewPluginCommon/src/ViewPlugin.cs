@@ -78,9 +78,9 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 return new List<string>();
             }
-            return new DirectoryInfo(folder).GetFiles(FilePattern)
-                .Where(f => !f.Name.EndsWith(".ni.dll", StringComparison.Ordinal))
-                .Select(f => f.FullName).OrderBy(f => f, StringComparer.Ordinal).ToList();
+            return Directory.GetFiles(folder, FilePattern)
+                .Where(f => !f.EndsWith(".ni.dll", StringComparison.Ordinal))
+                .Select(Path.GetFullPath).OrderBy(f => f, StringComparer.Ordinal).ToList();
         }
 
         /// <summary>

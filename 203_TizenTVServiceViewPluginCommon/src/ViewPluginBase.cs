@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// <summary>The focus state the home last gave: "default" (focused), "selected" or "none".</summary>
         public string FocusState { get; internal set; } = "none";
 
-        public bool IsFocused { get; private set; }
+        public bool Focused { get; private set; }
 
         public bool IsShown { get; private set; } = true;
 
@@ -129,7 +129,7 @@ namespace Tizen.TV.Service.ViewPlugin
             MyView = null;
             MyFluxView = null;
             Entity = null;
-            IsFocused = false;
+            Focused = false;
         }
 
         public virtual void Show()
@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// <summary>The tile took the focus; with notifyEvent the entity is told (its element focused).</summary>
         public virtual void OnFocused(bool notifyEvent = true)
         {
-            IsFocused = true;
+            Focused = true;
             if (notifyEvent)
             {
                 Entity?.OnFocused(Entity.CurrentElement);
@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// <summary>The tile lost the focus (by a selection when selected); with notifyEvent the entity is told.</summary>
         public virtual void OnUnfocused(bool selected = false, bool notifyEvent = true)
         {
-            IsFocused = false;
+            Focused = false;
             if (notifyEvent)
             {
                 Entity?.OnUnfocused(Entity.CurrentElement);

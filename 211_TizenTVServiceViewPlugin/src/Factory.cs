@@ -3,7 +3,6 @@ using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 
-using FSLocaleManager = Tizen.TV.Service.CoBA.BPI.FSLocaleManager;
 namespace Tizen.TV.Service.ViewPlugin
 {
     public sealed class Factory : IViewPluginFactory

@@ -10,7 +10,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.BPIEvent;
+using static Tizen.TV.Service.CoBA.BPI.BPIEvent;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Application.Utility;
 

@@ -23,6 +23,17 @@ namespace StubHost
             string path = Path.Combine(folder, "libtizenstub.so");
             AssemblyLoadContext.Default.ResolvingUnmanagedDll += (Assembly assembly, string name) =>
             {
+                // A library a package ships for this machine (e.g. sqlite-net's e_sqlite3) loads
+                // from the package's runtimes/<rid>/native folder.
+                string shipped = Path.Combine(folder, "runtimes", RuntimeInformation.RuntimeIdentifier, "native", "lib" + name + ".so");
+                if (!File.Exists(shipped))
+                {
+                    shipped = Path.Combine(folder, "runtimes", "linux-" + RuntimeInformation.OSArchitecture.ToString().ToLowerInvariant(), "native", "lib" + name + ".so");
+                }
+                if (File.Exists(shipped) && NativeLibrary.TryLoad(shipped, out IntPtr own))
+                {
+                    return own;
+                }
                 if (stub == IntPtr.Zero)
                 {
                     stub = NativeLibrary.Load(path);

@@ -34,7 +34,9 @@ namespace Tizen.Applications.EventManager
             {
                 receivers.Add(this);
             }
-            Host.EventHandler = Raise;
+            // Other stand-ins hear their own events on the same command: the handler is added once.
+            Host.EventHandler -= Raise;
+            Host.EventHandler += Raise;
         }
 
         public string EventName { get; }

@@ -172,7 +172,7 @@ namespace Tizen.Applications.Notifications
         }
     }
 
-    public static class NotificationManager
+    public static partial class NotificationManager
     {
         /// <summary>Posts the notification under this app's id; it gets the next free id.</summary>
         public static void Post(Notification notification)

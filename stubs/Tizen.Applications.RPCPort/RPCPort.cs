@@ -2,7 +2,9 @@
 // app id and port name; parcels of values go both ways over the main port, and the stub's
 // callbacks come back over the callback port. Here a proxy reaches a stub listening in the same
 // process under the running app's id (the stub's handler runs at once, in the sender's thread);
-// any other app rejects the connection. Each connect prints `rpc: connect <app>/<port>`.
+// a run whose setting rpc.shared names a folder also reaches the stubs of the other launcher runs
+// that name the same folder (RemoteLink.cs); any other app rejects the connection. Each connect
+// prints `rpc: connect <app>/<port>`.
 using System;
 using System.Collections.Generic;
 using StubHost;
@@ -29,6 +31,8 @@ namespace Tizen.Applications.RPCPort
 
         internal readonly Queue<Parcel> inbox = new Queue<Parcel>();
         internal Port peer;
+        /// <summary>Parcels come from another process: reading waits for one (at most 10 s).</summary>
+        internal bool waits;
         /// <summary>Called when a parcel arrives, with this port.</summary>
         internal Action<Port> arrived;
 
@@ -44,6 +48,7 @@ namespace Tizen.Applications.RPCPort
             lock (target.inbox)
             {
                 target.inbox.Enqueue(parcel);
+                global::System.Threading.Monitor.PulseAll(target.inbox);
             }
             target.arrived?.Invoke(target);
         }
@@ -52,6 +57,10 @@ namespace Tizen.Applications.RPCPort
         {
             lock (inbox)
             {
+                if (inbox.Count == 0 && waits)
+                {
+                    global::System.Threading.Monitor.Wait(inbox, 10000);
+                }
                 if (inbox.Count == 0)
                 {
                     throw new InvalidIOException();
@@ -99,6 +108,11 @@ namespace Tizen.Applications.RPCPort
             }
             p.Deliver(copy);
         }
+
+        /// <summary>The values, in order (to carry the parcel to another process).</summary>
+        internal IEnumerable<object> Values => values;
+
+        internal void Add(object value) => values.Enqueue(value);
 
         public void WriteInt(int b) => values.Enqueue(b);
         public void WriteBool(bool b) => values.Enqueue(b);
@@ -160,7 +174,15 @@ namespace Tizen.Applications.RPCPort
             }
             if (stub == null)
             {
-                Host.Loop.Post(() => OnRejectedEvent(appid, port));
+                var link = RemoteLink.Connect(appid, port, () => OnReceivedEvent(appid, port));
+                if (link == null)
+                {
+                    Host.Loop.Post(() => OnRejectedEvent(appid, port));
+                    return;
+                }
+                Port = link.Value.main;
+                CallbackPort = link.Value.callback;
+                Host.Loop.Post(() => OnConnectedEvent(appid, port, Port));
                 return;
             }
 
@@ -208,6 +230,7 @@ namespace Tizen.Applications.RPCPort
             {
                 Listeners.stubs[portName] = this;
             }
+            RemoteLink.Serve(this);
         }
 
         /// <summary>The port of a connected client, by its instance.</summary>

@@ -307,6 +307,9 @@ namespace Tizen.Applications
 
         public string Version => Host.Setting("package." + Id + ".version", "1.0.0");
 
+        /// <summary>The package's icon: the setting package.&lt;id&gt;.icon (default none).</summary>
+        public string IconPath => Host.Setting("package." + Id + ".icon", "");
+
         public string RootPath => RootOf(Id);
 
         public PackageType PackageType => PackageType.Tpk;

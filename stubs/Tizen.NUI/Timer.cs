@@ -55,6 +55,9 @@ namespace Tizen.NUI
             running = false;
         }
 
+        /// <summary>Stops; the next Start counts a full interval.</summary>
+        public void Reset() => Stop();
+
         void Schedule()
         {
             pending = Host.Loop.PostDelayed(interval, Fire);

@@ -350,6 +350,29 @@ namespace Tizen.NUI
             }
         }
 
+        /// <summary>A key an app feeds to the window: it goes to the focused view and its parents, then to KeyEvent, and a Down arrow moves the focus.</summary>
+        public void FeedKey(Key key)
+        {
+            if (key == null)
+            {
+                return;
+            }
+            bool consumed = false;
+            for (var view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.GetParent() as View)
+            {
+                consumed = view.EmitKeyEvent(key);
+            }
+            if (consumed)
+            {
+                return;
+            }
+            KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
+            if (key.State == Key.StateType.Down)
+            {
+                FocusManager.Instance.MoveFocusByKey(key.KeyPressedName);
+            }
+        }
+
         /// <summary>One line for the window, then each layer and its views, indented by depth.</summary>
         internal void Dump(TextWriter writer)
         {

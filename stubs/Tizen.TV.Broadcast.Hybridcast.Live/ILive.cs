@@ -13,6 +13,12 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
 
         /// <summary>The featured live channels for an activity (none: the TV has no live service).</summary>
         bool GetFeaturedChannels(LiveContentActivity activity, out List<LiveChannelAttribute> channels);
+
+        /// <summary>The activity (set-top box service) on an input; none here (-1): no box is known.</summary>
+        bool GetLiveContentActivityByTVSourceAndTVMode(Source source, int externalInputId, int presetNumber, out LiveContentActivity activity);
+
+        /// <summary>The channels the set-top box of an activity can tune (none here).</summary>
+        bool GetTunableChannelList(LiveContentActivity activity, out List<LiveChannelAttribute> channels);
     }
 
     internal class LiveAPI : ILive
@@ -23,6 +29,18 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
         }
 
         public bool GetFeaturedChannels(LiveContentActivity activity, out List<LiveChannelAttribute> channels)
+        {
+            channels = new List<LiveChannelAttribute>();
+            return true;
+        }
+
+        public bool GetLiveContentActivityByTVSourceAndTVMode(Source source, int externalInputId, int presetNumber, out LiveContentActivity activity)
+        {
+            activity = (LiveContentActivity)(-1);
+            return false;
+        }
+
+        public bool GetTunableChannelList(LiveContentActivity activity, out List<LiveChannelAttribute> channels)
         {
             channels = new List<LiveChannelAttribute>();
             return true;

@@ -12,6 +12,25 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
     {
         SIZE_180_135,
         SIZE_360_270,
+        Size84x48,
+    }
+
+    /// <summary>The TV inputs the live service knows channels for (the set-top boxes on HDMI).</summary>
+    public enum Source
+    {
+        HDMI1,
+        HDMI2,
+        HDMI3,
+        HDMI4,
+        HDMI5,
+        HDMI6,
+    }
+
+    /// <summary>Where a download is kept.</summary>
+    public enum DownloadLocation
+    {
+        Internal,
+        External,
     }
 
     public enum DownloadStatus
@@ -20,6 +39,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
         DOWNLOAD_STATUS_DOWNLOADING,
         DOWNLOAD_STATUS_COMPLETE,
         DOWNLOAD_STATUS_FAILED,
+        Succeed = DOWNLOAD_STATUS_COMPLETE,
     }
 
     public class LiveChannelAttribute
@@ -27,5 +47,9 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
         public string ProgramSourceID { get; set; }
         public string IconUrl { get; set; }
         public string ChannelName { get; set; }
+        public string ChannelNumber { get; set; }
+        public int Major { get; set; }
+        public int Minor { get; set; }
+        public string UrlIndex { get; set; }
     }
 }

@@ -4,6 +4,7 @@
 //   store.<storeId>.usb=true   store.<storeId>.locked=true   store.<storeId>.need_uninstall=true
 //   store.<storeId>.icondir=<dir/>   store.<storeId>.iconpath=<file>   store.<storeId>.version=<v>
 //   store.<storeId>.contentid=   store.<storeId>.package=   store.<storeId>.runtitle=   store.<storeId>.builtin=true
+//   store.<storeId>.android=true (an Android app)   store.<storeId>.nativeid=
 // An install request prints `appstore: install <storeId>` and is refused as unpaid (the handler
 // gets STATUS_INSTALL_FAILED on the main loop); an uninstall prints `appstore: uninstall <storeId>`.
 using System;
@@ -32,6 +33,7 @@ namespace Tizen.TV.DownloadableApplications
 
         public string StoreId { get; }
         public string AppId => Get("appid");
+        public string NativeID => Get("nativeid", "");
         public string Title => Get("title", "");
         public string Type => Get("type", "");
         public bool IsUSBApp => Get("usb", "false") == "true";
@@ -89,10 +91,11 @@ namespace Tizen.TV.DownloadableApplications
             BuiltIn,
             Download,
             Web,
+            AndroidAppv2,
         }
 
         /// <summary>store.&lt;storeId&gt;.builtin=true for an app that comes with the TV.</summary>
-        public AppsType AppType => Get("builtin", "false") == "true" ? AppsType.BuiltIn : AppsType.Download;
+        public AppsType AppType => Get("builtin", "false") == "true" ? AppsType.BuiltIn : Get("android", "false") == "true" ? AppsType.AndroidAppv2 : AppsType.Download;
     }
 
     /// <summary>Whether the store's app list is in step with the server: setting appstore.dbsync (Ok unless Fail).</summary>

@@ -9,6 +9,8 @@ namespace Tizen.TV.System.SysEvent
             SystemBus = 0,
             SessionBus = 1,
             Media = 2,
+            SYSTEM_BUS = SystemBus,
+            SESSION_BUS = SessionBus,
         }
 
         /// <summary>1: the bus is ready (always, here).</summary>

@@ -16,6 +16,7 @@ namespace Tizen.TV.UIFW.UIConfig
             FHD,
             ImageTile,
             _50,
+            TV_137,
         }
 
         /// <summary>Set by FLUX apps; kept as set.</summary>

@@ -1064,15 +1064,6 @@ long set_source_detetedname_and_devicetype(void) { return 0; }
 long set_time_zone(void) { return 0; }
 long smart_crop(void) { return 0; }
 long system_info_get_value_int_array(void) { return 0; }
-long system_info_get_value_string(void) { return 0; }
-long tim_create_service(void) { return 0; }
-long tim_destroy_service(void) { return 0; }
-long tim_request_initiating(void) { return 0; }
-long tim_request_initiating_with_extra_data(void) { return 0; }
-long tim_start_advertise(void) { return 0; }
-long tim_start_scan_with_serialization(void) { return 0; }
-long tim_stop_advertise(void) { return 0; }
-long tim_stop_scan(void) { return 0; }
 long tvtimer_cancel_timer(void) { return 0; }
 long tvtimer_cancel_timer_by_id(void) { return 0; }
 long tvtimer_fini(void) { return 0; }

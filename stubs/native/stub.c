@@ -143,6 +143,17 @@ int system_info_get_value_int(int key, int *value)
     return info_int(name, value);
 }
 
+/* A string key the settings lack reads as "" (callers compare the text they get). */
+int system_info_get_value_string(int key, char **value)
+{
+    char name[48];
+    snprintf(name, sizeof name, "systeminfo.%d", key);
+    *value = NULL;
+    info_string(name, value);
+    if (!*value) *value = strdup("");
+    return 0;
+}
+
 /* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zone
    list is empty (a null list with no next zone). */
 static int audio_focus_zone;
@@ -1621,3 +1632,56 @@ int capi_set_tcon_demura_bypass(int on_off) { panel_print("set_tcon_demura_bypas
 int capi_write_tcon_demura_data(const char *file_name) { panel_print("write_tcon_demura_data %s", file_name ? file_name : ""); return 0; }
 int capi_reload_tcon_demura_data(void) { panel_print("reload_tcon_demura_data"); return 0; }
 int capi_erase_tcon_demura_data(int size) { panel_print("erase_tcon_demura_data %d", size); return 0; }
+
+/* The phone finder (187's Interop.LibTIM). A service keeps its state callback. A scan reports the
+   state Scanning (1), then each phone of the settings tim.device.<n>=<JSON with Address, Name,
+   UniqueID, ExtraData, RSSI> (n from 1) to the scan's callback; stopping it reports Ready (0). A
+   connection request prints `tim: initiate <address>`, reports Requesting (2) and answers Success (0). */
+typedef void (*tim_state_cb)(int state, void *user);
+typedef void (*tim_device_cb)(const char *info, void *user);
+typedef void (*tim_result_cb)(int result, void *user);
+static tim_state_cb tim_state;
+static void *tim_state_user;
+
+int tim_create_service(void **handle, const char *name, tim_state_cb cb, void *user)
+{
+    *handle = (void *)1;
+    tim_state = cb;
+    tim_state_user = user;
+    return 0;
+}
+
+int tim_destroy_service(void *handle) { tim_state = NULL; return 0; }
+
+int tim_start_scan_with_serialization(void *handle, tim_device_cb cb, void *user)
+{
+    if (tim_state) tim_state(1, tim_state_user);
+    for (int n = 1;; n++) {
+        char key[64];
+        snprintf(key, sizeof key, "tim.device.%d", n);
+        char *v = setting(key);
+        if (!v) break;
+        if (cb) cb(v, user);
+        free(v);
+    }
+    return 0;
+}
+
+int tim_stop_scan(void *handle) { if (tim_state) tim_state(0, tim_state_user); return 0; }
+
+int tim_request_initiating(void *handle, const char *address, tim_result_cb cb, void *user)
+{
+    printf("tim: initiate %s\n", address ? address : "");
+    fflush(stdout);
+    if (tim_state) tim_state(2, tim_state_user);
+    if (cb) cb(0, user);
+    return 0;
+}
+
+int tim_request_initiating_with_extra_data(void *handle, const char *address, const char *extra, tim_result_cb cb, void *user)
+{
+    return tim_request_initiating(handle, address, cb, user);
+}
+
+int tim_start_advertise(void *handle, int interval) { return 0; }
+int tim_stop_advertise(void *handle) { return 0; }

@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.Components.Controls
             {
                 applicationInfo = ApplicationManager.GetInstalledApplication(appId);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
                 return null;
@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Components.Controls
                     storeAppId = instanceId;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Controls
                     FSLogger.Info($"After UpdateCache");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Info(e.Message ?? "");
                 return false;
@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Components.Controls
             {
                 task.Wait();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.Message ?? "");
                 return false;
@@ -164,7 +164,7 @@ namespace Tizen.Tv.App.CoBA.Components.Controls
             {
                 task.Wait();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e.Message ?? "");
                 return false;

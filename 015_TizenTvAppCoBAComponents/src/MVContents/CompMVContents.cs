@@ -2,7 +2,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.Tv.App.CoBA.Components.MVContents.Text.TextResources;
+using TextResources = Tizen.Tv.App.CoBA.Components.MVContents.Text.TextResources;
 using Tizen.Tv.App.CoBA.Components.Controls;
 using Tizen.TV.System;
 using Newtonsoft.Json.Linq;

@@ -73,7 +73,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
                 string appId = null;
                 string nativeId = null;
 
-                Singleton<AppInfo>.GetInstance().GetNativeId(instanceId, out appId, out nativeId);
+                Singleton<AppInfo>.GetInstance().GetNativeId(instanceId, ref appId, ref nativeId);
 
                 // Fallback order for the id to reserve: the native mapping first, then the
                 // installed app's id, then the raw instance id.

@@ -55,7 +55,64 @@ namespace Tizen.TV.ScreenOnScreen.MVLaunchData
         MobilePreview = 7,              // launch from Mobile Preview
         MVSetupApp = 8,                 // launch from Multi View Setup App
         ExternalLaunch = 9,
-        ExternalAdd = 10                // add panel by external app
+        ExternalAdd = 10,               // add panel by external app
+
+        // The launchers the components (017, 080) and MSView (037) name: other names of the
+        // launchers above ...
+        None = Invalid,
+        Unknown = Invalid,
+        LAUNCHER_TILE = Launcher,
+        Saved = SavedPreview,
+        SAVED = SavedPreview,
+        MVLaunchBy_Preview_SavedData = SavedPreview,
+        Contents = ContentsPreview,
+        Selected = ContentsPreview,
+        MultiView = ContentsPreview,
+        MVLaunchBy_Preview_Contents = ContentsPreview,
+        AppsLayer = AppsPreview,
+        MVLaunchBy_Preview_Apps = AppsPreview,
+        MVLaunchBy_Preview_Source_Other = SourcesPreview,
+        MVLaunchBy_Preview_Source_ChangeSource = LiveTVPreview,
+        APP = MobilePreview,
+        MVLaunchBy_Preview_Mobile = MobilePreview,
+        MMO = MVSetupApp,
+        EXTERNAL_APP = ExternalLaunch,
+        Add = ExternalAdd,
+        MVLaunchBy_Preview_AddScreen = ExternalAdd,
+
+        // ... and the launchers this list had no number for.
+        Voice = 11,
+        VOICE = Voice,
+        VOICE_CONTROL = Voice,
+        Eden = 12,
+        EDEN = Eden,
+        EDen = Eden,
+        EDEN_VIEW = Eden,
+        Preset = 13,
+        PresetLauncher = Preset,
+        RecommendFA = Preset,
+        BigNoti = 14,
+        BigAppDesk = 15,
+        Suggestion = 16,
+        HDMI = 17,
+        USBCAM = 18,
+        Casting = 19,
+        WEB_URL = 20,
+        SERVICE_ID = 21,
+        FSSound = 22,
+        QUICK_PANEL = 23,
+        ALL_APPS = 24,
+        LAUNCH_SOURCE = 25,
+        APP_ICON = 26,
+        APP_RESUME = 27,
+        SAMLINK_EXTERNAL_APP = 28,
+        REMOTE_CONTROL = 29,
+        MOBILE_CONTROL = 30,
+        GAMING = 31,
+        AddScreenBtn = 32,
+        MV_LAUNCH_BY_ALL_APP_TO_FIRST_POSITION = 33,
+        MV_LAUNCH_BY_ALL_APP_TO_RIGHT_SIDE = 34,
+        MV_LAUNCH_BY_ALL_APP_TO_LEFT_SIDE = 35
     }
 
     /// <summary>
@@ -65,6 +122,16 @@ namespace Tizen.TV.ScreenOnScreen.MVLaunchData
     {
         SUCCESS,
         GRAPHIC_ZOOM,
-        NOT_SUPPORTED_APP
+        NOT_SUPPORTED_APP,
+
+        // The names the components (017, 080) and MSView (037) use: launched; refused while
+        // magnification (graphic zoom) is on; refused for the full-screen app.
+        NONE = SUCCESS,
+        NEED_KRINFO = GRAPHIC_ZOOM,
+        FAIL_INVALID_RESOLUTION = GRAPHIC_ZOOM,
+        ERROR_MAX_APP_COUNT = GRAPHIC_ZOOM,
+        NOT_SUPPORT = NOT_SUPPORTED_APP,
+        FAIL_NOT_SUPPORTED_APP = NOT_SUPPORTED_APP,
+        ERROR_NOT_SUPPORTED_APP = NOT_SUPPORTED_APP
     }
 }

@@ -11,6 +11,9 @@ namespace Tizen.TV.ScreenOnScreen.MVPreviewData
         DEVICES,
         CONTENTS,
         MMO,
-        AUTORUN
+        AUTORUN,
+
+        // The names the components (017, 080) use: the mobile and PC tiles are devices.
+        Mobile = DEVICES
     }
 }

@@ -286,7 +286,9 @@ namespace MimeVex.STTemplate
 
             tabViews[tabTitle.GetTabIndex()].ScrollToTop();
             this.currentTab = tabTitle;
-            var childView = rootLayout.GetChildAt(3);
+            // The tab content is the root's last child (header, tab row, content), as the settings
+            // tab finds its page.
+            var childView = rootLayout.GetChildAt(rootLayout.ChildCount - 1);
             var index = tabTitle.GetTabIndex();
             // The 100 ms fade-out is started, but the view is removed right after, so the outgoing
             // layout may vanish before the fade shows.

@@ -21,7 +21,12 @@ namespace Tizen.TV.GarvaVel
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum IrControlState { Default = 0, DualPower = 1, DualFanSpeed = 2, NoWind = 4, NoPower = 8}
     [JsonConverter(typeof(StringEnumConverter))]
-    public enum IrCommand { PowerToggle, PowerOff, PowerOn, FanSpeedChange, TimerChange, FanUp, FanDown, FanRotation, AutoClean, TemperatureDown, TemperatureUp, ModeChange, Max }
+    public enum IrCommand
+    {
+        PowerToggle, PowerOff, PowerOn, FanSpeedChange, TimerChange, FanUp, FanDown, FanRotation, AutoClean, TemperatureDown, TemperatureUp, ModeChange, Max,
+        // The commands the IR partial app (128) sends, by the names it sends them under.
+        POWER, ON, OFF, PLUS, MINUS, UP, DOWN, FAN_UP, ETC, ICE, CAJAN_START_STOP,
+    }
     [Flags][JsonConverter(typeof(StringEnumConverter))]
     public enum PiperCategory { Dashboard, Menu, ServicePlugin, SmartApp, Automation, Recipe, Scene, Rooms, Member
             , History, Devices, Location, Settings, Notices, HowToUse, Recommendation, SmartThingsKit, AndroidAuto

@@ -62,7 +62,9 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// All service types.
         /// </summary>
-        All = 0x7F
+        All = 0x7F,
+        // Names the IR partial app (128) uses.
+        Device = SmartThings
     }
 
     [JsonConverter(typeof(StringEnumConverter))]
@@ -76,6 +78,8 @@ namespace Tizen.TV.GarvaVel
         /// Service is unavailable.
         /// </summary>
         ServiceUnavailable,
+        // Names the IR partial app (128) uses.
+        Running = ServiceAvailable
     }
 
     [JsonConverter(typeof(StringEnumConverter))]

@@ -14,5 +14,7 @@ namespace Tizen.TV.FLUX
         Layout_LTR = LTR,
         Layout_RTL = RTL,
         Rtol = RTL,
+        // The name the multi-view icon plug-in (061) uses.
+        Mirror = RTL,
     }
 }

@@ -12,6 +12,8 @@ namespace SmartThingsPartialApp.SmartThingsCore
         Added,
         Removed,
         Updated,
-        Moved
+        Moved,
+        // The name the IR popup checks for an added code set.
+        Inserted = Added
     }
 }

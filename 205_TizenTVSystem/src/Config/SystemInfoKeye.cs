@@ -84,5 +84,7 @@ namespace Tizen.TV.System.Config
         TVTOOL_LOCATION_SET_INFO_CHECK_APP_LIST_REGION,
         VcfmSupportDtvType,
         V_TV_INFO_SUPPORT_WALLMODE_BOOL,
+        // Names the IR partial app (128) uses.
+        LOCAL_SET = LocalSet
     }
 }

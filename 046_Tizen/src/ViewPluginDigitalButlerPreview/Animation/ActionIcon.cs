@@ -4,7 +4,7 @@ using System.Diagnostics;
 using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.UIConfig.Res;
+using DisposeTypes = Tizen.NUI.DisposeTypes;
 
 namespace ViewPluginDigitalButlerPreview.Animation
 {

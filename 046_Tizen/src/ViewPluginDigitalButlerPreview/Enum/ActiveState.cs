@@ -10,5 +10,10 @@ public enum ActiveState
 {
     Active,
     InActive,
-    Unknown
+    Unknown,
+    // A device turned off by the user, which the device icon (Animation/DeviceIcon.cs) shows as inactive.
+    DeActive,
+    // The names the device icon uses for the states above.
+    UnKnown = Unknown,
+    Inactive = InActive
 }

@@ -47,6 +47,10 @@ namespace ViewPluginMVIcon.Control
             Default_Reverse,
             Even_Reverse,
             OneBig_Reverse,
+            // The vertical cards' own styles (MVTwoScreenVerticalLayout, MVThreeScreenVerticalLayout).
+            TwoScreenVertical,
+            TwoScreenVerticalWithMinecraft,
+            ThreeScreenVertical,
         }
 
         public enum UltraWideStyle

@@ -7,6 +7,7 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
+using VideoCanvasView = Tizen.TV.NUI.VideoCanvasView;
 using Tizen.TV.FLUX.Component;
 using RendaVan.STCameraModel;
 using RendaVan.STViewModel;
@@ -29,7 +30,7 @@ namespace MimeVex.STComponent.CustomCard
         private bool disposedValue;
         private IoTPlayer player;
         private CancellationTokenSource playCts;
-        private FluxView videoView;
+        private View videoView;
         public event Action Playing;
         public event Action ErrorOccurred;
         public CustomVideoCanvas(TizenSynchronizationContext context) : base(LayoutTypes.MaskLayout)

@@ -37,6 +37,8 @@ namespace MimeVex.STComponent.DynamicList
         static DynamicListView()
         {
             PresetManager.RegisterPreset("C_Garvotix_DynamicList", typeof(DynamicListViewPreset));
+            // The name the tab lists (Favorites, Devices, Automations, Life) build it under.
+            PresetManager.RegisterPreset("C_Smartthings_DynamicList", typeof(DynamicListViewPreset));
         }
         public DynamicListView(string preset = "C_Garvotix_DynamicList"):base(preset)
         {

@@ -2,7 +2,6 @@ using MultiViewSetupApp.Controls;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Tizen.TV.Debug;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;

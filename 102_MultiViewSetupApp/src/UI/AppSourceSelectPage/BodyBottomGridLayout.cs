@@ -4,6 +4,7 @@ using Tizen.TV.ContextAware;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.ScreenOnScreen.Common;
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MultiScreen.Controls;
 using Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
@@ -33,7 +34,7 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
             Singleton<AutoRotationControl>.GetInstance().OnChangeRotationState += OnChangeRotationState;
         }
 
-        protected override void Dispose(DisposeTypes type)
+        protected override void Dispose(Tizen.NUI.DisposeTypes type)
         {
             Singleton<AppSourceSelectPageContext>.GetInstance().OnContextChange -= OnContextChanged;
             Singleton<AppSourceSelectPageContext>.GetInstance().OnFocusChange -= OnFocusChange;

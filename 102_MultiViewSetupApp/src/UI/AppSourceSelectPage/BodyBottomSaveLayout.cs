@@ -4,7 +4,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.Uix.Tts;
 
 namespace MultiViewSetupApp.UI.AppSourceSelectPage

@@ -95,8 +95,8 @@ namespace SmartThingsPartialApp.STComponent.Popups
         /// and the Inserted handler expects panelLayout and panelLoading to exist by the time it
         /// runs.
         /// </summary>
-        public IRControlPopup(int devState, List<IrDeviceParam> _deviceList, View currentFocusedView, string location,
-            string roomName) : base(currentFocusedView)
+        public IRControlPopup(int devState, List<IrDeviceParam> _deviceList, View currentFocusedView, string location = "",
+            string roomName = "") : base(currentFocusedView)
         {
             Logger.Start();
             appRunning = true;

@@ -117,7 +117,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// A touch going down on the arrow is turned into a "Down" key press fed to the window, so
         /// it acts like pressing down to open the menu. Any other touch state is not handled.
         /// </summary>
-        private bool OnTouchEvent(object source, TouchEventArgs e)
+        private bool OnTouchEvent(object source, View.TouchEventArgs e)
         {
             FSLogger.Info(string.Format("Indicator OnTouchEvent State : {0}", e.Touch.GetState(0)));
             if (e.Touch.GetState(0) == PointStateType.Down)

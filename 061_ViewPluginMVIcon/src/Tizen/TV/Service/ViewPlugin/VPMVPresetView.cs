@@ -10,6 +10,8 @@ using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using SystemProperty = Tizen.TV.FLUX.SystemProperty;
+using UIDirection = Tizen.TV.FLUX.UIDirection;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

@@ -1,8 +1,6 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview;
-using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview.Models;
-using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview.View;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using System;

@@ -1,5 +1,4 @@
 using Tizen.NUI;
-using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview.Models;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 

@@ -4,7 +4,6 @@ using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Support;
 
 namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
 {

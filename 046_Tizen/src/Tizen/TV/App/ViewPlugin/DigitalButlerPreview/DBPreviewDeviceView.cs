@@ -10,11 +10,8 @@ using Tizen.TV.System;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Support;
 using ViewPluginDigitalButlerPreview.Animation;
 using ViewPluginDigitalButlerPreview.Enum;
-using Tizen.TV.FLUX.Result;
-using Tizen.TV.FLUX.Toast;
 
 namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
 {

@@ -7,9 +7,6 @@ using Tizen.System;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.ViewPlugin.DigitalButlerPreview;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Support;
-using Tizen.TV.FLUX.Result;
-using Tizen.TV.FLUX.Toast;
 using ViewPluginDigitalButlerPreview.Animation;
 
 namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview

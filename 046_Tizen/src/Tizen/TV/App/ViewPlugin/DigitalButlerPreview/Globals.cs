@@ -7,6 +7,7 @@ using Tizen.NUI;
 using Tizen.Applications;
 
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.UIFW.UIConfig;
 
 
@@ -192,8 +193,8 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
                 // Uses a fixed path rather than BASE_PATH.
                 string path = "/opt/usr/apps/com.quavilor.tv.digitalbutler-app/shared/res/smartthings_custom_colortable.json";
                 ColorChipTable.Instance.UpdateColorChipTable(path);
-                ColorPresetManager.RegisterColorPreSet("CP_Smartthings_PlaneCard", new CCSmartThings());
-                ColorPresetManager.RegisterColorPreSet("CP_Smartthings_Info2100", new CCSmartThings2100Info());
+                ColorPresetManager.RegisterColorPreset("CP_Smartthings_PlaneCard", new CCSmartThings());
+                ColorPresetManager.RegisterColorPreset("CP_Smartthings_Info2100", new CCSmartThings2100Info());
             }
         }
 

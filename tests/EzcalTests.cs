@@ -1,0 +1,150 @@
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Picture calibration with a phone (issue 20): EzcalApp (032) and SPDeviceManager (175) over
+    /// the SmartView channel (043). The phone's side is played through the MSF server stand-in
+    /// (`message msf ...`); what the TV answers prints as `msf: ...`, picture settings as `avoc: ...`.
+    /// </summary>
+    public class EzcalTests
+    {
+        const string Connect = "message msf connect=phone1\nwait 300\n";
+        const string Reply = "msf: com.quavilor.tv.ezcalapp /sec/tv/appdata/ezcalapp to=broadcast ";
+
+        /// <summary>A phone command to 032 on its channel; value is a JSON value written with single quotes.</summary>
+        static string Ezcal(string param, string value) =>
+            "message msf event=/sec/tv/appdata/ezcalapp \"data={'Mobile':{'param':'" + param + "','value':" + value + "}}\"\nwait 300\n";
+
+        static string Sdm(string cmd, string arg1, string arg2 = null) =>
+            "message msf event=/sec/tv/appdata/sdm \"data={'cmd':'" + cmd + "','arg1':'" + arg1 + "'" + (arg2 == null ? "" : ",'arg2':'" + arg2 + "'") + "}\"\nwait 300\n";
+
+        /// <summary>
+        /// A basic calibration: the guide and the pattern show, the camera readings and matrix are
+        /// taken, white balance, gamma and backlight are written, a check step is scored into the
+        /// report, and every command is answered; an unknown command is answered as not supported.
+        /// </summary>
+        [Fact]
+        public void GuidedCalibrationWritesThePictureAndTheReport()
+        {
+            string report = "/opt/data/com.quavilor.tv.ezcalapp/report/report_basic";
+            File.Delete(report);
+            var run = Run.Start("032", new string[0], new[] { "tv.sourcestate=1" },
+                Connect +
+                Ezcal("showGuideView", "'basic'") +
+                Ezcal("setCalibrationMode", "'basic'") +
+                Ezcal("showMGAPattern", "'WHITE,100'") +
+                Ezcal("cameracal", "'200,10,5/10,200,10/5,10,200/220,230,210/50,52,48'") +
+                Ezcal("setmatrix", "'0.4,0.35,0.18,0.21,0.72,0.07,0.02,0.12,0.95/3.2,-1.5,-0.5,-0.97,1.88,0.04,0.06,-0.2,1.06/1,1,1/1,1,1'") +
+                Ezcal("set2pwb", "'1024,1000,980,0,2,-1'") +
+                Ezcal("set20pwb", "'3,-2,1/50/1'") +
+                Ezcal("setGammaType", "'2.2'") +
+                Ezcal("setbacklight", "'45'") +
+                Ezcal("checktargetinfo", "'100,0,1,0,2.2,1.5/0.3127,0.329,150/0.3127,0.329,150/10,12,8,0,0,0/-50,50'") +
+                Ezcal("finishCalibration", "'done'") +
+                Ezcal("foo", "''"));
+
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"showGuideView\",\"value\":\"basic\"}}", run.Out);
+            Assert.Contains("avoc: avoc_set_master_value 201 4 100 0", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"cameracal\"", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"setmatrix\"", run.Out);
+            Assert.Contains("avoc: avoc_set_white_balance 0 gain 1024 1000 980 offset 0 2 -1", run.Out);
+            Assert.Contains("avoc: avoc_set_20p_white_balance_by_interval 0 10 0 3 1", run.Out);
+            Assert.Contains("avoc: avoc_set_gamma_config 4 1", run.Out);
+            Assert.Contains("avoc: avoc_set_backlight 0 45 1", run.Out);
+            Assert.Contains("\\\"isComplete\\\":true", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"finishCalibration\",\"value\":\"done\"}}", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"Mobile\",\"value\":\"NotSupportedCmd_foo\"}}", run.Out);
+            string text = File.ReadAllText(report);
+            Assert.Contains("Mode: basic", text);
+            Assert.Contains("[IRE: 100][retry: 0]", text);
+        }
+
+        /// <summary>The set's information is answered, and the picture stored (backlight 30) comes back after a change.</summary>
+        [Fact]
+        public void PictureInfoIsStoredAndRecovered()
+        {
+            var run = Run.Start("032", new string[0], new[] { "tv.sourcestate=1", "com.quavilor/featureconf/product.osd_resolution_width=1920" },
+                Connect +
+                Ezcal("getsysteminfo", "''") +
+                Ezcal("getBasicInfo", "''") +
+                Ezcal("getFmsInfo", "''") +
+                Ezcal("setbacklight", "'30'") +
+                Ezcal("storePictureInfo", "''") + "wait 9000\n" +
+                Ezcal("setbacklight", "'50'") +
+                Ezcal("recoverPictureInfo", "''") + "wait 9000\n");
+
+            string output = run.Out.Replace("\r", "");
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"getsysteminfo\"", output);
+            Assert.Contains("\\\"rgbGainMax\\\":50", output);
+            Assert.Contains("\\\"osdWidth\\\":1920", output);
+            int changed = output.IndexOf("avoc: avoc_set_backlight 0 50 1");
+            int restored = output.IndexOf("avoc: avoc_set_backlight 0 30 1", changed + 1);
+            int answered = output.IndexOf(Reply + "{\"TV\":{\"param\":\"recoverPictureInfo\"");
+            Assert.True(changed > 0 && restored > changed && answered > restored, output);
+        }
+
+        /// <summary>On a signage display (LFD) the medical, DICOM, user and TDDG settings from the phone are applied and answered.</summary>
+        [Fact]
+        public void ProfessionalModesAreApplied()
+        {
+            var run = Run.Start("032", new string[0], new[] { "com.quavilor/featureconf/product.product_type=4" },
+                Connect +
+                Ezcal("setDicomMode", "'1'") +
+                Ezcal("setMedicalData", "{'version':'1.0','DetailInfo':[{'index':0,'Backlight':35,'ColorTone':{'target':{'x':0.31,'y':0.33}}}]}") +
+                Ezcal("setUserSetting", "{'SDR':[{'key':'Gamma','value':'2.4'}]}") +
+                Ezcal("setTDDG", "'tddg_on/tddg_level_3'"));
+
+            Assert.Contains("avoc: avoc_set_dicom_mode 1 1", run.Out);
+            Assert.Contains("avoc: avoc_set_backlight 0 35 1", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"setMedicalData\",\"value\":\"0.31,0.33,150.0\"}}", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"setUserSetting\",\"value\":\"\"}}", run.Out);
+            Assert.Contains("setting: memory/ezcal/setTDDG=tddg_level_3", run.Out);
+        }
+
+        /// <summary>Extra data of an app control are debug commands: a backlight, a pattern, then everything hidden.</summary>
+        [Fact]
+        public void DebugCommandsComeAsAppControlExtras()
+        {
+            var run = Run.Start("032", new string[0], null,
+                "appcontrol default setbacklight=40\nwait 300\nappcontrol default mgapattern=4_50\nwait 300\nappcontrol default hideAll=1\nwait 300\n");
+
+            Assert.Contains("avoc: avoc_set_backlight 0 40 1", run.Out);
+            Assert.Contains("avoc: avoc_set_master_value 201 4 50 0", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"hideAll\",\"value\":\"\"}}", run.Out);
+        }
+
+        /// <summary>An emergency broadcast warning while the app runs ends it: the phone is told to exit, the run ends before its input does.</summary>
+        [Fact]
+        public void EmergencyWarningExitsTheApp()
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var run = Run.Start("032", new string[0], null, Connect + "setting memory/ewbs-app/input_window_id=1\nwait 30000\n");
+
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"requestExit\",\"value\":\"\"}}", run.Out);
+            Assert.Contains("IsEWBSWarning is true. Exit app", run.Err);
+            Assert.True(watch.ElapsedMilliseconds < 30000, "the app did not exit");
+        }
+
+        /// <summary>175: the phone's commands show the guide, drive the panel's test patterns and hide the guide again.</summary>
+        [Fact]
+        public void PanelServiceFollowsThePhone()
+        {
+            const string SdmReply = "msf: com.quavilor.tv.sdm /sec/tv/appdata/sdm to=broadcast ";
+            var run = Run.Start("175", new string[0], null,
+                Connect +
+                Sdm("showGuideView", "on") + "dump\n" +
+                Sdm("showTconPattern", "RED", "128") +
+                Sdm("showDotPattern", "on") +
+                Sdm("showGuideView", "off"));
+
+            Assert.Contains(SdmReply + "{\"id\":\"notify.sdm.status\",\"response\":{\"status\":\"ready\"}}", run.Out);
+            Assert.Contains("View \"GuideView\"", run.Out);
+            Assert.Contains("panel: show_tcon_color_pattern 0 128", run.Out);
+            Assert.Contains(SdmReply + "{\"cmd\":\"showTconPattern\",\"arg1\":\"0\",\"arg2\":\"RED\",\"arg3\":\"128\"}", run.Out);
+            Assert.Contains("panel: show_tcon_dot_pattern 1", run.Out);
+            Assert.Contains(SdmReply + "{\"cmd\":\"showGuideView\",\"arg1\":\"off\"", run.Out);
+        }
+    }
+}
