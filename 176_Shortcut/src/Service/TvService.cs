@@ -11,6 +11,7 @@ using Tizen.TV.Broadcast.Hybridcast.Thumbnail;
 using Tizen.TV.Broadcast.Hybridcast.Live;
 using Tizen.TV.Broadcast.Hybridcast.Types;
 using Tizen.TV.Broadcast.Pvr;
+using Source = Tizen.TV.Broadcast.TVService.Types.Source;
 
 namespace Shortcut.Service
 {
