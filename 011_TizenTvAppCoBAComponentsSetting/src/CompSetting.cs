@@ -255,7 +255,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             BPIFactory.GetInstance().RegisterEvent(this);
             // The ready handler is attached only while the service is not yet ready; if it is
             // already ready, UpdateEnableStatus is not run from here.
-            if (!CompSettingEnableChecker.GetInstance().IsReady())
+            if (!CompSettingEnableChecker.IsReady())
             {
                 CompSettingEnableChecker.GetInstance().WaitSettingServiceReady();
                 CompSettingEnableChecker.GetInstance().SettingsServiceReadyDoneEvent += OnSettingsServiceReadyDoneEvent;
@@ -319,7 +319,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 }
                 updateByShowTimer = new UpdateByShowTimer(this);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }

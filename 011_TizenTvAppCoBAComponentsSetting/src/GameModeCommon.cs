@@ -12,6 +12,8 @@ using Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
+    // Inside this namespace Source names the component namespace Tizen.Tv.App.CoBA.Components.Source.
+    using Source = Tizen.TV.Broadcast.TVService.Types.Source;
     /// <summary>
     /// Shared game-mode checks: why the tile is unusable, and whether auto mode applies to the
     /// current input.

@@ -35,9 +35,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             string title = ResourcePip.Text(ResourcePip.TextType.DisableTitle);
             string text = ResourcePip.Text(ResourcePip.TextType.DisableContent);
 
-            // A duration of 0 is taken to mean the popup stays until the user closes it.
+            // The popup stays until the user closes it; its first button has the focus.
             MessageBox messageBox = new MessageBox(title, text, buttonList,
-                                                    duration: 0, dimType: DimType.B);
+                                                    focusIndex: 0, dimType: DimType.B);
 
             messageBox.Show();
 

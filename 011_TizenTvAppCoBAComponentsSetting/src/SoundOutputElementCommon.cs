@@ -35,7 +35,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             HeadPhone,
             LineOut,
             UsbHeadSet,
-            TVDualSoundFrame
+            TVDualSoundFrame,
+            // The name the sound-output component (013) uses.
+            WallCenterModeExternal = WallCenterModeExternalSpeaker,
         };
 
         public enum DualType

@@ -300,8 +300,8 @@ namespace Tizen.Tv.App.CoBA.Components
                 FSLogger.DebugC("Load dll path : %s1 ", sharedLibPath);
                 // The path is built by plain string concatenation, so any separator it needs must
                 // already be in one of the two constants.
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + LiveTV.Globals.RESOURCE_LOGIC_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + LiveTV.Globals.TEXT_RESOURCE_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + LiveTV.Globals.RESOURCE_LOGIC_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + LiveTV.Globals.TEXT_RESOURCE_DLL);
 
                 // Set before Prepare runs. A Prepare failure is caught inside LoadResource and
                 // leaves the flag true, so a later call will not retry Prepare.
@@ -311,7 +311,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 LoadResource();
 
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 // do Nothing
                 FSLogger.ErrorC("Exception: %s1", e.Message);
@@ -328,7 +328,7 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 ResourceLiveTV.Prepare();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 // do Nothing
                 FSLogger.ErrorC("Exception: %s1", e.Message);
@@ -351,17 +351,17 @@ namespace Tizen.Tv.App.CoBA.Components
                 string path = sharedLibPath + Hotel.Globals.RESOURCE_LOGIC_DLL;
 
                 FSLogger.DebugC("Load dll path : %s1 ", path);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
 
                 path = sharedLibPath + Hotel.Globals.WIDGET_DLL;
 
                 FSLogger.DebugC("Load dll path : %s1 ", path);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
 
                 path = sharedLibPath + Hotel.Globals.TEXT_RESOURCE_DLL;
 
                 FSLogger.DebugC("Load dll path : %s1 ", path);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path);
 
                 // Reached only when all three loads succeed. A throw part way leaves the earlier
                 // assemblies loaded and the flag false, so a later call reloads from the first
@@ -370,7 +370,7 @@ namespace Tizen.Tv.App.CoBA.Components
 
                 FSLogger.DebugC("resource load done");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Exception: %s1", e.Message);
             }

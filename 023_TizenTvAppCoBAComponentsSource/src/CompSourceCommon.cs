@@ -11,8 +11,8 @@ using Newtonsoft.Json.Linq;
 
 using Tizen.TV.System.Config;
 
-using EditMenuItem = ResourceSource.EditMenuItem;
-using TVType = Globals.TVType;
+using EditMenuItem = Tizen.Tv.App.CoBA.Components.Source.ResourceSource.EditMenuItem;
+using TVType = Tizen.Tv.App.CoBA.Components.Source.Globals.TVType;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.Applications;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using ResourceSource = ResourceSource.ResourceManager;
+using ResourceSource = Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

@@ -4,7 +4,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using ResourceSource = ResourceSource.ResourceManager;
+using ResourceSource = Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

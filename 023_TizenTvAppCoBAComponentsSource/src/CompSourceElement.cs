@@ -1,8 +1,8 @@
 using System;
-using ResourceSource;
+using Tizen.Tv.App.CoBA.Components.Source;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using static ResourceSource.ResourceManager;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

@@ -1,11 +1,11 @@
 using System;
-using ResourceSource;
+using Tizen.Tv.App.CoBA.Components.Source;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using static Tizen.TV.Service.CoBA.Core.ServiceManager;
-using static ResourceSource.ResourceManager;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

@@ -1,4 +1,4 @@
-using ResourceSource;
+using Tizen.Tv.App.CoBA.Components.Source;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

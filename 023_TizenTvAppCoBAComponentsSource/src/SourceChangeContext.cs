@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ResourceSource;
+using Tizen.Tv.App.CoBA.Components.Source;
 using Tizen.Applications;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;

@@ -1,9 +1,9 @@
-using ResourceSource;
+using Tizen.Tv.App.CoBA.Components.Source;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using static ResourceSource.ResourceManager;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

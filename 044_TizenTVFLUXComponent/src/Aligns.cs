@@ -80,6 +80,24 @@ namespace Tizen.TV.FLUX.Component
         TL = TopLeft,
         // Names the IR partial app (128) uses.
         FROM_RIGHT_EDGE = CenterRight,
-        VerticalFill = Fill
+        VerticalFill = Fill,
+        // Names the multi-view setup app (102) uses.
+        RIGHT_TOP = TopRight,
+        VerticalAndHorizontalCenter = Center,
+        CENTER_HORIZONTAL = TopCenter,
+        BOTTOM_HORIZONTAL = BottomCenter,
+        // Names the view plug-ins (061, 113) use.
+        RightBottom = BottomRight,
+        RowCenter = Center,
+        TOP_LEFT = TopLeft,
+        BOTTOM_LEFT = BottomLeft,
+        TopBegin = TopLeft,
+        CenterVBottomH = BottomCenter,
+        // Names the lifestyle plug-in (113) uses.
+        CenterVCenterH = Center,
+        TopVCenterH = TopCenter,
+        // Names the remote guide app (160) uses.
+        RightCenter = CenterRight,
+        VerticalCenterLeft = CenterLeft
     }
 }

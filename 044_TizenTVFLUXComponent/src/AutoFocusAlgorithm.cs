@@ -48,7 +48,8 @@ namespace Tizen.TV.FLUX.Component
                     }
                 }
             }
-            return proposed ?? Nearest(current, direction);
+            // With nothing that way the focus stays where it is (the current view comes back).
+            return proposed ?? Nearest(current, direction) ?? current;
         }
 
         static View Neighbour(View view, View.FocusDirection direction)

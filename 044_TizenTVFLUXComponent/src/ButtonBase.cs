@@ -54,6 +54,13 @@ namespace Tizen.TV.FLUX.Component
         internal override void OnStateChanged(string newState)
         {
             base.OnStateChanged(newState);
+            // A focused state is reported when a pointer press on the button ends (apps run the
+            // button's action on "NormalFocused", as for a tap); the launcher has no pointer, and
+            // the focus a key moves onto the button reports nothing.
+            if (newState.Contains(StateUtility.Focused))
+            {
+                return;
+            }
             StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = newState });
         }
     }

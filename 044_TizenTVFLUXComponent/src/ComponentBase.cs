@@ -164,13 +164,28 @@ namespace Tizen.TV.FLUX.Component
         internal virtual float FitExtent(bool horizontal)
         {
             float extent = 0;
+            bool measured = false;
             foreach (var child in LayoutChildren(true))
             {
                 float start = horizontal ? child.PositionX : child.PositionY;
                 float size = ChildFitSize(child, horizontal);
                 extent = Math.Max(extent, Math.Max(0, start) + size);
+                measured |= !FillsParent(child, horizontal);
+            }
+            // Children that only fill the component (a preset's root layout) give nothing to
+            // measure: the component keeps its own size.
+            if (!measured && LayoutChildren(true).Any())
+            {
+                return horizontal ? SizeWidth : SizeHeight;
             }
             return extent + (horizontal ? PaddingLeft + PaddingRight : PaddingTop + PaddingBottom);
+        }
+
+        static bool FillsParent(View child, bool horizontal)
+        {
+            var param = ParamOf(child);
+            var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
+            return policy == ResizePolicyTypes.FillToParent || policy == ResizePolicyTypes.Shared || policy == ResizePolicyTypes.SizeRelativeToParent;
         }
 
         /// <summary>A child's size on one side while measuring its parent (children that fill count as 0).</summary>

@@ -65,7 +65,9 @@ namespace Tizen.TV.FLUX.Component
             // The name the calibration app (032) uses: back to the first frame.
             Reset = Discard,
             // Names the IoT apps (071, 087) use.
-            DisplayFirstFrameImage = Discard
+            DisplayFirstFrameImage = Discard,
+            // The name the lifestyle plug-in (113) uses: stop where it is.
+            Stop = Cancel
         }
 
         public void Stop() => IsPlaying = false;

@@ -30,7 +30,17 @@ namespace Tizen.TV.FLUX.Component
             Fill = FitXY,
             FitInside = FitKeepRatio,
             FitWidth = FitKeepRatio,
-            Scale = FitXY
+            Scale = FitXY,
+            // The name the multi-view setup app (102) uses.
+            FitHorizontal = FitKeepRatio,
+            // Names the lifestyle plug-in (113) uses.
+            FIT_WIDTH = FitKeepRatio,
+            AspectFill = CenterCrop,
+            AspectFit = FitKeepRatio,
+            MarginFitInside = FitKeepRatio,
+            // Names the contents browser plug-in (121) uses.
+            ScaleToFillMaintainAspectRatio = CenterCrop,
+            CENTER_INSIDE = FitKeepRatio
         }
 
         public enum LoadingStatusTypes
@@ -48,6 +58,8 @@ namespace Tizen.TV.FLUX.Component
             LOAD_FINISHED,
             // The name the ambient walkthrough (152) uses for a loaded image.
             Finished = Ready,
+            // The name the contents browser plug-in (121) uses.
+            Fail = Failed
         }
 
         readonly ImageView image = new ImageView

@@ -9,5 +9,8 @@ namespace Tizen.TV.FLUX.Component
         public ImageTileBase(string preset) : base(preset)
         {
         }
+
+        /// <summary>The small icons of the tile's info tray (kept; not drawn).</summary>
+        public global::System.Collections.Generic.List<string> InfoTrayResourceURLList { get; set; }
     }
 }

@@ -109,6 +109,37 @@ namespace Tizen.TV.FLUX.Component
         BaseLayout = Horizontal,
         Normal = Absolute,
         // The name the digital butler plug-in (046) uses.
-        RELATIVE = Absolute
+        RELATIVE = Absolute,
+        // Names the multi-view setup app (102) uses: the picture-in-picture preview lays its
+        // screens over each other, a zone frame centres its picture.
+        Overlay = Frame,
+        LayoutStack = Frame,
+        LAYOUT_FLEX = Frame,
+        LAYOUT_ABSOLUTE = Absolute,
+        Basic = Absolute,
+        // Names the view plug-ins (061, 113) use.
+        VBox = Vertical,
+        VBOX = Vertical,
+        HBOX = Horizontal,
+        StaticLayout = Absolute,
+        FIXED = Absolute,
+        LayoutFree = Absolute,
+        LayoutLinearVertical = Vertical,
+        Stacked = Frame,
+        VERTICAL_ORIENTATION = Vertical,
+        HORIZONTAL_ORIENTATION = Horizontal,
+        FLOW_VERTICAL = Vertical,
+        FLOW_HORIZONTAL = Horizontal,
+        FixedGridLayout = Absolute,
+        Resizable = Absolute,
+        Boundary = Frame,
+        V = Vertical,
+        H = Horizontal,
+        VLayout = Vertical,
+        // Names the contents browser plug-in (121) uses.
+        LAYOUT_CIRCULAR = Frame,
+        LAYOUT_FLEX_V = Vertical,
+        // Name the remote guide app (160) uses: children at their own positions.
+        Xy = Absolute
     }
 }

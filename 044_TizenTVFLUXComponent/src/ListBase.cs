@@ -51,7 +51,10 @@ namespace Tizen.TV.FLUX.Component
             ItemFocused = FocusChange,
             ItemUnfocused = FocusMoveOut,
             // Names the IoT apps (071, 087) use.
-            ItemFocusGained = FocusChange
+            ItemFocusGained = FocusChange,
+            // Names the multi-view setup app (102) uses; the list raises no appearing event.
+            Changed = FocusChange,
+            CompleteAppearing = 100
         }
 
         public class ListEventArgs : EventArgs
@@ -489,12 +492,14 @@ namespace Tizen.TV.FLUX.Component
                 }
                 for (int i = 0; i < count; i++)
                 {
+                    // An item is bound first, then sized: a bridge may size an item by what it
+                    // holds (the multi-view setup app's delete list asks its bound card).
+                    bridge.OnBindItemView(views[i], g, i);
                     var size = bridge.GetItemSize(g, i, StateUtility.Normal);
                     if (size != null)
                     {
                         views[i].UnitSize = size;
                     }
-                    bridge.OnBindItemView(views[i], g, i);
                 }
             }
             ArrangeItems();

@@ -45,7 +45,14 @@ namespace Tizen.TV.FLUX.Component
             ButtonClick = Selected,
             Highlight = FocusChanged,
             Moved = FocusChanged,
-            Up = Back
+            // A button released (071 and 102 act on it): the button is selected.
+            Up = Selected,
+            // Names the multi-view setup app (102) uses; a press (Down) is not raised.
+            EVENT_CLICK_COMPLETED = Selected,
+            CLICK = Selected,
+            OK = Selected,
+            DISMISS = Back,
+            Down = Back
         }
 
         public class ButtonEventArgs : EventArgs
@@ -178,7 +185,10 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        /// <summary>The button that has (or gets) the focus; setting it moves the focus there while the popup has it.</summary>
+        /// <summary>
+        /// The button that has (or gets) the focus; setting it moves the focus there while the
+        /// popup has it, or the view the popup sits in has it (a popup shown by focusing its root).
+        /// </summary>
         public int FocusedButtonIndex
         {
             get => focusedButtonIndex;
@@ -189,7 +199,8 @@ namespace Tizen.TV.FLUX.Component
                     return;
                 }
                 focusedButtonIndex = value;
-                if (HasFocusInside())
+                var focused = FocusManager.Instance.GetCurrentFocusView();
+                if (HasFocusInside() || (focused != null && IsWithin(this, focused)))
                 {
                     FocusManager.Instance.SetCurrentFocusView(buttons[value]);
                 }

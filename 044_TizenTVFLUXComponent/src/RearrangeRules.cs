@@ -40,6 +40,15 @@ namespace Tizen.TV.FLUX.Component
         Ltor = Horizontal,
         // Names the IoT apps (071, 087) use.
         ByPolicies = Off,
-        HighestPriority = Off
+        HighestPriority = Off,
+        // Names the multi-view setup app (102) uses.
+        HORIZONTAL = Horizontal,
+        LINE_START = Off,
+        Centered = Off,
+        Balance = Off,
+        // Names the lifestyle plug-in (113) uses.
+        SupportRecycle = Off,
+        VisibleOnly = Off,
+        SHARE = Off
     }
 }

@@ -120,6 +120,23 @@ namespace Tizen.TV.FLUX.Component
         Fix = Fixed,
         // Names the digital butler plug-in (046) uses: keep the given size / fill the card.
         AlignToParent = Fixed,
-        DEVICE = FillToParent
+        DEVICE = FillToParent,
+        // Names the multi-view setup app (102) uses: the unit size set / the children / all room left.
+        MatchUnit = Fixed,
+        UNIT_SIZE = Fixed,
+        UNIT_HEIGHT = Fixed,
+        Exact = Fixed,
+        MatchContent = FitToChildren,
+        Minimum = FitToChildren,
+        FULL_SPACE = FillToParent,
+        // Names the lifestyle plug-in (113) uses.
+        NONE = Fixed,
+        WRAPCONTENT = FitToChildren,
+        AutoFitAllCellsWithSize = FillToParent,
+        // Names the remote guide app (160) uses: the rest by weight / its own size / as wide as
+        // the area its siblings fill.
+        UseWeight = Shared,
+        FixedAlways = Fixed,
+        UseSiblingSizePolicy = FillToParent
     }
 }

@@ -10,6 +10,12 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public partial class TextBox : Component
     {
+        /// <summary>The names the multi-view setup app (102) uses: Truncate = clipped.</summary>
+        public static class OverflowType
+        {
+            public const int Truncate = OverflowOptions.Clip;
+        }
+
         /// <summary>The values of <see cref="OverflowOption"/>.</summary>
         public static class OverflowOptions
         {

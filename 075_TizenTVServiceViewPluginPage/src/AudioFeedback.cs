@@ -76,7 +76,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -100,7 +100,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             semPlayMoveNavigation.Release();
                         }
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.Exception(e);
                     }

@@ -4,6 +4,7 @@ using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.Common;
+using RemoteType = Tizen.TV.Service.CoBA.BPI.RemoteType;
 using Tizen.NUI;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;

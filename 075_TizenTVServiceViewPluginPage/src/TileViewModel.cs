@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Information;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -7,7 +7,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.NUI;
 using Tizen.Uix.Tts;
 using Tizen.TV.System.SysEvent;
-using Tizen.TV.Service.ViewPlugin.TTS;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -13,6 +13,7 @@ using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.Common;
 using Types = Tizen.TV.Broadcast.TVService.Types;
 using HDMITypes = Tizen.TV.Broadcast.Hybridcast.Types;
+using Tizen.TV.Broadcast.Hybridcast.Types;
 
 namespace MultiViewSetupApp
 {

@@ -92,7 +92,7 @@ namespace MultiViewSetupApp
         private void LoadSavedDataList()
         {
             FSLogger.Error("LoadSavedDataList");
-            sdm.Initialize("/opt/usr/home/owner/apps_rw/com.quavilor.tv.multiscreen/shared/trusted/", enableSortByLatestSave: true);
+            sdm.Initialize("/opt/usr/home/owner/apps_rw/com.quavilor.tv.multiscreen/shared/trusted/", true);
             UpdateSavedDataList();
             // Set last, so the flag is true only after the list and default name are filled in.
             isSavedDataListLoadDone = true;

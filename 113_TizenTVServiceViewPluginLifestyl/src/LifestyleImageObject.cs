@@ -87,7 +87,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 		{
             // The preset is looked up under the name "CP_Lifestyle_Plane105", so this must run
             // before any component refers to that name.
-            ColorPresetManager.RegisterColorPreSet("CP_Lifestyle_Plane105", new LifestylePlane105());
+            ColorPresetManager.RegisterColorPreset("CP_Lifestyle_Plane105", new LifestylePlane105());
         }
 	}
 }

@@ -4,7 +4,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.LifestyleHome.Util;
 using Tizen.TV.Service.ViewPlugin.Common;
-using View = Tizen.TV.Service.LifestyleHome.View.View;
 
 namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 {

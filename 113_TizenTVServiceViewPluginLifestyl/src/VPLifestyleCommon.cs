@@ -17,6 +17,9 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
     {
         DownloadCompleteSuccess,
         DownloadCompleteFail,
-        Removed
+        Removed,
+        // The names LifestyleViewPluginBase uses.
+        LoadSuccess = DownloadCompleteSuccess,
+        LoadFailure = DownloadCompleteFail
     }
 }

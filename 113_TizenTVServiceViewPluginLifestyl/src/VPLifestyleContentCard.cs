@@ -438,7 +438,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 
             var extension = UIJson?.Value<JObject>("extension");
             var extraInfoUrl = extension?.Value<string>("extra_info_icon");
-            if (extraInfoUrl.StringStartWithHttp())
+            if (CommonFunction.StringStartWithHttp(extraInfoUrl))
                 res.Add((extraInfoUrl, LifeStyleIconTypes.ThumbsIcon));
 
             return res;

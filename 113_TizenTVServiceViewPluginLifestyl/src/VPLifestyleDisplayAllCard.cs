@@ -213,7 +213,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
         public override List<(string, LifeStyleIconTypes)> GetRequiredImageUrls(Entity entity)
         {
             List<(string, LifeStyleIconTypes)> res = new List<(string, LifeStyleIconTypes)>();
-            if (unfocusedIcon.StringStartWithHttp())
+            if (CommonFunction.StringStartWithHttp(unfocusedIcon))
                 res.Add((unfocusedIcon, LifeStyleIconTypes.ThumbsIcon));
             return res;
         }

@@ -299,7 +299,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             textBox1_1_3.PointSize = GUICommonDef.FRAME_FOLDER_TEXTBOX_1_1_3_FONTSIZE(PortraitMode);
         }
 
-        public override List<(string url, LifeStyleIconTypes requestOption)> GetRequiredImageUrls(Entity entity)
+        public override List<(string, LifeStyleIconTypes)> GetRequiredImageUrls(Entity entity)
         {
             return base.GetRequiredImageUrls(entity);
         }

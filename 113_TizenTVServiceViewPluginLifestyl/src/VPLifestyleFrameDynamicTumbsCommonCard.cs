@@ -10,6 +10,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using System;
 using static Tizen.TV.Service.LifestyleHome.Util.CommonFunction;
+using static Tizen.TV.Service.ViewPlugin.Common.EraseUtil;
 
 namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 {

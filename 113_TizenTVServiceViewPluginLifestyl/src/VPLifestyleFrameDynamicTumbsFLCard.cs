@@ -208,7 +208,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
         /// handle the animation finished event of focusSlideAnimation
         /// start timer and next image play
         /// </summary>
-        private void FluxAnimation_Finished(object sender, System.EventArgs e)
+        private void FluxAnimation_Finished(object sender, global::System.EventArgs e)
         {
             // Restarts the pause that leads to the next PlayAnimation, which keeps the cycle going
             // for as long as the card is focused.

@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             return new VPLifestylePopularCard(parent, CLASS_ID, instanceId);
         }
 
-        public override void GetPresetInfo(out string preset, out System.Type presetType)
+        public override void GetPresetInfo(out string preset, out global::System.Type presetType)
         {
             preset = "LifestyleRoundedViewPreset";
             presetType = typeof(LifestyleRoundedViewPreset);

@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
 			{
 				bValue = (bool)system_info.GetCustomBoolean(key);
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				FSLogger.Error("GetFMSKeyBoollean Failed to get key " + key + " : error " + e.ToString());
 				bValue = defaultbValue;
@@ -34,7 +34,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
 			{
 				iValue = (int)system_info.GetCustomInt(key);
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				FSLogger.Error("GetFMSKeyInt Failed to get key " + key + " : error " + e.ToString());
 				iValue = defulatiValue;
@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
 			{
 				sValue = system_info.GetCustomString(key);
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				FSLogger.Error("GetFMSKeyString Failed to get key " + key + " : error " + e.ToString());
 				sValue = defaultsValue;

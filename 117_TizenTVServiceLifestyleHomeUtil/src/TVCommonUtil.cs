@@ -145,5 +145,11 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         Sero = 12,
         Frame = 13,
         Mled = 14,
+        // The name the lifestyle plug-in's factory (113) uses for the Frame TV (its cards are the Frame TV's).
+        FAST = Frame,
+        // Types the lifestyle plug-in (113) tells apart that this TV never reports (TVLifestyleType).
+        TVLifestyleType_Intranet = 15,
+        Uxtype10fit = 16,
+        NoLogoDefault = 17,
     }
 }

@@ -35,7 +35,7 @@ namespace Tizen.TV.Service.ViewPlugin
         UG_SUPPORT_TYPE supportType = UG_SUPPORT_TYPE.NONE;
 
         #region Dependency dll loader
-        private System.AppDomain currentDomain = null;
+        private global::System.AppDomain currentDomain = null;
         private bool flagLoadResource = false;
         private bool isBizTVCalled = false;
         private bool isBizTV = false;
@@ -126,11 +126,11 @@ namespace Tizen.TV.Service.ViewPlugin
 				
 				// Every load sits in one try block, so a failure stops the libraries after it from
 				// loading; the error is only logged.
-				System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "ContentsBrowser.Common.dll");
+				global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "ContentsBrowser.Common.dll");
 				//'ErrorTextGetter' initialize with HomeServiceApplications.SharedResource path, So CBText must loader befor iinitialize
-				System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "CBTextResources.dll");
-				System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "Tizen.TV.Service.Flux.SAF.22Y.CB.dll");
-				System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "Tizen.TV.Service.SAFSdk.dll");
+				global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "CBTextResources.dll");
+				global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "Tizen.TV.Service.Flux.SAF.22Y.CB.dll");
+				global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath( HomeServiceApplications.SharedResource + "Tizen.TV.Service.SAFSdk.dll");
                 FLog.Error("[CBHome] ViewPlugin load dll END");
             }
             catch (Exception e)

@@ -1,7 +1,6 @@
 using System;
 using ContentsBrowser.Common;
 using Tizen.TV.Service.CoBA.Common;
-using Log = Tizen.TV.Service.CoBA.Common.Log;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

@@ -272,7 +272,7 @@ namespace Tizen.TV.Service.ViewPlugin
             base.OnFocused(notifyEvent);
             // On focus the bar value is taken from progressData, which UpdateProgress refreshes,
             // rather than from the value UpdateView wrote.
-            progressBarWide.CurrentValue = progressData.GetProgressValue();
+            progressBarWide.CurrentValue = progressData.GetProgress();
             progressBarWide.UpdateLayout();
 
             progressBarWide?.Show();
@@ -325,8 +325,8 @@ namespace Tizen.TV.Service.ViewPlugin
                         // Timestamps are epoch seconds parsed with the invariant culture; if
                         // parsing fails the value becomes 0, which the check below treats as no
                         // data.
-                        UInt64.TryParse(uiJson["extension"]["progress_start_time"]?.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out displayFrom);
-                        UInt64.TryParse(uiJson["extension"]["progress_end_time"]?.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out displayUntil);
+                        UInt64.TryParse(uiJson["extension"]["progress_start_time"]?.ToString(), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out displayFrom);
+                        UInt64.TryParse(uiJson["extension"]["progress_end_time"]?.ToString(), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out displayUntil);
 
                         FSLogger.InfoC("[CBHome] display from(%f1) - until(%f2).", default, default, default, default, default, default, default, default, default, default, displayFrom, displayUntil);
 
@@ -383,7 +383,7 @@ namespace Tizen.TV.Service.ViewPlugin
             DateTime localDataTime;
             try
             {
-                localDataTime = startTime.AddSeconds(long.Parse(time, System.Globalization.CultureInfo.InvariantCulture));
+                localDataTime = startTime.AddSeconds(long.Parse(time, global::System.Globalization.CultureInfo.InvariantCulture));
                 localDataTime = localDataTime.ToLocalTime();
             }
             catch (Exception e)

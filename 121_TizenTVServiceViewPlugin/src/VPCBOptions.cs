@@ -6,7 +6,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Logger;
-using static Tizen.TV.Service.ViewPlugin.VerifyParent;
 using CBTextResources;
 using Tizen.TV.Service.CoBA.BPI;
 using ContentsBrowser.Common;

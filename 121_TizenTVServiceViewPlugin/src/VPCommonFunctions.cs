@@ -1,5 +1,4 @@
 using Tizen.TV.Service.CoBA.Common;
-using Log = Tizen.NUI.Log;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.ViewPlugin
         }
 
         /// @brief disposes and erase view
-        protected static void DisposeAndErase<T>(ref T view) where T : NUI.BaseComponents.View
+        protected static void DisposeAndErase<T>(ref T view) where T : Tizen.NUI.BaseComponents.View
         {
             // The call goes through to the shared erase helper; the argument is passed by
             // reference so the helper can reset the caller's field.
@@ -148,7 +148,7 @@ namespace Tizen.TV.Service.ViewPlugin
         }
 
         /// @brief disposes and erase view
-        protected static void DisposeAndErase<T>(ref ReversableView<T> view) where T : NUI.BaseComponents.View
+        protected static void DisposeAndErase<T>(ref ReversableView<T> view) where T : Tizen.NUI.BaseComponents.View
         {
             // This overload takes the wrapped form of a view and hands it to the same helper.
             EraseUtil.DisposeAndErase<T>(ref view);

@@ -133,6 +133,14 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public delegate void FSProgressCallback(long totalSize, long currentSize);
 
+        /// <summary>
+        /// The default folders and limits (the multi-view setup app, 102). The manager guards its
+        /// queue with its own locks, so useSemaphore asks for nothing more.
+        /// </summary>
+        public static void Initialize(bool useSemaphore) {
+            Initialize(new FSInit());
+        }
+
         public static void Initialize(string indexPath, string downloadPath, int downloadableMax = 16, int maxSize = 10485760, int maxFileSize = 368640) {
             // This overload keeps update checking switched on.
             Initialize(indexPath, downloadPath, true, downloadableMax, maxSize, maxFileSize);

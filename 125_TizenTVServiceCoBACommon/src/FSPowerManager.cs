@@ -232,6 +232,12 @@ namespace Tizen.TV.Service.CoBA.Common {
             ACTIVE = On,
             PowerActive = On,
             INSTANTON = Standby,
+            // The name the contents browser plug-in (121) uses: the light sleep is a standby.
+            Lightsleep = Standby,
+            // The name the hotel auto-initialize (013) gives the previous state of a wake from standby.
+            STANDBY_TO_ACTIVE = Standby,
+            // The name the home's audio feedback (075) uses: the TV is on.
+            Normal = On
         }
 
         /// <summary>

@@ -23,6 +23,10 @@ namespace Tizen.TV.Service.CoBA.Common
             UHD = Image4K,
             Type4K = Image4K,
             FOUR_K = Image4K,
+            // The names the lifestyle plug-in (113) uses; an 8K panel is one this TV never reports.
+            IMAGE_UHD = Image4K,
+            Image8K,
+            RESOLUTION_8K = Image8K,
         }
 
         /// <summary>

@@ -93,6 +93,7 @@ namespace Tizen.TV.Service.CoBA.Common
             ATTRIBUTE_UNFOCUSED = WasLauncherNormalSize,
             ATTRIBUTE_FOCUSED = WasLauncherFocusedSize,
             NORMAL = WasLauncherNormalSize,
+            WasIconType_320x180 = WasLauncherNormalSize,
         }
 
 

@@ -3,7 +3,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Log = Tizen.TV.Log;
 
 namespace com.quavilor.tv.remoteguide
 {

@@ -4,7 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Log = Tizen.TV.Log;
 
 namespace com.quavilor.tv.remoteguide
 {

@@ -24,6 +24,19 @@ namespace Tizen.Tv.App.CoBA.Components.DHCategory
             COM_SID_INFORMATION_KR_AENNAE,
             TV_SID_MULTI_VIEW_NAME_KR_REMOTE,
             TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW,
+            // The Welrolor bottom bar's texts (its components are built in the same DLL).
+            UT_WELROLOR_HOME_TITLE_USER_LIST,
+            UT_WELROLOR_HOME_KEY_USER_LIST,
+            UT_WELROLOR_HOME_KEY_PROGRAM_LOCK,
+            UT_WELROLOR_HOME_TITLE_AVAILABLE_ONLY,
+            UT_WELROLOR_HOME_POP_NOT_AVAILABLE_FOR_MULTIVIEW,
+            UT_WELROLOR_HOME_POP_AVAILABLE_ONLY,
+            UT_WELROLOR_KEYWORD_MULTIVIEW,
+            UT_WELROLOR_KEYWORD_SOURCE,
+            UT_WELROLOR_KEYWORD_LIVE,
+            UT_WELROLOR_KEYWORD_INPUT,
+            UT_WELROLOR_KEYWORD_BROADCASTING,
+            UT_GLOBAL_BUTTON_OK,
         }
         #endregion
 
@@ -61,6 +74,18 @@ namespace Tizen.Tv.App.CoBA.Components.DHCategory
                 case TextType.COM_SID_INFORMATION_KR_AENNAE: return ResourceHelper.Text("COM_SID_INFORMATION_KR_AENNAE");
                 case TextType.TV_SID_MULTI_VIEW_NAME_KR_REMOTE: return ResourceHelper.Text("TV_SID_MULTI_VIEW_NAME_KR_REMOTE");
                 case TextType.TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW: return ResourceHelper.Text("TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW");
+                case TextType.UT_WELROLOR_HOME_TITLE_USER_LIST: return ResourceHelper.Text("UT_WELROLOR_HOME_TITLE_USER_LIST");
+                case TextType.UT_WELROLOR_HOME_KEY_USER_LIST: return ResourceHelper.Text("UT_WELROLOR_HOME_KEY_USER_LIST");
+                case TextType.UT_WELROLOR_HOME_KEY_PROGRAM_LOCK: return ResourceHelper.Text("UT_WELROLOR_HOME_KEY_PROGRAM_LOCK");
+                case TextType.UT_WELROLOR_HOME_TITLE_AVAILABLE_ONLY: return ResourceHelper.Text("UT_WELROLOR_HOME_TITLE_AVAILABLE_ONLY");
+                case TextType.UT_WELROLOR_HOME_POP_NOT_AVAILABLE_FOR_MULTIVIEW: return ResourceHelper.Text("UT_WELROLOR_HOME_POP_NOT_AVAILABLE_FOR_MULTIVIEW");
+                case TextType.UT_WELROLOR_HOME_POP_AVAILABLE_ONLY: return ResourceHelper.Text("UT_WELROLOR_HOME_POP_AVAILABLE_ONLY");
+                case TextType.UT_WELROLOR_KEYWORD_MULTIVIEW: return ResourceHelper.Text("UT_WELROLOR_KEYWORD_MULTIVIEW");
+                case TextType.UT_WELROLOR_KEYWORD_SOURCE: return ResourceHelper.Text("UT_WELROLOR_KEYWORD_SOURCE");
+                case TextType.UT_WELROLOR_KEYWORD_LIVE: return ResourceHelper.Text("UT_WELROLOR_KEYWORD_LIVE");
+                case TextType.UT_WELROLOR_KEYWORD_INPUT: return ResourceHelper.Text("UT_WELROLOR_KEYWORD_INPUT");
+                case TextType.UT_WELROLOR_KEYWORD_BROADCASTING: return ResourceHelper.Text("UT_WELROLOR_KEYWORD_BROADCASTING");
+                case TextType.UT_GLOBAL_BUTTON_OK: return ResourceHelper.Text("UT_GLOBAL_BUTTON_OK");
                 default: return "";
             }
         }

@@ -1,3 +1,4 @@
+using Tizen.Tv.App.CoBA.Components.Hotel;
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
     using Newtonsoft.Json;
@@ -27,6 +28,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Auto,
             EnergyRegulation,
             GameModePerformance,
+
+            // The names the hotel and setting components (013, 011) give these.
+            Menu_GameModeSetting = GotoGameModeSetting,
+            Msg_Disabled = NotAvailable,
+            Msg_Disabled_CloudGame = NotAvailable,
+            Msg_Disabled_NoExternalDevice = NotAvailableExternalSource,
+            Title_GameMode = GameMode,
         }
 
         /// <summary>
@@ -37,6 +45,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Off,
             On,
             Auto,
+
+            // The names the hotel and setting components (013, 011) give these.
+            GameMode_Game_Settings = On,
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Tizen.Tv.App.CoBA.Components.Hotel;
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
     using Newtonsoft.Json;

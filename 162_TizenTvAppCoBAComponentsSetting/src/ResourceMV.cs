@@ -1,3 +1,4 @@
+using Tizen.Tv.App.CoBA.Components.Hotel;
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
     using Newtonsoft.Json;
@@ -17,6 +18,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             MinimapZoomMultiView,
             Continue,
             Cancel,
+
+            // The names the hotel and setting components (013, 011) give these.
+            CANCEL = Cancel,
+            CONTINUE = Continue,
+            MESSAGE = MinimapZoomMultiView,
+            MESSAGE_BOX_TITLE = Information,
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace {
             {
                 if (basePath == null)
                 {
-                    basePath = $"{ FSPackageManagerAgent.GetInstance().Path(PACKAGE_ID) }/shared/res/";
+                    basePath = $"{ PackageManagerAgent.GetInstance().Path(PACKAGE_ID) }/shared/res/";
                     FSLogger.Debug($"[{ PACKAGE_ID }] Base Path : [{ basePath }]");
                 }
                 return basePath;
@@ -326,7 +326,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace {
             private static readonly string TEXT_RESOURCE_LOCAL_DLL = "TextResourceRemoteworkspace.resources.dll";
 
             private static List<string> dllCultures = new List<string>();
-            public static System.Globalization.CultureInfo cultureInfo = null;
+            public static global::System.Globalization.CultureInfo cultureInfo = null;
             public static string Text(string propertyName)
             {
                 if (propertyName != null)
@@ -383,7 +383,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace {
                         // e.g. ".../shared/res//ko-KR/".
                         string localDLLPath = $"{ BASE_PATH }/{ cultureInfo }/";
                         FSLogger.Debug($"Load dll path : { localDLLPath }");
-                        System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(localDLLPath + TEXT_RESOURCE_LOCAL_DLL);
+                        global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(localDLLPath + TEXT_RESOURCE_LOCAL_DLL);
                         dllCultures.Add(cultureInfo);
                     }
                 }

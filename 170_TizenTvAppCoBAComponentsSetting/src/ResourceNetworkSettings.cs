@@ -395,6 +395,27 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             /// wifi off
             /// </summary>
             WiFiOFF,
+
+            // The names the network-setting component (021) gives these.
+            INITIALIZING = Checking,
+            PLUG = ConnectedWire,
+            NOACCESS = ConnectedNoAccessWire,
+            CELLULAR = ConnectedCellular,
+            DISCONNECTED = DisconnectedNormal,
+            WIFI_OFF = WiFiOFF,
+            WiFiOnOff = WiFiOFF,
+            ERROR = DisconnectedWifiNoSignal,
+            WiFiStatus_NoSignal_InternalFailure_NoAccess = DisconnectedWifiNoSignal,
+            WEAK_DISCONNECT = ConnectedWifiVeryWeak,
+            WEAK_CONNECT = ConnectedWifiWeak,
+            MID_DISCONNECT = ConnectedWifiMedium,
+            HIGH_DISCONNECT = ConnectedWifiStrong,
+            STRONG_DISCONNECT = ConnectedWifiVeryStrong,
+            VERY_WEAK_CONNECT = DisconnectedWifiVeryWeak,
+            WEAK_CONNECT_NOPING = DisconnectedWifiWeak,
+            MID_CONNECT = DisconnectedWifiMedium,
+            HIGH_CONNECT = DisconnectedWifiStrong,
+            STRONG_CONNECT = DisconnectedWifiVeryStrong,
         }
 
         /// <summary>
@@ -454,7 +475,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             /// <summary>
             /// "Changing some features will increase the power usage."
             /// </summary>
-            EURegulationMessage
+            EURegulationMessage,
+
+            // The names the network-setting component (021) gives these.
+            TEXT_NETWORK_SETTINGS = NetworkSetting,
+            TEXT_NETWORK_STATUS = NetworkStatus,
+            TV_SID_NOT_AVAILABLE_ITEM = FunctionNotAvailable,
+            TV_SID_TROUBLESHOOTING = TroubleShoot,
+            TV_SID_CANCE4 = CancelButton,
+            TEXT_CHECKCABLE = NetworkSetting,
+            TEXT_CANCEL = CancelButton,
+            TEXT_COM_TV_CONNECT_TO_EXTERNAL_DEVICES = NoNetworkTitle,
+            TEXT_CHECKCABLE_POPUP = NoNetworkContent,
+            TEXT_YES = YesButton,
+            TEXT_NO = NoButton,
+            TEXT_WIRELESS_NETWORK_CONNECTION = WiFiTitle,
+            TEXT_ENERGY_REGULATION_ON_WIFI = EURegulationMessage,
+            TEXT_WIRELESS_SETTING_ON = WiFiPopupContent,
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.Debug("Ver.2");
             if (string.IsNullOrEmpty(propertyName))
             {
-                throw new System.Exception("propertyName should not null or empty");
+                throw new global::System.Exception("propertyName should not null or empty");
             }
             
             string menuLanguage = Singleton<MenuLanguageUtil>.GetInstance().MenuLanguage();
@@ -78,7 +78,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 result = Resources.ResourceManager.GetString(propertyName, cultureInfo);
                 FSLogger.Debug(string.Format(" {0} - {1} : {2}", cultureInfo, propertyName, result));
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 // This method never returns an empty string; a missing key ends in an exception
                 // for the caller.
-                throw new System.Exception("result should not null or empty");
+                throw new global::System.Exception("result should not null or empty");
             }
 
             return result;
@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Error(dll.FullName ?? "");
                 dllCultures.Add(dotnetLocale);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
             FSLogger.Error(e);
             }

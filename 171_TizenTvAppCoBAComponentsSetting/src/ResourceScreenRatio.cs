@@ -18,6 +18,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Nine_To_Sixteen,
             Nine_To_Twenty_One,
             Nine_To_Thirty_Two,
+            // The name the screen-ratio component (022) gives the message it shows when unavailable.
+            NOT_SUPPORT_MESSAGE = FunctionNotAvailable,
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 result = Resources.ResourceManager.GetString(propertyName, cultureInfo);
                 FSLogger.Info($" {cultureInfo} - {propertyName} : {result}");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -126,7 +126,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 dllCultures.Add(cultureName);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }

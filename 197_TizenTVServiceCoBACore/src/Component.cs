@@ -36,7 +36,10 @@ namespace Tizen.TV.Service.CoBA.Core
         public enum Status
         {
             Normal,
-            WaitingForUserResponse
+            WaitingForUserResponse,
+            // The names the remote workspace component (019) gives the same state.
+            WaitResume = WaitingForUserResponse,
+            MayClose = WaitingForUserResponse
         }
 
         public enum SubMenu
@@ -44,7 +47,10 @@ namespace Tizen.TV.Service.CoBA.Core
             None,
             Move,
             MoveAndRemove,
-            Remove
+            Remove,
+            // The names the hotel tiles (013) give the whole sub menu (move and remove).
+            ENABLED = MoveAndRemove,
+            ON_MENU_ON = MoveAndRemove,
         }
 
         public enum Preloading
@@ -63,7 +69,10 @@ namespace Tizen.TV.Service.CoBA.Core
             FocusGained,
             FocusLost,
             Show,
-            Hide
+            Hide,
+            // The names the setting root (011) gives a child shown or hidden again.
+            UPDATED_ON_SHOW = Show,
+            UPDATED_ON_HIDE = Hide,
         }
 
         public Object Node

@@ -15,6 +15,9 @@ namespace Tizen.TV.Service.CoBA.Core
         InsertItem = 8,
         Show = 9,
         Hide = 10,
+        // The names the hotel components (013) use.
+        GENERAL_SELECTED = Selected,
+        MENU_SET = MenuSet,
     }
 
     /// <summary>
@@ -29,6 +32,9 @@ namespace Tizen.TV.Service.CoBA.Core
         MenuSelected = 13,
         Create = 14,
         ComponentRemove = 15,
+        // A component's show condition changed (the hotel observer, 013, listens for it); no part
+        // notifies it.
+        CONDITION_CHANGE = 16,
     }
 
     /// <summary>How a list of the launcher changed.</summary>

@@ -20,7 +20,7 @@ namespace Tizen.TV.Service.CoBA.Core {
         public DelegateFork function;
         public int version;
 
-        public ComponentAgent(DelegateFork function, int version) {
+        public ComponentAgent(DelegateFork function, int version = 1) {
             FSPrivilegeUtil.PrivilegeChecker();
             this.function = function;
             this.version = version;

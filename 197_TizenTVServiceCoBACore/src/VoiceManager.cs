@@ -9,6 +9,9 @@ namespace Tizen.TV.Service.CoBA.Core
         CompSelect,
         FOCUS,
         TARGET_MENU_SELECT,
+        // The setting root's (011) commands: those said while it shows, and the toast's target.
+        ON_SHOW,
+        TOAST,
     }
 
     /// <summary>
@@ -23,6 +26,8 @@ namespace Tizen.TV.Service.CoBA.Core
             public string name;
             public VCAction action;
             public Component component;
+            /// <summary>The id of the target the command goes to when it has no component (the setting root's toast).</summary>
+            public string target;
         }
 
         private readonly List<Command> commands = new List<Command>();
@@ -45,6 +50,28 @@ namespace Tizen.TV.Service.CoBA.Core
                     commands.RemoveAll(c => c.component == comp && c.action == action);
                 }
                 commands.Add(new Command { name = name, action = action, component = comp });
+            }
+        }
+
+        /// <summary>Registers name for the target id; update: the name replaces one the target had for action.</summary>
+        public void RegisterVoiceCommand(string name, VCAction action, string targetId, bool update)
+        {
+            if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(targetId))
+            {
+                return;
+            }
+            lock (commands)
+            {
+                commands.RemoveAll(c => c.target == targetId && c.action == action && (update || c.name == name));
+                commands.Add(new Command { name = name, action = action, target = targetId });
+            }
+        }
+
+        public void UnregisterVoiceCommand(string name, VCAction action, string targetId, bool update)
+        {
+            lock (commands)
+            {
+                commands.RemoveAll(c => c.target == targetId && c.action == action && (name == null || c.name == name));
             }
         }
 

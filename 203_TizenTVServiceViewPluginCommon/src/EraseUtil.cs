@@ -22,6 +22,15 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
         }
 
+        public static void DisposeAndErase<T>(ref ReversableView<T> view) where T : View
+        {
+            if (view != null)
+            {
+                view.Dispose();
+                view = null;
+            }
+        }
+
         public static void DisposeAndEraseComponent<T>(ref T component) where T : ComponentBase
         {
             DisposeAndErase(ref component);

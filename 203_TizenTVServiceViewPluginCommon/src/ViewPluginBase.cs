@@ -183,23 +183,20 @@ namespace Tizen.TV.Service.ViewPlugin
             return UnfocusedSize();
         }
 
+        /// <summary>The plug-in's own unfocused size (units); plug-ins with a fixed size give it.</summary>
+        protected virtual UnitSize unfocusedSize => MyFluxView?.UnitSize ?? new UnitSize(0, 0);
+
         /// <summary>The tile's size (units) when it is not focused; the home sizes the tile by it.</summary>
         public virtual UnitSize UnfocusedUnitSize()
         {
-            return MyFluxView?.UnitSize ?? new UnitSize(0, 0);
+            return unfocusedSize;
         }
 
-        /// <summary>Hooks the plug-ins fill: lay out again, swap the images after a dummy change, redraw the texts.</summary>
-        public virtual void UpdateSize()
+        /// <summary>The FLUX preset the tile is drawn with (its name and class); none by default.</summary>
+        public virtual void GetPresetInfo(out string preset, out Type presetType)
         {
-        }
-
-        public virtual void UpdateImageBasedOnDummy()
-        {
-        }
-
-        public virtual void UpdateText()
-        {
+            preset = null;
+            presetType = null;
         }
 
         /// <summary>Extra values from the home (e.g. {"scrollStart":"true"}).</summary>
@@ -211,7 +208,6 @@ namespace Tizen.TV.Service.ViewPlugin
         public virtual void UpdateDummyResource(bool isDummy)
         {
             DummyResource = isDummy;
-            UpdateImageBasedOnDummy();
         }
 
         /// <summary>The tile came into (or left) the screen; isEntirely: wholly visible.</summary>

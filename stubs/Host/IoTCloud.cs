@@ -13,7 +13,7 @@
 // ...). A search of a service reports its endpoints (smartthings, legacyir and wifi as one list,
 // the others one by one). Every request prints (`iot: request <service> <name> k=v ...`) and is
 // answered a moment later from another thread, as the library does: st_do_main_action moves the
-// device to the next state of its "main_action" list and notifies device_state_updated with the
+// device to the next state of its "main_action" list and notifies st_device_state_updated with the
 // device's new state; any other request gets its "replies" entry ("$(key)" in a value stands for
 // the request's property) with result=true unless the entry sets it, then the entry's
 // notifications. Values: bool, int (int64 when large), double, string; objects and arrays go as
@@ -144,6 +144,43 @@ namespace StubHost
 
         static void Later(Action action) => queue.Add((DateTime.UtcNow.AddMilliseconds(50), action));
 
+        /// <summary>Runs the action on the worker after a delay, without holding up the answers queued meanwhile.</summary>
+        static void After(int ms, Action action) => System.Threading.Tasks.Task.Delay(ms).ContinueWith(_ => queue.Add((DateTime.UtcNow, action)));
+
+        static readonly List<Action> afterReport = new List<Action>();
+        static bool smartThingsReported;
+
+        /// <summary>Runs the action a second after the SmartThings service has reported its endpoints (or 3 s on).</summary>
+        static void AfterSmartThingsReport(Action action)
+        {
+            lock (afterReport)
+            {
+                if (!smartThingsReported)
+                {
+                    afterReport.Add(action);
+                    After(3000, RunAfterReport);
+                    return;
+                }
+            }
+            Later(action);
+        }
+
+        static void RunAfterReport()
+        {
+            List<Action> actions;
+            lock (afterReport)
+            {
+                smartThingsReported = true;
+                actions = new List<Action>(afterReport);
+                afterReport.Clear();
+            }
+            // A second on: the client has taken the SmartThings data in by then.
+            foreach (var action in actions)
+            {
+                After(1000, action);
+            }
+        }
+
         static int Handle(IntPtr callPtr, IntPtr servicePtr, IntPtr arg, IntPtr transaction)
         {
             string call = Marshal.PtrToStringUTF8(callPtr) ?? "";
@@ -154,7 +191,15 @@ namespace StubHost
                 {
                     case "plugin_load":
                         bool known = Data["services"]?[service] != null;
-                        Later(() => stub_dbf_plugin_loaded(service, known ? Loaded : LoadingFailed));
+                        Action loaded = () => stub_dbf_plugin_loaded(service, known ? Loaded : LoadingFailed);
+                        // The source list service comes up after the SmartThings service has
+                        // reported its devices (the apps start reading their data then).
+                        if (service == "sourcelist" && Data["services"]?["smartthings"] != null)
+                        {
+                            AfterSmartThingsReport(loaded);
+                            return 0;
+                        }
+                        Later(loaded);
                         return 0;
                     case "active_search_all":
                     case "active_search":
@@ -208,6 +253,10 @@ namespace StubHost
                 }
                 stub_dbf_discovered(service, endpoints.Count > 0 ? Discovered : NotDiscovered, list);
                 dbf_endpoint_list_destroy(list);
+                if (service == "smartthings")
+                {
+                    RunAfterReport();
+                }
                 return;
             }
             foreach (var e in endpoints)
@@ -386,7 +435,7 @@ namespace StubHost
                 props.Add(new KeyValuePair<string, JsonNode>("subdevice_type", device["subtype"].DeepClone()));
             }
             props.AddRange(extra.Select(x => new KeyValuePair<string, JsonNode>(x.Key, x.Value?.DeepClone())));
-            notifications.Add(("device_state_updated", props));
+            notifications.Add(("st_device_state_updated", props));
         }
     }
 }

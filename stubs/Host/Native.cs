@@ -74,6 +74,8 @@ namespace StubHost
             TVServiceDaemon.Attach();
             // The IoT cloud's stand-in answers the native digital-butler library's service calls.
             IoTCloud.Attach();
+            // The floor map builder's and the app data channel's stand-in.
+            FloorMap.Attach();
         }
 
         /// <summary>Resolves the assemblies of out/ by name, for programs loaded from there.</summary>

@@ -1,7 +1,8 @@
-// Replacement for Mono.Data.Sqlite (not served): the connection string's journal mode and read-only
-// flag. Microsoft's connection string knows no journal mode, so the builder writes "Journal Mode=<mode>"
-// into the string it gives, the connection takes it out again and sets it (PRAGMA journal_mode) when it
-// opens. Read-only is Microsoft's Mode=ReadOnly.
+// Replacement for Mono.Data.Sqlite (not served): double-quoted string literals on every connection (as
+// the TV's SQLite takes them), the connection string's journal mode and read-only flag. Microsoft's
+// connection string knows no journal mode, so the builder writes "Journal Mode=<mode>" into the string
+// it gives, the connection takes it out again and sets it (PRAGMA journal_mode) when it opens.
+// Read-only is Microsoft's Mode=ReadOnly.
 using System;
 using System.Data.Common;
 using MS = Microsoft.Data.Sqlite;
@@ -61,9 +62,19 @@ namespace Mono.Data.Sqlite
             }
         }
 
+        private const int SQLITE_DBCONFIG_DQS_DML = 1013;
+        private const int SQLITE_DBCONFIG_DQS_DDL = 1014;
+
+        /// <summary>
+        /// Opens as Mono's connection over the TV's SQLite: "double-quoted" text is a string where no
+        /// column has that name (a native library built without that, e.g. e_sqlite3, gets it back
+        /// here), then the journal mode the connection string asked for.
+        /// </summary>
         public override void Open()
         {
             base.Open();
+            SQLitePCL.raw.sqlite3_db_config(Handle, SQLITE_DBCONFIG_DQS_DML, 1, out int _);
+            SQLitePCL.raw.sqlite3_db_config(Handle, SQLITE_DBCONFIG_DQS_DDL, 1, out int _);
             if (journalModeToSet != null)
             {
                 using (var command = CreateCommand())

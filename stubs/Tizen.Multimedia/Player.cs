@@ -139,6 +139,9 @@ namespace Tizen.Multimedia
         /// <summary>Playing on from the start at the end instead of completing.</summary>
         public bool IsLooping { get; set; }
 
+        /// <summary>How long the player buffers before it starts and after it stalls (kept).</summary>
+        public PlayerBufferingTime BufferingTime { get; set; }
+
         /// <summary>The playback volume, 0 to 1 (kept).</summary>
         public float Volume { get; set; } = 1f;
 
@@ -153,7 +156,13 @@ namespace Tizen.Multimedia
 
         internal int Duration => int.TryParse(Host.Setting("player.duration", "180000"), out int d) ? d : 180000;
 
+        /// <summary>The native player handle (none here).</summary>
+        public IntPtr Handle => IntPtr.Zero;
+
         public event EventHandler<EventArgs> PlaybackCompleted;
+        public event EventHandler<AudioDataDecodedEventArgs> AudioDataDecoded;
+        public event EventHandler<VideoFrameDecodedEventArgs> VideoFrameDecoded;
+        public event EventHandler<VideoStreamChangedEventArgs> VideoStreamChanged;
         public event EventHandler<PlayerErrorOccurredEventArgs> ErrorOccurred;
         public event EventHandler<PlaybackInterruptedEventArgs> PlaybackInterrupted;
         public event EventHandler<BufferingProgressChangedEventArgs> BufferingProgressChanged;

@@ -32,6 +32,7 @@ namespace Tizen.NUI
         Left,
         Center,
         Right,
+        Begin = Left,
     }
 
     public enum VerticalAlignmentType
@@ -46,6 +47,8 @@ namespace Tizen.NUI
         Disabled,
         ClipChildren,
         ClipToBoundingBox,
+        // The name the lifestyle plug-in (113) uses.
+        ConstrainChildren = ClipChildren
     }
 
     public enum PointStateType

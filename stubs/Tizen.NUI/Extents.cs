@@ -1,9 +1,14 @@
 // Stand-in for the UI toolkit's extents (start, end, top, bottom), used for padding and margins.
 namespace Tizen.NUI
 {
-    public class Extents
+    public class Extents : global::System.IDisposable
     {
         public Extents()
+        {
+        }
+
+        /// <summary>Nothing native to free here.</summary>
+        public void Dispose()
         {
         }
 

@@ -37,5 +37,13 @@ namespace Tizen.NUI
         {
             attached.Clear();
         }
+
+        /// <summary>How many taps in a row make one gesture (kept).</summary>
+        public uint MaximumTapsRequired { get; private set; } = 1;
+
+        public void SetMaximumTapsRequired(uint taps)
+        {
+            MaximumTapsRequired = taps;
+        }
     }
 }

@@ -1,9 +1,14 @@
 // Stand-in for the UI toolkit's three-component float vector.
 namespace Tizen.NUI
 {
-    public class Vector3
+    public class Vector3 : global::System.IDisposable
     {
         public Vector3()
+        {
+        }
+
+        /// <summary>Nothing native to free here.</summary>
+        public void Dispose()
         {
         }
 

@@ -117,6 +117,11 @@ namespace Tizen.NUI
             ExcludedInputRegions.Add(inputRegion);
         }
 
+        readonly WindowCursor cursor = new WindowCursor();
+
+        /// <summary>The window's pointer (kept on or off; the launcher has no pointer).</summary>
+        public WindowCursor GetCursor() => cursor;
+
         /// <summary>Mouse wheel turns (the launcher has no pointer, so never raised).</summary>
         public event EventHandler<WheelEventArgs> WheelEvent;
 

@@ -10,6 +10,8 @@ namespace Tizen.TV.Application.Window
     {
         Down,
         Up,
+        // Pressed and released (the multi-view setup app, 102).
+        Click,
     }
 
     /// <summary>The key codes a virtual key sends (the input layer's numbers).</summary>

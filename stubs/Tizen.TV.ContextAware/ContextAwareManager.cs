@@ -25,6 +25,13 @@ namespace Tizen.TV.ContextAware
             running = false;
         }
 
+        /// <summary>Deletes what the service learned of the viewer (printed: "contextaware: ResetData").</summary>
+        public static void ResetData()
+        {
+            firstscreenActions.Clear();
+            Host.Print("contextaware", "ResetData");
+        }
+
         public static ContextAwareSrcType Source { get; private set; }
         public static ContextAwareModelType Model { get; private set; }
 

@@ -9,5 +9,8 @@ namespace Tizen.TV.Logger
         public LoggerException(string message) : base(message)
         {
         }
+
+        /// <summary>The library's error number.</summary>
+        public int ErrorCode { get; set; }
     }
 }

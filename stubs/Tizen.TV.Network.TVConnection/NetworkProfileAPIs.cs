@@ -6,7 +6,7 @@ using StubHost;
 
 namespace Tizen.TV.Network.TVConnection
 {
-    public static class NetworkProfileAPIs
+    public static partial class NetworkProfileAPIs
     {
         /// <summary>Sets <paramref name="connected"/> to whether the default gateway answers; returns 0.</summary>
         public static int ConnProfileCheckDefaultGateway(ref bool connected)

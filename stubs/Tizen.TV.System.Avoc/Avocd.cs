@@ -7,7 +7,7 @@ using static Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.TV.System.Avoc
 {
-    public static class Avocd
+    public static partial class Avocd
     {
         static int? backlight;
         static AvocPictureModee? pictureMode;

@@ -2,7 +2,7 @@
 // in the static class LibavocEnum (callers name them LibavocEnum.X, or import it with using static).
 namespace Tizen.TV.System.Avoc
 {
-    public static class LibavocEnum
+    public static partial class LibavocEnum
     {
         public enum AvocSaveTypee
         {
@@ -14,6 +14,15 @@ namespace Tizen.TV.System.Avoc
             ECO_AVOC_SAVE = AvocSaveTypeOn,
             NoSaveData = saveTypeCurrent,
             ECO_AVOC_NO_SAVE = saveTypeCurrent,
+            // The names the quick-settings components (011, 013, 022) use.
+            Save = AvocSaveTypeOn,
+            NormalMode = AvocSaveTypeOn,
+            AvocSaveSystem = AvocSaveTypeOn,
+            Current_System_Setting = saveTypeCurrent,
+            AVOC_SAVE_TYPE_CURRENT = saveTypeCurrent,
+            AVOC_CACHE_TYPE_CURRENT = saveTypeCurrent,
+            AVOC_SAVE_TYPE_APPTOKEN = saveTypeCurrent,
+            AVOC_SAVE_TYPEE_CONTEXT = saveTypeCurrent,
         }
 
         public enum AvocPictureModee
@@ -70,6 +79,9 @@ namespace Tizen.TV.System.Avoc
             AVOC_PICTURE_MODE_HDR_VIVID,
             AVOC_PICTURE_MODE_DEFAULT,
             AVOC_PICTURE_MODE_FILMMAKER,
+            // The names the quick-settings components (011, 013) use.
+            AVOC_PICTURE_MODE_VT,
+            AvocPmodeDynamic = AVOC_PICTURE_MODE_DYNAMIC,
         }
 
         public enum AvocAutoMotionPluse
@@ -111,6 +123,11 @@ namespace Tizen.TV.System.Avoc
         {
             AVOC_OFF,
             AVOC_ON,
+            // The names the quick-settings components (011, 013) use.
+            AvocSettingOnOffOff = AVOC_OFF,
+            AvocSettingOnOffOn = AVOC_ON,
+            AVOC_SETTING_OFF = AVOC_OFF,
+            AVOC_SETTING_ON = AVOC_ON,
         }
 
         /// <summary>The result of a call.</summary>
@@ -118,6 +135,19 @@ namespace Tizen.TV.System.Avoc
         {
             AVOC_OK,
             AVOC_FAIL,
+            /// <summary>The call is not supported (on this model).</summary>
+            AVOC_NOT_SUPPORTED,
+            // The names the quick-settings components (011, 013, 022) use.
+            AVOC_ERROR_OK = AVOC_OK,
+            AvocErrorOk = AVOC_OK,
+            AvocErrorNone = AVOC_OK,
+            AvocNone = AVOC_OK,
+            AvocSuccess = AVOC_OK,
+            Success = AVOC_OK,
+            AvocExitSuccess = AVOC_OK,
+            NotSupport = AVOC_NOT_SUPPORTED,
+            AvocErrorNoSupport = AVOC_NOT_SUPPORTED,
+            AvocExitNoSupport = AVOC_NOT_SUPPORTED,
         }
 
         /// <summary>The game mode (off, or on).</summary>
@@ -126,6 +156,10 @@ namespace Tizen.TV.System.Avoc
             AVOCEX_GAME_OFF,
             AVOCEX_GAME_ON,
             ECOE_GAME_MODE_OFF = AVOCEX_GAME_OFF,
+            // The names the quick-settings components (011, 013, 022) use.
+            AVOC_GAMEMODE_UNKNOWN = 2,
+            AVOC_GAMEMODE_CLOUD,
+            Off = AVOCEX_GAME_OFF,
         }
 
         /// <summary>What the TV's colour (ambient light) sensor reads: illuminance in lux and colour temperature in kelvin.</summary>

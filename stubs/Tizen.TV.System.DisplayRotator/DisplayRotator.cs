@@ -25,6 +25,13 @@ namespace Tizen.TV.System.DisplayRotator
         Orientation270 = LandscapeInverse,
         Orientation0 = Portrait,
         Orientation180 = PortraitInverse,
+        // The names the multi-view setup app (102) uses: by the panel's angle as above, and the
+        // screen while it turns.
+        Rotating90 = Landscape,
+        Rotating270 = LandscapeInverse,
+        Normal = Portrait,
+        Rotating180 = PortraitInverse,
+        Rotating = 4,
     }
 
     public enum DisplayRotatorStatus
@@ -41,6 +48,10 @@ namespace Tizen.TV.System.DisplayRotator
         Finished,
         // A rotation under way (the camera launcher, 003).
         Rotating,
+        // The names the multi-view setup app (102) uses: at rest, and turning one way or the other.
+        Normal = Idle,
+        Rotated90 = TurnRight,
+        Rotated180 = TurnLeft,
     }
 
     public class DisplayRotatorDataUpdatedEventArgs : EventArgs

@@ -7,6 +7,13 @@ namespace Tizen.TV.System.Hdmicec
 {
     public static class HdmiCec
     {
+        /// <summary>Switches the connected receiver on over HDMI-CEC (printed: "hdmicec: CecSetReceiverOn").</summary>
+        public static int CecSetReceiverOn()
+        {
+            Host.Print("hdmicec", "CecSetReceiverOn");
+            return 0;
+        }
+
         public static int CecIsOnlyReceiverConnected(int port)
         {
             return int.TryParse(Host.Setting("hdmicec.receiver." + port, "0"), out int v) ? v : 0;

@@ -10,6 +10,8 @@ namespace Tizen.TV.System.Information
     public enum SystemSettingsKey
     {
         TvNameInModel,
+        // The TV's optical (S/PDIF) output setting (the sound-output component, 013).
+        TvOpticalOut,
         AccessibilityHighContrast,
         AllrangeSourceFocusedDeviceInformation,
         ContentPlayingInfo,

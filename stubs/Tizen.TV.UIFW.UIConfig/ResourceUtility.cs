@@ -31,6 +31,13 @@ namespace Tizen.TV.UIFW.UIConfig
             return Path.Combine(root, "res", relativePath ?? "");
         }
 
+        /// <summary>The app's res/ folder, ending in a separator (callers append file names).</summary>
+        public static string GetResourcePath(string fileApp)
+        {
+            string root = Package.RootOf(new ApplicationInfo(fileApp).PackageId);
+            return Path.Combine(root, "res") + "/";
+        }
+
         /// <summary>A name without an extension is a .png image.</summary>
         public static string GetCommonResourcePath(string relativePath, ResourceSizes size = ResourceSizes.Small)
         {

@@ -328,8 +328,6 @@ long TCServiceDataUtility_GetServiceName(void) { return 0; }
 long TCServiceUtility_IsTvsTerminated(void) { return 0; }
 long UpdateFontColor(void) { return 0; }
 long UpdateRotateInfo(void) { return 0; }
-long addNewDevice(void) { return 0; }
-long addNewRoom(void) { return 0; }
 long aot_dll_by_path(void) { return 0; }
 long app_get_widgetdata(void) { return 0; }
 long audio_meta_clone(void) { return 0; }
@@ -458,7 +456,6 @@ long ca_sig_subscribe(void) { return 0; }
 long ca_sig_unsubscribe(void) { return 0; }
 long check_signature(void) { return 0; }
 long check_valid_date(void) { return 0; }
-long clearMapByLocationId(void) { return 0; }
 long convert_to_localtime(void) { return 0; }
 long corecp_browse_cp_content(void) { return 0; }
 long corecp_get_authentication_status(void) { return 0; }
@@ -473,11 +470,6 @@ long corecp_report_playback_status(void) { return 0; }
 long corecp_search_cp_content(void) { return 0; }
 long corecp_select_cp_service(void) { return 0; }
 long corecp_set_cp_data(void) { return 0; }
-long createDefaultMap(void) { return 0; }
-long datachannel_get_cloud_connection(void) { return 0; }
-long datachannel_register_app(void) { return 0; }
-long datachannel_send(void) { return 0; }
-long datachannel_unregister_app(void) { return 0; }
 long dbf_bytes_set(void) { return 0; }
 long dbf_client_connect(void) { return 0; }
 long dbf_client_destroy_async(void) { return 0; }
@@ -504,13 +496,11 @@ long ep_storage_unsubscribe_event(void) { return 0; }
 long evas_object_evas_get(void) { return 0; }
 long evas_object_image_add(void) { return 0; }
 long evas_object_show(void) { return 0; }
-long finalize(void) { return 0; }
 long flag_24hour_support(void) { return 0; }
 long flag_dst(void) { return 0; }
 long flag_dst_support(void) { return 0; }
 long flag_time_zone_mode_support(void) { return 0; }
 long flag_time_zone_support(void) { return 0; }
-long freeAllocatedData(void) { return 0; }
 long g_slist_length(void) { return 0; }
 long g_slist_nth_data(void) { return 0; }
 long garvotix_app_launch_condition_create(void) { return 0; }
@@ -554,15 +544,6 @@ long garvotix_set_scene_list_updated_cb(void) { return 0; }
 long garvotix_unset_device_detail_list_updated_cb(void) { return 0; }
 long garvotix_unset_group_list_updated_cb(void) { return 0; }
 long garvotix_unset_scene_list_updated_cb(void) { return 0; }
-long generateJsonForCreateRoomRes(void) { return 0; }
-long generateJsonForDeleteRoomRes(void) { return 0; }
-long generateJsonForLoadMapRes(void) { return 0; }
-long generateJsonForMapDataRes(void) { return 0; }
-long generateJsonForNotifyLocationListReq(void) { return 0; }
-long generateJsonForRenameRoomRes(void) { return 0; }
-long generateJsonForSaveMapRes(void) { return 0; }
-long getRoomCentroid(void) { return 0; }
-long getUnassignedPosition(void) { return 0; }
 long get_clock_mode(void) { return 0; }
 long get_current_time_raw(void) { return 0; }
 long get_date_time_string(void) { return 0; }
@@ -590,7 +571,6 @@ long image_meta_get_width(void) { return 0; }
 long image_meta_is_burst_shot(void) { return 0; }
 long image_meta_set_orientation(void) { return 0; }
 long image_meta_update_to_db(void) { return 0; }
-long initialize(void) { return 0; }
 long iot_player_tv_allocate_PIP_resource(void) { return 0; }
 long iot_player_tv_capture_image(void) { return 0; }
 long iot_player_tv_check_resource_status(void) { return 0; }
@@ -627,7 +607,6 @@ long iot_player_tv_unset_event_cb(void) { return 0; }
 long iot_player_tv_unset_state_changed_cb(void) { return 0; }
 long iot_player_tv_unset_webrtc_end_cb(void) { return 0; }
 long iot_player_tv_unset_webrtc_sdp_offer_cb(void) { return 0; }
-long isInitialized(void) { return 0; }
 long is_leap_year(void) { return 0; }
 long last_day(void) { return 0; }
 long lcc_player_enable_command_listener(void) { return 0; }
@@ -946,15 +925,6 @@ long p2p_legacy_set_security_type(void) { return 0; }
 long p2p_legacy_set_ssid(void) { return 0; }
 long p2p_legacy_set_state_changed_cb(void) { return 0; }
 long p2p_legacy_unset_state_changed_cb(void) { return 0; }
-long parseJsonForCommunicationType(void) { return 0; }
-long parseJsonForCreateRoomReq(void) { return 0; }
-long parseJsonForDeleteRoomReq(void) { return 0; }
-long parseJsonForExitMapReq(void) { return 0; }
-long parseJsonForLaunchReq(void) { return 0; }
-long parseJsonForLoadMapReq(void) { return 0; }
-long parseJsonForMapDataRes(void) { return 0; }
-long parseJsonForRenameRoomReq(void) { return 0; }
-long parseJsonForSaveMapReq(void) { return 0; }
 long player_create(void) { return 0; }
 long player_destroy(void) { return 0; }
 long player_get_album_art(void) { return 0; }
@@ -1002,7 +972,6 @@ long rc_unregister_audio_focus_changed_callback(void) { return 0; }
 long rc_unregister_best_quality_zone_switched_callback(void) { return 0; }
 long rc_unregister_max_video_resolution_changed_callback(void) { return 0; }
 long rc_zone_get_app_id(void) { return 0; }
-long refreshMap(void) { return 0; }
 long register_sourcelist_changed_callback(void) { return 0; }
 long remoteapp_connect(void) { return 0; }
 long remoteapp_create(void) { return 0; }
@@ -1024,8 +993,6 @@ long remotepc_get_profiles(void) { return 0; }
 long remotepc_release_profiles(void) { return 0; }
 long remotepc_remove_profile(void) { return 0; }
 long remotepc_remove_storage(void) { return 0; }
-long removeDevice(void) { return 0; }
-long removeRoom(void) { return 0; }
 long reset_current_time(void) { return 0; }
 long rm_conflict_get_app_id(void) { return 0; }
 long rm_conflict_get_category_id(void) { return 0; }
@@ -1100,7 +1067,6 @@ long unload_model(void) { return 0; }
 long unregister_sourcelist_changed_callback(void) { return 0; }
 long unsiged_timegm(void) { return 0; }
 long unsigned_gmtime_r(void) { return 0; }
-long updateDeviceForMove(void) { return 0; }
 long utterance_recommender_control_hints(void) { return 0; }
 long utterance_recommender_deregister(void) { return 0; }
 long utterance_recommender_register(void) { return 0; }

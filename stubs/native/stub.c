@@ -1685,3 +1685,93 @@ int tim_request_initiating_with_extra_data(void *handle, const char *address, co
 
 int tim_start_advertise(void *handle, int interval) { return 0; }
 int tim_stop_advertise(void *handle) { return 0; }
+
+/* The floor map builder (libst-floormap-core: the room and device layout of a location's map and
+   the JSON it exchanges with the phone) and the app data channel (libapp-data-channel: messages
+   between an app and the phone). Both are answered by the managed stand-in stubs/Host/FloorMap.cs:
+   each function hands its arguments, as pointer-sized words, to the handler it registers. */
+typedef int (*fm_handler_fn)(const char *fn, intptr_t *args, int n);
+static fm_handler_fn fm_handler;
+void stub_set_fm_handler(fm_handler_fn handler) { fm_handler = handler; }
+#define FM_CALL(name, ...) do { intptr_t a_[] = { 0, __VA_ARGS__ }; \
+    return fm_handler ? fm_handler(name, a_ + 1, (int)(sizeof a_ / sizeof a_[0]) - 1) : -1; } while (0)
+#define P(x) (intptr_t)(x)
+
+int initialize(int is_tv, int unit_size) { FM_CALL("initialize", P(is_tv), P(unit_size)); }
+int finalize(void) { FM_CALL("finalize", 0); }
+int refreshMap(const char *loc, void *devs, int nd, void *rooms, int nr, void *plane, int *plane_sizes, int plane_total,
+               void *wall, int *wall_sizes, int wall_total)
+{ FM_CALL("refreshMap", P(loc), P(devs), P(nd), P(rooms), P(nr), P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total)); }
+int isInitialized(const char *loc) { FM_CALL("isInitialized", P(loc)); }
+int getUnassignedPosition(const char *loc, int *x, int *y, int landscape) { FM_CALL("getUnassignedPosition", P(loc), P(x), P(y), P(landscape)); }
+int getRoomCentroid(const char *loc, const char *room, int *x, int *y, int *label) { FM_CALL("getRoomCentroid", P(loc), P(room), P(x), P(y), P(label)); }
+int createDefaultMap(const char *loc, void **devs, int *nd, void **rooms, int *nr, void **plane, void **plane_sizes, int *plane_total,
+                     void **wall, void **wall_sizes, int *wall_total)
+{ FM_CALL("createDefaultMap", P(loc), P(devs), P(nd), P(rooms), P(nr), P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total)); }
+int addNewDevice(const char *loc, const char *id, const char *name, const char *room, const char *type, void *size, void **out, int *n)
+{ FM_CALL("addNewDevice", P(loc), P(id), P(name), P(room), P(type), P(size), P(out), P(n)); }
+int removeDevice(const char *id, void **out, int *n) { FM_CALL("removeDevice", P(id), P(out), P(n)); }
+int updateDeviceForMove(const char *loc, const char *id, const char *name, const char *room, const char *type, void *size, void *pos,
+                        void **out, int *n)
+{ FM_CALL("updateDeviceForMove", P(loc), P(id), P(name), P(room), P(type), P(size), P(pos), P(out), P(n)); }
+int addNewRoom(const char *loc, const char *room, const char *name, void **rooms, int *nr, void **plane, void **plane_sizes, int *plane_total,
+               void **wall, void **wall_sizes, int *wall_total)
+{ FM_CALL("addNewRoom", P(loc), P(room), P(name), P(rooms), P(nr), P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total)); }
+int removeRoom(const char *room, const char *target, void **out, int *n) { FM_CALL("removeRoom", P(room), P(target), P(out), P(n)); }
+int clearMapByLocationId(const char *loc) { FM_CALL("clearMapByLocationId", P(loc)); }
+int freeAllocatedData(void **data) { FM_CALL("freeAllocatedData", P(data)); }
+int parseJsonForLoadMapReq(const char *json, int *ver, void **mobile, int *mobile_len, void **loc, int *loc_len)
+{ FM_CALL("parseJsonForLoadMapReq", P(json), P(ver), P(mobile), P(mobile_len), P(loc), P(loc_len)); }
+int generateJsonForLoadMapRes(int ver, const char *mobile, const char *loc, const char *loc_name, const char *error, const char *msg,
+                              void *devs, int nd, void *rooms, int nr, void *plane, int *plane_sizes, int plane_total,
+                              void *wall, int *wall_sizes, int wall_total, void **out, int *out_len)
+{ FM_CALL("generateJsonForLoadMapRes", P(ver), P(mobile), P(loc), P(loc_name), P(error), P(msg), P(devs), P(nd), P(rooms), P(nr),
+          P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total), P(out), P(out_len)); }
+int parseJsonForCreateRoomReq(const char *json, int *ver, void **mobile, int *mobile_len, void **room, int *room_len, void **loc, int *loc_len)
+{ FM_CALL("parseJsonForCreateRoomReq", P(json), P(ver), P(mobile), P(mobile_len), P(room), P(room_len), P(loc), P(loc_len)); }
+int generateJsonForCreateRoomRes(int ver, const char *mobile, const char *loc, const char *error, const char *msg, const char *room,
+                                 void **out, int *out_len)
+{ FM_CALL("generateJsonForCreateRoomRes", P(ver), P(mobile), P(loc), P(error), P(msg), P(room), P(out), P(out_len)); }
+int parseJsonForRenameRoomReq(const char *json, int *ver, void **mobile, int *mobile_len, void **room, int *room_len,
+                              void **name, int *name_len, void **loc, int *loc_len)
+{ FM_CALL("parseJsonForRenameRoomReq", P(json), P(ver), P(mobile), P(mobile_len), P(room), P(room_len), P(name), P(name_len), P(loc), P(loc_len)); }
+int generateJsonForRenameRoomRes(int ver, const char *mobile, const char *loc, const char *error, const char *msg, const char *room,
+                                 const char *name, void **out, int *out_len)
+{ FM_CALL("generateJsonForRenameRoomRes", P(ver), P(mobile), P(loc), P(error), P(msg), P(room), P(name), P(out), P(out_len)); }
+int parseJsonForDeleteRoomReq(const char *json, int *ver, void **mobile, int *mobile_len, void **room, int *room_len,
+                              void **target, int *target_len, void **loc, int *loc_len)
+{ FM_CALL("parseJsonForDeleteRoomReq", P(json), P(ver), P(mobile), P(mobile_len), P(room), P(room_len), P(target), P(target_len), P(loc), P(loc_len)); }
+int generateJsonForDeleteRoomRes(int ver, const char *mobile, const char *loc, const char *error, const char *msg, const char *room,
+                                 void **out, int *out_len)
+{ FM_CALL("generateJsonForDeleteRoomRes", P(ver), P(mobile), P(loc), P(error), P(msg), P(room), P(out), P(out_len)); }
+int parseJsonForExitMapReq(const char *json, int *ver, void **mobile, int *mobile_len, void **loc, int *loc_len)
+{ FM_CALL("parseJsonForExitMapReq", P(json), P(ver), P(mobile), P(mobile_len), P(loc), P(loc_len)); }
+int parseJsonForSaveMapReq(const char *json, int *ver, void **mobile, int *mobile_len, void **devs, int *nd, void **rooms, int *nr,
+                           void **plane, void **plane_sizes, int *plane_total, void **wall, void **wall_sizes, int *wall_total,
+                           void **loc, int *loc_len)
+{ FM_CALL("parseJsonForSaveMapReq", P(json), P(ver), P(mobile), P(mobile_len), P(devs), P(nd), P(rooms), P(nr), P(plane), P(plane_sizes),
+          P(plane_total), P(wall), P(wall_sizes), P(wall_total), P(loc), P(loc_len)); }
+int generateJsonForSaveMapRes(int ver, const char *mobile, const char *loc, const char *loc_name, const char *error, const char *msg,
+                              void *devs, int nd, void *rooms, int nr, void *plane, int *plane_sizes, int plane_total,
+                              void *wall, int *wall_sizes, int wall_total, void **out, int *out_len)
+{ FM_CALL("generateJsonForSaveMapRes", P(ver), P(mobile), P(loc), P(loc_name), P(error), P(msg), P(devs), P(nd), P(rooms), P(nr),
+          P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total), P(out), P(out_len)); }
+int generateJsonForNotifyLocationListReq(int ver, void *locs, int n, void **out, int *out_len)
+{ FM_CALL("generateJsonForNotifyLocationListReq", P(ver), P(locs), P(n), P(out), P(out_len)); }
+int parseJsonForLaunchReq(const char *json) { FM_CALL("parseJsonForLaunchReq", P(json)); }
+int parseJsonForCommunicationType(const char *json, int *type) { FM_CALL("parseJsonForCommunicationType", P(json), P(type)); }
+int parseJsonForMapDataRes(const char *json, void **devs, int *nd, void **rooms, int *nr, void **plane, void **plane_sizes, int *plane_total,
+                           void **wall, void **wall_sizes, int *wall_total)
+{ FM_CALL("parseJsonForMapDataRes", P(json), P(devs), P(nd), P(rooms), P(nr), P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total)); }
+int generateJsonForMapDataRes(void *devs, int nd, void *rooms, int nr, void *plane, int *plane_sizes, int plane_total,
+                              void *wall, int *wall_sizes, int wall_total, void **out, int *out_len)
+{ FM_CALL("generateJsonForMapDataRes", P(devs), P(nd), P(rooms), P(nr), P(plane), P(plane_sizes), P(plane_total), P(wall), P(wall_sizes), P(wall_total), P(out), P(out_len)); }
+
+/* The app data channel: datachannel_data_s holds one text pointer and goes by value. */
+typedef struct { char *data; } datachannel_data_s;
+int datachannel_register_app(const char *app, void *received_cb, void *connection_cb, void *user_data)
+{ FM_CALL("datachannel_register_app", P(app), P(received_cb), P(connection_cb), P(user_data)); }
+int datachannel_unregister_app(const char *app) { FM_CALL("datachannel_unregister_app", P(app)); }
+int datachannel_get_cloud_connection(unsigned char *connected) { FM_CALL("datachannel_get_cloud_connection", P(connected)); }
+int datachannel_send(const char *app, datachannel_data_s data) { FM_CALL("datachannel_send", P(app), P(data.data)); }
+#undef P

@@ -2,14 +2,14 @@ namespace Tizen.Tv.App.CoBA.Components.DHCategory
 {
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using Tizen.TV.Service.CoBA.BPI;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.Settings;
 
-    using System.Linq;
+    using global::System.Linq;
     using Newtonsoft.Json.Linq;
 
     public class CompDHCategory : Component, IContentStatusListener, OnBPIListener

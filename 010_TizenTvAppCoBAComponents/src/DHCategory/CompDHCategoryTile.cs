@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.CoBA.Components.DHCategory
                     CurrentElement.UIJson = data;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.CoBA.Components.WelrolorBottom
 
                 FSLogger.DebugC("[%s1] GetItemPathEnable: %s2", s1: menuId, s2: enable ? "T" : "F");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
                 return false;

@@ -106,7 +106,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 catch (Exception e)
                 {
                     FSLogger.Debug("Exception: " + e.Message);
-                    var parameters = new System.Collections.Generic.Dictionary<string, string>()
+                    var parameters = new global::System.Collections.Generic.Dictionary<string, string>()
                     {
                         { Constants.APP_EXT_CALLER_APP, DB.PACKAGE_NAME },
                         { Constants.APP_EXT_RELOCATE_BELOW, DB.PACKAGE_NAME },
@@ -350,7 +350,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             catch (Exception e)
             {
                 FSLogger.Debug("Exception: " + e.Message);
-                var parameters = new System.Collections.Generic.Dictionary<string, string>()
+                var parameters = new global::System.Collections.Generic.Dictionary<string, string>()
                 {
                     { Constants.APP_EXT_CALLER_APP, DB.PACKAGE_NAME },
                     { Constants.APP_EXT_RELOCATE_BELOW, DB.PACKAGE_NAME },

@@ -15,6 +15,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
     public class CompSettingAcceleratorBase : Component
     {
         protected bool settingEnable = true;
+        /// <summary>
+        /// The setting layer's older tiles (011) build their elements at the first show when the
+        /// tile came from the cached list at start (true); nothing sets it so here, so they build
+        /// them at once.
+        /// </summary>
+        protected bool useCache = false;
         protected readonly object autoLock = new object();
         private FSPowerManager powerManager = new FSPowerManager();
 

@@ -17,7 +17,9 @@ using DB = Tizen.TV.Service.CoBA.Common.DB;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
-    public sealed class CompSettingCommon
+    // Inside this namespace Source names the component namespace Tizen.Tv.App.CoBA.Components.Source.
+    using Source = Tizen.TV.Broadcast.TVService.Types.Source;
+    public sealed partial class CompSettingCommon
     {
         public static readonly string PROCESS_NAME = "com.quavilor.tv.home.sidebar";
 

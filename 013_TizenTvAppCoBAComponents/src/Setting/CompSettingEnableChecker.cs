@@ -160,7 +160,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.DebugC("menuId : %s1", menuId);
                 try
                 {
-                    if (!Settings.GetItemVisible(menuId, out menuVisible))
+                    if (!Settings.GetItemPathVisible(menuId, out menuVisible))
                     {
                         FSLogger.ErrorC("Settings.GetItemPathVisible return false");
                         return false;
@@ -369,7 +369,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // Each key starts with a null list, which is created on the first registration.
             if (keyNotifier[key] == null)
             {
-                keyNotifier[key] = new List<System.WeakReference<IEnableListener>>();
+                keyNotifier[key] = new List<global::System.WeakReference<IEnableListener>>();
             }
             keyNotifier[key]?.Add(new WeakReference<IEnableListener>(handler));
             return true;
@@ -415,7 +415,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // during OnChange does not change the list being walked.
                 List<IEnableListener> NotifyList = new List<IEnableListener>();
 
-                foreach (System.WeakReference<IEnableListener> item in keyNotifier[key])
+                foreach (global::System.WeakReference<IEnableListener> item in keyNotifier[key])
                 {
                     IEnableListener element;
                     item.TryGetTarget(out element);

@@ -9,7 +9,7 @@ using Tizen.TV.Broadcast.TVService.Types;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using ResourceHotel;
+using Tizen.Tv.App.CoBA.Components.Hotel;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

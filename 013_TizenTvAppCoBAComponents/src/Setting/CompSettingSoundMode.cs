@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -611,7 +612,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                         // A nonzero result is only logged. The UI still moves to the new entry and
                         // catches up on the next change event.
-                        if (SSCBridgeAPI.SetMode(copySoundModeData[currentIndex].soundMode) != 0)
+                        if (SSCBridgeAPI.SetMode((SoundmodeType)copySoundModeData[currentIndex].soundMode) != 0)
                         {
                             FSLogger.DebugC("SSCBridgeAPI.SetMode is failed");
                         }

@@ -3,7 +3,7 @@ using Tizen.TV.Network.BluetoothDevice;
 using Tizen.TV.Network.Speaker;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -454,7 +454,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     {
                         // A center-mode entry is applied only after the user confirms in the
                         // popup, so any pending timer is cancelled first.
-                        timer.Stop(cancle : true);
+                        timer.Stop(sync : true);
                         ShowCenterModePopup();
                         return;
                     }
@@ -469,7 +469,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // Restarting the timer on each press means only the last press within the delay is
                 // applied.
                 waitingToggle = true;
-                timer.Stop(cancle : true);
+                timer.Stop(sync : true);
                 timer.Start();
             }
         }
@@ -566,7 +566,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 // Converts the stored output type to a route. Relies on the two enums lining up,
                 // which the int comparison below also assumes.
-                SoundTvOutputRoute speakerOutput = soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType;
+                SoundTvOutputRoute speakerOutput = (SoundTvOutputRoute)soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType;
 
                 FSLogger.ErrorC($"soundOutput: {soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType}, speakerSelection: {speakerOutput}");
 

@@ -134,8 +134,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.Debug("ChangePillarBoxBackground");
             Dictionary<string, string> appLaunchProperties = new Dictionary<string, string>
             {
-                { Components.Hotel.Common.Constants.NO_RAISE_WINDOW, "enable" },
-                { Components.Hotel.Common.Constants.BG_TYPE, "transparent" },
+                { Tizen.Tv.App.CoBA.Components.Hotel.Common.Constants.NO_RAISE_WINDOW, "enable" },
+                { Tizen.Tv.App.CoBA.Components.Hotel.Common.Constants.BG_TYPE, "transparent" },
             };
             // Launched with a transparent background and without raising its window, so the
             // current screen stays in front.

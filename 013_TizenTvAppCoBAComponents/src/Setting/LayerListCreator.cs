@@ -200,7 +200,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     FSLogger.ErrorC("isQuavilorTv: %s1", isQuavilorTv == true ? "T" : "F");
                     return (bool)isQuavilorTv;
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e);
                 }

@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 isTunerSupport = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/product.connectivity.rf_tuner_support");
                 FSLogger.DebugC("[rf_tuner_support|%s1]", isTunerSupport ? "T" : "F");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Exception:[IsTunerSupport] - %s1", e.Message);
                 isTunerSupport = true;

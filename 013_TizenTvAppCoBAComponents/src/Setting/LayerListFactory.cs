@@ -1,6 +1,7 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -6,9 +6,9 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System.Avoc;
-using Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 using Tizen.Tv.App.CoBA.Components.Hotel;
-using static ResourcePictureMode;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourcePictureMode;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
@@ -155,8 +155,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private static void ShowMessageBox(string message)
         {
-            var buttons = new List<Button> { new Button(Text(TextType.OK), null)};
-            var messageBox = new MessageBox(Text(TextType.STR_Picture), message, buttons, 0, DimType.Full);
+            var buttons = new List<Button> { new Button(ResourcePictureMode.Text(TextType.OK), null)};
+            var messageBox = new MessageBox(ResourcePictureMode.Text(TextType.STR_Picture), message, buttons, 0, DimType.Full);
             messageBox.Show();
         }
 
@@ -184,11 +184,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // through to them.
             if (FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.SUPPORT_AUTO_MOTION_PLUS, out flagMenuUpdate) && !flagMenuUpdate)
             {
-                message = Text(TextType.INFO_NOT_AVAILABLE);
+                message = ResourcePictureMode.Text(TextType.INFO_NOT_AVAILABLE);
                 return true;
             }
             else
-                message = Text(TextType.INFO_MENU_INACTIVE);
+                message = ResourcePictureMode.Text(TextType.INFO_MENU_INACTIVE);
 
             // These UI types always return true, so they always get a popup, whatever the
             // menu-enable state.
@@ -200,16 +200,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case UIType.UIBlackToneHDR:
                     // The inactive-menu text takes three format arguments: the menu path and the
                     // setting value that makes this item unavailable.
-                    message = String.Format(message, Text(TextType.STR_Picture), Text(TextType.STR_Picture_HDR_Mode), Text(TextType.STR_Off));
+                    message = String.Format(message, ResourcePictureMode.Text(TextType.STR_Picture), ResourcePictureMode.Text(TextType.STR_Picture_HDR_Mode), ResourcePictureMode.Text(TextType.STR_Off));
                     return true;
                 case UIType.UIColorSpace:
-                    message = String.Format(message, Text(TextType.STR_Picture), Text(TextType.STR_Advanced_Settings), Text(TextType.STR_Advanced_Settings));
+                    message = String.Format(message, ResourcePictureMode.Text(TextType.STR_Picture), ResourcePictureMode.Text(TextType.STR_Advanced_Settings), ResourcePictureMode.Text(TextType.STR_Advanced_Settings));
                     return true;
                 case UIType.UIAutoMotionPlus:
                 case UIType.UIAutoMotionPlusCustom:
                 case UIType.UIAutoMotionPlusCustomBlur:
                 case UIType.UIAutoMotionPlusCustomJudder:
-                    message = String.Format(message, Text(TextType.STR_Picture), ResourceHotel.Text(ResourceHotel.TextType.STR_Motion_Clarity), Text(TextType.STR_Off));
+                    message = String.Format(message, ResourcePictureMode.Text(TextType.STR_Picture), ResourceHotel.Text(ResourceHotel.TextType.STR_Motion_Clarity), ResourcePictureMode.Text(TextType.STR_Off));
                     return true;
             }
 
@@ -223,7 +223,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
             if (false == flagMenuEnable)
             {
-                message = Text(TextType.INFO_NOT_AVAILABLE);
+                message = ResourcePictureMode.Text(TextType.INFO_NOT_AVAILABLE);
                 // Orbit items depend on the clock: if the current time cannot be converted to UTC,
                 // the popup asks the user to check the clock instead.
                 if (uiType == UIType.UIOrbitLogoBrightness || uiType == UIType.UIOrbitPixelStep)
@@ -235,7 +235,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     catch (Exception)
                     {
-                        message = Text(TextType.INFO_CHECK_CLOCK);
+                        message = ResourcePictureMode.Text(TextType.INFO_CHECK_CLOCK);
                     }
                 }
                 return true;

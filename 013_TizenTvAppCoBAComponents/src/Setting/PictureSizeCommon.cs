@@ -1,4 +1,4 @@
-using ResourceHotel;
+using Tizen.Tv.App.CoBA.Components.Hotel;
 using Tizen.Tv.App.FirstScreen.Hotel.Common.Config;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;

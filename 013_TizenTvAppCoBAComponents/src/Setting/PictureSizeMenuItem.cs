@@ -1,4 +1,4 @@
-using ResourceHotel;
+using Tizen.Tv.App.CoBA.Components.Hotel;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

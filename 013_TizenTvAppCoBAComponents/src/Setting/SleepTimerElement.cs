@@ -1,5 +1,5 @@
 using System;
-using ResourceHotel;
+using Tizen.Tv.App.CoBA.Components.Hotel;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 

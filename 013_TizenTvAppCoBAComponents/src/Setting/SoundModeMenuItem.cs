@@ -4,7 +4,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System.Avoc;
-using Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 namespace Tizen.Tv.App.CoBA.Components.Setting 
 {
     public sealed class SoundModeMenuItem : CompSettingMenuBase

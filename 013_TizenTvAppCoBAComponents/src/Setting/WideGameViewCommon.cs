@@ -6,6 +6,7 @@ using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.System.Avoc;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 using Tizen.Tv.App.CoBA.Components.Hotel;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Broadcast.TVService;
@@ -14,6 +15,8 @@ using System.Collections.Generic;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
+    // Inside this namespace Source names the component namespace Tizen.Tv.App.CoBA.Components.Source.
+    using Source = Tizen.TV.Broadcast.TVService.Types.Source;
     /// <summary>
     /// 와이더 게임뷰의 전체 함수.
     /// </summary>
@@ -49,14 +52,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 // A non-success result is treated like a timeout, so the caller falls back to its
                 // default.
-                if (!ret || config_result != (int)ConfigResult.Success)
+                if (!ret || config_result != (int)Result.Success)
                 {
                     result = false;
                     FSLogger.Error($"Cannot get current source type from GetCurrentSourceInfo!!! ret: {ret} result: {config_result}");
                     return result;
                 }
 
-                SourceType sourceType = source;
+                SourceType sourceType = (SourceType)source;
                 FSLogger.Info($"Source Type:{sourceType}");
                 switch(sourceType)
                 {

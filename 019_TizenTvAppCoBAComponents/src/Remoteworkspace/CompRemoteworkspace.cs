@@ -2,13 +2,11 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
-using CompRemoteworkspace.Resources;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Util;
 using Tizen.TV.System.Config;
 using BPI = Tizen.TV.Service.CoBA.BPI;
 
@@ -54,11 +52,11 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
                     CompRemoteworkspaceElement e = CurrentElement as CompRemoteworkspaceElement;
                     if (e != null)
                     {
-                        e.UpdateMenu(visibleMemu);
+                        e.UpdateMenu(visibleMemu, IsDuplicated());
                         UpdateItem();
                     }
                 }
-            });
+            }, IntPtr.Zero);
 
 
             if(IsDuplicated() && !IsOriginalComponent())
@@ -87,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
         private bool GetVisibleState()
         {
             string addToHomeVconf = null;
-            ResourceRemoteworkspace.GetVconfAddToHome(ref addToHomeVconf);
+            ResourceRemoteworkspace.GetVconfAddToHome(out addToHomeVconf);
 
             bool isBoardConfigSearchTvUsed = system_info.GetBoolean(SystemInfoKeye.ProductIsSearchTvModelAppUsed);
 
@@ -327,7 +325,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
         {
             // The command name is matched case-insensitively with the invariant culture. Values
             // "on", "ON" and "On" all match.
-            if( 0 != string.Compare( command, SERVICE_CMD_MENU, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.IgnoreCase) )
+            if( 0 != string.Compare( command, SERVICE_CMD_MENU, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.IgnoreCase) )
             {
                 FSLogger.Error("Invalid Command:[" + command +"]");
             }
@@ -345,12 +343,12 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
                     {
                         try
                         {
-                            if( 0 == string.Compare(kvp.Value, SERVICE_CMD_MENU_OFF, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.IgnoreCase) )
+                            if( 0 == string.Compare(kvp.Value, SERVICE_CMD_MENU_OFF, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.IgnoreCase) )
                             {
                                 visibleMemu = false;
                                 FSLogger.Debug($"OFF Menu Flag: {visibleMemu}");
                             }
-                            else if ( 0 == string.Compare(kvp.Value, SERVICE_CMD_MENU_ON, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.IgnoreCase) )
+                            else if ( 0 == string.Compare(kvp.Value, SERVICE_CMD_MENU_ON, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.IgnoreCase) )
                             {
                                 visibleMemu = true;
                                 FSLogger.Debug($"ON Menu Flag: {visibleMemu}");

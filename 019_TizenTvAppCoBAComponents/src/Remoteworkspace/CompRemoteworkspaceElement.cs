@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Core.Component;
+using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
-using Tizen.TV.Service.CoBA.Core.System;
-using Tizen.TV.App.CoBA.Components.ResourceRemoteworkspace;
 using Newtonsoft.Json.Linq;
 
 namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
@@ -42,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
                 };
                 // On these device types the entry exists but starts hidden. UpdateMenu can later
                 // show it again only when neither condition holds.
-                if (FSSystemProperty.IsTheWall || ResourceRemoteworkspace.ResourceRemoteworkspace.IsAndroidOnTizen)
+                if (FSSystemProperty.IsTheWall || ResourceRemoteworkspace.IsAndroidOnTizen)
                 {
                     if (Menu != null)
                     {
@@ -134,7 +132,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
         /// </summary>
         private bool IsMovableState()
         {
-            bool isMovableState = (!isOriginalComp && parent.GetStatus() == Status.MayClose);
+            bool isMovableState = (!isOriginalComp && parent.GetStatus() == Component.Status.MayClose);
             if (isMovableState)
             {
                 FSLogger.Debug($"{parent.ID} is MovableState.");
@@ -173,11 +171,11 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
             // is not in the MayClose status gets the plain launcher layout.
             if (isOriginalComp|| isMovable)
             {
-                UIJson = isMovable ? ResourceRemoteworkspace.ResourceRemoteworkspace.SourceLauncherMovable() : ResourceRemoteworkspace.ResourceRemoteworkspace.SourcePreview(isCurrent);
+                UIJson = isMovable ? ResourceRemoteworkspace.SourceLauncherMovable() : ResourceRemoteworkspace.SourcePreview(isCurrent);
             }
             else
             {
-                UIJson = ResourceRemoteworkspace.ResourceRemoteworkspace.SourceLauncher();
+                UIJson = ResourceRemoteworkspace.SourceLauncher();
             }
             FSLogger.Debug($"{UIJson}");
             ExtractTitle();
@@ -203,7 +201,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
                     }
                     // Hides the entry on The Wall or Android-on-Tizen devices regardless of the
                     // visible flag. Otherwise the visible flag decides.
-                    if (!(!FSSystemProperty.IsTheWall && !ResourceRemoteworkspace.ResourceRemoteworkspace.IsAndroidOnTizen) || !visible)
+                    if (!(!FSSystemProperty.IsTheWall && !ResourceRemoteworkspace.IsAndroidOnTizen) || !visible)
                     {
                         if (Menu != null) {
                             foreach (MenuItem menu in Menu)

@@ -25,7 +25,7 @@ namespace Tizen.Tv.App.CoBA.Components.Remoteworkspace
             get
             {
                 if (basePath == null) {
-                    basePath = FSPackageManagerAgent.GetInstance().Path(PACKAGE_ID);
+                    basePath = PackageManagerAgent.GetInstance().Path(PACKAGE_ID);
                     FSLogger.Debug("[" + PACKAGE_ID + "] Base Path : [" + basePath + "]");
                 }
                 return basePath;

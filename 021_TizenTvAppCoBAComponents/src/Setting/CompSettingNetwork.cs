@@ -133,10 +133,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             RegisterUpdateHandler();
 
             BPIFactory.GetInstance().RegisterEvent(this);
-            Vconf.NotifyKeyChanged( "memory/menu/network/screenmirroring/play_status" , OnLuxoVconfCallback , System.IntPtr.Zero ) ;
+            Vconf.NotifyKeyChanged( "memory/menu/network/screenmirroring/play_status" , OnLuxoVconfCallback , global::System.IntPtr.Zero ) ;
         }
 
-        void OnLuxoVconfCallback( System.IntPtr node , System.IntPtr userData )
+        void OnLuxoVconfCallback( global::System.IntPtr node , global::System.IntPtr userData )
         {
             FSLogger.Debug("");
             
@@ -500,11 +500,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 WiFiManager.DeviceStateChanged += OnConnectionChangedCallback;
                 WiFiManager.RssiLevelChanged += OnConnectionChangedCallback;
             }
-            catch (System.NotSupportedException e)
+            catch (global::System.NotSupportedException e)
             {
                 FSLogger.Error("[CobaNS]System Not Supported: " + e.Message);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -538,11 +538,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 WiFiManager.DeviceStateChanged -= OnConnectionChangedCallback;
                 WiFiManager.RssiLevelChanged -= OnConnectionChangedCallback;
             }
-            catch (System.NotSupportedException e)
+            catch (global::System.NotSupportedException e)
             {
                 FSLogger.Error("[CobaNS]System Not Supported: " + e.Message);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // lookup is repeated on each read.
                 if (basePath == null)
                 {
-                    basePath = FSPackageManagerAgent.GetInstance().Path(PACKAGE_ID);
+                    basePath = PackageManagerAgent.GetInstance().Path(PACKAGE_ID);
                     FSLogger.Debug("[CobaNS][" + PACKAGE_ID + "] Base Path : [" + basePath + "]");
                 }
                 return basePath;
@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // The resource package id is the main id plus ".res".
                     string RESOURCE_PACKAGE_ID = PACKAGE_ID + ".res";
-                    resourceBasePath = FSPackageManagerAgent.GetInstance().Path(RESOURCE_PACKAGE_ID);
+                    resourceBasePath = PackageManagerAgent.GetInstance().Path(RESOURCE_PACKAGE_ID);
                     FSLogger.Debug("[CobaNS][" + RESOURCE_PACKAGE_ID + "] Resource Base Path : [" + resourceBasePath + "]");
                 }
                 return resourceBasePath;

@@ -9,6 +9,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.Network.Bluetooth;
 using Tizen.TV.System;
 using Newtonsoft.Json;
+using Config = Tizen.TV.System.Config;
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
     public sealed class NetworkCommon
@@ -180,7 +181,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // Wait before resetting so the disconnect can settle; the reset runs only when
                     // the callback reports the remote as disconnected.
-                    System.Threading.Thread.Sleep(500);
+                    global::System.Threading.Thread.Sleep(500);
                     ResetWiFiBTChip();
                 }
             }

@@ -58,7 +58,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 while (!isServiceReady)
                 {
-                    await System.Threading.Tasks.Task.Delay(1000);
+                    await global::System.Threading.Tasks.Task.Delay(1000);
                     waitTime += 1000;
                     isServiceReady = Settings.FlagServiceReady();
 
@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Debug("menuId : " + menuId);
                 try
                 {
-                    if (!Settings.GetItemVisible(menuId, out menuVisible))
+                    if (!Settings.GetItemPathVisible(menuId, out menuVisible))
                     {
                         FSLogger.Error("Settings.GetItemPathVisible return false");
                         return false;

@@ -10,7 +10,6 @@ using EzcalApp.Models;
 using EzcalApp.Service.Multimedia;
 using EzcalApp.Service.Rotator;
 using Tizen.NUI;
-using Tizen.TV.NUI;
 
 namespace EzcalApp.Layouts
 {
@@ -119,16 +118,14 @@ namespace EzcalApp.Layouts
             {
                 videoCanvasView = new VideoCanvasView
                 {
-                    // A video canvas is a plain view: its unit size is set as pixels.
-                    Size2D = new Size2D(DisplayMetrics.Instance.UnitToPixel(osdWidthUnitSize), DisplayMetrics.Instance.UnitToPixel(osdHeightUnitSize))
+                    UnitSize = new UnitSize(osdWidthUnitSize, osdHeightUnitSize)
                 };
             }
             else
             {
                 videoCanvasView = new VideoCanvasView
                 {
-                    // A video canvas is a plain view: its unit size is set as pixels.
-                    Size2D = new Size2D(DisplayMetrics.Instance.UnitToPixel(osdHeightUnitSize), DisplayMetrics.Instance.UnitToPixel(osdWidthUnitSize))
+                    UnitSize = new UnitSize(osdHeightUnitSize, osdWidthUnitSize)
                 };
             }
             

@@ -1,3 +1,4 @@
+using ToastPopup = Tizen.TV.Service.CoBA.BPI.ToastPopup;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -7,33 +8,16 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Common;
-using Tizen.TV.Service.CoBA.BPI.Extention;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.Remote;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.Uix.Tts;
-using MSView.Commands;
 using MSView.Common;
-using MSView.Enum;
 using MSView.Models;
 using MSView.Models.CoBAComponent;
-using MSView.Models.GUDTemplate;
-using MSView.Models.Remote;
-using MSView.Models.Remote.RemoteFhub;
-using MSView.Models.Remote.RemoteToast;
 using MSView.Views;
-using MSView.Views.SystemWidget;
-using MSView.Views.Element;
-using MSView.Views.GUDTemplate;
-using MSView.Services;
-using MSView.Models.GUDComponent;
-using MSView.Models.ComponentDecorator;
 using TVUIFW = Tizen.TV.UIFW;
 using Tizen.TV.NUI;
-using Ext2 = FSExtension.Extend2;
-using TF = FSExtension.ThreadExtend;
 
 namespace MSView.Common
 {

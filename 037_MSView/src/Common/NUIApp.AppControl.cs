@@ -1,3 +1,4 @@
+using MVLaunchData = Tizen.TV.ScreenOnScreen.MVLaunchData;
 using System;
 using System.Collections.Generic;
 using Tizen.Applications;

@@ -17,7 +17,6 @@ using MSView.Controls.StateChange;
 using MSView.Controls.System;
 using MSView.Controls.VirtualScreen;
 using MSView.Models.MVLayout;
-using MSView.MoveToSoS.GameBar;
 using MSView.Views.MVLayout;
 using MSView.Views.PopupState;
 using Vconf = Tizen.TV.System.Vconf;

@@ -15,7 +15,6 @@ using MSView.Controls.StateChange;
 using MSView.Controls.System;
 using MSView.Controls.VirtualScreen;
 using MSView.Models.MVLayout;
-using MSView.MoveToSoS.GameBar;
 using MSView.Views.MVLayout;
 
 namespace MSView.Common

@@ -9,8 +9,6 @@ using Tizen.NUI.Components;
 using Tizen.TV.ScreenOnScreen.Common;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.UIFW.TextResource.Extension;
-using Tizen.TV.UIFW.UIConfig.Resource;
 
 namespace MSView.Views
 {

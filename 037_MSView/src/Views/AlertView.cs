@@ -1,8 +1,5 @@
-using MSView.Context;
-using MSView.Controls.Key;
 using MSView.Controls.Layout;
 using MSView.Controls.Voice;
-using MSView.ScaleUtils;
 using MSView.TextResource;
 using MSView.Utils;
 using System;
@@ -16,7 +13,6 @@ using Tizen.TV.Service.CoBA.Common;
 using MSView.Models;
 using MSView.Models.Multiview;
 using MSView.Models.Layout;
-using MSView.Models.Play;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MultiScreen.Views;
 

@@ -28,6 +28,18 @@ namespace Tizen.TV.ScreenOnScreen.StateMachine
         AddScreen,
         RemoveScreen,
         Relaunch,
-        Terminate
+        Terminate,
+
+        // The reasons MSView (037) gives: other names of the ones above, then its own.
+        Initializing = Init,
+        RELAUNCH = Relaunch,
+        ChangeScreenSize = ScreenSizeChange,
+        ChangeScreenPosition = ScreenPositionChange,
+        ChangeLayout = LayoutChange,
+        DeleteScreen = RemoveScreen,
+        Navigation = 100,
+        LAUNCH = 101,
+        DEVICE_ROTATION = 102,
+        DeviceRotation = DEVICE_ROTATION,
     }
 }

@@ -100,6 +100,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
     public enum CaptionDataMode
     {
-        Invalid = -1
+        Invalid = -1,
+        // ISDB closed captions carrying an earthquake emergency warning (013 hides subtitles then).
+        IsdbCcEarthquakeEmergencyWarning = 1,
     }
 }

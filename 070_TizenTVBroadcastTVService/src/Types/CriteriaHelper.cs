@@ -64,6 +64,11 @@ namespace Tizen.TV.Broadcast.TVService.Types
             Fetch((int)column);
         }
 
+        public void Fetch(ServiceProperty property)
+        {
+            Fetch((int)property);
+        }
+
         /// <summary>
         /// A column fetched twice is fetched once.
         /// </summary>

@@ -49,6 +49,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
     public enum NavigationSortMode
     {
         NAVI_SORT_DEFAULT,
+        // The name the multi-view setup app (102) uses: by number, as the default.
+        MinorNumber = NAVI_SORT_DEFAULT,
     }
 
     /// <summary>The criteria of the navigation modes.</summary>

@@ -24,6 +24,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         MultiView = 6,
         // The name the MobileBFF component (014) uses: the profile of what is watched, the main one.
         PROFILE_CURRENT = Main,
+        // The name the multi-view setup app (102) uses.
+        UserMain = Main,
+        // The names the quick-settings components (011, 013) use: the main one, its digital data
+        // (captions), and none.
+        MAIN = Main,
+        Digital = Main,
+        Invalid = -1,
+        // The name the screen-ratio component (022) uses: the live TV's profile.
+        Live = LIVETV,
     }
 
     public enum AntennaMode
@@ -75,6 +84,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         // (RF): an IP (DVB-A) service and a TV Plus one.
         SERVICE_DVB_A = 15,
         SERVICE_DVB_PLUS = TVPlus,
+        // The name the multi-view setup app (102) uses for the virtual (TV Plus) services.
+        Virtual = ChannelTypeVirtualChannel,
     }
 
     public enum ServiceListType

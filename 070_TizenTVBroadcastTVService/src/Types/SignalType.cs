@@ -12,5 +12,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         SignalTerminated,
         SIGNAL_ANTENNATYPE_CHANGED,
         SIGNAL_SOURCE_CHANGE_COMPLETED,
+        // The signals the quick-settings components (011, 013) follow: picture calibration done,
+        // the source's information changed, the picture size, the sound mode and the external
+        // sound output changed.
+        AIPQ_PICTURE_CALIBRATION_COMPLETED,
+        SOURCE_INFO_CHANGED,
+        Picturesize,
+        SoundModeSettingInformationCoba,
+        ExternalSoundoutput,
+        // The data (broadcast standard) signal the screen-ratio component (022) follows.
+        DATA_STANDART,
     }
 }

@@ -61,6 +61,19 @@ namespace Tizen.TV.Broadcast.TVService.Types
         USBType = 36,
         // The name the MobileBFF component (014) uses: the tuner's video, what live TV shows.
         SOURCE_VIDEO = DtvMain,
+        // The names the quick-settings components (011, 013) use: the HDMI inputs, the same inputs
+        // set to PC mode, the external inputs as a whole, and no source.
+        HDMI1 = Port1HDMI,
+        HDMI2 = Port2HDMI,
+        HDMI3 = Port3HDMI,
+        HDMI4 = Port4HDMI,
+        HDMI1_PC = 103,
+        HDMI2_PC = 104,
+        HDMI3_PC = 105,
+        HDMI4_PC = 106,
+        EXTERNAL = 107,
+        INVALID = Undefined,
+        Invalid = Undefined,
     }
 
     public enum SourceState

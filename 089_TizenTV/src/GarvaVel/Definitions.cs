@@ -62,9 +62,7 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// All service types.
         /// </summary>
-        All = 0x7F,
-        // Names the IR partial app (128) uses.
-        Device = SmartThings
+        All = 0x7F
     }
 
     [JsonConverter(typeof(StringEnumConverter))]
@@ -77,9 +75,7 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// Service is unavailable.
         /// </summary>
-        ServiceUnavailable,
-        // Names the IR partial app (128) uses.
-        Running = ServiceAvailable
+        ServiceUnavailable
     }
 
     [JsonConverter(typeof(StringEnumConverter))]

@@ -74,6 +74,10 @@ namespace Tizen.TV.GarvaVel
                     return new Plugin(serviceType, ServiceNames.Wifi);
                 case ServiceTypes.BT:
                     return new Plugin(serviceType, ServiceNames.BT);
+                // The source list service: the IoT apps (087) start their SmartThings data once it
+                // is available, so its plugin loads as the others do.
+                case ServiceTypes.SourceList:
+                    return new Plugin(serviceType, ServiceNames.Source);
                 default:
                     return null;
             }

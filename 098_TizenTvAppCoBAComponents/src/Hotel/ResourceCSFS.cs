@@ -9,7 +9,10 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel
     {
         public enum ImageType
         {
-            TOPBANNER_DEFAULT_BG = 0
+            TOPBANNER_DEFAULT_BG = 0,
+
+            // The names the hotel and setting components (013, 011) give these.
+            TopBannerSetUpTile,
         }
         /// <summary>
         /// Returns an image path for the given type, or an empty string for an unknown type.

@@ -537,6 +537,23 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel
             /// </summary>
             REP_DEVICE_ODYSSEY_ARK,
             TV_SID_SMNT_CDFEB_FEATURE_NOT_SUPPORTED,
+
+            // The ids the hotel components (013) ask for; Text gives each its own name (the default branch).
+            CHECK_POWER_SETTING,
+            DISCLAIMER_AGREEMENT_REQUEST_AT_MENU,
+            POPUP_CANNOT_OPERATE_LINKED_DEVICE,
+            POPUP_TITLE_NOTI,
+            SETTING_MENU_CABLE_SELECTION_NOTCONNECTED,
+            SETTING_MENU_ONTIMER_CABLE_NOTCONNECTED,
+            STR_Motion_Clarity,
+            TYPE_COMMON_ALARM_TITLE,
+            Text_Eye_Saver_Mode_Ess_High,
+            Text_Eye_Saver_Mode_Ess_Low,
+            Toast_conflictAA,
+            UltraWideDisabledInfo,
+            UltraWideEnabled,
+            UltraWideEnabledinfo1,
+            SupportOnlyFor32_49,
         }
     }
 }

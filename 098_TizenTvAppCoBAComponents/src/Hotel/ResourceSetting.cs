@@ -12,6 +12,13 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel
             COM_TV_SID_THIS_FUNCTION_ISNT_AVAILABLE,
             SID_ON_KR_VOICE,
             TV_SID_EDEN_QUICK_SETTINGS,
+
+            // The names the hotel and setting components (013, 011) give these.
+            PowerLocked,
+            OK = COM_SID_OK,
+            SETTING_COMMON_OK = COM_SID_OK,
+            SID_SM_Ok = COM_SID_OK,
+            SETTING_COMMON_POP_GUIDE = COM_TV_SID_THIS_FUNCTION_ISNT_AVAILABLE,
         }
 
         public static string Text(TextType type)

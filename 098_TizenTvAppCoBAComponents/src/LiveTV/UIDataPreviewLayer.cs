@@ -16,6 +16,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             None = 0,
             OnNow,
+
+            // The names the hotel and setting components (013, 011) give these.
+            OnNowTitle = OnNow,
         }
 
 

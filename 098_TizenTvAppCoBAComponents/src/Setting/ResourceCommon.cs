@@ -20,5 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public string type = null;
         public bool item_separator = false;
         public bool default_focus = false;
+        public int select_loading_time = 0;
+        public string select_loading_mode = null;
     }
 }

@@ -15,7 +15,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public enum UIType
         {
             Off,
-            On
+            On,
+
+            // The names the hotel and setting components (013, 011) give these.
+            AlarmOff = Off,
+            AlarmOn = On,
         }
 
         /// <summary>

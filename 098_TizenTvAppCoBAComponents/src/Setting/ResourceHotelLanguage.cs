@@ -2,7 +2,7 @@ using Tizen.Tv.App.CoBA.Components.Hotel;
 using System.Runtime.CompilerServices;
 using Tizen;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Common.Adids;
 using Tizen.TV.UIFW.UIConfig;

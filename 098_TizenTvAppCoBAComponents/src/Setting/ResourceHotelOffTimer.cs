@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Tizen;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Common.Adids;
@@ -18,6 +18,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             Off,
             On,
+
+            // The names the hotel and setting components (013, 011) give these.
+            SET_FUNCTION = Off,
+            SELECTED_TIME = On,
         }
 
         public static string GetUIResources(UIType type, bool flagDim, string strTime)
@@ -52,11 +56,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         int value;
                         // A part that fails to parse leaves the out value at 0, so "ab:30" shows
                         // as "12:30" with the AM text.
-                        int.TryParse(strArray[0], System.Globalization.NumberStyles.Any,
-                                     System.Globalization.CultureInfo.InvariantCulture, out value);
+                        int.TryParse(strArray[0], global::System.Globalization.NumberStyles.Any,
+                                     global::System.Globalization.CultureInfo.InvariantCulture, out value);
                         int min;
-                        int.TryParse(strArray[1], System.Globalization.NumberStyles.Any,
-                                     System.Globalization.CultureInfo.InvariantCulture, out min);
+                        int.TryParse(strArray[1], global::System.Globalization.NumberStyles.Any,
+                                     global::System.Globalization.CultureInfo.InvariantCulture, out min);
 
                         string strAMPM;
                         // Hours 12 to 23 are PM and move down to 0 to 11 before the zero check

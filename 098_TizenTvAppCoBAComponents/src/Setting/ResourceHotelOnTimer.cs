@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Tizen;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Common.Adids;
@@ -18,6 +18,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             Off,
             On,
+
+            // The names the hotel and setting components (013, 011) give these.
+            SET_FUNCTION = Off,
+            SELECT_TIME = On,
         }
 
         public static string GetUIResources(UIType type, bool flagDim, string strTime)
@@ -50,11 +54,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     {
                         int value;
                         // An unparsable hour or minute becomes 0, so it shows as 12 or 00.
-                        int.TryParse(strArray[0], System.Globalization.NumberStyles.Any,
-                                     System.Globalization.CultureInfo.InvariantCulture, out value);
+                        int.TryParse(strArray[0], global::System.Globalization.NumberStyles.Any,
+                                     global::System.Globalization.CultureInfo.InvariantCulture, out value);
                         int min;
-                        int.TryParse(strArray[1], System.Globalization.NumberStyles.Any,
-                                     System.Globalization.CultureInfo.InvariantCulture, out min);
+                        int.TryParse(strArray[1], global::System.Globalization.NumberStyles.Any,
+                                     global::System.Globalization.CultureInfo.InvariantCulture, out min);
 
                         string strAMPM;
                         // 13 becomes 1 PM and 23 becomes 11 PM; hours above 23 are not

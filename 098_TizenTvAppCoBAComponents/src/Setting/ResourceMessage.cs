@@ -18,6 +18,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public enum TextType
         {
             FunctionNotAvailable,   // "This function isn't available"
+
+            // The names the hotel and setting components (013, 011) give these.
+            unableToUseMulti = FunctionNotAvailable,
         };
 
         /// <summary>

@@ -31,6 +31,33 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             EnergyRegulation,
             Dynamic,
             NeedTimeSet,
+
+            // The names the hotel and setting components (013, 011) give these.
+            Cancel,
+            Yes,
+            No,
+            Off,
+            OK = Ok,
+            BUTTON_OK = Ok,
+            BUTTON_CANCEL = Cancel,
+            BtnYes = Yes,
+            BtnNo = No,
+            STR_Off = Off,
+            STR_Picture = Picture,
+            MENU_PICTURE_SUBMENU1_NAME = Picture,
+            MENU_PICTURE_SUBMENU2_NAME = PictureMode,
+            STR_Picture_HDR_Mode = PictureMode,
+            STR_Advanced_Settings = PictureSetup,
+            INFO_NOT_AVAILABLE = FunctionNotAvailable,
+            INFO_MENU_INACTIVE = FunctionNotAvailable,
+            INFO_CHECK_CLOCK = NeedTimeSet,
+            POP_WARNING = Information,
+            PopupTitle = Information,
+            VideoAreaEnergySavingMode = Information,
+            POP_MSG_AUTOMATICALLY_CHANGE = EnergyRegulation,
+            PopupComment = EnergyRegulation,
+            EnergySavingModeMayBeReduced = EnergyRegulation,
+            GAME_PICTURE_OFF = ChangeMode,
         }
 
         /// <summary>
@@ -70,7 +97,47 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Dcip3,
             Custom1,
             Custom2,
-            TVAccess
+            TVAccess,
+
+            // The names the hotel picture-mode component (013) gives these; the UI* ones name the picture settings whose disabled message PictureModeCommon gives (no tile).
+            UIAutoMotionPlus,
+            UIAutoMotionPlusCustom,
+            UIAutoMotionPlusCustomBlur,
+            UIAutoMotionPlusCustomJudder,
+            UIBlackToneHDR,
+            UIColorSpace,
+            UIDynamicContrast,
+            UIGamma,
+            UIOrbitLogoBrightness,
+            UIOrbitPixelStep,
+            UIPixelShift,
+            Dynamic_UHD = Dynamic,
+            Entertainment_UHD = DynamicPC,
+            Standard_UHD_KR_Picture = Standard,
+            Standard_UHD_KR_PC = StandardPC,
+            Movie_UHD = Movie,
+            Night_UHD = CalNight,
+            NightHDR_UHD = CalNightHdr,
+            Day_UHD = CalDay,
+            DayHDR_UHD = CalDayHdr,
+            RetailBright_UHD = RetailBright,
+            RetailDark_UHD = RetailDark,
+            Dimstandard_UHD = Game,
+            Dimmovie_UHD = GameHdr,
+            DimGame_UHD = GameHdr10p,
+            DimFreeSync_UHD = GameFreeSync,
+            Seecolours_UHD = SeeColors,
+            Privacy_Smart = AdaptivePicture,
+            Privacy_SmartHDR = AdaptivePictureHdr,
+            Privacy_Comfort = ComfortPicture,
+            Privacy_ComfortHDR = ComfortPictureHdr,
+            Filmmaker_UHD = FilmMaker,
+            Eco_UHD = Eco,
+            Srgb_UHD = Srgb,
+            Bt709_UHD = Bt709,
+            Dcip3_UHD = Dcip3,
+            Custom1_UHD = Custom1,
+            Custom2_UHD = Custom2,
         }
         /// <summary>
         /// This is the HDR signal type of the current content. It only chooses icons and never
@@ -83,6 +150,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             HDR10Plus,
             HDR10PlusGame,
             HDRFreeSync,
+
+            // The HDR kinds the hotel picture-mode component (013) tells apart; each shows one of these icons.
+            HDR10 = HDR,
+            HLG = HDR,
+            DolbyVision = HDR,
+            HDRPlus = HDR10Plus,
         }
 
         /// <summary>
@@ -131,6 +204,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // This builds a menu path by joining three localized section names with " > "
                     // and passes it into the clock-setting message as its placeholder.
                     return string.Format(ResourceSettingHelper.Text("TV_SID_SETTINGS_MIX_CBSEP_USE_FEATURE_SET_CLOCK_PATH"), $"{ResourceSettingHelper.Text("TV_SID_SETTINGS_CBJUL_GENERAL_AND_PRIVACY")} > {ResourceSettingHelper.Text("COM_TV_SID_SYSTEM_42683_SYSTEM_MANAGER")} > {ResourceSettingHelper.Text("COM_SID_TIME_ABBR_7")}");
+                case TextType.Cancel:
+                    return ResourceSettingHelper.Text("COM_SID_CANCEL");
+                case TextType.Yes:
+                    return ResourceSettingHelper.Text("COM_SID_YES");
+                case TextType.No:
+                    return ResourceSettingHelper.Text("COM_SID_NO");
+                case TextType.Off:
+                    return ResourceSettingHelper.Text("SID_OFF_KR_VOICE");
                 // Any unmatched key returns "" instead of throwing, so the UI shows blank text.
                 default:
                     FSLogger.DebugC($"Wrong type !!! : {FSLogger.GetEnumName(type)}");

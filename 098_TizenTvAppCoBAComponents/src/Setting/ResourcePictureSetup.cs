@@ -14,6 +14,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             PictureSetup,
             FunctionNotAvailable,
             Ok,
+
+            // The names the hotel and setting components (013, 011) give these.
+            Confirm = Ok,
+            PopupDesc = FunctionNotAvailable,
+            PopupTitle = PictureSetup,
         }
 
         /// <summary>

@@ -13,6 +13,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public enum TextType
         {
             GotoPictureSetup,
+
+            // The names the hotel and setting components (013, 011) give these.
+            TextMenu = GotoPictureSetup,
         }
 
         public enum UIType
@@ -22,6 +25,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Custom,
             Ratio21to9,
             Ratio32to9,
+
+            // The names the hotel and setting components (013, 011) give these.
+            Ratio4x3 = Ratio4to3,
+            Ratio16x9 = Ratio16to9,
+            Ratio21x9 = Ratio21to9,
+            Ratio32x9 = Ratio32to9,
         }
 
         public static string Text(TextType type)

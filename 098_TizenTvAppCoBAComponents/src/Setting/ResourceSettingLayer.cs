@@ -26,7 +26,24 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Off,
             On,
             QuickSetting,
-            ToastMessage
+            ToastMessage,
+
+            // The voice command ids of the setting root (011 CompSetting.Voice); they have no text here (Text gives "").
+            VOICE_CMD_SELECT_ACR,
+            VOICE_CMD_SELECT_ALLSETTING,
+            VOICE_CMD_SELECT_AUDIO_OUTPUT,
+            VOICE_CMD_SELECT_BLUETOOTH,
+            VOICE_CMD_SELECT_BOTTONAVIGATION,
+            VOICE_CMD_SELECT_CUSTOM_NOTICE,
+            VOICE_CMD_SELECT_GAME_MODE,
+            VOICE_CMD_SELECT_MRU,
+            VOICE_CMD_SELECT_PICTURE_MODE,
+            VOICE_CMD_SELECT_POWER_SAVING,
+            VOICE_CMD_SELECT_SOUND_MODE,
+            VOICE_CMD_SELECT_SUBTITLE,
+            VOICE_CMD_SELECT_VISION_INTELLIGENCE,
+            VOICE_CMD_SETTINGS,
+            VOICE_CMD_TOAST_TARGET,
         }
         /// <summary>
         /// Returns the text key itself, not translated text; an unlisted value is logged and gives

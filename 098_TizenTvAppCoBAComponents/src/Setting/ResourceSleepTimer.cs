@@ -21,6 +21,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Timer120,
             Timer180,
             TimerOff,
+
+            // The names the hotel and setting components (013, 011) give these.
+            Timer30Min = Timer30,
+            Timer60Min = Timer60,
+            Timer120Min = Timer120,
+            Timer180Min = Timer180,
         }
 
         public static string Text(TextType type)

@@ -202,7 +202,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             SpeakerUnavailable,
             EqualizerUnavailable,
             FunctionUnavailable,
-            Ok
+            Ok,
+
+            // The names the hotel and setting components (013, 011) give these.
+            MENU_TITLE = SoundMode,
+            MENU_SUBTITLE = SetupSoundMode,
+            VOICE_CONTEXT_LABEL_OPEN_BTN = SetupSoundMode,
+            GAME_MODE_PIC_ON = FunctionUnavailable,
+            GAME_MODE_TV_M = FunctionUnavailable,
+            GAME_MODE_TV_ON = FunctionUnavailable,
         }
 
         /// <summary>
@@ -230,7 +238,24 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             SoundbarGame,
             SoundbarAdaptive,
             SoundbarBassBoost,
-            SoundbarAdaptivePlus
+            SoundbarAdaptivePlus,
+
+            // The names the hotel and setting components (013, 011) give these.
+            ADAPTIVE = Adative,
+            AVAXLASQ = Optimize,
+            SoundBarStandard = SoundbarStandard,
+            SoundBarDTSVirtualX = SoundbarDtsVirtualX,
+            SoundBarMusic = SoundbarMusic,
+            SoundBarSpeech = SoundbarSpeech,
+            SoundBarSport = SoundbarSport,
+            SoundBarMovie = SoundbarMovie,
+            SoundBarNight = SoundbarNight,
+            SoundBarSurround = SoundbarSurround,
+            SoundBarSmart = SoundbarSmart,
+            SoundBarGame = SoundbarGame,
+            SoundBarAdaptive = SoundbarAdaptive,
+            SoundBarBassBoost = SoundbarBassBoost,
+            SoundBarAdaptivePlus = SoundbarAdaptivePlus,
         }
     }
 }

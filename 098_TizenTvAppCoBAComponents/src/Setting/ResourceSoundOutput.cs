@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.Common; 
 using Tizen.TV.System;
 using Tizen.Tv.App.CoBA.Components.Hotel;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -120,6 +121,32 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             /// This function is unavailable
             /// </summary>
             FunctionUnavailable,
+
+            // The names the hotel and setting components (013, 011) give these.
+            OK = Ok,
+            CANCEL = Cancel,
+            DISABLE_SURROUND = DisableSurround,
+            DISCONNECT = Disconnect,
+            DISCONNECT_COMPLETE = DisconnectCompelete,
+            DISCONNECT_CONTENS = DisconnectContents,
+            DISCONNECT_FAIL = Failed,
+            EDIT_SURROUND = EditSurround,
+            SETUP_SURROUND = SetupSurround,
+            OFFLINE_ERROR_MESSAGE = Failed,
+            SoundOutput_MessageBox_Error = Failed,
+            SoundOutput_MessageBox_ButtonOk = Ok,
+            SoundOutput_MessageBox_ButtonYes = Ok,
+            SoundOutput_MessageBox_ButtonNo = Cancel,
+            SoundOutput_MessageBox_PushDirect_Content = PushDirectMessage,
+            SoundOutput_MessageBox_PushDirect_Title = AutoSetting,
+            Headphone = HeadPhone,
+            Bluetooth = BtAudioDevices,
+            AuraCast = BtAudioDevices,
+            GeneralSpeaker = AudioOut,
+            Hdmi = AudioOut,
+            MultiRoom = AudioOut,
+            SoundFrame2 = AudioOut,
+            Message_Performance_All_Speakers_Not_Rec_Bt_On = GuideToTurnoffSoundMirroring,
         }
 
 
@@ -166,6 +193,32 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             /// TVDualSoundFrame is the last member, with value 29.
             /// </summary>
             TVDualSoundFrame, //29
+
+            // The names the hotel and setting components (013, 011) give these.
+            Aura = BtAudioDevice,
+            BluetoothDevice = BtAudioDevice,
+            BluetoothHeadphone = BtAudioDevice,
+            BluetoothSingle = BtAudioSpeaker,
+            BluetoothDual = BtAudioDualSpeaker,
+            BluetoothBudsSingle = BtBuds,
+            BluetoothBudsDual = BtBudsDual,
+            DualUsbSpeaker = UsbSpeaker,
+            DualUsbHeadphone = UsbDualSpeaker,
+            Hdmi = Receiver,
+            HdmiDual = TvDualReceiver,
+            Optical = OnlyOptical,
+            OpticalDual = TvDualOnlyOptical,
+            ReceiverDual = TvDualReceiver,
+            MultiRoom = Surround,
+            MultiRoomDual = TvDualMultiRoom,
+            MultiRoomReceiver = Receiver,
+            WirelessMultiRoom = Surround,
+            Headphones = HeadPhone,
+            Soundbar = SoundBar,
+            SpeakerCenter = VL,
+            SpeakerFront = Speaker,
+            SpeakerFloor = Speaker,
+            WallCenterModeExternalSpeaker = WallCenterModeOptical,
         }
 
 

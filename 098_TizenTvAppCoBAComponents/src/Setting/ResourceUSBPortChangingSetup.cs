@@ -30,6 +30,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             HubCable3,
             HubCable4,
             Device,
+
+            // The names the hotel and setting components (013, 011) give these.
+            BACK,
+            USB = Device,
+            USBC = UsbC,
+            USBC_THUNDERBOLT = ThunderBolt,
+            USB_SINGLE_HUB = HubCable,
+            USB_HUB1 = HubCable1,
         }
 
         /// <summary>

@@ -16,6 +16,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Off = 0,
             Zoom1,
             Zoom2,
+
+            // The names the hotel and setting components (013, 011) give these.
+            OffMenu = Off,
+            ZoomOption1 = Zoom1,
+            ZoomOption2 = Zoom2,
         }
 
         /// <summary>

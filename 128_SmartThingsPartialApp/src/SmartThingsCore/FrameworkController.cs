@@ -136,14 +136,14 @@ namespace SmartThingsPartialApp.SmartThingsCore
             // lambda reaches its first await, not when the inner work ends.
             await Task.Factory.StartNew(async () =>
             {
-                if (serviceState == ServiceStates.Running)
+                if (serviceState == ServiceStates.ServiceAvailable)
                 {
                     if (serviceType != ServiceTypes.Ir)
                     {
                         Logger.Info($"Not supported service type({serviceType}) yet.");
                     }
                 }
-                else if (serviceType != ServiceTypes.Device)
+                else if (serviceType != ServiceTypes.SmartThings)
                 {
                     Logger.Info($"Not supported service type({serviceType}) yet.");
                 }

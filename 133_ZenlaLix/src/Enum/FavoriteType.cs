@@ -12,10 +12,11 @@ namespace ZenlaLix.Enum
 		Device,
 		Scene,
 		Unknown,
-		Favorite,
-		FavoriteMenu,
-		// Names the IoT apps (071, 087) use.
+		// Names the IoT apps (071, 087) use: the view model groups a location's favourites into
+		// its device favourites (Favorite) and scene favourites (FavoriteMenu).
 		DEVICE = Device,
-		SCENE = Scene
+		SCENE = Scene,
+		Favorite = Device,
+		FavoriteMenu = Scene
 	}
 }

@@ -203,5 +203,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         Mouse,
         LaserPointer,
         CUSTOM,
+        // The name the home's state (075 CurrentState) starts with: the arrow keys of the standard remote.
+        direction = Standard
     }
 }

@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         TVPlus,
         // The TV source: the tuner's.
         TV = RF,
-        HDMI,
+        HDMI = 2,
         // The name the MobileBFF component (014) uses.
         TVPLUS = TVPlus,
     }
@@ -155,5 +155,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         OPTICAL_ADD,
         OPTICAL_DELETE,
         UPDATED_CODESET,
+        // The multi-brand remote (the set-top box control) switched on or off (the sound-output
+        // component, 013, follows them).
+        MbrEnabled,
+        MbrDisabled,
     }
 }

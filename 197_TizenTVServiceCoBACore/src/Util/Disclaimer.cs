@@ -524,6 +524,10 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             TvSetup = 1,
             NetworkSetup = 2,
             OtherSetup = 3,
+            // The names the hotel setup preview (013) uses.
+            SMARTHUB = SmartHubSetup,
+            COBARUN = TvSetup,
+            SATP = OtherSetup,
         }
   }
 }

@@ -25,6 +25,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             DrmWarning = 0,
             NetworkDisable = 1,
             DisclaimerWarning = 2,
+            // The name the hotel message (013) uses.
+            NET_DISABLED = NetworkDisable,
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Multimedia;
 using Tizen.TV.System;
-using CRes = Tizen.Tv.App.CoBA.Resource.Hotel.Component;
+using CRes = Tizen.Tv.App.CoBA.Components.Hotel;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
@@ -146,7 +146,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeMedia.HomeMediaService
                 return;
             }
 
-            System.Collections.Generic.List<string> components = null;
+            global::System.Collections.Generic.List<string> components = null;
             components = applistManager.Components();
             
             // With no list or fewer than four tiles the new tile goes at the end; with four or

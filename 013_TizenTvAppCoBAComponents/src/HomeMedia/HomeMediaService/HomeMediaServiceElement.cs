@@ -2,7 +2,7 @@ using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Tv.App.CoBA.Components.Setting;
-using CRes = Tizen.Tv.App.CoBA.Resource.Hotel.Component;
+using CRes = Tizen.Tv.App.CoBA.Components.Hotel;
 
 namespace Tizen.Tv.App.CoBA.Components.HomeMedia.HomeMediaService
 {

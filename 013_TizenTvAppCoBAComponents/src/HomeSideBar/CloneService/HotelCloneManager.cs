@@ -124,7 +124,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeSideBar.CloneService
                 if (source.Exists == true)
                 {
                     // Copy files to target path
-                    foreach (System.IO.FileInfo file in source.GetFiles())
+                    foreach (global::System.IO.FileInfo file in source.GetFiles())
                     {
                         if (Util.CopyFile(file.FullName, strTargetPath + file.Name))
                         {
@@ -138,7 +138,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeSideBar.CloneService
                     }
 
                     //recursive directory copy
-                    foreach (System.IO.DirectoryInfo subDirectory in source.GetDirectories())
+                    foreach (global::System.IO.DirectoryInfo subDirectory in source.GetDirectories())
                     {
                         // A trailing "/" is added so that the recursive call can keep joining
                         // names by concatenation.

@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Common
                 return false;
             }
 
-            if (!System.IO.File.Exists(Constants.HOTEL_CURRENT_QUICK_SETTING_DATA_PATH))
+            if (!global::System.IO.File.Exists(Constants.HOTEL_CURRENT_QUICK_SETTING_DATA_PATH))
             {
                 Util.WriteCacheFile(Constants.HOTEL_CURRENT_QUICK_SETTING_DATA_PATH, items);
                 FSLogger.Debug(string.Format("Saved {0} list Length: {1}", Constants.HOTEL_CURRENT_QUICK_SETTING_DATA_PATH, items.Length));
@@ -96,12 +96,12 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Common
         {
             try
             {
-                if (!System.IO.Directory.Exists(Constants.HOTEL_SETTING_SHARED_DATA_PATH))
+                if (!global::System.IO.Directory.Exists(Constants.HOTEL_SETTING_SHARED_DATA_PATH))
                 {
                     FSLogger.Debug("Directory doesn't exist: " + Constants.HOTEL_SETTING_SHARED_DATA_PATH);
-                    System.IO.Directory.CreateDirectory(Constants.HOTEL_SETTING_SHARED_DATA_PATH);
+                    global::System.IO.Directory.CreateDirectory(Constants.HOTEL_SETTING_SHARED_DATA_PATH);
                 }
-            }catch(System.Exception e)
+            }catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -138,7 +138,7 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Common
                 compList = list.ToArray();
                 ret = true;
             }
-            catch (System.Security.SecurityException e)
+            catch (global::System.Security.SecurityException e)
             {
                 FSLogger.Exception(e);
                 TryToDelete(filePath);

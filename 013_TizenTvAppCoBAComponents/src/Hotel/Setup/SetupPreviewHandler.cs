@@ -149,7 +149,7 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Setup
                 // root and export a type named SetupPreview.
                 string setupPreviewDLLFilePath = setupPreviewPkgRootPath + "/shared/res/SetupPreview.dll";
 
-                methods = new Dictionary<string, System.Reflection.MethodInfo>();
+                methods = new Dictionary<string, global::System.Reflection.MethodInfo>();
                 realObject = CreateByName(setupPreviewDLLFilePath, SETUP_PREVIEW_TYPE);
 
                 foreach (var info in realObject.GetType().GetMethods())

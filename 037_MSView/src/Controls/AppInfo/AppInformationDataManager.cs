@@ -1,7 +1,5 @@
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Models.AppInfo;
-using MSView.Controls.STB;
-using MSView.Models.SourceInfo;
 using System.Collections.Generic;
 
 namespace MSView.Controls.AppInfo

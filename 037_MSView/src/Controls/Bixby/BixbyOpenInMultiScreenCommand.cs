@@ -11,7 +11,6 @@ using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Controls.StateChange;
 using MSView.Controls.VirtualScreen;
-using MSView.Models.Tunings;
 
 namespace MSView.Controls.Bixby
 {

@@ -1,6 +1,5 @@
 using Tizen.Bixby;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.ScreenOnScreen.StateMachine.Event;
 using MSView.Models.MVLayout;
 using MSView.Controls.StateChange;
 using MSView.Models.Multiview;

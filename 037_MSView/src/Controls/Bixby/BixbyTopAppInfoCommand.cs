@@ -4,11 +4,8 @@ using System.Linq;
 
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Controls.Mobile;
-using MSView.Models.SourceInfo;
-using MSView.Models.STB;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.ScreenOnScreen;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.System.Mbr;
 using Tizen.Bixby;

@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.Common;
 using MSView.Models.Multiview;
 using MSView.Models.VirtualScreeen;
 using MSView.Controls.Layout;
-using MSView.Controls.View;
 using MSView.Controls.Screen;
 using MSView.Common;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;

@@ -6,7 +6,6 @@ using MSView.Common;
 using MSView.Controls.AppInfo;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.Rdm.Model;
 
 namespace MSView.Controls.Common
 {

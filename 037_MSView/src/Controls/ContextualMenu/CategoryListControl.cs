@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.TV.Service.SourceList;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Common;
 using MSView.Controls.Common;
 using MSView.Controls.Layout;
-using MSView.Controls.Menu;
 using MSView.Controls.Screen;
 using MSView.Controls.Sound;
 using MSView.Controls.System;
@@ -17,8 +15,6 @@ using MSView.Controls.VirtualScreen;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Views.MVLayout;
-using MSView.Controls.MVIO;
-using MSView.Models.MVIO.Device.Type;
 using MSView.Models.Screen;
 
 namespace MSView.Controls.ContextualMenu

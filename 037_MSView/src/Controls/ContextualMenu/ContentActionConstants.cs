@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MSView.Common;
 using MSView.Controls.SourceInfo;
-using MSView.Models.MVIO.Device;
 
 namespace MSView.Controls.ContextualMenu
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MSView.Common;
 using MSView.Controls.MVLayout;
-using MSView.Controls.SettingsMenu;
 using MSView.Models.MVLayout;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;

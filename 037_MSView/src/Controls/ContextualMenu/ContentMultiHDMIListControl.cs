@@ -12,7 +12,6 @@ using MSView.Controls.MVLayout;
 using MSView.Common;
 using MSView.Controls.System;
 using MSView.Models.Multiview;
-using MSView.MoveToSoS.GameBar;
 
 namespace MSView.Controls.ContextualMenu
 {

@@ -4,13 +4,13 @@ namespace MSView.Controls.ExternalRequest
     using global::MSView.Models.Multiview;
     using global::Newtonsoft.Json;
     using System;
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Tizen.Applications;
     using Tizen.TV.ScreenOnScreen.MMOSaveData;
     using MVLaunchData = global::Tizen.TV.ScreenOnScreen.MVLaunchData;
     using Tizen.TV.Service.CoBA.Common;
     using MSView.TextResource;
-    using Tizen.TV.ScreenOnScreen.Common.MVInfo;
+    using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
     /// <summary>
     /// Routes external launch requests into multi-view setup: it decides the launch layout, initial

@@ -1,9 +1,10 @@
+using MVLaunchData = Tizen.TV.ScreenOnScreen.MVLaunchData;
 using System.Collections.Generic;
 using Tizen.Applications;
 using Tizen.TV.ScreenOnScreen;
 using MSView.Common;
 using MSView.Controls.ExternalRequest.Interface;
-using MSView.Models.Multiview.LaunchInfo;
+using static MSView.Models.Multiview.LaunchInfo;
 using MSView.Models.VirtualScreeen.VSInfo;
 
 namespace MSView.Controls.ExternalRequest

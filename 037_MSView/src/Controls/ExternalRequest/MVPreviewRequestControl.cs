@@ -18,7 +18,6 @@ using MSView.Models.AppInfo;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.VirtualScreeen.VSInfo;
-using MSView.MoveToSoS.GameBar;
 using Newtonsoft.Json;
 using Tizen.Applications;
 using Tizen.TV.Broadcast.TVService.Types;
@@ -26,7 +25,6 @@ using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MMOSaveData;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.Service.CoBA.Common;
-using AppLauncher = MSView.Controls.Common.AppLauncher;
 using StateMachineStatus = Tizen.TV.ScreenOnScreen.StateMachine.Status;
 
 namespace MSView.Controls.ExternalRequest

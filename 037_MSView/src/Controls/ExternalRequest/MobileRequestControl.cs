@@ -13,7 +13,7 @@ using MSView.Controls.VirtualScreen;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.Multiview;
-using MSView.Models.Screen.Screen;
+using static MSView.Models.Screen.Screen;
 using MVLaunchData = Tizen.TV.ScreenOnScreen.MVLaunchData;
 using MSView.Controls.ExternalRequest.Interface;
 using ScreenPos = Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition;

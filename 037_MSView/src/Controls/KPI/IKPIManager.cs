@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Tizen.Applications;
 using Tizen.TV.ScreenOnScreen.Common;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
-using Tizen.TV.ScreenOnScreen.MVLaunchData.AppLaunchInfo;
 using MSView.Controls.VirtualScreen;
 
 namespace MSView.Controls.KPI

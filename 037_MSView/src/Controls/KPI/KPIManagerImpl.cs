@@ -1,8 +1,9 @@
+using static MSView.Controls.VirtualScreen.VirtualScreenContext;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Tizen.Applications.AppControl;
+using static Tizen.Applications.AppControl;
 using Tizen.TV.Logger;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;

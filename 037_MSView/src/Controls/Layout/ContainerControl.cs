@@ -6,7 +6,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Layer;
 using MSView.Controls.Common;
 using MSView.Controls.Screen;
 using MSView.Controls.StateChange;
@@ -17,7 +16,6 @@ using static MSView.Controls.Common.AccessibilityManager;
 using static MSView.Controls.StateChange.StateMachineControl;
 using static MSView.Controls.System.AutoRotationControl;
 using static MSView.Controls.System.RotationState;
-using static MSView.Models.Layout.MVState.UIType;
 using static MSView.Models.Multiview.MultiViewOffReason;
 using static MSView.Models.Multiview.MVMode;
 using static MSView.Utils.EraseUtil;
@@ -25,11 +23,8 @@ using static Tizen.NUI.Window;
 using static Tizen.TV.FLUX.TVKeyGrabModes;
 using static Tizen.TV.FLUX.TVWindow;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
-using static Tizen.TV.ScreenOnScreen.Common.SVPConstants.MVStateType;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager.Priority;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
-using ResConfig = MSView.Common.ResolutionConfig;
-using static MSView.Common.ResolutionConfig;
 using NUIKey = Tizen.NUI.Key;
 
 namespace MSView.Controls.Layout

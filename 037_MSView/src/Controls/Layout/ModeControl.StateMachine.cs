@@ -1,4 +1,4 @@
-using System; using Tizen.NUI; using Tizen.TV.ScreenOnScreen.Common.MVInfo; using Tizen.TV.ScreenOnScreen.MVLaunchData; using Tizen.TV.ScreenOnScreen.StateMachine; using Tizen.TV.Service.CoBA.Common; using MSView.Controls.Common; using MSView.Controls.Screen; using MSView.Controls.VirtualScreen; using MSView.Controls.StateChange; using MSView.Models.Layout; using MSView.Models.Multiview; using MSView.Models.MVLayout; using MSView.Models.Screen;  
+using System; using Tizen.NUI; using static Tizen.TV.ScreenOnScreen.Common.MVInfo; using Tizen.TV.ScreenOnScreen.MVLaunchData; using Tizen.TV.ScreenOnScreen.StateMachine; using Tizen.TV.Service.CoBA.Common; using MSView.Controls.Common; using MSView.Controls.Screen; using MSView.Controls.VirtualScreen; using MSView.Controls.StateChange; using MSView.Models.Layout; using MSView.Models.Multiview; using MSView.Models.MVLayout; using MSView.Models.Screen;  
 using ScreenContentType = MSView.Models.Screen.Screen.ScreenContentType;
 
 namespace MSView.Controls.Layout

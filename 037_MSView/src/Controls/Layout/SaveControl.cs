@@ -5,7 +5,7 @@ using MSView.Common;
 using MSView.Controls.AppInfo;
 using MSView.Controls.Common;
 using MSView.Controls.KPI;
-using MSView.Controls.KPI.KPIData;
+using static MSView.Controls.KPI.KPIData;
 using MSView.Controls.MVLayout;
 using MSView.Controls.Mobile;
 using MSView.Controls.Screen;

@@ -1,4 +1,3 @@
-using MSView.SourceList;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using MSView.Controls.Screen;

@@ -1,6 +1,6 @@
 using MSView.Controls.Common;
-using MSView.Controls.KPI.KPIData;
-using MSView.Controls.KPI.KPIManager;
+using static MSView.Controls.KPI.KPIData;
+using static MSView.Controls.KPI.KPIManager;
 using Newtonsoft.Json;
 using System;
 using Tizen.TV.Connectivity.TIM;

@@ -11,7 +11,6 @@ using MSView.Controls.Screen;
 using MSView.Controls.StateChange;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
-using MSView.Views.MVLayout.Data;
 using MSView.Views.MVLayout;
 using MSView.Common;
 

@@ -17,7 +17,6 @@ using MSView.Models.AppInfo;
 using MSView.Models.Layout;
 using MSView.Models.Screen;
 using MSView.Models.VirtualScreeen.VSInfo;
-using MSView.Controls.LogService;
 using MSView.Controls.SourceInfo;
 using AppType = MSView.Models.AppInfo.AppType;
 using ScreenContentType = MSView.Models.Screen.Screen.ScreenContentType;

@@ -9,8 +9,6 @@ using MSView.Models.AppInfo;
 using MSView.Controls.Common;
 using MSView.Controls.VirtualScreen;
 using MSView.Views.MVLayout;
-using MSView.Controls.GlobalUI.HomeMenu;
-using MSView.Models.InputModel.Event;
 
 namespace MSView.Controls.Screen
 {

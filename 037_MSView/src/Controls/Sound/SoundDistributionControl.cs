@@ -1,3 +1,4 @@
+using MSView.Models.VirtualScreeen.VSInfo;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,7 +11,6 @@ using MSView.Controls.Screen;
 using MSView.Models.Layout;
 using MSView.Models.Multiview;
 using MSView.Models.VirtualScreeen;
-using MSView.Models.Window;
 using MSView.TextResource;
 using MSView.Controls.Voice;
 using MSView.Controls.VirtualScreen;
@@ -22,13 +22,9 @@ using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Application;
-using Tizen.TV.Service.ScreenOnScreen.Application;
 using MSView.Controls.Common;
-using MSView.Controls.UpNote;
 using MSView.Controls.StateChange;
-using MSView.Controls.MenuTree;
 
-using Util = Tizen.TV.Multimedia.Util;
 
 namespace MSView.Controls.Sound
 {

@@ -8,7 +8,7 @@ using MSView.Controls.AppInfo;
 using MSView.Controls.Common;
 using MSView.Controls.Effector;
 using MSView.Controls.KPI;
-using MSView.Controls.KPI.KPIData;
+using static MSView.Controls.KPI.KPIData;
 using MSView.Controls.Layout;
 using MSView.Controls.MVLayout;
 using MSView.Controls.Mobile;
@@ -19,7 +19,6 @@ using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.Multiview;
 
-using MSView.Models.StateChange;
 using MSView.Controls.ScreenSwitch;
 
 namespace MSView.Controls.StateChange

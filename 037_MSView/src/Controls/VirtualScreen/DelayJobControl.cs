@@ -1,20 +1,17 @@
+using StateMachine = Tizen.TV.ScreenOnScreen.StateMachine;
 using MSView.Controls.Screen;
-using MSView.Controls.Theme;
 using MSView.Models.Layout;
 using MSView.Models.Multiview;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using Tizen.Applications;
-using Tizen.TV.Multimedia.HttpService;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.ScreenOnScreen.Common;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.ScreenOnScreen.VirtualScreen.Events;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.UIConfig;
-using static MSView.Controls.Theme.ZoneRendererECO;
 
 namespace MSView.Controls.VirtualScreen
 {

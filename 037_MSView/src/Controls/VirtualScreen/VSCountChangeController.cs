@@ -15,7 +15,6 @@ using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.ScreenOnScreen.VirtualScreen.Events;
-using Tizen.TV.ScreenOnScreen.VirtualScreen.Events.CmdEvents;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.GameBar;
 
@@ -33,9 +32,8 @@ using MSView.Models.AppInfo;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.Multiview;
-using MSView.Models.Screen.Screen;
+using static MSView.Models.Screen.Screen;
 using MSView.Models.VirtualScreeen.VSInfo;
-using MSView.MoveToSoS.GameBar;
 using MSView.Controls.SourceInfo;
 
 namespace MSView.Controls.VirtualScreen

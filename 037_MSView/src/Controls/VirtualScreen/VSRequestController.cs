@@ -1,6 +1,5 @@
 using MSView.Controls.Screen;
 using MSView.Controls.StateChange;
-using MSView.Models.EventArgs;
 using MSView.Models.MVLayout;
 using MSView.Models.VirtualScreeen.VSInfo;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;

@@ -1,3 +1,4 @@
+using MSView.Models.VirtualScreeen.VSInfo;
 using System;
 using MSView.Common;
 using MSView.Controls.AppInfo;
@@ -6,7 +7,6 @@ using MSView.Controls.Screen;
 using MSView.Controls.StateChange;
 using MSView.Controls.System;
 using MSView.Models.AppInfo;
-using MSView.Models.EventArgs;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.Multiview;

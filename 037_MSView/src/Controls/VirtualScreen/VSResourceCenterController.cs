@@ -9,7 +9,7 @@ using MSView.Models.Layout;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.Service.CoBA.Common;
-using static VirtualScreenContext;
+using static MSView.Controls.VirtualScreen.VirtualScreenContext;
 
 namespace MSView.Controls.VirtualScreen
 {

@@ -1,12 +1,9 @@
 using MSView.Controls.Screen;
 using Tizen.TV.ScreenOnScreen.Common;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
-using Tizen.TV.NUI.GraphicsProvider;
-using Tizen.TV.NUI.UIComponents;
 using Tizen.TV.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.UIControls.Generic.APIWrapper;
 using MSView.Common;
 
 namespace MSView.Controls.VirtualScreen

@@ -9,7 +9,6 @@ using Tizen.TV.Service.CoBA.Common;
 using MSView.Common;
 using MSView.Models.Layout;
 using MSView.Models.AppInfo;
-using MSView.Models.MVSetting;
 using MSView.Controls.MVLayout;
 using MSView.Controls.Screen;
 using Tizen.TV.ScreenOnScreen;

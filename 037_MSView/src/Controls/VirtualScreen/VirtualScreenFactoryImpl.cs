@@ -12,7 +12,7 @@ namespace MSView.Controls.VirtualScreen
     /// VirtualScreenFactory::t_CreateVirtualScreens is overridden
     /// to create the needed virtual screens
     /// </summary>
-    class VirtualScreenFactoryImpl : VirtualScreenFactory
+    class VirtualScreenFactoryImpl : Tizen.TV.ScreenOnScreen.VirtualScreen.VirtualScreenFactory
     {
         #region private area
         /// <summary>

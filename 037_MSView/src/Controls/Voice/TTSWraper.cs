@@ -195,7 +195,7 @@ namespace MSView.Controls.Voice
         /// Brings the client to Ready, then queues and plays the text. Audio-policy blocks and
         /// other errors are logged and never rethrown.
         /// </summary>
-        private async System.Threading.Tasks.Task Run(string contents)
+        private async global::System.Threading.Tasks.Task Run(string contents)
         {
             try
             {
@@ -270,7 +270,7 @@ namespace MSView.Controls.Voice
             }
         }
 
-        private async System.Threading.Tasks.Task WaitFlag(int times)
+        private async global::System.Threading.Tasks.Task WaitFlag(int times)
         {
             for (int count = 0; count < times; count++)
             {

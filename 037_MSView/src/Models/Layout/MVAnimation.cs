@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tizen.TV.ScreenOnScreen.Core;
 using Tizen.TV.ScreenOnScreen.Common;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using MSView.Common;

@@ -3,7 +3,7 @@ using MSView.Controls.System;
 using MSView.Models.MVLayout;
 using MSView.Views.MVLayout;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Component.Tooltip;
+using static Tizen.TV.FLUX.Component.Tooltip;
 using Tizen.TV.ScreenOnScreen.Common;
 using Tizen.TV.Service.CoBA.Common;
 using TSFLogger = Tizen.TV.Service.CoBA.Common.FSLogger;

@@ -1,7 +1,4 @@
-using MSView.Context;
 using MSView.Models.MVLayout;
-using MSView.Models.Play;
-using MSView.ScaleUtils;
 using MSView.Utils;
 using MSView.Views.MVLayout;
 using Tizen.NUI;
@@ -9,9 +6,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
-using Tizen.TV.Service.CoBA.BPI.Data;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Control;
 using TextRsc = MSView.TextResource.TextResource;
 using PopupBase = Tizen.TV.FLUX.Component.PopupBase;
 

@@ -1,10 +1,10 @@
+using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using MSView.Views.VideoCanvasView;
 using TVScreen = Tizen.TV.ScreenOnScreen;
 using TVEnum = Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using MSView.Utils;
@@ -18,7 +18,6 @@ using MSView.Controls.Voice;
 using MSView.Models.Layout;
 using MSView.TextResource;
 using MSView.Controls.System;
-using MSView.Controls.Application;
 using MultiScreen.Views;
 
 namespace MSView.UI.PIPSettingState

@@ -1,11 +1,8 @@
 using Color = Tizen.NUI.Color;
 using Size = Tizen.NUI.Size;
-using Path = Tizen.NUI.BaseComponents.Path;
-using Path2D = Tizen.NUI.BaseComponents.Path2D;
 
 using MSView.Models.MVLayout;
 using MSView.Views.MVLayout;
-using Tizen.TV.UIFW.UIConfig.Resource;
 
 namespace MSView.Views.AddView
 {

@@ -5,8 +5,6 @@ using System.Linq;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Controls.AddView;
-using MSView.Controls.Touch;
-using MSView.Controls.Utils;
 using MSView.Controls.Voice;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 namespace MSView.Views.AddView

@@ -3,23 +3,16 @@ using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Common;
-using static MSView.Common.ResourceManager;
 using MSView.Controls.AddView;
 using MSView.Controls.Layout;
 using MSView.Controls.System;
 using MSView.Models.MVLayout;
 using MSView.TextResource;
-using Constants = MSView.TextResource.ConstantsTextResource;
-using static Tizen.TV.Service.CoBA.Common.TVKeyList;
-using static MSView.Common.MVConstants;
 using System;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
-using Tizen.TV.ScreenOnScreen.Common.Layout;
-using Tizen.TV.ScreenOnScreen.Common.Layout.MVLayout;
 using MSView.Controls.Voice;
-using Tizen.TV.Service.ScreenOnScreen;
 
 namespace MSView.Views.AddView
 {

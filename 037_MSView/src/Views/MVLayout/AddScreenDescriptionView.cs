@@ -1,9 +1,3 @@
-using MSView.Controls.AppLauncher;
-using MSView.Controls.Channel;
-using MSView.Controls.Input;
-using MSView.Controls.SourceList.DataProviders;
-using MSView.Controls.SourceList.Mobile;
-using MSView.Models.API_Client.ApplicationService;
 using MSView.Models.MVLayout;
 using MSView.Models.Screen;
 using MultiScreen.Views;

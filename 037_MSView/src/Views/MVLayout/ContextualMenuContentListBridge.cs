@@ -6,7 +6,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using MultiScreen.Views;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.FLUX.Component.Tooltip;
+using static Tizen.TV.FLUX.Component.Tooltip;
 using MSView.Models.MVLayout;
 
 namespace MSView.Views.MVLayout

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MSView.Common;
 using MSView.Controls.ContextualMenu;
 using MSView.Controls.Layout;
-using MSView.Controls.Project;
 using MSView.Controls.Screen;
 using MSView.Controls.StateChange;
 using MSView.Controls.VirtualScreen;
@@ -13,25 +12,17 @@ using MSView.Models.CoBAComponent;
 using MSView.Models.Layout;
 using MSView.Models.MVLayout;
 using MSView.Models.Multiview;
-using MSView.Views.Layout;
-using MSView.Views.MultiScreenBase.ViewModelItembase.Component;
 using Newtonsoft.Json.Linq;
 using Tizen.NUI.BaseComponents;
 using MultiScreen.Views;
 using Tizen.TV.Application;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.GraphicsProcessor;
 using Tizen.TV.ScreenOnScreen.AppData.RecentApps;
 using Tizen.TV.ScreenOnScreen.Common;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Events;
-using Tizen.TV.Service.CoBA.Core.UIComponent.Data;
-using Tizen.TV.Service.CoBA.Core.UIComponent.Data.UIJSON;
-using Tizen.TV.Service.CoBA.Core.UIComponent.Entity;
 using Tizen.TV.ScreenOnScreen.StateMachine;
-using static Tizen.TV.FLUX.RelativeLayout;
 
 namespace MSView.Views.MVLayout
 {

@@ -10,8 +10,6 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.UIFW.UIConfig;
 using MSView.Common;
 using MSView.Models.CoBAComponent;
-using MSView.Controls.MVControlEvent;
-using MSView.Controls.CoBA;
 
 namespace MSView.Views.MVLayout
 {

@@ -1,7 +1,6 @@
 using System;
 using MSView.Common;
 using MSView.Controls.Screen;
-using MSView.Models.API_Client.ApplicationService;
 using MSView.Models.MVLayout;
 using MSView.Models.Screen;
 using MultiScreen.Views;

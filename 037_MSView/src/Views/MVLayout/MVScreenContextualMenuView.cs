@@ -23,7 +23,6 @@ using MSView.Controls.StateChange;
 using MSView.Controls.System;
 
 using MultiScreen.Views;
-using ScreenOnScreen.Models.Text;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 
 namespace MSView.Views.MVLayout

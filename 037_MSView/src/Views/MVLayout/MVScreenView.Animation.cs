@@ -1,6 +1,6 @@
 using MSView.Common;
 using MSView.Controls.Screen;
-using MSView.Models.Layout.MVAnimation;
+using static MSView.Models.Layout.MVAnimation;
 using MSView.Models.MVLayout;
 using System;
 using Tizen.TV.NUI;
@@ -9,7 +9,6 @@ using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using MSView.Models.Layout;
-using Tizen.TV.NUI.Data;
 
 namespace MSView.Views.MVLayout
 {

@@ -1,39 +1,27 @@
 namespace MSView.Views.MVLayout
 {
+    using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
     using System;
     using MSView.Controls.Common;
     using MSView.Controls.Layout;
     using MSView.Controls.Mobile;
-    using MSView.Controls.Multiview;
     using MSView.Controls.Sound;
     using MSView.Controls.StateChange;
     using MSView.Controls.VirtualScreen;
-    using MSView.Models.Common;
     using MSView.Models.Layout;
     using MSView.Models.MVLayout;
     using MSView.Models.Multiview;
     using MSView.Models.Screen;
     using MSView.Models.VirtualScreeen;
     using MSView.Models.VirtualScreeen.VSInfo;
-    using MSView.Views.LayoutOptionMenu;
     using MSView.Views.MVLayout.Interface;
     using MSView.Views.PopupState;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.ScreenOnScreen.Common;
     using MSView.Controls.Screen;
-    using MSView.Controls.Layout.Interface;
-    using MSView.Controls.Common.Interface;
-    using MSView.Controls.Player.Interface;
-    using MSView.Controls.App.Interface;
-    using MSView.Controls.Multiview.Interface;
-    using MSView.Controls.Sound.Interface;
-    using MSView.Controls.String.Interface;
-    using MSView.Controls.StateChange.Interface;
-    using MSView.Controls.VirtualScreen.Interface;
-    using MSView.Controls.TTS.Interface;
     using MSView.Controls.AddView;
-    using MSView.Models.Layout.MVAnimation;
+    using static MSView.Models.Layout.MVAnimation;
 
     internal class MVScreenViewController
     {

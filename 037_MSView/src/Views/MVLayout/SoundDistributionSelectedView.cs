@@ -1,3 +1,4 @@
+using Component = Tizen.TV.FLUX.Component.Component;
 using MSView.Controls.Sound;
 using MSView.Models.MVLayout;
 using Tizen.NUI;

@@ -1,3 +1,4 @@
+using Types = Tizen.TV.Broadcast.Hybridcast.Types;
 using Tizen.NUI;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.FLUX.Component;

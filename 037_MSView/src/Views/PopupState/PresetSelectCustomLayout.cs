@@ -1,4 +1,3 @@
-using MSView.Views.Common;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;

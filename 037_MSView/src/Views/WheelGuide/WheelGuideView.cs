@@ -8,8 +8,6 @@ using Tizen.TV.Service.CoBA.Common;
 
 using MSView.Common;
 using MSView.Controls;
-using MSView.Controls.Utils;
-using MSView.Controls.Multiview;
 using MSView.Controls.System;
 using MSView.Models;
 using MSView.Models.Layout;

@@ -15,6 +15,9 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.MobileConnection
             Launcher,
             Layer,
             Preview,
+
+            // The names the hotel and setting components (013, 011) give these.
+            BASE = Launcher,
         }
 
         /// <summary>

@@ -18,7 +18,12 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Setup
         {
             SetupTV,    // TV 셋업하기
             TnCAgree,   // 약관 및 개인정보 보호정책 동의
-            OtherSetup  // 위 이외 다른 셋업 페이지
+            OtherSetup,  // 위 이외 다른 셋업 페이지
+
+            // The names the hotel and setting components (013, 011) give these.
+            SetupCompleted = SetupTV,
+            TncAgree = TnCAgree,
+            WebAppSetup = OtherSetup,
         }
 
         /// <summary>

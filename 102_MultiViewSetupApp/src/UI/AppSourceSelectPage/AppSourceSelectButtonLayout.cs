@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.Uix.Tts;
 using Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
+using TextResources = Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
 
 namespace MultiViewSetupApp.UI.AppSourceSelectPage
 {

@@ -8,6 +8,7 @@ using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MultiScreen.Controls;
 using Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
+using TextResources = Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
 
 namespace MultiViewSetupApp.UI.AppSourceSelectPage
 {

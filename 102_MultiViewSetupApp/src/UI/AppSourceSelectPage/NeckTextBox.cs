@@ -3,6 +3,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
+using TextResources = Tizen.Tv.App.MultiViewSetupApp.Text.TextResources;
 
 namespace MultiViewSetupApp.UI.AppSourceSelectPage
 {

@@ -1,4 +1,5 @@
 using Tizen.NUI;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 

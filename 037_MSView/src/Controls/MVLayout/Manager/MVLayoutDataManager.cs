@@ -125,7 +125,7 @@ namespace MSView.Controls.MVLayout.Manager
         /// Returns a copy of the current layout's action keys, so the caller can change the list
         /// without touching the ActionMap.
         /// </summary>
-        public System.Collections.Generic.List<LayoutChangeAction> GetActionList()
+        public global::System.Collections.Generic.List<LayoutChangeAction> GetActionList()
         {
             return new System.Collections.Generic.List<LayoutChangeAction>(CurrentLayout.ActionMap.Keys);
         }
@@ -620,7 +620,7 @@ namespace MSView.Controls.MVLayout.Manager
             }
         }
 
-        private void PrintMVLayoutJson(string gap, System.Collections.Generic.List<MVLayoutJson> layoutUI)
+        private void PrintMVLayoutJson(string gap, global::System.Collections.Generic.List<MVLayoutJson> layoutUI)
         {
             foreach (MVLayoutJson item in layoutUI)
             {

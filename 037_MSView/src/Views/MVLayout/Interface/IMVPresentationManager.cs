@@ -1,7 +1,7 @@
 using System;
 using Tizen.NUI;
 using Tizen.TV.ScreenOnScreen.Common;
-using MSView.Models.Layout.MVAnimation;
+using static MSView.Models.Layout.MVAnimation;
 
 namespace MSView.Views.MVLayout.Interface
 {

@@ -6,9 +6,8 @@ using MSView.Controls.Screen;
 using MSView.Controls.System;
 using MSView.Controls.Voice;
 using MSView.Models.Layout;
-using MSView.Models.Layout.MVAnimation;
+using static MSView.Models.Layout.MVAnimation;
 using MSView.Models.MVLayout;
-using MSView.Models.StateChange;
 using MSView.Utils;
 using MSView.Views.AddView;
 using MSView.Views.MVLayout.Interface;
@@ -22,8 +21,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.Common;
 using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
 using Window = Tizen.NUI.Window;
-using MSViewCommon = MSView.Common.CommonConfig;
-using MSViewUtils = MSView.Common.MVLayoutUtil;
 
 namespace MSView.Views.MVLayout.Manager
 {

@@ -2,37 +2,22 @@ using System.Collections.Generic;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.ScreenOnScreen.Common;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
-using Tizen.TV.ScreenOnScreen.Hybridcast;
-using Tizen.TV.ScreenOnScreen.PIP;
-using Tizen.TV.ScreenOnScreen.SPlayer;
 using Tizen.NUI;
 using Tizen.NUI.Components;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GUIComponents;
-using Tizen.TV.NUI.SceneManagement;
-using Tizen.TV.NUI.Uix;
 
 using SystemLogger = Tizen.Log;
-using MSView.Models.TvSource;
-using MSView.Models.Launcher;
-using MSView.Models.AppManager;
-using MSView.Models.DemoMode;
-using Tizen.NUI.Uix.Speech;
 using Tizen.Applications;
 using AppPlatform = Tizen.Applications.Application;
 using Tizen.TV.Logger;
 using Tizen.TV.NUI;
-using MSView.ViewPresenters.Launcher;
 using Tizen.TV.UIFW.UIConfig;
-using MSView.Helpers;
-using MSView.Presenters.Setting.Menu;
-using MSView.Views.Setting.TvSource.EditTvSourceName;
-using MSView.Presenters.Setting.TvSource.EditTvSourceName;
 using MSView.Models;
-using static MSView.Models.MVLayout;
+using MSView.Models.MVLayout;
 
 namespace MSView.Views.Setting.ScreenPosition
 {
+    using MVLayout = MSView.Models.MVLayout;
     /// <summary>
     /// All values are built once, when the type is first touched, and are shared across every view.
     /// The dictionaries stay mutable, so changing one changes the arrows for every later lookup.

@@ -1,3 +1,4 @@
+using Component = Tizen.TV.FLUX.Component.Component;
 using System.Collections.Generic;
 using MSView.Controls.ContextualMenu;
 using MSView.Controls.Layout;
@@ -13,8 +14,6 @@ using Tizen.TV.NUI;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.Settings.Framework;
-using Tizen.TV.Service.Utils;
 
 using Constant = Tizen.TV.FLUX.Component.Constant;
 using UIModelMV = MSView.Models.Multiview;

@@ -62,7 +62,7 @@ namespace Tizen.TV.RemoteApp
                 // P/Invoke call, so it is translated to PlatformNotSupportedException.
                 remoteapp = Interop.RemoteAppClient.Create();
             }
-            catch (System.DllNotFoundException e)
+            catch (global::System.DllNotFoundException e)
             {
                 Log.Error(LOGTAG, e.Message);
                 throw new PlatformNotSupportedException("This platform is not supported.", e);
@@ -180,13 +180,13 @@ namespace Tizen.TV.RemoteApp
                 // 8.
                 if (IntPtr.Zero != profiles)
                 {
-                    IntPtr profile = System.Runtime.InteropServices.Marshal.ReadIntPtr(profiles);
+                    IntPtr profile = global::System.Runtime.InteropServices.Marshal.ReadIntPtr(profiles);
                     int offset = 0;
                     while (IntPtr.Zero != profile)
                     {
                         results.Add(new Profile(profile));
                         offset += IntPtr.Size;
-                        profile = System.Runtime.InteropServices.Marshal.ReadIntPtr(profiles, offset);
+                        profile = global::System.Runtime.InteropServices.Marshal.ReadIntPtr(profiles, offset);
                     }
                     // Freed only after every Profile has copied its data, because the pointers in
                     // the array are not valid after this.

@@ -30,7 +30,7 @@ namespace Tizen.TV.RemoteApp
             Id = Interop.RemoteAppClient.Profile.GetId(profile);
             // The name is copied into a managed string right away, so the Profile stays valid
             // after the native profile is freed.
-            PCName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Interop.RemoteAppClient.Profile.GetPCName(profile));
+            PCName = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(Interop.RemoteAppClient.Profile.GetPCName(profile));
         }
     }
 }

@@ -45,9 +45,9 @@ namespace Tizen.TV.RemotePC
             // Copies each native string into a managed string here, because the native buffers are
             // freed by ReleaseProfiles once the Profiles getter has read every entry. A null
             // pointer gives a null property, not the empty default.
-            Name = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(profile.name);
-            Host = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(profile.host);
-            User = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(profile.user);
+            Name = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(profile.name);
+            Host = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(profile.host);
+            User = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(profile.user);
             // A plain cast with no range check, so a native value other than 1 or 2 becomes an
             // undefined Protocol value instead of throwing.
             Protocol = (Protocol)profile.protocol;

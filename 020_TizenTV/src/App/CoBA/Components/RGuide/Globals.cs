@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.CoBA.Components.RGuide
             {
                 if (basePath == null)
                 {
-                    basePath = FSPackageManagerAgent.GetInstance().Path(PACKAGE_ID);
+                    basePath = PackageManagerAgent.GetInstance().Path(PACKAGE_ID);
                     FSLogger.Debug("REMOTEGUIDE: [" + PACKAGE_ID + "] Base Path : [" + basePath + "]");
                 }
                 return basePath;

@@ -17,15 +17,15 @@ namespace Tizen.TV.Service.CoBA.Components.RemoteGuide
         /// Every message gets the "REMOTEGUIDE: " prefix; caller name, file and line are filled in
         /// by the compiler unless passed explicitly.
         /// </summary>
-        public static void Debug(string message, [System.Runtime.CompilerServices.CallerMemberName] string func = "", [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void Debug(string message, [global::System.Runtime.CompilerServices.CallerMemberName] string func = "", [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             FSLogger.Debug("REMOTEGUIDE: " + message, func, file, line);
         }
-        public static void Error(string message, [System.Runtime.CompilerServices.CallerMemberName] string func = "", [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void Error(string message, [global::System.Runtime.CompilerServices.CallerMemberName] string func = "", [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             FSLogger.Error("REMOTEGUIDE: " + message, func, file, line);
         }
-        public static void Info(string message, [System.Runtime.CompilerServices.CallerMemberName] string func = "", [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void Info(string message, [global::System.Runtime.CompilerServices.CallerMemberName] string func = "", [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             FSLogger.Info("REMOTEGUIDE: " + message, func, file, line);
         }

@@ -1,6 +1,7 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Lifestyle;
+using Tizen.TV.Service.LifestyleHome.Util;
 using static Tizen.TV.Service.LifestyleHome.Util.TVCommonUtil;
 
 namespace Tizen.TV.Service.ViewPlugin

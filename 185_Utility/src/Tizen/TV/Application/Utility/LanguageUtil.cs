@@ -31,7 +31,7 @@ namespace Tizen.TV.Application.Utility
             return string.Join("-", Array.FindAll(parts, p => p.Length > 0));
         }
 
-        public static CultureInfo ConvertTizenLocaleToCultureInfo(string locale)
+        public static CultureInfo ConvertTizenLocaleToCultureInfo(this string locale)
         {
             return new CultureInfo(ConvertTizenLocaleToDotnetLocale(locale));
         }

@@ -481,13 +481,13 @@ namespace Tizen.Tv.App.CoBA.Widget.PConScreen {
 		public void OnCommand(string command, Dictionary<string, string> values, ServiceManager.ReplyCallback callback) {
 			// Set Text resource culture
 			string language = Singleton<MenuLanguageUtil>.GetInstance().MenuLanguage();
-			System.Globalization.CultureInfo culture = LanguageUtil.ConvertTizenLocaleToCultureInfo(language);
+			global::System.Globalization.CultureInfo culture = LanguageUtil.ConvertTizenLocaleToCultureInfo(language);
 			PSConsts.Resources.Culture = culture;
 			FSLogger.InfoC("Command : %s1", s1: command);
 			FSLogger.Debug(string.Format("Resources.Culture : {0}", PSConsts.Resources.Culture));
 			// Uses an exact culture-invariant comparison with CompareOptions.None, so letter case
 			// matters.
-			if (string.Compare(command, DEX_SERVICE_CMD, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.None) == 0) {
+			if (string.Compare(command, DEX_SERVICE_CMD, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.None) == 0) {
 				if (values.ContainsKey("uiJson")) {
 					FSLogger.InfoC("%s1", s1: values["uiJson"]);
 					// The bool result of Show is ignored. A failed parse is only logged inside

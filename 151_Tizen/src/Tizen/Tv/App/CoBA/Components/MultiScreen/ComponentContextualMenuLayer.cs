@@ -1,4 +1,3 @@
-using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;

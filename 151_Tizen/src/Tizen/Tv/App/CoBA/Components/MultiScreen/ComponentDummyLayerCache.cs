@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.Applications;
 

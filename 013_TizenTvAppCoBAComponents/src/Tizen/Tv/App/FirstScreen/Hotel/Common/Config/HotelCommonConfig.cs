@@ -162,7 +162,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
             if (boolKeyNotifier[key] == null!)
             {
                 FSLogger.Debug($"Register External Package Handler");
-                if (Vconf.NotifyKeyChanged(commonBoolKey[key], OnVconfCallBack, System.IntPtr.Zero) != 0)
+                if (Vconf.NotifyKeyChanged(commonBoolKey[key], OnVconfCallBack, global::System.IntPtr.Zero) != 0)
                 {
                     FSLogger.Debug($"NotifyKeyChanged failed");
                     return false;
@@ -275,7 +275,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
             if (intKeyNotifier[key] == null!)
             {
                 FSLogger.Debug($"Register External Package Handler");
-                if (Vconf.NotifyKeyChanged(commonIntKey[key], OnVconfCallBack, System.IntPtr.Zero) != 0)
+                if (Vconf.NotifyKeyChanged(commonIntKey[key], OnVconfCallBack, global::System.IntPtr.Zero) != 0)
                 {
                     FSLogger.Debug($"NotifyKeyChanged failed");
                 }
@@ -379,7 +379,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
             if (strKeyNotifier[key] == null!)
             {
                 FSLogger.Debug($"Register External Package Handler");
-                if (Vconf.NotifyKeyChanged(commonStrKey[key], OnVconfCallBack, System.IntPtr.Zero) != 0)
+                if (Vconf.NotifyKeyChanged(commonStrKey[key], OnVconfCallBack, global::System.IntPtr.Zero) != 0)
                 {
                     FSLogger.Debug($"NotifyKeyChanged failed");
                 }
@@ -426,7 +426,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
             return true;
         }
 
-        public void OnVconfCallBack(System.IntPtr node, System.IntPtr userData)
+        public void OnVconfCallBack(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.Debug($"OnVconfCallBack");
             try
@@ -434,8 +434,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
                 // The node pointer comes from native Vconf and is valid only during this callback.
                 // The name and value are copied into managed objects here, before anything is
                 // dispatched.
-                var keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-                var changedKey = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+                var keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+                var changedKey = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
                 FSLogger.Debug($"keyNode name: {changedKey}");
 
                 // One callback serves all three maps, so the changed path is matched by value. The
@@ -475,10 +475,10 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
                     // The string value is read from the native node rather than by calling
                     // GetString again, so listeners get the value that triggered this
                     // notification.
-                    NotifyKeyChanged(matchKey, System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.strValue)!);
+                    NotifyKeyChanged(matchKey, global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.strValue)!);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -1,0 +1,10 @@
+namespace Tizen.TV.Service.CoBA.Common
+{
+    /// <summary>How much of the home is on the screen: none of it, a part over the running app, or all of it.</summary>
+    public enum ShowModeState
+    {
+        None,
+        Partial,
+        Full,
+    }
+}

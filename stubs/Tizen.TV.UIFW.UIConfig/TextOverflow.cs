@@ -1,0 +1,14 @@
+// Stand-in for the TV UI configuration's text overflow options (Tizen.TV.UIFW.UIConfig.TextOverflow):
+// the values a FLUX TextBox takes as its OverflowOption (the same numbers as FLUX's
+// TextBox.OverflowOptions: 1 ellipsis, 3 wrap then ellipsis).
+namespace Tizen.TV.UIFW.UIConfig
+{
+    public static class TextOverflow
+    {
+        /// <summary>One line, cut with an ellipsis at its end.</summary>
+        public const int EndEllipsis = 1;
+
+        /// <summary>Wrapped over the lines the box has, the last cut with an ellipsis.</summary>
+        public const int SpecialEllipsis = 3;
+    }
+}

@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Multi View (issue 14): the setup app (102) that builds a layout and launches it through the
+    /// ScreenOnScreen library (052), and the MultiScreen program (151). The saved layouts live in
+    /// the multiscreen package's shared folder, as on the TV, so the tests of this class run one
+    /// after another.
+    /// </summary>
+    public class MultiViewTests
+    {
+        const string SaveFolder = "/opt/usr/home/owner/apps_rw/com.quavilor.tv.multiscreen/shared/trusted/";
+        const string MultiScreenHome = "/home/owner/apps_rw/com.quavilor.tv.multiscreen/";
+
+        static string[] SetupSettings(int views, params string[] more)
+        {
+            var list = new List<string>
+            {
+                "appid=com.quavilor.tv.multiviewsetupapp",
+                "com.quavilor/featureconf/multiview.num_of_views=" + views,
+                "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true},{\"sourceType\":13,\"detectedName\":\"HDMI1\",\"editName\":\"Game Box\",\"connectionState\":true}]",
+            };
+            list.AddRange(more);
+            return list.ToArray();
+        }
+
+        /// <summary>A save file holding the given layouts (two screens: the TV and HDMI1).</summary>
+        static void SaveLayouts(params string[] names)
+        {
+            Directory.CreateDirectory(SaveFolder);
+            var items = new List<string>();
+            foreach (var name in names)
+            {
+                items.Add("{\"name\":\"" + name + "\",\"LayoutId\":\"L_Screen2_DEFAULT_LL\",\"style\":1,\"mledStyle\":0,\"applist\":[" +
+                    "{\"appid\":\"org.tizen.tv-viewer\",\"appname\":\"TV\",\"sourcetype\":\"TV\"}," +
+                    "{\"appid\":\"org.tizen.tv-viewer-sub1\",\"appname\":\"Game Box\",\"sourcetype\":\"HDMI1\"}]}");
+            }
+            File.WriteAllText(SaveFolder + "mmosavefile", "{\"version\":\"1.0.0.0\",\"savelist\":[" + string.Join(",", items) + "]}");
+        }
+
+        [Fact]
+        public void APresetLaunchListsTheLayoutsOfTheViewsTheFeatureAllows()
+        {
+            SaveLayouts();
+            var run = Run.Start("102", new[] { "Style=Sports", "LayoutData=L_Screen2_DEFAULT_LL", "ReturnComponentID=s/multiscreen.preset" },
+                SetupSettings(2), "wait 300\ndump\nquit\n");
+
+            Assert.Contains("BodyGridHItem \"Item-0-L_Screen2_DEFAULT_LL\"", run.Out);
+            Assert.Contains("BodyGridHItem \"Item-1-L_PIP_LS_TOPRIGHT_LL\"", run.Out);
+            Assert.DoesNotContain("L_Screen3_DEFAULT_LLL", run.Out);
+        }
+
+        [Fact]
+        public void FourViewsAddTheThreeAndFourScreenLayouts()
+        {
+            SaveLayouts();
+            var run = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4), "wait 300\ndump\nquit\n");
+
+            Assert.Contains("\"Item-2-L_Screen3_DEFAULT_LLL\"", run.Out);
+            Assert.Contains("\"Item-5-L_Screen4_EVEN_LLLL\"", run.Out);
+        }
+
+        [Fact]
+        public void EachScreenGetsASourceByTheRemoteAndMultiViewIsLaunchedWithThem()
+        {
+            SaveLayouts();
+            // The two-screen layout, the TV on screen 1, HDMI1 ("Game Box") on screen 2, then Save.
+            var run = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4), "wait 300\nkey Return\nwait 200\nkey Return\nwait 200\nkey Return\nwait 200\nkey Return\nwait 500\nquit\n");
+
+            Assert.Contains("launch: com.quavilor.tv.multiscreen http://tizen.org/appcontrol/operation/default LaunchBy=MVSetupApp LaunchData={\"launchby\":\"MMO\"", run.Out);
+            Assert.Contains("{\"zone_pos\":1,\"app_id\":\"org.tizen.tv-viewer\"", run.Out);
+            Assert.Contains("\"change_source\":\"HDMI1\"", run.Out);
+            Assert.Contains("\"appname\": \"Game Box\"", File.ReadAllText(SaveFolder + "mmosavefile"));
+        }
+
+        [Fact]
+        public void AFullSaveListOpensTheDeletePopupAndTheTickedLayoutIsDeleted()
+        {
+            SaveLayouts("Sports", "Games", "News");
+            // Up from the buttons to the list, tick the first layout, Right to Delete, confirm.
+            var run = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4), "wait 300\nkey Up\nkey Return\nkey Right\nkey Return\nwait 200\nkey Return\nwait 300\nquit\n");
+
+            Assert.Contains("text=COM_TV_SID_DELETED_SUCCESSFULLY_KR_ED", run.Out);
+            string saved = File.ReadAllText(SaveFolder + "mmosavefile");
+            Assert.DoesNotContain("\"Sports\"", saved);
+            Assert.Contains("\"Games\"", saved);
+            Assert.Contains("\"News\"", saved);
+        }
+
+        [Fact]
+        public void MagnificationRefusesTheLaunchWithAToastAndTheAppEnds()
+        {
+            SaveLayouts();
+            var run = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4, "memory/menu/system/accessibility/graphiczoom=1"), "wait 300\ndump\nquit\n");
+
+            Assert.Contains("launch: org.tizen.alert-syspopup http://tizen.org/appcontrol/operation/default type=toast text=TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW TV_SID_MULTI_VIEW_NAME_KR_REMOTE TV_SID_SETTINGS_CCJUL_MAGNIFICATION", run.Out);
+            Assert.DoesNotContain("LayoutSelectPageRoot", run.Out);
+        }
+
+        [Fact]
+        public void APresetWithoutLayoutDataShowsTheErrorPopupAndNoStyleEndsTheApp()
+        {
+            SaveLayouts();
+            var noData = Run.Start("102", new[] { "Style=Sports" }, SetupSettings(4), "wait 300\ndump\nquit\n");
+            var nothing = Run.Start("102", new string[0], SetupSettings(4), "wait 300\ndump\nquit\n");
+
+            Assert.Contains("text=\"TV_SID_PRINCIPLE_UNABLE_CONNECT_QUAVILOR_SERVER_CHECK_TRY\"", noData.Out);
+            Assert.Contains("Abnormal ExtraData received", nothing.Err);
+            Assert.DoesNotContain("RootLayout", nothing.Out);
+        }
+
+        [Fact]
+        public void MultiScreenEndsWhenTheFeatureIsOffAndMarksItUnsupported()
+        {
+            Directory.CreateDirectory(MultiScreenHome + "data");
+            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
+            Directory.CreateDirectory("/home/owner/share");
+            File.Delete(MultiScreenHome + "data/not_support");
+
+            var run = Run.Start("151", new string[0], new[] { "appid=com.quavilor.tv.multiscreen" }, "quit\n");
+
+            Assert.Equal(0, run.Code);
+            Assert.Contains("FMS multiview.suppoort is false", run.Err);
+            Assert.True(File.Exists(MultiScreenHome + "data/not_support"));
+        }
+
+        [Fact]
+        public void AFactoryResetResetsTheGuideCountsAndAResetRequestWipesTheSavedData()
+        {
+            Directory.CreateDirectory(MultiScreenHome + "data");
+            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
+            Directory.CreateDirectory("/home/owner/share");
+            File.WriteAllText("/home/owner/share/multiviewfactorycount", "2");
+            File.WriteAllText("/home/owner/share/multiviewservicecount", "1");
+            string[] counts = { "appid=com.quavilor.tv.multiscreen", "db/factory/factory_reset_count=3", "db/factory/service_reset_count=1" };
+
+            var reset = Run.Start("151", new string[0], counts, "quit\n");
+            File.WriteAllText(MultiScreenHome + "shared/trusted/notes.txt", "n");
+            var wipe = Run.Start("151", new string[0], new List<string>(counts) { "db/multiscreen/reset/multiview=1" }.ToArray(), "quit\n");
+
+            Assert.Contains("setting: db/multiscreen/initial_guide_count=0", reset.Out);
+            Assert.Contains("setting: db/multiscreen/add_view_guide_count=0", reset.Out);
+            Assert.Equal("3", File.ReadAllText("/home/owner/share/multiviewfactorycount"));
+            Assert.DoesNotContain("db/multiscreen/reset/multiview", reset.Out);
+            Assert.False(File.Exists(MultiScreenHome + "shared/trusted/notes.txt"));
+            Assert.Contains("setting: db/multiscreen/reset/multiview=0", wipe.Out);
+        }
+    }
+}
