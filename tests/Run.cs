@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
+// Programs write the device's fixed paths (/home/owner/..., /opt/usr/...), so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>Runs a program through the launcher, as its README command does, in a process of its own.</summary>

@@ -33,6 +33,10 @@ namespace Tizen.Tv.App.CoBA.Components
         /// </summary>
         public bool GetComponents(ref ComponentVersionManager cvm)
         {
+            // The setting package's components (011, built in this assembly) have no factory of
+            // their own.
+            SettingComponents.Add(cvm);
+
             AddB2BComponents(cvm);
 
             AddBizTVComponents(cvm);

@@ -42,11 +42,27 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Send the Return key on (to KeyEvent listeners) instead of raising Execute.</summary>
         public bool SendKeyInsteadExecute { get; set; }
 
+        bool returnPressed;
+
         public override bool OnKey(Key key)
         {
             if (SendKeyInsteadExecute)
             {
                 return false;
+            }
+            // Return pressed and released on the focused button is a press like a pointer tap:
+            // its release reports the focused state it ends in ("NormalFocused").
+            if (key.KeyPressedName == "Return" && !Disabled)
+            {
+                if (key.State == Key.StateType.Down)
+                {
+                    returnPressed = true;
+                }
+                else if (key.State == Key.StateType.Up && returnPressed)
+                {
+                    returnPressed = false;
+                    StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = CurrentState });
+                }
             }
             return base.OnKey(key);
         }
@@ -54,9 +70,9 @@ namespace Tizen.TV.FLUX.Component
         internal override void OnStateChanged(string newState)
         {
             base.OnStateChanged(newState);
-            // A focused state is reported when a pointer press on the button ends (apps run the
-            // button's action on "NormalFocused", as for a tap); the launcher has no pointer, and
-            // the focus a key moves onto the button reports nothing.
+            // A focused state is reported when a press on the button ends (apps run the button's
+            // action on "NormalFocused", as for a tap; see OnKey for Return); the focus a key
+            // moves onto the button reports nothing.
             if (newState.Contains(StateUtility.Focused))
             {
                 return;

@@ -451,9 +451,11 @@ namespace Tizen.TV.FLUX.Component
 
         Component CreateView(int groupIndex, int itemIndex)
         {
-            var view = bridge.OnCreateItemView(bridge.GetItemViewType(groupIndex, itemIndex));
+            string viewType = bridge.GetItemViewType(groupIndex, itemIndex);
+            var view = bridge.OnCreateItemView(viewType);
             view.FocusGained += OnItemFocusGained;
             listArea.Add(view);
+            viewTypes.AddOrUpdate(view, viewType ?? "");
             return view;
         }
 
@@ -492,6 +494,14 @@ namespace Tizen.TV.FLUX.Component
                 }
                 for (int i = 0; i < count; i++)
                 {
+                    // Items inserted or removed before it can leave a view of another kind at
+                    // this place: it is made again for the item's kind.
+                    if (viewTypes.TryGetValue(views[i], out string made) && made != (bridge.GetItemViewType(g, i) ?? ""))
+                    {
+                        DestroyView(views[i]);
+                        views[i] = CreateView(g, i);
+                        views[i].SiblingOrder = ToLinear(g, i);
+                    }
                     // An item is bound first, then sized: a bridge may size an item by what it
                     // holds (the multi-view setup app's delete list asks its bound card).
                     bridge.OnBindItemView(views[i], g, i);

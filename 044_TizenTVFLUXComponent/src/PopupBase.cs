@@ -100,6 +100,8 @@ namespace Tizen.TV.FLUX.Component
             RegisterElement("CustomArea", customArea);
             RegisterElement("Custom", customArea);
             RegisterElement("ButtonArea", buttonArea);
+            // The popup's body under the name popup presets give their root.
+            RegisterElement("RootLayout", body);
             AddedToWindow += OnPopupAddedToWindow;
             RemovedFromWindow += (sender, e) => shownOnWindow = false;
         }

@@ -16,6 +16,8 @@ namespace Tizen.TV.FLUX.Component
                 CenterAlignment,
                 Item,
                 VerticalScrollEx,
+                // The name the IoT dashboard (071) uses: the focused view is kept in view.
+                FocusedElement,
             }
 
             public ScrollItemLayout() : base()

@@ -22,6 +22,11 @@ namespace Tizen.TV.FLUX.Component
             // A vertical tab page (the IoT dashboard's settings, 071): the header, the tab bar
             // and the page the tab shows ("SKIN").
             { "VTab", new[] { ("TOP", 0), ("BODY", 0), ("SKIN", 0) } },
+            // The remote guide's pages (160, PageTypeE): the page indicator, the title, the
+            // remote's picture ("BODY"), the guide beside it ("SKIN") and the buttons.
+            // Their picture and guide stand side by side in one area (AreaGroups).
+            { "StackUp1", new[] { ("TOP", 0), ("NECK", 0), ("BodySkinArea", 0), ("BUTTONS", 0) } },
+            { "TType2", new[] { ("TOP", 0), ("NECK", 0), ("BodySkinArea", 0), ("BUTTONS", 0) } },
         };
 
         static readonly (string name, int unitHeight)[] DefaultAreas = { ("TOP", 0), ("NECK", 0), ("BODY", 0), ("BUTTONS", 0) };
@@ -54,6 +59,7 @@ namespace Tizen.TV.FLUX.Component
                 }
                 rootLayout.Add(area);
                 areas[name] = area;
+                AddGroupAreas(area, name);
             }
         }
 

@@ -44,6 +44,9 @@ namespace Tizen.TV.FLUX.Component
             public const int Clip = OverflowOptions.Clip;
             public const int Ellipsis = OverflowOptions.Ellipsis;
             public const int Marquee = OverflowOptions.Marquee;
+            // The names the hotel home plug-in (211) uses.
+            public const int WordWrap = OverflowOptions.Wrap;
+            public const int WordWrapAndDotdotdot = OverflowOptions.WrapEllipsis;
         }
 
         /// <summary>The same values under the other names callers use.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Interop = Interop;
 
 namespace Tizen.TV.Network.Bluetooth
 {

@@ -41,6 +41,8 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
       IS_SMART_MONITOR,
       IS_PROJECTOR,
       IS_WALL_TV,
+      // The name SystemConfigUtil gives IS_WALL_TV when it reads the wall version.
+      IS_THE_WALL = IS_WALL_TV,
       IS_LFD,
 
       IS_CLOUD_SERVICE_SUPPORT,

@@ -18,5 +18,22 @@ namespace com.quavilor.tv.remoteguide
                 view = null;
             }
         }
+
+        /// <summary>
+        /// Like DisposeAndErase, with the view's children (and theirs) disposed first. Written for
+        /// ContainerViewIndex, which calls it and holds no copy.
+        /// </summary>
+        public static void DisposeAndEraseRecursively<T>(ref T view) where T : View
+        {
+            if (view != null)
+            {
+                foreach (View child in new System.Collections.Generic.List<View>(view.Children))
+                {
+                    View erased = child;
+                    DisposeAndEraseRecursively(ref erased);
+                }
+                DisposeAndErase(ref view);
+            }
+        }
     }
 }

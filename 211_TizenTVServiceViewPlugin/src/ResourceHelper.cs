@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Application.Utility;
-using Tizen.Tv.App.FirstScreen;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -31,7 +30,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			string localizedText = null;
 			try 
 			{
-				localizedText = HotelHomeText.Resources.ResourceManager.GetString(propertyName, System.Globalization.CultureInfo.CurrentCulture);
+				localizedText = HotelHomeText.Resources.ResourceManager.GetString(propertyName, global::System.Globalization.CultureInfo.CurrentCulture);
 				FSLogger.Debug("  " + propertyName + " : " + localizedText);
 			}
 			catch (Exception e) 
@@ -61,7 +60,7 @@ namespace Tizen.TV.Service.ViewPlugin
 				string loadDllPath = DEF.SHARED_LIB_PATH + "/" + cultures + "/";
 				FSLogger.Debug("Load dll path : " + loadDllPath);
 
-				System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(loadDllPath + TEXT_RESOURCE_LOCAL_DLL);
+				global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(loadDllPath + TEXT_RESOURCE_LOCAL_DLL);
 				// A culture is recorded only after a successful load, so a missing assembly is
 				// attempted again on every Text call.
 				dllCultures.Add(cultures);

@@ -36,11 +36,11 @@ namespace Tizen.TV.Service.ViewPlugin
 			
 	public static string GetDateString()
 	{		
-	FSLogger.Debug("CurrentCulture : " + System.Globalization.CultureInfo.CurrentCulture.ToString());
+	FSLogger.Debug("CurrentCulture : " + global::System.Globalization.CultureInfo.CurrentCulture.ToString());
 		string time;
 		// Korean gets the localized SID_DAY suffix. If that lookup returns null, the concatenation
 		// simply adds nothing.
-		if (System.Globalization.CultureInfo.CurrentCulture.ToString() == "ko-KR")
+		if (global::System.Globalization.CultureInfo.CurrentCulture.ToString() == "ko-KR")
 		{
 	        time = DateTime.Now.ToString("dddd, MMM d") + ResourceHelper.Text("SID_DAY");
 		}

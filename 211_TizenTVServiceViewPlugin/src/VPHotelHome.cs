@@ -12,6 +12,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.BPIEvent;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Application.Utility;
 
 using Tizen.NUI;
@@ -258,13 +259,13 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.Debug("Destroy " + ClassID + " - " + InstanceID);
 
             // The child boxes are released before base.Destroy.
-            Util.DisposeAndErase(ref background);
-            Util.DisposeAndErase(ref icon);
-            Util.DisposeAndErase(ref information);
-            Util.DisposeAndErase(ref title);
-            Util.DisposeAndErase(ref subTitle);
-            Util.DisposeAndErase(ref time);
-            Util.DisposeAndErase(ref date);
+            EraseUtil.DisposeAndErase(ref background);
+            EraseUtil.DisposeAndErase(ref icon);
+            EraseUtil.DisposeAndErase(ref information);
+            EraseUtil.DisposeAndErase(ref title);
+            EraseUtil.DisposeAndErase(ref subTitle);
+            EraseUtil.DisposeAndErase(ref time);
+            EraseUtil.DisposeAndErase(ref date);
 
             base.Destroy();
         }

@@ -1,6 +1,6 @@
 // Stand-in for the floor map builder (libst-floormap-core) and the app data channel
 // (libapp-data-channel) of the IoT dashboard: the native functions of stubs/native/stub.c hand
-// their arguments here.
+// their arguments here (the IoT camera player's go on to IoTMedia.cs).
 //
 // The map builder keeps each location's map: its rooms, laid out as 600x400 rectangles three to a
 // row (plane and walls are the rectangle's corners, the label at its centre), and its devices,
@@ -29,7 +29,7 @@ using System.Text.Json.Nodes;
 
 namespace StubHost
 {
-    public static class FloorMap
+    public static unsafe class FloorMap
     {
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
         struct Device
@@ -82,9 +82,6 @@ namespace StubHost
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         delegate int Handler(IntPtr fn, IntPtr args, int n);
 
-        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        delegate bool DataReceived(IntPtr app, IntPtr data, IntPtr userData);
-
         [DllImport("libtizenstub.so")] static extern void stub_set_fm_handler(Handler handler);
 
         const int Success = 0, NotFoundRoom = 3, Logic = 4;
@@ -124,7 +121,7 @@ namespace StubHost
             {
                 lock (gate)
                 {
-                    return Call(fn, a);
+                    return fn.StartsWith("iot_player_tv_") ? IoTMedia.Call(fn, a) : Call(fn, a);
                 }
             }
             catch (Exception e)
@@ -719,12 +716,11 @@ namespace StubHost
                 }
             }
             Host.Print("appdata", "receive " + app + " " + data);
-            var received = Marshal.GetDelegateForFunctionPointer<DataReceived>(channel.Received);
             IntPtr appPtr = Marshal.StringToCoTaskMemUTF8(app);
             IntPtr dataPtr = Marshal.StringToCoTaskMemUTF8(data ?? "");
             try
             {
-                received(appPtr, dataPtr, channel.UserData);
+                ((delegate* unmanaged[Cdecl]<IntPtr, IntPtr, IntPtr, int>)channel.Received)(appPtr, dataPtr, channel.UserData);
             }
             finally
             {

@@ -34,6 +34,10 @@ namespace Tizen.NUI
         public StateType State { get; set; }
         public string DeviceName { get; set; } = "";
 
+        /// <summary>The kind of device the key came from (kept as set; a remote's keys are Keyboard/Remocon).</summary>
+        public DeviceClassType DeviceClass { get; set; } = DeviceClassType.Keyboard;
+        public DeviceSubClassType DeviceSubClass { get; set; } = DeviceSubClassType.Remocon;
+
         /// <summary>The key came from a wheel (the remote's rotary wheel): its device name says "wheel".</summary>
         public bool IsWheelEvent() => DeviceName != null && DeviceName.IndexOf("wheel", global::System.StringComparison.OrdinalIgnoreCase) >= 0;
 

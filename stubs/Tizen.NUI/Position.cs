@@ -42,6 +42,8 @@ namespace Tizen.NUI
 
         public float this[uint index] => index == 0 ? X : index == 1 ? Y : Z;
         public static Position PivotPointTopLeft => new Position(0, 0, 0.5f);
+        public static Position PivotPointTopRight => new Position(1, 0, 0.5f);
+        public static Position PivotPointCenter => new Position(0.5f, 0.5f, 0.5f);
 
         public float X { get; set; }
         public float Y { get; set; }

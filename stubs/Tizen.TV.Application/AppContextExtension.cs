@@ -10,6 +10,9 @@ namespace Tizen.TV.Application
     {
         Default,
         Notification,
+        /// <summary>The home's partial (basic) and full UIs (the view plug-in pages, 075).</summary>
+        Basic,
+        Full,
     }
 
     public static class AppContextExtension
@@ -26,6 +29,12 @@ namespace Tizen.TV.Application
         {
             CurrentUIType = type;
             Host.Print("uitype", type.ToString());
+        }
+
+        public static global::System.Threading.Tasks.Task SetUITypeAsync(UIType type)
+        {
+            SetUIType(type);
+            return global::System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

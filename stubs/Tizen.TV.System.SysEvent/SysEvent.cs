@@ -20,6 +20,8 @@ namespace Tizen.TV.System.SysEvent
         }
 
         /// <summary>1 when the bus is ready within the timeout (milliseconds), 0 when it is not.</summary>
+        public static int WaitDbusReady(BusType type) => WaitDbusReady(type, -1);
+
         public static int WaitDbusReady(BusType type, int timeout)
         {
             return 1;

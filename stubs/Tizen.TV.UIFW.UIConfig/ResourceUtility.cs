@@ -17,6 +17,7 @@ namespace Tizen.TV.UIFW.UIConfig
             ImageTile,
             _50,
             TV_137,
+            HighContrast,
         }
 
         /// <summary>Set by FLUX apps; kept as set.</summary>

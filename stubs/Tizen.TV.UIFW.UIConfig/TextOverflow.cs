@@ -8,6 +8,9 @@ namespace Tizen.TV.UIFW.UIConfig
         /// <summary>One line, cut with an ellipsis at its end.</summary>
         public const int EndEllipsis = 1;
 
+        /// <summary>The name the remote guide (160) gives EndEllipsis.</summary>
+        public const int Ellipsis = EndEllipsis;
+
         /// <summary>Wrapped over the lines the box has, the last cut with an ellipsis.</summary>
         public const int SpecialEllipsis = 3;
     }

@@ -44,6 +44,9 @@ namespace Tizen.Uix.Tts
         public Mode CurrentMode { get; set; } = Mode.Default;
         public uint MaxTextSize => 2000;
 
+        /// <summary>Whether the TV's screen reader (voice guide) is on: setting tts.screenreader=on (default off).</summary>
+        public bool IsScreenReaderOn => Host.Setting("tts.screenreader", "off") == "on";
+
         public event EventHandler<StateChangedEventArgs> StateChanged;
         public event EventHandler<ErrorOccurredEventArgs> ErrorOccurred;
         public event EventHandler<UtteranceEventArgs> UtteranceStarted;

@@ -1775,3 +1775,23 @@ int datachannel_unregister_app(const char *app) { FM_CALL("datachannel_unregiste
 int datachannel_get_cloud_connection(unsigned char *connected) { FM_CALL("datachannel_get_cloud_connection", P(connected)); }
 int datachannel_send(const char *app, datachannel_data_s data) { FM_CALL("datachannel_send", P(app), P(data.data)); }
 #undef P
+
+/* The IoT camera player (libcapi-media-iot-player-tv): answered by stubs/Host/IoTMedia.cs through
+   the same handler as the floor map builder. */
+#define P(x) (intptr_t)(x)
+int iot_player_tv_create(void **player) { FM_CALL("iot_player_tv_create", P(player)); }
+int iot_player_tv_destroy(void *player) { FM_CALL("iot_player_tv_destroy", P(player)); }
+int iot_player_tv_set_state_changed_cb(void *player, void *cb, void *ud) { FM_CALL("iot_player_tv_set_state_changed_cb", P(player), P(cb), P(ud)); }
+int iot_player_tv_unset_state_changed_cb(void *player) { FM_CALL("iot_player_tv_unset_state_changed_cb", P(player)); }
+int iot_player_tv_set_event_cb(void *player, void *cb, void *ud) { FM_CALL("iot_player_tv_set_event_cb", P(player), P(cb), P(ud)); }
+int iot_player_tv_unset_event_cb(void *player) { FM_CALL("iot_player_tv_unset_event_cb", P(player)); }
+int iot_player_tv_prepare(void *player, int mode) { FM_CALL("iot_player_tv_prepare", P(player), P(mode)); }
+int iot_player_tv_unprepare(void *player) { FM_CALL("iot_player_tv_unprepare", P(player)); }
+int iot_player_tv_connect(void *player, const char *uri) { FM_CALL("iot_player_tv_connect", P(player), P(uri)); }
+int iot_player_tv_disconnect(void *player) { FM_CALL("iot_player_tv_disconnect", P(player)); }
+int iot_player_tv_start(void *player) { FM_CALL("iot_player_tv_start", P(player)); }
+int iot_player_tv_pause(void *player, int method) { FM_CALL("iot_player_tv_pause", P(player), P(method)); }
+int iot_player_tv_resume(void *player) { FM_CALL("iot_player_tv_resume", P(player)); }
+int iot_player_tv_set_capture_file_name(void *player, const char *name) { FM_CALL("iot_player_tv_set_capture_file_name", P(player), P(name)); }
+int iot_player_tv_capture_image(void *player, const char *name) { FM_CALL("iot_player_tv_capture_image", P(player), P(name)); }
+#undef P

@@ -41,13 +41,16 @@ namespace Tizen.TV.GarvaVel
             , RecommendationClick, RecoomendationDismiss, ChangeValue
             , RecommendationImpression, RecommendationNoAction, DeviceSetting, DeviceControl, ExecuteConfiguration
             , PpAgreement, Open, GeneralLaunch, Preset, OnboardingDone, DeviceView
-            , Notification, Recommendation, SetActiveUser,
-            // Names the IoT apps (071, 087) use.
-            card_on,
-            card_selected,
-            list_on,
-            list_selected,
-            notification_notify }
+            , Notification, Recommendation,
+            // Names the IoT apps (071, 087) use for the logs they send: the active user is an app
+            // launch, a list selection a device control, a selected card a recommendation, a
+            // card shown a preset, a list shown a device view.
+            SetActiveUser = GeneralLaunch,
+            list_selected = DeviceControl,
+            card_selected = Recommendation,
+            card_on = Preset,
+            list_on = DeviceView,
+            notification_notify = Notification }
     [JsonConverter(typeof(StringEnumConverter))]
     public enum ServerEnv { STG, PROD, ACC }
 

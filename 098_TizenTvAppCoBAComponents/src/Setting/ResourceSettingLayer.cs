@@ -28,7 +28,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             QuickSetting,
             ToastMessage,
 
-            // The voice command ids of the setting root (011 CompSetting.Voice); they have no text here (Text gives "").
+            // The voice command ids of the setting root (011 CompSetting.Voice); GetVoiceId gives their names.
             VOICE_CMD_SELECT_ACR,
             VOICE_CMD_SELECT_ALLSETTING,
             VOICE_CMD_SELECT_AUDIO_OUTPUT,
@@ -70,6 +70,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case VoiceId.On: return "COM_SID_SECURITY_ON";
                 case VoiceId.QuickSetting: return "TV_SID_EDEN_QUICK_SETTINGS";
                 case VoiceId.ToastMessage: return "TV_SID_FIRST_SCREEN_SET_MENU_NAME_CHANGE_SETTING_PICTURE_MODE";
+                // The setting root's voice commands (011 CompSetting.Voice) are named by their own ids.
+                case VoiceId.VOICE_CMD_SELECT_ACR:
+                case VoiceId.VOICE_CMD_SELECT_ALLSETTING:
+                case VoiceId.VOICE_CMD_SELECT_AUDIO_OUTPUT:
+                case VoiceId.VOICE_CMD_SELECT_BLUETOOTH:
+                case VoiceId.VOICE_CMD_SELECT_BOTTONAVIGATION:
+                case VoiceId.VOICE_CMD_SELECT_CUSTOM_NOTICE:
+                case VoiceId.VOICE_CMD_SELECT_GAME_MODE:
+                case VoiceId.VOICE_CMD_SELECT_MRU:
+                case VoiceId.VOICE_CMD_SELECT_PICTURE_MODE:
+                case VoiceId.VOICE_CMD_SELECT_POWER_SAVING:
+                case VoiceId.VOICE_CMD_SELECT_SOUND_MODE:
+                case VoiceId.VOICE_CMD_SELECT_SUBTITLE:
+                case VoiceId.VOICE_CMD_SELECT_VISION_INTELLIGENCE:
+                case VoiceId.VOICE_CMD_SETTINGS:
+                case VoiceId.VOICE_CMD_TOAST_TARGET:
+                    return voiceId.ToString();
 
                 default:
                     FSLogger.DebugC("Wrong type !!! : %s1", voiceId.GetEnumName());

@@ -31,5 +31,7 @@ namespace Tizen.TV.FLUX
         HardExclusive = Exclusive,
         GrabAndSink = Exclusive,
         OnDemand = Shared,
+        // Name the remote guide (160) uses.
+        Top = TopPosition,
     }
 }

@@ -26,6 +26,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         private TVSSignalSubscriber()
         {
+            // The TV service API gives the signal subscriber its connection when it is made.
+            TVServiceAPI.Instance();
             SignalSubscriber.SetCallback(new Callback());
         }
 

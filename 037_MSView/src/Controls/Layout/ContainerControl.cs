@@ -97,7 +97,7 @@ namespace MSView.Controls.Layout
             {
                 Name = "wallpaperBGImgBox",
                 UnitPosition = new UnitPosition(0, 0),
-                UnitSize = new UnitSize(ResConfig.MaximumUnitWidth, ResConfig.MaximumUnitHeight),
+                UnitSize = new UnitSize(ResolutionConfig.MaximumUnitWidth, ResolutionConfig.MaximumUnitHeight),
                 Focusable = false,
                 BackgroundColor = bgColor,
                 Opacity = 1,
@@ -175,13 +175,13 @@ namespace MSView.Controls.Layout
 
             if (CurrentStateSensorAPI == Portrait)
             {
-                wallpaperBGImageBox.UnitSizeWidth = ResConfig.MaximumUnitHeight;
-                wallpaperBGImageBox.UnitSizeHeight = ResConfig.MaximumUnitWidth;
+                wallpaperBGImageBox.UnitSizeWidth = ResolutionConfig.MaximumUnitHeight;
+                wallpaperBGImageBox.UnitSizeHeight = ResolutionConfig.MaximumUnitWidth;
             }
             else
             {
-                wallpaperBGImageBox.UnitSizeWidth = ResConfig.MaximumUnitWidth;
-                wallpaperBGImageBox.UnitSizeHeight = ResConfig.MaximumUnitHeight;
+                wallpaperBGImageBox.UnitSizeWidth = ResolutionConfig.MaximumUnitWidth;
+                wallpaperBGImageBox.UnitSizeHeight = ResolutionConfig.MaximumUnitHeight;
             }
             wallpaperBGImageBox.UpdateLayout();
         }

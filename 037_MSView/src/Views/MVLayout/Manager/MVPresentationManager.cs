@@ -267,7 +267,7 @@ namespace MSView.Views.MVLayout.Manager
                 // in portrait, a TV-viewer sub-app on that screen still gets its own dim.
                 if (pos == Singleton<FocusControl>.GetInstance().GetCurrentFocus())
                 {
-                    if (MSViewCommon.IsGameScreenMonitor && state.GetDeviceRotationType() != DeviceRotationType.Portrait &&
+                    if (CommonConfig.IsGameScreenMonitor && state.GetDeviceRotationType() != DeviceRotationType.Portrait &&
                         Common.MVConfig.TvViewerSubAppList.Contains(Singleton<ScreenListManager>.GetInstance().GetTopAppInfo(pos).CurTopApp.AppID))
                     {
                         Singleton<Tizen.TV.ScreenOnScreen.VirtualScreen.VirtualScreenControl>.GetInstance().EnableVirtualScreenDim(vsNum, 0, 12, 45, 73, 255);
@@ -369,7 +369,7 @@ namespace MSView.Views.MVLayout.Manager
 
         private Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition GetExpectedDimPos(MVState state, Tizen.TV.ScreenOnScreen.StateMachine.RequestInfo requestInfo, Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition actionPos)
         {
-            if (MSViewCommon.IsGameScreenMonitor)
+            if (CommonConfig.IsGameScreenMonitor)
             {
                 return GetExpectedDimPosForArk(state, requestInfo, actionPos);
             }
@@ -573,7 +573,7 @@ namespace MSView.Views.MVLayout.Manager
         {
             get
             {
-                if (MSViewCommon.IsFunctionLimited)
+                if (CommonConfig.IsFunctionLimited)
                 {
                     return false;
                 }
@@ -626,7 +626,7 @@ namespace MSView.Views.MVLayout.Manager
             this.mvRootView.LayoutParam.EnableRTL = false;
             // The add button view is only created when it can ever be used. Later code uses ?. or
             // IsAddViewButtonAvailable so that it tolerates null.
-            if (!MSViewCommon.IsFunctionLimited && Common.CommonConfig.NumOfViews != 2)
+            if (!CommonConfig.IsFunctionLimited && Common.CommonConfig.NumOfViews != 2)
             {
                 this.addScreenButtonView = new MVAddScreenButtonView();
             }
@@ -1138,7 +1138,7 @@ namespace MSView.Views.MVLayout.Manager
             }
 
             // The size-change action for pos makes that screen the large one in the final layout.
-            MSView.Controls.MVLayout.MVLayoutFactory.LayoutDataManager.GetScreenSizeChangeNextLayout(MSViewUtils.GetLargeActionByMVScreenPosition(pos), out curState, curState.LayoutID);
+            MSView.Controls.MVLayout.MVLayoutFactory.LayoutDataManager.GetScreenSizeChangeNextLayout(MVLayoutUtil.GetLargeActionByMVScreenPosition(pos), out curState, curState.LayoutID);
             return new MVState(curState);
         }
 
@@ -1158,7 +1158,7 @@ namespace MSView.Views.MVLayout.Manager
                 if (curstate.ScreenInfo[i].ScreenRotationType == ScreenRotationType.Portrait && retJson.ScreenInfo[i].ScreenRotationType == ScreenRotationType.Landscape)
                 {
                     // change to previous layout(rotate)
-                    MSView.Controls.MVLayout.MVLayoutFactory.LayoutDataManager.GetNextLayout(retJson.LayoutID, MSViewUtils.GetRotateActionByMVScreenPosition((Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition)i), out retJson);
+                    MSView.Controls.MVLayout.MVLayoutFactory.LayoutDataManager.GetNextLayout(retJson.LayoutID, MVLayoutUtil.GetRotateActionByMVScreenPosition((Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition)i), out retJson);
                 }
             }
 

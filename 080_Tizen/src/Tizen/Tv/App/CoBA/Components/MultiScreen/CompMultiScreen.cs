@@ -11,7 +11,6 @@ using Tizen.Applications;
 using Tizen.Network.Connection;
 using Tizen.TV.Application.Android;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Broadcast.TVService.Configuration;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Network.Curl;
 using Tizen.TV.ScreenOnScreen.Common;
@@ -20,14 +19,8 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.DataProvider;
-using Tizen.TV.Service.CoBA.Core.DataProvider.Content;
-using Tizen.TV.Service.CoBA.Core.DataProvider.PackageManager;
-using Tizen.TV.Service.CoBA.Core.DataProvider.TV;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Player.Request;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.TV.System;
 using Tizen.TV.System.DeviceTracker;
 using MSView.Controls;
@@ -440,7 +433,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
          * @param none
          * @return none
          */
-        public void RequestToReloadChild([System.Runtime.CompilerServices.CallerMemberName] string caller = "")
+        public void RequestToReloadChild([global::System.Runtime.CompilerServices.CallerMemberName] string caller = "")
         {
             /* After this function has done notify an route event to Multiview plugin, 
              * then a child widget will be created.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.ScreenOnScreen;
-using static Tizen.TV.ScreenOnScreen.MVLaunchData;
+using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         /// Stays empty when the payload constructor is used.
         /// </summary>
         string launchData = string.Empty;
-        MVLaunchData.MVLaunchBy launchBy;
+        MVLaunchBy launchBy;
 
         /// <summary>
         /// Kept in a field because the forced-launch path runs later, from the dialog's YES button,
@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         /// </summary>
         private Dictionary<string, string> payLoad = null;
 
-        public CompMultiScreenAppLaunchFacade(string launchData, MVLaunchData.MVLaunchBy launchBy, Component tile)
+        public CompMultiScreenAppLaunchFacade(string launchData, MVLaunchBy launchBy, Component tile)
         {
             // Throws here if tile is null, so tileComponent is never null after construction.
             tileID = tile.ID;
@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             this.tileComponent = tile;
         }
 
-        public CompMultiScreenAppLaunchFacade(Dictionary<string, string> payload, MVLaunchData.MVLaunchBy launchBy, Component tile)
+        public CompMultiScreenAppLaunchFacade(Dictionary<string, string> payload, MVLaunchBy launchBy, Component tile)
         {
             tileID = tile.ID;
             FSLogger.CheckTime("[MVP] CompMultiScreenAppLaunchFacade created [" + tileID + "] ");
@@ -214,7 +214,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             buttons.Add(new Button(ResourceMultiScreen.Text(ResourceMultiScreen.ButtonType.NO), null));
             string title = ResourceMultiScreen.Text(ResourceMultiScreen.MessageType.POPUP_TITLE_DTCPIP);
             // Gaming launches get their own text; every other launch source gets the generic text.
-            string body = launchBy.Equals(MVLaunchData.MVLaunchBy.GAMING) ? ResourceMultiScreen.Text(ResourceMultiScreen.MessageType.POPUP_DESC_NOT_SUPPORTED_GAME_APP) :
+            string body = launchBy.Equals(MVLaunchBy.GAMING) ? ResourceMultiScreen.Text(ResourceMultiScreen.MessageType.POPUP_DESC_NOT_SUPPORTED_GAME_APP) :
                 ResourceMultiScreen.Text(ResourceMultiScreen.MessageType.POPUP_DESC_NOT_SUPPORTED_APP);
             Tizen.TV.Service.CoBA.BPI.MessageBox MessageBox = new Tizen.TV.Service.CoBA.BPI.MessageBox(title, body, buttons, (int)Timeout.MESSAGE_DIALOG_TIMEOUT_5S, DimType.DIM_PARTIAL);
             MessageBox.Show();

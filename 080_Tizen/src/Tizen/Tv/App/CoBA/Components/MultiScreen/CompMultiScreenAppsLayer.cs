@@ -1,12 +1,9 @@
 using CompMultiScreen.CompMultiScreen.Common;
-using MSView.Utils;
 using System;
 using System.Runtime.Loader;
-using Tizen.TV.Application.Window.ScreenMode;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Network.Curl;
 using Tizen.TV.ScreenOnScreen.AppData.RecentApps;
-using Tizen.TV.ScreenOnScreen.DeviceData;
 using Tizen.TV.ScreenOnScreen.MVLaunchData;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Tizen.TV.Application.Window.ScreenMode;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.ScreenOnScreen.AppData.RecentApps;
 using Tizen.TV.Service.CoBA.Common;

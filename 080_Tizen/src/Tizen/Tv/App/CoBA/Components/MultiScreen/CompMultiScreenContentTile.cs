@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Image;
-using Tizen.TV.Service.CoBA.BPI.NUI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.CommonUtil;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.TaskScheduler;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.ScreenOnScreen.MVPreviewData;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 

@@ -2,7 +2,7 @@ using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
-    internal class CompMultiScreenMMOLayer : Core.Component, Common.IConfigIntListener
+    internal class CompMultiScreenMMOLayer : Core.Component, Tizen.TV.Service.CoBA.Common.IConfigIntListener
     {
         public static readonly string CLASS_ID = "s/multiscreen.mmo.layer";
 
@@ -28,21 +28,21 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             base.Run(syncCount);
             // Registration happens on Run and is undone in OnExit, so changes of the MMO
             // visibility option refresh the layer only while it is running.
-            Common.FSConfigAdapter.GetInstance().RegisterConfigIntChanged(Common.FSConfigAdapter.IntKey.MMO_VISIBLE_OPTION, this);
+            Tizen.TV.Service.CoBA.Common.FSConfigAdapter.GetInstance().RegisterConfigIntChanged(Tizen.TV.Service.CoBA.Common.FSConfigAdapter.IntKey.MMO_VISIBLE_OPTION, this);
         }
 
         public override void OnExit()
         {
             base.OnExit();
-            Common.FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(Common.FSConfigAdapter.IntKey.MMO_VISIBLE_OPTION, this);
+            Tizen.TV.Service.CoBA.Common.FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(Tizen.TV.Service.CoBA.Common.FSConfigAdapter.IntKey.MMO_VISIBLE_OPTION, this);
         }
 
-        public void OnChange(Common.FSConfigAdapter.IntKey key, int changedValue)
+        public void OnChange(Tizen.TV.Service.CoBA.Common.FSConfigAdapter.IntKey key, int changedValue)
         {
             Log.Info(string.Format("[MVP] OnChange key:[{0}] value:[{1}]", key, changedValue));
             switch (key)
             {
-                case Common.FSConfigAdapter.IntKey.MMO_VISIBLE_OPTION:
+                case Tizen.TV.Service.CoBA.Common.FSConfigAdapter.IntKey.MMO_VISIBLE_OPTION:
                     // Any change of this key refreshes the whole layer regardless of the new
                     // value.
                     base.UpdateAll();

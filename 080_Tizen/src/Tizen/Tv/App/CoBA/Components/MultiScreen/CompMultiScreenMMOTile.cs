@@ -3,7 +3,6 @@ using Json = Newtonsoft.Json;
 using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 using Tizen.TV.ScreenOnScreen.MVPreviewData;
 using ScreenOnScreen = Tizen.TV.ScreenOnScreen;
-using Core = Tizen.TV.Service.CoBA.Core;
 using System;
 using System.Collections.Generic;
 

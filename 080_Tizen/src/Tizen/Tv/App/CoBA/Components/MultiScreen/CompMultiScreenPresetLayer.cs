@@ -1,10 +1,8 @@
 using CompMultiScreen.CompMultiScreen.Control;
 using System;
-using Tizen.Tv.App.CoBA.Components.MultiScreen.Text;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Asset;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
@@ -147,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             FSLogger.Error("[MVP] OnChange MenuLanguage key:[" + key.ToString() + "] changedValue:[" + changedValue + "]");
             // Resource culture is reset so tile text follows the new menu language, then cached
             // data is requested again, which leads to a reload through the cache event.
-            Tizen.Tv.App.CoBA.Components.MultiScreen.Text.TextResources.Resources.Culture = System.Globalization.CultureInfo.CurrentCulture;
+            Tizen.Tv.App.QuareMex.Components.MultiScreen.Text.TextResources.Resources.Culture = System.Globalization.CultureInfo.CurrentCulture;
             Singleton<MVPresetDataControl>.GetInstance().RequestMVPresetDataCache();
         }
 

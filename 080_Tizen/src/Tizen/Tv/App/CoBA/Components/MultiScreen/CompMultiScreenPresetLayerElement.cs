@@ -1,6 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Asset;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {

@@ -1,11 +1,11 @@
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Tizen.NUI;
     using Tizen.TV.ScreenOnScreen.MVLaunchData;
     using Tizen.TV.ScreenOnScreen.MVPreviewData;
     using Tizen.TV.Service.CoBA.BPI;
-    using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+    using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.Service.CoBA.Core.Util;

@@ -1,7 +1,7 @@
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Tizen.TV.ScreenOnScreen.MMOSaveData;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;

@@ -1,15 +1,14 @@
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
 	using System;
-	using System.Collections.Generic;
+	using global::System.Collections.Generic;
 	using Tizen.TV.Android.Utils;
 	using Tizen.TV.Service.CoBA.BPI;
 	using Tizen.TV.Service.CoBA.Common;
 	using Tizen.TV.Service.CoBA.Core;
 	using Tizen.TV.Service.CoBA.Core.Util;
-	using Tizen.TV.Service.CoBA.Install;
-	using CompMultiScreen.CompMultiScreen.Common;
-	using CompMultiScreen.CompMultiScreen.Control;
+	using global::CompMultiScreen.CompMultiScreen.Common;
+	using global::CompMultiScreen.CompMultiScreen.Control;
 	using Newtonsoft.Json.Linq;
 	using Tizen.TV.DownloadableApplications;
 	using Tizen.TV.ScreenOnScreen;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Tizen.NUI.Components;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.ScreenOnScreen.MultiViewEngine;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.Tv.App.CoBA.Components.MultiScreen;
 using Tizen.TV.Service.CoBA.Common;

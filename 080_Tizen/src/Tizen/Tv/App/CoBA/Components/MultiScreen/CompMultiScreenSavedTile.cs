@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CompMultiScreen.CompMultiScreen.Common;
 using CompMultiScreen.CompMultiScreen.Control;
 using MSView.Controls;
-using MSView.Util.JsonNet;
 using ResourceMultiScreen;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;

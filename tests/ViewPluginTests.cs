@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using Tizen.TV.Service.ViewPlugin;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issue 8: the view plug-ins, loaded and driven by the host example (examples/ViewPluginHost)
+    /// as the home's presentation does, and the manager's lookup rules.
+    /// </summary>
+    public class ViewPluginTests
+    {
+        const string Key = "http://developer.quavilor.com/tizen/metadata/support-view-plugin";
+
+        /// <summary>The host's settings: one app whose package's shared/res is the built output (all ViewPlugin*.dll), the hotel app's package beside it.</summary>
+        static string[] Settings(string root)
+        {
+            string output = AppContext.BaseDirectory;
+            string hotel = Path.Combine(root, "hotelfs");
+            Directory.CreateDirectory(Path.Combine(hotel, "shared"));
+            Directory.CreateSymbolicLink(Path.Combine(hotel, "shared", "res"), output);
+            return new[]
+            {
+                "appid=com.quavilor.tv.viewpluginhost",
+                "package.com.quavilor.tv.viewpluginhost.sharedres=" + output,
+                "app.com.quavilor.tv.coba.mvicon.package=com.quavilor.tv.coba.mvicon",
+                "app.com.quavilor.tv.coba.mvicon.metadata." + Key + "=true",
+                "package.com.quavilor.tv.coba.mvicon.sharedres=" + output,
+                "package.com.quavilor.ep.hotelfs.path=" + hotel,
+                "com.quavilor/featureconf/digitalbutler.support=true",
+                "db/comss/countrycode=US",
+                "db/comss/infolinkversion=T-INFOLINK2023-1010",
+            };
+        }
+
+        static string Tiles(string root, string name, string json)
+        {
+            string file = Path.Combine(root, name);
+            File.WriteAllText(file, json);
+            return file;
+        }
+
+        [Fact]
+        public void LoaderFindsEachPluginDllAndVerifiesItsTileTypes()
+        {
+            string root = Run.NewRoot();
+            string tiles = Tiles(root, "tiles.json", @"[
+                { ""id"": ""a@1"", ""element"": { ""type"": ""MVSetupPreview"" } },
+                { ""id"": ""b@1"", ""element"": { ""type"": ""VPLifestyleOptionCard"" } },
+                { ""id"": ""c@1"", ""element"": { ""type"": ""VPCBSearchShortcut"" } },
+                { ""id"": ""d@1"", ""element"": { ""type"": ""DBDevice"" } },
+                { ""id"": ""e@1"", ""element"": { ""type"": ""HotelHomeViews"", ""extra_data"": { ""type"": ""HotelHomeViews"", ""welcome_text"": ""Room 301"" } } },
+                { ""id"": ""f@1"", ""element"": { ""type"": ""NoSuchPreview"" } } ]");
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), "quit\n", root);
+
+            foreach (var type in new[] { "MVSetupPreview", "VPLifestyleOptionCard", "VPCBSearchShortcut", "DBDevice", "HotelHomeViews" })
+            {
+                Assert.Contains("verify: " + type + " yes", run.Out);
+            }
+            Assert.Contains("verify: NoSuchPreview no", run.Out);
+        }
+
+        [Fact]
+        public void TileIsCreatedFocusedSelectedUpdatedAndDestroyed()
+        {
+            string root = Run.NewRoot();
+            string tiles = Tiles(root, "tiles.json", @"[
+                { ""id"": ""setup@1"", ""launch"": ""com.quavilor.tv.iot-dashboard"",
+                  ""element"": { ""type"": ""MVSetupPreview"", ""title"": ""SmartThings"", ""subtitle"": ""Set up"", ""extra_data"": { ""btn_text"": ""Start"" } } },
+                { ""id"": ""option@1"",
+                  ""element"": { ""type"": ""VPLifestyleOptionCard"", ""lf_unfocused_icon"": ""/res/n.png"", ""lf_focused_icon"": ""/res/f.png"" } } ]");
+            string update = Tiles(root, "update.json", @"[
+                { ""id"": ""setup@1"", ""element"": { ""type"": ""MVSetupPreview"", ""title"": ""SmartThings"", ""subtitle"": ""3 devices found"" } } ]");
+            string input = "wait 200\nkey Return\ndump\nkey Right\ndump\n"
+                + "appcontrol default tiles=" + update + "\nappcontrol default destroy=option@1\ndump\nquit\n";
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), input, root);
+            string[] dumps = run.Out.Split("Window size=");
+
+            Assert.Contains("launch: com.quavilor.tv.iot-dashboard", run.Out);
+            Assert.Contains("text=\"Set up\"", dumps[1]);
+            Assert.Contains("image=\"/res/n.png\"", dumps[1]);
+            Assert.Contains("image=\"/res/f.png\"", dumps[2]);
+            Assert.Contains("text=\"3 devices found\"", dumps[3]);
+            Assert.DoesNotContain("option@1", dumps[3]);
+            Assert.Contains("destroy: option@1", run.Out);
+        }
+
+        [Fact]
+        public void NewestVersionOfAClassWinsAndUnknownTypesAreNotVerified()
+        {
+            var vvm = new ViewPluginVersionManager();
+            DelegateFork older = (parent, id) => null;
+            DelegateFork newer = (parent, id) => null;
+            Assert.True(vvm.Add("Card", new ViewPluginAgent(older, 2), "old"));
+            Assert.True(vvm.Add("Card", new ViewPluginAgent(newer, 5), "new"));
+            Assert.False(vvm.Add("", new ViewPluginAgent(newer, 9)));
+            Assert.Same(newer, vvm.Data("Card"));
+            Assert.Equal("new", vvm.Doxygen("Card"));
+            Assert.Null(vvm.Data("Other"));
+
+            var manager = ViewPluginManager.GetInstance();
+            manager.VersionManager.Add("CardType", new ViewPluginAgent(newer, 1));
+            Assert.True(manager.Verification("CardType"));
+            Assert.False(manager.Verification("Unknown"));
+            Assert.False(manager.Verification(null));
+        }
+
+        [Fact]
+        public void OnlyViewPluginDllsOfTheFolderAreCandidatesAndAppsOfOthersAreSkipped()
+        {
+            string dir = Run.NewRoot();
+            foreach (var name in new[] { "ViewPluginA.dll", "ViewPluginA.ni.dll", "CompB.dll", "ViewPluginC.dll" })
+            {
+                File.WriteAllText(Path.Combine(dir, name), "");
+            }
+            var files = ViewPlugin.PluginFiles(dir).ConvertAll(Path.GetFileName);
+            Assert.Equal(new[] { "ViewPluginA.dll", "ViewPluginC.dll" }, files);
+            Assert.False(ViewPlugin.Load(Path.Combine(dir, "ViewPluginC.dll"), false));
+        }
+    }
+}
