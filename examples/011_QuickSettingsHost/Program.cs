@@ -5,12 +5,16 @@ using Tizen.TV.Service.CoBA.Core;
 
 namespace QuickSettingsHostExample
 {
-    /// <summary>The first screen of the host: its only child is the settings root.</summary>
+    /// <summary>
+    /// The first screen of the host: the settings root (as the virtual remote's first screen lists
+    /// it) and the hotel's mobile connection tile (as the hotel first screen adds it; a TV whose
+    /// component packages do not register it gets no tile).
+    /// </summary>
     public class FirstScreenCache : ComponentCache
     {
         public override bool GetItems(out string[] items)
         {
-            items = new string[] { "s/setting" };
+            items = new string[] { "s/setting", "d/mobileconnection" };
             return true;
         }
     }
