@@ -1,7 +1,8 @@
 // Stand-in for the TV's audio/video output control (avoc): keeps the picture settings that the
 // apps set (backlight, picture modes, motion and contrast, colour tone, game mode) and prints each
 // one set, as "avoc: <call> <values>". The backlight starts at the setting avoc.backlight (default
-// 50); the colour sensor reads avoc.sensor.lux and avoc.sensor.cct.
+// 50), the game mode at avoc.gamemode (default off); the colour sensor reads avoc.sensor.lux and
+// avoc.sensor.cct.
 using StubHost;
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
@@ -13,7 +14,7 @@ namespace Tizen.TV.System.Avoc
         static AvocPictureModee? pictureMode;
         static AvocDynamicContrastTypee dynamicContrast;
         static AvocColorToneModee colorTone = AvocColorToneModee.KAvocColorTempModeNormal;
-        static AvocGameModee gameMode;
+        static AvocGameModee? gameMode;
 
         static int Backlight
         {
@@ -96,9 +97,17 @@ namespace Tizen.TV.System.Avoc
             return 0;
         }
 
+        /// <summary>The game mode: setting avoc.gamemode (a mode name), else off.</summary>
         public static int AvocGetGameMode(AvocSaveTypee saveType, out AvocGameModee mode)
         {
-            mode = gameMode;
+            if (gameMode != null)
+            {
+                mode = gameMode.Value;
+            }
+            else if (!global::System.Enum.TryParse(Host.Setting("avoc.gamemode", ""), out mode))
+            {
+                mode = AvocGameModee.AVOCEX_GAME_OFF;
+            }
             return 0;
         }
 
