@@ -148,5 +148,36 @@ namespace Tests
             Assert.False(File.Exists(MultiScreenHome + "shared/trusted/notes.txt"));
             Assert.Contains("setting: db/multiscreen/reset/multiview=0", wipe.Out);
         }
+
+        [Fact]
+        public void TheCompMultiScreenPackageIsLoadedByTheComponentLoaderAndCreatesItsSetupPreview()
+        {
+            const string Package = "com.quavilor.tv.coba.multiscreen";
+            string hostHome = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost/";
+            if (Directory.Exists(hostHome))
+            {
+                Directory.Delete(hostHome, true);
+            }
+            // The package's shared/res/ holds the component DLL and the resource DLLs it loads.
+            string package = Run.NewRoot();
+            Directory.CreateDirectory(Path.Combine(package, "shared", "res"));
+            foreach (var dll in new[] { "CompMultiScreen.dll", "ResourceMultiScreen.dll", "TextResourceMultiScreen.dll" })
+            {
+                File.CreateSymbolicLink(Path.Combine(package, "shared", "res", dll), Path.Combine(System.AppContext.BaseDirectory, dll));
+            }
+            string[] settings =
+            {
+                "appid=com.quavilor.tv.coba.componenthost",
+                "app." + Package + ".package=" + Package,
+                "app." + Package + ".metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true",
+                "package." + Package + ".path=" + package,
+            };
+
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=d/multiscreen" }, settings, "wait 12000\nquit\n");
+
+            Assert.Contains("[MVP] MultiScreen GetComponents", run.Err);
+            Assert.Contains("[MVP] Construct CompMultiScreen", run.Err);
+            Assert.Contains("EntityID(s/multiscreen.setuppreview.layer.tile)", run.Err);
+        }
     }
 }

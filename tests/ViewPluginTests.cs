@@ -51,10 +51,11 @@ namespace Tests
                 { ""id"": ""c@1"", ""element"": { ""type"": ""VPCBSearchShortcut"" } },
                 { ""id"": ""d@1"", ""element"": { ""type"": ""DBDevice"" } },
                 { ""id"": ""e@1"", ""element"": { ""type"": ""HotelHomeViews"", ""extra_data"": { ""type"": ""HotelHomeViews"", ""welcome_text"": ""Room 301"" } } },
+                { ""id"": ""g@1"", ""element"": { ""type"": ""CustomTVTile"", ""title"": ""PC"" } },
                 { ""id"": ""f@1"", ""element"": { ""type"": ""NoSuchPreview"" } } ]");
             var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), "quit\n", root);
 
-            foreach (var type in new[] { "MVSetupPreview", "VPLifestyleOptionCard", "VPCBSearchShortcut", "DBDevice", "HotelHomeViews" })
+            foreach (var type in new[] { "MVSetupPreview", "VPLifestyleOptionCard", "VPCBSearchShortcut", "DBDevice", "HotelHomeViews", "CustomTVTile" })
             {
                 Assert.Contains("verify: " + type + " yes", run.Out);
             }
@@ -106,8 +107,34 @@ namespace Tests
             Assert.False(manager.Verification(null));
         }
 
+        sealed class Page : Tizen.TV.Service.ViewPlugin.Page.ViewPluginPageBase
+        {
+            public Page(string instanceId) : base("MediaLayer", instanceId)
+            {
+            }
+        }
+
         [Fact]
-        public void OnlyViewPluginDllsOfTheFolderAreCandidatesAndAppsOfOthersAreSkipped()
+        public void PageManagerMakesThePageOfThePageTilesTypeInAViewOfItsOwn()
+        {
+            var pages = Tizen.TV.Service.ViewPlugin.Page.ViewPluginPageManager.GetInstance();
+            Assert.True(pages.VersionManager.Add("MediaLayer", new Tizen.TV.Service.ViewPlugin.Page.ViewPluginAgent(id => new Page(id), 3)));
+            var entity = new Tizen.TV.Service.ViewPlugin.Common.CoBA.Tile { ID = "d/media.category" };
+            entity.CurrentElement = new Tizen.TV.Service.ViewPlugin.Common.CoBA.TileElement(entity, null) { Type = "MediaLayer" };
+            var parent = new Tizen.TV.FLUX.FluxView();
+
+            var page = pages.Create(parent, entity);
+            Assert.Equal("MediaLayer", page.ClassID);
+            Assert.Same(entity, page.GetParentTile());
+            Assert.Same(parent, page.GetPageLayout().GetParent());
+            entity.CurrentElement.Type = "OtherLayer";
+            Assert.Null(pages.Create(parent, entity));
+            pages.Destroy(page);
+            Assert.Equal(0u, parent.ChildCount);
+        }
+
+        [Fact]
+        public void OnlyViewPluginDllsOfTheFolderAreCandidatesAndADllWithoutFactoryIsNotLoaded()
         {
             string dir = Run.NewRoot();
             foreach (var name in new[] { "ViewPluginA.dll", "ViewPluginA.ni.dll", "CompB.dll", "ViewPluginC.dll" })

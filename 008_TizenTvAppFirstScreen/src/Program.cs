@@ -196,7 +196,7 @@ namespace Tizen.Tv.App.FirstScreen
             Singleton<ComponentManager>.GetInstance().SetBlackList(blackList);
 
             FSLogger.CheckTime($"3 {FSLogger.CurrentTime()}");
-            CoBA.Initialize(initData, main_time);
+            Tizen.TV.Service.CoBA.Core.CoBA.Initialize(initData, main_time);
             FSLogger.CheckTime($"7 {FSLogger.CurrentTime()}");
 
             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.STR_KEY_COBA_BUILD, out string build);
@@ -259,7 +259,7 @@ namespace Tizen.Tv.App.FirstScreen
             FSLogger.CheckTime($".3");
 
             // This comes last: all registration and initialization above must already be done.
-            CoBA.Start(args);
+            Tizen.TV.Service.CoBA.Core.CoBA.Start(args);
         }
         
         private static void BuildConfiguration()

@@ -6,6 +6,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.Service.ViewPlugin.Page;
+using Page = Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.System;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
 
@@ -492,7 +493,7 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 if (componentId != null)
                 {
-                    System.Collections.Generic.List<Component> comps = new System.Collections.Generic.List<Component>();
+                    global::System.Collections.Generic.List<Component> comps = new global::System.Collections.Generic.List<Component>();
                     AppListManager.GetInstance().GetComponents(componentId, ref comps);
                     if (comps.Count > 0)
                     {

@@ -2,7 +2,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.Tv.App.CoBA.Components.Device;
 using static Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
 using Newtonsoft.Json.Linq;

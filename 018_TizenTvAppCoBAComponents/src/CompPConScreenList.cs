@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System.Config;
 using static Tizen.TV.Service.CoBA.Core.Component;
-using Tizen.Tv.App.CoBA.Components.Device;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
 
 namespace Tizen.Tv.App.CoBA.Components

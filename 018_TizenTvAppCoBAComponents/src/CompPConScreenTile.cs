@@ -4,7 +4,6 @@ using Tizen.Applications;
 using Tizen.TV.RemoteApp;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.BPI;
@@ -226,7 +225,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 // caught, so any other exception reaches the caller.
                 AppControl.SendLaunchRequest(appControl);
             }
-            catch (System.TimeoutException e)
+            catch (global::System.TimeoutException e)
             {
                 FSLogger.InfoC("AppControl TimeoutException: %s1", e.Message);
             }

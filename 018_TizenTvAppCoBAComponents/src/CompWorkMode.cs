@@ -328,7 +328,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 return false;
             }
 
-            SystemConfigUtil.Instance.GetVconfSmartHubAutoStart(ref bSmartHubAutoStarted);
+            SystemConfigUtil.Instance.GetVconfSmartHubAutoStart(out bSmartHubAutoStarted);
             var IsFirstCallRet = IsFirstCall;
             IsFirstCall = false;
             var ret = bSmartHubAutoStarted != 0;
@@ -509,7 +509,7 @@ namespace Tizen.Tv.App.CoBA.Components
                     string sidebarModePath = DB.PATH_ROOT + "shared/res/SidebarMode";
                     // Sidebar mode is on exactly when the SidebarMode file exists under the shared
                     // resource folder.
-                    sidebarMode = System.IO.File.Exists(sidebarModePath);
+                    sidebarMode = global::System.IO.File.Exists(sidebarModePath);
                     FSLogger.Error("SidebarMode : " + sidebarMode);
                 }
                 return (bool)sidebarMode;

@@ -4,7 +4,6 @@ using Tizen.Tv.App.CoBA.Components.PConScreen;
 using Tizen.TV.Service.CoBA.BPI;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.Common;
-using static Tizen.TV.Service.CoBA.Common.FSDatabaseStore;
 
 namespace Tizen.Tv.App.CoBA.Components
 {

@@ -276,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components
             if(!IsFirstCall)
                 return false;
 
-            SystemConfigUtil.Instance.GetVconfSmartHubAutoStart(ref isSmarthubAutoStarted);
+            SystemConfigUtil.Instance.GetVconfSmartHubAutoStart(out isSmarthubAutoStarted);
 
             bool retVal = this.IsFirstCall;
             this.IsFirstCall = false;

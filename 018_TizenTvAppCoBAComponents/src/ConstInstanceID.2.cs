@@ -20,7 +20,16 @@ namespace Tizen.Tv.App.CoBA.Components
 		/// <summary>
 		/// Select List of Web.
 		/// </summary>
-		POS_LIST_TYPE_WEB
+		POS_LIST_TYPE_WEB,
+		/// <summary>
+		/// Select List of communication apps to install (CommunicationData).
+		/// </summary>
+		POS_LIST_TYPE_APP,
+		/// <summary>
+		/// Select List of personal apps: preinstalled, and to install (PersonalAppsDataManager).
+		/// </summary>
+		POS_LIST_TYPE_APPS_PRE,
+		POS_LIST_TYPE_APPS
 	}
 
 	/// <summary>

@@ -61,7 +61,7 @@ namespace Tizen.Tv.App.CoBA.Components
                     client.IncompletedConnection += errorCallback;
                     client.HostOnlinePresenceChanged += HostOnlinePresenceChanged;
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error($"Init error > {e}");
                 }
@@ -96,7 +96,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 client?.Dispose();
                 client = null;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error($"Deinit error > {e}");
             }
@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 client?.StartBroadcast();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error($"StartBroadcast error > {e}");
             }
@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 client?.StopBroadcast();
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error($"StopBroadcast error > {e}");
             }
@@ -175,7 +175,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 return;
             }
 
-            System.Collections.ObjectModel.ReadOnlyCollection<Profile> history = client?.History;
+            global::System.Collections.ObjectModel.ReadOnlyCollection<Profile> history = client?.History;
             foreach (var profile in history)
             {
                 FSLogger.Debug($"UpdatePCList profile.Id : {profile.Id}, profile.PCName : {profile.PCName}");
@@ -194,7 +194,7 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 client?.RemoveProfileFromHistory(pcID);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error($"RemoveProfile {pcID} error > {e}");
                 return;
@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 PconTvKPIManager.Instance.CollectKPILogEV002(pcID.ToString());
                 client?.Connect(pcID);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error($"StartEasyConnectionPC Connect {pcID} error > {e}");
                 return false;
@@ -400,7 +400,7 @@ namespace Tizen.Tv.App.CoBA.Components
                         }
                     }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                     FSLogger.Error(e);
                 return;

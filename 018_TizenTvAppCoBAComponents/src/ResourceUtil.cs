@@ -1,7 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components
 {
     using Tizen.TV.Service.CoBA.Common;
-    using PconScreen;
     using Tizen.TV.Service.CoBA.BPI;
     using Tizen.TV.Service.CoBA.Core;
     using System;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.Network.Bluetooth;
 using Tizen.TV.Connectivity.TIM;
+using StateChangedEventArgs = Tizen.TV.Connectivity.TIM.StateChangedEventArgs;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 

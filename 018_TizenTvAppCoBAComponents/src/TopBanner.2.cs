@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 
 namespace Tizen.Tv.App.CoBA.Components
 {

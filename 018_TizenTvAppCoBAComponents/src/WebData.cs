@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.CoBA.Components
         {
             try
             {
-                System.Uri uri = new System.Uri(url.ToString());
+                global::System.Uri uri = new global::System.Uri(url.ToString());
                 string host = uri.Host;
 
                 string[] split = host.ToString().Split('.');

@@ -65,7 +65,7 @@ namespace Tizen.Tv.App.CoBA.Components
 						Singleton<PSSourceListManager>.GetInstance().UpdateSourceList(false, true);
 					}
 				}
-			}, System.IntPtr.Zero);
+			}, global::System.IntPtr.Zero);
 		}
 
 		/// <summary>
@@ -124,7 +124,7 @@ namespace Tizen.Tv.App.CoBA.Components
 				DownloadableApp item = appDBat.GetDownloadableApp(sId);
 				title = item?.Title;
 			}
-			catch (System.Exception ex)
+			catch (global::System.Exception ex)
 			{
 				FSLogger.Exception(ex);
 				title = "";
@@ -169,7 +169,7 @@ namespace Tizen.Tv.App.CoBA.Components
 							// still built.
 							continue;
 						}
-						catch (System.Exception ex)
+						catch (global::System.Exception ex)
 						{
 							FSLogger.Exception(ex);
 							continue;
@@ -275,7 +275,7 @@ namespace Tizen.Tv.App.CoBA.Components
 					}
 				}
 			}
-			catch (System.Exception ex)
+			catch (global::System.Exception ex)
 			{
 				FSLogger.Error(ex);
 			}

@@ -385,7 +385,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                         strEditMenu = EditMenuItem.AUDIO_SYSTEM.ToString();
                         if (!string.IsNullOrEmpty(sourceInfo.IconPath))
                         {
-                            var iconFile = System.IO.Path.GetFileName(sourceInfo.IconPath);
+                            var iconFile = global::System.IO.Path.GetFileName(sourceInfo.IconPath);
                             // Either the edit name or the current icon file name can identify a
                             // soundbar or receiver.
                             if (customEditName == "Soundbar" || iconFile.StartsWith("i_icon_device_m_soundbar"))

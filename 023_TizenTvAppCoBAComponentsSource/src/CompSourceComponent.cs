@@ -72,7 +72,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             // The entry reports the MBR ability only when MBR is supported globally and this
             // source's activity index is exactly -2.
-            return (SourceInfo?.MbrActivityIndex == -2);
+            return ((int?)SourceInfo?.MbrActivityIndex == -2);
         }
 
         public override bool IsEditable()

@@ -13,6 +13,7 @@ using Tizen.TV.Service.CoBA.Common;
 namespace Tizen.Tv.App.CoBA.Components.Source
 {
     using static ResourceSource;
+    using MenuItem = Tizen.TV.Service.CoBA.BPI.MenuItem;
 
     public class CompSourceElementBase : Element, ICurrentSource
     {
@@ -49,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             parent = entity as CompSourceBase;
             if (parent == null)
             {
-                throw new System.ArgumentException("Invalid Entity : " + entity.ID);
+                throw new global::System.ArgumentException("Invalid Entity : " + entity.ID);
             }
 
             // Multi-screen support is decided once, from the parent's parent at construction, and

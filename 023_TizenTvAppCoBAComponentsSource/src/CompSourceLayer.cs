@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 // Source data loads on a separate thread so the constructor does not block on it;
                 // nothing here waits for it, so early reads of SourceData may see it before Load
                 // finishes.
-                System.Threading.Thread getSource = new System.Threading.Thread(() => SourceData.GetInstance().Load());
+                global::System.Threading.Thread getSource = new global::System.Threading.Thread(() => SourceData.GetInstance().Load());
                 getSource.Start();
             }
         }
@@ -575,7 +575,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public void OnCommand(string command, Dictionary<string, string> values, ServiceManager.ReplyCallback callback)
         {
             // Check Command
-            if (string.Compare(command, SERVICE_CMD_MENU, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.IgnoreCase) != 0)
+            if (string.Compare(command, SERVICE_CMD_MENU, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.IgnoreCase) != 0)
             {
                 FSLogger.ErrorC($"Invalid Command:[{command}]");
                 return;
@@ -600,14 +600,14 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 {
                     // "Off" sets the item's hidden bit and "On" clears it, both case-insensitive;
                     // any other value is ignored.
-                    if (string.Compare(item.Value, SERVICE_CMD_MENU_OFF, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.IgnoreCase) == 0)
+                    if (string.Compare(item.Value, SERVICE_CMD_MENU_OFF, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.IgnoreCase) == 0)
                     {
-                        flags |= (SourceMenuCreator.MenuItemType)System.Enum.Parse(typeof(SourceMenuCreator.MenuItemType), item.Key, true);
+                        flags |= (SourceMenuCreator.MenuItemType)global::System.Enum.Parse(typeof(SourceMenuCreator.MenuItemType), item.Key, true);
                         FSLogger.InfoC($"OFF Menu Flag: {FSLogger.GetEnumName(flags)}");
                     }
-                    else if (string.Compare(item.Value, SERVICE_CMD_MENU_ON, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.IgnoreCase) == 0)
+                    else if (string.Compare(item.Value, SERVICE_CMD_MENU_ON, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.IgnoreCase) == 0)
                     {
-                        flags &= ~(SourceMenuCreator.MenuItemType)System.Enum.Parse(typeof(SourceMenuCreator.MenuItemType), item.Key, true);
+                        flags &= ~(SourceMenuCreator.MenuItemType)global::System.Enum.Parse(typeof(SourceMenuCreator.MenuItemType), item.Key, true);
                         FSLogger.InfoC($"ON Menu Flag: {FSLogger.GetEnumName(flags)}");
                     }
 

@@ -65,7 +65,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceManager.GetInstance().GetSourceInfo(this.InstanceID, out srcInfo);
 
             Tuple<String, String, String, String, String> resourceInfo;
-            GetResourceInfoWithFullPath(ComponentType.SOURCE, srcInfo.SourceType.ToString(), out resourceInfo);
+            GetResourceInfoWithFullPath(ResourceSource.ComponentType.SOURCE, srcInfo.SourceType.ToString(), out resourceInfo);
 
             Dictionary<string, string> payloadForMenu = new Dictionary<string, string>
             {

@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             CompSourceSDIElement currentElement = CurrentElement as CompSourceSDIElement;
 
             Tuple<String, String, String, String, String> resourceInfo;
-            GetResourceInfoWithFullPath(ComponentType.SOURCE, SourceInfo.SourceType.ToString(), out resourceInfo);
+            GetResourceInfoWithFullPath(ResourceSource.ComponentType.SOURCE, SourceInfo.SourceType.ToString(), out resourceInfo);
             if (resourceInfo == null)
             {
                 FSLogger.ErrorC("[%s1] resourceInfo is null", this.ID);

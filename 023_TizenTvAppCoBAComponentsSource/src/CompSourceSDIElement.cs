@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using static Tizen.TV.Service.CoBA.Core.Manager.ScenarioManager;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

@@ -10,6 +10,8 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {
+    using static ResourceSource;
+
     /// <summary>
     /// Launches the setup wizard for a hotplugged device and then delegates the actual switch to
     /// SourceChangeViaTVService.

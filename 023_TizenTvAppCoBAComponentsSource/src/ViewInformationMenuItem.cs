@@ -4,6 +4,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
+using MenuItem = Tizen.TV.Service.CoBA.BPI.MenuItem;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

@@ -98,6 +98,33 @@ namespace Tizen.TV.FLUX.Component
         TopVCenterH = TopCenter,
         // Names the remote guide app (160) uses.
         RightCenter = CenterRight,
-        VerticalCenterLeft = CenterLeft
+        VerticalCenterLeft = CenterLeft,
+        // Names the PC-on-screen plug-in (210) uses (Forward: the start side).
+        CENTER_V = CenterLeft,
+        HORIZENTAL_CENTER = TopCenter,
+        VERTICAL_CENTER = CenterLeft,
+        MidForward = CenterLeft,
+        CenterForward = TopCenter,
+        // names the art UI (067) uses
+        BOTTOMMIDDLE,
+        Begin,
+        BottomEdge,
+        CenterMiddle,
+        CenterStart,
+        HCenterVertical,
+        LAYOUT_CENTER,
+        ParentCenterHorizontal,
+        TOPMIDDLE,
+        TopEdge,
+        // The names the multi-view plug-in (037) uses.
+        BL = BottomLeft,
+        BR = BottomRight,
+        BaseLine = BottomLeft,
+        CENTER_LEFT = CenterLeft,
+        CENTER_RIGHT = CenterRight,
+        CenterBegin = CenterLeft,
+        Full = Fill,
+        HL = TopLeft,
+        HR = TopRight,
     }
 }

@@ -11,6 +11,8 @@ namespace Tizen.TV.FLUX.Component
         PressIsFocus,
         /// <summary>The focus moves onto the component only when the press executes it.</summary>
         ExecuteIsFocus,
+        /// <summary>A press executes the item at once, focused or not (lists).</summary>
+        ClickFirst,
 
         // Names the camera launcher (003) uses.
         Default = Execute,
@@ -18,6 +20,17 @@ namespace Tizen.TV.FLUX.Component
         Button = Execute,
         LongKey = Repeat,
         TouchReceive = PressIsFocus,
+        // names the art UI (067) uses
+        Always,
+        Passing,
+        // The names the multi-view plug-in (037) uses.
+        Normal = Execute,
+        NONE = Execute,
+        Allow = Execute,
+        Blockable = NoRepeat,
+        ExecuteOnFocusableArea = ExecuteIsFocus,
+        NodeVisible = Execute,
+        PointerPressBehavior = PressIsFocus,
     }
 
     public partial class ButtonBasicIcon

@@ -67,7 +67,9 @@ namespace Tizen.TV.FLUX.Component
             // Names the IoT apps (071, 087) use.
             DisplayFirstFrameImage = Discard,
             // The name the lifestyle plug-in (113) uses: stop where it is.
-            Stop = Cancel
+            Stop = Cancel,
+            // The name the multi-view plug-in (037) uses: back to the first frame.
+            StopAtInitialFrame = Discard,
         }
 
         public void Stop() => IsPlaying = false;
@@ -88,6 +90,9 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The number of frames, where known (0: not known).</summary>
         public int FrameCount { get; set; }
+
+        /// <summary>The number of frames, as the multi-view plug-in (037) names it.</summary>
+        public int TotalFrameCount => FrameCount;
 
         public void Pause() => IsPlaying = false;
 

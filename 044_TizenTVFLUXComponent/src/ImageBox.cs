@@ -40,7 +40,13 @@ namespace Tizen.TV.FLUX.Component
             MarginFitInside = FitKeepRatio,
             // Names the contents browser plug-in (121) uses.
             ScaleToFillMaintainAspectRatio = CenterCrop,
-            CENTER_INSIDE = FitKeepRatio
+            CENTER_INSIDE = FitKeepRatio,
+            // The name the PC-on-screen plug-in (210) uses.
+            FIT_CENTER = FitCenter,
+            // names the art UI (067) uses
+            FitCenterCrop,
+            FitToBoxWithCropping,
+            ScaleToFit,
         }
 
         public enum LoadingStatusTypes

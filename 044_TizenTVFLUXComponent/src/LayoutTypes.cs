@@ -140,6 +140,45 @@ namespace Tizen.TV.FLUX.Component
         LAYOUT_CIRCULAR = Frame,
         LAYOUT_FLEX_V = Vertical,
         // Name the remote guide app (160) uses: children at their own positions.
-        Xy = Absolute
+        Xy = Absolute,
+        // Names the PC-on-screen plug-in (210) uses.
+        LINEAR_VERTICAL = Vertical,
+        LINEAR_HORIZONTAL = Horizontal,
+        LAYOUT_TYPE_VERTICAL_FLOW = Vertical,
+        LAYOUT_TYPE_HORIZONTAL_FLOW = Horizontal,
+        LAYOUT_TYPE_ABSOLUTE = Absolute,
+        // names the art UI (067) uses
+        Absolut,
+        Column,
+        DirectionHorizontal,
+        EmptyLayout,
+        FillToParent,
+        FlexLayout,
+        Flow,
+        Free,
+        GridView,
+        HLinear,
+        HorizontalArrayFixSize,
+        Layout,
+        Layout_None,
+        Manual,
+        Round,
+        Row,
+        VLinear,
+        VerticalArrayAutoSize,
+        VerticalArrayFixSize,
+        VerticalLinear,
+        // The names the multi-view plug-in (037) uses.
+        DefaultLayout = Absolute,
+        FlexboxLayout = Horizontal,
+        INACTIVE = Absolute,
+        LINEARVIEW_VERTICAL = Vertical,
+        LayoutRelativeLayout = Absolute,
+        ListLayout = Vertical,
+        NONE = Absolute,
+        NORMAL = Absolute,
+        Simple = Absolute,
+        // The name the wizard (204) uses: children on top of each other at the Align point.
+        CenterLayout = Frame,
     }
 }

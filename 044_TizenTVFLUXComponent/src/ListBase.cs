@@ -46,6 +46,8 @@ namespace Tizen.TV.FLUX.Component
             ContentChanged = FocusChange,
             ItemSelected = FocusChange,
             ListEvent_Focus_Updated = FocusChange,
+            // The hotel widget's (145) name.
+            Update = FocusChange,
             // Names the account app (100 and its modules) uses.
             ITEM_FOCUSED = FocusChange,
             ItemFocused = FocusChange,
@@ -54,7 +56,16 @@ namespace Tizen.TV.FLUX.Component
             ItemFocusGained = FocusChange,
             // Names the multi-view setup app (102) uses; the list raises no appearing event.
             Changed = FocusChange,
-            CompleteAppearing = 100
+            CompleteAppearing = 100,
+            // names the art UI (067) uses
+            FocusGained = 101,
+            FocusLost = 102,
+            ITEM_FOCUS_CHANGED = 103,
+            ITEM_FOCUS_GAINED = ItemFocusGained,
+            ITEM_FOCUS_LOST = 104,
+            ItemChanged = 105,
+            // The name the multi-view plug-in (037) uses.
+            FocusedItemChanged = FocusChange,
         }
 
         public class ListEventArgs : EventArgs

@@ -8,6 +8,7 @@ namespace Tizen.TV.FLUX.Component
             public const global::Tizen.TV.FLUX.Component.IndicatorSizeType Small = global::Tizen.TV.FLUX.Component.IndicatorSizeType.Small;
             public const global::Tizen.TV.FLUX.Component.IndicatorSizeType Medium = global::Tizen.TV.FLUX.Component.IndicatorSizeType.Medium;
             public const global::Tizen.TV.FLUX.Component.IndicatorSizeType Large = global::Tizen.TV.FLUX.Component.IndicatorSizeType.Large;
+            public const global::Tizen.TV.FLUX.Component.IndicatorSizeType Huge = global::Tizen.TV.FLUX.Component.IndicatorSizeType.Huge;
         }
     }
 }

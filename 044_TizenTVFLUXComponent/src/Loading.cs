@@ -6,6 +6,8 @@ namespace Tizen.TV.FLUX.Component
         Small,
         Medium,
         Large,
+        // names the art UI (067) uses
+        Huge,
     }
 
     /// <summary>

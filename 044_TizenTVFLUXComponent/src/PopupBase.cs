@@ -52,7 +52,13 @@ namespace Tizen.TV.FLUX.Component
             CLICK = Selected,
             OK = Selected,
             DISMISS = Back,
-            Down = Back
+            Down = Back,
+            // The names the multi-view plug-in (037) uses.
+            ButtonResetByFlux = FocusChanged,
+            EventClicked = Selected,
+            EventFocusChanged = FocusChanged,
+            Focused = FocusChanged,
+            Select = Selected,
         }
 
         public class ButtonEventArgs : EventArgs

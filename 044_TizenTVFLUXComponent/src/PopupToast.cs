@@ -35,11 +35,23 @@ namespace Tizen.TV.FLUX.Component
             set => message.Text = value;
         }
 
-        public HorizontalAlignment MessageAreaAlignment
+        /// <summary>Where the message sits in its area (its horizontal part is the text's alignment).</summary>
+        public Aligns MessageAreaAlignment
         {
-            get => message.HorizontalAlign;
-            set => message.HorizontalAlign = value;
+            get => messageAreaAlignment;
+            set
+            {
+                messageAreaAlignment = value;
+                message.HorizontalAlign = value switch
+                {
+                    Aligns.TopLeft or Aligns.CenterLeft or Aligns.BottomLeft => HorizontalAlignment.Begin,
+                    Aligns.TopRight or Aligns.CenterRight or Aligns.BottomRight => HorizontalAlignment.End,
+                    _ => HorizontalAlignment.Center,
+                };
+            }
         }
+
+        Aligns messageAreaAlignment = Aligns.Center;
 
         public void ShowWithAppearAnimation() => Show();
 

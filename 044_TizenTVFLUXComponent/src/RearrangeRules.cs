@@ -49,6 +49,14 @@ namespace Tizen.TV.FLUX.Component
         // Names the lifestyle plug-in (113) uses.
         SupportRecycle = Off,
         VisibleOnly = Off,
-        SHARE = Off
+        SHARE = Off,
+        // names the art UI (067) uses
+        IF_VISIBLE_AND_BOUNDS_MODIFIED,
+        LeftToRight,
+        MatchParentSize,
+        Physical,
+        UnbalanceMaximaFirst,
+        Use,
+        UseLastSizes,
     }
 }

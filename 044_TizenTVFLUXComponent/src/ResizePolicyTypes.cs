@@ -17,6 +17,7 @@ namespace Tizen.TV.FLUX.Component
 
         FIXED = Fixed,
         FILL_TO_PARENT = FillToParent,
+        FILLTOPARENT = FillToParent,
         Fill = FillToParent,
         FillParent = FillToParent,
         MatchParent = FillToParent,
@@ -137,6 +138,39 @@ namespace Tizen.TV.FLUX.Component
         // the area its siblings fill.
         UseWeight = Shared,
         FixedAlways = Fixed,
-        UseSiblingSizePolicy = FillToParent
+        UseSiblingSizePolicy = FillToParent,
+        // Names the PC-on-screen plug-in (210) uses.
+        FitToItem = FitToChildren,
+        RESIZE_POLICY_FILL_PARENT = FillToParent,
+        RESIZE_POLICY_FORCE_FOLLOW = FillToParent,
+        WRAP_CONTENT = FitToChildren,
+        // names the art UI (067) uses
+        Custom,
+        Equal,
+        ExactFillParent,
+        Expand,
+        FillToBound,
+        Fit,
+        NoResize,
+        ParentFitPriority,
+        PreferredThenWeight,
+        ResizeToChildren,
+        SetAsCompWeight,
+        StretchToParentSize,
+        UnitSize = UNIT_SIZE,
+        UnitToSize,
+        UseNaturalSizeAlways,
+        UseSiblingResizeWeight,
+        UseSizeSet,
+        Weight,
+        WeightedLinear,
+        // The names the multi-view plug-in (037) uses.
+        FitToFlexBoth = FitToChildren,
+        FitToUnitSize = Fixed,
+        Passive = Fixed,
+        RESIZABLE = FillToParent,
+        USE_LAYOUT_PARAM = Fixed,
+        // The name the wizard (204) uses.
+        FixedSize = Fixed,
     }
 }

@@ -9,6 +9,9 @@ namespace Tizen.TV.FLUX.Component
             public const int Scroll = TextBox.OverflowOptions.Marquee;
             public const int LetterSplitOverLine = TextBox.OverflowOptions.Wrap;
             public const int HideWithEllipsis = TextBox.OverflowOptions.Ellipsis;
+            // Names the art app (067) uses.
+            public const int EndEllipsis = TextBox.OverflowOptions.Ellipsis;
+            public const int FixedEllipsis = TextBox.OverflowOptions.Ellipsis;
         }
     }
 }

@@ -11,6 +11,10 @@ namespace Tizen.TV.FLUX.Component
             SINGLE_STEP = Line,
             // Names the account app (100 and its modules) uses.
             ScrollViewType = Page,
+            // names the art UI (067) uses
+            Default,
+            None,
+            ToOneWay,
         }
 
         public TextArea(string preset) : base(preset)

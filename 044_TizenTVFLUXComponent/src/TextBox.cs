@@ -62,6 +62,9 @@ namespace Tizen.TV.FLUX.Component
             public const int AutoScrollMarquee = OverflowOptions.Marquee;
             public const int Truncation = OverflowOptions.Clip;
             public const int WordWrap = OverflowOptions.Wrap;
+            /// <summary>The names the multi-view plug-in (037) uses.</summary>
+            public const int Clip = OverflowOptions.Clip;
+            public const int Marqueeing = OverflowOptions.Marquee;
         }
 
         /// <summary>The names the IoT dashboard (071) uses: Stop = a text that does not scroll (clipped).</summary>

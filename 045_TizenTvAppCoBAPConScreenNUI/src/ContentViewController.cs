@@ -4,19 +4,13 @@ using Tizen.NUI.Components;
 
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Component;
 using Tizen.TV.Service.ViewPlugin.Page;
 
 using Tizen.TV.Service.CoBA.Common;
 
 using Tizen.TV.FLUX;  //SystemProperty
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Service.ViewPlugin.Component.TimeView;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
-using Tizen.TV.UIFW.UIConfig.@struct;
-using CoBA.ViewPlugin.Common;
-using CoBA.ViewPlugin.Common.struct_pack;
-using Tizen.TV.Service.CoBA.Core.psr;
 
 namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 {

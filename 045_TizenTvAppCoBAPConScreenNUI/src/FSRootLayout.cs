@@ -5,9 +5,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.psr;
-using Tizen.TV.Service.ViewPlugin.Common.struct_pack;
-using Tizen.TV.UIFW.UIConfig.@struct;
 
 namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 {

@@ -14,7 +14,7 @@ using Tizen.TV.Service.CoBA2.BPI;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
-using TvCommon = Tizen.TV.Service.ViewPlugin.Page;
+using TvCommon = Tizen.TV.Service.ViewPlugin.Common.CoBA;
 
 namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 {

@@ -10,7 +10,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
     /// </summary>
     public class PopupCustom
     {
-        public static void CreateExitPopup(out MessageBox messageBox, System.Action functionExit)
+        public static void CreateExitPopup(out MessageBox messageBox, global::System.Action functionExit)
         {
             //out
             messageBox = new MessageBox(Resources.COM_SID_EXIT, Resources.COM_TV_SID_DO_YOU_WANT_TO_EXIT,

@@ -5,8 +5,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Style;
-using Tizen.TV.FLUX.Data;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;

@@ -7,7 +7,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Dali = Tizen.NUI;
-using Request = Tizen.TV.Service.ViewPlugin.Common.Request;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
 using Tizen.Tv.App.CoBA.Components;
 

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA2.BPI.Library;
+using Tizen.TV.Service.CoBA.BPI.Library;
 
 namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 {

@@ -1,8 +1,8 @@
 namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Tizen.TV.DownloadableApplications;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
@@ -12,10 +12,10 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
     using Tizen.TV.Service.LifestyleHome.Util;
     using Tizen.TV.System;
     using Tizen.TV.System.Screen;
-    using System.Globalization;
+    using global::System.Globalization;
 
     using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
-    using System.IO;
+    using global::System.IO;
     using DB = Tizen.TV.Service.CoBA.Common.DB;
     using Tizen.TV.System.Logging;
 

@@ -91,7 +91,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             Singleton<ServiceManager>.GetInstance().UnregisterServiceReady("LifestyleUIRotationUpdateCommand", this);
         }
 
-        public void OnCommand(string command, System.Collections.Generic.Dictionary<string, string> values, ServiceManager.ReplyCallback callback)
+        public void OnCommand(string command, global::System.Collections.Generic.Dictionary<string, string> values, ServiceManager.ReplyCallback callback)
         {
             if ("LifestyleUIRotationUpdateCommand".Equals(command))
             {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.System;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.Data;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.KPI;

@@ -2,7 +2,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.Data;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using Tizen.TV.Service.CoBAArt.SSO;
 using Tizen.TV.Service.Sso;
 using Tizen.TV.Service.LifestyleHome.Util;

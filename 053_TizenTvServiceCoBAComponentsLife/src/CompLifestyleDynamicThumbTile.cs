@@ -1,5 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using Tizen.TV.Service.CoBA.BPI.TV;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

@@ -9,7 +9,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Common.BS;
 using Tizen.TV.Service.CoBA.Components.LifeStyle;
-using Tizen.TV.Service.CoBA.Components.LifeStyle.Common;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.Data;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.KPI;
 using Tizen.TV.Service.CoBA.Core;

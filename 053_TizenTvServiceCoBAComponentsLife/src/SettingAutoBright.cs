@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 
 using Tizen.TV.System;
 
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Message;
 
 
 namespace Tizen.TV.Service.CoBA.Components.LifeStyle

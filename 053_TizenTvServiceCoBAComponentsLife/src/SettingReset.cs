@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.KPI;
 using Tizen.TV.Service.CoBA.Core;

@@ -40,7 +40,7 @@ namespace ContentsBrowser
             {
                 CommonFunctions.Instance.UpdateGroupTagForKPI();
                 appVersion = Utility.GetAppVersionForKPILog();
-                CBThreadMgr.Instance.SendTaskToMainThread(CbSetAppVersion, null);
+                CBThreadMgr.Instance.SendTaskToMainThread<FSEventManager.Object>(CbSetAppVersion, null);
                 return null;
             }));
             FSLogger.InfoC("[CBHome] init end");

@@ -8,6 +8,8 @@ using Tizen.NUI.TV;
 
 using Tizen.Applications;
 using Tizen.Applications.SharedPath;
+// DirectoryInfo.Shared below is the shared path's, not Tizen.Applications' (an app's own folders).
+using DirectoryInfo = Tizen.Applications.SharedPath.DirectoryInfo;
 
 using CBTextResources;
 

@@ -15,6 +15,8 @@ namespace ContentsBrowser
     public class CommonFunctions
     {
         public static readonly CommonFunctions Instance = new CommonFunctions();
+        // The release the layer's logs name (as the other lines write "3.23.05121").
+        public const string DOT_NET_VERSION = CommonDefines.APP_VERSION;
         public bool IsUsedDebuggingFile;
         
         /// <summary>
@@ -303,7 +305,7 @@ namespace ContentsBrowser
                     // if SupportUGCountry has the same value, there is nothing to do 
                     if(UGConfig_key == "SupportUGCountry" && UGConfigJson["SupportUGCountry"] != null)
                     {
-                        bool ugCountryOrg = UGConfigJson["SupportUGCountry"];
+                        bool ugCountryOrg = (bool)UGConfigJson["SupportUGCountry"];
                         if(ugCountryOrg == (bool)(dynamic)UGConfig_value)
                         {
                             FSLogger.InfoC($"[CBHome] SYSTEM_SETTINGS_KEY_UNIVERSALGUIDE_CONFIG(SupportUGCountry) is same({((bool)(dynamic)UGConfig_value ? "TRUE" : "FALSE")}), return!");

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Collections.Concurrent;
 using ContentsBrowser.Common;
 using Tizen.Applications;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Newtonsoft.Json;
 using Tizen.Network.Connection;
 using Tizen.Network.WiFi;

@@ -370,7 +370,7 @@ namespace ContentsBrowser
         private bool CheckMBRCase() {
             bool isSourceExist = CommonFunctions.Instance.CheckSourceIn();
             int mbrSource = DeviceInfo.Instance.ETvSource;
-            bool isHDMIAvailable = Singleton<MbrManager>.GetInstance().IsAvailable((SourceType)mbrSource);
+            bool isHDMIAvailable = Singleton<MbrManager>.GetInstance().IsAvailable((Tizen.TV.Service.CoBA.Common.SourceType)mbrSource);
             if(!isHDMIAvailable || !isSourceExist) {
                 FSLogger.InfoC("[CBHome] MBR Case LIVETV Contnets skip !! isHDMIAvailable = %s" + 1 + " isSourceExist = %s" + 2, s1: isHDMIAvailable? "TRUE": "FALSE", s2: isSourceExist? "TRUE": "FALSE");
                 return false;

@@ -10,6 +10,15 @@ namespace ContentsBrowser
     public class LiveTVSetupCategory : CategoryBase
     {
         /// <summary>
+        /// The index UpdateData rebuilds the row with when the title guide changes (DeviceInfo): the
+        /// index the row is built with at first.
+        /// </summary>
+        public enum ContentsContentsIndex
+        {
+            TitleGuide = 0,
+        }
+
+        /// <summary>
         /// The constructor is private so the static instance below is the only one. The row is
         /// built at once, with category index 0.
         /// </summary>

@@ -91,7 +91,7 @@ namespace ContentsBrowser
         /// <param name="key">The key for the pair</param>
         /// <param name="value">The value of the pair</param>
         /// <param name="needToWriteCacheDirectly">Need to write cache file now; otherwise call WriteCache method later</param>
-        public void SetItem(string key, string value, bool needToWriteCacheDirectly)
+        public void SetItem(string key, string value, bool needToWriteCacheDirectly = true)
         {
             // Every public accessor starts reading the file the first time it is used, so calling
             // Init explicitly is optional.

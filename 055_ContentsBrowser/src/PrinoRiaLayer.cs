@@ -9,7 +9,7 @@ using SignalType = Tizen.TV.Broadcast.TVService.Types.SignalType;
 
 namespace ContentsBrowser
 {
-	public class PrinoRiaLayer : CoBA.Component, BPI.Library.ITimer, CoBACore.Util.IDisclaimerChangedListener, CoBACommon.FSPowerManager.IListener, BPI.OnBPIListener, CoBAManager.ITvsSignalListener
+	public class PrinoRiaLayer : CoBA.Component, BPI.Library.ITimer, CoBACore.IDisclaimerChangedListener, CoBACommon.FSPowerManager.IListener, BPI.OnBPIListener, CoBAManager.ITvsSignalListener
 	{
 		public static readonly string CLASS_ID = "d/media.category";
 

@@ -59,7 +59,7 @@ namespace ContentsBrowser
 
                 Data.is_bookmark_row = "y";
                 // Row position is one-based, e.g. categoryIndex 2 of 7 categories gives "(3/7)".
-                Data.row_position = "(" + (categoryIndex + 1) + "/" + this.ViewModel.categoryCount + ")";
+                Data.row_position = "(" + (categoryIndex + 1) + "/" + ViewModel.categoryCount + ")";
                 Data.row_id = this.GroupID;
                 Data.row_identifier = collection.Group_tag;
 
@@ -88,7 +88,7 @@ namespace ContentsBrowser
                     // Positions count only keyword tiles, so the first keyword is "(1/n)" although
                     // the shortcut sits before it in the list.
                     newTile.Data.content_detail.contents_position = "(" + (i + 1) + "/" + this.ItemCount + ")";
-                    newTile.Data.content_detail.category_position = "(" + (categoryIndex + 1) + "/" + this.ViewModel.categoryCount + ")";
+                    newTile.Data.content_detail.category_position = "(" + (categoryIndex + 1) + "/" + ViewModel.categoryCount + ")";
                     newTile.Data.content_detail.is_bookmark_tile = "y";
                     newTile.Data.content_detail.row_identifier = collection.Group_tag;
                     newTile.Data.type = CommonDefines.TILE_TYPE_BOOKMARK;

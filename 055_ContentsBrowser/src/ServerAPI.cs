@@ -345,7 +345,7 @@ namespace ContentsBrowser
 				}
 				string ret;
 
-				if (Utility.Instance.FirmwareType == Utility.FIRMWARE_TYPE.WELROLOR)
+				if (Utility.Instance.FirmwareType == Utility.FARMWARE_TYPE.WELROLOR)
 				{
 					ret = CallRestPlugin(url, type, callback, body, true);
 				}

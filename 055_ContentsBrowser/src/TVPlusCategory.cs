@@ -54,7 +54,7 @@ namespace ContentsBrowser
 
 
                 Data.is_bookmark_row = "n";
-                Data.row_position = "(" + (categoryIndex + 1) + "/" + this.ViewModel.categoryCount + ")";
+                Data.row_position = "(" + (categoryIndex + 1) + "/" + ViewModel.categoryCount + ")";
                 Data.row_id = this.GroupID;
                 Data.row_identifier = collection.Group_tag;
                 Data.is_tvplus_row = Define.StringParam.Bool.TRUE;
@@ -85,7 +85,7 @@ namespace ContentsBrowser
                         TileBase newTile = new TileBase();
 
                         string contentsPositionStr = "(" + (i + 1) + "/" + ItemCount + ")";
-                        string categoryPositionStr = "(" + (categoryIndex + 1) + "/" + this.ViewModel.categoryCount + ")";
+                        string categoryPositionStr = "(" + (categoryIndex + 1) + "/" + ViewModel.categoryCount + ")";
 
                         newTile.Data.ParseTileKPIData(this.Data.title,
                             GroupID,

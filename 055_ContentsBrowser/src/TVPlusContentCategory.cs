@@ -54,7 +54,7 @@ namespace ContentsBrowser
 
                 Data.is_bookmark_row = "n";
                 Data.row_identifier = collection.Group_tag;
-                Data.row_position = "(" + (categoryIndex + 1) + "/" + this.ViewModel.categoryCount + ")";
+                Data.row_position = "(" + (categoryIndex + 1) + "/" + ViewModel.categoryCount + ")";
                 Data.row_id = this.GroupID;
                 Data.is_tvplus_row = Define.StringParam.Bool.TRUE;
                 // The GroupID is added to the shared tvplusRowList on every parse, so parsing the
@@ -101,7 +101,7 @@ namespace ContentsBrowser
 
 
                     newTile.Data.content_detail.IsTVPlus = Define.StringParam.Bool.TRUE;
-                    newTile.Data.content_detail.category_position = "(" + (categoryIndex + 1) + "/" + this.ViewModel.categoryCount + ")";
+                    newTile.Data.content_detail.category_position = "(" + (categoryIndex + 1) + "/" + ViewModel.categoryCount + ")";
                     newTile.Data.content_detail.contents_position = "(" + (i + 1) + "/" + ItemCount + ")";
                     newTile.Data.content_detail.row_id = GroupID;
                     newTile.Data.content_detail.row_identifier = collection.Group_tag;

@@ -114,6 +114,8 @@ namespace ContentsBrowser
             DEBUG = 0,
             PERF,
             RELEASE,
+            // The firmware on which the server requests log their responses (ServerAPI): the debug one.
+            WELROLOR = DEBUG,
         }
         public FARMWARE_TYPE FirmwareType
         {

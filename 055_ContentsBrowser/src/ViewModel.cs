@@ -601,7 +601,7 @@ namespace ContentsBrowser
             Utility.Instance.PerformanceCheck("ViewModel_SaveCacheDataAfterParsing_START");
             FSLogger.InfoC("[CBHome] timeSaveCacheDataAfterParsing");
             SetNextPollingTimeToCache();
-            if (Utility.Instance.FirmwareType == CommonDefines.FIRMWARE_TYPE.DEBUG)
+            if (Utility.Instance.FirmwareType == Utility.FARMWARE_TYPE.DEBUG)
             {
                 FSLogger.InfoC("[CBHome] Farmware Type is DEBUG.");
                 SetDebugInfo();

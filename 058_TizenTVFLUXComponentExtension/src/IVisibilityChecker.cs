@@ -7,9 +7,9 @@ namespace Tizen.TV.FLUX.Component.Extension
     internal interface IVisibilityChecker
     {
         /// <summary>
-        /// widthScaleValue multiplies the widths of clipRoot and items; completeVisible asks for
-        /// items fully inside, backwardIteration searches from the last item.
+        /// widthScaleValue multiplies the widths of clipRoot and items; ignoreHalfVisible asks for
+        /// items fully inside, reverseCheckOrder searches from the last item.
         /// </summary>
-        int FindVisibleItemIndex(List<NListItem> items, View clipRoot, float widthScaleValue, bool completeVisible = false, bool backwardIteration = false);
+        int FindVisibleItemIndex(List<NListItem> items, View clipRoot, float widthScaleValue, bool ignoreHalfVisible = false, bool reverseCheckOrder = false);
     }
 }

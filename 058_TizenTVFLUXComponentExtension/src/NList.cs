@@ -31,7 +31,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             public Component ItemView;
         }
 
-        public class ListEventArgs : System.EventArgs
+        public class ListEventArgs : global::System.EventArgs
         {
             public ListEventType EventType { get; set; }
             public int[] param = new int[4];
@@ -51,7 +51,11 @@ namespace Tizen.TV.FLUX.Component.Extension
             GroupRemoved,
             TouchScrollStarted,
             TouchScrollFinished,
-            TouchEditExit
+            TouchEditExit,
+            // names the art UI (067) uses
+            CompFocusGained = 1,
+            CompFocusLost = 2,
+            ItemFocused = 3,
         };
 
         public enum LoopMode
@@ -151,7 +155,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             if (scrollableView != null)
             {
                 // The page scroll animates, so rendering is kept running for 1000 ms.
-                scrollableView.MovePageScroll(isNext: false);
+                scrollableView.MovePageScroll(moveToNext: false);
                 UpdateRendering(1000);
                 ret = true;
             }
@@ -165,7 +169,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             if (scrollableView != null)
             {
-                scrollableView.MovePageScroll(isNext: true);
+                scrollableView.MovePageScroll(moveToNext: true);
                 UpdateRendering(1000);
                 ret = true;
             }
@@ -1707,7 +1711,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             panGestureFinishedTimer.Stop();
         }
 
-        private void OnLongPressGestureDetector(Component component, System.EventArgs eventArgs)
+        private void OnLongPressGestureDetector(Component component, global::System.EventArgs eventArgs)
         {
             var longPressEventArgs = eventArgs as Tizen.NUI.LongPressGestureDetector.DetectedEventArgs;
             if (longPressEventArgs != null)
@@ -1766,12 +1770,12 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private void OnTapGestureDetector(Component component, System.EventArgs eventArgs)
+        private void OnTapGestureDetector(Component component, global::System.EventArgs eventArgs)
         {
             var tapDetected = eventArgs as TapGestureDetector.DetectedEventArgs;
             if (tapDetected != null)
             {
-                FluxExLogger.DebugP("[%d1] [%s1].[%s2] - TapGesture NumberOfTap : [%d2], SourceType : %s3", ID, GetTypeName(), Name, (int)tapDetected.TapGesture.NumberOfTaps, tapDetected.TapGesture.SourceType.ToString());
+                FluxExLogger.DebugP("[%d1] [%s1].[%s2] - TapGesture NumberOfTap : [%d2], SourceType : %s3", ID, GetTypeName(), Name, (int)tapDetected.TapGesture.NumberOfTaps, tapDetected.TapGesture.Source.ToString());
 
                 if (!GestureDetector.Instance.IsPrimaryMouseButton(tapDetected.TapGesture))
                 {

@@ -57,7 +57,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         private bool focusChanged = false;
         private bool fixedFocus = false;
         private bool? flagFocus = null;
-        internal System.Action<int> FocusChangeAction = null;
+        internal global::System.Action<int> FocusChangeAction = null;
         private readonly bool looping = false;
 
         internal Action ProcessEventAction = null;
@@ -695,7 +695,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                                 // A jump longer than the container width plus 500 px is applied
                                 // instantly instead of animated, so a long move does not sweep
                                 // across many items.
-                                if (System.Math.Abs(newDestPosition - renderCore.scrollPosition.dest) > (containerRight + 500))
+                                if (global::System.Math.Abs(newDestPosition - renderCore.scrollPosition.dest) > (containerRight + 500))
                                 {
                                     renderCore.SetCurrent((int)newDestPosition);
                                 }
@@ -2274,7 +2274,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                         ScrollableItem groupItem = RENDER.GroupItems[groupIndex];
                         if (groupItem != null)
                         {
-                            groupItem.ItemRect.Width = groupItem.ItemRect.Width + diffW;
+                            groupItem.ItemRect.Width = (int)(groupItem.ItemRect.Width + diffW);
                         }
 
                         FluxExLogger.DebugP("UPDATE index[%d1] diffW[%f1]", item.LinearIndex, f1: diffW);

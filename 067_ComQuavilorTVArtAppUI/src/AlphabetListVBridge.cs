@@ -30,7 +30,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
     /// </summary>
     internal class AlphabetListVBridge : ListBridge
     {
-        public AlphabetListVBridge(Category categoryInfo, List<object> datas, Type type, string title) :
+        public AlphabetListVBridge(Category categoryInfo, List<object> datas, Type type, string title = null) :
             base(categoryInfo, datas, type, title)
         {
         }

@@ -8,17 +8,11 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System.SysEvent;
 using Tizen.TV.DownloadableApplications;
-using Tizen.TV.DownloadableApplications.ContentDownload;
-using Tizen.TV.DownloadableApplications.Exceptions;
 using Tizen.TV.Service.Settings;
-using ArtSetting = Com.Quavilor.TV.ArtApp.UI.ArtAppRes.TTSPath.Settings;
 
 
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using static Com.Quavilor.TV.ArtApp.DataManagement.VconfKeyUtil;
-using static Com.Quavilor.TV.ArtApp.UI.DefineNamespace;
-using ArtPopup = Com.Quavilor.TV.ArtApp.UI.ArtAppRes.ArtPopup;
-using static Com.Quavilor.TV.ArtApp.UI.ArtAppRes.ContentDownloadStr;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -224,7 +224,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.E("UpdateRoutineList");
             lock (lockObj)
             {
-                if (DataAPI.GetRoutineList(ref contentRoutines) == false)
+                if (DataAPI.GetRoutineList(out contentRoutines) == false)
                 {
                     contentRoutines = new List<AmbientContentRoutine>();
                 }

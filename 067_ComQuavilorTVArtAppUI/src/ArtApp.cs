@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.IO;
-using ArtDataManagement;
-using ArtDataManagement.NUI;
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using Tizen.Applications;
 using Tizen.NUI;
@@ -76,7 +74,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.E("ThreadId: " + Thread.CurrentThread.ManagedThreadId);
 
             // Async call
-            FSParallelThread.Task(workerFunction: delegate (object o)
+            FSParallelThread.Task(job: delegate (object o)
             {
                 var securityControl = SecurityControl.Instance;
                 var uniPictureControl = UniPictureControl.Instance;

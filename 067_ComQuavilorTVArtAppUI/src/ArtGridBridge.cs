@@ -275,7 +275,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// Get thumbnail image URL or Path of the delivered content.
         /// </summary>
-        string GetThumbnailUrl(ArtDataManagement.Content content)
+        string GetThumbnailUrl(Com.Quavilor.TV.ArtApp.DataManagement.Content content)
         {
             if (content == null)
             {
@@ -286,17 +286,17 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.I($"ContentType: {content.ContentType}");
 
             // Loading and error placeholders return bundled images and skip the download check.
-            if (content.ContentType == ArtDataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_ERROR)
+            if (content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_ERROR)
             {
                 return UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_photo_error.webp");
             }
-            else if (content.ContentType == ArtDataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_LOADING)
+            else if (content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_LOADING)
             {
                 return UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_photo_loading.webp");
             }
 
             // Returns the default image until the small thumbnail is downloaded or preinstalled.
-            if (!ArtDataManagement.DownloadManager.Instance.CheckDownloaded(content.SmallThumbnailUrl, content.SmallThumbnailPath, content.PreInstalled))
+            if (!Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.CheckDownloaded(content.SmallThumbnailUrl, content.SmallThumbnailPath, content.PreInstalled))
             {
                 return UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_default.webp");
             }

@@ -4,7 +4,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 {
     class ArtGridItem
     {
-        ArtDataManagement.Content content;
+        Com.Quavilor.TV.ArtApp.DataManagement.Content content;
 
         public ArtGridItem(string contentID)
         {
@@ -15,13 +15,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// Loaded lazily on first read and cached; while the lookup yields null, each read tries
         /// again.
         /// </summary>
-        public ArtDataManagement.Content ContentInfo
+        public Com.Quavilor.TV.ArtApp.DataManagement.Content ContentInfo
         {
             get
             {
                 if (content == null)
                 {
-                    ArtDataManagement.DataAPI.GetContentItem(out content, ContentID);
+                    Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetContentItem(out content, ContentID);
                 }
                 return content;
             }

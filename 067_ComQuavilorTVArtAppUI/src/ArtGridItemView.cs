@@ -53,9 +53,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             MainText = string.IsNullOrEmpty(content.Title) ? ArtAppTextResources.Resources.COM_SID_UNKNOWN_KR_DOUBLE : content.Title;
 
-            if (content.ContentType == ArtDataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_LOADING ||
-                content.ContentType == ArtDataManagement.ContentDefine.ContentType.GOOGLE_ARTS ||
-                content.ContentType == ArtDataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_ERROR)
+            if (content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_LOADING ||
+                content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.GOOGLE_ARTS ||
+                content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_ERROR)
             {
                 // hide subtext in case of Google Art, Loading, Error
                 SubText1 = string.Empty;
@@ -107,14 +107,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         #region UI
 
-        void SetMainImage(ArtDataManagement.Content content)
+        void SetMainImage(Com.Quavilor.TV.ArtApp.DataManagement.Content content)
         {
             string thumbnailUrl = string.Empty;
-            if (content.ContentType == ArtDataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_ERROR)
+            if (content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_ERROR)
             {
                 thumbnailUrl = UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_photo_error.webp");
             }
-            else if (content.ContentType == ArtDataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_LOADING)
+            else if (content.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.PIXNET_N_PHOTO_LOADING)
             {
                 thumbnailUrl = UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_photo_loading.webp");
             }
@@ -122,7 +122,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 // Falls back to the default image until the thumbnail is downloaded or
                 // preinstalled.
-                thumbnailUrl = ArtDataManagement.DownloadManager.Instance.CheckDownloaded(content.SmallThumbnailUrl, content.SmallThumbnailPath, content.PreInstalled) ?
+                thumbnailUrl = Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.CheckDownloaded(content.SmallThumbnailUrl, content.SmallThumbnailPath, content.PreInstalled) ?
                         content.SmallThumbnailPath : UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_default.webp");
             }
 

@@ -453,7 +453,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 				{
 					if (!DownloadManager.Instance.CheckDownloaded(val.SmallThumbnailUrl, val.SmallThumbnailPath, val.PreInstalled))
 					{
-						DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(val, DownloadManager.ImageType.SmallThumbnail, removeOnDownloadFailed: true));
+						DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(val, DownloadManager.ImageType.SmallThumbnail));
 					}
 				}
 			});

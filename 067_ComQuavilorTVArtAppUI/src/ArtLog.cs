@@ -18,7 +18,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// Because these are delegates, the Caller* attributes are applied when a call is made
         /// through the delegate type, not inside the lambdas.
         /// </summary>
-        public delegate void Log(string message, [CallerMemberName]  string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0);
+        public delegate void Log(string message = "", [CallerMemberName]  string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0);
         public delegate void ExceptionLog(Exception e, [CallerMemberName]  string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0);
 
         // Log Severity & func Ptr
@@ -37,6 +37,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
         public static Log C = (string message, string memberName, string sourceFilePath, int sourceLineNumber) => {
             FSLogger.CheckTime( message, memberName, sourceFilePath, sourceLineNumber);
         };
+        // The same severities under the long names some files use.
+        public static Log Error => E;
+        public static Log Info => I;
+        public static Log Debug => D;
+        public static Log Warn => W;
+        /// <summary>Logs the calling member's name (a trace of the call).</summary>
+        public static void TraceFunction([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) => D(memberName, memberName, sourceFilePath, sourceLineNumber);
         public static ExceptionLog Exception = (Exception e, string memberName, string sourceFilePath, int sourceLineNumber) => {
             FSLogger.Exception( e, memberName, sourceFilePath, sourceLineNumber);
         };

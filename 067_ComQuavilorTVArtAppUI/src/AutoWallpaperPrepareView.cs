@@ -160,7 +160,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             }
             else
             {
-                UIEventManager.Instance.SendEvent(new ExitEventArgs(GUIDefines.ApplicationDefines.ExitReason.USER_EXIT, ExitType.DefaultFocus), typeof(MainControl), true);
+                UIEventManager.Instance.SendEvent(new ExitEventArgs(Tizen.TV.System.Screen.ScreenManagerAmbientappTerminateReason.SCREEN_MANAGER_AMBIENTAPP_TERMINATE_REASON_USER_EXIT, ExitType.DefaultFocus), typeof(MainControl), true);
             }
         }
 

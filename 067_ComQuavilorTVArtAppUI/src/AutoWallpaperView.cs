@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using res = ArtAppTextResources.Strings;
 using View = Tizen.NUI.BaseComponents.View;
 using FLUX = Tizen.TV.FLUX;
 using Tizen.NUI.Components;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using ComponentInfo = Com.Quavilor.TV.ArtApp.DataManagement.ComponentInfo;
-using ArtImageFileInfo = Com.Quavilor.TV.ArtApp.DataManagement.ArtImageFileInfo;
-using ArtImageFileInfoGroup = Com.Quavilor.TV.ArtApp.DataManagement.ArtImageFileInfoGroup;
 using Path = System.IO.Path;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

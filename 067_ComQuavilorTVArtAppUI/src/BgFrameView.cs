@@ -7,16 +7,11 @@ using FLUX = Tizen.TV.FLUX;
 using Tizen.NUI.Components;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using res = ArtAppTextResources.Strings;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using ComponentInfo = Com.Quavilor.TV.ArtApp.DataManagement.ComponentInfo;
-using ArtImageFileInfo = Com.Quavilor.TV.ArtApp.DataManagement.ArtImageFileInfo;
-using ArtImageFileInfoGroup = Com.Quavilor.TV.ArtApp.DataManagement.ArtImageFileInfoGroup;
 using Path = System.IO.Path;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using FSLogger = Tizen.TV.Service.CoBA.Common.FSLogger;
-using InfoType = Tizen.TV.Service.CoBA.Common.InfoType;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -142,7 +142,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 bool hasShadow = false, hasUpDirection = false, canBackground = false, canShadow = false;
                 // Asks whether this content allows background or shadow settings. Only
                 // canBackground and canShadow are read here.
-                DataAPI.GetStyleAndSettingsCase(save.Content, ref settingCase, ref hasShadow, ref hasUpDirection, ref canBackground, ref canShadow);
+                DataAPI.GetStyleAndSettingsCase(save.Content, out settingCase, out hasShadow, out hasUpDirection, out canBackground, out canShadow);
 
                 if(type == SettingLaunchType.Bg && !canBackground)
                 {

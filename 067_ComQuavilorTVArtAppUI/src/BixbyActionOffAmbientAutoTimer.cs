@@ -15,7 +15,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ScreenManagerAmbientOfftimerSettingValue offTimer = default(ScreenManagerAmbientOfftimerSettingValue);
             // The value starts as the enum default, so if the read fails the comparison is made
             // against that default.
-            DataAPI.GetAmbientOfftimerSettingValue(ref offTimer);
+            DataAPI.GetAmbientOfftimerSettingValue(out offTimer);
             if (offTimer == ScreenManagerAmbientOfftimerSettingValue.Off)
             {
                 Dictionary<string, string> itemDictionary = new Dictionary<string, string>();

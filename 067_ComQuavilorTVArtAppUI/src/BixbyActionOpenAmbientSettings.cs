@@ -1,4 +1,5 @@
 using Tizen.Bixby;
+using Com.Quavilor.TV.ArtApp.DataManagement;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -50,7 +50,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             
             // Starts from the enum default; it stays that if the read leaves the ref untouched.
             var prevOffTime = default (ScreenManagerAmbientOfftimerSettingValue);
-            DataAPI.GetAmbientOfftimerSettingValue (ref prevOffTime);
+            DataAPI.GetAmbientOfftimerSettingValue (out prevOffTime);
             // Asking for the current value gives ALREADY and skips the write.
             if (offtimeValue == prevOffTime)
             {

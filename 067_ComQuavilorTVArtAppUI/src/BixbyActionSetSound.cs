@@ -30,7 +30,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 // Assistant music is stopped before the launch so the two audio sources do not
                 // overlap.
                 RequestToStopVoiceAssistantMusic();
-                if (LaunchContent(type: "content", id: ambientItem?.Content?.ContentID, tag: sound, actionHandlerKey: arg.ActionHandlerKey))
+                if (LaunchContent(type: "content", info: ambientItem?.Content?.ContentID, tag: sound, actionKey: arg.ActionHandlerKey))
                 {
                     SetVoiceKPILog("tvMoodExpression.SetSound", moodSound, sound);
                     return;

@@ -20,7 +20,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 if (ambientItem.Content.Tags?.Contains(randomSound) == true)
                 {
                     RequestToStopVoiceAssistantMusic();
-                    if (LaunchContent(type: "content", id: ambientItem?.Content?.ContentID, tag: randomSound, actionHandlerKey: arg.ActionHandlerKey))
+                    if (LaunchContent(type: "content", info: ambientItem?.Content?.ContentID, tag: randomSound, actionKey: arg.ActionHandlerKey))
                     {
                         SetVoiceKPILog("tvMoodExpression.SetSoundRandom", "random", randomSound);
                         return;

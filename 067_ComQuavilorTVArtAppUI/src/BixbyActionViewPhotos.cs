@@ -29,7 +29,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 else
                 {
                     ArtLog.E("isPhotoCategory FALSE");
-                    BixbyResponse response = GenerateResponse(STRING_RESULT_CODE_NOT_AMBIENT_MODE, null, null);
+                    string response = GenerateResponse(STRING_RESULT_CODE_NOT_AMBIENT_MODE, null, null);
                     Bixby.Instance.CompleteExecutionRequestHandler(arg.ActionHandlerKey, response);
                 }
                 return;

@@ -18,7 +18,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
     /// </summary>
     class CardPresetBase : Tizen.TV.FLUX.Component.CardPresetBase
     {
-        protected TextBox CreateTextBox(string textBoxStyle, string textColor, int pointSize, string textWeight, Tizen.NUI.VerticalAlignment vAlign, Tizen.NUI.HorizontalAlignment hAlign, int overflowOption = 1)
+        protected TextBox CreateTextBox(string textBoxStyle, string textColor, int pointSize, string textWeight, Tizen.NUI.VerticalAlignment vAlign = Tizen.NUI.VerticalAlignment.Center, Tizen.NUI.HorizontalAlignment hAlign = Tizen.NUI.HorizontalAlignment.Begin, int overflowOption = 1)
         {
             TextBox textBox = new TextBox(textBoxStyle);
             textBox.VerticalAlign = vAlign;

@@ -7,7 +7,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.FLUX.Component;
-using static Configuration.Setting;
 using static Tizen.TV.FLUX.Component.ListBase;
 using static Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager;
 

@@ -128,9 +128,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
                                 ViewControl.Instance.DestroyViewByViewType(ViewTypes.Loading);
                                 ViewControl.Instance.CreateView(new PopupViewInfo(
                                     ViewTypes.Popup,
-                                    param: null,
-                                    prevView: null,
-                                    control: new NetworkErrorPopup(true, NetworkErrorPopup.NetworkErrorType.None)));
+                                    categoryInfo: null,
+                                    contentInfo: null,
+                                    userData: new NetworkErrorPopup(true, NetworkErrorPopup.NetworkErrorType.None)));
 
                                 // The content is recorded as the latest one even though it was not
                                 // launched, so the failed selection is still remembered.
@@ -148,9 +148,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 {
                     ViewControl.Instance.CreateView(new PopupViewInfo(
                         ViewTypes.Popup,
-                        param: null,
-                        prevView: null,
-                        control: new NetworkErrorPopup(true, NetworkErrorPopup.NetworkErrorType.None)));
+                        categoryInfo: null,
+                        contentInfo: null,
+                        userData: new NetworkErrorPopup(true, NetworkErrorPopup.NetworkErrorType.None)));
 
                     SetLatestContentInfo(info);
                 }
@@ -612,7 +612,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         }
                         else
                         {
-                            args.EvtParam = new ServerMaintenancePopup($"{Convert.ToUInt32(errorcode)}", isShowCancelBtn: true);
+                            args.EvtParam = new ServerMaintenancePopup($"{Convert.ToUInt32(errorcode)}");
                         }
 
                         ArtLog.E($"WAS error code : {errorcode} , Popup type : {args.EvtParam}");
@@ -990,7 +990,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 // When a black window is showing and this is the main thread, SendLaunchRequest
                 // runs on a worker so the UI thread is not blocked. Exceptions thrown there are
                 // not caught by this try block.
-                if (BlackWindowControl.Instance.CurWindType != BlackWindowControl.WindType.NONE && Thread.CurrentThread.ManagedThreadId == MainThreadUtil.MainThreadId)
+                if (BlackWindowControl.Instance.CurWindType != TransitionType.None && Thread.CurrentThread.ManagedThreadId == MainThreadUtil.MainThreadId)
                 {
                     FSParallelThread.Task(o =>
                     {

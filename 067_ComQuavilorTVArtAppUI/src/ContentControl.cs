@@ -11,7 +11,6 @@ using Tizen.TV.Service.CoBA.Common;
 
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using ContentDefine = Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine;
-using ContentEvtMgr = Com.Quavilor.TV.ArtApp.DataManagement.ContentEventManager;
 using Tizen.TV.UIFW.UIConfig;
 namespace Com.Quavilor.TV.ArtApp.UI
 {
@@ -111,9 +110,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (launchedFullScreenInfo.Content != null)
             {
                 // It's the ambient content. Do not re-launch
-                if (launchedFullScreenInfo.Content.IsAmbientContentType() && launchedFullScreenInfo.Content?.Attribute?.Contains(Config.Define.ContentUserDefine.ContentAttribute.USER_DEFINED_BG) == false)
+                if (launchedFullScreenInfo.Content.IsAmbientContentType() && launchedFullScreenInfo.Content?.Attribute?.Contains(ContentDefine.ContentAttribute.CustomBG) == false)
                 {
-                    if (launchedFullScreenInfo.Content.Attribute?.Contains(Config.Define.ContentUserDefine.ContentAttribute.TLOG) == true)
+                    if (launchedFullScreenInfo.Content.Attribute?.Contains(ContentDefine.ContentAttribute.Tlog) == true)
                     {
                         launchedFullScreenInfo.ExtraData = null;
                     }
@@ -318,7 +317,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 }
                 else
                 {
-                    if (ArtScreenAPI.LastSavedPictureType != SavedPicture.TypeStatus.NONE)
+                    if (ArtScreenAPI.LastSavedPictureType != Tizen.TV.System.Screen.ScreenManagerAmbientScreenPictureType.Invalid)
                     {
                         BlackWindowControl.Instance.ShowBlackWind(TransitionType.EnterBlack, null, true, true);
                     }

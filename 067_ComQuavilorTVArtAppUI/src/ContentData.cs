@@ -35,6 +35,16 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 case ContentDefine.ContentType.ContentType_Image_NF_99:
                 case ContentDefine.ContentType.ContentType_Art_31:
                 case ContentDefine.ContentType.ContentType_AnimatedImage_44:
+                // The data layer (103) types its pictures by where they come from: each is an
+                // artwork shown by the art control.
+                case ContentDefine.ContentType.Preinstall:
+                case ContentDefine.ContentType.Server:
+                case ContentDefine.ContentType.USB:
+                case ContentDefine.ContentType.Mobile:
+                case ContentDefine.ContentType.USBStorage:
+                case ContentDefine.ContentType.RelatedPhoto:
+                case ContentDefine.ContentType.LimitedExhibition:
+                case ContentDefine.ContentType.StaticImage:
                     return ContentArtControl.Value;
 
                 // An unknown type is logged as an exception rather than thrown, and callers

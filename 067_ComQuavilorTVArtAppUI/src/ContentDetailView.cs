@@ -9,7 +9,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 {
     class ContentDetailView : DetailView
     {
-        private ArtDataManagement.Category defaultCategory = null;
+        private Com.Quavilor.TV.ArtApp.DataManagement.Category defaultCategory = null;
 
         /// <summary>
         /// Maps a favourite flag to its button type. Both keys are always present, so indexing by a
@@ -28,7 +28,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// </summary>
         public ContentDetailView(DetailViewInfo info, Tizen.NUI.Window uiWindow) : base(info, uiWindow)
         {
-            ArtDataManagement.DownloadManager.Instance.DownloadEventHandler += OnDownload;
+            Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.DownloadEventHandler += OnDownload;
 
             DetailData detailInfo = GetDetailInfo();
 
@@ -49,7 +49,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 return;
             }
 
-            ArtDataManagement.DownloadManager.Instance.DownloadEventHandler -= OnDownload;
+            Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.DownloadEventHandler -= OnDownload;
 
             base.Dispose();
         }
@@ -69,22 +69,22 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // If the thumbnail is missing, a download is requested and GetThumbnailPath falls back
             // to the bundled default image. OnDownload swaps in the real thumbnail once a Detail
             // download for this content succeeds.
-            bool downloaded = ArtDataManagement.DownloadManager.Instance.CheckDownloaded(currentContent.SmallThumbnailUrl, currentContent.SmallThumbnailPath, currentContent.PreInstalled);
+            bool downloaded = Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.CheckDownloaded(currentContent.SmallThumbnailUrl, currentContent.SmallThumbnailPath, currentContent.PreInstalled);
             if (downloaded == false)
             {
                 ArtLog.E("need to download");
-                ArtDataManagement.DownloadManager.Instance.RequestDownload(new ArtDataManagement.DownloadManager.DownloadInfo(currentContent, ArtDataManagement.DownloadManager.ImageType.Detail));
+                Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.RequestDownload(new Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.DownloadInfo(currentContent, Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.ImageType.Detail));
             }
 
             // The partner logo is shown only when it is already on disk. Otherwise a download is
             // requested and LogoImageUrl stays null for this build; OnDownload only refreshes the
             // main image.
-            if (ArtDataManagement.DataAPI.GetDefaultCategory(out defaultCategory, currentContent.ContentID) && defaultCategory.IsPartnerType())
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetDefaultCategory(out defaultCategory, currentContent.ContentID) && defaultCategory.IsPartnerType())
             {
-                downloaded = ArtDataManagement.DownloadManager.Instance.CheckDownloaded(defaultCategory.LogoURL, defaultCategory.LogoPath, false);
+                downloaded = Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.CheckDownloaded(defaultCategory.LogoURL, defaultCategory.LogoPath, false);
                 if (downloaded == false)
                 {
-                    ArtDataManagement.DownloadManager.Instance.RequestDownload(new ArtDataManagement.DownloadManager.DownloadInfo(defaultCategory.CategoryID, defaultCategory.LogoURL, defaultCategory.LogoPath, ArtDataManagement.DownloadManager.ImageType.PartnerLogo));
+                    Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.RequestDownload(new Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.DownloadInfo(defaultCategory.CategoryID, defaultCategory.LogoURL, defaultCategory.LogoPath, Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.ImageType.PartnerLogo));
                 }
                 else
                 {
@@ -103,7 +103,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 Description = currentContent.Description,
             };
 
-            if (ArtDataManagement.DataAPI.GetRelatedContents(out List<string> idList, currentContent.ContentID, ArtDataManagement.ContentDefine.RelatedContentType.Content) &&
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetRelatedContents(out List<string> idList, currentContent.ContentID, Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.RelatedContentType.Content) &&
                 idList.Count > 0)
             {
                 string title = ArtAppTextResources.Resources.TV_SID_FRAME_CAJUL_RELATED_CONTENT;
@@ -132,12 +132,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // Fills the inherited RelatedArtworksCategory, and its result is not checked; the
             // content list below is fetched by artist ID independently.
-            ArtDataManagement.DataAPI.GetCategoryItem(out RelatedArtworksCategory, currentContent.ArtistID);
+            Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetCategoryItem(out RelatedArtworksCategory, currentContent.ArtistID);
 
             list = new List<DetailListHItem>();
             // "C_STORE_ARTIST" selects the artist's works; a failed lookup returns false with an
             // empty list.
-            if (ArtDataManagement.DataAPI.GetContentList(out List<string> idList, currentContent.ArtistID, "C_STORE_ARTIST"))
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetContentList(out List<string> idList, currentContent.ArtistID, "C_STORE_ARTIST"))
             {
                 ArtLog.E("item count is " + idList.Count);
                 foreach (string id in idList)
@@ -163,8 +163,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             List<Tizen.TV.FLUX.Component.ButtonBase> buttons = new List<Tizen.TV.FLUX.Component.ButtonBase>();
 
-            ArtDataManagement.DataAPI.GetSubscribeStatus(out bool subscribeStatus);
-            ArtDataManagement.DataAPI.GetFullScreenInfo(out ArtDataManagement.SaveFullScreen fullScreenInfo);
+            Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetSubscribeStatus(out bool subscribeStatus);
+            Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetFullScreenInfo(out Com.Quavilor.TV.ArtApp.DataManagement.SaveFullScreen fullScreenInfo);
 
             // The Set label changes when this content is already the full-screen content.
             // Null-conditional access means a missing full-screen record just gives the other
@@ -193,11 +193,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
                 buttons.Add(favoriteButton);
             }
-            else if (ArtDataManagement.DataAPI.IsAutoFreeTrialStatus() == true)
+            else if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.IsAutoFreeTrialStatus() == true)
             {
                 buttons.Add(setButton);
                 buttons.Add(favoriteButton);
-                if (ArtDataManagement.DataAPI.IsSSOLogin() == false)
+                if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.IsSSOLogin() == false)
                 {
                     AddSignInButton(buttons);
                 }
@@ -211,7 +211,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             }
             else
             {
-                if (ArtDataManagement.DataAPI.IsSSOLogin() == false)
+                if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.IsSSOLogin() == false)
                 {
                     if (currentContent.IsNeedPurchase() == true)
                     {
@@ -225,7 +225,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     {
                         // Slideshow content keeps the Set button even when it needs purchase,
                         // while other paid content offers Preview instead.
-                        buttons.Add(currentContent.ContentType == ArtDataManagement.ContentDefine.ContentType.SlideshowContent ? setButton : previewButton);
+                        buttons.Add(currentContent.ContentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.SlideshowContent ? setButton : previewButton);
                         AddMembershipButton(buttons);
                         AddAcquireArtworkButton(buttons);
                     }
@@ -268,7 +268,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // A free-trial offer replaces Renew Membership; exactly one of the two buttons is
             // added.
-            ArtDataManagement.DataAPI.GetSubscribeFreeTrialAvailable(out bool isFreeTrialAvailable);
+            Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetSubscribeFreeTrialAvailable(out bool isFreeTrialAvailable);
             if (isFreeTrialAvailable)
             {
                 DetailViewBasicButton freeTrialButton = new DetailViewBasicButton(ArtAppTextResources.Resources.TV_SID_BILLING_FREE_TRIAL, DetailViewButtonTypes.FreeTrial, OnFreeTrialButtonClicked);
@@ -285,12 +285,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // Nothing is added when buying content is not supported, so callers may end up with
             // fewer buttons.
-            if (ArtDataManagement.Config.IsSupportToBuyContent() == true)
+            if (Com.Quavilor.TV.ArtApp.DataManagement.Config.IsSupportToBuyContent() == true)
             {
                 // A null price formats as an empty string instead of failing. The currency symbol
                 // position comes from the data layer.
                 DetailViewBasicButton acquireArtworkButton = new DetailViewBasicButton(
-                    String.Format(ArtAppTextResources.Resources.TV_SID_FRAME_MIX_CAJUL_ACQUIRE_AW, currentContent.GetPriceWithCurrencySymbol(ArtDataManagement.DataAPI.IsCurrencySymbolPositionBack()) ?? ""), DetailViewButtonTypes.AcquireArtwork, OnAcquireArtworkButtonClicked);
+                    String.Format(ArtAppTextResources.Resources.TV_SID_FRAME_MIX_CAJUL_ACQUIRE_AW, currentContent.GetPriceWithCurrencySymbol(Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.IsCurrencySymbolPositionBack()) ?? ""), DetailViewButtonTypes.AcquireArtwork, OnAcquireArtworkButtonClicked);
                 buttons.Add(acquireArtworkButton);
             }
         }
@@ -332,9 +332,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 }
             }
 
-            ArtDataManagement.RequestFullScreenType fullScreenType = (buttonType == DetailViewButtonTypes.Preview) ? ArtDataManagement.RequestFullScreenType.Preview : ArtDataManagement.RequestFullScreenType.Replace;
+            Com.Quavilor.TV.ArtApp.DataManagement.RequestFullScreenType fullScreenType = (buttonType == DetailViewButtonTypes.Preview) ? Com.Quavilor.TV.ArtApp.DataManagement.RequestFullScreenType.Preview : Com.Quavilor.TV.ArtApp.DataManagement.RequestFullScreenType.Replace;
 
-            ArtDataManagement.RequestFullScreen request = new ArtDataManagement.RequestFullScreen(currentCategory, currentContent, ArtDataManagement.FullScreenRequester.DetailView, fullScreenType, currentContent.ImagePath);
+            Com.Quavilor.TV.ArtApp.DataManagement.RequestFullScreen request = new Com.Quavilor.TV.ArtApp.DataManagement.RequestFullScreen(currentCategory, currentContent, Com.Quavilor.TV.ArtApp.DataManagement.FullScreenRequester.DetailView, fullScreenType, currentContent.ImagePath);
 
             // The launch event is sent before the loading view is created and focus is cleared, so
             // the loading screen covers the transition.
@@ -348,7 +348,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.I($"{buttonType} button clicked.");
             SendButtonClickKPI(currentContent.ContentID, buttonType.ToString(), "AcquireArtwork");
 
-            ArtDataManagement.DataAPI.BuyContent(currentContent);
+            Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.BuyContent(currentContent);
         }
 
         private void OnFavoriteButtonClicked(Tizen.TV.FLUX.Component.ButtonBase obj, DetailViewButtonTypes buttonType)
@@ -362,7 +362,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             currentContent.Favorite = isFavorite;
 
-            ArtDataManagement.CommandTask.QuickRequestCommand(ArtDataManagement.DataAPI.DataCommand, new ArtDataManagement.DataSetFavoriteContentCommand(isFavorite, currentContent.ContentID));
+            Com.Quavilor.TV.ArtApp.DataManagement.CommandTask.QuickRequestCommand(Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.DataCommand, new Com.Quavilor.TV.ArtApp.DataManagement.DataSetFavoriteContentCommand(isFavorite, currentContent.ContentID));
 
             string buttonName = "UnSetFavorite";
             TextTypes textType = TextTypes.RemovedFromFavorites;
@@ -398,14 +398,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // Throws rather than showing a popup without plans when the lookup fails or returns no
             // subscriptions. Callers do not catch this.
-            if (ArtDataManagement.DataAPI.GetSubscriptionInfo(out List<ArtDataManagement.SubscriptionInfo> subscriptionList,
-                ArtDataManagement.ContentDefine.SubscriptionListType.DefaultOnly) == false ||
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetSubscriptionInfo(out List<Com.Quavilor.TV.ArtApp.DataManagement.SubscriptionInfo> subscriptionList,
+                Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.SubscriptionListType.DefaultOnly) == false ||
                 subscriptionList.Count == 0)
             {
                 throw new Exception("SubscriptionInfo is null");
             }
 
-            Popup popupData = new Popup(title, contents, GetMembershipPopupButtons(), PopupContentsPanelType.Basic, PopupType.CustomBasic)
+            Popup popupData = new Popup(title, contents, GetMembershipPopupButtons(), 0, PopupType.CustomBasic)
             {
                 CustomAreaData = new Popup.CustomArea() { ItemList = subscriptionList.ToList<object>() },
                 PopupType = PopupType.CustomDetail,
@@ -429,7 +429,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.I("Membership popup [View Details] button clicked");
             ViewControl.Instance.DestroyViewByViewType(ViewTypes.Popup);
 
-            if (ArtDataManagement.DataAPI.GetMembershipCategory(out ArtDataManagement.Category cat))
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetMembershipCategory(out Com.Quavilor.TV.ArtApp.DataManagement.Category cat))
             {
                 ArtLog.I("Move to membership view");
                 // The popup is destroyed first; if no membership category exists, nothing else
@@ -460,7 +460,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // Reloads the content by ID, because flags such as Favorite or purchase state may have
             // changed. On failure the old object is kept and the screen is not rebuilt.
-            if (ArtDataManagement.DataAPI.GetContentItem(out ArtDataManagement.Content content, currentContent.ContentID) == false)
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetContentItem(out Com.Quavilor.TV.ArtApp.DataManagement.Content content, currentContent.ContentID) == false)
             {
                 ArtLog.Exception(new Exception("Failed to get content item"));
                 return;
@@ -484,19 +484,19 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             base.Update(data);
 
-            ArtDataManagement.DataEventArgs eventArgument = data as ArtDataManagement.DataEventArgs;
+            Com.Quavilor.TV.ArtApp.DataManagement.DataEventArgs eventArgument = data as Com.Quavilor.TV.ArtApp.DataManagement.DataEventArgs;
             if (eventArgument != null)
             {
                 string updateMode = (string)eventArgument.GetMessage()?.GetItem("mode");
                 ArtLog.I($"[DataUpdated] mode({updateMode})");
 
-                if (updateMode == ArtDataManagement.DataUpdatedMode.ChangedSSO ||
-                    updateMode == ArtDataManagement.DataUpdatedMode.DoneServerSync ||
-                    updateMode == ArtDataManagement.DataUpdatedMode.DoneBuyContent ||
-                    updateMode == ArtDataManagement.DataUpdatedMode.ChangedSubscriptionStatus)
+                if (updateMode == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.ChangedSSO ||
+                    updateMode == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.DoneServerSync ||
+                    updateMode == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.DoneBuyContent ||
+                    updateMode == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.ChangedSubscriptionStatus)
                 {
                     string isLoading = (string)eventArgument.GetMessage()?.GetItem("loadingStatus");
-                    bool needUpdate = !(updateMode == ArtDataManagement.DataUpdatedMode.DoneServerSync && isLoading == "false");
+                    bool needUpdate = !(updateMode == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.DoneServerSync && isLoading == "false");
 
                     ArtLog.I($"[DataUpdated] mode({updateMode}) loading({isLoading}) ---> Update detail ? {needUpdate}");
                     if (needUpdate == true)
@@ -504,7 +504,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         UpdateDetail();
                     }
                 }
-                else if (updateMode == ArtDataManagement.DataUpdatedMode.UpdateList)
+                else if (updateMode == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.UpdateList)
                 {
                     // Favourite changes arrive as list updates. Only this category ID with a
                     // matching content ID is considered, and the screen is rebuilt only when the
@@ -540,13 +540,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
             }
         }
 
-        private void OnDownload(object sender, ArtDataManagement.DownloadManager.DownloadEventHandlerArgs e)
+        private void OnDownload(object sender, Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.DownloadEventHandlerArgs e)
         {
             // Other contents' downloads and non-Detail image types, including partner logos, are
             // ignored here.
             if (e.Result == true
                 && currentContent.ContentID == e.DownloadedContentID
-                && e.DownloadedType == ArtDataManagement.DownloadManager.ImageType.Detail)
+                && e.DownloadedType == Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.ImageType.Detail)
             {
                 SetHatResourceUrl(GetThumbnailPath());
             }
@@ -558,7 +558,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// </summary>
         public string GetThumbnailPath()
         {
-            if (ArtDataManagement.DownloadManager.Instance.CheckDownloaded(currentContent.SmallThumbnailUrl, currentContent.SmallThumbnailPath, currentContent.PreInstalled) == true)
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DownloadManager.Instance.CheckDownloaded(currentContent.SmallThumbnailUrl, currentContent.SmallThumbnailPath, currentContent.PreInstalled) == true)
             {
                 return currentContent.SmallThumbnailPath;
             }

@@ -2,19 +2,15 @@ using System;
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using System.Collections.Generic;
 using Tizen.Applications;
-using Tizen.Applications.ObjectModel;
 using Tizen.Multimedia;
 using Tizen.TV.Application;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.Common;
 using System.Linq;
 using System.Globalization;
-using Tizen.TV.System.ScreenSaver;
-using Tizen.TV.Application.Screen;
 using Tizen.TV.Application.Utility;
 using System.Threading.Tasks;
 using Tizen.Applications.Exceptions;
-using Com.Quavilor.TV.ArtApp.Control;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {
@@ -118,7 +114,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     // requests from any other requester still fall through and launch again.
                     if (info.Requester == FullScreenRequester.MobileApp || info.Requester == FullScreenRequester.IoTServer)
                     {
-                        UIEventManager.Instance.SendEvent(new UIEventArgs.LaunchContentCompletedEventArgs(info, ErrorDefine.ErrorType.OK), typeof(MainControl));
+                        UIEventManager.Instance.SendEvent(new LaunchContentCompletedEventArgs(info, ErrorDefine.ErrorType.OK), typeof(MainControl));
                         // send response message
                         if (info.ExtraData is Dictionary<string, string> options && options.TryGetValue("mobileResponse", out var mobileResponseMsg))
                         {
@@ -455,7 +451,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 // When a black window is up and this runs on the UI thread, the launch request is
                 // sent from a worker thread with a 5000 ms timeout, and the code does not wait for
                 // it.
-                if (BlackWindowControl.Instance.CurWindType != BBType.BB_NONE && System.Threading.Thread.CurrentThread.ManagedThreadId == MainThreadUtil.MainThreadId)
+                if (BlackWindowControl.Instance.CurWindType != TransitionType.None && System.Threading.Thread.CurrentThread.ManagedThreadId == MainThreadUtil.MainThreadId)
                 {
                     // To prevent to lose control in UI thread, async task is assigned
                     FSParallelThread.Task(o =>
@@ -465,7 +461,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         AppControl.SendLaunchRequest(startControl);
                         ArtLog.C($"[Complete] SendLaunchRequest : {content.ID}");
                         return true;
-                    }, null, lockEnabled: false, timeOut: 5000);
+                    }, null, syncflag: false, waitMs: 5000);
                 }
                 else
                 {

@@ -121,7 +121,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             TTSControl.Instance.Play(normalCouponSpeechText, false);
         }
 
-        protected override void Dispose(DisposeTypes type)
+        protected override void Dispose(Tizen.NUI.DisposeTypes type)
         {
             if (Disposed)
             {

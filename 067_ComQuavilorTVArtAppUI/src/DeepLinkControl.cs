@@ -179,7 +179,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // here.
             if (commandToEntranceType.TryGetValue(command, out EntranceType value))
             {
-                return new EntranceInfo(value, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(value, info: deepLinkInfo);
             }
 
             return null;
@@ -200,7 +200,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (DataManagement.DataAPI.GetCategoryItem(out Category category, deepLinkInfo.ID)
                 && IsGridEntranceType(deepLinkInfo.ContentType))
             {
-                return new EntranceInfo(EntranceType.Grid, category, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(EntranceType.Grid, category, info: deepLinkInfo);
             }
 
             return null;
@@ -234,7 +234,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (deepLinkInfo.ContentType == "ROUTINE")
             {
                 ArtLog.E(" Routine Content : " + deepLinkInfo.ID);
-                return new EntranceInfo(EntranceType.Routine, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(EntranceType.Routine, info: deepLinkInfo);
             }
             else
             {
@@ -243,7 +243,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     // Extra is an optional category id; an unknown or missing one still opens the
                     // content, with no category.
                     Category category = DataManagement.DataAPI.GetCategoryItem(out Category tmpCategory, deepLinkInfo.Extra) ? tmpCategory : null;
-                    return new EntranceInfo(EntranceType.FullArt, category, content, deepLinkInfo: deepLinkInfo);
+                    return new EntranceInfo(EntranceType.FullArt, category, content, info: deepLinkInfo);
                 }
             }
 
@@ -263,7 +263,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (deepLinkInfo.ContentType == "category"
                 && DataManagement.DataAPI.GetCategoryItem(out Category category, deepLinkInfo.ID))
             {
-                return new EntranceInfo(EntranceType.Bookmark, category, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(EntranceType.Bookmark, category, info: deepLinkInfo);
             }
 
             return null;
@@ -292,7 +292,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             if (howToMap.TryGetValue(contentType, out EntranceType value))
             {
-                return new EntranceInfo(value, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(value, info: deepLinkInfo);
             }
             return null;
         }
@@ -317,7 +317,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             if (blMarkerMap.TryGetValue(contentType, out EntranceType value))
             {
-                return new EntranceInfo(value, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(value, info: deepLinkInfo);
             }
 
             return null;
@@ -334,7 +334,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (DataManagement.DataAPI.GetCategoryItem(out Category category, deepLinkInfo.ID)
                 && GetDetailEntranceType(out EntranceType type, category))
             {
-                return new EntranceInfo(type, category, deepLinkInfo: deepLinkInfo);
+                return new EntranceInfo(type, category, info: deepLinkInfo);
             }
             return null;
         }

@@ -79,7 +79,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ExApplicationControl.LaunchApp(
                    "org.tizen.art-app",
                    new List<KeyValuePair<string, string>>() { new KeyValuePair<string, string>("mode", "exit") },
-                   launchForOthers: false
+                   isNeedLowerWindow: false
                 );
             destroyTimer.Dispose();
             destroyTimer = null;
@@ -95,7 +95,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ExApplicationControl.LaunchApp(
                    "org.tizen.art-app",
                    new List<KeyValuePair<string, string>>() { new KeyValuePair<string, string>("mode", launchDemoMode) },
-                   launchForOthers: false
+                   isNeedLowerWindow: false
                 );
 
             launchDemoAlarm.Dispose();

@@ -48,8 +48,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             Name = "DetailListH";
             UnitSizeHeight = (int)GUIDefines.SizeUnit.SS45;
-            LayoutParam.WidthResizePolicy = Component.ResizePolicyTypes.FILLTOPARENT;
-            LayoutParam.HeightResizePolicy = Component.ResizePolicyTypes.FIXED;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILLTOPARENT;
+            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIXED;
             LayoutParam.ExpandWidthToUIArea = true;
             ColumnUnitGap = (int)GUIDefines.SizeUnit.SS4;
             UnitPadding = new Extents((ushort)GUIDefines.SizeUnit.SS10, (ushort)GUIDefines.SizeUnit.SS10, (ushort)GUIDefines.SizeUnit.SS8, (ushort)GUIDefines.SizeUnit.SS4);
@@ -184,12 +184,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// Turns NList events into ComponentEventArgs for the screen; the param layout depends on
         /// the event type.
         /// </summary>
-        private void OnListEvent(object sender, Component.Extension.NList.ListEventArgs e)
+        private void OnListEvent(object sender, NList.ListEventArgs e)
         {
 
             ArtLog.E("Event type : " + e.EventType.ToString());
 
-            if (e.EventType == Component.Extension.NList.ListEventType.ItemFocused)
+            if (e.EventType == NList.ListEventType.ItemFocused)
             {
                 // For ItemFocused, param holds the previous group, previous item, current group
                 // and current item, in that order.
@@ -217,7 +217,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 itemThumbnailDownloadTimer.Stop();
                 itemThumbnailDownloadTimer.Start();
             }
-            else if (e.EventType == Component.Extension.NList.ListEventType.CompFocusGained)
+            else if (e.EventType == NList.ListEventType.CompFocusGained)
             {
                 // For CompFocusGained, param holds only the group and item that gained focus; -1
                 // marks the previous position as absent.
@@ -231,14 +231,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     ListEventHandler?.Invoke(this, new ComponentEventArgs(CompEventType.CompFocusGained, item, itemIndex, groupIndex, -1, -1));
                 }
             }
-            else if (e.EventType == Component.Extension.NList.ListEventType.CompFocusLost)
+            else if (e.EventType == NList.ListEventType.CompFocusLost)
             {
                 // The focused item is lost with the component, so no item and no indices are sent.
                 ListEventHandler?.Invoke(this, new ComponentEventArgs(CompEventType.CompFocusLost, null, -1, -1, -1, -1));
             }
         }
 
-        private void OnItemClicked(object sender, Component.Extension.NList.ItemClickEventArgs e)
+        private void OnItemClicked(object sender, NList.ItemClickEventArgs e)
         {
             ArtLog.E($"GridItem clicked index group : [{e.GroupIndex}], item : [{e.ItemIndex}]");
             DetailListHBridge bridge = GetBridge() as DetailListHBridge;
@@ -316,14 +316,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         // whatever CheckDownloaded reports.
                         if (content.IsArtStoreContentType() && !DownloadManager.Instance.CheckDownloaded(content.SmallThumbnailUrl, content.SmallThumbnailPath, content.PreInstalled))
                         {
-                            DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(content, DownloadManager.ImageType.SmallThumbnail, immediate: true));
+                            DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(content, DownloadManager.ImageType.SmallThumbnail, urgent: true));
                         }
                     }
                     else if (id is RelatedInfo related)
                     {
                         if (!DownloadManager.Instance.CheckDownloaded(related.ThumbnailURL, related.ThumbnailPath, false))
                         {
-                            DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(related, DownloadManager.ImageType.SmallThumbnail, immediate: true));
+                            DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(related, DownloadManager.ImageType.SmallThumbnail, urgent: true));
                         }
                     }
                 }

@@ -100,7 +100,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         public override Component OnCreateGroupTitle(string titleType)
         {
             ArtLog.I("");
-            var textBox = new Component.TextBox("C_TextBoxSingleLine_01")
+            var textBox = new TextBox("C_TextBoxSingleLine_01")
             {
                 Name = "NListH_GroupTitle",
                 UnitSize = new UnitSize((int)GUIDefines.SizeUnit.SS43, (int)GUIDefines.SizeUnit.SS6),
@@ -137,7 +137,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 if (groupIndex >= 0 && groupIndex < titles.Count)
                 {
-                    Component.TextBox textBox = titleView as Component.TextBox;
+                    TextBox textBox = titleView as TextBox;
 
                     if (textBox != null)
                     {

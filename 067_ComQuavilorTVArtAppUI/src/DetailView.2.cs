@@ -35,6 +35,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         GoToCollection,
 
-        Preview
+        Preview,
+        // names the art UI (067) uses
+        None,
     }
 }

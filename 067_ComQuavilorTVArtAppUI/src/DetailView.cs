@@ -8,6 +8,7 @@ using Tizen.NUI.Utility;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFW.UIConfig;
+using ArtAppTextResources;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {
@@ -564,7 +565,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
                 // The popup shows the whole description in a scrollable custom area, 109 by 65
                 // units, with one OK button selected first.
-                Popup popup = new Popup(title, null, buttons, Popup.PopupButton.PopupButtonInitialSelectType.First, PopupType.CustomScroll);
+                Popup popup = new Popup(title, null, buttons, 0, PopupType.CustomScroll);
                 popup.CustomAreaData = new Popup.CustomArea
                 {
                     CustomSize = new UnitSize(109,65),

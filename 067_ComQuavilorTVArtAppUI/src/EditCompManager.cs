@@ -32,9 +32,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // current-selection focus.
             if (viewInfo.UserData is Dictionary<string, string> dict)
             {
-                if (dict.TryGetValue(ViewInfo.USER_DATA_FOCUS_ITEM, out string mode)
-                    && mode == ViewInfo.USER_DATA_FOCUS_ITEM_HOWTO
-                    && dict.TryGetValue(ViewInfo.USER_DATA_FOCUS_COMP, out string comp)
+                if (dict.TryGetValue(SettingViewDefines.KeyInitFocusItem, out string mode)
+                    && mode == SettingViewDefines.ValueHowTo
+                    && dict.TryGetValue(SettingViewDefines.KeyInitFocusComponent, out string comp)
                     && Enum.TryParse(comp, out SettingTypes settingType))
                 {
                     if (settingType == SettingTypes.Background)

@@ -116,7 +116,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// tryCount of 0 or less makes no attempt at all. appID must not be null because it is
         /// trimmed.
         /// </summary>
-        public static void LaunchApp(string appID, List<KeyValuePair<string, string>> param, bool isNeedLowerWindow = false, int tryCount = 1)
+        public static void LaunchApp(string appID, List<KeyValuePair<string, string>> param = null, bool isNeedLowerWindow = false, int tryCount = 1)
         {
             ArtLog.C("################# Launch App : " + appID);
             var launchRequest = new AppControl

@@ -111,7 +111,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 ArtLog.I($"{category.CategoryID},{category.LogoURL}, {groupIndex}, {itemIndex}");
                 AddItemKeyIndex(category.CategoryID, groupIndex, itemIndex);
                 DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(category.CategoryID,
-                                                            category.LogoURL, category.LogoPath, ImageType.LOGO, true));
+                                                            category.LogoURL, category.LogoPath, DownloadManager.ImageType.LOGO, true));
             });
         }
 
@@ -127,7 +127,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     // Records the position before requesting, so a completed download can find the
                     // cell to refresh.
                     AddItemKeyIndex(item.ContentID, groupIndex, itemIndex);
-                    DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(item, ImageType.SMALL_THUMBNAIL, true));
+                    DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(item, DownloadManager.ImageType.SMALL_THUMBNAIL, true));
                 }
             });
         }

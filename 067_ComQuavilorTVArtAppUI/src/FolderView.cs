@@ -107,7 +107,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 // This relies on currentCategory and categoryList being filled here before the
                 // constructor calls Initialize, which reads both. An empty list counts as a
                 // failure, so the grid is never built with no folders.
-                if (!C_API.GetCategoryList(ref categoryList, currentCategory.CategoryID, currentCategory.CategoryType)
+                if (!C_API.GetCategoryList(out categoryList, currentCategory.CategoryID, currentCategory.CategoryType)
                     || categoryList?.Any() != true)
                 {
                     throw new Exception("Failed to get subcategory list");
@@ -126,7 +126,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // entry. The artist page log is sent on every focus gain, not only once.
             folderList?.SetFocusTo(0, initialFocusItemIndex);
 
-            if (currentCategory.CategoryType == CategoryTypes.CStoreArtistAll)
+            if (currentCategory.CategoryType == ContentDefine.CategoryType.StoreArtistAll)
             {
                 SendArtistKPI();
                 if (currentItem is Category category && category is not null)
@@ -170,7 +170,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             this.GetContentList(subcategoryList, out var alphabetList, out var contentList);
 
-            if (currentCategory.CategoryType == CategoryTypes.CStoreArtistAll)
+            if (currentCategory.CategoryType == ContentDefine.CategoryType.StoreArtistAll)
                 this.CreateAlphabetList(ref this.layout_1_3_1, alphabetList);
 
             // The alphabet list is added first, so it sits to the left of the grid in the
@@ -418,7 +418,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         currentItem = data.SubcategoryInfo;
                         var subcategory = data.SubcategoryInfo;
 
-                        if (currentCategory.CategoryType == CategoryTypes.CStoreArtistAll)
+                        if (currentCategory.CategoryType == ContentDefine.CategoryType.StoreArtistAll)
                             UpdateSelectedItem(previousItem?.CategoryName, subcategory.CategoryName);
 
                         // Remembered so TemplateFocusGained puts focus back on the same folder
@@ -455,7 +455,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     if (args.ItemData is FolderGridVItemData contentItemData)
                     {
                         Category subcategory = contentItemData.SubcategoryInfo;
-                        if (currentCategory.CategoryType == CategoryTypes.CStoreArtistAll)
+                        if (currentCategory.CategoryType == ContentDefine.CategoryType.StoreArtistAll)
                             UpdateSelectedItem(null, subcategory.CategoryName);
                     }
                     break;

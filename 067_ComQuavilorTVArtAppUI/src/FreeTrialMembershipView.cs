@@ -346,7 +346,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
 						// The app relaunches itself with these key/value pairs as its launch extra
 						// data.
-						ExApplicationControl.LaunchApp(Define.ApplicationID.ArtApp, artappExtraDataList, false, 1);
+						ExApplicationControl.LaunchApp(Config.Define.ApplicationID.ArtApp, artappExtraDataList, false, 1);
 		            }
 		            else
 		            {
@@ -443,11 +443,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
 		{
 			title = new TextBox("C_TextBoxSingleLine_01") { Name = "Title", UnitSizeHeight = 18, MaximumUnitSize = new UnitSize(189, 18), MinimumUnitSize = new UnitSize(119, 18), Text = message.Title, PointSize = Constant.T60, ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_700", HorizontalAlign = HorizontalAlignment.Center, VerticalAlign = VerticalAlignment.Bottom };
 
-			title.OverflowOption = Component.TextBox.OverflowOptionTypesToEnum(Component.TextBox.OverflowOptionType.MarqueeNoLastPadding);
+			title.OverflowOption = TextBox.OverflowOptionTypesToEnum(TextBox.OverflowOptionType.MarqueeNoLastPadding);
 			titleLayout.Add(this.title);
 
 			subTitle = new TextBox("C_TextBoxMultiLine_01") { Name = "SubTitle", UnitSizeHeight = 14, MaximumUnitSize = new UnitSize(189, 14), MinimumUnitSize = new UnitSize(119, 14), Text = message.SubTitle, PointSize = Constant.T32, ThemeTextColorChip = "CC_Basic180", TextWeight = "QuavilorOneUI_400", HorizontalAlign = HorizontalAlignment.Center, VerticalAlign = VerticalAlignment.Center, AutoHorizontalAlignmentEnabled = true };
-			subTitle.OverflowOption = Component.TextBox.OverflowOptionTypesToEnum(Component.TextBox.OverflowOptionType.Ellipsis);
+			subTitle.OverflowOption = TextBox.OverflowOptionTypesToEnum(TextBox.OverflowOptionType.Ellipsis);
 			titleLayout.Add(this.subTitle);
 		}
 
@@ -467,7 +467,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 			Template.AddItem(BodyName, descriptionLayout);
 
 			description = new TextBox("C_TextBoxMultiLine_01") { Name = "Description", UnitSizeHeight = 12, MaximumUnitSize = new UnitSize(189, 12), MinimumUnitSize = new UnitSize(119, 12), Text = message.Description, PointSize = Constant.T20, ThemeTextColorChip = "CC_Basic160", TextWeight = "QuavilorOneUI_400", HorizontalAlign = HorizontalAlignment.Begin, VerticalAlign = VerticalAlignment.Center };
-			description.OverflowOption = Component.TextBox.OverflowOptionTypesToEnum(Component.TextBox.OverflowOptionType.Ellipsis);
+			description.OverflowOption = TextBox.OverflowOptionTypesToEnum(TextBox.OverflowOptionType.Ellipsis);
 			descriptionLayout.Add(this.description);
 		}
 
@@ -541,7 +541,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 				component[index].Add(imageBoxs[index]);
 				// TextBox
 				textBoxs[index] = new TextBox("C_TextBoxMultiLine_01") { UnitSize = new UnitSize(59, 30), PointSize = Constant.T24, ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_400", VerticalAlign = VerticalAlignment.Top, AutoHorizontalAlignmentEnabled = true, Text = message.MessageList[index] };
-				textBoxs[index].OverflowOption = Component.TextBox.OverflowOptionTypesToEnum(Component.TextBox.OverflowOptionType.Ellipsis);
+				textBoxs[index].OverflowOption = TextBox.OverflowOptionTypesToEnum(TextBox.OverflowOptionType.Ellipsis);
 				component[index].Add(textBoxs[index]);
 
 				// Indices 0 and 1 share the 124-unit-wide group. Index 2 fills the 59-unit group,

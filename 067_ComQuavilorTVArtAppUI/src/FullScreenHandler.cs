@@ -25,10 +25,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 return;
             }
 
-            receivedAppControl.ExtraData.TryGet("contentid", out var contentID);
-            receivedAppControl.ExtraData.TryGet("categoryid", out var categoryID);
-            receivedAppControl.ExtraData.TryGet("requester", out var requester);
-            receivedAppControl.ExtraData.TryGet("group_tag", out var tag);
+            receivedAppControl.ExtraData.TryGet("contentid", out string contentID);
+            receivedAppControl.ExtraData.TryGet("categoryid", out string categoryID);
+            receivedAppControl.ExtraData.TryGet("requester", out string requester);
+            receivedAppControl.ExtraData.TryGet("group_tag", out string tag);
             // The group tag is recorded only when it is non-empty.
             if (!string.IsNullOrEmpty(tag))
             {
@@ -36,7 +36,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             }
 
             Dictionary<string, string> extraData = null;
-            if (receivedAppControl.ExtraData.TryGet("mobileResponse", out var mobileMsg))
+            if (receivedAppControl.ExtraData.TryGet("mobileResponse", out string mobileMsg))
             {
                 extraData = new Dictionary<string, string>
                 {
@@ -46,7 +46,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // extraData is created lazily, so it stays null when neither "mobileResponse" nor
             // "userData" is given.
-            if (receivedAppControl.ExtraData.TryGet("userData", out var receiver))
+            if (receivedAppControl.ExtraData.TryGet("userData", out string receiver))
             {
                 if (extraData == null)
                 {

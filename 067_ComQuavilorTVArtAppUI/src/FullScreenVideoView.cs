@@ -10,7 +10,6 @@ using Tizen.Multimedia;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
-using Tizen.NUI.Graphics;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Multimedia.Aifw.Core;
@@ -88,7 +87,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             base.Show();
             if (!DataAPI.IsNetworkConnected())
             {
-                RequestSwitchView(new PopupViewInfo( ViewTypes.Popup, null, null, new NetworkErrorPopup(singletonPopup: true) )
+                RequestSwitchView(new PopupViewInfo( ViewTypes.Popup, null, null, new NetworkErrorPopup() )
                 );
                 // setting black window
                 FSParallelThread.Task(
@@ -100,7 +99,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         RequestBlackWindHandling(false);
                         return true;
                     }
-                    , null, isUIThread: false, timeout: 5000
+                    , null, syncflag: false, waitMs: 5000
                 );
                 return;
             }
@@ -122,7 +121,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         RequestBlackWindHandling(false);
                         return true;
                     }
-                    , null, isUIThread: false, timeout: 5000
+                    , null, syncflag: false, waitMs: 5000
                 );
                 StartAutoHideTimer();
                 StartTimeCheckTimer();

@@ -22,6 +22,24 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <since_internal>1.0</since_internal>
         public static int WINDOW_HEIGHT => WINDOW_UNIT_HEIGHT;
 
+        /// <summary>Sizes in units (SSn = n units).</summary>
+        public enum SizeUnit
+        {
+            SS4 = 4,
+            SS6 = 6,
+            SS8 = 8,
+            SS10 = 10,
+            SS43 = 43,
+            SS45 = 45,
+        }
+
+        /// <summary>Colour chips of the app's texts.</summary>
+        public class ColorTheme
+        {
+            public const string CC_Basic1100 = "CC_Basic1100";
+            public const string CC_Basic180 = "CC_Basic180";
+        }
+
         public class Font
         {
             public const string QuavilorOneUI100 = "QuavilorOneUI_100";

@@ -44,7 +44,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// Content type will be content.
         /// </summary>
-        Content
+        Content,
+        // names the art UI (067) uses
+        FullScreen,
     }
 
     /// <summary>
@@ -168,6 +170,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// Message type will be Touched.
         /// </summary>
-        Touched
+        Touched,
+        // names the art UI (067) uses
+        SettingsHidden = 0,
+        SettingsShown = 1,
     }
 }

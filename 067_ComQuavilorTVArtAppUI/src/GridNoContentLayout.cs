@@ -297,7 +297,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             SourceList.GetSourceList(out List<SourceItem> sources);
             if (sources != null)
             {
-                if (sources.Exists(item => item.sourceType == SourceType.USB))
+                if (sources.Exists(item => item.sourceType == (int)Tizen.TV.Service.CoBA.Common.SourceType.USB))
                 {
                     ArtLog.E.Invoke("USB inserted");
                     return true;

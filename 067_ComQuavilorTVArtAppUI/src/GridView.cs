@@ -73,7 +73,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // category is read here with no null check. ThrowIfViewInfoIsInvalid assigns it and
             // must have run by this point, or this line throws.
-            if (category.CategoryType == Category.CATEGORY_TYPE_MYPHOTOS)
+            if (category.CategoryType == ContentDefine.CategoryType.MyPhotos)
             {
                 ArtLog.E("subscribe source event");
                 sourceListChanged = new SourceListChanged(SourceListChangedCallback);
@@ -94,7 +94,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // This mirrors the subscribe condition in the constructor. If the two differ, a
             // callback can outlive the view or an unregistered delegate is ignored.
-            if (category.CategoryType == Category.CATEGORY_TYPE_MYPHOTOS)
+            if (category.CategoryType == ContentDefine.CategoryType.MyPhotos)
             {
                 ArtLog.E("ignore source event");
                 SourceList.IgnoreSourceListChanged(sourceListChanged);
@@ -156,7 +156,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     Refresh();
                     needUpdate = false;
                 }
-                else if (mode == DataUpdatedMode.UsbImageProccessed && category.CategoryID == Category.CATEGORY_ID_MY_C_0002)
+                else if (mode == DataUpdatedMode.UsbImageProccessed && category.CategoryID == ContentDefine.CategoryID.MyPhotos)
                 {
                     string contentId = args.GetMessage()?.GetItem("contentid") as string;
                     if (contentId != null)
@@ -187,7 +187,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             }
 
             // For MY_C_0002, every Show requests the USB image save command again.
-            if (category.CategoryID == Category.CATEGORY_ID_MY_C_0002)
+            if (category.CategoryID == ContentDefine.CategoryID.MyPhotos)
             {
                 CommandTask.QuickRequestCommand(DataAPI.DataCommand, new DataUSBSaveImageCommand());
             }
@@ -629,7 +629,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 SourceList.GetSourceList(out var sourceList);
 
-                var usbDeviceList = sourceList.Where(a => a.sourceType == SourceType.USB_DEVICE_TYPE).ToList<object>();
+                var usbDeviceList = sourceList.Where(a => a.sourceType == (int)Tizen.TV.Service.CoBA.Common.SourceType.USBDEVICE).ToList<object>();
 
                 ArtLog.E(string.Format("{0}", usbDeviceList?.Count));
                 // With no USB device attached, selecting import shows nothing.
@@ -966,9 +966,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
             string category = string.Empty;
             // A top-level My Photos category reports the ambient my-album category id. All others
             // report their parent id.
-            if (this.category.ParentID == Category.CATEGORY_NONE && this.category.CategoryType == Category.CATEGORY_TYPE_MYPHOTOS)
+            if (this.category.ParentID == ContentDefine.CategoryID.Root && this.category.CategoryType == ContentDefine.CategoryType.MyPhotos)
             {
-                DataAPI.GetCategoryIDByType(Category.CATEGORY_TYPE_AMBIENT_MY_ALBUM, out var categoryId);
+                DataAPI.GetCategoryIDByType(ContentDefine.CategoryType.Section.AmbientServerMyAlbum, out var categoryId);
                 category = categoryId;
             }
             else
@@ -994,7 +994,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // The photo count is sent only for My Photos categories, and an empty list logs an
             // exception and sends nothing.
-            if (category.CategoryType != Category.CATEGORY_TYPE_MYPHOTOS)
+            if (category.CategoryType != ContentDefine.CategoryType.MyPhotos)
             {
                 return;
             }

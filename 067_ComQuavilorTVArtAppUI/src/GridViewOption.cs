@@ -303,7 +303,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 var gridBridge = this.grid.GetBridge() as ArtGridBridge;
                 if (gridBridge != null)
                 {
-                    for (int i = 0; i < gridBridge.GetItemCount(); i++)
+                    for (int i = 0; i < gridBridge.GetItemCount(0); i++)
                     {
                         Content item = gridBridge.GetItem(i)?.ContentInfo;
 
@@ -430,7 +430,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                                                                                : ArtAppTextResources.Resources.TV_SID_HOMELS_CBAUG_SURE_DELELTE_SELECTED_IMAGE;
                         Popup popup = new Popup(ArtAppTextResources.Resources.COM_SID_DELETE, deleteMessage, options, 0, PopupType.CustomBasic);
 
-                        ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, popup: popup));
+                        ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, userData: popup));
                     }
                     else
                     {
@@ -535,7 +535,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             else if (CurrentCategory.CategoryID == "MY-C0002")
             {
                 //Popup - show progress
-                ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, popup: GetProgressPopupInfo()));
+                ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, userData: GetProgressPopupInfo()));
 
                 // Starts the My Content chain with the first item. Each later item is requested
                 // from OnMyContentRemoved.
@@ -623,7 +623,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     if (popup == null) // Create Popup.
                     {
                         popup = GetProgressPopupInfo();
-                        ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, popup: popup));
+                        ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, userData: popup));
                     }
 
                     // All requested items are done, so progress is set to 100 and the flow is
@@ -840,7 +840,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// </summary>
         private int GetItemCount()
         {
-            return this.grid?.GetBridge()?.GetItemCount() ?? 0;
+            return this.grid?.GetBridge()?.GetItemCount(0) ?? 0;
         }
 
         private void OnPopupCancelButtonPressed(string userdata)

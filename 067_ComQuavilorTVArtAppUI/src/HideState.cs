@@ -76,7 +76,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             FSEventManager.Send<Tizen.TV.Service.CoBA.Common.FSEventManager.Object>(
                 (Tizen.TV.Service.CoBA.Common.FSEventManager.Object obj) =>
                 {
-                    if (BlackWindowControl.Instance.CurWindType != BlackWindowControl.WindType.Off)
+                    if (BlackWindowControl.Instance.CurWindType != TransitionType.None)
                     {
                         BlackWindowControl.Instance.HideBlackWind();
                     }

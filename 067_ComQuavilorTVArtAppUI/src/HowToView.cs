@@ -5,7 +5,6 @@ namespace Com.Quavilor.TV.ArtApp.UI
     using Tizen.NUI.BaseComponents;
     using Tizen.TV.FLUX.Component;
     using Com.Quavilor.TV.ArtApp.DataManagement;
-    using Animation = Tizen.NUI.Animation;
     using Key = Tizen.NUI.Key;
     using HorizontalAlignment = Tizen.NUI.HorizontalAlignment;
     using VerticalAlignment = Tizen.NUI.VerticalAlignment;
@@ -23,7 +22,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         // Close
         private ButtonBasicText btnClose;
 
-        private Animation appearAnimation;
+        private Tizen.NUI.Animation appearAnimation;
 
         private HowToContent howToContent;
 
@@ -80,10 +79,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // ThrowIfViewInfoIsInvalid filled it, and Steps must not be empty or the length drops
             // below the last text segment.
             var endTime = (howToContent.Steps.Count - 1) * StepAnimInterval + TextAnimStartTime + StepAnimDuration;
-            appearAnimation = new Animation(endTime)
+            appearAnimation = new Tizen.NUI.Animation(endTime)
             {
                 DefaultAlphaFunction = GUIDefines.Animation.AlphaFunctionBasic,
-                EndAction = Animation.EndActions.StopFinal
+                EndAction = Tizen.NUI.Animation.EndActions.StopFinal
             };
 
             AddCommonEventHandler();
@@ -199,7 +198,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             ArtLog.I("Key : " + e.Key.KeyPressedName);
 
-            if (e.Key.KeyPressedName == KeyNames.XF86Back)
+            if (e.Key.KeyPressedName == Tizen.TV.NUI.KeyNames.Back)
             {
                 PopHowToView();
                 return true;
@@ -334,7 +333,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 ArtLog.E($" icon path : {howToContent.Steps[i].Icon}, text : {howToContent.Steps[i].Text}");
                 HowToStepLayout howToStep = new HowToStepLayout(howToContent.Steps[i].Icon,
                                                                 howToContent.Steps[i].Text,
-                                                                stepNumber: i);
+                                                                index: i);
                 this.howToSteps.Add(howToStep);
                 parent.Add(howToStep);
             }
@@ -378,7 +377,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.I("BtnBack key pressed : " + e.Key.KeyPressedName);
             // SendKeyInsteadExecute routes the select press to this KeyEvent handler as the Return
             // key, which is what closes the guide.
-            if (e.Key.KeyPressedName == KeyNames.Return)
+            if (e.Key.KeyPressedName == Tizen.TV.NUI.KeyNames.Return)
             {
                 PopHowToView();
                 return true;
@@ -450,14 +449,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 // Shifts the icon down 5 units at time 0 so the later -5 brings it back to its
                 // layout position. The two offsets must stay equal and opposite, or the icon ends
                 // displaced after each Show.
-                appearAnimation.AnimateBy(step.StepIcon, "UnitPositionY", 5, 0);
+                appearAnimation.AnimateBy(step.StepIcon, "UnitPositionY", 5, 0, 0);
                 // Icons start at 100, 233, 366 ms for steps 0, 1, 2; the text of each step starts
                 // 100 ms after its icon.
                 appearAnimation.AnimateBy(step.StepIcon, "UnitPositionY", -5, iconAnimStartTime, iconAnimStartTime + StepAnimDuration);
                 appearAnimation.AnimateTo(step.StepIcon, "Opacity", 1, iconAnimStartTime, iconAnimStartTime + StepAnimDuration);
 
                 step.StepText.Opacity = 0;
-                appearAnimation.AnimateBy(step.StepText, "UnitPositionY", 5, 0);
+                appearAnimation.AnimateBy(step.StepText, "UnitPositionY", 5, 0, 0);
                 appearAnimation.AnimateBy(step.StepText, "UnitPositionY", -5, textAnimStartTime, textAnimStartTime + StepAnimDuration);
                 appearAnimation.AnimateTo(step.StepText, "Opacity", 1, textAnimStartTime, textAnimStartTime + StepAnimDuration);
 

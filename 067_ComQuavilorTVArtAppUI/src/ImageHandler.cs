@@ -26,7 +26,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             receivedAppControl.ExtraData.TryGet("portraitMatteid", out portraitMatteID);
 
             Dictionary<string, string> extraData = null;
-            if (receivedAppControl.ExtraData.TryGet("mobileResponse", out var mobileMsg))
+            if (receivedAppControl.ExtraData.TryGet("mobileResponse", out string mobileMsg))
             {
                 extraData = new Dictionary<string, string>
                 {

@@ -498,7 +498,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             int interval;
             DataAPI.GetSlideShowInterval(out interval);
             SlideShowType slideshowType = default(SlideShowType);
-            DataAPI.GetSlideShowType(ref slideshowType);
+            DataAPI.GetSlideShowType(out slideshowType);
 
             try
             {

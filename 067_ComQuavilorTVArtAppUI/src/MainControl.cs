@@ -112,8 +112,18 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         public BgServivalDuration ServivalDu { get; set; }
 
+        /// <summary>The main control the app made (the Bixby actions reach it here).</summary>
+        public static MainControl Instance { get; private set; }
+
+        /// <summary>Leaves art mode for the TV's home at once (a user exit, focus on the home's default).</summary>
+        public void ToHomeDirect()
+        {
+            UIEventManager.Instance.SendEvent(new ExitEventArgs(ScreenManagerAmbientappTerminateReason.SCREEN_MANAGER_AMBIENTAPP_TERMINATE_REASON_USER_EXIT, ExitType.DefaultFocus), typeof(MainControl), true);
+        }
+
         public MainControl()
         {
+            Instance = this;
             ArtLog.I("Main Layout Constructor+");
             UIEventManager.Instance.RegisterUIEvent(this.GetType(), OnMainControlEvent);
         }
@@ -167,7 +177,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 WindowControl.Instance.PreRaiseMainWindow();
                 SlideShowType currType = default(SlideShowType);
-                DataAPI.GetSlideShowType(ref currType);
+                DataAPI.GetSlideShowType(out currType);
                 // An unrecognised type string keeps the stored slideshow type. Type and interval
                 // are written back only when they differ from the stored ones.
                 SlideShowType newType = type == "shuffleslideshow" ? SlideShowType.Shuffled : (type == "slideshow" ? SlideShowType.Ordered : currType);
@@ -550,7 +560,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 new KeyValuePair<string, string>("LaunchType", entInfo.DeepLinkInfo.ID)
             };
-            ExApplicationControl.LaunchApp("com.quavilor.tv.ambientfte", args, waitMode:AppControlWaitMode.Request);
+            ExApplicationControl.LaunchApp("com.quavilor.tv.ambientfte", args);
         }
 
         public void StartWithVideoPlayer(EntranceInfo entInfo)
@@ -714,7 +724,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         ArtLog.E(" Show View Case ");
                         timerDuration = 1000;
                     }
-                    ViewControl.Instance.ShowReturnableView(waitOntimerEvent: true);
+                    ViewControl.Instance.ShowReturnableView();
                 }
             }
             // The returnable marker is consumed on every resume so that it cannot trigger again.
@@ -812,7 +822,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // When the app resumes into the browser while a full or first-content server sync is
             // running, a 60-second key-blocking loading view is added, unless a loading view is
             // already current.
-            if (DataAPI.GetUIStatus() == AppUIStatus.Browser && DataAPI.IsServerSyncState(ref type))
+            if (DataAPI.GetUIStatus() == AppUIStatus.Browser && DataAPI.IsServerSyncState(out type))
             {
                 ViewBase topView = ViewControl.Instance.GetCurrentView();
                 ArtLog.E(string.Format("syncType : {0} , current View : {1}",type, topView?.GetViewType()));

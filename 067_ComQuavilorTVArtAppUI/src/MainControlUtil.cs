@@ -162,7 +162,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // Preview popups are shown only outside a server sync state.
             if (fullScreenInfo.IsPreviewType()
-              && !DataAPI.IsServerSyncState(ref serverSyncType))
+              && !DataAPI.IsServerSyncState(out serverSyncType))
             {
                 ArtLog.E("preview terminate");
                 //if preview popup is showing, close the popup.
@@ -191,7 +191,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.E($"Start exit. reason = {terminateReason.ToString()}, exitType = {exitType.ToString()}, ReturnData : {MainControlData.ReturnData.IsLaunchedByCSFS}");
 
             //if other source(wallpaper or screensaver) is playing at foreground, exit if process from AOTFrame, termiante
-            if ((BlackWindowControl.Instance.CurWindType != BlackWindowControl.WindType.Normal))
+            if ((BlackWindowControl.Instance.CurWindType != TransitionType.None))
             {
                 ArtLog.E($"CurWindType : {BlackWindowControl.Instance.CurWindType}, Artapp Content can't be terminated at wind state");
                 return;

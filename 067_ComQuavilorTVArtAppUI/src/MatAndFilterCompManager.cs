@@ -70,7 +70,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 var ret = type.ToString();
                 // The enum name is passed in as the default key, so the name of the mat type is
                 // used if no string id replaces it.
-                DataAPI.ConvertFromMatteTypeToSID(type, ref ret);
+                DataAPI.ConvertFromMatteTypeToSID(type, out ret);
                 itmes.Add(new SettingMatItem
                 {
                     Name = TextResourceHelper.GetTranslatedText(ret),
@@ -95,7 +95,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             foreach (var color in supportMatColorList)
             {
                 var ret = color.ToString();
-                DataAPI.ConvertMatteColorToSID(color, ref ret);
+                DataAPI.ConvertMatteColorToSID(color, out ret);
                 
 
                 itmes.Add(new SettingMatColorItem

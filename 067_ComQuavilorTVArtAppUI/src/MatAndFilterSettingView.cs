@@ -21,7 +21,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// unfiltered image and the others are filled as each style transfer finishes, possibly
         /// from a background task.
         /// </summary>
-        private FU.ImageBuffer[] buffers = new FU.ImageBuffer[7];
+        private FU.Component.ImageBuffer[] buffers = new FU.Component.ImageBuffer[7];
         private FU.Component.Layout layout_1_2_1;
         private FU.Component.Layout layout_1_2_2;
         private FU.Component.Layout layout_1_2_1_1;
@@ -402,7 +402,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         throw new Exception("cannot get buffer");
                     }
                     ArtLog.E($"image buffer length {buffer.Length} , isPng ? {isPng}");
-                    if (!DM.DataAPI.GetImageRawBuffer(buffer, isPng, maxThumbnailSize, maxThumbnailSize, ref width, ref height, ref channel, ref rawBuffer))
+                    if (!DM.DataAPI.GetImageRawBuffer(buffer, isPng, maxThumbnailSize, maxThumbnailSize, out width, out height, out channel, out rawBuffer))
                     {
                         throw new Exception("cannot get raw buffer from buffer");
                     }
@@ -410,7 +410,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 else
                 {
                     ArtLog.E($"image path: {content.ImagePath} , isPng ? {isPng}");
-                    if (!DM.DataAPI.GetImageRawBuffer(content.ImagePath, isPng, maxThumbnailSize, maxThumbnailSize, ref width, ref height, ref channel, ref rawBuffer))
+                    if (!DM.DataAPI.GetImageRawBuffer(content.ImagePath, isPng, maxThumbnailSize, maxThumbnailSize, out width, out height, out channel, out rawBuffer))
                     {
                         throw new Exception("cannot get raw buffer from path");
                     }
@@ -424,7 +424,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 ArtLog.E($"png[{isPng}] width[{width}] height[{height}] channel[{channel}] buffer[{rawBuffer.Length}]");
 
                 // Only 4 channels counts as RGBA; any other channel count is treated as RGB.
-                FU.ImageBuffer buffer_none = new FU.ImageBuffer(rawBuffer, (uint)rawBuffer.Length, (uint)width, (uint)height, channel == 4 ? NU.PixelFormat.RGBA8888 : NU.PixelFormat.RGB888);
+                FU.Component.ImageBuffer buffer_none = new FU.Component.ImageBuffer(rawBuffer, (uint)rawBuffer.Length, (uint)width, (uint)height, channel == 4 ? NU.PixelFormat.RGBA8888 : NU.PixelFormat.RGB888);
                 buffers[(int)Aifw.StyleTransferTargetStyle.NONE] = buffer_none;
 
                 // Photo filters are generated only for my-photo content; other content offers just
@@ -440,7 +440,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     // smaller array and RGB is converted in place.
                     if (isPng)
                     {
-                        DM.DataAPI.ConvertFromRGBAtoBGR(pointer, width, height, ref convertedBGR);
+                        DM.DataAPI.ConvertFromRGBAtoBGR(pointer, width, height, out convertedBGR);
                         ArtLog.E($"{rawBuffer.Length} {convertedBGR.Length}");
                         rawBuffer = convertedBGR;
                     }
@@ -517,7 +517,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     // The engine returns BGR; it is turned back to RGB to match the RGB888 buffer
                     // created next.
                     DM.DataAPI.ConvertFromBGRtoRGB(output.GetBuffer(), width, height);
-                    FU.ImageBuffer temp = new FU.ImageBuffer(output.GetBuffer(), (uint)width * (uint)height * 3, (uint)width, (uint)height, NU.PixelFormat.RGB888, FU.ReleaseFunction.None, true);
+                    FU.Component.ImageBuffer temp = new FU.Component.ImageBuffer(output.GetBuffer(), (uint)width * (uint)height * 3, (uint)width, (uint)height, NU.PixelFormat.RGB888, FU.ReleaseFunction.None, true);
                     // If the view was disposed during the transfer, the result is released here
                     // instead of being stored in a dead view.
                     if (Disposed)

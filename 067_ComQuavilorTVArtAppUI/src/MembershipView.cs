@@ -7,7 +7,6 @@ using Tizen.Uix.Tts;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.Util;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {
@@ -358,7 +357,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                             new List<Popup.PopupButton>() { new Popup.PopupButton(ArtAppTextResources.Resources.COM_SID_OK, OnPopupCloseButtonPressed) },
                             0,
                             PopupType.CustomBasic);
-                        ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, parent: null, prev: null, data: popup), false);
+                        ViewControl.Instance.CreateView(new PopupViewInfo(ViewTypes.Popup, categoryInfo: null, contentInfo: null, userData: popup), false);
                     }
                     else
                     {

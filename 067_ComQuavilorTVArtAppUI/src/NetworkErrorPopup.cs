@@ -152,7 +152,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// the popup. With networkErrorType left at None, the type is detected, which queries the
         /// network stack when the popup is built.
         /// </summary>
-        public NetworkErrorPopup(bool registerExitHandler, NetworkErrorType networkErrorType = NetworkErrorType.None)
+        public NetworkErrorPopup(bool registerExitHandler = false, NetworkErrorType networkErrorType = NetworkErrorType.None)
         {
             if (networkErrorType == NetworkErrorType.None)
             {
@@ -237,7 +237,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // The popup is hidden before the troubleshooting app opens, so it does not stay over
             // the launched app.
-            ExApplicationControl.LaunchApp("org.tizen.smarthub-connection-test", list, false, (int)ApplicationControl.LaunchModeType.Group);
+            ExApplicationControl.LaunchApp("org.tizen.smarthub-connection-test", list, false);
 
         }
 
@@ -252,7 +252,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 new KeyValuePair<string, string>("__K_RELOCATE_BELOW", ApplicationID.ArtApp),
                 new KeyValuePair<string, string>("start_page", "NetworkWireless")
             };
-            ExApplicationControl.LaunchApp("org.tizen.NetworkSetting-Tizen", list, false, (int)ApplicationControl.LaunchModeType.Group);
+            ExApplicationControl.LaunchApp("org.tizen.NetworkSetting-Tizen", list, false);
         }
 
         private void OnPopupWifiConnectButtonPressed(string userdata)

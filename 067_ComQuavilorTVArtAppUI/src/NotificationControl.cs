@@ -210,7 +210,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         }
                         else
                         {
-                            DownloadManager.Instance.GetDownloadedPath(availableRecentRoutine.IconOn, ref routineIcon);
+                            DownloadManager.Instance.GetDownloadedPath(availableRecentRoutine.IconOn, out routineIcon);
                         }
 
                         // Both values are read but unused in building the notification.

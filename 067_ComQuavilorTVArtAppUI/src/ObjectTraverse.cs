@@ -4,7 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Style = Tizen.TV.FLUX.Style;
 using Window = Tizen.NUI.Window;
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -3,6 +3,7 @@ using Tizen.TV.FLUX.Component;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {
+#if ARTAPP_OWN_COPY // a second copy of OptionAction: it is built from Type.cs, whose members the callers use
     /// <summary>
     /// Option button action type
     /// </summary>
@@ -22,6 +23,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         BgmSlideshow,
         MobileExperience
     }
+#endif
 
     /// <summary>
     /// Option button

@@ -1,5 +1,6 @@
 namespace Com.Quavilor.TV.ArtApp.UI
 {
+#if ARTAPP_OWN_COPY // a second copy of OptionButtonType: it is built from Type.cs
     /// <summary>
     /// Option button type
     /// </summary>
@@ -9,6 +10,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         Text2,
         Icon
     }
+#endif
 
     /// <summary>
     /// Size preset per button type; units are layout units as used by UnitSize.

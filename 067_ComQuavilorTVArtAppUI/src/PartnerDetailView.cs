@@ -49,11 +49,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.E($"Downloaded content ID({e.DownloadedContentID}) , result({e.Result}), DownloadedType({e.DownloadedType})");
 
             PartnerInfo partnerInfo = null;
-            if (e.Result && e.DownloadedType == ImageType.THUMBNAIL && TryGetArtPartnerInfo(out partnerInfo))
+            if (e.Result && e.DownloadedType == DownloadManager.ImageType.THUMBNAIL && TryGetArtPartnerInfo(out partnerInfo))
             {
                 SetHatResourceUrl(partnerInfo.GetThumbnailPath());
             }
-            else if (e.Result && e.DownloadedType == ImageType.LOGO && TryGetArtPartnerInfo(out partnerInfo))
+            else if (e.Result && e.DownloadedType == DownloadManager.ImageType.LOGO && TryGetArtPartnerInfo(out partnerInfo))
             {
                 // The logo path is taken from the current category, so the partner lookup here
                 // only decides whether to refresh.
@@ -102,7 +102,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (!DownloadManager.Instance.CheckDownloaded(partnerInfo.Thumbnail, thumbnailPath))
             {
                 thumbnailPath = UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_default.webp");
-                DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(partnerInfo.CategoryID, partnerInfo.Thumbnail, partnerInfo.GetThumbnailPath(), ImageType.THUMBNAIL, true));
+                DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(partnerInfo.CategoryID, partnerInfo.Thumbnail, partnerInfo.GetThumbnailPath(), DownloadManager.ImageType.THUMBNAIL, true));
             }
 
             var detailInfo = new DetailData()
@@ -128,7 +128,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (!DownloadManager.Instance.CheckDownloaded(currentCategory.LogoURL, currentCategory.LogoPath))
             {
                 detailInfo.LogoImageUrl = UIUtil.GetResourcePath("gridview/lifestyle_gridview_img_default.webp");
-                DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(partnerInfo.CategoryID, currentCategory.LogoURL, currentCategory.LogoPath, ImageType.LOGO, true));
+                DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(partnerInfo.CategoryID, currentCategory.LogoURL, currentCategory.LogoPath, DownloadManager.ImageType.LOGO, true));
             }
 
             // The related-content row is added only when the lookup succeeds and returns at least

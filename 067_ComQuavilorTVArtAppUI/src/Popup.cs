@@ -7,7 +7,6 @@ using Tizen.TV.System.Screen;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {
-    using static ArtAppDefines.Defines;
     using static Com.Quavilor.TV.ArtApp.UI.Popup;
 
     public class Popup
@@ -26,7 +25,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         public CustomArea CustomAreaData { get; set; } = null;
 
-        public PopupStyle PopupStyle { get; set; } = null;
+        public PopupStyle PopupStyle { get; set; } = default;
 
         /// <summary>
         /// Holds at most one callback; each registration replaces the one before.
@@ -114,7 +113,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             /// The default area is 100 by 32 units; image, list and progress areas take their sizes
             /// from this.
             /// </summary>
-            public UnitSize CustomSize { get; set; } = new UnitSize( 100, 32 );
+            public Tizen.TV.FLUX.UnitSize CustomSize { get; set; } = new Tizen.TV.FLUX.UnitSize( 100, 32 );
             public int CurrentProgress { get; set; } = 0;
             public List<object> ItemList { get; set; }
             public string LongScript { get; set; }

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.Util;
 using Tizen.Network.Connection;
 using Tizen.Applications;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Multimedia.Unipicture;
 using Tizen.TV.FLUX.Component;
 using System.Linq;
-using Tizen.TV.NUI.Components;
 using Tizen.TV.FLUX;
 
 namespace Com.Quavilor.TV.ArtApp.UI

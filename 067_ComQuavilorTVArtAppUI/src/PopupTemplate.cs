@@ -1,6 +1,5 @@
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using static Com.Quavilor.TV.ArtApp.DataManagement.Config;
-using Com.Quavilor.TV.ArtApp.DataManagement.Proxy;
 using System;
 using System.Collections.Generic;
 using Tizen.Applications;
@@ -37,7 +36,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// registerExitHandler makes OK and the exit key leave the app instead of just closing the
         /// popup.
         /// </summary>
-        public ServerMaintenancePopup(string errorCode, bool registerExitHandler = false)
+        public ServerMaintenancePopup(string errorCode = null, bool registerExitHandler = false)
         {
             PopupButton.PopupButtonSelectHandler CancelButtonHandler = OnPopupCancelButtonPressed;
 
@@ -164,7 +163,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             list.Add(new KeyValuePair<string, string>("start_page", "SystemSetupNetworkUG-efl"));
 
-            ExApplicationControl.LaunchApp("org.tizen.wizard", list, false, (int)ApplicationControl.LaunchModeType.Group);
+            ExApplicationControl.LaunchApp("org.tizen.wizard", list, false);
         }
 
         /// <summary>

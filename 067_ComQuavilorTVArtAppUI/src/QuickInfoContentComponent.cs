@@ -5,13 +5,11 @@ using System.Drawing;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
-using Image = Tizen.TV.FLUX.Component.Image;
 using Tizen.TV.System;
 using Tizen.TV.System.Screen;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using dmDefine = Com.Quavilor.TV.ArtApp.DataManagement.Define;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -276,7 +276,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // The date is not checked here; without full-screen permission a detail view is opened
             // as a preview instead of going full screen.
-            if (!DataAPI.HasPermissionFullScreen(focusedContentItem, withCheckDate: false))
+            if (!DataAPI.HasPermissionFullScreen(focusedContentItem))
             {
                 ArtLog.E("preview case art");
                 DetailViewInfo detailViewInfo = new DetailViewInfo(ViewTypes.ContentDetail, categoryInfo, focusedContentItem);
@@ -292,7 +292,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 if (!focusedContentItem.IsAmbientContentType())
                 {
                     LoadingInfo loadingInfo = new LoadingInfo { LoadingType = LoadingTypes.Loading };
-                    LoadingViewInfo loadingViewInfo = new LoadingViewInfo(ViewTypes.Loading, loadingInfo: loadingInfo);
+                    LoadingViewInfo loadingViewInfo = new LoadingViewInfo(ViewTypes.Loading, userData: loadingInfo);
                     RequestCreateView(loadingViewInfo);
                 }
                 var selectContentRequester = new RequestFullScreen(categoryInfo, focusedContentItem, FullScreenRequester.QuickInfo, RequestFullScreenType.Click, focusedContentItem.ImagePath);

@@ -8,7 +8,6 @@ using Com.Quavilor.TV.ArtApp.DataManagement;
 using static Com.Quavilor.TV.ArtApp.DataManagement.VconfKeyUtil;
 using static Com.Quavilor.TV.ArtApp.DataManagement.DataAPI;
 
-using static Com.Quavilor.TV.ArtApp.UI.DefineNamespace;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

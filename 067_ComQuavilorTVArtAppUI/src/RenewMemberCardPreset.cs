@@ -1,5 +1,4 @@
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Filter;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.Constants;
@@ -9,15 +8,10 @@ using Tizen.Network.WiFi;
 using Tizen.TV.Network.TVConnection;
 using static Tizen.TV.FLUX.Component.Constant;
 using Tizen.Applications;
-using Tizen.TV.FLUX.Effect;
 using Tizen.Applications.Notification;
-using static Com.Quavilor.TV.ArtApp.UI.ScreenSaverActivated;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Multimedia.Unipicture;
 using Tizen.TV.Multimedia.Aifw.Core;
 using Tizen.TV.UIFW.UIConfig;
-using Com.Quavilor.TV.ArtApp.Overlay;
-using Com.Quavilor.TV.ArtApp.Network;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Application.Window;
 using Tizen.TV.Application.Utility;
@@ -28,12 +22,9 @@ using Tizen.TV.Service.SourceList;
 using Tizen.TV.System;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.Settings;
-using tvPledge;
 using Tizen.TV.Application;
 using Tizen.TV.Multimedia.MediaPlayer;
-using Tizen.Bixby.TVAI.TGS.ART.DemoHelper;
 using Tizen.TV.Service.UtteranceRecommender;
-using Tizen.TV.NUIHelper.Font;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

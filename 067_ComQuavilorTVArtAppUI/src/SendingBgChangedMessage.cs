@@ -10,8 +10,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             return new Dictionary<string, string>
             {
-                { Event, "BgImageUpdate" },
-                { Value, value },
+                { EventKey, "BgImageUpdate" },
+                { ValueKey, value },
                 { "fontValue", FontUtil.GetFontColorString(value) }
             };
         }

@@ -10,7 +10,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             return new Dictionary<string, string>
             {
-                { Event, "ConfigUpdate" }
+                { EventKey, "ConfigUpdate" }
             };
         }
     }

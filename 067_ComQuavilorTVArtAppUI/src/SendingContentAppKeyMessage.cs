@@ -16,8 +16,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             return new Dictionary<string, string>
             {
-                { Event, "TemplateAppKey" },
-                { Value, value }
+                { EventKey, "TemplateAppKey" },
+                { ValueKey, value }
             };
         }
     }

@@ -11,8 +11,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
             string valueKeyword = MessageType == ContentMessageTypes.ContentSettingOn ? "On" : "Off";
             return new Dictionary<string, string>
             {
-                { Event, $"OnContentSetting" },
-                { Value, valueKeyword }
+                { EventKey, $"OnContentSetting" },
+                { ValueKey, valueKeyword }
             };
         }
     }

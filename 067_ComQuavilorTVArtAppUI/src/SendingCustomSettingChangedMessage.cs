@@ -13,8 +13,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             return new Dictionary<string, string>
             {
-                { Event, "OnSettingChanged" },
-                { Value, value }
+                { EventKey, "OnSettingChanged" },
+                { ValueKey, value }
             };
         }
     }

@@ -15,8 +15,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
             string valueKeyword = MessageType == ContentMessageTypes.ExPlayerRunning ? "false" : "true";
             return new Dictionary<string, string>
             {
-                { Event, "MusicFeasibility" },
-                { Value, valueKeyword }
+                { EventKey, "MusicFeasibility" },
+                { ValueKey, valueKeyword }
             };
         }
     }

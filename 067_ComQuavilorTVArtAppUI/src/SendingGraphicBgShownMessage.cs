@@ -11,7 +11,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             return new Dictionary<string, string>
             {
-                { Event, "OnShow" }
+                { EventKey, "OnShow" }
             };
 
         }

@@ -11,8 +11,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
             string valueKeyword = MessageType == ContentMessageTypes.HighContrastOn ? "On" : "Off";
             return new Dictionary<string, string>
             {
-                { Event, $"HighContrast" },
-                { Value, valueKeyword }
+                { EventKey, $"HighContrast" },
+                { ValueKey, valueKeyword }
             };
         }
     }

@@ -30,6 +30,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
 		private SettingListH listH;
 
+		/// <summary>The gap between the list's items, in units.</summary>
+		public int ColumnGap
+		{
+			get => listH.ColumnGap;
+			set => listH.ColumnGap = value;
+		}
+
 		public SettingListHLayout(SettingListH listH)
 		{
 			SettingID = listH.SettingID;

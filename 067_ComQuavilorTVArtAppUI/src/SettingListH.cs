@@ -3,12 +3,10 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using Tizen.NUI;
-using TVServiceKeyRouterT = Tizen.TV.FLUX.Component.TVServiceKeyRouter;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
 using ListBaseT = Tizen.TV.FLUX.Component.ListBase;
-using BaseActivity = Tizen.TV.FLUX.Component.BaseActivity;
 using static Tizen.TV.FLUX.Component.ListBase;
 using static Com.Quavilor.TV.ArtApp.UI.SettingViewDefines;
 

@@ -5,12 +5,9 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFW.UIConfig;
-using Ace;
 
 using ArtAppTextResources;
 using Com.Quavilor.TV.ArtApp.DataManagement;
-using Com.Quavilor.TV.ArtApp.DataManagement.Setting;
-using Com.Quavilor.TV.ArtApp.UI.EventControl;
 namespace Com.Quavilor.TV.ArtApp.UI
 {
     /// <summary>
@@ -539,7 +536,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             // Touching the centre title moves up, the same as the Up key or up arrow, and touching
             // the next title moves down. Touches on any other title position are ignored.
-            if (e.Position == SettingTitle.Position.Current)
+            if (e.Position == SettingTitle.Position.Center)
             {
                 this.StartNavigateUpAnimation();
             }

@@ -355,7 +355,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (info.Type == SaveFullScreenType.SLIDESHOW)
             {
                 SlideShowType ssType = SlideShowType.NORMAL;
-                DataAPI.GetSlideShowType(ref ssType);
+                DataAPI.GetSlideShowType(out ssType);
                 ArtLog.E(string.Format("{0}", ssType));
                 
                 if (ssType == SlideShowType.SHUFFLE)

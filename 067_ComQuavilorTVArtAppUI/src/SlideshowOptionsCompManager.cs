@@ -81,7 +81,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // If GetSlideShowType leaves the value unchanged, the panel falls back to the enum
             // default.
             SlideShowType data = default;
-            DataAPI.GetSlideShowType(ref data);
+            DataAPI.GetSlideShowType(out data);
 
             return new SettingListHLayout(
                 new SettingListH(SettingTypes.SlideshowPlayback.ToString(), TextResourceHelper.GetText(TextTypes.DisplayOptions), itmes, data));

@@ -24,6 +24,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// Cable is unplugged.
         /// </summary>
-        UnPlugedCable
+        UnPlugedCable,
+        // names the art UI (067) uses
+        Active = 0,
     }
 }

@@ -356,7 +356,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         {
                             KPILog.Instance.EV902_CONTENT_PLAY.NextStatus = KPILogUtil.NextStatus.FTE;
                             ArtLog.E(" FTE LAUNCH CASE ");
-                            ExApplicationControl.LaunchApp("com.quavilor.tv.ambientfte", null, false, ApplicationLaunchApi.ServiceApp);
+                            ExApplicationControl.LaunchApp("com.quavilor.tv.ambientfte", null, false);
                             DataAPI.CreateLifestyleHomeResetFlag();
 
                             string vconfKeyLifestyleAppUpdated = "memory/lifestyle/notify_artapp_updated";

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Com.Quavilor.TV.ArtApp.UI.ResourceLoader;
 using Tizen.NUI;
 using Tizen.NUI.Components;
 using Tizen.NUI.Constants;
@@ -69,7 +68,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// groupIndex is not used; every checked option is collected in list order, and an empty
         /// list means nothing is checked.
         /// </summary>
-        public void GetCheckedItem(out List<DataManagement.Survey> list, int groupIndex)
+        public void GetCheckedItem(out List<DataManagement.Survey> list, int groupIndex = 0)
         {
             list = new List<DataManagement.Survey>();
             foreach (var item in dataList)

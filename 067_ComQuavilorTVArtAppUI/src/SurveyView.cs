@@ -8,7 +8,7 @@ using static Com.Quavilor.TV.ArtApp.DataManagement.DataAPI;
 using Com.Quavilor.TV.ArtApp.DataManagement;
 using Tizen.NUI.BaseComponents;
 using static ArtAppTextResources.Resources;
-using Log = Com.Quavilor.TV.ArtApp.ArtLog;
+using Log = Com.Quavilor.TV.ArtApp.UI.ArtLog;
 namespace Com.Quavilor.TV.ArtApp.UI
 {
     /// <summary>

@@ -31,7 +31,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     }
 
                     // In case of launched by CMHClient & Expose Self, CSFS expects launch Main Tab as exit, not exit by return
-                    if (data.Reason == ScreenManagerAmbientappTerminateReason.FteLaunch
+                    if (data.extraData is ScreenManagerAmbientappTerminateReason reason && reason == ScreenManagerAmbientappTerminateReason.FteLaunch
                         && !MainControlData.ReturnData.IsLaunchedByCSFS && !DataAPI.IsExistedLifestyleHomeResetFlag())
                     {
                         KPILog.Instance.EV902_CONTENT_PLAY.NextStatus = KPILogUtil.NextStatus.FTE;

@@ -51,7 +51,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 				ArtLog.E($"exception : {e}");
 			}
 
-			TV.System.Vconf.NotifyKeyChanged("db/setting/accessibility/tts", new TV.System.Vconf.VconfCallBack(OnTTSChanged), IntPtr.Zero);
+			Tizen.TV.System.Vconf.NotifyKeyChanged("db/setting/accessibility/tts", new Tizen.TV.System.Vconf.VconfCallBack(OnTTSChanged), IntPtr.Zero);
 		}
 
 		public bool IsLandingScreenTTS()
@@ -166,7 +166,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
 		private void OnTTSChanged(IntPtr node, IntPtr userData)
 		{
-			TV.System.VconfKeyNode keyNode = (TV.System.VconfKeyNode)Marshal.PtrToStructure(node, typeof(TV.System.VconfKeyNode));
+			Tizen.TV.System.VconfKeyNode keyNode = (Tizen.TV.System.VconfKeyNode)Marshal.PtrToStructure(node, typeof(Tizen.TV.System.VconfKeyNode));
 			string keyName = Marshal.PtrToStringAnsi(keyNode.keyname);
 			int intVal = keyNode.intValue;
 

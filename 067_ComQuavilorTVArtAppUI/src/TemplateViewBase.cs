@@ -3,7 +3,7 @@ using Com.Quavilor.TV.ArtApp.DataManagement;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
-using Log = Com.Quavilor.TV.ArtApp.ArtLog;
+using Log = Com.Quavilor.TV.ArtApp.UI.ArtLog;
 
 namespace Com.Quavilor.TV.ArtApp.UI
 {

@@ -90,7 +90,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // Closing on timeout does not bring back the app main screen, so the view underneath
             // stays.
-            RequestDestroyView(showAppMain: false);
+            RequestDestroyView(isReturnCase: false);
             return base.OnTimeoutTimerTicked(source, e);
         }
 

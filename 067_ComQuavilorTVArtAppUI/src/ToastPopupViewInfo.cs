@@ -52,7 +52,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// Passes every argument straight to the base class with no checks. Null content is
         /// accepted.
         /// </summary>
-        public ToastPopupViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+        public ToastPopupViewInfo(ViewTypes type, DM.ContentBase categoryInfo = null, DM.ContentBase contentInfo = null, object userData = null)
             : base(type, categoryInfo, contentInfo, userData)
         {
         }

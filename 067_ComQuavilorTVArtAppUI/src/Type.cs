@@ -23,7 +23,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// Event type will be CompFocusLost.
         /// </summary>
-        CompFocusLost
+        CompFocusLost,
+        // names the art UI (067) uses
+        CompFocusMoved,
+        CompSelected,
     }
 
     /// <summary>
@@ -334,7 +337,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// Loading type will be Migration.
         /// </summary>
-        Migration
+        Migration,
+        // names the art UI (067) uses
+        ContentSync,
     }
 
     /// <summary>
@@ -350,6 +355,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <summary>
         /// FontColor will be white.
         /// </summary>
-        White
+        White,
+        // names the art UI (067) uses
+        Light,
     }
 }

@@ -39,7 +39,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
     {
         None,
         EnterBlack,
-        ExitBlack
+        ExitBlack,
+        // names the art UI (067) uses
+        NONE = None,
     }
 
     /// <summary>
@@ -249,7 +251,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
         Power,
         ButtonPressGuide,
         PowerOff,
-        Complimentary
+        Complimentary,
+        // names the art UI (067) uses
+        FavoriteRemove,
+        FavoriteSet,
     }
 
     /// <summary>
@@ -260,7 +265,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
     {
         Pause,
         Lower,
-        Raise
+        Raise,
+        // names the art UI (067) uses
+        None,
+        WINDOW_STATE_TOP,
     }
 
     /// <summary>
@@ -330,5 +338,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// </summary>
         Popup = 35,
         ToastPopup = 36,
+        // names the art UI (067) uses
+        Home = 37,
     }
 }

@@ -6,7 +6,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
     class LaunchContentEventArgs : UIEventArgs
     {
         public RequestFullScreen FullscreenInfo { get; set; }
-        public LaunchContentEventArgs(UIEventType type, RequestFullScreen info) : base(type)
+        public LaunchContentEventArgs(UIEventType type, RequestFullScreen info = null) : base(type)
         {
             this.FullscreenInfo = info;
         }
@@ -49,7 +49,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         public SwitchReason Reason { get; set; }
         public object extraData;
 
-        public SwitchByReturnEventArgs(SwitchReason reason, object extra) : base(UIEventType.SwitchByReturn)
+        public SwitchByReturnEventArgs(SwitchReason reason, object extra = null) : base(UIEventType.SwitchByReturn)
         {
             Reason = reason;
             extraData = extra;

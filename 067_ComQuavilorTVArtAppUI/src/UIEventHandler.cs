@@ -70,7 +70,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 // If the stored type cannot be read, the default enum value is passed on.
                 SlideShowType curSlideShowType = default(SlideShowType);
-                DataAPI.GetSlideShowType(ref curSlideShowType);
+                DataAPI.GetSlideShowType(out curSlideShowType);
 
                 ContentControl.Instance.StartSlideShow(launchEventArg.FullscreenInfo,
                     curSlideShowType);

@@ -20,6 +20,22 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// Stops, disposes and nulls the caller's field through ref, so calling again on the same
         /// field does nothing.
         /// </summary>
+        /// <summary>Stops and disposes an animation and clears the reference; a given Finished
+        /// handler is taken off it first.</summary>
+        public static void DisposeAndEraseAni<T>(ref T animation, EventHandler finished = null) where T : Tizen.NUI.Animation
+        {
+            if (animation != null)
+            {
+                if (finished != null)
+                {
+                    animation.Finished -= finished;
+                }
+                animation.Stop();
+                animation.Dispose();
+                animation = null;
+            }
+        }
+
         public static void DisposeAndEraseTimer<T>(ref T timer) where T : Tizen.NUI.Timer
         {
             if (timer != null)
@@ -140,7 +156,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         public static bool IsRTL()
         {
-            return Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == UIDirection.RTL;
+            return Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == Tizen.TV.FLUX.UIDirection.RTL;
         }
 
         public static string GetOptionFavoriteText(bool favorite)

@@ -16,25 +16,25 @@ namespace Com.Quavilor.TV.ArtApp.UI
         private void CreateViewInMainThread(ViewInfo viewInfo, bool isDelayedShown)
         {
             // 메인스케일러 점유 여부 체크
-            if (ArtDataManagement.DataAPI.GetMainScalerReleasedFlag() == false)
+            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetMainScalerReleasedFlag() == false)
             {
                 // Only popups and non-booting loading views take the main scaler back. While
                 // full-screen video is on top, the slideshow picture setting is left alone.
                 if (viewInfo.Type == ViewTypes.Popup
                     || (viewInfo.Type == ViewTypes.Loading && viewInfo.UserData is LoadingInfo loadingInfo && loadingInfo.LoadingType != LoadingTypes.Booting))
                 {
-                    ArtDataManagement.DataAPI.ReleaseMainScaler();
+                    Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.ReleaseMainScaler();
 
                     if (GetCurrentView()?.GetViewType() != ViewTypes.FullScreenVideo)
                     {
                         ArtLog.E.Invoke($"current view : {GetCurrentView()?.GetViewType()}");
-                        ArtDataManagement.DataAPI.SetArtPictureSettting(ArtDataManagement.AppUIStatus.Slideshow, true, false);
+                        Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.SetArtPictureSettting(Com.Quavilor.TV.ArtApp.DataManagement.AppUIStatus.Slideshow, true, false);
                     }
                 }
             }
             try
             {
-                ArtDataManagement.VconfKeyUtil.GetVconfString("db/lifestyle/lastcontenttype", out string parsedData);
+                Com.Quavilor.TV.ArtApp.DataManagement.VconfKeyUtil.GetVconfString("db/lifestyle/lastcontenttype", out string parsedData);
                 // The wallpaper is shown first only when the screen is in normal display state, no
                 // wallpaper is showing, and the view needs a background. The view is then booked
                 // and is created again after the wallpaper, through CreateBookedView.
@@ -53,17 +53,17 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     {
                         // if this code run on lock screen normal mode, but showing picture is empty in cache file
                         // need to show properwallpaper before view creation. because of without bg artapp screen is shown.
-                        if (parsedData?.Equals("frame") == false && ArtDataManagement.DataAPI.GetFullScreenInfo(out ArtDataManagement.SaveFullScreen saveFullScreen)
+                        if (parsedData?.Equals("frame") == false && Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetFullScreenInfo(out Com.Quavilor.TV.ArtApp.DataManagement.SaveFullScreen saveFullScreen)
                             && saveFullScreen.Content.IsAmbientContentType())
                         {
                             var contentType = saveFullScreen.Content.ContentType;
                             // && binds tighter than ||, so either a Normal content whose app is
                             // not in the foreground needs the background, or a MY/HotMY content
                             // needs it when a Loading view is created.
-                            var needBG = contentType == ArtDataManagement.ContentDefine.ContentType.Normal &&
+                            var needBG = contentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.Normal &&
                                             UIUtil.IsForegroundState(saveFullScreen.Content.AppID) == false ||
-                                            ((contentType == ArtDataManagement.ContentDefine.ContentType.MY
-                                                || contentType == ArtDataManagement.ContentDefine.ContentType.HotMY)
+                                            ((contentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.MY
+                                                || contentType == Com.Quavilor.TV.ArtApp.DataManagement.ContentDefine.ContentType.HotMY)
                                             && viewInfo.Type == ViewTypes.Loading);
 
                             ArtLog.E.Invoke($"ContentType : {contentType}. Need to show BG before showing view? {needBG}");
@@ -221,7 +221,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         ArtLog.E.Invoke($"fullscreen");
                         //currently order bixby view destory after view. So need to check last updated UI status before setting display state.
                         //which in DataAPI.SetDisplayState
-                        ArtDataManagement.DataAPI.SetUIStatus(ArtDataManagement.AppUIStatus.ForceStop, false);
+                        Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.SetUIStatus(Com.Quavilor.TV.ArtApp.DataManagement.AppUIStatus.ForceStop, false);
                     }
                 }
 
@@ -260,12 +260,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         }
                         else
                         {
-                            if (ArtDataManagement.DataAPI.GetUIStatus() == ArtDataManagement.AppUIStatus.Fullscreen)
+                            if (Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.GetUIStatus() == Com.Quavilor.TV.ArtApp.DataManagement.AppUIStatus.Fullscreen)
                             {
                                 ArtLog.E.Invoke($"fullscreen");
                                 //currently order bixby view destory after view. So need to check last updated UI status before setting display state.
                                 //which in DataAPI.SetDisplayState
-                                ArtDataManagement.DataAPI.SetUIStatus(ArtDataManagement.AppUIStatus.ForceStop, false);
+                                Com.Quavilor.TV.ArtApp.DataManagement.DataAPI.SetUIStatus(Com.Quavilor.TV.ArtApp.DataManagement.AppUIStatus.ForceStop, false);
                             }
 
                             // Closing a guide overlay with nothing left visible resumes

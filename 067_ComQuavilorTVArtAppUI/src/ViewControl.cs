@@ -193,7 +193,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// directly followed by a create, which suppresses the app exit and the fallback to full
         /// screen.
         /// </summary>
-        internal void DestroyView(ViewInfo destroyViewInfo, bool needReturn, bool switchCase)
+        internal void DestroyView(ViewInfo destroyViewInfo, bool needReturn, bool switchCase = false)
         {
             if (Thread.CurrentThread.ManagedThreadId == MainThreadUtil.MainThreadId)
             {
@@ -367,21 +367,21 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// is also removed on a server sync, but only when the top view is a ContentSync loading
         /// view; only that case marks loadingStatus as "true" for the views.
         /// </summary>
-        internal void OnDataUpdated(ArtDataManagement.DataEventArgs args)
+        internal void OnDataUpdated(Com.Quavilor.TV.ArtApp.DataManagement.DataEventArgs args)
         {
             // A missing message or missing "mode" leaves message null, so no branch matches and
             // only the update is forwarded.
             var message = args.GetMessage()?.GetItem("mode")?.ToString();
             string isLoadingDestroyed = "false";
 
-            if (message == ArtDataManagement.DataUpdatedMode.DoneRedeemCoupon
-                || message == ArtDataManagement.DataUpdatedMode.ChangedSubscriptionStatus
-                || message == ArtDataManagement.DataUpdatedMode.DoneAutoFreeTrialStart)
+            if (message == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.DoneRedeemCoupon
+                || message == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.ChangedSubscriptionStatus
+                || message == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.DoneAutoFreeTrialStart)
             {
                 ViewControl.Instance.DestroyViewByViewType(ViewTypes.Loading);
                 ViewControl.Instance.ResumeLoadingViewInfo = null;
             }
-            else if (message == ArtDataManagement.DataUpdatedMode.DoneServerSync &&
+            else if (message == Com.Quavilor.TV.ArtApp.DataManagement.DataUpdatedMode.DoneServerSync &&
                         ViewControl.Instance.GetLoadingInfo(out LoadingInfo loadingData) &&
                         loadingData.LoadingType == LoadingTypes.ContentSync)
             {
@@ -755,7 +755,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             if (this.logicalViewStack.Count < 1)
             {
-                viewInfo.PreviousPage = ArtDataManagement.KPILogUtil.GetCallerAppPageName();
+                viewInfo.PreviousPage = Com.Quavilor.TV.ArtApp.DataManagement.KPILogUtil.GetCallerAppPageName();
                 return;
             }
 
@@ -775,7 +775,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             string groupTag = string.Empty;
             int maxCount = 30;
-            ArtDataManagement.KPILogUtil.SetLastGroupTag(string.Empty);
+            Com.Quavilor.TV.ArtApp.DataManagement.KPILogUtil.SetLastGroupTag(string.Empty);
             for (int i = 0; i < this.logicalViewStack.Count && i < maxCount; i++)
             {
                 var viewInfo = this.logicalViewStack[i];
@@ -789,7 +789,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 {
                     groupTag += viewInfo.GroupTag;
                 }
-                else if (viewInfo.CategoryInfo is ArtDataManagement.Category category)
+                else if (viewInfo.CategoryInfo is Com.Quavilor.TV.ArtApp.DataManagement.Category category)
                 {
                     groupTag += category.EnglishName;
                 }
@@ -802,7 +802,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     groupTag += "|";
                 }
             }
-            ArtDataManagement.KPILogUtil.SetPreviousGroupTag(groupTag);
+            Com.Quavilor.TV.ArtApp.DataManagement.KPILogUtil.SetPreviousGroupTag(groupTag);
         }
 
         private void UpdateLastGroupTag(ViewInfo viewInfo)
@@ -813,11 +813,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 groupTag = viewInfo.GroupTag;
             }
-            else if(viewInfo.CategoryInfo is ArtDataManagement.Category category)
+            else if(viewInfo.CategoryInfo is Com.Quavilor.TV.ArtApp.DataManagement.Category category)
             {
                 groupTag = category.EnglishName;
             }
-            ArtDataManagement.KPILogUtil.SetLastGroupTag(groupTag);
+            Com.Quavilor.TV.ArtApp.DataManagement.KPILogUtil.SetLastGroupTag(groupTag);
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// ViewID, FocusInfo and GroupTag are not set here. They keep their defaults (0, null and
         /// empty) until someone assigns them.
         /// </summary>
-        public ViewInfo(ViewTypes type, DM.ContentBase categoryInfo, DM.ContentBase contentInfo, object userData)
+        public ViewInfo(ViewTypes type, DM.ContentBase categoryInfo = null, DM.ContentBase contentInfo = null, object userData = null)
         {
             Type = type;
             CategoryInfo = categoryInfo;

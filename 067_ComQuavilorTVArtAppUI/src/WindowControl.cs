@@ -419,7 +419,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         if (!string.IsNullOrEmpty(windowLowerInfo.appName))
                         {
                             var param = windowLowerInfo.param;
-                            ExApplicationControl.LaunchApp(windowLowerInfo.appName, param, false, AppLaunchTypes.AppLauncher);
+                            ExApplicationControl.LaunchApp(windowLowerInfo.appName, param, false);
                         }
                     }
 

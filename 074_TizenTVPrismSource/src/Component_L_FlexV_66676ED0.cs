@@ -20,7 +20,7 @@ namespace Tizen.TV.Prism.Source {
         /// binds the fields to them, and SetProperties then uses those fields, so swapping steps
         /// leaves the fields null.
         /// </summary>
-        public Component_L_FlexV_66676ED0(FluxComponent.LayoutTypes param1) : base(param1) {
+        public Component_L_FlexV_66676ED0(FluxComponent.LayoutTypes param1 = FluxComponent.LayoutTypes.Vertical) : base(param1) {
 
             InitializeComponent();
             Initialize();

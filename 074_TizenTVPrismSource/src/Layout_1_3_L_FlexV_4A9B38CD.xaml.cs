@@ -30,7 +30,7 @@ namespace Tizen.TV.Prism.Source
 		/// Initialize must run after InitializeComponent, because it reads the generated fields;
 		/// SetProperties then configures the button even though it is already out of the row.
 		/// </summary>
-		public Layout_1_3_L_FlexV_4A9B38CD(global::Tizen.TV.FLUX.Component.LayoutTypes param1) : base(param1)
+		public Layout_1_3_L_FlexV_4A9B38CD(global::Tizen.TV.FLUX.Component.LayoutTypes param1 = global::Tizen.TV.FLUX.Component.LayoutTypes.Vertical) : base(param1)
 		{
 			this.InitializeComponent();
 			this.Initialize();

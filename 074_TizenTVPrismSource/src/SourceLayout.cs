@@ -8,7 +8,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.UIFW;
 using XamlResourceUtility = Tizen.TV.UIFW.UIConfig.XamlResourceUtility;
-using Tizen.TV.Service.Wizard.Settings;
 using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.UIFW.UIConfig.ResourceUtility;
 using Tizen.TV.Broadcast.Manager;
@@ -21,7 +20,7 @@ namespace Tizen.TV.Prism.Source
 	/// </summary>
 	public struct SourceLayout
 	{
-		public Component_L_FlexV_D66A8041 baseLayout;
+		public Component_L_FlexV_66676ED0 baseLayout;
 
 		public int nSourceType;
 
@@ -33,7 +32,7 @@ namespace Tizen.TV.Prism.Source
 
 		public SourceLayout(int _nSourceType)
 		{
-			baseLayout = new Component_L_FlexV_D66A8041(LayoutTypes.Relative);
+			baseLayout = new Component_L_FlexV_66676ED0(LayoutTypes.Relative);
 			nSourceType = _nSourceType;
 			// Until setItem is called the icon defaults to the HDMI device icon, the name to
 			// "Unknown" and the device type to -1.
@@ -61,7 +60,7 @@ namespace Tizen.TV.Prism.Source
 			nDeviceType = devType;
 			FSLogger.Info($"IconPath : {this.iconPath}, sourceName : {sourceName}, nDeviceType: {nDeviceType}");
 
-			baseLayout?.SetIconPath(iconPath);
+			baseLayout?.SetDeviceIconPath(iconPath);
 			baseLayout?.SetSourceName(name);
 
 		}

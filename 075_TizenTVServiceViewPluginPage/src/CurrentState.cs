@@ -442,6 +442,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             PartialPage,
             PartialMenu,
             ExternalPage,
+            // The PC-on-screen presentation's (045) focus places.
+            Header,
+            Menu,
+            Popup,
+            RCU,
+            Generic,
+            UIAuto,
+            TILE,
+            BUTTON,
         }
 
         private static bool? movingState = null;

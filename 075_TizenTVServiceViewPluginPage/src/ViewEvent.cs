@@ -18,6 +18,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         ExitPartial,
         FOCUS_ON_FROM_KEY,
         FOCUS_TRANSITION,
+        // The focus goes to the tile given (the PC-on-screen header, 210).
+        FOCUS_CHANGE,
         FocusActionBar,
         FocusChangeRequest,
         FocusChangeSucceeded,

@@ -8,7 +8,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.PicModeManager;
 using Tizen.TV.Service.CoBA.Core.CapabilityManager;
 using AppCommon.AppControl;
-using Tizen.TV.Service.CoBA.Core.Vdb;
+using static Tizen.TV.Service.CoBA.Core.Vdb;
 using Tizen.TV.Application;
 
 

@@ -11,7 +11,7 @@ using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Core.PicModeManager;
 using Tizen.TV.Service.CoBA.Core.CapabilityManager;
 using AppCommon.AppControl;
-using Tizen.TV.Service.CoBA.Core.Vdb;
+using static Tizen.TV.Service.CoBA.Core.Vdb;
 
 
 namespace Tizen.Tv.App.CoBA.Components.Apps

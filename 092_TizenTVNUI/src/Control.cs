@@ -10,5 +10,15 @@ namespace Tizen.TV.NUI
         public Control()
         {
         }
+
+        /// <summary>The input devices a control tells apart (the numbering of the toolkit's gesture sources).</summary>
+        public enum SourceDataType
+        {
+            None,
+            Mouse,
+            Touch,
+            IR,
+            TouchPad,
+        }
     }
 }

@@ -32,5 +32,7 @@ namespace Tizen.TV.NUI
         BACKGROUND_POSITION = BackgroundPosition,
         // The name the panel service app (175) uses.
         Top = TopAndGet,
+        // The name the multi-view plug-in (037) uses.
+        TOP_EXCLUSIVE = TopAndGet,
     }
 }

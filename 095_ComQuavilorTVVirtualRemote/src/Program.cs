@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;

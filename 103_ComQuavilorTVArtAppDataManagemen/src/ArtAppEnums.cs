@@ -11,6 +11,33 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         SlideShow,
         ScreenSetting,
         Routine,
+        // names the art UI (067) uses
+        ArtChanged = Full,
+        CategoryContent = Full,
+        Click = Full,
+        DEEPLINK = Full,
+        FULL_SCREEN = Full,
+        FullScreen = Full,
+        GRID_VIEW = Full,
+        GoArtMode = Full,
+        INTENT = Full,
+        LaunchContent = Full,
+        LocalUpdate = Full,
+        NONE = None,
+        New = Full,
+        Normal = Full,
+        OnlyPreview = ContentPreview,
+        Original_Only,
+        PREVIEW = ContentPreview,
+        PREVIEW_FOR_SCREEN_NAVIGATOR = ContentPreview,
+        Preview = ContentPreview,
+        Replace = Full,
+        SCREEN_SETTING = ScreenSetting,
+        SLIDESHOW = SlideShow,
+        SLIDE_SHOW = SlideShow,
+        Set = Full,
+        Setting = ScreenSetting,
+        Slideshow = SlideShow,
     }
 
     public enum SaveFullScreenType
@@ -18,12 +45,21 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         FullScreen,
         SlideShow,
         None,
+        // names the art UI (067) uses
+        SLIDESHOW = SlideShow,
     }
 
     public enum SlideShowType
     {
         Normal,
-        Random
+        Random,
+        // names the art UI (067) uses
+        NORMAL = Normal,
+        Ordered,
+        SHUFFLE,
+        Sequential,
+        Shuffle,
+        Shuffled,
     }
 
     public enum MatteColor
@@ -58,7 +94,18 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         Triptych,
         Mixed,
         Squares,
-        Shadowbox
+        Shadowbox,
+        // names the art UI (067) uses
+        Frame2White,
+        Frame3Brown,
+        Frame4M,
+        Frame5K,
+        Mat12Grey,
+        Mat30Grey,
+        Mat40Grey,
+        NoMat,
+        Original,
+        PopArt,
     }
 
     public enum ContentEventTypes
@@ -72,7 +119,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         ContentTTSResume,
         ContentIntensityChanged,
         ForegroundContentChanged,
-        ContentBGChanged
+        ContentBGChanged,
+        // names the art UI (067) uses
+        CustomFontChanged,
+        CustomSetting,
+        ResourceIntensityChanged,
+        SetIntensity,
     }
 
     public enum PictureSettingType
@@ -137,6 +189,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         WallpaperBlueline,
         WallpaperQuavilor,
         ShadowEffect,
+        // names the art UI (067) uses
+        Default,
+        Public,
+        User,
     }
 
     public enum AppMotionSensorSensitivityValue
@@ -177,7 +233,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     public enum ScreenSettingsCases
     {
         Case1,
-        Case2
+        Case2,
+        // names the art UI (067) uses
+        BlackBackground,
+        Normal,
     }
 
     public enum StyleAndSettingsCases
@@ -231,6 +290,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         ChangedSubscriptionState,
         ChangedCancelStateNonmember,
         ChangedFramePrivacyDisclaimerAgree,
+        // names the art UI (067) uses
+        INIT_SUBSCRIPTION,
+        LoadFirstContent,
+        LoadFullContent,
+        NEXT_PARSE,
+        UpdateAll,
     }
 
     public enum SettlementStatus
@@ -246,6 +311,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         Login,
         Membership,
         Close,
+        // The name the art UI (067) uses for the free-trial start button.
+        Sol = FreeTrialStart,
         /// <summary>
         /// None is pinned at 99, so new events can be added after Close without shifting it.
         /// </summary>
@@ -259,6 +326,54 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         FullScreen,
         Inactive,
         Suspend,
+        // names the art UI (067) uses
+        ART_PICTURE,
+        Activated,
+        Ambient,
+        Art,
+        BG,
+        BGFrame,
+        Background,
+        BackgroundShown,
+        Browser,
+        CONTENT,
+        CONTENT_SELECT,
+        Content,
+        Detail,
+        DetailInfo,
+        FRONT,
+        FULLSCREEN = FullScreen,
+        ForceStop,
+        Foreground,
+        Full,
+        FullArt,
+        Fullscreen = FullScreen,
+        GALLERY,
+        Hidden,
+        Hide,
+        INVALID,
+        INVISIBLE,
+        InstantInfo,
+        Intro,
+        LifeStyle,
+        Music,
+        NONE = None,
+        NO_CHANGE,
+        Part,
+        SettingShowing,
+        Show,
+        ShowTitle,
+        SimpleText,
+        Slideshow,
+        Standby,
+        Subscribe,
+        UI_02_Casual_Art,
+        Undefined,
+        Unknown,
+        UnlockKeyWake,
+        Unshowable,
+        Visible,
+        WakeUp,
     }
 
     public enum DataEventType
@@ -301,6 +416,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// the middle changes every later value.
         /// </summary>
         None = 999,
+        // names the art UI (067) uses
+        DataSet = 1000,
+        Loading = 1001,
+        LongpressPowerOff = LongPressPowerOff,
+        MobileUndetectedUpdated = 1002,
+        ShowToatPopup = 1003,
+        UIDataUpdate = 1004,
     }
 
     internal enum HomeDataRequestType
@@ -322,6 +444,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         MusicPlaying,
         RequestStopMusic,
         RequestPlayMusic,
+        // names the art UI (067) uses
+        Play,
+        Stop,
     }
 
     public enum MessageType
@@ -399,6 +524,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// The home thumbnails: not in the size table (StorageDefine.GetMemory).
         /// </summary>
         Home,
+        // names the art UI (067) uses
+        AMBIENT,
+        Ambientcontent,
+        GRAPHIC,
     }
 
     public enum ImageType
@@ -429,6 +558,24 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     {
         Art,
         Ambient,
+        // names the art UI (067) uses
+        Actions,
+        All,
+        ArtChina,
+        AutoSelect,
+        Callus,
+        Duration,
+        EV_BIXBY,
+        Exposure,
+        Global,
+        Init,
+        LUX,
+        Periodic,
+        Primary,
+        QoS,
+        Send_Now,
+        VIA,
+        View,
     }
 
     public enum MigrationSyncType
@@ -450,6 +597,15 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         Workspace = 3,
         CSFS = 4,
         Others = 6,
+        // names the art UI (067) uses
+        BixPolicyChanged = 7,
+        LongPress = 8,
+        OTHER_APP = 9,
+        Shortcut = 10,
+        UNCLASSIFIED = 11,
+        USERINTERACTION = 12,
+        VistaOrHotel = 13,
+        WORK_SPACE = Workspace,
     }
 
     public enum TlogExitByTypes
@@ -460,6 +616,15 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         ConnectedSourceActivate = 4,
         Mouse = 5,
         Others = 6,
+        // names the art UI (067) uses
+        AutomaticVideoQrCode = 7,
+        BACK = 8,
+        Exit = 9,
+        ForceExit = 10,
+        HomeButton = 11,
+        LongPress = 12,
+        SourceUnLocked = 13,
+        UNCLASSIFIED = 14,
     }
 
     public enum LifeStyleTypes
@@ -470,11 +635,39 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         TV = 0,
         Serif = 2,
         Frame = 4,
+        // names the art UI (067) uses
+        AMBIENT = 5,
+        ANDROID_STANDBY_WAKEUP = 6,
+        ART = 7,
+        Ambient = 8,
+        DigitalClockInfoSignage = 9,
+        FRAME = Frame,
+        FrameTV = 10,
+        HEALTHY_HOME = 11,
+        HM = 12,
+        Hotel = 13,
+        Kiosk_Lite = 14,
+        KoreaStyle = 15,
+        LifeStyleType3 = 16,
+        MODE_31 = 17,
+        OPSig = 18,
+        PhaseAScreenTypes = 19,
+        SMART_TRAINING = 20,
+        TYPE_PRE_LOAD = 21,
+        TYPE_TIZEN = 22,
+        Vip = 23,
+        WelcomeMode = 24,
     }
 
     public enum CapabilityType
     {
         Nudge,
+        // names the art UI (067) uses
+        ACC,
+        LaunchNudgePopup,
+        Login,
+        SSO,
+        TermsConditions,
     }
 
     public enum FullScreenRequester
@@ -486,7 +679,37 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         deeplink,
         detail,
         quickinfo,
-        grid
+        grid,
+        // requesters named by the UI (067): none given, and the app itself
+        NONE,
+        App,
+        // names the art UI (067) uses
+        AMBIENT,
+        BACKGROUND,
+        BIXBY = bixby,
+        COMMON,
+        CategoryView = grid,
+        Custom,
+        DEEPLINK = deeplink,
+        DetailView = detail,
+        GRID_VIEW = grid,
+        IoTServer = mobile,
+        LAUNCH,
+        LastContent,
+        MOBILE = mobile,
+        Mobile = mobile,
+        MobileApp = mobile,
+        None = NONE,
+        Other,
+        PersistentUniEditable,
+        QuickInfo = quickinfo,
+        SAPP,
+        SearchBixbyAction = bixby,
+        SlideShow,
+        Stub,
+        UNKNOWN,
+        Uneditable,
+        Viewdetail = detail,
     }
 
     public enum SettingPictureModes
@@ -496,13 +719,26 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         Saturation,
         Color_R,
         Color_G,
-        Color_B
+        Color_B,
+        // names the art UI (067) uses
+        Backlight,
+        Blue,
+        BurnInProtection_StarSpeed,
+        Color,
+        Green,
+        OLEDMoving,
+        PictureSize,
+        Red,
+        Sharpness,
     }
 
     public enum ShowType
     {
         Fullscreen,
         Popup,
+        // names the art UI (067) uses
+        FreeTrial,
+        WhenFullScreenMode,
     }
 
     public enum ContentKind

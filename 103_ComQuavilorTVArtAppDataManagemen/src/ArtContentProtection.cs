@@ -24,7 +24,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     /// such artworks are not shown (DecryptFail / EncryptFail); the user's own pictures are plain
     /// files and do not come here.
     /// </summary>
-    internal sealed class SecurityControl
+    public sealed class SecurityControl
     {
         public static SecurityControl Instance { get; } = new SecurityControl();
 

@@ -8,7 +8,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public enum SubscriptionListType
         {
             All,
-            SupportedProduct
+            SupportedProduct,
+            // names the art UI (067) uses
+            BuyContentGroup_PopUp,
+            DefaultOnly,
         }
     }
 }

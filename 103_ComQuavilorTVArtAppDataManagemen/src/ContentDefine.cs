@@ -40,7 +40,38 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             /// <summary>
             /// Stands for all types and is not a real item type.
             /// </summary>
-            ALL = 999
+            ALL = 999,
+            // names the art UI (067) uses
+            VIDEO = Video,
+            AMBIENT_MOBILE = 1000,
+            CONTENT_TYPE_LOCAL_IMAGE = USBStorage,
+            CONTENT_TYPE_VD = 1002,
+            ContentType_AnimatedImage_44 = 1003,
+            ContentType_App = App,
+            ContentType_Art_31 = 1005,
+            ContentType_Image_12 = 1006,
+            ContentType_Image_DaliHard = 1007,
+            ContentType_Image_NF_90 = 1008,
+            ContentType_Image_NF_99 = 1009,
+            ContentType_Image_download_3Dslideshow = 1010,
+            ContentType_Image_download_Motion360 = 1011,
+            ContentType_MSS = 1012,
+            ContentType_WebSlideShow = 1013,
+            GOOGLE_ARTS = 1014,
+            GRAPHIC_AI = 1015,
+            HotMY = 1016,
+            INVALID = Invalid,
+            Image = 1017,
+            MY = 1018,
+            Music = 1019,
+            MyPhotos = 1020,
+            Normal = 1021,
+            PIXNET_N_PHOTO_ERROR = 1022,
+            PIXNET_N_PHOTO_LOADING = 1023,
+            PROGRAM = 1024,
+            Photo = 1025,
+            SlideshowContent = 1026,
+            VideoAmbient = 1027,
         }
 
         internal class PurchasedType
@@ -117,6 +148,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             Content,
             Category,
+            // names the art UI (067) uses
+            ART,
+            PARTNERLIST,
         }
 
         public class EdenViewType

@@ -243,7 +243,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// <summary>
         /// A null content returns false. A null category is allowed and is passed through.
         /// </summary>
-        public static bool HasPermissionFullScreen(Content content, Category category, bool IsSlideShowType)
+        public static bool HasPermissionFullScreen(Content content, Category category = null, bool IsSlideShowType = false)
         {
             if (content == null)
             {
@@ -287,7 +287,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             return ret;
         }
 
-        public static bool SetArtPictureSettting(AppUIStatus status, bool sync, bool forced = false)
+        /// <summary>Applies the picture settings of the current UI status.</summary>
+        public static bool SetArtPictureSettting() => SetArtPictureSettting(GetUIStatus());
+
+        public static bool SetArtPictureSettting(AppUIStatus status, bool sync = false, bool forced = false)
         {
             ArtLog.E("SetArtPictureSettting+");
             bool ret = ArtScreenAPI.SetAmbientScreenPictureMode(status, sync, forced);
@@ -469,7 +472,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             return ret;
         }
 
-        public static bool GetSubscriptionInfo(out List<SubscriptionInfo> list, ContentDefine.SubscriptionListType type)
+        public static bool GetSubscriptionInfo(out List<SubscriptionInfo> list, ContentDefine.SubscriptionListType type = ContentDefine.SubscriptionListType.All)
         {
             ArtLog.I("GetSubscriptionInfoList+");
             bool ret = DataManager.Instance.GetSubscriptionInfo(out list, type);
@@ -520,7 +523,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             return ret;
         }
 
-        public static bool GetDefaultCategory(out Category category, string contentID, bool needLogoCategory)
+        public static bool GetDefaultCategory(out Category category, string contentID, bool needLogoCategory = false)
         {
             if (string.IsNullOrEmpty(contentID))
             {

@@ -270,7 +270,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// directory, are judged by File.Exists alone. Other files must also be known to the
         /// download manager under downloadUrl.
         /// </summary>
-        public bool CheckDownloaded(string downloadUrl,string filePath, bool isPreInstalled)
+        public bool CheckDownloaded(string downloadUrl,string filePath, bool isPreInstalled = false)
         {
             var exist = File.Exists(filePath);
 
@@ -414,7 +414,17 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             /// <summary>
             /// 99 marks an unparsed download key in completion events.
             /// </summary>
-            None = 99
+            None = 99,
+            // names the art UI (067) uses
+            CommonData = 100,
+            Detail = Large,
+            PartnerLogo = CategoryLogo,
+            LOGO = CategoryLogo,
+            THUMBNAIL = PartnerImage,
+            SMALL_THUMBNAIL = Small,
+            SmallThumbnail = Small,
+            Thumbnail_ArtistCi = PartnerImage,
+            Thumbnail_ArtistLogo = CategoryLogo,
         }
         #endregion
     }

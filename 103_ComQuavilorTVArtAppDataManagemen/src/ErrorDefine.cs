@@ -85,7 +85,28 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             InvalidDeepLInkInfo = 80000,
             LaunchDeepLinkFail,
 
-            InvalidWindowState = 90000,            
+            InvalidWindowState = 90000,
+            // names the art UI (067) uses
+            ART_API_FAILED_LAUNCH_CONTENT = 90001,
+            ART_API_FAILED_ROTATION = 90002,
+            ART_NO_ERROR = None,
+            ART_UNIPICTURE_STATE_ERROR = 90004,
+            ART_UNKNOWN_ERROR = 90005,
+            ContentSystemGeneralFailure = 90006,
+            DOWNLOAD_CANCEL = 90007,
+            ERR_DECODING_FAIL = 90008,
+            ERR_INVALID_WINDOW_STATE = 90009,
+            ERR_RESOURCE_INIT_FAIL = 90010,
+            ER_NORMAL_NONE = None,
+            ER_NORMAL_UNEXPECTED_ERROR = 90012,
+            INVALD_DEEPLINK = 90013,
+            InvalidSlideshowCategory = 90014,
+            NETWORK_CANCEL = 90015,
+            NO_ERROR = None,
+            OK = None,
+            SERVER_MAINTENANCE = 90018,
+            SUCCESS = None,
+            WRONG_DEEPLINK_PARAMETER = 90020,
         }
 
         string GetErrorString(ErrorType e)

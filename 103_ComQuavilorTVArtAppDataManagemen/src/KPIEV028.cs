@@ -23,7 +23,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public enum KeywordEnum
         {
             go_to_collection,
-            Return
+            Return,
+            // names the art UI (067) uses
+            Back,
+            BackToTV,
+            Collection,
+            CollectionPage,
         }
 
 
@@ -36,7 +41,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         public enum CurrentPageEnum
         {
             playing,
-            after_play
+            after_play,
+            // names the art UI (067) uses
+            Collection,
+            Video,
         }
 
 

@@ -81,6 +81,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             Mobile,
             Motion,
             Light,
+            // names the art UI (067) uses
+            Bixby,
         }
 
         /// <summary>
@@ -114,7 +116,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             SubCategory,
             AlphabetList,
             Image,
-            Video
+            Video,
+            // names the art UI (067) uses
+            FrameArtist,
+            Grid,
+            Photo,
         }
 
         public static Dictionary<ContentType, string> DicContentType = new Dictionary<ContentType, string>()
@@ -138,6 +144,16 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             Voice,
             QuickInfo,
             Detail,
+            // names the art UI (067) uses
+            Back,
+            Bixby,
+            EXIT,
+            HOME,
+            POWER_OFF,
+            RETURN,
+            RemocomAndHome,
+            Routine,
+            ServiceHub,
         }
 
         /// <summary>
@@ -162,6 +178,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             LifeStyleHome,
             Content,
             FTE,
+            // names the art UI (067) uses
+            ArtHome,
+            LifestyleHome = LifeStyleHome,
+            ROUTINE,
+            SAME_CONTENT,
         }
 
         public static Dictionary<NextStatus, string> DicNextStatus = new Dictionary<NextStatus, string>()

@@ -123,6 +123,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             FHD = 0,
             //Width : 3840 Height : 2160
             UHD = 1,
+            // names the art UI (067) uses
+            Fhd = FHD,
         }
 
         public enum RotationState
@@ -130,7 +132,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             Portrait = 0,
             Landscape = 1,
             PortraitReverse = 2,
-            LandscapeReverse = 3
+            LandscapeReverse = 3,
+            // names the art UI (067) uses
+            Rotated270 = 4,
+            Rotated90 = 5,
         }
 
         public static Resolution CurrentResolution

@@ -16,7 +16,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// <summary>
         /// Interval defaults to -1, the same value InitData restores.
         /// </summary>
-        public RequestFullScreen(Category category, Content content, FullScreenRequester requester, RequestFullScreenType requestType, string path, object extraData = null, int interval = -1)
+        public RequestFullScreen(Category category, Content content, FullScreenRequester requester, RequestFullScreenType requestType, string path = null, object extraData = null, int interval = -1)
         {
             this.Category = category;
             this.Content = content;

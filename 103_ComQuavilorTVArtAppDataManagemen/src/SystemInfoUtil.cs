@@ -604,6 +604,20 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 			}
 			return isCES;
 		}
+		/// <summary>The site locale of a locale name ("zh_CN", "ko_KR"); Invalid for others.</summary>
+		public static SystemInfoLocaletE GetCurrentLocaletEnum(string locale)
+		{
+			switch (locale)
+			{
+				case "zh_CN":
+					return SystemInfoLocaletE.LocaleZH;
+				case "ko_KR":
+					return SystemInfoLocaletE.Kr;
+				default:
+					return SystemInfoLocaletE.Invalid;
+			}
+		}
+
 		public static SystemInfoLocaletE GetLocalSet()
 		{
 			return lazyLocalSet.Value;

@@ -16,6 +16,6 @@ namespace Tizen.TV.Service.SAFSdk
         /// <param name="moduleName">module name</param>
         /// <param name="param">module param</param>
         /// <returns>module result</returns>
-        object CallAPI(string moduleName, object[] param);
+        object CallAPI(string moduleName, params object[] param);
     }
 }

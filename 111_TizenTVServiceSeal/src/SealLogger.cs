@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.Seal
         /// </example>
         /// <seealso cref="D"/>
         /// <seealso cref="E"/>
-        public static void D(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void D(string text, [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             // Caller file, member and line are filled in by the compiler at the call site; passing
             // them explicitly would overwrite them.
@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.Seal
         /// </example>
         /// <seealso cref="D"/>
         /// <seealso cref="E"/>
-        public static void E(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void E(string text, [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             // Writes at error priority, so these messages still show when info output is filtered
             // out.
@@ -61,7 +61,7 @@ namespace Tizen.TV.Service.Seal
         /// <example>
         /// LOG("log message");
         /// </example>
-        public static void Log(string text, [System.Runtime.CompilerServices.CallerFilePath] string file = "", [System.Runtime.CompilerServices.CallerMemberName] string member = "", [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        public static void Log(string text, [global::System.Runtime.CompilerServices.CallerFilePath] string file = "", [global::System.Runtime.CompilerServices.CallerMemberName] string member = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             // Also writes at error priority, the same as E; only the method name tells the two
             // apart.

@@ -73,13 +73,13 @@ namespace Tizen.TV.Service.Seal
         private static Interop.WebSockets.WebCommandCallback _ONERRORCallback;
         private static Interop.WebSockets.WebCommandCallback _OnCloseCallback;
 
-        private static System.Threading.Timer timer = null;
+        private static global::System.Threading.Timer timer = null;
         /// <summary>
         /// Stays false while a RetryConnect call is running, so overlapping timer ticks skip
         /// instead of reconnecting in parallel.
         /// </summary>
         private static Boolean bTimerCBResult = true;
-        private static System.Threading.Mutex timerMutex = new System.Threading.Mutex();
+        private static global::System.Threading.Mutex timerMutex = new global::System.Threading.Mutex();
 
         /// <summary>
         /// SendSync compares the calling thread with UIThread, and replies are posted to Scheduler,
@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.Seal
                 _OnCloseCallback = OnCloseCallback;
 
                 SealLogger.E("WebsocketConnection - init Start Timer");
-                timer = new System.Threading.Timer(RetryConnect2, null, 0, 500);
+                timer = new global::System.Threading.Timer(RetryConnect2, null, 0, 500);
 
             }
             else
@@ -336,7 +336,7 @@ namespace Tizen.TV.Service.Seal
                 Task.Factory.StartNew(()=>
                 {
                     SealLogger.D("reconnect websocket !!");
-                    timer = new System.Threading.Timer(RetryConnect2, null, 0, 500);                    
+                    timer = new global::System.Threading.Timer(RetryConnect2, null, 0, 500);                    
                 });
                 
             }
@@ -612,7 +612,7 @@ namespace Tizen.TV.Service.Seal
         /// the UI scheduler when a reply with that id arrives. A null CbFunc sends with no
         /// callback.
         /// </summary>
-        public static void SendAsync(String SendMessage, ReceiveDelegate CbFunc)
+        public static void SendAsync(String SendMessage, ReceiveDelegate CbFunc = null)
         {
             SealLogger.E("WebsocketConnection - SendAsync Start");
             String uniqueID = GetUniqueId(SendMessage, 8);

@@ -123,6 +123,20 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
             FSLogger.Info(string.Format("mClickDevcie : {0}", mClickDevice));
         }
 
+        /// <summary>The click devices under the names the PC-on-screen plug-in (210) uses (touch after TU_CLICK_DEVICE's).</summary>
+        public enum PCON_KPI_CLICK_DEVICE_CODE
+        {
+            CLICK_REMOTE = TU_CLICK_DEVICE.DEVICE_REMOTECONTROLLER,
+            CLICK_MOUSE = TU_CLICK_DEVICE.DEVICE_MOUSE,
+            CLICK_KEYBOARD = TU_CLICK_DEVICE.DEVICE_KEYBOARD,
+            CLICK_TOUCH,
+        }
+
+        public void SetClickDevice(PCON_KPI_CLICK_DEVICE_CODE device)
+        {
+            SetClickDevice((int)device);
+        }
+
         public void SetClickDevice(int deviceTypeNum)
         {
             // Stored without range checking; the caller must pass a click device value.

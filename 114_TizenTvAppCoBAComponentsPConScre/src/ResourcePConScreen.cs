@@ -349,7 +349,11 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
             POPUP_NOT_WANT,
             TURN_ON_NEAR,
             AGREE_TERMS,
-            APP_NOT_INSTALLED
+            APP_NOT_INSTALLED,
+            // The texts the workspace's video tile and remove menu (018) ask for.
+            PCONSCREEN_DISCLAIMER_CONTENT,
+            PCONSCREEN_VIDEOCALLSETUP_CONTEN,
+            common_remove_confrim_pop_up_body,
         }
     }
 }

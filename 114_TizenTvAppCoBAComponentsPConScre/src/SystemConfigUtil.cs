@@ -492,15 +492,15 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
         /// <summary>
         /// The zero argument is ignored; every registration below passes IntPtr.Zero as user data.
         /// </summary>
-        public void SetCurrentDeviceAppIdCallback(Action<IntPtr, IntPtr> func, IntPtr zero)
+        public void SetCurrentDeviceAppIdCallback(Action<IntPtr, IntPtr> func, IntPtr zero = default)
         {
             VconfUtil.AddVconfChangedCallback(keyVconfCurrentDeviceAppId, func, IntPtr.Zero);
         }
-        public void SetCurrentFullscreenAppIdCallback(Action<IntPtr, IntPtr> func, IntPtr zero)
+        public void SetCurrentFullscreenAppIdCallback(Action<IntPtr, IntPtr> func, IntPtr zero = default)
         {
             VconfUtil.AddVconfChangedCallback(keyVconfCurrentFullscreenAppId, func, IntPtr.Zero);
         }
-        public void SetCurrentCategoryCallback(Action<IntPtr, IntPtr> func, IntPtr zero)
+        public void SetCurrentCategoryCallback(Action<IntPtr, IntPtr> func, IntPtr zero = default)
         {
             VconfUtil.AddVconfChangedCallback(keyVconfCurrentCategory, func, IntPtr.Zero);
         }
@@ -510,12 +510,12 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
             VconfUtil.AddVconfChangedCallback(keyVconfLaunchWorkspaceKey, func, IntPtr.Zero);
         }
 
-        public void SetInstallCallback(Action<IntPtr, IntPtr> func, IntPtr zero)
+        public void SetInstallCallback(Action<IntPtr, IntPtr> func, IntPtr zero = default)
         {
             VconfUtil.AddVconfChangedCallback(keyVconfWASAppInstall, func, IntPtr.Zero);
         }
 
-        public void SetUninstallCallback(Action<IntPtr, IntPtr> func, IntPtr zero)
+        public void SetUninstallCallback(Action<IntPtr, IntPtr> func, IntPtr zero = default)
         {
             VconfUtil.AddVconfChangedCallback(keyVconfWASAppUninstall, func, IntPtr.Zero);
         }
@@ -550,7 +550,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
             VconfUtil.AddVconfChangedCallback(keyVconfEnforceLogin, func, IntPtr.Zero);
         }
 
-        public void SetDisclaimerAgreeCallback(Action<IntPtr, IntPtr> func, IntPtr zero)
+        public void SetDisclaimerAgreeCallback(Action<IntPtr, IntPtr> func, IntPtr zero = default)
         {
             VconfUtil.AddVconfChangedCallback(keyVconfDefaultdisclaimeragree, func, IntPtr.Zero);
         }

@@ -9,6 +9,12 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
         CurCategory,
         CurFSAppId,
         CurDevice,
+        // The names the workspace components (018, CompPConScreen) give these states: no callback
+        // yet, and the category, full-screen app and remote-PC (device app) callbacks.
+        INVALID = UNKNOWN,
+        WORKSPACE_CATEGORY = CurCategory,
+        WORKSPACE_FULLSCREEN = CurFSAppId,
+        REMOTEPC_CATEGORY = CurDevice,
     }
 
     /**
@@ -19,6 +25,12 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
         UNKNOWN,
         WINDOW,
         MAC,
+        // The name the workspace's device tiles (018, DeviceData) give UNKNOWN: no PC.
+        NONE = UNKNOWN,
+        REMOTEPC_TYPE_NONE = UNKNOWN,
+        // 018's names of WINDOW (ServiceData/DeviceData, RemotePCController).
+        WINDOWS = WINDOW,
+        WIN = WINDOW,
     }
 
     /// <summary>
@@ -66,5 +78,39 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
       IS_ACCOUNT_MANDATORY,
 
       IS_ENFORCE_LOGIN,
+
+      // The names the workspace components (018) give the features above.
+      FN_SUPPORT_BOOKMARK = IS_BOOKMARK_SUPPORT,
+      WORK_MODE_SUPPORT = IS_WORKMODE_SUPPORT,
+      PC_SOURCE_SUPPORT = IS_PC_SOURCE_SUPPORT,
+      SUPPORT_MULTIVIEW = IS_MULTIVIEW_SUPPORT,
+      HOTEL_PROFILE = IS_HOTEL_TV,
+      ALL_APPS = IS_APPS_SUPPORT,
+      LOGIN_ENFORCEMENT_SUPPORT = IS_ENFORCE_LOGIN,
+      DidSupportEnforceLogin = IS_ENFORCE_LOGIN,
+      // The names the PC-on-screen plug-in (210) gives the features above; TABLE_PC_AI (a wider
+      // banner) is read by no one, so it answers false.
+      isBTHidSupport = IS_BT_HID_SUPPORT,
+      isHotelTV = IS_HOTEL_TV,
+      isSupportLFDVersion = IS_LFD,
+      TABLE_PC_AI = 1000,
+
+      // Features 018 asks about that SystemConfigUtil does not read: unsupported (its rule for a
+      // feature it has no value for).
+      COMMUNICATION = 100,
+      SSO,
+      VIDEO_CALL,
+      GoogleMeet,
+      SUPPORT_DOOKI_LAUNCH,
+      SUPPORT_SCROLL_UP_PCONSCREEN,
+      FN_SUPPORT_COMPANION_SCREEN,
+      OPTIONAL_RDM,
+      QUAVILOR_DEX,
+      QUAVILOR_DEX_SUPPORT = QUAVILOR_DEX,
+      MiracastSink,
+      DisclaimerGlobalBT,
+      // Features the first screen (008) asks about: unsupported likewise.
+      TV,
+      SupportFFMPEG,
     }
 }

@@ -792,6 +792,8 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.LastServiceAppBooting, "memory/volt/last_service_app_booting");
                         commonStrKey.Add(FSConfigAdapter.StrKey.LastService, "memory/volt/last_service");
                         commonStrKey.Add(FSConfigAdapter.StrKey.TvviewerStatus, "memory/tv-viewer/viewer_state");
+                        // The screen-ratio component (022) reads the same TV viewer state under this name.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.SCREEN_SAVER_TVVIEWER_STATUS, "memory/tv-viewer/viewer_state");
                         commonStrKey.Add(FSConfigAdapter.StrKey.CurrentSource, "memory/eden/source/current_source");
                         commonStrKey.Add(FSConfigAdapter.StrKey.SourceType, "memory/tvs/sourcetype");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AtokenState, "db/volt/rest/atoken_state");

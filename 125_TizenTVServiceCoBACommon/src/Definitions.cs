@@ -18,6 +18,9 @@ namespace Tizen.TV.Service.CoBA.Common
         // The older names: a download done, or one already held (the same file) in the cache.
         FSDL_SUCCESS = Success,
         FSDL_CACHED = Equal,
+        // The names the multi-view presets (080) use.
+        FINISH = Success,
+        NOT_MODIFIED = Equal,
     }
 
     /// <summary>

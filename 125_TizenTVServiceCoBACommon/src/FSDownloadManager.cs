@@ -167,7 +167,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// These instance methods forward to the shared singleton. They assume a live handle,
         /// because the singleton is null before the first constructor and after the last finalizer.
         /// </summary>
-        public string GetPath(string url, bool requestNotify){
+        public string GetPath(string url, bool requestNotify = false){
             return singleton.GetPath(url, requestNotify);
         }
 

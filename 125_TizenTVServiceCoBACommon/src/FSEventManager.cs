@@ -64,6 +64,8 @@ namespace Tizen.TV.Service.CoBA.Common
             Post = Low,
             DATABASE_EVENT = Low,
             MID_PRI_1 = Middle,
+            // The name Multi View (037) gives a focus move: ordinary work.
+            FocusNormal = Middle,
         }
 
         public delegate void FunctionCallback<in T>(T obj);

@@ -261,6 +261,8 @@ namespace Tizen.TV.Service.CoBA.Common
         /// watchdog); where the session log folder exists, also writes a report with the debug
         /// information of the registered objects.
         /// </summary>
+        public static void Exception(Exception e, LogOption option) => Exception(e, option.Function, option.File, option.Line);
+
         public static void Exception(Exception e, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0, object call = null)
         {
             string text = e?.ToString() ?? "null exception";
@@ -317,6 +319,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public static void Error(string s = null, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => WriteS(LogLevel.ERR, s, func, file, line);
         public static void Error(object o, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => Write(LogLevel.ERR, ValueText(o), func, file, line);
+        public static void Error(object o, LogOption option) => Write(LogLevel.ERR, ValueText(o), option.Function, option.File, option.Line);
         public static void Error(string format, params object[] args) => Write(LogLevel.ERR, FormatArgs(format, args), "", "", 0);
 
         public static void E(string s = null, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => WriteS(LogLevel.ERR, s, func, file, line);
@@ -415,6 +418,10 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         public static string FormatArgs(string format, object[] args)
         {
+            if (args != null && global::System.Array.Exists(args, a => a is LogOption))
+            {
+                args = global::System.Array.FindAll(args, a => !(a is LogOption));
+            }
             if (args == null || args.Length == 0)
             {
                 return format ?? "";

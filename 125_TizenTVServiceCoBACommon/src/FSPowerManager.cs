@@ -237,7 +237,14 @@ namespace Tizen.TV.Service.CoBA.Common {
             // The name the hotel auto-initialize (013) gives the previous state of a wake from standby.
             STANDBY_TO_ACTIVE = Standby,
             // The name the home's audio feedback (075) uses: the TV is on.
-            Normal = On
+            Normal = On,
+            // The names the contents browser (055) uses: a power-on, its standby mode, and the
+            // suspend it wakes from as from standby (the TV off).
+            POWERON = On,
+            StandBy = Standby,
+            SUSPEND = Off,
+            // The name Multi View (037) uses: the suspend to memory, the TV off.
+            Suspend_Mem = Off,
         }
 
         /// <summary>

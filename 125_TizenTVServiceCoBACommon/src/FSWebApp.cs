@@ -94,6 +94,11 @@ namespace Tizen.TV.Service.CoBA.Common
             ATTRIBUTE_FOCUSED = WasLauncherFocusedSize,
             NORMAL = WasLauncherNormalSize,
             WasIconType_320x180 = WasLauncherNormalSize,
+            // The my-apps list icon (167's ResourceMVCamera): the launcher's normal size.
+            MYAPPLIST_NORMAL = WasLauncherNormalSize,
+            // The names the multi-view plug-in (037) uses.
+            BASIC = WasLauncherNormalSize,
+            List = WasLauncherNormalSize,
         }
 
 

@@ -11,6 +11,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.LifestyleHome.Util;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
 {

@@ -7,7 +7,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Components.LifeStyle;
+// h16a: using Tizen.TV.Service.CoBA.Components.LifeStyle; (053, not compiling yet)
 using Tizen.TV.Service.LifestyleHome.Util;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;

@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Hotel
 
             // The name is matched exactly, ordinal in effect, with no case folding, so only
             // "launch_language_popup" opens the picker.
-            if (string.Compare(command, LAUNCH_LANGUAGE_POPUP, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.CompareOptions.None) == 0)
+            if (string.Compare(command, LAUNCH_LANGUAGE_POPUP, global::System.Globalization.CultureInfo.InvariantCulture, global::System.Globalization.CompareOptions.None) == 0)
             {
                 LanguageView.Show();
             }
@@ -127,7 +127,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Hotel
             FSLogger.Debug("Popup Created");
         }
 
-        private void CreateContents()
+        private unsafe void CreateContents()
         {
             deviceList = new ListOption("P_ListOption_02")
             {
@@ -140,7 +140,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Hotel
                 Focusable = true
             };
 
-            System.Int32 i;
+            global::System.Int32 i;
             string curLanguageLocale;
             TV.System.Config.system_info_value_array lanlist = TV.System.Config.system_info.GetIntArray(TV.System.Config.SystemInfoKeye.SYSTEM_INFO_KEY_SYSTEM_SUPPORT_LANGUAGE_LIST);
             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ST_KEY_LANGUAGE, out curLanguageLocale);

@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
 
             string menuLanguage = Singleton<MenuLanguageUtil>.GetInstance().MenuLanguage();
-            System.Globalization.CultureInfo cultureInfo = LanguageUtil.ConvertTizenLocaleToCultureInfo ( menuLanguage );
+            global::System.Globalization.CultureInfo cultureInfo = LanguageUtil.ConvertTizenLocaleToCultureInfo ( menuLanguage );
             // The culture's resource pack must be loaded into the default context before
             // GetString, or the lookup for that culture cannot find its satellite texts.
             LoadTextResourceByCultureInfo ( menuLanguage );

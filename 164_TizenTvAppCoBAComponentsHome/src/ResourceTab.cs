@@ -33,6 +33,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             SETTINGS_REMOTE_KEY_GUIDE_ICON_WHITE,
             SETTINGS_REMOTE_KEY_GUIDE_ICON_WHITE_COMPACT,
             DUMBTV_BG,
+            // The names the home's media and menu categories (012) use.
+            CalFocusedIcon = SIDEBAR_MEDIA_ICON,
+            CalSelectedIcon = SIDEBAR_MEDIA_SELECTED_ICON,
+            ColorTable = MEDIA_COLOR_TABLE,
+            LightingUrlPortrait = MEDIA_LIGHTING_PORTRAIT,
+            LightingUrlDefault = MEDIA_LIGHTING,
+            GNB_LOADING_ICON = LOADING_ICON,
+            FXD_LIST_MORE = SIDEBAR_MENU_ICON,
+            Icon_Handle = BG_ARROW_ICON,
+            Ending = DUMBTV_BG,
         }
 
         public enum TextType
@@ -44,6 +54,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             SETTINGS_PAD_GUIDE,
             SETTINGS_REMOTE_KEY_GUIDE, //the guide text for remote key
             SETTINGS_REMOTE_KEY_GUIDE_SC,
+            // The names the home's media and menu categories (012) use.
+            CATEGORY_TAB_MEDIA_NAME = MEDIA,
+            CATEGORY_TAB_MENU_NAME = MENU,
         }
 
         /// <summary>

@@ -95,7 +95,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public enum ReceiverType
         {
             SoundBar,
-            Receiver
+            Receiver,
+            // The names the source component (023) uses.
+            SOUND_BAR = SoundBar,
+            RECEIVER = Receiver,
         }
         private static readonly Dictionary<ReceiverType, string> receiverDeviceLauncherIcons = new Dictionary<ReceiverType, string>()
         {
@@ -1570,6 +1573,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 			PC,
 			DISC_PLAYER,
 			HOME_THEATER,
+            // An audio device (a soundbar, a receiver) a user set as the source's type (023).
+            AUDIO_SYSTEM,
 		}
 
         /// <summary>
@@ -1827,7 +1832,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
                     FSLogger.InfoC($"Load dll path : {localePath}");
  
-                    var assembly = System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(localePath + TEXT_RESOURCE_LOCAL_DLL);
+                    var assembly = global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(localePath + TEXT_RESOURCE_LOCAL_DLL);
                     if (null == assembly)
                     {
                         FSLogger.ErrorC("Failed LoadFromAssemblyPath");
@@ -1865,7 +1870,9 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             Edit,
             UniversalRemote,
             ViewInformation,
-            SetUpTV
+            SetUpTV,
+            // The name the view-information menu item (023) uses.
+            SOURCE_INFORMATION = ViewInformation,
         }
         #endregion
 
@@ -1886,7 +1893,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceLauncherPreviewLayer,
             SourceLauncherPreview,
             BrandLogo,
-            FeaturedPreviewLayer
+            FeaturedPreviewLayer,
+            // The names the source component (023) uses: a source's preview resources (its TV
+            // tile's too), and a tile's launcher resources.
+            SOURCE = SourcePreview,
+            Src = SourcePreview,
+            TV = SourcePreview,
+            COMPONENT_SOURCE = SourceLauncher,
         }
         #endregion
 

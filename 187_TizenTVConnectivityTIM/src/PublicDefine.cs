@@ -13,6 +13,8 @@ namespace Tizen.TV.Connectivity.TIM
         // The names the multi-view setup app (102) uses: nothing going on, a connection asked for.
         Idle = Ready,
         Connecting = Requesting,
+        // The name the multi-view plug-in (037) gives the start: nothing going on.
+        None = Ready,
     }
 
     public enum RequestInitiatingResult
@@ -43,5 +45,9 @@ namespace Tizen.TV.Connectivity.TIM
 
         // The name the multi-view setup app (102) uses: the first (0) interval.
         Default = Interval_50,
+        // The name the workspace's TIM controller (018) uses: the lowest advertising rate.
+        Low = Interval_300,
+        // The names the multi-view plug-in (037) uses. (the interval while scanning)
+        Scan = Interval_50,
     }
 }

@@ -1,3 +1,4 @@
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

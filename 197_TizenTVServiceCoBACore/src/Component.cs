@@ -39,7 +39,9 @@ namespace Tizen.TV.Service.CoBA.Core
             WaitingForUserResponse,
             // The names the remote workspace component (019) gives the same state.
             WaitResume = WaitingForUserResponse,
-            MayClose = WaitingForUserResponse
+            MayClose = WaitingForUserResponse,
+            // The name the source component (023) uses.
+            READY = WaitingForUserResponse
         }
 
         public enum SubMenu
@@ -73,6 +75,11 @@ namespace Tizen.TV.Service.CoBA.Core
             // The names the setting root (011) gives a child shown or hidden again.
             UPDATED_ON_SHOW = Show,
             UPDATED_ON_HIDE = Hide,
+            // The names the workspace layer (018) gives a child added or removed.
+            ADD_CHILD_COMPONENT = Add,
+            // The name the home's media category (012) gives a child created.
+            Created = Add,
+            REMOVE_CHILD_COMPONENT = Remove,
         }
 
         public Object Node

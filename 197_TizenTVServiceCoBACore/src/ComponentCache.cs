@@ -22,6 +22,11 @@ using Tizen.TV.Service.CoBA.Common;
             m_component = component;
         }
 
+        /// <summary>The item ids a cache lists are component ids (Component.ComponentID).</summary>
+        protected static string ComponentID(string classID, string instanceId = null) => Component.ComponentID(classID, instanceId);
+
+        protected static void SeperateComponentID(string id, out string classID, out string instanceID) => Component.SeperateComponentID(id, out classID, out instanceID);
+
         public virtual bool GetItems(out string[] items)
         {
             items = null;

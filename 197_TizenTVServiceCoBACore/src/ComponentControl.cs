@@ -26,6 +26,11 @@ namespace Tizen.TV.Service.CoBA.Core
 
 		List<string> cacheList = null;
 
+		// A component without children (the apps entry, 083) gives no cache.
+		public ComponentControl(Component component) : this(component, null)
+		{
+		}
+
 		public ComponentControl( Component component, ComponentCache list )
 		{
 			FSPrivilegeUtil.PrivilegeChecker();

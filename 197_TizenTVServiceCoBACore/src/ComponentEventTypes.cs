@@ -18,6 +18,15 @@ namespace Tizen.TV.Service.CoBA.Core
         // The names the hotel components (013) use.
         GENERAL_SELECTED = Selected,
         MENU_SET = MenuSet,
+        // The names the source layer (023) uses.
+        EVENT_TYPE_FOCUS = Begin,
+        EVENT_TYPE_UNFOCUS = Unfocused,
+        // The names the contents browser's observer (055) uses; the language change has a slot of
+        // its own that no part notifies yet.
+        SELECTED = Selected,
+        SHOW = Show,
+        FOCUSED = Begin,
+        LanguageChanged = 17,
     }
 
     /// <summary>

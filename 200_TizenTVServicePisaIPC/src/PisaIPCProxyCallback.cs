@@ -24,7 +24,12 @@ namespace Tizen.TV.Service.Pisa.IPC
         /// <summary>
         /// PisaIpcProxyCallbackMax
         /// </summary>
-        PisaIpcProxyCallbackMax
+        PisaIpcProxyCallbackMax,
+        // The names the Seal library's PISA client (060 PISAClient) registers its callbacks by.
+        Opened = PisaIpcProxyCallbackOnOpen,
+        Closed = PisaIpcProxyCallbackOnClose,
+        Error = PisaIpcProxyCallbackOnError,
+        Message = PisaIpcProxyCallbackOnMessage
     }
     /// <summary>
     /// Internal counterpart of the public callbacks, visible only inside this assembly. Unlike

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -6,7 +7,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 {
     /// <summary>
     /// Gives the view plug-ins the local file of an image their entity names: a local path as it
-    /// is, a remote URL through the home's path handler (which downloads it; empty until it has).
+    /// is (a relative one under the presentation's resource folder, when it set one), a remote URL
+    /// through the home's path handler (which downloads it; empty until it has).
     /// </summary>
     public class ResourceManager : Singleton<ResourceManager>
     {
@@ -20,6 +22,14 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         public void SetGetPathHandler(GetPathHandler handler)
         {
             pathHandler = handler;
+        }
+
+        /// <summary>The presentation's resource folder (SetResourceRootDir).</summary>
+        public string ResourcePath { get; private set; }
+
+        public void SetResourcePath(string path)
+        {
+            ResourcePath = path;
         }
 
         public void GetLocalPath(Entity entity, string url, out string localPath)
@@ -41,7 +51,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
             if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
-                return url;
+                return string.IsNullOrEmpty(ResourcePath) || Path.IsPathRooted(url) ? url : Path.Combine(ResourcePath, url);
             }
             if (pathHandler == null)
             {

@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.ViewPlugin
     /// ViewPluginManager drives it: focus, selection, visibility and teardown. The base keeps the
     /// state the home reads back (size, scale, focus line, shape, focusability).
     /// </summary>
-    public class ViewPluginBase
+    public partial class ViewPluginBase
     {
         public static readonly string CLASS_ID = "ViewPluginBase";
 
@@ -42,6 +42,9 @@ namespace Tizen.TV.Service.ViewPlugin
 
         /// <summary>The entity the plug-in shows (set by Create and Update).</summary>
         public Entity Entity { get; protected set; }
+
+        /// <summary>The same entity under the name the PC-on-screen plug-ins (210) use.</summary>
+        public Entity MyEntity => Entity;
 
         /// <summary>The view the home gave the plug-in; MyFluxView is the same view when it is a FluxView.</summary>
         public View MyView { get; protected set; }

@@ -183,7 +183,12 @@ namespace Tizen.TV.Service.Wizard
         /// <summary>
         /// Represents sample Hybrid2 setup.
         /// </summary>
-        Sample_Hybrid2
+        Sample_Hybrid2,
+
+        /// <summary>
+        /// The setup the pillar box is shown with its culture for (WizardView); no setup name maps to it.
+        /// </summary>
+        Normal
     }
 
     /// <summary>

@@ -249,7 +249,7 @@ namespace Tizen.TV.Service.Wizard
             // still UNKNOWN.
             if (e.Key.State == Key.StateType.Down)
             {
-                if (e.Key.KeyPressedName == "XF86Exit" && Singleton<WizardContext>.GetInstance().WizardType != WizardContext.WizardTypes.UNKNOWN)
+                if (e.Key.KeyPressedName == "XF86Exit" && Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.None)
                 {
                     Singleton<WizardAppManager>.GetInstance().ExitApp();
                 }

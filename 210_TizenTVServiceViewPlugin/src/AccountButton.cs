@@ -79,7 +79,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 if (bg != null)
                 {
                     // Falls back to the generic account icon when the profile image path is empty.
-                    bg.PlaneImageResourceURL = System.String.IsNullOrEmpty(imagePath) ? ResourceUtility.GetCommonResourcePath("i_icon_function_account", ResourceUtility.ResourceSizes.FHD) : imagePath;
+                    bg.PlaneImageResourceURL = global::System.String.IsNullOrEmpty(imagePath) ? ResourceUtility.GetCommonResourcePath("i_icon_function_account", ResourceUtility.ResourceSizes.FHD) : imagePath;
                 }
                 IconSize = new FLUX.UnitSize(9, 9);
                 UseOverlayColor = false;

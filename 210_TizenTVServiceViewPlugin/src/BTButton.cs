@@ -31,7 +31,7 @@ namespace Tizen.TV.Service.ViewPlugin
             PlayTTS();
         }
 
-        void ViewFocusLost(object sender, System.EventArgs e)
+        void ViewFocusLost(object sender, global::System.EventArgs e)
         {
             FSLogger.Info("[jdoe]ViewFocusLost ");
             UpdateIcon(ResourcePConScreen.GetImageResource("pcontv_icon_header_btkeyboard.svg"));

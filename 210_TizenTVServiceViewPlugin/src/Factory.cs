@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.Debug("Add Work Tile ViewPlugin");
             // Must run before the workMode check below, since that flag decides which tiles and
             // banner get registered.
-            ResourcePConScreen.CheckWorkMode();
+            ResourcePConScreen.CheckWorkMode(false);
             // A failed Add is only logged; registration continues and the method still reports
             // success.
             if (!vvm.Add(VPCustomTVTile.CLASS_ID, new ViewPluginAgent(VPCustomTVTile.Alloc), VPTileView.DOXYGEN))

@@ -12,9 +12,9 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.NUI.BaseComponents.VisualView;
-using static Tizen.TV.Service.ViewPlugin.Common.Utils;
+//using static Tizen.TV.Service.ViewPlugin.Common.Utils; // (not declared by any part, and the file uses nothing of it)
 using Tizen.Tv.App.CoBA.Components.PConScreen;
-using static Tizen.Tv.App.CoBA.Components.PConScreen.PCUtils;
+//using static Tizen.Tv.App.CoBA.Components.PConScreen.PCUtils; // (not declared by any part, and the file uses nothing of it)
 namespace Tizen.TV.Service.ViewPlugin
 {
     public class VPCustomTVTile : VPTileView, IPSEventChanged

@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // The border is transparent and the overlay colour is used, so the button's look
                 // comes from the custom preset set on the next line.
                 editButton.UseOverlayColor = true;
-                editButton.BorderColor = NUI.Color.Transparent;
+                editButton.BorderColor = Tizen.NUI.Color.Transparent;
                 editButton.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_TileCustomColorPreset";
 
                 editLayout.Add(editButton);
@@ -106,22 +106,22 @@ namespace Tizen.TV.Service.ViewPlugin
                 imageTile.Focusable = true;
                 // This handler is attached only in the image-tile branch, since only that branch
                 // creates imageTile.
-                imageTile.FocusGained += new System.EventHandler(ImageTile_FocusGained);
+                imageTile.FocusGained += new global::System.EventHandler(ImageTile_FocusGained);
                 editLayout.Add(imageTile);
             }
 
             // The view's own focus event is handled separately from the inner component's event.
-            myView.FocusGained += new System.EventHandler(MyView_FocusGained);
+            myView.FocusGained += new global::System.EventHandler(MyView_FocusGained);
 
             UpdateView(entity);
         }
 
-        private void MyView_FocusGained(object sender, System.EventArgs e)
+        private void MyView_FocusGained(object sender, global::System.EventArgs e)
         {
             FSLogger.Debug("VPHomeImageTileBasic03 MyView_FocusGained");
         }
 
-        private void ImageTile_FocusGained(object sender, System.EventArgs e)
+        private void ImageTile_FocusGained(object sender, global::System.EventArgs e)
         {
             FSLogger.Debug("VPHomeImageTileBasic03 ImageTile_FocusGained");
         }

@@ -9,8 +9,8 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
 
-using static Tizen.TV.Service.CoBA.Common.Global;
-using static Tizen.TV.FLUX.Fluxel;
+//using static Tizen.TV.Service.CoBA.Common.Global; // (not declared by any part, and the file uses nothing of it)
+//using static Tizen.TV.FLUX.Fluxel; // (not declared by any part, and the file uses nothing of it)
 using Tizen.NUI;
 
 namespace Tizen.TV.Service.ViewPlugin
@@ -306,7 +306,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // High contrast is read again on each update, so the focus shadow and stroke
                 // follow the setting without recreating the view. Only the value 1 turns them on.
                 int isAccessibility = 0;
-                SystemConfigUtil.Instance.GetVconfHighContrast(ref isAccessibility);
+                SystemConfigUtil.Instance.GetVconfHighContrast(out isAccessibility);
                 if (isAccessibility == 1)
                 {
                     FSLogger.Error("[dev]HighContrast mode");

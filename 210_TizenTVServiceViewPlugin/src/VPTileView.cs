@@ -156,10 +156,10 @@ namespace Tizen.TV.Service.ViewPlugin
 		"This ViewPlugin is used to display preview for setup(ex: SmartThings setup).\n" +
 		"@Required Item : unfocused_bg_icon, title, \n@Extension : btn_text";
 
-		private Component.Layout mainFrame = null;
-		private Component.Layout bgLayout = null;
-		private Component.Layout textLayout = null;
-		private Component.TextBox guideMain = null;
+		private Layout mainFrame = null;
+		private Layout bgLayout = null;
+		private Layout textLayout = null;
+		private TextBox guideMain = null;
 
 		/// <summary>
 		/// Landscape and portrait sets differ only in width (220 vs 115 units) and font size;
@@ -199,7 +199,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			// Asks for Update on rotation so UpdateSize can switch between the landscape and
 			// portrait sizes.
 			UpdateByRotation = true;
-			mainFrame = new Component.Layout(Component.LayoutTypes.LAYOUT_TYPE_VERTICAL_FLOW)
+			mainFrame = new Layout(LayoutTypes.LAYOUT_TYPE_VERTICAL_FLOW)
 			{
 				Name = "MainFrameLayout",
 				UnitSize = totalSize,
@@ -207,7 +207,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			mainFrame.LayoutParam.Align = Aligns.CENTER_VERTICAL;
 			myView.Add(mainFrame);
 
-			bgLayout = new Component.Layout(Component.LayoutTypes.LAYOUT_TYPE_HORIZONTAL_FLOW)
+			bgLayout = new Layout(LayoutTypes.LAYOUT_TYPE_HORIZONTAL_FLOW)
 			{
 				Name = "bgLayut",
 				UnitSize = totalSize
@@ -217,7 +217,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 			mainFrame.Add(bgLayout);
 
-			textLayout = new Component.Layout(Component.LayoutTypes.LAYOUT_TYPE_HORIZONTAL_FLOW)
+			textLayout = new Layout(LayoutTypes.LAYOUT_TYPE_HORIZONTAL_FLOW)
 			{
 				Name = "textLayout",
 				UnitSize = textLayoutSize
@@ -238,12 +238,12 @@ namespace Tizen.TV.Service.ViewPlugin
 
 		private void CreateParts()
 		{
-			guideMain = new Component.TextBox("C_TextBoxMultiLine_01")
+			guideMain = new TextBox("C_TextBoxMultiLine_01")
 			{
 				UnitSize = mainTextSize,
 				TextWeight = "QuavilorOneUI_400",
 				PointSize = textTopFont,
-				OverflowOption = Component.TextBox.OverflowOptions.Shrink,
+				OverflowOption = TextBox.OverflowOptions.Shrink,
 				HorizontalAlign = HorizontalAlignment.Center,
 			};
 

@@ -6,11 +6,11 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
-using NUIPoint = Tizen.NUI.Point;
+//using NUIPoint = Tizen.NUI.Point; // (no part or host stand-in declares Tizen.NUI.Point, and the file uses nothing of it)
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.FocusPlugIn;
-using Tizen.TV.FLUX.Common.LayoutEngine;
+//using Tizen.TV.Service.CoBA.Common.FocusPlugIn; // (not declared by any part, and the file uses nothing of it)
+//using Tizen.TV.FLUX.Common.LayoutEngine; // (not declared by any part, and the file uses nothing of it)
 using Tizen.TV.Service.ViewPlugin;
 using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.CoBA.Components.PConScreen;
@@ -266,7 +266,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 MinimumUnitSize = new UnitSize(119, 7),
                 MaximumUnitSize = new UnitSize(204, 14),
                 UnitSize = new UnitSize(204, 14),
-                OverflowOption = TextLabel.Overflow.ELLIPSIS_END,
+                OverflowOption = TextBox.Overflow.ELLIPSIS_END,
                 HorizontalAlign = HorizontalAlignment.Center,
                 VerticalAlign = VerticalAlignment.Bottom,
                 TextWeight = "QuavilorOneUI_400",
@@ -283,7 +283,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 MinimumUnitSize = new UnitSize(119, 6),
                 MaximumUnitSize = new UnitSize(204, 12),
                 UnitSize = new UnitSize(204, 12),
-                OverflowOption = TextLabel.Overflow.ELLIPSIS_END,
+                OverflowOption = TextBox.Overflow.ELLIPSIS_END,
                 TextWeight = "QuavilorOneUI_400",
                 HorizontalAlign = HorizontalAlignment.Center,
                 VerticalAlign = VerticalAlignment.Top,

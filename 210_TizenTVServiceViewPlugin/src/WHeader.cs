@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     FSLogger.Debug("isresume");
                     TouchStateChangedEvent();
                 }
-            }, System.IntPtr.Zero);
+            }, global::System.IntPtr.Zero);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace Tizen.TV.Service.ViewPlugin
             buttonList.Add(exitButton);
         }
 
-        private void ViewFocusGained(object sender, System.EventArgs e)
+        private void ViewFocusGained(object sender, global::System.EventArgs e)
         {
             FSLogger.Debug("ViewFocusGained ");
             if (sender as HeaderButton != null)

@@ -52,10 +52,16 @@ namespace ComponentHost
                 {
                     Items.AddRange(args[i + 1].Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
                 }
+                // Another package name for the host (its data folder and view DB), so that runs
+                // side by side keep apart.
+                if (args[i] == "package")
+                {
+                    initData.packageName = initData.resourcePackageName = args[i + 1];
+                }
             }
             // The data folders an installed package has.
-            Directory.CreateDirectory("/home/owner/apps_rw/" + PackageName + "/data");
-            Directory.CreateDirectory("/home/owner/apps_rw/" + PackageName + "/shared/trusted");
+            Directory.CreateDirectory("/home/owner/apps_rw/" + initData.packageName + "/data");
+            Directory.CreateDirectory("/home/owner/apps_rw/" + initData.packageName + "/shared/trusted");
 
             Singleton<ComponentManager>.GetInstance().AddComponent(HostFirstScreen.CLASS_ID, HostFirstScreen.Alloc);
             CoBA.Initialize(initData);

@@ -17,7 +17,7 @@ namespace ViewPluginHost
     /// <summary>
     /// Hosts view plug-in tiles as the home's presentation does: it loads the installed plug-in
     /// DLLs (ViewPlugin.Initialize), and for each tile of the JSON file it is given makes a
-    /// focusable tile view in a row, asks ViewPluginManager whether a plug-in draws the tile's
+    /// tile view in a row, asks ViewPluginManager whether a plug-in draws the tile's
     /// type and has it create the tile's view. The focus moves with the keys (the manager's
     /// SetFocus), OK selects (the manager's OnSelected, then the tile's own action), an app
     /// control with tiles=FILE updates the tiles it names from new data and one with
@@ -87,10 +87,10 @@ namespace ViewPluginHost
             }
             if (FocusManager.Instance.GetCurrentFocusView() == null)
             {
-                var first = tiles.Values.FirstOrDefault(t => t.View.Focusable);
+                var first = tiles.Values.FirstOrDefault(t => t.FocusView.Focusable);
                 if (first != null)
                 {
-                    FocusManager.Instance.SetCurrentFocusView(first.View);
+                    FocusManager.Instance.SetCurrentFocusView(first.FocusView);
                 }
             }
         }
@@ -120,10 +120,13 @@ namespace ViewPluginHost
             {
                 view.UnitSize = size;
             }
-            view.Focusable = tile.ViewPlugin.Focusable;
-            view.FocusGained += (s, e) => ViewPluginManager.GetInstance().SetFocus(tile.ViewPlugin, "default", true);
-            view.FocusLost += (s, e) => ViewPluginManager.GetInstance().SetFocus(tile.ViewPlugin, "none", true);
-            view.KeyEvent += (s, e) =>
+            // The focus goes to the plug-in's own view (plug-ins ask MyFluxView.HasFocus()).
+            view.Focusable = false;
+            tile.FocusView = (View)tile.ViewPlugin.MyFluxView ?? view;
+            tile.FocusView.Focusable = tile.ViewPlugin.Focusable;
+            tile.FocusView.FocusGained += (s, e) => ViewPluginManager.GetInstance().SetFocus(tile.ViewPlugin, "default", true);
+            tile.FocusView.FocusLost += (s, e) => ViewPluginManager.GetInstance().SetFocus(tile.ViewPlugin, "none", true);
+            tile.FocusView.KeyEvent += (s, e) =>
             {
                 if (e.Key.State == Key.StateType.Down && e.Key.KeyPressedName == "Return")
                 {
@@ -167,6 +170,7 @@ namespace ViewPluginHost
         {
             public HostEntity Entity;
             public FluxView View;
+            public View FocusView;
             public ViewPluginBase ViewPlugin;
         }
     }

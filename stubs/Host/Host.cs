@@ -47,6 +47,8 @@ namespace StubHost
         public static Action<string, List<KeyValuePair<string, string>>> EventHandler;
         /// <summary>Set by the running application: the system's low-memory signal with its status (1 normal, 2 soft, 4 hard warning).</summary>
         public static Action<int> LowMemoryHandler;
+        /// <summary>The system language changes: `locale <ll_CC>` (the app hears its locale-changed event).</summary>
+        public static Action<string> LocaleHandler;
 
         /// <summary>Prints one line for something the app sends out.</summary>
         public static void Print(string kind, string text)
@@ -211,6 +213,12 @@ namespace StubHost
                     {
                         Tizen.TV.System.Vconf.WriteFromOutside("memory/sysman/low_memory", words[1]);
                         LowMemoryHandler?.Invoke(lowStatus);
+                    }
+                    break;
+                case "locale":
+                    if (words.Count > 1)
+                    {
+                        LocaleHandler?.Invoke(words[1]);
                     }
                     break;
                 case "dump":

@@ -14,7 +14,9 @@
 // the others one by one). Every request prints (`iot: request <service> <name> k=v ...`) and is
 // answered a moment later from another thread, as the library does: st_do_main_action moves the
 // device to the next state of its "main_action" list and notifies st_device_state_updated with the
-// device's new state; any other request gets its "replies" entry ("$(key)" in a value stands for
+// device's new state; st_create_room, st_change_room_name and st_remove_room also change the
+// location's room_info (printing `iot: room created|renamed|removed <id> <name>`) and report the
+// service's endpoints again; any other request gets its "replies" entry ("$(key)" in a value stands for
 // the request's property) with result=true unless the entry sets it, then the entry's
 // notifications. Values: bool, int (int64 when large), double, string; objects and arrays go as
 // JSON strings.
@@ -377,8 +379,13 @@ namespace StubHost
         {
             var reply = new List<KeyValuePair<string, JsonNode>>();
             var notifications = new List<(string, List<KeyValuePair<string, JsonNode>>)>();
+            bool roomsEdited = false;
             lock (dataLock)
             {
+                if (name == "st_create_room" || name == "st_change_room_name" || name == "st_remove_room")
+                {
+                    roomsEdited = EditRoom(service, name, request);
+                }
                 if (name == "st_do_main_action")
                 {
                     MainAction(service, request, notifications);
@@ -409,6 +416,46 @@ namespace StubHost
                 stub_dbf_notify(service, n, IntPtr.Zero);
                 dbf_property_list_destroy(n);
             }
+            if (roomsEdited)
+            {
+                Later(() => Report(service));
+            }
+        }
+
+        static int createdRooms;
+
+        /// <summary>A room created, renamed or removed changes its location's room_info; the service then reports its endpoints again.</summary>
+        static bool EditRoom(string service, string name, Dictionary<string, JsonNode> request)
+        {
+            string Arg(string key) => request.TryGetValue(key, out var v) ? StringOf(v) : "";
+            var location = Endpoints(service).OfType<JsonObject>().FirstOrDefault(e => (string)e["type"] == "smartthings-dummy" && (string)e["id"] == Arg("location_id"));
+            if (location?["extra"] is not JsonObject extra)
+            {
+                return false;
+            }
+            var rooms = extra["room_info"] as JsonArray ?? new JsonArray();
+            extra["room_info"] = rooms;
+            var room = rooms.OfType<JsonObject>().FirstOrDefault(r => (string)r["room_id"] == Arg("room_id"));
+            if (name == "st_create_room")
+            {
+                room = new JsonObject { ["room_id"] = "room-created-" + ++createdRooms, ["room_name"] = Arg("room_name") };
+                rooms.Add(room);
+            }
+            else if (room == null)
+            {
+                return false;
+            }
+            else if (name == "st_change_room_name")
+            {
+                room["room_name"] = Arg("room_name");
+            }
+            else
+            {
+                rooms.Remove(room);
+            }
+            extra["room_count"] = rooms.Count;
+            Host.Print("iot", "room " + (name == "st_create_room" ? "created" : name == "st_remove_room" ? "removed" : "renamed") + " " + (string)room["room_id"] + " " + (string)room["room_name"]);
+            return true;
         }
 
         /// <summary>The device moves to the next state of its main_action list; its new state is notified.</summary>

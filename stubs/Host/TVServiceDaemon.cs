@@ -13,6 +13,7 @@
 //                           and the caller keeps its defaults).
 //   tv.source=<n|name>      the current source, what ISourceControl.GetCurrentSourceInfo answers
 //                           (result 1); else result 0 and no output.
+//   ISourceControl.SetSource prints `tvservice: SetSource <source number> <appId>` and answers 0.
 //   tv.sourcestate=<n>      the state of the current source, what ISourceControl.GetSourceState
 //                           answers (result 1); else result 0 and no output (the caller keeps None).
 //   tuner.current=<id>      the service on air, what IServiceNavigation.GetCurrentServiceInfo
@@ -196,6 +197,12 @@ namespace StubHost
                         Host.Print("tvservice", "SetTvMode " + Canonical(antenna) + " " + Canonical(serviceMode) + " " + Text(Input(inputs, 4)));
                         WriteLeaf(reply, 0, 1);
                     }
+                    break;
+                case "ISourceControl.SetSource":
+                    // The input set on the screen (the TV service's number of it) and the app
+                    // that sets it; answered 0 (done).
+                    Host.Print("tvservice", "SetSource " + Canonical(Leaf(Input(inputs, 2))) + " " + Text(Input(inputs, 3)));
+                    WriteLeaf(reply, 0, ResultNone);
                     break;
                 case "IServiceNavigation.GetTvMode":
                     WriteLeaf(reply, 0, ResultNone);

@@ -27,6 +27,7 @@ namespace Tizen.Applications.Notifications
         public string Title { get; set; }
         public string Content { get; set; }
         public string Icon { get; set; }
+        public string SubIcon { get; set; }
         public string Tag { get; set; }
         public DateTime TimeStamp { get; set; } = DateTime.Now;
         public AppControl Action { get; set; }

@@ -101,6 +101,7 @@ namespace Tizen.Applications
             Host.AppControlHandler = (operation, extra) => DeliverAppControl(operation, extra);
             Host.MessageHandler = Tizen.Applications.Messages.MessagePort.Deliver;
             Host.LowMemoryHandler = status => OnLowMemory(new LowMemoryEventArgs((LowMemoryStatus)status));
+            Host.LocaleHandler = locale => OnLocaleChanged(new LocaleChangedEventArgs(locale));
             bool ended = false;
             Action end = () =>
             {

@@ -162,6 +162,12 @@ namespace Tizen.Applications
         public static event EventHandler<ApplicationLaunchedEventArgs> ApplicationLaunched;
         public static event EventHandler<ApplicationTerminatedEventArgs> ApplicationTerminated;
 
+        /// <summary>Attaches the child app's window to the parent app's window (printed).</summary>
+        public static void AttachWindow(string parentAppId, string childAppId)
+        {
+            StubHost.Host.Print("attachwindow", parentAppId + " " + childAppId);
+        }
+
         public static ApplicationInfo GetInstalledApplication(string applicationId)
         {
             if (applicationId == null || !ApplicationInfo.InstalledIds().Contains(applicationId))
@@ -340,7 +346,8 @@ namespace Tizen.Applications
             string path = Host.Setting("package." + pkgId + ".path");
             if (path != null)
             {
-                return path;
+                // The platform gives a package's root as an absolute path.
+                return Path.GetFullPath(path);
             }
             return pkgId == new ApplicationInfo(Host.AppId).PackageId ? Host.EnsureRoot() : Path.Combine("/opt/usr/apps", pkgId);
         }

@@ -20,6 +20,8 @@ namespace Tizen.Multimedia
         Playing = 3,
         Paused = 4,
         Preparing = 5,
+        // names the art UI (067) uses
+        Destroyed = 6,
     }
 
     public enum PlayerError

@@ -3,7 +3,7 @@ using Tizen.NUI;
 
 namespace Tizen.NUI.BaseComponents
 {
-    public class TextLabel : View
+    public partial class TextLabel : View
     {
         public TextLabel()
         {

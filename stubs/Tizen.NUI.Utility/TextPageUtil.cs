@@ -8,8 +8,10 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI.Utility
 {
-    public class TextPageUtil
+    public class TextPageUtil : IDisposable
     {
+        public void Dispose() => pages.Clear();
+
         readonly List<string> pages = new List<string>();
 
         /// <summary>Splits the text for the label; returns the number of pages.</summary>

@@ -19,6 +19,9 @@ namespace Tizen.NUI
 
         public bool HasBody() => !disposed;
 
+        /// <summary>The handle's type name (for logs).</summary>
+        public string GetTypeName() => GetType().Name;
+
         /// <summary>A handle tests true while it is there and not disposed.</summary>
         public static bool operator true(BaseHandle handle) => handle is not null && !handle.disposed;
 

@@ -5,7 +5,7 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
 {
-    public abstract class Container : BaseHandle
+    public abstract class Container : Animatable
     {
         internal readonly List<View> children = new List<View>();
         internal Container parent;
@@ -20,10 +20,11 @@ namespace Tizen.NUI
 
         public Container GetParent() => parent;
 
-        /// <summary>Adds the child last (on top), taking it from its former parent first.</summary>
+        /// <summary>Adds the child last (on top), taking it from its former parent first; a child
+        /// already held stays where it is (the toolkit does nothing then).</summary>
         public virtual void Add(View child)
         {
-            if (child == null || child == this)
+            if (child == null || child == this || child.parent == this)
             {
                 return;
             }

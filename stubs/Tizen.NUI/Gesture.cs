@@ -20,6 +20,29 @@ namespace Tizen.NUI
         }
 
         public StateType State { get; set; } = StateType.Clear;
+
+        /// <summary>What made the gesture: a touch (None) or a mouse button.</summary>
+        public enum SourceType
+        {
+            None,
+            Primary,
+            Secondary,
+            Tertiary,
+        }
+
+        public SourceType Source { get; set; } = SourceType.None;
+
+        /// <summary>The device the gesture came from.</summary>
+        public enum SourceDataType
+        {
+            None,
+            Mouse,
+            Touch,
+            IR,
+            TouchPad,
+        }
+
+        public SourceDataType SourceData { get; set; } = SourceDataType.None;
     }
 
     public class PanGesture : Gesture
@@ -27,6 +50,8 @@ namespace Tizen.NUI
         public Vector2 Displacement { get; set; } = new Vector2(0, 0);
         public Vector2 Velocity { get; set; } = new Vector2(0, 0);
         public Vector2 Position { get; set; } = new Vector2(0, 0);
+        public Vector2 ScreenDisplacement { get; set; } = new Vector2(0, 0);
+        public Vector2 ScreenVelocity { get; set; } = new Vector2(0, 0);
     }
 
     public class TapGesture : Gesture
@@ -36,6 +61,7 @@ namespace Tizen.NUI
 
     public class LongPressGesture : Gesture
     {
+        public uint NumberOfTouches { get; set; } = 1;
     }
 
     public class LongPressGestureDetector : BaseHandle

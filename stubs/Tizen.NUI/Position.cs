@@ -44,6 +44,7 @@ namespace Tizen.NUI
         public static Position PivotPointTopLeft => new Position(0, 0, 0.5f);
         public static Position PivotPointTopRight => new Position(1, 0, 0.5f);
         public static Position PivotPointCenter => new Position(0.5f, 0.5f, 0.5f);
+        public static Position ParentOriginCenter => new Position(0.5f, 0.5f, 0.5f);
 
         public float X { get; set; }
         public float Y { get; set; }

@@ -20,5 +20,7 @@ namespace Tizen.NUI
         Primary = 1,
         Secondary = 3,
         Tertiary = 2,
+        // names the art UI (067) uses
+        Left = 4,
     }
 }

@@ -16,7 +16,7 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
 {
-    public class Window : BaseHandle
+    public partial class Window : BaseHandle
     {
         public enum WindowOrientation
         {
@@ -239,9 +239,12 @@ namespace Tizen.NUI
         /// <summary>The callback runs once, on the main loop, when the next frame has been shown.</summary>
         public void AddFramePresentedCallback(FrameCallbackType callback, int frameId) => Host.Loop.Post(() => callback?.Invoke(frameId));
 
-        public void Show() => visible = true;
+        /// <summary>The callback runs once, on the main loop, when the next frame has been drawn.</summary>
+        public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => Host.Loop.Post(() => callback?.Invoke(frameId));
 
-        public void Hide() => visible = false;
+        public void Show() => SetVisible(true);
+
+        public void Hide() => SetVisible(false);
 
         public bool IsVisible() => visible;
 

@@ -22,7 +22,7 @@ namespace Tizen.Network.Bluetooth
         }
     }
 
-    public class BluetoothDevice
+    public partial class BluetoothDevice
     {
         internal BluetoothDevice(string address)
         {

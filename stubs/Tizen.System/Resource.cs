@@ -13,6 +13,10 @@ namespace Tizen.System
         Strong,
         // The name the voice music player (068) uses: the first level.
         Lv1 = Weak,
+        // names the art UI (067) uses
+        FHD60FPS = 1,
+        // The names the multi-view plug-in (037) uses. (a boost held longer)
+        Enlonged = Strong,
     }
 
     public enum CpuBoostingFlag

@@ -11,9 +11,10 @@ namespace Tizen.TV.Application.Window
         Normal,
         RenderSurface,
         Notification,
+        Invisible,
     }
 
-    public class Wind
+    public partial class Wind
     {
         Wind(WindType type)
         {

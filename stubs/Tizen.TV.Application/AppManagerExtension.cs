@@ -14,6 +14,13 @@ namespace Tizen.TV.Application
             return int.TryParse(Host.Setting("caller.pid"), out int callerPid) ? callerPid : 0;
         }
 
+        /// <summary>Puts an app's window below another app's (printed).</summary>
+        public static int RelocateBelow(string appId, string belowAppId)
+        {
+            Host.Print("relocatebelow", appId + " " + belowAppId);
+            return 0;
+        }
+
         /// <summary>Puts child in owner's process group (printed).</summary>
         public static int SetProcessGroup(int ownerPid, int childPid)
         {
@@ -21,9 +28,42 @@ namespace Tizen.TV.Application
             return 0;
         }
 
+        /// <summary>An app's state changed (raised by `message AppManagerExtension.appStateChanged appid=<id> pid=<n> state=<s>`).</summary>
+        public static event EventHandler<AppStateChangedEventArgs> appStateChanged
+        {
+            add
+            {
+                appStateChangedHandlers += value;
+                if (appStatePort == null)
+                {
+                    appStatePort = new Tizen.Applications.Messages.MessagePort("AppManagerExtension.appStateChanged", false);
+                    appStatePort.MessageReceived += (s, e) =>
+                    {
+                        e.Message.TryGetItem("appid", out string appId);
+                        e.Message.TryGetItem("pid", out string pid);
+                        e.Message.TryGetItem("state", out string state);
+                        int.TryParse(pid, out int processId);
+                        appStateChangedHandlers?.Invoke(null, new AppStateChangedEventArgs { AppId = appId, Pid = processId, State = state });
+                    };
+                    appStatePort.Listen();
+                }
+            }
+            remove => appStateChangedHandlers -= value;
+        }
+
+        static EventHandler<AppStateChangedEventArgs> appStateChangedHandlers;
+        static Tizen.Applications.Messages.MessagePort appStatePort;
+
         public static bool IsApplicationInstalled(string appId)
         {
             return appId == Host.AppId || Tizen.Applications.ApplicationInfo.InstalledIds().Contains(appId);
         }
+    }
+
+    public class AppStateChangedEventArgs : EventArgs
+    {
+        public string AppId { get; set; }
+        public int Pid { get; set; }
+        public string State { get; set; }
     }
 }

@@ -19,6 +19,9 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
 
         /// <summary>The channels the set-top box of an activity can tune (none here).</summary>
         bool GetTunableChannelList(LiveContentActivity activity, out List<LiveChannelAttribute> channels);
+
+        /// <summary>The programme on air at a time (Unix seconds) on a channel's programme source; none here.</summary>
+        bool GetLiveProgramByProgramSourceID(LiveContentActivity activity, string programSourceId, ulong time, out LiveProgramAttribute program);
     }
 
     internal class LiveAPI : ILive
@@ -44,6 +47,12 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
         {
             channels = new List<LiveChannelAttribute>();
             return true;
+        }
+
+        public bool GetLiveProgramByProgramSourceID(LiveContentActivity activity, string programSourceId, ulong time, out LiveProgramAttribute program)
+        {
+            program = new LiveProgramAttribute { ProgramSourceID = programSourceId ?? "" };
+            return false;
         }
     }
 }

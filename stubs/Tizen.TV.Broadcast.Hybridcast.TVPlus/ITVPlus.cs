@@ -10,6 +10,9 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
 
         /// <summary>The logo file of a TV Plus channel (none here: false).</summary>
         bool GetChannelLogo(ulong serviceId, Tizen.TV.Broadcast.Hybridcast.Types.ChannelLogoSize size, out string logoPath);
+
+        /// <summary>The version of the TV Plus service's Freesia layer: the setting tvplus.freesiaversion (none: false).</summary>
+        bool GetFreesiaVersion(out string version);
     }
 
     internal class TVPlusAPI : ITVPlus
@@ -28,6 +31,12 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
         {
             logoPath = "";
             return false;
+        }
+
+        public bool GetFreesiaVersion(out string version)
+        {
+            version = StubHost.Host.Setting("tvplus.freesiaversion", "");
+            return version.Length > 0;
         }
 
         public bool IsTVPlusLaunched()

@@ -92,6 +92,11 @@ namespace Tizen.TV.DownloadableApplications
             Download,
             Web,
             AndroidAppv2,
+            // The names the multi-view component (080) uses.
+            ANDROID_APP = AndroidAppv2,
+            Android = AndroidAppv2,
+            APK = AndroidAppv2,
+            ANDROIDAPP = AndroidAppv2,
         }
 
         /// <summary>store.&lt;storeId&gt;.builtin=true for an app that comes with the TV.</summary>
@@ -106,6 +111,8 @@ namespace Tizen.TV.DownloadableApplications
         // The names the art app uses.
         Ready = Ok,
         SYNC_DONE = Ok,
+        // names the art UI (067) uses
+        WAS_DB_SYNC_DONE,
     }
 
     public enum APPFeature
@@ -202,6 +209,17 @@ namespace Tizen.TV.DownloadableApplications
 
             // The name that the MobileBFF component (014) uses.
             CompleteInstall = STATUS_INSTALLED,
+            // names the art UI (067) uses
+            WAS_EVENT_DOWNLOAD_FAIL = 1,
+            WAS_EVENT_DOWNLOAD_PROGRESS = 2,
+            WAS_EVENT_DOWNLOAD_SUCCESS = 3,
+            WAS_EVENT_INSTALL_FAIL = 4,
+            WAS_EVENT_INSTALL_START = 5,
+            WAS_EVENT_INSTALL_SUCCESS = 6,
+            WAS_EVENT_UNINSTALL_SUCCESS = 7,
+            // The names the contents browser (055) uses.
+            EventInstallSuccess = STATUS_INSTALLED,
+            EventUninstallSuccess = STATUS_UNINSTALLED,
         }
 
         public enum ErrorCodeEnum
@@ -212,6 +230,9 @@ namespace Tizen.TV.DownloadableApplications
             // The names that the art app uses.
             None = WAS_ERROR_NONE,
             NetworkFail = WAS_ERROR_NETWORK,
+            // names the art UI (067) uses
+            WAS_ERROR_CANCELED = 1,
+            WAS_ERROR_STORAGE_FULL = 2,
         }
 
         /// <summary>The store service's state for a debug screen: settings appstore.debug.&lt;Name&gt;=...</summary>

@@ -32,6 +32,19 @@ namespace Tizen.TV.Service.Settings
             Host.Print("settings", appName + " disables " + string.Join(",", list));
         }
 
+        /// <summary>Enables one item the app disabled.</summary>
+        public static void EnableItem(string item, string appName)
+        {
+            lock (disabled)
+            {
+                if (disabled.TryGetValue(appName ?? "", out var kept))
+                {
+                    kept.Remove(item);
+                }
+            }
+            Host.Print("settings", appName + " enables " + item);
+        }
+
         /// <summary>Enables again every item the app disabled.</summary>
         public static void RemoveDisabledItemsByAppname(string appName)
         {

@@ -27,6 +27,8 @@ namespace Tizen.TV.Service.Sso
             NotLoggedIn = 0,
             None = NotLoggedIn,
             LoginSucceed = 1,
+            // The name that the SmartThings preview (048) uses.
+            LoginSuccess = LoginSucceed,
             LoginFailed = 2,
             Logout = 3,
             SSOLoggedIN = LoginSucceed,
@@ -36,6 +38,8 @@ namespace Tizen.TV.Service.Sso
             // The names that the art app uses.
             LOGIN = LoginSucceed,
             LOGOUT = Logout,
+            // The name the workspace components (018) use.
+            LoginStateNormal = LoginSucceed,
         }
 
         public partial struct LoginInfo

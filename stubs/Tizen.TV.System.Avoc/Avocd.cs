@@ -97,6 +97,13 @@ namespace Tizen.TV.System.Avoc
             return 0;
         }
 
+        /// <summary>Multi view's picture-by-picture switch (1 on, 0 off), printed.</summary>
+        public static int AvocSetMultipbpOnOffInMultiview(int onOff)
+        {
+            Host.Print("avoc", "AvocSetMultipbpOnOffInMultiview " + onOff);
+            return 0;
+        }
+
         /// <summary>The game mode: setting avoc.gamemode (a mode name), else off.</summary>
         public static int AvocGetGameMode(AvocSaveTypee saveType, out AvocGameModee mode)
         {

@@ -11,12 +11,16 @@ namespace Tizen.TV.System.Boost
         UiNotification,
         CSFS,
         Multiview,
+        // The name the multi-view component (080) uses.
+        FrameCallChapi = CSFS,
     }
 
     public enum BoostCsfsEvent
     {
         ChGo,
         Increase,
+        // An app being launched (080).
+        Launch,
     }
 
     public enum BoostMultiviewEvent
@@ -27,6 +31,11 @@ namespace Tizen.TV.System.Boost
     public class BoostInfo
     {
         public BoostTypeFramework frameworkType;
+    }
+
+    /// <summary>The name the multi-view component (080) gives the boost info.</summary>
+    public class BoostTypeFrameInfo : BoostInfo
+    {
     }
 
     public class BoostCsfsInfo

@@ -32,6 +32,15 @@ namespace Tizen.TV.System.DisplayRotator
         Normal = Portrait,
         Rotating180 = PortraitInverse,
         Rotating = 4,
+        // The names the multi-view component (080) uses: no orientation while the panel turns,
+        // and the two landscape ends of a turn.
+        Invalid = -1,
+        RotationLeft = Landscape,
+        RotationRight = LandscapeInverse,
+        // The names the multi-view plug-in (037) uses.
+        Landscape180 = LandscapeInverse,
+        Portrait180 = PortraitInverse,
+        Unknown = Invalid,
     }
 
     public enum DisplayRotatorStatus
@@ -52,6 +61,15 @@ namespace Tizen.TV.System.DisplayRotator
         Normal = Idle,
         Rotated90 = TurnRight,
         Rotated180 = TurnLeft,
+        // A turn not yet settled (080; a status below it is an abnormal stop).
+        Pending = -1,
+        // names the art UI (067) uses
+        RotationReady = 0,
+        RotationStarted = 1,
+        // The names the multi-view plug-in (037) uses. (a turn that cannot start, could start, or failed)
+        NotReady = -2,
+        Ready = Idle,
+        Fail = -3,
     }
 
     public class DisplayRotatorDataUpdatedEventArgs : EventArgs

@@ -54,6 +54,8 @@ namespace Tizen.TV.System.Information
         CountryCode,
         LatitudeOfWeatherLocation,
         LongitudeOfWeatherLocation,
+        // The universal guide's configuration (JSON) the contents browser (055) reads and writes.
+        SYSTEM_SETTINGS_KEY_UNIVERSALGUIDE_CONFIG,
     }
 
     public delegate void SystemSettingsChangedCallback(SystemSettingsKey key, global::System.IntPtr userData);

@@ -11,5 +11,12 @@ namespace Tizen.TV.System.Information
         GermanyLow = 4,
         UnitedKingdomLow = 5,
         FranceLow = 6,
+        // The countries the contents browser (055) names.
+        Australia = 11,
+        UK = 12,
+        NewZealand = 7,
+        CIS = 8,
+        Russia = 9,
+        Ukraine = 10,
     }
 }

@@ -11,6 +11,8 @@ namespace Tizen.TV.System.SysEvent
             Media = 2,
             SYSTEM_BUS = SystemBus,
             SESSION_BUS = SessionBus,
+            // names the art UI (067) uses
+            User = 3,
         }
 
         /// <summary>1: the bus is ready (always, here).</summary>

@@ -13,5 +13,15 @@ namespace Tizen.TV.UIFW.UIConfig
         {
             tablePath = jsonFilePath;
         }
+
+        /// <summary>The colour of a chip name: the table is not read, so every chip is white.</summary>
+        public Tizen.NUI.Color GetColor(string colorChip) => new Tizen.NUI.Color(1, 1, 1, 1);
+    }
+
+    /// <summary>Colour chip names.</summary>
+    public static class Colors
+    {
+        public const string Basic1100 = "CC_Basic1100";
+        public const string Basic180 = "CC_Basic180";
     }
 }

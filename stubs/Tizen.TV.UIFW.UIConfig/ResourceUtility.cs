@@ -18,10 +18,18 @@ namespace Tizen.TV.UIFW.UIConfig
             _50,
             TV_137,
             HighContrast,
+            Mid,
+            // names the art UI (067) uses
+            Large,
+            Micro,
+            Size96x96,
         }
 
         /// <summary>Set by FLUX apps; kept as set.</summary>
         public static bool IsFlux { get; set; }
+
+        /// <summary>Whether the UI uses the high-dimension resources (setting uifw.highdimension=true).</summary>
+        public static bool IsHighDimension => StubHost.Host.Setting("uifw.highdimension", "false") == "true";
 
         /// <summary>Whether the high-contrast accessibility setting is on: vconf db/menu/accessibility/high_contrast (default off).</summary>
         public static bool IsHighContrast => Tizen.TV.System.Vconf.GetBool("db/menu/accessibility/high_contrast", out bool on) == 0 && on;
@@ -37,6 +45,13 @@ namespace Tizen.TV.UIFW.UIConfig
         {
             string root = Package.RootOf(new ApplicationInfo(fileApp).PackageId);
             return Path.Combine(root, "res") + "/";
+        }
+
+        /// <summary>An icon of a common service (e.g. TV Plus) by its tag, under the common resource folder's service/&lt;tag&gt;/.</summary>
+        public static string GetCommonServiceResourcePath(string serviceTag, string iconName)
+        {
+            string root = Host.Setting("uifw.commonres.path", "/usr/share/uifw/res");
+            return Path.Combine(root, "service", serviceTag ?? "", iconName ?? "");
         }
 
         /// <summary>A name without an extension is a .png image.</summary>

@@ -13,5 +13,8 @@ namespace Tizen.TV.UIFW.UIConfig
 
         /// <summary>Wrapped over the lines the box has, the last cut with an ellipsis.</summary>
         public const int SpecialEllipsis = 3;
+
+        /// <summary>No overflow handling: the text is clipped (the art app's name, 067).</summary>
+        public const int NONE = 0;
     }
 }

@@ -18,6 +18,8 @@ namespace Tizen.TV.UIFW.UIConfig
             Auto,
             /// <summary>The pointer moves as a touch on the screen (the IoT dashboard, 071).</summary>
             VIRTUAL_TOUCH,
+            // The app supports a pointer (Multi View, 037).
+            True = MOUSE_POINTING_MODE,
         }
 
         static PointingMode? declared;

@@ -13,6 +13,7 @@ namespace Tizen.Uix.Tts
         Default = 0,
         Notification = 1,
         ScreenReader = 2,
+        Screenreader = ScreenReader,
         Accessibility_Struct = 3,
     }
 

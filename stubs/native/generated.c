@@ -1137,11 +1137,6 @@ long remoteapp_set_host_online_presence_callback(void) { return 0; }
 long remoteapp_set_incompleted_conn_callback(void) { return 0; }
 long remoteapp_start_broadcast(void) { return 0; }
 long remoteapp_stop_broadcast(void) { return 0; }
-long remotepc_create_storage(void) { return 0; }
-long remotepc_get_profiles(void) { return 0; }
-long remotepc_release_profiles(void) { return 0; }
-long remotepc_remove_profile(void) { return 0; }
-long remotepc_remove_storage(void) { return 0; }
 long reset_current_time(void) { return 0; }
 long rm_conflict_get_app_id(void) { return 0; }
 long rm_conflict_get_category_id(void) { return 0; }

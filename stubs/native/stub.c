@@ -1795,3 +1795,47 @@ int iot_player_tv_resume(void *player) { FM_CALL("iot_player_tv_resume", P(playe
 int iot_player_tv_set_capture_file_name(void *player, const char *name) { FM_CALL("iot_player_tv_set_capture_file_name", P(player), P(name)); }
 int iot_player_tv_capture_image(void *player, const char *name) { FM_CALL("iot_player_tv_capture_image", P(player), P(name)); }
 #undef P
+
+/* The remote-PC profile storage (192's Storage, libcapi-remember-me-sorage): the profiles come from
+   the run's settings remotepc.<n>.name, .host, .user, .protocol (1 RDP, 2 VNC; default 1) for
+   n = 0, 1, ... up to the first missing name; removing a profile prints `remotepc: remove <name>`. */
+typedef struct { char *name; char *host; char *user; int protocol; } remotepc_profile;
+static int remotepc_storage_handle;
+void *remotepc_create_storage(void) { return &remotepc_storage_handle; }
+void remotepc_remove_storage(void *storage) { (void)storage; }
+size_t remotepc_get_profiles(void *storage, remotepc_profile **profiles)
+{
+    char key[64];
+    size_t n = 0;
+    (void)storage;
+    *profiles = NULL;
+    for (;; n++) {
+        snprintf(key, sizeof key, "remotepc.%zu.name", n);
+        char *name = setting(key);
+        if (!name) break;
+        *profiles = realloc(*profiles, (n + 1) * sizeof **profiles);
+        remotepc_profile *p = &(*profiles)[n];
+        p->name = name;
+        snprintf(key, sizeof key, "remotepc.%zu.host", n);
+        p->host = setting(key);
+        snprintf(key, sizeof key, "remotepc.%zu.user", n);
+        p->user = setting(key);
+        snprintf(key, sizeof key, "remotepc.%zu.protocol", n);
+        char *protocol = setting(key);
+        p->protocol = protocol ? atoi(protocol) : 1;
+        free(protocol);
+    }
+    return n;
+}
+void remotepc_release_profiles(remotepc_profile *profiles, size_t size)
+{
+    for (size_t i = 0; i < size; i++) { free(profiles[i].name); free(profiles[i].host); free(profiles[i].user); }
+    free(profiles);
+}
+unsigned char remotepc_remove_profile(void *storage, const char *name)
+{
+    (void)storage;
+    printf("remotepc: remove %s\n", name ? name : "");
+    fflush(stdout);
+    return 1;
+}

@@ -121,6 +121,9 @@ namespace MSView.Common
         public static bool IsMenuItemPixelShiftSupport => FeatureBool("multiview.pixel_shift");
         public static bool IsVisualControllerSupport => FeatureBool("visual_controller.support");
         public static bool IsFunctionLimited => FeatureBool("product.b2b_option_support");
+        public static bool IsProductb2bOptionSupport => FeatureBool("product.b2b_option_support");
+        public static bool IsP2PAlwaysDiscoverable => FeatureBool("multiview.p2p_always_discoverable");
+        public static MVConfig.MV4KScreenPosition MV4KSupportPosition => (MVConfig.MV4KScreenPosition)FeatureInt("multiview.4k_screen_position");
 
         /// <summary>Whether the model has no speaker of its own (product.no_sound_model).</summary>
         public static bool IsNoSoundModel() => FeatureBool("product.no_sound_model");

@@ -6,6 +6,10 @@ namespace MSView.Common
 {
     class MVConfig
     {
+        /// <summary>The bottom popups' size on a 1080 window, in FLUX units (119 x 50).</summary>
+        public const int FLUX_UNITWIDTH_1080_119 = 119;
+        public const int FLUX_UNITHEIGHT_1080_50 = 50;
+
         /// <summary>
         /// A compile-time constant. Branches that test it are fixed when the code is built and
         /// cannot be switched at run time.
@@ -95,7 +99,11 @@ namespace MSView.Common
             LFD,
             SBOX,
             MONITOR,
-            SMART_MONITOR
+            SMART_MONITOR,
+            // Further values MSView's files use, each its own. (the product line: consumer, commercial, hotel TV)
+            PRODUCT = 10,
+            COMMERCIAL = 11,
+            HTV = 12,
         };
 
         public enum SmartControlType
@@ -774,7 +782,7 @@ namespace MSView.Common
         public readonly static List<string> NeedToAllocDefaultPartialAppListWhenAssignApp = new List<string> { "org.tizen.connection-guide-app" };
 
         // TVView
-        public enum ImageType { Debug, Perf, Release };
+        public enum ImageType { Debug, Perf, Release, ijpeg };
 
         public readonly static List<string> CanalysisSourceOnlyIcons = new List<string> { "source_icon_bd.png",
             "source_icon_game.png",

@@ -1,20 +1,41 @@
+using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.System.Config;
 
 namespace MSView.Common
 {
     /// <summary>
-    /// The panel MSView lays its screens out on: its aspect ratio (from the product's resolution
-    /// feature, as the setup app reads it: DQHD 32:9, WQHD 21:9, else 16:9), the whole screen in
-    /// units (FLUX: the long side is 240 units) and in pixels (the window). Read once and kept.
+    /// The panel's sizes as MSView lays its screens out on it: the window in FLUX units and in
+    /// pixels, and the aspect ratio of the panel (from the product's resolution feature key: DQHD
+    /// is 32:9, WQHD 21:9, every other one 16:9). Each is read once and kept.
     /// </summary>
     internal static class ResolutionConfig
     {
         static readonly string VDFMS_PRODUCT_MRT_RESOLUTION = "com.quavilor/featureconf/product.mrt_resolution_sel";
-        const int UNITS_LONG_SIDE = 240;
 
         static ResolutionRatioType? panelRatio = null;
+        static UnitSize unitSize = null;
+        static Size2D pixelSize = null;
 
-        public static ResolutionRatioType PanelResolutionRatioType
+        /// <summary>Reads every value now, so later reads do not wait for the platform.</summary>
+        internal static void GetAllConfigsOnce()
+        {
+            FSLogger.Info($"Panel {PanelResolutionRatioType}, {MaximumUnitWidth}x{MaximumUnitHeight} units, {MaximumPixelWidth}x{MaximumPixelHeight} px");
+        }
+
+        internal static int MaximumUnitWidth => WindowUnitSize.Width;
+
+        internal static int MaximumUnitHeight => WindowUnitSize.Height;
+
+        internal static int MaximumPixelWidth => WindowPixelSize.Width;
+
+        internal static int MaximumPixelHeight => WindowPixelSize.Height;
+
+        static UnitSize WindowUnitSize => unitSize ??= Tizen.TV.FLUX.TVWindow.GetWindowUnitSize(Window.Instance);
+
+        static Size2D WindowPixelSize => pixelSize ??= Window.Instance.WindowSize;
+
+        internal static ResolutionRatioType PanelResolutionRatioType
         {
             get
             {
@@ -23,12 +44,13 @@ namespace MSView.Common
                     ProductMRTResolutionType resolution = ProductMRTResolutionType.UHD;
                     try
                     {
-                        resolution = (ProductMRTResolutionType)Tizen.TV.System.Config.system_info.GetCustomInt(VDFMS_PRODUCT_MRT_RESOLUTION);
+                        resolution = (ProductMRTResolutionType)system_info.GetCustomInt(VDFMS_PRODUCT_MRT_RESOLUTION);
                     }
-                    catch (System.Exception ex)
+                    catch (global::System.Exception ex)
                     {
                         FSLogger.Error($"Fail to get '{VDFMS_PRODUCT_MRT_RESOLUTION}'. error {ex.Message}");
                     }
+
                     switch (resolution)
                     {
                         case ProductMRTResolutionType.DQHD:
@@ -41,40 +63,10 @@ namespace MSView.Common
                             panelRatio = ResolutionRatioType.Ratio_16_9;
                             break;
                     }
-                    FSLogger.Error($"ResolutionRatioType is {panelRatio}");
                 }
+
                 return panelRatio.Value;
             }
-        }
-
-        /// <summary>The screen's width in units (its long side).</summary>
-        public static int MaximumUnitWidth => UNITS_LONG_SIDE;
-
-        /// <summary>The screen's height in units: 135 on 16:9, 103 on 21:9, 68 on 32:9.</summary>
-        public static int MaximumUnitHeight
-        {
-            get
-            {
-                switch (PanelResolutionRatioType)
-                {
-                    case ResolutionRatioType.Ratio_32_9:
-                        return (UNITS_LONG_SIDE * 9 + 31) / 32;
-                    case ResolutionRatioType.Ratio_21_9:
-                        return (UNITS_LONG_SIDE * 9 + 20) / 21;
-                    default:
-                        return UNITS_LONG_SIDE * 9 / 16;
-                }
-            }
-        }
-
-        public static int MaximumPixelWidth => Tizen.NUI.Window.Instance.WindowSize.Width;
-
-        public static int MaximumPixelHeight => Tizen.NUI.Window.Instance.WindowSize.Height;
-
-        /// <summary>Reads the panel's features now, so later reads need no system call.</summary>
-        public static void GetAllConfigsOnce()
-        {
-            _ = PanelResolutionRatioType;
         }
     }
 }

@@ -56,7 +56,7 @@ namespace MSView.Views
         private void OnChangeStatusEvent(MVState src, MVState dest, Status status, RequestInfo requestInfo)
         {
             if (requestInfo.Reason == RequestReason.AppLaunchRequest && 
-                status == Status.Completed)
+                status == Status.PostCondition)
             {
                 Init();
             }

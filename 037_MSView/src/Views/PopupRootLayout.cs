@@ -9,6 +9,11 @@ namespace MSView.Views
     /// </summary>
     internal class PopupRootLayout : RootLayout
     {
+        /// <summary>A root that keeps its children where they are put (Absolute).</summary>
+        public PopupRootLayout(Tizen.NUI.Layer layer) : this(layer, LayoutTypes.Absolute)
+        {
+        }
+
         public PopupRootLayout(Tizen.NUI.Layer layer, LayoutTypes type) : base(layer, type)
         {
             Name = "PopupRootLayout";

@@ -186,6 +186,10 @@ namespace Tizen.TV.ScreenOnScreen.Common
             SUB4 = Screen5,
             MiddleRight = Screen5,
             MV_MENU = Screen5,
+            // The names the multi-view plug-in (037) uses.
+            MVnone = Invalid,
+            // The main screen, as MSView's sound banner (037) names it.
+            SC_MAIN = Screen1,
         }
     }
 

@@ -17,7 +17,18 @@ namespace Tizen.TV.ScreenOnScreen.MMOSaveData
 	    MM_FourScreen = 6,
 	    RS_TwoScreen = 7,
 	    BL_FourScreen = 8,
-	    MAX = 9
+	    MAX = 9,
+	    // The names the multi-view component (080) uses; no saved layout holds a mosaic style.
+	    None = NONE,
+	    Mosaic = 10,
+        // The multi-HDMI cup styles MSView (037) names; no saved layout holds them either.
+        DualCupTTV = 11,
+        TriCupTRVI = 12,
+        TriCupMled = 13,
+        FourCupTTV = 14,
+        QuadCupTTV = 15,
+        QuadCupMled = 16,
+        QuadCupTRVI = 17,
     };
 
 	/// <summary>

@@ -62,7 +62,20 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
             None = 0,
             NonPBP = 1, //1STB or 4STB
             OnePBP = 2, //PBP ON
-            MultiPBP = 3  //MultiPBP
+            MultiPBP = 3,  //MultiPBP
+            // The names the multi-view component (080) uses, and the changes under way.
+            OFF = NonPBP,
+            ON = OnePBP,
+            ON_PENDING = 4,
+            OFF_PENDING = 5,
+            // The names the multi-view plug-in (037) uses. (the multi-HDMI states and the sub viewer apps, each its own)
+            NotSupported = 10,
+            DualMultiHDMI = 11,
+            TriMultiHDMI = 12,
+            ExistPBPModeApp = 13,
+            ExistOnePBPApp = 14,
+            NoneTVViewerSubApp = 15,
+            ExistTVViewerSubApp = 16,
         };
         /// <summary>
         /// The values start at 1, so Sub1..Sub4 line up with the SUB1..SUB4 viewer app IDs in

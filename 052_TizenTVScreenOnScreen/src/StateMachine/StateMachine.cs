@@ -6,8 +6,8 @@ using Tizen.TV.Service.CoBA.Common;
 namespace Tizen.TV.ScreenOnScreen.StateMachine
 {
     /// <summary>
-    /// Steps a change through PreCondition, Ready, Done and PostCondition. Each phase raises
-    /// OnChangeStatus and then OnCompleteStatus.
+    /// Steps a change through PreCondition, Ready, the presentation phases (Phases), Done and
+    /// PostCondition. Each phase raises OnChangeStatus and then OnCompleteStatus.
     /// </summary>
     public class StateMachine : Singleton<StateMachine>
     {
@@ -20,6 +20,27 @@ namespace Tizen.TV.ScreenOnScreen.StateMachine
         public bool IsChangingStatus { get; private set; } = false;
 
         private WaitingInfo waitingInfo = null;
+
+        /// <summary>
+        /// The phases of a change in order, with the ones MSView's controllers act in between Ready
+        /// and Done: the apps are arranged on the virtual screens, the window manager's screens are
+        /// set, the focus is arranged, the UI is drawn and presented with its effect.
+        /// </summary>
+        private static readonly List<Status> Phases = new List<Status>
+        {
+            Status.Init,
+            Status.PreCondition,
+            Status.Ready,
+            Status.StateArrangement,
+            Status.SetVirtualScreen,
+            Status.FocusArrangement,
+            Status.UiDrawing,
+            Status.UpdatePresentation,
+            Status.Effect,
+            Status.PostHandling,
+            Status.Done,
+            Status.PostCondition,
+        };
 
         public StateMachine()
         {
@@ -58,6 +79,9 @@ namespace Tizen.TV.ScreenOnScreen.StateMachine
                 case Status.PostCondition:
                     CurStatus = Status.PostCondition;
                     break;
+                default:
+                    CurStatus = status;
+                    break;
             }
 
             // With no initial state, the target also becomes the current state, so the first
@@ -80,21 +104,20 @@ namespace Tizen.TV.ScreenOnScreen.StateMachine
 
             switch (CurStatus)
             {
-                case Status.PreCondition:
-                    Process(to, Status.Ready);
-                    break;
-                case Status.Ready:
-                    Process(to, Status.Done);
-                    break;
-                case Status.Done:
-                    Process(to, Status.PostCondition);
-                    break;
                 case Status.PostCondition:
                     IsChangingStatus = false;
                     OnCompleteStatus(CurState, to, CurStatus, ChangeRequestInfo);
                     break;
                 default:
-                    FSLogger.Error("Invalid Status " + CurStatus.ToString());
+                    int phase = Phases.IndexOf(CurStatus);
+                    if (phase > 0)
+                    {
+                        Process(to, Phases[phase + 1]);
+                    }
+                    else
+                    {
+                        FSLogger.Error("Invalid Status " + CurStatus.ToString());
+                    }
                     break;
             }
 

@@ -18,6 +18,10 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen
         {
             Message = 1,
             WindowResize,
+            // The kinds MSView (037) also marks: a screen's show and a change of its app. This
+            // control raises no callback of those kinds, so nothing is skipped by them.
+            Show,
+            CHANGE_APP,
         }
 
         #region signal definition
@@ -49,6 +53,8 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen
         {
             {CallbackSkipType.Message, new List<int>() },
             {CallbackSkipType.WindowResize, new List<int>() },
+            {CallbackSkipType.Show, new List<int>() },
+            {CallbackSkipType.CHANGE_APP, new List<int>() },
         };
         #endregion
 

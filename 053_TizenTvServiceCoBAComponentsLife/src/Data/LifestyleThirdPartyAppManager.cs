@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.LifestyleHome.Util;
@@ -179,7 +179,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data{
         /// Runs after the account view closes and continues only if the user is now signed in
         /// (status 1); otherwise the install flow stops without a message.
         /// </summary>
-        private static void LaunchSSOCallback(System.IntPtr userData, int result, int state)
+        private static void LaunchSSOCallback(global::System.IntPtr userData, int result, int state)
         {
             if(Sso.Sso.GetLoginStatus() == 1)
             {

@@ -33,9 +33,9 @@ namespace Tizen.TV.FLUX.Component.Extension.Internal
         public delegate void FunctionCallback<in T>(T obj);
         public delegate bool EventBreakHandler();
 
-        private static Queue<System.Action> delayedQueue              = new Queue<System.Action> ();
-        private static Queue<System.Action> delayedQueueMid           = new Queue<System.Action> ();
-        private static Dictionary<uint, List<System.Action>> registeredIdleEvents;
+        private static Queue<global::System.Action> delayedQueue              = new Queue<global::System.Action> ();
+        private static Queue<global::System.Action> delayedQueueMid           = new Queue<global::System.Action> ();
+        private static Dictionary<uint, List<global::System.Action>> registeredIdleEvents;
 
         private static ulong eventProcessTimeout = 10000000;
 
@@ -70,7 +70,7 @@ namespace Tizen.TV.FLUX.Component.Extension.Internal
             int event_process_count = 0;
             while (true)
             {
-                System.Action del = null;
+                global::System.Action del = null;
                 bool has = false;
                 lock( delayedQueue)
                 {
@@ -128,7 +128,7 @@ namespace Tizen.TV.FLUX.Component.Extension.Internal
         /// Mid goes to its own queue; Low and any other value go to delayedQueue. Both queues share
         /// the delayedQueue lock.
         /// </summary>
-        private static void SendDelayedEvent(System.Action action, Priority priority)
+        private static void SendDelayedEvent(global::System.Action action, Priority priority)
         {
             lock (delayedQueue)
             {
@@ -209,16 +209,16 @@ namespace Tizen.TV.FLUX.Component.Extension.Internal
         /// Each call also queues a low-priority run of ProcessIdleEventList, which runs the actions
         /// of every id, not just this one.
         /// </summary>
-        public static void SendIdleEvent(uint id, System.Action action)
+        public static void SendIdleEvent(uint id, global::System.Action action)
         {
             if( registeredIdleEvents == null )
             {
-                registeredIdleEvents = new Dictionary<uint, List<System.Action> >();
+                registeredIdleEvents = new Dictionary<uint, List<global::System.Action> >();
             }
 
             if( registeredIdleEvents.ContainsKey(id) == false )
             {
-                registeredIdleEvents[id] = new List<System.Action>();
+                registeredIdleEvents[id] = new List<global::System.Action>();
             }
 
             registeredIdleEvents[id].Add( action);

@@ -2,7 +2,7 @@ namespace Tizen.TV.Service.Seal
 {
     using LitJson;
     using System;
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// Static facade over the "CSF" module of the background media service. Every public call first

@@ -18,7 +18,9 @@ namespace Tizen.TV.Service.Seal
             CONTINUE_WATCHING = 0,
             SEARCH_ALL = 1,
             MY_CONTENT = 2,
-            ETC = 10
+            ETC = 10,
+            // The name the contents browser (055) deletes an app's continue-watching items by.
+            EB_FIELD_APP_ID = CONTINUE_WATCHING
         }
 
         static bool bRegistered = false;
@@ -209,7 +211,7 @@ namespace Tizen.TV.Service.Seal
                 {
                     CbFunction(RetValue);
                 }
-                catch (System.Exception er)
+                catch (global::System.Exception er)
                 {
                     SealLogger.D("SealWas - WasCallback error = " + er);
                 }

@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.Seal
                     return CommonFunc.ParseToBool(RetString);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 SealLogger.E("SealNetwork - CheckNetworkStatus error = " + e);
                 return false;

@@ -407,7 +407,7 @@ namespace Tizen.TV.Service.Seal
         /// </summary>
         private static void SendAsyncData(JsonData sendMsg)
         {
-            uint TVProductYear = WebsocketConnection.GetTVProductYear();
+            int TVProductYear = WebsocketConnection.GetTVProductYear();
             if (TVProductYear >= 23)
             {
                 if (PISAClient.CheckSealInitStatus())
@@ -435,7 +435,7 @@ namespace Tizen.TV.Service.Seal
         /// </summary>
         private static string SendSyncData(JsonData sendMsg)
         {
-            uint TVProductYear = WebsocketConnection.GetTVProductYear();
+            int TVProductYear = WebsocketConnection.GetTVProductYear();
             if (TVProductYear >= 23)
             {
                 if (PISAClient.CheckSealInitStatus())

@@ -88,7 +88,9 @@ namespace Tizen.TV.Service.Seal
             None = -1,
             Only_NSeal = 0,
             Only_Dseal = 1,
-            Both_NSeal_And_Dseal = 2
+            Both_NSeal_And_Dseal = 2,
+            // The name the contents browser (055) connects by: its app-to-app link is the N-Seal one.
+            E_APP2APP = Only_NSeal
         }
 
         public delegate string ReceiveDelegate(LitJson.JsonData InValue);

@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.SealIPC
         private static Pisa.IPC.PisaIPCProxy m_Proxy = null;
         private static EventWaitHandle waitHandle;
 
-        private static System.Threading.Timer timer = null;
+        private static global::System.Threading.Timer timer = null;
         private static Mutex timerMutex = new Mutex();
 
         public static void init(string calledApp, int retryPeriod = 500)

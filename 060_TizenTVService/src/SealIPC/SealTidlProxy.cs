@@ -56,7 +56,7 @@ namespace Tizen.TV.Service.SealIPC
         private static TaskScheduler scheduler = null;
         private static Thread GuiThread = null;
         private static CancellationTokenSource cancelTokenSource = null;
-        private static System.Threading.Timer timer = null;
+        private static global::System.Threading.Timer timer = null;
         private static Mutex timerMutex = new Mutex();
         private static Message.NotifyCB _noti = new Message.NotifyCB(false);
 
@@ -339,7 +339,7 @@ namespace Tizen.TV.Service.SealIPC
 
             Task.Factory.StartNew(() => { SealLogger.D("reconnect websocket !!");
                 /*  Interval（unit: one millisecond,must grent than 200）,  dueTime (unit: one millisecond) */
-                timer = new System.Threading.Timer(new TimerCallback(ConnectSealServer), null, 0, 500);
+                timer = new global::System.Threading.Timer(new TimerCallback(ConnectSealServer), null, 0, 500);
             });
 
         }

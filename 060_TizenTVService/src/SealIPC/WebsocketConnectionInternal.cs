@@ -531,7 +531,7 @@ namespace Tizen.TV.Service.SealIPC
                             SealLogger.D("WebsocketConnection -  Main thread SendSync int iRsp = " + iRsp);
                             // Numbers use en-US so the returned string uses a '.' decimal point
                             // whatever the device culture is.
-                            sRet = iRsp.ToString("G", new System.Globalization.CultureInfo("en-US"));
+                            sRet = iRsp.ToString("G", new global::System.Globalization.CultureInfo("en-US"));
                         }
                         else if (Jsontype == JsonType.Double)
                         {
@@ -543,7 +543,7 @@ namespace Tizen.TV.Service.SealIPC
                         {
                             Int64 iRsp = (Int64)JObjectSyncModeRsp.GetValue("rsp");
                             SealLogger.D("WebsocketConnection -  Main thread SendSync Long iRsp = " + iRsp);
-                            sRet = iRsp.ToString("G", new System.Globalization.CultureInfo("en-US"));
+                            sRet = iRsp.ToString("G", new global::System.Globalization.CultureInfo("en-US"));
                         }
                         else if (Jsontype == JsonType.Boolean)
                         {
@@ -589,7 +589,7 @@ namespace Tizen.TV.Service.SealIPC
                         {
                             int iRsp = (int)JObjectSyncModeRspA.GetValue("rsp");
                             SealLogger.D("WebsocketConnection -  Other thread SendSync int iRsp = " + iRsp);
-                            sRet = iRsp.ToString("G", new System.Globalization.CultureInfo("en-US"));
+                            sRet = iRsp.ToString("G", new global::System.Globalization.CultureInfo("en-US"));
                         }
                         else if (Jsontype == JsonType.Double)
                         {
@@ -601,7 +601,7 @@ namespace Tizen.TV.Service.SealIPC
                         {
                             Int64 iRsp = (Int64)JObjectSyncModeRspA.GetValue("rsp");
                             SealLogger.D("WebsocketConnection -  Other thread SendSync int iRsp = " + iRsp);
-                            sRet = iRsp.ToString("G", new System.Globalization.CultureInfo("en-US"));
+                            sRet = iRsp.ToString("G", new global::System.Globalization.CultureInfo("en-US"));
                         }
                         else if (Jsontype == JsonType.Boolean)
                         {

@@ -44,6 +44,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
     {
         Default,
         NAVI_MODE_DIGITAL,
+        // The name the multi-view plug-in (037) uses: the channels with a broadcast programme guide (Hybridcast).
+        HybridBasic,
     }
 
     public enum NavigationSortMode

@@ -10,6 +10,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
         PROFILE_SINGLE = Main,
         Viewing = LIVETV,
         DEFAULT = Main,
+        // The name the art app (067) uses for the profile in use.
+        Current = Main,
+        // The name the source component (023) sets the source of the TV's screen with.
+        TV_MEDIA = Main,
         MODE_NORMAL = Main,
         PROFILE_BROADCASTING = 2,
         Single = Main,
@@ -26,6 +30,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         PROFILE_CURRENT = Main,
         // The name the multi-view setup app (102) uses.
         UserMain = Main,
+        // The name the multi-view component (080) reads the current source by.
+        DVB = Main,
         // The names the quick-settings components (011, 013) use: the main one, its digital data
         // (captions), and none.
         MAIN = Main,
@@ -33,6 +39,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Invalid = -1,
         // The name the screen-ratio component (022) uses: the live TV's profile.
         Live = LIVETV,
+        // The names the workspace components (018) use for the main tuner's profile.
+        MODEL_PROFILE_MAIN_TUNER = Main,
+        System = Main,
+        // The name the home's menu category (012) uses: the TV app's profile, the main one.
+        TVAPP = Main,
+        // The names the multi-view plug-in (037) uses. (the analog tuner and the remote UI have profiles of their own)
+        Default = Main,
+        Analog = 20,
+        RemoteUI = 21,
     }
 
     public enum AntennaMode
@@ -86,6 +101,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         SERVICE_DVB_PLUS = TVPlus,
         // The name the multi-view setup app (102) uses for the virtual (TV Plus) services.
         Virtual = ChannelTypeVirtualChannel,
+        // The names the multi-view plug-in (037) uses.
+        Tvplus = TVPlus,
+        ITV = 14,
     }
 
     public enum ServiceListType

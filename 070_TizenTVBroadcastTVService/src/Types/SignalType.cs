@@ -22,5 +22,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ExternalSoundoutput,
         // The data (broadcast standard) signal the screen-ratio component (022) follows.
         DATA_STANDART,
+        // The name the art app (067) uses: the broadcast time was updated.
+        SIGNALING_TIME_UPDATED,
+        // The name the contents browser (055) waits for the end of a channel search by.
+        SignalSearchChannelDone = SignalScanDone,
     }
 }

@@ -44,6 +44,11 @@ namespace Tizen.TV.Broadcast.TVService.Types
         TV_HBBTV = 101,
         InvalidSource = Undefined,
         MAX = 102,
+        // The names the workspace components (018) use: no source, and the lookup's failure value.
+        SOURCE_NONE = None,
+        // The name the home's menu category (012) uses.
+        NONE = None,
+        ST_MAX = MAX,
 
         // The names Multi View (052, 037) uses: the TV (the digital tuner), the numbered inputs,
         // and the inputs this list had no name for.
@@ -74,6 +79,17 @@ namespace Tizen.TV.Broadcast.TVService.Types
         EXTERNAL = 107,
         INVALID = Undefined,
         Invalid = Undefined,
+        // Names the art app (067) uses: the fifth and sixth HDMI inputs and the USB puck.
+        Thirdparty,
+        Sss,
+        PuckUsb,
+        // The names the multi-view plug-in (037) uses. (the USB camera and an extra input have no number in this list)
+        UNKNOWN = Unknown,
+        UNDEFINED = Undefined,
+        USBCam = 108,
+        EXT45 = 109,
+        // The name the multi-view plug-in (037) gives the tuner.
+        Dtv = DtvMain,
     }
 
     public enum SourceState

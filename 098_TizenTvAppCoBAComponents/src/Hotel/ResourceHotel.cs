@@ -374,6 +374,8 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel
             COM_SCREEN_SHARING,
             COM_SID_ERROR,
             COM_SID_LFD_LANGUAGE_SETUP,
+            // The hotel widget's (145) name for its language popup's title.
+            LanText = COM_SID_LFD_LANGUAGE_SETUP,
             COM_SID_SETUP_LANGUAGES_ASSMESE,
             COM_SID_SETUP_LANGUAGES_AZERBAIJAN,
             COM_SID_SETUP_LANGUAGES_BENGALI,

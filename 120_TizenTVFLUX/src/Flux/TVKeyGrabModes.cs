@@ -33,5 +33,13 @@ namespace Tizen.TV.FLUX
         OnDemand = Shared,
         // Name the remote guide (160) uses.
         Top = TopPosition,
+        // names the art UI (067) uses
+        SharedTopmost = 2,
+        // Name the multi-view plug-in (037) uses.
+        TOP_EXCLUSIVE = TopPosition,
+        // Name the multi-view plug-in (037) uses: the window and the others both get the key.
+        BOTH_KEYEVENTS_EVAS = Shared,
+        // Name the wizard (204) uses.
+        TOPMOST = TopPosition,
     }
 }

@@ -23,6 +23,13 @@ namespace Tizen.TV.FLUX
                 ShowAlways = showAlways;
             }
 
+            /// <summary>Turns the pointer off.</summary>
+            public void Disable()
+            {
+                Enabled = false;
+                ShowAlways = false;
+            }
+
             public void SetCustomType(string theme, string type)
             {
                 Theme = theme ?? "";

@@ -8,7 +8,7 @@ namespace Tizen.TV.FLUX
         static readonly Dictionary<Window, Dictionary<string, TVKeyGrabModes>> keyGrabs = new Dictionary<Window, Dictionary<string, TVKeyGrabModes>>();
 
         /// <summary>Grabs one remote key for the window in <paramref name="mode"/>; false when the window already holds it.</summary>
-        public static bool GrabKey(Window window, string keyName, TVKeyGrabModes mode)
+        public static bool GrabKey(this Window window, string keyName, TVKeyGrabModes mode)
         {
             window = window ?? Window.Instance;
             if (!keyGrabs.TryGetValue(window, out var keys))
@@ -22,7 +22,7 @@ namespace Tizen.TV.FLUX
         }
 
         /// <summary>Releases a key that <see cref="GrabKey"/> took in the same mode; false when the window does not hold it so.</summary>
-        public static bool UnGrabKey(Window window, string keyName, TVKeyGrabModes mode)
+        public static bool UnGrabKey(this Window window, string keyName, TVKeyGrabModes mode)
         {
             window = window ?? Window.Instance;
             bool removed = keyGrabs.TryGetValue(window, out var keys) && keys.TryGetValue(keyName, out var held) && held == mode

@@ -30,7 +30,7 @@ namespace Tizen.TV.FLUX
         }
 
         /// <summary>The window's resource id in the window manager: one a window, in the order they are asked for.</summary>
-        public static int GetResourceID(Window window)
+        public static int GetResourceID(this Window window)
         {
             window ??= Window.Instance;
             lock (resourceIds)

@@ -16,5 +16,7 @@ namespace Tizen.TV.FLUX
         Rtol = RTL,
         // The name the multi-view icon plug-in (061) uses.
         Mirror = RTL,
+        // The name the PC-on-screen plug-in (210) uses.
+        LEFT_TO_RIGHT = LTR,
     }
 }

@@ -26,7 +26,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         GET = 0,
         POST,
         DELETE,
-        PUT
+        PUT,
+        // The name the multi-view presets (080) use.
+        HTTP_GET = GET,
     }
 
     /// <summary>
@@ -39,7 +41,11 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         /// <summary>
         /// Error is 99, not 2, so the values do not form a contiguous range.
         /// </summary>
-        Error = 99
+        Error = 99,
+        // The names the multi-view presets (080) use: a response received, and one of a series
+        // still coming (no request here answers so).
+        FINISHED = Updated,
+        CONTINUE = 2,
     }
 
     /// <summary>

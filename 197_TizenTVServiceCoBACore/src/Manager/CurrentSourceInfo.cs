@@ -36,6 +36,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             FRONT = Selected,
             VC = Selected_TVPlus,
             BACKGROUND = None,
+            // The names the source component (023) uses: the source plays, the TV shows TV Plus
+            // (its layer), only connected (TV Plus is what plays).
+            Playing = Selected,
+            Layer = Selected_TVPlus,
+            ConnectedOnly = Selected_TVPlus,
         }
 
         /// <summary>

@@ -31,6 +31,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             { Core.Manager.SourceServiceType.AppSource, "app-source" },
             { Core.Manager.SourceServiceType.RemoteWorkspace, "remoteworkspace" },
             { Core.Manager.SourceServiceType.UsbCam, "usbcam" },
+            { Core.Manager.SourceServiceType.Home, "home" },
         };
 
         private static Queue<long> retryOnCurrentSourceEventQueue = new Queue<long>();

@@ -24,6 +24,21 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         // recordings, channels), a disc player is the media device (disc and title menus).
         LiveTv = CABLE_BOX,
         MediaDevice = DISC_PLAYER,
+        // A PC reached over the network (remote access), the workspace's device list (018).
+        REMOTE_PC = 9,
+        // The source list's own categories that the multi-view component (080) counts as devices.
+        COMMON = 10,
+        INTERNAL,
+        HDMI_MHL,
+        HIDDEN_FOR_ALL,
+        HIDDEN_HOME_SOURCE_ONLY,
+        // The names the source component (023) tests a source by: none connected, not known, a
+        // launcher, a sound device, an app's device.
+        NO_SOURCE = None,
+        UNKNOWN = Invalid,
+        LAUNCHER = 15,
+        SOUND,
+        APPOTHERS,
     }
 
     /// <summary>The kind of an HDMI-CEC device (the platform's numbers; 0 when it is not known).</summary>
@@ -58,6 +73,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     {
         Invalid = -1,
         MBR_1 = 1,
+        // The TV's own activity (the source component's TV tile, 023, launches the viewer with it).
+        TV = 0,
         // The name the MobileBFF component (014) uses for a source bound to no activity.
         MBR_ACTIVITY_INDEX_NOT_USE = Invalid,
     }
@@ -76,6 +93,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         None,
         STB,
         STBHTS,
+        // The activities the source component (023) opens an app layer for: a DVD or Blu-ray
+        // player, a home cinema, a streaming player.
+        DVDs,
+        Blueray,
+        HomeCinema,
+        SP,
     }
 
     /// <summary>Whether an AV receiver sits between the TV and the source (CEC); -1 when unknown.</summary>
@@ -100,6 +123,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     {
         Unknown,
         ON,
+        // The names the source component (023) uses: its device is off, no HDMI device is there.
+        POWER_ON = ON,
+        Off = 2,
+        NO_HDMI_CONNECTION = 3,
     }
 
     /// <summary>What holds for a source (flags).</summary>
@@ -115,6 +142,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         IsSourceNameReplaced = 32,
         UltraHD = 64,
         HDBT = 128,
+        // The names the source component (023) uses; a general icon is shown instead of the device's.
+        MBR = Mbr,
+        BRAND_LOGO = BrandLogo,
+        GENERAL_ICON = 256,
     }
 
     /// <summary>The service a source shows.</summary>
@@ -131,6 +162,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         Widi,
         Rvu,
         RemoteWorkspace,
+        // The home screen as the current service (the apps components, 083, ask for it).
+        Home,
     }
 
     /// <summary>The broadcast that a TV source gives.</summary>
@@ -143,6 +176,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         HDMI = 2,
         // The name the MobileBFF component (014) uses.
         TVPLUS = TVPlus,
+        // The name the source component (023) uses for the tuner's TV.
+        LiveTV = RF,
     }
 
     /// <summary>How the universal-remote set-up of a device changed.</summary>

@@ -528,6 +528,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             SMARTHUB = SmartHubSetup,
             COBARUN = TvSetup,
             SATP = OtherSetup,
+            // The name the multi-view setup preview (080) uses: the Smart Hub terms again.
+            Relaunch = SmartHubSetup,
         }
   }
 }

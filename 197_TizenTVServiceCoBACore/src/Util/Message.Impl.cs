@@ -27,6 +27,17 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             DisclaimerWarning = 2,
             // The name the hotel message (013) uses.
             NET_DISABLED = NetworkDisable,
+            // The name the workspace tiles (018) use.
+            DISCLAIMER_WARNING = DisclaimerWarning,
+            // The name the SmartThings preview (048) checks the disclaimer by (its log: "DisclaimerWarning return").
+            DigitalButlerPluginSuccess = DisclaimerWarning,
+            // The names the multi-view components (080) use.
+            NETWORK_DISABLE = NetworkDisable,
+            Network = NetworkDisable,
+            NETWORK_WARINING = NetworkDisable,
+            CONFIRM_NETWORK_FAIL = NetworkDisable,
+            WARNING_DISCLAIMER_POP = DisclaimerWarning,
+            NETWORK_DISCLAIMER_WARNING = DisclaimerWarning,
         }
 
         /// <summary>

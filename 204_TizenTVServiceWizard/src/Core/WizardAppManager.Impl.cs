@@ -132,7 +132,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 FSLogger.Info("skipped.");
             }            
             
-            if (currentPageindex < 0 && Singleton<WizardContext>.GetInstance().WizardType != WizardType.FirstBoot)
+            if (currentPageindex < 0 && Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.OOBE)
             {
                 FSLogger.Error("frist page....ExitApp");
                 ExitApp();

@@ -12,7 +12,7 @@ namespace Tizen.TV.Service.Wizard.Core
         public void LaunchLoading()
         {
             FSLogger.Info(string.Format("GetWizardType:{0}", Singleton<WizardContext>.GetInstance().WizardType));
-            if (Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.Default &&
+            if (Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.OOBE &&
                 Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.Initial &&
                 Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.Sample_Hybrid2)
             {
@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.Wizard.Core
         public void FinishLoading()
         {
             FSLogger.Info(string.Format("GetWizardType:{0}", Singleton<WizardContext>.GetInstance().WizardType));
-            if (Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.Default &&
+            if (Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.OOBE &&
                 Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.Initial &&
                 Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.Sample_Hybrid2)
             {

@@ -1,4 +1,5 @@
 using System;
+using Tizen.Applications;
 using Tizen.Applications.Messages;
 
 using Tizen.TV.Service.CoBA.Core;

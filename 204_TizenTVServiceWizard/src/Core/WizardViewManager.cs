@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
         public void StartPageMotion(bool opacityinit = true)
         {
-            motionControl.ProcessFadeOut(isUsePageOpacity:true);
+            motionControl.ProcessFadeOut(opacityinit:true);
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace Tizen.TV.Service.Wizard.Core
         {
             FSLogger.Info("OnFadeOutEnd");
             SwitchTopContentView();
-            motionControl.ProcessFadeIn(isUsePageOpacity:true);
+            motionControl.ProcessFadeIn(opacityinit:true);
         }
     }
 }

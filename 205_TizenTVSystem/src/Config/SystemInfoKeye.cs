@@ -85,6 +85,8 @@ namespace Tizen.TV.System.Config
         VcfmSupportDtvType,
         V_TV_INFO_SUPPORT_WALLMODE_BOOL,
         // Names the IR partial app (128) uses.
-        LOCAL_SET = LocalSet
+        LOCAL_SET = LocalSet,
+        // The name the SmartThings preview (048) uses.
+        COUNTRY = Country
     }
 }

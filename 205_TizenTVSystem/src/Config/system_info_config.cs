@@ -82,6 +82,19 @@ namespace Tizen.TV.System.Config
             return value;
         }
 
+        /// <summary>The custom key's value, or defaultValue where the key cannot be read.</summary>
+        public static bool GetCustomBoolean(string key, bool defaultValue)
+        {
+            try
+            {
+                return GetCustomBoolean(key);
+            }
+            catch (ArgumentException)
+            {
+                return defaultValue;
+            }
+        }
+
         public static int GetCustomInt(string key)
         {
             int value = 0;

@@ -18,6 +18,14 @@ namespace Tizen.TV.System.Manager
         Learning = 4,
     }
 
+    /// <summary>The bits of Deviced.GetAmbientType() as ints (the art app's names, 067).</summary>
+    public static class AmbientType
+    {
+        public const int Art = (int)AmbientModeType.FRAME_ART;
+        /// <summary>Ambient content (the ambient screen's own pictures).</summary>
+        public const int Content = (int)AmbientModeType.Ambient;
+    }
+
     public static partial class Deviced
     {
         /// <summary>The ambient mode's type: the setting ambient.type (a number, default 0).</summary>

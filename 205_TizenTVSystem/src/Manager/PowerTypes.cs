@@ -34,6 +34,11 @@ namespace Tizen.TV.System.Manager
         // Names the calibration app (032) uses: the panel off (LUX0) and the power off.
         LUX0 = PictureOff,
         PWROFF = PowerOff,
+        // names the art UI (067) uses
+        NORMAL = Normal,
+        // The names the multi-view plug-in (037) uses.
+        SUSPEND = Suspend,
+        ACTIVE = Active,
     }
 
     /// <summary>

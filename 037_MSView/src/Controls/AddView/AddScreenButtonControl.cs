@@ -876,7 +876,7 @@ namespace MSView.Controls.AddView
         {
             // Failed transitions leave the handler attached, so a later success still finishes the
             // add.
-            if (status != Status.Success)
+            if (status != Status.PostCondition)
             {
                 return;
             }
@@ -900,7 +900,7 @@ namespace MSView.Controls.AddView
 
         private void OnDeleteCompleteEvent(State src, State dest, Status status, RequestInfo requestInfo)
         {
-            if (status != Status.Success)
+            if (status != Status.PostCondition)
             {
                 return;
             }

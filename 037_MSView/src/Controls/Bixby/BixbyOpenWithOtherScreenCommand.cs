@@ -5,6 +5,7 @@ using MSView.Models.MVLayout;
 using MSView.Controls.Layout;
 using MSView.Models.Layout;
 using MSView.Common;
+using MSView.Controls.StateChange;
 using MSView.Models.Multiview;
 using MSView.Controls.VirtualScreen;
 

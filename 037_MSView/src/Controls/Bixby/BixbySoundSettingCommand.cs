@@ -1,6 +1,7 @@
 using System;
 using Tizen.Bixby;
 using MSView.Common;
+using MSView.Controls.StateChange;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Controls.Screen;

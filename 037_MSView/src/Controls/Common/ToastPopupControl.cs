@@ -17,6 +17,13 @@ namespace MSView.Controls.Common
 		/// </summary>
 		private const int TOAST_POPUP_DEFAULT_TIMEOUT = 3;
 
+		/// <summary>How long a toast stays, in seconds: the short one is the default.</summary>
+		internal static class ToastVisibleTime
+		{
+			public const int ShortTime = TOAST_POPUP_DEFAULT_TIMEOUT;
+			public const int LongTime = 5;
+		}
+
 		class ToastPopupRequestInfo
 		{
 			public string Text { get; private set; } = string.Empty;
@@ -110,7 +117,7 @@ namespace MSView.Controls.Common
 			requestList.Clear();
 			foreach (Status item in Enum.GetValues(typeof(Status)))
 			{
-				if (item == Status.STATUS_NONE)
+				if (item == Status.Init)
 				{
 					continue;
 				}

@@ -242,7 +242,7 @@ namespace MSView.Controls.ContextualMenu
             string savedPos;
             PIPPositionType savedPosition;
 
-            if (UIDataStorage.GetUIDataFromStorage(UIDataStorage.KEY_PIP_POSITION, out savedPos, true) == ERROR.NONE &&
+            if (UIDataStorage.GetUIDataFromStorage(UIDataStorage.KEY_PIP_POSITION, out savedPos, true) == UIDataStorage.ParseStatus.Success &&
                 Enum.TryParse(savedPos, out savedPosition) &&
                 savedPosition != PIPPositionType.None)
             {

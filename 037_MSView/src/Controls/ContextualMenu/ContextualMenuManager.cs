@@ -13,7 +13,11 @@ namespace MSView.Controls.ContextualMenu
         ToMedium,
         ToMediumLarge,
         ToLarge,
-        UpInvalid
+        UpInvalid,
+        // Further values MSView's files use, each its own.
+        ChangeOrder = 100,
+        // The last size the size actions run to (the order map walks ToSmall..ToXSmall).
+        ToXSmall = UpInvalid,
     }
 
     /// <summary>
@@ -24,6 +28,8 @@ namespace MSView.Controls.ContextualMenu
         ToPIP,
         ChangePosition,
         Switch,
-        Off
+        Off,
+        // Further values MSView's files use, each its own.
+        Swap,
     }
 }

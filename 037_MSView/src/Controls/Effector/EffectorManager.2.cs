@@ -18,6 +18,8 @@ namespace MSView.Controls.Effector
 
         // Change the screen with rotation animation and wind.
         RotationAnimation_Wind,
+        // Further values MSView's files use, each its own.
+        RotationAnimation_Horizontal_Wind,
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ namespace MSView.Controls.Effector
             {
                 switch (status)
                 {
-                    case Status.Precondition:
+                    case Status.PreCondition:
                         HandleScreenEffectorInPreCondition();
                         break;
                     case Status.Fail:

@@ -470,7 +470,7 @@ namespace MSView.Controls.ExternalRequest
                 foreach (var multiLaunchInfo in multiLaunchListInfo)
                 {
                     AppInformation appInfo = Singleton<AppInformationDataManager>.GetInstance().GetAppInformation(multiLaunchInfo.Value.GetAppID());
-                    if (appInfo != null && appInfo.AppMeta.MultiviewScreenMaximizationType != MaximizationType.None)
+                    if (appInfo != null && appInfo.AppMeta.MultiviewScreenMaximizationType != AppMetadata.ScreenMaximizationType.None)
                     {
                         // In PIP mode only the sub screen's app can rotate the layout; otherwise
                         // each maximizing app's position adds to the combined maximization type.
@@ -541,7 +541,7 @@ namespace MSView.Controls.ExternalRequest
                     AppInformation appInfo = Singleton<AppInformationDataManager>.GetInstance().GetAppInformation(multiLaunchInfo.Value.GetAppID());
                     // Apps that maximize themselves are skipped, because the maximization layout
                     // above already covers them.
-                    if (appInfo != null && appInfo.AppMeta.MultiviewScreenMaximizationType != MaximizationType.None)
+                    if (appInfo != null && appInfo.AppMeta.MultiviewScreenMaximizationType != AppMetadata.ScreenMaximizationType.None)
                     {
                         continue;
                     }
@@ -1439,7 +1439,7 @@ namespace MSView.Controls.ExternalRequest
                 //213558 - [W703_TVOFF-02-03] NativeMultiviewActivity > Multiview (W) Portrait mode check: L_2x2_D
                 //213559 - [W703_TVOFF-02-04] NativeMultiviewActivity > Multiview (W) Portrait mode check: L_2x2_PL
                 Singleton<ToastPopupControl>.GetInstance()
-                    .SetToShowToastPopupInStateChange(StateMachineStatus.Screen_Change, TextResource.TextResource.Resources.TV_SID_MVIEW_CCAPR_OPTIMIZED_CURRENT_ROTATE);
+                    .SetToShowToastPopupInStateChange(StateMachineStatus.PostCondition, TextResource.TextResource.Resources.TV_SID_MVIEW_CCAPR_OPTIMIZED_CURRENT_ROTATE);
             }
 
             if (isOppositeOrientation)

@@ -163,6 +163,21 @@ namespace MSView.Controls.KPI
             LANDSCAPE,
             PORTRAIT
         }
+        /// <summary>The device's orientation in a KPI log.</summary>
+        public enum KPIDeviceRatio
+        {
+            NONE,
+            LANDSCAPE,
+            PORTRAIT
+        }
+
+        /// <summary>Whether the saved layout kept its default name.</summary>
+        public enum KPIChangedNameType
+        {
+            DEFAULT_NAME,
+            OTHERS
+        }
+
         public enum KPISaveStatusType
         {
             NONE,

@@ -1,3 +1,4 @@
+using LaunchData = Tizen.TV.ScreenOnScreen.MVLaunchData.MVLaunchData;
 using static MSView.Controls.VirtualScreen.VirtualScreenContext;
 using System;
 using System.Collections.Generic;
@@ -1020,7 +1021,7 @@ namespace MSView.Controls.KPI
 
             switch (status)
             {
-                case Status.CHANGE_LAYOUT:
+                case Status.PostCondition:
                     SetSplitMVKPIData(true, dest);
                     // SAVE_MV is sent on layout changes only when the change was requested as
                     // ChangeLayout and the view was launched by an external app.

@@ -344,9 +344,9 @@ namespace MSView.Controls.Layout
             {
                 switch (status)
                 {
-                    case Status.START:
+                    case Status.PreCondition:
                         {
-                            if (Singleton<StateMachineControl>.GetInstance().GetRequestInfo().Reason != MultiViewOffReason.NONE)
+                            if (Singleton<Exiter>.GetInstance().GetOffReason() != MultiViewOffReason.NONE)
                             {
                                 if (dest.IsControlMode())
                                 {
@@ -360,7 +360,7 @@ namespace MSView.Controls.Layout
                             }
                             break;
                         }
-                    case Status.END:
+                    case Status.PostCondition:
                         break;
                 }
             }

@@ -18,6 +18,9 @@ namespace MSView.Controls.Layout
 {
     public class FocusControl : Singleton<FocusControl>
     {
+        /// <summary>The one instance (Singleton.GetInstance), as callers name it.</summary>
+        public static FocusControl Instance => GetInstance();
+
         const string TOGGLE = "Toggle";
 
         public MVScreenPosition InitialFocus { get; set; } = MVScreenPosition.Invalid;
@@ -605,7 +608,7 @@ namespace MSView.Controls.Layout
             {
                 FocusHideOnStateChange?.Invoke(); // state change
             }
-            else if (status == Status.Idle)
+            else if (status == Status.PostCondition)
             {
                 FSLogger.Error($"OnChangeStatus[{status}] {src} -> {dest} : {requestInfo.Reason}");
                 currentState = dest;

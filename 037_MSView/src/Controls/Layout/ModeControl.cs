@@ -81,11 +81,11 @@ namespace MSView.Controls.Layout
             FSLogger.Error("[OnChangeStatus] START " + src.Name + ", " + dest.Name + ", " + status.ToString());
             switch (status)
             {
-                case Status.PRECONDITION:
+                case Status.PreCondition:
                     ProcessPreCondition(dest, info);
                     break;
 
-                case Status.READY:
+                case Status.Ready:
                     // With animation the mode change waits for Done so it starts after the
                     // animation; without it, Ready is the only point where it runs.
                     // ProcessReadyOrDone therefore runs exactly once per transition.
@@ -95,12 +95,12 @@ namespace MSView.Controls.Layout
                         FSLogger.Error("Animation is playing. Process on Done status");
                     break;
 
-                case Status.DONE:
+                case Status.Done:
                     if (info.WithAnimation)
                         ProcessReadyOrDone(src, dest, info);
                     break;
 
-                case Status.POSTCONDITION:
+                case Status.PostCondition:
                     ProcessPostCondition(src, dest, info);
                     break;
             }
@@ -116,7 +116,7 @@ namespace MSView.Controls.Layout
             // transition has fully finished.
             if ((requestInfo.Reason == Tizen.TV.ScreenOnScreen.StateMachine.RequestReason.LAUNCH ||
                 requestInfo.Reason == Tizen.TV.ScreenOnScreen.StateMachine.RequestReason.DEVICE_ROTATION) &&
-                status == Status.POSTCONDITION &&
+                status == Status.PostCondition &&
                 MVInfoController.GetInstance().LaunchInfo.LaunchBy == MVLaunchBy.VOICE_CONTROL)
             {
                 FSLogger.Error(string.Format("{0}", requestInfo.Reason));

@@ -262,7 +262,7 @@ namespace MSView.Controls.Layout
                             screenOrder += "P";
                         }
                     }
-                    else if(curState.IsMaximizationMode() && AppInformationDataManager.GetInstance().GetAppInformation(item.appid).AppMeta.MultiviewScreenMaximizationType != AppInformation.MultiviewMaximizationType.Default)
+                    else if(curState.IsMaximizationMode() && AppInformationDataManager.GetInstance().GetAppInformation(item.appid).AppMeta.MultiviewScreenMaximizationType != AppMetadata.ScreenMaximizationType.DEFAULT)
                     {
                         screenOrder += "P";
                     }

@@ -29,6 +29,9 @@ namespace MSView.Controls.Layout
 {
 	public class UIControl : Singleton<UIControl>
 	{
+	    /// <summary>The one instance (Singleton.GetInstance), as callers name it.</summary>
+	    public static UIControl Instance => GetInstance();
+
 		private Window rootWindow;
 		private PIPSettingState PIPSettingView;
 		private SettingViewFactory settingViewFactory;
@@ -298,29 +301,29 @@ namespace MSView.Controls.Layout
 			}
 			// Any completed move to a differently named state, other than one made for app start,
 			// closes a visible initial guide so it does not describe the layout that was left.
-			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.Completed && requestInfo.Reason != RequestReason.AppStart && source.Name != destination.Name && initialGuideView?.Visibility == true)
+			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.PostCondition && requestInfo.Reason != RequestReason.AppStart && source.Name != destination.Name && initialGuideView?.Visibility == true)
 			{
 				initialGuideView?.HideInitialGuide();
 			}
-			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.Completed && requestInfo.Reason == RequestReason.OSDShown)
+			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.PostCondition && requestInfo.Reason == RequestReason.OSDShown)
 			{
 				Singleton<PopupControl>.GetInstance().HideCurrentPopup();
 			}
-			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.Completed && requestInfo.Reason == RequestReason.PositionSetting)
+			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.PostCondition && requestInfo.Reason == RequestReason.PositionSetting)
 			{
 				settingViewFactory.HideView(MVMode.ScreenPositionSetting);
 			}
-			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.Completed && requestInfo.Reason == RequestReason.SizeSetting)
+			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.PostCondition && requestInfo.Reason == RequestReason.SizeSetting)
 			{
 				settingViewFactory.HideView(MVMode.ScreenSizeSetting);
 			}
-			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.Completed && requestInfo.Reason == RequestReason.SwitchSetting)
+			if (status == Tizen.TV.ScreenOnScreen.StateMachine.Status.PostCondition && requestInfo.Reason == RequestReason.SwitchSetting)
 			{
 				settingViewFactory.HideView(MVMode.ScreenSwitchSetting);
 			}
 			// From here on only failed transitions are handled; completed ones have already closed
 			// the matching setting views above.
-			if (status != Tizen.TV.ScreenOnScreen.StateMachine.Status.Failed)
+			if (status != Tizen.TV.ScreenOnScreen.StateMachine.Status.Fail)
 			{
 				return;
 			}
@@ -401,7 +404,7 @@ namespace MSView.Controls.Layout
 			{
 				// Channel and source banners are hidden after launch unless it came from an input
 				// change or the state is in control mode.
-				Singleton<TVBannerManager>.GetInstance().SetBannerFlag(TVBannerManager.BannerType.Channel | TVBannerManager.BannerType.Source, isVisible: false);
+				Singleton<TVBannerManager>.GetInstance().SetBannerFlag(TVBannerManager.BannerType.Channel | TVBannerManager.BannerType.Source, false);
 			}
 		}
 

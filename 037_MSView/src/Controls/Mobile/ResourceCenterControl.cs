@@ -1,4 +1,6 @@
 using System;
+using static Interop.RscCenter;
+using StateMachine = Tizen.TV.ScreenOnScreen.StateMachine;
 using System.Collections.Generic;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.ScreenOnScreen.Common;

@@ -126,7 +126,7 @@ namespace MSView.Controls.Mouse
             }
             // Only a finished transition changes the region, so the layout is already in its
             // destination state.
-            if (status == Status.Finish)
+            if (status == Status.PostCondition)
             {
                 UpdateInputRegion(dest);
             }

@@ -32,7 +32,19 @@ namespace MSView.Controls.Screen
 
         VS5 = 9,
 
-        MAX = 10,
+        // The further screens the controllers walk up to (VS1..VS9), and no screen (a value of its
+        // own: the controllers key tables by every value); MAX stays above the screens.
+        VS6 = 10,
+
+        VS7 = 11,
+
+        VS8 = 12,
+
+        VS9 = 13,
+
+        MAX = 14,
+
+        None = -1,
     }
 
     /// <summary>

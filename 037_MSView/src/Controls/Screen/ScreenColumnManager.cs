@@ -177,7 +177,7 @@ namespace MSView.Controls.Screen
         /// </summary>
         private void OnCompletedStatus(MVState src, MVState dest, Status status, RequestInfo requestInfo)
         {
-            if (status != Status.Reset)
+            if (status != Status.PostCondition)
             {
                 return;
             }

@@ -217,7 +217,7 @@ namespace MSView.Controls.Sound
             int value;
             // An invariant culture is used for parsing, because the value is saved with
             // int.ToString.
-            if ((UIDataStorage.GetUIDataFromStorage(UIDataStorage.KEY_SOUND_DISTRIBUTION_MAIN_LEVEL, out str_result, true) == CommonError.NONE)
+            if ((UIDataStorage.GetUIDataFromStorage(UIDataStorage.KEY_SOUND_DISTRIBUTION_MAIN_LEVEL, out str_result, true) == UIDataStorage.ParseStatus.Success)
                 && int.TryParse(str_result, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
             {
                 FSLogger.Error(string.Format("GetMainLevel success {0}", value));
@@ -701,11 +701,11 @@ namespace MSView.Controls.Sound
             }
             switch (status)
             {
-                case Status.END:
+                case Status.PostCondition:
                     // A change of screen type, or a device screen being added, can reorder the
                     // zones. If both apps are still on top somewhere, the follow-up is left to
                     // OnScreenCntChange through needToUpdate. Otherwise distribution ends.
-                    if (pre.GetScreenType() != cur.GetScreenType() || Singleton<VirtualScreenContext>.GetInstance().AddDeviceScreen != VSScreenType.VS_NONE)
+                    if (pre.GetScreenType() != cur.GetScreenType() || Singleton<VirtualScreenContext>.GetInstance().AddDeviceScreen != MVScreenPosition.POSITION_NONE)
                     {
                         // While maintain, windows size change is not happend and its zone index is changed.
                         // Do not turn off mixing mode. Mixing mode status will be changed on state complete by window size.
@@ -737,7 +737,7 @@ namespace MSView.Controls.Sound
 
             switch (status)
             {
-                case Status.BEGIN:
+                case Status.PreCondition:
                     // For multiview off to return case.
                     // @SEE AppManager.OnChangeMVState
                     if (reqReason == RequestReason.RCU_KEY)
@@ -749,7 +749,7 @@ namespace MSView.Controls.Sound
                         }
                     }
                     break;
-                case Status.END:
+                case Status.PostCondition:
                     if (needToUpdate || isScreenSwitchCase)
                     {
                         UpdateAppComposition();

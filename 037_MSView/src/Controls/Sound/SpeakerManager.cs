@@ -173,7 +173,7 @@ namespace MSView.Controls.Sound
             }
         }
 
-        public bool SetMultiviewMixingMode(bool onoff, MVScreenPosition zone1, MVScreenPosition zone2)
+        public bool SetMultiviewMixingMode(bool onoff, MVScreenPosition zone1 = MVScreenPosition.Invalid, MVScreenPosition zone2 = MVScreenPosition.Invalid)
         {
             using (new CheckDeadlock(string.Format("SetMultiviewMixingMode : {0}", onoff)))
             {

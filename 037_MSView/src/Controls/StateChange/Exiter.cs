@@ -75,7 +75,7 @@ namespace MSView.Controls.StateChange
             // While the state machine is already in AFTER_EXIT_PROCESSING and a delay job is
             // running, the reason is handed to DelayJobControl to exit once that job finishes,
             // instead of being queued as a new delay job.
-            if(Singleton<StateMachineControl>.GetInstance().GetCurStatus() == Status.AFTER_EXIT_PROCESSING
+            if(Singleton<StateMachineControl>.GetInstance().GetCurStatus() == Status.PostCondition
                 && Singleton<DelayJobControl>.GetInstance().IsProcessingDelayJob() ) {
 
                 FSLogger.Error("Cannot be terminated because DelayJob is processing");
@@ -86,8 +86,8 @@ namespace MSView.Controls.StateChange
             // Any status other than AFTER_EXIT_PROCESSING or INIT means a screen change is in
             // progress; the request is queued and comes back through OnRequestExitByDelayJob when
             // DelayJobControl raises OnRequestExit.
-            if (Singleton<StateMachineControl>.GetInstance().GetCurStatus() != Status.AFTER_EXIT_PROCESSING
-                   && Singleton<StateMachineControl>.GetInstance().GetCurStatus() != Status.INIT) {
+            if (Singleton<StateMachineControl>.GetInstance().GetCurStatus() != Status.PostCondition
+                   && Singleton<StateMachineControl>.GetInstance().GetCurStatus() != Status.Init) {
 
                FSLogger.Error("********************************************************************");
                FSLogger.Error("Current[" + Singleton<StateMachineControl>.GetInstance().GetCurStatus() + "] " +
@@ -177,7 +177,7 @@ namespace MSView.Controls.StateChange
                 {
                     try
                     {
-                        if(System.IO.File.Exists("/home/owner/apps_rw/com.quavilor.tv.multiscreen/data/disable_preloading"))
+                        if(global::System.IO.File.Exists("/home/owner/apps_rw/com.quavilor.tv.multiscreen/data/disable_preloading"))
                         {
                             FSLogger.Error("MultiView preloading do not support");
                             isSupportPreloading = false;

@@ -34,7 +34,7 @@ namespace MSView.Controls.StateChange
                 FSLogger.Info(string.Format("OnChangeStatus = [{0}] [{1}] [{2}]", src, dest, status));
                 switch (status) // src is NOT changed.
                 {
-                    case Status.INITIALIZING:
+                    case Status.PreCondition:
                         {
                             FSLogger.Info(string.Format("GrabKeyList = [{0}] [{1}] [{2}] {3}", src, dest, status, KeyGrabList.Count));
                             // Grabs the TOP_EXCLUSIVE resource keys when the state machine starts;
@@ -43,7 +43,7 @@ namespace MSView.Controls.StateChange
                             break;
                         }
 
-                    case Status.CHANGED:
+                    case Status.Ready:
                         {
                             // Entering control mode releases the main window's EXCLUSIVE keys, and
                             // leaving it grabs them again; a change between two control modes or

@@ -4,6 +4,7 @@ using Tizen.TV.ScreenOnScreen.Common;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.Service.CoBA.Common;
 using MSView.Common;
+using MSView.Models.StateChange;
 using MSView.Controls.AppInfo;
 using MSView.Controls.Common;
 using MSView.Controls.Effector;
@@ -25,6 +26,9 @@ namespace MSView.Controls.StateChange
 {
     internal partial class StateChangeFacade : Singleton<StateChangeFacade>
     {
+        /// <summary>The one instance (Singleton.GetInstance), as callers name it.</summary>
+        public static StateChangeFacade Instance => GetInstance();
+
         /// <summary>
         /// Holds the entry into control mode (how, when, which app and zone) until the exit is
         /// reported; SendKPIChangeControlStatus sends it only when IsSet and then clears it.
@@ -188,7 +192,7 @@ namespace MSView.Controls.StateChange
                             .GetAppInformation(appId);
                         if (appInfo != null &&
                             appInfo.AppMeta.MultiviewScreenMaximizationType !=
-                            MaximizationType.None &&
+                            Models.AppInfo.AppMetadata.ScreenMaximizationType.None &&
                             destState.ScreenInfo[(ScreenInfo)index].ScreenRotationType ==
                             ScreenRotationType.Portrait)
                         {
@@ -228,7 +232,7 @@ namespace MSView.Controls.StateChange
                     }
                     var appInfo = Singleton<AppInformationDataManager>.GetInstance().GetAppInformation(appId);
                     if (appInfo != null &&
-                        appInfo.AppMeta.MultiviewScreenMaximizationType != MaximizationType.None)
+                        appInfo.AppMeta.MultiviewScreenMaximizationType != Models.AppInfo.AppMetadata.ScreenMaximizationType.None)
                     {
                         Singleton<ScreenSizeManager>.GetInstance().SetReceiveZoneSize(deletePosition, 1920, 1080);
                         maximizationType =
@@ -266,7 +270,7 @@ namespace MSView.Controls.StateChange
 
                     var curAppInfo = Singleton<AppInformationDataManager>.GetInstance().GetAppInformation(curAppId);
                     if (curAppInfo != null && curAppInfo.AppMeta.MultiviewScreenMaximizationType !=
-                        MaximizationType.None)
+                        Models.AppInfo.AppMetadata.ScreenMaximizationType.None)
                     {
                         // The zone reserved for an added device screen keeps its current receive
                         // size and layout.
@@ -330,7 +334,7 @@ namespace MSView.Controls.StateChange
                     var appInfo = Singleton<AppInformationDataManager>.GetInstance().GetAppInformation(appId);
                     if (appInfo != null &&
                         appInfo.AppMeta.MultiviewScreenMaximizationType !=
-                        MaximizationType.None)
+                        Models.AppInfo.AppMetadata.ScreenMaximizationType.None)
                     {
                         Singleton<ScreenSizeManager>.GetInstance().SetReceiveZoneSize(curPosition, 1920, 1080);
 
@@ -674,7 +678,7 @@ namespace MSView.Controls.StateChange
                     var appInfo =
                         Singleton<AppInformationDataManager>.GetInstance().GetAppInformation(appId);
                     if (appInfo != null && appInfo.AppMeta.MultiviewScreenMaximizationType !=
-                        MaximizationType.None)
+                        Models.AppInfo.AppMetadata.ScreenMaximizationType.None)
                     {
                         var changeMaximizationState = CheckScreenMaximizationType(curState);
                         Singleton<StateMachineControl>.GetInstance().SetReturnStateOfControl(changeMaximizationState.GetLayoutData());

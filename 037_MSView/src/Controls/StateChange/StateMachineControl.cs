@@ -357,10 +357,10 @@ namespace MSView.Controls.StateChange
 				FSLogger.Info("");
 				StateMachine.GetInstance().StatusDone(StateMachine.GetInstance().NextState, Tizen.TV.ScreenOnScreen.StateMachine.Status.PreCondition);
 			}
-			else if (StateMachine.GetInstance().CurStatus == Tizen.TV.ScreenOnScreen.StateMachine.Status.Performing)
+			else if (StateMachine.GetInstance().CurStatus == Tizen.TV.ScreenOnScreen.StateMachine.Status.SetVirtualScreen)
 			{
 				FSLogger.Info("");
-				StateMachine.GetInstance().StatusDone(StateMachine.GetInstance().NextState, Tizen.TV.ScreenOnScreen.StateMachine.Status.Performing);
+				StateMachine.GetInstance().StatusDone(StateMachine.GetInstance().NextState, Tizen.TV.ScreenOnScreen.StateMachine.Status.SetVirtualScreen);
 			}
 			else if (StateMachine.GetInstance().CurStatus == Tizen.TV.ScreenOnScreen.StateMachine.Status.Done)
 			{

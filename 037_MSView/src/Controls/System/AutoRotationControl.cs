@@ -20,6 +20,7 @@ using NUI = Tizen.NUI;
 using Tizen.Applications;
 using Tizen.Sensor;
 using Tizen.TV.Application.Window;
+using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.ScreenOnScreen;

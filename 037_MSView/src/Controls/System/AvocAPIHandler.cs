@@ -96,7 +96,7 @@ namespace MSView.Controls.System
                     Singleton<ToastPopupControl>.GetInstance().ShowToastPopup(TextResource.TextResource.Resources.TV_SID_GAMEMODE_GAME_MOIDE_TURNED_OFF);
                     return;
                 }
-                Singleton<ToastPopupControl>.GetInstance().SetToShowToastPopupInStateChange(Status.INIT, TextResource.TextResource.Resources.TV_SID_GAMEMODE_GAME_MOIDE_TURNED_OFF);
+                Singleton<ToastPopupControl>.GetInstance().SetToShowToastPopupInStateChange(Status.Init, TextResource.TextResource.Resources.TV_SID_GAMEMODE_GAME_MOIDE_TURNED_OFF);
             }
             catch (Exception ex)
             {

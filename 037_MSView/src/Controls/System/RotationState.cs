@@ -7,6 +7,10 @@ namespace MSView.Controls.System
     {
         Invalid,
         Landscape,
-        Portrait
+        Portrait,
+        // Further values MSView's files use, each its own.
+        Unknown = 3,
+        Not_Support = 4,
+        None = 5,
     }
 }

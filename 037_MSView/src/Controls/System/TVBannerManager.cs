@@ -199,7 +199,7 @@ namespace MSView.Controls.System
             FSLogger.Error($"OnChangeStatus [{info.Reason}|{src.GetLayoutMode()}->{dest.GetLayoutMode()}]");
             // Banners are changed only at the Precondition stage, before the transition completes.
             // Other stages are ignored.
-            if (status != StateMachineStatus.Precondition)
+            if (status != StateMachineStatus.PreCondition)
             {
                 FSLogger.Error("Handling only when status is Precondition");
                 return;

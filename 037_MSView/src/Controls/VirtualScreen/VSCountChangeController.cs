@@ -650,7 +650,7 @@ namespace MSView.Controls.VirtualScreen
                 Singleton<VirtualScreenContext>.GetInstance().AddInitialResID(EnumVSName.VS1, app.ResID, app.Depth, app.AppID);
                 VirtualScreenContext.MultiLaunchAppInfo vs2Item = Singleton<VirtualScreenContext>.GetInstance().GetMultiLaunchAppInfoInMultiLaunchList(EnumVSName.VS2);
                 if (vs2Item != null && app.AppID.Equals(vs2Item.GetAppID()) && !"org.tizen.tv-viewer".Equals(vs2Item.GetAppID()) &&
-                    (Singleton<AppInformationDataManager>.GetInstance().GetAppMetaData(vs2Item.GetAppID())?.MultiviewScreenMaximizationType != ScreenMaximizationType.Auto))
+                    (Singleton<AppInformationDataManager>.GetInstance().GetAppMetaData(vs2Item.GetAppID())?.MultiviewScreenMaximizationType != AppMetadata.ScreenMaximizationType.Auto))
                 {
                     Singleton<VirtualScreenContext>.GetInstance().RemoveMultiLaunchList(EnumVSName.VS2);
                 }

@@ -235,7 +235,7 @@ namespace MSView.Controls.VirtualScreen
                         }
 
                         if (appInfo != null &&
-                            (appInfo.AppMeta.MultiviewScreenMaximizationType != MultiviewReserveState.Default))
+                            (appInfo.AppMeta.MultiviewScreenMaximizationType != Models.AppInfo.AppMetadata.ScreenMaximizationType.DEFAULT))
                         {
                             FSLogger.Error($"appid[{appId}]appInfo.AppMeta.MultiviewScreenMaximizationType [{appInfo.AppMeta.MultiviewScreenMaximizationType}]");
                             // Apps with a non-default maximize type are resized only on a

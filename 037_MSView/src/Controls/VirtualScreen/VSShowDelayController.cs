@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using static Tizen.TV.ScreenOnScreen.Common.MVInfo;
 using Tizen.TV.ScreenOnScreen.VirtualScreen.Events;
+using AppType = Tizen.TV.ScreenOnScreen.VirtualScreen.Events.AppType;
 using Tizen.TV.ScreenOnScreen.StateMachine;
 using Tizen.TV.ScreenOnScreen.VirtualScreen;
 using Tizen.TV.Service.CoBA.Common;
@@ -192,7 +193,7 @@ namespace MSView.Controls.VirtualScreen
             {
                 // After every completed Post transition except a device rotation, lock-PIN popups
                 // are taken out of EdenAndFullOSD and moved back to the default zone.
-                if (status == Status.Post && requestInfo.Action.Equals(LayoutChangeAction.Device_Rotate.ToString()) == false)
+                if (status == Status.PostCondition && requestInfo.Action.Equals(LayoutChangeAction.Device_Rotate.ToString()) == false)
                 {
                     MoveLockPopupToDefaultZoneIfExist();
                 }
@@ -389,7 +390,7 @@ namespace MSView.Controls.VirtualScreen
         private bool SetDelayJob(AppShowEventArgs e, object sender, EventArgs args, VSShowDelayParam param)
         {
             if (Singleton<StateMachineControl>.GetInstance().IsChangingStatus()
-                && Singleton<StateMachineControl>.GetInstance().GetRequestInfo().Reason != MultiViewOffReason.OTHERS)
+                && Singleton<Exiter>.GetInstance().GetOffReason() != MultiViewOffReason.OTHERS)
             {
                 MVLogger.Error(MVLogger.MVScenario.SD, "********************************************************************");
                 MVLogger.Error(MVLogger.MVScenario.SD, "Current[" + Singleton<StateMachineControl>.GetInstance().GetCurStatus().ToString() + "] it is not PostCondition or Init. Ignore this request");

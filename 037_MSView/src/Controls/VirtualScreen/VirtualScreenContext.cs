@@ -194,7 +194,7 @@ namespace MSView.Controls.VirtualScreen
                 // Each line is tested with a substring match, so an app id that is contained
                 // anywhere in a line counts as listed, not only an exact line. A missing or
                 // unreadable file is logged and treated as "not listed".
-                foreach (string line in System.IO.File.ReadLines(WHITELISTFILE))
+                foreach (string line in global::System.IO.File.ReadLines(WHITELISTFILE))
                 {
                     FSLogger.Error($"{cnt++}: {line}");
                     if (line.Contains(appid))
@@ -1044,7 +1044,7 @@ namespace MSView.Controls.VirtualScreen
                 }
                 else
                 {
-                    Types.Source source;
+                    Tizen.TV.Broadcast.TVService.Types.Source source;
                     if (Enum.TryParse(SourceInfo.change_source, out source))
                     {
                         SourceType = source.ToString();
@@ -1059,7 +1059,7 @@ namespace MSView.Controls.VirtualScreen
             /// <summary>
             /// Builds the source info from parts; the type doubles as change_source.
             /// </summary>
-            public LaunchSourceInfo(string sourceType, string serviceId, string major, string minor)
+            public LaunchSourceInfo(string sourceType, string serviceId = "", string major = "", string minor = "")
             {
                 IsSet = true;
                 this.SourceType = sourceType;

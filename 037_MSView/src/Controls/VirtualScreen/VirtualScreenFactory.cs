@@ -332,7 +332,7 @@ namespace MSView.Controls.VirtualScreen
         }
         private bool IsMaximizationType(MSView.Models.AppInfo.AppInformation appInfo)
         {
-            return appInfo.AppMeta.MultiviewScreenMaximizationType != MaximizationType.None;
+            return appInfo.AppMeta.MultiviewScreenMaximizationType != Models.AppInfo.AppMetadata.ScreenMaximizationType.None;
         }
 
         /// <summary>

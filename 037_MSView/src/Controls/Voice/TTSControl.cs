@@ -521,7 +521,7 @@ namespace MSView.Controls.Voice
 
                 tts.Play(message, TTSWraper.ContentPosition.Total);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("fail to parse Json error = " + e.Message);
             }

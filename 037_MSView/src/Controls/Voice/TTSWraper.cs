@@ -276,7 +276,7 @@ namespace MSView.Controls.Voice
             {
               
                 FSLogger.Debug($"Wait currentState: {client?.CurrentState} /count: {count}" );
-                await System.Threading.Tasks.Task.Delay(1000);
+                await global::System.Threading.Tasks.Task.Delay(1000);
                 if (client?.CurrentState == State.Ready)
                     break;
                 if (count + 1 == times)

@@ -31,7 +31,9 @@ namespace MSView.Models.AppInfo
         {
             None = 0,
             DEFAULT = 1,
-            FULL = 2
+            FULL = 2,
+            // The metadata value "auto": the layout decides.
+            Auto = 3,
         }
 
         public string AppID { get; private set; } = null;

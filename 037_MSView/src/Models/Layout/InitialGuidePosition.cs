@@ -248,6 +248,12 @@ namespace MSView.Models.Layout
         /// Returns NotDefine when the state is not an MVState or the screen count has no case; PIP
         /// is checked before ultra-wide, so a state reporting both is treated as PIP.
         /// </summary>
+        /// <summary>The position for a screen position (Screen1..Screen5 are the slots of the same number).</summary>
+        public static InitialGuidePositionType GetPosition(State state, Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition position, ScreenRotationType rotationType)
+        {
+            return GetPosition(state, (ScreenInfo)(int)position, rotationType);
+        }
+
         public static InitialGuidePositionType GetPosition(State state, ScreenInfo screenId, ScreenRotationType rotationType)
         {
             var curState = state as MVState;

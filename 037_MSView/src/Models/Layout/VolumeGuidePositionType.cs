@@ -7,6 +7,8 @@ namespace MSView.Models.Layout
     {
         InsideTopCenter,
         InsidePIPBottomCenter,
-        InsidePIPTopCenter
+        InsidePIPTopCenter,
+        // Further values MSView's files use, each its own.
+        InsideBottomCenter,
     }
 }

@@ -8,6 +8,8 @@ using MSView.Controls.Screen;
 using MSView.Controls.VirtualScreen;
 using Tizen.TV.Service.CoBA.Common;
 using MVScreenPosition = Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition;
+using ContextualMenu = MSView.Controls.ContextualMenu;
+using ScreenSwitch = MSView.Controls.ScreenSwitch;
 
 namespace MSView.Models.MVLayout
 {

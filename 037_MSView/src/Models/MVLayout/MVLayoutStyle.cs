@@ -24,7 +24,13 @@ namespace MSView.Models.MVLayout
         Screen2 = 2,
         Screen3 = 3,
         Screen4 = 4,
-        Screen5 = 5
+        Screen5 = 5,
+        // Further values MSView's files use, each its own.
+        BottomLeftScreen3 = 6,
+        BottomRightScreen3 = 7,
+        DOUBLE_OUTER_POP = 8,
+        TRIPLE_OUTER_POP = 9,
+        QUADRUPLE_OUTER_POP = 10,
     }
 
     /// <summary>
@@ -69,7 +75,9 @@ namespace MSView.Models.MVLayout
     public enum Column
     {
         Left,
-        Right
+        Right,
+        // The first column is the left one.
+        First = Left,
     }
 
     public enum ChangeScreenPositionAction
@@ -170,7 +178,10 @@ namespace MSView.Models.MVLayout
         Screen1_ToBottom,
         Screen2_ToBottom,
         Screen3_ToBottom,
-        MAX
+        MAX,
+        // Further values MSView's files use, each its own.
+        Screen1_PIP_TL,
+        Screen2_PIP_TL,
     }
 
     /// <summary>
@@ -192,7 +203,9 @@ namespace MSView.Models.MVLayout
         Normal,
         PIP,
         Control,
-        UltraWide
+        UltraWide,
+        // Further values MSView's files use, each its own.
+        DualView = 4,
     }
 
     /// <summary>

@@ -91,7 +91,7 @@ namespace MSView.Models.MVLayout
         /// </summary>
         private void OnCompleteStatusEvent(MVState src, MVState dest, Status status, RequestInfo requestInfo)
         {
-            if (status != Status.Complete)
+            if (status != Status.PostCondition)
             {
                 return;
             }

@@ -32,6 +32,9 @@ namespace MSView.Models.Multiview
             MVSetupApp = 8,
             External = 9,
             AutoRotation = 10,
+            // Further values MSView's files use, each its own.
+            Normal = 11,
+            Preset = 12,
         }
 
         public bool IsSet { get; private set; } = false;

@@ -14,7 +14,9 @@ namespace MSView.Models.Multiview
         ScreenPositionSetting,
         ScreenSwitchSetting,
         ScreenSizeSetting,
-        Invalid
+        Invalid,
+        // The names the multi-view plug-in (037) uses. (the plain viewing mode)
+        Normal = Viewing,
     }
 
     /// <summary>

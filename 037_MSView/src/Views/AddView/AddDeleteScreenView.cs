@@ -130,6 +130,15 @@ namespace MSView.Views.AddView
             }
         }
 
+        /// <summary>Builds the tile and listens for its focus and its selection.</summary>
+        private void Init()
+        {
+            CreateUI();
+            FocusGained += OnFocusGained;
+            FocusLost += OnFocusLost;
+            Execute += OnClick;
+        }
+
         private void CreateImageTile()
         {
             Name = "ImageTile";

@@ -16,7 +16,9 @@ namespace MSView.Views.AddView
         ShowUp = 2,             // Add View : UnFocused, Mouse is hovering on, Circle : Shadow position( -20px )
         UnFocused = 3,          // Add View : UnFocused, Circle : No Shadow position
         UnFocused_ToolTip = 4,  // Add View : UnFocused, Circle : No Shadow position + ToolTip message
-        Hidden = 5              // Add View : Hidden
+        Hidden = 5,             // Add View : Hidden,
+        // Further values MSView's files use, each its own.
+        Focused_ForScreen3_LandscapePosition_RightTop,
     }
 
     /// <summary>

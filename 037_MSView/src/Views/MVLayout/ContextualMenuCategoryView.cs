@@ -27,6 +27,26 @@ namespace MSView.Views.MVLayout
         public event DelegateTouchEvent OnCategoryTouchEvent;
 
         private ImageBox imageBox = null;
+
+        /// <summary>
+        /// A category tile: its id, and its icon (a path in the multiscreen package without the
+        /// extension, see SetCategoryImage). Taps and the focus are handled as described above.
+        /// </summary>
+        public ContextualMenuCategoryView(string categoryId, string categoryImage) : base("C_ImageTileBasic_ContextualCategory")
+        {
+            CategoryID = categoryId;
+            Name = categoryId;
+            Focusable = true;
+            imageBox = GetElement("MainImage") as ImageBox;
+            SetCategoryImage(categoryImage);
+
+            tapGestureDetector = new TapGestureDetector();
+            tapGestureDetector.Attach(this);
+            tapGestureDetector.Detected += OnButtonExecute;
+
+            FocusGained += OnFocusGained;
+            FocusLost += OnFocusLost;
+        }
          
         /// <summary>
         /// A single tap fires the event unless it came from IR, where two taps are needed. Any tap

@@ -39,6 +39,24 @@ namespace MSView.Views.MVLayout
 
 		private EntityData entityData;
 		private ContentData contentData;
+
+		/// <summary>
+		/// A content button of the list: it shows entities (apps, sources) when entityDataState is
+		/// set, else content actions; its icon is the button's "Icon" element.
+		/// </summary>
+		public ContextualMenuContentView(bool entityDataState) : base("C_ButtonBasicIcon_ContextualContent")
+		{
+			EntityDataState = entityDataState;
+			Focusable = true;
+			imageBox = GetElement("Icon") as ImageBox;
+
+			tapGestureDetector = new TapGestureDetector();
+			tapGestureDetector.Attach(this);
+			tapGestureDetector.Detected += OnButtonExecute;
+
+			FocusGained += OnFocusGained;
+			FocusLost += OnFocusLost;
+		}
 		private void OnButtonExecute(object source, TapGestureDetector.DetectedEventArgs e)
 		{
 			FSLogger.Error("OnButtonExecute", "OnButtonExecute");

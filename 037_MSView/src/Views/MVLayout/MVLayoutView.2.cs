@@ -28,6 +28,13 @@ namespace MSView.Views.MVLayout
         MobileUnlock,
         AppNotInstalled,
         LockedApp,
+        // The guides with an exit or a retry button that the description view also shows.
+        AppNotInstalledExit,
+        AppNotInstalledRetry,
+        MobileNoInternetExit,
+        MobileNoInternetRetry,
+        MobileConnectExit,
+        MobileConnectRetry,
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ namespace MSView.Views.MVLayout
             // into slot ScreenInfo1.
             if (order != null)
             {
-                for (ScreenInfo i = ScreenInfo.ScreenInfo1; i <= CommonConfig.NumOfViews; i++)
+                for (ScreenInfo i = ScreenInfo.ScreenInfo1; (int)i <= CommonConfig.NumOfViews; i++)
                 {
                     FSLogger.Error(String.Format("Assign MVScreen Ordered {0} : {1}", i, order[(int)(i - 1)]));
                     currentScreenView.Add(i, MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenView(order[(int)(i - 1)]));
@@ -70,7 +70,7 @@ namespace MSView.Views.MVLayout
             else
             {
                 FSLogger.Error("Assign MVScreen Default Order");
-                for (ScreenInfo i = ScreenInfo.ScreenInfo1; i <= CommonConfig.NumOfViews; i++)
+                for (ScreenInfo i = ScreenInfo.ScreenInfo1; (int)i <= CommonConfig.NumOfViews; i++)
                 {
                     currentScreenView.Add(i, MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenView(i));
                 }
@@ -101,7 +101,7 @@ namespace MSView.Views.MVLayout
 
             // Writes the reordered views back so that later GetMVScreenView calls see the new slot
             // mapping.
-            for (ScreenInfo i = ScreenInfo.ScreenInfo1; i <= CommonConfig.NumOfViews; i++)
+            for (ScreenInfo i = ScreenInfo.ScreenInfo1; (int)i <= CommonConfig.NumOfViews; i++)
             {
                 MVLayoutUIFactory.ScreenViewDataManager.SetMVScreenView(i, currentScreenView[i]);
             }

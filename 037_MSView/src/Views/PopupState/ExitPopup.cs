@@ -10,6 +10,13 @@ namespace MSView.Views.PopupState
     /// </summary>
     class ExitPopup : PopupBottom
     {
+        /// <summary>The buttons by their index: Exit (Yes) and Cancel (No).</summary>
+        public enum ButtonType
+        {
+            Yes = 0,
+            No = 1,
+        }
+
         private string Title = StringResource.Resources.COM_SID_EXIT;
         private string Message = StringResource.Resources.COM_TV_SID_DO_YOU_WANT_TO_EXIT;
         private string Button1Text = StringResource.Resources.COM_SID_EXIT;

@@ -5,6 +5,7 @@ using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Broadcast.Hybridcast.Live;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Broadcast.Hybridcast.Thumbnail;
+using Tizen.TV.Broadcast.Hybridcast.Types;
 using Tizen.TV.Broadcast.TVService;
 using Types = Tizen.TV.Broadcast.Hybridcast.Types;
 using TVServiceType = Tizen.TV.Broadcast.TVService.Types;

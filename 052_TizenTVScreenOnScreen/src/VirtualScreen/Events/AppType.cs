@@ -8,6 +8,10 @@ namespace Tizen.TV.ScreenOnScreen.VirtualScreen.Events
         Normal,
         Ambient,
         System,
-        Android
+        Android,
+        // The names MSView (037) uses: the same kinds in lower case, and a mobile's mirrored screen.
+        system = System,
+        android = Android,
+        MOBILE,
     }
 }

@@ -418,7 +418,7 @@ namespace MSView.Controls
 
             try
             {
-            AppLauncher.LaunchApp("com.quavilor.tv.multiscreen", launchParameters, multi_msg_enable: false);
+            AppLauncher.LaunchApp("com.quavilor.tv.multiscreen", launchParameters);
             }
             catch (Exception e)
             {

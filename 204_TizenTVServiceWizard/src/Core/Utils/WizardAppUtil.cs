@@ -210,7 +210,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         public static void WatingInitResolutionReady()
         {
             FSLogger.Error("");
-            WizardFileUtil.WaitFlag(fileInitResolutionReady);
+            WizardFileUtil.WaitFlag(fileInitResolutionReady, 10000);
             WizardConfigUtil.InitResolution();
         }
 

@@ -306,7 +306,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         /// </summary>
         public static string GetDeviceName()
         {
-            string strReturnvalue = TextResource.Resources.REP_DEVICE_TV;
+            string strReturnvalue = Text.TextResource.Resources.REP_DEVICE_TV;
             try
             {
                 string SID = system_info.GetCustomString("com.quavilor/featureconf/product.device_sid");

@@ -62,7 +62,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
                     } 
                     else 
                     {
-                        System.Threading.Thread.Sleep(100);
+                        global::System.Threading.Thread.Sleep(100);
                         FSLogger.Info("Waiting for " + path + "...");
                     }
                 }
@@ -100,7 +100,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
             {
                 File.Create(path).Dispose();
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 FSLogger.Error(ex);
             }

@@ -18,25 +18,25 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         public static void GrabRotationKey()
         {
             FSLogger.Info();
-            TVWindow.GrabKey(NUI.Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TOPMOST);
+            TVWindow.GrabKey(Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TOPMOST);
         }
 
         public static void UngrabRotationKey()
         {
             FSLogger.Info();
-            TVWindow.UnGrabKey(NUI.Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TOPMOST);
+            TVWindow.UnGrabKey(Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TOPMOST);
         }
 
         public static void GrabHomeKey()
         {
             FSLogger.Info();
-            TVWindow.GrabKey(NUI.Window.Instance, KEY_HOME, TVKeyGrabModes.TOPMOST);
+            TVWindow.GrabKey(Window.Instance, KEY_HOME, TVKeyGrabModes.TOPMOST);
         }
 
         public static void UngrabHomeKey()
         {
             FSLogger.Info();
-            TVWindow.UnGrabKey(NUI.Window.Instance, KEY_HOME, TVKeyGrabModes.TOPMOST);
+            TVWindow.UnGrabKey(Window.Instance, KEY_HOME, TVKeyGrabModes.TOPMOST);
         }
 
         /// <summary>

@@ -14,21 +14,21 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         public static void Show()
         {
             FSLogger.Error();
-            NUI.Window.Instance.Show();
+            Window.Instance.Show();
             FSLogger.Error();
         }
 
         public static void Hide()
         {
             FSLogger.Error();
-            NUI.Window.Instance.Hide();
+            Window.Instance.Hide();
             FSLogger.Error();
         }
 
         public static void Activate()
         {
             FSLogger.Error();
-            NUI.Window.Instance.Activate();
+            Window.Instance.Activate();
             FSLogger.Error();
         }
 
@@ -38,14 +38,14 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         public static void SetAcceptFocus(bool accept)
         {
             FSLogger.Error(accept + "");
-            NUI.Window.Instance.SetAcceptFocus(accept);
+            Window.Instance.SetAcceptFocus(accept);
             FSLogger.Error();
         }
 
         public static void Lower()
         {
             FSLogger.Error();
-            NUI.Window.Instance.Lower();
+            Window.Instance.Lower();
             FSLogger.Error();
         }
     }

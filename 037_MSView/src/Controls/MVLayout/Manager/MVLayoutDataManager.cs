@@ -127,7 +127,7 @@ namespace MSView.Controls.MVLayout.Manager
         /// </summary>
         public global::System.Collections.Generic.List<LayoutChangeAction> GetActionList()
         {
-            return new System.Collections.Generic.List<LayoutChangeAction>(CurrentLayout.ActionMap.Keys);
+            return new global::System.Collections.Generic.List<LayoutChangeAction>(CurrentLayout.ActionMap.Keys);
         }
 
         /// <summary>
@@ -435,11 +435,11 @@ namespace MSView.Controls.MVLayout.Manager
 
                 layoutList.ForEach(LayoutPath =>
                 {
-                    if (System.IO.File.Exists(LayoutPath))
+                    if (global::System.IO.File.Exists(LayoutPath))
                     {
                         FSLogger.Info("LoadMVLayout In [" + LayoutPath + "]");
 
-                        string jsontxt = System.IO.File.ReadAllText(LayoutPath);
+                        string jsontxt = global::System.IO.File.ReadAllText(LayoutPath);
                         var deserializeObject = JsonConvert.DeserializeObject<Dictionary<string, MVLayoutStyleJson>>(jsontxt);
                         if (deserializeObject != null)
                         {
@@ -592,7 +592,7 @@ namespace MSView.Controls.MVLayout.Manager
                 FSLogger.Error(string.Format("RotationType : {0}", item.RotationType));
                 FSLogger.Error(string.Format("ScreenCount : {0}", item.ScreenCount));
 
-                PrintMVLayoutJson("       ", new System.Collections.Generic.List<MVLayoutJson>() { item.Layout });
+                PrintMVLayoutJson("       ", new global::System.Collections.Generic.List<MVLayoutJson>() { item.Layout });
                 PrintMVLayoutScreenInfo(item);
                 PrintMVLayoutActionMap(item);
             }

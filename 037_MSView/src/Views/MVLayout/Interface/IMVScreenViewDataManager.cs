@@ -20,6 +20,7 @@ namespace MSView.Views.MVLayout.Interface
         void OnAppTerminate();
 
         MVScreenView GetMVScreenView(ScreenInfo screen);
+        MVScreenView GetMVScreenView(Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition position);
 
         void SetMVScreenView(ScreenInfo screen, MVScreenView screenView);
 

@@ -1,4 +1,5 @@
 using MSView.Controls.AddView;
+using MSView.Models.StateChange;
 using MSView.Controls.Common;
 using MSView.Controls.Effector;
 using MSView.Controls.Layout;

@@ -113,6 +113,12 @@ namespace MSView.Views.MVLayout.Manager
             return screenViewDic[screen];
         }
 
+        /// <summary>The view of a screen position (Screen1..Screen5 are the slots of the same number).</summary>
+        public MVScreenView GetMVScreenView(Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition position)
+        {
+            return GetMVScreenView((ScreenInfo)(int)position);
+        }
+
         public void SetMVScreenView(ScreenInfo screen, MVScreenView screenView)
         {
             screenViewDic[screen] = screenView;

@@ -345,7 +345,7 @@ namespace MSView.Views.Setting.ScreenPosition
 
             if (changeScreenPositionResult != ChangeLayoutResult.Success)
             {
-                _ = Singleton<ModeControl>.GetInstance().RequestChangeMode(MVMode.Viewing);
+                Singleton<ModeControl>.GetInstance().RequestChangeMode(MVMode.Viewing);
                 return;
             }
         }

@@ -12,7 +12,11 @@ namespace Tizen.TV.RemotePC
         /// <summary>
         /// VNC.
         /// </summary>
-        VNC = (int)Interop.RemotePCClient.Protocol.VNC
+        VNC = (int)Interop.RemotePCClient.Protocol.VNC,
+        /// <summary>
+        /// A Windows PC (reached by RDP); the name the workspace components (018) use.
+        /// </summary>
+        Windows = RDP
     }
 
     /// <summary>

@@ -374,7 +374,7 @@ namespace Tizen.TV.ScreenOnScreen.ScreenEffector
             {
                 if (factor == null)
                 {
-                    factor = (MSView.Common.CommonConfig.ImageType == MSView.Common.ImageType.ijpeg) ? 2f : 1;
+                    factor = (MSView.Common.CommonConfig.ImageType == MSView.Common.MVConfig.ImageType.ijpeg) ? 2f : 1;
                     if (MSView.Common.CommonConfig.IsLowPerformanceChipset)
                     {
                         factor *= 2;

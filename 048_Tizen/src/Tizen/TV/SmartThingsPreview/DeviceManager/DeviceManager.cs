@@ -134,7 +134,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
                                 }
                             }
                         }
-                        else if (obj.used_type == DataType.Scene.ToString())
+                        else if (obj.used_type == DataType.Mode.ToString())
                         {
                             // Update UI model if scene is shown into Most Used
                             if (modeIcons.IsNullOrEmpty() || modeIcons.Count == 0)
@@ -192,7 +192,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
             STPluginInittimer.AutoReset = false;
             STPluginInittimer.Enabled = true;
         }
-        private void OnPreviewInitTimerTimeout(System.Object source, SystemTimers.ElapsedEventArgs e)
+        private void OnPreviewInitTimerTimeout(global::System.Object source, SystemTimers.ElapsedEventArgs e)
         {
             PreviewLogger.Info("start device loading now");
             InitFrameworkManager();
@@ -226,7 +226,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
         public void ProcessDeviceFound(IDevice device, int useCount)
         {
             PreviewLogger.Entry();
-            if (device.DeviceType == DeviceTypes.CameraDevice)
+            if (device.DeviceType == DeviceTypes.Camera)
             {
                 PreviewLogger.Info("DB: Device type is Camera");
             }
@@ -237,7 +237,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
                 // The device is added first, then its icon is requested, so the icon result can be
                 // applied to an entry that already exists.
                 registeredDeviceManager.AddSTDevice(GetRoomName(device.Id), device.Id,
-                    device.Name, device.IconUrl, device.CloudState, device.StateText, device.ControlType, device.SubDeviceType, useCount, device.ActiveState, device.RunningState);
+                    device.Name, device.IconUrl, (global::SmartThingsPreview.Enum.DeviceCloudState)device.CloudState, device.StateText, device.ControlType, device.SubDeviceType, useCount, device.ActiveState, device.RunningState);
                 // device.Icon is read without a null check, so a Default device must always carry
                 // icon data.
                 IconInfo iconInfo = new IconInfo()
@@ -290,7 +290,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
         public void UpdateDevice(IDevice device, int useCount)
         {
             PreviewLogger.Entry();
-            if (device.DeviceType == DeviceTypes.CameraDevice)
+            if (device.DeviceType == DeviceTypes.Camera)
             {
                 PreviewLogger.Info("DB: Device type is Camera");
             }
@@ -299,7 +299,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
                 PreviewLogger.Info("DB: Device type is Default");
                 PreviewLogger.Info("UPDATE_DEVICE " + device.Id + ", Name " + device.Name + " ,STATE_TEXT " + device.StateText);
                 registeredDeviceManager.UpdateSTDevice(GetRoomName(device.Id), device.Id,
-                    device.Name, device.CloudState, device.StateText, device.ControlType, device.SubDeviceType, useCount, device.ActiveState,device.RunningState);
+                    device.Name, (global::SmartThingsPreview.Enum.DeviceCloudState)device.CloudState, device.StateText, device.ControlType, device.SubDeviceType, useCount, device.ActiveState,device.RunningState);
             }
             PreviewLogger.Exit();
         }
@@ -409,7 +409,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
             // Communication with API/device will be in separate thread, once the main action is a success only we update the cache count
             PreviewLogger.Entry();
             PreviewLogger.Info($"Main Action Result Id : {id} , Result {result} , Type {type}");
-            if (type == DataType.Scene)
+            if (type == DataType.Mode)
             {
                 registeredDeviceManager.UpdateSceneResult(id, result);
             }

@@ -8,10 +8,12 @@ using Tizen.TV.GarvaVel;
 using Tizen.Tv.App.CoBA.Components.SmartThingsPreview;
 using Tizen.TV.Service.CoBA.Common;
 
-using Device = Tizen.TV.GarvaVel.IDevice;
 
 namespace Tizen.TV.SmartThingsPreview.FrwkInterface
 {
+    // Inside the namespace: at the top of the file the name Device lost to the namespace Tizen.TV.Device.
+    using Device = Tizen.TV.GarvaVel.IDevice;
+
     /// <summary>
     /// Singleton holding the cached rooms, devices and modes, keyed by id; these maps are only
     /// changed from service callbacks, the boot load and sign-in changes.
@@ -104,7 +106,7 @@ namespace Tizen.TV.SmartThingsPreview.FrwkInterface
             PreviewLogger.Info("OnServiceStateChanged => ServiceType:" + args.ServiceType + ", ServiceState:" + args.ServiceState);
             if (args.ServiceType == ServiceTypes.SmartThings)
             {
-                if (args.ServiceState == ServiceStates.Available)
+                if (args.ServiceState == ServiceStates.ServiceAvailable)
                 {
                     PreviewLogger.Info("Service SmartThings is Available!! ");
                     ControllerEvent?.Invoke(this, new ControllerEventArgs() { EventType = global::SmartThingsPreview.Enum.EventType.ST_SERVICE_READY });
@@ -467,7 +469,7 @@ namespace Tizen.TV.SmartThingsPreview.FrwkInterface
                         };
                         var piperParam = new PiperParam()
                         {
-                            Category = PiperCategory.SmartThings,
+                            Category = PiperCategory.TvSmartThingsApp,
                             Action = PiperAction.DeviceControl,
                             Description = "description - device control",
                             Metadata = metadata
@@ -523,7 +525,7 @@ namespace Tizen.TV.SmartThingsPreview.FrwkInterface
                     Id = automation.Id,
                     LocationId = automation.LocationId,
                     Result = apiResult.IsSuccess,
-                    Type = DataType.Scene
+                    Type = DataType.Mode
                 };
                 MainActionEvent?.Invoke(this, new ControllerEventMainAction(mainAction));
                 return apiResult.IsSuccess;

@@ -2,7 +2,7 @@ using Tizen.Applications;
 using PreviewLog = Tizen.Tv.App.CoBA.Components.SmartThingsPreview.PreviewLogger;
 namespace Tizen.TV.SmartThingsPreview.FrwkInterfaceManager
 {
-    using System;
+    using global::System;
     using Tizen.TV.Service.Sso;
 
     /// <summary>

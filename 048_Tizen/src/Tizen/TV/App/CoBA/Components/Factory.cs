@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components
 {
-    using System.Timers;
+    using global::System.Timers;
     using Tv.App.CoBA.Components.SmartThingsPreview;
     using TV.Service.CoBA.Core;
     using TV.System;

@@ -91,7 +91,7 @@ namespace Tizen.Tv.App.CoBA.Components
         /// </summary>
         private async void VconfPreloading()
         {
-            await System.Threading.Tasks.Task.Run(() => {
+            await global::System.Threading.Tasks.Task.Run(() => {
                 try
                 {
                     FSLogger.InfoC("[CBHome] VconfPreloading in");

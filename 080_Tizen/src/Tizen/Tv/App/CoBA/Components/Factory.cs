@@ -49,12 +49,12 @@ namespace Tizen.Tv.App.CoBA.Components {
             
             try {
                 string sharedLib = Globals.SHARED_LIB_PATH;
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLib + Globals.RESOURCE_LOGIC_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLib + Globals.RESOURCE_LOGIC_DLL);
                 // If the first load succeeds and this one throws, the next attempt loads the first
                 // assembly again.
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLib + Globals.TEXT_RESOURCE_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLib + Globals.TEXT_RESOURCE_DLL);
                 flagLoadResource = true;
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 FSLogger.Error($"[MVP] Exception: {e.Message}");
             }
         }

@@ -80,7 +80,7 @@ namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
             // For a cold launch, the title depends on the region code; only the two codes listed
             // get the alternate title.
             string region = system_info.GetString(SystemInfoKeye.RegionIso3166Alpha2);
-            System.Collections.Generic.Dictionary<string, string> bundleData = new System.Collections.Generic.Dictionary<string, string>();
+            global::System.Collections.Generic.Dictionary<string, string> bundleData = new global::System.Collections.Generic.Dictionary<string, string>();
             if(region == "EA_CHINA" || region == "CHI_DTV")
             {
               bundleData.Add("Title", "Quavilor Connect");

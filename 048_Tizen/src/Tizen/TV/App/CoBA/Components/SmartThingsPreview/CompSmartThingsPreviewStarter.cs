@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
           // Only non-home instances register for changes, because only they have a menu to update.
           // A nonzero return is logged and the tile carries on without live updates.
           if (instanceId != Globals.homeID) {
-              if(NotifyKeyChanged(Globals.homeAppListVconf, OnVconfCallBack, System.IntPtr.Zero) != 0)
+              if(NotifyKeyChanged(Globals.homeAppListVconf, OnVconfCallBack, global::System.IntPtr.Zero) != 0)
               {
                 PreviewLogger.Error("NotifyKeyChanged failed");
               }
@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
         /// Runs whenever the pinned-app list changes. It recomputes whether the app is pinned,
         /// adjusts the menu, and then refreshes the tile so the change is shown.
         /// </summary>
-        public void OnVconfCallBack(System.IntPtr node, System.IntPtr userData) {
+        public void OnVconfCallBack(global::System.IntPtr node, global::System.IntPtr userData) {
             PreviewLogger.Info("InstanceID is:- " +currentInstanceId);
             string appList = GetString(Globals.homeAppListVconf);
             PreviewLogger.Info("Vconf value is: " + appList);
@@ -127,7 +127,7 @@ namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
             // The two listed region codes get the alternate title; all other regions get the
             // default one.
             string region = system_info.GetString(SystemInfoKeye.RegionIso3166Alpha2);
-            System.Collections.Generic.Dictionary<string, string> bundleData = new System.Collections.Generic.Dictionary<string, string>();
+            global::System.Collections.Generic.Dictionary<string, string> bundleData = new global::System.Collections.Generic.Dictionary<string, string>();
             if(region == "EA_CHINA" || region == "CHI_DTV")
             {
               bundleData.Add("Title", "Quavilor Connect");

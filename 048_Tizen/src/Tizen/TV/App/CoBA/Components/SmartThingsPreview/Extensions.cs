@@ -1,8 +1,8 @@
 namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Tizen.TV.Service.CoBA.BPI;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.Service.CoBA.Common;

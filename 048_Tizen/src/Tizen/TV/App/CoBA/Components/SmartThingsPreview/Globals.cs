@@ -1,10 +1,10 @@
 namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
 {
     using Newtonsoft.Json.Linq;
-    using System;
+    using global::System;
     using TV.Service.CoBA.Common;
     using static Tizen.Applications.ApplicationRunningContext;
-    using static Tizen.TV.System.Config;
+    using Tizen.TV.System.Config;
     using Tizen.TV.System;
 
     public static class Globals

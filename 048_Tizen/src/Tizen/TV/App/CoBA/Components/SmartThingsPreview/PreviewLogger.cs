@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
 {
-    using System.Runtime.CompilerServices;
+    using global::System.Runtime.CompilerServices;
 
     /// <summary>
     /// Thin wrapper that tags every line with ST_PRV; the caller attributes fill in the source

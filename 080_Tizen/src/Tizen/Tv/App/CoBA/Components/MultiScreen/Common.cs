@@ -327,7 +327,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             FSLogger.Error("[MVP] CheckIfExistImage imagePath:[" + imagePath + "]");
             try
             {
-                if (System.IO.File.Exists(imagePath) == true)
+                if (global::System.IO.File.Exists(imagePath) == true)
                 {
                     return true;
                 }

@@ -242,7 +242,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             isAndroidServiceProviderPass = Common.IsAndroidServiceProviderPass;
             // Source layers can appear late during boot, so a background thread watches them for
             // about 60 s.
-            new System.Threading.Thread(() => MonitorSourceLayer()).Start();
+            new global::System.Threading.Thread(() => MonitorSourceLayer()).Start();
         }
 
         /**
@@ -293,7 +293,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             /** Monitor SourceLayer for 60 second */
             while (retryCount-- > 0)
             {
-                System.Threading.Thread.Sleep(2000);
+                global::System.Threading.Thread.Sleep(2000);
                 List<Component> children = ChildAll();
                 if (children == null || children.Count == 0)
                 {

@@ -1,11 +1,11 @@
 using System;
 
-using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 using Json = Newtonsoft.Json;
 using ScreenOnScreen = Tizen.TV.ScreenOnScreen;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
+    using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
     /// <summary>
     /// Component of Launcher Tile
     /// </summary>
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             // A true return from Show means the popup was shown and selection stops here; the
             // network check runs before the disclaimer, so a disclaimer is never shown without
             // network.
-            if (Core.Util.Message.Show(Core.Util.Message.Type.NETWORK_DISABLE, Common.DB.PACKAGE_NAME, true))
+            if (Core.Util.Message.Show(Core.Util.Message.Type.NETWORK_DISABLE, Tizen.TV.Service.CoBA.Common.DB.PACKAGE_NAME, true))
             {
                 Log.Debug("[MVP] NetworkDisable return");
             }
@@ -71,7 +71,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
                 Log.Debug("[MVP] Network OK!!");
                 // Same rule: launching happens only when neither the network popup nor the
                 // disclaimer was shown.
-                if (Core.Util.Message.Show(Core.Util.Message.Type.DISCLAIMER_WARNING, Common.DB.PACKAGE_NAME, true))
+                if (Core.Util.Message.Show(Core.Util.Message.Type.DISCLAIMER_WARNING, Tizen.TV.Service.CoBA.Common.DB.PACKAGE_NAME, true))
                 {
                     Log.Debug("[MVP] DisclaimerWarning return");
                 }

@@ -1,7 +1,7 @@
-using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
+    using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
     internal class CompMultiScreenMMOLayer : Core.Component, Tizen.TV.Service.CoBA.Common.IConfigIntListener
     {
         public static readonly string CLASS_ID = "s/multiscreen.mmo.layer";

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 
-using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
+    using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
     internal class CompMultiScreenMMOLayerList : Core.ComponentCache
     {
         public CompMultiScreenMMOLayerList(Core.Component component) : base(component) { }

@@ -1,6 +1,5 @@
 using Tizen.TV.System.DeviceTracker;
 using Json = Newtonsoft.Json;
-using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 using Tizen.TV.ScreenOnScreen.MVPreviewData;
 using ScreenOnScreen = Tizen.TV.ScreenOnScreen;
 using System;
@@ -11,6 +10,7 @@ using System.Collections.Generic;
  ******************************************/
 namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 {
+    using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
     internal class CompMultiScreenMMOTile : Core.Component
     {
         public static readonly string CLASS_ID = "s/multiscreen.mmo.layer.tile";
@@ -99,11 +99,11 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             // not caught here.
             try
             {
-                Common.FSParallelThread.Task(new Common.WorkerTask(_ =>
+                Tizen.TV.Service.CoBA.Common.FSParallelThread.Task(new Tizen.TV.Service.CoBA.Common.WorkerTask(_ =>
                 {
                     // Added inside the worker, so the payload gains this key only when the task
                     // runs.
-                    payLoad.Add("__K_RELOCATE_BELOW", Common.DB.PACKAGE_NAME);
+                    payLoad.Add("__K_RELOCATE_BELOW", Tizen.TV.Service.CoBA.Common.DB.PACKAGE_NAME);
                     // The final false argument and the 5000 timeout on the task are passed through
                     // as they stand.
                     Core.Util.AppLauncher.LaunchApp("com.quavilor.tv.multiviewsetupapp", payLoad, false);

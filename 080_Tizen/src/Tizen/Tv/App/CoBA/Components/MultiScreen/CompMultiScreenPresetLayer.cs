@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             FSLogger.Error("[MVP] OnChange MenuLanguage key:[" + key.ToString() + "] changedValue:[" + changedValue + "]");
             // Resource culture is reset so tile text follows the new menu language, then cached
             // data is requested again, which leads to a reload through the cache event.
-            Tizen.Tv.App.QuareMex.Components.MultiScreen.Text.TextResources.Resources.Culture = System.Globalization.CultureInfo.CurrentCulture;
+            Tizen.Tv.App.QuareMex.Components.MultiScreen.Text.TextResources.Resources.Culture = global::System.Globalization.CultureInfo.CurrentCulture;
             Singleton<MVPresetDataControl>.GetInstance().RequestMVPresetDataCache();
         }
 

@@ -269,7 +269,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             // are all skipped.
             if (IsGraphicZoomEnabled())
             {
-                string msg = ResourceMultiScreen.ResourceMultiScreen.Text(ResourceMultiScreen.ResourceMultiScreen.ToastPopupType.UNSUPPORTED_ZOOM);
+                string msg = ResourceMultiScreen.Text(ResourceMultiScreen.ToastPopupType.UNSUPPORTED_ZOOM);
                 ToastPopupControl.GetInstance().ShowToastPopup(msg, 3);
             }
             else if (MVKeyControl.GetInstance().IsPressedRotationKey || AutoRotationControl.GetInstance().CheckRotatingState())
@@ -477,15 +477,15 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 
         private string UIData()
         {
-            ResourceMultiScreen.ResourceMultiScreen res = new ResourceMultiScreen.ResourceMultiScreen();
+            ResourceMultiScreen res = new ResourceMultiScreen();
             // The data is looked up again on each update rather than using the owner's cached
             // copy. The layout's orientation therefore chooses the portrait or landscape UI.
             MMOSaveData mmoRecentData = MMODataControl.GetInstance().GetDataByName(PreviewId);
             if (mmoRecentData != null)
             {
                 string mmodata = Newtonsoft.Json.JsonConvert.SerializeObject(mmoRecentData);
-                ResourceMultiScreen.ResourceMultiScreen.UIType UIType = mmoRecentData.isVerticalState ? ResourceMultiScreen.ResourceMultiScreen.UIType.SAVED_LAYER_PORTRAIT : ResourceMultiScreen.ResourceMultiScreen.UIType.SAVED_LAYER_LANDSCAPE;
-                ResourceMultiScreen.ResourceMultiScreen.TitleShowType title = ResourceMultiScreen.ResourceMultiScreen.TitleShowType.ALWAYS_DYNAMIC;
+                ResourceMultiScreen.UIType UIType = mmoRecentData.isVerticalState ? ResourceMultiScreen.UIType.SAVED_LAYER_PORTRAIT : ResourceMultiScreen.UIType.SAVED_LAYER_LANDSCAPE;
+                ResourceMultiScreen.TitleShowType title = ResourceMultiScreen.TitleShowType.ALWAYS_DYNAMIC;
                 return res.Data(UIType, PreviewId, mmodata, title);
             }
             else
@@ -493,7 +493,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
                 FSLogger.Error("GetRecentData fail.");
                 // With no data, a landscape placeholder is built with an empty id and no layout
                 // data.
-                return res.Data(ResourceMultiScreen.ResourceMultiScreen.UIType.SAVED_LAYER_LANDSCAPE, string.Empty, null, ResourceMultiScreen.ResourceMultiScreen.TitleShowType.ALWAYS_DYNAMIC);
+                return res.Data(ResourceMultiScreen.UIType.SAVED_LAYER_LANDSCAPE, string.Empty, null, ResourceMultiScreen.TitleShowType.ALWAYS_DYNAMIC);
             }
         }
     }

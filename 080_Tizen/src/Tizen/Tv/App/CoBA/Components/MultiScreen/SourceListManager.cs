@@ -73,7 +73,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 
             // Any name that starts with "xbox", in any case, counts as a console. Other names must
             // match the list exactly, case included.
-            if (sourceInfo?.DetectedName?.StartsWith("xbox", System.StringComparison.CurrentCultureIgnoreCase) == true)
+            if (sourceInfo?.DetectedName?.StartsWith("xbox", global::System.StringComparison.CurrentCultureIgnoreCase) == true)
             {
                 return true;
             }

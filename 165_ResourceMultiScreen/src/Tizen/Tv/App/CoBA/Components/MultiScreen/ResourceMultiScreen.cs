@@ -98,6 +98,13 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         {
             DELETE_COMPLETE,
             GRAPHIC_ZOOM,
+
+            // The names the components (080) use; the app-count toast has no text in the
+            // resources, so it reads as a wrong type (empty).
+            POPUP_DESIGN_TILE_DELETED = DELETE_COMPLETE,
+            MULTIVIEW_SUPPORT_ONLY_DEFAULT_ZOOM = GRAPHIC_ZOOM,
+            UNSUPPORTED_ZOOM = GRAPHIC_ZOOM,
+            POPUP_MESSAGE_MP_APPCNT_MAX,
         }
         public static string Text(ToastPopupType type)
         {
@@ -120,6 +127,13 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             MVIEW_MIX_NOT_AVAIL_MSG,
             NOT_CONNECTED_TO_INTERNET,
             ERROR,
+
+            // The names the components (080) use, on the texts the resources hold.
+            NOT_ACCESSABLE_NETWORK = NOT_CONNECTED_TO_INTERNET,
+            B2B_IS_ON_CHECK_SETTINGS = CURRENT_FUNCTION_UNAVAIL_INSTEAD,
+            POPUP_TITLE_DTCPIP = INFORMATION,
+            POPUP_DESC_NOT_SUPPORTED_APP = MVIEW_MIX_NOT_AVAIL_MSG,
+            POPUP_DESC_NOT_SUPPORTED_GAME_APP = MVIEW_MIX_NOT_AVAIL_MSG,
         }
 
         public static string Text(MessageType type)
@@ -146,6 +160,10 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             OK,
             CANCEL,
             LAUNCH,
+
+            // The names the components (080) use.
+            YES = OK,
+            NO = CANCEL,
         }
 
         public static string Text(ButtonType type)
@@ -163,6 +181,10 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         {
             ADD_VIEW,
             CONTENTS,
+
+            // The names the components (080) use for the source and setup groups.
+            TXT_SOURCE = ADD_VIEW,
+            Setting = ADD_VIEW,
         }
         public static string Text(PreviewType type)
         {
@@ -208,12 +230,34 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             PREVIEW_SAVED,
             PREVIEW_SAVED_VIRTICAL,
             PREVIEW_RECOMMENDED,
-            PREVIEW_AUTO_RUN
+            PREVIEW_AUTO_RUN,
+
+            // The names the components (080) use for the same cards and layers.
+            MULTIVIEW = LAUNCHER,
+            ROOT = LAYER,
+            BACKGROUND = LAYER,
+            Layout_Saved = LAYER,
+            RecentLayer = LAYER,
+            Apps = LAYER,
+            MMO = PREVIEW_MMO,
+            SETUP_PREVIEW_TILE = PREVIEW_SETUP,
+            SETUP_PREVIEW_VIDEO_VIEW = PREVIEW_SETUP,
+            MULTISCREEN_RECENT_HORIZONTAL_TILE = PREVIEW_SAVED,
+            MULTISCREEN_RECENT_VERTICAL_TILE = PREVIEW_SAVED_VIRTICAL,
+            SAVED_LAYER_LANDSCAPE = PREVIEW_SAVED,
+            SAVED_LAYER_PORTRAIT = PREVIEW_SAVED_VIRTICAL,
+            MULTISCREEN_AUTORUN_TILE = PREVIEW_AUTO_RUN,
         }
         public enum TitleShowType
         {
             SHOW,
-            HIDE
+            HIDE,
+
+            // The names the components (080) use.
+            SHOW_TITLE = SHOW,
+            NOT_SHOW_TITLE = HIDE,
+            BottomAtFocused = SHOW,
+            ALWAYS_DYNAMIC = SHOW,
         }
         /// <summary>
         /// Builds the JSON for one UI element. PREVIEW_RECOMMENDED is not handled here and returns
@@ -222,7 +266,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         /// </summary>
         public string Data(
             UIType type,
-            string previewId,
+            string previewId = "",
             string savedData = null,
             TitleShowType titleShowType = TitleShowType.SHOW)
         {

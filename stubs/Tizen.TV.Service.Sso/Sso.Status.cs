@@ -1,0 +1,13 @@
+// Stand-in for the sign-in service's login status numbers (Tizen.TV.Service.Sso.Sso.Status): the
+// values Sso.GetLoginStatus() returns.
+namespace Tizen.TV.Service.Sso
+{
+    public static partial class Sso
+    {
+        public enum Status
+        {
+            NOT_LOGINED = 0,
+            LOGINED = 1,
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using SQLite;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// CoBA components, set 2 (issue 15, h15a): each component DLL installed as a component
+    /// package (shared/res/Comp*.dll, metadata support-fs-external-component), loaded by 197's
+    /// ComponentManager and created by a host program: the media home (141) creates the media
+    /// category, the example host (examples/197_ComponentHost) the apps entry and the menu
+    /// category. The tiles are read from the host's view DB (147); the home UI's OK on a tile comes
+    /// over the view DB's socket.
+    /// </summary>
+    [Collection("ComponentsSet2a")]
+    public class ComponentsSet2aTests
+    {
+        const string ExternalComponent = ".metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true";
+
+        /// <summary>The host's data folders, emptied; the settings that install the component packages (package id, DLL).</summary>
+        static List<string> Install(string appId, string home, params (string package, string dll)[] components)
+        {
+            if (Directory.Exists(home))
+            {
+                Directory.Delete(home, true);
+            }
+            Directory.CreateDirectory(home + "data");
+            Directory.CreateDirectory(home + "shared/trusted");
+            var settings = new List<string> { "appid=" + appId };
+            foreach (var (package, dll) in components)
+            {
+                string root = Run.NewRoot();
+                Directory.CreateDirectory(Path.Combine(root, "shared", "res"));
+                File.CreateSymbolicLink(Path.Combine(root, "shared", "res", dll), Path.Combine(AppContext.BaseDirectory, dll));
+                settings.Add("app." + package + ".package=" + package);
+                settings.Add("app." + package + ExternalComponent);
+                settings.Add("package." + package + ".path=" + root);
+            }
+            return settings;
+        }
+
+        /// <summary>The view DB's entities of the host at home by "parent&gt;component" id: UID, parent's component id, UIJson.</summary>
+        static Dictionary<string, (int uid, string parent, JObject ui)> Entities(string home)
+        {
+            var result = new Dictionary<string, (int, string, JObject)>();
+            try
+            {
+                using var db = new SQLiteConnection(home + "shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
+                var rows = db.Query<Row>("SELECT e.UID, e.componentID, p.componentID AS parentID, e.UIJson FROM TableEntity e LEFT JOIN TableEntity p ON p.UID = e.parentUID");
+                foreach (var row in rows)
+                {
+                    result[row.parentID + ">" + row.componentID] = (row.UID, row.parentID, string.IsNullOrEmpty(row.UIJson) ? new JObject() : JObject.Parse(row.UIJson));
+                }
+            }
+            catch (SQLiteException)
+            {
+            }
+            return result;
+        }
+
+        public class Row
+        {
+            public int UID { get; set; }
+            public string componentID { get; set; }
+            public string parentID { get; set; }
+            public string UIJson { get; set; }
+        }
+
+        /// <summary>Waits until the entity is in the host's view DB (then reads all), and chooses it on the home UI's socket when select.</summary>
+        static Task<Dictionary<string, (int uid, string parent, JObject ui)>> ShownThenSelect(string home, string id, bool select)
+        {
+            return Task.Run(() =>
+            {
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while (DateTime.UtcNow < deadline && !Entities(home).ContainsKey(id))
+                {
+                    Thread.Sleep(300);
+                }
+                Thread.Sleep(1500);
+                var shown = Entities(home);
+                if (select && shown.TryGetValue(id, out var entity))
+                {
+                    using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
+                    socket.Connect(new UnixDomainSocketEndPoint(home + "shared/trusted/home.sock"));
+                    socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + entity.uid + "\",\"componentId\":\"" + id.Substring(id.IndexOf('>') + 1) + "\",\"remoteType\":\"0\"}"));
+                    socket.Shutdown(SocketShutdown.Send);
+                }
+                return shown;
+            });
+        }
+
+        [Fact]
+        public void TheMediaHomeShowsTheMediaCategoryWithItsLauncherRowOfTheSourcesAddedToHome()
+        {
+            const string home = "/home/owner/apps_rw/com.quavilor.tv.home.media/";
+            var settings = Install("com.quavilor.tv.home.media", home, ("com.quavilor.tv.coba.newhome", "CompHome.dll"));
+            settings.Add("db/factory/factory_reset_count=3");
+            settings.Add("db/factory/service_reset_count=1");
+
+            var shown = ShownThenSelect(home, "d/launcher.layer>s/livetv@HDMI2", false);
+            Run.Start("141", new string[0], settings.ToArray(),
+                "wait 1000\nappcontrol addToHomeType=source addToHomeId=s/livetv@HDMI1|s/livetv@HDMI2 addToHomeFrom=InitialLaunch\nwait 12000\nquit\n");
+            var entities = shown.Result;
+
+            Assert.Equal("MultiMediaLayer", (string)entities["s/firstscreen>d/media.category"].ui["type"]);
+            Assert.Equal("com.quavilor.tv.home.media", (string)entities["s/firstscreen>d/media.category"].ui["extension"]["bp_id"]);
+            Assert.Equal("Launcher", (string)entities["d/media.category>d/launcher.layer"].ui["type"]);
+            Assert.True(entities.ContainsKey("d/launcher.layer>s/livetv@HDMI1"));
+        }
+
+        [Fact]
+        public void TheAppsEntryOpensTheStoreAndTheMenuCategoryHoldsTheSystemMenus()
+        {
+            // The host under a package of its own: its view DB apart from other runs of the host.
+            const string home = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost.set2a/";
+            var settings = Install("com.quavilor.tv.coba.componenthost.set2a", home,
+                ("com.quavilor.tv.coba.apps", "CompApps.dll"), ("com.quavilor.tv.coba.newhome", "CompHome.dll"));
+            // The store is installed; the TV's use mode 1 lets the store open without the
+            // disclaimer's warning (the agreement itself is not in this host's configuration).
+            settings.Add("app.com.quavilor.tv.store.package=com.quavilor.tv.store");
+            settings.Add("db/menu/support/use_mode=1");
+
+            var shown = ShownThenSelect(home, "d/menu.category>d/demo", false);
+            var select = Task.Run(() =>
+            {
+                var entities = shown.Result;
+                if (entities.TryGetValue("s/firstscreen>s/apps", out var apps))
+                {
+                    using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
+                    socket.Connect(new UnixDomainSocketEndPoint(home + "shared/trusted/home.sock"));
+                    socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + apps.uid + "\",\"componentId\":\"s/apps\",\"remoteType\":\"0\"}"));
+                    socket.Shutdown(SocketShutdown.Send);
+                }
+            });
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/apps,d/menu.category", "package=com.quavilor.tv.coba.componenthost.set2a" }, settings.ToArray(), "wait 16000\nquit\n");
+            select.Wait(1000);
+            var shownEntities = shown.Result;
+
+            Assert.Equal("SysMultiLayer", (string)shownEntities["s/firstscreen>d/menu.category"].ui["type"]);
+            Assert.True(shownEntities.ContainsKey("d/menu.category>s/setting"));
+            Assert.Equal("AppsLauncher", (string)shownEntities["s/firstscreen>s/apps"].ui["type"]);
+            Assert.Contains("launch: com.quavilor.tv.store http://tizen.org/appcontrol/operation/default", run.Out);
+        }
+    }
+
+    [CollectionDefinition("ComponentsSet2a", DisableParallelization = true)]
+    public class ComponentsSet2aCollection
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issue 16: the home's widgets, loaded by CoBA's WidgetLoader (support-fs-widget metadata,
+    /// the DLL in the package's shared/res) in the widget host (examples/WidgetHost), as the home
+    /// UI loads them.
+    /// </summary>
+    public class HomeUITests
+    {
+        const string Key = "http://developer.quavilor.com/tizen/metadata/";
+
+        [Fact]
+        public void HotelWidgetLoadRegistersItsCommandAndThePopupOpensThroughIt()
+        {
+            string root = Run.NewRoot();
+            string package = Path.Combine(root, "hotelpkg");
+            Directory.CreateDirectory(Path.Combine(package, "shared"));
+            Directory.CreateSymbolicLink(Path.Combine(package, "shared", "res"), AppContext.BaseDirectory);
+            var settings = new[]
+            {
+                "appid=com.quavilor.tv.widgethost",
+                "app.com.quavilor.tv.hotelwidget.package=com.quavilor.tv.hotelwidget",
+                "app.com.quavilor.tv.hotelwidget.metadata." + Key + "support-fs-widget=true",
+                "app.com.quavilor.tv.hotelwidget.metadata." + Key + "support-fs-widget-name=HotelWidget",
+                "package.com.quavilor.tv.hotelwidget.path=" + package,
+                "package.com.quavilor.tv.hotelwidget.privileges=http://tizen.org/privilege/internal/default/platform",
+            };
+            string input = "wait 1500\nappcontrol default command=launch_language_popup\nwait 500\ndump\n"
+                + "key Down\nkey Return\nwait 300\nquit\n";
+            var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
+
+            Assert.Contains("service: launch_language_popup handled", run.Out);
+            Assert.Contains("PopupRight", run.Out);
+            Assert.Contains("text=\"COM_SID_LFD_LANGUAGE_SETUP\"", run.Out);
+            Assert.Contains("presentation: widget LanguageView registered", run.Out);
+            // Close (the popup's button) hides the home, which hides the widget.
+            Assert.Contains("presentation: widget LanguageView unregistered", run.Out);
+        }
+    }
+}
