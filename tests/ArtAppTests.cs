@@ -24,6 +24,7 @@ namespace Tests
             "memory/dnet/status=3",
             "db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree=1",
             "memory/iot/thing/thing_status=1",
+            "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true}]",
         };
 
         const string Data = @"{
@@ -164,6 +165,74 @@ namespace Tests
             Assert.Contains("SEND k:response_clone v:failed", run.Err);
             Assert.Contains("SEND k:response_clone v:success", run.Err);
             Assert.True(File.Exists("/opt/usr/apps/org.tizen.ephotel-cloning/data/Clone/art-app/backup.db"));
+        }
+
+        /// <summary>A run started by image_copied on the frame TV with more settings.</summary>
+        static Run ArtWith(string input, string root = null, params string[] more)
+        {
+            var settings = new System.Collections.Generic.List<string>(FrameTv);
+            settings.AddRange(more);
+            return Run.Start("067", new[] { "mode=image_copied" }, settings.ToArray(), "wait 4000\n" + input, root ?? ArtRoot());
+        }
+
+        // instanton (standby wake-up): welcome mode is ended and the last artwork is shown again.
+        [Fact]
+        public void InstantOnShowsTheLastArtworkAgain()
+        {
+            var run = ArtWith(ShowMyPhoto + "appcontrol default mode=exit\nwait 2000\nappcontrol default mode=instanton\nwait 5000\n");
+
+            string wake = run.Out.Substring(run.Out.IndexOf("screen: terminate reason RequestedByAnotherApp"));
+            Assert.Contains("launch: org.tizen.welcome-mode http://tizen.org/appcontrol/operation/default mode=terminate", wake);
+            Assert.Contains("unipicture: render", wake);
+            Assert.Contains("kpi: 23_artstore FULLSCREEN_IN EV001 {content_id=MY_F0001", wake);
+        }
+
+        // Voice: a setting action changes the screen's brightness, a mood colour opens the
+        // collection the colour table names; both answer with JSON.
+        [Fact]
+        public void VoiceSettingAndMoodActionsChangeWhatIsShown()
+        {
+            string root = ArtRoot();
+            File.WriteAllText(Path.Combine(root, "res/colortable.txt"), "red, Free\n");
+            var run = ArtWith(ShowMyPhoto + "message bixby action=tvSettings.BrightnessUp\nwait 500\n" +
+                "message bixby action=tvMoodExpression.SetColor moodColor=red\nwait 2000\ndump\n", root, "caller=org.tizen.voice-client");
+
+            Assert.Contains("screen: picture setting Brightness=1 (Frame)", run.Out);
+            Assert.Contains("bixby: tvSettings.BrightnessUp [{\"result_code\":\"SUCCESS\"}]", run.Out);
+            Assert.Contains("bixby: tvMoodExpression.SetColor [{\"result_code\":\"SUCCESS\"}]", run.Out);
+            Assert.Matches("TextBox \"GridView_Title\"[^\n]*\n\\s*TextLabel \"\" text=\"Free\"", run.Out);
+        }
+
+        // Remote keys: Return on the grid's tile shows it, Return there opens its quick info,
+        // Down + Return opens mat and filter, Right + Return picks the shadow box mat.
+        [Fact]
+        public void RemoteKeysDriveGridQuickInfoAndMatSettings()
+        {
+            var run = ArtWith("appcontrol default deeplink={\\\"mode\\\":\\\"deeplink\\\",\\\"command\\\":\\\"grid\\\",\\\"content_type\\\":\\\"C_MYPHOTOS\\\",\\\"id\\\":\\\"MY-C0002\\\"}\nwait 3000\n" +
+                "key Return\nwait 3000\nkey Return\nwait 2000\nkey Down\nwait 300\nkey Return\nwait 3000\nkey Right\nwait 500\nkey Return\nwait 2000\n");
+
+            Assert.Contains("kpi: 23_artstore FULLSCREEN_IN EV001 {content_id=MY_F0001", run.Out);
+            Assert.Contains("btn_action=MattePhotoFilter}", run.Out);
+            Assert.Matches("\"event\": \"matte_changed\",\\s*\"content_id\": \"MY_F0001\",\\s*\"matte_id\": \"shadowbox_polar\"", run.Out);
+        }
+
+        // image: a local picture is shown full screen on a signed-in TV; signed out, the frame TV
+        // shows only its detail page with a sign-in button.
+        [Fact]
+        public void ALocalPictureIsShownOnlyWhenSignedIn()
+        {
+            string Show(string root) => "appcontrol default mode=image imagepath=" + Path.Combine(root, "local.jpg") + " matteid=none\nwait 4000\ndump\n";
+            string signedIn = ArtRoot(), signedOut = ArtRoot();
+            Picture(Path.Combine(signedIn, "local.jpg"), 1920, 1080, MatType.CV_8UC3);
+            Picture(Path.Combine(signedOut, "local.jpg"), 1920, 1080, MatType.CV_8UC3);
+
+            var shown = ArtWith(Show(signedIn), signedIn, "sso.login=1");
+            var refused = ArtWith(Show(signedOut), signedOut);
+
+            Assert.Contains("unipicture: render", shown.Out);
+            Assert.Contains("kpi: 23_artstore FULLSCREEN_IN EV001 {content_id=" + Path.Combine(signedIn, "local.jpg"), shown.Out);
+            Assert.DoesNotContain("FULLSCREEN_IN", refused.Out);
+            Assert.Contains("DetailViewBasicButton \"ArtDetailViewBasicButton_COM_TV_SID_SIGN_IN\"", refused.Out);
         }
     }
 

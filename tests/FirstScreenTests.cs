@@ -43,5 +43,36 @@ namespace Tests
             Assert.Contains("Load all nodes!!", run.Err);
             Assert.Contains("TextLabel \"s/setting.layer.picturemode\" text=\"SID_PICTURE_MODE\"", run.Out);
         }
+
+        [Fact]
+        public void WorkspacePreloadedInWorkModeListsItsCategoryTilesHiddenAndRedrawsOnALocaleChange()
+        {
+            string root = Run.NewRoot();
+            // The workspace package as a TV installs it: its components and resources in shared/res.
+            var settings = new List<string>
+            {
+                "appid=com.quavilor.tv.coba.pconscreen",
+                // The platform preloads the app: it is created in the background, not resumed.
+                "launch.background=true",
+            };
+            settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.pconscreen",
+                QuickSettingsHost.Package(root, "pconscreen", new[] { "CompPConScreen.dll", "ResourcePConScreen.dll", "TextResourcePConScreen.dll" })));
+            CleanHome("com.quavilor.tv.coba.pconscreen");
+            File.WriteAllText("/run/.wm_ready", "");
+
+            var run = Run.Start("008_TizenTvAppFirstScreen", new[] { "default", "workmode=workmode", "preloadapp=true" }, settings.ToArray(),
+                "wait 15000\ndump\nlocale ko_KR\nwait 2000\nquit\n", root);
+
+            // The category's rows and tiles (018's components) reach the presentation's page model
+            // and the category becomes the page; the preloaded window stays hidden.
+            Assert.Contains("AddItem d/pconscreen@device under d/pconscreencategory", run.Err);
+            Assert.Contains("AddItem d/pconscreen.layer.tile@windows under d/pconscreen.layer@howtouse", run.Err);
+            Assert.Contains("Switch to COM_SID_WORKSPACE_CBDEC_WORKSPACE id = d/pconscreencategory", run.Err);
+            Assert.Contains("Window size=1920x1080 bg=transparent hidden", run.Out);
+            // The locale change sends the redraw and the components' texts are read again.
+            string afterLocale = run.Err.Substring(run.Err.IndexOf("NUIApp.OnLocaleChanged"));
+            Assert.Contains("SendPSEvent e : LanguageChanged", afterLocale);
+            Assert.Contains("UpdateItem : d/pconscreencategory", afterLocale);
+        }
     }
 }

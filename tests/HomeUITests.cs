@@ -14,7 +14,7 @@ namespace Tests
         const string Key = "http://developer.quavilor.com/tizen/metadata/";
 
         [Fact]
-        public void HotelWidgetLoadRegistersItsCommandAndThePopupOpensThroughIt()
+        public void WidgetsLoadRegisterTheirCommandsAndThePopupsOpenThroughThem()
         {
             string root = Run.NewRoot();
             string package = Path.Combine(root, "hotelpkg");
@@ -28,9 +28,17 @@ namespace Tests
                 "app.com.quavilor.tv.hotelwidget.metadata." + Key + "support-fs-widget-name=HotelWidget",
                 "package.com.quavilor.tv.hotelwidget.path=" + package,
                 "package.com.quavilor.tv.hotelwidget.privileges=http://tizen.org/privilege/internal/default/platform",
+                // The contents browser widget (same package) registers its popups for a supported country and info link.
+                "app.com.quavilor.tv.cbwidget.package=com.quavilor.tv.hotelwidget",
+                "app.com.quavilor.tv.cbwidget.metadata." + Key + "support-fs-widget=true",
+                "app.com.quavilor.tv.cbwidget.metadata." + Key + "support-fs-widget-name=ContentsBrowserWidget",
+                "db/comss/countrycode=US",
+                "db/comss/infolinkversion=T-INFOLINK2023-1010",
             };
             string input = "wait 1500\nappcontrol default command=launch_language_popup\nwait 500\ndump\n"
-                + "key Down\nkey Return\nwait 300\nquit\n";
+                + "key Down\nkey Return\nwait 300\n"
+                + "appcontrol default command=CBShowCWPopup callbackId=7 data=[{\"cp_name\":\"Flixa\",\"app_id\":\"com.example.flixa\",\"bChecked\":true}]\n"
+                + "wait 300\ndump\nquit\n";
             var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
 
             Assert.Contains("service: launch_language_popup handled", run.Out);
@@ -39,6 +47,9 @@ namespace Tests
             Assert.Contains("presentation: widget LanguageView registered", run.Out);
             // Close (the popup's button) hides the home, which hides the widget.
             Assert.Contains("presentation: widget LanguageView unregistered", run.Out);
+            Assert.Contains("service: CBShowCWPopup handled", run.Out);
+            Assert.Contains("presentation: widget CWPopup registered", run.Out);
+            Assert.Contains("PopupBottom \"CW popup\"", run.Out);
         }
     }
 }

@@ -150,6 +150,59 @@ namespace Tests
         }
 
         [Fact]
+        public void MultiScreenStartsWithTheMSViewPlugInAndItsContextualMenuLayerAsTheSystemLayer()
+        {
+            Directory.CreateDirectory(MultiScreenHome + "data");
+            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
+            Directory.CreateDirectory("/home/owner/share");
+
+            var run = Run.Start("151", new string[0], new[] { "appid=com.quavilor.tv.multiscreen", "com.quavilor/featureconf/multiview.support=true" }, "wait 13000\ndump\nquit\n");
+
+            Assert.Contains("AllocInstance MSView.dll", run.Err);
+            // The contextual-menu layer (version 2) stands before the core's system layer (1).
+            Assert.Contains("s/system.layer, 2, null", run.Err);
+            // MSView's window layers and the root of its screens' layout.
+            Assert.Contains("Layer \"MSViewPopup\"", run.Out);
+            Assert.Contains("MVRootView \"[Root]\"", run.Out);
+        }
+
+        [Fact]
+        public void ALaunchFromTheSetupAppShowsTheTwoScreenLayoutWithAScreenViewEach()
+        {
+            Directory.CreateDirectory(MultiScreenHome + "data");
+            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
+            Directory.CreateDirectory("/home/owner/share");
+            // The platform's virtual-screen map: the default screen 0, the screens 1..5, MSView's own 200.
+            string root = Run.NewRoot();
+            Directory.CreateDirectory(Path.Combine(root, "res"));
+            File.WriteAllText(Path.Combine(root, "res", "vsmap.json"), "{\"vsdatalist\":[{\"name\":\"Default\",\"index\":0},{\"name\":\"VS1\",\"index\":1},{\"name\":\"VS2\",\"index\":2},{\"name\":\"VS3\",\"index\":3},{\"name\":\"VS4\",\"index\":4},{\"name\":\"VS5\",\"index\":5},{\"name\":\"Full\",\"index\":100},{\"name\":\"Root\",\"index\":200},{\"name\":\"EdenAndFullOSD\",\"index\":300}]}");
+            // What 102 launches for the two-screen layout: the TV on screen 1, HDMI1 on screen 2.
+            string launchData = "{\"launchby\":\"MMO\",\"callerId\":\"launcher\",\"presetName\":\"\",\"style\":\"L_Screen2_DEFAULT_LL\",\"mledStyle\":\"NONE\",\"runTime\":2,\"changedName\":false,\"app_list\":[" +
+                "{\"zone_pos\":1,\"app_id\":\"org.tizen.tv-viewer\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer\",\"change_source\":\"TV\"}}," +
+                "{\"zone_pos\":2,\"app_id\":\"org.tizen.tv-viewer-sub1\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer-sub1\",\"change_source\":\"HDMI1\"}}],\"initialFocus\":0}";
+            string[] settings =
+            {
+                "appid=com.quavilor.tv.multiscreen",
+                "caller=com.quavilor.tv.multiviewsetupapp",
+                "com.quavilor/featureconf/multiview.support=true",
+                "com.quavilor/featureconf/multiview.num_of_views=2",
+                "power.state=ON",
+                // The setup app on top of the TV viewer when Multi View starts.
+                "app.com.quavilor.tv.multiviewsetupapp.running=4102",
+                "app.org.tizen.tv-viewer.running=4101",
+                "app.org.tizen.tv-viewer.metadata.multiview_support=true",
+            };
+
+            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "wait 14000\ndump\nquit\n", root);
+
+            Assert.Contains("virtualscreen: enable 0", run.Out);
+            Assert.Contains("\"end\":{\"style\":\"CPAP_MM\"},\"status\":\"PostCondition\"", run.Out);
+            Assert.Contains("MVLayoutView \"L_Screen2_DEFAULT_LL\"", run.Out);
+            Assert.Contains("MVScreenView \"[VS1]\"", run.Out);
+            Assert.Contains("MVScreenView \"[VS2]\"", run.Out);
+        }
+
+        [Fact]
         public void TheCompMultiScreenPackageIsLoadedByTheComponentLoaderAndCreatesItsSetupPreview()
         {
             const string Package = "com.quavilor.tv.coba.multiscreen";
@@ -171,6 +224,7 @@ namespace Tests
                 "app." + Package + ".package=" + Package,
                 "app." + Package + ".metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true",
                 "package." + Package + ".path=" + package,
+                "com.quavilor/featureconf/multiview.support=true",
             };
 
             var run = Run.Start("examples/197_ComponentHost", new[] { "items=d/multiscreen" }, settings, "wait 12000\nquit\n");

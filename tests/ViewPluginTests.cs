@@ -107,6 +107,35 @@ namespace Tests
             Assert.False(manager.Verification(null));
         }
 
+        [Fact]
+        public void EdenviewLauncherBannerAndSetupTilesAreCreatedFocusedSelectedUpdatedAndDestroyed()
+        {
+            string root = Run.NewRoot();
+            string tiles = Tiles(root, "tiles.json", @"[
+                { ""id"": ""webapp@1"", ""element"": { ""type"": ""WebAppLauncher"", ""focused_icon"": ""/res/w_f.png"", ""unfocused_icon"": ""/res/w.png"" } },
+                { ""id"": ""banner@1"", ""launch"": ""com.quavilor.tv.promotion"",
+                  ""element"": { ""type"": ""TopBannerImageView"", ""title"": ""New"", ""focused_icon"": ""/res/b_f.png"", ""unfocused_icon"": ""/res/b.png"" } },
+                { ""id"": ""setup@1"", ""element"": { ""type"": ""SetupPreview"", ""title"": ""SmartThings"", ""subtitle"": ""Set up"", ""extension"": { ""btn_text"": ""Start"" } } } ]");
+            string update = Tiles(root, "update.json", @"[
+                { ""id"": ""webapp@1"", ""element"": { ""type"": ""WebAppLauncher"", ""unfocused_icon"": ""/res/w.png"", ""extension"": { ""dim"": true, ""progress_image"": ""/res/p.png"", ""percent"": ""40"" } } },
+                { ""id"": ""banner@1"", ""element"": { ""type"": ""TopBannerImageView"", ""title"": ""Last chance"", ""unfocused_icon"": ""/res/b.png"" } } ]");
+            string input = "wait 200\nkey Right\nkey Return\ndump\n"
+                + "appcontrol default tiles=" + update + "\nappcontrol default destroy=setup@1\ndump\nquit\n";
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), input, root);
+            string[] dumps = run.Out.Split("Window size=");
+
+            Assert.Contains("create: webapp@1 WebAppLauncher", run.Out);
+            Assert.Contains("create: banner@1 TopBannerImageView 240x46", run.Out);
+            Assert.Contains("launch: com.quavilor.tv.promotion", run.Out);
+            Assert.Contains("image=\"/res/w.png\"", dumps[1]);
+            Assert.Contains("image=\"/res/b_f.png\"", dumps[1]);
+            Assert.Contains("text=\"Start\"", dumps[1]);
+            Assert.Contains("text=\"40\"", dumps[2]);
+            Assert.Contains("text=\"Last chance\"", dumps[2]);
+            Assert.DoesNotContain("setup@1", dumps[2]);
+            Assert.Contains("destroy: setup@1", run.Out);
+        }
+
         sealed class Page : Tizen.TV.Service.ViewPlugin.Page.ViewPluginPageBase
         {
             public Page(string instanceId) : base("MediaLayer", instanceId)

@@ -199,6 +199,19 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 FSLogger.ErrorC("Add CompLiveTVRow failed");
             }
+            // The row's children (035): its PIG layers and their recommended and recent tiles.
+            if (false == cvm.Add(CompPIGLayer.CLASS_ID, new ComponentAgent(CompPIGLayer.Alloc)))
+            {
+                FSLogger.ErrorC("Add CompPIGLayer failed");
+            }
+            if (false == cvm.Add(CompPIGRecommended.CLASS_ID, new ComponentAgent(CompPIGRecommended.Alloc)))
+            {
+                FSLogger.ErrorC("Add CompPIGRecommended failed");
+            }
+            if (false == cvm.Add(CompPIGRecent.CLASS_ID, new ComponentAgent(CompPIGRecent.Alloc)))
+            {
+                FSLogger.ErrorC("Add CompPIGRecent failed");
+            }
 
             if (false == cvm.Add("s/setup.layer.preview", new ComponentAgent(CompHotelSetupPreview.Alloc)))
             {

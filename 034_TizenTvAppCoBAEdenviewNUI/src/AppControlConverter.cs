@@ -477,7 +477,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     internal class DllProxy
     {
         private object wrappedObject;
-        private Dictionary<string, System.Reflection.MethodInfo> methods = new Dictionary<string, System.Reflection.MethodInfo>();
+        private Dictionary<string, global::System.Reflection.MethodInfo> methods = new Dictionary<string, global::System.Reflection.MethodInfo>();
 
         /// <summary>
         /// Indexes the wrapped object's public methods by name for reflective calls. Overloaded

@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         bool isStanbyMode = false;
         bool waitingStandByShow = false;
         AmbientMode ambientMode = default(AmbientMode);
-        System.Threading.Thread checkAmbientModeThread = null;
+        global::System.Threading.Thread checkAmbientModeThread = null;
         bool appControlByHomeKey = true;
         static readonly int STANDBY_SHOW_DELAY = 1000;///< hide the screen for 1000msec when booting in standby mode
 

@@ -53,8 +53,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private CategoryController categoryController = null;
         private int lastFocusGroupIndex = 0;
         private int lastFocusItemIndex = 0;
-        internal event System.Action<string> SetBGColorChip;
-        internal event System.Action<int, int> ListFocusChanged;
+        internal event global::System.Action<string> SetBGColorChip;
+        internal event global::System.Action<int, int> ListFocusChanged;
 
         private FluxAnimation hideAnimation = null;
         private bool focused = false;

@@ -12,7 +12,7 @@ using Tizen.TV.Service.Settings;
 using Tizen.TV.Application;
 using Tizen.TV.Service.VoiceInteraction;
 using Tizen.TV.System;
-using RecentAppSupportType = Tizen.TV.Service.ViewPlugin.Page.RecentAppSupportType;
+using RecentAppSupportType = Tizen.TV.Service.ViewPlugin.Page.CurrentState.RecentAppSupportType;
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     public class FSIconOverlayColor : ColorPreset

@@ -11,12 +11,16 @@ using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using Library = Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
+    // Built with 013 (its namespace ...Components.Source would hide the TV service's Source).
+    using Source = Tizen.TV.Broadcast.TVService.Types.Source;
+
     /// <summary>
     /// Singleton that holds the last-watched source (an app, or a channel with its present
     /// programme) for the home screen. It refreshes that state from TV service signals, config
@@ -29,7 +33,11 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             RecentInfoUpdated,
             ProgramInfoChanged,
-            RecentInfoUpdatedByTVPlus
+            RecentInfoUpdatedByTVPlus,
+            // The events the recent PIG (CompPIGRecent) also takes.
+            ChannelAvailable,
+            ATSCAudioChanged,
+            Curation
         };
 
         private object cacheLock = new object();
@@ -750,7 +758,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                             if (ret == (int)TVServiceReturnValue.Success)
                             {
                                 FSLogger.DebugC("livetv service id [%s1] source [%s2]", channelId.ToString(), FSLogger.GetEnumName(outSource));
-                                sourceInfo.SourceType = outSource;
+                                sourceInfo.SourceType = LiveTVUtil.GetSourceType(outSource);
                             }
                             else
                             {

@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 switch (data.action_type)
                 {
                     case "TUNER_REQUEST":
-                        SourceType = Tizen.TV.Service.CoBA.Core.Manager.SourceType.TUNERTV;
+                        SourceType = Tizen.TV.Service.CoBA.Common.SourceType.TUNERTV;
                         ActionType = ActionType.TunnerRequest;
 
                         if (string.IsNullOrEmpty(data.action_play_url))
@@ -355,7 +355,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             if (sourceType == null)
             {
-                Tizen.TV.Service.CoBA.Core.Manager.SourceType providerSourceType;
+                Tizen.TV.Service.CoBA.Common.SourceType providerSourceType;
                 SourceManager.GetInstance().GetProviderSourceType(out providerSourceType);
                 SourceType = providerSourceType;
             }

@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             }
 
             // Can't updated yet because tiledata is not updated yet
-            if (tileData.SourceType == Tizen.TV.Service.CoBA.Core.Manager.SourceType.UNDEF || string.IsNullOrEmpty(tileData.ActionData))
+            if (tileData.SourceType == Tizen.TV.Service.CoBA.Common.SourceType.UNDEF || string.IsNullOrEmpty(tileData.ActionData))
             {
                 FSLogger.DebugC($"[{view.ID}] will be updated!");
                 return false;

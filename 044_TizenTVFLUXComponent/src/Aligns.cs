@@ -43,6 +43,10 @@ namespace Tizen.TV.FLUX.Component
         AlignCenter = Center,
         AlignCenterLeft = CenterLeft,
         AlignRight = Right,
+        // The contents browser widget's (112) name: a layout param's default align.
+        Default = TopLeft,
+        // The lifestyle widget's (138) name for a view laid behind the others over the whole layout.
+        Background = Fill,
         BOTTOM_RIGHT = BottomRight,
         CenterCenter = Center,
         HORIZONTAL_CENTER = TopCenter,
@@ -126,5 +130,9 @@ namespace Tizen.TV.FLUX.Component
         Full = Fill,
         HL = TopLeft,
         HR = TopRight,
+        // Names the Edenview plug-in (116) uses.
+        South = BottomCenter,
+        HORIZONTAL_CENTER_VERTICAL_BOTTOM = BottomCenter,
+        END_BOTTOM = BottomRight,
     }
 }

@@ -51,7 +51,8 @@ namespace Tizen.TV.FLUX.Component
                 return false;
             }
             // Return pressed and released on the focused button is a press like a pointer tap:
-            // its release reports the focused state it ends in ("NormalFocused").
+            // its release reports the focused state it ends in ("NormalFocused"), unless the press
+            // already raised Execute (apps that listen to both run the same action on each).
             if (key.KeyPressedName == "Return" && !Disabled)
             {
                 if (key.State == Key.StateType.Down)
@@ -61,7 +62,10 @@ namespace Tizen.TV.FLUX.Component
                 else if (key.State == Key.StateType.Up && returnPressed)
                 {
                     returnPressed = false;
-                    StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = CurrentState });
+                    if (!HasExecuteListener)
+                    {
+                        StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = CurrentState });
+                    }
                 }
             }
             return base.OnKey(key);

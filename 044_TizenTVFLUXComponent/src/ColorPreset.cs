@@ -8,7 +8,7 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public partial class ColorPreset
     {
-        public Dictionary<string, string> ColorPresetSet { get; } = new Dictionary<string, string>();
+        public Dictionary<string, object> ColorPresetSet { get; } = new Dictionary<string, object>();
 
         /// <summary>Preset names.</summary>
         public const string Info1100 = "CP_Info1100";

@@ -70,6 +70,8 @@ namespace Tizen.TV.FLUX.Component
             Stop = Cancel,
             // The name the multi-view plug-in (037) uses: back to the first frame.
             StopAtInitialFrame = Discard,
+            // The name the Edenview plug-in (116) uses: back to the first frame.
+            Clear = Discard,
         }
 
         public void Stop() => IsPlaying = false;

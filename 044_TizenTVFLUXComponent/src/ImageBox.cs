@@ -17,6 +17,8 @@ namespace Tizen.TV.FLUX.Component
             Center,
             FitKeepRatio,
             Fit = FitKeepRatio,
+            // The name the PC-on-screen presentation (045) uses.
+            KeepAspectFit = FitKeepRatio,
             // The name the camera launcher (003) uses.
             ScaleToFill = FitXY,
             STRETCH_XY = FitXY,
@@ -65,7 +67,9 @@ namespace Tizen.TV.FLUX.Component
             // The name the ambient walkthrough (152) uses for a loaded image.
             Finished = Ready,
             // The name the contents browser plug-in (121) uses.
-            Fail = Failed
+            Fail = Failed,
+            // The contents browser widget's (112) name.
+            Success = Ready
         }
 
         readonly ImageView image = new ImageView

@@ -24,7 +24,7 @@ namespace Tizen.TV.FLUX.Component
         public string MainImageResourceURL
         {
             get => mainImage.ResourceUrl;
-            set => mainImage.ResourceUrl = value;
+            set { mainImage.ResourceUrl = value; OnMainImageSet(value); }
         }
 
         public bool CheckBoxVisibility { get; set; }

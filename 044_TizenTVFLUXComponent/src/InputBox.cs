@@ -16,6 +16,8 @@ namespace Tizen.TV.FLUX.Component
             Sentence,
             AllCharacter,
             Word,
+            // The name the PC-on-screen presentation (045) uses.
+            INPUTSTRFIRST = Sentence,
         }
 
         public enum InputMethodTypes
@@ -26,6 +28,8 @@ namespace Tizen.TV.FLUX.Component
             EntPassword,
             Number,
             UseButtonPanel,
+            // The name the PC-on-screen presentation (045) uses.
+            NUMBER = Number,
         }
 
         public enum InputPanelMetaKey

@@ -15,6 +15,8 @@ namespace Tizen.TV.FLUX.Component
         Table,
 
         None = Absolute,
+        // The name the PC-on-screen presentation (045) uses.
+        FrameLayoutType = Frame,
         AbsoluteLayout = Absolute,
         LayoutAbsolute = Absolute,
         Relative = Absolute,
@@ -52,6 +54,10 @@ namespace Tizen.TV.FLUX.Component
         // Names the MyContents part (099) uses.
         AverageMargin = Absolute,
         DEFAULT = Absolute,
+        // The contents browser widget's (112) name.
+        NullLayout = Absolute,
+        // The lifestyle widget's (138) name for a box of two columns.
+        LayoutBox = Horizontal,
         Stack = Frame,
         LayoutFlow = Horizontal,
         LINEAR = Horizontal,
@@ -180,5 +186,11 @@ namespace Tizen.TV.FLUX.Component
         Simple = Absolute,
         // The name the wizard (204) uses: children on top of each other at the Align point.
         CenterLayout = Frame,
+        // Names the Edenview plug-in (116) uses: a box of one column / children at their Align point.
+        LAYOUT_BOX_VERTICAL = Vertical,
+        LAYOUTTYPE_DUMMY = Frame,
+        LayoutCenter = Frame,
+        FLEX_LAYOUT = Frame,
+        AnchorLayout = Frame,
     }
 }

@@ -48,6 +48,9 @@ namespace Tizen.TV.FLUX.Component
             ListEvent_Focus_Updated = FocusChange,
             // The hotel widget's (145) name.
             Update = FocusChange,
+            // The contents browser widget's (112) names.
+            eGainedFocusEvent = FocusChange,
+            ListEventItemSelected = ItemClicked,
             // Names the account app (100 and its modules) uses.
             ITEM_FOCUSED = FocusChange,
             ItemFocused = FocusChange,
@@ -108,6 +111,16 @@ namespace Tizen.TV.FLUX.Component
             Add(scrollBar);
             RegisterElement("List", listArea);
             RegisterElement("ScrollBar", scrollBar);
+            if (horizontal)
+            {
+                // The shadows at a row's ends, shown while there is more beyond them.
+                foreach (var type in new[] { ScrollShadow.Types.Left, ScrollShadow.Types.Right })
+                {
+                    var shadow = new ScrollShadow(type) { Name = "ScrollShadow" + type };
+                    Add(shadow);
+                    RegisterElement(shadow.Name, shadow);
+                }
+            }
             Relayout += (s, e) => ArrangeItems();
         }
 

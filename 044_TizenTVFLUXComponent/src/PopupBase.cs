@@ -24,6 +24,9 @@ namespace Tizen.TV.FLUX.Component
             Back,
 
             Clicked = Selected,
+            // Names the PC-on-screen presentation (045) uses.
+            LeftButtonClicked = Selected,
+            HardkeyBack = Back,
             Click = Selected,
             ButtonClicked = Selected,
             OnButtonClicked = Selected,
@@ -59,6 +62,14 @@ namespace Tizen.TV.FLUX.Component
             EventFocusChanged = FocusChanged,
             Focused = FocusChanged,
             Select = Selected,
+            // The names the contents browser widget (112) uses.
+            ButtonClickedEvent = Selected,
+            ButtonSelectFocus = FocusChanged,
+            // The lifestyle widget's (138) names.
+            KeyClick = Selected,
+            PopupButtonPress = Selected,
+            // The popup was hidden (112 tears its popup down on it).
+            HideEvent = 100,
         }
 
         public class ButtonEventArgs : EventArgs

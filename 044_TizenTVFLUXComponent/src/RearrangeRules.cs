@@ -58,5 +58,8 @@ namespace Tizen.TV.FLUX.Component
         UnbalanceMaximaFirst,
         Use,
         UseLastSizes,
+        // The names the prism source screens' markup (074) uses.
+        DEFAULT = Off,
+        Sequential = Off,
     }
 }

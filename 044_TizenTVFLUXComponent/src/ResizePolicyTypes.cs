@@ -16,6 +16,12 @@ namespace Tizen.TV.FLUX.Component
         SizeRelativeToParent,
 
         FIXED = Fixed,
+        // Names the PC-on-screen presentation (045) uses.
+        FILL_TO_NORMAL = FillToParent,
+        // The lifestyle widget's (138) name (its dim view fills the popup's root).
+        FillToSiblingMargin = FillToParent,
+        AllocationBased = Fixed,
+        Unlimited = UseNaturalSize,
         FILL_TO_PARENT = FillToParent,
         FILLTOPARENT = FillToParent,
         Fill = FillToParent,
@@ -172,5 +178,15 @@ namespace Tizen.TV.FLUX.Component
         USE_LAYOUT_PARAM = Fixed,
         // The name the wizard (204) uses.
         FixedSize = Fixed,
+        // The one-letter names of the prism source screens' markup (074): Fixed, Match parent,
+        // Weight share, Auto (its children's extent).
+        F = Fixed,
+        M = FillToParent,
+        W = Shared,
+        A = FitToChildren,
+        // Names the Edenview plug-in (116) uses.
+        RESIZEPOLICYTYPE_FILL = FillToParent,
+        USE_ALLOCATED_DIMENSION = FillToParent,
+        PolicyCustom = Fixed,
     }
 }

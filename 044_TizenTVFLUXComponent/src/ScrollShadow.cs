@@ -1,19 +1,29 @@
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The shadow at the top or bottom edge of a scrolling area, shown while there is more beyond that edge.</summary>
+    /// <summary>The shadow at an edge of a scrolling area, shown while there is more beyond that edge.</summary>
     public partial class ScrollShadow : Component
     {
         public enum Types
         {
             Top,
             Bottom,
+            Left,
+            Right,
         }
 
         public ScrollShadow(Types type) : base(null)
         {
             Type = type;
-            UnitSizeHeight = 2;
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            if (type == Types.Left || type == Types.Right)
+            {
+                UnitSizeWidth = 2;
+                LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            }
+            else
+            {
+                UnitSizeHeight = 2;
+                LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            }
             Hide();
         }
 

@@ -25,7 +25,9 @@ namespace Tizen.TV.FLUX.Component
             TopLeft = Center + 1,
             TopRight,
             BottomLeft,
-            BottomRight
+            BottomRight,
+            // The name the Edenview plug-in (116) uses.
+            BottomCenter = Bottom,
         }
 
         readonly TextBox ownLabel;

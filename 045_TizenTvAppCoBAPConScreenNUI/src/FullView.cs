@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                 // Only the first group's tile is passed to the content. A null or empty group list
                 // leaves the content unchanged.
                 case PageEventArgs.PageEventType.PATentrytile:   //entrytile has changed
-                    System.Collections.Generic.IReadOnlyList<TileViewModel> groupList = vm.GetGroupList();
+                    global::System.Collections.Generic.IReadOnlyList<TileViewModel> groupList = vm.GetGroupList();
                     if (groupList != null && groupList.Count > 0)
                     {
                         contentViewController.Init(groupList[0].Tile);
@@ -194,7 +194,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         /// CreateViews
         /// </summary>
         /// <param name="parent"> parent is layout's reference </param>
-        public override void CreateViews(object parent)
+        public override void CreateViews(object parent = null)
         {
             // Registered first so that PS events arriving during view creation reach this page. It
             // is removed again in OnDestroy.
@@ -339,7 +339,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         /// OnShow
         /// </summary>
         /// <param name="withAni"></param>
-        public override void OnShow(bool withAni)
+        public override void OnShow(bool withAni = true)
         {
             FSLogger.Debug("OnShow");
         }
@@ -649,7 +649,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             rootLayout.Hide();
         }
 
-        public void SetMouseAbleRootLayout(bool isAble)
+        public void SetMouseAbleRootLayout(bool isAble = false)
         {
             FSLogger.Debug($"SetMouseDisableRootLayout {isAble}");
             // Sensitive=false stops the root from receiving touch and mouse input. ShowWindow
@@ -671,11 +671,11 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                     FSLogger.Debug($"(OnPSEventChanged) args.param1 {args.param1}");
                     // A null or empty tile id leaves focus unchanged. FirstFocus is set only when
                     // a tile id is given.
-                    if (!string.IsNullOrEmpty(args.param1))
+                    if (!string.IsNullOrEmpty(args.param1 as string))
                     {
                         CurrentState.FirstFocus = true;
 
-                        Tile sourceTile = PageModel.GetInstance().GetTile(args.param1);
+                        Tile sourceTile = PageModel.GetInstance().GetTile(args.param1 as string);
                         FSLogger.Debug($"(OnPSEventChanged) sourceTile : {sourceTile}");
                         // No slide animation is used when focus is restored from an icon event.
                         SetFocusToPage(false, sourceTile, false);

@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         private readonly int mainThreadID = Thread.CurrentThread.ManagedThreadId;
 
         private ViewController gui;
-        private NUIApp nuiApp;
+        private NUIApp nuiApp = new NUIApp();
         /// <summary>
         /// Listeners are held weakly so registration alone never keeps a listener alive; dead
         /// entries are pruned in UnregisterEvent.

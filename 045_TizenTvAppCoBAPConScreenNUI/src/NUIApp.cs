@@ -50,12 +50,12 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         {
             // The current culture is set first as a fallback, then replaced by the one from the
             // menu language.
-            Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture = System.Globalization.CultureInfo.CurrentCulture;
+            Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture = global::System.Globalization.CultureInfo.CurrentCulture;
 
             string language = Singleton<MenuLanguageUtil>.GetInstance().MenuLanguage();
             CultureInfo culturInfo = LanguageUtil.ConvertTizenLocaleToCultureInfo(language);
             Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture = culturInfo;
-            FSLogger.Debug($"Resources.Culture : {Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture}, {System.Globalization.CultureInfo.CurrentCulture}, {language}");
+            FSLogger.Debug($"Resources.Culture : {Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture}, {(global::System.Globalization.CultureInfo.CurrentCulture)}, {language}");
 
             FSLogger.Error("NUIApp.OnCreate");
 
@@ -119,7 +119,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             {
                 // On this profile, a missing ready file means the first screen has not been up
                 // yet, so this start counts as a cold boot.
-                if (!System.IO.File.Exists("/tmp/firstscreen_ready"))
+                if (!global::System.IO.File.Exists("/tmp/firstscreen_ready"))
                 {
                     FSLogger.Debug($"File not created!");
                     CurrentState.IsColdBoot= true;
@@ -127,7 +127,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                 }
             }
 
-            VirtualKeyUtil.CreateVirtualKey();
+            Tizen.Tv.App.CoBA.Components.PConScreen.VirtualKeyUtil.CreateVirtualKey();
 
             waitReleaser = new WaitReleaser(ShowLater, HideLater);
 
@@ -561,7 +561,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 
             CultureInfo culturInfo = LanguageUtil.ConvertTizenLocaleToCultureInfo(e.Locale?.ToString());
             Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture = culturInfo;
-            FSLogger.Debug($"Resources.Culture : {Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture}, {System.Globalization.CultureInfo.CurrentCulture}, {e.Locale?.ToString()}");
+            FSLogger.Debug($"Resources.Culture : {Tizen.Tv.App.CoBA.Text.PConScreen.Resources.Culture}, {(global::System.Globalization.CultureInfo.CurrentCulture)}, {e.Locale?.ToString()}");
 
             apps.ForEach(s => s.OnLocaleChanged(e.Locale?.ToString()));
         }

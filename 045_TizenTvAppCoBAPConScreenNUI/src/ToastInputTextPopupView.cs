@@ -290,13 +290,13 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 
                         if (inputText != null)
                         {
-                            if (!System.IO.File.Exists(testerIDFilePath))
+                            if (!global::System.IO.File.Exists(testerIDFilePath))
                             {
-                                System.IO.FileStream sw = System.IO.File.Create(testerIDFilePath);
+                                global::System.IO.FileStream sw = global::System.IO.File.Create(testerIDFilePath);
                                 sw.Close();
                             }
                             // Replaces any earlier contents. A cleared field yields an empty file.
-                            System.IO.File.WriteAllText(testerIDFilePath, inputText);
+                            global::System.IO.File.WriteAllText(testerIDFilePath, inputText);
                         }
                     }
                     // Reported for both buttons, after Hide.

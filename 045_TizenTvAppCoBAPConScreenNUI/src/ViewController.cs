@@ -653,8 +653,8 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                     // With no tile given, param1 defaults to false and the page is focused with
                     // its effect. Passing a tile turns the effect off.
                     fullView?.SetFocusToPage(
-                        defaultFocus: (bool)(args?.param1 ?? false), tile: (Tile)(args?.param2 ?? null), 
-                        withEffect: (args?.param2 == null));
+                        defaultFocus: (bool)(args?.param1 ?? false), focusTile: (Tile)(args?.param2 ?? null), 
+                        withAni: (args?.param2 == null));
                     break;
 
                 case ViewEvent.SetFocusToSideBar:

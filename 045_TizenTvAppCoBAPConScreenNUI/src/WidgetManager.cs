@@ -148,7 +148,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                 {
                     int perfMode;
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.PERF_MODE, out perfMode);
-                    bool isFile = System.IO.File.Exists("/tmp/app_recovery_at_boot");
+                    bool isFile = global::System.IO.File.Exists("/tmp/app_recovery_at_boot");
                     FSLogger.Info(String.Format("perfmode = {0}, isFile = {1}", perfMode, isFile));
                     // Both the recovery perf mode and the marker file must be present; either one
                     // alone shows nothing.

@@ -278,7 +278,7 @@
             // an empty array instead of null.
             jsonResult.Add("root", afterReorderingList);
 
-            return (DictionaryExtension.ToSafeJsonElement(jsonResult)["root"]);
+            return (ContentsBrowser.Common.DictionaryExtension.ToSafeJsonElement(jsonResult)["root"]);
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace ContentsBrowser
             // chips, lighting images and bp_id nested beneath the title, type and focused icon.
             dictionary.Add("extension", extension3);
 
-            FSLogger.InfoC("[CBHome] %s1", dictionary != null ? DictionaryExtension.ToJsonString(dictionary) : null);
+            FSLogger.InfoC("[CBHome] %s1", dictionary != null ? ContentsBrowser.Common.DictionaryExtension.ToJsonString(dictionary) : null);
             // Each Update rebuilds UIJson from scratch, so calling it again after a menu language
             // change refreshes the title.
             UIJson = dictionary.ToJsonString();

@@ -275,7 +275,7 @@ namespace ContentsBrowser
                     }, null, 5000);
                     // If the call does not run or the control is null, result stays 0. The outcome
                     // then depends on whether NONE equals 0 and on source still being -1.
-                    if (result != (int)TVServiceErrorCode.NONE)
+                    if (result != (int)Error.None)
                     {
                         FSLogger.ErrorC($"[CBHome] [3.23.05121]Cannot get current source type from GetCurrentSourceInfo!!! result : {result}");
                         return false;

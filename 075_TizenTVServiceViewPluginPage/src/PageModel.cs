@@ -7,10 +7,17 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// the entities it is given (Root), and the lookup of a tile by its id that the page's views
     /// use to move the focus to a tile (e.g. "d/pconscreen.layer.tile@windows").
     /// </summary>
-    public partial class PageModel : Singleton<PageModel>
+    public partial class PageModel : PageModelBase
     {
+        private static readonly PageModel instance = new PageModel();
+
         private PageModel()
         {
+        }
+
+        public static PageModel GetInstance()
+        {
+            return instance;
         }
 
         /// <summary>The page's root tile (set by the presentation).</summary>

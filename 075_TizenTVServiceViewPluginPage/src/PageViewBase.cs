@@ -20,6 +20,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public bool IsShown { get; private set; }
 
+        /// <summary>Its view model tells it what changed (ListViewModel.AddObserver).</summary>
+        public virtual void OnNotify(PageViewModelEventArgs args)
+        {
+        }
+
         public virtual void CreateViews(object parent)
         {
         }

@@ -17,7 +17,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             Front,
             Back,
-            Total
+            Total,
+            // Positions the PC-on-screen presentation (045) gives; read as Total.
+            Ignore,
+            Middle,
+            WidgetButton,
+            // The position the Edenview plug-in (116) gives for a focused tile; read as Total.
+            Focus,
         };
         public enum Mode
         {

@@ -415,6 +415,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// </summary>
     public class ViewEventHandler
     {
+        /// <summary>Events of the PC-on-screen presentation (045), sent as ViewEvent values past the ViewEvent range.</summary>
+        public enum PPEvent
+        {
+            PP_EVENT_SET_FOCUS_SIDEBAR = 10000,
+        }
+
         private static readonly ViewEventHandler instance = new ViewEventHandler();
 
         private List<IViewListener> listListener = new List<IViewListener>();

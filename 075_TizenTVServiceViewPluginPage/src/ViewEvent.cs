@@ -95,6 +95,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         VIEW_SHOW_LOADING,
         ViewEvent_DECIDE_FOCUSSTATE,
         WidgetVisibleChange,
+        // The view leaves a tile (the lifestyle widget 138 sends it with ViewAction.GoToFTE before it starts the art FTE).
+        Back,
+    }
+
+    /// <summary>What a Back view event is for (its second argument).</summary>
+    public enum ViewAction
+    {
+        GoToFTE,
     }
 
     /// <summary>A view or controller that takes the home's view events; true when it handled the event (the others are not asked).</summary>

@@ -1,3 +1,4 @@
+using Config = Tizen.TV.System.Config;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -209,7 +209,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                 int buttonIndex = 0;
                 if (objJson["FocusButtonIndex"] != null)
                 {
-                    buttonIndex = objJson["FocusButtonIndex"];
+                    buttonIndex = (int)objJson["FocusButtonIndex"];
                     FSLogger.InfoC("[CBHome] buttonIndex = %d1",buttonIndex);
                 }
 

@@ -153,7 +153,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                     newObj.GetParent().Remove(newObj);
                 }
 
-                System.Reflection.MethodInfo method = obj.GetType().GetMethod("Dispose");
+                global::System.Reflection.MethodInfo method = obj.GetType().GetMethod("Dispose");
                 if (null != method)
                 {
                     method.Invoke(obj, null);

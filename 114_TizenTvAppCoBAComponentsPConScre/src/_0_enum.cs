@@ -112,5 +112,10 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
       // Features the first screen (008) asks about: unsupported likewise.
       TV,
       SupportFFMPEG,
+      // Features the PC-on-screen presentation (045) asks about: unsupported likewise.
+      Mirroring,
+      FpsMirroring,
+      SupportsVoiceAssistant,
+      SupportsVoiceAssistantService,
     }
 }

@@ -10,7 +10,6 @@ using Tizen.TV.Broadcast.TVService;
 using TVService = Tizen.TV.Broadcast.TVService;
 using Edenview = Tizen.TV.Service.CoBA.Core.Manager;
 using System.Globalization;
-using Tizen.TV.FLUX.Component.VideoView;
 using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.TV.Service.ViewPlugin 

@@ -111,7 +111,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     if (mainText != null)
                     {
                         mainText.UnitSizeHeight = 5;
-                        mainText.OverflowOption = Tizen.MultimediaPlayer.TextDisplayStyle.TextRolling;
+                        mainText.OverflowOption = TextBox.OverflowOptions.Marquee; // rolling text (no host Tizen.MultimediaPlayer: that name would hide 099's alias MultimediaPlayer = Tizen.Multimedia)
                         mainText.AutoScrollLoopDelay = 1f;
                         mainText.HorizontalAlign = HorizontalAlignment.Center;
                     }
@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     if (subText != null)
                     {
                         subText.UnitSizeHeight = 4;
-                        subText.OverflowOption = Tizen.MultimediaPlayer.TextDisplayStyle.TextRolling;
+                        subText.OverflowOption = TextBox.OverflowOptions.Marquee; // rolling text (see above)
                         subText.AutoScrollLoopDelay = 1f;
                         subText.HorizontalAlign = HorizontalAlignment.Center;
                     }

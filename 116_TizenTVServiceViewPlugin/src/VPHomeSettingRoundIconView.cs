@@ -4,7 +4,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Image = Tizen.TV.FLUX.Component.Image;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

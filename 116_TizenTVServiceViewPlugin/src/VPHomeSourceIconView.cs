@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Newtonsoft.Json.Linq;
-using Image = Tizen.TV.FLUX.Component.Image;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

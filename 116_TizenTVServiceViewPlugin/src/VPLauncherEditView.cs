@@ -112,7 +112,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 tooltipLayout = new FLUX.Component.Layout(LayoutTypes.LAYOUT_BOX_VERTICAL) { PivotPoint = PivotPoint.TopCenter,
                                                               ParentOrigin = ParentOrigin.BottomCenter,
                                                               PositionUsesPivotPoint = true,
-                                                              Scale = PortraitMode ? new NUI.Vector3(0.5f, 0.5f, 1f) : new NUI.Vector3(0.724f, 0.724f, 1f) };
+                                                              Scale = PortraitMode ? new Tizen.NUI.Vector3(0.5f, 0.5f, 1f) : new Tizen.NUI.Vector3(0.724f, 0.724f, 1f) };
                 tooltipLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
                 tooltipLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
                 tooltipLayout.LayoutParam.Padding.Top = 1;
@@ -122,7 +122,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 // The orientation may have changed since creation, so the scale is reapplied on
                 // reuse.
-                tooltipLayout.Scale = PortraitMode ? new NUI.Vector3(0.5f, 0.5f, 1f) : new NUI.Vector3(0.724f, 0.724f, 1f);
+                tooltipLayout.Scale = PortraitMode ? new Tizen.NUI.Vector3(0.5f, 0.5f, 1f) : new Tizen.NUI.Vector3(0.724f, 0.724f, 1f);
             }
             if (tooltip == null)
             {

@@ -140,8 +140,8 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 UnitSize = viewSize,
                 PositionUsesPivotPoint = true,
-                ParentOrigin = NUI.ParentOrigin.Center,
-                PivotPoint = NUI.PivotPoint.Center
+                ParentOrigin = Tizen.NUI.ParentOrigin.Center,
+                PivotPoint = Tizen.NUI.PivotPoint.Center
             };
             iconSubtitleLayout.LayoutParam.Align = Aligns.HORIZONTAL_CENTER;
             iconSubtitleLayout.LayoutParam.ItemGap = 1;
@@ -164,8 +164,8 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 UnitSize = viewSize,
                 PositionUsesPivotPoint = true,
-                ParentOrigin = NUI.ParentOrigin.Center,
-                PivotPoint = NUI.PivotPoint.Center
+                ParentOrigin = Tizen.NUI.ParentOrigin.Center,
+                PivotPoint = Tizen.NUI.PivotPoint.Center
             };
             titleLayout.LayoutParam.Align = Aligns.HORIZONTAL_CENTER_VERTICAL_BOTTOM;
             titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.USE_ALLOCATED_DIMENSION;
@@ -181,8 +181,8 @@ namespace Tizen.TV.Service.ViewPlugin
                 ThemeTextColorChip = "CC_Basic180",
                 TextWeight = "QuavilorOneUI_600",
                 PointSize = Constant.T16,
-                HorizontalAlign = NUI.HorizontalAlignment.Center,
-                VerticalAlign = NUI.VerticalAlignment.Center,
+                HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center,
+                VerticalAlign = Tizen.NUI.VerticalAlignment.Center,
                 OverflowOption = 4
             };
             subtitle.InputEnabler["Touch"] = false;
@@ -258,8 +258,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     ThemeTextColorChip = "CC_Basic1100",
                     TextWeight = "QuavilorOneUI_700",
                     PointSize = smallIcon ? 12 : Constant.T20,
-                    HorizontalAlign = NUI.HorizontalAlignment.Center,
-                    VerticalAlign = NUI.VerticalAlignment.Center,
+                    HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center,
+                    VerticalAlign = Tizen.NUI.VerticalAlignment.Center,
                     OverflowOption = 4
                 };
                 title.InputEnabler["Touch"] = false;

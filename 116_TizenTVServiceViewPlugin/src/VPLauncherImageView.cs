@@ -97,8 +97,8 @@ namespace Tizen.TV.Service.ViewPlugin
                 progress = new ProgressCircle("C_ProgressCircle_01")
                 {
                     PositionUsesPivotPoint = true,
-                    ParentOrigin = NUI.ParentOrigin.Center,
-                    PivotPoint = NUI.PivotPoint.Center,
+                    ParentOrigin = Tizen.NUI.ParentOrigin.Center,
+                    PivotPoint = Tizen.NUI.PivotPoint.Center,
                 };
                 roundCard.Add(progress);
                 // The circle is only an overlay; touch and tap are switched off so it does not

@@ -86,8 +86,8 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     Name = "textFlexV",
                     UnitSize = PortraitMode ? new UnitSize(15, 13) : new UnitSize(22, 19),
-                    ParentOrigin = NUI.ParentOrigin.Center,
-                    PivotPoint = NUI.PivotPoint.Center,
+                    ParentOrigin = Tizen.NUI.ParentOrigin.Center,
+                    PivotPoint = Tizen.NUI.PivotPoint.Center,
                     PositionUsesPivotPoint = true,
                 };
                 // One unit of gap between the icon and the title stacked in the flex layout.
@@ -104,7 +104,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 };
                 // A focused scale of 1.0 keeps the tile from growing on focus so it stays inside
                 // the fixed layout while moved.
-                imageTile.UpdateStateProperty(StateUtility.Focused, "Scale", new NUI.Vector3(1.0f, 1.0f, 1.0f));
+                imageTile.UpdateStateProperty(StateUtility.Focused, "Scale", new Tizen.NUI.Vector3(1.0f, 1.0f, 1.0f));
                 imageTile.InputEnabler["Touch"] = false;
                 imageTile.InputEnabler["Tap"] = false;
 
@@ -116,8 +116,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     // The image is centred in its tile and kept one unit smaller on each side, 12
                     // in 13 in landscape and 7 in 8 in portrait.
                     mainImage.UnitSize = PortraitMode ? new UnitSize(7, 7) : new UnitSize(12, 12);
-                    mainImage.PivotPoint = NUI.PivotPoint.Center;
-                    mainImage.ParentOrigin = NUI.ParentOrigin.Center;
+                    mainImage.PivotPoint = Tizen.NUI.PivotPoint.Center;
+                    mainImage.ParentOrigin = Tizen.NUI.ParentOrigin.Center;
                     mainImage.PositionUsesPivotPoint = true;
                 }
 
@@ -128,8 +128,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     ThemeTextColorChip = "CC_Basic190",
                     PointSize = PortraitMode ? Constant.T16 : Constant.T24,
                     TextWeight = "QuavilorOneUI_600",
-                    HorizontalAlign = NUI.HorizontalAlignment.Center,
-                    VerticalAlign = NUI.VerticalAlignment.Center,
+                    HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center,
+                    VerticalAlign = Tizen.NUI.VerticalAlignment.Center,
                     OverflowOption = 2
                 };
 

@@ -5,9 +5,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Newtonsoft.Json;
-using Tizen.TV.Broadcast.Plugin;
-using Tizen.TV.Service.CoBA.BPI.Service.Editor;
-using static Tizen.TV.Service.ViewPlugin.Common.Constants;
 
 
 

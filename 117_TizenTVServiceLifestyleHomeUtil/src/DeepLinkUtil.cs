@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         /// attempt has thrown.
         /// </summary>
         public bool LaunchApp(string appName, Dictionary<string, string> payLoad,
-                              AppControlReplyCallback appControlReplyCallback, DeepLinkTypes deeplinkType = DeepLinkTypes.NORMAL_DEEPLINK)
+                              AppControlReplyCallback appControlReplyCallback = null, DeepLinkTypes deeplinkType = DeepLinkTypes.NORMAL_DEEPLINK)
         {
             AppControl appControl = new AppControl();
             if (AppOperation.IsValidOperation(appName))

@@ -123,12 +123,20 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         SleepAfter = 1,
         MotionDetector = 2,
         NightMode = 3,
+        // The lifestyle widget's (138) names: its sleep options and the notifications option.
+        MOTIONDETECTOR = MotionDetector,
+        NOTIFICATIONS = 4,
     }
 
     public enum OptionType
     {
         List,
-        Switch
+        Switch,
+        // The lifestyle widget's (138) names: a row of option buttons, and the list/switch again.
+        MULTI_BUTTON,
+        OPTION_LIST = List,
+        TOGGLE = Switch,
+        SWITCH_BUTTON = Switch,
     }
 
     public enum DeepLinkTypes
@@ -151,5 +159,7 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         TVLifestyleType_Intranet = 15,
         Uxtype10fit = 16,
         NoLogoDefault = 17,
+        // The lifestyle widget (138) tells the ambient-mode TV apart.
+        Ambient = 18,
     }
 }

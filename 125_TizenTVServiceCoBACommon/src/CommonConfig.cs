@@ -667,6 +667,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonIntKey = new Dictionary<FSConfigAdapter.IntKey, string>();
 
                         commonIntKey.Add(FSConfigAdapter.IntKey.FirstScreenState, "memory/volt/firstscreen_state");
+                        // How many TV Plus contents the live-TV row (013's OnNow) shows; 0 shows none. The
+                        // first commit names no vconf key for it: this name is the build's.
+                        commonIntKey.Add(FSConfigAdapter.IntKey.I_TVPLUS_NUMBER_OF_CONTENT, "db/eden/tvplus_number_of_content");
                         commonIntKey.Add(FSConfigAdapter.IntKey.OcmState, "memory/sysman/ocm");
                         commonIntKey.Add(FSConfigAdapter.IntKey.Hdmi4, "memory/sysman/hdmi4");
                         commonIntKey.Add(FSConfigAdapter.IntKey.Hdmi3, "memory/sysman/hdmi3");

@@ -261,7 +261,8 @@ namespace Tizen.TV.Service.CoBA.Common
         /// watchdog); where the session log folder exists, also writes a report with the debug
         /// information of the registered objects.
         /// </summary>
-        public static void Exception(Exception e, LogOption option) => Exception(e, option.Function, option.File, option.Line);
+        // Callers pass a null option (AppLauncher: FSLogger.Exception(e, null)): logged without a place.
+        public static void Exception(Exception e, LogOption option) => Exception(e, option?.Function ?? "", option?.File ?? "", option?.Line ?? 0);
 
         public static void Exception(Exception e, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0, object call = null)
         {
@@ -319,7 +320,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public static void Error(string s = null, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => WriteS(LogLevel.ERR, s, func, file, line);
         public static void Error(object o, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => Write(LogLevel.ERR, ValueText(o), func, file, line);
-        public static void Error(object o, LogOption option) => Write(LogLevel.ERR, ValueText(o), option.Function, option.File, option.Line);
+        public static void Error(object o, LogOption option) => Write(LogLevel.ERR, ValueText(o), option?.Function ?? "", option?.File ?? "", option?.Line ?? 0);
         public static void Error(string format, params object[] args) => Write(LogLevel.ERR, FormatArgs(format, args), "", "", 0);
 
         public static void E(string s = null, [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0) => WriteS(LogLevel.ERR, s, func, file, line);

@@ -236,8 +236,12 @@ namespace Tizen.TV.Service.CoBA.Common {
             Lightsleep = Standby,
             // The name the hotel auto-initialize (013) gives the previous state of a wake from standby.
             STANDBY_TO_ACTIVE = Standby,
+            // The name the live-TV recent PIG (035) uses: on, by a person (not a timer or a wake-up).
+            human = On,
             // The name the home's audio feedback (075) uses: the TV is on.
             Normal = On,
+            // The name the PC-on-screen presentation (045) uses: the display is on.
+            Display = On,
             // The names the contents browser (055) uses: a power-on, its standby mode, and the
             // suspend it wakes from as from standby (the TV off).
             POWERON = On,

@@ -76,6 +76,9 @@ namespace Tizen.TV.Service.CoBA.Common
 
         None = Undefined,
         NONE = Undefined,
+        // The names the live-TV PIG tiles (035) use: no source yet, and a tuner channel.
+        UNDEF = Undefined,
+        TUNERTV = TV,
         Unknown = Undefined,
         INVALID = Undefined,
         Dtv = DTV,

@@ -68,7 +68,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
 			MLEDMultiHDMI,
 			MLEDMultiviewMSG,
 			IMDbRating,
-			HDR10Plus
+			HDR10Plus,
+
+			// The names the Edenview plug-in (116) reads a slide of dots with: "button", "N of M".
+			ButtonTts = Button,
+			SlideBarTts = MixOf
 		}
 
 

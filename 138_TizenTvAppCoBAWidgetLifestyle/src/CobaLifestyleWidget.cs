@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
                 // tile before the app starts. The view event uses artCategoryTile here, and the
                 // second queued action clears that field.
                 FSEventManager.Send((FSEventManager.Object unused) => {
-                    ViewEventHandler.GetInstance().SendViewEvent(Tizen.TV.Service.ViewPlugin.Page.ViewEvent.Back, new ViewEventArgs(artCategoryTile, Tizen.TV.Service.ViewPlugin.Page.Action.GoToFTE));
+                    ViewEventHandler.GetInstance().SendViewEvent(Tizen.TV.Service.ViewPlugin.Page.ViewEvent.Back, new ViewEventArgs(artCategoryTile, Tizen.TV.Service.ViewPlugin.Page.ViewAction.GoToFTE));
                 });
 
                 FSEventManager.Send((FSEventManager.Object unused) => {

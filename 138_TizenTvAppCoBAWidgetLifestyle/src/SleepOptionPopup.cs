@@ -7,7 +7,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-// h16a: using Tizen.TV.Service.CoBA.Components.LifeStyle; (053, not compiling yet)
+using Tizen.TV.Service.CoBA.Components.LifeStyle;
 using Tizen.TV.Service.LifestyleHome.Util;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;
@@ -603,7 +603,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
         {
             object args = new object();
             string updatetype = SleepOptionCommonDic.TypeDictionary.ContainsKey(itemType) ? SleepOptionCommonDic.TypeDictionary[itemType] : string.Empty;
-            args = new System.Collections.Generic.Dictionary<string, string>
+            args = new global::System.Collections.Generic.Dictionary<string, string>
             {
                 { "KeepCB", "true" },
                 { "callbackId", CallBackId },

@@ -247,7 +247,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
 
                 // Report the choice before Hide clears cb and cbId; otherwise the callback would
                 // be lost.
-                cb?.Invoke(new System.Collections.Generic.Dictionary<string, string>() { { "KeepCB", "true" }, { "callbackId", cbId }, { "event_type", "button_click" }, { "button_name", clickedBtnName } });
+                cb?.Invoke(new global::System.Collections.Generic.Dictionary<string, string>() { { "KeepCB", "true" }, { "callbackId", cbId }, { "event_type", "button_click" }, { "button_name", clickedBtnName } });
                 Hide();
             }
         }

@@ -62,6 +62,34 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
         }
 
+        /// <summary>
+        /// The view database of the current stub app (ProxyInit's): the checked path the home's
+        /// presentation reads (/home/owner/apps_rw/&lt;app&gt;/shared/trusted/sqlite.db); null before ProxyInit.
+        /// </summary>
+        public string DBPath()
+        {
+            return string.IsNullOrEmpty(stubAppID) ? null : "/home/owner/apps_rw/" + stubAppID + "/shared/trusted/sqlite.db";
+        }
+
+        /// <summary>
+        /// The button chosen in a message box the BP app asked for (ShowMessageBox) goes back to
+        /// it: the box's id and the button's index (its InvokeMsgBoxButtonCB runs the button's handler).
+        /// </summary>
+        public void InvokeMsgBoxButtonCB(int msgBoxID, int buttonIndex, string bpAppID)
+        {
+            if (string.IsNullOrEmpty(bpAppID))
+            {
+                FSLogger.ErrorC("bpAppID is null or empty.");
+                return;
+            }
+            using (Bundle bundle = new Bundle())
+            {
+                bundle.AddItem(CommonKey.KEY_FIRST_PARAM, msgBoxID.ToString(CultureInfo.InvariantCulture));
+                bundle.AddItem(CommonKey.KEY_SECOND_PARAM, buttonIndex.ToString(CultureInfo.InvariantCulture));
+                GetProxy(bpAppID).Send("InvokeMsgBoxButtonCB", bundle);
+            }
+        }
+
         /// <summary>A free-form event (its pairs as the bundle's items) to the BP app.</summary>
         public void SendCommonEvent(Dictionary<string, string> data, string bpAppID)
         {

@@ -1,4 +1,5 @@
 using Tizen.NUI;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Prism.Source;
 using Tizen.TV.Service.Wizard;
@@ -24,21 +25,21 @@ namespace Com.Quavilor.TV.Wizard.Hotplug
         {
             ProdPageList.Add("hotplug_guide", new HotplugPage(ActivityName, "hotplug_guide", contentlayer, root =>
             {
-                var text = new TextBox("C_TextBoxMultiLine_01") { Name = "GuideText", Text = "Connect a device to an HDMI port." };
+                var text = new TextBox("C_TextBoxMultiLine_01") { Name = "GuideText", Text = "Connect a device to an HDMI port.", UnitSize = new UnitSize(120, 10) };
                 root.Add(text);
                 return AddButton(root, "Next");
             }));
             ProdPageList.Add("hotplug_connected_source", new HotplugPage(ActivityName, "hotplug_connected_source", contentlayer, null));
             ProdPageList.Add("hotplug_done", new HotplugPage(ActivityName, "hotplug_done", contentlayer, root =>
             {
-                root.Add(new TextBox("C_TextBoxMultiLine_01") { Name = "DoneText", Text = "Your device is ready." });
+                root.Add(new TextBox("C_TextBoxMultiLine_01") { Name = "DoneText", Text = "Your device is ready.", UnitSize = new UnitSize(120, 10) });
                 return AddButton(root, "Done");
             }));
         }
 
         internal static ButtonBasicText AddButton(Layout parent, string text)
         {
-            var button = new ButtonBasicText("C_ButtonBasicText_01") { Name = text + "Button", Text = text };
+            var button = new ButtonBasicText("C_ButtonBasicText_01") { Name = text + "Button", Text = text, UnitSize = new UnitSize(40, 9) };
             parent.Add(button);
             return button;
         }

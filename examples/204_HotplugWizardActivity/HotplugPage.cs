@@ -73,11 +73,9 @@ namespace Com.Quavilor.TV.Wizard.Hotplug
 
         public void OnShow(PageMovingDirections direction)
         {
-            System.Console.Error.WriteLine("DBG show " + PageName);
             if (focusView != null)
             {
-                bool ok = FocusManager.Instance.SetCurrentFocusView(focusView);
-                System.Console.Error.WriteLine("DBG focus " + ok + " " + focusView.Focusable + " " + focusView.IsOnWindow);
+                FocusManager.Instance.SetCurrentFocusView(focusView);
             }
         }
 

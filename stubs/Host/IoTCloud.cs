@@ -11,15 +11,15 @@
 // (the client's keys: locations are type smartthings-dummy with their rooms as room_info, devices
 // smartthings-device, scenes smartthings-scene, routines smartthings-routine, IR devices ir-device
 // ...). A search of a service reports its endpoints (smartthings, legacyir and wifi as one list,
-// the others one by one). Every request prints (`iot: request <service> <name> k=v ...`) and is
-// answered a moment later from another thread, as the library does: st_do_main_action moves the
-// device to the next state of its "main_action" list and notifies st_device_state_updated with the
-// device's new state; st_create_room, st_change_room_name and st_remove_room also change the
-// location's room_info (printing `iot: room created|renamed|removed <id> <name>`) and report the
-// service's endpoints again; any other request gets its "replies" entry ("$(key)" in a value stands for
-// the request's property) with result=true unless the entry sets it, then the entry's
-// notifications. Values: bool, int (int64 when large), double, string; objects and arrays go as
-// JSON strings.
+// the others one by one, half a second later). Every request prints (`iot: request <service> <name>
+// k=v ...`) and is answered a moment later from another thread, as the library does:
+// st_do_main_action moves the device to the next state of its "main_action" list and notifies
+// st_device_state_updated with the device's new state; st_create_room, st_change_room_name and
+// st_remove_room also change the location's room_info (printing `iot: room created|renamed|removed
+// <id> <name>`) and report the service's endpoints again; any other request gets its "replies"
+// entry ("$(key)" in a value stands for the request's property) with result=true unless the entry
+// sets it, then the entry's notifications. Values: bool, int (int64 when large), double, string;
+// objects and arrays go as JSON strings.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -207,7 +207,15 @@ namespace StubHost
                     case "active_search":
                     case "passive_search":
                         Host.Print("iot", "search " + service);
-                        Later(() => Report(service));
+                        // Devices found one by one (Bluetooth, BLE) come after the listed ones.
+                        if (ListServices.Contains(service))
+                        {
+                            Later(() => Report(service));
+                        }
+                        else
+                        {
+                            After(500, () => Report(service));
+                        }
                         return 0;
                     case "add_device":
                         Host.Print("iot", "add device " + service);

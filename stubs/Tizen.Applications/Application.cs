@@ -114,11 +114,18 @@ namespace Tizen.Applications
             quitAction = end;
             loop.Post(() =>
             {
-                BeforeCreate();
-                OnCreate();
-                DeliverAppControl(Host.LaunchOperation, Host.LaunchExtraData);
-                OnFirstAppControlHandled();
-                Host.StartCommandReader(() => Exit());
+                // The launcher's commands (quit among them) are read even when the start throws.
+                try
+                {
+                    BeforeCreate();
+                    OnCreate();
+                    DeliverAppControl(Host.LaunchOperation, Host.LaunchExtraData);
+                    OnFirstAppControlHandled();
+                }
+                finally
+                {
+                    Host.StartCommandReader(() => Exit());
+                }
             });
             loop.Run();
             OnRunEnding();

@@ -30,7 +30,7 @@ namespace Tizen.NUI.Xaml
             XElement root;
             using (Stream stream = assembly.GetManifestResourceStream(resource))
             {
-                root = XDocument.Load(stream).Root;
+                root = XDocument.Load(stream, LoadOptions.SetLineInfo).Root;
             }
             var scope = new NameScope();
             NameScope.SetNameScope(view, scope);
@@ -142,7 +142,22 @@ namespace Tizen.NUI.Xaml
                     Console.Error.WriteLine("xaml: " + obj.GetType().Name + " has no property " + name + ", skipped");
                     return;
                 }
-                property.SetValue(obj, value is string text && property.PropertyType != typeof(string) ? Convert(text, property.PropertyType, null) : value);
+                if (value is string text && property.PropertyType != typeof(string))
+                {
+                    value = Convert(text, property.PropertyType, null);
+                }
+                else if (value != null && !property.PropertyType.IsInstanceOfType(value) && property.PropertyType.IsSubclassOf(value.GetType()))
+                {
+                    // A base-type value (e.g. a LayoutItemParam where the property holds its
+                    // derived FluxLayoutParam) is copied into a new object of the property's type.
+                    object derived = Activator.CreateInstance(property.PropertyType);
+                    foreach (PropertyInfo p in value.GetType().GetProperties().Where(p => p.CanRead && p.CanWrite))
+                    {
+                        p.SetValue(derived, p.GetValue(value));
+                    }
+                    value = derived;
+                }
+                property.SetValue(obj, value);
             }
 
             /// <summary>The most derived writable public property of that name.</summary>

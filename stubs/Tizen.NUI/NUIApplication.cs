@@ -79,6 +79,12 @@ namespace Tizen.NUI
 
         protected override void OnFirstAppControlHandled()
         {
+            // A background launch (setting launch.background=true: the platform preloads the app)
+            // creates the app without resuming it or giving its window the focus.
+            if (Host.Setting("launch.background", "") == "true")
+            {
+                return;
+            }
             OnResume();
             // Shown on top, the window gets the focus.
             Window.Instance.ChangeFocus(true);

@@ -4,7 +4,8 @@
 // a window that does not accept the focus (SetAcceptFocus(false)) gets only the keys grabbed for it
 // (the native key router, stubs/native/stub.c). Keys from the launcher's `key <Name>` (key code
 // from the setting keycode.<Name>, else 0) go Down then Up to the focused view and its parents, then,
-// unless consumed, to Window.KeyEvent, and an arrow key Down then moves the focus. `dump` prints the
+// unless consumed, to Window.KeyEvent (of a shown further window while the default one is hidden),
+// and an arrow key Down then moves the focus. `dump` prints the
 // window's tree.
 using System;
 using System.Collections.Generic;
@@ -350,11 +351,26 @@ namespace Tizen.NUI
                 {
                     continue;
                 }
-                KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
+                var target = KeyWindow();
+                target.KeyEvent?.Invoke(target, new KeyEventArgs { Key = key });
                 if (state == Key.StateType.Down)
                 {
                     FocusManager.Instance.MoveFocusByKey(keyName);
                 }
+            }
+        }
+
+        /// <summary>The window whose KeyEvent gets an unconsumed key: this one while shown; when it is
+        /// hidden, the app's last made further window that is shown and accepts the focus (else this one).</summary>
+        Window KeyWindow()
+        {
+            if (visible)
+            {
+                return this;
+            }
+            lock (others)
+            {
+                return others.LastOrDefault(w => !w.disposed && w.visible && w.AcceptsFocus) ?? this;
             }
         }
 

@@ -14,6 +14,8 @@ namespace Tizen.TV.Application.Window
         Click,
         // The name the workspace's top banner (018) uses.
         KeyDown = Down,
+        // The name the PC-on-screen presentation (045) uses.
+        KeyPress = Click,
         // The name the multi-view component (080) uses.
         Pressed = Click,
         // names the art UI (067) uses

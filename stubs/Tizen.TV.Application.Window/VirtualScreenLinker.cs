@@ -5,8 +5,11 @@
 // show); focus, timeouts, policies and move/resize sync are kept. Enabling a screen answers the
 // enable callbacks with true. The window manager's messages (client lists, new clients, conflicts:
 // JSON) reach the message callbacks when another app writes the setting `virtualscreen.message`
-// with the path of a JSON file (launcher: `setting virtualscreen.message=FILE`), and once on enable
-// from the file the setting `virtualscreen.clients` names, if any.
+// with the path of a JSON file (launcher: `setting virtualscreen.message=FILE`). Enabling a screen
+// moves the windows of the other running apps (settings `app.<id>.running=<pid>`, one full-size
+// 24-bit window each, res id = pid, the caller's on top) that no screen holds yet onto it, and the
+// window manager reports that screen's client list (`{"clientList":{"virtualScreenId":..,
+// "virtualScreenStackInfo":[..]}}`).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,9 +121,34 @@ namespace Tizen.TV.Application.Window
                 {
                     cb(true, data);
                 }
-                SendMessageFile(Host.Setting("virtualscreen.clients"));
+                SendClientList(virtualScreenId);
             });
             return true;
+        }
+
+        /// <summary>The client list of a screen after the other running apps' windows moved onto it.</summary>
+        void SendClientList(int virtualScreenId)
+        {
+            var pids = new List<int>();
+            foreach (var id in Tizen.Applications.ApplicationInfo.InstalledIds())
+            {
+                if (id != Host.AppId && int.TryParse(Host.Setting("app." + id + ".running"), out int pid) && pid > 1
+                    && !PidScreens.ContainsKey(pid) && !WindowScreens.ContainsKey(pid))
+                {
+                    PidScreens[pid] = virtualScreenId;
+                    pids.Insert(id == Host.CallerAppId ? 0 : pids.Count, pid);
+                }
+            }
+            var stack = new List<string>();
+            foreach (int pid in pids)
+            {
+                stack.Add("{\"pid\":" + pid + ",\"res_id\":" + pid + ",\"depth\":24,\"width\":1920,\"height\":1080}");
+            }
+            string json = "{\"clientList\":{\"virtualScreenId\":" + virtualScreenId + ",\"virtualScreenStackInfo\":[" + string.Join(",", stack) + "]}}";
+            foreach (var (cb, data) in messageCallbacks.ToArray())
+            {
+                cb(json, data);
+            }
         }
 
         public bool DisableVirtualScreen()

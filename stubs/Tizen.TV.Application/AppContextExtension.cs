@@ -36,5 +36,12 @@ namespace Tizen.TV.Application
             SetUIType(type);
             return global::System.Threading.Tasks.Task.CompletedTask;
         }
+
+        /// <summary>The fullscreen app changed: never raised here (no other app runs).</summary>
+        public static event global::System.EventHandler<FullscreenApplicationChangedEventArgs> FullscreenApplicationChanged
+        {
+            add { }
+            remove { }
+        }
     }
 }

@@ -60,10 +60,20 @@ namespace Tizen.TV.Application
         }
     }
 
-    public class AppStateChangedEventArgs : EventArgs
+    /// <summary>The state as the message gave it (its AppStateExtension name, when it is one, is the base's State).</summary>
+    public class AppStateChangedEventArgs : AppStateChangeEventArgs
     {
+        private string state;
+
         public string AppId { get; set; }
-        public int Pid { get; set; }
-        public string State { get; set; }
+        public new string State
+        {
+            get => state;
+            set
+            {
+                state = value;
+                base.State = Enum.TryParse(value, true, out AppStateExtension parsed) ? parsed : AppStateExtension.Undefined;
+            }
+        }
     }
 }

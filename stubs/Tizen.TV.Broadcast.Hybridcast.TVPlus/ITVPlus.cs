@@ -13,10 +13,21 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
 
         /// <summary>The version of the TV Plus service's Freesia layer: the setting tvplus.freesiaversion (none: false).</summary>
         bool GetFreesiaVersion(out string version);
+
+        /// <summary>Whether the TV Plus programme on now is locked by its rating: the setting tvplus.ratinglock=1.</summary>
+        bool CheckTVPlusRatingLock();
     }
 
     internal class TVPlusAPI : ITVPlus
     {
+        public bool CheckTVPlusRatingLock()
+        {
+            lock (StubHost.Host.Settings)
+            {
+                return StubHost.Host.Settings.TryGetValue("tvplus.ratinglock", out var value) && value == "1";
+            }
+        }
+
         public bool SetTVPlusOnOff(bool on)
         {
             lock (StubHost.Host.Settings)

@@ -142,6 +142,16 @@ namespace Tizen.TV.DownloadableApplications
             return string.IsNullOrEmpty(storeId) ? null : Host.Setting("store." + storeId + ".appid");
         }
 
+        /// <summary>
+        /// The store's record of an installed app (by its app id): the setting app.&lt;appId&gt;.storejson
+        /// (a JSON text with app_info: [{title, app_id, is_hidden, is_lock, home_recent_policy}]);
+        /// null when none.
+        /// </summary>
+        public string GetDownloadableAppJson(string appId)
+        {
+            return string.IsNullOrEmpty(appId) ? null : Host.Setting("app." + appId + ".storejson");
+        }
+
         public void GetDBSyncStatus(out WASDBSyncState state)
         {
             state = Host.Setting("appstore.dbsync", "Ok") == "Fail" ? WASDBSyncState.Fail : WASDBSyncState.Ok;
@@ -220,6 +230,10 @@ namespace Tizen.TV.DownloadableApplications
             // The names the contents browser (055) uses.
             EventInstallSuccess = STATUS_INSTALLED,
             EventUninstallSuccess = STATUS_UNINSTALLED,
+            // The names the lifestyle widget (138) uses.
+            DA_DOWNLOADED = STATUS_DOWNLOAD_COMPLETED,
+            DA_ALREADY_INSTALLED = 100,
+            DA_INSTALL_COMPLETED = STATUS_INSTALLED,
         }
 
         public enum ErrorCodeEnum
@@ -233,6 +247,8 @@ namespace Tizen.TV.DownloadableApplications
             // names the art UI (067) uses
             WAS_ERROR_CANCELED = 1,
             WAS_ERROR_STORAGE_FULL = 2,
+            // The name the lifestyle widget (138) uses.
+            APP_MANAGER_ERROR_ALREADY_INSTALLED = 3,
         }
 
         /// <summary>The store service's state for a debug screen: settings appstore.debug.&lt;Name&gt;=...</summary>
@@ -353,6 +369,12 @@ namespace Tizen.TV.DownloadableApplications
 
         public void CancelMonitorInstall(InstallControl control)
         {
+        }
+
+        /// <summary>Cancels a download (printed); no download runs here, so the handler is never told.</summary>
+        public void CancelDownload(InstallControl control, InstallEventHandler handler)
+        {
+            Host.Print("appstore", "cancel " + (control?.StoreId ?? ""));
         }
     }
 }

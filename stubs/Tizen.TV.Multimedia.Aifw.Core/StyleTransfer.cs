@@ -1,7 +1,7 @@
 // Stand-in for the TV's AI style transfer (Tizen.TV.Multimedia.Aifw.Core): no style engine here, so a
 // styled picture is the input pixels as they are (the same size and channels). The output lives in
 // memory the transfer owns until it is disposed. The style names: the lifestyle filter names first;
-// the other names the callers use stand for the same styles.
+// the other names the callers use stand for the same styles (MONALISA and TargetStyle_Max for none).
 using System;
 using System.Runtime.InteropServices;
 
@@ -16,9 +16,11 @@ namespace Tizen.TV.Multimedia.Aifw.Core
         Lifestyle_Wash,
         Lifestyle_Pastels,
         Lifestyle_Fauve,
-        MONALISA,
-        TargetStyle_Max,
 
+        // Named by the callers only to be passed over (no style made, "no filter"): the filter
+        // panel lists every value but None, so they stand for None.
+        MONALISA = Lifestyle_None,
+        TargetStyle_Max = Lifestyle_None,
         None = Lifestyle_None,
         NONE = Lifestyle_None,
         NoneTransferStyle = Lifestyle_None,

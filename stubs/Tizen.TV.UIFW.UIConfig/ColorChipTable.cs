@@ -16,6 +16,9 @@ namespace Tizen.TV.UIFW.UIConfig
 
         /// <summary>The colour of a chip name: the table is not read, so every chip is white.</summary>
         public Tizen.NUI.Color GetColor(string colorChip) => new Tizen.NUI.Color(1, 1, 1, 1);
+
+        /// <summary>Whether the theme defines a chip: the table is not read, so none is defined.</summary>
+        public bool ExistColorChip(string colorChip) => false;
     }
 
     /// <summary>Colour chip names.</summary>

@@ -18,6 +18,8 @@ namespace Tizen.TV.UIFW.UIConfig
             Auto,
             /// <summary>The pointer moves as a touch on the screen (the IoT dashboard, 071).</summary>
             VIRTUAL_TOUCH,
+            /// <summary>A pointer only moves the remote's focus (the PC-on-screen presentation, 045).</summary>
+            AsRemoteFocusOnly,
             // The app supports a pointer (Multi View, 037).
             True = MOUSE_POINTING_MODE,
         }

@@ -481,8 +481,6 @@ long TCIPCConnection_AddMatchRule(void) { return 0; }
 long TCIPCConnection_SetCallback(void) { return 0; }
 long TCIPCConnection_UnsetCallback(void) { return 0; }
 long TCIPCConnection_WaitForInterface(void) { return 0; }
-long TCServiceDataUtility_GetMultilanguageServiceName(void) { return 0; }
-long TCServiceDataUtility_GetServiceName(void) { return 0; }
 long TCServiceUtility_IsTvsTerminated(void) { return 0; }
 long UnsetA2DPSinkAudioStateChangedCallback(void) { return 0; }
 long UnsetA2DPSinkConnectionStateChangedCallback(void) { return 0; }
@@ -1102,15 +1100,12 @@ long rc_app_list_add(void) { return 0; }
 long rc_app_list_create_new(void) { return 0; }
 long rc_app_list_free(void) { return 0; }
 long rc_clear_removable_app_zone_info(void) { return 0; }
-long rc_free_zone_list(void) { return 0; }
-long rc_get_zone_id(void) { return 0; }
 long rc_notify_layout_state(void) { return 0; }
 long rc_register_audio_focus_changed_callback(void) { return 0; }
 long rc_register_best_quality_zone_switched_callback(void) { return 0; }
 long rc_register_max_video_resolution_changed_callback(void) { return 0; }
 long rc_remove_app_zone_info(void) { return 0; }
 long rc_restore_best_quality_zone(void) { return 0; }
-long rc_set_app_zone_info(void) { return 0; }
 long rc_set_pre_assigned_app_list(void) { return 0; }
 long rc_set_pre_assigned_app_zone_info(void) { return 0; }
 long rc_set_removable_app_zone_info(void) { return 0; }
@@ -1120,7 +1115,6 @@ long rc_switch_best_quality_zone(void) { return 0; }
 long rc_unregister_audio_focus_changed_callback(void) { return 0; }
 long rc_unregister_best_quality_zone_switched_callback(void) { return 0; }
 long rc_unregister_max_video_resolution_changed_callback(void) { return 0; }
-long rc_zone_get_app_id(void) { return 0; }
 long register_sourcelist_changed_callback(void) { return 0; }
 long remoteapp_connect(void) { return 0; }
 long remoteapp_create(void) { return 0; }

@@ -154,14 +154,56 @@ int system_info_get_value_string(int key, char **value)
     return 0;
 }
 
-/* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zone
-   list is empty (a null list with no next zone). */
+/* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zones
+   are one a view the TV shows (setting com.quavilor/featureconf/multiview.num_of_views, none
+   without it), ids 1..n, each with the app last placed in it (rc_set_app_zone_info). A zone list
+   is a cursor over them. */
+#define RC_MAX_ZONES 8
+typedef struct rc_zone { int id; char app_id[256]; } rc_zone;
+static rc_zone rc_zones[RC_MAX_ZONES];
 static int audio_focus_zone;
+
+static int rc_zone_count(void)
+{
+    int n = 0;
+    info_int("com.quavilor/featureconf/multiview.num_of_views", &n);
+    if (n < 0) n = 0;
+    if (n > RC_MAX_ZONES) n = RC_MAX_ZONES;
+    for (int i = 0; i < n; i++) rc_zones[i].id = i + 1;
+    return n;
+}
 
 int rc_set_audio_focus(int zone_id) { audio_focus_zone = zone_id; return 0; }
 int rc_get_audio_focus(int *zone_id) { *zone_id = audio_focus_zone; return 0; }
-int rc_get_multiview_zone_list(void **zone_list) { *zone_list = NULL; return 0; }
-int rc_get_next_zone(void *zone_list, void **zone) { *zone = NULL; return -1; }
+int rc_get_multiview_zone_list(void **zone_list)
+{
+    int *cursor = calloc(1, sizeof(int));
+    *zone_list = cursor;
+    return 0;
+}
+int rc_get_next_zone(void *zone_list, void **zone)
+{
+    int *cursor = zone_list;
+    *zone = NULL;
+    if (!cursor || *cursor >= rc_zone_count()) return -1;
+    *zone = &rc_zones[(*cursor)++];
+    return 0;
+}
+int rc_free_zone_list(void *zone_list) { free(zone_list); return 0; }
+int rc_get_zone_id(void *zone, int *zone_id)
+{
+    if (!zone) return -1;
+    *zone_id = ((rc_zone *)zone)->id;
+    return 0;
+}
+const char *rc_zone_get_app_id(void *zone) { return zone ? ((rc_zone *)zone)->app_id : NULL; }
+int rc_set_app_zone_info(const char *app_id, int zone_id)
+{
+    int n = rc_zone_count();
+    for (int i = 0; i < n; i++)
+        if (rc_zones[i].id == zone_id) { snprintf(rc_zones[i].app_id, sizeof rc_zones[i].app_id, "%s", app_id ? app_id : ""); return 0; }
+    return -1;
+}
 
 /* The TV's time bridge (libdotnet-native-bridge): the machine's local clock. tm9 is the first nine
    fields of struct tm, as the managed TM holds them. */
@@ -1838,4 +1880,19 @@ unsigned char remotepc_remove_profile(void *storage, const char *name)
     printf("remotepc: remove %s\n", name ? name : "");
     fflush(stdout);
     return 1;
+}
+
+/* The TV service's service-name utility (070's ServiceDataUtility): the native side reports the
+   name's length in *size; no name is known here: an empty name (length 0) and false. */
+int TCServiceDataUtility_GetMultilanguageServiceName(void *serviceData, unsigned int *size, unsigned char *data, int preferLang)
+{
+    (void)serviceData; (void)data; (void)preferLang;
+    if (size) *size = 0;
+    return 0;
+}
+int TCServiceDataUtility_GetServiceName(unsigned long long serviceId, unsigned int *size, unsigned char *data, int remembered)
+{
+    (void)serviceId; (void)data; (void)remembered;
+    if (size) *size = 0;
+    return 0;
 }

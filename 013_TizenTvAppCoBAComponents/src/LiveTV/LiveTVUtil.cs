@@ -4,7 +4,7 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
-    public static class LiveTVUtil
+    public static partial class LiveTVUtil
     {
         /// <summary>
         /// Returns null when json is null, when it does not parse as a flat string map, or when the

@@ -20,7 +20,18 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         private int numOfTvPlus = 0;
 
         private UpdateCallback callback = null;
+        /// <summary>The callback's obj: why the row is rebuilt (the live-TV row reads it).</summary>
         public delegate void UpdateCallback(Object obj);
+
+        [Flags]
+        public enum OnNowUpdateReason
+        {
+            None = 0,
+            PreviewUpdate = 1,
+            ConfigUpdate = 2,
+        }
+
+        private OnNowUpdateReason pendingReason = OnNowUpdateReason.None;
 
         private CSTimer rebuildTimer = null;
         private static readonly uint rebuildTimerDelay = 500;
@@ -214,6 +225,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
         public void OnUpdate(string id)
         {
+            pendingReason |= OnNowUpdateReason.PreviewUpdate;
             Rebuild();
         }
 
@@ -228,6 +240,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                         // decides whether "tvplus" sections appear at all.
                         if ((numOfTvPlus > 0 && changedValue == 0) || (numOfTvPlus == 0 && changedValue > 0))
                         {
+                            pendingReason |= OnNowUpdateReason.ConfigUpdate;
                             Rebuild();
                         }
                         // Kept up to date even without a rebuild, so the next zero/nonzero check
@@ -269,11 +282,13 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             // The rebuild runs off the timer thread. The callback is sent through FSEventManager
             // rather than called from the worker task.
+            var reason = pendingReason;
+            pendingReason = OnNowUpdateReason.None;
             Task.Run(() => {
                 BindLayer();
                 FSEventManager.Send<FSEventManager.Object>(o =>
                 {
-                    callback(null);
+                    callback(reason);
                 }, null);
             });
 

@@ -24,5 +24,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         UNLOCKED = 0,
         LOCKED = 1,
         PARENTAL = 2,
+        // The names the live-TV PIG tiles (035) use; LockBlocked: locked and its unlock blocked.
+        Unlocked = UNLOCKED,
+        Locked = LOCKED,
+        LockBlocked = 3,
     }
 }

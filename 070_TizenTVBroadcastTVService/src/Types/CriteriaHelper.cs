@@ -109,6 +109,44 @@ namespace Tizen.TV.Broadcast.TVService.Types
             where.Add(new Condition { column = column, comparison = Comparison.In, value = new List<int>(values) });
         }
 
+        /// <summary>
+        /// A packed condition (the contents browser's, 055): its value in the low 16 bits, its
+        /// column in the third byte, its comparison and extras in the high byte.
+        /// </summary>
+        public const int ConditionColumnShift = 16;
+
+        /// <summary>How packed conditions join the others (all must be met).</summary>
+        public enum COMPOSITION : uint
+        {
+            AND = 0,
+        }
+
+        /// <summary>The comparison of a packed condition.</summary>
+        public enum COMPARISON : uint
+        {
+            EQUAL = 0x01000000,
+        }
+
+        /// <summary>COMPARE_WITH_RAW: the value is compared as it stands (the low 16 bits).</summary>
+        public enum EXTRAS : uint
+        {
+            COMPARE_WITH_RAW = 0x10000000,
+        }
+
+        /// <summary>A column by a data tag that names it in the third byte (ServiceDataTag.SERVICE_DATA_*).</summary>
+        public void Fetch(uint tag)
+        {
+            Fetch((int)((tag >> ConditionColumnShift) & 0xFF));
+        }
+
+        /// <summary>
+        /// A packed condition: the column (third byte) must equal the value (low 16 bits).
+        /// </summary>
+        public void Where(uint composition, uint condition)
+        {
+            Where((int)((condition >> ConditionColumnShift) & 0xFF), (int)(condition & 0xFFFF));
+        }
+
         public void Fetch(RetrievedField field)
         {
             foreach (Column column in global::System.Enum.GetValues(typeof(Column)))

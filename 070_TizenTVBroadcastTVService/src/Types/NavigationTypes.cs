@@ -46,6 +46,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         NAVI_MODE_DIGITAL,
         // The name the multi-view plug-in (037) uses: the channels with a broadcast programme guide (Hybridcast).
         HybridBasic,
+        // The name the contents browser (055) uses: every broadcast service.
+        NAVIGATION_MODE_BROADCASTING = Default,
     }
 
     public enum NavigationSortMode

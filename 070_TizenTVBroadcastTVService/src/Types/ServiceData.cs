@@ -21,7 +21,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
             TransportStreamId = 61,
             ProgramNumber = 62,
             LockedMode = 34,
-            ServiceName = 87
+            ServiceName = 87,
+            // Whether the service is hidden from the list, and its raw descriptors (a JSON text:
+            // service_id, provider_id, srv_major of a TV Plus service); the contents browser (055)
+            // reads them.
+            IsHidden = 35,
+            DescriptorsRaw = 89
         }
 
         [Tag(Tag.ChannelType)]
@@ -36,6 +41,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
         private string serviceName;
         [Tag(Tag.LockedMode)]
         private LockedMode lockedMode;
+        [Tag(Tag.IsHidden)]
+        private int isHidden;
+        [Tag(Tag.DescriptorsRaw)]
+        private string descriptorsRaw;
 
         public ServiceData()
         {
@@ -119,10 +128,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
         /// </summary>
         public object Get(ServiceDataTag tag)
         {
+            // A tag that names its column in the third byte (the contents browser's) reads that column.
+            int column = (int)tag >= 1 << CriteriaHelper.ConditionColumnShift ? ((int)tag >> CriteriaHelper.ConditionColumnShift) & 0xFF : (int)tag;
             foreach (var field in GetType().GetFields(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.NonPublic))
             {
                 var attribute = (TagAttribute)global::System.Attribute.GetCustomAttribute(field, typeof(TagAttribute));
-                if (attribute != null && attribute.Tag == (short)tag)
+                if (attribute != null && attribute.Tag == column)
                 {
                     return field.GetValue(this);
                 }

@@ -48,6 +48,13 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Default = Main,
         Analog = 20,
         RemoteUI = 21,
+        // The free-to-air profile the live-TV PIG tiles (035) read the rating lock in.
+        FTA = Main,
+        // The name the live-TV recent PIG (035) uses.
+        LiveTv = LIVETV,
+        // The names the contents browser (055) uses: the main screen's (TV) profile.
+        TV = Main,
+        PROFILE_MAIN = Main,
     }
 
     public enum AntennaMode
@@ -59,6 +66,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         AIR = Air,
         CABLE = Cable,
         IP = 4,
+        // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
+        Max = 5,
     }
 
     public enum ServiceMode
@@ -70,6 +79,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Undefined = Unknown,
         Dtv = 3,
         Otantv = 4,
+        // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
+        Max = 5,
     }
 
     public enum ChannelType
@@ -103,6 +114,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Virtual = ChannelTypeVirtualChannel,
         // The names the multi-view plug-in (037) uses.
         Tvplus = TVPlus,
+        // The name the live-TV PIG tiles (035) use.
+        TvPlus = TVPlus,
         ITV = 14,
     }
 
@@ -114,6 +127,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         TVS_SERVICE_LIST_TYPE_NORMAL_SERVICE = Displayable,
         // The name the shortcut overlay (176) uses: the saved channels.
         SAVED = Displayable,
+        // The name the contents browser (055) uses: the channels a viewer browses.
+        SERVICE_LIST_TYPE_BROWSE = Displayable,
     }
 
     public enum ServiceChangeDirection

@@ -26,5 +26,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         SIGNALING_TIME_UPDATED,
         // The name the contents browser (055) waits for the end of a channel search by.
         SignalSearchChannelDone = SignalScanDone,
+        // The name the live-TV PIG layers (035) use.
+        SignalSystemTimeUpdated = SIGNALING_TIME_UPDATED,
+        // The signals the live-TV recent PIG (035) follows: the channel left (no channel), the
+        // service list cached, every DVB service cleared, the channel table updated (the
+        // database's update), a channel unlocked.
+        ChannelOut,
+        ServiceListCachingDone,
+        ClearDvbServicesAll,
+        ChannelTableUpdated = SignalDbUpdated,
+        ChannelUnlocked,
     }
 }

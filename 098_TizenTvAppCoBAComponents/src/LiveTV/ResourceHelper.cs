@@ -60,6 +60,12 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
         }
 
+        /// <summary>An image of the live-TV package: shared/res/&lt;folder&gt;&lt;fileName&gt; (folder as "HOME/").</summary>
+        public static string GetResourcePath(string fileName, string folder = "")
+        {
+            return BASE_PATH + folder + fileName;
+        }
+
         public static string Text(string propertyName)
         {
             if (propertyName == null)

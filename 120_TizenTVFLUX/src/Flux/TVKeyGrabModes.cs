@@ -13,6 +13,8 @@ namespace Tizen.TV.FLUX
         Shared,
 
         SHARED = Shared,
+        // The name the PC-on-screen presentation (045) uses.
+        TVGRAB_KEY_EXCLUSIVE_GRAB = Exclusive,
         // Names the account app (100 and its modules) uses.
         SharedOvr = Shared,
         OvrBottom = OverrideExclusive,
@@ -41,5 +43,7 @@ namespace Tizen.TV.FLUX
         BOTH_KEYEVENTS_EVAS = Shared,
         // Name the wizard (204) uses.
         TOPMOST = TopPosition,
+        // The name the contents browser widget (112) grabs the PIN digits with: shared with the other grabbers.
+        SIDE_TAP_KEY = Shared,
     }
 }

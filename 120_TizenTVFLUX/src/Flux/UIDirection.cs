@@ -10,6 +10,8 @@ namespace Tizen.TV.FLUX
         RightToLeft = RTL,
         Rtl = RTL,
         RIGHT_TO_LEFT = RTL,
+        // The lifestyle widget's (138) name.
+        HORIZONTAL_MIRROR = RTL,
         // Names the camera launcher (003) uses.
         Layout_LTR = LTR,
         Layout_RTL = RTL,

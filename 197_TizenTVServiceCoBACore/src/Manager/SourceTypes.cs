@@ -77,6 +77,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         TV = 0,
         // The name the MobileBFF component (014) uses for a source bound to no activity.
         MBR_ACTIVITY_INDEX_NOT_USE = Invalid,
+        // The names the live-TV PIG tiles (035) use for a source with no activity.
+        Undefined = Invalid,
+        None = Invalid,
     }
 
     /// <summary>

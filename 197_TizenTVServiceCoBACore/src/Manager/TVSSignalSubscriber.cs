@@ -52,6 +52,39 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             }
         }
 
+        /// <summary>
+        /// Listeners told at once on the signal's thread, before the ones told through the event
+        /// queue (the recommended PIG layers (035) take the first time update so).
+        /// </summary>
+        private readonly Dictionary<SignalType, List<WeakReference<ITvsSignalListener>>> noDelayedListeners = new Dictionary<SignalType, List<WeakReference<ITvsSignalListener>>>();
+
+        public void SubscribeForNoDelayedNotification(SignalType signal, ITvsSignalListener listener)
+        {
+            lock (listeners)
+            {
+                if (!noDelayedListeners.TryGetValue(signal, out var list))
+                {
+                    noDelayedListeners[signal] = list = new List<WeakReference<ITvsSignalListener>>();
+                }
+                if (list.Find(item => item.TryGetTarget(out var target) && target == listener) == null)
+                {
+                    list.Add(new WeakReference<ITvsSignalListener>(listener));
+                }
+            }
+            TVServiceAPI.Instance().CreateSignalSubscriber().Subscribe(signal, null, Profile.Main, 0);
+        }
+
+        public void UnsubscribeForNoDelayedNotification(SignalType signal, ITvsSignalListener listener)
+        {
+            lock (listeners)
+            {
+                if (noDelayedListeners.TryGetValue(signal, out var list))
+                {
+                    list.RemoveAll(item => !item.TryGetTarget(out var target) || target == listener);
+                }
+            }
+        }
+
         public void Unsubscribe(SignalType signal, ITvsSignalListener listener)
         {
             lock (listeners)
@@ -66,8 +99,19 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         private void Notify(SignalType signal)
         {
             var targets = new List<ITvsSignalListener>();
+            var direct = new List<ITvsSignalListener>();
             lock (listeners)
             {
+                if (noDelayedListeners.TryGetValue(signal, out var directList))
+                {
+                    foreach (var item in directList)
+                    {
+                        if (item.TryGetTarget(out var target))
+                        {
+                            direct.Add(target);
+                        }
+                    }
+                }
                 if (listeners.TryGetValue(signal, out var list))
                 {
                     foreach (var item in list)
@@ -78,6 +122,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         }
                     }
                 }
+            }
+            foreach (var target in direct)
+            {
+                target.OnTvsSignalReceived(signal);
             }
             foreach (var target in targets)
             {

@@ -64,6 +64,8 @@ namespace Tizen.TV.Service.CoBA.Core
             SndOutActivitySpeakerListCallerAppID,
             SndOutActivitySpeakerListDataFromMultiRoom,
             APP_LAUNCHER_ID,
+            /// <summary>The app whose next launch the PC-on-screen presentation (045) skips; cleared on pause.</summary>
+            SkipApp,
             // Other names under which parts read the same two values.
             CALLER_APPID = CallerAppId,
             CALLER_APP_ID = CallerAppId,
@@ -78,6 +80,9 @@ namespace Tizen.TV.Service.CoBA.Core
             LAUNCH_APP_CONTROL = AppControlData,
             CallerAppAppControlData = AppControlData,
         }
+
+        /// <summary>The name the PC-on-screen presentation (045) gives StringKey.SkipApp.</summary>
+        public const StringKey STR_SKIP_APP = StringKey.SkipApp;
 
         private readonly Dictionary<IntegerKey, int> integers = new Dictionary<IntegerKey, int>();
         private readonly Dictionary<StringKey, string> strings = new Dictionary<StringKey, string>();

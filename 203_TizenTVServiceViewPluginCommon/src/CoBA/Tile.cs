@@ -69,6 +69,12 @@ namespace Tizen.TV.Service.ViewPlugin.Common.CoBA
 
         public bool IsFocused { get; private set; }
 
+        /// <summary>Whether the tile is visible and shown on the page.</summary>
+        public bool IsVisible()
+        {
+            return Visible && IsShown;
+        }
+
         public bool HasMenuItem()
         {
             return CurrentElement?.MenuData?.Count > 0;
@@ -119,10 +125,14 @@ namespace Tizen.TV.Service.ViewPlugin.Common.CoBA
             Call(e => e.OnUnfocused(CurrentElement?.Element));
         }
 
-        /// <summary>The tile was selected: its entity is told, with the element it shows.</summary>
+        /// <summary>The tile was selected (the home's listeners, e.g. the lifestyle widget 138, watch a category tile).</summary>
+        public event Action Selected;
+
+        /// <summary>The tile was selected: its entity is told, with the element it shows, then the listeners.</summary>
         public void InvokeSelected()
         {
             Call(e => e.OnSelected(CurrentElement?.Element));
+            Selected?.Invoke();
         }
 
         private void Call(Action<Entity> call)

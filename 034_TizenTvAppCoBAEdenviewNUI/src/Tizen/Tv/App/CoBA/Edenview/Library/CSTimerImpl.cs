@@ -5,12 +5,13 @@ using System.Runtime.CompilerServices;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 
 namespace Tizen.Tv.App.CoBA.Edenview.Library
 {
     public class CSTimerImpl : CSTimer
     {
-        private NUI.Timer timer;
+        private Tizen.NUI.Timer timer;
         private uint ms;
         private string memberName;
         private string sourceFilePath;
@@ -49,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
                 this.sourceLineNumber = sourceLineNumber;
                 FSLogger.Error(e);
             }
-            timer = new NUI.Timer(ms);
+            timer = new Tizen.NUI.Timer(ms);
             FSLogger.DebugC("Constructor : %d1 %s1", ms, s1: Caller());
             // The handler stays attached until Delete() detaches it, and the instance stays
             // reachable from the timer until then.
@@ -65,7 +66,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         /// The returned bool goes back to the timer after each tick; with no listener set, false is
         /// returned.
         /// </summary>
-        protected bool OnHandler(object o, NUI.Timer.TickEventArgs args)
+        protected bool OnHandler(object o, Tizen.NUI.Timer.TickEventArgs args)
         {
 
             // Both checks cover only the listener call, and each is disposed when the tick
@@ -96,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         {
             FSLogger.DebugC("CSTimer:CbStart");
 
-            NUI.Timer timer = (NUI.Timer)o.userdata;
+            Tizen.NUI.Timer timer = (Tizen.NUI.Timer)o.userdata;
             timer.Start();
         }
         public override void Start(
@@ -121,7 +122,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         {
             FSLogger.DebugC("CSTimer:CbStop");
 
-            NUI.Timer timer = (NUI.Timer)o.userdata;
+            Tizen.NUI.Timer timer = (Tizen.NUI.Timer)o.userdata;
             timer.Stop();
         }
         /// <summary>

@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.Library
                 // created the timer, so frame 2 is the caller one level further up. If the stack
                 // is shorter or the symbols are missing, the catch falls back to the
                 // compiler-supplied caller values.
-                var st = new System.Diagnostics.StackTrace();
+                var st = new global::System.Diagnostics.StackTrace();
                 var sf = st.GetFrames();
                 this.sourceFilePath = sf[2].GetFileName();
                 this.memberName = sf[2].GetMethod().ReflectedType.Name + "." + sf[2].GetMethod().Name;

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Tizen.Applications;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.BPI.Library;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin.Page;
+using Tizen.Tv.App.CoBA.Edenview.Library;
+
+namespace Tizen.Tv.App.CoBA.Edenview.NUI
+{
+    /// <summary>
+    /// The home's own presentation interface (BPIFactory's instance in the home's process): the
+    /// CoBA core of this process (SourceManager ...) and the widgets (112, 138, 145) reach the
+    /// home through it: BPI events to its listeners (GUIDef.SendBpiEvent), widgets, message boxes
+    /// and toasts through the WidgetManager, the window through NUIApp, timers on the main loop.
+    /// The category pages come from the view databases (PresentationData), not through the item
+    /// calls, so those keep nothing here.
+    /// </summary>
+    public class ImplNUI : BPIBase
+    {
+        private readonly List<OnBPIListener> listeners = new List<OnBPIListener>();
+        private readonly LibraryBase library = new TimerLibrary();
+        private GetPathHandler getPathHandler;
+        private CheckShowStatusHandler checkShowStatusHandler;
+        private UseDoneImageHandler useDoneImageHandler;
+
+        public void RegisterEvent(OnBPIListener listener)
+        {
+            lock (listeners)
+            {
+                if (listener != null && !listeners.Contains(listener))
+                {
+                    listeners.Add(listener);
+                }
+            }
+        }
+
+        public void UnregisterEvent(OnBPIListener listener)
+        {
+            lock (listeners)
+            {
+                listeners.Remove(listener);
+            }
+        }
+
+        /// <summary>Tells every registered listener the event.</summary>
+        internal void InvokeBPIEvent(BPIEvent e)
+        {
+            OnBPIListener[] current;
+            lock (listeners)
+            {
+                current = listeners.ToArray();
+            }
+            foreach (OnBPIListener listener in current)
+            {
+                try
+                {
+                    listener.OnBPIEvent(e);
+                }
+                catch (Exception ex)
+                {
+                    FSLogger.Exception(ex);
+                }
+            }
+        }
+
+        public int MainThreadID() => CurrentState.MainThreadId;
+        public void Create() { }
+        public void Destroy() { }
+        public void Start() { }
+        public void Stop() { }
+        public void Pause() => GUIDef.SelfHide?.Invoke(true);
+
+        public void SetWindowVisible(bool visible, bool keepVisible)
+        {
+            (Tizen.Applications.Application.Current as NUIApp)?.SetWindowVisible(visible, keepVisible);
+        }
+
+        public object AddItem(object parent, Entity entity) => null;
+        public object InsertItem(object parent, object previous, Entity entity) => null;
+        public bool UpdateItem(object curr, Entity entity) => false;
+        public bool RemoveItem(object curr) => false;
+        public bool MoveItem(object parent, object previous, object curr) => false;
+        public bool RequestMove(object obj, bool timeout = false) => false;
+        public bool SetFocus(object curr) => false;
+        public bool IsOnScreen(object curr) => false;
+        public bool IsVisible(object curr) => false;
+        public bool ShowMenu() => false;
+        public Entity FocusedEntity() => CurrentState.FocusedTile?.ViewPluginEntity;
+        public void SetGetURLHandler(GetPathHandler handler) => getPathHandler = handler;
+        public void SetCheckShowStatusHandler(CheckShowStatusHandler handler) => checkShowStatusHandler = handler;
+        public void SetUseDoneImageHandler(UseDoneImageHandler handler) => useDoneImageHandler = handler;
+        public void SetResourceRootDir(string dir) { }
+        public void NotifyDownloadDone(string url) { }
+        public void RegisterApp(BPIMain app) { }
+        public void RunApplication(string[] args) { }
+        public bool IsMovingMode() => CurrentState.MovingState;
+        public bool RegisterViewFactory(object viewFactory) => false;
+        public bool UnregisterViewFactory(object viewFactory) => false;
+        public IDisposable NewBulkOperation() => null;
+        public void Show(VisibleType type) => SetWindowVisible(true, false);
+        public void Hide(VisibleType type) => SetWindowVisible(false, false);
+        public void RegisterWidget(ExternalWidget widget) => Widgets?.RegisterWidget(widget);
+        public void UnregisterWidget(ExternalWidget widget) => Widgets?.UnregisterWidget(widget);
+        public void VisibleChange(bool visible, bool ani = true, DimType type = DimType.DEFAULT, bool keepVisible = false) => Widgets?.ChangeVisible(visible, type);
+        public Tizen.Applications.DirectoryInfo DirInfo() => Tizen.Applications.Application.Current.DirectoryInfo;
+        public ApplicationInfo AppInfo() => Tizen.Applications.Application.Current.ApplicationInfo;
+        public void ShowMessageBox(MessageBox msgBox) => Widgets?.ShowMessageBox(msgBox);
+        public void ShowToastPopup(ToastPopup toastPopup) => Widgets?.ShowToastPopup(toastPopup);
+        public void ShowToastDebugPopup(ToastPopup toastPopup) => Widgets?.ShowToastDebugPopup(toastPopup);
+        public bool IsMenuVisible() => CurrentState.MenuDisplayed;
+        public bool IsMessageBoxVisible() => MessageBoxView.Instance.IsVisible();
+        public RemoteType RemoteType() => Tizen.TV.Service.CoBA.BPI.RemoteType.Standard;
+        public LibraryBase GetLibrary() => library;
+        public int WindowID() => 0;
+
+        private static WidgetManager Widgets => Singleton.Resolve<WidgetManager>();
+
+        /// <summary>Timers on the main loop.</summary>
+        private class TimerLibrary : LibraryBase
+        {
+            public override CSTimer GetTimer(uint ms) => new CSTimerImpl(ms);
+        }
+    }
+}

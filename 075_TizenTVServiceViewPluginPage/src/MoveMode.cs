@@ -1,0 +1,10 @@
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    /// <summary>A page's moving (edit) mode: off, on (a tile picked up), moving it.</summary>
+    public enum MoveMode
+    {
+        Off,
+        On,
+        Move,
+    }
+}

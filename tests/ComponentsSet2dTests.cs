@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using SQLite;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issue 15, set 2d: the contents browser (055, CompContentsBrowser.dll) installed as a component
+    /// package and created by the example host (examples/197_ComponentHost) as its d/media.category
+    /// layer. It asks the content server (the SAF REST plug-in's stand-in, answering from
+    /// tests/data/contentsbrowser_home.json) for the home rows and hands each row to the DH category
+    /// component (010) through the preview data: a TV Plus live row (its channel known to the tuner,
+    /// tests/data/contentsbrowser_channels.json) and a row of programs. The home UI's choice of a
+    /// tile (over the view-DB plug-in's socket) tunes the TV Plus channel or launches the program's app.
+    /// </summary>
+    public class ComponentsSet2dTests
+    {
+        const string Host = "examples/197_ComponentHost";
+        const string Package = "com.quavilor.tv.coba.componenthost.set2d";
+        const string HostHome = "/home/owner/apps_rw/" + Package + "/";
+        const string ExternalComponent = ".metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true";
+
+        public class Row
+        {
+            public int UID { get; set; }
+            public string componentID { get; set; }
+            public string UIJson { get; set; }
+        }
+
+        static List<Row> Entities(string like)
+        {
+            try
+            {
+                using var db = new SQLiteConnection(HostHome + "shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
+                return db.Query<Row>("SELECT UID, componentID, UIJson FROM TableEntity WHERE componentID LIKE ? ORDER BY UID", like);
+            }
+            catch (SQLiteException)
+            {
+                return new List<Row>();
+            }
+        }
+
+        static void Select(Row tile)
+        {
+            using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
+            socket.Connect(new UnixDomainSocketEndPoint(HostHome + "shared/trusted/home.sock"));
+            socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + tile.UID + "\",\"componentId\":\"" + tile.componentID + "\",\"remoteType\":\"0\"}"));
+            socket.Shutdown(SocketShutdown.Send);
+        }
+
+        /// <summary>A component package whose folder holds the DLLs at <paramref name="folder"/> (settings that install it).</summary>
+        static IEnumerable<string> Install(string package, string folder, params string[] dlls)
+        {
+            string root = Run.NewRoot();
+            Directory.CreateDirectory(Path.Combine(root, folder));
+            foreach (string dll in dlls)
+            {
+                File.CreateSymbolicLink(Path.Combine(root, folder, dll), Path.Combine(AppContext.BaseDirectory, dll));
+            }
+            return new[] { "app." + package + ".package=" + package, "app." + package + ExternalComponent, "package." + package + ".path=" + root };
+        }
+
+        static string Title(Row row) => (string)JObject.Parse(row.UIJson)["title"];
+
+        [Fact]
+        public void ContentsBrowserShowsTheServerRowsAndOkTunesOrLaunches()
+        {
+            if (Directory.Exists(HostHome))
+            {
+                Directory.Delete(HostHome, true);
+            }
+            var settings = new List<string> { "appid=" + Package };
+            settings.AddRange(Install("com.quavilor.tv.ContentsBrowser", "shared/res", "CompContentsBrowser.dll"));
+            settings.AddRange(Install("com.quavilor.tv.coba.dhcategory", "shared/res", "CompDHCategory.dll"));
+            settings.AddRange(Install("com.quavilor.tv.SAFCommonPlugin", "shared/lib/netcoreapp2.0", "RestPlugin.dll", "TuneUtilPlugin.dll"));
+            settings.AddRange(new[]
+            {
+                // A US TV (the server's rows are offered there) with the disclaimer agreed (the SDK
+                // emulator's default agreement), on the network, TV Plus on.
+                "db/comss/infolinkversion=T-INFOLINK2023-1020",
+                "db/comss/countrycode=US",
+                "db/sdk/emulator=1",
+                "db/UB/reset=1",
+                "network.type=Ethernet",
+                "network.state=Connected",
+                "db/mw/number_of_virtualservices=1",
+                "tuner.channels=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_channels.json"),
+                "restplugin.welrolor/service/v3/home=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_home.json"),
+                // The movie app's store id.
+                "store.3201907018807.appid=com.example.movies",
+            });
+
+            List<Row> rows = null, tiles = null;
+            var ui = Task.Run(() =>
+            {
+                var deadline = DateTime.UtcNow.AddSeconds(45);
+                while (DateTime.UtcNow < deadline && Entities("d/dhcategory.layer.tile@%").Count < 3)
+                {
+                    Thread.Sleep(500);
+                }
+                Thread.Sleep(1500);
+                rows = Entities("d/dhcategory@%");
+                tiles = Entities("d/dhcategory.layer.tile@%");
+                foreach (var tile in tiles.Where(t => Title(t) == "Cooking Live" || Title(t) == "Space Trip"))
+                {
+                    Select(tile);
+                    Thread.Sleep(1500);
+                }
+            });
+            var run = Run.Start(Host, new[] { "items=d/media.category", "package=" + Package }, settings.ToArray(), "wait 45000\nquit\n", timeoutMs: 90000);
+            ui.Wait(1000);
+
+            Assert.Contains("rest: GET welrolor/service/v3/home?", run.Out);
+            // The server's two rows come after the live-TV row, then the options row.
+            Assert.Equal(new[] { "d/dhcategory@WelrolorCategory_GROUP_ID_ONNOW", "d/dhcategory@WelrolorCategory_G_TVPLUS", "d/dhcategory@WelrolorCategory_G_MOVIES", "d/dhcategory@WelrolorCategory_GROUP_ID_OPTIONS" },
+                rows.Select(r => r.componentID).ToArray());
+            Assert.Equal(new[] { "Cooking Live", "Space Trip", "Ocean Deep" }, tiles.Take(3).Select(Title).ToArray());
+            Assert.Equal("TVPLUS_TUNE", (string)JObject.Parse(tiles[0].UIJson)["action_type"]);
+            // OK on the TV Plus tile tunes its channel (the tuner's service 5001); on the movie, its app opens it.
+            Assert.Contains("tvservice: SetTVPlusChannel 5001", run.Out);
+            Assert.Contains("launch: com.example.movies http://tizen.org/appcontrol/operation/default CallerId=" + Package + " PayLoad={\"values\":\"{\\\"id\\\":\\\"space\\\"}\"}", run.Out);
+        }
+    }
+}
