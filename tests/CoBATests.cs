@@ -13,6 +13,8 @@ namespace Tests
     /// The home category programs (139-143) on the CoBA core (197) with the view-DB presentation
     /// plug-in (147). Each keeps its data under /home/owner/apps_rw/&lt;package&gt;/, as on the TV.
     /// </summary>
+    // The sidebar program (142) writes the view DB the Edenview home test (EdenviewHomeTests) writes too.
+    [Collection("HomeSidebarDB")]
     public class CoBATests
     {
         static string Home(string package, bool clean = false)

@@ -15,8 +15,8 @@ namespace Tests
     /// Issue 15, set 2c: the live-TV row (035 with 013, built into CompHotel.dll and registered by
     /// 013's factory on a B2B TV) installed as a component package and created by the example host
     /// (examples/197_ComponentHost): the row lists its recommended PIG layer from the TV Plus
-    /// sections of the preview data, the layer its channels, and OK on a channel tunes it by the TV
-    /// viewer.
+    /// sections of the preview data, the layer its channels, and the recent PIG the channel on air
+    /// (the tuner's current service with its programme); OK on a channel tunes it by the TV viewer.
     /// </summary>
     [Collection("ComponentsSet2c")]
     public class ComponentsSet2cTests
@@ -59,6 +59,8 @@ namespace Tests
             }
             Directory.CreateDirectory(Home + "data");
             Directory.CreateDirectory(Home + "shared/trusted");
+            // The recent PIG shows once the DVB data were reset once (the layer's check_reset file).
+            File.WriteAllText(Home + "data/check_reset", "");
 
             // The TV Plus section SEC1 with two channels of the tuner (service ids 1001, 1002).
             using (var db = new SQLiteConnection(Home + "data/coba.db"))
@@ -93,6 +95,14 @@ namespace Tests
                 "com.quavilor/featureconf/product.b2b_option_support=true",
                 "db/eden/tvplus_number_of_content=2",
                 "tuner.channels=" + channels,
+                // The TV with a tuner shows News 7 (its programme Evening News); the home shows the media category.
+                "com.quavilor/featureconf/product.connectivity.rf_tuner_support=true",
+                "tv.source=0",
+                "tuner.current=1001",
+                "hybridcast.program.1001.title=Evening News",
+                "memory/volt/firstscreen_state=1",
+                // (the US setting layer list of the host's system layer needs it)
+                "com.quavilor/featureconf/ai_tech.support=off",
             };
 
             // The home UI chooses the first channel once it is shown.
@@ -125,6 +135,11 @@ namespace Tests
             Assert.Equal("Evening News", (string)chosen["title"]);
             Assert.Equal("News 7", (string)chosen["subtitle"]);
             Assert.True(shownEntities.ContainsKey("s/livetv.pig_layer@Recommended.SEC1>s/livetv.recommended_pig@T2"));
+            // The recent PIG as the run left it (it is filled on its own thread).
+            var recent = Entities()["s/livetv.pig_layer@Recent>s/livetv.recent_pig@Recent"].ui;
+            Assert.Equal("Evening News", (string)recent["title"]);
+            Assert.Equal("7 News 7", (string)recent["subtitle"]);
+            Assert.True((bool)recent["extension"]["is_recent"]);
             Assert.Contains("launch: org.tizen.tv-viewer http://tizen.org/appcontrol/operation/default change_source=0 mbrIndex=-1 change_source_with_svcid=1001 __K_RELOCATE_BELOW=" + Package, run.Out);
         }
     }

@@ -17,9 +17,11 @@ namespace Tests
     /// package and created by the example host (examples/197_ComponentHost) as its d/media.category
     /// layer. It asks the content server (the SAF REST plug-in's stand-in, answering from
     /// tests/data/contentsbrowser_home.json) for the home rows and hands each row to the DH category
-    /// component (010) through the preview data: a TV Plus live row (its channel known to the tuner,
-    /// tests/data/contentsbrowser_channels.json) and a row of programs. The home UI's choice of a
-    /// tile (over the view-DB plug-in's socket) tunes the TV Plus channel or launches the program's app.
+    /// component (010) through the preview data: continue watching (its items from the Seal server's
+    /// stand-in, tests/data/contentsbrowser_continue.json), a TV Plus live row (its channel known to
+    /// the tuner, tests/data/contentsbrowser_channels.json) and a row of programs. The home UI's
+    /// choice of a tile (over the view-DB plug-in's socket) resumes the watched film, tunes the TV
+    /// Plus channel or launches the program's app.
     /// </summary>
     public class ComponentsSet2dTests
     {
@@ -94,6 +96,7 @@ namespace Tests
                 "db/mw/number_of_virtualservices=1",
                 "tuner.channels=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_channels.json"),
                 "restplugin.welrolor/service/v3/home=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_home.json"),
+                "seal.EBHelper.GetItems=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_continue.json"),
                 // The movie app's store id.
                 "store.3201907018807.appid=com.example.movies",
             });
@@ -102,14 +105,14 @@ namespace Tests
             var ui = Task.Run(() =>
             {
                 var deadline = DateTime.UtcNow.AddSeconds(45);
-                while (DateTime.UtcNow < deadline && Entities("d/dhcategory.layer.tile@%").Count < 3)
+                while (DateTime.UtcNow < deadline && Entities("d/dhcategory.layer.tile@%").Count < 4)
                 {
                     Thread.Sleep(500);
                 }
                 Thread.Sleep(1500);
                 rows = Entities("d/dhcategory@%");
                 tiles = Entities("d/dhcategory.layer.tile@%");
-                foreach (var tile in tiles.Where(t => Title(t) == "Cooking Live" || Title(t) == "Space Trip"))
+                foreach (var tile in tiles.Take(3))
                 {
                     Select(tile);
                     Thread.Sleep(1500);
@@ -119,12 +122,15 @@ namespace Tests
             ui.Wait(1000);
 
             Assert.Contains("rest: GET welrolor/service/v3/home?", run.Out);
-            // The server's two rows come after the live-TV row, then the options row.
-            Assert.Equal(new[] { "d/dhcategory@WelrolorCategory_GROUP_ID_ONNOW", "d/dhcategory@WelrolorCategory_G_TVPLUS", "d/dhcategory@WelrolorCategory_G_MOVIES", "d/dhcategory@WelrolorCategory_GROUP_ID_OPTIONS" },
+            // The server's three rows come after the live-TV row, then the options row.
+            Assert.Equal(new[] { "d/dhcategory@WelrolorCategory_GROUP_ID_ONNOW", "d/dhcategory@WelrolorCategory_GROUP_ID_CW", "d/dhcategory@WelrolorCategory_G_TVPLUS", "d/dhcategory@WelrolorCategory_G_MOVIES", "d/dhcategory@WelrolorCategory_GROUP_ID_OPTIONS" },
                 rows.Select(r => r.componentID).ToArray());
-            Assert.Equal(new[] { "Cooking Live", "Space Trip", "Ocean Deep" }, tiles.Take(3).Select(Title).ToArray());
-            Assert.Equal("TVPLUS_TUNE", (string)JObject.Parse(tiles[0].UIJson)["action_type"]);
-            // OK on the TV Plus tile tunes its channel (the tuner's service 5001); on the movie, its app opens it.
+            Assert.Equal("River Song", (string)JObject.Parse(tiles[0].UIJson)["content_detail"]["content_title"]);
+            Assert.Equal(new[] { "Cooking Live", "Space Trip", "Ocean Deep" }, tiles.Skip(1).Take(3).Select(Title).ToArray());
+            Assert.Equal("TVPLUS_TUNE", (string)JObject.Parse(tiles[1].UIJson)["action_type"]);
+            // OK on the watched film resumes it in its app; on the TV Plus tile it tunes the channel
+            // (the tuner's service 5001); on the movie, its app opens it.
+            Assert.Contains("launch: com.example.movies http://tizen.org/appcontrol/operation/default CallerId=" + Package + " PayLoad={\"values\":\"{\\\"id\\\":\\\"river\\\",\\\"resume\\\":1200}\"}", run.Out);
             Assert.Contains("tvservice: SetTVPlusChannel 5001", run.Out);
             Assert.Contains("launch: com.example.movies http://tizen.org/appcontrol/operation/default CallerId=" + Package + " PayLoad={\"values\":\"{\\\"id\\\":\\\"space\\\"}\"}", run.Out);
         }

@@ -167,7 +167,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ALaunchFromTheSetupAppShowsTheTwoScreenLayoutWithAScreenViewEach()
+        public void ALaunchFromTheSetupAppShowsTheTwoScreensGivesScreen2ItsSourceAndTheArrowsMoveTheFocus()
         {
             Directory.CreateDirectory(MultiScreenHome + "data");
             Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
@@ -186,6 +186,7 @@ namespace Tests
                 "caller=com.quavilor.tv.multiviewsetupapp",
                 "com.quavilor/featureconf/multiview.support=true",
                 "com.quavilor/featureconf/multiview.num_of_views=2",
+                "com.quavilor/featureconf/multiview.view_composition=1",
                 "power.state=ON",
                 // The setup app on top of the TV viewer when Multi View starts.
                 "app.com.quavilor.tv.multiviewsetupapp.running=4102",
@@ -193,13 +194,19 @@ namespace Tests
                 "app.org.tizen.tv-viewer.metadata.multiview_support=true",
             };
 
-            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "wait 14000\ndump\nquit\n", root);
+            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "wait 14000\nkey Right\nwait 500\ndump\nkey Left\nwait 500\ndump\nquit\n", root);
 
             Assert.Contains("virtualscreen: enable 0", run.Out);
             Assert.Contains("\"end\":{\"style\":\"CPAP_MM\"},\"status\":\"PostCondition\"", run.Out);
             Assert.Contains("MVLayoutView \"L_Screen2_DEFAULT_LL\"", run.Out);
             Assert.Contains("MVScreenView \"[VS1]\"", run.Out);
             Assert.Contains("MVScreenView \"[VS2]\"", run.Out);
+            // Screen 2 gets its source from the launch data: the viewer is asked for HDMI1.
+            Assert.Contains("launch: org.tizen.tv-viewer http://tizen.org/appcontrol/operation/default multiview_mode=port1hdmi", run.Out);
+            // The focus starts on screen 1: Right moves its frame to screen 2, Left back to screen 1.
+            string[] dumps = run.Out.Split("MVRootView \"[Root]\"");
+            Assert.True(dumps[1].IndexOf("MVScreenFocusView") > dumps[1].IndexOf("MVScreenView \"[VS2]\""));
+            Assert.InRange(dumps[2].IndexOf("MVScreenFocusView"), dumps[2].IndexOf("MVScreenView \"[VS1]\""), dumps[2].IndexOf("MVScreenView \"[VS2]\""));
         }
 
         [Fact]

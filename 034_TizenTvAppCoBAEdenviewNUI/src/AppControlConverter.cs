@@ -135,7 +135,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             // A missing select_loading_time counts as 0, which routes over IPC. A
                             // present but non-integer value throws in Int32.Parse. Parsing uses
                             // the invariant culture, so "1500" means 1500 on every locale.
-                            int selectLoadingTime = (obj["select_loading_time"] == null) ? 0 : Int32.Parse(obj["select_loading_time"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                            int selectLoadingTime = (obj["select_loading_time"] == null) ? 0 : Int32.Parse(obj["select_loading_time"].ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
                             // A positive loading time prefers the socket and falls back to IPC
                             // only when the socket send reports failure. Zero or negative goes
                             // straight to IPC.
@@ -445,7 +445,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     boost = new Tizen.TV.System.Boost.Boost();
                 }
 
-                using (var p = System.Diagnostics.Process.GetCurrentProcess())
+                using (var p = global::System.Diagnostics.Process.GetCurrentProcess())
                 {
                     var pid = p.Id;
                     FSLogger.InfoC("Request boosting for Pid({0})", pid);

@@ -427,9 +427,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 pageLoadingTimer.Stop();
 
                 string appId = Singleton<PresentationData>.GetInstance().GetAppID(parentTile);
-                string path = Singleton<PresentationData>.GetInstance().CheckDBPath(appId, PresentationData.SendDBPathChangedReason.WHEN_LAUNCH);
+                string path = Singleton<PresentationData>.GetInstance().CheckDBPath(appId);
                 BoostRequestByAppId(appId);
-                Singleton<PresentationData>.GetInstance().DBChanged(appId, Singleton<PresentationData>.GetInstance().GetRootID(parentTile), PresentationData.SendDBPathChangedReason.WHEN_LAUNCH);
+                Singleton<PresentationData>.GetInstance().DBChanged(appId, Singleton<PresentationData>.GetInstance().GetRootID(parentTile));
 
                 // Going back to the tile of the page being swapped out reuses that PageView
                 // instead of building a new one. swapPage then refers to the same object as

@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             TriggerFirstScreenReady();
         }
 
-        public void CreateFirstscreenFile(string filename)
+        public void CreateFirstscreenFile(string filename = "/tmp/firstscreen_done")
         {
             try
             {

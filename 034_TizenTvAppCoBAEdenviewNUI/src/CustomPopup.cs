@@ -11,6 +11,8 @@ using Tizen.TV.FLUX;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Service.ViewPlugin;
+using Page = Tizen.TV.Service.ViewPlugin.Page;
+
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     /// <summary>

@@ -9,6 +9,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
+using Page = Tizen.TV.Service.ViewPlugin.Page;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (key == FSConfigAdapter.StrKey.FULLSCREEN_APPID)
             {
                 FSLogger.InfoC("fullscreen_app:%s1, needUnmute:%s2", changedValue, needUnmute ? "T" : "F");
-                if ((Page.CurrentState.GetShowModeState(Page.CurrentState.CurrentMode) == Page.ShowModeState.SMode && changedValue == Globals.PACKAGE_ID) || needUnmute)
+                if ((Page.CurrentState.GetShowModeState(Page.CurrentState.CurrentMode) == ShowModeState.SMode && changedValue == Globals.PACKAGE_ID) || needUnmute)
                 {
                     UnresigterEventForAvoc();
                     AvocSettingForHome(1);
@@ -122,7 +122,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                     }
 
-                    if (Page.CurrentState.GetShowModeState(Page.CurrentState.CurrentMode) == Page.ShowModeState.SMode || force)
+                    if (Page.CurrentState.GetShowModeState(Page.CurrentState.CurrentMode) == ShowModeState.SMode || force)
                     {
                         // Ambient mode is switched off before the Avoc call.
                         Videoenhancer.CsVeSetAmbientMode(0);
@@ -158,7 +158,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     UnresigterEventForAvoc();
 
                     // force skips both the first-boot check and the SMode check.
-                    if (force || (!IgnoreAvocNewHomeOff() && !(Page.CurrentState.GetShowModeState(Page.CurrentState.CurrentMode) == Page.ShowModeState.SMode)))
+                    if (force || (!IgnoreAvocNewHomeOff() && !(Page.CurrentState.GetShowModeState(Page.CurrentState.CurrentMode) == ShowModeState.SMode)))
                     {
                         FSLogger.InfoC("call AvocSetNewHome(0)");
                         Avocd.AvocSetNewHome(onoff);

@@ -19,6 +19,7 @@ using ViewEvent = Tizen.TV.Service.ViewPlugin.Page.ViewEvent;
 
 using Tizen.Applications;
 using FSPowerManager = Tizen.TV.Service.CoBA.Common.FSPowerManager;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
@@ -165,7 +166,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             //Category 영역
             categoryController = new CategoryController();
-            categoryController.CreateController(parentVM, contentBGLayout);
+            categoryController.CreateController(parentVM, contentBGLayout, null);
 
             //사이드 배경 프레임 갱신 (포트 레이트 모드에서 리스트 위에 바를 위한)
             sidebarBGLayout.UpdateLayout();

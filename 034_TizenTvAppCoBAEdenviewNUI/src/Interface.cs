@@ -330,6 +330,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             Allow = 0,
             Deny = 1,
             Na = 2,
+            // The names NUIApp and HomeController test for the allowed policy.
+            Default = Allow,
+            ACCEPT = Allow,
         }
 
         private List<string> blockedAppList = new List<string>

@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		{
 			FSPowerManager pm = new FSPowerManager();
 
-			if (TtsPlayer.FlagEnable() == false || pm.PowerState() != FSLedValue.Normal)
+			if (TtsPlayer.FlagEnable() == false || pm.PowerState() != FSPowerManager.State.On)
 			{
 				return null;
 			}

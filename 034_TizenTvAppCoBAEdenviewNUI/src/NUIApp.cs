@@ -6,7 +6,6 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.FLUX;
 
-using CoBA = Tizen.TV.Service.CoBA.Common;
 using BPI = Tizen.TV.Service.CoBA.BPI.BPIEvent;
 
 using Tizen.TV.Service.CoBA.BPI;
@@ -21,6 +20,9 @@ using Tizen.TV.System;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
+	// Inside the namespace: at file level the namespace Tizen.Tv.App.CoBA hides the alias.
+	using CoBA = Tizen.TV.Service.CoBA.Common;
+
 	public class NUIApp : FluxApplication, FSPowerManager.IListener, IReceived
 	{
 		private WindowHider windowHider;
@@ -1193,7 +1195,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		/// </summary>
 		public void OnVconfProjectorReady(IntPtr node, IntPtr userData)
 		{
-			VconfKeyNode changedNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+			VconfKeyNode changedNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
 			if (changedNode.intValue == 1)
 			{
 				CoBA.FSLogger.Info(null, "Success ===> Projector ready");
@@ -1213,8 +1215,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		/// </summary>
 		public void OnVconfCurFullScreenAppId(IntPtr node, IntPtr userData)
 		{
-			VconfKeyNode changedNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-			string strValue = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(changedNode.strValue);
+			VconfKeyNode changedNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+			string strValue = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(changedNode.strValue);
 			if (strValue.Equals(Globals.PACKAGE_ID))
 			{
 				CoBA.FSLogger.Info(null, "Success ===> Splash Ani finished");

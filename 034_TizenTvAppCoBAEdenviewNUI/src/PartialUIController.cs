@@ -10,6 +10,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
+using Tizen.NUI;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
@@ -63,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             this.bgLayout = parent as Layout;
             if (this.parentVM == null || this.bgLayout == null)
             {
-                FSLogger.Exception(new System.Exception("parentVM == null || bgLayout == null !!!!"));
+                FSLogger.Exception(new global::System.Exception("parentVM == null || bgLayout == null !!!!"));
                 return;
             }
 

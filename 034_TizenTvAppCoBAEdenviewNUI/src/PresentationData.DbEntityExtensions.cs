@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // sync db & entitiesmap for entities from dbPath.
             CCDB.PATH = dbPath;
 
-            if (!int.TryParse(strUID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out UID))
+            if (!int.TryParse(strUID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out UID))
             {
                 return null;
             }

@@ -109,7 +109,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         FSLogger.Exception(new Exception("DBBPITYPE is empty"), "ProcessRecivedData", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-2.0.3/Main/DBConverter/PresentationData.Stub.cs", 157);
                         break;
                     }
-                    DBBPIType dbbpiType = (DBBPIType)int.Parse(strType, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    DBBPIType dbbpiType = (DBBPIType)int.Parse(strType, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     List<EntityData> childList = null;
                     byte[] dataArray;
                     data.TryGetItem("CHILDLIST", out dataArray);
@@ -201,9 +201,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 List<EntityData> childList = null;
                 using (new CheckTime("Deserialize Notified Data, " + process + "'s Notified UID(" + UID + ")", "GetEntityDataList", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-2.0.3/Main/DBConverter/PresentationData.Stub.cs", 47))
                 {
-                    System.IO.MemoryStream ms = new System.IO.MemoryStream(dataArray);
-                    System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    ms.Seek(0, System.IO.SeekOrigin.Begin);
+                    global::System.IO.MemoryStream ms = new global::System.IO.MemoryStream(dataArray);
+                    global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    ms.Seek(0, global::System.IO.SeekOrigin.Begin);
                     childList = (List<EntityData>)formatter.Deserialize(ms);
                 }
 

@@ -198,7 +198,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 skipDefaultCategoryVM = true;
 
-                                ConfigureResult result = FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AUTO_START, out int auto_start);
+                                bool result = FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AUTO_START, out int auto_start);
                                 if (auto_start == 0)
                                 {
                                     currentCategoryEntity = parentEntity;
@@ -277,7 +277,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 entityManager.CreateChildrenViewModel(rootEntity, 0, false);
                 entityManager.TryNotifyDataChanged(rootEntity);
 
-                ConfigureResult result = FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AUTO_START, out int auto_start);
+                bool result = FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AUTO_START, out int auto_start);
                 FSLogger.ErrorC("auto_start = %d1", auto_start, 9999999L, 9999999L, 9999999L, 9999999L, null, null, null, null, null, 9999999.0, 9999999.0, 9999999.0, 9999999.0, 9999999.0, "CreateInitViewModel", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-2.0.3/Main/DBConverter/PresentationData.cs", 261);
                 if (auto_start == 1 || File.Exists("/tmp/firstscreen_done"))
                 {
@@ -326,7 +326,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     {
                         FSLogger.ErrorC("%s1 is rejected", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, appID, null, null, null, null, 9999999.0, 9999999.0, 9999999.0, 9999999.0, 9999999.0, "DoReset", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-2.0.3/Main/DBConverter/PresentationData.cs", 311);
                     }
-                    catch (System.TimeoutException e)
+                    catch (global::System.TimeoutException e)
                     {
                         FSLogger.InfoC("AppControl TimeoutException: %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, e.Message, null, null, null, null, 9999999.0, 9999999.0, 9999999.0, 9999999.0, 9999999.0, "DoReset", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-2.0.3/Main/DBConverter/PresentationData.cs", 315);
                     }

@@ -239,9 +239,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     FSLogger.DebugC("LoadResources");
                     string path = Globals.SHARED_LIB_PATH;
                     FSLogger.DebugC("Load dll path : %s1 / %s2", path, Globals.RESOURCE_LOGIC_DLL);
-                    System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path + Globals.RESOURCE_LOGIC_DLL);
+                    global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path + Globals.RESOURCE_LOGIC_DLL);
                     FSLogger.DebugC("Load dll path : %s1 / %s2", path, Globals.TEXT_RESOURCE_DLL);
-                    System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path + Globals.TEXT_RESOURCE_DLL);
+                    global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(path + Globals.TEXT_RESOURCE_DLL);
                     FSLogger.DebugC("resource load done");
                 }
                 catch (Exception e)

@@ -225,7 +225,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			
 			// Skips null or empty ids and apps whose ready file exists and whose database passes
 			// the check.
-			if (string.IsNullOrEmpty(appId) || (System.IO.File.Exists(pResDbPath) && Singleton<PresentationData>.GetInstance().CheckDBFile(pResDbDir)))
+			if (string.IsNullOrEmpty(appId) || (global::System.IO.File.Exists(pResDbPath) && Singleton<PresentationData>.GetInstance().CheckDBFile(pResDbDir)))
 			{
 				return;
 			}

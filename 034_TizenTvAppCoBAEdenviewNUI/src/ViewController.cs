@@ -305,7 +305,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         (layerTile.ID == "d/dhcategory@WelrolorCategory_GROUP_ID_ONNOW") ||
                         (layerTile.ID == "d/dhcategory@WelrolorCategory_GROUP_ID_LIVETV_SETUP"))
                     {
-                        if (CurrentState.ShownWithRecentApp != ShownStateWithRecentApp.BOOT_STATE_PLAYER_NOT_RUNNING)
+                        if (CurrentState.ShownWithRecentApp != RecentAppSupportType.BOOT_STATE_PLAYER_NOT_RUNNING)
                         {
                             CurrentState.WindowHintTvsState = "0";
                         }

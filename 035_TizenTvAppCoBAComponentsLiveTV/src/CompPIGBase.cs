@@ -108,7 +108,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         private void ChangeSource()
         {
             var payload = new Dictionary<string, string>();
-            bool tuner = tileData.ActionType == ActionType.TunnerRequest || tileData.SourceType == SourceType.TV;
+            bool tuner = tileData.ActionType == ActionType.TunnerRequest || tileData.SourceType == SourceType.TV || tileData.SourceType == SourceType.DTV || tileData.SourceType == SourceType.ATV;
             if (tuner)
             {
                 payload.Add("change_source", ((long)SourceType.TV).ToString(CultureInfo.InvariantCulture));

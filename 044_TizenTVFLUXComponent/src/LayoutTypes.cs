@@ -192,5 +192,9 @@ namespace Tizen.TV.FLUX.Component
         LayoutCenter = Frame,
         FLEX_LAYOUT = Frame,
         AnchorLayout = Frame,
+        // Names the Edenview home (034) uses.
+        FLEX_H = Horizontal,
+        FLEX_V = Vertical,
+        FREE = Absolute,
     }
 }

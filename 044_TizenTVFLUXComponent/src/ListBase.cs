@@ -69,6 +69,10 @@ namespace Tizen.TV.FLUX.Component
             ItemChanged = 105,
             // The name the multi-view plug-in (037) uses.
             FocusedItemChanged = FocusChange,
+            // Names the Edenview home (034) uses.
+            ListEventTypeFocusGained = FocusMoveIn,
+            ListEventTypeFocusIndexChanged = FocusChange,
+            ListEventTypeFocusMoved = FocusMoveOut,
         }
 
         public class ListEventArgs : EventArgs

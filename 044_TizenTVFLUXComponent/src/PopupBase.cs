@@ -70,6 +70,8 @@ namespace Tizen.TV.FLUX.Component
             PopupButtonPress = Selected,
             // The popup was hidden (112 tears its popup down on it).
             HideEvent = 100,
+            // Names the Edenview home (034) uses.
+            ChangedButtonFocus = FocusChanged,
         }
 
         public class ButtonEventArgs : EventArgs

@@ -61,5 +61,7 @@ namespace Tizen.TV.FLUX.Component
         // The names the prism source screens' markup (074) uses.
         DEFAULT = Off,
         Sequential = Off,
+        // Names the Edenview home (034) uses.
+        HIDE = Off,
     }
 }

@@ -188,5 +188,8 @@ namespace Tizen.TV.FLUX.Component
         RESIZEPOLICYTYPE_FILL = FillToParent,
         USE_ALLOCATED_DIMENSION = FillToParent,
         PolicyCustom = Fixed,
+        // Names the Edenview home (034) uses.
+        USE_WIDTH = Fixed,
+        KEEP = Fixed,
     }
 }

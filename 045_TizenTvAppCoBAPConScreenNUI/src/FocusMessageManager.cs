@@ -32,6 +32,8 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             FocusMove,
             FocusInfo_Req,
             FOCUS_REQ_GET,
+            // The Edenview home (034) asks the app to let keys pass again before its window comes up.
+            UnlockKeyPass,
         }
 
         private MessagePort port;

@@ -7,12 +7,12 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
     /// View model for the full-screen page; remembers the current tile and resolves which child
     /// should take focus first.
     /// </summary>
-    class FullViewModel : ListViewModel
+    partial class FullViewModel : ListViewModel
     {
-        private readonly PageModel edenModel;
+        private readonly PageModelBase edenModel;
         private Tile currentTile = null;
 
-        public FullViewModel(PageModel model) : base(model)
+        public FullViewModel(PageModelBase model) : base(model)
         {
             edenModel = model;
             // Empty groups stay in the list instead of being dropped.

@@ -51,7 +51,7 @@ namespace ContentsBrowser
                     SafeJsonElement collectionElem = SafeJsonElement.Parse("[]");
                     if (resValidation)
                     {
-                        collectionElem = ContentsBrowser.Common.JsonMapper.ToObject(extendPayload.ToString());
+                        collectionElem = ContentsBrowser.Common.JsonMapper.ToObject(extendPayload.ToJson()); // the JSON text (the platform LitJson's ToString)
                     }
                     collection.ParseData(data, collectionElem);                       
                 }

@@ -126,6 +126,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             Select = 69,
             Home_Open = 90,
             Home_Close = 89,
+            // The Edenview home (034) plays it when it opens: the home's opening sound.
+            AppIntro = Home_Open,
         }
 
         public static AudioFeedback audioFeedback;

@@ -451,6 +451,23 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             UIAuto,
             TILE,
             BUTTON,
+            // Names the Edenview home (034) uses.
+            MENU,
+            Partial,
+            PartialUI,
+            System,
+            Group,
+            Edge,
+            PopupVisible,
+            SidePopup,
+            SidePopupInSystem,
+            TABPAGE,
+            CATEGORY,
+            actionbar,
+            actionbarmenu,
+            mpbar,
+            SENTINEL,
+            Sidebar = SideBar,
         }
 
         private static bool? movingState = null;
@@ -532,7 +549,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FromLayer,
             FromBottom,
             FromSidebar,
-            Resume
+            Resume,
+            // Names the Edenview home (034) uses.
+            OnResume = Resume,
+            BrowserTypeOn,
         }
 
         private static CurrentState.AutoPlayType? autoPlayTimeForTV = null;
@@ -773,7 +793,19 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             None,
             Include,
-            Only
+            Only,
+            // Names the Edenview home (034) uses.
+            ON,
+            Onhome,
+            EdenView,
+            AppAllowed,
+            OtpAllowed,
+            NotAllow,
+            PENDING,
+            Recent,
+            NONE = None,
+            // The state the Edenview home (034) tests after a boot: the player is not running.
+            BOOT_STATE_PLAYER_NOT_RUNNING,
         }
         /// <summary>
         /// app show type

@@ -6,5 +6,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         Off,
         On,
         Move,
+        // Names the Edenview home (034) uses.
+        KEY_NOT_ARRIVED,
+        OFF = Off,
+        ON = On,
     }
 }

@@ -24,6 +24,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             WidgetButton,
             // The position the Edenview plug-in (116) gives for a focused tile; read as Total.
             Focus,
+            // Names the Edenview home (034) uses.
+            Idle,
         };
         public enum Mode
         {
@@ -118,7 +120,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             /**
              * Nth tile focus : [Content Title] [contentIndex]  [Tile Index], [index]
              */
-            ContentInfoOnlyTitleWithIndex
+            ContentInfoOnlyTitleWithIndex,
+            // Names the Edenview home (034) uses.
+            Select,
+            SideTile,
         };
 
         /// <summary>

@@ -24,6 +24,13 @@ namespace Tizen.TV.Service.CoBA.Common
         InsertItems = 7,
         RemoveItemTree = 8,
         DeleteAndInsertItemTree = 9,
+        // Names the Edenview home (034) reads (the view DB sends UpdateItem and DeleteAndInsertItemTree).
+        UPDATE_ITEM = UpdateItem,
+        UPDATE_MULTIPLE_ITEM = DeleteAndInsertItemTree,
+        REQUEST_LOAD_PAGE = 10,
+        REQUEST_MOVE = 11,
+        REQUEST_MENU = 12,
+        SET_FOCUS = 13,
     }
 
     /// <summary>

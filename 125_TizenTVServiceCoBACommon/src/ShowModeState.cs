@@ -6,5 +6,10 @@ namespace Tizen.TV.Service.CoBA.Common
         None,
         Partial,
         Full,
+        // Names the Edenview home (034) uses (GetShowModeState never gives them).
+        SMode,
+        OnWithVideo,
+        ShownWithRecentApp,
+        ShownAsLP,
     }
 }

@@ -72,7 +72,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
 
 			// The names the Edenview plug-in (116) reads a slide of dots with: "button", "N of M".
 			ButtonTts = Button,
-			SlideBarTts = MixOf
+			SlideBarTts = MixOf,
+			// Names the Edenview home (034) asks for.
+			RT_TTS_2_1_currently,
+			RT_TTS_1_1_1_list,
+			RT_TTS_1_1_itemnum_of_items,
+			RT_TTS_Ordering,
+			Popup_disclaimer_psb_title,
+			Popup_disclaimer_psb_subtitle,
+			Close_Btn,
 		}
 
 

@@ -14,5 +14,15 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         }
 
         public RemoteType LastInputRemoteType { get; set; } = RemoteType.Standard;
+
+        /// <summary>
+        /// Whether a key press waits that the window has not been given yet (the home then breaks
+        /// off its long work so the key is handled first). Keys reach the window as they come
+        /// here, so none waits.
+        /// </summary>
+        public bool CheckNotArrivedKeyEvent()
+        {
+            return false;
+        }
     }
 }

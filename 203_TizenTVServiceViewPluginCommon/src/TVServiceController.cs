@@ -72,7 +72,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
         }
 
-        public void MuteAV(int onoff)
+        public void MuteAV(int onoff = 1)
         {
             FSParallelThread.Task((o) => {
                 try
@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 catch (Exception e) { FSLogger.Exception(e); }
                 return null;
             });
-        }        public void MuteVideo(int onoff)
+        }        public void MuteVideo(int onoff = 1)
         {
             FSParallelThread.Task((o) => {
                 try

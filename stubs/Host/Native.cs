@@ -76,6 +76,8 @@ namespace StubHost
             IoTCloud.Attach();
             // The floor map builder's and the app data channel's stand-in.
             FloorMap.Attach();
+            // The Seal server's stand-in answers the Seal client library's websocket.
+            SealServer.Attach();
         }
 
         /// <summary>Resolves the assemblies of out/ by name, for programs loaded from there.</summary>

@@ -127,6 +127,9 @@ namespace Launcher
             catch (TargetInvocationException e)
             {
                 Console.Error.WriteLine("launcher: the program failed: " + e.InnerException);
+                // As when Main returns: threads the program started do not keep the process.
+                Console.Out.Flush();
+                Environment.Exit(1);
                 return 1;
             }
         }

@@ -168,6 +168,18 @@ namespace Tizen.Applications
             StubHost.Host.Print("attachwindow", parentAppId + " " + childAppId);
         }
 
+        /// <summary>Attaches the child app's window below the parent app's window (printed).</summary>
+        public static void AttachWindowBelow(string parentAppId, string childAppId)
+        {
+            StubHost.Host.Print("attachwindowbelow", parentAppId + " " + childAppId);
+        }
+
+        /// <summary>Detaches the app's window from the window it was attached to (printed).</summary>
+        public static void DetachWindow(string appId)
+        {
+            StubHost.Host.Print("detachwindow", appId);
+        }
+
         public static ApplicationInfo GetInstalledApplication(string applicationId)
         {
             if (applicationId == null || !ApplicationInfo.InstalledIds().Contains(applicationId))

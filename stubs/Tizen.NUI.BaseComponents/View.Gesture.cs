@@ -8,5 +8,11 @@ namespace Tizen.NUI.BaseComponents
 
         /// <summary>Whether gestures on the view reach its parents too (kept).</summary>
         public bool DispatchParentGestureEvents { get; set; } = true;
+
+        /// <summary>Whether touches reach the view's children (kept).</summary>
+        public bool DispatchTouchEvents { get; set; } = true;
+
+        /// <summary>Whether gestures reach the view's children (kept).</summary>
+        public bool DispatchGestureEvents { get; set; } = true;
     }
 }

@@ -91,6 +91,15 @@ namespace Tizen.TV.Application.Window
             Vconf.NotifyKeyChanged(MessageKey, (node, data) => SendMessageFile(Host.Setting(MessageKey)));
         }
 
+        /// <summary>Whether a virtual screen goes by itself when another window is raised over it (kept).</summary>
+        public bool AutoRemoveByRestack { get; private set; }
+
+        public int EnableAutoRemoveByRestack()
+        {
+            AutoRemoveByRestack = true;
+            return 0;
+        }
+
         public static VirtualScreenLinker Instance()
         {
             return instance ??= new VirtualScreenLinker();

@@ -21,6 +21,13 @@ namespace Tizen.TV.Application
             return 0;
         }
 
+        /// <summary>Pauses the app (printed).</summary>
+        public static int PauseApp(string appId)
+        {
+            Host.Print("pauseapp", appId);
+            return 0;
+        }
+
         /// <summary>Puts child in owner's process group (printed).</summary>
         public static int SetProcessGroup(int ownerPid, int childPid)
         {

@@ -8,5 +8,11 @@ namespace Tizen.TV.Application
         {
             return !string.IsNullOrEmpty(operation) && operation.StartsWith("http://tizen.org/appcontrol/operation/");
         }
+
+        /// <summary>The app that handles the operation now: the setting operation.<operation>.app ("" when none).</summary>
+        public static string GetCurrentApp(string operation)
+        {
+            return StubHost.Host.Setting("operation." + operation + ".app") ?? "";
+        }
     }
 }

@@ -28,6 +28,13 @@ namespace Tizen.TV.System.Avoc
         public static event EventHandler<AvocAiAudioSceneBasedEventArgs> AiAudioSceneBased;
 
         /// <summary>A picture mode given as the caller's own mode numbers (the panel's values): kept, printed with the caller's name, PictureModeChanged raised.</summary>
+        /// <summary>Tells the picture control that the home is (1) or is no longer (0) over the picture (printed).</summary>
+        public static int AvocSetNewHome(int onoff)
+        {
+            Host.Print("avoc", "AvocSetNewHome " + onoff);
+            return 0;
+        }
+
         public static int AvocSetPictureMode(Enum mode, AvocSaveTypee saveType)
         {
             pictureMode = (AvocPictureModee)Convert.ToInt32(mode);

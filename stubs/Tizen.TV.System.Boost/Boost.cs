@@ -21,6 +21,10 @@ namespace Tizen.TV.System.Boost
         Increase,
         // An app being launched (080).
         Launch,
+        // The home's (034) events: an app icon chosen, a key pressed, a hot key.
+        APP_ICON_SELECT,
+        KEY_PRESS_EVENT,
+        KEY_HOTKEY,
     }
 
     public enum BoostMultiviewEvent
@@ -35,6 +39,11 @@ namespace Tizen.TV.System.Boost
 
     /// <summary>The name the multi-view component (080) gives the boost info.</summary>
     public class BoostTypeFrameInfo : BoostInfo
+    {
+    }
+
+    /// <summary>The name the home (034) gives the boost info.</summary>
+    public class BoostFrameworkInfo : BoostInfo
     {
     }
 
@@ -65,6 +74,14 @@ namespace Tizen.TV.System.Boost
         {
             Host.Print("boost", appId);
             info = new BoostMultiviewInfo { parent = new BoostInfo { frameworkType = BoostTypeFramework.Multiview }, multiviewEvent = BoostMultiviewEvent.Normal, boostingTimeMs = 0 };
+            return 0;
+        }
+
+        /// <summary>A boost request for a process with the home's info (printed `boost: pid <pid>`); the info written back is the request's.</summary>
+        public int BoostRequestByPid(int pid, out BoostCsfsInfo info)
+        {
+            Host.Print("boost", "pid " + pid);
+            info = new BoostCsfsInfo { parent = new BoostInfo { frameworkType = BoostTypeFramework.CSFS }, csfsEvent = BoostCsfsEvent.KEY_PRESS_EVENT, boostingTimeMs = 0 };
             return 0;
         }
 

@@ -333,7 +333,6 @@ long CSharp_Dali_new_AnimationEX_UpdateSignal(void) { return 0; }
 long CSharp_Dali_new_VideoCanvasViewSignalType(void) { return 0; }
 long CalculatePerspectiveViewCamera(void) { return 0; }
 long CalculateTopViewCamera(void) { return 0; }
-long CloseClient(void) { return 0; }
 long CreateBookmarkManager(void) { return 0; }
 long CreateMapFromFmapString(void) { return 0; }
 long Csharp_DaliExt_CreateColorFilterShaderMap(void) { return 0; }
@@ -447,7 +446,6 @@ long FiniDbusConnection(void) { return 0; }
 long GetBookmarkList(void) { return 0; }
 long GetCountryCode(void) { return 0; }
 long GetRoomFloor(void) { return 0; }
-long GetWebsocketConnectStatus(void) { return 0; }
 long GetWooferState(void) { return 0; }
 long InformationCallback(void) { return 0; }
 long InitDbusConnection(void) { return 0; }
@@ -456,7 +454,6 @@ long IsAvailableWooferMode(void) { return 0; }
 long IsFeatureSupported(void) { return 0; }
 long IsSSCReady(void) { return 0; }
 long IsSoundBarConnected(void) { return 0; }
-long LoadWebsocketSO(void) { return 0; }
 long ModuleDestroy(void) { return 0; }
 long ModuleInit(void) { return 0; }
 long ModuleRunStyleTransfer(void) { return 0; }
@@ -469,14 +466,12 @@ long PhotoAnalysis_Init(void) { return 0; }
 long PhotoAnalysis_Run(void) { return 0; }
 long RegisterAudioPlay(void) { return 0; }
 long RegisterAudioStop(void) { return 0; }
-long SendMessage(void) { return 0; }
 long SetA2DPSinkAudioStateChangedCallback(void) { return 0; }
 long SetA2DPSinkConnectionStateChangedCallback(void) { return 0; }
 long SetAdapterEnable(void) { return 0; }
 long SetAdapterForeachHeadlessDeviceInfo(void) { return 0; }
 long SetAudioDataReceiveCallback(void) { return 0; }
 long SetSSOUserID(void) { return 0; }
-long StartConnect(void) { return 0; }
 long TCIPCConnection_AddMatchRule(void) { return 0; }
 long TCIPCConnection_SetCallback(void) { return 0; }
 long TCIPCConnection_UnsetCallback(void) { return 0; }

@@ -1896,3 +1896,35 @@ int TCServiceDataUtility_GetServiceName(unsigned long long serviceId, unsigned i
     if (size) *size = 0;
     return 0;
 }
+
+/* The Seal client library (libseal-app-fwk.so / libseal-client-fwk.so, 060 and 111): a websocket
+   to the TV's Seal server. The server's stand-in is managed (StubHost.SealServer): StartConnect
+   tells it (a null message) and it answers the init callback; each sent message goes to it and
+   its replies come back through stub_seal_deliver to the message callback. Without a stand-in
+   attached nothing connects. */
+typedef void (*seal_callback)(const char *);
+typedef void (*seal_send_handler)(const char *message);
+static seal_callback seal_on_init, seal_on_message;
+static seal_send_handler seal_handler;
+static int seal_connected;
+void stub_set_seal_handler(seal_send_handler handler) { seal_handler = handler; }
+void stub_seal_init(const char *version) { seal_connected = 1; if (seal_on_init) seal_on_init(version); }
+void stub_seal_deliver(const char *message) { if (seal_on_message) seal_on_message(message); }
+int LoadWebsocketSO(void) { return 1; }
+int GetWebsocketConnectStatus(void) { return seal_connected; }
+int StartConnect(const char *appId, seal_callback onInit, seal_callback onMessage, seal_callback onError, seal_callback onClose)
+{
+    (void)appId; (void)onError; (void)onClose;
+    seal_on_init = onInit;
+    seal_on_message = onMessage;
+    if (!seal_handler) return 0;
+    seal_handler(NULL);
+    return 1;
+}
+int SendMessage(const char *message)
+{
+    if (!seal_handler || !seal_connected) return 0;
+    seal_handler(message);
+    return 1;
+}
+int CloseClient(void) { seal_connected = 0; return 1; }

@@ -51,16 +51,18 @@ namespace Tizen.TV.ScreenOnScreen.StateMachine
         Relaunch,
         Terminate,
 
-        // The reasons MSView (037) gives: other names of the ones above, then its own.
-        Initializing = Init,
+        // The reasons MSView (037) gives: other names of the ones above, then its own. Its first
+        // launch is a launch like a relaunch: the initial focus the launch data set is taken in
+        // FocusControl's Relaunch case, and the launch's own steps run for Initializing.
+        Initializing = Relaunch,
         RELAUNCH = Relaunch,
         ChangeScreenSize = ScreenSizeChange,
         ChangeScreenPosition = ScreenPositionChange,
         ChangeLayout = LayoutChange,
         DeleteScreen = RemoveScreen,
         Navigation = 100,
-        LAUNCH = Init,
-        AppStart = Init,
+        LAUNCH = Relaunch,
+        AppStart = Relaunch,
         LaunchApp = Relaunch,
         ScreenRelaunch = Relaunch,
         AppLaunchRequest = Relaunch,

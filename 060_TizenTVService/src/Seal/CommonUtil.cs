@@ -151,7 +151,9 @@ namespace Tizen.TV.Service.Seal
         {
             try{
                 Cmd.Add("params", Prms);
-                return Cmd.ToString();
+                // The JSON text (the platform LitJson's ToString; the package's ToString gives
+                // "JsonData object").
+                return Cmd.ToJson();
             }catch(Exception e){
                 SealLogger.E("JsonHelper GetCommand failed = " + e);
                 return Cmd.ToString();

@@ -34,7 +34,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ChannelOut,
         ServiceListCachingDone,
         ClearDvbServicesAll,
-        ChannelTableUpdated = SignalDbUpdated,
         ChannelUnlocked,
+        ChannelTableUpdated = SignalDbUpdated,
     }
 }

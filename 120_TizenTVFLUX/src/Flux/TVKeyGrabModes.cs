@@ -45,5 +45,7 @@ namespace Tizen.TV.FLUX
         TOPMOST = TopPosition,
         // The name the contents browser widget (112) grabs the PIN digits with: shared with the other grabbers.
         SIDE_TAP_KEY = Shared,
+        // Names the Edenview home (034) uses.
+        ExclusiveGrab = Exclusive,
     }
 }

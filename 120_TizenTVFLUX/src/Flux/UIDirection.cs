@@ -20,5 +20,7 @@ namespace Tizen.TV.FLUX
         Mirror = RTL,
         // The name the PC-on-screen plug-in (210) uses.
         LEFT_TO_RIGHT = LTR,
+        // Names the Edenview home (034) uses.
+        RTL_UI = RTL,
     }
 }

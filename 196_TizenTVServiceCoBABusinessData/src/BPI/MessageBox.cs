@@ -66,8 +66,8 @@ namespace Tizen.TV.Service.CoBA.BPI
             ID = Interlocked.Increment(ref lastID);
         }
 
-        /// <summary>Tells this box from the others the process made.</summary>
-        public int ID { get; }
+        /// <summary>Tells this box from the others the process made (the home's stub sets the sender's id on the box it rebuilds).</summary>
+        public int ID { get; set; }
 
         public string Title()
         {
