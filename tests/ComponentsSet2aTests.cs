@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -22,8 +20,6 @@ namespace Tests
     [Collection("ComponentsSet2a")]
     public class ComponentsSet2aTests
     {
-        const string ExternalComponent = ".metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true";
-
         /// <summary>The host's data folders, emptied; the settings that install the component packages (package id, DLL).</summary>
         static List<string> Install(string appId, string home, params (string package, string dll)[] components)
         {
@@ -36,12 +32,7 @@ namespace Tests
             var settings = new List<string> { "appid=" + appId };
             foreach (var (package, dll) in components)
             {
-                string root = Run.NewRoot();
-                Directory.CreateDirectory(Path.Combine(root, "shared", "res"));
-                File.CreateSymbolicLink(Path.Combine(root, "shared", "res", dll), Path.Combine(AppContext.BaseDirectory, dll));
-                settings.Add("app." + package + ".package=" + package);
-                settings.Add("app." + package + ExternalComponent);
-                settings.Add("package." + package + ".path=" + root);
+                settings.AddRange(QuickSettingsHost.Install(package, QuickSettingsHost.Package(Run.NewRoot(), package, new[] { dll })));
             }
             return settings;
         }
@@ -87,10 +78,7 @@ namespace Tests
                 var shown = Entities(home);
                 if (select && shown.TryGetValue(id, out var entity))
                 {
-                    using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-                    socket.Connect(new UnixDomainSocketEndPoint(home + "shared/trusted/home.sock"));
-                    socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + entity.uid + "\",\"componentId\":\"" + id.Substring(id.IndexOf('>') + 1) + "\",\"remoteType\":\"0\"}"));
-                    socket.Shutdown(SocketShutdown.Send);
+                    QuickSettingsHost.Select(id.Substring(id.IndexOf('>') + 1), entity.uid, home);
                 }
                 return shown;
             });
@@ -133,10 +121,7 @@ namespace Tests
                 var entities = shown.Result;
                 if (entities.TryGetValue("s/firstscreen>s/apps", out var apps))
                 {
-                    using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-                    socket.Connect(new UnixDomainSocketEndPoint(home + "shared/trusted/home.sock"));
-                    socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + apps.uid + "\",\"componentId\":\"s/apps\",\"remoteType\":\"0\"}"));
-                    socket.Shutdown(SocketShutdown.Send);
+                    QuickSettingsHost.Select("s/apps", apps.uid, home);
                 }
             });
             var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/apps,d/menu.category", "package=com.quavilor.tv.coba.componenthost.set2a" }, settings.ToArray(), "wait 16000\nquit\n");

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using SQLite;
 using Xunit;
+using Row = Tests.QuickSettingsHost.EntityRow;
 
 namespace Tests
 {
@@ -27,13 +26,6 @@ namespace Tests
         const string HostHome = "/home/owner/apps_rw/" + Package + "/";
         const string MostUsedDb = "/opt/usr/home/owner/share/smartthings-most-used-device.db";
 
-        public class Row
-        {
-            public int UID { get; set; }
-            public string componentID { get; set; }
-            public string UIJson { get; set; }
-        }
-
         static List<Row> Cards()
         {
             try
@@ -45,14 +37,6 @@ namespace Tests
             {
                 return new List<Row>();
             }
-        }
-
-        static void Select(Row card)
-        {
-            using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-            socket.Connect(new UnixDomainSocketEndPoint(HostHome + "shared/trusted/home.sock"));
-            socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + card.UID + "\",\"componentId\":\"" + card.componentID + "\",\"remoteType\":\"0\"}"));
-            socket.Shutdown(SocketShutdown.Send);
         }
 
         [Fact]
@@ -72,20 +56,16 @@ namespace Tests
                 db.Execute("INSERT INTO MostUsedCache VALUES (?, ?, ?, ?, ?)", "kim@example.com", "loc-home", "dev-lamp", "Device", 3);
                 db.Execute("INSERT INTO MostUsedCache VALUES (?, ?, ?, ?, ?)", "kim@example.com", "loc-home", "scene-movie", "Mode", 5);
             }
-            string package = Run.NewRoot();
-            Directory.CreateDirectory(Path.Combine(package, "shared", "res"));
-            File.CreateSymbolicLink(Path.Combine(package, "shared", "res", "CompDigitalButlerPreview.dll"), Path.Combine(AppContext.BaseDirectory, "CompDigitalButlerPreview.dll"));
-            var settings = new[]
+            var settings = new List<string> { "appid=" + Package };
+            settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.digitalbutler-preview",
+                QuickSettingsHost.Package(Run.NewRoot(), "digitalbutler-preview", new[] { "CompDigitalButlerPreview.dll" })));
+            settings.AddRange(new[]
             {
-                "appid=" + Package,
-                "app.com.quavilor.tv.coba.digitalbutler-preview.package=com.quavilor.tv.coba.digitalbutler-preview",
-                "app.com.quavilor.tv.coba.digitalbutler-preview.metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true",
-                "package.com.quavilor.tv.coba.digitalbutler-preview.path=" + package,
                 "com.quavilor/featureconf/digitalbutler.support=true",
                 "iotcloud.data=" + Path.Combine(Run.Repo, "tests", "data", "iot_home.json"),
                 "sso.login=1",
                 "sso.accounts=kim@example.com",
-            };
+            });
 
             List<Row> shown = null, after = null;
             var ui = Task.Run(() =>
@@ -100,13 +80,13 @@ namespace Tests
                 shown = Cards();
                 foreach (var card in shown)
                 {
-                    Select(card);
+                    QuickSettingsHost.Select(card.componentID, card.UID, HostHome);
                     Thread.Sleep(1500);
                 }
                 Thread.Sleep(1000);
                 after = Cards();
             });
-            var run = Run.Start(Host, new[] { "items=s/connect.layer.smartthings.cards", "package=" + Package }, settings, "wait 135000\nquit\n", timeoutMs: 170000);
+            var run = Run.Start(Host, new[] { "items=s/connect.layer.smartthings.cards", "package=" + Package }, settings.ToArray(), "wait 135000\nquit\n", timeoutMs: 170000);
             ui.Wait(1000);
 
             // The scene (used 5 times) comes before the lamp (3 times); the lamp is off in its room.

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using SQLite;
 using Xunit;
+using Row = Tests.QuickSettingsHost.EntityRow;
 
 namespace Tests
 {
@@ -28,14 +27,6 @@ namespace Tests
         const string Host = "examples/197_ComponentHost";
         const string Package = "com.quavilor.tv.coba.componenthost.set2d";
         const string HostHome = "/home/owner/apps_rw/" + Package + "/";
-        const string ExternalComponent = ".metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true";
-
-        public class Row
-        {
-            public int UID { get; set; }
-            public string componentID { get; set; }
-            public string UIJson { get; set; }
-        }
 
         static List<Row> Entities(string like)
         {
@@ -50,25 +41,9 @@ namespace Tests
             }
         }
 
-        static void Select(Row tile)
-        {
-            using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-            socket.Connect(new UnixDomainSocketEndPoint(HostHome + "shared/trusted/home.sock"));
-            socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + tile.UID + "\",\"componentId\":\"" + tile.componentID + "\",\"remoteType\":\"0\"}"));
-            socket.Shutdown(SocketShutdown.Send);
-        }
-
-        /// <summary>A component package whose folder holds the DLLs at <paramref name="folder"/> (settings that install it).</summary>
+        /// <summary>The settings that install a component package whose folder holds the DLLs at <paramref name="folder"/>.</summary>
         static IEnumerable<string> Install(string package, string folder, params string[] dlls)
-        {
-            string root = Run.NewRoot();
-            Directory.CreateDirectory(Path.Combine(root, folder));
-            foreach (string dll in dlls)
-            {
-                File.CreateSymbolicLink(Path.Combine(root, folder, dll), Path.Combine(AppContext.BaseDirectory, dll));
-            }
-            return new[] { "app." + package + ".package=" + package, "app." + package + ExternalComponent, "package." + package + ".path=" + root };
-        }
+            => QuickSettingsHost.Install(package, QuickSettingsHost.Package(Run.NewRoot(), package, folder, dlls));
 
         static string Title(Row row) => (string)JObject.Parse(row.UIJson)["title"];
 
@@ -114,7 +89,7 @@ namespace Tests
                 tiles = Entities("d/dhcategory.layer.tile@%");
                 foreach (var tile in tiles.Take(3))
                 {
-                    Select(tile);
+                    QuickSettingsHost.Select(tile.componentID, tile.UID, HostHome);
                     Thread.Sleep(1500);
                 }
             });

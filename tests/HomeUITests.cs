@@ -51,5 +51,35 @@ namespace Tests
             Assert.Contains("presentation: widget CWPopup registered", run.Out);
             Assert.Contains("PopupBottom \"CW popup\"", run.Out);
         }
+
+        [Fact]
+        public void LifestyleWidgetLoadRegistersItsCommandsAndTheSleepOptionPopupAnswersThroughThem()
+        {
+            string root = Run.NewRoot();
+            string package = Path.Combine(root, "lifepkg");
+            Directory.CreateDirectory(Path.Combine(package, "shared"));
+            Directory.CreateSymbolicLink(Path.Combine(package, "shared", "res"), AppContext.BaseDirectory);
+            var settings = new[]
+            {
+                "appid=com.quavilor.tv.widgethost",
+                "app.com.quavilor.tv.lifestylewidget.package=com.quavilor.tv.lifestylewidget",
+                "app.com.quavilor.tv.lifestylewidget.metadata." + Key + "support-fs-widget=true",
+                "app.com.quavilor.tv.lifestylewidget.metadata." + Key + "support-fs-widget-name=CobaLifestyleWidget",
+                "package.com.quavilor.tv.lifestylewidget.path=" + package,
+                "package.com.quavilor.tv.lifestylewidget.privileges=http://tizen.org/privilege/internal/default/platform",
+            };
+            // The sleep options as the lifestyle setting (053) sends them: a list (sleep after) and a switch (night mode).
+            string input = "wait 1500\nappcontrol default command=sleep_option_popup \"title=Sleep options\" buttonText=Close callbackId=5 "
+                + "\"sleepAfterData={\\\"optionType\\\":0,\\\"itemtype\\\":1,\\\"Title\\\":\\\"Sleep After\\\",\\\"StateIndex\\\":0,\\\"OptionList\\\":[\\\"Off\\\",\\\"5 min\\\"]}\" "
+                + "\"nightModeData={\\\"optionType\\\":1,\\\"itemtype\\\":3,\\\"Title\\\":\\\"Night Mode\\\",\\\"StateIndex\\\":0}\"\n"
+                + "wait 500\ndump\nkey Down\nkey Return\nwait 300\nquit\n";
+            var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
+
+            Assert.Contains("service: sleep_option_popup handled", run.Out);
+            Assert.Contains("presentation: widget SleepOptionPopup registered", run.Out);
+            Assert.Contains("text=\"Night Mode\"", run.Out);
+            // OK on the night-mode switch turns it on and answers the caller with the item it changed.
+            Assert.Contains("reply: sleep_option_popup KeepCB=true callbackId=5 UpdateType=Night Mode StateIndex=1", run.Out);
+        }
     }
 }

@@ -26,8 +26,12 @@ namespace Tests
 
         /// <summary>A component package folder holding the DLLs (from out/) and extra files (name, bytes) in its shared/res.</summary>
         public static string Package(string root, string name, string[] dlls, params (string name, byte[] bytes)[] files)
+            => Package(root, name, "shared/res", dlls, files);
+
+        /// <summary>The same with the DLLs in another folder of the package (a SAF plug-in's shared/lib/netcoreapp2.0).</summary>
+        public static string Package(string root, string name, string folder, string[] dlls, params (string name, byte[] bytes)[] files)
         {
-            string res = Path.Combine(root, name, "shared/res");
+            string res = Path.Combine(root, name, folder);
             Directory.CreateDirectory(res);
             foreach (var dll in dlls)
             {
@@ -76,16 +80,17 @@ namespace Tests
         public class EntityRow
         {
             public int UID { get; set; }
+            public string componentID { get; set; }
             public string UIJson { get; set; }
             public int elementIndex { get; set; }
             public int elementCount { get; set; }
         }
 
-        /// <summary>Selects a component's tile as the home UI does: a SELECT of its entity to the plug-in's home.sock.</summary>
-        public static void Select(string componentId, int uid)
+        /// <summary>Selects a component's tile as the home UI does: a SELECT of its entity to the plug-in's home.sock (of this host, or of the host at home).</summary>
+        public static void Select(string componentId, int uid, string home = Home)
         {
             using var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-            socket.Connect(new UnixDomainSocketEndPoint(Home + "shared/trusted/home.sock"));
+            socket.Connect(new UnixDomainSocketEndPoint(home + "shared/trusted/home.sock"));
             socket.Send(Encoding.ASCII.GetBytes("{\"eventType\":\"SELECT\",\"uid\":\"" + uid + "\",\"componentId\":\"" + componentId + "\",\"remoteType\":\"0\"}"));
             socket.Shutdown(SocketShutdown.Send);
         }

@@ -389,10 +389,10 @@ namespace Tizen.Tv.App.CoBA.Components
 
                     int deviceType = 0;
                     Tizen.TV.Service.SourceList.SourceList.GetSourceDeviceType(item.sourceType, out deviceType, mbrActivityIndex);
-                    FSLogger.Info("d/work: GetSourceDeviceType output: " + deviceType.ToString() + "(PC is " + (int)Tizen.TV.Broadcast.TVService.Types.SourceDeviceType.PC + ")");
+                    FSLogger.Info("d/work: GetSourceDeviceType output: " + deviceType.ToString() + "(PC is " + (int)Tizen.TV.Service.CoBA.Core.Manager.DeviceType.PC + ")");
 
 
-                    if (deviceType == (int)Tizen.TV.Broadcast.TVService.Types.SourceDeviceType.PC)
+                    if (deviceType == (int)Tizen.TV.Service.CoBA.Core.Manager.DeviceType.PC)
                     {
                         isFoundPC = true;
 
@@ -429,9 +429,9 @@ namespace Tizen.Tv.App.CoBA.Components
 
                 int deviceType = 0;
                 Tizen.TV.Service.SourceList.SourceList.GetSourceDeviceType((int)currentSource, out deviceType, mbrActivityIndex);
-                FSLogger.Info(string.Format("d/work: PC value={0}, curSource={1} -yh1", (int)Tizen.TV.Broadcast.TVService.Types.SourceDeviceType.PC,(int)currentSource));
+                FSLogger.Info(string.Format("d/work: PC value={0}, curSource={1} -yh1", (int)Tizen.TV.Service.CoBA.Core.Manager.DeviceType.PC,(int)currentSource));
 
-                if (deviceType == (int)Tizen.TV.Broadcast.TVService.Types.SourceDeviceType.PC)
+                if (deviceType == (int)Tizen.TV.Service.CoBA.Core.Manager.DeviceType.PC)
                 {
                     isFoundPC = true;
 

@@ -452,7 +452,7 @@ namespace Tizen.Tv.App.FirstScreen
                     }
 
                     if ((appControl.control?.ContainsKey(FSPreference.AppcontrolKey[FSPreference.AppcontrollerKeyType.DisableComp]) ?? false)
-                        || appControl.control?.ContainsKey(FSPreference.AppcontrolKey[FSPreference.AppcontrollerKeyType.EnableComp]) ?? false)
+                        || (appControl.control?.ContainsKey(FSPreference.AppcontrolKey[FSPreference.AppcontrollerKeyType.EnableComp]) ?? false))
                     {
                         FSLogger.Error("[Keep State] Receive disable/enable_comp");
                         return ShowStatus.None;

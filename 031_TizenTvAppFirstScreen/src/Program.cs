@@ -132,7 +132,7 @@ namespace Tizen.Tv.App.FirstScreen
                             // left: 2, 1, then 0.
                             FSLogger.Error(string.Format("{0} {1}", tryLimit, e.Message));
                             // Thread.Sleep
-                            System.Threading.Thread.Sleep(10);
+                            global::System.Threading.Thread.Sleep(10);
                         }
                     }
 
@@ -425,7 +425,7 @@ namespace Tizen.Tv.App.FirstScreen
 
         public void OnLocaleChanged(string changedLocale)
         {
-            FSLogger.Debug(string.Format("changedLocale : {0}, / Current Culture {1}", changedLocale, System.Globalization.CultureInfo.CurrentCulture));
+            FSLogger.Debug(string.Format("changedLocale : {0}, / Current Culture {1}", changedLocale, global::System.Globalization.CultureInfo.CurrentCulture));
 
             // Handle locale changed event from TvLauncherEngine
             Singleton<TVServiceManager>.GetInstance().OnLocaleChanged(changedLocale);
@@ -831,7 +831,7 @@ namespace Tizen.Tv.App.FirstScreen
             {
                 FSLogger.Info(string.Format("DeleteAllFiles {0} {1}", path, forceDeleteAll));
                 DirectoryInfo di = new DirectoryInfo(path);
-                foreach (System.IO.FileInfo fileToDelete in di.GetFiles())
+                foreach (global::System.IO.FileInfo fileToDelete in di.GetFiles())
                 {
                     // Names registered through the no-delete service command survive a normal
                     // reset. They are matched by file name only, not full path. A forced delete,

@@ -41,6 +41,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             homeController = new HomeController();
             homeController.CreateController(viewModel, contentBGLayout, sidebarBGLayout);
+            // The sidebar's focused item is the home's focused tile (auto-hide restarts on its change).
+            homeController.ListFocusChanged += (group, item) => CurrentState.FocusedTile = viewModel.GetTileViewModel(group, item)?.Tile;
 
             partialUIController = new PartialUIController();
             partialUIController.CreateController(viewModel, partialBGLayout, null);
@@ -209,6 +211,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         internal void HandlePartialKey(string entryPoint, ShowMode mode)
         {
             FSLogger.InfoC("entryPoint = %s1, mode = %s2", entryPoint, mode.ToString());
+            CurrentState.CurrentMode = mode;
             partialUIController?.OnShow();
         }
 

@@ -877,8 +877,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                     else
                     {
-                        // A missing second parameter means true.
-                        fullView.SetFocusToSideBar((string)args.param1, (bool)(args.param2 ?? true));
+                        // A missing second parameter means true. SendViewEvent(e, null) comes with no args.
+                        fullView.SetFocusToSideBar((string)args?.param1, (bool)(args?.param2 ?? true));
                     }
                     break;
                 case ViewEvent.FocusToPage:

@@ -6,11 +6,11 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
-using Tizen.TV.FLUX.Component.Extension.NList;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Nui.UI.BPI;
+// using Tizen.TV.Service.CoBA.Nui.UI.BPI; -- nothing of it is used; no part declares the namespace
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 
@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
 		private Timer onShowTimer = new Timer(onShowInterval);
 
-		public CommonNListLayerView(MultiLayerViewModel vm, Description description) : base(vm)
+		public CommonNListLayerView(MultiLayerViewModel vm, Description description = null) : base(vm)
 		{
 			listDescription = description;
 			// Returning true from a Tick handler keeps the NUI timer running and false stops it,
@@ -241,7 +241,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 			return false;
 		}
 
-		internal override bool TrySetFocus(SetFocusType focusType, int preFocusPositionX = -1)
+		internal override bool TrySetFocus(SetFocusType focusType = SetFocusType.AutoFocus, int preFocusPositionX = -1)
 		{
 			// When the layer is first entered, or when the last focus was on the fixed tile, focus
 			// goes back to the fixed area. If that fails, the normal list focus applies.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
@@ -249,7 +249,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Returns false when no menu was open, which lets key handlers fall through to
         /// CancelMoveMode. withDimOff=false keeps the dim for a move that follows straight after.
         /// </summary>
-        protected bool CancelMenuMode(bool popFocus, bool withDimOff = true)
+        protected bool CancelMenuMode(bool popFocus = true, bool withDimOff = true)
         {
             FSLogger.InfoC($"MenuDisplayed:{(movableMenuMode ? "T" : "F")}");
             if (movableMenuMode)
@@ -840,7 +840,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
             }
 
-            using (var sr = new System.IO.StreamReader("/proc/uptime"))
+            using (var sr = new global::System.IO.StreamReader("/proc/uptime"))
             {
                 try
                 {
@@ -849,7 +849,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                     // The first field of /proc/uptime is seconds since boot. It is parsed with the
                     // invariant culture so the decimal point is read correctly in any locale.
-                    var current_uptime = float.Parse(words[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    var current_uptime = float.Parse(words[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     FSLogger.InfoC($"current uptime = {current_uptime}");
                     if (current_uptime > 120)
                     {

@@ -4,11 +4,12 @@ using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Model;
+// using Tizen.TV.Service.CoBA.Model; -- nothing of it is used; no part declares the namespace
 using Tizen.TV.Service.ViewPlugin.Common;
-using Command = Tizen.TV.Service.ViewPlugin.Page.LayerView.Command;
+using Command = Tizen.TV.Service.ViewPlugin.Page.Command;
 
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

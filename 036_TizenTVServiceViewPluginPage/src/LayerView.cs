@@ -4,6 +4,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.FLUX.Component.Component;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
 using System;
@@ -647,7 +648,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public override void OnFocusTransition(FocusState oldFocus, FocusState newFocus, bool animate)
         {
         }
-        public override void Stop(bool keepVM)
+        public override void Stop(bool keepVM = false)
         {
             if (vm != null)
             {
@@ -655,7 +656,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni)
+        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni = false)
         {
             // An unknown tile leaves the focus indices untouched and returns false. A known tile
             // keeps the current offset and moves actual focus only when the window has focus.

@@ -2,9 +2,9 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Util = Tizen.TV.Service.CoBA.Common.Util;
+// using Util = Tizen.TV.Service.CoBA.Common.Util; -- unused here; no part holds the class
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
-using RMTManager = Tizen.TV.Service.CoBA.Common.SOSP.RMTInfoManager;
+// using RMTManager = Tizen.TV.Service.CoBA.Common.SOSP.RMTInfoManager; -- unused here; no part holds the class
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -1,8 +1,8 @@
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
     using Newtonsoft.Json;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Tizen.NUI;
     using Tizen.TV.Service.CoBA.Common;
 
@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     vm.SetRoot(parentTile);
 
                 }
-                catch (System.InvalidOperationException e)
+                catch (global::System.InvalidOperationException e)
                 {
                     FSLogger.Exception(e);
                 }

@@ -7,11 +7,12 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.FLUX.Component.Component;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
-using Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.ViewPlugin;
 using Newtonsoft.Json.Linq;
-using static Tizen.TV.Service.CoBA.Common.FSJsonKey;
+// using static Tizen.TV.Service.CoBA.Common.FSJsonKey; -- none of its names is used; no part holds the class
 using Tizen.Applications;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.System;

@@ -37,8 +37,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// </summary>
         private static int firstFocusAfterColdboot = 0;
 
-        internal event System.Action LayerVisibilityChanged;
-        internal event System.Action ShowFocusedItemMenu;
+        internal event global::System.Action LayerVisibilityChanged;
+        internal event global::System.Action ShowFocusedItemMenu;
         internal event Action<bool> VisibilityChanged;
 
         private UnitSize expectedItemSize = new UnitSize(0, 0);

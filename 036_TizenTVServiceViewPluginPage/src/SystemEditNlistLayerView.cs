@@ -10,9 +10,9 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.Constants;
 
-using static Tizen.TV.FLUX.Component.FocusManager;
+// using static Tizen.TV.FLUX.Component.FocusManager; -- none of its names is used; no part holds the class
 using Tizen.Tv.App.CoBA.Edenview.ResourceGUI;
-using static Tizen.TV.Service.UIFW.UIConfig.UIConfigurations;
+// using static Tizen.TV.Service.UIFW.UIConfig.UIConfigurations; -- none of its names is used; no part holds the class
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -10,7 +10,7 @@ using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 using NuiColor = Tizen.NUI.Color;
 using NuiVector3 = Tizen.NUI.Vector3;
-using L = Tizen.TV.UIFW.UIConfig.Layout;
+// using L = Tizen.TV.UIFW.UIConfig.Layout; -- unused here; no part holds the class
 using Newtonsoft.Json.Linq;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
@@ -72,11 +72,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Only an explicit dispose tears down the plugin. A finalizer-driven dispose leaves it
         /// alone and passes straight to the base.
         /// </summary>
-        protected override void Dispose(NUI.DisposeTypes type)
+        protected override void Dispose(Tizen.NUI.DisposeTypes type)
         {
             if (Disposed)
                 return;
-            if (type == NUI.DisposeTypes.Explicit)
+            if (type == Tizen.NUI.DisposeTypes.Explicit)
             {
                 FSLogger.DebugC("Destroy");
                 DestoryRootViewPlugin(true);

@@ -64,7 +64,7 @@ namespace Tizen.TV.FLUX.Component
                     returnPressed = false;
                     if (!HasExecuteListener)
                     {
-                        StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = CurrentState });
+                        StateChangedEvent?.Invoke(this, new StateChangedArgs { StateName = CurrentStateName });
                     }
                 }
             }

@@ -108,8 +108,9 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        /// <summary>The full name of the state the component is in (see <see cref="StateUtility"/>).</summary>
-        public string CurrentState => StateUtility.Compose(disabled, selected, focused, isChecked);
+        /// <summary>The full name of the state the component is in (see <see cref="StateUtility"/>). Not named
+        /// CurrentState: inside components that name would hide the home's CurrentState class (130's tiles call it).</summary>
+        public string CurrentStateName => StateUtility.Compose(disabled, selected, focused, isChecked);
 
         /// <summary>The element of that name, from the preset or built by the component; null when there is none.</summary>
         public ComponentBase GetElement(string name)
@@ -193,7 +194,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>Applies the values of the current state again.</summary>
-        public void UpdateStateProperty() => ApplyStateProperty(CurrentState);
+        public void UpdateStateProperty() => ApplyStateProperty(CurrentStateName);
 
         /// <summary>Sets the value <paramref name="attribute"/> takes in <paramref name="state"/>.</summary>
         public void UpdateStateProperty(string state, string attribute, object value) => State.ChangeStatePropertyValue(state, attribute, value);
@@ -276,7 +277,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Recomputes the state from the flags; a new state applies its values and passes on to the child components.</summary>
         internal void UpdateState()
         {
-            string now = CurrentState;
+            string now = CurrentStateName;
             if (now == appliedState)
             {
                 return;

@@ -23,7 +23,7 @@ namespace Tizen.TV.FLUX.Component
         /// </summary>
         public string CurrentState
         {
-            get => Owner?.CurrentState ?? StateUtility.Normal;
+            get => Owner?.CurrentStateName ?? StateUtility.Normal;
             set => Owner?.ApplyStateProperty(value ?? StateUtility.Normal);
         }
 

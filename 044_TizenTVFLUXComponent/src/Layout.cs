@@ -20,9 +20,9 @@ namespace Tizen.TV.FLUX.Component
         {
         }
 
-        public Layout(LayoutTypes layoutType)
+        public Layout(LayoutTypes style)
         {
-            LayoutType = layoutType;
+            LayoutType = style;
         }
 
         LayoutTypes layoutType;

@@ -173,6 +173,9 @@ namespace Tizen.TV.FLUX.Component
         VLinear,
         VerticalArrayAutoSize,
         VerticalArrayFixSize,
+        // Names the Edenview page plug-in (036) uses.
+        LAYOUT_TABLE = Table,
+        LayoutNone = Absolute,
         VerticalLinear,
         // The names the multi-view plug-in (037) uses.
         DefaultLayout = Absolute,

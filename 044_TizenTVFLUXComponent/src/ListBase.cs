@@ -73,6 +73,13 @@ namespace Tizen.TV.FLUX.Component
             ListEventTypeFocusGained = FocusMoveIn,
             ListEventTypeFocusIndexChanged = FocusChange,
             ListEventTypeFocusMoved = FocusMoveOut,
+            // Names the page plug-ins (130, 036) use: the list engine's show/scroll/removal and
+            // item-redrawn events, which this list does not raise.
+            ShowStart = 110,
+            MoveStart = 111,
+            MoveStop = 112,
+            ChildRemoved = 113,
+            UpdateCurrentItemUIDone = 114,
         }
 
         public class ListEventArgs : EventArgs
@@ -330,7 +337,7 @@ namespace Tizen.TV.FLUX.Component
 
         protected virtual void OnItemClicked(int groupIndex, int itemIndex, Component itemView)
         {
-            ItemClickEvent?.Invoke(this, new ItemClickEventArgs { Type = "Key", GroupIndex = groupIndex, ItemIndex = itemIndex, ItemView = itemView });
+            ItemClickEvent?.Invoke(this, new ItemClickEventArgs { Type = "Click", GroupIndex = groupIndex, ItemIndex = itemIndex, ItemView = itemView });
         }
 
         /// <summary>Along the list: the next or previous item; across it, or past its ends: null (the focus may leave).</summary>

@@ -46,6 +46,8 @@ namespace Tizen.TV.FLUX.Component
         LINE_START = Off,
         Centered = Off,
         Balance = Off,
+        // The name the page plug-ins (130, 036) use.
+        Width = Off,
         // Names the lifestyle plug-in (113) uses.
         SupportRecycle = Off,
         VisibleOnly = Off,
@@ -63,5 +65,7 @@ namespace Tizen.TV.FLUX.Component
         Sequential = Off,
         // Names the Edenview home (034) uses.
         HIDE = Off,
+        // Name the Edenview page plug-in (036) uses: the flex row keeps its children in place (its list takes the rest).
+        Priority = Off,
     }
 }

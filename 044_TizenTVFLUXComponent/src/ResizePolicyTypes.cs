@@ -191,5 +191,17 @@ namespace Tizen.TV.FLUX.Component
         // Names the Edenview home (034) uses.
         USE_WIDTH = Fixed,
         KEEP = Fixed,
+        // Names the page plug-ins (130, 036) use: fill the parent (or the rest of it) / the content's extent.
+        StretchSelfParent = FillToParent,
+        StretchSelf = FillToParent,
+        ResizeToParent = FillToParent,
+        Match = FillToParent,
+        ResizeToContent = FitToChildren,
+        Expandable = FitToChildren,
+        Content = FitToChildren,
+        // Names the Edenview page plug-in (036) uses: fill the parent, take the rest of a row, keep the given size.
+        Stretch = FillToParent,
+        TO_EXPANDED_AREA = FillToParent,
+        USE_SPEC = Fixed,
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
@@ -10,18 +11,12 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Scrolls the content so that the view inside it is within the area (no motion is drawn).</summary>
         public void RequestChildOnScreen(View child, bool useMotion)
         {
-            View content = null;
-            foreach (var c in LayoutChildren(false))
-            {
-                content = c;
-                break;
-            }
-            if (content == null || child == null || !Contains(child))
+            if (!Items().Any() || child == null || !Contains(child))
             {
                 return;
             }
             float before = scrollY;
-            float top = child.ScreenPosition.Y - content.ScreenPosition.Y;
+            float top = ContentTop(child);
             float bottom = top + child.SizeHeight;
             if (top < scrollY)
             {
@@ -31,8 +26,8 @@ namespace Tizen.TV.FLUX.Component
             {
                 scrollY = bottom - InnerHeight;
             }
-            scrollY = global::System.Math.Clamp(scrollY, 0, global::System.Math.Max(0, content.SizeHeight - InnerHeight));
-            PlaceChild(content, PaddingLeft, PaddingTop - scrollY);
+            scrollY = global::System.Math.Clamp(scrollY, 0, global::System.Math.Max(0, ContentHeight - InnerHeight));
+            PlaceItems();
             RaiseScrolled(before);
         }
 

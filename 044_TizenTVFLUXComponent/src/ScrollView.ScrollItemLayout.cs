@@ -18,6 +18,11 @@ namespace Tizen.TV.FLUX.Component
                 VerticalScrollEx,
                 // The name the IoT dashboard (071) uses: the focused view is kept in view.
                 FocusedElement,
+                // The page plug-ins' (130, 036) names: kept at an offset (UnitOffset) / no type set.
+                Blocks,
+                None,
+                // The Edenview page plug-in's (036) horizontal scroll of a page.
+                HORIZONTAL,
             }
 
             public ScrollItemLayout() : base()
@@ -29,6 +34,9 @@ namespace Tizen.TV.FLUX.Component
             }
 
             public ScrollTypes ScrollType { get; set; } = ScrollTypes.Repetition;
+
+            /// <summary>With ScrollType Blocks: where the layout stays in the scroll view, in units (kept).</summary>
+            public Tizen.NUI.Vector2 UnitOffset { get; set; }
         }
     }
 }

@@ -14,6 +14,8 @@ namespace Tizen.TV.FLUX.Component
             public const int ELLIPSIS = OverflowOptions.Ellipsis;
             // The name the multi-view plug-in (037) uses: one line that scrolls.
             public const int OverflowSingleLineMarquee = OverflowOptions.Marquee;
+            // The name the page plug-ins (130, 036) use: the text scrolls while it has the focus.
+            public const int SlideOnFocus = OverflowOptions.Marquee;
         }
 
         /// <summary>The names the multi-view plug-in (037) uses: None = nothing is done to a long text (clipped).</summary>

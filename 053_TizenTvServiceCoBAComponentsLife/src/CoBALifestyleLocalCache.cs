@@ -63,8 +63,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 
                         // A field that fails to parse becomes 0, so a bad count restarts counting
                         // and a bad time disables the interval check below.
-                        int.TryParse(word[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out int temp1);
-                        long.TryParse(word[1], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out long temp2);
+                        int.TryParse(word[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out int temp1);
+                        long.TryParse(word[1], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out long temp2);
                         showcount = temp1;
                         lastutc = temp2;
                         FSLogger.ErrorC("LIFESTYLECACHE_FREE_TRIAL_DURING_TRIAL_1_SHOWCOUNT C: %d1 UTC : %d2", showcount, lastutc);

@@ -384,7 +384,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                 FSLogger.ErrorC("Row layer have add/delete cases at same time, so refresh all Rows to comfirm no item can not sync its data and UI!");
                 return null;
             }
-            else if (rowsAdd.Any((string o) => { return GetInstanceId(o).IsTopRow(); }))
+            else if (rowsAdd.Any((string o) => { return Util.IsTopRow(GetInstanceId(o)); }))
             {
                 FSLogger.ErrorC("Row layer have add the row that is top row , so refresh all Rows to comfirm no item can not sync its data and UI!");
                 return null;

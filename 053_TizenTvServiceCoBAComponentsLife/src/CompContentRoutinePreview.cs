@@ -20,7 +20,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             Elements = new Element[] { new CompContentRoutinePreviewElement(this) };
             CurrentElement = Elements[0];
-            HomeDataEntry routineEntry = LifestyleHomeDataManager.GetInstance().Data(instanceId);
+            ContentNode routineEntry = LifestyleHomeDataManager.GetInstance().Data(instanceId);
             HomeUITile routine = routineEntry?.Data as HomeUITile;
 
             extraAppId = routine?.extra_app_id;
@@ -111,9 +111,9 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             string extraAppId = routine.extra_app_id;
             // State is read fresh here rather than taken from the parent's cached value.
             bool state = LifestyleRoutineManager.GetInstance().GetRoutineState(extraAppId);
-            string stateText = ResourceHelper.GetText(ResourceHelper.TextType.ROUTINE_OFF);
+            string stateText = ResourceHelper.GetText(ResourceHelper.TextType.Off);
             if (state)
-                stateText = ResourceHelper.GetText(ResourceHelper.TextType.ROUTINE_ON);
+                stateText = ResourceHelper.GetText(ResourceHelper.TextType.On);
             int position = routine.position;
 
             // An empty focused icon falls back to a background chosen by the routine's position.

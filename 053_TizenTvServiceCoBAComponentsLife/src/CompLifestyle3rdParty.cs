@@ -125,7 +125,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             CompLifestyle3rdParty parent = dataBase.Parent?.Parent as CompLifestyle3rdParty;
             string tvnft = parent?.TVNFT;
             string tvnftcp = parent?.TVNFTCP;
-            UIJsonRow resource = Resource3rdParty.Data(title, subtitle, focused_icon, Util.IsTopRow(rowId), tvnft, tvnftcp);
+            UIJson3rdParty resource = Resource3rdParty.Data(title, subtitle, focused_icon, Util.IsTopRow(rowId), tvnft, tvnftcp);
 
             UIJson = resource.ToString();
         }

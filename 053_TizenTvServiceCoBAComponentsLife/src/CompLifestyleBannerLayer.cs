@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             }
 
             // [2.] Filtering Data
-            System.Collections.Generic.List<string> result = new System.Collections.Generic.List<string>();
+            global::System.Collections.Generic.List<string> result = new global::System.Collections.Generic.List<string>();
 
             foreach (string item in data)
             {

@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         public List<SortNode> GetNodes()
         {
             List<SortNode> ret = new List<SortNode>();
-            List<string> childs = Singleton<LifestyleHomeDataManager>.GetInstance().Childs(m_component.InstanceID);
+            string[] childs = Singleton<LifestyleHomeDataManager>.GetInstance().Childs(m_component.InstanceID);
             foreach (var child in childs)
             {
                 ContentNode node = Singleton<LifestyleHomeDataManager>.GetInstance().Data(child);
@@ -187,7 +187,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                     // A tile is listed only if its focused icon is empty, an http address, or a
                     // local file that exists. Tiles with a missing local icon file are silently
                     // dropped.
-                    if (string.IsNullOrEmpty(node.focused_icon) || CommonFunction.StringStartWithHttp(node.focused_icon) || System.IO.File.Exists(node.focused_icon))
+                    if (string.IsNullOrEmpty(node.focused_icon) || CommonFunction.StringStartWithHttp(node.focused_icon) || global::System.IO.File.Exists(node.focused_icon))
                     {
                         string classID = Util.GetClassID(tileData.type);
                         // My-photos tiles use the album component no matter what their type maps

@@ -3,6 +3,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Components.LifeStyle.Data;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.LifestyleHome.Util;
 
 namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 {

@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 				Util.SetFrameCategoryLayerStyleData(row.extension, categoryStyleType, childs.Length > 1);
 				UIJson = row.ToString();
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				FSLogger.ErrorC("Exception : %s1", e.Message);
 				Parent.Visible = false;

@@ -32,7 +32,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             FSLogger.DebugC($"OnSelected : {InstanceID}");
 
             base.OnSelected(element);
-            Singleton<DeepLinkControl>.GetInstance().LaunchArtApp(DeepLinkParam.Command.HowTo, InstanceID);
+            Singleton<DeepLinkControl>.GetInstance().LaunchArtApp(DeepLinkParam.Command.HowTo, DeepLinkParam.ContentType.None, InstanceID);
         }
     }
 

@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         private void SendHomeEnterKPI()
         {
             lifestyleWakeUpTime = DateTime.Now;
-            if (Singleton<ProductUtil>.GetInstance().LifeStyleType == Util.LifeStyleTypes.FrameTV)
+            if (Singleton<ProductUtil>.GetInstance().LifeStyleType == LifestyleHome.Util.LifeStyleTypes.FrameTV)
             {
                 Singleton<LifestyleFrameKPIManager>.GetInstance().SendArtEnterHomeKPIData();
             }
@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             // Rounded up to whole seconds, e.g. 12.1 s on screen is reported as 13.
             double displayTime = Math.Ceiling((DateTime.Now - lifestyleWakeUpTime).TotalSeconds);
-            if (Singleton<ProductUtil>.GetInstance().LifeStyleType == Util.LifeStyleTypes.FrameTV)
+            if (Singleton<ProductUtil>.GetInstance().LifeStyleType == LifestyleHome.Util.LifeStyleTypes.FrameTV)
             {
                 Singleton<LifestyleFrameKPIManager>.GetInstance().SendArtHomeOutKPIData(displayTime);
             }
@@ -116,7 +116,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 
                 // The cold-boot terms check runs at most once per instance because
                 // frameTermsCheckTag is never reset.
-                if (!frameTermsCheckTag && Singleton<ProductUtil>.GetInstance().LifeStyleType == Util.LifeStyleTypes.FrameTV)
+                if (!frameTermsCheckTag && Singleton<ProductUtil>.GetInstance().LifeStyleType == LifestyleHome.Util.LifeStyleTypes.FrameTV)
                 {
                     if (CommonUtil.HomeEntranceType == HomeEntranceTypes.ReturnKeyArtAppColdBoot)
                     {

@@ -38,8 +38,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             var messageBoxInfo = new MessageBoxWidget.MessageAttributes();
 
-            messageBoxInfo.Title = ResourceHelper.GetText(ResourceHelper.TextType.FRAME_TV_RESET_PHOTO_TITLE);
-            string message = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.RESET_PHOTO_DESC);
+            messageBoxInfo.Title = ResourceHelper.GetText(ResourceHelper.TextType.ResetAllPhoto);
+            string message = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.DeleteTVPhotoMsg);
             string deviceName = ResourceHelper.GetProductDeviceName();
 
             // If either the text or device name is missing, Contents is left unset instead of
@@ -50,8 +50,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             }
 
             messageBoxInfo.ListButtons = new List<Button> {
-                new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.RESET_PHOTO_RESET_BUTTON), resetHandler),
-                new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_EXIT_CANCEL), cancelHandler)
+                new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Reset), resetHandler),
+                new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel), cancelHandler)
             };
             // Focus starts on Cancel, the second button, so a reset needs a deliberate move.
             messageBoxInfo.FocusButtonIndex = 1;
@@ -63,14 +63,14 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_NETWORK_ERROR_TITLE),
-                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_NETWORK_ERROR_CONTENT),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Error),
+                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.UnableToConnectToTheNetwork),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_NETWORK_ERROR_TROUBLESHOOT), () =>
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Troubleshoot), () =>
                     {
                         Singleton<DeepLinkControl>.GetInstance().LaunchTroubleshootNetwork();
                     }),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_EXIT_CANCEL), null)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel), null)
                 },
                 FocusButtonIndex = 0
             };
@@ -80,14 +80,14 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_DISCLAIMER_WARNING_TITLE),
-                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_DISCLAIMER_WARNING_CONTENT),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.TermsAndPolicySetup),
+                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SetupIntro),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_DISCLAIMER_WARNING_BUTTON), () =>
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SetUp), () =>
                         {
                             Singleton<Disclaimer>.GetInstance().Launch(Disclaimer.LaunchType.LAUNCH);
                         }),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_EXIT_CANCEL), null)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel), null)
                 },
                 FocusButtonIndex = 0
             };
@@ -97,11 +97,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.ENERGY_SAVING_MODE),
-                Contents = string.Format(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.ENERGY_SAVING_MODE_MESSAGE), optionName),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Information),
+                Contents = string.Format(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.EnergyRegulationMsg), optionName),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.RESET_MODE), handler),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_EXIT_CANCEL), null)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Yes), handler),
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel), null)
                 },
                 FocusButtonIndex = 1
             };
@@ -111,11 +111,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.APP_INSTALL_CONFIRM_TITLE),
-                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.APP_INSTALL_CONFIRM_DISC),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Installation),
+                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.InstallMsg),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.INSTALL_LATER), null),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.INSTALL_NOW), handler)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.No), null),
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Install), handler)
                 },
                 FocusButtonIndex = 1
             };
@@ -125,11 +125,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SSO_SIGNIN_CONFIRM_TITLE),
-                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SSO_SIGNIN_CONFIRM_DISC),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SignInToAccount),
+                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.AccountRequiredMsg),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SSO_SIGNIN_CONFIRM_BTN_SIGNIN), handler),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.POPUP_EXIT_CANCEL), null)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SignIn), handler),
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel), null)
                 },
                 FocusButtonIndex = 0
             };
@@ -139,11 +139,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MEMBERSHIP_FW_MESSAGE_TITLE),
-                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MEMBERSHIP_FW_MESSAGE_DESC),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.GetMembership),
+                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.NeedSubscriptionMsg),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MEMBERSHIP_FW_MESSAGE_TITLE), handler),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.FAVORITE_ALARM_OK), null)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.GetMembership), handler),
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.OK), null)
                 },
                 FocusButtonIndex = 0
             };
@@ -153,11 +153,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             return new MessageBoxWidget.MessageAttributes()
             {
-                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SSO_SIGNIN_CONFIRM_TITLE_DISPLAY_ALL),
-                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SSO_SIGNIN_CONFIRM_DESC_DISPLAY_ALL),
+                Title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SignInPopupTitle),
+                Contents = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SignInPopupContent),
                 ListButtons = new List<Button> {
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SSO_SIGNIN_CONFIRM_TITLE_DISPLAY_ALL), handler),
-                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.FAVORITE_ALARM_OK), null)
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SignInPopupTitle), handler),
+                    new Button(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.OK), null)
                 },
                 FocusButtonIndex = 0
             };

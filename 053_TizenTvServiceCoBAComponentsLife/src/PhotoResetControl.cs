@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Tizen.Applications;
 using Tizen.TV.System;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
-using CommonUtil = Tizen.TV.Service.CoBA.Common.CommonUtil;
+using CommonUtil = Tizen.TV.Service.CoBA.Components.LifeStyle.CommonUtil;
 
 using Sso = Tizen.TV.Service.Sso.Sso;
 
@@ -45,7 +45,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             using (var check = new Common.CheckTime("GetLoginStatus", "IsLogin"))
             {
-                var flagSsoLogin = Sso.GetLoginStatus();
+                var flagSsoLogin = global::Tizen.TV.Service.Sso.Sso.GetLoginStatus();
                 DebugC("FlagSsoLogin: %d1", flagSsoLogin);
 
                 // Only a status of exactly 1 counts as signed in; every other value is treated as

@@ -102,7 +102,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 
         public void SetPictureStyle(PictureStyleType pictureStyle)
         {
-            if (ScreenAPI.ScreenManagerSetAmbientScreenPictureType(pictureStyle) < 0)
+            if (ScreenAPI.ScreenManagerSetAmbientScreenPictureType((ScreenManagerAmbientScreenPictureType)pictureStyle) < 0)
             {
                 FSLogger.ErrorC("failed to set picture style");
             }
@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                 // Callers get Invalid rather than an exception when the read fails.
                 return PictureStyleType.Invalid;
             }
-            return pictureStyle;
+            return (PictureStyleType)pictureStyle;
         }
 
         public void GetPictureStyleInfo(out QuickSettingEventArgs args)

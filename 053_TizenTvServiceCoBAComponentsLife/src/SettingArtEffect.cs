@@ -106,15 +106,15 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         private string GetTurnOffArtEffectPopupData()
         {
             //update proper popup data
-            string text = string.Format(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.ART_EFFECTS_PHOTO), ResourceHelper.GetText(ResourceHelper.TextType.ARTEFFECT_PHOTO));
+            string text = string.Format(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.TurnOffArtEffectSetting), ResourceHelper.GetText(ResourceHelper.TextType.ArtEffect));
             TurnOffArtEffectPopupData data = new TurnOffArtEffectPopupData()
             {
                 PopupTitle = text,
                 PopupImageUrl = ResourceHelper.GetResourcePath("option/lifestyle_home_option_popup_img_art_effect.svg"),
-                PopupSubtitle = ResourceHelper.GetText(ResourceHelper.TextType.ARTEFFECT_PHOTO),
-                PopupDescription = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.PHOTO_EFFECT_CHANGE_BODY),
-                CancelButton = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.COMMON_CANCEL),
-                TurnOffButton = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.TURN_OFF)
+                PopupSubtitle = ResourceHelper.GetText(ResourceHelper.TextType.ArtEffect),
+                PopupDescription = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.ArtEffectDesc),
+                CancelButton = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel),
+                TurnOffButton = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.TurnOff)
             };
             return Newtonsoft.Json.JsonConvert.SerializeObject(data);
         }

@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             {
                 // The message box calls ToggleAutoBrightness as its action, so the setting changes
                 // only if the user confirms.
-                MessageBoxWidget.MessageAttributes attr = MessageBoxGUIUtil.GetEnergyRegulationMessageAttributes(ToggleAutoBrightness, ResourceHelper.GetText(ResourceHelper.TextType.AUTO_BRIGHT_DARK));
+                MessageBoxWidget.MessageAttributes attr = MessageBoxGUIUtil.GetEnergyRegulationMessageAttributes(ToggleAutoBrightness, ResourceHelper.GetText(ResourceHelper.TextType.AutoBrightness));
                 MessageBoxWidget.Instance.ShowMessageBox(attr);
             }
             else

@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             UpdateItem();
 
             // The notice about turning off after a time is shown only for a non-off value.
-            if (modeList[index] == OffTimerValueFrame.off)
+            if (modeList[index] == OffTimerValueFrame.Off)
             {
                 FSLogger.DebugC("[Sleep After] change to Off, No need to show toast message!");
             }

@@ -146,17 +146,17 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             // Reset and delete-each in the light-effect area share one enable flag, both taken
             // from the custom project count.
             ResetPopupData resetPopupData = new ResetPopupData {
-                PopupTitle = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_RESET_TITLE),
-                PopupButtonCancel = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.COM_SK_CANCEL),
-                LightWarpAreaTitle = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_LIGHTWARP_TITLE),
-                LightWarpAreaDescription = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_LIGHTWARP_RESET),
-                LightWarpAreaButtonReset = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_RESET_TITLE),
+                PopupTitle = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Reset),
+                PopupButtonCancel = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Cancel),
+                LightWarpAreaTitle = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.ResetLightWarpProject),
+                LightWarpAreaDescription = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.DeleteLightWarpOneByOne),
+                LightWarpAreaButtonReset = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Reset),
                 LightWarpAreaButtonResetEnable = isLightwarpResetEnable,
-                LightWarpAreaButtonDeleteEach = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_DELETE_EACH_LIGHTWARP_TITLE),
+                LightWarpAreaButtonDeleteEach = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.DeleteEachProject),
                 LightWarpAreaButtonDeleteEachEnable = isLightwarpResetEnable,
-                MyAlbumAreaTitle = string.Format(ResourceHelper.GetText(ResourceHelper.TextType.MY_ALBUM_DETAIL_TYPE), ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.TTS_MY_PHOTOS)),
-                MyAlbumAreaDescription = string.Format(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_RESET_MY_ALBUM), ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.TTS_MY_PHOTOS)),
-                MyAlbumAreaButtonReset = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MSBODY_RESET_TITLE),
+                MyAlbumAreaTitle = string.Format(ResourceHelper.GetText(ResourceHelper.TextType.ResetMyAlbum), ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MyAlbum)),
+                MyAlbumAreaDescription = string.Format(ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.DeleteAllFromMyAlbum), ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.MyAlbum)),
+                MyAlbumAreaButtonReset = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Reset),
                 MyAlbumAreaButtonResetEnable = isPhotoResetEnable
             };
             return JsonConvert.SerializeObject(resetPopupData);

@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             modeList = new List<ScreenManagerMotionSensorSettingValue>();
             QuickSettingControl.Instance.GetMotionSensorSettingValueInfo(out QuickSettingEventArgs args);
             Elements = new Element[args.valueList.Count];
-            foreach (var value in args.valueList) {
+            foreach (ScreenManagerMotionSensorSettingValue value in args.valueList) {
                 modeList.Add(value);
                 Elements[i++] = new SettingSleepAfterElement(this, value);
             }
@@ -107,7 +107,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                     () =>
                     {
                         ToggleSleepAfter();
-                    }, ResourceHelper.GetText(ResourceHelper.TextType.SLEEP_AFTER)
+                    }, ResourceHelper.GetText(ResourceHelper.TextType.SleepAfter)
                 );
                 MessageBoxWidget.Instance.ShowMessageBox(msg);
                 return;

@@ -154,8 +154,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             Dictionary<string, string> dataDictionary = new Dictionary<string, string>
             {
-                { "title", ResourceHelper.GetText(ResourceHelper.TextType.SLEEP_OPTION_LABEL) },
-                { "buttonText", ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SET_UP) },
+                { "title", ResourceHelper.GetText(ResourceHelper.TextType.SleepOptions) },
+                { "buttonText", ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.SetUp) },
                 { "sleepAfterData", JsonConvert.SerializeObject(GetSleepAfterData()) }
             };
 
@@ -175,7 +175,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             OptionType type = OptionType.LEFT;
             ItemType tag = ItemType.SLEEPAFTER;
-            string title = ResourceHelper.GetText(ResourceHelper.TextType.SLEEP_AFTER_LABEL);
+            string title = ResourceHelper.GetText(ResourceHelper.TextType.OptionsSleepAfter);
 
             if (supportMotionDector)
             {
@@ -193,7 +193,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             OptionType type = OptionType.LEFT;
             ItemType tag = ItemType.MOTION_SENSOR;
-            string title = ResourceHelper.GetText(ResourceHelper.TextType.MOTION_DETECTOR_LABEL);
+            string title = ResourceHelper.GetText(ResourceHelper.TextType.MotionDetector);
             string description = SleepOptionCommon.MotionDetectorDes;
             List<string> list = SleepOptionCommon.MotionDetectorOptionList;
             return new SleepOptionItem(type, tag, title, motionDetectorCurrentIndex, description, list);
@@ -203,7 +203,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             OptionType type = OptionType.RIGHT;
             ItemType tag = ItemType.NIGHT_MODE;
-            string title = ResourceHelper.GetText(ResourceHelper.TextType.NIGHT_MODE_LABEL);
+            string title = ResourceHelper.GetText(ResourceHelper.TextType.NightMode);
             string description = SleepOptionCommon.NightModeDes;
             List<string> list = null;
             return new SleepOptionItem(type, tag, title, nightModeCurrentIndex, description, list);

@@ -30,18 +30,18 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         /// </summary>
         private static readonly Dictionary<EToastPopupID, ResourceHelper.ToastTextType> toastText = new Dictionary<EToastPopupID, ResourceHelper.ToastTextType>()
         {
-            { EToastPopupID.UNABLE_RESET_PHOTOS, ResourceHelper.ToastTextType.UNABLE_RESET_PHOTOS },
-            { EToastPopupID.RESET_PHOTO_SUCCESS, ResourceHelper.ToastTextType.RESET_PHOTO_SUCCESS },
-            { EToastPopupID.OPTIMIZED_LANDSCAPE_ROTATE, ResourceHelper.ToastTextType.OPTIMIZED_LANDSCAPE_ROTATE },
-            { EToastPopupID.TURN_OFF_ON_AUTOINFO_BY_DETECTION, ResourceHelper.ToastTextType.TURN_OFF_ON_AUTOINFO_BY_DETECTION },
-            { EToastPopupID.MOTION_DETECT_SENSITIVITY, ResourceHelper.ToastTextType.MOTION_DETECT_SENSITIVITY },
-            { EToastPopupID.TURN_OFF_ON_AUTOINFO_BY_LIGHT, ResourceHelper.ToastTextType.TURN_OFF_ON_AUTOINFO_BY_LIGHT },
-            { EToastPopupID.TURN_OFF_BY_AFTER_TIME, ResourceHelper.ToastTextType.TURN_OFF_BY_AFTER_TIME },
-            { EToastPopupID.TURN_OFF_AUTOINFO_BY_LIGHT_FM_32, ResourceHelper.ToastTextType.TURN_OFF_AUTOINFO_BY_LIGHT_FM_32 },
-            { EToastPopupID.EDIT_GUIDE_MSG, ResourceHelper.ToastTextType.EDIT_GUIDE_MSG },
-            { EToastPopupID.PICTURE_ART_MSG, ResourceHelper.ToastTextType.PICTURE_ART_MSG },
-            { EToastPopupID.PICTURE_PHOTO_MSG, ResourceHelper.ToastTextType.PICTURE_PHOTO_MSG },
-            { EToastPopupID.SMART_HUB_TRY_AGAIN, ResourceHelper.ToastTextType.SMART_HUB_TRY_AGAIN }
+            { EToastPopupID.UNABLE_RESET_PHOTOS, ResourceHelper.ToastTextType.UnableResetPhoto },
+            { EToastPopupID.RESET_PHOTO_SUCCESS, ResourceHelper.ToastTextType.ResetPhotoSuccess },
+            { EToastPopupID.OPTIMIZED_LANDSCAPE_ROTATE, ResourceHelper.ToastTextType.ContentOptimizedLandscapeRotate },
+            { EToastPopupID.TURN_OFF_ON_AUTOINFO_BY_DETECTION, ResourceHelper.ToastTextType.TurnOffOnAutoInfoByDetectMotion },
+            { EToastPopupID.MOTION_DETECT_SENSITIVITY, ResourceHelper.ToastTextType.MotionDetectSensitivity },
+            { EToastPopupID.TURN_OFF_ON_AUTOINFO_BY_LIGHT, ResourceHelper.ToastTextType.TurnOffOnAutoInfoByDetectLight },
+            { EToastPopupID.TURN_OFF_BY_AFTER_TIME, ResourceHelper.ToastTextType.TurnOffAutoInfoByAfterSetTime },
+            { EToastPopupID.TURN_OFF_AUTOINFO_BY_LIGHT_FM_32, ResourceHelper.ToastTextType.TurnOffAutoInfoByDetectLightFM32 },
+            { EToastPopupID.EDIT_GUIDE_MSG, ResourceHelper.ToastTextType.EditGuideMsg },
+            { EToastPopupID.PICTURE_ART_MSG, ResourceHelper.ToastTextType.PictureArtDes },
+            { EToastPopupID.PICTURE_PHOTO_MSG, ResourceHelper.ToastTextType.PicturePhotoDes },
+            { EToastPopupID.SMART_HUB_TRY_AGAIN, ResourceHelper.ToastTextType.TryAgain }
         };
         public static ToastPopupWidget Instance { get; } = new ToastPopupWidget();
         private ToastPopup toastPopup;
@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             // are shown as they are.
             if(id == EToastPopupID.OPTIMIZED_LANDSCAPE_ROTATE)
             {
-                messageText = string.Format(messageText, ResourceHelper.GetText(ResourceHelper.TextType.C216));
+                messageText = string.Format(messageText, ResourceHelper.GetText(ResourceHelper.TextType.TV));
             }
 
             FSLogger.DebugC("Get Toast Message. ToastPopup ID : %s1 , Toast Message : %s2",
@@ -66,11 +66,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             // These two messages get a path suffix. "<<A>>" is the manage-photos title formatted
             // with the picture-style name, and "<<B>>" is the photo label, giving "A > B". That
-            // path is then put into the {0} of PICTRUE_STYLE_SETTING_MSG.
+            // path is then put into the {0} of PictureStyleSettingDes.
             if (id == EToastPopupID.PICTURE_ART_MSG || id == EToastPopupID.PICTURE_PHOTO_MSG)
             {
-                var msg = "<<A>> > <<B>>".Replace("<<A>>", string.Format(ResourceHelper.GetText(ResourceHelper.TextType.SETTINGS_MANAGE_PHOTOS_TITLE), ResourceHelper.GetText(ResourceHelper.TextType.SETTINGS_PICTURE_STYLE_SETTING))).Replace("<<B>>", ResourceHelper.GetText(ResourceHelper.TextType.SETTINGS_PHOTO));
-                return ResourceHelper.GetToastText(toastText[id]) + ResourceHelper.GetToastText(ResourceHelper.ToastTextType.PICTRUE_STYLE_SETTING_MSG).Replace("{0}", msg);
+                var msg = "<<A>> > <<B>>".Replace("<<A>>", string.Format(ResourceHelper.GetText(ResourceHelper.TextType.Option), ResourceHelper.GetText(ResourceHelper.TextType.PictureStyle))).Replace("<<B>>", ResourceHelper.GetText(ResourceHelper.TextType.MyPhoto));
+                return ResourceHelper.GetToastText(toastText[id]) + ResourceHelper.GetToastText(ResourceHelper.ToastTextType.PictureStyleSettingDes).Replace("{0}", msg);
             }
             return ResourceHelper.GetToastText(toastText[id]);
         }

@@ -56,12 +56,22 @@ namespace Tizen.TV.FLUX.Component.Extension
             CompFocusGained = 1,
             CompFocusLost = 2,
             ItemFocused = 3,
+            // names the Edenview page plug-in (036) uses: focus moved in the list, out of it, into it;
+            // the list's edit mode and an item's sub menu (not raised by the list here)
+            FocusChanged = 0,
+            FocusLost = 1,
+            ComponentFocused = 2,
+            EditMode = 100,
+            SubMenu,
         };
 
         public enum LoopMode
         {
             OFF = 0,
-            AUTO = 1
+            AUTO = 1,
+            // names the Edenview page plug-in (036) uses
+            DISABLE = OFF,
+            ELEMENT = AUTO,
         }
 
         private EventHandler<ItemClickEventArgs> clickEventHandlers;

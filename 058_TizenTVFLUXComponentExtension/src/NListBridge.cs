@@ -93,7 +93,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         public event EventHandler<ItemEventArgs> ItemEvent;
 
         /// <summary>Set by the list: an item view changed its size.</summary>
-        internal Action<Component> SizeChanged;
+        protected internal Action<Component> SizeChanged;
 
         internal readonly TouchGestureDetector nListTouchGestureDetector = new TouchGestureDetector();
 

@@ -6,9 +6,9 @@ namespace Tizen.TV.FLUX.Component.Extension
     /// Views of items (or group titles) that left the screen, kept by view type for reuse. A list
     /// has its own (local, bounded by LocalRecyclerCacheSize); Instance is the one shared by all lists.
     /// </summary>
-    internal class Recycler
+    public partial class Recycler
     {
-        internal enum RecyclerType
+        public enum RecyclerType
         {
             ItemView,
             GroupTitle,

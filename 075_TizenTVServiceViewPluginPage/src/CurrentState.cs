@@ -468,6 +468,36 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             mpbar,
             SENTINEL,
             Sidebar = SideBar,
+            // Names the PC-on-screen page plug-in (130) uses: the page's content, the launcher's and
+            // the system's tile menus; the window (the app lost the focus) and Max, places no
+            // view model sets here.
+            Content = Page,
+            list = LauncherMenu,
+            system = SystemMenu,
+            Memu = Menu,
+            Window = 100,
+            Max,
+            // The page plug-in's (130) list layers: a list of the page has the focus / nothing has.
+            FOCUS_LIST = Page,
+            FOCUS_NONE = None,
+            // Places the Edenview page plug-in (036) uses: its layers, tile menus, edit modes and popups.
+            PAGE = Page,
+            Main,
+            Contents,
+            Container,
+            ContentMoveMode,
+            FocusOnLayer,
+            FocusOnMenu,
+            Inner,
+            Sub,
+            Temp,
+            KEY,
+            EDIT1,
+            EDIT3,
+            APP_EDITMODE_ENTERED,
+            APP_EDITMODE_MENUFOCUSED,
+            MENU_CHANNEL,
+            POPUP_MENU,
         }
 
         private static bool? movingState = null;
@@ -553,6 +583,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Names the Edenview home (034) uses.
             OnResume = Resume,
             BrowserTypeOn,
+            // The Edenview page plug-in (036) plays the content again from its start.
+            RESTART,
         }
 
         private static CurrentState.AutoPlayType? autoPlayTimeForTV = null;
@@ -804,6 +836,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             PENDING,
             Recent,
             NONE = None,
+            // The Edenview page plug-in's (036) name for None.
+            NotSupport = None,
             // The state the Edenview home (034) tests after a boot: the player is not running.
             BOOT_STATE_PLAYER_NOT_RUNNING,
         }

@@ -54,6 +54,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private IReadOnlyList<TileViewModel> GroupItems(int groupIndex)
         {
+            // Changes go to the bridge's own copy, never to the view model's lists.
+            Editable();
             return ViewData == null || groupIndex < 0 || groupIndex >= ViewData.Count ? null : ViewData[groupIndex];
         }
     }

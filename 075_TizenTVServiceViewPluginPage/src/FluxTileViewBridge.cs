@@ -27,11 +27,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>The view model of each group (its title tile).</summary>
         public IReadOnlyList<TileViewModel> GroupList { get; private set; }
 
+        // Whether ViewData/GroupList are the bridge's own copies (made at the first change, see Editable).
+        private bool ownData;
+
         /// <summary>New data (the list is told to reset).</summary>
         public void SetData(IReadOnlyList<IReadOnlyList<TileViewModel>> viewData, IReadOnlyList<TileViewModel> groupList)
         {
             ViewData = viewData;
             GroupList = groupList;
+            ownData = false;
             NotifyDataReset();
         }
 

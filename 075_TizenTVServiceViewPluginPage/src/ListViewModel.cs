@@ -12,7 +12,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public partial class ListViewModel
     {
         private readonly List<PageViewBase> views = new List<PageViewBase>();
-        private List<TileViewModel> groups = new List<TileViewModel>();
+        protected List<TileViewModel> groups = new List<TileViewModel>();
 
         public ListViewModel(PageModelBase model)
         {
@@ -50,34 +50,36 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return groups;
         }
 
-        /// <summary>A tile of the page model changed: the groups are read again when it is the root, a group or in one.</summary>
+        /// <summary>A tile of the page model changed: the groups are read again when it is the root or below it.</summary>
         internal void OnModelChanged(Tile tile)
         {
+            OnNotify(new PageModelEventArgs(PageEventArgs.PageEventType.DataChanged, tile));
+        }
+
+        /// <summary>The page model changed (args.Parent: the tile that changed); the view model reads its groups again when it is concerned.</summary>
+        public virtual void OnNotify(PageModelEventArgs args)
+        {
+            Tile tile = args?.Parent;
             if (Root == null || tile == null)
             {
                 return;
             }
-            if (tile == Root || tile.Parent == Root || tile.Parent?.Parent == Root)
+            // Any tile below the root counts: a page's groups show (and count) the tiles in their rows.
+            for (Tile t = tile; t != null; t = t.Parent)
             {
-                Refresh(false);
+                if (t == Root)
+                {
+                    OnDataChanged();
+                    return;
+                }
             }
         }
 
         private void Refresh(bool rootChanged)
         {
             Tile oldEntry = groups.Count > 0 ? groups[0].Tile : null;
-            var list = new List<TileViewModel>();
-            if (Root != null)
-            {
-                foreach (var child in Root.Children)
-                {
-                    if (child.Visible && (KeepEmptyGroups || child.Children.Count > 0))
-                    {
-                        list.Add(new TileViewModel(child) { GroupIndex = list.Count });
-                    }
-                }
-            }
-            groups = list;
+            var (newGroups, newItems) = GenerateGroupsAndItems();
+            SetGroupsAndItems(newGroups, newItems);
             Tile entry = groups.Count > 0 ? groups[0].Tile : null;
             FSLogger.Debug($"ListViewModel groups of {Root?.ID}: {groups.Describe()}");
             if (entry != oldEntry || (rootChanged && entry != null))
@@ -90,7 +92,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        private void Notify(PageViewModelEventArgs args)
+        protected void Notify(PageViewModelEventArgs args)
         {
             foreach (var view in views.ToArray())
             {

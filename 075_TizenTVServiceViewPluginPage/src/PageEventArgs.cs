@@ -11,6 +11,33 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             PATentrytile,
             /// <summary>The page's groups changed (added, removed, reordered, updated).</summary>
             PATgroups,
+            /// <summary>The page model's data changed (PageModelEventArgs.Parent: the tile).</summary>
+            DataChanged,
+            /// <summary>An item of a group was inserted, removed, or has a new look (GroupIndex, ItemIndex, Tile).</summary>
+            Insert,
+            Remove,
+            Update,
+            /// <summary>A group was inserted, removed, or its items changed (GroupIndex, Tile).</summary>
+            InsertGroup,
+            RemoveGroup,
+            UpdateGroup,
+            /// <summary>The groups or a group's items changed in a way told no finer: the views build their children again.</summary>
+            ResetChild,
+            /// <summary>A move of tiles can no longer go on: the views end the move mode.</summary>
+            CancelRequest,
+            CancelRequestMove,
+            /// <summary>The page may load the images of the groups not shown yet / the window stopped for a while (036's pages).</summary>
+            LoadImage,
+            WindowGeneralStopTimeout,
+            // The PC-on-screen page plug-in's (130) names: the diff of a layer's items is done (not
+            // raised: its list applies each change at once), rows added / removed / reset, a layer's
+            // items reset, the move cancelled.
+            DATA_DIFF_FINISHED,
+            TileAdded = InsertGroup,
+            TileRemoved = RemoveGroup,
+            GroupReset = ResetChild,
+            Data = ResetChild,
+            CancelMoving = CancelRequest,
         }
 
         public PageEventArgs(PageEventType type)

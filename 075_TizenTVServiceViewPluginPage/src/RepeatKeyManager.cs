@@ -2,7 +2,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     /// <summary>
     /// The home's held-key handling: how long (ms) a key is held before it counts as repeating.
-    /// (The page plug-in 036 also listens to its repeat events; those are not written yet.)
+    /// (The page plug-in 036 listens to its long-press events: RepeatKeyManager.More036.cs.)
     /// </summary>
     public partial class RepeatKeyManager
     {

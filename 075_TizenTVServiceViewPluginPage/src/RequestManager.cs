@@ -1,3 +1,4 @@
+using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA2.BPI;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
@@ -26,6 +27,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public void RequestCreate(string id, object parent = null, bool sync = false, bool urgent = false)
         {
             handler?.Invoke(urgent ? RequestType.AddRequestUrgent : RequestType.AddRequest, id, parent, sync);
+        }
+
+        /// <summary>A request (destroy, cancel ...) about the component of the entity (the page plug-ins, 130).</summary>
+        public void RequestChild(Entity entity, RequestType type, bool sync = false)
+        {
+            if (entity?.ID != null)
+            {
+                handler?.Invoke(type, entity.ID, null, sync);
+            }
         }
     }
 }

@@ -19,7 +19,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         Default,
         FullScreenWithAppProcess,
         FullScreenWithPluginProcess,
-        LauncherMode,
         Partial,
         PartialWithAppProcess,
         Pip,
@@ -27,5 +26,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         SHOW_VIDEOSCREEN,
         SideBarOnly,
         SystemLauncherMode,
+        // The Edenview home (034) names the full home LauncherMode (its Back, auto-hide and hide
+        // rules test GetShowModeState(CurrentMode) == Full).
+        LauncherMode = Home,
     }
 }

@@ -44,6 +44,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return SameTile(that) && that.CurrentElement == CurrentElement;
         }
 
+        /// <summary>Whether the tile's look has a menu (130's spoken texts mention it).</summary>
+        public bool HasMenuItem()
+        {
+            return Tile?.HasMenuItem() ?? false;
+        }
+
         public virtual List<Common.CoBA.Tile> GetTiles()
         {
             return new List<Common.CoBA.Tile> { Tile };

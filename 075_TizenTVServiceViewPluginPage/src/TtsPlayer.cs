@@ -26,6 +26,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             Focus,
             // Names the Edenview home (034) uses.
             Idle,
+            // The position the PC-on-screen page plug-in (130) gives for a focused item; read as Total.
+            focused,
+            // The position the Edenview page plug-in (036) gives for a spoken message behind the focus; read as Total.
+            BACKGROUND,
         };
         public enum Mode
         {
@@ -124,6 +128,37 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Names the Edenview home (034) uses.
             Select,
             SideTile,
+            // Names the PC-on-screen page plug-in (130) uses (what its texts are made for).
+            NORMAL,
+            DESCRIPTION,
+            DESCRIPTION_WO_TITLE,
+            DESCRIPTION_WITH_TITLE,
+            DESCRIPTION_WITH_FOCUS,
+            TOP_BANNER,
+            AIR_SETUP,
+            AIRBUTTON_FOCUS,
+            Highlight,
+            HighlightWithVGFirstPlay,
+            HighlightWithoutVGFirstPlay,
+            Move,
+            MoveItemFocus,
+            Remove,
+            RemoveItemFocus,
+            ResumeOfASEntry,
+            // Names the Edenview page plug-in (036) uses.
+            TTS_MODE_AD_INFO,
+            TTS_MODE_APP_ICON,
+            TTS_MODE_APP_ICON_WITH_LAYER,
+            TTS_MODE_BTN_INFO,
+            TTS_MODE_CATEGORY_INFO,
+            TTS_MODE_CHANNEL_INFO,
+            TTS_MODE_CHANNEL_INFO_WITHOUT_TITLE,
+            TTS_MODE_RECENT_APP_INFO,
+            TTS_MODE_SETUP_WITH_STATE,
+            TTS_MODE_TU_INFO,
+            RECOMMENDATION,
+            NAVIGATION,
+            ListDescription,
         };
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public FluxView MyView { get; protected set; }
 
         /// <summary>The page's model and view (made by CreateViewModel and CreateView).</summary>
-        public object ViewModel { get; set; }
+        public ListViewModel ViewModel { get; set; }
 
         public PageViewBase MainView { get; set; }
 

@@ -45,7 +45,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     return null;
                 }
-                myView = new FluxView { Name = page.ClassID };
+                // The page builds its views in a FLUX layout as large as the area it is given (its
+                // views read the layout's size when they are made).
+                var layout = new Tizen.TV.FLUX.Component.Layout { Name = page.ClassID };
+                layout.LayoutParam.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+                layout.LayoutParam.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+                if (parentView != null)
+                {
+                    layout.Size = new Tizen.NUI.Size(parentView.SizeWidth, parentView.SizeHeight, 0);
+                }
+                myView = layout;
                 parentView?.Add(myView);
                 page.Create(myView, tile);
                 FSLogger.InfoC("Create page %s1 for %s2", s1: page.ClassID, s2: tile.ID);

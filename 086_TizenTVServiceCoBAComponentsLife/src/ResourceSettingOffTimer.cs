@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                     {
                         // Any enum value without a matching case, such as one added later, throws
                         // instead of producing a partial tile.
-                        throw new System.Exception(string.Format("Wrong uiType: {0}", uiType));
+                        throw new global::System.Exception(string.Format("Wrong uiType: {0}", uiType));
                     }
             }
             

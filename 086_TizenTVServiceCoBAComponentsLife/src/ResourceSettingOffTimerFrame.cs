@@ -60,7 +60,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                 default:
                     {
                         // An index outside 0 to 4 throws.
-                        throw new System.Exception(string.Format("Wrong uiType: {0}", uiType));
+                        throw new global::System.Exception(string.Format("Wrong uiType: {0}", uiType));
                     }
             }
             

@@ -71,7 +71,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                 default:
                     {
                         // Any enum value without a matching case throws.
-                        throw new System.Exception(string.Format("Wrong uiType: {0}", uiType));
+                        throw new global::System.Exception(string.Format("Wrong uiType: {0}", uiType));
                     }
             }
             

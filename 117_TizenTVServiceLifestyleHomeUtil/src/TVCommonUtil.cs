@@ -114,7 +114,9 @@ namespace Tizen.TV.Service.LifestyleHome.Util
     public enum RoutineType
     {
         PresetRoutine,
-        MyRoutine
+        MyRoutine,
+        // A routine from the lifestyle home data (053): it runs from its start to its end time.
+        Timer,
     }
 
     public enum ItemType
@@ -123,9 +125,15 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         SleepAfter = 1,
         MotionDetector = 2,
         NightMode = 3,
-        // The lifestyle widget's (138) names: its sleep options and the notifications option.
+        // The lifestyle widget's (138) names: its sleep options, and the toggle among them (the
+        // night mode, the only switch the lifestyle components (053) give it; they read its change
+        // back as "Night Mode").
         MOTIONDETECTOR = MotionDetector,
-        NOTIFICATIONS = 4,
+        NOTIFICATIONS = NightMode,
+        // The lifestyle components' (053) names.
+        SLEEPAFTER = SleepAfter,
+        MOTION_SENSOR = MotionDetector,
+        NIGHT_MODE = NightMode,
     }
 
     public enum OptionType
@@ -137,12 +145,18 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         OPTION_LIST = List,
         TOGGLE = Switch,
         SWITCH_BUTTON = Switch,
+        // The lifestyle components' (053) names: the list options stand left, the switch right.
+        LEFT = List,
+        RIGHT = Switch,
     }
 
     public enum DeepLinkTypes
     {
         NORMAL_DEEPLINK = 0,
         WAKE_UP = 1,
+        // The lifestyle components' (053) names: a plain launch, and the art app's wake-up launch.
+        Launch = NORMAL_DEEPLINK,
+        Pre = WAKE_UP,
     }
 
     /// <summary> Enum of lifestyle types </summary>
@@ -161,5 +175,23 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         NoLogoDefault = 17,
         // The lifestyle widget (138) tells the ambient-mode TV apart.
         Ambient = 18,
+        // The lifestyle components' (053) names for the Frame TV (its art mode, art store and art
+        // content: dynamic thumbs, category rows of frames, sleep option and art effect settings).
+        FRAME = Frame,
+        FRAME_TV = Frame,
+        FrameTV = Frame,
+        ART = Frame,
+        LIFE_STYLE_ART_ONLY = Frame,
+        COBA2 = Frame,
+        ArtContent = Frame,
+        TYPE_L = Frame,
+        UHD = Frame,
+        Standalone = Frame,
+        SLS = Frame,
+        // Types the lifestyle components (053) tell apart that this TV never reports.
+        LifestyleStories = 19,
+        PreinstallApp = 20,
+        EmptyCasing = 21,
+        ART_MODE_LIFESTYLE_V2 = 22,
     }
 }

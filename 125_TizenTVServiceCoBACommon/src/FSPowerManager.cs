@@ -236,6 +236,11 @@ namespace Tizen.TV.Service.CoBA.Common {
             Lightsleep = Standby,
             // The name the hotel auto-initialize (013) gives the previous state of a wake from standby.
             STANDBY_TO_ACTIVE = Standby,
+            // The same previous state in the hotel first screen's auto-initialize (031).
+            RESUME = Standby,
+            // The names the lifestyle components (053) use for the TV being on.
+            FS_POWER_MANAGER_STATE_ON = On,
+            RUNNING = On,
             // The name the live-TV recent PIG (035) uses: on, by a person (not a timer or a wake-up).
             human = On,
             // The name the home's audio feedback (075) uses: the TV is on.
@@ -249,6 +254,15 @@ namespace Tizen.TV.Service.CoBA.Common {
             SUSPEND = Off,
             // The name Multi View (037) uses: the suspend to memory, the TV off.
             Suspend_Mem = Off,
+            // The names the page plug-in (130) uses: the TV is on / only the platform runs (screen off).
+            PowerStateActive = On,
+            Platform = Standby,
+        }
+
+        /// <summary>The state names as the page plug-in (130) writes them (FSPowerManager.PowerStates.X).</summary>
+        public static class PowerStates
+        {
+            public const State PowerStateActive = State.On;
         }
 
         /// <summary>

@@ -99,6 +99,9 @@ namespace Tizen.TV.Service.CoBA.Common
             // The names the multi-view plug-in (037) uses.
             BASIC = WasLauncherNormalSize,
             List = WasLauncherNormalSize,
+            // The names the hotel first screen (031) uses for the launcher tile's two icons.
+            FOCUSED = WasLauncherFocusedSize,
+            UNFOCUSED = WasLauncherNormalSize,
         }
 
 

@@ -81,6 +81,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
 			Popup_disclaimer_psb_title,
 			Popup_disclaimer_psb_subtitle,
 			Close_Btn,
+			// Names the Edenview page plug-in (036) reads its tile moves with.
+			MOVE = Move,
+			MOVE_DONE = MoveCompleted,
+			MOVE_CANCEL = MoveCanceled,
+			MOVE_TILE = EnterMoveModeByMove,
+			MOVE_TILE_RECOMMAND_VIDEO = EnterMoveModeByMove,
+			MOVE_TILE_BETWEEN = MoveState,
+			MOVE_TILE_BEYOND_LIMIT_LEFT = MoveStateHead,
+			MOVE_TILE_BEYOND_LIMIT_RIGHT = MoveStateEnd,
 		}
 
 

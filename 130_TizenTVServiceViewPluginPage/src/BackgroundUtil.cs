@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
-    internal class BackgroundUtil
+    internal partial class BackgroundUtil
     {
         /// <summary>
         /// All outputs start as null, so a tile without a UiExtension yields nulls and leaves

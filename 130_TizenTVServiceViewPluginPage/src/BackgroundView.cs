@@ -3,7 +3,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.NUI.BaseComponents;
 using Newtonsoft.Json.Linq;
 
@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// colour band with a gradient, and a lighting image on top of them, all kept behind the page
     /// content.
     /// </summary>
-    internal class BackgroundView
+    internal partial class BackgroundView
     {
         private Layout parentLayout = null;
         private Layout contentBGLayout = null;

@@ -1,6 +1,6 @@
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.ScrollView;
 using System.Collections.Generic;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// Default background policy: every hook does nothing and GetBackgroundLayer returns null, so
     /// subclasses override only what they need.
     /// </summary>
-    internal class BaseBackground
+    internal partial class BaseBackground
     {
         protected BaseScrollView bgScrollView = null;
 

@@ -16,7 +16,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 	/// <summary>
 	/// This class shows a button list menu
 	/// </summary>
-	internal class BaseMenu
+	internal partial class BaseMenu
 	{
 		/// <summary>
 		/// destroyed menu
@@ -130,7 +130,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 			buttonListOption.Scale = showMenuScaleFactor;
 
 			// Attach
-			parent?.Attach(buttonListOption);
+			(parent ?? anchor)?.Attach(buttonListOption);
 
 			// Make item data
 			itemDataList = new List<ListOption.ItemData>();
@@ -230,7 +230,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 			if (buttonListOption != null)
 			{
 				// Handlers are detached and unhooked before the list is disposed.
-				parent?.Detach(buttonListOption);
+				(parent ?? anchor)?.Detach(buttonListOption);
 				buttonListOption.ItemClickEvent -= OnItemClickEvent;
 				buttonListOption.ListEvent -= OnListEvent;
 				var listV = buttonListOption.GetElement("ListV") as ListV;

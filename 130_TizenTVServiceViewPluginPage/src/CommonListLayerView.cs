@@ -31,7 +31,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         protected Layout layerListBackground = null;
         protected Layout descriptionLayout = null;
 
-        public CommonListLayerView(MultiLayerViewModel vm, Description description) : base(vm)
+        public CommonListLayerView(MultiLayerViewModel vm, Description description = null) : base(vm)
         {
             listDescription = description;
         }

@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.Core;
 using System.Linq;
 using Newtonsoft.Json;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     using Tizen.NUI.BaseComponents;
     using Tizen.TV.FLUX;
     using Tizen.TV.FLUX.Component;
-    using Tizen.TV.FLUX.Component.ScrollView;
+    using static Tizen.TV.FLUX.Component.ScrollView;
 	using System;
 
     internal class LayerView : PageViewBase
@@ -579,7 +579,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         }
 
-        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni)
+        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni = true)
         {
             // A tile not found in this layer returns false and leaves the stored position
             // unchanged. The stored offset is kept as it was.

@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// using VPGUIConfig defaults for any value the detail lacks, and then applies portrait
     /// overrides on top.
     /// </summary>
-    public class LayerViewStyleData
+    public partial class LayerViewStyleData
     {
         public LayerViewStyleData() { }
         public bool UseGroupDivider { get; set; }
@@ -44,7 +44,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Text settings for the row title or subtitle. A Height of 0 goes with a Type of "none",
         /// because UpdateStyleData keeps the two consistent for the title.
         /// </summary>
-        public class TitleStyleData
+        public partial class TitleStyleData
         {
             public TitleStyleData() { }
             public int Height { get; set; }
@@ -159,6 +159,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // This runs even when layerDetail is null, so the properties are always reset to
             // defaults rather than left over from an earlier Update.
             UpdateStyleData(parentTile, layerDetail);
+            UpdateLayerStyle(layerStyle, layerDetail);
             layerDetail = null;
         }
 

@@ -12,6 +12,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.CoBA.Common;
+using FocusType = Tizen.TV.Service.ViewPlugin.Page.CurrentState.FocusType;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
@@ -323,7 +324,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             Focused = true;
 
             Tile tile = GetRootTile();
-            if (tile != null && this.CurrentState.CurrentMode == ShowMode.SHOW_VIDEOSCREEN)
+            if (tile != null && CurrentState.CurrentMode == ShowMode.SHOW_VIDEOSCREEN)
             {
                 FSLogger.Info(tile.ID + " is focused");
                 if (tile.ID == @"s/livetv.row@OnNow" ||
@@ -1071,7 +1072,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         }
                         // Worked example: an item at X=400 that is 200 wide has its centre at 500.
                         // Against preFocusPositionX=560, the distance is 60.
-                        int distance = System.Math.Abs(position.X + itemWidthHalf - preFocusPositionX);
+                        int distance = global::System.Math.Abs(position.X + itemWidthHalf - preFocusPositionX);
                         if (interval > distance)
                         {
                             interval = distance;
@@ -1095,8 +1096,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         internal override bool HasFocus()
         {
             return this.Focused == true &&
-                this.CurrentState.Shown == true &&
-                this.CurrentState.WindowFocused == true &&
+                CurrentState.Shown == true &&
+                CurrentState.WindowFocused == true &&
                 (CurrentState.IsFocused(FocusType.FOCUS_LIST) == true && (GetLayerType()?.StartsWith(@"system") ?? false) == false ||
                 CurrentState.IsFocused(FocusType.FOCUS_NONE) == true && (GetLayerType()?.StartsWith(@"system") ?? false) == true);
         }

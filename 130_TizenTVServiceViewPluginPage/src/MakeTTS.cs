@@ -311,7 +311,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 // NumberStyles.Any accepts forms like " 3 " or "3.0"; anything unparsable,
                 // including overflow beyond int range, returns 0.
-                int intValue = Int32.Parse(str, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                int intValue = Int32.Parse(str, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                 return intValue;
             }
             catch (Exception)

@@ -1,10 +1,10 @@
 namespace Tizen.TV.Service.ViewPlugin.Page {
-    using System;
-    using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.Linq;
-    using System.Runtime.Serialization.Json;
-    using System.Timers;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Diagnostics;
+    using global::System.Linq;
+    using global::System.Runtime.Serialization.Json;
+    using global::System.Timers;
 
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
@@ -194,7 +194,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page {
         /// past maxGroupCount are left out of the output but still add to totalVisibleGroupCount.
         /// Only that total lets PageShown and HasUnloadItems know there is more to reveal.
         /// </summary>
-        protected override (List<TileViewModel> groupItems,
+        protected override (List<TileViewModel> groups,
             List<List<TileViewModel>> items) GenerateGroupsAndItems() {
             var groupChildren = this.GetVisibleChildren(this.root, true);
             var multiItems = new List<List<TileViewModel>>();

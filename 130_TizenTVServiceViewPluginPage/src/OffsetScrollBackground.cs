@@ -4,7 +4,7 @@ using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.ScrollView;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
@@ -12,7 +12,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// Keeps one background layout per content row inside the scroll view, with list index matching
     /// row index.
     /// </summary>
-    internal class OffsetScrollBackground : BaseBackground
+    internal partial class OffsetScrollBackground : BaseBackground
     {
         private List<ContentLayerBackgroundLayout> layerBackgroundList = new List<ContentLayerBackgroundLayout>();
 
@@ -132,7 +132,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// A row background that scrolls item by item, has a fixed height of DEFAULT_LAYER_HEIGHT
     /// units, and is offset 32 units down.
     /// </summary>
-    public class ContentLayerBackgroundLayout : ScrollItemLayout
+    public partial class ContentLayerBackgroundLayout : ScrollItemLayout
     {
         public int LayerHeight { get; set; } = 0;
 

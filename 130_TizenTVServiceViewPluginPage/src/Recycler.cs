@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.Common;
 using CoBACommon = Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.ViewPlugin.Page

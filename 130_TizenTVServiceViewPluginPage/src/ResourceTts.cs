@@ -44,6 +44,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             NumberOfEpisodes,
             MoreOption,
             MoreOptionWithExclamation,
+            // The edit layer's names for a move blocked at the start / at the end.
+            MoveStateNoForward = MoveStateHead,
+            MoveStateNoBackward = MoveStateEnd,
         };
 
         /// <summary>

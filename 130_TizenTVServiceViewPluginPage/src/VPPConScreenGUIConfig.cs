@@ -382,7 +382,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     /// Display data for one content item; the property names are snake_case and are kept exactly as
     /// they are.
     /// </summary>
-    public class ContentDetail
+    public partial class ContentDetail
     {
         public bool on_air { get; set; } = false;
         public string season { get; set; }
@@ -408,9 +408,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public string season_info { get; set; }
         public string badge_info { get; set; } = null;
         public string badge_color_chip { get; set; } = "CC_Point3100";
+        // Read by the layer's information block (Description).
+        public string discount_info { get; set; }
+        public string hdr_logo { get; set; }
+        public string imdb_logo { get; set; }
+        public string imdb_score { get; set; }
     }
 
-    public class LayerDetail
+    public partial class LayerDetail
     {
         public bool group_divider { get; set; } = false;
         /// <summary>

@@ -1,4 +1,4 @@
-using Tizen.TV.FLUX.Action;
+// using Tizen.TV.FLUX.Action; -- no FLUX class of it is called; the namespace is not declared (it would hide System.Action in FLUX code)
 using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
@@ -12,7 +12,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         InitFocus = 0,
         FirstItem,
         LastItem,
-        AutoFocus
+        AutoFocus,
+        Tile
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
 namespace Tizen.TV.Service.ViewPlugin.Page {
-    using System;
+    using global::System;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
     using Tizen.TV.FLUX;
@@ -217,11 +217,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page {
             }
         }
 
-        public void UpdateDummyResource(bool dummyResource) {
+        public void UpdateDummyResource(bool disable = true) {
             // The initial value is true, so the plugin is only told when the flag actually
             // changes, and a first call with true does nothing.
-            if (this.currentDummyResource != dummyResource) {
-                this.currentDummyResource = dummyResource;
+            if (this.currentDummyResource != disable) {
+                this.currentDummyResource = disable;
                 FSLogger.Debug($"UpdateDummyResource = {this.currentDummyResource} {this.title}");
                 this.rootViewPlugin?.UpdateDummyResource(this.currentDummyResource);
             }

@@ -79,9 +79,9 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
             // and description, then "1 of N". This reads SleepOptions[0] and its OptionList at
             // StateIndex, so it throws on an empty setting list or an out-of-range state.
             string ttstr = PopupData.Title;
-            ttstr += ", " + ResourceHelper.GetText(ResourceHelper.TextType.OPTIONITEMCOUNT).Replace("{0}", PopupData.SleepOptions.Count.ToString());
-            ttstr += ", " + PopupData.SleepOptions[0].Title + ", " + PopupData.SleepOptions[0].OptionList[PopupData.SleepOptions[0].StateIndex] + ", " + PopupData.SleepOptions[0].Description + ", " + ResourceHelper.GetText(ResourceHelper.TextType.POP_UP) + " ";
-            ttstr += ResourceHelper.GetText(ResourceHelper.TextType.FOCUSED_ITEM_COUNT).Replace("{0}", "1")
+            ttstr += ", " + ResourceHelper.GetText(ResourceHelper.TextType.MIXItem).Replace("{0}", PopupData.SleepOptions.Count.ToString());
+            ttstr += ", " + PopupData.SleepOptions[0].Title + ", " + PopupData.SleepOptions[0].OptionList[PopupData.SleepOptions[0].StateIndex] + ", " + PopupData.SleepOptions[0].Description + ", " + ResourceHelper.GetText(ResourceHelper.TextType.Item) + " ";
+            ttstr += ResourceHelper.GetText(ResourceHelper.TextType.MIXOf).Replace("{0}", "1")
             .Replace("{1}", PopupData.SleepOptions.Count.ToString());
 
             TtsWrapper.GetInstance().Play(ttstr);
@@ -217,7 +217,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
                 {
                     descriptionText.Text = "";
                     descriptionText.UpdateLayout();
-                    TtsWrapper.GetInstance().Play(buttonText + " " + ResourceHelper.GetText(ResourceHelper.TextType.BUTTON));
+                    TtsWrapper.GetInstance().Play(buttonText + " " + ResourceHelper.GetText(ResourceHelper.TextType.Button));
                 }
             }
 
@@ -375,15 +375,15 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
                     if (item.optionType == Tizen.TV.Service.LifestyleHome.Util.OptionType.TOGGLE)
                     {
                         // For a toggle, StateIndex 1 reads as On and any other value reads as Off.
-                        string state = item.stateIndex == 1 ? ResourceHelper.GetText(ResourceHelper.TextType.ON) : ResourceHelper.GetText(ResourceHelper.TextType.OFF);
+                        string state = item.stateIndex == 1 ? ResourceHelper.GetText(ResourceHelper.TextType.On) : ResourceHelper.GetText(ResourceHelper.TextType.Off);
                         text += " " + item.title + ", " + state + ", " + item.description + " ";
                     }
                     else
                     {
                         text += " " + item.title + ", " + item.OptionList[item.stateIndex] + ", " + item.description + ", ";
                     }
-                    text += ResourceHelper.GetText(ResourceHelper.TextType.POP_UP) + " ";
-                    text += ResourceHelper.GetText(ResourceHelper.TextType.FOCUSED_ITEM_COUNT).Replace("{0}", (e.param[3] + 1).ToString())
+                    text += ResourceHelper.GetText(ResourceHelper.TextType.Item) + " ";
+                    text += ResourceHelper.GetText(ResourceHelper.TextType.MIXOf).Replace("{0}", (e.param[3] + 1).ToString())
                     .Replace("{1}", sleepOptionData.SleepOptions.Count.ToString());
                     TtsWrapper.GetInstance().Play(text);
                 }
@@ -432,8 +432,8 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
                     // Toggle changes are always reported as NOTIFICATIONS, whichever toggle card
                     // was clicked.
                     ToUpdate(ItemType.NOTIFICATIONS, sleepOptions[selectedIndex].StateIndex.ToString());
-                    var stateStr = sleepOptions[selectedIndex].StateIndex == 1 ? ResourceHelper.GetText(ResourceHelper.TextType.ON) : ResourceHelper.GetText(ResourceHelper.TextType.OFF);
-                    string tts = ResourceHelper.GetText(ResourceHelper.TextType.CHANGED_TO).Replace("{0}", stateStr);
+                    var stateStr = sleepOptions[selectedIndex].StateIndex == 1 ? ResourceHelper.GetText(ResourceHelper.TextType.On) : ResourceHelper.GetText(ResourceHelper.TextType.Off);
+                    string tts = ResourceHelper.GetText(ResourceHelper.TextType.SetTo).Replace("{0}", stateStr);
                     TtsWrapper.GetInstance().Play(tts);
                 }
 
@@ -493,7 +493,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
                         string title = sleepOptions[selectedIndex].Title;
 
                         tts += title;
-                        tts += ", " + ResourceHelper.GetText(ResourceHelper.TextType.OPTIONITEMCOUNT).Replace("{0}", sleepOptions[selectedIndex].OptionList.Count.ToString());
+                        tts += ", " + ResourceHelper.GetText(ResourceHelper.TextType.MIXItem).Replace("{0}", sleepOptions[selectedIndex].OptionList.Count.ToString());
                     }
 
                     tts += ", " + (e.param[3] + 1).ToString();
@@ -566,7 +566,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
 
             // Announces the current choice, including when the list was closed with Back and
             // nothing changed.
-            var tts = ResourceHelper.GetText(ResourceHelper.TextType.CHANGED_TO).Replace("{0}", sleepOptions[selectedIndex].OptionList[sleepOptions[selectedIndex].StateIndex]);
+            var tts = ResourceHelper.GetText(ResourceHelper.TextType.SetTo).Replace("{0}", sleepOptions[selectedIndex].OptionList[sleepOptions[selectedIndex].StateIndex]);
             TtsWrapper.GetInstance().Play(tts);
         }
 

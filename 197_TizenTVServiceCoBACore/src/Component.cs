@@ -80,6 +80,8 @@ namespace Tizen.TV.Service.CoBA.Core
             // The name the home's media category (012) gives a child created.
             Created = Add,
             REMOVE_CHILD_COMPONENT = Remove,
+            // The lifestyle app launcher (053): a selected child is being deleted (edit mode).
+            DeletingSelected,
         }
 
         public Object Node

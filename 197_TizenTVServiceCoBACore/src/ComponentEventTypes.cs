@@ -27,6 +27,11 @@ namespace Tizen.TV.Service.CoBA.Core
         SHOW = Show,
         FOCUSED = Begin,
         LanguageChanged = 17,
+        // The names the lifestyle components (053) use: a focus, a press, and the launch of a
+        // child, which is the selection of the current element.
+        COMP_EVENT_COMP_GOT_FOCUS = Begin,
+        COMP_EVENT_COMP_PRESSED = Selected,
+        EV_LAUNCH_CHILD = Selected,
     }
 
     /// <summary>

@@ -10,6 +10,7 @@ namespace ViewPluginHost
     /// The host's side of CoBA's presentation interface, as far as view plug-ins ask the
     /// presentation for it (BPIFactory.GetInstance()): its timers (GetLibrary), its app and its
     /// remote. The host has no CoBA core feeding it entities, so the item calls keep nothing.
+    /// The widget host (examples/WidgetHost) builds this file too and derives its presentation from it.
     /// </summary>
     public class HostPresentation : BPIBase
     {
@@ -49,9 +50,9 @@ namespace ViewPluginHost
         public IDisposable NewBulkOperation() => null;
         public void Show(VisibleType type) { }
         public void Hide(VisibleType type) { }
-        public void RegisterWidget(ExternalWidget widget) { }
-        public void UnregisterWidget(ExternalWidget widget) { }
-        public void VisibleChange(bool visible, bool ani = true, DimType type = DimType.DEFAULT, bool keepVisible = false) { }
+        public virtual void RegisterWidget(ExternalWidget widget) { }
+        public virtual void UnregisterWidget(ExternalWidget widget) { }
+        public virtual void VisibleChange(bool visible, bool ani = true, DimType type = DimType.DEFAULT, bool keepVisible = false) { }
         public DirectoryInfo DirInfo() => Tizen.Applications.Application.Current.DirectoryInfo;
         public ApplicationInfo AppInfo() => Tizen.Applications.Application.Current.ApplicationInfo;
         public void ShowMessageBox(MessageBox msgBox) { }

@@ -1,58 +1,19 @@
-using System;
-using Tizen.Applications;
-using Tizen.NUI;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Library;
 
 namespace WidgetHost
 {
     /// <summary>
     /// The widget host's side of CoBA's presentation interface (the home UI's ImplNUI in 034), as
-    /// far as the widgets ask it (BPIFactory.GetInstance()): the widgets registered over the home,
-    /// the home's visibility, its timers, its app and its remote. No CoBA core feeds it entities, so the item calls keep nothing.
+    /// far as the widgets ask it (BPIFactory.GetInstance()): the widgets registered over the home and
+    /// the home's visibility; its timers, its app, its remote and the item calls that keep nothing are
+    /// the view-plug-in host's (examples/ViewPluginHost/HostPresentation.cs, built here too).
     /// </summary>
-    public class HostPresentation : BPIBase
+    public class HostPresentation : ViewPluginHost.HostPresentation
     {
-        private readonly LibraryBase library = new HostLibrary();
-        private GetPathHandler pathHandler;
-
-        public void RegisterEvent(OnBPIListener listener) { }
-        public void UnregisterEvent(OnBPIListener listener) { }
-        public int MainThreadID() => Environment.CurrentManagedThreadId;
-        public void Create() { }
-        public void Destroy() { }
-        public void Start() { }
-        public void Stop() { }
-        public void Pause() { }
-        public void SetWindowVisible(bool visible, bool keepVisible) { }
-        public object AddItem(object parent, Entity entity) => null;
-        public object InsertItem(object parent, object previous, Entity entity) => null;
-        public bool UpdateItem(object curr, Entity entity) => false;
-        public bool RemoveItem(object curr) => false;
-        public bool MoveItem(object parent, object previous, object curr) => false;
-        public bool RequestMove(object obj, bool timeout = false) => false;
-        public bool SetFocus(object curr) => false;
-        public bool IsOnScreen(object curr) => false;
-        public bool IsVisible(object curr) => false;
-        public bool ShowMenu() => false;
-        public Entity FocusedEntity() => null;
-        public void SetGetURLHandler(GetPathHandler handler) => pathHandler = handler;
-        public void SetCheckShowStatusHandler(CheckShowStatusHandler handler) { }
-        public void SetUseDoneImageHandler(UseDoneImageHandler handler) { }
-        public void SetResourceRootDir(string dir) { }
-        public void NotifyDownloadDone(string url) { }
-        public void RegisterApp(BPIMain app) { }
-        public void RunApplication(string[] args) { }
-        public bool IsMovingMode() => false;
-        public bool RegisterViewFactory(object viewFactory) => false;
-        public bool UnregisterViewFactory(object viewFactory) => false;
-        public IDisposable NewBulkOperation() => null;
-        public void Show(VisibleType type) { }
-        public void Hide(VisibleType type) { }
         private readonly System.Collections.Generic.List<ExternalWidget> widgets = new System.Collections.Generic.List<ExternalWidget>();
 
         /// <summary>A widget's view shown over the home: kept until it unregisters.</summary>
-        public void RegisterWidget(ExternalWidget widget)
+        public override void RegisterWidget(ExternalWidget widget)
         {
             if (widget != null && !widgets.Contains(widget))
             {
@@ -61,7 +22,7 @@ namespace WidgetHost
             }
         }
 
-        public void UnregisterWidget(ExternalWidget widget)
+        public override void UnregisterWidget(ExternalWidget widget)
         {
             if (widget != null && widgets.Remove(widget))
             {
@@ -70,7 +31,7 @@ namespace WidgetHost
         }
 
         /// <summary>Shows or hides the home (printed); hiding hides the registered widgets (their OnHide).</summary>
-        public void VisibleChange(bool visible, bool ani = true, DimType type = DimType.DEFAULT, bool keepVisible = false)
+        public override void VisibleChange(bool visible, bool ani = true, DimType type = DimType.DEFAULT, bool keepVisible = false)
         {
             StubHost.Host.Print("presentation", (visible ? "show" : "hide") + " dim=" + type);
             foreach (var widget in widgets.ToArray())
@@ -84,43 +45,6 @@ namespace WidgetHost
                     widget.OnHide();
                 }
             }
-        }
-        public DirectoryInfo DirInfo() => Tizen.Applications.Application.Current.DirectoryInfo;
-        public ApplicationInfo AppInfo() => Tizen.Applications.Application.Current.ApplicationInfo;
-        public void ShowMessageBox(MessageBox msgBox) { }
-        public void ShowToastPopup(ToastPopup toastPopup) { }
-        public void ShowToastDebugPopup(ToastPopup toastPopup) { }
-        public bool IsMenuVisible() => false;
-        public bool IsMessageBoxVisible() => false;
-        public RemoteType RemoteType() => Tizen.TV.Service.CoBA.BPI.RemoteType.Standard;
-        public LibraryBase GetLibrary() => library;
-        public int WindowID() => 0;
-
-        /// <summary>Timers on the main loop (NUI timers).</summary>
-        private class HostLibrary : LibraryBase
-        {
-            public override CSTimer GetTimer(uint ms) => new HostTimer(ms);
-        }
-
-        private class HostTimer : CSTimer
-        {
-            private readonly Timer timer;
-            private ITimer handler;
-
-            public HostTimer(uint ms)
-            {
-                timer = new Timer(ms);
-                timer.Tick += (s, e) => handler?.OnTimer() ?? false;
-            }
-
-            public override void Start(string memberName = "", string sourceFilePath = "", int sourceLineNumber = 0) => timer.Start();
-            public override void Stop(bool sync = false) => timer.Stop();
-            public override void Delete()
-            {
-                timer.Stop();
-                handler = null;
-            }
-            public override void SetHandler(ITimer listener) => handler = listener;
         }
     }
 }

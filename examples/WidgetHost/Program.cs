@@ -10,7 +10,7 @@ namespace WidgetHost
     /// <summary>
     /// Loads the installed widgets through CoBA's WidgetLoader (as the home UI does) and invokes
     /// the service command an app control names (command=NAME, the other extras as its values),
-    /// printing `service: NAME handled|unhandled`.
+    /// printing `service: NAME handled|unhandled` (and `reply: NAME ...` for what the widget answers).
     /// </summary>
     public class Program : FluxApplication
     {
@@ -47,7 +47,11 @@ namespace WidgetHost
                     values[key] = value;
                 }
             }
-            bool handled = Singleton<ServiceManager>.GetInstance().InvokeService(command, values);
+            // What a widget answers (e.g. a popup's choice) goes back to the caller: printed `reply: NAME k=v ...`.
+            bool handled = Singleton<ServiceManager>.GetInstance().InvokeService(command, values, result =>
+                StubHost.Host.Print("reply", command + (result is IDictionary<string, string> reply
+                    ? " " + string.Join(" ", System.Linq.Enumerable.Select(reply, kv => kv.Key + "=" + kv.Value))
+                    : " " + result)));
             StubHost.Host.Print("service", command + (handled ? " handled" : " unhandled"));
         }
     }

@@ -49,6 +49,8 @@ namespace StubHost
         public static Action<int> LowMemoryHandler;
         /// <summary>The system language changes: `locale <ll_CC>` (the app hears its locale-changed event).</summary>
         public static Action<string> LocaleHandler;
+        /// <summary>Another app takes the screen (`pause`) or gives it back to the app (`resume`): the app is paused or resumed, its window loses or gains the focus.</summary>
+        public static Action<bool> ResumeHandler;
 
         /// <summary>Prints one line for something the app sends out.</summary>
         public static void Print(string kind, string text)
@@ -220,6 +222,10 @@ namespace StubHost
                     {
                         LocaleHandler?.Invoke(words[1]);
                     }
+                    break;
+                case "pause":
+                case "resume":
+                    ResumeHandler?.Invoke(cmd == "resume");
                     break;
                 case "dump":
                     if (DumpHandler != null)

@@ -5,7 +5,9 @@
 // (CoBA CustomIPC): a call is (4 = sync call, name, encoded bundle), the answer (0, name, encoded
 // bundle), a listener registration (2, 1, false, listener id), an event on the callback port
 // (1, 1, once, listener id, bundle). Answers print as `rpc: <port> <name> key=value ...`, events
-// as `rpc-event: <port> key=value ...`; no answer prints `rpc: <port> <name> (no answer)`.
+// as `rpc-event: <port> key=value ...`; no answer prints `rpc: <port> <name> (no answer)`. The
+// app's connections back to the caller app (a reply to the caller's own port) are taken by the
+// launcher too: each call prints as `rpc-call: <caller>/<port> <name> key=value ...`.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,6 +99,44 @@ namespace Tizen.Applications.RPCPort
                 register.Send(main);
                 return main;
             }
+        }
+
+        /// <summary>
+        /// The app connects back to the caller app the launcher spoke as (e.g. to answer a request
+        /// on a port of the caller): the launcher takes the connection and prints each call that
+        /// arrives as `rpc-call: <caller>/<port> <name> key=value ...`. False for any other app,
+        /// or before the launcher spoke to a stub.
+        /// </summary>
+        internal static bool AcceptBack(string appid, string portName, out Port main, out Port callback)
+        {
+            main = callback = null;
+            lock (connections)
+            {
+                if (connections.Count == 0 || appid != Host.CallerAppId)
+                {
+                    return false;
+                }
+            }
+            main = new Port();
+            callback = new Port();
+            var peer = new Port();
+            Port.Pair(main, peer);
+            Port.Pair(callback, new Port());
+            peer.arrived = p => PrintCall(p, appid + "/" + portName);
+            return true;
+        }
+
+        static void PrintCall(Port port, string target)
+        {
+            var parcel = new Parcel(port);
+            int method = parcel.ReadInt();
+            if (method < MethodSendSync)
+            {
+                return;
+            }
+            string name = parcel.ReadString();
+            string encoded = parcel.ReadString();
+            Host.Print("rpc-call", target + " " + name + Text(string.IsNullOrEmpty(encoded) ? null : Bundle.Decode(encoded)));
         }
 
         static void PrintEvent(Port port, string portName)

@@ -172,6 +172,13 @@ namespace Tizen.Applications.RPCPort
                     Listeners.stubs.TryGetValue(port ?? "", out stub);
                 }
             }
+            if (stub == null && LauncherClient.AcceptBack(appid, port, out Port backMain, out Port backCallback))
+            {
+                Port = backMain;
+                CallbackPort = backCallback;
+                Host.Loop.Post(() => OnConnectedEvent(appid, port, backMain));
+                return;
+            }
             if (stub == null)
             {
                 var link = RemoteLink.Connect(appid, port, () => OnReceivedEvent(appid, port));

@@ -29,6 +29,9 @@ namespace Tizen.NUI
         {
         }
 
+        /// <summary>Whether the other colour has the same components.</summary>
+        public bool EqualTo(Color other) => other != null && R == other.R && G == other.G && B == other.B && A == other.A;
+
         /// <summary>A colour from "#RRGGBB" or "#RRGGBBAA" (anything else: transparent black).</summary>
         public Color(string hex)
         {

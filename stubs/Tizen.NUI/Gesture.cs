@@ -40,6 +40,7 @@ namespace Tizen.NUI
             Touch,
             IR,
             TouchPad,
+            Screen,
         }
 
         public SourceDataType SourceData { get; set; } = SourceDataType.None;

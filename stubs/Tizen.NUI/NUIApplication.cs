@@ -1,7 +1,8 @@
 // Stand-in for the UI toolkit's application: the app lifecycle of Tizen.Applications with the
 // default window; OnPreCreate comes before OnCreate, OnResume follows the first app control (then the window
 // gains the focus), OnPause comes before OnTerminate (after the window loses the focus). While
-// it runs, the launcher's `key` goes to the window and `dump` prints the window's view tree.
+// it runs, the launcher's `key` goes to the window and `dump` prints the window's view tree;
+// `pause` / `resume` pause and resume the app later (another app takes the screen / gives it back).
 using System;
 using StubHost;
 using Tizen.Applications;
@@ -100,6 +101,20 @@ namespace Tizen.NUI
         {
             Host.KeyHandler = name => Window.Instance.DeliverKey(name);
             Host.DumpHandler = writer => Window.Instance.Dump(writer);
+            // `resume` / `pause`: the window manager gives the screen back to the app or hands it to another app.
+            Host.ResumeHandler = resume =>
+            {
+                if (resume)
+                {
+                    OnResume();
+                    Window.Instance.ChangeFocus(true);
+                }
+                else
+                {
+                    Window.Instance.ChangeFocus(false);
+                    OnPause();
+                }
+            };
             base.Run(args);
         }
     }

@@ -9,5 +9,12 @@ namespace Tizen.TV.Service.Sso
             NOT_LOGINED = 0,
             LOGINED = 1,
         }
+
+        /// <summary>The same numbers under the names the lifestyle components (053) use.</summary>
+        public enum LoginStatus
+        {
+            OFF = 0,
+            ON = 1,
+        }
     }
 }

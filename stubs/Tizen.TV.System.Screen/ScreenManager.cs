@@ -31,6 +31,7 @@ namespace Tizen.TV.System.Screen
         Normal = 0,
         None,
         NoneNatural,
+        Type_Max,
     }
 
     public enum ScreenManagerAmbientScreenPictureMode
@@ -105,6 +106,15 @@ namespace Tizen.TV.System.Screen
         AfterFiveMinutes,
         AfterTenMinutes,
         Offtimer_ILD_4_hours,
+        // The lifestyle components' (053/086) names.
+        One_Hour = Hour1,
+        Two_Hour = Hour2,
+        Three_Hour = Hour3,
+        Four_Hour = Hour4,
+        After1Hour = Hour1,
+        After2Hours = Hour2,
+        After3Hours = Hour3,
+        After4Hours = Hour4,
     }
 
     public enum ScreenManagerMotionSensorSettingValue
@@ -118,6 +128,27 @@ namespace Tizen.TV.System.Screen
         OneHour,
         TwoHours,
         FourHours,
+        // The quick settings' sleep-after steps (053).
+        Min_1,
+        Min_10,
+        Min_20,
+        // The lifestyle components' (053/086) names.
+        OFF = Off,
+        Min_5 = FiveMinutes,
+        Min_30 = ThirtyMinutes,
+        Min_60 = OneHour,
+        Five_minute = FiveMinutes,
+        Fifteen_minute = FifteenMinutes,
+        Thirty_minute = ThirtyMinutes,
+        One_hour = OneHour,
+        Two_hour = TwoHours,
+        Four_hour = FourHours,
+        After5Mins = FiveMinutes,
+        After15Mins = FifteenMinutes,
+        After30Mins = ThirtyMinutes,
+        After1Hour = OneHour,
+        After2Hours = TwoHours,
+        After4Hours = FourHours,
     }
 
     public enum ScreenManagerAmbientBrightnessSensorSettingValue

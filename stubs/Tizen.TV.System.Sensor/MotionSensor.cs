@@ -10,7 +10,7 @@ namespace Tizen.TV.System.Sensor
     {
         static int? sensitivity;
 
-        public MotionSensor(int index)
+        public MotionSensor(int index = 0)
         {
             if (!IsSupported)
             {

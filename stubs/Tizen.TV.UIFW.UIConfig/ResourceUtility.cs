@@ -28,8 +28,13 @@ namespace Tizen.TV.UIFW.UIConfig
         /// <summary>Set by FLUX apps; kept as set.</summary>
         public static bool IsFlux { get; set; }
 
-        /// <summary>Whether the UI uses the high-dimension resources (setting uifw.highdimension=true).</summary>
-        public static bool IsHighDimension => StubHost.Host.Setting("uifw.highdimension", "false") == "true";
+        /// <summary>Whether the UI uses the high-dimension resources (setting uifw.highdimension=true, or as an app set it).</summary>
+        public static bool IsHighDimension
+        {
+            get => highDimension ?? StubHost.Host.Setting("uifw.highdimension", "false") == "true";
+            set => highDimension = value;
+        }
+        static bool? highDimension;
 
         /// <summary>Whether the high-contrast accessibility setting is on: vconf db/menu/accessibility/high_contrast (default off).</summary>
         public static bool IsHighContrast => Tizen.TV.System.Vconf.GetBool("db/menu/accessibility/high_contrast", out bool on) == 0 && on;

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.IO;
+// Tizen.Applications has a DirectoryInfo too: the folders here are System.IO's.
+using DirectoryInfo = System.IO.DirectoryInfo;
 using System.Security;
 using System.Threading;
 using Newtonsoft.Json;

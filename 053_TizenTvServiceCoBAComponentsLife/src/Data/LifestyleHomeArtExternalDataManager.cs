@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                     remainDays++;
 
                     FSLogger.ErrorC("GetMembershipFreeTrailDays   remainDays : %d1", remainDays);
-                    return ResourceHelper.GetText(ResourceHelper.TextType.FREE_TRAIL_PERIOD).Replace("{0}", remainDays.ToString());
+                    return ResourceHelper.GetText(ResourceHelper.TextType.FreeTrailDays).Replace("{0}", remainDays.ToString());
                 }
                 return string.Empty;
             }
@@ -350,7 +350,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                             {
                                 if (button.EventTypeString == "login")
                                 {
-                                    Sso.Sso.ShowAccountView(TVCommonUtil.FirstScreenType, (System.IntPtr ssoUserData, int result, int state) =>
+                                    Sso.Sso.ShowAccountView(TVCommonUtil.FirstScreenType, (global::System.IntPtr ssoUserData, int result, int state) =>
                                     {
                                         FSLogger.ErrorC("SSO callback result [%d1] state [%d2]", result, state);
                                     });
@@ -360,7 +360,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                         }
 
                         ///Change To Asyn Task
-                        System.Threading.Tasks.Task.Delay(5000).ContinueWith(o =>
+                        global::System.Threading.Tasks.Task.Delay(5000).ContinueWith(o =>
                         {
                             FSLogger.ErrorC("ShowMessageBox");
                             MessageBoxWidget.Instance.ShowMessageBox(attrs);

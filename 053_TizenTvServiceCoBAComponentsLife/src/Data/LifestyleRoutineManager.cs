@@ -137,8 +137,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
         MessageBoxWidget.MessageAttributes GetRoutineNumExceedMessageAttributes()
         {
             MessageBoxWidget.MessageAttributes msgAttr = new MessageBoxWidget.MessageAttributes();
-            msgAttr.Title = ResourceHelper.GetText(ResourceHelper.TextType.RoutineNumExceedMessageTitle);
-            msgAttr.Contents = ResourceHelper.GetText(ResourceHelper.TextType.RoutineNumExceedMessage);
+            msgAttr.Title = ResourceHelper.GetText(ResourceHelper.TextType.MaximumRoutinesPopupTitle);
+            msgAttr.Contents = ResourceHelper.GetText(ResourceHelper.TextType.MaximumRoutinesPopupDescription);
 
             msgAttr.ListButtons = new List<Button>()
             {
@@ -152,8 +152,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
         MessageBoxWidget.MessageAttributes GetRoutineConflictMessageAttributes(List<string> conflictIDs,string selectedID)
         {
             MessageBoxWidget.MessageAttributes msgAttr = new MessageBoxWidget.MessageAttributes();
-            msgAttr.Title = ResourceHelper.GetText(ResourceHelper.TextType.RoutineConflictMessageTitle);
-            msgAttr.Contents = ResourceHelper.GetText(ResourceHelper.TextType.RoutineConflictMessage);
+            msgAttr.Title = ResourceHelper.GetText(ResourceHelper.TextType.TimeConflict);
+            msgAttr.Contents = ResourceHelper.GetText(ResourceHelper.TextType.DescriptionTimeConflictRoutine);
 
             msgAttr.ListButtons = new List<Button>()
             {
@@ -373,9 +373,9 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                     // enable request itself is not sent here.
                     if (ServiceManager.GetInstance().IsServiceReady("update_routine_popup"))
                     {
-                        string title = ResourceHelper.GetText(ResourceHelper.TextType.RoutineListUpdatedPopMsg);
+                        string title = ResourceHelper.GetText(ResourceHelper.TextType.RoutineOnPopupTitle);
                         string buttonLabel = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Close);
-                        string tts = title + " " + routineFind.PreviewDescription + " " + buttonLabel + " " + ResourceHelper.GetText(ResourceHelper.TextType.RoutineListUpdatedPopTTSTail);
+                        string tts = title + " " + routineFind.PreviewDescription + " " + buttonLabel + " " + ResourceHelper.GetText(ResourceHelper.TextType.Button);
                         Dictionary<string, string> param = new Dictionary<string, string> {
                                     { "title", title },
                                     { "button_label", buttonLabel },

@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data{
             {
                 return new AppDB().GetDownloadableApp(storeID);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("exception: %s1", s1: e.Message);
             }
@@ -194,9 +194,9 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data{
             // If the download popup service is not ready, the request is dropped without notice.
             if (Singleton<ServiceManager>.GetInstance().IsServiceReady("app_downloading_popup"))
             {
-                string title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.APP_DOWNLOAD_TITLE);
-                string message = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.APP_DOWNLOAD_MESSAGE);
-                string buttonLabel = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.APP_DOWNLOAD_LABEL);
+                string title = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Installation);
+                string message = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.InstallDot);
+                string buttonLabel = ResourceHelper.GetMessageText(ResourceHelper.MessageTextType.Install);
 
                 Dictionary<string, string> data = new Dictionary<string, string>();
                 data.Add("title", title);
@@ -205,7 +205,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data{
                 data.Add("app_store_id", TargetStoreId);
                 // The spoken text lists the title, message, button label and click action,
                 // separated by commas and ending with a period.
-                data.Add("tts_text", title + "," + message + "," + buttonLabel + "," + ResourceHelper.GetText(ResourceHelper.TextType.ACTION_CLICK) + ".");
+                data.Add("tts_text", title + "," + message + "," + buttonLabel + "," + ResourceHelper.GetText(ResourceHelper.TextType.Button) + ".");
 
                 Singleton<ServiceManager>.GetInstance().InvokeService("app_downloading_popup", data, null);
             }

@@ -28,6 +28,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         MultiView = 6,
         // The name the MobileBFF component (014) uses: the profile of what is watched, the main one.
         PROFILE_CURRENT = Main,
+        // The name the page plug-in (130) uses: the main A/V profile.
+        AVMAIN = Main,
         // The name the multi-view setup app (102) uses.
         UserMain = Main,
         // The name the multi-view component (080) reads the current source by.

@@ -7,6 +7,8 @@ namespace Tizen.TV.FLUX
         RTL,
 
         LeftToRight = LTR,
+        // The Edenview page plug-in's (036) name.
+        Ltr = LTR,
         RightToLeft = RTL,
         Rtl = RTL,
         RIGHT_TO_LEFT = RTL,

@@ -530,6 +530,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             SATP = OtherSetup,
             // The name the multi-view setup preview (080) uses: the Smart Hub terms again.
             Relaunch = SmartHubSetup,
+            // The name the lifestyle components (053) use: the Smart Hub terms setup.
+            LAUNCH = SmartHubSetup,
         }
   }
 }

@@ -38,6 +38,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             CONFIRM_NETWORK_FAIL = NetworkDisable,
             WARNING_DISCLAIMER_POP = DisclaimerWarning,
             NETWORK_DISCLAIMER_WARNING = DisclaimerWarning,
+            // The name the lifestyle components (053) use.
+            DISCLAIMER = DisclaimerWarning,
         }
 
         /// <summary>

@@ -9,7 +9,19 @@ namespace Tizen.TV.Service.ViewPlugin.Common.CoBA
         {
             Item = item;
             Title = item?.Title;
+            Show = () => Item?.Update();
+            Selected = OnSelected;
         }
+
+        /// <summary>
+        /// What a tile menu (the page plug-ins' BaseMenu, 130) calls on the item: before it is
+        /// shown (the item reads its state again), when the menu hides, when it is selected.
+        /// </summary>
+        public global::System.Action Show { get; set; }
+
+        public global::System.Action Hide { get; set; }
+
+        public global::System.Action Selected { get; set; }
 
         public MenuItem Item { get; }
 

@@ -84,6 +84,8 @@ namespace Tizen.TV.System.Manager
     {
         AlarmRtc = 1,
         KeyBTAmbient,
+        // The name the hotel first screen (031) uses.
+        KEY_BTAMBIENT = KeyBTAmbient,
         INSTANT_POWER,
         WAKEUP_BY_SENSOR_POWER,
         WAKEUP_MOTIONSENSOR,

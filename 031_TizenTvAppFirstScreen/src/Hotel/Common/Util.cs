@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common
                 compList = list.ToArray();
                 res = true;
             }
-            catch (System.Security.SecurityException e)
+            catch (global::System.Security.SecurityException e)
             {
                 FSLogger.Exception(e);
                 TryToDelete(filePath);

@@ -11,6 +11,8 @@ namespace Tizen.TV.Service.CoBA2.BPI
         AddRequestUrgent,
         DestroyRequest,
         CancelReqyest,
+        // The name the page plug-in (130) uses.
+        Cancel = CancelReqyest,
     }
 
     /// <summary>The presentation asks the core to create (or destroy, or cancel) component id under parent.</summary>
