@@ -114,7 +114,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 if (IsListOptionShown)
                 {
-                    listOption.GetFocusedItemIndex(out _, out int item);
+                    listOption.GetFocusIndex(out _, out int item);
                     return item;
                 }
                 return focusedItemIndex;

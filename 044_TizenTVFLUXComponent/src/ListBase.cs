@@ -209,7 +209,16 @@ namespace Tizen.TV.FLUX.Component
 
         public Bridge GetBridge() => bridge;
 
+        /// <summary>The focused item's place; -1, -1 unless that item holds the focus now (as the list engine reports it).</summary>
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
+        {
+            bool holds = GetLoadedItemView(focusGroup, focusItem)?.HasFocus() ?? false;
+            groupIndex = holds ? focusGroup : -1;
+            itemIndex = holds ? focusItem : -1;
+        }
+
+        /// <summary>The place of the item the list focuses when it has the focus (whether or not it has it now).</summary>
+        internal void GetFocusIndex(out int groupIndex, out int itemIndex)
         {
             groupIndex = focusGroup;
             itemIndex = focusItem;

@@ -1,4 +1,3 @@
-using System.Linq;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
@@ -11,12 +10,18 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Scrolls the content so that the view inside it is within the area (no motion is drawn).</summary>
         public void RequestChildOnScreen(View child, bool useMotion)
         {
-            if (!Items().Any() || child == null || !Contains(child))
+            View content = null;
+            foreach (var c in LayoutChildren(false))
+            {
+                content = c;
+                break;
+            }
+            if (content == null || child == null || !Contains(child))
             {
                 return;
             }
             float before = scrollY;
-            float top = ContentTop(child);
+            float top = child.ScreenPosition.Y - content.ScreenPosition.Y;
             float bottom = top + child.SizeHeight;
             if (top < scrollY)
             {
@@ -26,8 +31,8 @@ namespace Tizen.TV.FLUX.Component
             {
                 scrollY = bottom - InnerHeight;
             }
-            scrollY = global::System.Math.Clamp(scrollY, 0, global::System.Math.Max(0, ContentHeight - InnerHeight));
-            PlaceItems();
+            scrollY = global::System.Math.Clamp(scrollY, 0, global::System.Math.Max(0, content.SizeHeight - InnerHeight));
+            PlaceChild(content, PaddingLeft, PaddingTop - scrollY);
             RaiseScrolled(before);
         }
 

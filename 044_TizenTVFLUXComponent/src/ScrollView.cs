@@ -5,10 +5,9 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
-    /// A vertical scroll area: its content (the views added to it, one under the other in the
-    /// order they were added, hidden ones taking no room) is laid out at its own height and moved
-    /// up so that the focused view inside it stays within the area; Update lays it out again.
-    /// Nothing is clipped here: the content's position shows how far it scrolled.
+    /// A vertical scroll area: its content (the views added to it) is laid out at its own height
+    /// and moved up so that the focused view inside it stays within the area; Update lays it out
+    /// again. Nothing is clipped here: the content's position shows how far it scrolled.
     /// </summary>
     public partial class ScrollView : Component
     {
@@ -38,27 +37,6 @@ namespace Tizen.TV.FLUX.Component
             ScrollToFocused();
         }
 
-        /// <summary>The content's height: the shown items one under the other.</summary>
-        float ContentHeight => Items().Sum(item => item.SizeHeight);
-
-        /// <summary>Places the shown items one under the other, scrolled up by scrollY.</summary>
-        void PlaceItems()
-        {
-            float y = 0;
-            foreach (var item in Items())
-            {
-                PlaceChild(item, PaddingLeft, PaddingTop - scrollY + y);
-                y += item.SizeHeight;
-            }
-        }
-
-        /// <summary>Where the view's top lies in the content (scroll 0).</summary>
-        float ContentTop(View view)
-        {
-            var first = Items().FirstOrDefault();
-            return first == null ? 0 : view.ScreenPosition.Y - (first.ScreenPosition.Y - first.PositionY + PaddingTop - scrollY);
-        }
-
         void OnFocusChanged(object sender, FocusManager.FocusChangedEventArgs e)
         {
             if (!disposed && e.Current != null && Contains(e.Current))
@@ -81,18 +59,18 @@ namespace Tizen.TV.FLUX.Component
 
         void ScrollToFocused()
         {
-            if (!Items().Any())
+            var content = LayoutChildren(false).FirstOrDefault();
+            if (content == null)
             {
                 return;
             }
             float before = scrollY;
-            float limit = global::System.Math.Max(0, ContentHeight - InnerHeight);
-            PlaceItems();
+            float limit = global::System.Math.Max(0, content.SizeHeight - InnerHeight);
             var focused = FocusManager.Instance.GetCurrentFocusView();
             if (focused != null && Contains(focused))
             {
                 // The focused view's top and bottom within the content.
-                float top = ContentTop(focused);
+                float top = focused.ScreenPosition.Y - content.ScreenPosition.Y;
                 float bottom = top + focused.SizeHeight;
                 if (top < scrollY)
                 {
@@ -104,7 +82,7 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
             scrollY = global::System.Math.Clamp(scrollY, 0, limit);
-            PlaceItems();
+            PlaceChild(content, PaddingLeft, PaddingTop - scrollY);
             RaiseScrolled(before);
         }
 

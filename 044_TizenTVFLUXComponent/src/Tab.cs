@@ -146,7 +146,7 @@ namespace Tizen.TV.FLUX.Component
         public void SetFocusTo(int index)
         {
             list.SetFocusTo(index);
-            list.GetFocusedItemIndex(out _, out int focused);
+            list.GetFocusIndex(out _, out int focused);
             if (focused == index)
             {
                 Select(index);
