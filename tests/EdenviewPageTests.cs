@@ -65,5 +65,37 @@ namespace Tests
             Assert.Contains("text=\"Apps\"", pageDump);
             Assert.Equal(2, pageDump.Split("ViewPluginWrapper").Length - 1);
         }
+
+        /// <summary>
+        /// The source key opens the home's partial UI: the menu category (d/menu.category, type
+        /// SysMultiLayer) as 036's menu page, its top menu row listing the menu's entries.
+        /// </summary>
+        [Fact]
+        public void SourceKeyShowsTheMenuCategorysPageWithItsTopMenuRow()
+        {
+            Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.csfs/shared/trusted");
+            WriteDB("com.quavilor.tv.home.sidebar",
+                ("s/firstscreen", 0, "2_3", "{\"title\":\"Smart Hub\",\"type\":\"Config\"}"),
+                ("d/art.category", 1, null, "{\"title\":\"Art\",\"type\":\"Category\"}"),
+                ("d/menu.category", 1, "4_5", "{\"title\":\"Menu\",\"type\":\"SysMultiLayer\",\"extension\":{\"menu_colorchip\":\"CC_Home_Option\"}}"),
+                ("s/source", 3, null, "{\"title\":\"Source\",\"type\":\"HomeMenuView\"}"),
+                ("s/setting", 3, null, "{\"title\":\"Settings\",\"type\":\"HomeMenuView\"}"));
+            var settings = new[]
+            {
+                "appid=com.quavilor.tv.csfs",
+                "app.com.quavilor.tv.csfs.metadata.http://developer.quavilor.com/tizen/metadata/support-view-plugin=true",
+                "package.com.quavilor.tv.csfs.sharedres=" + AppContext.BaseDirectory,
+            };
+
+            var run = Run.Start("034", new[] { "default", "entry_point=source_key" }, settings, "wait 8000\ndump\nquit\n");
+
+            int page = run.Out.IndexOf("Layout \"SysMultiLayer\"");
+            Assert.True(page > 0, run.Out + run.Err);
+            string pageDump = run.Out.Substring(page);
+            Assert.Contains("PartialTopMenuLayout", pageDump);
+            Assert.Contains("FSNList", pageDump);
+            Assert.Contains("text=\"Source\"", pageDump);
+            Assert.Contains("text=\"Settings\"", pageDump);
+        }
     }
 }

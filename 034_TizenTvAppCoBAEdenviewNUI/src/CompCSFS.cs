@@ -12,7 +12,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// <summary>
     /// Class for CompCSFS component
     /// </summary>
-    public class CompCSFS : Component
+    public partial class CompCSFS : Component
     {
         /// <summary>
         /// Constructor

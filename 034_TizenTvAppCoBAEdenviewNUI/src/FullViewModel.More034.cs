@@ -8,13 +8,14 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
     /// What the home's full view (034) asks more of the full-screen view model (045's class, built
     /// into 034 too): the sidebar's items (the children of each group), the focused tile, the
     /// positions of tiles, and the two special tiles among the root's children, the vendor logo
-    /// (element type "VendorLogo") and the partial UI's root (element type "PartialUI"), with an
-    /// event when one of them comes, changes or goes.
+    /// (element type "VendorLogo") and the partial UI's root (the menu category, element type
+    /// "SysMultiLayer": the source and settings keys open its page; it stays in the sidebar too), with
+    /// an event when one of them comes, changes or goes.
     /// </summary>
     partial class FullViewModel
     {
         internal const string VendorLogoType = "VendorLogo";
-        internal const string PartialUIType = "PartialUI";
+        internal const string PartialUIType = "SysMultiLayer";
 
         internal enum ChangedEventType
         {
@@ -65,7 +66,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             var list = new List<IReadOnlyList<TileViewModel>>();
             foreach (var group in GetGroupList())
             {
-                if (group.Tile == vendorLogoTile || group.Tile == partialUITile)
+                if (group.Tile == vendorLogoTile)
                 {
                     continue;
                 }

@@ -12,6 +12,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             FSLogger.Debug("Add Edenview Page ViewPlugin Pages");
             AddViewPlugin(ref vvm, VPMediaPage.CLASS_ID, null, 1, VPMediaPage.Alloc);
+            AddViewPlugin(ref vvm, VPContentPage.CLASS_ID, null, 1, VPContentPage.Alloc);
+            AddViewPlugin(ref vvm, VPMenuPage.CLASS_ID, null, 1, VPMenuPage.Alloc);
+            AddViewPlugin(ref vvm, VPSettingPage.CLASS_ID, null, 1, VPSettingPage.Alloc);
             return true;
         }
 

@@ -4,7 +4,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     /// <summary>
     /// The layer views of this page DLL by layer type (the layer tile's extension "layer_type"):
-    /// the NList rows of the home's pages. Instance is null for a type no view draws.
+    /// the NList rows of the home's pages and the system pages. Instance is null for a type no view draws.
     /// (130's LayerTypeManager holds the PConScreen page's ListBase rows.)
     /// </summary>
     internal class LayerTypeManager
@@ -25,6 +25,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             createLayerDic.Add(AppEditNListLayerView.TYPE, new DelegateFork(AppEditNListLayerView.Alloc));
             createLayerDic.Add(SystemEditNListLayerView.TYPE, new DelegateFork(SystemEditNListLayerView.Alloc));
             createLayerDic.Add(ThumbnailBannerLayerView.TYPE, new DelegateFork(ThumbnailBannerLayerView.Alloc));
+            createLayerDic.Add(TopFullBannerLayerView.TYPE, new DelegateFork(TopFullBannerLayerView.Alloc));
+            // The system pages' rows (menu page: top menu "systemcommonlist", preview "systemlist"; setting page:
+            // "partialuilist") are NList rows as the content rows; their look comes from the forced layer style.
+            createLayerDic.Add("systemlist", new DelegateFork(CommonNListLayerView.Alloc));
+            createLayerDic.Add("systemcommonlist", new DelegateFork(CommonNListLayerView.Alloc));
+            createLayerDic.Add("partialuilist", new DelegateFork(CommonNListLayerView.Alloc));
         }
 
         public LayerView Instance(string key, MultiLayerViewModel vm, Description description = null)

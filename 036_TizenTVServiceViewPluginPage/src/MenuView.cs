@@ -539,7 +539,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool TrySetFocus(SystemLayerType layerType, bool defaultFocus, Tile tile = null)
         {
             bool result = false;
-            SetFocusType type = defaultFocus ? SetFocusType.Default : SetFocusType.Knob;
+            SetFocusType type = defaultFocus ? SetFocusType.InitFocus : SetFocusType.AutoFocus;
 
             switch (layerType)
             {

@@ -514,9 +514,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page {
                 FSLogger.DebugC("%s1.Tile view is null, maybe out of screen!", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, tag);
             }
             else {
-                // OnSelected returning false means the tile did not handle the selection, so the
-                // model's click runs instead, but only when a view model exists.
-                if (!tileView.OnSelected(tileVM)) {
+                // OnSelected returning true (the tile's plug-in took the selection, as in the
+                // banner layers) lets the model's click run, but only when a view model exists.
+                if (tileView.OnSelected(tileVM)) {
                     FSLogger.DebugC("%s1.Invoke OnSelected event here %d1 %d2", groupIndex, itemIndex, 9999999L, 9999999L, 9999999L, tag);
                     if (tileVM != null) {
                         vm.OnItemClick(groupIndex, itemIndex);

@@ -180,7 +180,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         // steps.
                         this.currentPreviewListView.CreateViews(this.backgroundView.GetLayout(SystemLayerType.preview));
                         this.currentPreviewListView.SyncRow = true;
-                        this.currentPreviewListView.ResetViews(withAnimation: true);
+                        this.currentPreviewListView.ResetViews();
                         this.backgroundView.GetLayout(SystemLayerType.preview).UpdateLayout();
                     }
                 }
@@ -190,7 +190,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     // These steps run on every swap, whether the view is new or reused, so an
                     // existing list is rebound to the current layout and tile.
                     currentPreviewListView.ResetLayerList();
-                    currentPreviewListView.UpdateParent(backgroundView.GetLayout(SystemLayerType.preview));
+                    currentPreviewListView.UpdateParent(backgroundView.GetLayout(SystemLayerType.preview), 0);
                     currentPreviewListView.SetLayerProperty(currentFocusedTile);
                     currentPreviewListView.SwapIn();
                 }
@@ -365,13 +365,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool TrySetFocus(SystemLayerType layerType, bool defaultFocus, Tile tile = null)
         {
             bool result = false;
-            SetFocusType type = defaultFocus ? SetFocusType.DEFAULT : SetFocusType.FIRST_ITEM;
+            SetFocusType type = defaultFocus ? SetFocusType.InitFocus : SetFocusType.FirstItem;
             switch (layerType)
             {
                 case SystemLayerType.preview:
                     if (tile != null)
                     {
-                        result = currentPreviewListView?.SetFocus(isTitle: false, tile: tile, withAnimation: false) ?? false;
+                        result = currentPreviewListView?.SetFocus(false, tile, false) ?? false;
                     }
                     else
                     {

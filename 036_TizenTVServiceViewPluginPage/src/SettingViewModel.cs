@@ -1,6 +1,6 @@
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Tizen.TV.Service.CoBA.BPI;
     using Tizen.TV.Service.CoBA.Common;
 

@@ -160,7 +160,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             int selectLoadingTime = v?.CurrentElement?.OnSelectLoadingTime ?? 0;
             if (selectLoadingTime > 0)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(Common.ViewEvent.OnSelectDone, new ViewEventArgs(v.Tile, selectLoadingTime));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OnSelectDone, new ViewEventArgs(v.Tile, selectLoadingTime));
             }
         }
 
@@ -571,7 +571,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             else if (tileViewList.Count > 0)
             {
                 FocusManager.Instance.SetCurrentFocusView(banner);
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.LayerGainFocus, new FocusState(Common.FocusType.Banner));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.LayerGainFocus, new FocusState(FocusType.Banner));
 
                 return true;
             }

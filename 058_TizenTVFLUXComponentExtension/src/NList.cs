@@ -3711,7 +3711,9 @@ namespace Tizen.TV.FLUX.Component.Extension
         private void OnTileExecute(object sender, ExecuteEventArgs e)
         {
             NList comp = sender as NList;
-            if (comp != null)
+            // Return on the list also raises FLUX's Execute (with its key): the list's click for
+            // Return comes from ItemKeyEvent, so only a pointer's Execute dispatches here.
+            if (comp != null && e?.Key == null)
             {
                 DispatchItemClicked("Execute", scrollableView.CurrentFocusIndex);
             }

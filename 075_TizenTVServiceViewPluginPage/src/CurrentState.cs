@@ -498,6 +498,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             APP_EDITMODE_MENUFOCUSED,
             MENU_CHANNEL,
             POPUP_MENU,
+            // The focus on the Edenview page's full-width banner row (036's TopFullBannerLayerView).
+            Banner,
         }
 
         private static bool? movingState = null;

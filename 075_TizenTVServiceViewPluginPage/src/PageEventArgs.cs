@@ -38,6 +38,19 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             GroupReset = ResetChild,
             Data = ResetChild,
             CancelMoving = CancelRequest,
+            // The system pages' names (036's menu page SysMultiLayer, setting page SysSingleLayer):
+            // their view model tells Changed when the page's data changed (LOAD_PAGE: the same);
+            // layers added / removed, the top menu, tile counts, a refresh, the multi-layer load and
+            // the top header are not raised.
+            Changed,
+            AddLayer,
+            DeleteLayer,
+            LauncherChanged,
+            LOAD_PAGE = Changed,
+            TILE_COUNT_CHANGE,
+            REFRESH,
+            MULTI_LAYER_LOAD_PAGE,
+            UPDATE_TOP_HEADER,
         }
 
         public PageEventArgs(PageEventType type)

@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        /// <summary>The tile was chosen: true when the view handled it (the page then does nothing more).</summary>
+        /// <summary>The tile was chosen: true when the view took the selection (the page's model then runs the click).</summary>
         public virtual bool OnSelected(TileViewModel tile)
         {
             return false;

@@ -159,6 +159,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             RECOMMENDATION,
             NAVIGATION,
             ListDescription,
+            // 036's banner row: the text queued behind the one spoken / spoken at once.
+            SYSTEM_TTS_MODE_QUEUE,
+            SYSTEM_TTS_MODE_WITHOUTQUEUE,
         };
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
                 var sendData = new RequestSocketData
                 {
-                    eventType = SocketEvent.OnSelected.ToString(),
+                    eventType = SocketEvent.SELECT.ToString(),
                     uid = UID,
                     componentId = componentID,
                     remoteType = ((int)KeyChecker.GetInstance().LastInputRemoteType).ToString()

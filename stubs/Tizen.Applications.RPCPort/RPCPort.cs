@@ -3,8 +3,8 @@
 // callbacks come back over the callback port. Here a proxy reaches a stub listening in the same
 // process under the running app's id (the stub's handler runs at once, in the sender's thread);
 // a run whose setting rpc.shared names a folder also reaches the stubs of the other launcher runs
-// that name the same folder (RemoteLink.cs); any other app rejects the connection. Each connect
-// prints `rpc: connect <app>/<port>`.
+// that name the same folder (RemoteLink.cs); any other app rejects the connection a second later
+// (the platform first tries to start the stub's app). Each connect prints `rpc: connect <app>/<port>`.
 using System;
 using System.Collections.Generic;
 using StubHost;
@@ -184,7 +184,7 @@ namespace Tizen.Applications.RPCPort
                 var link = RemoteLink.Connect(appid, port, () => OnReceivedEvent(appid, port));
                 if (link == null)
                 {
-                    Host.Loop.Post(() => OnRejectedEvent(appid, port));
+                    Host.Loop.PostDelayed(1000, () => OnRejectedEvent(appid, port));
                     return;
                 }
                 Port = link.Value.main;

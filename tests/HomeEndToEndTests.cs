@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using SQLite;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issues 15 and 16 end to end: the sidebar (142) and the art home (139, with the lifestyle
+    /// components CompArt.dll installed) write their view DBs; the art home keeps running while the
+    /// home UI (034) shows the art category's page through the page plug-in (036). Down and Right
+    /// move the focus to the second artwork, OK sends the selection over the art home's socket, and
+    /// the art home's component opens the artwork in the photo player.
+    /// </summary>
+    [Collection("HomeSidebarDB")]
+    public class HomeEndToEndTests
+    {
+        const string Apps = "/home/owner/apps_rw/";
+
+        static bool Has(string package, string component)
+        {
+            try
+            {
+                using var db = new SQLiteConnection(Apps + package + "/shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
+                return db.ExecuteScalar<int>("SELECT count(*) FROM TableEntity WHERE componentID = ?", component) > 0;
+            }
+            catch (SQLiteException)
+            {
+                return false;
+            }
+        }
+
+        [Fact]
+        public void TheHomeShowsTheArtHomesTilesMovesTheFocusAndOKOpensTheArtworkInTheArtHome()
+        {
+            foreach (var package in new[] { "com.quavilor.tv.home.art", "com.quavilor.tv.home.sidebar", "com.quavilor.tv.csfs" })
+            {
+                if (Directory.Exists(Apps + package))
+                {
+                    Directory.Delete(Apps + package, true);
+                }
+                Directory.CreateDirectory(Apps + package + "/data");
+                Directory.CreateDirectory(Apps + package + "/shared/trusted");
+            }
+            string root = Run.NewRoot();
+            string artApp = Path.Combine(root, "org.tizen.art-app");
+            Directory.CreateDirectory(artApp + "/shared/trusted");
+            File.WriteAllBytes(root + "/art.png", new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            string Tile(string id, string title) => "{\"tile_id\":\"" + id + "\",\"title\":\"" + title + "\",\"image_path\":\"" + root + "/art.png\",\"type\":\"STATIC_IMAGE\","
+                + "\"deep_link_info\":{\"deep_link_mode\":\"Image\",\"deep_link_id\":\"" + root + "/" + title + ".png\"}}";
+            File.WriteAllText(artApp + "/shared/trusted/homeDataDB.txt.1", "1\n{\"rows\":[{\"row_id\":\"row_banner\",\"position\":0,\"property\":\"BannerLayer\",\"sections\":"
+                + "[{\"section_id\":\"banner\",\"tiles\":[" + Tile("1", "Spring") + "]}]},{\"row_id\":\"row_art\",\"position\":1,\"property\":\"ArtAppLayer\",\"sections\":"
+                + "[{\"section_id\":\"mine\",\"title\":\"My Collection\",\"tiles\":[" + Tile("1", "Lilies") + "," + Tile("2", "Sunflowers") + "]}]}]}\nEOFCOBA\n");
+            var art = QuickSettingsHost.Install("com.quavilor.tv.coba.art", QuickSettingsHost.Package(root, "com.quavilor.tv.coba.art", new[] { "CompArt.dll" }));
+            var common = new List<string> { "db/factory/factory_reset_count=3", "db/factory/service_reset_count=1", "com.quavilor/featureconf/frame_tv=true" };
+            common.AddRange(art);
+            var artSettings = new List<string>(common)
+            {
+                "appid=com.quavilor.tv.home.art", "db/first_screen/type=com.quavilor.tv.csfs",
+                "app.org.tizen.art-app.package=org.tizen.art-app", "package.org.tizen.art-app.path=" + artApp,
+                "app.org.tizen.photo-player-tv.package=org.tizen.photo-player-tv",
+            };
+            var sidebarSettings = new List<string>(common) { "appid=com.quavilor.tv.home.sidebar" };
+
+            // The art home runs until its input ends (after the home UI's run).
+            string artRoot = Run.NewRoot();
+            File.WriteAllLines(artRoot + "/settings.txt", artSettings);
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Launcher.dll"), "--settings", artRoot + "/settings.txt", "--root", artRoot, "139" })
+            {
+                psi.ArgumentList.Add(a);
+            }
+            using var artHome = Process.Start(psi);
+            var artOut = artHome.StandardOutput.ReadToEndAsync();
+            var artErr = artHome.StandardError.ReadToEndAsync();
+            var sidebar = Task.Run(() => Run.Start("142", new string[0], sidebarSettings.ToArray(), "wait 14000\nquit\n"));
+            var deadline = DateTime.UtcNow.AddSeconds(60);
+            while (DateTime.UtcNow < deadline && !(Has("com.quavilor.tv.home.art", "d/art.category.content.artpreview@minetile_2") && Has("com.quavilor.tv.home.sidebar", "d/art.category")))
+            {
+                Thread.Sleep(300);
+            }
+            Thread.Sleep(1500);
+
+            var home = Run.Start("034", new string[0], new[]
+            {
+                "appid=com.quavilor.tv.csfs", "memory/eden/home_sidebar_ready=1",
+                "app.com.quavilor.tv.csfs.metadata.http://developer.quavilor.com/tizen/metadata/support-view-plugin=true",
+                "package.com.quavilor.tv.csfs.sharedres=" + AppContext.BaseDirectory,
+            }, "wait 10000\nkey Return\nwait 6000\ndump\nkey Down\nwait 300\nkey Right\nwait 500\ndump\nkey Return\nwait 2000\nquit\n");
+            artHome.StandardInput.Close();
+            artHome.WaitForExit(30000);
+            sidebar.Wait();
+
+            string[] dumps = home.Out.Split("Window size=");
+            Assert.True(dumps.Length == 3, home.Out + home.Err);
+            int page = dumps[1].IndexOf("Layout \"MultiMediaLayer\"");
+            Assert.True(page > 0 && dumps[1].IndexOf("text=\"Lilies\"") > page && dumps[1].IndexOf("text=\"Sunflowers\"") > page, home.Out + artErr.Result);
+            Assert.True(Regex.IsMatch(dumps[2], "FSNList [^\n]*\\[focused\\](\n .*)*text=\"My Collection\""), dumps[2]);
+            string launch = "launch: org.tizen.photo-player-tv http://tizen.org/appcontrol/operation/default uri=" + root + "/Sunflowers.png";
+            Assert.Single(artOut.Result.Split('\n'), line => line.StartsWith(launch));
+        }
+    }
+}
