@@ -133,6 +133,26 @@ namespace Tests
             Assert.Equal("AppsLauncher", (string)shownEntities["s/firstscreen>s/apps"].ui["type"]);
             Assert.Contains("launch: com.quavilor.tv.store http://tizen.org/appcontrol/operation/default", run.Out);
         }
+
+        [Fact]
+        public void TheMobileComponentShowsItsMobileAndPCTilesAndOKOnTheMobileTileLaunchesMultiView()
+        {
+            // The mobile multi-view package (017): its shared/res holds the resource DLLs its factory loads (168, 085).
+            const string home = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost.mvmobile/";
+            var settings = Install("com.quavilor.tv.coba.componenthost.mvmobile", home);
+            settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.mvmobile", QuickSettingsHost.Package(Run.NewRoot(), "mvmobile",
+                new[] { "CompMVMobile.dll", "ResourceMVMobile.dll", "TextResourceMVMobile.dll" })));
+
+            var shown = ShownThenSelect(home, "s/mvmobile.layer@Left>s/mvmobile.tile@Mobile", true);
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/mvmobile", "package=com.quavilor.tv.coba.componenthost.mvmobile" }, settings.ToArray(), "wait 14000\nquit\n");
+            var entities = shown.Result;
+
+            // The titles come from the text resource DLL (its values are the SIDs).
+            Assert.Equal("COM_IDWS_MOIP_MOBILE_KR_MO", (string)entities["s/mvmobile.layer@Left>s/mvmobile.tile@Mobile"].ui["title"]);
+            Assert.Equal("COM_SID_PC", (string)entities["s/mvmobile.layer@Left>s/mvmobile.tile@PC"].ui["title"]);
+            Assert.Equal("MVAddPreview", (string)entities["s/mvmobile.layer@Left>s/mvmobile.tile@PC"].ui["type"]);
+            Assert.Contains("launch: com.quavilor.tv.multiscreen http://tizen.org/appcontrol/operation/default LaunchBy=APP LaunchData=Mobile", run.Out);
+        }
     }
 
     [CollectionDefinition("ComponentsSet2a", DisableParallelization = true)]
