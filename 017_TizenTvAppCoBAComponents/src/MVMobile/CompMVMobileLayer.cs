@@ -14,10 +14,10 @@ namespace Tizen.Tv.App.CoBA.Components.MVMobile
         public static readonly string CLASS_ID = "s/mvmobile.layer";
 
         /// <summary>
-        /// The config key is kept as a raw integer cast. Run and OnExit must register and
-        /// unregister this same key.
+        /// The graphic zoom setting (the tiles' select_loading_time depends on it). Run and OnExit
+        /// must register and unregister this same key.
         /// </summary>
-        private const FSConfigAdapter.IntKey WATCHED_CONFIG_KEY = (FSConfigAdapter.IntKey)72;
+        private const FSConfigAdapter.IntKey WATCHED_CONFIG_KEY = FSConfigAdapter.IntKey.Graphiczoom;
 
         public CompMVMobileLayer(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
