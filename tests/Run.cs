@@ -36,7 +36,10 @@ namespace Tests
             return root;
         }
 
-        /// <summary>Starts part with its arguments, settings lines and standard-input commands; waits for it to end.</summary>
+        /// <summary>
+        /// Starts part with its arguments, settings lines and standard-input commands; waits for it to end.
+        /// An input line "until TEXT" is not sent: the lines after it wait until TEXT is printed on standard output.
+        /// </summary>
         public static Run Start(string part, string[] args, string[] settings = null, string input = "", string root = null, int timeoutMs = 120000)
         {
             root ??= NewRoot();
@@ -57,15 +60,78 @@ namespace Tests
                 psi.ArgumentList.Add(a);
             }
             using var p = Process.Start(psi);
+            var output = new System.Text.StringBuilder();
             var err = p.StandardError.ReadToEndAsync();
-            var output = p.StandardOutput.ReadToEndAsync();
-            p.StandardInput.Write(input);
-            p.StandardInput.Close();
-            if (!p.WaitForExit(timeoutMs))
+            var reader = new System.Threading.Thread(() =>
+            {
+                string line;
+                while ((line = p.StandardOutput.ReadLine()) != null)
+                {
+                    lock (output)
+                    {
+                        output.Append(line).Append('\n');
+                        System.Threading.Monitor.PulseAll(output);
+                    }
+                }
+            });
+            reader.Start();
+            var clock = Stopwatch.StartNew();
+            int seen = 0;
+            foreach (var line in input.Split('\n'))
+            {
+                // "until <text>": the next commands wait for the program to print that text (after
+                // what an earlier "until" saw), not for a fixed time.
+                if (line.StartsWith("until "))
+                {
+                    seen = Until(output, line.Substring(6).TrimEnd('\r'), seen, timeoutMs - (int)clock.ElapsedMilliseconds);
+                    continue;
+                }
+                try
+                {
+                    p.StandardInput.Write(line + "\n");
+                    p.StandardInput.Flush();
+                }
+                catch (IOException)
+                {
+                    break;
+                }
+            }
+            try
+            {
+                p.StandardInput.Close();
+            }
+            catch (IOException)
+            {
+            }
+            if (!p.WaitForExit(Math.Max(0, timeoutMs - (int)clock.ElapsedMilliseconds)))
             {
                 p.Kill(true);
             }
-            return new Run { Out = output.Result, Err = err.Result, Code = p.HasExited ? p.ExitCode : -1, Root = root };
+            reader.Join();
+            return new Run { Out = output.ToString(), Err = err.Result, Code = p.HasExited ? p.ExitCode : -1, Root = root };
+        }
+
+        /// <summary>Waits until text stands in the output after position from; returns the position after it (from on time-out).</summary>
+        static int Until(System.Text.StringBuilder output, string text, int from, int timeoutMs)
+        {
+            var clock = Stopwatch.StartNew();
+            lock (output)
+            {
+                while (true)
+                {
+                    int at = output.ToString().IndexOf(text, from, StringComparison.Ordinal);
+                    if (at >= 0)
+                    {
+                        return at + text.Length;
+                    }
+                    int left = timeoutMs - (int)clock.ElapsedMilliseconds;
+                    if (left <= 0)
+                    {
+                        return from;
+                    }
+                    System.Threading.Monitor.Wait(output, left);
+                }
+            }
         }
     }
 }
