@@ -16,11 +16,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// home through it: BPI events to its listeners (GUIDef.SendBpiEvent), widgets, message boxes
     /// and toasts through the WidgetManager, the window through NUIApp, timers on the main loop.
     /// The category pages come from the view databases (PresentationData), not through the item
-    /// calls, so those keep nothing here.
+    /// calls, so those keep nothing here. A CoBA host that loads it as its presentation
+    /// (ImplNUI.dll, e.g. 031's hotel first screen) starts the home through RunApplication; the
+    /// programs it registers get the home's lifecycle.
     /// </summary>
     public class ImplNUI : BPIBase
     {
-        private readonly List<OnBPIListener> listeners = new List<OnBPIListener>();
+        // The process's: the home's start (ServiceManager.Start) sets a new instance.
+        private static readonly List<OnBPIListener> listeners = new List<OnBPIListener>();
+        private static readonly List<BPIMain> apps = new List<BPIMain>();
         private readonly LibraryBase library = new TimerLibrary();
         private GetPathHandler getPathHandler;
         private CheckShowStatusHandler checkShowStatusHandler;
@@ -64,6 +68,28 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     FSLogger.Exception(ex);
                 }
             }
+            // The home is shown, or has hidden (its window hider's end of hiding).
+            if (e == BPIEvent.LauncherHiddenToShown)
+            {
+                ForEachApp(app => app.OnShow());
+            }
+            else if (e == BPIEvent.FSHome)
+            {
+                ForEachApp(app => app.OnHide());
+            }
+        }
+
+        private static void ForEachApp(Action<BPIMain> call)
+        {
+            BPIMain[] current;
+            lock (apps)
+            {
+                current = apps.ToArray();
+            }
+            foreach (BPIMain app in current)
+            {
+                call(app);
+            }
         }
 
         public int MainThreadID() => CurrentState.MainThreadId;
@@ -94,8 +120,45 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public void SetUseDoneImageHandler(UseDoneImageHandler handler) => useDoneImageHandler = handler;
         public void SetResourceRootDir(string dir) { }
         public void NotifyDownloadDone(string url) { }
-        public void RegisterApp(BPIMain app) { }
-        public void RunApplication(string[] args) { }
+        public void RegisterApp(BPIMain app)
+        {
+            lock (apps)
+            {
+                apps.Add(app);
+            }
+        }
+
+        /// <summary>Runs the home as its Main does (the profile is the host's); the registered programs follow its lifecycle.</summary>
+        public void RunApplication(string[] args)
+        {
+            NUIApp.WaitForWmReady();
+            using (var app = new NUIApp())
+            {
+                app.Created += (s, e) => ForEachApp(a => a.OnCreate());
+                app.AppControlReceived += (s, e) =>
+                {
+                    var control = new Dictionary<string, string>();
+                    foreach (string key in e.ReceivedAppControl.ExtraData.GetKeys())
+                    {
+                        e.ReceivedAppControl.ExtraData.TryGet(key, out string value);
+                        control[key] = value;
+                    }
+                    var arg = new Tizen.TV.Service.CoBA.BPI.AppControlEventArgs
+                    {
+                        control = control,
+                        CallerAppId = e.ReceivedAppControl.CallerApplicationId,
+                        receivedApp = e.ReceivedAppControl
+                    };
+                    ForEachApp(a => a.OnAppControlReceived(arg));
+                };
+                app.Resumed += (s, e) => ForEachApp(a => a.OnResume());
+                app.Paused += (s, e) => ForEachApp(a => a.OnPause());
+                app.LowMemory += (s, e) => ForEachApp(a => a.OnLowMemory());
+                app.LocaleChanged += (s, e) => ForEachApp(a => a.OnLocaleChanged(e.Locale));
+                app.Terminated += (s, e) => ForEachApp(a => a.OnTerminate());
+                app.Run(args);
+            }
+        }
         public bool IsMovingMode() => CurrentState.MovingState;
         public bool RegisterViewFactory(object viewFactory) => false;
         public bool UnregisterViewFactory(object viewFactory) => false;

@@ -1048,7 +1048,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		/// Blocks startup, polling every 100 ms with no timeout, until the window manager marks
 		/// itself ready.
 		/// </summary>
-		private static void WaitForWmReady()
+		internal static void WaitForWmReady()
 		{
 			while (true)
 			{

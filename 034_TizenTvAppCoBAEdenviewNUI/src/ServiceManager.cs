@@ -30,6 +30,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public void PreInitialize()
         {
+            // Loaded as a CoBA host's presentation, the host's CoBA.Initialize has set these up.
+            if (BPIFactory.GetInstance() is ImplNUI)
+            {
+                return;
+            }
             FSEventManager.Initialize();
             FSLogger.Initialize(PACKAGE_ID, LOG_TAG, LOG_FILEPATH, "");
             FSDebug.Initialize();

@@ -666,7 +666,13 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         commonIntKey = new Dictionary<FSConfigAdapter.IntKey, string>();
 
+                        // The hotel first screen (031) writes and watches whether it is shown under this
+                        // name; first, as a change goes to the first name of its key.
+                        commonIntKey.Add(FSConfigAdapter.IntKey.CHECK_INPUT_MENU, "memory/volt/firstscreen_state");
                         commonIntKey.Add(FSConfigAdapter.IntKey.FirstScreenState, "memory/volt/firstscreen_state");
+                        // 0 starts the hotel first screen's OOBE (its Smart Hub reset). The first commit
+                        // names no vconf key for it: this name is the build's.
+                        commonIntKey.Add(FSConfigAdapter.IntKey.FIRST_SCREEN_DIALOG, "memory/volt/firstscreen_dialog");
                         // How many TV Plus contents the live-TV row (013's OnNow) shows; 0 shows none. The
                         // first commit names no vconf key for it: this name is the build's.
                         commonIntKey.Add(FSConfigAdapter.IntKey.I_TVPLUS_NUMBER_OF_CONTENT, "db/eden/tvplus_number_of_content");
@@ -704,6 +710,8 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonIntKey.Add(FSConfigAdapter.IntKey.SubtitleStatus, "db/menu/subtitle/subtitle");
                         commonIntKey.Add(FSConfigAdapter.IntKey.SoundMirroring, "db/menu/sound/speakersettings/soundmirroring");
                         commonIntKey.Add(FSConfigAdapter.IntKey.SmartHubAutoStart, "db/menu/smart_hub/ontvsetting/auto_start");
+                        // The hotel first screen (031) reads the same auto start under this name.
+                        commonIntKey.Add(FSConfigAdapter.IntKey.CSFSAutoStart, "db/menu/smart_hub/ontvsetting/auto_start");
                         commonIntKey.Add(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, "db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree");
                         commonIntKey.Add(FSConfigAdapter.IntKey.PipSource, "db/menu/picture/pip/source");
                         commonIntKey.Add(FSConfigAdapter.IntKey.PipOnOff, "db/menu/picture/pip/onoff");
@@ -790,6 +798,8 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.MostRecentFg, "memory/wrt/most_recent_foreground");
                         commonStrKey.Add(FSConfigAdapter.StrKey.LastServiceAppResume, "memory/volt/last_service_app_resume");
                         commonStrKey.Add(FSConfigAdapter.StrKey.WizardMode, "memory/wizard/wizard_mode");
+                        // The hotel first screen (031) reads the wizard's mode ("OFF": none runs) under this name.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.OOBEGuideFlag, "memory/wizard/wizard_mode");
                         commonStrKey.Add(FSConfigAdapter.StrKey.ReceiverDevice, "memory/volume-setting/receiver-device");
                         commonStrKey.Add(FSConfigAdapter.StrKey.BtDevice, "memory/volume-setting/bt-device");
                         commonStrKey.Add(FSConfigAdapter.StrKey.LastServiceAppBooting, "memory/volt/last_service_app_booting");
@@ -832,6 +842,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.AdMoniker, "db/adagent/ad-moniker");
                         commonStrKey.Add(FSConfigAdapter.StrKey.DevelopeIp, "db/sdk/develop/ip");
                         commonStrKey.Add(FSConfigAdapter.StrKey.SupportAutoDetect, "db/device-detector-service/spd_aksv_2");
+                        // The core's disclaimer (197) reads and watches the same agreement under this name;
+                        // first, as a change goes to the first name of its key.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.DISCLAIMER_AGREE_NEW, "db/homedatacontrol/disclaimeragrees");
                         commonStrKey.Add(FSConfigAdapter.StrKey.DisclaimerAgree, "db/homedatacontrol/disclaimeragrees");
                         commonStrKey.Add(FSConfigAdapter.StrKey.BtMessage, "memory/org.tizen.btapp/btapp_message");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppInstall, "memory/was/app_install");
