@@ -11,7 +11,7 @@ namespace Tests
     /// </summary>
     public class FirstScreenTests
     {
-        static void CleanHome(string package)
+        internal static void CleanHome(string package)
         {
             string home = "/home/owner/apps_rw/" + package + "/";
             if (Directory.Exists(home))
@@ -41,7 +41,9 @@ namespace Tests
             Assert.Contains("transparent hidden", run.Out);
             Assert.DoesNotContain("window: raise", run.Out);
             Assert.Contains("Load all nodes!!", run.Err);
-            Assert.Contains("TextLabel \"s/setting.layer.picturemode\" text=\"SID_PICTURE_MODE\"", run.Out);
+            // The setting items reach the presentation; no launch asked for a pad, so none shows.
+            Assert.Contains("AddItem s/setting.layer.picturemode parent=s/setting.layer", run.Err);
+            Assert.DoesNotContain("settingList", run.Out);
         }
 
         [Fact]

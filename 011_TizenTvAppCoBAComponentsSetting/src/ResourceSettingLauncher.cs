@@ -30,13 +30,17 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
     }
 
-    /// <summary>The edit layer's (CompSettingEditLayer) UI JSON: a layer titled Quick Settings.</summary>
+    /// <summary>
+    /// The edit layer's (CompSettingEditLayer) UI JSON: a layer titled Quick Settings that, as the
+    /// setting layers do, separates the items before it from those after it.
+    /// </summary>
     public sealed class ResourceEditLayer
     {
         public static string Data()
         {
             ResourceCommon res = new ResourceCommon();
             res.type = "Layer";
+            res.item_separator = true;
             res.title = ResourceSettingHelper.Text("TV_SID_EDEN_QUICK_SETTINGS");
             return JsonConvert.SerializeObject(res);
         }

@@ -7,7 +7,7 @@ using Tizen.TV.NUI;
 using Tizen.TV.ContextAware;
 using Tizen.TV.Security.CA;
 using TvSystem = Tizen.TV.System;
-using CB.LitJson;
+using LitJson;
 using TizApplication = Tizen.TV.Application;
 using Tizen.Commercial.Log;
 using TvSettings = Tizen.TV.Service.Settings;
@@ -195,7 +195,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 CheckApi.GetState("type", out string focus_type);
                 if (focus_type == "option" || ViewTypes.viewType == ViewTypes.ViewType.E_VIEW_OPTION || KeyPadCheck.CheckTypeIsOption(EntryParameters.type))
                 {
-                    WorkThread.ziggoCheckThread = new System.Threading.Thread(ThreadZiggoCheck);
+                    WorkThread.ziggoCheckThread = new global::System.Threading.Thread(ThreadZiggoCheck);
                     WorkThread.ziggoCheckThread?.Start();
                 }
 
@@ -218,7 +218,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
 
                 // This thread is not joined, so OnShow can run before the Aov mode check has
                 // finished.
-                WorkThread.avoCheckThread = new System.Threading.Thread(ThreadAvoCheck);
+                WorkThread.avoCheckThread = new global::System.Threading.Thread(ThreadAvoCheck);
                 WorkThread.avoCheckThread.Start();
             }
 

@@ -24,6 +24,11 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             FSLogger.Info(msg, func, file, line);
         }
 
+        public static void Warn(string msg = "", [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0)
+        {
+            FSLogger.Warning(msg, func, file, line);
+        }
+
         public static void Debug(string msg = "", [CallerMemberName] string func = "", [CallerFilePath] string file = "", [CallerLineNumber] int line = 0)
         {
             FSLogger.Debug(msg, func, file, line);

@@ -3,7 +3,7 @@ using Tizen.TV.System;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Information;
 using Tizen.TV.System.Mbr;
-using CB.LitJson;
+using LitJson;
 using System;
 using System.Linq;
 using System.Text;

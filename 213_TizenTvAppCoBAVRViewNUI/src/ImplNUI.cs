@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Newtonsoft.Json.Linq;
 using Tizen.Applications;
 using Tizen.NUI;
-using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA2.BPI;
@@ -12,47 +10,22 @@ using Tizen.TV.Service.CoBA2.BPI;
 namespace Tizen.Tv.App.CoBA.VRView.NUI
 {
     /// <summary>
-    /// The virtual remote's presentation (VRView.dll): it runs the remote's NUIApp and shows the
-    /// setting items the components add (s/setting.layer.*, s/hotel.setting.layer.*) as the
-    /// settings pad, one row a visible item in the order the components give. OK on a row selects
-    /// its entity.
+    /// The virtual remote's presentation (VRView.dll): it runs the remote's NUIApp, whose launch
+    /// requests reach AppEntry and the pads of KeyPadMgr. The items the components add go to
+    /// EntityMgr (the setting items, s/setting.layer.* and s/hotel.setting.layer.*, are the
+    /// setting pad's rows), their changes and order too; toasts show over the pad.
     /// </summary>
     public class ImplNUI : BPIBase2
     {
         private readonly int mainThreadID = Thread.CurrentThread.ManagedThreadId;
         private readonly NUIApp nuiApp = new NUIApp();
         private readonly List<WeakReference<OnBPIListener>> listEvent = new List<WeakReference<OnBPIListener>>();
-        private readonly Dictionary<string, Entity> entities = new Dictionary<string, Entity>();
-        private readonly List<string> order = new List<string>();
-        private readonly Dictionary<string, string> parents = new Dictionary<string, string>();
-        private readonly Dictionary<string, List<string>> children = new Dictionary<string, List<string>>();
-        private readonly Dictionary<string, TextLabel> rows = new Dictionary<string, TextLabel>();
-        private const int RowWidth = 480;
-        private const int RowHeight = 60;
-        private View settingPad;
         private LibraryImpl library;
 
         public static ImplNUI Alloc()
         {
             CommLogger.Error("ImplNUI.Alloc");
             return new ImplNUI();
-        }
-
-        private static bool IsSettingItem(Entity entity)
-        {
-            return entity?.ID != null && (entity.ID.Contains("s/setting.layer.") || entity.ID.Contains("s/hotel.setting.layer."));
-        }
-
-        private static string Title(Entity entity)
-        {
-            try
-            {
-                return (string)JObject.Parse(entity.CurrentElement?.UIJson ?? "{}")["title"] ?? entity.ID;
-            }
-            catch (Exception)
-            {
-                return entity.ID;
-            }
         }
 
         public override void RegisterEvent(OnBPIListener listener)
@@ -76,11 +49,6 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         public override void Create()
         {
             CommLogger.Error("ImplNUI.Create");
-            settingPad = new View
-            {
-                Name = "SettingPad",
-            };
-            Window.Instance.GetDefaultLayer().Add(settingPad);
         }
 
         public override void Destroy()
@@ -92,29 +60,10 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         public override void Start()
         {
             CommLogger.Error("ImplNUI.Start");
-            Window.Instance.KeyEvent += OnKey;
         }
 
         public override void Stop()
         {
-            Window.Instance.KeyEvent -= OnKey;
-        }
-
-        private void OnKey(object source, Window.KeyEventArgs e)
-        {
-            if (e.Key.State != Key.StateType.Down || e.Key.KeyPressedName != "Return")
-            {
-                return;
-            }
-            foreach (var row in rows)
-            {
-                if (row.Value.HasFocus() && entities.TryGetValue(row.Key, out Entity entity))
-                {
-                    CommLogger.Error("Selected " + entity.ID);
-                    entity.OnSelected(entity.CurrentElement);
-                    return;
-                }
-            }
         }
 
         public override void Pause()
@@ -141,23 +90,8 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 return;
             }
             CommLogger.Error($"AddItem {entity.ID} parent={parent?.ID}");
-            if (!entities.ContainsKey(entity.ID))
-            {
-                order.Add(entity.ID);
-            }
-            entities[entity.ID] = entity;
-            if (parent?.ID != null)
-            {
-                parents[entity.ID] = parent.ID;
-            }
-            if (childList is List<string> list)
-            {
-                children[entity.ID] = new List<string>(list);
-            }
-            if (IsSettingItem(entity))
-            {
-                UpdateRows();
-            }
+            EntityMgr.Instance.OnCreateDictionary(entity, parent);
+            EntityMgr.Instance.OnStart(entity);
         }
 
         public override void UpdateItem(Entity entity, Entity replace = null)
@@ -167,92 +101,15 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 return;
             }
             CommLogger.Error($"UpdateItem {entity.ID}");
-            entities[entity.ID] = replace ?? entity;
-            if (IsSettingItem(entity))
-            {
-                UpdateRows();
-            }
+            EntityMgr.Instance.OnUpdate(replace ?? entity);
         }
 
         public override void UpdateChild(Entity entity, object childList)
         {
-            if (entity?.ID == null)
-            {
-                return;
-            }
-            CommLogger.Error($"UpdateChild {entity.ID}");
-            children[entity.ID] = childList is List<string> list ? new List<string>(list) : new List<string>();
-            UpdateRows();
+            CommLogger.Error($"UpdateChild {entity?.ID}");
         }
 
-        /// <summary>The setting items under the tree's roots in the order of each parent's child list.</summary>
-        private void Collect(string id, List<Entity> items)
-        {
-            if (id == null || !entities.TryGetValue(id, out Entity entity))
-            {
-                return;
-            }
-            if (IsSettingItem(entity))
-            {
-                items.Add(entity);
-            }
-            // The parent's child list when it gave one, else its children in the order they came.
-            if (!children.TryGetValue(id, out List<string> list))
-            {
-                list = order.FindAll(c => parents.TryGetValue(c, out string p) && p == id);
-            }
-            foreach (var child in list)
-            {
-                Collect(child, items);
-            }
-        }
-
-        private void UpdateRows()
-        {
-            if (settingPad == null)
-            {
-                return;
-            }
-            var items = new List<Entity>();
-            foreach (var id in order)
-            {
-                if (!parents.TryGetValue(id, out string parent) || !entities.ContainsKey(parent))
-                {
-                    Collect(id, items);
-                }
-            }
-            foreach (var row in rows.Values)
-            {
-                settingPad.Remove(row);
-            }
-            var old = new Dictionary<string, TextLabel>(rows);
-            rows.Clear();
-            foreach (var entity in items)
-            {
-                if (!entity.Visible || rows.ContainsKey(entity.ID))
-                {
-                    continue;
-                }
-                if (!old.TryGetValue(entity.ID, out TextLabel row))
-                {
-                    row = new TextLabel { Name = entity.ID, Focusable = true };
-                }
-                row.Text = Title(entity);
-                row.Position = new Position(0, RowHeight * rows.Count);
-                row.Size = new Size(RowWidth, RowHeight);
-                rows[entity.ID] = row;
-                settingPad.Add(row);
-            }
-        }
-
-        public override bool RequestMove(Entity entity, bool timeout = false)
-        {
-            if (entity?.ID != null && rows.TryGetValue(entity.ID, out TextLabel row))
-            {
-                return FocusManager.Instance.SetCurrentFocusView(row);
-            }
-            return false;
-        }
+        public override bool RequestMove(Entity entity, bool timeout = false) => false;
 
         public override bool RequestMenu(Entity entity)
         {
@@ -264,21 +121,11 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
 
         public override bool IsOnScreen(object curr) => !nuiApp.Hidden;
 
-        public override bool IsVisible(object curr) => (curr as Entity)?.ID != null && rows.ContainsKey(((Entity)curr).ID);
+        public override bool IsVisible(object curr) => curr is Entity entity && EntityMgr.Instance.EntityDataList.Exists(d => d.entity?.ID == entity.ID && d.entity.Visible);
 
         public override bool ShowMenu() => false;
 
-        public override Entity FocusedEntity()
-        {
-            foreach (var row in rows)
-            {
-                if (row.Value.HasFocus())
-                {
-                    return entities[row.Key];
-                }
-            }
-            return null;
-        }
+        public override Entity FocusedEntity() => EntityMgr.Instance.FocusedEntityId;
 
         public override void SetPriorityHandler(PriorityHandler handler)
         {
@@ -325,6 +172,14 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
 
         public override void ShowToastPopup(ToastPopup toastPopup)
         {
+            if (toastPopup.ToastType() == ToastPopup.Type.Image)
+            {
+                ToastImagePopupView.Instance.Show(toastPopup);
+            }
+            else
+            {
+                ToastPopupView.Instance.Show(toastPopup);
+            }
         }
 
         public override void ShowToastDebugPopup(ToastPopup toastPopup)

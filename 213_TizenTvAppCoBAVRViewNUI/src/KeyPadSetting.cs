@@ -83,7 +83,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         /// <summary>
         /// Kept so the create-list timer can register the same idle callback again.
         /// </summary>
-        private System.Delegate IdleEventDelegate;
+        private global::System.Delegate IdleEventDelegate;
 
         public void OnEndDisplayListTimer()
         {
@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         /// Returns false when there is no application to queue on; callers then run the callback
         /// directly.
         /// </summary>
-        public bool AddIdle(System.Delegate func)
+        public bool AddIdle(global::System.Delegate func)
         {
             if (AppEntry.Instance.App == null)
             {

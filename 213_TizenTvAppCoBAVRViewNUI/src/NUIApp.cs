@@ -8,7 +8,9 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
 {
     /// <summary>
     /// The virtual remote's application: it hands each life-cycle step to the registered BPIMains
-    /// (the program first, then CoBA's main). The remote starts hidden (it is preloaded); a resume
+    /// (the program first, then CoBA's main) and to the remote's own entry (AppEntry): a launch
+    /// request's extra data become the launch's fields, a "hide" command closes the pad, any
+    /// other request picks and shows a pad. The remote starts hidden (it is preloaded); a resume
     /// shows the window only when the show-status handler allows it.
     /// </summary>
     internal class NUIApp : FluxApplication
@@ -38,6 +40,8 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             base.OnCreate();
             Window.Instance.Hide();
             apps.ForEach(s => s.OnCreate());
+            NUIApp app = this;
+            AppEntry.Instance.OnInit(ref app);
         }
 
         protected override void OnAppControlReceived(AppControlReceivedEventArgs e)
@@ -59,6 +63,24 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 }
             }
             apps.ForEach(s => s.OnAppControlReceived(args));
+
+            EntryParameters.preAppId = EntryParameters.appID;
+            EntryParameters.preCmd = EntryParameters.cmd;
+            EntryParameters.preContext = EntryParameters.context;
+            EntryParameters.preType = EntryParameters.type;
+            AppEntry.Instance.InitPara();
+            args.control.TryGetValue("type", out EntryParameters.type);
+            args.control.TryGetValue("cmd", out EntryParameters.cmd);
+            args.control.TryGetValue("context", out EntryParameters.context);
+            args.control.TryGetValue("force_exit", out EntryParameters.force_exit);
+            args.control.TryGetValue("launch_mode", out EntryParameters.launch_mode);
+            args.control.TryGetValue("pretype", out EntryParameters.pretype);
+            args.control.TryGetValue("tts", out EntryParameters.tts);
+            EntryParameters.appID = args.CallerAppId;
+            if (KeyPadCheck.CheckCmd(EntryParameters.cmd))
+            {
+                AppEntry.Instance.OnStart();
+            }
         }
 
         protected override void OnResume()
@@ -66,6 +88,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             CommLogger.Error("NUIApp.OnResume");
             base.OnResume();
             apps.ForEach(s => s.OnResume());
+            EventMgr.Instance.OnAppResumeHandlerEvent();
 
             // Only an explicit false of the handler keeps the remote hidden.
             if (showStatusHandler?.Invoke() == false)
@@ -84,6 +107,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 Hide();
             }
             apps.ForEach(s => s.OnPause());
+            EventMgr.Instance.OnAppPauseHandlerEvent();
             base.OnPause();
         }
 
@@ -91,6 +115,8 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         {
             CommLogger.Error("NUIApp.OnTerminate");
             apps.ForEach(s => s.OnTerminate());
+            AppEntry.Instance.OnEnd();
+            AppEntry.Instance.OnDestory();
             base.OnTerminate();
         }
 

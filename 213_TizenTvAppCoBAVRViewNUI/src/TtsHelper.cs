@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.VRView.NUI
 {
-    using System;
+    using global::System;
     using Tizen.NUI;
     using Tizen.TV.System;
     using Tizen.Uix.Tts;
@@ -1008,7 +1008,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         /// Prepare the Ttsclient asynchronously and start to play.
         /// </summary>
         /// <param name="contents">a voice string to play</param>
-        private async System.Threading.Tasks.Task Run(string contents)
+        private async global::System.Threading.Tasks.Task Run(string contents)
         {
             try
             {
@@ -1068,13 +1068,13 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         /// Polls once a second and stops at Ready or after the given number of checks, so 10 means
         /// at most about 10 seconds. The first check comes only after one full delay.
         /// </summary>
-        private async System.Threading.Tasks.Task WaitFlag(int times)
+        private async global::System.Threading.Tasks.Task WaitFlag(int times)
         {
             int count = 0;
             while (true)
             {
                 CommLogger.Debug("Wait currentState: " + this.Client.CurrentState.ToString() + " /count: " + count.ToString());
-                await System.Threading.Tasks.Task.Delay(1000);
+                await global::System.Threading.Tasks.Task.Delay(1000);
                 count++;
 
                 if (this.Client.CurrentState == Tizen.Uix.Tts.State.Ready)

@@ -56,6 +56,8 @@ namespace Tizen.TV.System.Information
         LongitudeOfWeatherLocation,
         // The universal guide's configuration (JSON) the contents browser (055) reads and writes.
         SYSTEM_SETTINGS_KEY_UNIVERSALGUIDE_CONFIG,
+        // The voice guide (screen reader) on or off (the virtual remote, 213).
+        UiAccessibilityScreenReaderState,
     }
 
     public delegate void SystemSettingsChangedCallback(SystemSettingsKey key, global::System.IntPtr userData);

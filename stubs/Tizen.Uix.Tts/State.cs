@@ -8,5 +8,6 @@ namespace Tizen.Uix.Tts
         Playing = 2,
         Paused = 3,
         Unavailable = 4,
+        Synthesizing = 5,
     }
 }

@@ -13,11 +13,12 @@ namespace Tizen.TV.Service.CoBA.BPI
         MenuSet,
         Show,
         Hide,
-        NotifyEntityShow,
-        NotifyEntityHide,
-        NotifyEntityFocused,
-        NotifyEntityUnfocused,
-        NotifyEntitySelected = 10,
+        // The virtual remote's presentation (213) names the same events so.
+        NotifyEntityShow = Show,
+        NotifyEntityHide = Hide,
+        NotifyEntityFocused = Focused,
+        NotifyEntityUnfocused = Unfocused,
+        NotifyEntitySelected = Selected,
         // The view DB names two of them so.
         UnFocused = Unfocused,
         MenuSelected = MenuSet,

@@ -9,5 +9,8 @@ namespace Tizen.TV.System.Manager
 
         /// <summary>The TV is about to power off (kept; it never does during a run).</summary>
         public static event EventHandler<PowerOffEventArgs> EnteringPowerOff;
+
+        /// <summary>The TV went into background standby (kept; it never does during a run).</summary>
+        public static event EventHandler<PowerOffEventArgs> EnteredBackGroundStandby;
     }
 }
