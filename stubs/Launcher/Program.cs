@@ -134,10 +134,10 @@ namespace Launcher
             }
         }
 
-        /// <summary>The platform's services are up: the app manager's, the source service's and the security labels' (smack) ready markers.</summary>
+        /// <summary>The platform's services are up: the app manager's, the window manager's, the source service's and the security labels' (smack) ready markers.</summary>
         static void MarkPlatformReady()
         {
-            foreach (var marker in new[] { "/run/.amd_ready", "/run/user/5001/source_service_ready", "/tmp/smack_early_ready" })
+            foreach (var marker in new[] { "/run/.amd_ready", "/run/.wm_ready", "/run/user/5001/source_service_ready", "/tmp/smack_early_ready" })
             {
                 try
                 {
