@@ -85,8 +85,9 @@ namespace Tests
             File.WriteAllText(Path.Combine(root, "res", "AmbientDesignTool.xml"),
                 "<AmbientApp author=\"a\" company=\"c\" appId=\"ambient.sample\" enableWeatherServer=\"true\" />");
 
+            // The README's settings: the server alone (the client header goes under its default name).
             var run = Run.Start("174", new string[0],
-                new[] { "curl.server=http://127.0.0.1:" + port, "curl.client.key=X-Client", "curl.client.value=tv", "db/comss/countrycode=US" },
+                new[] { "curl.server=http://127.0.0.1:" + port, "db/comss/countrycode=US" },
                 "wait 1500\ndump\nmessage LifestyleContentScreenSaver cmd=terminate\nwait 300\n", root);
 
             string output = run.Out.Replace("\r", "");

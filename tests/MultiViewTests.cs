@@ -188,6 +188,8 @@ namespace Tests
                 "com.quavilor/featureconf/multiview.num_of_views=2",
                 "com.quavilor/featureconf/multiview.view_composition=1",
                 "power.state=ON",
+                // The TV shows its tuner when Multi View starts.
+                "tv.source=TV",
                 // The setup app on top of the TV viewer when Multi View starts.
                 "app.com.quavilor.tv.multiviewsetupapp.running=4102",
                 "app.org.tizen.tv-viewer.running=4101",
@@ -207,6 +209,9 @@ namespace Tests
             string[] dumps = run.Out.Split("MVRootView \"[Root]\"");
             Assert.True(dumps[1].IndexOf("MVScreenFocusView") > dumps[1].IndexOf("MVScreenView \"[VS2]\""));
             Assert.InRange(dumps[2].IndexOf("MVScreenFocusView"), dumps[2].IndexOf("MVScreenView \"[VS1]\""), dumps[2].IndexOf("MVScreenView \"[VS2]\""));
+            // The TV viewer's window moved to screen 1 is reported there: quitting hands back to it.
+            Assert.Contains("setting: memory/multiscreen/info={\"mode\":\"off\",\"off_appid\":\"org.tizen.tv-viewer\"", run.Out);
+            Assert.Equal(0, run.Code);
         }
 
         [Fact]

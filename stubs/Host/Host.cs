@@ -194,12 +194,24 @@ namespace StubHost
                     {
                         Tizen.TV.System.Vconf.WriteFromOutside(pair.Key, pair.Value);
                     }
+                    // The source list or a USB device changed: the source list service tells it.
+                    if (Pairs(words, 1).Exists(pair => pair.Key == "sourcelist" || pair.Key.StartsWith("usb.")))
+                    {
+                        Native.SourceListChanged();
+                    }
                     break;
                 case "package":
                     // The package manager installs, updates or uninstalls a package: package <install|update|uninstall> <pkgid>
                     if (words.Count > 2)
                     {
                         Tizen.Applications.PackageManager.ChangeFromOutside(words[1], words[2]);
+                    }
+                    break;
+                case "app":
+                    // Another app starts or ends: app <launch|terminate> <appid>
+                    if (words.Count > 2)
+                    {
+                        Tizen.Applications.ApplicationManager.ChangeFromOutside(words[1], words[2]);
                     }
                     break;
                 case "event":

@@ -63,6 +63,18 @@ namespace StubHost
         [DllImport("libtizenstub.so")]
         static extern int stub_key_grabbed(string name);
 
+        [DllImport("libtizenstub.so")]
+        static extern void stub_sourcelist_changed();
+
+        /// <summary>Tells the source list's change callbacks that the sources changed.</summary>
+        public static void SourceListChanged()
+        {
+            if (installed)
+            {
+                stub_sourcelist_changed();
+            }
+        }
+
         /// <summary>Whether the native key router grabbed the key for the window.</summary>
         public static bool KeyGrabbed(string keyName) => installed && stub_key_grabbed(keyName) != 0;
 

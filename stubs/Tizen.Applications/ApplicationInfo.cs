@@ -5,7 +5,8 @@
 //   package.<pkgid>.path=<root folder: bin/, lib/, shared/res/>   package.<pkgid>.version=<v>
 //   package.<pkgid>.sharedres=<folder that stands for the package's shared/res/>
 // The running program is installed too: its id is Host.AppId and its root the run's root.
-// The launcher's `package install|update|uninstall <pkgid>` raises the package manager's events.
+// The launcher's `package install|update|uninstall <pkgid>` raises the package manager's events,
+// `app launch|terminate <appid>` the app manager's ApplicationLaunched and ApplicationTerminated.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -161,6 +162,36 @@ namespace Tizen.Applications
     {
         public static event EventHandler<ApplicationLaunchedEventArgs> ApplicationLaunched;
         public static event EventHandler<ApplicationTerminatedEventArgs> ApplicationTerminated;
+
+        /// <summary>
+        /// The launcher's `app launch|terminate &lt;appid&gt;`: another app starts or ends (its
+        /// app.&lt;appid&gt;.running is set or cleared), told by ApplicationLaunched or ApplicationTerminated.
+        /// </summary>
+        internal static void ChangeFromOutside(string change, string applicationId)
+        {
+            if (change != "launch" && change != "terminate")
+            {
+                Console.Error.WriteLine("launcher: app launch|terminate <appid>");
+                return;
+            }
+            lock (Host.Settings)
+            {
+                Host.Settings["app." + applicationId + ".running"] = "1";
+            }
+            var context = new ApplicationRunningContext(applicationId);
+            if (change == "launch")
+            {
+                ApplicationLaunched?.Invoke(null, new ApplicationLaunchedEventArgs { ApplicationRunningContext = context });
+            }
+            else
+            {
+                lock (Host.Settings)
+                {
+                    Host.Settings.Remove("app." + applicationId + ".running");
+                }
+                ApplicationTerminated?.Invoke(null, new ApplicationTerminatedEventArgs { ApplicationRunningContext = context });
+            }
+        }
 
         /// <summary>Attaches the child app's window to the parent app's window (printed).</summary>
         public static void AttachWindow(string parentAppId, string childAppId)

@@ -4,7 +4,8 @@
 // position in real time while playing. A source that is a local file which does not exist fails
 // to prepare. Nothing is decoded: a stream lasts `player.duration=<ms>` from the run's settings
 // (default 180000), after which PlaybackCompleted is raised on the main loop (a looping player
-// starts again from the beginning instead).
+// starts again from the beginning instead). Buffering completes (BufferingProgressChanged, 100)
+// on the main loop after PrepareAsync.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -193,6 +194,8 @@ namespace Tizen.Multimedia
             State = PlayerState.Ready;
             startPosition = 0;
             clock.Reset();
+            // The whole file is at hand: buffering is complete at once.
+            Host.Loop.Post(() => BufferingProgressChanged?.Invoke(this, new BufferingProgressChangedEventArgs(100)));
             return Task.CompletedTask;
         }
 

@@ -9,10 +9,12 @@
 // moves the windows of the other running apps (settings `app.<id>.running=<pid>`, one full-size
 // 24-bit window each, res id = pid, the caller's on top) that no screen holds yet onto it, and the
 // window manager reports that screen's client list (`{"clientList":{"virtualScreenId":..,
-// "virtualScreenStackInfo":[..]}}`).
+// "virtualScreenStackInfo":[..]}}`). Assigning a window to a screen is reported the same way: the
+// client list of the windows assigned to that screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using StubHost;
 using Tizen.TV.System;
@@ -148,6 +150,12 @@ namespace Tizen.TV.Application.Window
                     pids.Insert(id == Host.CallerAppId ? 0 : pids.Count, pid);
                 }
             }
+            SendClientList(virtualScreenId, pids);
+        }
+
+        /// <summary>A screen's client list: one full-size 24-bit window each, top first.</summary>
+        void SendClientList(int virtualScreenId, IEnumerable<int> pids)
+        {
             var stack = new List<string>();
             foreach (int pid in pids)
             {
@@ -336,6 +344,8 @@ namespace Tizen.TV.Application.Window
         {
             WindowScreens[resourceId] = virtualScreenId;
             Print("assign window " + resourceId + " " + virtualScreenId);
+            // The window manager reports the screen's windows after the move (res id = pid here).
+            Host.Loop.Post(() => SendClientList(virtualScreenId, WindowScreens.Where(w => w.Value == virtualScreenId).Select(w => w.Key)));
             return true;
         }
 

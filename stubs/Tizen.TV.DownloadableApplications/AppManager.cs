@@ -127,12 +127,12 @@ namespace Tizen.TV.DownloadableApplications
 
     public class AppDB
     {
-        /// <summary>The installed app of the store id; null when the store has none.</summary>
+        /// <summary>The installed app of the store id; throws DownLoadableAppException when the store has none.</summary>
         public DownloadableApp GetDownloadableApp(string storeId)
         {
             if (string.IsNullOrEmpty(storeId) || Host.Setting("store." + storeId + ".appid") == null)
             {
-                return null;
+                throw new DownLoadableAppException("No installed app " + storeId);
             }
             return new DownloadableApp(storeId);
         }

@@ -20,12 +20,8 @@ namespace Tizen.TV.Network.Curl
         public static void GetDUIDValue(out StringBuilder key, out StringBuilder value) => Pair("duid", "X-DUID", out key, out value);
         public static void GetATokenValue(out StringBuilder key, out StringBuilder value) => Pair("atoken", "X-AToken", out key, out value);
 
-        /// <summary>The client header's name and value (both empty unless the settings give them).</summary>
-        public static void GetSmartTVClient(out StringBuilder key, out StringBuilder value)
-        {
-            key = new StringBuilder(Host.Setting("curl.client.key", ""));
-            value = new StringBuilder(Host.Setting("curl.client.value", ""));
-        }
+        /// <summary>The client header's name (SmartTVClient, the name 125 sends it under) and value (empty unless the settings give it).</summary>
+        public static void GetSmartTVClient(out StringBuilder key, out StringBuilder value) => Pair("client", "SmartTVClient", out key, out value);
 
         /// <summary>The country header's name and the TV's country code: settings curl.country.key/value.</summary>
         public static void GetCountyCode(out StringBuilder key, out StringBuilder value) => Pair("country", "X-Country", out key, out value);

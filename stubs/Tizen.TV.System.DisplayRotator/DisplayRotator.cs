@@ -4,7 +4,8 @@
 // (default: none, Landscape). The screen turns when another app writes `displayrotator.angle`
 // (launcher: `setting displayrotator.angle=90`): the rotators raise DataUpdated with that angle,
 // status Idle (turned) and the orientation it gives (90 Portrait, 180 LandscapeInverse, 270
-// PortraitInverse, else Landscape).
+// PortraitInverse, else Landscape); then the app's window turns with it (its width and height
+// swap, raising Resized) where it stood the other way.
 using System;
 using StubHost;
 
@@ -96,6 +97,13 @@ namespace Tizen.TV.System.DisplayRotator
                 : angle == 270f ? DisplayRotatorOrientation.PortraitInverse : DisplayRotatorOrientation.Landscape;
             turned = orientation;
             DataUpdated?.Invoke(this, new DisplayRotatorDataUpdatedEventArgs { Angle = angle, Status = DisplayRotatorStatus.Idle, Orientation = orientation });
+            // The window turns with the screen: its longer side stands the way the screen does.
+            var size = Tizen.NUI.Window.Instance.WindowSize;
+            bool portrait = orientation == DisplayRotatorOrientation.Portrait || orientation == DisplayRotatorOrientation.PortraitInverse;
+            if (portrait == size.Width > size.Height)
+            {
+                Tizen.NUI.Window.Instance.WindowSize = new Tizen.NUI.Size2D(size.Height, size.Width);
+            }
         }
 
         public static bool IsSupported => Host.Setting("displayrotator.supported", "false") == "true";

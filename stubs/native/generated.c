@@ -1110,7 +1110,6 @@ long rc_switch_best_quality_zone(void) { return 0; }
 long rc_unregister_audio_focus_changed_callback(void) { return 0; }
 long rc_unregister_best_quality_zone_switched_callback(void) { return 0; }
 long rc_unregister_max_video_resolution_changed_callback(void) { return 0; }
-long register_sourcelist_changed_callback(void) { return 0; }
 long remoteapp_connect(void) { return 0; }
 long remoteapp_create(void) { return 0; }
 long remoteapp_deinit(void) { return 0; }
@@ -1163,7 +1162,6 @@ long set_manual_time(void) { return 0; }
 long set_source_detetedname_and_devicetype(void) { return 0; }
 long set_time_zone(void) { return 0; }
 long smart_crop(void) { return 0; }
-long system_info_get_value_int_array(void) { return 0; }
 long tvtimer_cancel_timer(void) { return 0; }
 long tvtimer_cancel_timer_by_id(void) { return 0; }
 long tvtimer_fini(void) { return 0; }
@@ -1197,7 +1195,6 @@ long tvtimer_set_expire_cb_by_type(void) { return 0; }
 long ua_videocolorpick_subscribe(void) { return 0; }
 long ua_videocolorpick_unsubscribe(void) { return 0; }
 long unload_model(void) { return 0; }
-long unregister_sourcelist_changed_callback(void) { return 0; }
 long unsiged_timegm(void) { return 0; }
 long unsigned_gmtime_r(void) { return 0; }
 long utterance_recommender_control_hints(void) { return 0; }

@@ -154,6 +154,26 @@ int system_info_get_value_string(int key, char **value)
     return 0;
 }
 
+/* An int-array key (205's system_info.GetIntArray): `systeminfo.<number>=1,2,3`, a comma list;
+   a key the settings lack reads as an empty array. The array stays for the run. */
+struct value_array { int value_num; int *values; };
+
+int system_info_get_value_int_array(int key, struct value_array *value)
+{
+    char name[48];
+    snprintf(name, sizeof name, "systeminfo.%d", key);
+    char *v = setting(name), *p = v;
+    value->value_num = 0;
+    value->values = calloc(v ? strlen(v) / 2 + 1 : 1, sizeof(int));
+    for (char *end; p && *p; p = end + strspn(end, ", ")) {
+        int n = (int)strtol(p, &end, 0);
+        if (end == p) break;
+        value->values[value->value_num++] = n;
+    }
+    free(v);
+    return 0;
+}
+
 /* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zones
    are one a view the TV shows (setting com.quavilor/featureconf/multiview.num_of_views, none
    without it), ids 1..n, each with the app last placed in it (rc_set_app_zone_info). A zone list
@@ -816,6 +836,30 @@ int WASInnerGetConfigInfo(const char *key, char **value)
 /* The TV's source list (201's Interop.SourceAPI.get_source_list): the JSON array of source items
    is the run's setting sourcelist=<JSON>; none gives NULL (the list is empty). */
 char *get_source_list(void) { return setting("sourcelist"); }
+
+/* The source list's change callbacks (201's register_sourcelist_changed_callback), kept by their
+   user data; the host calls stub_sourcelist_changed when the launcher's `setting` writes the
+   source list or a USB device (`sourcelist`, `usb.<n>.*`), and each is told DataChanged (1). */
+typedef void (*sourcelist_changed_cb)(int event_type, void *user_data);
+static struct { sourcelist_changed_cb cb; void *user_data; } sourcelist_callbacks[16];
+
+void register_sourcelist_changed_callback(sourcelist_changed_cb cb, void *user_data)
+{
+    for (int i = 0; i < 16; i++)
+        if (!sourcelist_callbacks[i].cb) { sourcelist_callbacks[i].cb = cb; sourcelist_callbacks[i].user_data = user_data; return; }
+}
+
+void unregister_sourcelist_changed_callback(void *user_data)
+{
+    for (int i = 0; i < 16; i++)
+        if (sourcelist_callbacks[i].cb && sourcelist_callbacks[i].user_data == user_data) { sourcelist_callbacks[i].cb = NULL; return; }
+}
+
+void stub_sourcelist_changed(void)
+{
+    for (int i = 0; i < 16; i++)
+        if (sourcelist_callbacks[i].cb) sourcelist_callbacks[i].cb(1, sourcelist_callbacks[i].user_data);
+}
 
 /* Switching the TV to a source (201's connect_source / connect_source_with_uniquekey): printed as
    `source: connect <type>[ <key>]`; it succeeds. */

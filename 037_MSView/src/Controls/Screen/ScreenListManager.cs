@@ -727,8 +727,8 @@ namespace MSView.Controls.Screen
 
             var _infoList = e.json.clientlist.infoList;
             int _preCnt = 0;
-            // This empty object is always overwritten by the stored CurTopApp, which may be null
-            // if the zone was never updated or seeded.
+            // This empty object is always overwritten by the stored CurTopApp, itself an empty
+            // one if the zone was never updated or seeded.
             VSScreenInfo _preApp = new VSScreenInfo();
 
             _preCnt = screenInfoDic[type].Count;
