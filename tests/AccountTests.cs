@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -12,15 +13,17 @@ namespace Tests
         const string AccountApp = "appid=com.quavilor.tv.CSAccount";
         const string NudgeApp = "appid=com.quavilor.tv.AccountNudgeService";
 
-        [Fact]
-        public void QrSignInRepliesToTheNudgeAndSignsInWhenTheServerConfirms()
+        /// <summary>
+        /// The account server: a listener on this machine, reached through the curl.server setting,
+        /// answering each path with the answer's body (a fail of code 404 where it gives none).
+        /// </summary>
+        static HttpListener Server(Func<string, string> answer, out string server)
         {
-            // The account server is a listener on this machine, reached through the curl.server setting.
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
-            string server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            server = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
             port.Stop();
-            using var http = new HttpListener();
+            var http = new HttpListener();
             http.Prefixes.Add(server);
             http.Start();
             Task.Run(() =>
@@ -28,15 +31,21 @@ namespace Tests
                 while (http.IsListening)
                 {
                     var ctx = http.GetContext();
-                    string path = ctx.Request.Url.AbsolutePath;
-                    string body = path.EndsWith("/usercode") ? "<rsp stat=\"ok\"><expiryinsec>300</expiryinsec><url>http://127.0.0.1/signin</url><qrcode>http://127.0.0.1/qr</qrcode><trxcode>T1</trxcode><usercode>ABCD</usercode><polling_interval_msec>1000</polling_interval_msec></rsp>"
-                        : path.EndsWith("/remotelogin") ? "<rsp stat=\"ok\"><loginid>carol@example.com</loginid><guid>g-carol</guid><userauth_token>tok</userauth_token></rsp>"
-                        : "<rsp stat=\"fail\"><err code=\"404\" msg=\"no\"/></rsp>";
+                    string body = answer(ctx.Request.Url.AbsolutePath) ?? "<rsp stat=\"fail\"><err code=\"404\" msg=\"no\"/></rsp>";
                     byte[] b = Encoding.UTF8.GetBytes(body);
                     ctx.Response.OutputStream.Write(b, 0, b.Length);
                     ctx.Response.Close();
                 }
             });
+            return http;
+        }
+
+        [Fact]
+        public void QrSignInRepliesToTheNudgeAndSignsInWhenTheServerConfirms()
+        {
+            using var http = Server(path => path.EndsWith("/usercode") ? "<rsp stat=\"ok\"><expiryinsec>300</expiryinsec><url>http://127.0.0.1/signin</url><qrcode>http://127.0.0.1/qr</qrcode><trxcode>T1</trxcode><usercode>ABCD</usercode><polling_interval_msec>1000</polling_interval_msec></rsp>"
+                : path.EndsWith("/remotelogin") ? "<rsp stat=\"ok\"><loginid>carol@example.com</loginid><guid>g-carol</guid><userauth_token>tok</userauth_token></rsp>"
+                : null, out string server);
 
             var run = Run.Start("100", new[] { "LAUNCH_TYPE=RemoteLoginQR_Signin", "page=98", "data={\"request_action\":\"signin\",\"mode\":\"0\"}" },
                 new[] { AccountApp, "caller=com.quavilor.tv.AccountNudgeService", "network.type=Ethernet", "network.state=Connected", "curl.server=" + server, "db/comss/ssoatoken=atoken-1" },
@@ -101,6 +110,46 @@ namespace Tests
 
             Assert.Contains("reply: Succeeded Result=Later", later.Out);
             Assert.Contains("SSOButtonText \"alice@example.com\"", setUp.Out);
+        }
+
+        /// <summary>A signed-in account with a password on a server whose user info says it has one.</summary>
+        static string[] Verifying(string server) => new[]
+        {
+            AccountApp, "caller=com.quavilor.tv.example", "network.type=Ethernet", "network.state=Connected", "curl.server=" + server, "db/comss/ssoatoken=atoken-1",
+            "sso.accounts=alice@example.com", "sso.login=1", "sso.account.alice@example.com.password=pw1", "sso.account.alice@example.com.usertoken=tok-a",
+        };
+
+        const string UserInfo = "<rsp stat=\"ok\"><userid>alice@example.com</userid><passwordYN>Y</passwordYN></rsp>";
+
+        [Fact]
+        public void ACallersPasswordVerificationRepliesCompleteAndPINSetupGoesOnToThePINPage()
+        {
+            using var http = Server(path => path.EndsWith("/user/info") ? UserInfo : null, out string server);
+
+            var verify = Run.Start("100", new[] { "LAUNCH_TYPE=Verification", "ACCOUNT_ID=alice@example.com" }, Verifying(server),
+                "wait 2500\nkey p\nkey w\nkey 1\nkey Return\nwait 1500\n");
+            var pin = Run.Start("100", new[] { "LAUNCH_TYPE=PinCode", "ACTION=PINSetup" }, Verifying(server),
+                "wait 2500\nkey p\nkey w\nkey 1\nkey Return\nwait 1500\ndump\n");
+
+            Assert.Contains("reply: Succeeded Result=Complete", verify.Out);
+            Assert.Contains("text=\"TV_SID_ACCOUNT_MIX_CBSEP_SETUP_PIN\"", pin.Out);
+        }
+
+        [Fact]
+        public void AWrongPasswordOnTheSignInPageShowsItsMessageAndOKClearsThePassword()
+        {
+            using var http = Server(path => path.EndsWith("/user/requesttncmandatory") ? "<rsp stat=\"fail\"><err code=\"105\" msg=\"wrong password\"/></rsp>" : null, out string server);
+
+            var run = Run.Start("100", new[] { "LAUNCH_TYPE=Signin" }, new[] { AccountApp, "network.type=Ethernet", "network.state=Connected", "curl.server=" + server, "db/comss/ssoatoken=atoken-1" },
+                "wait 2000\nkey Return\nkey a\nkey Return\nwait 500\nkey w\nkey r\nkey o\nkey n\nkey g\nkey 1\nkey Return\nwait 500\n" +
+                "key Down\nkey Left\nkey Left\nkey Return\nwait 2500\ndump\nkey Return\nwait 800\ndump\n");
+
+            string[] dumps = run.Out.Split("Window size=");
+            Assert.True(dumps.Length == 3, run.Out);
+            Assert.Contains("text=\"SID_INCORRECT_ID_PW_MSG\"", dumps[1]);
+            Assert.Contains("text=\"••••••\"", dumps[1]);
+            Assert.Contains("SSOInputFieldS \"idEntry\" pos=0,0 size=760x72 screen=960,1008 [focused]", dumps[2]);
+            Assert.DoesNotContain("••••••", dumps[2]);
         }
 
         [Fact]

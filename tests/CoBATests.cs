@@ -17,7 +17,7 @@ namespace Tests
     [Collection("HomeSidebarDB")]
     public class CoBATests
     {
-        static string Home(string package, bool clean = false)
+        internal static string Home(string package, bool clean = false)
         {
             string dir = "/home/owner/apps_rw/" + package + "/";
             if (clean && Directory.Exists(dir))

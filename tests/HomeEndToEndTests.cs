@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -33,6 +34,19 @@ namespace Tests
             {
                 return false;
             }
+        }
+
+        /// <summary>A program through the launcher that runs until its standard input ends.</summary>
+        static Process Start(string part, List<string> settings)
+        {
+            string root = Run.NewRoot();
+            File.WriteAllLines(root + "/settings.txt", settings);
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Launcher.dll"), "--settings", root + "/settings.txt", "--root", root, part })
+            {
+                psi.ArgumentList.Add(a);
+            }
+            return Process.Start(psi);
         }
 
         [Fact]
@@ -68,14 +82,7 @@ namespace Tests
             var sidebarSettings = new List<string>(common) { "appid=com.quavilor.tv.home.sidebar" };
 
             // The art home runs until its input ends (after the home UI's run).
-            string artRoot = Run.NewRoot();
-            File.WriteAllLines(artRoot + "/settings.txt", artSettings);
-            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Launcher.dll"), "--settings", artRoot + "/settings.txt", "--root", artRoot, "139" })
-            {
-                psi.ArgumentList.Add(a);
-            }
-            using var artHome = Process.Start(psi);
+            using var artHome = Start("139", artSettings);
             var artOut = artHome.StandardOutput.ReadToEndAsync();
             var artErr = artHome.StandardError.ReadToEndAsync();
             var sidebar = Task.Run(() => Run.Start("142", new string[0], sidebarSettings.ToArray(), "wait 14000\nquit\n"));
@@ -103,6 +110,65 @@ namespace Tests
             Assert.True(Regex.IsMatch(dumps[2], "FSNList [^\n]*\\[focused\\](\n .*)*text=\"My Collection\""), dumps[2]);
             string launch = "launch: org.tizen.photo-player-tv http://tizen.org/appcontrol/operation/default uri=" + root + "/Sunflowers.png";
             Assert.Single(artOut.Result.Split('\n'), line => line.StartsWith(launch));
+        }
+
+        /// <summary>
+        /// Issue 31: the view DB's change notice. The media home (141, with the home components
+        /// CompHome.dll) runs beside the home UI (034), the two sharing their RPC stubs; an app added
+        /// to the media home's launcher row changes its DB, whose notice (the changed entities in
+        /// BinaryFormatter form) reaches the home UI, which adds the app's tile to its row.
+        /// </summary>
+        [Fact]
+        public void AnAppAddedToTheMediaHomeWhileTheHomeUIRunsIsAddedToItsLauncherRowThere()
+        {
+            foreach (var package in new[] { "com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar", "com.quavilor.tv.csfs" })
+            {
+                CoBATests.Home(package, true);
+            }
+            File.WriteAllText("/run/.wm_ready", "");
+            string root = Run.NewRoot();
+            string shared = "rpc.shared=" + Path.Combine(root, "rpc");
+            var common = new List<string> { "db/factory/factory_reset_count=3", "db/factory/service_reset_count=1", "db/first_screen/type=com.quavilor.tv.csfs" };
+            var mediaSettings = new List<string>(common)
+            {
+                "appid=com.quavilor.tv.home.media", shared, "app.com.example.weather.package=com.example.weather",
+                "memory/eden/current_page=d/media.category", "memory/eden/share_firstscreen_done=1", "memory/volt/smarthub_reset_state=1",
+            };
+            mediaSettings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.home", QuickSettingsHost.Package(root, "com.quavilor.tv.coba.home", new[] { "CompHome.dll" })));
+            var sidebar = Task.Run(() => Run.Start("142", new string[0], new List<string>(common) { "appid=com.quavilor.tv.home.sidebar" }.ToArray(), "wait 10000\nquit\n"));
+
+            using var media = Start("141", mediaSettings);
+            var mediaErr = new StringBuilder();
+            media.ErrorDataReceived += (s, e) => { lock (mediaErr) { mediaErr.AppendLine(e.Data); } };
+            media.BeginErrorReadLine();
+            var mediaOut = media.StandardOutput.ReadToEndAsync();
+            var deadline = DateTime.UtcNow.AddSeconds(60);
+            while (DateTime.UtcNow < deadline && !(Has("com.quavilor.tv.home.media", "d/launcher.layer") && Has("com.quavilor.tv.home.sidebar", "d/media.category")))
+            {
+                Thread.Sleep(300);
+            }
+
+            var home = Task.Run(() => Run.Start("034", new string[0], new[]
+            {
+                "appid=com.quavilor.tv.csfs", "memory/eden/home_sidebar_ready=1", shared,
+                "app.com.quavilor.tv.csfs.metadata.http://developer.quavilor.com/tizen/metadata/support-view-plugin=true",
+                "package.com.quavilor.tv.csfs.sharedres=" + AppContext.BaseDirectory,
+            }, "wait 30000\nquit\n"));
+            // The media home's view DB reaches the home UI's stub once the home UI listens.
+            deadline = DateTime.UtcNow.AddSeconds(40);
+            while (DateTime.UtcNow < deadline && !mediaErr.ToString().Contains("DGB IPCProxy OnConnected"))
+            {
+                Thread.Sleep(300);
+            }
+            Thread.Sleep(2000);
+            media.StandardInput.WriteLine("appcontrol default addToHomeType=app addToHomeId=com.example.weather");
+            media.StandardInput.Close();
+            var shown = home.Result;
+            media.WaitForExit(30000);
+            sidebar.Wait();
+
+            Assert.Matches("\\[Notified UID\\(\\d+\\):\\w+\\] EntityUID\\(\\d+\\), ElementCount\\(1\\), UIJson\\(\\{\"stored_id\":\"com.example.weather\"", shown.Err);
+            Assert.Contains("AddViewModel [d/launcher.layer] - [d/webapp@com.example.weather]", shown.Err);
         }
     }
 }

@@ -705,6 +705,8 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonIntKey.Add(FSConfigAdapter.IntKey.SoundMirroring, "db/menu/sound/speakersettings/soundmirroring");
                         commonIntKey.Add(FSConfigAdapter.IntKey.SmartHubAutoStart, "db/menu/smart_hub/ontvsetting/auto_start");
                         commonIntKey.Add(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, "db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree");
+                        // The lifestyle deep link (053) reads under this name whether the terms are agreed, as the art app (103) reads this key.
+                        commonIntKey.Add(FSConfigAdapter.IntKey.StartUpState, "db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree");
                         commonIntKey.Add(FSConfigAdapter.IntKey.PipSource, "db/menu/picture/pip/source");
                         commonIntKey.Add(FSConfigAdapter.IntKey.PipOnOff, "db/menu/picture/pip/onoff");
                         commonIntKey.Add(FSConfigAdapter.IntKey.Caption, "db/menu/caption/caption");
@@ -762,6 +764,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonIntKey.Add(FSConfigAdapter.IntKey.AlarmMode, "db/epmenu/system/Alarm/Mode");
                         commonIntKey.Add(FSConfigAdapter.IntKey.OntimerManual, "db/menu/system/time/ontimer1/manual");
                         commonIntKey.Add(FSConfigAdapter.IntKey.OntimerId, "db/menu/system/time/ontimer1/timer_id");
+                        // Which screen of the PIP is main and which sub (151 wipes its data when it goes to 0). The
+                        // first commit names no vconf key for it: this name is the build's.
+                        commonIntKey.Add(FSConfigAdapter.IntKey.MULTIVIEW_PIP_MAIN_SUB, "memory/multiscreen/pip_main_sub");
 
                         foreach (var item in commonIntKey)
                         {
@@ -837,6 +842,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppInstall, "memory/was/app_install");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppUnInstall, "memory/was/app_uninstall");
                         commonStrKey.Add(FSConfigAdapter.StrKey.FirstScreenType, "db/first_screen/type");
+                        // The sidebar (142) and the media home (141) launch the home app, whose id is the first screen type, under these names.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.MAIN_LAUNCHER_APPID, "db/first_screen/type");
+                        commonStrKey.Add(FSConfigAdapter.StrKey.AppIdChangeHistory, "db/first_screen/type");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppRecentChanged, "memory/eden/apps/apps_recent_changed");
                         commonStrKey.Add(FSConfigAdapter.StrKey.KindOfTVPlus, "db/mw/kind-of-tvplus");
                         commonStrKey.Add(FSConfigAdapter.StrKey.MusicInfo, "db/music_service/info");
@@ -858,6 +866,8 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.MultiScreenInfo, "memory/multiscreen/info");
                         commonStrKey.Add(FSConfigAdapter.StrKey.MultiScreenStateInfo, "memory/multiscreen/state");
                         commonStrKey.Add(FSConfigAdapter.StrKey.EdenShowStatus, "memory/eden/show_status");
+                        // The launcher manager (197) reads the home's show status ("full" or "partial") under this name.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.CLOUD_SOURCE, "memory/eden/show_status");
                         commonStrKey.Add(FSConfigAdapter.StrKey.Hdmi5DetectState, "db/source-service/detection_state_HDMI5");
                         commonStrKey.Add(FSConfigAdapter.StrKey.Hdmi6DetectState, "db/source-service/detection_state_HDMI6");
                         commonStrKey.Add(FSConfigAdapter.StrKey.ServiceProviderInfo, "db/ontv/menu_entry_support");
@@ -867,6 +877,8 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.MultiViewEntryPoint, "memory/multiview/entry_point");
                         commonStrKey.Add(FSConfigAdapter.StrKey.EdenSystemLayer, "memory/eden/system_layer");
                         commonStrKey.Add(FSConfigAdapter.StrKey.CurrentPage, "memory/eden/current_page");
+                        // The launcher manager (197) reads the category the home shows now under this name.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.CLOUD_ROW, "memory/eden/current_page");
                         commonStrKey.Add(FSConfigAdapter.StrKey.GameLauncherList, "db/gamehome/launcher/list");
                         commonStrKey.Add(FSConfigAdapter.StrKey.ProviderSetupStatus, "db/provider_setup/status");
                         commonStrKey.Add(FSConfigAdapter.StrKey.NetworkType, "db/menu/network/network_type");

@@ -161,7 +161,6 @@ namespace CSAccount.Common_Util
         SelectVerifyOther,
         SignInClicked,
         Skipped,
-        Success,
         SwitchToA,
         SwitchToB,
         SwitchToC,
@@ -172,11 +171,15 @@ namespace CSAccount.Common_Util
         Terminate,
         Terms,
         VCP,
-        VERIFICATIONSUCCESS,
-        VERIFYSUCCSSANDSWITCH,
         WizardC,
         eExitThenBackToMoreInfoPage,
         eExitThenBackToPreviousPage,
+
+        // The same values under the names the verification pages report them by (VerificationLauncher
+        // reads the first).
+        Success = TYPE_COMPLETE,
+        VERIFICATIONSUCCESS = TYPE_COMPLETE,
+        VERIFYSUCCSSANDSWITCH = TYPE_LOGIN_DONE,
     };
 
     public enum FocusStatus

@@ -65,7 +65,10 @@ namespace CSAccount.Common_Util.Widget
         Type_1_2_3,
         Type_1_2_4,
         Type_1_2_5,
-        VerificationIncorrect,
         VvmAgree,
+
+        // A wrong password (code 105): the sign-in page handles it as Type_1_2_0, the password
+        // verification page under this name.
+        VerificationIncorrect = Type_1_2_0,
     }
 }
