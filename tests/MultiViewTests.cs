@@ -172,10 +172,6 @@ namespace Tests
             Directory.CreateDirectory(MultiScreenHome + "data");
             Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
             Directory.CreateDirectory("/home/owner/share");
-            // The platform's virtual-screen map: the default screen 0, the screens 1..5, MSView's own 200.
-            string root = Run.NewRoot();
-            Directory.CreateDirectory(Path.Combine(root, "res"));
-            File.WriteAllText(Path.Combine(root, "res", "vsmap.json"), "{\"vsdatalist\":[{\"name\":\"Default\",\"index\":0},{\"name\":\"VS1\",\"index\":1},{\"name\":\"VS2\",\"index\":2},{\"name\":\"VS3\",\"index\":3},{\"name\":\"VS4\",\"index\":4},{\"name\":\"VS5\",\"index\":5},{\"name\":\"Full\",\"index\":100},{\"name\":\"Root\",\"index\":200},{\"name\":\"EdenAndFullOSD\",\"index\":300}]}");
             // What 102 launches for the two-screen layout: the TV on screen 1, HDMI1 on screen 2.
             string launchData = "{\"launchby\":\"MMO\",\"callerId\":\"launcher\",\"presetName\":\"\",\"style\":\"L_Screen2_DEFAULT_LL\",\"mledStyle\":\"NONE\",\"runTime\":2,\"changedName\":false,\"app_list\":[" +
                 "{\"zone_pos\":1,\"app_id\":\"org.tizen.tv-viewer\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer\",\"change_source\":\"TV\"}}," +
@@ -194,7 +190,7 @@ namespace Tests
                 "app.org.tizen.tv-viewer.metadata.multiview_support=true",
             };
 
-            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "wait 14000\nkey Right\nwait 500\ndump\nkey Left\nwait 500\ndump\nquit\n", root);
+            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "wait 14000\nkey Right\nwait 500\ndump\nkey Left\nwait 500\ndump\nquit\n");
 
             Assert.Contains("virtualscreen: enable 0", run.Out);
             Assert.Contains("\"end\":{\"style\":\"CPAP_MM\"},\"status\":\"PostCondition\"", run.Out);
@@ -207,6 +203,45 @@ namespace Tests
             string[] dumps = run.Out.Split("MVRootView \"[Root]\"");
             Assert.True(dumps[1].IndexOf("MVScreenFocusView") > dumps[1].IndexOf("MVScreenView \"[VS2]\""));
             Assert.InRange(dumps[2].IndexOf("MVScreenFocusView"), dumps[2].IndexOf("MVScreenView \"[VS1]\""), dumps[2].IndexOf("MVScreenView \"[VS2]\""));
+        }
+
+        [Fact]
+        public void AThreeScreenLaunchTakesItsLayoutFromTheShippedFilesAndShowsThreeScreens()
+        {
+            Directory.CreateDirectory(MultiScreenHome + "data");
+            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
+            Directory.CreateDirectory("/home/owner/share");
+            // What 102 launches for the three-screen layout: the TV, HDMI1 and HDMI2.
+            string launchData = "{\"launchby\":\"MMO\",\"callerId\":\"launcher\",\"presetName\":\"\",\"style\":\"L_Screen3_DEFAULT_LLL\",\"mledStyle\":\"NONE\",\"runTime\":2,\"changedName\":false,\"app_list\":[" +
+                "{\"zone_pos\":1,\"app_id\":\"org.tizen.tv-viewer\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer\",\"change_source\":\"TV\"}}," +
+                "{\"zone_pos\":2,\"app_id\":\"org.tizen.tv-viewer-sub1\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer-sub1\",\"change_source\":\"HDMI1\"}}," +
+                "{\"zone_pos\":3,\"app_id\":\"org.tizen.tv-viewer-sub1\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer-sub1\",\"change_source\":\"HDMI2\"}}],\"initialFocus\":0}";
+            string[] settings =
+            {
+                "appid=com.quavilor.tv.multiscreen",
+                "caller=com.quavilor.tv.multiviewsetupapp",
+                "com.quavilor/featureconf/multiview.support=true",
+                "com.quavilor/featureconf/multiview.num_of_views=4",
+                "com.quavilor/featureconf/multiview.view_composition=1",
+                // Each HDMI source gets a viewer of its own.
+                "com.quavilor/featureconf/multiview.tv_hdmi_seperation_support=true",
+                "com.quavilor/featureconf/soc.num_of_simultaneous_supported_hdmi_rx=2",
+                "power.state=ON",
+                "app.com.quavilor.tv.multiviewsetupapp.running=4102",
+                "app.org.tizen.tv-viewer.running=4101",
+                "app.org.tizen.tv-viewer.metadata.multiview_support=true",
+            };
+
+            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "until \"status\":\"PostCondition\"\ndump\nquit\n");
+
+            Assert.Contains("\"end\":{\"style\":\"ThreeScreen_None_Large_None\"},\"status\":\"PostCondition\"", run.Out);
+            Assert.Contains("launch: org.tizen.tv-viewer-sub1 http://tizen.org/appcontrol/operation/default multiview_mode=port1hdmi", run.Out);
+            Assert.Contains("launch: org.tizen.tv-viewer-sub2 http://tizen.org/appcontrol/operation/default multiview_mode=hdmi2", run.Out);
+            string layout = run.Out.Substring(run.Out.IndexOf("MVLayoutView \"L_Screen3_DEFAULT_LLL\""));
+            layout = layout.Substring(0, layout.IndexOf("Layer \"MSViewReserved\""));
+            Assert.Contains("MVScreenView \"[VS1]\"", layout);
+            Assert.Contains("MVScreenView \"[VS2]\"", layout);
+            Assert.Contains("MVScreenView \"[VS3]\"", layout);
         }
 
         [Fact]
