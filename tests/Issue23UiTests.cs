@@ -46,5 +46,20 @@ namespace Tests
             Assert.Contains("change_source=18 sourceName=Game Box mbrIndex", launches[0]);
             Assert.Contains("change_source=1 sourceName=TV", launches[1]);
         }
+
+        [Fact]
+        public void WithTheHomeOsdShownThePanelEnterKeyStillSwitchesTheSource()
+        {
+            var run = Run.Start("051", new string[0], new[]
+            {
+                "tv.source=Port1HDMI",
+                "keycode.XF86PanelEnter=900",
+                "memory/volt/firstscreen_state=1",
+                "sourcelist=[{\"sourceType\":1,\"detectedName\":\"TV\"},{\"sourceType\":17,\"detectedName\":\"HDMI1\"},{\"sourceType\":18,\"detectedName\":\"HDMI2\"}]",
+            }, "key XF86PanelEnter\ndump\nquit\n");
+
+            Assert.Contains("launch: org.tizen.tv-viewer http://tizen.org/appcontrol/operation/default change_source=18 sourceName=HDMI2", run.Out);
+            Assert.Contains("RootLayout \"FiveWayGuidanceInvisibleContentPage\"", run.Out);
+        }
     }
 }

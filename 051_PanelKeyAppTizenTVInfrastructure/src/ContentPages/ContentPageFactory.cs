@@ -33,6 +33,8 @@ namespace PanelKeyApp.TizenTV.ContentPages
             switch (pageName)
             {
                 case nameof(FiveWayGuidanceInvisibleContentPage):
+                // The name the navigation gives the page while the TV's OSD shows: the same page.
+                case "FiveWayUIGuidanceInvisibleContentPage":
                     page = new FiveWayGuidanceInvisibleContentPage(_logger, _navigation, GetSourceManager());
                     break;
                 default:
