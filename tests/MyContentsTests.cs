@@ -62,6 +62,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ADlnaServersVideoShowsItsTileAndPlaysInTheVideoPlayer()
+        {
+            string root = Run.NewRoot();
+            string server = Path.Combine(root, "dlna");
+            Directory.CreateDirectory(server);
+            File.WriteAllBytes(Path.Combine(server, "movie.mp4"), new byte[200]);
+            var settings = new[] { "appid=com.quavilor.tv.mycontents", "dlna.0.id=dlna0", "dlna.0.name=MyServer", "dlna.0.path=" + server };
+
+            var run = Run.Start("099", new[] { "launch_type=mycontents", "device_type=DLNA", "device_name=MyServer", "device_id=dlna0" }, settings,
+                "wait 4000\ndump\nkey Return\nwait 1500\nquit\n", root);
+
+            Assert.Contains("TextLabel \"\" text=\"movie.mp4\"", run.Out);
+            Assert.Contains("launch: org.tizen.mycontent-video-player-tv http://tizen.org/appcontrol/operation/default app_id=mycontents source_type=SOURCE_DLNA", run.Out);
+            Assert.Contains("file_name=movie.mp4", run.Out);
+        }
+
+        [Fact]
         public void SendToUsbFromTheOptionsMenuPutsTheSelectedFileOnTheOtherDrive()
         {
             var (root, usb, settings) = Media("org.tizen.usb-launcher-tv");

@@ -326,7 +326,7 @@ namespace Tizen.TV.Service.MyContents
                        "",
                        MCCommonDefine.FolderType.Default);
             }
-            else if (ct_type >= MCCommonDefine.ContentItemType.eItemPhoto && ct_type <= MCCommonDefine.ContentItemType.eItemSCSA)
+            else if (ct_type >= MCCommonDefine.ContentItemType.eItemVideo && ct_type <= MCCommonDefine.ContentItemType.eItemSCSA)
             {
                 long ls = 0;
                 string dateTaken = item["DATE_TAKEN"].ToString();
