@@ -74,5 +74,38 @@ namespace Tests
             Assert.Contains("SendPSEvent e : LanguageChanged", afterLocale);
             Assert.Contains("UpdateItem : d/pconscreencategory", afterLocale);
         }
+
+        [Fact]
+        public void TheWorkModePageDrawnByTheHomesMediaPageListsTheSavedRemotePCs()
+        {
+            string root = Run.NewRoot();
+            const string app = "com.quavilor.tv.coba.pconscreen";
+            const string viewPlugin = "http://developer.quavilor.com/tizen/metadata/support-view-plugin";
+            var settings = new List<string>
+            {
+                "appid=" + app,
+                "com.quavilor/featureconf/workmode.support=true",
+                "db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree=1",
+                "app." + app + ".metadata." + viewPlugin + "=true",
+                // The home's package brings the page plug-in that draws the work category (a MultiMediaLayer).
+                "app.com.quavilor.tv.csfs.metadata." + viewPlugin + "=true",
+                "package.com.quavilor.tv.csfs.sharedres=" + Path.Combine(QuickSettingsHost.Package(root, "csfs", new[] { "ViewPluginPageEdenview.dll" }), "shared", "res"),
+                "remotepc.0.name=Office PC", "remotepc.0.user=kim", "remotepc.0.host=pc.example", "remotepc.0.protocol=1",
+                "remotepc.1.name=Studio Mac", "remotepc.1.user=lee", "remotepc.1.host=mac.example", "remotepc.1.protocol=2",
+            };
+            settings.AddRange(QuickSettingsHost.Install(app, QuickSettingsHost.Package(root, "pconscreen",
+                new[] { "CompPConScreen.dll", "ResourcePConScreen.dll", "TextResourcePConScreen.dll", "ViewPluginPConScreen.dll" })));
+            CleanHome(app);
+            File.WriteAllText("/run/.wm_ready", "");
+
+            var run = Run.Start("008_TizenTvAppFirstScreen", new[] { "default", "workmode=workmode", "launch_type=normal" }, settings.ToArray(),
+                "wait 15000\ndump\nquit\n", root);
+
+            Assert.Contains("Create page MultiMediaLayer for d/pconscreencategory", run.Err);
+            // The page shows the rows the presentation was given: the two PCs' tiles with their users.
+            string page = run.Out.Substring(run.Out.IndexOf("Layout \"MultiMediaLayer\""));
+            Assert.Contains("TextLabel \"\" text=\"kim\"", page);
+            Assert.Contains("TextLabel \"\" text=\"lee\"", page);
+        }
     }
 }

@@ -166,31 +166,44 @@ namespace Tests
             Assert.Contains("MVRootView \"[Root]\"", run.Out);
         }
 
-        [Fact]
-        public void ALaunchFromTheSetupAppShowsTheTwoScreensGivesScreen2ItsSourceAndTheArrowsMoveTheFocus()
+        /// <summary>
+        /// 151 launched by the setup app (102) with its launch data: the style and, screen by
+        /// screen, the viewer and its source; the setup app on top of the TV viewer when Multi View starts.
+        /// </summary>
+        static Run LaunchMultiScreen(string style, int views, string[] sources, string input, params string[] more)
         {
             Directory.CreateDirectory(MultiScreenHome + "data");
             Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
             Directory.CreateDirectory("/home/owner/share");
-            // What 102 launches for the two-screen layout: the TV on screen 1, HDMI1 on screen 2.
-            string launchData = "{\"launchby\":\"MMO\",\"callerId\":\"launcher\",\"presetName\":\"\",\"style\":\"L_Screen2_DEFAULT_LL\",\"mledStyle\":\"NONE\",\"runTime\":2,\"changedName\":false,\"app_list\":[" +
-                "{\"zone_pos\":1,\"app_id\":\"org.tizen.tv-viewer\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer\",\"change_source\":\"TV\"}}," +
-                "{\"zone_pos\":2,\"app_id\":\"org.tizen.tv-viewer-sub1\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer-sub1\",\"change_source\":\"HDMI1\"}}],\"initialFocus\":0}";
-            string[] settings =
+            var apps = new List<string>();
+            for (int i = 0; i < sources.Length; i++)
+            {
+                string viewer = i == 0 ? "org.tizen.tv-viewer" : "org.tizen.tv-viewer-sub1";
+                apps.Add("{\"zone_pos\":" + (i + 1) + ",\"app_id\":\"" + viewer + "\",\"source_info\":{\"app_id\":\"" + viewer + "\",\"change_source\":\"" + sources[i] + "\"}}");
+            }
+            string launchData = "{\"launchby\":\"MMO\",\"callerId\":\"launcher\",\"presetName\":\"\",\"style\":\"" + style + "\",\"mledStyle\":\"NONE\",\"runTime\":2,\"changedName\":false,\"app_list\":[" +
+                string.Join(",", apps) + "],\"initialFocus\":0}";
+            var settings = new List<string>
             {
                 "appid=com.quavilor.tv.multiscreen",
                 "caller=com.quavilor.tv.multiviewsetupapp",
                 "com.quavilor/featureconf/multiview.support=true",
-                "com.quavilor/featureconf/multiview.num_of_views=2",
+                "com.quavilor/featureconf/multiview.num_of_views=" + views,
                 "com.quavilor/featureconf/multiview.view_composition=1",
                 "power.state=ON",
-                // The setup app on top of the TV viewer when Multi View starts.
                 "app.com.quavilor.tv.multiviewsetupapp.running=4102",
                 "app.org.tizen.tv-viewer.running=4101",
                 "app.org.tizen.tv-viewer.metadata.multiview_support=true",
             };
+            settings.AddRange(more);
+            return Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings.ToArray(), input);
+        }
 
-            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "wait 14000\nkey Right\nwait 500\ndump\nkey Left\nwait 500\ndump\nquit\n");
+        [Fact]
+        public void ALaunchFromTheSetupAppShowsTheTwoScreensGivesScreen2ItsSourceAndTheArrowsMoveTheFocus()
+        {
+            // What 102 launches for the two-screen layout: the TV on screen 1, HDMI1 on screen 2.
+            var run = LaunchMultiScreen("L_Screen2_DEFAULT_LL", 2, new[] { "TV", "HDMI1" }, "wait 14000\nkey Right\nwait 500\ndump\nkey Left\nwait 500\ndump\nquit\n");
 
             Assert.Contains("virtualscreen: enable 0", run.Out);
             Assert.Contains("\"end\":{\"style\":\"CPAP_MM\"},\"status\":\"PostCondition\"", run.Out);
@@ -208,31 +221,11 @@ namespace Tests
         [Fact]
         public void AThreeScreenLaunchTakesItsLayoutFromTheShippedFilesAndShowsThreeScreens()
         {
-            Directory.CreateDirectory(MultiScreenHome + "data");
-            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
-            Directory.CreateDirectory("/home/owner/share");
-            // What 102 launches for the three-screen layout: the TV, HDMI1 and HDMI2.
-            string launchData = "{\"launchby\":\"MMO\",\"callerId\":\"launcher\",\"presetName\":\"\",\"style\":\"L_Screen3_DEFAULT_LLL\",\"mledStyle\":\"NONE\",\"runTime\":2,\"changedName\":false,\"app_list\":[" +
-                "{\"zone_pos\":1,\"app_id\":\"org.tizen.tv-viewer\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer\",\"change_source\":\"TV\"}}," +
-                "{\"zone_pos\":2,\"app_id\":\"org.tizen.tv-viewer-sub1\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer-sub1\",\"change_source\":\"HDMI1\"}}," +
-                "{\"zone_pos\":3,\"app_id\":\"org.tizen.tv-viewer-sub1\",\"source_info\":{\"app_id\":\"org.tizen.tv-viewer-sub1\",\"change_source\":\"HDMI2\"}}],\"initialFocus\":0}";
-            string[] settings =
-            {
-                "appid=com.quavilor.tv.multiscreen",
-                "caller=com.quavilor.tv.multiviewsetupapp",
-                "com.quavilor/featureconf/multiview.support=true",
-                "com.quavilor/featureconf/multiview.num_of_views=4",
-                "com.quavilor/featureconf/multiview.view_composition=1",
-                // Each HDMI source gets a viewer of its own.
+            // What 102 launches for the three-screen layout: the TV, HDMI1 and HDMI2; each HDMI
+            // source gets a viewer of its own.
+            var run = LaunchMultiScreen("L_Screen3_DEFAULT_LLL", 4, new[] { "TV", "HDMI1", "HDMI2" }, "until \"status\":\"PostCondition\"\ndump\nquit\n",
                 "com.quavilor/featureconf/multiview.tv_hdmi_seperation_support=true",
-                "com.quavilor/featureconf/soc.num_of_simultaneous_supported_hdmi_rx=2",
-                "power.state=ON",
-                "app.com.quavilor.tv.multiviewsetupapp.running=4102",
-                "app.org.tizen.tv-viewer.running=4101",
-                "app.org.tizen.tv-viewer.metadata.multiview_support=true",
-            };
-
-            var run = Run.Start("151", new[] { "LaunchBy=MVSetupApp", "LaunchData=" + launchData }, settings, "until \"status\":\"PostCondition\"\ndump\nquit\n");
+                "com.quavilor/featureconf/soc.num_of_simultaneous_supported_hdmi_rx=2");
 
             Assert.Contains("\"end\":{\"style\":\"ThreeScreen_None_Large_None\"},\"status\":\"PostCondition\"", run.Out);
             Assert.Contains("launch: org.tizen.tv-viewer-sub1 http://tizen.org/appcontrol/operation/default multiview_mode=port1hdmi", run.Out);

@@ -5,11 +5,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     /// <summary>
     /// The Edenview home's (034) page model: the tree of tiles of the first screen ("s/firstscreen":
-    /// the sidebar's categories, their pages, rows and tiles) on PageModelBase, looked up by id
+    /// the sidebar's categories, their pages, rows and tiles) on PageModel, looked up by id
     /// (also under a given parent), by entity and by position (parents, children, the child that
     /// takes the focus first). The widgets (138) find the category tiles through it.
     /// </summary>
-    public partial class NewPageModel : PageModelBase
+    public partial class NewPageModel : PageModel
     {
         private static readonly NewPageModel instance = new NewPageModel();
 
@@ -17,30 +17,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
         }
 
-        public static NewPageModel GetInstance()
+        public static new NewPageModel GetInstance()
         {
             return instance;
-        }
-
-        /// <summary>The first screen's root tile (the first tile added without a parent).</summary>
-        public Tile Root { get; set; }
-
-        protected override Tile RootTile => Root;
-
-        public override Tile AddItem(Entity parent, Entity entity, List<string> childList, bool force = false)
-        {
-            Tile tile = base.AddItem(parent, entity, childList, force);
-            if (parent == null && tile != null && Root == null)
-            {
-                Root = tile;
-            }
-            return tile;
-        }
-
-        /// <summary>The tile of that id in the tree; null when there is none.</summary>
-        public Tile GetTile(string id)
-        {
-            return Find(Root, id);
         }
 
         /// <summary>The tile of that id under the tile of parentId (searched in its subtree).</summary>
@@ -90,27 +69,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 list.Add(child);
             }
             return list;
-        }
-
-        private static Tile Find(Tile tile, string id)
-        {
-            if (tile == null || string.IsNullOrEmpty(id))
-            {
-                return null;
-            }
-            if (tile.ID == id)
-            {
-                return tile;
-            }
-            foreach (Tile child in tile.Children)
-            {
-                Tile found = Find(child, id);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
         }
     }
 }
