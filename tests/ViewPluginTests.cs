@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Tizen.TV.Service.ViewPlugin;
 using Xunit;
 
@@ -134,6 +135,62 @@ namespace Tests
             Assert.Contains("text=\"Last chance\"", dumps[2]);
             Assert.DoesNotContain("setup@1", dumps[2]);
             Assert.Contains("destroy: setup@1", run.Out);
+        }
+
+        /// <summary>
+        /// Issue 33: the home's video tile (116's HomeVideoPreview) tunes its channel on the tuner as
+        /// it gains the focus and shows what the tuner gives: the picture for a channel of the list,
+        /// "no signal" (after its three-second wait) for one that is not; OK hands the channel to the
+        /// TV viewer.
+        /// </summary>
+        [Fact]
+        public void HomeVideoTileTunesItsChannelShowsTheSignalAndOkHandsTheChannelToTheViewer()
+        {
+            string root = Run.NewRoot();
+            string channels = Tiles(root, "channels.json", @"[{ ""service_id"": 1001, ""channel_type"": 2, ""major"": 7, ""minor"": 1, ""name"": ""News 7"" }]");
+            string Video(string title, string serviceId) => @"[ { ""id"": ""onnow@1"", ""element"": { ""type"": ""HomeVideoPreview"", ""title"": """ + title
+                + @""", ""unfocused_icon"": ""/res/tv.png"", ""extension"": { ""source_type"": 0, ""action_type"": ""TunnerRequest"", ""action_play_url"": """ + serviceId
+                + @""", ""no_signal_focused_icon"": ""/res/nosignal.png"", ""no_signal_title"": ""No signal"" } } } ]";
+            string tiles = Tiles(root, "tiles.json", Video("News 7", "1001"));
+            string update = Tiles(root, "update.json", Video("Channel 12", "1012"));
+            string input = "wait 300\ndump\nappcontrol default tiles=" + update + "\nwait 4000\ndump\nkey Return\nquit\n";
+            var settings = new[] { "tuner.channels=" + channels, "com.quavilor/featureconf/eden.pig_autoplay_support=true" };
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root).Concat(settings).ToArray(), input, root);
+            string[] dumps = run.Out.Split("Window size=");
+
+            Assert.Contains("tvservice: SetPreviewSource 0 1001 ", run.Out);
+            Assert.Contains("VideoCanvasView", dumps[1]);
+            Assert.Contains("tvservice: SetPreviewSource 0 1012 ", run.Out);
+            Assert.DoesNotContain("VideoCanvasView", dumps[2]);
+            Assert.Contains("text=\"No signal\"", dumps[2]);
+            Assert.Contains("image=\"/res/nosignal.png\"", dumps[2]);
+            Assert.Contains("launch: org.tizen.tv-viewer http://tizen.org/appcontrol/operation/default change_source=0 mbrIndex=0 change_source_with_svcid=1012 ", run.Out);
+        }
+
+        /// <summary>
+        /// Issue 33: the virtual-screen tile (116's VirtualScreenView) shows the recent app's picture
+        /// and title; OK launches that app from its store id (as a recent app, its PIN skipped) and
+        /// new data makes it another app.
+        /// </summary>
+        [Fact]
+        public void VirtualScreenTileShowsTheRecentAppOkLaunchesItAndNewDataMakesItAnother()
+        {
+            string root = Run.NewRoot();
+            string Recent(string title, string appId, string storeId) => @"[ { ""id"": ""recent@1"", ""element"": { ""type"": ""VirtualScreenView"", ""title"": """ + title
+                + @""", ""focused_icon"": ""/res/" + title + @".png"", ""extension"": { ""app_id"": """ + appId + @""", ""app_store_id"": """ + storeId + @""" } } } ]";
+            string tiles = Tiles(root, "tiles.json", Recent("Browser", "org.tizen.browser", "111299001912"));
+            string update = Tiles(root, "update.json", Recent("Gallery", "com.quavilor.tv.gallery", "111299002000"));
+            string input = "wait 200\ndump\nkey Return\nappcontrol default tiles=" + update + "\ndump\nkey Return\nquit\n";
+            var settings = new[] { "db/menu/support/use_mode=1", "store.111299001912.appid=org.tizen.browser", "store.111299002000.appid=com.quavilor.tv.gallery" };
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root).Concat(settings).ToArray(), input, root);
+            string[] dumps = run.Out.Split("Window size=");
+
+            Assert.Contains("image=\"/res/Browser.png\"", dumps[1]);
+            Assert.Contains("text=\"Browser\"", dumps[1]);
+            Assert.Contains("launch: org.tizen.browser http://tizen.org/appcontrol/operation/default CallerId=com.quavilor.tv.viewpluginhost __K_EX_FORCE_BOOST=enable Entry=recent SkipPIN=true", run.Out);
+            Assert.Contains("image=\"/res/Gallery.png\"", dumps[2]);
+            Assert.Contains("text=\"Gallery\"", dumps[2]);
+            Assert.Contains("launch: com.quavilor.tv.gallery ", run.Out);
         }
 
         sealed class Page : Tizen.TV.Service.ViewPlugin.Page.ViewPluginPageBase

@@ -134,5 +134,7 @@ namespace Tizen.TV.FLUX.Component
         South = BottomCenter,
         HORIZONTAL_CENTER_VERTICAL_BOTTOM = BottomCenter,
         END_BOTTOM = BottomRight,
+        // The name the Edenview plug-in's (116) video tile centres its text by.
+        HorizentalCenter = TopCenter,
     }
 }

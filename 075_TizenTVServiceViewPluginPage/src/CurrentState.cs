@@ -587,6 +587,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             BrowserTypeOn,
             // The Edenview page plug-in (036) plays the content again from its start.
             RESTART,
+            // The auto-play delays the Edenview plug-in's (116) video tiles tell apart (each a
+            // delay of its own, HomeVideoUtil.GetAutoPlayTimerForTV): none set, PRS, the TV
+            // viewer, the home, an external source, a recent-app tile focused again.
+            notSet,
+            PRS,
+            TVView,
+            Home,
+            External,
+            AutoPlayReentry,
         }
 
         private static CurrentState.AutoPlayType? autoPlayTimeForTV = null;
@@ -842,6 +851,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             NotSupport = None,
             // The state the Edenview home (034) tests after a boot: the player is not running.
             BOOT_STATE_PLAYER_NOT_RUNNING,
+            // The Edenview plug-in's (116) recent-app tiles: the home holds the recent app (its
+            // show state goes back to full when the tile loses the focus), and the recent app
+            // plays live in its tile (the virtual screen).
+            TypeHold,
+            DYNAMIC_VIDEO_PREVIEW,
         }
         /// <summary>
         /// app show type

@@ -47,14 +47,12 @@ namespace Tizen.TV.Service.ViewPlugin
             AddViewPlugin(ref vvm, VPOnNowSetupView.CLASS_ID, VPOnNowSetupView.DOXYGEN, VPOnNowSetupView.Alloc);
             AddViewPlugin(ref vvm, VPHomeBookMarkView.CLASS_ID, VPHomeBookMarkView.DOXYGEN, VPHomeBookMarkView.Alloc);
             AddViewPlugin(ref vvm, VPLauncherMovableView.CLASS_ID, VPLauncherMovableView.DOXYGEN, VPLauncherMovableView.Alloc);
-            // Left out with its file (VPHomeVideoView.cs is not compiled: see the csproj).
-            //AddViewPlugin(ref vvm, VPHomeVideoView.CLASS_ID, VPHomeVideoView.DOXYGEN, VPHomeVideoView.Alloc);
+            AddViewPlugin(ref vvm, VPHomeVideoView.CLASS_ID, VPHomeVideoView.DOXYGEN, VPHomeVideoView.Alloc);
             AddViewPlugin(ref vvm, VPTopBannerSetupView.CLASS_ID, VPTopBannerSetupView.DOXYGEN, VPTopBannerSetupView.Alloc);
             AddViewPlugin(ref vvm, VPTopBannerVideoView.CLASS_ID, VPTopBannerVideoView.DOXYGEN, VPTopBannerVideoView.Alloc);
             AddViewPlugin(ref vvm, VPHomeSystemCardView.CLASS_ID, VPHomeSystemCardView.DOXYGEN, VPHomeSystemCardView.Alloc);
             AddViewPlugin(ref vvm, VPMenuTopPreview.CLASS_ID, VPMenuTopPreview.DOXYGEN, VPMenuTopPreview.Alloc);
-            // Left out with its file (VPVirtualScreenView.cs is not compiled: see the csproj).
-            //AddViewPlugin(ref vvm, VPVirtualScreenView.CLASS_ID, VPVirtualScreenView.DOXYGEN, VPVirtualScreenView.Alloc);
+            AddViewPlugin(ref vvm, VPVirtualScreenView.CLASS_ID, VPVirtualScreenView.DOXYGEN, VPVirtualScreenView.Alloc);
             AddViewPlugin(ref vvm, VPTopBannerAccountView.CLASS_ID, VPTopBannerAccountView.DOXYGEN, VPTopBannerAccountView.Alloc);
             AddViewPlugin(ref vvm, VPLauncherAccountMessageView.CLASS_ID, VPLauncherAccountMessageView.DOXYGEN, VPLauncherAccountMessageView.Alloc);
             return true;

@@ -10,6 +10,7 @@ using Tizen.TV.Broadcast.TVService;
 using TVService = Tizen.TV.Broadcast.TVService;
 using Edenview = Tizen.TV.Service.CoBA.Core.Manager;
 using System.Globalization;
+using Tizen.TV.FLUX.Component.VideoView;
 using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.TV.Service.ViewPlugin 
@@ -236,7 +237,7 @@ namespace Tizen.TV.Service.ViewPlugin
             if (homeVideoData.isRecent)
             {
                 Singleton<TVSSignalSubscriber>.GetInstance().Unsubscribe(TVService.Types.SignalType.TVW_SERVICE_EVENT, this);
-                if (Page.CurrentState.ShownWithRecentApp == Page.RecentAppSupportType.TypeHold)
+                if (Page.CurrentState.ShownWithRecentApp == Page.CurrentState.RecentAppSupportType.TypeHold)
                 {
                     Page.CurrentState.CurrentShowState = "full";
                 }

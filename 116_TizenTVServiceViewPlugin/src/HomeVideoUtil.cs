@@ -339,7 +339,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 using (IRatingUtil service = TVServiceAPI.Instance().CreateRatingUtil(Profile.Main))
                 {
-                    int ret = service.FlagTempUnblockedZiggoChildLock(ref unlocked);
+                    int ret = service.FlagTempUnblockedValsalinChildLock(ref unlocked);
                     FSLogger.InfoC("ret: %d1, unlocked: %s1", ret, unlocked ? "O" : "X");
                 }
             }, null, 5000);

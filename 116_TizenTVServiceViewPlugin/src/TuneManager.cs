@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         // sequence it cannot send, so it is clamped to 0.
                         minor = (minor < 0) ? 0 : minor;
                         Singleton<Tizen.TV.Service.CoBA.Core.Manager.MbrManager>.GetInstance()
-                            .SendSTBChannelKey(data.source, major, minor);
+                            .SendSTBChannelKey((SourceType)data.source, major, minor);
                         break;
                     case ActionType.HttpRequest:
                         DoHttpRequestAsync(data.action_play_url);
@@ -281,8 +281,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     {
                         // A numeric action_play_url is taken as a service ID to tune to along with
                         // the mode change. Anything else changes only the mode.
-                        if (ulong.TryParse(data.action_play_url, System.Globalization.NumberStyles.Any,
-                            System.Globalization.CultureInfo.InvariantCulture, out ulong serviceID))
+                        if (ulong.TryParse(data.action_play_url, global::System.Globalization.NumberStyles.Any,
+                            global::System.Globalization.CultureInfo.InvariantCulture, out ulong serviceID))
                         {
                             FSLogger.ErrorC("SetTvMode %s1, %s2 and tune to %s3",
                                 tvModeHavingChannels.antennaMode, tvModeHavingChannels.serviceMode,

@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

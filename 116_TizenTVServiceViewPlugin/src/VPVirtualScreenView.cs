@@ -10,7 +10,7 @@ using Tizen.TV.Application.Window;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Vdb;
+using static Tizen.TV.Service.CoBA.Core.Vdb;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.FLUX;
@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.ViewPlugin
         // Set a timer because TV plays autoplay after a certain time.
         Timer thumbnailTimer = new Timer(500);
         // Save the last focused tile in FocusChanged()
-        private Page.Tile FocusedTile = null;
+        private Common.CoBA.Tile FocusedTile = null;
         private VirtualScreenController screenController = null;
 
         /// @see ViewPluginBase.cs : ViewPluginBase(ViewPluginBase parent, string classId, string instanceId)

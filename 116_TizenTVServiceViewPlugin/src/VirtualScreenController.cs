@@ -211,7 +211,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// </summary>
         private void UpdateWindowHintTvsState()
         {
-            if (CurrentState.WindowHintTvsState != "0" && CurrentState.ShownWithRecentApp != VpConst.OTPGoingToRecent.None)
+            if (CurrentState.WindowHintTvsState != "0" && CurrentState.ShownWithRecentApp != RecentAppSupportType.None)
             {
                 FSLogger.InfoC("Is not properly updated..!");
                 Singleton<TVServiceController>.GetInstance().MuteAV(1);

@@ -837,6 +837,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppInstall, "memory/was/app_install");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppUnInstall, "memory/was/app_uninstall");
                         commonStrKey.Add(FSConfigAdapter.StrKey.FirstScreenType, "db/first_screen/type");
+                        // The home's own app id (the first screen's), against which the Edenview plug-in's (116)
+                        // video tile tells whether the home is the full-screen app.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.HOME_BPI_ID, "db/first_screen/type");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppRecentChanged, "memory/eden/apps/apps_recent_changed");
                         commonStrKey.Add(FSConfigAdapter.StrKey.KindOfTVPlus, "db/mw/kind-of-tvplus");
                         commonStrKey.Add(FSConfigAdapter.StrKey.MusicInfo, "db/music_service/info");

@@ -11,5 +11,9 @@ namespace Tizen.TV.Service.CoBA.Common
         OnWithVideo,
         ShownWithRecentApp,
         ShownAsLP,
+        // Names the Edenview plug-in (116) uses: the home over a still video (GetShowModeState
+        // never gives it) and the whole home.
+        STATIC_VIDEO_PLAYBACK,
+        FULL = Full,
     }
 }

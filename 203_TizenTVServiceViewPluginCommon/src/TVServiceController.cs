@@ -165,6 +165,11 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             });
         }
 
+        // The Edenview plug-in's (116) video tiles say the mute as a bool.
+        public void MuteAV(bool mute) => MuteAV(mute ? 1 : 0);
+        public void MuteAudio(bool mute) => MuteAudio(mute ? 1 : 0);
+        public void MuteVideo(bool mute) => MuteVideo(mute ? 1 : 0);
+
         public void ConnectToVideo(bool connect, bool force = false)
         {
             // The window resource id is read on the calling thread, before the background task

@@ -38,6 +38,10 @@ namespace ViewPluginHost
             base.OnCreate();
             row = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Horizontal) { Name = "tiles" };
             row.LayoutParam.ItemGap = 4;
+            // The home's state its tiles read: its UI thread (the home's service manager sets it)
+            // and that the home is on the screen.
+            Tizen.TV.Service.ViewPlugin.Page.CurrentState.MainThreadId = Environment.CurrentManagedThreadId;
+            Tizen.TV.Service.ViewPlugin.Page.CurrentState.Shown = true;
         }
 
         protected override void OnAppControlReceived(AppControlReceivedEventArgs e)
@@ -115,6 +119,8 @@ namespace ViewPluginHost
                 view.Unparent();
                 return;
             }
+            // The tile is on the screen: its resources load (the home's page does so for the tiles it shows).
+            tile.ViewPlugin.UpdateDummyResource(false);
             UnitSize size = tile.ViewPlugin.UnfocusedUnitSize();
             if (size != null && size.Width != 0 && size.Height != 0)
             {

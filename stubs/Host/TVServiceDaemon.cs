@@ -16,6 +16,10 @@
 //   ISourceControl.SetSource prints `tvservice: SetSource <source number> <appId>` and answers 0.
 //   tv.sourcestate=<n>      the state of the current source, what ISourceControl.GetSourceState
 //                           answers (result 1); else result 0 and no output (the caller keeps None).
+//   ISourceControl.SetPreviewSource (the home's video tile) prints `tvservice: SetPreviewSource
+//   <source number> [<service id>] <appId>` and answers 1; a service id tunes that channel (it
+//   becomes tuner.current), and until tv.sourcestate says otherwise the source's state is then
+//   2 (signal) for a channel of the list, 3 (no signal) for any other.
 //   tuner.current=<id>      the service on air, what IServiceNavigation.GetCurrentServiceInfo
 //                           answers (default: the first channel of the current antenna).
 //   A channel may say which antenna and service mode it is on ("antenna": n, "service_mode": n);
@@ -87,6 +91,8 @@ namespace StubHost
 
         static CallHandler handler;
         static List<Dictionary<int, object>> channels;
+        /// <summary>The state of the source since a preview tuned a channel (null before).</summary>
+        static long? previewState;
 
         /// <summary>Answers the native TV service connection's calls from now on.</summary>
         public static void Attach()
@@ -204,6 +210,24 @@ namespace StubHost
                     Host.Print("tvservice", "SetSource " + Canonical(Leaf(Input(inputs, 2))) + " " + Text(Input(inputs, 3)));
                     WriteLeaf(reply, 0, ResultNone);
                     break;
+                case "ISourceControl.SetPreviewSource":
+                case "ISourceControl.SetPreviewSource_2":
+                    {
+                        string source = Canonical(Leaf(Input(inputs, 2)));
+                        bool tunes = method.EndsWith("_2");
+                        string service = tunes ? Canonical(Leaf(Input(inputs, 3))) : null;
+                        if (tunes)
+                        {
+                            lock (Host.Settings)
+                            {
+                                Host.Settings["tuner.current"] = service;
+                            }
+                            previewState = Channels().Any(ch => Canonical(ch.GetValueOrDefault(12)) == service) ? 2 : 3;
+                        }
+                        Host.Print("tvservice", "SetPreviewSource " + source + (tunes ? " " + service : "") + " " + Text(Input(inputs, tunes ? 4 : 3)));
+                        WriteLeaf(reply, 0, 1);
+                    }
+                    break;
                 case "IServiceNavigation.GetTvMode":
                     WriteLeaf(reply, 0, ResultNone);
                     WriteSetting(reply, 1, "tuner.antenna");
@@ -216,6 +240,11 @@ namespace StubHost
                     {
                         WriteLeaf(reply, 0, 1);
                         WriteSetting(reply, 1, "tv.sourcestate");
+                    }
+                    else if (previewState != null)
+                    {
+                        WriteLeaf(reply, 0, 1);
+                        WriteLeaf(reply, 1, previewState.Value);
                     }
                     else
                     {

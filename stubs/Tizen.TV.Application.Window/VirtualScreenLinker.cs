@@ -2,7 +2,7 @@
 // screens by id, each with a geometry per state, a dim colour, a focus and the windows and processes
 // assigned to it. What an app asks of the window manager prints one line
 // `virtualscreen: <request> ...` (enable, disable, geometry, state, dim, undim, raise, lower, assign,
-// show); focus, timeouts, policies and move/resize sync are kept. Enabling a screen answers the
+// show, parent); focus, timeouts, policies and move/resize sync are kept. Enabling a screen answers the
 // enable callbacks with true. The window manager's messages (client lists, new clients, conflicts:
 // JSON) reach the message callbacks when another app writes the setting `virtualscreen.message`
 // with the path of a JSON file (launcher: `setting virtualscreen.message=FILE`). Enabling a screen
@@ -336,6 +336,16 @@ namespace Tizen.TV.Application.Window
         {
             WindowScreens[resourceId] = virtualScreenId;
             Print("assign window " + resourceId + " " + virtualScreenId);
+            return true;
+        }
+
+        /// <summary>The process whose window holds each screen (its parent), by screen id.</summary>
+        public Dictionary<int, int> ParentPids { get; } = new Dictionary<int, int>();
+
+        public bool SetParentPID(int virtualScreenId, int pid)
+        {
+            ParentPids[virtualScreenId] = pid;
+            Print("parent " + virtualScreenId + " " + pid);
             return true;
         }
 

@@ -79,7 +79,7 @@ namespace Tizen.TV.Application
             set
             {
                 state = value;
-                base.State = Enum.TryParse(value, true, out AppStateExtension parsed) ? parsed : AppStateExtension.Undefined;
+                base.State = (int)(Enum.TryParse(value, true, out AppStateExtension parsed) ? parsed : AppStateExtension.Undefined);
             }
         }
     }

@@ -52,6 +52,8 @@ namespace Tizen.TV.Broadcast.Pvr
 {
     public delegate void PvrServiceResultCb(PvrServiceResult result, IntPtr userData);
 
+    public delegate void PvrResultThirdPartCb(PvrResultThirdPart result, IntPtr userData);
+
     public class PvrService
     {
         static readonly PvrService instance = new PvrService();
@@ -66,6 +68,24 @@ namespace Tizen.TV.Broadcast.Pvr
         public static int RegisterPvrResultCb(PvrServiceResultCb cb, IntPtr userData)
         {
             callback = cb;
+            return 0;
+        }
+
+        static PvrResultThirdPartCb otherAppCallback;
+
+        /// <summary>The listener of the recordings other apps start (kept).</summary>
+        public static int RegisterToOtherAppCb(PvrResultThirdPartCb cb, IntPtr userData)
+        {
+            otherAppCallback = cb;
+            return 0;
+        }
+
+        public static int UnRegisterToOtherAppCb(PvrResultThirdPartCb cb)
+        {
+            if (otherAppCallback == cb)
+            {
+                otherAppCallback = null;
+            }
             return 0;
         }
     }

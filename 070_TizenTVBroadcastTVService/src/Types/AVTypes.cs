@@ -86,7 +86,13 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
     public enum Resolution
     {
-        Min = 0
+        Min = 0,
+        // The names the home's video tile (116) reads: not known yet, a service without a picture
+        // (a radio channel: the tile plays its sound only) and a picture the TV cannot show.
+        Unknown = -1,
+        NONE = Unknown,
+        OTHER = 1,
+        OUT_OF_RESOLUTION = 2,
     }
 
     public enum MuteMode
@@ -95,7 +101,11 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
     public enum AVStatus
     {
-        NotAvailableService = 0
+        NotAvailableService = 0,
+        // The names the home's video tile (116) reads: not known yet, and a picture the CI module
+        // cannot descramble.
+        Unknown = -1,
+        ScreenScrambled = 1,
     }
 
     public enum CaptionDataMode

@@ -57,6 +57,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         // The names the contents browser (055) uses: the main screen's (TV) profile.
         TV = Main,
         PROFILE_MAIN = Main,
+        // The name the home's video tile (116) sets the watched source with: the main one.
+        Watch = Main,
     }
 
     public enum AntennaMode
@@ -70,6 +72,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         IP = 4,
         // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
         Max = 5,
+        // The name the home's video tile (116) gives a TV Plus tile's mode it was not told.
+        UNKNOWN = Undefined,
     }
 
     public enum ServiceMode
@@ -83,6 +87,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Otantv = 4,
         // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
         Max = 5,
+        // The name the home's video tile (116) gives a TV Plus tile's mode it was not told.
+        UNKNOWN = Unknown,
     }
 
     public enum ChannelType

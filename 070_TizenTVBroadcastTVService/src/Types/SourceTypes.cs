@@ -90,6 +90,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         EXT45 = 109,
         // The name the multi-view plug-in (037) gives the tuner.
         Dtv = DtvMain,
+        // The names the home's video tile (116) gives the tuner (a broadcast channel's source).
+        TYPE_TUNER = DtvMain,
+        DTV = DtvMain,
     }
 
     public enum SourceState
@@ -97,6 +100,13 @@ namespace Tizen.TV.Broadcast.TVService.Types
         None = 0,
         // The source gives a signal the TV cannot show (the view plug-ins' common controller, 203).
         SignalNotSupported = 1,
+        // The states the home's video tile (116) tells apart (it takes -1 ... 4 from a signal's
+        // data): the picture is there, no signal, the source is being set.
+        SignalOk = 2,
+        NoSignal = 3,
+        Setting = 4,
+        NotSupport = SignalNotSupported,
+        NONE = None,
     }
 
     public enum SourceStatus

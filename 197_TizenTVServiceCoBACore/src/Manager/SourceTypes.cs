@@ -80,6 +80,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         // The names the live-TV PIG tiles (035) use for a source with no activity.
         Undefined = Invalid,
         None = Invalid,
+        // The name the Edenview plug-in's (116) video tile gives a source with no activity.
+        Unknown = Invalid,
     }
 
     /// <summary>

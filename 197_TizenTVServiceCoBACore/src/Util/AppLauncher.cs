@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         /// <summary>
         /// Launch by application id with disclaimer.
         /// </summary>
-        public static bool LaunchAppWithResult(string appName, Dictionary<string, string> payLoad, bool preloading, AppControlReplyCallback appControlReplyCallback)
+        public static bool LaunchAppWithResult(string appName, Dictionary<string, string> payLoad, bool preloading, AppControlReplyCallback appControlReplyCallback = null)
         {
             // Returns true when a warning dialog consumed the launch or when an exception was
             // logged; false comes only from LaunchByAppControl on a rejected or timed-out launch.

@@ -89,5 +89,7 @@ namespace Tizen.TV.System.Manager
         INSTANT_POWER,
         WAKEUP_BY_SENSOR_POWER,
         WAKEUP_MOTIONSENSOR,
+        // The panel-off key turned the screen off (the Edenview plug-in's (116) auto-tune timer).
+        PANEL_OFF_KYE,
     }
 }
