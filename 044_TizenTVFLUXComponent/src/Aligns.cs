@@ -134,7 +134,5 @@ namespace Tizen.TV.FLUX.Component
         South = BottomCenter,
         HORIZONTAL_CENTER_VERTICAL_BOTTOM = BottomCenter,
         END_BOTTOM = BottomRight,
-        // The name the Edenview plug-in's (116) video tile centres its text by.
-        HorizentalCenter = TopCenter,
     }
 }

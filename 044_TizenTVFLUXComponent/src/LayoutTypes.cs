@@ -195,8 +195,6 @@ namespace Tizen.TV.FLUX.Component
         LayoutCenter = Frame,
         FLEX_LAYOUT = Frame,
         AnchorLayout = Frame,
-        // The name the Edenview plug-in's (116) video tile lays its source logo out with.
-        LayoutFlex = Frame,
         // Names the Edenview home (034) uses.
         FLEX_H = Horizontal,
         FLEX_V = Vertical,

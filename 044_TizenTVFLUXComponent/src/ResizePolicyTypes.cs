@@ -188,8 +188,6 @@ namespace Tizen.TV.FLUX.Component
         RESIZEPOLICYTYPE_FILL = FillToParent,
         USE_ALLOCATED_DIMENSION = FillToParent,
         PolicyCustom = Fixed,
-        // The name the Edenview plug-in's (116) video tile sizes its source logo by: its children.
-        Resizing = FitToChildren,
         // Names the Edenview home (034) uses.
         USE_WIDTH = Fixed,
         KEEP = Fixed,

@@ -854,7 +854,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // The Edenview plug-in's (116) recent-app tiles: the home holds the recent app (its
             // show state goes back to full when the tile loses the focus), and the recent app
             // plays live in its tile (the virtual screen).
-            TypeHold,
+            TypeHold = Recent + 1,
             DYNAMIC_VIDEO_PREVIEW,
         }
         /// <summary>

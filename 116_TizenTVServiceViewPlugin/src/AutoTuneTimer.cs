@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.DebugC("AutoTuneTime: %d1, curPowerState: %s1", (long)autoTuneTime, FSLogger.GetEnumName(curPowerState));
             // With the screen off the timer is not started. Registering for power changes defers
             // the start until the screen wakes or the panel is turned off by key.
-            if (curPowerState == FSPowerManager.State.Screen_off)
+            if (curPowerState == FSPowerManager.State.Platform)
             {
                 RegisterPowerChangedListener();
             }
@@ -213,12 +213,12 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // Screen_off to Awake is accepted. A move into Screen_off is accepted only when the
             // wake-up reason is PANEL_OFF_KYE. Every other transition is ignored.
-            if (previous == FSPowerManager.State.Screen_off && current == FSPowerManager.State.Awake)
+            if (previous == FSPowerManager.State.Platform && current == FSPowerManager.State.On)
             {
                 return true;
             }
 
-            if (current == FSPowerManager.State.Screen_off)
+            if (current == FSPowerManager.State.Platform)
             {
                 FSSystemManager.PowerWakeupReason wakeupReason = FSSystemManager.Deviced.DevicePowerGetWakeupReason();
                 FSLogger.ErrorC("[%s1 -> %s2] wakeupReason: %s3", FSLogger.GetEnumName(previous), FSLogger.GetEnumName(current), FSLogger.GetEnumName(wakeupReason));

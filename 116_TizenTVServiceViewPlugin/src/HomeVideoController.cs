@@ -141,7 +141,7 @@ namespace Tizen.TV.Service.ViewPlugin
             try
             {
                 using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(
-                        TVService.Types.Profile.Watch, 0))
+                        TVService.Types.Profile.Main, 0))
                 {
                     var ret = sourceControl.SetSource(homeVideoData.source, "com.quavilor.tv.csfs");
                     FSLogger.InfoC($"SetSource[{FSLogger.GetEnumName(homeVideoData.source)}], ret[{(int)ret}]");
@@ -348,7 +348,7 @@ namespace Tizen.TV.Service.ViewPlugin
         }
         else if (key == HomeVideoUtil.VCONF_NOSIGNAL_WITH_LOADING)
         {
-            if (homeVideoData.source == TVService.Types.Source.TYPE_TUNER
+            if (homeVideoData.source == TVService.Types.Source.DtvMain
                 && !homeVideoData.isTVPlus)
             {
                 CheckSourceState();
@@ -391,7 +391,7 @@ namespace Tizen.TV.Service.ViewPlugin
             autoPlayTimer.Stop();
             // Recent items and tuner sources use the TV delay. Other inputs use the STB delay.
             autoPlayTimer.Interval = (homeVideoData.isRecent ||
-                   homeVideoData.source == TVService.Types.Source.TYPE_TUNER) ? HomeVideoUtil.GetAutoPlayTimerForTV() : HomeVideoUtil.STB_AUTO_PLAY_DELAY_TIME;
+                   homeVideoData.source == TVService.Types.Source.DtvMain) ? HomeVideoUtil.GetAutoPlayTimerForTV() : HomeVideoUtil.STB_AUTO_PLAY_DELAY_TIME;
             FSLogger.InfoC($"AutoPlay time = {autoPlayTimer.Interval}");
             autoPlayTimer.Start();
 
@@ -510,7 +510,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         break;
 
                     case TVService.Types.SourceState.SignalOk:
-                        if (homeVideoData.source != TVService.Types.Source.TYPE_TUNER)
+                        if (homeVideoData.source != TVService.Types.Source.DtvMain)
                         {
                             ProcessSignalOk();
                         }
@@ -601,7 +601,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
     private bool IsNoSignalReplacedWithLoading(TVService.Types.Source sourceType, HomeVideoSourceState sourceState)
     {
-        return ((sourceType == TVService.Types.Source.TYPE_TUNER)
+        return ((sourceType == TVService.Types.Source.DtvMain)
                 && (sourceState == HomeVideoSourceState.NoSignal)
                 && (HomeVideoUtil.GetNoSignalWithLoadingFlag() == true));
     }
@@ -937,7 +937,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
     private bool IsExceptCaseOfAutoPlay()
     {
-        if (homeVideoData.source == TVService.Types.Source.TYPE_TUNER && !homeVideoData.isTVPlus
+        if (homeVideoData.source == TVService.Types.Source.DtvMain && !homeVideoData.isTVPlus
             && !PvrManager.IsChChangeAvailableOnRecording(homeVideoData.action_play_url))
         {
             ShowToastPIGAutoPlayNotAvailable();
@@ -949,7 +949,7 @@ namespace Tizen.TV.Service.ViewPlugin
             return true;
         }
 
-        if (homeVideoData.source == TVService.Types.Source.TYPE_TUNER && homeVideoData.isTVPlus)
+        if (homeVideoData.source == TVService.Types.Source.DtvMain && homeVideoData.isTVPlus)
         {
             if (!IsCurrentTvMode(homeVideoData.TVPlusAntennaMode, homeVideoData.TVPlusServiceMode))
             {
@@ -979,7 +979,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
     private static void ShowToastPIGAutoPlayNotAvailable()
     {
-        new Tizen.TV.Service.CoBA.BPI.ToastPopup(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.Text(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.TextType.TVPLUS_NO_PROGRAM_DESCRIPTION)).Show();
+        new Tizen.TV.Service.CoBA.BPI.ToastPopup(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.Text(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.TextType.OnNowPreviewNotSupportedOnRecording)).Show();
     }
 
     private static bool IsPIGAutoPlaySupport

@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 switch (actionType)
                 {
                     case ActionType.TunnerRequest:
-                        SetPreviewSource(TuneTypes.Source.DTV, actionData);
+                        SetPreviewSource(TuneTypes.Source.DtvMain, actionData);
                         break;
 
                     case ActionType.MbrRequest:

@@ -526,7 +526,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // create textLayout
                 textLayout = new Layout(LayoutTypes.LayoutFrame);
                 textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                textLayout.LayoutParam.Align = Aligns.HorizentalCenter;
+                textLayout.LayoutParam.Align = Aligns.HORIZENTAL_CENTER;
                 textLayout.LayoutParam.ItemGap = 0;
 
                 infoLayout.Add(textLayout);
@@ -692,9 +692,9 @@ namespace Tizen.TV.Service.ViewPlugin
             logoBaseLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             logoBaseLayout.LayoutParam.Align = Aligns.TopLeft;
             media.Add(logoBaseLayout);
-            logoLayout = new Layout(LayoutTypes.LayoutFlex);
-            logoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Resizing;
-            logoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Resizing;
+            logoLayout = new Layout(LayoutTypes.LAYOUT_FLEX);
+            logoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            logoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
             logoLayout.LayoutParam.Align = Aligns.BottomRight;
             logoBaseLayout.Add(logoLayout);
 

@@ -257,10 +257,6 @@ namespace Tizen.TV.Service.CoBA.Common {
             // The names the page plug-in (130) uses: the TV is on / only the platform runs (screen off).
             PowerStateActive = On,
             Platform = Standby,
-            // The names the Edenview plug-in's (116) auto-tune timer uses: the screen off (as
-            // Platform), the TV awake.
-            Screen_off = Standby,
-            Awake = On,
         }
 
         /// <summary>The state names as the page plug-in (130) writes them (FSPowerManager.PowerStates.X).</summary>

@@ -90,9 +90,6 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
 			MOVE_TILE_BETWEEN = MoveState,
 			MOVE_TILE_BEYOND_LIMIT_LEFT = MoveStateHead,
 			MOVE_TILE_BEYOND_LIMIT_RIGHT = MoveStateEnd,
-			// The toast the Edenview plug-in's (116) video tile shows when a recording keeps its
-			// channel from playing.
-			TVPLUS_NO_PROGRAM_DESCRIPTION = OnNowPreviewNotSupportedOnRecording,
 		}
 
 

@@ -57,8 +57,6 @@ namespace Tizen.TV.Broadcast.TVService.Types
         // The names the contents browser (055) uses: the main screen's (TV) profile.
         TV = Main,
         PROFILE_MAIN = Main,
-        // The name the home's video tile (116) sets the watched source with: the main one.
-        Watch = Main,
     }
 
     public enum AntennaMode

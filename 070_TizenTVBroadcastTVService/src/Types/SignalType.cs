@@ -39,7 +39,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         // The signals the home's video tile (116) follows while it previews a channel: the TV
         // window's service changed, the broadcast's interactive-app table, an ATSC 3.0 emergency
         // alert and an ATSC 3.0 service lock.
-        TVW_SERVICE_EVENT,
+        TVW_SERVICE_EVENT = ChannelUnlocked + 1,
         TVW_AIT_EVENT,
         ATSC30_EA_EVENT,
         ATSC30_SERVICE_LOCK_EVENT,

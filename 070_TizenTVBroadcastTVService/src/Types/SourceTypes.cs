@@ -90,9 +90,6 @@ namespace Tizen.TV.Broadcast.TVService.Types
         EXT45 = 109,
         // The name the multi-view plug-in (037) gives the tuner.
         Dtv = DtvMain,
-        // The names the home's video tile (116) gives the tuner (a broadcast channel's source).
-        TYPE_TUNER = DtvMain,
-        DTV = DtvMain,
     }
 
     public enum SourceState
