@@ -858,6 +858,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         // The sidebar (142) and the media home (141) launch the home app, whose id is the first screen type, under these names.
                         commonStrKey.Add(FSConfigAdapter.StrKey.MAIN_LAUNCHER_APPID, "db/first_screen/type");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppIdChangeHistory, "db/first_screen/type");
+                        // The home's own app id (the first screen's), against which the Edenview plug-in's (116)
+                        // video tile tells whether the home is the full-screen app.
+                        commonStrKey.Add(FSConfigAdapter.StrKey.HOME_BPI_ID, "db/first_screen/type");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppRecentChanged, "memory/eden/apps/apps_recent_changed");
                         commonStrKey.Add(FSConfigAdapter.StrKey.KindOfTVPlus, "db/mw/kind-of-tvplus");
                         commonStrKey.Add(FSConfigAdapter.StrKey.MusicInfo, "db/music_service/info");

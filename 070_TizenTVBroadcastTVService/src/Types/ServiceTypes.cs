@@ -70,6 +70,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         IP = 4,
         // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
         Max = 5,
+        // The name the home's video tile (116) gives a TV Plus tile's mode it was not told.
+        UNKNOWN = Undefined,
     }
 
     public enum ServiceMode
@@ -83,6 +85,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Otantv = 4,
         // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
         Max = 5,
+        // The name the home's video tile (116) gives a TV Plus tile's mode it was not told.
+        UNKNOWN = Unknown,
     }
 
     public enum ChannelType
