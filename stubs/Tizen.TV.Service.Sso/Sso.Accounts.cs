@@ -96,12 +96,17 @@ namespace Tizen.TV.Service.Sso
             return 0;
         }
 
-        /// <summary>Checks the password of the signed-in account (its sso.account.&lt;id&gt;.password); 0 when it matches, -1 otherwise.</summary>
+        /// <summary>
+        /// Checks the password of the signed-in account (its sso.account.&lt;id&gt;.password): 0 when it
+        /// matches, else the account server's code for a wrong password (105, as 100's error messages
+        /// read it); -1 when no account is signed in.
+        /// </summary>
         public static int RequestVerifyPassword(string password, RequestVerifyPasswordCallback callback, IntPtr userData)
         {
             var account = Accounts.LoginAccount;
             bool ok = account != null && account.Password != null && account.Password == password;
-            Host.Loop.Post(() => callback?.Invoke(userData, ok ? 0 : -1, ok ? "success" : "fail"));
+            int result = ok ? 0 : account != null ? 105 : -1;
+            Host.Loop.Post(() => callback?.Invoke(userData, result, ok ? "success" : "fail"));
             return 0;
         }
 
