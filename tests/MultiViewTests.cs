@@ -235,11 +235,28 @@ namespace Tests
             Assert.Contains("\"end\":{\"style\":\"ThreeScreen_None_Large_None\"},\"status\":\"PostCondition\"", run.Out);
             Assert.Contains("launch: org.tizen.tv-viewer-sub1 http://tizen.org/appcontrol/operation/default multiview_mode=port1hdmi", run.Out);
             Assert.Contains("launch: org.tizen.tv-viewer-sub2 http://tizen.org/appcontrol/operation/default multiview_mode=hdmi2", run.Out);
+            // The viewers it launches into the resource center's zones show on screens 2 and 3.
+            Assert.Contains("\"ScreenPosition\":\"SCREEN3\",\"AppId\":\"org.tizen.tv-viewer-sub2\"", run.Out);
             string layout = run.Out.Substring(run.Out.IndexOf("MVLayoutView \"L_Screen3_DEFAULT_LLL\""));
             layout = layout.Substring(0, layout.IndexOf("Layer \"MSViewReserved\""));
             Assert.Contains("MVScreenView \"[VS1]\"", layout);
             Assert.Contains("MVScreenView \"[VS2]\"", layout);
             Assert.Contains("MVScreenView \"[VS3]\"", layout);
+        }
+
+        [Fact]
+        public void AThreeScreenLaunchWithoutHdmiSeparationGivesTheOneViewerAllSourcesAndQuitsBackToIt()
+        {
+            // Without a viewer for each HDMI source, the one TV viewer takes the sources: screen 3's
+            // request finds it placed already and leaves that screen without an app.
+            var run = LaunchMultiScreen("L_Screen3_DEFAULT_LLL", 4, new[] { "TV", "HDMI1", "HDMI2" }, "until \"status\":\"PostCondition\"\ndump\nquit\n");
+
+            Assert.Contains("launch: org.tizen.tv-viewer http://tizen.org/appcontrol/operation/default multiview_mode=hdmi2", run.Out);
+            Assert.DoesNotContain("launch: org.tizen.tv-viewer-sub", run.Out);
+            Assert.Contains("MVScreenView \"[VS3]\"", run.Out);
+            Assert.Contains("setting: memory/multiscreen/info={\"mode\":\"off\",\"off_appid\":\"org.tizen.tv-viewer\"", run.Out);
+            Assert.DoesNotContain("NullReferenceException", run.Err);
+            Assert.Equal(0, run.Code);
         }
 
         [Fact]

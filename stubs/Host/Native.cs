@@ -75,6 +75,12 @@ namespace StubHost
             }
         }
 
+        [DllImport("libtizenstub.so")]
+        static extern int stub_app_zone(string appId);
+
+        /// <summary>The resource center's zone the app was placed in last (rc_set_app_zone_info), 0 if none.</summary>
+        public static int AppZone(string appId) => installed && appId != null ? stub_app_zone(appId) : 0;
+
         /// <summary>Whether the native key router grabbed the key for the window.</summary>
         public static bool KeyGrabbed(string keyName) => installed && stub_key_grabbed(keyName) != 0;
 

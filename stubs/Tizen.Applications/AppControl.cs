@@ -95,6 +95,7 @@ namespace Tizen.Applications
                 throw new ArgumentNullException(nameof(launchRequest));
             }
             Host.Print("launch", launchRequest.Describe());
+            Tizen.TV.Application.Window.VirtualScreenLinker.AppLaunched(launchRequest.ApplicationId);
             ReplyAsSettingsSay(launchRequest, replyAfterLaunching);
         }
 

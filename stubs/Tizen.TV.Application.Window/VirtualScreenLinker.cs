@@ -10,7 +10,8 @@
 // 24-bit window each, res id = pid, the caller's on top) that no screen holds yet onto it, and the
 // window manager reports that screen's client list (`{"clientList":{"virtualScreenId":..,
 // "virtualScreenStackInfo":[..]}}`). Assigning a window to a screen is reported the same way: the
-// client list of the windows assigned to that screen.
+// client list of the windows assigned to that screen; so is an app launched while a screen is
+// enabled, on the screen of the resource center's zone it was given (rc_set_app_zone_info).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -342,11 +343,39 @@ namespace Tizen.TV.Application.Window
 
         public bool AssignWindowToVirtualScreen(int resourceId, int virtualScreenId)
         {
-            WindowScreens[resourceId] = virtualScreenId;
             Print("assign window " + resourceId + " " + virtualScreenId);
-            // The window manager reports the screen's windows after the move (res id = pid here).
-            Host.Loop.Post(() => SendClientList(virtualScreenId, WindowScreens.Where(w => w.Value == virtualScreenId).Select(w => w.Key)));
+            PlaceWindow(resourceId, virtualScreenId);
             return true;
+        }
+
+        /// <summary>The window manager reports the screen's windows after the move (res id = pid here).</summary>
+        void PlaceWindow(int resourceId, int virtualScreenId)
+        {
+            WindowScreens[resourceId] = virtualScreenId;
+            Host.Loop.Post(() => SendClientList(virtualScreenId, WindowScreens.Where(w => w.Value == virtualScreenId).Select(w => w.Key)));
+        }
+
+        /// <summary>
+        /// An app launched while a screen is enabled: its window goes to the virtual screen of the
+        /// resource center's zone the app was placed in last (zone n is screen n), as an assigned
+        /// window does. An app that does not run yet starts, with the pid after the highest running.
+        /// </summary>
+        internal static void AppLaunched(string appId)
+        {
+            int zone = instance == null || instance.EnabledScreen == -1 ? 0 : Native.AppZone(appId);
+            if (zone <= 0)
+            {
+                return;
+            }
+            if (!int.TryParse(Host.Setting("app." + appId + ".running"), out int pid) || pid <= 1)
+            {
+                lock (Host.Settings)
+                {
+                    pid = Host.Settings.Where(s => s.Key.EndsWith(".running")).Select(s => int.TryParse(s.Value, out int n) ? n : 0).Append(Environment.ProcessId).Max() + 1;
+                    Host.Settings["app." + appId + ".running"] = pid.ToString();
+                }
+            }
+            instance.PlaceWindow(pid, zone);
         }
 
         public bool VirtualScreenAssignPID(int pid, int virtualScreenId)

@@ -177,11 +177,12 @@ int system_info_get_value_int_array(int key, struct value_array *value)
 /* The resource center (205's Interop.RscCenter): the audio focus is kept; the multi-view zones
    are one a view the TV shows (setting com.quavilor/featureconf/multiview.num_of_views, none
    without it), ids 1..n, each with the app last placed in it (rc_set_app_zone_info). A zone list
-   is a cursor over them. */
+   is a cursor over them. stub_app_zone tells the host the zone an app was placed in last (0: none),
+   where the window manager puts the app's window when it is launched. */
 #define RC_MAX_ZONES 8
-typedef struct rc_zone { int id; char app_id[256]; } rc_zone;
+typedef struct rc_zone { int id; char app_id[256]; int placed; } rc_zone;
 static rc_zone rc_zones[RC_MAX_ZONES];
-static int audio_focus_zone;
+static int audio_focus_zone, rc_placements;
 
 static int rc_zone_count(void)
 {
@@ -221,8 +222,19 @@ int rc_set_app_zone_info(const char *app_id, int zone_id)
 {
     int n = rc_zone_count();
     for (int i = 0; i < n; i++)
-        if (rc_zones[i].id == zone_id) { snprintf(rc_zones[i].app_id, sizeof rc_zones[i].app_id, "%s", app_id ? app_id : ""); return 0; }
+        if (rc_zones[i].id == zone_id) {
+            snprintf(rc_zones[i].app_id, sizeof rc_zones[i].app_id, "%s", app_id ? app_id : "");
+            rc_zones[i].placed = ++rc_placements;
+            return 0;
+        }
     return -1;
+}
+int stub_app_zone(const char *app_id)
+{
+    int zone = 0, placed = 0, n = rc_zone_count();
+    for (int i = 0; i < n; i++)
+        if (app_id && strcmp(rc_zones[i].app_id, app_id) == 0 && rc_zones[i].placed > placed) { zone = rc_zones[i].id; placed = rc_zones[i].placed; }
+    return zone;
 }
 
 /* The TV's time bridge (libdotnet-native-bridge): the machine's local clock. tm9 is the first nine
