@@ -199,6 +199,11 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 FSLogger.ErrorC("Add CompLiveTVRow failed");
             }
+            // The live-TV launcher tiles of the media launcher (035): s/livetv@RF, @TVPLUS, @HDMI1 ...
+            if (false == cvm.Add(CompLiveTV.CLASS_ID, new ComponentAgent(CompLiveTV.Alloc)))
+            {
+                FSLogger.ErrorC("Add CompLiveTV failed");
+            }
             // The row's children (035): its PIG layers and their recommended and recent tiles.
             if (false == cvm.Add(CompPIGLayer.CLASS_ID, new ComponentAgent(CompPIGLayer.Alloc)))
             {

@@ -49,3 +49,8 @@ namespace Tizen.TV.Service.CoBA.Core.OutputInterface
     {
     }
 }
+
+// 035's CompLiveTVElement imports the core's attribute namespace, using nothing from it.
+namespace Tizen.TV.Service.CoBA.Core.Attribute
+{
+}

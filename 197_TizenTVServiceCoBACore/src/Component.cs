@@ -41,7 +41,9 @@ namespace Tizen.TV.Service.CoBA.Core
             WaitResume = WaitingForUserResponse,
             MayClose = WaitingForUserResponse,
             // The name the source component (023) uses.
-            READY = WaitingForUserResponse
+            READY = WaitingForUserResponse,
+            // A launcher tile being moved (the live-TV launcher tile, 035, shows its movable look).
+            MOVABLE
         }
 
         public enum SubMenu

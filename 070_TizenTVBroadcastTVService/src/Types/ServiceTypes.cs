@@ -61,6 +61,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
     public enum AntennaMode
     {
+        // The names the live-TV launcher tile (035) reads the live TV's antenna by.
+        AntennaModeTerrestrial = Air, AntennaModeCable = Cable, AntennaModeSatellite = Satellite,
         Undefined = 0,
         Air,
         Cable,
@@ -74,6 +76,19 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
     public enum ServiceMode
     {
+        // The names the live-TV launcher tile (035) reads the satellite's service mode by (its
+        // subtitle: the operator's or the service's name); the others are modes of their own.
+        ServiceModeNone = Unknown, ServiceModeATV = TV, ServiceModeDTV = Dtv,
+        ServiceModeADTV = 6, ServiceModeRadio = 7, ServiceModeDRadio = 8, ServiceModeData = 9,
+        ServiceModeTeletext = 10, ServiceModeCAS = 11, ServiceModeNumeric = 12, ServiceModeIPANT = 13,
+        ServiceModeSecureIndia = 14, ServiceModeSecureNagra = 15, ServiceModeSecureCA = 16, ServiceModeSecureConax = 17,
+        ServiceModeSecureVerimatrix = 18, ServiceModeSecureMediaguard = 19, ServiceModeSecureCryptoworks = 20, ServiceModeSecureIrdeto = 21,
+        ServiceModeMHP_DATACAST = 22, ServiceModeMHP_EPG = 23, ServiceModeMHP_SUPERLIST = 24, ServiceModeMHP_WISDOMOFCROWDSOURCING = 25,
+        ServiceModeMHP_DOWNLOAD = 26, ServiceModeMHP_PUSH_MESSENGER = 27, ServiceModeMHP_ACCESSRIGHT = 28, ServiceModeMHP_ACCESSRIGHTVERSION = 29,
+        ServiceModeMHP_ACCESSRIGHTZAPPJING = 30, ServiceModeMHP_ACCESSRIGHTINTERNET = 31, ServiceModeMHP_PVR_UPLOAD = 32, ServiceModeMHP_REC_UPLOAD = 33,
+        ServiceModeMHP_RESIDENT = 34, ServiceModeMHP_DRMAGENT = 35, ServiceModeMHP_XAIT = 36, ServiceModeMHP_SATELLITE = 37,
+        ServiceModeMHP_WIRELESS = 38, ServiceModeSecureExt1 = 39, ServiceModeSecureExt2 = 40, ServiceModeSecureExt3 = 41,
+        ServiceModeSecureExt4 = 42, ServiceModeSecureExt5 = 43, ServiceModeSecureExt6 = 44, ServiceModeSecureExt7 = 45,
         Unknown = 0,
         ATSC,
         TV,

@@ -1,4 +1,6 @@
 using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 using Tizen.TV.Service.CoBA.Common;
 
@@ -34,6 +36,37 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         public static void Prepare()
         {
             FSLogger.Debug("ResourceLiveTV : " + BASE_PATH);
+        }
+
+        /// <summary>
+        /// The live-TV launcher tile's (CompLiveTVElement) subtitles: the antenna, cable or
+        /// satellite, or the satellite's service (operator) name. Each is the text of the same name
+        /// in the live-TV text resource.
+        /// </summary>
+        public enum TextType
+        {
+            ANTENNA, DServiceName, CABLE, SATELLITE, Radio, DATA, Teletext, DPGO, OVIVISION, CAS, Numeric, RTP,
+            Videocon, Nagra, nCAS, Conax, Verimatrix, Mediaguard, Cryptoworks, Irdeto,
+            DATACAST, EPG, SUPERLIST, WISDOMOFCROWDSOURCING, DOWNLOAD, PUSH_MESSENGER, ACCESSRIGHT, ACCESSRIGHTVERSION,
+            ACCESSRIGHTZAPPING, ACCESSRIGHTINTERNET, PVR_UPLOAD, REC_UPLOAD, RESIDENT, DRMAGENT, XAIT, Satellite, Wireless,
+            SecureExt1, SecureExt2, SecureExt3, SecureExt4, SecureExt5, SecureExt6, SecureExt7,
+        }
+
+        public static string Text(TextType type)
+        {
+            return ResourceHelper.Text(type.ToString());
+        }
+
+        /// <summary>
+        /// The live-TV launcher tile's UIJson: its launcher data with the tile's type, the movable
+        /// look while the tile is moved, else the icon-and-title launcher (a tile without an icon
+        /// shows the launcher's default image).
+        /// </summary>
+        public static string GenerateLauncherIcon(UIDataLauncher launcherData)
+        {
+            var uiJson = JObject.FromObject(launcherData);
+            uiJson["type"] = launcherData.is_moveable ? "SourceLauncherMovable" : "IconTitleLauncher";
+            return uiJson.ToString(Formatting.None);
         }
 
     }

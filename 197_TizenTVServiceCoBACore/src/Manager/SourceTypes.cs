@@ -149,6 +149,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         MBR = Mbr,
         BRAND_LOGO = BrandLogo,
         GENERAL_ICON = 256,
+        // The names the live-TV launcher tile (035) reads: a source not in use, one unplugged.
+        INACTIVE = 512,
+        NO_CONNECTION = 1024,
     }
 
     /// <summary>The service a source shows.</summary>
@@ -181,6 +184,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         TVPLUS = TVPlus,
         // The name the source component (023) uses for the tuner's TV.
         LiveTV = RF,
+        // The name the live-TV launcher tile (035) asks the live TV's mode by.
+        ATV = RF,
     }
 
     /// <summary>How the universal-remote set-up of a device changed.</summary>

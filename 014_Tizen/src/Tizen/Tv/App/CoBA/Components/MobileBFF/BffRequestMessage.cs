@@ -48,6 +48,8 @@ namespace Tizen.Tv.App.CoBA.Components.MobileBFF
         RVU,
         AV,
         COMP,
+        // An operator's TV key profile (s/livetv@TVKEY/<uuid>: the live-TV launcher tile, 035).
+        TVKey,
 
         Unknown = 99
     }
