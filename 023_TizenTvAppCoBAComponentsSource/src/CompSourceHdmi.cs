@@ -19,6 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             Elements = new Element[] { new CompSourceHdmiElement(this) };
             CurrentElement = Elements[0];
+            m_control = new ComponentControl(this, new CompSourceHdmiList(this));
         }
 
         public static Component Alloc(Component parent, string instanceId)
@@ -45,6 +46,27 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public override bool IsEditable()
         {
             return true;
+        }
+
+        /// <summary>
+        /// The input's children: the universal remote's function layer of the device its MBR
+        /// activity controls (a Blu-ray or DVD player, a home theatre, a set-top box), else none.
+        /// </summary>
+        private class CompSourceHdmiList : ComponentCache
+        {
+            private readonly CompSourceHdmi hdmi;
+
+            public CompSourceHdmiList(CompSourceHdmi hdmi)
+            {
+                this.hdmi = hdmi;
+            }
+
+            public override bool GetItems(out string[] items)
+            {
+                var type = CompSourceFuncLayer.ConvertSourceLocationToFunctionLayerType(hdmi.GetLayerType());
+                items = type == CompSourceFuncLayer.Type.Unknown ? new string[0] : new[] { ComponentID(CompSourceFuncLayer.CLASS_ID, type.ToString()) };
+                return true;
+            }
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Tizen.Tv.App.CoBA.Components
     /// <summary>
     /// The source component package's factory (CompSource.dll): the source menu (s/source), its
     /// layers and a tile class for each kind of input, registered at version 2 (over the core's
-    /// own). The MBR function layer is not built (see the csproj).
+    /// own), with the universal remote's function layer and its function tiles.
     /// </summary>
     public sealed class Factory : IComponentFactory
     {
@@ -32,6 +32,8 @@ namespace Tizen.Tv.App.CoBA.Components
             Add(cvm, CompSourceDlna.CLASS_ID, CompSourceDlna.Alloc);
             Add(cvm, CompSourcePtp.CLASS_ID, CompSourcePtp.Alloc);
             Add(cvm, CompSourceRvu.CLASS_ID, CompSourceRvu.Alloc);
+            Add(cvm, CompSourceFuncLayer.CLASS_ID, CompSourceFuncLayer.Alloc);
+            Add(cvm, CompSourceFunction.CLASS_ID, CompSourceFunction.Alloc);
             return true;
         }
 

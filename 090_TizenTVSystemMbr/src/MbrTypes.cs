@@ -74,6 +74,8 @@ namespace Tizen.TV.System.Mbr
         Mbr_KEY_BD_SETTINGS,
         Mbr_KEY_SOURCE,
         Mbr_KEY_BD_OPEN_CLOSE,
+        // A home theatre's sound mode (the source component's function tile, 023).
+        Mbr_KEY_SOUND_MODE,
 
         KEY_HOME = Mbr_KEY_SMART_HUB,
         KEY_EPG = Mbr_KEY_EPG,

@@ -166,7 +166,6 @@ long BtUnsetSSPConsentRequestCb(void) { return 0; }
 long BtUpdateHeadlessDevicePermissionInDB(void) { return 0; }
 long CFreeCPtr(void) { return 0; }
 long CGetChannelTypeString(void) { return 0; }
-long CS_mbr_get_activity_info(void) { return 0; }
 long CS_mbr_get_activity_info_by_source(void) { return 0; }
 long CS_mbr_get_activity_info_by_source_for_stb(void) { return 0; }
 long CS_mbr_get_activity_info_for_last_stb(void) { return 0; }
@@ -763,7 +762,6 @@ long load_model(void) { return 0; }
 long mbr_get_activity_index(void) { return 0; }
 long mbr_handled(void) { return 0; }
 long mbr_is_input_source_valid(void) { return 0; }
-long mbr_is_supported(void) { return 0; }
 long mbr_is_supported_keycode(void) { return 0; }
 long mbr_is_supported_keycode_by_source(void) { return 0; }
 long mbr_mode(void) { return 0; }
@@ -776,7 +774,6 @@ long mbr_send_channel_number_with_source_type(void) { return 0; }
 long mbr_send_channel_number_with_source_type_no_change_source(void) { return 0; }
 long mbr_send_ir(void) { return 0; }
 long mbr_send_key_index(void) { return 0; }
-long mbr_send_key_index_to_activity(void) { return 0; }
 long mbr_send_power_ir(void) { return 0; }
 long mbr_set_activity(void) { return 0; }
 long mbr_set_activity_index(void) { return 0; }

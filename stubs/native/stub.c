@@ -817,6 +817,32 @@ int WASInnerGetConfigInfo(const char *key, char **value)
    is the run's setting sourcelist=<JSON>; none gives NULL (the list is empty). */
 char *get_source_list(void) { return setting("sourcelist"); }
 
+/* The universal remote (090's Interop.Mbr): its activities (the devices it controls, each with
+   its supported key maps) are the MBR service's JSON in the file that the run's setting
+   mbr.activityinfo names; MBR is supported where one is named. A key sent to an activity's
+   device prints "mbr: key <key index> <device type> <activity index>". */
+int mbr_is_supported(void) { char *v = setting("mbr.activityinfo"); free(v); return v != NULL; }
+char *CS_mbr_get_activity_info(void)
+{
+    char *file = setting("mbr.activityinfo");
+    FILE *f = file ? fopen(file, "rb") : NULL;
+    free(file);
+    if (!f) return NULL;
+    fseek(f, 0, SEEK_END);
+    long size = ftell(f);
+    fseek(f, 0, SEEK_SET);
+    char *json = calloc(1, (size_t)size + 1);
+    if (fread(json, 1, (size_t)size, f) != (size_t)size) json[0] = 0;
+    fclose(f);
+    return json;
+}
+int mbr_send_key_index_to_activity(int keyIndex, int deviceType, int fromIR, int activityIndex)
+{
+    printf("mbr: key %d %d %d\n", keyIndex, deviceType, activityIndex);
+    fflush(stdout);
+    return 1;
+}
+
 /* Switching the TV to a source (201's connect_source / connect_source_with_uniquekey): printed as
    `source: connect <type>[ <key>]`; it succeeds. */
 int connect_source(int type)

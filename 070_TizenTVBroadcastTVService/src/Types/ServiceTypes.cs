@@ -61,8 +61,6 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
     public enum AntennaMode
     {
-        // The names the live-TV launcher tile (035) reads the live TV's antenna by.
-        AntennaModeTerrestrial = Air, AntennaModeCable = Cable, AntennaModeSatellite = Satellite,
         Undefined = 0,
         Air,
         Cable,
@@ -72,10 +70,22 @@ namespace Tizen.TV.Broadcast.TVService.Types
         IP = 4,
         // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
         Max = 5,
+        // The names the live-TV launcher tile (035) reads the live TV's antenna by (after the
+        // names above, which the values print as).
+        AntennaModeTerrestrial = Air, AntennaModeCable = Cable, AntennaModeSatellite = Satellite,
     }
 
     public enum ServiceMode
     {
+        Unknown = 0,
+        ATSC,
+        TV,
+        Tv = TV,
+        Undefined = Unknown,
+        Dtv = 3,
+        Otantv = 4,
+        // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
+        Max = 5,
         // The names the live-TV launcher tile (035) reads the satellite's service mode by (its
         // subtitle: the operator's or the service's name); the others are modes of their own.
         ServiceModeNone = Unknown, ServiceModeATV = TV, ServiceModeDTV = Dtv,
@@ -89,15 +99,6 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ServiceModeMHP_RESIDENT = 34, ServiceModeMHP_DRMAGENT = 35, ServiceModeMHP_XAIT = 36, ServiceModeMHP_SATELLITE = 37,
         ServiceModeMHP_WIRELESS = 38, ServiceModeSecureExt1 = 39, ServiceModeSecureExt2 = 40, ServiceModeSecureExt3 = 41,
         ServiceModeSecureExt4 = 42, ServiceModeSecureExt5 = 43, ServiceModeSecureExt6 = 44, ServiceModeSecureExt7 = 45,
-        Unknown = 0,
-        ATSC,
-        TV,
-        Tv = TV,
-        Undefined = Unknown,
-        Dtv = 3,
-        Otantv = 4,
-        // No mode: the live-TV PIG tiles' (035) unset TV Plus mode.
-        Max = 5,
     }
 
     public enum ChannelType

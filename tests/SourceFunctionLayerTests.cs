@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using SQLite;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issue 33: the universal remote's function layer (023's CompSourceFuncLayer with its tiles
+    /// CompSourceFunction, CompSource.dll) under a Blu-ray player that the universal remote
+    /// controls on HDMI 1, created by the example host (examples/197_ComponentHost) in the source
+    /// menu: the player's tile holds the BD function layer, which shows the functions the
+    /// player's key map supports (its disc tray, not its tools); OK on the disc tray sends the
+    /// open/close key to the player.
+    /// </summary>
+    public class SourceFunctionLayerTests
+    {
+        const string Host = "examples/197_ComponentHost";
+        const string Package = "com.quavilor.tv.coba.componenthost.mbr";
+        const string HostHome = "/home/owner/apps_rw/" + Package + "/";
+
+        [Fact]
+        public void TheBluRayPlayersFunctionLayerShowsItsSupportedKeysAndOkSendsTheKey()
+        {
+            if (Directory.Exists(HostHome))
+            {
+                Directory.Delete(HostHome, true);
+            }
+            // The universal remote's service is up.
+            Directory.CreateDirectory("/run/user/5001");
+            File.WriteAllText("/run/user/5001/mbr_service_ready", "");
+            string root = Run.NewRoot();
+            // The player's MBR activity 0 on HDMI 1 (video source 19), a Blu-ray activity (mode 4):
+            // of its 80 keys only the open/close key (16) is supported.
+            var keys = Enumerable.Range(0, 80).ToArray();
+            var activity = new JObject
+            {
+                { "activityindex", 0 }, { "ActivityMode", 4 }, { "VideoSource", 19 },
+                { "First Device Type", 0 }, { "Second Device Type", 0 }, { "First MBR Setting Method", 0 }, { "Second MBR Setting Method", 0 },
+                { "Activity Name", "Blu-ray" }, { "First Brand", "Disc Co" }, { "Second Brand", null }, { "Codeset For First", "BD1" }, { "Codeset For Second", null },
+                { "Supported Key Map For First Index", new JArray(keys.Select(i => new JObject { { "Supported Key Map For First", i == 16 } })) },
+                { "Supported Key Map For Second Index", new JArray(keys.Select(i => new JObject { { "Supported Key Map For Second", false } })) },
+            };
+            string activities = Path.Combine(root, "mbr.json");
+            File.WriteAllText(activities, new JObject { { "Activity Number", 1 }, { "ActivityNum Index", new JArray(activity) } }.ToString());
+            var settings = new System.Collections.Generic.List<string>
+            {
+                "appid=" + Package,
+                "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true},{\"sourceType\":19,\"detectedName\":\"Blu-ray\",\"mbrActivityIndex\":0,\"connectionState\":true}]",
+                "tv.source=0",
+                "mbr.activityinfo=" + activities,
+            };
+            settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.source", QuickSettingsHost.Package(root, "source", new[] { "CompSource.dll" })));
+
+            var shown = Task.Run(() =>
+            {
+                var deadline = DateTime.UtcNow.AddSeconds(40);
+                while (DateTime.UtcNow < deadline)
+                {
+                    try
+                    {
+                        using var db = new SQLiteConnection(HostHome + "shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
+                        var tiles = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID, e.UIJson FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = 's/source.func_layer@BD'");
+                        var layers = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = 's/source.layer.hdmi@HDMI1/0'");
+                        if (tiles.Count > 0)
+                        {
+                            Thread.Sleep(1500);
+                            QuickSettingsHost.Select(tiles[0].componentID, tiles[0].UID, HostHome);
+                            return (layers.Select(l => l.componentID).ToArray(), tiles);
+                        }
+                    }
+                    catch (SQLiteException)
+                    {
+                    }
+                    Thread.Sleep(300);
+                }
+                return (new string[0], new System.Collections.Generic.List<QuickSettingsHost.EntityRow>());
+            });
+            var run = Run.Start(Host, new[] { "items=s/source", "package=" + Package }, settings.ToArray(), "wait 20000\nquit\n", root);
+            var (layerIds, functionTiles) = shown.Result;
+
+            Assert.Contains("s/source.func_layer@BD", layerIds);
+            Assert.Equal(new[] { "s/source.function@DiskTray" }, functionTiles.Select(t => t.componentID).Distinct().ToArray());
+            Assert.Equal("COM_BDP_SID_OPEN_CLOSE_RAY", (string)JObject.Parse(functionTiles[0].UIJson)["title"]);
+            // The open/close key (16) to the player's device of activity 0.
+            Assert.Contains("mbr: key 16 0 0", run.Out);
+        }
+    }
+}
