@@ -72,6 +72,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Max = 5,
         // The name the home's video tile (116) gives a TV Plus tile's mode it was not told.
         UNKNOWN = Undefined,
+        // The names the live-TV launcher tile (035) reads the live TV's antenna by (after the
+        // names above, which the values print as).
+        AntennaModeTerrestrial = Air, AntennaModeCable = Cable, AntennaModeSatellite = Satellite,
     }
 
     public enum ServiceMode
@@ -87,6 +90,19 @@ namespace Tizen.TV.Broadcast.TVService.Types
         Max = 5,
         // The name the home's video tile (116) gives a TV Plus tile's mode it was not told.
         UNKNOWN = Unknown,
+        // The names the live-TV launcher tile (035) reads the satellite's service mode by (its
+        // subtitle: the operator's or the service's name); the others are modes of their own.
+        ServiceModeNone = Unknown, ServiceModeATV = TV, ServiceModeDTV = Dtv,
+        ServiceModeADTV = 6, ServiceModeRadio = 7, ServiceModeDRadio = 8, ServiceModeData = 9,
+        ServiceModeTeletext = 10, ServiceModeCAS = 11, ServiceModeNumeric = 12, ServiceModeIPANT = 13,
+        ServiceModeSecureIndia = 14, ServiceModeSecureNagra = 15, ServiceModeSecureCA = 16, ServiceModeSecureConax = 17,
+        ServiceModeSecureVerimatrix = 18, ServiceModeSecureMediaguard = 19, ServiceModeSecureCryptoworks = 20, ServiceModeSecureIrdeto = 21,
+        ServiceModeMHP_DATACAST = 22, ServiceModeMHP_EPG = 23, ServiceModeMHP_SUPERLIST = 24, ServiceModeMHP_WISDOMOFCROWDSOURCING = 25,
+        ServiceModeMHP_DOWNLOAD = 26, ServiceModeMHP_PUSH_MESSENGER = 27, ServiceModeMHP_ACCESSRIGHT = 28, ServiceModeMHP_ACCESSRIGHTVERSION = 29,
+        ServiceModeMHP_ACCESSRIGHTZAPPJING = 30, ServiceModeMHP_ACCESSRIGHTINTERNET = 31, ServiceModeMHP_PVR_UPLOAD = 32, ServiceModeMHP_REC_UPLOAD = 33,
+        ServiceModeMHP_RESIDENT = 34, ServiceModeMHP_DRMAGENT = 35, ServiceModeMHP_XAIT = 36, ServiceModeMHP_SATELLITE = 37,
+        ServiceModeMHP_WIRELESS = 38, ServiceModeSecureExt1 = 39, ServiceModeSecureExt2 = 40, ServiceModeSecureExt3 = 41,
+        ServiceModeSecureExt4 = 42, ServiceModeSecureExt5 = 43, ServiceModeSecureExt6 = 44, ServiceModeSecureExt7 = 45,
     }
 
     public enum ChannelType
