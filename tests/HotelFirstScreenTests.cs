@@ -79,6 +79,28 @@ namespace Tests
         }
 
         [Fact]
+        public void TheHomeDrawsTheFirstScreensTilesTheKeysMoveTheFocusOverThemAndOKSelectsOne()
+        {
+            Fresh();
+            File.WriteAllText(Csfs + "data/.categoryCache.1", "1\ntrue\n2\nd/hotel.category\nd/media.category\nEOFCOBA\n");
+            // The home's components (the media and menu categories) and the hotel's (the settings in the menu).
+            string root = Run.NewRoot();
+            var settings = QuickSettingsHost.Install("com.quavilor.tv.coba.newhome", QuickSettingsHost.Package(root, "newhome", new[] { "CompHome.dll" }))
+                .Concat(QuickSettingsHost.Install("com.quavilor.ep.coba.hotel", QuickSettingsHost.Package(root, "hotel", new[] { "CompHotel.dll" })))
+                .Concat(new[] { "db/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}", "com.quavilor/featureconf/ai_tech.support=off" });
+            var run = Start("until setting: memory/volt/firstscreen_state=1\nwait 1500\ndump\nkey Down\nwait 300\ndump\nkey Return\nwait 1000\nquit\n", settings.ToArray());
+
+            // The hotel category, whose component no package holds here, is in the tree but hidden.
+            Assert.Contains("AddViewModel [s/firstscreen] - [d/hotel.category]", run.Err);
+            string[] dumps = run.Out.Split("Window size=");
+            Assert.True(dumps.Length == 3, run.Out + run.Err);
+            Assert.Matches("CategoryTileView [^\n]*\\[focused\\](\n.*){0,5}text=\"SID_MEDIA\"", dumps[1]);
+            Assert.Matches("CompositeTileView [^\n]*(\n.*){0,5}text=\"COM_SID_ACCESSIBILITY_CAFEB_MENU\"", dumps[1]);
+            Assert.Matches("CategoryTileView [^\n]*\\[focused\\](\n.*){0,5}text=\"COM_SID_SETTINGS\"", dumps[2]);
+            Assert.Contains("OnSelected ID:s/setting", run.Err);
+        }
+
+        [Fact]
         public void OnASmartMonitorExternalMainGivesNoInitDataAndNothingStarts()
         {
             Fresh();

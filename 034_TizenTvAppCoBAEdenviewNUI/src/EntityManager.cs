@@ -988,7 +988,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
         }
 
-        private void AddViewModel(Entity parent, Entity entity, bool tryNotify = true)
+        internal void AddViewModel(Entity parent, Entity entity, bool tryNotify = true)
         {
             // Everything except the root needs its parent's tile first. Otherwise the add is
             // dropped, not retried, so queue order must keep parents ahead of children.
@@ -1101,7 +1101,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             return entity;
         }
 
-        private void AddEntityChildrenMap(Entity parent, Entity comp)
+        internal void AddEntityChildrenMap(Entity parent, Entity comp)
         {
             if (!entityChildrenMap.ContainsKey(parent))
             {

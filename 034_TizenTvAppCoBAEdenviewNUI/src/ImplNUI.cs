@@ -5,6 +5,7 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.Tv.App.CoBA.Edenview.Library;
 
@@ -15,8 +16,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// CoBA core of this process (SourceManager ...) and the widgets (112, 138, 145) reach the
     /// home through it: BPI events to its listeners (GUIDef.SendBpiEvent), widgets, message boxes
     /// and toasts through the WidgetManager, the window through NUIApp, timers on the main loop.
-    /// The category pages come from the view databases (PresentationData), not through the item
-    /// calls, so those keep nothing here. A CoBA host that loads it as its presentation
+    /// The core's items join the home's entity model, beside those of the view databases
+    /// (PresentationData). A CoBA host that loads it as its presentation
     /// (ImplNUI.dll, e.g. 031's hotel first screen) starts the home through RunApplication; the
     /// programs it registers get the home's lifecycle.
     /// </summary>
@@ -104,13 +105,77 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             (Tizen.Applications.Application.Current as NUIApp)?.SetWindowVisible(visible, keepVisible);
         }
 
-        public object AddItem(object parent, Entity entity) => null;
-        public object InsertItem(object parent, object previous, Entity entity) => null;
-        public bool UpdateItem(object curr, Entity entity) => false;
-        public bool RemoveItem(object curr) => false;
-        public bool MoveItem(object parent, object previous, object curr) => false;
-        public bool RequestMove(object obj, bool timeout = false) => false;
-        public bool SetFocus(object curr) => false;
+        /// <summary>
+        /// An entity of the CoBA core in this process goes into the home's entity model as the
+        /// view databases' entities do (EntityManager.AddEntity): linked under its parent (only
+        /// the root s/firstscreen has none) and given its view model at once; it is its own node.
+        /// </summary>
+        public object AddItem(object parent, Entity entity)
+        {
+            EntityManager entities = EntityManager.GetInstance();
+            if (parent != null)
+            {
+                entities.AddEntityChildrenMap(parent as Entity, entity);
+                entities.AddViewModel(parent as Entity, entity);
+                return entity;
+            }
+            if (entity?.ID != GUIDef.ROOT_ID)
+            {
+                return null;
+            }
+            entities.RootEntity = entity;
+            entities.AddViewModel(null, entity);
+            entities.SetRoot();
+            return entity;
+        }
+
+        public object InsertItem(object parent, object previous, Entity entity)
+        {
+            EntityManager.GetInstance().AddEntityChildrenMap(parent as Entity, entity);
+            Place(entity, previous);
+            EntityManager.GetInstance().AddViewModel(parent as Entity, entity);
+            return entity;
+        }
+
+        public bool UpdateItem(object curr, Entity entity)
+        {
+            EntityManager.GetInstance().UpdateItem(entity, null, true);
+            return true;
+        }
+
+        public bool RemoveItem(object curr)
+        {
+            EntityManager.GetInstance().RemoveItem(null, (curr as Component)?.Parent, curr as Entity, true);
+            return true;
+        }
+
+        public bool MoveItem(object parent, object previous, object curr)
+        {
+            Entity parentEntity = Place(curr as Entity, previous);
+            Singleton<PageModelManager>.GetInstance().UpdateTileMap(parentEntity, EntityManager.GetInstance().GetChildren(parentEntity));
+            EntityManager.GetInstance().TryNotifyDataChanged(parentEntity);
+            return true;
+        }
+
+        /// <summary>Puts the entity after previous (first without one) among its parent's children; gives the parent.</summary>
+        private static Entity Place(Entity entity, object previous)
+        {
+            Entity parent = (entity as Component)?.Parent;
+            List<Entity> children = EntityManager.GetInstance().GetChildren(parent);
+            children.Remove(entity);
+            children.Insert(children.IndexOf(previous as Entity) + 1, entity);
+            return parent;
+        }
+
+        // As the view databases' requests reach the view controller (PresentationData.RequestMove, SetFocus).
+        public bool RequestMove(object obj, bool timeout = false) => Singleton.Resolve<ViewController>()?.RequestMove(obj as Entity, timeout) ?? false;
+
+        public bool SetFocus(object curr)
+        {
+            Singleton.Resolve<ViewController>()?.SetFocus(EntityManager.GetInstance().GetTile(curr as Entity));
+            return true;
+        }
+
         public bool IsOnScreen(object curr) => false;
         public bool IsVisible(object curr) => false;
         public bool ShowMenu() => false;
