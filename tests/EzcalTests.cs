@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Text;
 using Xunit;
 
 namespace Tests
@@ -10,15 +12,18 @@ namespace Tests
     /// </summary>
     public class EzcalTests
     {
-        const string Connect = "message msf connect=phone1\nwait 300\n";
+        const string Connect = "message msf connect=phone1\nuntil Client is connected.\n";
         const string Reply = "msf: com.quavilor.tv.ezcalapp /sec/tv/appdata/ezcalapp to=broadcast ";
+        const string SdmReply = "msf: com.quavilor.tv.sdm /sec/tv/appdata/sdm to=broadcast ";
+        /// <summary>The apps' own ids: their data folders are /opt/data/&lt;appid&gt;.</summary>
+        const string EzcalApp = "appid=com.quavilor.tv.ezcalapp", SdmApp = "appid=com.quavilor.tv.sdm";
 
-        /// <summary>A phone command to 032 on its channel; value is a JSON value written with single quotes.</summary>
+        /// <summary>A phone command to 032 on its channel, then its answer; value is a JSON value written with single quotes.</summary>
         static string Ezcal(string param, string value) =>
-            "message msf event=/sec/tv/appdata/ezcalapp \"data={'Mobile':{'param':'" + param + "','value':" + value + "}}\"\nwait 300\n";
+            "message msf event=/sec/tv/appdata/ezcalapp \"data={'Mobile':{'param':'" + param + "','value':" + value + "}}\"\nuntil " + Reply + "{\"TV\":{\"param\":\"" + param + "\"\n";
 
         static string Sdm(string cmd, string arg1, string arg2 = null) =>
-            "message msf event=/sec/tv/appdata/sdm \"data={'cmd':'" + cmd + "','arg1':'" + arg1 + "'" + (arg2 == null ? "" : ",'arg2':'" + arg2 + "'") + "}\"\nwait 300\n";
+            "message msf event=/sec/tv/appdata/sdm \"data={'cmd':'" + cmd + "','arg1':'" + arg1 + "'" + (arg2 == null ? "" : ",'arg2':'" + arg2 + "'") + "}\"\nuntil " + SdmReply + "{\"cmd\":\"" + cmd + "\"\n";
 
         /// <summary>
         /// A basic calibration: the guide and the pattern show, the camera readings and matrix are
@@ -29,8 +34,11 @@ namespace Tests
         public void GuidedCalibrationWritesThePictureAndTheReport()
         {
             string report = "/opt/data/com.quavilor.tv.ezcalapp/report/report_basic";
-            File.Delete(report);
-            var run = Run.Start("032", new string[0], new[] { "tv.sourcestate=1" },
+            if (File.Exists(report))
+            {
+                File.Delete(report);
+            }
+            var run = Run.Start("032", new string[0], new[] { EzcalApp, "tv.sourcestate=1" },
                 Connect +
                 Ezcal("showGuideView", "'basic'") +
                 Ezcal("setCalibrationMode", "'basic'") +
@@ -65,15 +73,16 @@ namespace Tests
         [Fact]
         public void PictureInfoIsStoredAndRecovered()
         {
-            var run = Run.Start("032", new string[0], new[] { "tv.sourcestate=1", "com.quavilor/featureconf/product.osd_resolution_width=1920" },
+            var run = Run.Start("032", new string[0], new[] { EzcalApp, "tv.sourcestate=1", "com.quavilor/featureconf/product.osd_resolution_width=1920" },
                 Connect +
                 Ezcal("getsysteminfo", "''") +
                 Ezcal("getBasicInfo", "''") +
                 Ezcal("getFmsInfo", "''") +
                 Ezcal("setbacklight", "'30'") +
-                Ezcal("storePictureInfo", "''") + "wait 9000\n" +
+                // The stored picture is written to the app's folder after the answer.
+                Ezcal("storePictureInfo", "''") + "until END  : WriteAllText checkTime\n" +
                 Ezcal("setbacklight", "'50'") +
-                Ezcal("recoverPictureInfo", "''") + "wait 9000\n");
+                Ezcal("recoverPictureInfo", "''"));
 
             string output = run.Out.Replace("\r", "");
             Assert.Contains(Reply + "{\"TV\":{\"param\":\"getsysteminfo\"", output);
@@ -89,7 +98,7 @@ namespace Tests
         [Fact]
         public void ProfessionalModesAreApplied()
         {
-            var run = Run.Start("032", new string[0], new[] { "com.quavilor/featureconf/product.product_type=4" },
+            var run = Run.Start("032", new string[0], new[] { EzcalApp, "com.quavilor/featureconf/product.product_type=4" },
                 Connect +
                 Ezcal("setDicomMode", "'1'") +
                 Ezcal("setMedicalData", "{'version':'1.0','DetailInfo':[{'index':0,'Backlight':35,'ColorTone':{'target':{'x':0.31,'y':0.33}}}]}") +
@@ -107,8 +116,9 @@ namespace Tests
         [Fact]
         public void DebugCommandsComeAsAppControlExtras()
         {
-            var run = Run.Start("032", new string[0], null,
-                "appcontrol default setbacklight=40\nwait 300\nappcontrol default mgapattern=4_50\nwait 300\nappcontrol default hideAll=1\nwait 300\n");
+            var run = Run.Start("032", new string[0], new[] { EzcalApp },
+                "appcontrol default setbacklight=40\nuntil avoc: avoc_set_backlight\nappcontrol default mgapattern=4_50\nuntil avoc: avoc_set_master_value 201\n" +
+                "appcontrol default hideAll=1\nuntil " + Reply + "{\"TV\":{\"param\":\"hideAll\"\n");
 
             Assert.Contains("avoc: avoc_set_backlight 0 40 1", run.Out);
             Assert.Contains("avoc: avoc_set_master_value 201 4 50 0", run.Out);
@@ -120,7 +130,7 @@ namespace Tests
         public void EmergencyWarningExitsTheApp()
         {
             var watch = System.Diagnostics.Stopwatch.StartNew();
-            var run = Run.Start("032", new string[0], null, Connect + "setting memory/ewbs-app/input_window_id=1\nwait 30000\n");
+            var run = Run.Start("032", new string[0], new[] { EzcalApp }, Connect + "setting memory/ewbs-app/input_window_id=1\nwait 30000\n");
 
             Assert.Contains(Reply + "{\"TV\":{\"param\":\"requestExit\",\"value\":\"\"}}", run.Out);
             Assert.Contains("IsEWBSWarning is true. Exit app", run.Err);
@@ -131,8 +141,7 @@ namespace Tests
         [Fact]
         public void PanelServiceFollowsThePhone()
         {
-            const string SdmReply = "msf: com.quavilor.tv.sdm /sec/tv/appdata/sdm to=broadcast ";
-            var run = Run.Start("175", new string[0], null,
+            var run = Run.Start("175", new string[0], new[] { SdmApp },
                 Connect +
                 Sdm("showGuideView", "on") + "dump\n" +
                 Sdm("showTconPattern", "RED", "128") +
@@ -145,6 +154,25 @@ namespace Tests
             Assert.Contains(SdmReply + "{\"cmd\":\"showTconPattern\",\"arg1\":\"0\",\"arg2\":\"RED\",\"arg3\":\"128\"}", run.Out);
             Assert.Contains("panel: show_tcon_dot_pattern 1", run.Out);
             Assert.Contains(SdmReply + "{\"cmd\":\"showGuideView\",\"arg1\":\"off\"", run.Out);
+        }
+
+        /// <summary>
+        /// 175: the phone's demura data comes in parts (a 1024-character header
+        /// *22DEMURA/part/total size/part size/, then the bytes in base64), each answered and put
+        /// together in the app's data folder; then the joined file is written to the panel.
+        /// </summary>
+        [Fact]
+        public void DemuraPartsAreJoinedAndWrittenToThePanel()
+        {
+            static string Part(int part, string bytes) =>
+                "message msf event=/sec/tv/appdata/sdm \"data=" + ("*22DEMURA/" + part + "/6/4/").PadRight(1024, '/') + Convert.ToBase64String(Encoding.ASCII.GetBytes(bytes)) + "\"\n" +
+                "until " + SdmReply + "{\"cmd\":\"demuraUpdate\",\"arg1\":\"" + (part + 1) + "\"\n";
+            var run = Run.Start("175", new string[0], new[] { SdmApp }, Connect + Part(0, "ABCD") + Part(1, "EF") + Sdm("writeDemuraLUT", ""));
+
+            Assert.Contains("Finish!!! write Demura Data", run.Err);
+            Assert.Equal("ABCDEF", File.ReadAllText("/opt/data/com.quavilor.tv.sdm/Data.bin"));
+            Assert.Contains("panel: write_tcon_demura_data /opt/data/com.quavilor.tv.sdm/Data.bin", run.Out);
+            Assert.Contains(SdmReply + "{\"cmd\":\"writeDemuraLUT\",\"arg1\":\"0\"", run.Out);
         }
     }
 }

@@ -29,6 +29,10 @@ namespace Tests
             }
         }
 
+        /// <summary>Tests make files in the owner's home before a program runs: it is there as the launcher provides it.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void ProvideOwnerHome() => Launcher.Program.ProvideOwnerHome();
+
         public static string NewRoot()
         {
             string root = Path.Combine(Path.GetTempPath(), "tizen-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
@@ -38,7 +42,8 @@ namespace Tests
 
         /// <summary>
         /// Starts part with its arguments, settings lines and standard-input commands; waits for it to end.
-        /// An input line "until TEXT" is not sent: the lines after it wait until TEXT is printed on standard output.
+        /// An input line "until TEXT" is not sent: the lines after it wait until TEXT is printed on standard output or logged
+        /// (standard error) after the last command was sent.
         /// </summary>
         public static Run Start(string part, string[] args, string[] settings = null, string input = "", string root = null, int timeoutMs = 120000)
         {
@@ -61,33 +66,51 @@ namespace Tests
             }
             using var p = Process.Start(psi);
             var output = new System.Text.StringBuilder();
-            var err = p.StandardError.ReadToEndAsync();
-            var reader = new System.Threading.Thread(() =>
+            var log = new System.Text.StringBuilder();
+            // What "until" looks in: standard output and the log, a line at a time as they come.
+            var seen = new System.Text.StringBuilder();
+            int open = 2;
+            System.Threading.Thread Read(StreamReader stream, System.Text.StringBuilder into)
             {
-                string line;
-                while ((line = p.StandardOutput.ReadLine()) != null)
+                var thread = new System.Threading.Thread(() =>
                 {
-                    lock (output)
+                    string line;
+                    while ((line = stream.ReadLine()) != null)
                     {
-                        output.Append(line).Append('\n');
-                        System.Threading.Monitor.PulseAll(output);
+                        lock (seen)
+                        {
+                            into.Append(line).Append('\n');
+                            seen.Append(line).Append('\n');
+                            System.Threading.Monitor.PulseAll(seen);
+                        }
                     }
-                }
-            });
-            reader.Start();
+                    lock (seen)
+                    {
+                        open--;
+                        System.Threading.Monitor.PulseAll(seen);
+                    }
+                });
+                thread.Start();
+                return thread;
+            }
+            var readers = new[] { Read(p.StandardOutput, output), Read(p.StandardError, log) };
             var clock = Stopwatch.StartNew();
-            int seen = 0;
+            int sent = 0;
             foreach (var line in input.Split('\n'))
             {
-                // "until <text>": the next commands wait for the program to print that text (after
-                // what an earlier "until" saw), not for a fixed time.
+                // "until <text>": the next commands wait for the program to print or log that text
+                // (since the last command was sent), not for a fixed time; no longer once it has ended.
                 if (line.StartsWith("until "))
                 {
-                    seen = Until(output, line.Substring(6).TrimEnd('\r'), seen, timeoutMs - (int)clock.ElapsedMilliseconds);
+                    Until(seen, line.Substring(6).TrimEnd('\r'), sent, timeoutMs - (int)clock.ElapsedMilliseconds, () => open == 0);
                     continue;
                 }
                 try
                 {
+                    lock (seen)
+                    {
+                        sent = seen.Length;
+                    }
                     p.StandardInput.Write(line + "\n");
                     p.StandardInput.Flush();
                 }
@@ -107,27 +130,27 @@ namespace Tests
             {
                 p.Kill(true);
             }
-            reader.Join();
-            return new Run { Out = output.ToString(), Err = err.Result, Code = p.HasExited ? p.ExitCode : -1, Root = root };
+            foreach (var reader in readers)
+            {
+                reader.Join();
+            }
+            return new Run { Out = output.ToString(), Err = log.ToString(), Code = p.HasExited ? p.ExitCode : -1, Root = root };
         }
 
-        /// <summary>Waits until text stands in the output after position from; returns the position after it (from on time-out).</summary>
-        static int Until(System.Text.StringBuilder output, string text, int from, int timeoutMs)
+        /// <summary>Waits until text stands in the output after position from (or the time is out, or the program has ended).</summary>
+        static void Until(System.Text.StringBuilder output, string text, int from, int timeoutMs, Func<bool> ended)
         {
             var clock = Stopwatch.StartNew();
             lock (output)
             {
-                while (true)
+                // Only what came since the last look (and the text's length before it) is searched again.
+                while (output.ToString(from, output.Length - from).IndexOf(text, StringComparison.Ordinal) < 0)
                 {
-                    int at = output.ToString().IndexOf(text, from, StringComparison.Ordinal);
-                    if (at >= 0)
-                    {
-                        return at + text.Length;
-                    }
+                    from = Math.Max(from, output.Length - text.Length);
                     int left = timeoutMs - (int)clock.ElapsedMilliseconds;
-                    if (left <= 0)
+                    if (left <= 0 || ended())
                     {
-                        return from;
+                        return;
                     }
                     System.Threading.Monitor.Wait(output, left);
                 }

@@ -22,6 +22,20 @@ namespace Tests
             Assert.Contains("message: org.tizen.voice-onboarding/voice-onboarding-api command=GotoPrevPage", run.Out);
         }
 
+        /// <summary>Set-up later in the first-time set-up wizard (Alexa chosen): the page shows with the wizard's buttons, and Next sends the wizard to its next page.</summary>
+        [Fact]
+        public void SetupLaterInTheWizardGoesToTheNextPage()
+        {
+            var run = Run.Start("073", new[] { "show_onboarding=SetupLater" },
+                new[] { VoiceInstant, "caller=org.tizen.wizard", "db/multi-assistant/default_assistant_appid=com.quavilor.tv.alexa-client",
+                    "vapolicy.1=ALEXA com.quavilor.tv.alexa-client en_US en_US" },
+                // Once the assistant policy is in, the page fills its text and focuses Next.
+                "until VAPolicyList size is:1\nkey Return\nuntil command=GotoNextPage\n");
+
+            Assert.Contains("message: org.tizen.wizard/voice-onboarding-api command=ShowPrevNextButton", run.Out);
+            Assert.Contains("message: org.tizen.wizard/voice-onboarding-api command=GotoNextPage", run.Out);
+        }
+
         /// <summary>Bixby set-up: Smart Hub terms not agreed bring the nudge popup (and the app ends); agreed terms open the Bixby onboarding page.</summary>
         [Fact]
         public void BixbySetupNudgesForTermsElseStartsOnboarding()

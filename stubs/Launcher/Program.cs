@@ -112,6 +112,7 @@ namespace Launcher
             }
             Host.AppId = Host.Setting("appid", main.DeclaringType.Namespace?.ToLowerInvariant() ?? assemblyName.ToLowerInvariant());
             Console.Error.WriteLine("launcher: " + main.DeclaringType.FullName + ".Main as " + Host.AppId + ", root " + Host.Root);
+            ProvideDeviceFolders(Host.AppId);
 
             // The app's arguments are its extra data, key then value, as the platform passes a bundle.
             string[] appArgs = extra.SelectMany(p => new[] { p.Key, p.Value }).ToArray();
@@ -151,6 +152,60 @@ namespace Launcher
                 {
                     Console.Error.WriteLine("launcher: cannot mark " + marker + " ready: " + e.Message);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The folders that the TV image holds: the owner's home (below), the app's /opt/data/&lt;appid&gt;,
+        /// and the data and shared/trusted folders of each installed package (the app's own and those the settings install).
+        /// </summary>
+        static void ProvideDeviceFolders(string appId)
+        {
+            ProvideOwnerHome();
+            var packages = new System.Collections.Generic.List<string> { Host.Setting("app." + appId + ".package", appId) };
+            lock (Host.Settings)
+            {
+                packages.AddRange(Host.Settings.Where(s => s.Key.StartsWith("app.") && s.Key.EndsWith(".package")).Select(s => s.Value));
+            }
+            try
+            {
+                Directory.CreateDirectory("/opt/data/" + appId);
+                foreach (var package in packages.Distinct())
+                {
+                    Directory.CreateDirectory("/home/owner/apps_rw/" + package + "/data");
+                    Directory.CreateDirectory("/home/owner/apps_rw/" + package + "/shared/trusted");
+                }
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                Console.Error.WriteLine("launcher: cannot provide the app's folders: " + e.Message);
+            }
+        }
+
+        /// <summary>
+        /// The owner's home under its two names, one folder (the missing name becomes a link to the
+        /// other), with its share/.voice, as the TV image holds it.
+        /// </summary>
+        public static void ProvideOwnerHome()
+        {
+            const string home = "/home/owner", usrHome = "/opt/usr/home/owner";
+            try
+            {
+                if (Directory.Exists(usrHome) && !Directory.Exists(home))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(home));
+                    Directory.CreateSymbolicLink(home, usrHome);
+                }
+                Directory.CreateDirectory(home + "/share/.voice");
+                if (!Directory.Exists(usrHome))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(usrHome));
+                    Directory.CreateSymbolicLink(usrHome, home);
+                }
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                Console.Error.WriteLine("launcher: cannot provide " + home + ": " + e.Message);
             }
         }
 
