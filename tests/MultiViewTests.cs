@@ -112,6 +112,37 @@ namespace Tests
             Assert.DoesNotContain("RootLayout", nothing.Out);
         }
 
+        /// <summary>
+        /// A layout the setup app saves (under /opt/usr/home/owner/...) is in MSView's list of saved
+        /// layouts when Multi View starts (it reads /home/owner/..., the same folder on the TV), and
+        /// Multi View's reset wipes it.
+        /// </summary>
+        [Fact]
+        public void ALayoutTheSetupAppSavedIsListedByMSViewAndWipedByTheReset()
+        {
+            const string Name = "COM_TV_SID_MLED_MIX_JUN_MY_MULTI_VIEW 1";
+            const string MultiScreen = "appid=com.quavilor.tv.multiscreen";
+            if (File.Exists(SaveFolder + "mmosavefile"))
+            {
+                File.Delete(SaveFolder + "mmosavefile");
+            }
+            // The setup app saves the two-screen layout (the multiscreen package installed), then launches Multi View.
+            var setup = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4, "app.com.quavilor.tv.multiscreen.package=com.quavilor.tv.multiscreen"),
+                "wait 300\nkey Return\nwait 200\nkey Return\nwait 200\nkey Return\nwait 200\nkey Return\nuntil launch: com.quavilor.tv.multiscreen\nquit\n");
+            // The platform's virtual-screen map and two multi-view zones, which MSView needs to start.
+            string root = Run.NewRoot();
+            Directory.CreateDirectory(Path.Combine(root, "res"));
+            File.WriteAllText(Path.Combine(root, "res", "vsmap.json"), "{\"vsdatalist\":[{\"name\":\"Default\",\"index\":0},{\"name\":\"VS1\",\"index\":1},{\"name\":\"VS2\",\"index\":2},{\"name\":\"Root\",\"index\":200}]}");
+            var view = Run.Start("151", new string[0], new[] { MultiScreen, "com.quavilor/featureconf/multiview.support=true", "com.quavilor/featureconf/multiview.num_of_views=2" },
+                "until Key:" + Name + "\nquit\n", root, 60000);
+            var reset = Run.Start("151", new string[0], new[] { MultiScreen, "db/multiscreen/reset/multiview=1" }, "quit\n");
+
+            Assert.Contains("text=TV_SID_HOTEL_SAVED_SUCCESSFULLY", setup.Out);
+            Assert.Contains("Key:" + Name, view.Err);
+            Assert.Contains("setting: db/multiscreen/reset/multiview=0", reset.Out);
+            Assert.DoesNotContain(Name, File.ReadAllText(SaveFolder + "mmosavefile"));
+        }
+
         [Fact]
         public void MultiScreenEndsWhenTheFeatureIsOffAndMarksItUnsupported()
         {
