@@ -40,7 +40,7 @@ namespace Tests
 
             var run = Run.Start("100", new[] { "LAUNCH_TYPE=RemoteLoginQR_Signin", "page=98", "data={\"request_action\":\"signin\",\"mode\":\"0\"}" },
                 new[] { AccountApp, "caller=com.quavilor.tv.AccountNudgeService", "network.type=Ethernet", "network.state=Connected", "curl.server=" + server, "db/comss/ssoatoken=atoken-1" },
-                "wait 800\ndump\nwait 4000\ndump\n");
+                "wait 800\ndump\nuntil sso: login carol@example.com\ndump\n");
 
             Assert.Contains("SSOImageBox \"QrCodeImage\"", run.Out);
             Assert.Contains("reply: Succeeded Result=Complete", run.Out);
@@ -62,7 +62,7 @@ namespace Tests
         {
             var run = Run.Start("100", new string[0],
                 new[] { AccountApp, "sso.accounts=alice@example.com,bob@example.com", "sso.account.alice@example.com.password=pw1" },
-                "wait 800\ndump\nkey Return\nwait 500\nkey p\nkey w\nkey 1\nkey Return\nwait 800\n");
+                "wait 800\ndump\nkey Return\nwait 500\nkey p\nkey w\nkey 1\nkey Return\nuntil sso: login alice@example.com\n");
 
             Assert.Matches("SSOButtonText \"alice@example.com\" .*\\[focused\\]", run.Out);
             Assert.Contains("SSOButtonText \"bob@example.com\"", run.Out);
@@ -85,7 +85,7 @@ namespace Tests
             var run = Run.Start("100", new[] { "RUN_MODE=WizardOOBE" },
                 new[] { "appid=com.quavilor.tv.CSAccountOOBE", "app.com.quavilor.tv.CSAccountOOBE.package=com.quavilor.tv.CSAccount", "caller=org.tizen.wizard", "app.org.tizen.wizard.running=1" },
                 "wait 800\nmessage SSO_CSAccount_MessagePort LAUNCH_TYPE=MainBenefit Total_Step_Count=5 Current_Step_Num=2\nwait 800\ndump\n" +
-                "message SSO_CSAccount_MessagePort LAUNCH_TYPE=condition\nmessage SSO_CSAccount_MessagePort LAUNCH_TYPE=LaunchSuccess\nwait 300\n");
+                "message SSO_CSAccount_MessagePort LAUNCH_TYPE=condition\nmessage SSO_CSAccount_MessagePort LAUNCH_TYPE=LaunchSuccess\nuntil REPLY_MESSAGE=LaunchSuccess\n");
 
             Assert.Contains("text=\"TV_SID_ACCOUNT_CBAUG_USE_VARIOUS_APPS\"", run.Out);
             Assert.Contains("message: org.tizen.wizard/CSAccount_SSO_MessagePort REPLY_MESSAGE={\"command\":\"condition\",\"result\":\"0\"}", run.Out);
@@ -96,7 +96,7 @@ namespace Tests
         public void SetupSmartHubLaterRepliesAndSetUpOpensTheAccounts()
         {
             string[] settings = { AccountApp, "sso.accounts=alice@example.com" };
-            var later = Run.Start("100", new[] { "LAUNCH_TYPE=SetupSmartHub" }, settings, "wait 800\nkey Right\nkey Return\nwait 300\n");
+            var later = Run.Start("100", new[] { "LAUNCH_TYPE=SetupSmartHub" }, settings, "wait 800\nkey Right\nkey Return\nuntil reply: Succeeded Result=Later\n");
             var setUp = Run.Start("100", new[] { "LAUNCH_TYPE=SetupSmartHub" }, settings, "wait 800\nkey Return\nwait 800\ndump\n");
 
             Assert.Contains("reply: Succeeded Result=Later", later.Out);
@@ -106,7 +106,7 @@ namespace Tests
         [Fact]
         public void NudgeShowsTheBenefitsAndLaunchesTheAccountApp()
         {
-            var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp, "sso.accountui=com.quavilor.tv.CSAccount" }, "dump\nkey Return\nwait 100\n");
+            var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp, "sso.accountui=com.quavilor.tv.CSAccount" }, "dump\nkey Return\nuntil launch: com.quavilor.tv.CSAccount\n");
 
             Assert.Matches("NudgeCheckBox \"checkbox\" [^\\n]*screen=[0-9,]+\\n", run.Out);
             Assert.Contains("launch: com.quavilor.tv.CSAccount http://tizen.org/appcontrol/operation/default caller=com.quavilor.tv.AccountNudgeService page=98 LAUNCH_TYPE=RemoteLoginQR_Signin", run.Out);
@@ -116,7 +116,7 @@ namespace Tests
         public void NudgeClosedWithTheBoxTickedWritesTheState()
         {
             var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp },
-                "key Right\nkey Right\nkey Right\nkey Return\nkey Return\nwait 100\n");
+                "key Right\nkey Right\nkey Right\nkey Return\nkey Return\nuntil setting: db/login_nudge/state=\n");
 
             Assert.Contains("setting: db/login_nudge/state=2", run.Out);
         }

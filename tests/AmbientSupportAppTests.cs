@@ -8,7 +8,7 @@ namespace Tests
         [Fact]
         public void WelcomeStartClosesTheCurtainsThenTellsTheAmbientApp()
         {
-            var run = Run.Start("001", new[] { "launchstyle=welcomestart" }, null, "wait 1600\ndump\n");
+            var run = Run.Start("001", new[] { "launchstyle=welcomestart" }, null, "until Status=AnimFinished\ndump\n");
 
             Assert.Contains("message: org.tizen.ambientapp/AmbientSupportMessage Status=AnimFinished", run.Out);
             Assert.Contains("      View \"\" pos=0,0 size=1920x540 screen=0,0 bg=black", run.Out);

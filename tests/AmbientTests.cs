@@ -34,10 +34,10 @@ namespace Tests
         public void WalkthroughHandsOverToTheFirstScreenOnAFirstLaunchAndOtherwiseExits()
         {
             var first = Run.Start("152", new[] { "LaunchType=nft" }, new[] { FirstScreen, "caller=com.quavilor.tv.csfs" },
-                "wait 1500\nkey XF86Back\nwait 300\n");
+                "wait 1500\nkey XF86Back\nuntil launch: com.quavilor.tv.csfs\n");
             Assert.Contains("launch: com.quavilor.tv.csfs http://tizen.org/appcontrol/operation/default switch_page=d/art.category", first.Out);
 
-            var later = Run.Start("152", new[] { "LaunchType=nft" }, new[] { FirstScreen }, "wait 1500\nkey XF86Exit\nwait 300\n");
+            var later = Run.Start("152", new[] { "LaunchType=nft" }, new[] { FirstScreen }, "wait 1500\nkey XF86Exit\nuntil OnExitTimer\n");
             Assert.DoesNotContain("launch:", later.Out);
             Assert.Contains("OnExitTimer", later.Err);
             Assert.Contains("window: lower", later.Out);
@@ -87,7 +87,7 @@ namespace Tests
 
             var run = Run.Start("174", new string[0],
                 new[] { "curl.server=http://127.0.0.1:" + port, "curl.client.key=X-Client", "curl.client.value=tv", "db/comss/countrycode=US" },
-                "wait 1500\ndump\nmessage LifestyleContentScreenSaver cmd=terminate\nwait 300\n", root);
+                "wait 1500\ndump\nmessage LifestyleContentScreenSaver cmd=terminate\nuntil window: lower\n", root);
 
             string output = run.Out.Replace("\r", "");
             Assert.StartsWith("Window size=1920x1080 bg=transparent transparent hints=wm.comp.win.effect.enable=1,wm.policy.win.system.ui.type=screensaver", output);
@@ -108,9 +108,9 @@ namespace Tests
             File.WriteAllText(Path.Combine(root, "res", "AmbientDesignTool.xml"), "<AmbientApp appId=\"ambient.sample\" />");
 
             var run = Run.Start("examples/041_AmbientContentExample", new[] { "AmbientVersion=3.0" }, null,
-                "wait 2500\n" +
+                "until Event=PrepareContent\n" +
                 "message AmbientMessage Event=ConfigUpdate Value={\\\"config_id\\\":\\\"orientation_changed\\\",\\\"datas\\\":{\\\"orientation\\\":\\\"Portrait\\\"}}\n" +
-                "message AmbientMessage Event=TemplateAppKey Value=Right\nwait 300\n", root);
+                "message AmbientMessage Event=TemplateAppKey Value=Right\nuntil KEY RECEIVED!\n", root);
 
             Assert.Contains("message: org.tizen.ambientapp/AmbientMessage Event=PrepareContent", run.Out);
             Assert.Contains("OnConfigUpdated: {\"config_id\":\"orientation_changed\",\"datas\":{\"orientation\":\"Portrait\"}}", run.Err);

@@ -70,7 +70,7 @@ namespace Tests
             return Run.Start("067", args, settings ?? FrameTv, input, ArtRoot());
         }
 
-        const string ShowMyPhoto = "appcontrol default mode=fullscreen contentid=MY_F0001 categoryid=MY-C0002\nwait 5000\n";
+        const string ShowMyPhoto = "appcontrol default mode=fullscreen contentid=MY_F0001 categoryid=MY-C0002\nuntil kpi: 23_artstore FULLSCREEN_IN\n";
 
         // The app is the frame/ambient feature's: without it the program ends before any window.
         [Fact]
@@ -101,7 +101,7 @@ namespace Tests
         public void ArtBootShowsTheLastArtworkAgain()
         {
             var run = Art(new[] { "mode=image_copied" }, "wait 4000\n" + ShowMyPhoto +
-                "appcontrol default mode=exit\nwait 2000\nappcontrol default mode=artboot\nwait 5000\n");
+                "appcontrol default mode=exit\nwait 2000\nappcontrol default mode=artboot\nuntil kpi: 23_artstore FULLSCREEN_IN\n");
 
             string boot = run.Out.Substring(run.Out.IndexOf("screen: terminate reason RequestedByAnotherApp"));
             Assert.Contains("unipicture: render", boot);
@@ -146,7 +146,7 @@ namespace Tests
         public void VoiceActionsAnswerWithJson()
         {
             var settings = new System.Collections.Generic.List<string>(FrameTv) { "caller=org.tizen.voice-client" };
-            var run = Art(new[] { "mode=init" }, "wait 4000\nmessage bixby action=tvAmbient.IsSupportsAmbientMode\nwait 500\nmessage bixby action=tvLauncher.Close\nwait 1000\n", settings.ToArray());
+            var run = Art(new[] { "mode=init" }, "wait 4000\nmessage bixby action=tvAmbient.IsSupportsAmbientMode\nuntil bixby: tvAmbient.IsSupportsAmbientMode\nmessage bixby action=tvLauncher.Close\nuntil launch: org.tizen.art-app\n", settings.ToArray());
 
             Assert.Matches("bixby: tvAmbient.IsSupportsAmbientMode \\[\\{\\s*\"result_code\": \"SUCCESS\"", run.Out);
             Assert.Contains("bixby: tvLauncher.Close [{\"result_code\":\"SUCCESS\"}]", run.Out);
@@ -158,13 +158,18 @@ namespace Tests
         [Fact]
         public void CloneBacksUpOnlyToTheHotelCloningFolder()
         {
+            const string backup = "/opt/usr/apps/org.tizen.ephotel-cloning/data/Clone/art-app/backup.db";
+            if (File.Exists(backup))
+            {
+                File.Delete(backup);
+            }
             var run = Art(new[] { "mode=init" }, "wait 4000\n" +
-                "appcontrol default mode=clone externalRequest=request_clone_backup path=/tmp/elsewhere/\nwait 1000\n" +
-                "appcontrol default mode=clone externalRequest=request_clone_backup path=/opt/usr/apps/org.tizen.ephotel-cloning/data/Clone/art-app/\nwait 2000\n");
+                "appcontrol default mode=clone externalRequest=request_clone_backup path=/tmp/elsewhere/\nuntil SEND k:response_clone v:failed\n" +
+                "appcontrol default mode=clone externalRequest=request_clone_backup path=/opt/usr/apps/org.tizen.ephotel-cloning/data/Clone/art-app/\nuntil SEND k:response_clone v:success\n");
 
             Assert.Contains("SEND k:response_clone v:failed", run.Err);
             Assert.Contains("SEND k:response_clone v:success", run.Err);
-            Assert.True(File.Exists("/opt/usr/apps/org.tizen.ephotel-cloning/data/Clone/art-app/backup.db"));
+            Assert.True(File.Exists(backup));
         }
 
         /// <summary>A run started by image_copied on the frame TV with more settings.</summary>
@@ -179,7 +184,7 @@ namespace Tests
         [Fact]
         public void InstantOnShowsTheLastArtworkAgain()
         {
-            var run = ArtWith(ShowMyPhoto + "appcontrol default mode=exit\nwait 2000\nappcontrol default mode=instanton\nwait 5000\n");
+            var run = ArtWith(ShowMyPhoto + "appcontrol default mode=exit\nwait 2000\nappcontrol default mode=instanton\nuntil kpi: 23_artstore FULLSCREEN_IN\n");
 
             string wake = run.Out.Substring(run.Out.IndexOf("screen: terminate reason RequestedByAnotherApp"));
             Assert.Contains("launch: org.tizen.welcome-mode http://tizen.org/appcontrol/operation/default mode=terminate", wake);
@@ -194,7 +199,7 @@ namespace Tests
         {
             string root = ArtRoot();
             File.WriteAllText(Path.Combine(root, "res/colortable.txt"), "red, Free\n");
-            var run = ArtWith(ShowMyPhoto + "message bixby action=tvSettings.BrightnessUp\nwait 500\n" +
+            var run = ArtWith(ShowMyPhoto + "message bixby action=tvSettings.BrightnessUp\nuntil bixby: tvSettings.BrightnessUp\n" +
                 "message bixby action=tvMoodExpression.SetColor moodColor=red\nwait 2000\ndump\n", root, "caller=org.tizen.voice-client");
 
             Assert.Contains("screen: picture setting Brightness=1 (Frame)", run.Out);

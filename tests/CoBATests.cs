@@ -91,7 +91,7 @@ namespace Tests
             File.WriteAllText(home + "data/cobaorder.1", "o");
             File.WriteAllText(home + "data/notes.txt", "n");
 
-            var run = Run.Start("143", new string[0], Settings("com.quavilor.tv.home.work"), "wait 300\nappcontrol smarthub_reset=true\nwait 5000\n");
+            var run = Run.Start("143", new string[0], Settings("com.quavilor.tv.home.work"), "wait 300\nappcontrol smarthub_reset=true\nuntil OnTerminate\n");
 
             Assert.Contains("setting: memory/eden/smarthub_reset_work=1", run.Out);
             Assert.True(File.Exists(home + "data/cobaorder.1"));
@@ -105,7 +105,7 @@ namespace Tests
         {
             string home = Home("com.quavilor.tv.home.game", true);
 
-            var run = Run.Start("140", new string[0], Settings("com.quavilor.tv.home.game"), "wait 300\nappcontrol DBError=1\nwait 5000\n");
+            var run = Run.Start("140", new string[0], Settings("com.quavilor.tv.home.game"), "wait 300\nappcontrol DBError=1\nuntil OnTerminate\n");
 
             Assert.Contains("E/HOME_GAME: DBError", run.Err);
             Assert.False(File.Exists(home + "shared/trusted/sqlite.db"));
@@ -118,7 +118,7 @@ namespace Tests
             Home("com.quavilor.tv.home.art", true);
 
             var shown = Run.Start("139", new string[0], Settings("com.quavilor.tv.home.art", "memory/eden/current_page=d/art.category"), "wait 300\nlowmemory 2\nquit\n");
-            var hidden = Run.Start("139", new string[0], Settings("com.quavilor.tv.home.art", "memory/eden/current_page=d/media.category"), "wait 300\nlowmemory 2\nwait 5000\n");
+            var hidden = Run.Start("139", new string[0], Settings("com.quavilor.tv.home.art", "memory/eden/current_page=d/media.category"), "wait 300\nlowmemory 2\nuntil Exit on Low Memory\n");
 
             Assert.DoesNotContain("Exit on Low Memory", shown.Err);
             Assert.Contains("Exit on Low Memory : Soft Warning", hidden.Err);
@@ -135,7 +135,7 @@ namespace Tests
             }
 
             var run = Run.Start("140", new string[0], Settings("com.quavilor.tv.home.game"),
-                "wait 300\nappcontrol __COBA_REQUEST_FOCUS_GROUPTAG__=tag.hdmi1\nappcontrol addToHomeType=app addToHomeId=3201907018807\nwait 1000\nquit\n");
+                "wait 300\nappcontrol __COBA_REQUEST_FOCUS_GROUPTAG__=tag.hdmi1\nuntil launch: com.quavilor.tv.csfs\nappcontrol addToHomeType=app addToHomeId=3201907018807\nuntil AddAppToMediaLauncher\nquit\n");
 
             Assert.Contains("launch: com.quavilor.tv.csfs http://tizen.org/appcontrol/operation/default __COBA_REQUEST_FOCUS_GROUPTAG__=a/source.hdmi1", run.Out);
             Assert.Contains("AddAppToMediaLauncher: 3201907018807", run.Err);
@@ -208,7 +208,7 @@ namespace Tests
 
             var run = Run.Start("142", new string[0],
                 Settings("com.quavilor.tv.home.sidebar", "db/multi-assistant/default_assistant_appid=org.tizen.voice-client", "caller=org.tizen.voice-client"),
-                "wait 1000\nmessage bixby actionId=tvLauncher.Close item=settings action=close\nappcontrol livetv_enable=hide\nwait 21000\nquit\n");
+                "wait 1000\nmessage bixby actionId=tvLauncher.Close item=settings action=close\nappcontrol livetv_enable=hide\nuntil watchdog: notify\nquit\n");
 
             Assert.Contains("bixby: tvLauncher.Close {", run.Out);
             Assert.Contains("launch: com.quavilor.tv.home.media http://tizen.org/appcontrol/operation/default livetv_enable=hide", run.Out);

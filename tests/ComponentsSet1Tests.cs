@@ -86,7 +86,8 @@ namespace Tests
                 db.Execute("INSERT INTO preview VALUES ('T2', 'L1', '', ?)", "{\"title\":\"Second film\",\"type\":\"ImagePreview\",\"extension\":{\"is_progress\":\"1\",\"display_from\":\"1\",\"display_until\":\"2\"}}");
             }
 
-            var run = Run.Start(Host, new[] { "items=d/dhcategory@ROW1" }, settings.ToArray(), "wait 9000\nquit\n");
+            // The layer's tiles are all in once its child list is.
+            var run = Run.Start(Host, new[] { "items=d/dhcategory@ROW1" }, settings.ToArray(), "until ID[d/dhcategory.layer@L1], ChildCount[\nquit\n");
 
             Assert.Contains("EntityID(d/dhcategory@ROW1)", run.Err);
             Assert.Contains("EntityID(d/dhcategory.layer@L1)", run.Err);
@@ -103,7 +104,7 @@ namespace Tests
             settings.Add("memory/visualcontroller/flex_move_screen=enable");
 
             var select = Select("5", "s/setting.layer.flexmovescreen", 7000);
-            var run = Run.Start(Host, new[] { "items=s/setting.layer.flexmovescreen" }, settings.ToArray(), "wait 11000\nquit\n");
+            var run = Run.Start(Host, new[] { "items=s/setting.layer.flexmovescreen" }, settings.ToArray(), "until launch: com.quavilor.tv.visualcontroller\nquit\n");
             select.Wait(1000);
 
             Assert.Contains("launch: com.quavilor.tv.visualcontroller http://tizen.org/appcontrol/operation/default mode=quicksetting", run.Out);
@@ -116,7 +117,7 @@ namespace Tests
             settings.Add("com.quavilor/featureconf/broadcasting.remote_guide.support=true");
 
             var select = Select("5", "s/source.layer.remotekeyguide", 7000);
-            var run = Run.Start(Host, new[] { "items=s/source.layer.remotekeyguide" }, settings.ToArray(), "wait 11000\nquit\n");
+            var run = Run.Start(Host, new[] { "items=s/source.layer.remotekeyguide" }, settings.ToArray(), "until launch: com.quavilor.tv.remoteguide\nquit\n");
             select.Wait(1000);
 
             Assert.Contains("launch: com.quavilor.tv.remoteguide http://tizen.org/appcontrol/operation/default called_app=com.quavilor.tv.coba.componenthost __K_RELOCATE_BELOW=com.quavilor.tv.coba.componenthost", run.Out);
@@ -128,7 +129,7 @@ namespace Tests
             var settings = Install(("com.quavilor.tv.coba.remoteworkspace", "CompRemoteworkspace.dll"));
 
             var select = Select("5", "s/source.layer.remoteworkspace", 7000);
-            var run = Run.Start(Host, new[] { "items=s/source.layer.remoteworkspace" }, settings.ToArray(), "wait 11000\nquit\n");
+            var run = Run.Start(Host, new[] { "items=s/source.layer.remoteworkspace" }, settings.ToArray(), "until launch: com.quavilor.tv.coba.pconscreen\nquit\n");
             select.Wait(1000);
 
             Assert.Contains("launch: com.quavilor.tv.coba.pconscreen http://tizen.org/appcontrol/operation/default __K_RELOCATE_BELOW=com.quavilor.tv.coba.componenthost", run.Out);
@@ -153,8 +154,13 @@ namespace Tests
                     + "\"isSubPage\":false,\"buttonConfig\":{\"isEnabled\":false},\"keyArray\":[],\"neckInfo\":{\"titleType\":0,\"titleSID\":[{\"format\":\"COM_SID_GUIDE\"}]}}");
             }
 
+            // The guide was shown before at these reset counts: it opens on its pages, not the first-entry index.
+            string data = "/opt/usr/home/owner/apps_rw/com.quavilor.tv.remoteguide/data/";
+            Directory.CreateDirectory(data);
+            File.WriteAllText(data + "guide_norm.json_factory_first_entry.txt", "0");
+            File.WriteAllText(data + "guide_norm.json_service_first_entry.txt", "0");
             var run = Run.Start("160", new[] { "called_app=com.quavilor.tv.coba.componenthost" }, new[] { "appid=com.quavilor.tv.remoteguide" },
-                "wait 1000\nkey Return\nwait 300\nkey Right\nwait 300\nkey Left\nwait 300\nkey XF86Exit\nwait 500\n", root, 60000);
+                "until StopShowTimer\nkey Return\nuntil GotoPage done\nkey Right\nuntil next done\nkey Left\nuntil previous done\nkey XF86Exit\nuntil OnTerminate\n", root, 60000);
 
             Assert.Contains("#1, [page] power", run.Err);
             Assert.Contains("GotoPage done, current = power", run.Err);

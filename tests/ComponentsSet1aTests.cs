@@ -89,7 +89,7 @@ namespace Tests
             };
 
             var select = Select("d/pconscreen.edit");
-            var run = Run.Start("143", new string[0], settings, "wait 16000\nquit\n");
+            var run = Run.Start("143", new string[0], settings, "until kpi: 23_workspace CLICKSERVICE\nuntil OnSelected d/pconscreen.edit RequestMenu\nquit\n");
             select.Wait(1000);
 
             // The work category, its device and service rows, the saved PC's tile in the device

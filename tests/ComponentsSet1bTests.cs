@@ -69,7 +69,7 @@ namespace Tests
                     Thread.Sleep(300);
                 }
             });
-            var run = Run.Start(Host, new[] { "items=s/source" }, settings, "wait 16000\nquit\n");
+            var run = Run.Start(Host, new[] { "items=s/source" }, settings, "until tvservice: SetSource\nquit\n");
             ui.Wait(1000);
 
             Assert.Contains("[s/source.layer] s/source.layer.tv@TV,s/source.layer.hdmi@HDMI1,s/source.layer.hdmi@HDMI2", run.Err);

@@ -124,7 +124,7 @@ namespace Tests
                     QuickSettingsHost.Select("s/apps", apps.uid, home);
                 }
             });
-            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/apps,d/menu.category", "package=com.quavilor.tv.coba.componenthost.set2a" }, settings.ToArray(), "wait 16000\nquit\n");
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/apps,d/menu.category", "package=com.quavilor.tv.coba.componenthost.set2a" }, settings.ToArray(), "until launch: com.quavilor.tv.store\nquit\n");
             select.Wait(1000);
             var shownEntities = shown.Result;
 
@@ -144,7 +144,7 @@ namespace Tests
                 new[] { "CompMVMobile.dll", "ResourceMVMobile.dll", "TextResourceMVMobile.dll" })));
 
             var shown = ShownThenSelect(home, "s/mvmobile.layer@Left>s/mvmobile.tile@Mobile", true);
-            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/mvmobile", "package=com.quavilor.tv.coba.componenthost.mvmobile" }, settings.ToArray(), "wait 14000\nquit\n");
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/mvmobile", "package=com.quavilor.tv.coba.componenthost.mvmobile" }, settings.ToArray(), "until launch: com.quavilor.tv.multiscreen\nquit\n");
             var entities = shown.Result;
 
             // The titles come from the text resource DLL (its values are the SIDs).

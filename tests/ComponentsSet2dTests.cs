@@ -93,7 +93,8 @@ namespace Tests
                     Thread.Sleep(1500);
                 }
             });
-            var run = Run.Start(Host, new[] { "items=d/media.category", "package=" + Package }, settings.ToArray(), "wait 45000\nquit\n", timeoutMs: 90000);
+            // The last tile chosen is the movie's.
+            var run = Run.Start(Host, new[] { "items=d/media.category", "package=" + Package }, settings.ToArray(), "until PayLoad={\"values\":\"{\\\"id\\\":\\\"space\nquit\n", timeoutMs: 90000);
             ui.Wait(1000);
 
             Assert.Contains("rest: GET welrolor/service/v3/home?", run.Out);

@@ -27,7 +27,8 @@ namespace Tests
             return list.ToArray();
         }
 
-        static string Message(string command, string pairs = "") => "message CoSSIPCPort command=" + command + " " + pairs + "\nwait 500\n";
+        /// <summary>A call on the service's port, then its answer.</summary>
+        static string Message(string command, string pairs = "") => "message CoSSIPCPort command=" + command + " " + pairs + "\nuntil rpc: CoSSIPCPort " + command + "\n";
 
         [Fact]
         public void AFactoryResetCountAboveTheHistoryWipesTheProvidersDataAndRewritesTheHistory()
@@ -111,7 +112,7 @@ namespace Tests
             var run = Run.Start("025", new string[0], Settings(),
                 Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'local-provider'}\"")
                 + Message("Query", "\"data={'Uri':'content://local-provider/home/owner/share'}\"")
-                + "package update com.quavilor.tv.coss.provider.local\nwait 500\n");
+                + "package update com.quavilor.tv.coss.provider.local\nuntil messagetype=ContentSharingFrameworkEvent\n");
 
             Assert.Contains("rpc-event: CoSSIPCPort messagetype=ContentProviderEvent done-args={\"ID\":\"local-provider\",\"EventType\":0", run.Out);
             Assert.Contains("rpc-event: CoSSIPCPort messagetype=Request done-args={\"RequestID\":\"1\"", run.Out);

@@ -75,13 +75,15 @@ namespace Tests
         static Run Home(string input, params string[] settings)
         {
             Categories();
+            // The window manager is ready (the home waits for it).
+            File.WriteAllText("/run/.wm_ready", "");
             return Run.Start("034", new string[0], new[] { "appid=com.quavilor.tv.csfs", "memory/eden/home_sidebar_ready=1" }.Concat(settings).ToArray(), input);
         }
 
         [Fact]
         public void TheSidebarListsTheCategoriesLaunchesOneNotReadyAndSendsDBErrorToABadOne()
         {
-            var run = Home("wait 3000\nkey Down\nkey Return\nwait 2000\ndump\nquit\n");
+            var run = Home("wait 3000\nkey Down\nkey Return\nuntil launch: com.quavilor.tv.home.game\ndump\nquit\n");
 
             int art = run.Out.IndexOf("text=\"Art\"");
             Assert.True(art > 0 && run.Out.IndexOf("text=\"Media\"") > art && run.Out.IndexOf("text=\"Game\"") > art, run.Out + run.Err);
@@ -114,10 +116,10 @@ namespace Tests
             // The art app (the launcher as its caller) connects, a tile of its page is clicked, then
             // it asks for a message box, a toast and a pause.
             var run = Home("wait 3000\nkey Return\nwait 1000\nappcontrol default __K_RPC_PORT=DGP_STUB\nmessage DGP_STUB command=UpdateAll UID=1\n" +
-                "appcontrol default OnItemClick=d/art.tile1\nwait 1000\n" +
+                "appcontrol default OnItemClick=d/art.tile1\nuntil rpc-call: com.quavilor.tv.home.art/DGB_STUB OnSelected\n" +
                 "message DGP_STUB command=ShowMessageBox MSGTITLE=Art MSGCONTENTS=Delete? MSGFOCUSINDEX=0 MSGDIMTYPE=0 MSGBUTTONNUM=2 BUTTON0=Delete BUTTON1=Cancel MsgBoxId=7 MsgBoxType=0\n" +
-                "key Right\nkey Return\nwait 500\nmessage DGP_STUB command=ShowToastPopup TOASTMSG=Saved TOASTTYPE=0 TOASTPOS=0 TOASTTIME=3000\ndump\n" +
-                "message DGP_STUB command=Pause\nwait 1500\nquit\n", "caller=com.quavilor.tv.home.art");
+                "key Right\nkey Return\nuntil InvokeMsgBoxButtonCB\nmessage DGP_STUB command=ShowToastPopup TOASTMSG=Saved TOASTTYPE=0 TOASTPOS=0 TOASTTIME=3000\ndump\n" +
+                "message DGP_STUB command=Pause\nuntil window: lower\nquit\n", "caller=com.quavilor.tv.home.art");
 
             Assert.Contains("boost: com.quavilor.tv.home.art", run.Out);
             Assert.Contains("rpc-call: com.quavilor.tv.home.art/DGB_STUB OnSelected 1st_param=2 2nd_param=d/art.tile1", run.Out);

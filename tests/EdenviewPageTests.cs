@@ -39,6 +39,8 @@ namespace Tests
         public void ReturnOnTheMediaCategoryShowsItsPageThroughThePagePlugin()
         {
             Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.csfs/shared/trusted");
+            // The window manager is ready (the home waits for it).
+            File.WriteAllText("/run/.wm_ready", "");
             WriteDB("com.quavilor.tv.home.sidebar",
                 ("s/firstscreen", 0, "2_3", "{\"title\":\"Smart Hub\",\"type\":\"Config\"}"),
                 ("d/media.category", 1, null, "{\"title\":\"Media\",\"type\":\"MultiMediaLayer\"}"),
@@ -74,6 +76,8 @@ namespace Tests
         public void SourceKeyShowsTheMenuCategorysPageWithItsTopMenuRow()
         {
             Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.csfs/shared/trusted");
+            // The window manager is ready (the home waits for it).
+            File.WriteAllText("/run/.wm_ready", "");
             WriteDB("com.quavilor.tv.home.sidebar",
                 ("s/firstscreen", 0, "2_3", "{\"title\":\"Smart Hub\",\"type\":\"Config\"}"),
                 ("d/art.category", 1, null, "{\"title\":\"Art\",\"type\":\"Category\"}"),

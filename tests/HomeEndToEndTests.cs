@@ -86,6 +86,8 @@ namespace Tests
             }
             Thread.Sleep(1500);
 
+            // The window manager is ready (the home waits for it).
+            File.WriteAllText("/run/.wm_ready", "");
             var home = Run.Start("034", new string[0], new[]
             {
                 "appid=com.quavilor.tv.csfs", "memory/eden/home_sidebar_ready=1",

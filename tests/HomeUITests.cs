@@ -35,10 +35,10 @@ namespace Tests
                 "db/comss/countrycode=US",
                 "db/comss/infolinkversion=T-INFOLINK2023-1010",
             };
-            string input = "wait 1500\nappcontrol default command=launch_language_popup\nwait 500\ndump\n"
-                + "key Down\nkey Return\nwait 300\n"
+            string input = "wait 1500\nappcontrol default command=launch_language_popup\nuntil presentation: widget LanguageView registered\ndump\n"
+                + "key Down\nkey Return\nuntil presentation: widget LanguageView unregistered\n"
                 + "appcontrol default command=CBShowCWPopup callbackId=7 data=[{\"cp_name\":\"Flixa\",\"app_id\":\"com.example.flixa\",\"bChecked\":true}]\n"
-                + "wait 300\ndump\nquit\n";
+                + "until presentation: widget CWPopup registered\ndump\nquit\n";
             var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
 
             Assert.Contains("service: launch_language_popup handled", run.Out);
@@ -72,7 +72,7 @@ namespace Tests
             string input = "wait 1500\nappcontrol default command=sleep_option_popup \"title=Sleep options\" buttonText=Close callbackId=5 "
                 + "\"sleepAfterData={\\\"optionType\\\":0,\\\"itemtype\\\":1,\\\"Title\\\":\\\"Sleep After\\\",\\\"StateIndex\\\":0,\\\"OptionList\\\":[\\\"Off\\\",\\\"5 min\\\"]}\" "
                 + "\"nightModeData={\\\"optionType\\\":1,\\\"itemtype\\\":3,\\\"Title\\\":\\\"Night Mode\\\",\\\"StateIndex\\\":0}\"\n"
-                + "wait 500\ndump\nkey Down\nkey Return\nwait 300\nquit\n";
+                + "until presentation: widget SleepOptionPopup registered\ndump\nkey Down\nkey Return\nuntil reply: sleep_option_popup\nquit\n";
             var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
 
             Assert.Contains("service: sleep_option_popup handled", run.Out);

@@ -34,7 +34,7 @@ namespace Tests
                 "usb.0.vendor=1256",
                 "usb.0.product=8289",
                 "app.com.example.videocall.package=com.example.videocall",
-            }, "wait 3000\nkey Right\nwait 300\nkey Return\nwait 1000\nmessage bixby actionId=tvLauncher.Close\nwait 1500\n", root);
+            }, "until camera: preview start\nkey Right\nwait 300\nkey Return\nuntil launch: com.quavilor.tv.store\nmessage bixby actionId=tvLauncher.Close\nuntil camera: preview stop\n", root);
             Assert.Contains("camera: open VidCam", run.Out);
             Assert.Contains("camera: preview start", run.Out);
             // Google Meet is not installed: its tile opens the store's page of it.
@@ -47,7 +47,7 @@ namespace Tests
         public void VisualControllerScalesTheScreenWithTheWheelInEditModeAndSavesIt()
         {
             var run = Run.Start("212", new[] { "mode=edit" }, new[] { "appid=com.quavilor.tv.visualcontroller" },
-                "wait 1500\nkey Left wheel\nwait 300\nkey Left wheel\nwait 300\nkey XF86Back\nwait 1500\n");
+                "wait 1500\nkey Left wheel\nwait 300\nkey Left wheel\nwait 300\nkey XF86Back\nuntil virtual_screen_info={\"x\":128\n");
             Assert.Contains("setting: memory/visualcontroller/running_state=edit", run.Out);
             Assert.Contains("virtualscreen: geometry FLUX 102 128,144 1664x936", run.Out);
             Assert.Contains("setting: memory/visualcontroller/virtual_screen_info={\"x\":128,\"y\":144,\"width\":1664,\"height\":936}", run.Out);
@@ -72,7 +72,7 @@ namespace Tests
                 "memory/appfw/current_fullscreen_appid=org.tizen.tv-viewer",
                 "sourcelist=[{\"sourceType\":0,\"editName\":\"\",\"detectedName\":\"\",\"uniqueKey\":\"\",\"connectionState\":true},{\"sourceType\":13,\"editName\":\"HDMI 1\",\"detectedName\":\"\",\"uniqueKey\":\"\",\"connectionState\":true}]",
                 "systemsettings.AccessibilityTts=true",
-            }, "wait 2000\nkey Return\nwait 800\nkey Right\nwait 500\nkey Return\nwait 1500\n", root);
+            }, "wait 2000\nkey Return\nuntil tts: TV_SID_SHORTCUT_ADD_CHANNEL\nkey Right\nwait 500\nkey Return\nuntil launch: org.tizen.tv-viewer\n", root);
             // Return on the add tile stores the channel being watched in the favourites (SQLite) and says so.
             Assert.Contains("tts: TV_SID_SHORTCUT_ADD_CHANNEL,Sports 9", run.Out);
             Assert.True(File.Exists(Path.Combine(root, "shared", "data", ".shortcut.db")));

@@ -79,7 +79,7 @@ namespace Tests
                 }
                 return entities;
             });
-            var run = Run.Start("139", new string[0], settings.ToArray(), "wait 22000\nquit\n");
+            var run = Run.Start("139", new string[0], settings.ToArray(), "until launch: org.tizen.browser\nquit\n");
             var shownEntities = shown.Result;
 
             Assert.Contains("\"type\":\"MultiMediaLayer\"", shownEntities["d/art.category"].ui.Replace(" ", ""));

@@ -36,10 +36,10 @@ namespace Tests
             string root = Run.NewRoot();
             var run = Run.Start("122", new string[0], Settings(root, "com.quavilor/featureconf/product.manufacturer=Quavilor"),
                 "wait 2000\n"
-                + Iot("get.system.info.string", "7", "{'key':'com.quavilor/featureconf/product.manufacturer'}")
-                + Iot("set.aitech.enable", "8", "{'value':'true'}")
-                + Iot("get.nothing", "9")
-                + "wait 2000\nquit\n", root);
+                + Iot("get.system.info.string", "7", "{'key':'com.quavilor/featureconf/product.manufacturer'}") + "until \"seqId\":\"7\",\"statusCode\"\n"
+                + Iot("set.aitech.enable", "8", "{'value':'true'}") + "until \"seqId\":\"8\",\"statusCode\"\n"
+                + Iot("get.nothing", "9") + "until IRequestHandler named get.nothing\n"
+                + "quit\n", root);
 
             Assert.Contains("iot: mobilebff {\"version\":\"0.1\",\"id\":\"get.system.info.string\",\"seqId\":\"7\",\"statusCode\":\"100\",\"response\":{\"value\":\"Quavilor\"}}", run.Out);
             Assert.Contains("setting: db/aitech/enable=1", run.Out);
@@ -56,7 +56,7 @@ namespace Tests
             var run = Run.Start("122", new string[0], Settings(root, "com.quavilor/featureconf/frame_tv=true"),
                 "wait 3000\nmessage msf connect=phone1\nwait 500\n"
                 + "message msf event=/sec/tv/appdata/mobilebff \"data={'version':'0.1','id':'get.system.info.bool','seqId':'3','params':{'key':'com.quavilor/featureconf/frame_tv'}}\"\n"
-                + "wait 2000\nquit\n", root);
+                + "until /sec/tv/appdata/mobilebff to=phone1\nquit\n", root);
 
             Assert.Contains("msf: com.quavilor.tv.mobilebff /sec/tv/appdata/mobilebff to=phone1 {\"version\":\"0.1\",\"id\":\"get.system.info.bool\",\"seqId\":\"3\",\"statusCode\":\"100\",\"response\":{\"value\":true}}", run.Out);
         }
@@ -80,7 +80,7 @@ namespace Tests
             string result = "/tmp/038_MobileBFFAppTest.xml";
             File.Delete(result);
             string root = Run.NewRoot();
-            var run = Run.Start("038", new string[0], new[] { "package.mobilebff.App.Test.path=" + root }, "wait 7000\nquit\n", root);
+            var run = Run.Start("038", new string[0], new[] { "package.mobilebff.App.Test.path=" + root }, "until Results (nunit3) saved as\nquit\n", root);
 
             Assert.Contains("NUnitLite: 038_MobileBFFAppTest", run.Err);
             Assert.Contains("Results (nunit3) saved as " + result, run.Err);
@@ -216,7 +216,7 @@ namespace Tests
         public void StartReportsReadyOnBothDispatchersOnceTheEdenIpcConnects()
         {
             string root = Run.NewRoot();
-            var run = Run.Start("122", new string[0], Settings(root), "wait 4000\nquit\n", root);
+            var run = Run.Start("122", new string[0], Settings(root), "until iot: mobilebff " + Ready + "\nuntil to=broadcast " + Ready + "\nquit\n", root);
 
             Assert.Contains("rpc: connect com.quavilor.tv.home.media/MOBILE_BFF_PORT", run.Out);
             Assert.Contains("MobileBFF Component IPC IS READY", run.Err);
@@ -228,7 +228,7 @@ namespace Tests
         public void AnAppControlWithinAMinuteOfTheLastSendsNoStatusAgain()
         {
             string root = Run.NewRoot();
-            var run = Run.Start("122", new string[0], Settings(root), "wait 3000\nappcontrol default\nwait 1000\nquit\n", root);
+            var run = Run.Start("122", new string[0], Settings(root), "until iot: mobilebff " + Ready + "\nappcontrol default\nuntil OnAppControlReceived Called With No OCF ready sent\nquit\n", root);
 
             Assert.Equal(1, Count(run.Out, "iot: mobilebff " + Ready));
             Assert.Contains("OnAppControlReceived Called With No OCF ready sent", run.Err);

@@ -265,7 +265,7 @@ namespace Tests
                 "com.quavilor/featureconf/multiview.support=true",
             };
 
-            var run = Run.Start("examples/197_ComponentHost", new[] { "items=d/multiscreen" }, settings, "wait 12000\nquit\n");
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=d/multiscreen" }, settings, "until EntityID(s/multiscreen.setuppreview.layer.tile)\nquit\n");
 
             Assert.Contains("[MVP] MultiScreen GetComponents", run.Err);
             Assert.Contains("[MVP] Construct CompMultiScreen", run.Err);

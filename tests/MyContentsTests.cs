@@ -40,13 +40,13 @@ namespace Tests
         static string[] Browse(string usb, string calledApp = "org.tizen.usb-launcher-tv") =>
             new[] { "launch_type=mycontents", "device_type=USB", "device_name=MyUSB", "device_path=" + usb, "called_app=" + calledApp };
 
-        /// <summary>Waits for the first page, then presses the keys (a number is a wait in ms).</summary>
+        /// <summary>Waits for the first page, then presses the keys (a number is a wait in ms, "until ..." waits for what is printed).</summary>
         static string Keys(int firstWait, params string[] keys)
         {
             var input = new StringBuilder("wait " + firstWait + "\n");
             foreach (var k in keys)
             {
-                input.Append(char.IsDigit(k[0]) ? "wait " + k + "\n" : "key " + k + "\nwait 400\n");
+                input.Append(char.IsDigit(k[0]) ? "wait " + k + "\n" : k.StartsWith("until ") ? k + "\n" : "key " + k + "\nwait 400\n");
             }
             return input.Append("quit\n").ToString();
         }
@@ -56,7 +56,7 @@ namespace Tests
         {
             var (root, usb, settings) = Media("org.tizen.usb-launcher-tv");
 
-            var run = Run.Start("099", Browse(usb), settings, Keys(3000, "Right", "Return", "500"), root);
+            var run = Run.Start("099", Browse(usb), settings, Keys(3000, "Right", "Return", "until launch: org.tizen.mycontent-photo-player-tv"), root);
 
             Assert.Contains("launch: org.tizen.mycontent-photo-player-tv http://tizen.org/appcontrol/operation/default app_id=mycontents source_type=SOURCE_MSC file_name=photo.png", run.Out);
         }
@@ -84,7 +84,7 @@ namespace Tests
             try
             {
                 // The edit view opens at once on the photos; with one photo the focus starts on Cancel.
-                var run = Run.Start("099", Browse(usb, "org.tizen.art-app"), settings, Keys(4000, "Up", "Return", "Down", "Right", "Return", "3000"), root);
+                var run = Run.Start("099", Browse(usb, "org.tizen.art-app"), settings, Keys(4000, "Up", "Return", "Down", "Right", "Return", "until launch: org.tizen.art-app"), root);
 
                 Assert.Contains("launch: org.tizen.art-app http://tizen.org/appcontrol/operation/default mode=image_copied", run.Out);
                 Assert.True(File.Exists(sent));
@@ -102,7 +102,7 @@ namespace Tests
             string song = Path.Combine(usb, "song.mp3");
 
             var run = Run.Start("099", new[] { "launch_type=music_player", "called_app=org.tizen.avcontrol-app", "device_type=USB", "device_path=" + usb, "music_url=" + song, "music_title=Song" },
-                settings, "wait 3000\nappcontrol player_control_command=stop\nwait 1500\nquit\n", root);
+                settings, "until player: start\nappcontrol player_control_command=stop\nuntil mediacontrol: stop\nquit\n", root);
 
             Assert.Contains("mediacontrol: metadata title=Song", run.Out);
             Assert.Contains("player: start " + song, run.Out);
@@ -116,7 +116,7 @@ namespace Tests
             string song = Path.Combine(usb, "song.mp3");
 
             var run = Run.Start("099", new[] { "app_id=dmr", "device_type=DLNA", "uri=" + song, "title=Track", "playerInstanceId=7", "called_app=dmr_service_app" },
-                settings, "wait 3000\nquit\n", root);
+                settings, "until player: start\nquit\n", root);
 
             Assert.Contains("mediacontrol: command dmrAttachPlayer -> dmr_service_app dmrPlayerId=7", run.Out);
             Assert.Contains("player: start " + song, run.Out);
@@ -130,7 +130,7 @@ namespace Tests
             string song = Path.Combine(usb, "song.mp3");
 
             var run = Run.Start("099", new[] { "launch_type=music_player", "called_app=org.tizen.usb-launcher-tv", "device_type=USB", "device_path=" + usb, "music_url=" + song },
-                settings, "wait 3000\nmessage bixby action=tvMediaControl.SetRepeat mode=one\nwait 500\nmessage bixby action=tvControl.ChangeUSB uniqueKey=usb-serial-1\nwait 2500\ndump\nquit\n", root);
+                settings, "until player: start\nmessage bixby action=tvMediaControl.SetRepeat mode=one\nuntil bixby: tvMediaControl.SetRepeat\nmessage bixby action=tvControl.ChangeUSB uniqueKey=usb-serial-1\nwait 2500\ndump\nquit\n", root);
 
             Assert.Contains("setting: db/mycontents/playerInfo={\"shuffleMode\":\"false\",\"repeatMode\":\"one\"}", run.Out);
             Assert.Contains("bixby: tvMediaControl.SetRepeat {\"result_code\":\"SUCCESS\",\"description\":\"SUCCESS MediaControl_TV_28_1_RepeatAsongCurretlyPlaying_Function_AlreadySet_N\"", run.Out);
@@ -145,7 +145,7 @@ namespace Tests
             var args = Browse(usb);
 
             var run = Run.Start("099", new[] { "preloading=true" }.Concat(args).ToArray(), settings,
-                "wait 2000\ndump\nappcontrol " + string.Join(" ", args) + "\nwait 3000\ndump\nquit\n", root);
+                "until MEMORY_MYCONTENTS_PRELOADING=1\ndump\nappcontrol " + string.Join(" ", args) + "\nwait 3000\ndump\nquit\n", root);
 
             string output = run.Out.Replace("\r", "");
             Assert.Contains("setting: systemsettings.MEMORY_MYCONTENTS_PRELOADING=1", output);

@@ -13,11 +13,11 @@ namespace Tests
             string root = Run.NewRoot();
             string store = "notification.store=" + Path.Combine(root, "store.json");
             var service = Run.Start("076", new string[0], new[] { "appid=com.quavilor.tv.notification-serviceapp", store },
-                "wait 300\nevent push \"appData={'serviceId':'com.example.sender','title':'Hello','message':'From a push','timeout':1,'buttons':[{'text':'Open','appId':'com.example.sender'}]}\"\nwait 300\n");
+                "wait 300\nevent push \"appData={'serviceId':'com.example.sender','title':'Hello','message':'From a push','timeout':1,'buttons':[{'text':'Open','appId':'com.example.sender'}]}\"\nuntil notification: posted 1\n");
             Assert.Contains("notification: posted 1 app=com.quavilor.tv.notification-serviceapp", service.Out);
 
             var app = Run.Start("056", new[] { "NOTIFICATION_PRIVATE_ID=1" }, new[] { "appid=com.quavilor.tv.notification-app", store },
-                "wait 500\ndump\nwait 5000\n");
+                "wait 500\ndump\nuntil Try Exit\n");
             Assert.Contains("text=\"Hello\"", app.Out);
             Assert.Contains("ButtonBasicText \"BannerButton0\"", app.Out);
             Assert.Contains("notification: event 1 HiddenByTimeout", app.Out);
@@ -29,7 +29,7 @@ namespace Tests
         public void ExitOnTheBannerDeletesItsNotification()
         {
             var app = Run.Start("056", new[] { "view=banner", "title=Test", "button_num=0" }, new[] { "appid=com.quavilor.tv.notification-app" },
-                "wait 1500\nkey XF86Exit\nwait 4500\n");
+                "wait 1500\nkey XF86Exit\nuntil Try Exit\n");
 
             Assert.Contains("notification: posted 1 app=com.quavilor.tv.notification-app tag=test title=Test", app.Out);
             Assert.Contains("notification: event 1 DeleteNotification\nnotification: deleted 1\n", app.Out.Replace("\r", ""));

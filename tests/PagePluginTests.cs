@@ -39,7 +39,7 @@ namespace Tests
             File.WriteAllText("/run/.wm_ready", "");
 
             var run = Run.Start("008_TizenTvAppFirstScreen", new[] { "default", "mode=pc", "launch_type=normal" }, settings.ToArray(),
-                "wait 12000\nresume\nwait 2000\nkey Down\nwait 1000\nkey Right\nwait 1000\ndump\nkey Return\nwait 1500\nquit\n", root);
+                "wait 12000\nresume\nwait 2000\nkey Down\nwait 1000\nkey Right\nwait 1000\ndump\nkey Return\nuntil launch: org.tizen.remotepc\nquit\n", root);
 
             Assert.Contains("Create page PConScreenMultiMediaLayer for d/pconscreencategory", run.Err);
             Assert.Contains("text=\"COM_SID_REMOTE_CBJAN_WINDOWS_PC\"", run.Out);

@@ -33,7 +33,7 @@ namespace Tests
                 "message QuickSettingMessagePort externalRequest=SendCurrentSettingList responce[]=s/setting.layer.picturemode\n" +
                 // [Add], pick the first default not shown (alarm), then up to the buttons and Save.
                 "key Right\nkey Return\nkey Return\nkey Right\nkey Up\nkey Right\nkey Return\n" +
-                "message QuickSettingMessagePort externalRequest=SavedCurrentSettingList responce=Success\ndump\nwait 2500\n", root);
+                "message QuickSettingMessagePort externalRequest=SavedCurrentSettingList responce=Success\ndump\nuntil OnTerminate()\n", root);
 
             Assert.Contains("message: com.quavilor.tv.home.sidebar/QuickSettingMessagePort externalRequest=GetDefaultSettingList", run.Out);
             Assert.Contains("message: com.quavilor.tv.home.sidebar/QuickSettingMessagePort externalRequest=GetCurrentSettingList", run.Out);

@@ -170,7 +170,8 @@ namespace Tests
                     }
                 }
             });
-            Run = Tests.Run.Start(QuickSettingsHost.Part, new string[0], settings.ToArray(), "wait 32000\nquit\n", root);
+            // The mobile connection tile is chosen last.
+            Run = Tests.Run.Start(QuickSettingsHost.Part, new string[0], settings.ToArray(), "until launch: com.quavilor.ep.hotel-popup\nquit\n", root);
             ui.Wait(1000);
         }
     }

@@ -41,7 +41,7 @@ namespace Tests
         [Fact]
         public void AddDeviceListsNearDevicesAndPairsBluetooth()
         {
-            var r = Run.Start("071", new string[0], Home(), "wait 5000\nkey Down\nkey Return\nwait 1500\ndump\nkey Up\nkey Right\nkey Return\nwait 1000\n");
+            var r = Run.Start("071", new string[0], Home(), "wait 5000\nkey Down\nkey Return\nwait 1500\ndump\nkey Up\nkey Right\nkey Return\nuntil iot: request bt DG_CONNECT_BT_AUDIO\n");
             Assert.Contains("PopupBottom \"AddDeviceNear\"", r.Out);
             Assert.Contains("text=\"Living room AC\"", r.Out);
             Assert.Contains("text=\"Kim's earbuds\"", r.Out);
@@ -52,7 +52,7 @@ namespace Tests
         [Fact]
         public void CameraFullFromMultiscreenSavesAndPlaysTheCamera()
         {
-            var r = Run.Start("071", new[] { "mode=camera-full", "id=dev-cam", "name=Front door camera" }, Home("caller=com.quavilor.tv.multiscreen"), "wait 5000\ndump\n");
+            var r = Run.Start("071", new[] { "mode=camera-full", "id=dev-cam", "name=Front door camera" }, Home("caller=com.quavilor.tv.multiscreen"), "until iotplayer: play\ndump\n");
             Assert.Contains("setting: db/digitalbutler/iotcam/lastUsed={\"deviceId\":\"dev-cam\",\"deviceName\":\"Front door camera\"}", r.Out);
             Assert.Contains("iotplayer: connect rtsp://camera.example.com/live/dev-cam", r.Out);
             Assert.Contains("iotplayer: play", r.Out);
@@ -95,7 +95,7 @@ namespace Tests
         {
             string msg(string type, string more = "") => "event appdata.receive app=stmap \"data={\\\"type\\\":\\\"" + type + "\\\",\\\"version\\\":2,\\\"mobileDeviceId\\\":\\\"phone-1\\\",\\\"locationId\\\":\\\"loc-home\\\"" + more + "}\"\n";
             var r = Run.Start("071", new[] { "mode=mapView" }, Home(),
-                "wait 5000\n" + msg("load") + "wait 1000\n" + msg("create", ",\\\"roomName\\\":\\\"Bedroom\\\"") + "wait 1500\n" + msg("exit") + "wait 10000\n", timeoutMs: 60000);
+                "wait 5000\n" + msg("load") + "until LoadResponse\n" + msg("create", ",\\\"roomName\\\":\\\"Bedroom\\\"") + "until Room Edit Response\n" + msg("exit") + "until Exit App!!\n", timeoutMs: 60000);
             Assert.Contains("appdata: send stmap {\"type\":1,\"version\":2,\"locations\":[{\"locationId\":\"loc-home\",\"locationName\":\"My home\"}]}", r.Out);
             Assert.Contains("\"msg\":\"LoadResponse\",\"rooms\":[{\"roomId\":\"room-kitchen\",\"roomName\":\"Kitchen\"", r.Out);
             Assert.Contains("iot: request smartthings st_create_room location_id=loc-home room_name=Bedroom", r.Out);
@@ -108,7 +108,7 @@ namespace Tests
         public void BixbyShowCameraOpensTheCameraView()
         {
             var r = Run.Start("071", new string[0], Home("caller=org.tizen.voice-client"),
-                "wait 5000\nmessage bixby action=com.quavilor.tv.iot-dashboard.action.BIXBY_SHOW_CAMERA deviceId=dev-cam\nwait 2500\ndump\n");
+                "wait 5000\nmessage bixby action=com.quavilor.tv.iot-dashboard.action.BIXBY_SHOW_CAMERA deviceId=dev-cam\nuntil iotplayer: play\ndump\n");
             Assert.Contains("bixby: com.quavilor.tv.iot-dashboard.action.BIXBY_SHOW_CAMERA", r.Out);
             Assert.Contains("\"result_code\": \"SUCCESS\"", r.Out);
             Assert.Contains("iotplayer: play", r.Out);
@@ -127,7 +127,7 @@ namespace Tests
                 "appid=com.quavilor.tv.smartthings-partial-app",
             };
             var r = Run.Start("128", new[] { "mode=ir_detection", "db_app_status=AppLaunched", "data=" + File.ReadAllText(Data("ir_detected.json")).Trim() }, settings,
-                "wait 3000\nevent notification.response type=Primary\nwait 2000\ndump\n");
+                "until notification: posted 1\nevent notification.response type=Primary\nwait 2000\ndump\n");
             Assert.Contains("iot: request legacyir add_device codeset=A0B1C2D3E4F5", r.Out);
             Assert.Contains("notification: posted 1 app=com.quavilor.tv.smartthings-partial-app", r.Out);
             Assert.Contains("text=\"COM_SID_YES\"", r.Out);

@@ -12,10 +12,10 @@ namespace Tests
         public void AnnouncesListeningAndDrawsWhatThePlayerSends()
         {
             var run = Run.Start("154", new string[0], null,
-                Port + "msg=update_bands_info band_num:i32=4 band_data:f32=0.5,0.25,0.125,1\nwait 100\n" +
-                Port + "msg=soundclass genre:i32=3\nwait 100\n" +
-                Port + "msg=3dsound spkconfg:i32=6\nwait 100\n" +
-                Port + "msg=track_change\nwait 100\n");
+                Port + "msg=update_bands_info band_num:i32=4 band_data:f32=0.5,0.25,0.125,1\nuntil visualiser: bands\n" +
+                Port + "msg=soundclass genre:i32=3\nuntil visualiser: soundclass\n" +
+                Port + "msg=3dsound spkconfg:i32=6\nuntil visualiser: speaker\n" +
+                Port + "msg=track_change\nuntil visualiser: track change\n");
 
             Assert.StartsWith("message: org.tizen.bmplayer/BmPlayer_inPort SoundWallApp=Listening", run.Out);
             Assert.Contains("visualiser: bands 4 0.5 0.25 0.125 1\nvisualiser: soundclass 3\nvisualiser: speaker 6\nvisualiser: track change\n", run.Out.Replace("\r", ""));
@@ -49,7 +49,7 @@ namespace Tests
             var run = Run.Start("154", new string[0], null,
                 "setting memory/volt/firstscreen_state=1\n" +
                 Port + "msg=update_bands_info band_num:i32=2 band_data:f32=0.75,0.5\nwait 200\ndump\n" +
-                "setting memory/volt/firstscreen_state=0\nwait 200\n");
+                "setting memory/volt/firstscreen_state=0\nuntil visualiser: bands\n");
 
             int shown = run.Out.IndexOf("Window size=");
             int drawn = run.Out.IndexOf("visualiser: bands 2 0.75 0.5");

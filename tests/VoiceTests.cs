@@ -15,7 +15,7 @@ namespace Tests
         {
             var run = Run.Start("073", new[] { "show_onboarding=SingleAlexa" },
                 new[] { VoiceInstant, "caller=org.tizen.voice-onboarding", "db/multi-assistant/default_assistant_appid=com.quavilor.tv.alexa-client" },
-                "wait 300\ndump\nkey XF86Back\nwait 200\n");
+                "wait 300\ndump\nkey XF86Back\nuntil command=GotoPrevPage\n");
 
             Assert.Contains("launch: com.quavilor.tv.alexa-client http://tizen.org/appcontrol/operation/default StartOOBELogin=com.quavilor.tv.voice-instant-app", run.Out);
             Assert.Contains("text=\"TV_SID_ASSISTANT_CAAPR_SET_UP_ALEXA\"", run.Out);
@@ -59,7 +59,7 @@ namespace Tests
             var run = Run.Start("073", new string[0], new[] { VoiceInstant, "caller=org.tizen.voice-app" },
                 "message voice-instant-api command=GetOnboardingTerms " + Terms + "\n" +
                 "appcontrol default show_popup=TermsAgreement UserName=Kim UserID=kim@example.com UserLogin=true\nwait 300\n" +
-                "key Return\nwait 200\n");
+                "key Return\nuntil command=SetUserAgreementResult\n");
 
             string result = run.Out.Substring(run.Out.IndexOf("command=SetUserAgreementResult"));
             Assert.Matches("\"title\": \"Voice service terms\",[^}]*\"isAgreed\": true", result);
@@ -71,7 +71,7 @@ namespace Tests
         public void ServicePortOpensPagesAndExits()
         {
             var run = Run.Start("073", new string[0], new[] { VoiceInstant, "caller=org.tizen.voice-onboarding", "db/multi-assistant/default_assistant_appid=com.quavilor.tv.alexa-client" },
-                "message voice-instant-api command=SingleAlexa data=PAGE_MOVE_NEXT totalstep=5 currentstep=3 userlogin=true wizardtype=OOBE alexaLanguage=en_US\nwait 300\n" +
+                "message voice-instant-api command=SingleAlexa data=PAGE_MOVE_NEXT totalstep=5 currentstep=3 userlogin=true wizardtype=OOBE alexaLanguage=en_US\nuntil command=ShowPrevSkipButton\n" +
                 "message voice-instant-api command=ExitApp data=\nwait 200\ndump\n");
 
             Assert.Contains("message: org.tizen.voice-onboarding/voice-onboarding-api command=ShowPrevSkipButton", run.Out);
@@ -91,7 +91,7 @@ namespace Tests
                 new[] { "appid=com.quavilor.tv.voiceassistant-music", "app.YgmIZRmiap.MelOn.label=Melon", "db/multi-assistant/aov_normal_off=1",
                     "mediacontrol.catalogue=" + Path.Combine(root, "catalogue.json") },
                 "appcontrol default cmd=play_request play_request_cp=Melon play_request_artist=Harbour\nwait 500\ndump\n" +
-                "appcontrol default cmd=key key_value=next\nwait 300\n", root);
+                "appcontrol default cmd=key key_value=next\nuntil title=Quiet Harbour\n", root);
 
             Assert.Contains("mediacontrol: request YgmIZRmiap.MelOn search artist=Harbour\nmediacontrol: play YgmIZRmiap.MelOn title=Blue Night", run.Out.Replace("\r", ""));
             Assert.Contains("text=\"The Harbour Lights  -  Blue Night\"", run.Out);
