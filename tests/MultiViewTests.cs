@@ -112,6 +112,33 @@ namespace Tests
             Assert.DoesNotContain("RootLayout", nothing.Out);
         }
 
+        /// <summary>
+        /// A layout the setup app saves (under /opt/usr/home/owner/...) is in MSView's list of saved
+        /// layouts when Multi View starts (it reads /home/owner/..., the same folder on the TV), and
+        /// Multi View's reset wipes it.
+        /// </summary>
+        [Fact]
+        public void ALayoutTheSetupAppSavedIsListedByMSViewAndWipedByTheReset()
+        {
+            const string Name = "COM_TV_SID_MLED_MIX_JUN_MY_MULTI_VIEW 1";
+            const string MultiScreen = "appid=com.quavilor.tv.multiscreen";
+            if (File.Exists(SaveFolder + "mmosavefile"))
+            {
+                File.Delete(SaveFolder + "mmosavefile");
+            }
+            // The setup app saves the two-screen layout (the multiscreen package installed), then launches Multi View.
+            var setup = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4, "app.com.quavilor.tv.multiscreen.package=com.quavilor.tv.multiscreen"),
+                "wait 300\nkey Return\nwait 200\nkey Return\nwait 200\nkey Return\nwait 200\nkey Return\nuntil launch: com.quavilor.tv.multiscreen\nquit\n");
+            var view = Run.Start("151", new string[0], new[] { MultiScreen, "com.quavilor/featureconf/multiview.support=true", "com.quavilor/featureconf/multiview.num_of_views=2" },
+                "until Key:" + Name + "\nquit\n", null, 60000);
+            var reset = Run.Start("151", new string[0], new[] { MultiScreen, "db/multiscreen/reset/multiview=1" }, "quit\n");
+
+            Assert.Contains("text=TV_SID_HOTEL_SAVED_SUCCESSFULLY", setup.Out);
+            Assert.Contains("Key:" + Name, view.Err);
+            Assert.Contains("setting: db/multiscreen/reset/multiview=0", reset.Out);
+            Assert.DoesNotContain(Name, File.ReadAllText(SaveFolder + "mmosavefile"));
+        }
+
         [Fact]
         public void MultiScreenEndsWhenTheFeatureIsOffAndMarksItUnsupported()
         {
@@ -284,7 +311,7 @@ namespace Tests
                 "com.quavilor/featureconf/multiview.support=true",
             };
 
-            var run = Run.Start("examples/197_ComponentHost", new[] { "items=d/multiscreen" }, settings, "wait 12000\nquit\n");
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=d/multiscreen" }, settings, "until EntityID(s/multiscreen.setuppreview.layer.tile)\nquit\n");
 
             Assert.Contains("[MVP] MultiScreen GetComponents", run.Err);
             Assert.Contains("[MVP] Construct CompMultiScreen", run.Err);
