@@ -116,7 +116,8 @@ namespace Tests
         public void NudgeClosedWithTheBoxTickedWritesTheState()
         {
             var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp },
-                "key Right\nkey Right\nkey Right\nkey Return\nkey Return\nwait 100\n");
+                // Down to the box under the benefits, tick it, Up to the buttons and Right to Close.
+                "key Down\nkey Return\nkey Up\nkey Right\nkey Right\nkey Return\nwait 100\n");
 
             Assert.Contains("setting: db/login_nudge/state=2", run.Out);
         }

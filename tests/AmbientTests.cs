@@ -98,6 +98,8 @@ namespace Tests
             Assert.Contains("Load Data From [" + root, run.Err);
             Assert.Contains("InitUpdateTimer", run.Err);
             Assert.Contains("action = terminate", run.Err);
+            // The surface draws on request only (RenderWhenDirty), and draws its first frame when it is shown.
+            Assert.Matches("gl: [1-9][0-9]* frames drawn", run.Err);
         }
 
         [Fact]

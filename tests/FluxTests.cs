@@ -72,7 +72,7 @@ namespace Tests
             list.ItemClickEvent += (s, e) => clicked = e.ItemIndex;
 
             list.SetFocusTo(0, 1);
-            Assert.True(list.OnKey(Down("Return")));
+            Window.Instance.FeedKey(Down("Return"));
             Assert.Equal(1, clicked);
             bridge.Items.Reverse(1, 2);
             bridge.NotifyDataMoved(0, 1, 2);

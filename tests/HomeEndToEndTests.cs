@@ -13,9 +13,10 @@ namespace Tests
     /// <summary>
     /// Issues 15 and 16 end to end: the sidebar (142) and the art home (139, with the lifestyle
     /// components CompArt.dll installed) write their view DBs; the art home keeps running while the
-    /// home UI (034) shows the art category's page through the page plug-in (036). Down and Right
-    /// move the focus to the second artwork, OK sends the selection over the art home's socket, and
-    /// the art home's component opens the artwork in the photo player.
+    /// home UI (034) shows the art category's page through the page plug-in (036). Right (to the
+    /// banner row), Down (into the artworks' list) and Right move the focus to the second artwork,
+    /// OK sends the selection over the art home's socket, and the art home's component opens the
+    /// artwork in the photo player.
     /// </summary>
     [Collection("HomeSidebarDB")]
     public class HomeEndToEndTests
@@ -47,6 +48,8 @@ namespace Tests
                 Directory.CreateDirectory(Apps + package + "/data");
                 Directory.CreateDirectory(Apps + package + "/shared/trusted");
             }
+            // The window manager is ready (the home waits for it).
+            File.WriteAllText("/run/.wm_ready", "");
             string root = Run.NewRoot();
             string artApp = Path.Combine(root, "org.tizen.art-app");
             Directory.CreateDirectory(artApp + "/shared/trusted");
@@ -91,7 +94,7 @@ namespace Tests
                 "appid=com.quavilor.tv.csfs", "memory/eden/home_sidebar_ready=1",
                 "app.com.quavilor.tv.csfs.metadata.http://developer.quavilor.com/tizen/metadata/support-view-plugin=true",
                 "package.com.quavilor.tv.csfs.sharedres=" + AppContext.BaseDirectory,
-            }, "wait 10000\nkey Return\nwait 6000\ndump\nkey Down\nwait 300\nkey Right\nwait 500\ndump\nkey Return\nwait 2000\nquit\n");
+            }, "wait 10000\nkey Return\nwait 6000\ndump\nkey Right\nwait 300\nkey Down\nwait 300\nkey Right\nwait 500\ndump\nkey Return\nwait 2000\nquit\n");
             artHome.StandardInput.Close();
             artHome.WaitForExit(30000);
             sidebar.Wait();

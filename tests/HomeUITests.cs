@@ -38,7 +38,7 @@ namespace Tests
             string input = "wait 1500\nappcontrol default command=launch_language_popup\nwait 500\ndump\n"
                 + "key Down\nkey Return\nwait 300\n"
                 + "appcontrol default command=CBShowCWPopup callbackId=7 data=[{\"cp_name\":\"Flixa\",\"app_id\":\"com.example.flixa\",\"bChecked\":true}]\n"
-                + "wait 300\ndump\nquit\n";
+                + "wait 300\ndump\nkey Return\nwait 300\nquit\n";
             var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
 
             Assert.Contains("service: launch_language_popup handled", run.Out);
@@ -50,6 +50,8 @@ namespace Tests
             Assert.Contains("service: CBShowCWPopup handled", run.Out);
             Assert.Contains("presentation: widget CWPopup registered", run.Out);
             Assert.Contains("PopupBottom \"CW popup\"", run.Out);
+            // Close (its focused button) hides the CW popup; its HideEvent tears the widget down.
+            Assert.Contains("presentation: widget CWPopup unregistered", run.Out);
         }
 
         [Fact]

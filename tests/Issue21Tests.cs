@@ -6,10 +6,9 @@ namespace Tests
     /// <summary>Issue 21: the camera hub (003), the visual controller (212) and the shortcut overlay (176), run through the launcher.</summary>
     public class Issue21Tests
     {
-        [Fact]
-        public void CameraHubShowsTheAttachedCameraAndSendsAMissingAppToTheStore()
+        /// <summary>A started camera hub's files and settings: two video-call apps (one not installed) and an attached camera.</summary>
+        internal static string[] CameraHub(string root)
         {
-            string root = Run.NewRoot();
             Directory.CreateDirectory(Path.Combine(root, "res"));
             Directory.CreateDirectory(Path.Combine(root, "data"));
             // The marker of an earlier start: no jump to the first-launch guide.
@@ -24,7 +23,7 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(ro, "usbcam-sourceprovider", "res", "files"));
             File.WriteAllText(Path.Combine(ro, "usbcam-sourceprovider", "res", "files", "supported_camera_list.txt"),
                 "{\"version\":\"1\",\"camera\":[{\"device_name\":\"VidCam\",\"vendor_id\":\"04e8\",\"product_id\":\"2061\"}]}");
-            var run = Run.Start("003", new string[0], new[]
+            return new[]
             {
                 "appid=com.quavilor.tv.camera-launcher",
                 "network.type=Ethernet",
@@ -34,7 +33,15 @@ namespace Tests
                 "usb.0.vendor=1256",
                 "usb.0.product=8289",
                 "app.com.example.videocall.package=com.example.videocall",
-            }, "wait 3000\nkey Right\nwait 300\nkey Return\nwait 1000\nmessage bixby actionId=tvLauncher.Close\nwait 1500\n", root);
+            };
+        }
+
+        [Fact]
+        public void CameraHubShowsTheAttachedCameraAndSendsAMissingAppToTheStore()
+        {
+            string root = Run.NewRoot();
+            var run = Run.Start("003", new string[0], CameraHub(root),
+                "wait 3000\nkey Right\nwait 300\nkey Return\nwait 1000\nmessage bixby actionId=tvLauncher.Close\nwait 1500\n", root);
             Assert.Contains("camera: open VidCam", run.Out);
             Assert.Contains("camera: preview start", run.Out);
             // Google Meet is not installed: its tile opens the store's page of it.

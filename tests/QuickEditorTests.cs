@@ -6,7 +6,7 @@ namespace Tests
     public class QuickEditorTests
     {
         /// <summary>The settings app's and the hotel app's text resources, where the editor loads them from.</summary>
-        static string[] Settings(string root)
+        internal static string[] Settings(string root)
         {
             foreach (var (pkg, part, dll) in new[] { ("setting", "183_TizenTvAppCoBATextSetting", "TextResourceSetting"), ("hotel", "177_TizenTvAppCoBATextHotel", "TextResourceHotel") })
             {

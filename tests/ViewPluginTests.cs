@@ -14,7 +14,7 @@ namespace Tests
         const string Key = "http://developer.quavilor.com/tizen/metadata/support-view-plugin";
 
         /// <summary>The host's settings: one app whose package's shared/res is the built output (all ViewPlugin*.dll), the hotel app's package beside it.</summary>
-        static string[] Settings(string root)
+        internal static string[] Settings(string root)
         {
             string output = AppContext.BaseDirectory;
             string hotel = Path.Combine(root, "hotelfs");

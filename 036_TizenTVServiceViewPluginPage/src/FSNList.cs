@@ -1,3 +1,4 @@
+using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 
@@ -146,6 +147,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
             }
             SetFocusTo(groupIndex, target);
+            // SetFocusTo only moves the list's own focus (and skips an item it has already); the
+            // list takes the window's focus here, which shows its focused item.
+            if (!HasFocus())
+            {
+                FocusManager.Instance.SetCurrentFocusView(this);
+            }
             return true;
         }
 

@@ -18,6 +18,8 @@ namespace Tizen.TV.FLUX.Component
 
         public Banner(string preset) : base(preset)
         {
+            // One row that scrolls: its items do not wrap.
+            bannerView.LayoutParam.Rearrange = RearrangeRules.Off;
             Add(bannerView);
             RegisterElement("BannerView", bannerView);
             KeyEvent += OnBannerKey;

@@ -2,7 +2,7 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class Component
     {
-        /// <summary>Someone listens to Execute (Return then raises Execute and is consumed, see OnKey).</summary>
+        /// <summary>Someone listens to Execute (Return on a component whose keys the app does not listen to then raises Execute, see OnKey).</summary>
         internal bool HasExecuteListener => Execute != null;
     }
 }

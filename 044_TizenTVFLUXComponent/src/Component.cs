@@ -13,9 +13,9 @@ namespace Tizen.TV.FLUX.Component
     /// <see cref="PresetBase"/>, or built by the component itself), with a state (Normal, Selected
     /// or Disabled; Focused or not; Checked or not) whose property values apply whenever the state
     /// changes (<see cref="ComponentState"/>), passed on to the child components that follow it.
-    /// A key goes to <see cref="OnKey"/>; Return on a component someone listens to raises
-    /// <see cref="Execute"/>. A component lays its elements out again when it comes onto the
-    /// window or its size changes there.
+    /// A key goes to the app's <see cref="KeyEvent"/> handlers first, then, when none of them
+    /// took it, to the component's own handling (<see cref="OnKeyEvent"/>, <see cref="OnKey"/>).
+    /// A component lays its elements out again when it comes onto the window or its size changes there.
     /// </summary>
     public partial class Component : ComponentBase
     {
@@ -36,6 +36,7 @@ namespace Tizen.TV.FLUX.Component
         bool disabled;
         bool isChecked;
         string appliedState;
+        EventHandlerWithReturnType<object, KeyEventArgs, bool> keyEventHandlers;
 
         public Component() : this(null)
         {
@@ -46,7 +47,7 @@ namespace Tizen.TV.FLUX.Component
             state = new ComponentState(this);
             FocusGained += OnComponentFocusGained;
             FocusLost += OnComponentFocusLost;
-            KeyEvent += OnComponentKeyEvent;
+            base.KeyEvent += OnComponentKeyEvent;
             UIDirectionChangedEvent += OnComponentDirectionChanged;
             AddedToWindow += OnComponentAddedToWindow;
             Relayout += OnComponentRelayout;
@@ -59,6 +60,14 @@ namespace Tizen.TV.FLUX.Component
         }
 
         public event EventHandler<ExecuteEventArgs> Execute;
+
+        /// <summary>The app's key handlers: each sees the key before the component's own handling,
+        /// which runs only when none of them returns true.</summary>
+        public new event EventHandlerWithReturnType<object, KeyEventArgs, bool> KeyEvent
+        {
+            add => keyEventHandlers += value;
+            remove => keyEventHandlers -= value;
+        }
 
         /// <summary>The preset name the component was made with.</summary>
         public string PresetName { get; }
@@ -168,12 +177,14 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>
-        /// A key to the component (before its parents). By default Return, on a component with
-        /// Execute listeners, raises Execute and is consumed.
+        /// A key that no KeyEvent handler took (before the component's parents). By default Return,
+        /// on a component with Execute listeners, raises Execute and is consumed; where the app
+        /// listens to the component's keys, its handlers take Return themselves and Execute stands
+        /// for a pointer's press only.
         /// </summary>
         public virtual bool OnKey(Key key)
         {
-            if (key.KeyPressedName == "Return" && Execute != null && !disabled)
+            if (key.KeyPressedName == "Return" && Execute != null && keyEventHandlers == null && !disabled)
             {
                 if (key.State == Key.StateType.Down)
                 {
@@ -365,7 +376,26 @@ namespace Tizen.TV.FLUX.Component
 
         void OnComponentFocusLost(object sender, EventArgs e) => OnFocusLost();
 
-        bool OnComponentKeyEvent(object sender, KeyEventArgs e) => OnKeyEvent(sender, e) || OnKey(e.Key);
+        bool OnComponentKeyEvent(object sender, KeyEventArgs e)
+        {
+            bool consumed = false;
+            var focused = FocusManager.Instance.GetCurrentFocusView();
+            if (keyEventHandlers != null)
+            {
+                foreach (EventHandlerWithReturnType<object, KeyEventArgs, bool> handler in keyEventHandlers.GetInvocationList())
+                {
+                    consumed |= handler(sender, e);
+                }
+            }
+            // A handler that took the key, or moved the focus with it, has acted on it: the
+            // component's own handling does not act on it again (the key still goes on to the
+            // parents when no handler consumed it).
+            if (consumed || FocusManager.Instance.GetCurrentFocusView() != focused)
+            {
+                return consumed;
+            }
+            return OnKeyEvent(sender, e) || OnKey(e.Key);
+        }
 
         void OnComponentDirectionChanged(object sender, DirectionChangedEventArgs e) => UIDirectionChanged(sender, e);
 
@@ -395,7 +425,7 @@ namespace Tizen.TV.FLUX.Component
             }
             FocusGained -= OnComponentFocusGained;
             FocusLost -= OnComponentFocusLost;
-            KeyEvent -= OnComponentKeyEvent;
+            base.KeyEvent -= OnComponentKeyEvent;
             UIDirectionChangedEvent -= OnComponentDirectionChanged;
             AddedToWindow -= OnComponentAddedToWindow;
             Relayout -= OnComponentRelayout;

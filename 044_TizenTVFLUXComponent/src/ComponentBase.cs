@@ -23,6 +23,18 @@ namespace Tizen.TV.FLUX.Component
 
         public FluxLayoutParam LayoutParam { get; set; } = new FluxLayoutParam();
 
+        /// <summary>The inner width of the parent that last sized or measured this view: the room a row of it may take.</summary>
+        internal float Room { get; set; } = float.MaxValue;
+
+        /// <summary>The width last set in units by the view's owner (not by a layout pass); 0 when none was.</summary>
+        internal float GivenWidth { get; private set; }
+
+        protected override void OnUnitSizeSet()
+        {
+            base.OnUnitSizeSet();
+            GivenWidth = SizeWidth;
+        }
+
         public object DataContext { get; set; }
 
         /// <summary>Whether UpdateLayout has run once.</summary>
@@ -89,25 +101,29 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>
         /// The size a child takes on one side: its own (Fixed, Reserved, UseNaturalSize), the
-        /// inner size it fills (FillToParent, Shared across), or its children's extent (FitToChildren).
+        /// inner size it fills (FillToParent, Shared across), or its children's extent (FitToChildren;
+        /// a layout's natural size, UseNaturalSize, is that extent too).
         /// </summary>
         internal static float ChildExtent(View child, bool horizontal, float inner)
         {
             var param = ParamOf(child);
             var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
             float own = horizontal ? child.SizeWidth : child.SizeHeight;
+            // A child that expands to the UI area is as wide as the window, whatever its policy.
+            if (horizontal && param?.ExpandWidthToUIArea == true)
+            {
+                return Window.Instance.WindowSize.Width;
+            }
             switch (policy)
             {
                 case ResizePolicyTypes.FillToParent:
                 case ResizePolicyTypes.Shared:
                 case ResizePolicyTypes.SizeRelativeToParent:
-                    if (horizontal && param.ExpandWidthToUIArea)
-                    {
-                        return Window.Instance.WindowSize.Width;
-                    }
                     return inner;
                 case ResizePolicyTypes.FitToChildren:
                     return child is ComponentBase component ? component.FitExtent(horizontal) : own;
+                case ResizePolicyTypes.UseNaturalSize when child is Layout layout:
+                    return layout.FitExtent(horizontal);
                 default:
                     return own;
             }
@@ -116,11 +132,15 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Sizes <paramref name="child"/> on both sides; a given size overrides its policy on that side.</summary>
         internal void SizeChild(View child, float innerWidth, float innerHeight, float? width, float? height)
         {
-            float w = width ?? ChildExtent(child, true, innerWidth);
+            if (child is ComponentBase component)
+            {
+                component.Room = innerWidth;
+            }
+            // The width first: a child's height can depend on it (its rows).
+            float w = SizeChildWidth(child, width ?? ChildExtent(child, true, innerWidth));
             float h = height ?? ChildExtent(child, false, innerHeight);
             if (child is FluxView flux)
             {
-                w = Clamp(w, flux.MinimumUnitSize?.Width ?? 0, flux.MaximumUnitSize?.Width ?? 0);
                 h = Clamp(h, flux.MinimumUnitSize?.Height ?? 0, flux.MaximumUnitSize?.Height ?? 0);
             }
             if (child.SizeWidth != w || child.SizeHeight != h)
@@ -128,6 +148,21 @@ namespace Tizen.TV.FLUX.Component
                 child.Size = new Size(w, h, child.Size.Depth);
             }
         }
+
+        /// <summary>Gives <paramref name="child"/> the width <paramref name="width"/> within its unit limits; returns the width set.</summary>
+        internal static float SizeChildWidth(View child, float width)
+        {
+            width = ClampWidth(child, width);
+            if (child.SizeWidth != width)
+            {
+                child.Size = new Size(width, child.SizeHeight, child.Size.Depth);
+            }
+            return width;
+        }
+
+        /// <summary>A width within the child's unit limits.</summary>
+        internal static float ClampWidth(View child, float width)
+            => child is FluxView flux ? Clamp(width, flux.MinimumUnitSize?.Width ?? 0, flux.MaximumUnitSize?.Width ?? 0) : width;
 
         static float Clamp(float px, int minUnit, int maxUnit)
         {
@@ -181,7 +216,7 @@ namespace Tizen.TV.FLUX.Component
             return extent + (horizontal ? PaddingLeft + PaddingRight : PaddingTop + PaddingBottom);
         }
 
-        static bool FillsParent(View child, bool horizontal)
+        internal static bool FillsParent(View child, bool horizontal)
         {
             var param = ParamOf(child);
             var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
@@ -201,6 +236,8 @@ namespace Tizen.TV.FLUX.Component
                     return 0;
                 case ResizePolicyTypes.FitToChildren:
                     return child is ComponentBase component ? component.FitExtent(horizontal) : (horizontal ? child.SizeWidth : child.SizeHeight);
+                case ResizePolicyTypes.UseNaturalSize when child is Layout layout:
+                    return layout.FitExtent(horizontal);
                 default:
                     return horizontal ? child.SizeWidth : child.SizeHeight;
             }

@@ -10,7 +10,7 @@ namespace Tizen.TV.FLUX.Component
         public int ItemGap { get; set; }
         public Aligns Align { get; set; } = Aligns.TopLeft;
         public Padding Padding { get; set; } = new Padding();
-        public RearrangeRules Rearrange { get; set; } = RearrangeRules.Off;
+        public RearrangeRules Rearrange { get; set; } = RearrangeRules.Auto;
         public int RearrangeGap { get; set; }
         public bool EnableRTL { get; set; } = true;
     }

@@ -17,6 +17,9 @@ namespace Tizen.TV.FLUX.Component
             mainHeader.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             mainHeader.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             mainHeader.LayoutParam.Align = Aligns.CenterLeft;
+            // One row: the header's parts and the app's buttons do not wrap.
+            mainHeader.LayoutParam.Rearrange = RearrangeRules.Off;
+            componentArea.LayoutParam.Rearrange = RearrangeRules.Off;
 
             mainIcon.UnitSize = new UnitSize(10, 10);
             mainIcon.Hide();

@@ -10,7 +10,8 @@ namespace Tizen.TV.FLUX.Component
     /// A FLUX layout: places its children by its type. Vertical and Horizontal put them one after
     /// the other with ItemGap between them (Shared and FillToParent children share, by weight,
     /// what the others leave on that side), aligned as a block by Align; Horizontal mirrors in an
-    /// RTL UI when EnableRTL is set. Frame puts each child at the Align point of the inner area;
+    /// RTL UI when EnableRTL is set; a row that wraps (see <see cref="Wraps"/>) puts the children
+    /// that do not fit onto rows below. Frame puts each child at the Align point of the inner area;
     /// Absolute keeps each child where its position puts it. The inner area is the layout's size
     /// less its padding (LayoutParam.Padding, in units).
     /// </summary>
@@ -60,6 +61,7 @@ namespace Tizen.TV.FLUX.Component
                     ArrangeLinear(false);
                     break;
                 case LayoutTypes.Horizontal:
+                case LayoutTypes.Relative when LayoutParam.Rearrange == RearrangeRules.Vertical:
                     if (!ArrangeRows())
                     {
                         ArrangeLinear(true);
@@ -115,6 +117,18 @@ namespace Tizen.TV.FLUX.Component
             float innerCross = horizontal ? InnerHeight : InnerWidth;
             float gap = Px(LayoutParam.ItemGap);
 
+            foreach (var child in children.OfType<ComponentBase>())
+            {
+                child.Room = InnerWidth;
+            }
+            // In a column the widths first: a child's height can depend on its width (its rows).
+            if (!horizontal)
+            {
+                foreach (var child in children)
+                {
+                    SizeChildWidth(child, ChildExtent(child, true, innerCross));
+                }
+            }
             // Children of their own size first, then the shared room by weight.
             var mains = new Dictionary<View, float>();
             float used = gap * Math.Max(0, children.Count - 1);
@@ -140,6 +154,10 @@ namespace Tizen.TV.FLUX.Component
             }
             foreach (var child in children)
             {
+                if (horizontal)
+                {
+                    SizeChildWidth(child, mains[child]);
+                }
                 float cross = ChildExtent(child, !horizontal, innerCross);
                 SizeChild(child, InnerWidth, InnerHeight, horizontal ? mains[child] : cross, horizontal ? cross : mains[child]);
             }
@@ -188,6 +206,10 @@ namespace Tizen.TV.FLUX.Component
 
         internal override float FitExtent(bool horizontal)
         {
+            if (Wraps)
+            {
+                return WrappedExtent(horizontal);
+            }
             bool along = LayoutType == LayoutTypes.Horizontal ? horizontal : LayoutType == LayoutTypes.Vertical ? !horizontal : false;
             if (LayoutType != LayoutTypes.Horizontal && LayoutType != LayoutTypes.Vertical)
             {
@@ -199,6 +221,11 @@ namespace Tizen.TV.FLUX.Component
                 return base.FitExtent(horizontal);
             }
             var children = LayoutChildren(true).ToList();
+            float room = WrapWidth;
+            foreach (var child in children.OfType<ComponentBase>())
+            {
+                child.Room = room;
+            }
             float extent = 0;
             foreach (var child in children)
             {

@@ -3,8 +3,9 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// How a <see cref="Layout"/> places its children: in a column (Vertical), in a row
     /// (Horizontal), on top of each other (Frame), in the cells of a grid (Table), or where each
-    /// child's position puts it (Absolute). The other names are the same under the names callers
-    /// use.
+    /// child's position puts it (Absolute; Relative too, unless its Rearrange is Vertical: then its
+    /// children run in rows as a Horizontal layout's). The other names are the same under the
+    /// names callers use.
     /// </summary>
     public enum LayoutTypes
     {
@@ -13,15 +14,15 @@ namespace Tizen.TV.FLUX.Component
         Horizontal,
         Frame,
         Table,
+        Relative,
 
         None = Absolute,
         // The name the PC-on-screen presentation (045) uses.
         FrameLayoutType = Frame,
         AbsoluteLayout = Absolute,
         LayoutAbsolute = Absolute,
-        Relative = Absolute,
-        RelativeLayout = Absolute,
-        LayoutRelative = Absolute,
+        RelativeLayout = Relative,
+        LayoutRelative = Relative,
         VERTICAL = Vertical,
         LinearVertical = Vertical,
         VerticalLayout = Vertical,
@@ -115,7 +116,7 @@ namespace Tizen.TV.FLUX.Component
         BaseLayout = Horizontal,
         Normal = Absolute,
         // The name the digital butler plug-in (046) uses.
-        RELATIVE = Absolute,
+        RELATIVE = Relative,
         // Names the multi-view setup app (102) uses: the picture-in-picture preview lays its
         // screens over each other, a zone frame centres its picture.
         Overlay = Frame,
@@ -134,7 +135,9 @@ namespace Tizen.TV.FLUX.Component
         Stacked = Frame,
         VERTICAL_ORIENTATION = Vertical,
         HORIZONTAL_ORIENTATION = Horizontal,
-        FLOW_VERTICAL = Vertical,
+        // A flow: children in rows that wrap downwards (113's banner puts its halves side by side
+        // in a FLOW_VERTICAL layout and a title over its text in a FLOW_HORIZONTAL one).
+        FLOW_VERTICAL = Horizontal,
         FLOW_HORIZONTAL = Horizontal,
         FixedGridLayout = Absolute,
         Resizable = Absolute,
@@ -182,7 +185,7 @@ namespace Tizen.TV.FLUX.Component
         FlexboxLayout = Horizontal,
         INACTIVE = Absolute,
         LINEARVIEW_VERTICAL = Vertical,
-        LayoutRelativeLayout = Absolute,
+        LayoutRelativeLayout = Relative,
         ListLayout = Vertical,
         NONE = Absolute,
         NORMAL = Absolute,

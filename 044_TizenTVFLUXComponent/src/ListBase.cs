@@ -10,9 +10,11 @@ namespace Tizen.TV.FLUX.Component
     /// A FLUX list: the item views of its bridge (<see cref="Bridge"/>), in a row (horizontal) or a
     /// column, group after group, inside its padding (units) with ColumnGap/RowGap between items
     /// and GroupGap between groups. It keeps the focused item: focusing the list focuses that
-    /// item, arrow keys move along the items (<see cref="IFocusManageable"/>) and out of the list
-    /// at its ends, each move raises ListEvent (FocusChange: param[0..3] = previous group, previous
-    /// item, new group, new item), and Return raises ItemClickEvent for the focused item. The items
+    /// item, arrow keys on an item move along the items (<see cref="IFocusManageable"/>; the app
+    /// moves them itself in edit mode) before the list's handlers see the key, and go on out of the
+    /// list at its ends; each move raises ListEvent (FocusChange: param[0..3] = previous group,
+    /// previous item, new group, new item), and Return on an item raises ItemClickEvent for it
+    /// before the list's handlers see the key. The items
     /// scroll so the focused one stays inside the list. Data changes the bridge notifies rebind
     /// the views and keep the focus on the same item (a moved item carries it along).
     /// </summary>
@@ -306,28 +308,32 @@ namespace Tizen.TV.FLUX.Component
 
         public override bool OnKey(Key key)
         {
-            // An arrow moves the focus along the items before anyone else sees the key, so the
-            // app's handlers on the list may keep every key in it; at an end the key goes on.
-            if (key.State == Key.StateType.Down && ArrowDirection(key.KeyPressedName) is View.FocusDirection direction)
+            // Return was an item's click already (see OnItemKeyEvent); it ends at the list.
+            return key.KeyPressedName == "Return" && IsInside(FocusManager.Instance.GetCurrentFocusView());
+        }
+
+        /// <summary>
+        /// A key on an item, before it goes on to the list and its handlers: an arrow moves the
+        /// focus along the items and is taken (not in edit mode, where the app moves the item; at
+        /// an end the key goes on); Return clicks the item and goes on.
+        /// </summary>
+        bool OnItemKeyEvent(object sender, View.KeyEventArgs e)
+        {
+            if (e.Key.State != Key.StateType.Down || !(sender is Component view))
             {
-                var current = FocusManager.Instance.GetCurrentFocusView();
-                if (current != this && IsInside(current) && GetNextFocusableFluxView(current, direction) is View next)
+                return false;
+            }
+            if (ArrowDirection(e.Key.KeyPressedName) is View.FocusDirection direction)
+            {
+                if (!EditModeEnabled && GetNextFocusableFluxView(view, direction) is View next)
                 {
                     FocusManager.Instance.SetCurrentFocusView(next);
                     return true;
                 }
             }
-            if (key.KeyPressedName == "Return" && IsInside(FocusManager.Instance.GetCurrentFocusView()))
+            else if (e.Key.KeyPressedName == "Return" && !view.Disabled && GetChildIndex(view, out int g, out int i))
             {
-                if (key.State == Key.StateType.Down)
-                {
-                    var view = GetLoadedItemView(focusGroup, focusItem);
-                    if (view != null && !view.Disabled)
-                    {
-                        OnItemClicked(focusGroup, focusItem, view);
-                    }
-                }
-                return true;
+                OnItemClicked(g, i, view);
             }
             return false;
         }
@@ -489,6 +495,7 @@ namespace Tizen.TV.FLUX.Component
         void DestroyView(Component view)
         {
             view.FocusGained -= OnItemFocusGained;
+            view.KeyEvent -= OnItemKeyEvent;
             listArea.Remove(view);
             bridge?.OnDestroyItemView(view);
         }
@@ -498,6 +505,7 @@ namespace Tizen.TV.FLUX.Component
             string viewType = bridge.GetItemViewType(groupIndex, itemIndex);
             var view = bridge.OnCreateItemView(viewType);
             view.FocusGained += OnItemFocusGained;
+            view.KeyEvent += OnItemKeyEvent;
             listArea.Add(view);
             viewTypes.AddOrUpdate(view, viewType ?? "");
             return view;

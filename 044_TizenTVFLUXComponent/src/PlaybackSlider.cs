@@ -32,6 +32,7 @@ namespace Tizen.TV.FLUX.Component
             row.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             row.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             row.LayoutParam.Align = Aligns.CenterLeft;
+            row.LayoutParam.Rearrange = RearrangeRules.Off;
             bar.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
             bar.LayoutParam.Weight = 1;
             row.Add(stateIcon);

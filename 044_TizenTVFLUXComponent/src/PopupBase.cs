@@ -11,7 +11,8 @@ namespace Tizen.TV.FLUX.Component
     /// ("CustomArea", AddToCustom) and a row of text buttons ("ButtonArea", "Button1"...). Shown
     /// with buttons or focusable content, it takes the focus: the first focusable view of the
     /// custom area, else the focused button (FocusedButtonIndex). Left/Right move along the
-    /// buttons (mirrored in RTL), Return on a button raises ButtonEvent (Selected, its index);
+    /// buttons (mirrored in RTL), Return on a button raises ButtonEvent (Selected, its index)
+    /// and then hides the popup if it is still shown; hiding raises ButtonEvent (HideEvent);
     /// Down from the custom area goes to the buttons, Up from the buttons to the custom area,
     /// and the focus does not leave the popup otherwise.
     /// </summary>
@@ -109,6 +110,7 @@ namespace Tizen.TV.FLUX.Component
             buttonArea.UnitSizeHeight = 9;
             buttonArea.LayoutParam.ItemGap = 2;
             buttonArea.LayoutParam.Align = Aligns.Center;
+            buttonArea.LayoutParam.Rearrange = RearrangeRules.Off;
             body.Add(title);
             body.Add(message);
             body.Add(customArea);
@@ -123,6 +125,7 @@ namespace Tizen.TV.FLUX.Component
             RegisterElement("RootLayout", body);
             AddedToWindow += OnPopupAddedToWindow;
             RemovedFromWindow += (sender, e) => shownOnWindow = false;
+            VisibilityChanged += OnPopupVisibilityChanged;
         }
 
         public event EventHandler<ButtonEventArgs> ButtonEvent;
@@ -297,6 +300,11 @@ namespace Tizen.TV.FLUX.Component
                     {
                         focusedButtonIndex = index;
                         ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.Selected, ButtonIndex = index });
+                        // A chosen button closes the popup, unless its listener already closed it.
+                        if (!disposed && Visibility)
+                        {
+                            Hide();
+                        }
                     }
                     return true;
             }
@@ -350,6 +358,14 @@ namespace Tizen.TV.FLUX.Component
             if (!HasFocusInside() && (buttons.Count > 0 || Focusable))
             {
                 TakeFocus();
+            }
+        }
+
+        void OnPopupVisibilityChanged(object sender, VisibilityChangedEventArgs e)
+        {
+            if (!e.Visibility)
+            {
+                ButtonEvent?.Invoke(this, new ButtonEventArgs { EventType = EventTypes.HideEvent, ButtonIndex = -1 });
             }
         }
 
@@ -407,6 +423,7 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
             AddedToWindow -= OnPopupAddedToWindow;
+            VisibilityChanged -= OnPopupVisibilityChanged;
             base.Dispose(type);
         }
     }

@@ -2,7 +2,9 @@ namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
     /// What a layout does when its children do not fit: Off keeps them as placed; the others
-    /// shrink the children that can shrink (Shared, FillToParent) before the fixed ones.
+    /// shrink the children that can shrink (Shared, FillToParent) before the fixed ones; Vertical
+    /// puts a row's children that do not fit onto rows below. Auto, a layout's rule until one is
+    /// set, is Vertical for a row layout (Horizontal) and Off for the others.
     /// </summary>
     public enum RearrangeRules
     {
@@ -10,6 +12,7 @@ namespace Tizen.TV.FLUX.Component
         RearrangeToPrevious,
         Horizontal,
         Vertical,
+        Auto,
 
         None = Off,
         VERTICAL = Vertical,

@@ -1,3 +1,4 @@
+using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
@@ -207,6 +208,29 @@ namespace Tizen.TV.FLUX.Component
 
         public void UpdateText()
         {
+        }
+
+        /// <summary>
+        /// The text's natural size (as a box as wide and high as its children, FitToChildren):
+        /// its longest line, no wider than the box's largest unit width, by the lines it runs to,
+        /// with the box's padding.
+        /// </summary>
+        internal override float FitExtent(bool horizontal)
+        {
+            var lines = (Text ?? "").Split('\n');
+            float charWidth = PointSize > 0 ? PointSize * 0.55f : 12;
+            float width = Text?.Length > 0 ? (float)global::System.Math.Ceiling(lines.Max(line => line.Length) * charWidth) : 0;
+            if ((MaximumUnitSize?.Width ?? 0) > 0)
+            {
+                width = global::System.Math.Min(width, Px(MaximumUnitSize.Width));
+            }
+            if (horizontal)
+            {
+                return width + Px(UnitPadding?.Start ?? 0) + Px(UnitPadding?.End ?? 0);
+            }
+            int count = Text?.Length > 0 ? lines.Sum(line => !MultiLine || width <= 0 ? 1 : global::System.Math.Max(1, (int)global::System.Math.Ceiling(line.Length * charWidth / width))) : 0;
+            float lineHeight = PointSize > 0 ? (float)global::System.Math.Ceiling(PointSize * 1.3f) : 28;
+            return count * lineHeight + Px(UnitPadding?.Top ?? 0) + Px(UnitPadding?.Bottom ?? 0);
         }
     }
 }

@@ -16,6 +16,9 @@ namespace Tizen.TV.Prism.Source
             Name = "Component_L_FlexV_61FF674E";
             LayoutParam.Align = Aligns.TopCenter;
             LayoutParam.ItemGap = 3;
+            // The area spans the screen's source area it is put in, so its row of cards is centred there.
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             loadingTitle = new TextBox("C_TextBoxSingleLine_01") { Name = "LoadingTitle", Text = "" };
             sourceRow = new Layout(LayoutTypes.Horizontal) { Name = "SourceList" };
             sourceRow.LayoutParam.ItemGap = 9;

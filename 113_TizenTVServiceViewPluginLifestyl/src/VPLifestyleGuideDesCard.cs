@@ -133,7 +133,8 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
         public override void Update(Entity entity)
         {
             FSLogger.DebugC(" Lifestyle: Update {%s1} - {%s2}", ClassID, InstanceID);
-            var order = UIJson?.Value<JObject>("extension");
+            // Read from the new entity: UIJson still holds the last data until base.Update.
+            var order = JObject.Parse(entity?.CurrentElement?.UIJson)?.Value<JObject>("extension");
             howToType = order?.Value<string>("howtoType");
             // The flags are read again before base.Update and UpdateView, so the size follows the
             // new JSON.

@@ -78,7 +78,8 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
         {
             // The subtitle box is created or disposed before base.Update, so the layout refresh in
             // the base already sees the final set of children.
-            var subtitle = UIJson?.Value<String>("subtitle");
+            // Read from the new entity: UIJson still holds the last data until base.Update.
+            var subtitle = Newtonsoft.Json.Linq.JObject.Parse(entity?.CurrentElement?.UIJson)?.Value<String>("subtitle");
             if (String.IsNullOrEmpty(subtitle))
             {
                 // An empty or missing subtitle removes the box, and the title then uses the

@@ -67,7 +67,8 @@ namespace Tizen.TV.Service.ViewPlugin
             ViewPluginBase viewPlugin = null;
             try
             {
-                viewPlugin = fork(parent, entity.ID);
+                // A plug-in takes the instance part of the tile's id (210 compares it with "addbookmark", "device").
+                viewPlugin = fork(parent, entity.InstanceID);
                 if (viewPlugin == null)
                 {
                     return null;
@@ -77,6 +78,11 @@ namespace Tizen.TV.Service.ViewPlugin
                 viewPlugin.ParentHeight = parentHeight;
                 viewPlugin.PortraitMode = portraitMode;
                 viewPlugin.Create(myView, entity);
+                // A plug-in that gives its view no size of its own is drawn at the size of what it put there.
+                if (myView.SizeWidth == 0 && myView.SizeHeight == 0)
+                {
+                    FitToContent(myView);
+                }
                 FSLogger.InfoC("Create %s1 for %s2", s1: viewPlugin.ClassID, s2: entity.ID);
                 return viewPlugin;
             }
@@ -87,6 +93,17 @@ namespace Tizen.TV.Service.ViewPlugin
                 myView?.Dispose();
                 return null;
             }
+        }
+
+        static void FitToContent(View view)
+        {
+            float width = 0, height = 0;
+            foreach (var child in view.Children)
+            {
+                width = Math.Max(width, child.PositionX + child.SizeWidth);
+                height = Math.Max(height, child.PositionY + child.SizeHeight);
+            }
+            view.Size = new Tizen.NUI.Size(width, height, 0);
         }
 
         /// <summary>The entity of the plug-in (of the tile whose root plug-in is root) has new data.</summary>

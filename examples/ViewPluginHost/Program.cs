@@ -38,6 +38,8 @@ namespace ViewPluginHost
             base.OnCreate();
             row = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Horizontal) { Name = "tiles" };
             row.LayoutParam.ItemGap = 4;
+            // One row, as the home's rows are (they scroll): the tiles do not wrap.
+            row.LayoutParam.Rearrange = RearrangeRules.Off;
         }
 
         protected override void OnAppControlReceived(AppControlReceivedEventArgs e)

@@ -341,6 +341,11 @@ namespace Tizen.NUI
             int.TryParse(Host.Setting("keycode." + keyName), out int keyCode);
             foreach (var state in new[] { Key.StateType.Down, Key.StateType.Up })
             {
+                if (state == Key.StateType.Up)
+                {
+                    // A press lasts: its release comes a few milliseconds after it.
+                    global::System.Threading.Thread.Sleep(5);
+                }
                 var key = new Key(keyName, state, (uint)clock.ElapsedMilliseconds) { KeyCode = keyCode, DeviceName = Host.KeyDevice ?? "" };
                 bool consumed = false;
                 for (var view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.GetParent() as View)

@@ -460,8 +460,6 @@ long ModuleRunStyleTransfer(void) { return 0; }
 long ModuleSetStyle(void) { return 0; }
 long OnConfigUpdateGlApp(void) { return 0; }
 long OnCreateGlApp(void) { return 0; }
-long OnTerminateGlApp(void) { return 0; }
-long OnUpdateGlApp(void) { return 0; }
 long PhotoAnalysis_Init(void) { return 0; }
 long PhotoAnalysis_Run(void) { return 0; }
 long RegisterAudioPlay(void) { return 0; }

@@ -771,7 +771,8 @@ int garvotix_client_do_scene(void *handle, const char *scene_id, gt_scene_cb cb,
 
 /* The sound wall's visualiser (154's libgl-demo-app.so, which no registry serves): what the app
    hands its renderer on a frame prints as `visualiser: ...` (enum values as their numbers);
-   nothing is drawn. Creating, drawing and ending the GL app stay generated (return 0). */
+   nothing is drawn. Creating the GL app stays generated (returns 0); its frames (OnUpdateGlApp)
+   are counted, and ending it logs the count on standard error: `gl: N frames drawn`. */
 typedef struct { int bandNum; float *bands; } visual_bands;
 typedef struct { int level; float beats; } visual_beats;
 
@@ -795,6 +796,9 @@ void UpdateBandsInfo(visual_bands *info)
     visual("%s", line);
 }
 
+static long gl_frames;
+void OnUpdateGlApp(void) { gl_frames++; }
+void OnTerminateGlApp(void) { fprintf(stderr, "gl: %ld frames drawn\n", gl_frames); fflush(stderr); gl_frames = 0; }
 void UpdateSoundClass(int soundClass) { visual("soundclass %d", soundClass); }
 void UpdateSpeakerInfo(int speakerInfo) { visual("speaker %d", speakerInfo); }
 void UpdateTrackChange(void) { visual("track change"); }

@@ -15,8 +15,8 @@ namespace Tizen.TV.FLUX
     /// <summary>
     /// A FLUX view an app draws into with GL through its renderer. Once the view is on the window
     /// with a renderer, the renderer is initialized with the surface's size and then drawn: a frame
-    /// every 16 ms while the mode is Continuous, one frame a RequestRender while it is WhenDirty.
-    /// Frames stop when the view leaves the window; the renderer is terminated when the view is
+    /// every 16 ms while the mode is Continuous, one frame a RequestRender while it is WhenDirty
+    /// (and one when the surface is shown or resized, whose content must be drawn again). Frames stop when the view leaves the window; the renderer is terminated when the view is
     /// disposed. Frames run on the UI loop; what the renderer draws goes to its own native side.
     /// </summary>
     public partial class GLSurfaceView : FluxView
@@ -47,6 +47,7 @@ namespace Tizen.TV.FLUX
             Size = new Size(width, height, 0);
             AddedToWindow += OnSurfaceAddedToWindow;
             RemovedFromWindow += OnSurfaceRemovedFromWindow;
+            Relayout += OnSurfaceRelayout;
         }
 
         public RenderMode RenderingMode
@@ -86,6 +87,15 @@ namespace Tizen.TV.FLUX
         {
             onWindow = true;
             Schedule();
+        }
+
+        /// <summary>Shown or resized: a surface drawn on request draws its content again.</summary>
+        void OnSurfaceRelayout(object sender, global::System.EventArgs e)
+        {
+            if (renderingMode == RenderMode.WhenDirty)
+            {
+                RequestRender();
+            }
         }
 
         void OnSurfaceRemovedFromWindow(object sender, global::System.EventArgs e)
@@ -153,6 +163,7 @@ namespace Tizen.TV.FLUX
             StopFrames();
             AddedToWindow -= OnSurfaceAddedToWindow;
             RemovedFromWindow -= OnSurfaceRemovedFromWindow;
+            Relayout -= OnSurfaceRelayout;
             if (initialized)
             {
                 initialized = false;
