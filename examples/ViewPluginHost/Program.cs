@@ -42,6 +42,8 @@ namespace ViewPluginHost
             // and that the home is on the screen.
             Tizen.TV.Service.ViewPlugin.Page.CurrentState.MainThreadId = Environment.CurrentManagedThreadId;
             Tizen.TV.Service.ViewPlugin.Page.CurrentState.Shown = true;
+            // One row, as the home's rows are (they scroll): the tiles do not wrap.
+            row.LayoutParam.Rearrange = RearrangeRules.Off;
         }
 
         protected override void OnAppControlReceived(AppControlReceivedEventArgs e)
