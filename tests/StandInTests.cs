@@ -110,11 +110,10 @@ namespace Tests
         [Fact]
         public void ContentSharingSendsTheUsbStoragesComingAndGoing()
         {
-            // The app manager and the source list service are ready; the share folder runs the service.
+            // The app manager and the source list service are ready.
             File.WriteAllText("/run/.amd_ready", "");
             Directory.CreateDirectory("/run/user/5001");
             File.WriteAllText("/run/user/5001/source_service_ready", "");
-            Directory.CreateDirectory("/home/owner/share/coss");
             string usb = Run.NewRoot();
             string plugged = "setting usb.0.mount=" + usb + " \"sourcelist=[{\\\"sourceType\\\":41,\\\"detectedName\\\":\\\"MyUSB\\\",\\\"uniqueKey\\\":\\\"usb-serial-0\\\",\\\"connectionState\\\":true}]\"";
 
