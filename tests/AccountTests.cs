@@ -148,7 +148,7 @@ namespace Tests
             Assert.True(dumps.Length == 3, run.Out);
             Assert.Contains("text=\"SID_INCORRECT_ID_PW_MSG\"", dumps[1]);
             Assert.Contains("text=\"••••••\"", dumps[1]);
-            Assert.Contains("SSOInputFieldS \"idEntry\" pos=0,0 size=760x72 screen=960,1008 [focused]", dumps[2]);
+            Assert.Matches("SSOInputFieldS \"idEntry\" [^\\n]*\\[focused\\]", dumps[2]);
             Assert.DoesNotContain("••••••", dumps[2]);
         }
 

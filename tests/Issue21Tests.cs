@@ -41,7 +41,7 @@ namespace Tests
         {
             string root = Run.NewRoot();
             var run = Run.Start("003", new string[0], CameraHub(root),
-                "until camera: preview start\nkey Right\nwait 300\nkey Return\nuntil launch: com.quavilor.tv.store\nmessage bixby actionId=tvLauncher.Close\nuntil camera: preview stop\n", root);
+                "until FocusChange, group=0, item=0\nkey Right\nuntil FocusChange, group=0, item=1\nkey Return\nuntil launch: com.quavilor.tv.store\nmessage bixby actionId=tvLauncher.Close\nuntil camera: preview stop\n", root);
             Assert.Contains("camera: open VidCam", run.Out);
             Assert.Contains("camera: preview start", run.Out);
             // Google Meet is not installed: its tile opens the store's page of it.
