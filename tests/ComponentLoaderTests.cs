@@ -29,9 +29,10 @@ namespace Tests
             settings.Add("com.quavilor/featureconf/product.is_game_screen_monitor=true");
             QuickSettingsHost.CleanHome();
 
-            // The first screen's two children (the settings root, whose layer is loaded before, and the
-            // mobile connection tile) are in the view DB last.
-            var run = Run.Start(QuickSettingsHost.Part, new string[0], settings.ToArray(), "until ID[s/firstscreen], ChildCount[2]), EntityData List Count\nquit\n", root);
+            // The first screen's two children (the settings root and the mobile connection tile) are in
+            // the view DB, and so is the screen-ratio tile (the layer's tiles load on their own threads).
+            var run = Run.Start(QuickSettingsHost.Part, new string[0], settings.ToArray(),
+                "until ID[s/firstscreen], ChildCount[2]), EntityData List Count\nuntil :s/setting.layer.screenratio) is created\nquit\n", root);
 
             // CompHotel.dll's factory registered the setting root and the layer (the native image
             // was never loaded); the network package's factory its tile.
