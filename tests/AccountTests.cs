@@ -165,8 +165,8 @@ namespace Tests
         public void NudgeClosedWithTheBoxTickedWritesTheState()
         {
             var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { NudgeApp },
-                // Down to the box under the benefits, tick it, Up to the buttons and Right to Close.
-                "key Down\nkey Return\nkey Up\nkey Right\nkey Right\nkey Return\nuntil setting: db/login_nudge/state=\n");
+                // Up to the box over the buttons, tick it (the focus goes to Close), then Close.
+                "key Up\nkey Return\nkey Return\nuntil setting: db/login_nudge/state=\n");
 
             Assert.Contains("setting: db/login_nudge/state=2", run.Out);
         }

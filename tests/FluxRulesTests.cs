@@ -14,6 +14,7 @@ namespace Tests
     /// first frame and the art page's list focus are checked in their programs' tests
     /// (HomeUITests, AmbientTests, HomeEndToEndTests).
     /// </summary>
+    [Collection("MultiViewSaves")]
     public class FluxRulesTests
     {
         /// <summary>The dump line of the first view of that type and name.</summary>
@@ -107,6 +108,46 @@ namespace Tests
             var lower = Box(Line(run.Out, "Layout", "lowerLayout"));
             Assert.True(lower.y >= neck.y + neck.h, run.Out);
             Inside(Box(Line(run.Out, "ButtonText", "SignInButton")), "the sign-in button");
+        }
+
+        /// <summary>
+        /// 088: the Relative layouts inside its stacking page stack too (a benefit's description
+        /// under its header, the benefits one under another), and a child's minimum counts when
+        /// its parent measures it (the neck's minimum leaves the 13-unit gap above the title).
+        /// </summary>
+        [Fact]
+        public void RelativeLayoutsInAStackingOneStackWithinTheirLimits()
+        {
+            var run = Run.Start("088", new[] { "IsHalfOfMaxDuration=true" }, new[] { "appid=com.quavilor.tv.AccountNudgeService" }, "dump\n");
+
+            (int x, int y, int w, int h) Text(string id) => Box(Regex.Match(run.Out, "TextLabel \"\" text=\"" + id + "\"[^\n]*").Value);
+            var header = Text("TV_SID_ACCOUNT_CBAUG_USE_VARIOUS_APPS");
+            var description = Text("TV_SID_ACCOUNT_CBAUG_DISCOVER_DOWNLOAD_VARIOUS_APPS_IN_APP_STORE");
+            var next = Text("TV_SID_ACCOUNT_CBAUG_KEEP_YOUR_SETTINGS_SMART");
+            Assert.True(description.y >= header.y + header.h && next.y >= description.y + description.h, run.Out);
+            Assert.Equal(104, Box(Line(run.Out, "Layout", "titleGap0Layout")).h);
+        }
+
+        /// <summary>
+        /// 102's delete popup (a full save list): a list item that fills its parent keeps its own
+        /// height; a layout placing by position with Rearrange Horizontal runs its children in a
+        /// row, and a row with that rule puts what does not fit below (the card's image, then its
+        /// name over its sources); a right popup sized again keeps to the screen's right edge.
+        /// </summary>
+        [Fact]
+        public void DeleteCardsLieInTheirPopup()
+        {
+            MultiViewTests.SaveLayouts("Sports", "Games", "News");
+            var run = Run.Start("102", new[] { "Style=MMO" }, MultiViewTests.SetupSettings(4), "wait 300\ndump\nquit\n");
+
+            var popup = Box(Line(run.Out, "DeleteListSelectPopup", "NewDeletePopup"));
+            Assert.Equal(1920, popup.x + popup.w);
+            Assert.Equal(144, Box(Line(run.Out, "DeleteItemCard", "Item0-0")).h);
+            var image = Box(Line(run.Out, "ImageBox", "mainImage"));
+            var name = Box(Line(run.Out, "TextBox", "mainText"));
+            var sources = Box(Line(run.Out, "TextBox", "subText"));
+            Assert.True(name.x >= image.x + image.w && sources.x == name.x && sources.y >= name.y + name.h, run.Out);
+            Inside(sources, "the first card's sources");
         }
 
         /// <summary>056: a layout that expands to the UI area is as wide as the window under an Absolute root, so the banner sits at its top right.</summary>

@@ -7,15 +7,16 @@ namespace Tests
     /// <summary>
     /// Multi View (issue 14): the setup app (102) that builds a layout and launches it through the
     /// ScreenOnScreen library (052), and the MultiScreen program (151). The saved layouts live in
-    /// the multiscreen package's shared folder, as on the TV, so the tests of this class run one
-    /// after another.
+    /// the multiscreen package's shared folder, as on the TV, so the tests that save layouts (this
+    /// class, FluxRulesTests) run one after another.
     /// </summary>
+    [Collection("MultiViewSaves")]
     public class MultiViewTests
     {
         const string SaveFolder = "/opt/usr/home/owner/apps_rw/com.quavilor.tv.multiscreen/shared/trusted/";
         const string MultiScreenHome = "/home/owner/apps_rw/com.quavilor.tv.multiscreen/";
 
-        static string[] SetupSettings(int views, params string[] more)
+        internal static string[] SetupSettings(int views, params string[] more)
         {
             var list = new List<string>
             {
@@ -28,7 +29,7 @@ namespace Tests
         }
 
         /// <summary>A save file holding the given layouts (two screens: the TV and HDMI1).</summary>
-        static void SaveLayouts(params string[] names)
+        internal static void SaveLayouts(params string[] names)
         {
             Directory.CreateDirectory(SaveFolder);
             var items = new List<string>();

@@ -102,9 +102,12 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>
         /// The size a child takes on one side: its own (Fixed, Reserved, UseNaturalSize), the
         /// inner size it fills (FillToParent, Shared across), or its children's extent (FitToChildren;
-        /// a layout's natural size, UseNaturalSize, is that extent too).
+        /// a layout's natural size, UseNaturalSize, is that extent too), within its unit limits.
         /// </summary>
         internal static float ChildExtent(View child, bool horizontal, float inner)
+            => ClampSide(child, horizontal, PolicyExtent(child, horizontal, inner));
+
+        static float PolicyExtent(View child, bool horizontal, float inner)
         {
             var param = ParamOf(child);
             var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
@@ -163,6 +166,10 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>A width within the child's unit limits.</summary>
         internal static float ClampWidth(View child, float width)
             => child is FluxView flux ? Clamp(width, flux.MinimumUnitSize?.Width ?? 0, flux.MaximumUnitSize?.Width ?? 0) : width;
+
+        /// <summary>A size on one side within the child's unit limits.</summary>
+        static float ClampSide(View child, bool horizontal, float size)
+            => horizontal ? ClampWidth(child, size) : child is FluxView flux ? Clamp(size, flux.MinimumUnitSize?.Height ?? 0, flux.MaximumUnitSize?.Height ?? 0) : size;
 
         static float Clamp(float px, int minUnit, int maxUnit)
         {
@@ -223,8 +230,11 @@ namespace Tizen.TV.FLUX.Component
             return policy == ResizePolicyTypes.FillToParent || policy == ResizePolicyTypes.Shared || policy == ResizePolicyTypes.SizeRelativeToParent;
         }
 
-        /// <summary>A child's size on one side while measuring its parent (children that fill count as 0).</summary>
+        /// <summary>A child's size on one side while measuring its parent, within its unit limits (children that fill count as 0, or their minimum).</summary>
         internal static float ChildFitSize(View child, bool horizontal)
+            => ClampSide(child, horizontal, PolicyFitSize(child, horizontal));
+
+        static float PolicyFitSize(View child, bool horizontal)
         {
             var param = ParamOf(child);
             var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;

@@ -9,11 +9,11 @@ namespace Tizen.TV.FLUX.Component
     {
         /// <summary>
         /// Whether the children that no longer fit on a row go onto new rows below it: a
-        /// Horizontal layout's do unless its Rearrange is set to another rule than Vertical; a
-        /// Relative layout's when its Rearrange is Vertical.
+        /// Horizontal layout's do unless its Rearrange is set to another rule than Vertical or
+        /// Horizontal.
         /// </summary>
-        bool Wraps => LayoutParam.Rearrange == RearrangeRules.Vertical ? LayoutType == LayoutTypes.Horizontal || LayoutType == LayoutTypes.Relative
-            : LayoutParam.Rearrange == RearrangeRules.Auto && LayoutType == LayoutTypes.Horizontal;
+        bool Wraps => LayoutType == LayoutTypes.Horizontal && (LayoutParam.Rearrange == RearrangeRules.Vertical
+            || LayoutParam.Rearrange == RearrangeRules.Horizontal || LayoutParam.Rearrange == RearrangeRules.Auto);
 
         /// <summary>
         /// The width a row breaks at: the inner width, or for a layout as wide as its children

@@ -50,18 +50,55 @@ namespace Tizen.TV.FLUX.Component
 
         bool Mirrored => LayoutParam.EnableRTL && UIDirection == UIDirection.RTL;
 
+        /// <summary>
+        /// How the layout places its children: by its type, but one that places them by position
+        /// (Absolute, Relative ...) runs them in a row when its Rearrange is Horizontal, and a
+        /// Relative one in a column (as Vertical) when it stacks.
+        /// </summary>
+        LayoutTypes PlacedAs
+        {
+            get
+            {
+                var type = LayoutType;
+                if (type == LayoutTypes.Vertical || type == LayoutTypes.Horizontal || type == LayoutTypes.Frame || type == LayoutTypes.Table)
+                {
+                    return type;
+                }
+                return Stacks ? LayoutTypes.Vertical : LayoutParam.Rearrange == RearrangeRules.Horizontal ? LayoutTypes.Horizontal : type;
+            }
+        }
+
+        /// <summary>
+        /// Whether a Relative layout puts its children in a column: its Rearrange is Vertical or,
+        /// while it sets no rule, the Relative layout it sits in stacks.
+        /// </summary>
+        bool Stacks => LayoutType == LayoutTypes.Relative && (LayoutParam.Rearrange == RearrangeRules.Vertical
+            || LayoutParam.Rearrange == RearrangeRules.Auto && OuterRelative()?.Stacks == true);
+
+        /// <summary>The nearest Relative layout this one sits in, or null.</summary>
+        Layout OuterRelative()
+        {
+            for (var view = GetParent() as View; view != null; view = view.GetParent() as View)
+            {
+                if (view is Layout layout && layout.LayoutType == LayoutTypes.Relative)
+                {
+                    return layout;
+                }
+            }
+            return null;
+        }
+
         internal override IEnumerable<View> LayoutChildren(bool shownOnly)
             => Children.ToList().Where(c => !shownOnly || c.Visibility);
 
         internal override void Arrange()
         {
-            switch (LayoutType)
+            switch (PlacedAs)
             {
                 case LayoutTypes.Vertical:
                     ArrangeLinear(false);
                     break;
                 case LayoutTypes.Horizontal:
-                case LayoutTypes.Relative when LayoutParam.Rearrange == RearrangeRules.Vertical:
                     if (!ArrangeRows())
                     {
                         ArrangeLinear(true);
@@ -210,10 +247,11 @@ namespace Tizen.TV.FLUX.Component
             {
                 return WrappedExtent(horizontal);
             }
-            bool along = LayoutType == LayoutTypes.Horizontal ? horizontal : LayoutType == LayoutTypes.Vertical ? !horizontal : false;
-            if (LayoutType != LayoutTypes.Horizontal && LayoutType != LayoutTypes.Vertical)
+            var type = PlacedAs;
+            bool along = type == LayoutTypes.Horizontal ? horizontal : type == LayoutTypes.Vertical ? !horizontal : false;
+            if (type != LayoutTypes.Horizontal && type != LayoutTypes.Vertical)
             {
-                if (LayoutType == LayoutTypes.Frame)
+                if (type == LayoutTypes.Frame)
                 {
                     float largest = LayoutChildren(true).Select(c => ChildFitSize(c, horizontal)).DefaultIfEmpty(0).Max();
                     return largest + (horizontal ? PaddingLeft + PaddingRight : PaddingTop + PaddingBottom);

@@ -3,9 +3,10 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// How a <see cref="Layout"/> places its children: in a column (Vertical), in a row
     /// (Horizontal), on top of each other (Frame), in the cells of a grid (Table), or where each
-    /// child's position puts it (Absolute; Relative too, unless its Rearrange is Vertical: then its
-    /// children run in rows as a Horizontal layout's). The other names are the same under the
-    /// names callers use.
+    /// child's position puts it (Absolute, Relative; unless its Rearrange is Horizontal: then its
+    /// children run in a row; a Relative layout's run in a column when its Rearrange is Vertical
+    /// or, setting none, it sits in a Relative layout that does so). The other names are the same
+    /// under the names callers use.
     /// </summary>
     public enum LayoutTypes
     {

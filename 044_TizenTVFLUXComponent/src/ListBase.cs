@@ -105,7 +105,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         readonly bool horizontal;
-        readonly ComponentBase listArea = new ComponentBase { Name = "List" };
+        readonly ItemArea listArea = new ItemArea { Name = "List" };
         readonly ScrollBar scrollBar = new ScrollBar { Name = "ScrollBar" };
         readonly List<List<Component>> itemViews = new List<List<Component>>();
         Bridge bridge;
@@ -118,6 +118,7 @@ namespace Tizen.TV.FLUX.Component
         public ListBase(string preset, bool horizontal) : base(preset)
         {
             this.horizontal = horizontal;
+            listArea.Horizontal = horizontal;
             EnablePropagateState = false;
             listArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             Add(listArea);
@@ -747,6 +748,25 @@ namespace Tizen.TV.FLUX.Component
                 bridge = null;
             }
             base.Dispose(type);
+        }
+
+        /// <summary>
+        /// The area that holds the items: as long as they are (ArrangeItems sizes it), so an item
+        /// that fills its parent along the list keeps its own length there and fills only across.
+        /// </summary>
+        internal class ItemArea : ComponentBase
+        {
+            internal bool Horizontal { get; set; }
+
+            internal override void Arrange()
+            {
+                foreach (var child in LayoutChildren(false))
+                {
+                    bool keep = FillsParent(child, Horizontal);
+                    SizeChild(child, InnerWidth, InnerHeight, keep && Horizontal ? child.SizeWidth : (float?)null, keep && !Horizontal ? child.SizeHeight : (float?)null);
+                }
+                LayoutDescendants();
+            }
         }
     }
 }

@@ -16,5 +16,12 @@ namespace Tizen.TV.FLUX.Component
             }
             UnitPositionX = window.Width - UnitSizeWidth;
         }
+
+        /// <summary>A popup sized again keeps its right edge at the screen's.</summary>
+        protected override void OnUnitSizeSet()
+        {
+            base.OnUnitSizeSet();
+            UnitPositionX = TVWindow.GetWindowUnitSize(Tizen.NUI.Window.Instance).Width - UnitSizeWidth;
+        }
     }
 }

@@ -3,7 +3,9 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// What a layout does when its children do not fit: Off keeps them as placed; the others
     /// shrink the children that can shrink (Shared, FillToParent) before the fixed ones; Vertical
-    /// puts a row's children that do not fit onto rows below. Auto, a layout's rule until one is
+    /// and Horizontal put a row's children that do not fit onto rows below. A layout that places
+    /// its children by position runs them in a row under Horizontal (and a Relative one in a
+    /// column under Vertical, see <see cref="LayoutTypes"/>). Auto, a layout's rule until one is
     /// set, is Vertical for a row layout (Horizontal) and Off for the others.
     /// </summary>
     public enum RearrangeRules
