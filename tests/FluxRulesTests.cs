@@ -142,7 +142,8 @@ namespace Tests
 
         /// <summary>
         /// 113 through the view-plug-in host: a banner that sizes only its content gets that size
-        /// (not 0x0), and a guide card sized by its new data takes the new size at that update.
+        /// (not 0x0), its shadow layers (NONE: the layout's size) span it, and a guide card sized
+        /// by its new data takes the new size at that update.
         /// </summary>
         [Fact]
         public void LifestyleTilesTakeTheirSizesAtOnce()
@@ -152,11 +153,38 @@ namespace Tests
                 + "{ \"id\": \"gd@1\", \"element\": { \"type\": \"VPLifestyleGuideDesCard\", \"extension\": { \"is_top_row\": false } } }]");
             File.WriteAllText(Path.Combine(root, "update.json"), "[{ \"id\": \"gd@1\", \"element\": { \"type\": \"VPLifestyleGuideDesCard\", \"extension\": { \"is_top_row\": true } } }]");
             var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + Path.Combine(root, "tiles.json") },
-                ViewPluginTests.Settings(root), "wait 300\nappcontrol default tiles=" + Path.Combine(root, "update.json") + "\nwait 300\n", root);
+                ViewPluginTests.Settings(root), "wait 300\nappcontrol default tiles=" + Path.Combine(root, "update.json") + "\nwait 300\ndump\n", root);
 
             Assert.Contains("create: ban@1 VPLifestyleBannerTypeOne 228x62", run.Out);
+            Assert.Equal((0, 0, 1824, 496), Box(Line(run.Out, "Layout", "VPLifestyleBannerTypeOne")));
+            Assert.Equal((0, 384, 1824, 112), Box(Line(run.Out, "ImageBox", "bottomShadow")));
+            Assert.Equal((1392, 0, 432, 496), Box(Line(run.Out, "ImageBox", "rightShadow")));
             Assert.Contains("create: gd@1 VPLifestyleGuideDesCard 36x36", run.Out);
             Assert.Contains("update: gd@1 27x27", run.Out);
+        }
+
+        /// <summary>
+        /// 113 on a frame TV through the view-plug-in host: a dynamic thumbnail card in a table
+        /// cell (as 036's thumbnail banner layer sizes the tile's layout) is laid out at the cell's
+        /// size, and its title sits beside the tag icon: a row child that fills takes what is left
+        /// (the row does not wrap).
+        /// </summary>
+        [Fact]
+        public void DynamicThumbnailCardTakesItsCellsSize()
+        {
+            string root = Run.NewRoot();
+            File.WriteAllText(Path.Combine(root, "tiles.json"), "[{ \"id\": \"fl@1\", \"cell\": [68, 104], \"element\": { \"type\": \"VPLifestyleFrameDynamicTumbsFLCard\", \"title\": \"Spring\", "
+                + "\"subtitle\": \"3 items\", \"extension\": { \"IconList\": [\"/res/a.png\", \"/res/b.png\"], \"TagIconUrl\": \"/res/tag.svg\" } } }]");
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + Path.Combine(root, "tiles.json") },
+                ViewPluginTests.Settings(root).Append("com.quavilor/featureconf/frame_tv=true").ToArray(), "until create: fl@1\ndump\n", root);
+
+            Assert.Contains("create: fl@1 VPLifestyleFrameDynamicTumbsFLCard 68x104", run.Out);
+            var card = Box(Line(run.Out, "Layout", "VPLifestyleFrameDynamicTumbsFLCard"));
+            var tag = Box(Regex.Match(run.Out, "ImageView \"\" image=\"/res/tag.svg\"[^\n]*").Value);
+            var title = Box(Regex.Match(run.Out, "TextLabel \"\" text=\"Spring\"[^\n]*").Value);
+            Assert.Equal((0, 0, 544, 832), card);
+            Assert.True(title.x >= tag.x + tag.w && title.y < tag.y + tag.h, run.Out);
+            Assert.True(title.x + title.w <= card.w && title.y + title.h <= card.h, run.Out);
         }
 
         /// <summary>210 through the view-plug-in host: the tile's plug-in gets the instance part of its id, so the add-bookmark tile of work mode shows its guide.</summary>

@@ -92,7 +92,10 @@ namespace Tizen.TV.FLUX.Component
                 SizeChild(child, InnerWidth, InnerHeight, null, null);
             }
             float Width(View child) => child.SizeWidth + MarginBefore(child, true) + MarginAfter(child, true);
-            if (children.Sum(Width) + gap * Math.Max(0, children.Count - 1) <= InnerWidth)
+            // In a row that wraps only where it must (Auto), a child that shares it (FillToParent,
+            // Shared) takes what the others leave: it wraps no row.
+            bool sharedTakesRest = LayoutParam.Rearrange == RearrangeRules.Auto;
+            if (children.Sum(c => sharedTakesRest && Shares(c, true) ? 0 : Width(c)) + gap * Math.Max(0, children.Count - 1) <= InnerWidth)
             {
                 return false;
             }

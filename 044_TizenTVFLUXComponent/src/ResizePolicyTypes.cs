@@ -136,8 +136,9 @@ namespace Tizen.TV.FLUX.Component
         MatchContent = FitToChildren,
         Minimum = FitToChildren,
         FULL_SPACE = FillToParent,
-        // Names the lifestyle plug-in (113) uses.
-        NONE = Fixed,
+        // Names the lifestyle plug-in (113) uses (NONE: no size of its own, the layout's: the
+        // banner's shadow layers and the shadow's unsized side span the banner).
+        NONE = FillToParent,
         WRAPCONTENT = FitToChildren,
         AutoFitAllCellsWithSize = FillToParent,
         // Names the remote guide app (160) uses: the rest by weight / its own size / as wide as

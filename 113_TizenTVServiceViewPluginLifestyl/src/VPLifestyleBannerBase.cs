@@ -74,8 +74,8 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             // content.
             bottomLayerLayout = new Layout(LayoutTypes.FLOW_HORIZONTAL);
             bottomLayerLayout.Name = nameof(bottomLayerLayout);
-            // NONE keeps the layer at its own size. Align BOTTOM puts the shadow on the lower
-            // edge.
+            // NONE leaves the layer's size to the wrapper (it spans the banner). Align BOTTOM puts
+            // the shadow on the lower edge.
             bottomLayerLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.NONE;
             bottomLayerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.NONE;
             bottomLayerLayout.LayoutParam.ItemGap = 0;

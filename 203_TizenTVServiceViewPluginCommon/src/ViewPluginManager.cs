@@ -2,6 +2,7 @@ using System;
 using Newtonsoft.Json.Linq;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -73,7 +74,8 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     return null;
                 }
-                myView = new FluxView { Name = viewPlugin.ClassID };
+                // A layout: a page that sizes its tile's layout (036's thumbnail banner table) lays out what the plug-in put in it.
+                myView = new Layout { Name = viewPlugin.ClassID };
                 parentView?.Add(myView);
                 viewPlugin.ParentHeight = parentHeight;
                 viewPlugin.PortraitMode = portraitMode;

@@ -18,7 +18,8 @@ namespace ViewPluginHost
     /// Hosts view plug-in tiles as the home's presentation does: it loads the installed plug-in
     /// DLLs (ViewPlugin.Initialize), and for each tile of the JSON file it is given makes a
     /// tile view in a row, asks ViewPluginManager whether a plug-in draws the tile's
-    /// type and has it create the tile's view. The focus moves with the keys (the manager's
+    /// type and has it create the tile's view (a tile with a cell is sized as 036's thumbnail
+    /// banner table sizes it). The focus moves with the keys (the manager's
     /// SetFocus), OK selects (the manager's OnSelected, then the tile's own action), an app
     /// control with tiles=FILE updates the tiles it names from new data and one with
     /// destroy=ID removes a tile.
@@ -123,6 +124,18 @@ namespace ViewPluginHost
             }
             // The tile is on the screen: its resources load (the home's page does so for the tiles it shows).
             tile.ViewPlugin.UpdateDummyResource(false);
+            // A tile with a cell ([width, height] units) sits in a table cell of that size, as the
+            // home's thumbnail banner layer (036) puts it: the tile's layout takes the cell's size.
+            if (json["cell"] is JArray cell)
+            {
+                var cellSize = new UnitSize((int)cell[0], (int)cell[1]);
+                if (view.Children.FirstOrDefault(c => c is Layout) is Layout layout)
+                {
+                    layout.UnitSize = cellSize;
+                    layout.UpdateLayout();
+                }
+                view.UnitSize = cellSize;
+            }
             UnitSize size = tile.ViewPlugin.UnfocusedUnitSize();
             if (size != null && size.Width != 0 && size.Height != 0)
             {
