@@ -38,7 +38,7 @@ namespace Tests
         }
 
         /// <summary>A program through the launcher that runs until its standard input ends.</summary>
-        static Process Start(string part, List<string> settings)
+        internal static Process Start(string part, List<string> settings)
         {
             string root = Run.NewRoot();
             File.WriteAllLines(root + "/settings.txt", settings);

@@ -46,6 +46,13 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             uiData.uiJsonType = UIDataPIGCh.HomeVideoPreview;
             uiData.extension.is_recent = true;
+            // A recent app shows as the home's virtual-screen view of that app.
+            if (!isEmpty && tileData.GetPIGDataType() == PIGDataType.App)
+            {
+                uiData.uiJsonType = UIDataPIGCh.VirtualScreenView;
+                uiData.extension.app_id = tileData.AppID;
+                uiData.extension.app_store_id = tileData.AppStoreID;
+            }
         }
 
         protected override string GetDefaultFocusedIconPath()

@@ -5,11 +5,12 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
     /// <summary>
     /// A PIG tile's data: read from a preview DB record (title, subtitle, focused_icon,
     /// action_type, action_play_url, source, extension, content_detail, extra_data) and written
-    /// as the tile's UIJson for the home's HomeVideoPreview view.
+    /// as the tile's UIJson for the home's HomeVideoPreview view (a recent app's: VirtualScreenView).
     /// </summary>
     public class UIDataPIGCh
     {
         public const string HomeVideoPreview = "HomeVideoPreview";
+        public const string VirtualScreenView = "VirtualScreenView";
 
         [JsonProperty("type", NullValueHandling = NullValueHandling.Ignore)]
         public string uiJsonType = null;
@@ -60,6 +61,10 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             public string tvplus_antenna_mode = null;
             [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
             public string tvplus_service_mode = null;
+            [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+            public string app_id = null;
+            [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
+            public string app_store_id = null;
         }
     }
 }

@@ -177,13 +177,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override Component OnCreateItemView(string viewType)
         {
-            TView view = CreateViewForType(viewType);
-            if (view != null)
-            {
-                view.FocusGained += Tile_FocusGained;
-                view.FocusLost += Tile_FocusLost;
-            }
-            return view;
+            return CreateViewForType(viewType);
         }
 
         public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)

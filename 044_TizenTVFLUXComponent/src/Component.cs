@@ -147,18 +147,31 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        /// <summary>Shows the focused look without taking the focus.</summary>
+        /// <summary>
+        /// Shows the focused look without taking the window's focus (a list's item: the list keeps
+        /// the keys); an item that was not focused raises FocusGained.
+        /// </summary>
         public void SetFocus()
         {
+            bool gained = !focused;
             focused = true;
             UpdateState();
+            if (gained)
+            {
+                EmitFocusGained();
+            }
         }
 
-        /// <summary>Drops the focused look.</summary>
+        /// <summary>Drops the focused look; an item that was focused raises FocusLost.</summary>
         public void KillFocus()
         {
+            bool lost = focused;
             focused = false;
             UpdateState();
+            if (lost)
+            {
+                EmitFocusLost();
+            }
         }
 
         /// <summary>Takes the window's focus.</summary>

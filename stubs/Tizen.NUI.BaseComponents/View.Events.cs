@@ -58,9 +58,9 @@ namespace Tizen.NUI.BaseComponents
             return consumed;
         }
 
-        internal void EmitFocusGained() => FocusGained?.Invoke(this, EventArgs.Empty);
+        protected internal void EmitFocusGained() => FocusGained?.Invoke(this, EventArgs.Empty);
 
-        internal void EmitFocusLost() => FocusLost?.Invoke(this, EventArgs.Empty);
+        protected internal void EmitFocusLost() => FocusLost?.Invoke(this, EventArgs.Empty);
 
         /// <summary>
         /// Tells the view and its subtree that they came onto, or left, the window: the whole
