@@ -102,8 +102,8 @@ namespace Tests
 
             string[] dumps = home.Out.Split("Window size=");
             Assert.True(dumps.Length == 3, home.Out + home.Err);
-            Assert.Matches("FluxView \"VirtualScreenView\"[^\n]*(\n .*)*text=\"Web Browser\"", dumps[1]);
-            Assert.Matches("FluxView \"HomeVideoPreview\"[^\n]*(\n .*)*text=\"Evening News\"", dumps[2]);
+            Assert.Matches("Layout \"VirtualScreenView\"[^\n]*(\n .*)*text=\"Web Browser\"", dumps[1]);
+            Assert.Matches("Layout \"HomeVideoPreview\"[^\n]*(\n .*)*text=\"Evening News\"", dumps[2]);
             Assert.Contains("virtualscreen: parent 101", home.Out);
             Assert.Contains("OnFocused HomeVideoPreview - T1", home.Err);
             Assert.Contains("tvservice: SetPreviewSource 0 1001 com.quavilor.tv.csfs", home.Out);

@@ -60,7 +60,14 @@ namespace Tests
             }
             Directory.CreateDirectory(Home + "data");
             Directory.CreateDirectory(Home + "shared/trusted");
+            // The hotel setting list that a clone restore saved for the sidebar replaces the layer's own list.
+            if (File.Exists(SidebarSettingLayerCache))
+            {
+                File.Delete(SidebarSettingLayerCache);
+            }
         }
+
+        const string SidebarSettingLayerCache = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/data/.hotelSettingLayerCache";
 
         /// <summary>The view DB's entity of a component (UIJson, elementIndex, elementCount); null while it is not there.</summary>
         public static (JObject ui, int index, int count, int uid)? Entity(string componentId)
