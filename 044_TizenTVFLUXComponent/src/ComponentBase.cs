@@ -141,11 +141,7 @@ namespace Tizen.TV.FLUX.Component
             }
             // The width first: a child's height can depend on it (its rows).
             float w = SizeChildWidth(child, width ?? ChildExtent(child, true, innerWidth));
-            float h = height ?? ChildExtent(child, false, innerHeight);
-            if (child is FluxView flux)
-            {
-                h = Clamp(h, flux.MinimumUnitSize?.Height ?? 0, flux.MaximumUnitSize?.Height ?? 0);
-            }
+            float h = ClampSide(child, false, height ?? ChildExtent(child, false, innerHeight));
             if (child.SizeWidth != w || child.SizeHeight != h)
             {
                 child.Size = new Size(w, h, child.Size.Depth);

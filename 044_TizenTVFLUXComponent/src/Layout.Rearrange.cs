@@ -95,7 +95,7 @@ namespace Tizen.TV.FLUX.Component
             // In a row that wraps only where it must (Auto), a child that shares it (FillToParent,
             // Shared) takes what the others leave: it wraps no row.
             bool sharedTakesRest = LayoutParam.Rearrange == RearrangeRules.Auto;
-            if (children.Sum(c => sharedTakesRest && Shares(c, true) ? 0 : Width(c)) + gap * Math.Max(0, children.Count - 1) <= InnerWidth)
+            if (children.Sum(c => sharedTakesRest && FillsParent(c, true) ? 0 : Width(c)) + gap * Math.Max(0, children.Count - 1) <= InnerWidth)
             {
                 return false;
             }

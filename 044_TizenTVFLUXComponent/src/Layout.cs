@@ -140,13 +140,6 @@ namespace Tizen.TV.FLUX.Component
         static float MarginAfter(View child, bool horizontal)
             => child is FluxView f && f.UnitMargin != null ? Px(horizontal ? f.UnitMargin.End : f.UnitMargin.Bottom) : 0;
 
-        static bool Shares(View child, bool horizontal)
-        {
-            var param = ParamOf(child);
-            var policy = param == null ? ResizePolicyTypes.Fixed : horizontal ? param.WidthResizePolicy : param.HeightResizePolicy;
-            return policy == ResizePolicyTypes.Shared || policy == ResizePolicyTypes.FillToParent || policy == ResizePolicyTypes.SizeRelativeToParent;
-        }
-
         void ArrangeLinear(bool horizontal)
         {
             var children = LayoutChildren(true).ToList();
@@ -173,7 +166,7 @@ namespace Tizen.TV.FLUX.Component
             foreach (var child in children)
             {
                 used += MarginBefore(child, horizontal) + MarginAfter(child, horizontal);
-                if (Shares(child, horizontal))
+                if (FillsParent(child, horizontal))
                 {
                     weights += Math.Max(0, ParamOf(child).Weight);
                 }
