@@ -90,7 +90,25 @@ namespace Tests
             Assert.DoesNotContain("Smart Hub", run.Out);
             Assert.Contains("launch: com.quavilor.tv.home.game http://tizen.org/appcontrol/operation/default\n", run.Out);
             Assert.Contains("launch: com.quavilor.tv.home.media http://tizen.org/appcontrol/operation/default DBError=1", run.Out);
-            Assert.Matches("CategoryTileView \"\" pos=0,592 [^\n]*\\[focused\\]", run.Out);
+            Assert.Matches("CategoryTileView \"\" pos=0,96 [^\n]*\\[focused\\]", run.Out);
+        }
+
+        /// <summary>
+        /// Issue 37: the sidebar's categories are the items of its first group, so they lie on the
+        /// screen one under the other; Down and Up move along them and OK selects the focused one.
+        /// </summary>
+        [Fact]
+        public void TheSidebarsCategoriesLieOnTheScreenOneUnderTheOtherAndOKSelectsTheFocusedOne()
+        {
+            var run = Home("wait 3000\ndump\nkey Down\nkey Down\nkey Up\nwait 300\ndump\nkey Return\nwait 1000\nquit\n");
+
+            string[] dumps = run.Out.Split("Window size=");
+            Assert.True(dumps.Length == 3, run.Out + run.Err);
+            Assert.Matches("screen=0,112 \\[focused\\](\n.*){0,5}text=\"Art\"", dumps[1]);
+            Assert.Matches("screen=0,208\n(.*\n){0,4}.*text=\"Media\"", dumps[1]);
+            Assert.Matches("screen=0,304\n(.*\n){0,4}.*text=\"Game\"", dumps[1]);
+            Assert.Matches("screen=0,208 \\[focused\\](\n.*){0,5}text=\"Media\"", dumps[2]);
+            Assert.Contains("boost: com.quavilor.tv.home.media", dumps[2]);
         }
 
         [Fact]

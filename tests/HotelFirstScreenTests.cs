@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -41,6 +42,14 @@ namespace Tests
             Directory.CreateDirectory(Csfs + "data");
             Directory.CreateDirectory(Csfs + "shared/data");
             File.WriteAllText("/run/.wm_ready", "");
+        }
+
+        /// <summary>The media category shows (the home's components installed, the terms agreed): the home has a category to focus.</summary>
+        static IEnumerable<string> MediaCategory()
+        {
+            File.WriteAllText(Csfs + "data/.categoryCache.1", "1\ntrue\n1\nd/media.category\nEOFCOBA\n");
+            return QuickSettingsHost.Install("com.quavilor.tv.coba.newhome", QuickSettingsHost.Package(Run.NewRoot(), "newhome", new[] { "CompHome.dll" }))
+                .Append("db/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}");
         }
 
         static Run Start(string input, params string[] settings)
@@ -129,6 +138,20 @@ namespace Tests
                 "because of delete_private_data and FirstScreenState 1", "Deleting user history");
         }
 
+        /// <summary>Issue 37: the hotel's show decision is the one the home follows; its own controller decides nothing more.</summary>
+        [Fact]
+        public void DeletingPrivateDataLeavesTheHiddenFirstScreenHidden()
+        {
+            Fresh();
+            var run = Start("until setting: memory/volt/firstscreen_state=1\nappcontrol default pause=1\nuntil setting: memory/volt/firstscreen_state=0\n" +
+                "appcontrol default delete_private_data=true\nuntil contextaware: ResetData\nwait 500\nquit\n", MediaCategory().ToArray());
+
+            Assert.Contains("because of delete_private_data and FirstScreenState 0", run.Err);
+            string hidden = run.Out.Substring(run.Out.IndexOf("setting: memory/volt/firstscreen_state=0"));
+            Assert.DoesNotContain("window: raise", hidden);
+            Assert.DoesNotContain("firstscreen_state=1", hidden);
+        }
+
         [Fact]
         public void TheClonePortAnswersRestoreAndBackupRequests()
         {
@@ -165,6 +188,23 @@ namespace Tests
                 "window: lower", "launch: com.quavilor.tv.csfs http://tizen.org/appcontrol/operation/default entry_point=settings\n", "window: raise");
             // The contents browser asked for while hidden opens once the first screen shows.
             InOrder(run.Err, "Hide CSFS", "Open CSFS", "bixbyContentsBrowserOpen : True", "GetComponents:d/media.category");
+        }
+
+        /// <summary>
+        /// Issue 37: the contents browser asked for by voice while the first screen shows: the home
+        /// loads the media category's page and tells the first screen it is ready, which launches
+        /// itself with contentbrowser=1.
+        /// </summary>
+        [Fact]
+        public void BixbysContentsBrowserLoadsTheMediaPageAndTheFirstScreenLaunchesItOnce()
+        {
+            Fresh();
+            var settings = MediaCategory().Append("caller=org.tizen.voice-client");
+            var run = Start("until setting: memory/volt/firstscreen_state=1\nwait 1500\n" +
+                "message bixby actionId=tvLauncher.Open item=ContentsBrowser action=open\nuntil contentbrowser=1\nwait 500\nquit\n", settings.ToArray());
+
+            InOrder(run.Err, "parentTile = d/media.category", "CONTENTS_BROWSER_READY");
+            Assert.Single(run.Out.Split('\n'), line => line == "launch: com.quavilor.tv.csfs http://tizen.org/appcontrol/operation/default contentbrowser=1");
         }
 
         [Fact]

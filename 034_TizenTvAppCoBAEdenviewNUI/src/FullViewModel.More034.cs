@@ -6,8 +6,8 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 {
     /// <summary>
     /// What the home's full view (034) asks more of the full-screen view model (045's class, built
-    /// into 034 too): the sidebar's items (the children of each group), the focused tile, the
-    /// positions of tiles, and the two special tiles among the root's children, the vendor logo
+    /// into 034 too): the sidebar's items (the categories and the composite groups), the focused
+    /// tile, the positions of tiles, and the two special tiles among the root's children, the vendor logo
     /// (element type "VendorLogo") and the partial UI's root (the menu category, element type
     /// "SysMultiLayer": the source and settings keys open its page; it stays in the sidebar too), with
     /// an event when one of them comes, changes or goes.
@@ -57,28 +57,33 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         }
 
         /// <summary>
-        /// The items of each group: the sidebar's groups hold one item each, the group's tile; the
-        /// composite group ("SysMultiLayer") is followed by its visible system tiles.
+        /// The items of each group as the sidebar lists them: group 0 holds the root's tiles (the
+        /// categories, and system tiles of their own), whose height HomeController.UpdateGroupGap
+        /// measures to put the next group at the bottom; each composite tile ("SysMultiLayer") is a
+        /// group after it, followed by its visible system tiles. The vendor logo is no item.
         /// </summary>
         internal IReadOnlyList<IReadOnlyList<TileViewModel>> GetDataList()
         {
             CheckSpecialTiles();
-            var list = new List<IReadOnlyList<TileViewModel>>();
+            var categories = new List<TileViewModel>();
+            var list = new List<IReadOnlyList<TileViewModel>> { categories };
             foreach (var group in GetGroupList())
             {
                 if (group.Tile == vendorLogoTile)
                 {
                     continue;
                 }
-                var items = new List<TileViewModel> { new TileViewModel(group.Tile) { GroupIndex = list.Count, ItemIndex = 0 } };
-                if (group.Type == "SysMultiLayer")
+                if (group.Type != "SysMultiLayer")
                 {
-                    foreach (var child in group.Tile.Children)
+                    categories.Add(new TileViewModel(group.Tile) { GroupIndex = 0, ItemIndex = categories.Count });
+                    continue;
+                }
+                var items = new List<TileViewModel> { new TileViewModel(group.Tile) { GroupIndex = list.Count, ItemIndex = 0 } };
+                foreach (var child in group.Tile.Children)
+                {
+                    if (child.Visible)
                     {
-                        if (child.Visible)
-                        {
-                            items.Add(new TileViewModel(child) { GroupIndex = list.Count, ItemIndex = items.Count });
-                        }
+                        items.Add(new TileViewModel(child) { GroupIndex = list.Count, ItemIndex = items.Count });
                     }
                 }
                 list.Add(items);

@@ -193,11 +193,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
         }
 
-        /// <summary>Runs the home as its Main does (the profile is the host's); the registered programs follow its lifecycle.</summary>
+        /// <summary>
+        /// Runs the home as its Main does (the profile is the host's); the registered programs follow
+        /// its lifecycle, and the home shows and hides as they decide (SetWindowVisible, Pause).
+        /// </summary>
         public void RunApplication(string[] args)
         {
             NUIApp.WaitForWmReady();
-            using (var app = new NUIApp())
+            using (var app = new NUIApp { ShowDecidedByHost = true })
             {
                 app.Created += (s, e) => ForEachApp(a => a.OnCreate());
                 app.AppControlReceived += (s, e) =>

@@ -31,6 +31,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
 		private CsfsShowController showController = null;
 
+		/// <summary>
+		/// Set when the home runs as the presentation of a host program (ImplNUI.RunApplication)
+		/// that makes its own show decisions: the home follows them and its show controller
+		/// decides nothing.
+		/// </summary>
+		internal bool ShowDecidedByHost { get; set; }
+
 		private ServiceManager serviceManager = null;
 		private bool writeWindowId = false;
 		private bool hideBySelf = false;
@@ -194,9 +201,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			CoBA.FSLogger.CheckTime(null, "NUIApp.OnCreate - END");
 			Singleton<IPC_Stub>.GetInstance().RegisterListener(this);
 
-			// Only a cold boot that must show resumes directly. Otherwise the window is lowered
-			// and the platform's OnResume does the work.
-			if (CurrentState.IsColdBoot && showController.CheckShowStatus() == CsfsShowController.ShowStatus.Show)
+			// Only a cold boot that must show (by the home's own decision) resumes directly.
+			// Otherwise the window is lowered and the platform's OnResume does the work.
+			if (CurrentState.IsColdBoot && !ShowDecidedByHost && showController.CheckShowStatus() == CsfsShowController.ShowStatus.Show)
 			{
 				onResumeFromCreate = true;
 				_OnResume();
@@ -759,7 +766,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 				}
 
 				Singleton.Resolve<ViewController>()?.OnAppControlReceived();
-				if (showController.OnAppControlReceived(arg))
+				if (!ShowDecidedByHost && showController.OnAppControlReceived(arg))
 				{
 					Tizen.TV.System.Vconf.SetInt("memory/eden/activate_status", 1);
 				}
@@ -914,7 +921,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 				}
 			}
 
-			showController.OnPowerChange(current, previous);
+			if (!ShowDecidedByHost)
+			{
+				showController.OnPowerChange(current, previous);
+			}
 		}
 
 		/// <summary>
