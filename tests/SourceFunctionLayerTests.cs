@@ -89,5 +89,86 @@ namespace Tests
             // The open/close key (16) to the player's device of activity 0.
             Assert.Contains("mbr: key 16 0 0", run.Out);
         }
+
+        /// <summary>
+        /// Issue 38: a set-top box (activity 0 on HDMI 1, mode 1), a home theatre (activity 1 on
+        /// HDMI 2, mode 5, home cinema) and a DVD player (activity 2 on HDMI 3, mode 3), each with
+        /// other keys in its second device's map: each function layer shows the keys of its first
+        /// device's map, the map the source manager's mode (STB, HomeCinema, DVDs) gives it; OK on
+        /// the home theatre's sound mode sends the key to its first device (type 2).
+        /// </summary>
+        [Fact]
+        public void AnStbAHomeTheatreAndADvdPlayerShowTheKeysOfTheirDevicesMapAndOkSendsToThatDevice()
+        {
+            if (Directory.Exists(HostHome))
+            {
+                Directory.Delete(HostHome, true);
+            }
+            Directory.CreateDirectory("/run/user/5001");
+            File.WriteAllText("/run/user/5001/mbr_service_ready", "");
+            string root = Run.NewRoot();
+            JObject Activity(int index, int mode, int videoSource, int firstDevice, int[] firstKeys, int[] secondKeys) => new JObject
+            {
+                { "activityindex", index }, { "ActivityMode", mode }, { "VideoSource", videoSource },
+                { "First Device Type", firstDevice }, { "Second Device Type", 1 }, { "First MBR Setting Method", 0 }, { "Second MBR Setting Method", 0 },
+                { "Activity Name", "Activity " + index }, { "First Brand", "First Co" }, { "Second Brand", "Second Co" }, { "Codeset For First", "F1" }, { "Codeset For Second", "S1" },
+                { "Supported Key Map For First Index", new JArray(Enumerable.Range(0, 80).Select(i => new JObject { { "Supported Key Map For First", firstKeys.Contains(i) } })) },
+                { "Supported Key Map For Second Index", new JArray(Enumerable.Range(0, 80).Select(i => new JObject { { "Supported Key Map For Second", secondKeys.Contains(i) } })) },
+            };
+            // Record 5; tools 13, source 15, disc tray 16, sound mode 17.
+            var activities = new JArray(
+                Activity(0, 1, 19, 1, new[] { 5 }, new[] { 13 }),
+                Activity(1, 5, 20, 2, new[] { 13, 15, 17 }, new[] { 16 }),
+                Activity(2, 3, 21, 3, new[] { 16 }, new[] { 13 }));
+            string file = Path.Combine(root, "mbr.json");
+            File.WriteAllText(file, new JObject { { "Activity Number", 3 }, { "ActivityNum Index", activities } }.ToString());
+            var settings = new System.Collections.Generic.List<string>
+            {
+                "appid=" + Package,
+                "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true},{\"sourceType\":19,\"detectedName\":\"Cable box\",\"mbrActivityIndex\":0,\"connectionState\":true},"
+                    + "{\"sourceType\":20,\"detectedName\":\"Home theatre\",\"mbrActivityIndex\":1,\"connectionState\":true},{\"sourceType\":21,\"detectedName\":\"DVD\",\"mbrActivityIndex\":2,\"connectionState\":true}]",
+                "tv.source=0",
+                "mbr.activityinfo=" + file,
+            };
+            settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.source", QuickSettingsHost.Package(root, "source", new[] { "CompSource.dll" })));
+            string[] layers = { "s/source.func_layer@STB", "s/source.func_layer@HTS", "s/source.func_layer@BD" };
+
+            var shown = Task.Run(() =>
+            {
+                var tiles = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<QuickSettingsHost.EntityRow>>();
+                var deadline = DateTime.UtcNow.AddSeconds(40);
+                while (DateTime.UtcNow < deadline)
+                {
+                    try
+                    {
+                        using var db = new SQLiteConnection(HostHome + "shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
+                        foreach (var layer in layers)
+                        {
+                            tiles[layer] = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = ?", layer);
+                        }
+                        if (layers.All(layer => tiles[layer].Count > 0))
+                        {
+                            Thread.Sleep(1500);
+                            var soundMode = tiles[layers[1]].First(t => t.componentID == "s/source.function@SoundMode");
+                            QuickSettingsHost.Select(soundMode.componentID, soundMode.UID, HostHome);
+                            break;
+                        }
+                    }
+                    catch (SQLiteException)
+                    {
+                    }
+                    Thread.Sleep(300);
+                }
+                return layers.Select(layer => tiles.TryGetValue(layer, out var rows) ? rows.Select(t => t.componentID.Substring("s/source.function@".Length)).Distinct().ToArray() : new string[0]).ToArray();
+            });
+            var run = Run.Start(Host, new[] { "items=s/source", "package=" + Package }, settings.ToArray(), "wait 20000\nquit\n", root);
+            var functions = shown.Result;
+
+            Assert.Equal(new[] { "Record" }, functions[0]);
+            Assert.Equal(new[] { "Source", "SoundMode", "Tools" }, functions[1]);
+            Assert.Equal(new[] { "DiskTray" }, functions[2]);
+            // The sound mode key (17) to the home theatre's first device (type 2) of activity 1.
+            Assert.Contains("mbr: key 17 2 1", run.Out);
+        }
     }
 }

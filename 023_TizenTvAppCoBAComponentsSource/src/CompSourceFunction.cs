@@ -11,7 +11,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     /// A function tile of the universal remote's function layer (CompSourceFuncLayer) under a
     /// source with a device the universal remote controls: its instance id names its Type, whose
     /// value is the device's key in the MBR key map. OK sends that key to the device of the
-    /// source's MBR activity.
+    /// source's MBR activity whose key map lists the tiles.
     /// </summary>
     public class CompSourceFunction : Component
     {
@@ -66,7 +66,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     if ((int)unit.activityIndex == (int)sourceInfo.MbrActivityIndex)
                     {
                         FSLogger.InfoC("[" + ID + "] key " + (int)type + " to " + unit.activityName);
-                        Mbr.SendKeyIndexToActivity((MbrKeyIndex)type, unit.firstDeviceType, false, unit.activityIndex);
+                        // To the device whose key map gave the tiles: the MBR cache (197's MbrCache)
+                        // takes the second device's map in these modes, else the first's.
+                        bool second = unit.activityMode == MbrActivityMode.InvisibleForGameMonitor || unit.activityMode == MbrActivityMode.InvisibleForSecond || unit.activityMode == MbrActivityMode.VisibleForMiniPlayer;
+                        Mbr.SendKeyIndexToActivity((MbrKeyIndex)type, second ? unit.secondDeviceType : unit.firstDeviceType, false, unit.activityIndex);
                         return;
                     }
                 }

@@ -14,7 +14,9 @@ namespace Tizen.TV.System.Mbr
 
     /// <summary>
     /// The mode of an MBR activity: which device of the activity the keys go to, how the
-    /// activity is shown, and the kind of device it controls.
+    /// activity is shown, and the kind of device it controls. The source manager (197) casts the
+    /// mode into its SourceMbrActivityMode, so a number means the same mode in both: 3 is a DVD
+    /// player's, 4 a Blu-ray player's, 5 a home cinema's.
     /// </summary>
     public enum MbrActivityMode
     {
@@ -22,10 +24,10 @@ namespace Tizen.TV.System.Mbr
         FIRST = 0,
         DualPriority,
         InvisibleForSecond,
-        InvisibleForGameMonitor,
-        InvisibleSelfManaged,
-        VisibleForMiniPlayer,
-        ActivityModeHtsIn,
+        InvisibleForGameMonitor = 19,
+        InvisibleSelfManaged = 4,
+        VisibleForMiniPlayer = 20,
+        ActivityModeHtsIn = 6,
         ActivityModeHtsOut,
         ActivityModeCec,
         ActivityModeRcuIn,
