@@ -16,7 +16,8 @@ namespace Tests
     /// 013's factory on a B2B TV) installed as a component package and created by the example host
     /// (examples/197_ComponentHost): the row lists its recommended PIG layer from the TV Plus
     /// sections of the preview data, the layer its channels, and the recent PIG the channel on air
-    /// (the tuner's current service with its programme); OK on a channel tunes it by the TV viewer.
+    /// (the tuner's current service with its programme); OK on a channel reaches its tile, which
+    /// leaves the tuning to the home UI's view plug-in (116's TuneManager; this host has none).
     /// </summary>
     [Collection("ComponentsSet2c")]
     public class ComponentsSet2cTests
@@ -51,7 +52,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheLiveTVRowShowsTheRecommendedChannelsAndOkTunesTheChosenOne()
+        public void TheLiveTVRowShowsTheRecommendedChannelsAndOkReachesTheChosenOne()
         {
             if (Directory.Exists(Home))
             {
@@ -140,7 +141,8 @@ namespace Tests
             Assert.Equal("Evening News", (string)recent["title"]);
             Assert.Equal("7 News 7", (string)recent["subtitle"]);
             Assert.True((bool)recent["extension"]["is_recent"]);
-            Assert.Contains("launch: org.tizen.tv-viewer http://tizen.org/appcontrol/operation/default change_source=0 mbrIndex=-1 change_source_with_svcid=1001 __K_RELOCATE_BELOW=" + Package, run.Out);
+            Assert.Contains("OnSelected ID:s/livetv.recommended_pig@T1", run.Err);
+            Assert.DoesNotContain("launch: org.tizen.tv-viewer", run.Out);
         }
     }
 

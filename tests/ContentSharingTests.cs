@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace Tests
@@ -104,6 +108,78 @@ namespace Tests
             Assert.Contains("rpc: CoSSIPCPort GetResponseInfo data={\"RequestID\":\"3\",\"ErrorType\":0", run.Out);
             Assert.Contains("rpc: CoSSIPCPort CancelRequest exception=", run.Out);
             Directory.Delete(dir, true);
+        }
+
+        /// <summary>
+        /// An FTP server on this machine (user alice, password s3cret) whose /pub/docs holds two
+        /// files: it answers what the FTP provider (028) sends, and lists on a passive data port.
+        /// </summary>
+        static int FtpServer()
+        {
+            var control = new TcpListener(IPAddress.Loopback, 0);
+            control.Start();
+            new Thread(() =>
+            {
+                using var client = control.AcceptTcpClient();
+                var reader = new StreamReader(client.GetStream());
+                var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+                TcpListener data = null;
+                writer.WriteLine("220 ready");
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    switch (line.Split(' ')[0])
+                    {
+                        case "USER": writer.WriteLine("331 password"); break;
+                        case "PASS": writer.WriteLine(line == "PASS s3cret" ? "230 logged in" : "530 denied"); break;
+                        case "SYST": writer.WriteLine("215 UNIX Type: L8"); break;
+                        case "PWD": writer.WriteLine("257 \"/\""); break;
+                        case "TYPE": writer.WriteLine("200 binary"); break;
+                        case "CWD": writer.WriteLine(line == "CWD /pub/docs" ? "250 ok" : "501 No such file or directory"); break;
+                        case "PASV":
+                            data = new TcpListener(IPAddress.Loopback, 0);
+                            data.Start();
+                            int port = ((IPEndPoint)data.LocalEndpoint).Port;
+                            writer.WriteLine("227 Entering Passive Mode (127,0,0,1," + port / 256 + "," + port % 256 + ")");
+                            break;
+                        case "LIST":
+                            using (var list = data.AcceptTcpClient())
+                            {
+                                writer.WriteLine("150 listing");
+                                list.GetStream().Write(Encoding.ASCII.GetBytes("-rw-r--r-- 1 ftp ftp 5 Jan 01 12:00 notes.txt\r\n-rw-r--r-- 1 ftp ftp 2048 Jan 01 12:00 plan.pdf\r\n"));
+                            }
+                            data.Stop();
+                            writer.WriteLine("226 done");
+                            break;
+                        default: writer.WriteLine("221 bye"); break;
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            return ((IPEndPoint)control.LocalEndpoint).Port;
+        }
+
+        /// <summary>
+        /// Issue 38: the FTP provider set without its host, a query (refused), then set again with the
+        /// host and the credentials: the second setting is taken (the first provider's failed
+        /// disconnect does not stop it) and a query lists the server's folder.
+        /// </summary>
+        [Fact]
+        public void AnFtpProviderSetAgainAfterAFailedConnectListsTheServersFolder()
+        {
+            int port = FtpServer();
+            string query = Message("Query", "\"data={'Uri':'content://ftp-provider/pub/docs'}\"");
+            var run = Run.Start("025", new string[0], Settings(
+                    "app.com.quavilor.tv.coss.provider.ftp.metadata.http://developer.quavilor.com/tizen/metadata/support-content-provider=Tizen.TV.Service.ContentSharing.ContentProvider.FTP.dll",
+                    "package.com.quavilor.tv.coss.provider.ftp.sharedres=" + AppContext.BaseDirectory),
+                Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'ftp-provider'}\"") + query
+                + Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'ftp-provider','HostInfo':{'host':'localhost','port':'" + port
+                    + "'},'UserCredentials':{'username':'alice','password':'s3cret'}}\"")
+                + query + "until messagetype=Request\n");
+
+            Assert.Contains("rpc: CoSSIPCPort Query exception={\"ClassName\":\"System.InvalidOperationException\",\"Message\":\"Fail to connect", run.Out);
+            Assert.DoesNotContain("SetUserConfigurationInfo exception", run.Out);
+            Assert.Contains("[\"File\",\"5\",\"notes.txt\",\"/pub/docs/notes.txt\"]", run.Out);
+            Assert.Contains("[\"File\",\"2048\",\"plan.pdf\",\"/pub/docs/plan.pdf\"]", run.Out);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using SQLite;
 using Xunit;
@@ -22,8 +23,12 @@ namespace Tests
     {
         const string Media = "/home/owner/apps_rw/com.quavilor.tv.home.media/";
 
-        [Fact]
-        public void TheHomeShowsTheRecentAppsVirtualScreenTileAndTheChannelsVideoTilesThatTuneOnFocus()
+        /// <summary>
+        /// The media home's view DB with the live-TV row, then the home UI (034) with the media home
+        /// (141) run again beside it (both also given the settings more), the home UI given keys: the
+        /// home UI's run and the media home's standard output.
+        /// </summary>
+        static (Run home, string media) Show(string keys, params string[] more)
         {
             foreach (var package in new[] { "com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar", "com.quavilor.tv.csfs" })
             {
@@ -74,8 +79,10 @@ namespace Tests
                 "com.quavilor/featureconf/eden.recent_app_policy=1", "memory/eden/recent_app_id=org.tizen.browser",
                 "app.org.tizen.browser.storejson={\"app_info\":[{\"title\":\"Web Browser\",\"app_id\":\"111299001912\",\"is_hidden\":\"0\",\"is_lock\":\"0\",\"home_recent_policy\":\"allow\"}]}",
             });
+            media.AddRange(more);
             File.WriteAllLines(Path.Combine(root, "media.txt"), media);
             Process mediaHome = null;
+            System.Threading.Tasks.Task<string> mediaOut = null;
             var again = new Thread(() =>
             {
                 var deadline = DateTime.UtcNow.AddSeconds(60);
@@ -84,22 +91,28 @@ namespace Tests
                     Thread.Sleep(300);
                 }
                 mediaHome = HomeEndToEndTests.Start("141", media);
-                mediaHome.StandardOutput.ReadToEndAsync();
+                mediaOut = mediaHome.StandardOutput.ReadToEndAsync();
                 mediaHome.StandardError.ReadToEndAsync();
             });
             again.Start();
-            var home = Run.Start("034", new string[0], new[]
+            var home = Run.Start("034", new string[0], new List<string>(more)
             {
                 "appid=com.quavilor.tv.csfs", "memory/eden/home_sidebar_ready=1", shared, "tuner.channels=" + channels,
                 "app.com.quavilor.tv.csfs.metadata.http://developer.quavilor.com/tizen/metadata/support-view-plugin=true",
                 "package.com.quavilor.tv.csfs.sharedres=" + AppContext.BaseDirectory,
                 "com.quavilor/featureconf/eden.pig_autoplay_support=true", "store.111299001912.appid=org.tizen.browser",
-            }, "until DeleteAndInsertItemTree] EntityUID(11)\nkey Return\nuntil Create HomeVideoPreview for s/livetv.recommended_pig@T2\nkey Right\n"
-                + "until OnFocused VirtualScreenView - Recent\ndump\nkey Right\nuntil SetPreviewSource 0 1001\ndump\nquit\n", timeoutMs: 150000);
+            }.ToArray(), "until DeleteAndInsertItemTree] EntityUID(11)\nkey Return\nuntil Create HomeVideoPreview for s/livetv.recommended_pig@T2\nkey Right\n"
+                + "until OnFocused VirtualScreenView - Recent\n" + keys, timeoutMs: 150000);
             again.Join();
             mediaHome?.StandardInput.Close();
             mediaHome?.WaitForExit(30000);
+            return (home, mediaOut?.Result ?? "");
+        }
 
+        [Fact]
+        public void TheHomeShowsTheRecentAppsVirtualScreenTileAndTheChannelsVideoTilesThatTuneOnFocus()
+        {
+            var home = Show("dump\nkey Right\nuntil SetPreviewSource 0 1001\ndump\nquit\n").home;
             string[] dumps = home.Out.Split("Window size=");
             Assert.True(dumps.Length == 3, home.Out + home.Err);
             Assert.Matches("Layout \"VirtualScreenView\"[^\n]*(\n .*)*text=\"Web Browser\"", dumps[1]);
@@ -108,6 +121,28 @@ namespace Tests
             Assert.Contains("OnFocused HomeVideoPreview - T1", home.Err);
             Assert.Contains("tvservice: SetPreviewSource 0 1001 com.quavilor.tv.csfs", home.Out);
             Assert.DoesNotContain("NullReferenceException", home.Err);
+        }
+
+        /// <summary>
+        /// Issue 38: OK on the recent app's virtual-screen tile, then on the first channel's video
+        /// tile: the home UI's view launches each once (the browser, the TV viewer tuning News 7); the
+        /// media home's component, told of the same OK, launches nothing and reports the choice.
+        /// </summary>
+        [Fact]
+        public void OkOnTheVirtualScreenTileAndOnAVideoTileLaunchesEachOnce()
+        {
+            var (home, media) = Show("key Return\nuntil launch: org.tizen.browser\nkey Right\nuntil OnFocused HomeVideoPreview - T1\nkey Return\n"
+                + "until change_source_with_svcid\nwait 3000\nquit\n",
+                // The home is the full-screen app, the terms are agreed (else OK opens the setup wizard), the network is up.
+                "db/first_screen/type=com.quavilor.tv.csfs", "memory/appfw/current_fullscreen_appid=com.quavilor.tv.csfs",
+                "db/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}", "network.type=Ethernet");
+
+            string launches = home.Out + media;
+            Assert.Single(Regex.Matches(launches, "launch: org.tizen.browser "));
+            Assert.Single(Regex.Matches(launches, "launch: org.tizen.tv-viewer [^\n]*change_source_with_svcid=1001"));
+            // Each tile's component still reports its choice.
+            Assert.Matches("kpi: \\S+ SELECT_PIG [^\n]*\"ClickType\":\"Recent\"[^\n]*\"SourceType\":\"App\"", media);
+            Assert.Matches("kpi: \\S+ SELECT_PIG [^\n]*\"SourceType\":\"TV\"", media);
         }
     }
 }

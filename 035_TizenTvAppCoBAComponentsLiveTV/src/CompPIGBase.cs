@@ -1,24 +1,18 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Util;
 using Core = Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
     /// <summary>
     /// Base of the live-TV row's PIG tiles (the recent and the recommended PIG): holds the tile's
-    /// data, redraws on the event thread, and plays the tile when it is chosen: a recent app is
-    /// launched, a channel is tuned by the TV viewer, an external source is switched to.
+    /// data, redraws on the event thread, and reports the tile's choice (its KPI) when it is chosen:
+    /// the home UI's view plug-in plays it.
     /// </summary>
     public abstract class CompPIGBase : Core.Component
     {
-        public const string TV_VIEWER_APP_ID = "org.tizen.tv-viewer";
-
         public PIGData tileData = null;
 
         protected CompPIGBase(Core.Component parent, string classId, string instanceId) : base(parent, classId, instanceId)
@@ -82,51 +76,18 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             var info = new KPIManager.PIGInfo();
             MakePIGInfoForKPI(ref info);
 
-            if (tileData.GetPIGDataType() == PIGDataType.App)
+            // The home UI's view plug-in launches the app or changes the source; the tile reports the choice.
+            if (tileData.GetPIGDataType() != PIGDataType.App)
             {
-                FSLogger.InfoC("[%s1] launch %s2", s1: ID, s2: tileData.AppID);
-                AppLauncher.LaunchApp(tileData.AppID);
-            }
-            else if (!tileData.HasValidActionPlayUrl() && tileData.SourceType == SourceType.NONE)
-            {
-                FSLogger.ErrorC("[%s1] nothing to play", s1: ID);
-                return;
-            }
-            else
-            {
+                if (!tileData.HasValidActionPlayUrl() && tileData.SourceType == SourceType.NONE)
+                {
+                    FSLogger.ErrorC("[%s1] nothing to play", s1: ID);
+                    return;
+                }
                 SetTVPlusCaller(false);
-                ChangeSource();
             }
 
             SendSelectKPI(info);
-        }
-
-        /// <summary>
-        /// Tunes the tile's channel (a tuner service id) or switches to its external source, by
-        /// the TV viewer, placed below this package's window.
-        /// </summary>
-        private void ChangeSource()
-        {
-            var payload = new Dictionary<string, string>();
-            bool tuner = tileData.ActionType == ActionType.TunnerRequest || tileData.SourceType == SourceType.TV || tileData.SourceType == SourceType.DTV || tileData.SourceType == SourceType.ATV;
-            if (tuner)
-            {
-                payload.Add("change_source", ((long)SourceType.TV).ToString(CultureInfo.InvariantCulture));
-                payload.Add("mbrIndex", Convert.ToInt32(SourceMbrActivityIndex.MBR_ACTIVITY_INDEX_NOT_USE).ToString(CultureInfo.InvariantCulture));
-                if (!string.IsNullOrEmpty(tileData.ActionData))
-                {
-                    payload.Add("change_source_with_svcid", tileData.ActionData);
-                }
-            }
-            else
-            {
-                payload.Add("change_source", ((long)tileData.SourceType).ToString(CultureInfo.InvariantCulture));
-                payload.Add("mbrIndex", Convert.ToInt32(tileData.MbrIndex).ToString(CultureInfo.InvariantCulture));
-            }
-            payload.Add("__K_RELOCATE_BELOW", DB.PACKAGE_NAME);
-
-            FSLogger.InfoC("[%s1] change source %s2 (%s3)", s1: ID, s2: FSLogger.GetEnumName(tileData.SourceType), s3: tileData.ActionData);
-            AppLauncher.LaunchApp(TV_VIEWER_APP_ID, payload, false);
         }
 
         /// <summary>Marks a TV Plus launch as coming from this tile (by the tile's kind).</summary>

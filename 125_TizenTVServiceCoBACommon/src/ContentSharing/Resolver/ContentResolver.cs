@@ -216,7 +216,16 @@ namespace Tizen.TV.Service.ContentSharing.Resolver
             }
             FSLogger.Info($"[{userConfigurationInfo.PackageName}] {userConfigurationInfo.ContentProviderID} (Ver{agent.Version})");
 
-            provider?.Dispose();
+            try
+            {
+                provider?.Dispose();
+            }
+            catch (Exception e)
+            {
+                // A provider that failed its Dispose would fail it again in its finalizer, and end the service.
+                GC.SuppressFinalize(provider);
+                FSLogger.Error($"Exception: {e}");
+            }
             provider = null;
             providerInfo = null;
 
