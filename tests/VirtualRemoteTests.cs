@@ -13,7 +13,7 @@ namespace Tests
     public class VirtualRemoteTests
     {
         /// <summary>A hotel TV with the voice guide on, the hotel's component package and the remote's own package (213's res/).</summary>
-        static string[] Settings(string root)
+        static string[] Settings(string root, string res = null)
         {
             var settings = new List<string>
             {
@@ -27,7 +27,7 @@ namespace Tests
             };
             settings.AddRange(QuickSettingsHost.Install("com.quavilor.ep.coba.hotel", QuickSettingsHost.Package(root, "hotel", new[] { "CompHotel.dll" })));
             Directory.CreateDirectory(Path.Combine(root, "vrview", "shared"));
-            Directory.CreateSymbolicLink(Path.Combine(root, "vrview", "shared", "res"), Path.Combine(Run.Repo, "213_TizenTvAppCoBAVRViewNUI", "res"));
+            Directory.CreateSymbolicLink(Path.Combine(root, "vrview", "shared", "res"), res ?? Path.Combine(Run.Repo, "213_TizenTvAppCoBAVRViewNUI", "res"));
             settings.Add("package.com.quavilor.tv.coba.vrview.path=" + Path.Combine(root, "vrview"));
             FirstScreenTests.CleanHome("com.quavilor.tv.virtual-remote");
             return settings.ToArray();
@@ -72,6 +72,100 @@ namespace Tests
             string after = run.Out.Substring(run.Out.LastIndexOf("Window size="));
             Assert.Contains("hidden", after.Split('\n')[0]);
             Assert.DoesNotContain("CustomButton", after);
+        }
+
+        /// <summary>
+        /// Issue 39: each way of choosing a pad reaches a layout of its name: the number pad that
+        /// KeyPadCheck.DecideKeyLayout settles (full), an option pad (OptionKeyLayouts), and the colour,
+        /// secret and playback pads (the black remote's layouts). Right moves over the pad's buttons (read
+        /// out), OK sends the focused one's key, Back hides the pad.
+        /// </summary>
+        [Fact]
+        public void EachPadKindShowsItsLayoutWhoseButtonsSendTheirKeys()
+        {
+            string root = Run.NewRoot();
+            var settings = new List<string>(Settings(root)) { "com.quavilor/featureconf/sc_type=8" };
+            string input = "until window: lower\n";
+            foreach (var (type, reading) in new[] { ("full", "TV_SID_POPUP_INDEX_TWO"), ("OPT_DEFAULT", "SID_VOICE_GREEN"), ("color", "SID_VOICE_GREEN"),
+                ("secret", "TV_SID_POPUP_INDEX_TWO"), ("playback_mheg", "SID_PAUSE") })
+            {
+                input += "appcontrol default type=" + type + "\nuntil pad.show.state=True\ndump\nkey Right\nuntil tts: " + reading
+                    + ",COM_TV_SID_BUTTON\nkey Return\nuntil virtualkey:\nkey XF86Back\nuntil pad.show.state=False\n";
+            }
+            var run = Run.Start("095_ComQuavilorTVVirtualRemote", new[] { "default", "launch_mode=init" }, settings.ToArray(), input + "quit\n", root);
+
+            // What a pad printed from its show to its hide.
+            string Pad(string name)
+            {
+                int show = run.Out.IndexOf("{\"name\":\"" + name + "\", \"state\":\"show\"");
+                Assert.True(show >= 0, name + " not shown");
+                return run.Out.Substring(show, run.Out.IndexOf("{\"name\":\"" + name + "\", \"state\":\"hide\"", show) - show);
+            }
+            string number = Pad("NUM_DEFAULT");
+            Assert.Contains("CustomButton \"NUM1_BTN\" image=\"" + root + "/vrview/shared/res/images/button_focused.png\"", number);
+            Assert.Contains("tts: TV_SID_POPUP_INDEX_TWO,COM_TV_SID_BUTTON", number);
+            Assert.Contains("virtualkey: VirtualRemote 11 Click", number);
+            string option = Pad("OPT_DEFAULT");
+            Assert.Contains("tts: TV_SID_CONTROL_CBSEP_ON_SCREEN_OPTION_PAD SID_VOICE_RED,COM_TV_SID_BUTTON", option);
+            Assert.Contains("CustomButton \"C_COLOR_BLUE_BTN\"", option);
+            Assert.Contains("virtualkey: VirtualRemote 407 Click", option);
+            string colour = Pad("color");
+            Assert.Contains("CustomButton \"C_MORE_INFO_BTN\"", colour);
+            Assert.Contains("tts: SID_VOICE_GREEN,COM_TV_SID_BUTTON", colour);
+            Assert.Contains("virtualkey: VirtualRemote 407 Click", colour);
+            string secret = Pad("secret");
+            Assert.Contains("CustomButton \"NUM0_BTN\"", secret);
+            Assert.DoesNotContain("DONE_BTN", secret);
+            Assert.Contains("virtualkey: VirtualRemote 11 Click", secret);
+            string playback = Pad("playback");
+            Assert.Contains("CustomButton \"PLAY_BTN\" image=\"" + root + "/vrview/shared/res/images/button_focused.png\"", playback);
+            Assert.Contains("CustomButton \"C_RETURN_BTN\"", playback);
+            Assert.Contains("tts: SID_PAUSE,COM_TV_SID_BUTTON", playback);
+            Assert.Contains("virtualkey: VirtualRemote 127 Click", playback);
+            Assert.DoesNotContain("No layout file", run.Err);
+        }
+
+        /// <summary>
+        /// Issue 39: a launch whose layout the remote's package lacks (here a package with only the PIN
+        /// pad's) ends without a pad, and AppEntry does not mark a pad shown.
+        /// </summary>
+        [Fact]
+        public void LaunchWithoutItsLayoutEndsWithNoPadMarkedShown()
+        {
+            string root = Run.NewRoot();
+            string res = Path.Combine(root, "pinonly");
+            Directory.CreateDirectory(Path.Combine(res, "layout"));
+            File.Copy(Path.Combine(Run.Repo, "213_TizenTvAppCoBAVRViewNUI", "res", "layout", "NUM_PIN.xml"), Path.Combine(res, "layout", "NUM_PIN.xml"));
+            var run = Run.Start("095_ComQuavilorTVVirtualRemote", new[] { "default", "launch_mode=init" }, Settings(root, res),
+                "until window: lower\nappcontrol default type=number\nuntil No layout file\nwait 1000\ndump\nquit\n", root);
+
+            Assert.Contains("No layout file " + root + "/vrview/shared/res/layout/NUM_SPIN.xml", run.Err);
+            Assert.DoesNotContain("pad.show.state=True", run.Out);
+            string after = run.Out.Substring(run.Out.LastIndexOf("Window size="));
+            Assert.Contains("hidden", after.Split('\n')[0]);
+        }
+
+        /// <summary>
+        /// Issue 39: the setting pad's row shows its item's new value after OK (EntityMgr hands over a new
+        /// object with the update), and an item that the core hides (disable_comp, a request that shows
+        /// the setting pad again) leaves the pad.
+        /// </summary>
+        [Fact]
+        public void SettingRowShowsTheNewValueAfterOkAndAHiddenItemLeaves()
+        {
+            string root = Run.NewRoot();
+            var run = Run.Start("095_ComQuavilorTVVirtualRemote", new[] { "default", "launch_mode=init" }, Settings(root),
+                "wait 14000\nappcontrol default type=SETTING\nuntil tts: COM_BDP_SID_SOUND_MODE_TEXT\nkey Down\nkey Down\nkey Down\nuntil tts: SID_SOUND_MODE\n"
+                + "key Return\nuntil update! s/setting.layer.soundmode\nwait 500\ndump\nappcontrol default disable_comp=s/setting.layer.picturemode\nuntil tts: COM_BDP_SID_SOUND_MODE_TEXT\n"
+                + "dump\nquit\n", root);
+
+            Assert.Contains("avoc: SetSoundMode Amplify", run.Out);
+            string selected = run.Out.Substring(run.Out.IndexOf("Window size="));
+            Assert.Contains("TextLabel \"s/setting.layer.soundmode\" text=\"SID_SOUND_MODE\" pos=0,180 size=960x60 screen=0,876 [focused]\n"
+                + "                  TextLabel \"subtitle\" text=\"COM_SID_AMPLIFY\"", selected);
+            string hidden = run.Out.Substring(run.Out.LastIndexOf("Window size="));
+            Assert.DoesNotContain("s/setting.layer.picturemode", hidden);
+            Assert.Contains("TextLabel \"s/setting.layer.soundmode\" text=\"SID_SOUND_MODE\" pos=0,120", hidden);
         }
     }
 }

@@ -507,7 +507,12 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             }
 
             // The voice guide and the shown state are written only after a pad was created above.
-            // Every early return skips both.
+            // Every early return skips both, as does a pad that KeyPadMgr could not make.
+            if (KeyPadMgr.Instance.NoPad)
+            {
+                return;
+            }
+
             TTSHelper.Instance.PlayLayoutVoiceGuide();
             //pad의 show/hide state를 preference에 기록해둔다
             PreferenceLoc.Set("pad.show.state", true);

@@ -12,6 +12,9 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         private static KeyPadMgr instance;
         private KeyPadBase current;
 
+        /// <summary>The last start found no layout of its name and made no pad (AppEntry then skips what follows a shown pad).</summary>
+        public bool NoPad { get; private set; }
+
         public static KeyPadMgr Instance
         {
             get
@@ -44,6 +47,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             CommLogger.Error($"KeyPadMgr.OnStart {name}, {pretype}, {dir}, {viewType}");
             EndPad();
             CheckApi.IsExit = false;
+            NoPad = false;
             if (viewType == ViewTypes.ViewType.E_VIEW_SETTING)
             {
                 current = KeyPadSetting.Instance;
@@ -56,6 +60,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 if (!KeyPadLayout.Instance.Created)
                 {
                     // No layout of that name: there is no pad to show, and the launch ends.
+                    NoPad = true;
                     EventMgr.Instance.OnPlayExitEvent(ResourceDef.EXIT_REASON_ETC);
                     return;
                 }

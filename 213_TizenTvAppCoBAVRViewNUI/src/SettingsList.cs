@@ -116,9 +116,15 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             }
         }
 
+        /// <summary>
+        /// The item EntityMgr keeps for the entity of an update: it hands over a new object and
+        /// writes the update into the one it keeps, which the list shows.
+        /// </summary>
+        private static EntityData Kept(EntityData entityData) => EntityMgr.Instance.EntityDataList.Find(d => d.entity?.ID == entityData.entity?.ID) ?? entityData;
+
         private void OnEntityUpdate(EntityData entityData)
         {
-            if (rows.ContainsValue(entityData))
+            if (rows.ContainsValue(Kept(entityData)))
             {
                 Draw();
             }
@@ -126,6 +132,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
 
         private void OnEntityUpdateVisible(EntityData entityData, bool removed)
         {
+            entityData = Kept(entityData);
             int group = GroupDictionary.Instance.OnGetGroupIndex(entityData.entity?.ID);
             if (removed)
             {
