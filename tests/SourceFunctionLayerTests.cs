@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -23,8 +24,27 @@ namespace Tests
         const string Package = "com.quavilor.tv.coba.componenthost.mbr";
         const string HostHome = "/home/owner/apps_rw/" + Package + "/";
 
-        [Fact]
-        public void TheBluRayPlayersFunctionLayerShowsItsSupportedKeysAndOkSendsTheKey()
+        /// <summary>
+        /// An MBR activity as the universal remote's service reports it: its index, mode, video
+        /// source (HDMI 1 is 19), first and second device types, and the keys of each device's
+        /// 80-key map.
+        /// </summary>
+        static JObject Activity(int index, int mode, int videoSource, int firstDevice, int secondDevice, int[] firstKeys, int[] secondKeys) => new JObject
+        {
+            { "activityindex", index }, { "ActivityMode", mode }, { "VideoSource", videoSource },
+            { "First Device Type", firstDevice }, { "Second Device Type", secondDevice }, { "First MBR Setting Method", 0 }, { "Second MBR Setting Method", 0 },
+            { "Activity Name", "Activity " + index }, { "First Brand", "First Co" }, { "Second Brand", "Second Co" }, { "Codeset For First", "F1" }, { "Codeset For Second", "S1" },
+            { "Supported Key Map For First Index", new JArray(Enumerable.Range(0, 80).Select(i => new JObject { { "Supported Key Map For First", firstKeys.Contains(i) } })) },
+            { "Supported Key Map For Second Index", new JArray(Enumerable.Range(0, 80).Select(i => new JObject { { "Supported Key Map For Second", secondKeys.Contains(i) } })) },
+        };
+
+        /// <summary>
+        /// The host with the source package, the sources (the source list's JSON) and their MBR
+        /// activities: once each parent entity has children in the view DB, chosen's tile is
+        /// selected (OK). The host's run and the children of each parent.
+        /// </summary>
+        static (Run run, Dictionary<string, List<QuickSettingsHost.EntityRow>> children) Show(string sources, JObject[] activities, string[] parents,
+            Func<Dictionary<string, List<QuickSettingsHost.EntityRow>>, QuickSettingsHost.EntityRow> chosen)
         {
             if (Directory.Exists(HostHome))
             {
@@ -34,43 +54,36 @@ namespace Tests
             Directory.CreateDirectory("/run/user/5001");
             File.WriteAllText("/run/user/5001/mbr_service_ready", "");
             string root = Run.NewRoot();
-            // The player's MBR activity 0 on HDMI 1 (video source 19), a Blu-ray activity (mode 4):
-            // of its 80 keys only the open/close key (16) is supported.
-            var keys = Enumerable.Range(0, 80).ToArray();
-            var activity = new JObject
-            {
-                { "activityindex", 0 }, { "ActivityMode", 4 }, { "VideoSource", 19 },
-                { "First Device Type", 0 }, { "Second Device Type", 0 }, { "First MBR Setting Method", 0 }, { "Second MBR Setting Method", 0 },
-                { "Activity Name", "Blu-ray" }, { "First Brand", "Disc Co" }, { "Second Brand", null }, { "Codeset For First", "BD1" }, { "Codeset For Second", null },
-                { "Supported Key Map For First Index", new JArray(keys.Select(i => new JObject { { "Supported Key Map For First", i == 16 } })) },
-                { "Supported Key Map For Second Index", new JArray(keys.Select(i => new JObject { { "Supported Key Map For Second", false } })) },
-            };
-            string activities = Path.Combine(root, "mbr.json");
-            File.WriteAllText(activities, new JObject { { "Activity Number", 1 }, { "ActivityNum Index", new JArray(activity) } }.ToString());
-            var settings = new System.Collections.Generic.List<string>
+            string file = Path.Combine(root, "mbr.json");
+            File.WriteAllText(file, new JObject { { "Activity Number", activities.Length }, { "ActivityNum Index", new JArray(activities) } }.ToString());
+            var settings = new List<string>
             {
                 "appid=" + Package,
-                "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true},{\"sourceType\":19,\"detectedName\":\"Blu-ray\",\"mbrActivityIndex\":0,\"connectionState\":true}]",
+                "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true}," + sources + "]",
                 "tv.source=0",
-                "mbr.activityinfo=" + activities,
+                "mbr.activityinfo=" + file,
             };
             settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.source", QuickSettingsHost.Package(root, "source", new[] { "CompSource.dll" })));
 
             var shown = Task.Run(() =>
             {
+                var children = new Dictionary<string, List<QuickSettingsHost.EntityRow>>();
                 var deadline = DateTime.UtcNow.AddSeconds(40);
                 while (DateTime.UtcNow < deadline)
                 {
                     try
                     {
                         using var db = new SQLiteConnection(HostHome + "shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
-                        var tiles = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID, e.UIJson FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = 's/source.func_layer@BD'");
-                        var layers = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = 's/source.layer.hdmi@HDMI1/0'");
-                        if (tiles.Count > 0)
+                        foreach (var parent in parents)
+                        {
+                            children[parent] = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID, e.UIJson FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = ?", parent);
+                        }
+                        if (parents.All(parent => children[parent].Count > 0))
                         {
                             Thread.Sleep(1500);
-                            QuickSettingsHost.Select(tiles[0].componentID, tiles[0].UID, HostHome);
-                            return (layers.Select(l => l.componentID).ToArray(), tiles);
+                            var tile = chosen(children);
+                            QuickSettingsHost.Select(tile.componentID, tile.UID, HostHome);
+                            break;
                         }
                     }
                     catch (SQLiteException)
@@ -78,14 +91,28 @@ namespace Tests
                     }
                     Thread.Sleep(300);
                 }
-                return (new string[0], new System.Collections.Generic.List<QuickSettingsHost.EntityRow>());
+                return children;
             });
             var run = Run.Start(Host, new[] { "items=s/source", "package=" + Package }, settings.ToArray(), "wait 20000\nquit\n", root);
-            var (layerIds, functionTiles) = shown.Result;
+            return (run, shown.Result);
+        }
 
-            Assert.Contains("s/source.func_layer@BD", layerIds);
-            Assert.Equal(new[] { "s/source.function@DiskTray" }, functionTiles.Select(t => t.componentID).Distinct().ToArray());
-            Assert.Equal("COM_BDP_SID_OPEN_CLOSE_RAY", (string)JObject.Parse(functionTiles[0].UIJson)["title"]);
+        /// <summary>The functions of a layer's tiles (s/source.function@&lt;function&gt;), each once.</summary>
+        static string[] Functions(Dictionary<string, List<QuickSettingsHost.EntityRow>> children, string layer)
+            => children.TryGetValue(layer, out var rows) ? rows.Select(t => t.componentID.Substring("s/source.function@".Length)).Distinct().ToArray() : new string[0];
+
+        [Fact]
+        public void TheBluRayPlayersFunctionLayerShowsItsSupportedKeysAndOkSendsTheKey()
+        {
+            // The player's MBR activity 0 on HDMI 1 (video source 19), a Blu-ray activity (mode 4):
+            // of its 80 keys only the open/close key (16) is supported.
+            var (run, children) = Show("{\"sourceType\":19,\"detectedName\":\"Blu-ray\",\"mbrActivityIndex\":0,\"connectionState\":true}",
+                new[] { Activity(0, 4, 19, 0, 0, new[] { 16 }, new int[0]) },
+                new[] { "s/source.func_layer@BD", "s/source.layer.hdmi@HDMI1/0" }, tiles => tiles["s/source.func_layer@BD"][0]);
+
+            Assert.Contains("s/source.func_layer@BD", children["s/source.layer.hdmi@HDMI1/0"].Select(l => l.componentID));
+            Assert.Equal(new[] { "DiskTray" }, Functions(children, "s/source.func_layer@BD"));
+            Assert.Equal("COM_BDP_SID_OPEN_CLOSE_RAY", (string)JObject.Parse(children["s/source.func_layer@BD"][0].UIJson)["title"]);
             // The open/close key (16) to the player's device of activity 0.
             Assert.Contains("mbr: key 16 0 0", run.Out);
         }
@@ -100,73 +127,21 @@ namespace Tests
         [Fact]
         public void AnStbAHomeTheatreAndADvdPlayerShowTheKeysOfTheirDevicesMapAndOkSendsToThatDevice()
         {
-            if (Directory.Exists(HostHome))
-            {
-                Directory.Delete(HostHome, true);
-            }
-            Directory.CreateDirectory("/run/user/5001");
-            File.WriteAllText("/run/user/5001/mbr_service_ready", "");
-            string root = Run.NewRoot();
-            JObject Activity(int index, int mode, int videoSource, int firstDevice, int[] firstKeys, int[] secondKeys) => new JObject
-            {
-                { "activityindex", index }, { "ActivityMode", mode }, { "VideoSource", videoSource },
-                { "First Device Type", firstDevice }, { "Second Device Type", 1 }, { "First MBR Setting Method", 0 }, { "Second MBR Setting Method", 0 },
-                { "Activity Name", "Activity " + index }, { "First Brand", "First Co" }, { "Second Brand", "Second Co" }, { "Codeset For First", "F1" }, { "Codeset For Second", "S1" },
-                { "Supported Key Map For First Index", new JArray(Enumerable.Range(0, 80).Select(i => new JObject { { "Supported Key Map For First", firstKeys.Contains(i) } })) },
-                { "Supported Key Map For Second Index", new JArray(Enumerable.Range(0, 80).Select(i => new JObject { { "Supported Key Map For Second", secondKeys.Contains(i) } })) },
-            };
             // Record 5; tools 13, source 15, disc tray 16, sound mode 17.
-            var activities = new JArray(
-                Activity(0, 1, 19, 1, new[] { 5 }, new[] { 13 }),
-                Activity(1, 5, 20, 2, new[] { 13, 15, 17 }, new[] { 16 }),
-                Activity(2, 3, 21, 3, new[] { 16 }, new[] { 13 }));
-            string file = Path.Combine(root, "mbr.json");
-            File.WriteAllText(file, new JObject { { "Activity Number", 3 }, { "ActivityNum Index", activities } }.ToString());
-            var settings = new System.Collections.Generic.List<string>
-            {
-                "appid=" + Package,
-                "sourcelist=[{\"sourceType\":0,\"detectedName\":\"TV\",\"connectionState\":true},{\"sourceType\":19,\"detectedName\":\"Cable box\",\"mbrActivityIndex\":0,\"connectionState\":true},"
-                    + "{\"sourceType\":20,\"detectedName\":\"Home theatre\",\"mbrActivityIndex\":1,\"connectionState\":true},{\"sourceType\":21,\"detectedName\":\"DVD\",\"mbrActivityIndex\":2,\"connectionState\":true}]",
-                "tv.source=0",
-                "mbr.activityinfo=" + file,
-            };
-            settings.AddRange(QuickSettingsHost.Install("com.quavilor.tv.coba.source", QuickSettingsHost.Package(root, "source", new[] { "CompSource.dll" })));
             string[] layers = { "s/source.func_layer@STB", "s/source.func_layer@HTS", "s/source.func_layer@BD" };
-
-            var shown = Task.Run(() =>
-            {
-                var tiles = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<QuickSettingsHost.EntityRow>>();
-                var deadline = DateTime.UtcNow.AddSeconds(40);
-                while (DateTime.UtcNow < deadline)
+            var (run, children) = Show("{\"sourceType\":19,\"detectedName\":\"Cable box\",\"mbrActivityIndex\":0,\"connectionState\":true},"
+                    + "{\"sourceType\":20,\"detectedName\":\"Home theatre\",\"mbrActivityIndex\":1,\"connectionState\":true},{\"sourceType\":21,\"detectedName\":\"DVD\",\"mbrActivityIndex\":2,\"connectionState\":true}",
+                new[]
                 {
-                    try
-                    {
-                        using var db = new SQLiteConnection(HostHome + "shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
-                        foreach (var layer in layers)
-                        {
-                            tiles[layer] = db.Query<QuickSettingsHost.EntityRow>("SELECT e.UID, e.componentID FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = ?", layer);
-                        }
-                        if (layers.All(layer => tiles[layer].Count > 0))
-                        {
-                            Thread.Sleep(1500);
-                            var soundMode = tiles[layers[1]].First(t => t.componentID == "s/source.function@SoundMode");
-                            QuickSettingsHost.Select(soundMode.componentID, soundMode.UID, HostHome);
-                            break;
-                        }
-                    }
-                    catch (SQLiteException)
-                    {
-                    }
-                    Thread.Sleep(300);
-                }
-                return layers.Select(layer => tiles.TryGetValue(layer, out var rows) ? rows.Select(t => t.componentID.Substring("s/source.function@".Length)).Distinct().ToArray() : new string[0]).ToArray();
-            });
-            var run = Run.Start(Host, new[] { "items=s/source", "package=" + Package }, settings.ToArray(), "wait 20000\nquit\n", root);
-            var functions = shown.Result;
+                    Activity(0, 1, 19, 1, 1, new[] { 5 }, new[] { 13 }),
+                    Activity(1, 5, 20, 2, 1, new[] { 13, 15, 17 }, new[] { 16 }),
+                    Activity(2, 3, 21, 3, 1, new[] { 16 }, new[] { 13 }),
+                },
+                layers, tiles => tiles[layers[1]].First(t => t.componentID == "s/source.function@SoundMode"));
 
-            Assert.Equal(new[] { "Record" }, functions[0]);
-            Assert.Equal(new[] { "Source", "SoundMode", "Tools" }, functions[1]);
-            Assert.Equal(new[] { "DiskTray" }, functions[2]);
+            Assert.Equal(new[] { "Record" }, Functions(children, layers[0]));
+            Assert.Equal(new[] { "Source", "SoundMode", "Tools" }, Functions(children, layers[1]));
+            Assert.Equal(new[] { "DiskTray" }, Functions(children, layers[2]));
             // The sound mode key (17) to the home theatre's first device (type 2) of activity 1.
             Assert.Contains("mbr: key 17 2 1", run.Out);
         }
