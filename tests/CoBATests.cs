@@ -24,6 +24,11 @@ namespace Tests
             {
                 Directory.Delete(dir, true);
             }
+            if (clean && package == "com.quavilor.tv.csfs")
+            {
+                // The home UI's first screen is not done yet (it marks it in /tmp).
+                File.Delete("/tmp/firstscreen_done");
+            }
             Directory.CreateDirectory(dir + "data");
             Directory.CreateDirectory(dir + "shared/trusted");
             return dir;

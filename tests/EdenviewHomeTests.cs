@@ -47,6 +47,8 @@ namespace Tests
         {
             Directory.CreateDirectory(Apps + "com.quavilor.tv.csfs/data");
             Directory.CreateDirectory(Apps + "com.quavilor.tv.csfs/shared/trusted");
+            // The home UI's first screen is not done yet (it marks it in /tmp).
+            File.Delete("/tmp/firstscreen_done");
             NewDB("com.quavilor.tv.home.sidebar", true,
                 ("s/firstscreen", 0, 1, "2_3_4_5", "{\"title\":\"Smart Hub\",\"type\":\"Config\"}", 1),
                 ("d/art.category", 1, 1, null, "{\"title\":\"Art\",\"type\":\"Category\"}", 2),

@@ -39,6 +39,7 @@ namespace Tests
         public void ReturnOnTheMediaCategoryShowsItsPageThroughThePagePlugin()
         {
             Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.csfs/shared/trusted");
+            File.Delete("/tmp/firstscreen_done");
             // The window manager is ready (the home waits for it).
             File.WriteAllText("/run/.wm_ready", "");
             WriteDB("com.quavilor.tv.home.sidebar",
@@ -76,6 +77,7 @@ namespace Tests
         public void SourceKeyShowsTheMenuCategorysPageWithItsTopMenuRow()
         {
             Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.csfs/shared/trusted");
+            File.Delete("/tmp/firstscreen_done");
             // The window manager is ready (the home waits for it).
             File.WriteAllText("/run/.wm_ready", "");
             WriteDB("com.quavilor.tv.home.sidebar",

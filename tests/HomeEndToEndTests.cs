@@ -24,7 +24,7 @@ namespace Tests
     {
         const string Apps = "/home/owner/apps_rw/";
 
-        static bool Has(string package, string component)
+        internal static bool Has(string package, string component)
         {
             try
             {
@@ -62,6 +62,7 @@ namespace Tests
                 Directory.CreateDirectory(Apps + package + "/data");
                 Directory.CreateDirectory(Apps + package + "/shared/trusted");
             }
+            File.Delete("/tmp/firstscreen_done");
             // The window manager is ready (the home waits for it).
             File.WriteAllText("/run/.wm_ready", "");
             string root = Run.NewRoot();

@@ -9,7 +9,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// ImplNUI.dll): the host's request to load a category's page, e.g. 031's contents browser
     /// (the media category). The page is switched to as the view controller's ShowPage does it
     /// (the sidebar selects the category, which loads its page); once it is the current page,
-    /// the listeners hear CONTENTS_BROWSER_READY.
+    /// the listeners hear CONTENTS_BROWSER_READY, and REQUEST_LOAD_RESP and LOADED (the core's
+    /// LauncherManagerBase and AddToHomeManager), as a category program hears them over IPC.
     /// </summary>
     public class ImplNUIExt : BPIBaseExtension
     {
@@ -31,6 +32,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (Singleton.Resolve<FullViewModel>()?.GetCurrentTile() == tile)
             {
                 GUIDef.SendBpiEvent(BPIEvent.CONTENTS_BROWSER_READY);
+                GUIDef.SendBpiEvent(BPIEvent.REQUEST_LOAD_RESP);
+                GUIDef.SendBpiEvent(BPIEvent.LOADED);
             }
         }
     }

@@ -328,6 +328,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
 
                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.BACK_TO_ROOT_PAGE, new ViewEventArgs(entity.ID, true));
+                // Once the page asked for is the current one, the program is told so, under the names
+                // that its core's listeners wait for (LauncherManagerBase, AddToHomeManager).
+                if (Singleton.Resolve<FullViewModel>()?.GetCurrentTile()?.ID == entity.ID)
+                {
+                    IPCManager.GetInstance().NotifyBPIEvent(nameof(BPIEvent.REQUEST_LOAD_RESP), process);
+                    IPCManager.GetInstance().NotifyBPIEvent(nameof(BPIEvent.LOADED), process);
+                }
             }
         }
 

@@ -891,8 +891,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     else
                     {
                         // An empty or whitespace tile ID makes the page fall back to its default
-                        // tile.
-                        fullView.SetFocusToPage((bool)(args.param1 ?? false), (string)args.param2, string.IsNullOrWhiteSpace((string)args.param2));
+                        // tile; SendViewEvent(e, null) (a focus request back to the content) comes
+                        // with no args.
+                        fullView.SetFocusToPage((bool)(args?.param1 ?? false), (string)args?.param2, string.IsNullOrWhiteSpace((string)args?.param2));
                     }
                     break;
                 case ViewEvent.ReturnToPrevState:
@@ -994,6 +995,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         PopFocus();
                     }
                     break;
+                case ViewEvent.BACK_TO_ROOT_PAGE:
                 case ViewEvent.ShowPage:
                     {
                         string entryPoint = (string)args.param1;

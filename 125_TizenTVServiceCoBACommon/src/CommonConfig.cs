@@ -855,8 +855,10 @@ namespace Tizen.TV.Service.CoBA.Common
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppInstall, "memory/was/app_install");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppUnInstall, "memory/was/app_uninstall");
                         commonStrKey.Add(FSConfigAdapter.StrKey.FirstScreenType, "db/first_screen/type");
-                        // The sidebar (142) and the media home (141) launch the home app, whose id is the first screen type, under these names.
+                        // The sidebar (142) and the media home (141) launch the home app, whose id is the first screen type, under these names
+                        // (the core's AddToHomeManager, 197, under FIRST_SCREEN_APP).
                         commonStrKey.Add(FSConfigAdapter.StrKey.MAIN_LAUNCHER_APPID, "db/first_screen/type");
+                        commonStrKey.Add(FSConfigAdapter.StrKey.FIRST_SCREEN_APP, "db/first_screen/type");
                         commonStrKey.Add(FSConfigAdapter.StrKey.AppIdChangeHistory, "db/first_screen/type");
                         // The home's own app id (the first screen's), against which the Edenview plug-in's (116)
                         // video tile tells whether the home is the full-screen app.

@@ -316,6 +316,12 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     case nameof(BPIEvent.ShowMenuByArrow):	
                         bpiEvent = BPIEvent.ShowMenuByArrow;	
                         break;
+                    case nameof(BPIEvent.REQUEST_LOAD_RESP):
+                        bpiEvent = BPIEvent.REQUEST_LOAD_RESP;
+                        break;
+                    case nameof(BPIEvent.LOADED):
+                        bpiEvent = BPIEvent.LOADED;
+                        break;
                 }
 
                 BPIStateManager.GetInstance().SendBpiEvent(bpiEvent);

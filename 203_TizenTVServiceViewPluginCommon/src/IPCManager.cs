@@ -90,6 +90,25 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
         }
 
+        /// <summary>
+        /// A BPI event, by its name, to the BP app: its IPC service (147's IPCService) passes it on to
+        /// the app's listeners. While the link is down it is stored for the current stub app and the
+        /// sidebar (IPC_Proxy.NotifyBPIEvent), dropped for another app.
+        /// </summary>
+        public void NotifyBPIEvent(string eventName, string bpAppID)
+        {
+            if (string.IsNullOrEmpty(bpAppID))
+            {
+                FSLogger.ErrorC("bpAppID is null or empty.");
+                return;
+            }
+            using (Bundle bundle = new Bundle())
+            {
+                bundle.AddItem(CommonKey.KEY_FIRST_PARAM, eventName);
+                GetProxy(bpAppID).NotifyBPIEvent(IPCEvent.OnBPIEvent, bundle);
+            }
+        }
+
         /// <summary>A free-form event (its pairs as the bundle's items) to the BP app.</summary>
         public void SendCommonEvent(Dictionary<string, string> data, string bpAppID)
         {

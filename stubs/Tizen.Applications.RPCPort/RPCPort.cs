@@ -3,7 +3,7 @@
 // callbacks come back over the callback port. Here a proxy reaches a stub listening in the same
 // process under the running app's id (the stub's handler runs at once, in the sender's thread);
 // a run whose setting rpc.shared names a folder also reaches the stubs of the other launcher runs
-// that name the same folder (RemoteLink.cs); any other app rejects the connection a second later
+// that name the same folder (RemoteLink.cs), and is disconnected when that run ends; any other app rejects the connection a second later
 // (the platform first tries to start the stub's app). Each connect prints `rpc: connect <app>/<port>`.
 using System;
 using System.Collections.Generic;
@@ -181,7 +181,7 @@ namespace Tizen.Applications.RPCPort
             }
             if (stub == null)
             {
-                var link = RemoteLink.Connect(appid, port, () => OnReceivedEvent(appid, port));
+                var link = RemoteLink.Connect(appid, port, () => OnReceivedEvent(appid, port), () => Host.Loop.Post(() => OnDisconnectedEvent(appid, port)));
                 if (link == null)
                 {
                     Host.Loop.PostDelayed(1000, () => OnRejectedEvent(appid, port));

@@ -3,7 +3,7 @@
 // names (opt-in: without it nothing of this runs): a stub that listens in such a run also listens
 // on the local socket <folder>/<app id>#<port>, and a proxy whose stub is not in its own process
 // connects to that socket. Parcels go over it both ways (the main port's and the callback port's),
-// value by value; a proxy's read waits for the answer.
+// value by value; a proxy's read waits for the answer; the stub takes its calls on the main loop.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +58,9 @@ namespace Tizen.Applications.RPCPort
                     var (stubMain, linkMain) = Pair(writer, MainChannel);
                     var (stubCallback, linkCallback) = Pair(writer, CallbackChannel);
                     stub.Accept(sender, instance, stubMain, stubCallback);
+                    // The caller's parcels reach the stub on the app's main loop, as the platform's do.
+                    var received = stubMain.arrived;
+                    stubMain.arrived = p => Host.Loop.Post(() => received(p));
                     new Thread(() => Read(reader, linkMain, linkCallback)) { IsBackground = true, Name = "rpc-" + instance }.Start();
                 }
             }) { IsBackground = true, Name = "rpc-" + stub.PortName };
@@ -66,9 +69,9 @@ namespace Tizen.Applications.RPCPort
 
         /// <summary>
         /// Connects to the stub of that app in another run; the proxy's main and callback ports, or
-        /// null when no run shares it.
+        /// null when no run shares it. closed runs when that run ends the link.
         /// </summary>
-        internal static (Port main, Port callback)? Connect(string appId, string port, Action callbackArrived)
+        internal static (Port main, Port callback)? Connect(string appId, string port, Action callbackArrived, Action closed)
         {
             string path = SocketPath(appId, port);
             if (path == null || !File.Exists(path))
@@ -95,7 +98,11 @@ namespace Tizen.Applications.RPCPort
             main.waits = true;
             callback.arrived = _ => callbackArrived();
             var reader = new BinaryReader(stream);
-            var thread = new Thread(() => Read(reader, linkMain, linkCallback)) { IsBackground = true, Name = "rpc-" + port };
+            var thread = new Thread(() =>
+            {
+                Read(reader, linkMain, linkCallback);
+                closed();
+            }) { IsBackground = true, Name = "rpc-" + port };
             thread.Start();
             return (main, callback);
         }

@@ -127,14 +127,19 @@ namespace Tizen.TV.DownloadableApplications
 
     public class AppDB
     {
-        /// <summary>The installed app of the store id; throws DownLoadableAppException when the store has none.</summary>
+        /// <summary>
+        /// The installed app of the store id, or of the app id (callers pass either); throws
+        /// DownLoadableAppException when the store has none.
+        /// </summary>
         public DownloadableApp GetDownloadableApp(string storeId)
         {
-            if (string.IsNullOrEmpty(storeId) || Host.Setting("store." + storeId + ".appid") == null)
+            string id = Host.Setting("store." + storeId + ".appid") != null ? storeId
+                : GetAppList(APPFeature.All, APPViewMode.Normal).FirstOrDefault(app => app.AppId == storeId)?.StoreId;
+            if (string.IsNullOrEmpty(storeId) || id == null)
             {
                 throw new DownLoadableAppException("No installed app " + storeId);
             }
-            return new DownloadableApp(storeId);
+            return new DownloadableApp(id);
         }
 
         public string GetAppId(string storeId)
