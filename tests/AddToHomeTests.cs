@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
-using SQLite;
 using Xunit;
 
 namespace Tests
@@ -80,15 +79,7 @@ namespace Tests
         /// <summary>Whether the program's view DB holds the component under the parent.</summary>
         static bool Holds(string package, string parent, string component)
         {
-            try
-            {
-                using var db = new SQLiteConnection(Apps + package + "/shared/trusted/sqlite.db", SQLiteOpenFlags.ReadOnly);
-                return db.ExecuteScalar<int>("SELECT count(*) FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE p.componentID = ? AND e.componentID = ?", parent, component) > 0;
-            }
-            catch (SQLiteException)
-            {
-                return false;
-            }
+            return ComponentsSet2aTests.Entities(Apps + package + "/").ContainsKey(parent + ">" + component);
         }
 
         /// <summary>

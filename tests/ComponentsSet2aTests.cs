@@ -38,7 +38,7 @@ namespace Tests
         }
 
         /// <summary>The view DB's entities of the host at home by "parent&gt;component" id: UID, parent's component id, UIJson.</summary>
-        static Dictionary<string, (int uid, string parent, JObject ui)> Entities(string home)
+        internal static Dictionary<string, (int uid, string parent, JObject ui)> Entities(string home)
         {
             var result = new Dictionary<string, (int, string, JObject)>();
             try
