@@ -42,6 +42,15 @@ namespace Tests
         }
 
         [Fact]
+        public void BlackScreenWithoutAModeDoesNothing()
+        {
+            var run = Run.Start("001", new[] { "launchstyle=blackscreen" }, null, "dump\n");
+
+            Assert.DoesNotContain("NullReferenceException", run.Err);
+            Assert.DoesNotContain("bg=black", run.Out);
+        }
+
+        [Fact]
         public void AmbientWakeupExitsAfterFiveSeconds()
         {
             var clock = Stopwatch.StartNew();

@@ -121,14 +121,14 @@ namespace Com.Quavilor.TV.AmbientSupportApp.Component
                 bundle.ExtraData.TryGet("mode", out mode);
                 SerialLog.E("OnAppControlReceived : " + mode);
 
-                // A missing mode leaves it null, and Equals then throws; only "on" and "off" act.
-                if (mode.Equals("on"))
+                // A missing mode leaves it null and matches neither branch; only "on" and "off" act.
+                if (mode == "on")
                 {
                     IView blackView = new BlackScreenView();
                     blackView.Create();
                     blackView.Show(mode);
                 }
-                else if (mode.Equals("off"))
+                else if (mode == "off")
                 {
                     // "off" ends the whole app rather than hiding the black view.
                     Application.Current.Exit();
