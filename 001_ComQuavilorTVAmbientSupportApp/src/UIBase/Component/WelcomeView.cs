@@ -100,6 +100,14 @@ namespace Com.Quavilor.TV.AmbientSupportApp.UIBase.Component
             base.Destroy();
             SerialLog.E("WelcomeView Destroy");
 
+            if (animation != null)
+            {
+                animation.Finished -= OnWelcomeAnimationFinished;
+                animation.Stop();
+                animation.Clear();
+                animation = null;
+            }
+
             // Closes the port before the views are removed; this throws if opening the port failed
             // and msgPort stayed null.
             FiniMessageHandling();
