@@ -31,6 +31,30 @@ namespace Tests
         }
 
         [Fact]
+        public void AppInfoViewerKeepsNotStartWhileTheBootStatusStaysBelowThree()
+        {
+            var run = Run.Start("002", new string[0], new[] { "memory/was/boot_status=1" },
+                "wait 500\nsetting memory/was/boot_status=2\nwait 500\ndump\nquit\n");
+
+            Assert.Contains("TextLabel \"\" text=\"Not Start\"", run.Out);
+        }
+
+        [Fact]
+        public void AppInfoViewerShowsTheDebugInfoWithNoStoredMacAndFailedPreinstallLists()
+        {
+            var run = Run.Start("002", new string[0], new[]
+            {
+                "com.quavilor/featureconf/epop.webid=NONE",
+                "com.quavilor/featureconf/emanual.app_id=NONE",
+                "was.config.RESERVED_18={\"response\":{\"status\":\"fail\",\"errordata\":{\"code\":\"E1\",\"message\":\"down\"}}}",
+                "was.config.RESERVED_30={\"response\":{\"status\":\"fail\",\"errordata\":{\"code\":\"E1\",\"message\":\"down\"}}}",
+            }, "key Right\nkey Return\nkey Right\nkey Return\ndump\nquit\n");
+
+            Assert.DoesNotContain("unhandled exception", run.Err);
+            Assert.Contains("[29] server_preinstall_app_list", run.Out);
+        }
+
+        [Fact]
         public void PanelKeyAppMovesThroughTheSourcesWithThePanelEnterKey()
         {
             var run = Run.Start("051", new string[0], new[]

@@ -160,9 +160,16 @@ namespace AppInfoViewer
             // line to the "-" placeholder.
             if (type == WatcherChangeTypes.Changed)
             {
-                string id = File.ReadAllText(ComDef.INFO_FOLDER_PATH+ComDef.DOWNLOADING_INFO_NAME);
-                Log.Info(ComDef.LOG_TAG, $"id: {id}");
-                downloadInfoText.Text = $"{DOWNLOAD_INFO_PREFIX}: {id}";
+                try
+                {
+                    string id = File.ReadAllText(ComDef.INFO_FOLDER_PATH+ComDef.DOWNLOADING_INFO_NAME);
+                    Log.Info(ComDef.LOG_TAG, $"id: {id}");
+                    downloadInfoText.Text = $"{DOWNLOAD_INFO_PREFIX}: {id}";
+                }
+                catch (IOException e)
+                {
+                    Log.Info(ComDef.LOG_TAG, e.Message);
+                }
             }
             else if (type == WatcherChangeTypes.Deleted) {
                 downloadInfoText.Text = $"{DOWNLOAD_INFO_PREFIX}: -";
@@ -210,7 +217,7 @@ namespace AppInfoViewer
             {
                 appSyncStatus.Text = "Not Start";
             }
-            else if (8 != status && "Running" != appSyncStatus.Text)
+            else if (8 != status && 3 <= status && "Running" != appSyncStatus.Text)
             {
                 appSyncStatus.Text = "Running";
             }
@@ -606,6 +613,7 @@ namespace AppInfoViewer
                 else {
                     strOperating = "developing";
                 }
+                string preMac = Vconf.GetString("rtc/db/comss/pre_mac");
                 strDebugInfo = "[1] apps_db_status : NONE" +
                                        "\n[2] category_type : " + Config.system_info.GetString(Config.SystemInfoKeye.TVCODE) + 
                                        "\n[3] chip_info : " + Config.system_info.GetCustomString("com.quavilor/featureconf/product.chipset") +
@@ -618,7 +626,7 @@ namespace AppInfoViewer
                                        "\n[10] lineup_model : " + Config.system_info.GetString(Config.SystemInfoKeye.PRODUCT) +
                                        "\n[11] local_set : " + Config.system_info.GetString(Config.SystemInfoKeye.LocalSet) + 
                                        "\n[12] local_time : " + DateTime.Now.ToLocalTime().ToString(ComDef.DATE_TIME_FORMAT) +
-                                       "\n[13] mac_addr : " + Vconf.GetString("rtc/db/comss/pre_mac").Substring(0, 12) + // 12 length
+                                       "\n[13] mac_addr : " + (preMac.Length > 12 ? preMac.Substring(0, 12) : preMac) + // 12 length
                                        "\n[14] model_id : " + Vconf.GetString("db/comss/modelid") +
                                        "\n[15] product_type : " + Config.system_info.GetCustomString("com.quavilor/featureconf/product_type_for_model_binding") +
                                        "\n[16] server_type : " + strOperating +
@@ -654,8 +662,10 @@ namespace AppInfoViewer
             Interop.WASDBAPI.WASInnerGetConfigInfo("RESERVED_18", out strPreinstallAppInfo);
             if (!string.IsNullOrWhiteSpace(strPreinstallAppInfo))
             {
-                // A null or "fail" response throws out of DebugInfoPopup at this point, before the
-                // labels are added and focus is moved.
+                // A null or "fail" response throws at this point and is caught below, so the list
+                // is left empty and the labels are still added.
+                try
+                {
                 PreinstallAppDataResponse prData = Newtonsoft.Json.JsonConvert.DeserializeObject<PreinstallAppDataResponse>(strPreinstallAppInfo);
                 if (null == prData)
                 {
@@ -678,12 +688,19 @@ namespace AppInfoViewer
                         strPreinstall += "\"forced\":\"" + preinstallapp.Forced + "\",\n";
                     }
                 }
+                }
+                catch (Exception ex)
+                {
+                    Tizen.Log.Info(ComDef.LOG_TAG, "preinstall app info: " + ex.Message);
+                }
             }
 
             string strPreinstallExt = string.Empty;
             Interop.WASDBAPI.WASInnerGetConfigInfo("RESERVED_30", out strPreinstallExt);
             if (!string.IsNullOrWhiteSpace(strPreinstallExt))
             {
+                try
+                {
                 PreinstallAppDataResponse pe = Newtonsoft.Json.JsonConvert.DeserializeObject<PreinstallAppDataResponse>(strPreinstallExt);
                 if (null == pe)
                 {
@@ -703,6 +720,11 @@ namespace AppInfoViewer
                         strPreinstall += "\"id\":\"" + preinstallapp.Id + "\",";
                         strPreinstall += "\"featured\":\"partners\",\n";
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    Tizen.Log.Info(ComDef.LOG_TAG, "preinstall app info: " + ex.Message);
                 }
             }
 
