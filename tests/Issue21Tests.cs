@@ -51,6 +51,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AddingAStoreAppWithoutAnIconToTheHomeFallsBackToTheSharedIcon()
+        {
+            string root = Run.NewRoot();
+            var run = Run.Start("003", new string[0], [.. CameraHub(root), "runtitle.=3201", "store.3201.appid=com.example.videocall"],
+                "until FocusChange, group=0, item=0\nkey Return\nuntil isCheckedBox = False\nwait 500\nkey Right\nuntil focusButton:AddtoHomeBtn\nkey Return\nuntil ButtonClicked\nwait 1000\n", root);
+            Assert.DoesNotContain("KeyNotFoundException", run.Err);
+            Assert.Contains("iconURL:/opt/share/webappservice/apps_icon/all/3201/icon.png", run.Err);
+        }
+
+        [Fact]
         public void VisualControllerScalesTheScreenWithTheWheelInEditModeAndSavesIt()
         {
             var run = Run.Start("212", new[] { "mode=edit" }, new[] { "appid=com.quavilor.tv.visualcontroller" },

@@ -272,7 +272,7 @@ namespace CameraLauncher.src.service
             }
 
             string appID = "";
-            if (jData["app_id"] != null && jData["app_id"].ToString().Length > 0)
+            if (((System.Collections.IDictionary)jData).Contains("app_id") && jData["app_id"] != null && jData["app_id"].ToString().Length > 0)
             {
                 appID = jData["app_id"].ToString();
             }
@@ -289,7 +289,7 @@ namespace CameraLauncher.src.service
                     strThumbnail = jData["app_icon_path"].ToString();
                     Tizen.Log.Info("CameraLauncher", "GetDownloadAppThumbnail app_icon_path = " + strThumbnail);
                 }
-                else if (jData["panel_icon"] != null && jData["panel_icon"].ToString().Length > 0)
+                else if (((System.Collections.IDictionary)jData).Contains("panel_icon") && jData["panel_icon"] != null && jData["panel_icon"].ToString().Length > 0)
                 {
                     strThumbnail = jData["panel_icon"].ToString();
                     Tizen.Log.Info("CameraLauncher", "GetDownloadAppThumbnail panel_icon = " + strThumbnail);
