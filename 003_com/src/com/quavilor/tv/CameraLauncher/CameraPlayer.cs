@@ -130,6 +130,8 @@ namespace com.quavilor.tv.CameraLauncher
                     if (camera.State != CameraState.Created)
                     {
                         Log.Info("CameraLauncher_Player", "camera is not created");
+                        camera.Dispose();
+                        camera = null;
                         return false;
                     }
                     camera.StateChanged += CameraStateChanged;
@@ -252,6 +254,7 @@ namespace com.quavilor.tv.CameraLauncher
         public void Stop()
         {
             Log.Info("CameraLauncher_Player", "Stop!");
+            StopRetryTimer();
             if (camera != null)
             {
                 // StopPreview is only called in the states where preview is running. In other
