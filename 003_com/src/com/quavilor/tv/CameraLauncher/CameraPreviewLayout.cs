@@ -496,8 +496,8 @@ namespace com.quavilor.tv.CameraLauncher
         /// <summary>
         /// Unregisters the event handlers first, so a late event cannot reach views already
         /// destroyed, then destroys the views from the innermost outward, ending with the root
-        /// layoutH_1_1. The Execute handler is not detached here. timerCloseToast is not stopped
-        /// here either, so a pending tick can still run OnCloseToastTick after teardown.
+        /// layoutH_1_1. The Execute handler is not detached here. timerCloseToast is stopped and
+        /// disposed here, so a pending tick cannot run OnCloseToastTick after teardown.
         /// </summary>
         public void DestoryView()
         {
@@ -507,6 +507,9 @@ namespace com.quavilor.tv.CameraLauncher
             cameraLoadingLayout?.Dispose();
             EventMediator.Remove(Constants.SET_FOCUS_ON_FTE_BUTTON_IN_MAIN_PAGE, OnSetFocusOnFTEButton);
             EventMediator.Remove(Constants.SHOW_CAMERA_SUCCESS_TOAST, OnShowToastForSuccess);
+            timerCloseToast?.Stop();
+            timerCloseToast?.Dispose();
+            timerCloseToast = null;
 
             buttonExperience.KeyEvent -= ExperienceButtonKeyEvent;
             buttonExperience.FocusGained -= ExperienceButtonKeyFocusGained;
