@@ -59,8 +59,8 @@ namespace com.quavilor.tv.CameraLauncher
             // before then see an empty dictionary.
             Task.Run(() =>
             {
-                // Loading holds the static lock while it clears and replaces the dictionary. Save
-                // and lookup methods do not take this lock.
+                // Loading holds the static lock while it clears and replaces the dictionary. Sync
+                // and lookup methods take the same lock.
                 lock (dicNotShowAddtoHomePopupInfoLock)
                 {
                     Log.Info("CameraLauncher", "LoadSettings. settingsPath :" + settingsPath);
@@ -142,6 +142,8 @@ namespace com.quavilor.tv.CameraLauncher
         /// </summary>
         public void SyncDataToLocalFile(string packageId, bool isNotShowAgainChecked)
         {
+            lock (dicNotShowAddtoHomePopupInfoLock)
+            {
             if(settingInfo == null)
             {
                 settingInfo = new Dictionary<string, CameraServiceStatus>();
@@ -164,6 +166,7 @@ namespace com.quavilor.tv.CameraLauncher
                 }
             }
             SaveCameraSerivceSetting();
+            }
         }
 
         /// <summary>
@@ -172,6 +175,8 @@ namespace com.quavilor.tv.CameraLauncher
         /// </summary>
         public bool GetNotShowAgainChecked(string packageId)
         {
+            lock (dicNotShowAddtoHomePopupInfoLock)
+            {
             if(settingInfo == null)
             {
                 return false;
@@ -187,6 +192,7 @@ namespace com.quavilor.tv.CameraLauncher
                 {
                     return false;
                 }
+            }
             }
         }
 
