@@ -53,7 +53,7 @@ namespace com.quavilor.tv.CameraLauncher
 
             // The map must be cleared before UpdateTileList. Otherwise old Request or Invalid
             // entries would block the store from being asked again.
-            tileValidMap.Clear();
+            lock (tileValidMap) tileValidMap.Clear();
             UpdateTileList();
         }
 
@@ -99,10 +99,20 @@ namespace com.quavilor.tv.CameraLauncher
         public AppOptionState GetAppOptionSate(string appId)
         {
             // An id that was never checked, or is still pending, gives Invalid.
-            bool b = tileValidMap.TryGetValue(appId, out AppOptionState outMap);
+            bool b = TryGetValidState(appId, out AppOptionState outMap);
             Log.Info(Tag, $"appId: {appId}, valid={outMap} ");
             return b ? outMap : AppOptionState.Invalid;
         }
+        private static bool TryGetValidState(string appId, out AppOptionState state)
+        {
+            lock (tileValidMap) return tileValidMap.TryGetValue(appId, out state);
+        }
+
+        private static void SetValidState(string appId, AppOptionState state)
+        {
+            lock (tileValidMap) tileValidMap[appId] = state;
+        }
+
         public static bool GetIsAppStoreId(string appId)
         {
             // Returns false when the id is absent, the same as an id with no store id.
@@ -208,7 +218,7 @@ namespace com.quavilor.tv.CameraLauncher
             if (appStatus != AppManager.AppStatus.Detail && appStatus != AppManager.AppStatus.Purchase)
             {
                 Log.Info(Tag, $"appId: {appId}, valid={AppOptionState.Valid} ");
-                tileValidMap[appId] = AppOptionState.Valid;
+                SetValidState(appId, AppOptionState.Valid);
                 if (uiSynchronizationContext is null)
                 {
                     Log.Error(Tag, "uiSynchronizationContext is null");
@@ -231,7 +241,7 @@ namespace com.quavilor.tv.CameraLauncher
             else
             {
                 Log.Info(Tag, $"appId: {appId}, valid={AppOptionState.Invalid} ");
-                tileValidMap[appId] = AppOptionState.Invalid;
+                SetValidState(appId, AppOptionState.Invalid);
             }
         }
 
@@ -269,12 +279,12 @@ namespace com.quavilor.tv.CameraLauncher
                             {
                                 if (FSWebApp.CheckExistApp("111299001912"))
                                 {
-                                    tileValidMap["111299001912"] = AppOptionState.Valid;
+                                    SetValidState("111299001912", AppOptionState.Valid);
                                 }
-                                else if (!tileValidMap.TryGetValue("111299001912", out AppOptionState _))
+                                else if (!TryGetValidState("111299001912", out AppOptionState _))
                                 {
                                     Log.Info(Tag, "request support YoutTube app: " + "111299001912");
-                                    tileValidMap["111299001912"] = AppOptionState.Request;
+                                    SetValidState("111299001912", AppOptionState.Request);
                                     appManager.RequestStoreidByRuntitle("YouTube", "", StoreIdEventNotify, Marshal.StringToHGlobalAnsi("111299001912"));
                                 }
                                 Log.Info(Tag, "Add " + service.AppId);
@@ -290,7 +300,7 @@ namespace com.quavilor.tv.CameraLauncher
                             Log.Error(Tag, "WorkoutFMS not support, ignore Home Workout item");
                         }
                     }
-                    else if (tileValidMap.TryGetValue(service.AppId, out AppOptionState outRes))
+                    else if (TryGetValidState(service.AppId, out AppOptionState outRes))
                     {
                         if (AppOptionState.Valid == outRes)
                         {
@@ -322,7 +332,7 @@ namespace com.quavilor.tv.CameraLauncher
                         Log.Info(Tag, "Checking support service app: " + service.LabelName + " " + service.AppId + " " + service.AppGroup);
                         // The id is marked Request before the call, so a rebuild that runs before
                         // the answer does not send a duplicate query.
-                        tileValidMap[service.AppId] = AppOptionState.Request;
+                        SetValidState(service.AppId, AppOptionState.Request);
                         appManager.RequestStoreidByRuntitle(service.AppGroup, "", StoreIdEventNotify, Marshal.StringToHGlobalAnsi(service.AppId));
                     }
                 }
