@@ -91,9 +91,9 @@ namespace com.quavilor.tv.CameraLauncher
                 {
                     try
                     {
-                        // If a handler's parameter type differs from T, this cast throws and only
-                        // that handler is skipped and logged.
-                        Action<T> action = (Action<T>)d;
+                        // Every stored handler takes object, so the payload is passed boxed; a
+                        // handler that throws is only skipped and logged.
+                        Action<object> action = (Action<object>)d;
                         Log.Info(Constants.TAG, "action: " + action);
                         action(o);
                     }
@@ -139,7 +139,8 @@ namespace com.quavilor.tv.CameraLauncher
                 {
                     try
                     {
-                        Action<T> action = (Action<T>)d;
+                        Action<object> handler = (Action<object>)d;
+                        Action<T> action = value => handler(value);
                         // Unlike TriggerSync, the handler is handed to CLEventManager instead of
                         // being called directly here.
                         CLEventManager.Send<T>(action, o);
