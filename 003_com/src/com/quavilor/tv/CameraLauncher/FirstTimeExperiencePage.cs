@@ -172,9 +172,9 @@ namespace com.quavilor.tv.CameraLauncher
                         imageBox.UnitSize = WindowUnitSize;
                         // Each image sits one window width per page away from the current one. For
                         // example, with the current page at 1 and width 1920, image 0 is at -1920
-                        // and image 2 at 1920. Unlike CreateImageLayout and SetImageMoveAnmiation,
-                        // this offset is not negated for right-to-left.
-                        imageBox.UnitPositionX = (index - curPageIndex) * WindowWidth;
+                        // and image 2 at 1920. As in CreateImageLayout and SetImageMoveAnmiation,
+                        // this offset is negated for right-to-left.
+                        imageBox.UnitPositionX = (IsDirectionRTL() ? -(index - curPageIndex) : (index - curPageIndex)) * WindowWidth;
                     }
                     imageFrameLayout.UnitSize = WindowUnitSize;
                     TextBox message = listPages[index].GetChildAt(0) as TextBox;
