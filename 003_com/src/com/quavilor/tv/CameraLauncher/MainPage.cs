@@ -133,11 +133,11 @@ namespace com.quavilor.tv.CameraLauncher
             else if ((bodyLayout?.noCameraLayout != null && bodyLayout.noCameraLayout.IsbuttonExperienceFocused)
              || (bodyLayout?.cameraPreviewLayout != null) && bodyLayout.cameraPreviewLayout.IsbuttonExperienceFocused)
             {
-                // Both logs read bodyLayout members directly, so each needs both body views to be
-                // non-null even though the condition above only needs one.
-                Tizen.Log.Info("CameraLauncher", string.Format("bodyLayout.noCameraLayout.IsbuttonExperienceFocused={0}", bodyLayout.noCameraLayout.IsbuttonExperienceFocused));
+                // Both logs read bodyLayout members through null checks, so either body view may
+                // be absent, as the condition above allows.
+                Tizen.Log.Info("CameraLauncher", string.Format("bodyLayout.noCameraLayout.IsbuttonExperienceFocused={0}", bodyLayout?.noCameraLayout?.IsbuttonExperienceFocused));
                 
-                Tizen.Log.Info("CameraLauncher", string.Format("bodyLayout.cameraPreviewLayout.IsbuttonExperienceFocused={0}", bodyLayout.cameraPreviewLayout.IsbuttonExperienceFocused));                
+                Tizen.Log.Info("CameraLauncher", string.Format("bodyLayout.cameraPreviewLayout.IsbuttonExperienceFocused={0}", bodyLayout?.cameraPreviewLayout?.IsbuttonExperienceFocused));                
                 EventMediator.Trigger("SET_FOCUS_ON_FTE_BUTTON_IN_MAIN_PAGE", null);
             } else  {
                 EventMediator.Trigger("SET_FOCUS_ON_FOOT_LAYOUT_IN_MAIN_PAGE", null);
