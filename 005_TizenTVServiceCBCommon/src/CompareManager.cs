@@ -188,7 +188,7 @@ namespace Tizen.TV.Service.CBCommon
             string level_free = "SID_FREE_M_FREE";
             string level_rent = "Rent";
             int levelA = Level(typeA, level_free);
-            int levelB = Level(typeB, level_rent);
+            int levelB = Level(typeB, level_free);
 
             if (levelA != levelB)
             {
