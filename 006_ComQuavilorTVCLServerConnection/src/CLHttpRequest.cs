@@ -120,6 +120,11 @@ namespace Com.Quavilor.TV.CLServerConnection
                 {
                     Log.Error(Define.LOG_TAG, tokenException.Message.ToString());
                     SATManager.Inst.ResetSAccessToken();
+                    if ( retryCount >= 2 )
+                    {
+                        Log.Error(Define.LOG_TAG, "retry count > 2");
+                        throw;
+                    }
                 }
                 catch ( Exception e )
                 {
