@@ -79,7 +79,7 @@ namespace Com.Quavilor.TV.CLServerConnection.Internal
                 throw;
             }
 
-            Log.Info(Define.LOG_TAG, "result : " + result);
+            Log.Info(Define.LOG_TAG, "result length : " + result.Length);
             return result;
         }
 
@@ -141,7 +141,7 @@ namespace Com.Quavilor.TV.CLServerConnection.Internal
 
         static public void SetBody(this HttpWebRequest req, String body)
         {
-            Tizen.Log.Info(Define.LOG_TAG, "body : " + body);
+            Tizen.Log.Info(Define.LOG_TAG, "body length : " + body.Length);
 
             var sendData = Encoding.UTF8.GetBytes(body);
             req.Method = "POST";
@@ -159,12 +159,12 @@ namespace Com.Quavilor.TV.CLServerConnection.Internal
             Tizen.Log.Error(Define.LOG_TAG, "set file ");
             req.Method = "PUT";
             req.ContentType = "image/jpeg";
-            using ( Stream req_stream = req.GetRequestStream() )
             using (Stream fs = File.OpenRead(filePath))
             {
                 req.ContentLength = fs.Length;
                 Tizen.Log.Error(Define.LOG_TAG, "length : " + req.ContentLength);
-                fs.CopyTo(req_stream);
+                using ( Stream req_stream = req.GetRequestStream() )
+                    fs.CopyTo(req_stream);
             }
         }
 

@@ -146,12 +146,12 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
             req.Method = "PUT";
             req.ContentType = "image/jpeg";
 
-            using (var stream = req.GetRequestStream())
             using (var fileStream = File.OpenRead(filePath))
             {
                 req.ContentLength = fileStream.Length;
                 Log.Error(Define.LOG_TAG, "length : " + req.ContentLength);
-                fileStream.CopyTo(stream);
+                using (var stream = req.GetRequestStream())
+                    fileStream.CopyTo(stream);
             }
         }
 
