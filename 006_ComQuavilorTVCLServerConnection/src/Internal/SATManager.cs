@@ -87,18 +87,15 @@ namespace Com.Quavilor.TV.CLServerConnection.Internal
         }
 
         /// <summary>
-        /// Blocks the caller for up to 30 seconds. Cancelling sets the event, which ends the wait
-        /// early, and the check after it then throws.
+        /// Blocks the caller for up to 30 seconds. Cancelling ends the wait early, and the check
+        /// after it then throws.
         /// </summary>
         public Dictionary<string, string> GetSAccessToken(CancellationToken ct)
         {
             ct.ThrowIfCancellationRequested();
-            ct.Register(() => {
-                working.Set();
-            });
             // Update returns at once; the wait below is what observes the background result.
-            Update(ct);
-            if (working.WaitOne(30 * 1000))
+            Update(CancellationToken.None);
+            if (WaitHandle.WaitAny(new WaitHandle[] { working, ct.WaitHandle }, 30 * 1000) != WaitHandle.WaitTimeout)
             {
                 ct.ThrowIfCancellationRequested();
                 // A failed refresh leaves tokenInfo null, because every error inside Update is
