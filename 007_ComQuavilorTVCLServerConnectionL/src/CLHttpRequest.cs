@@ -119,6 +119,15 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC
                 {
                     Log.Error(Define.LOG_TAG, e.Message.ToString());
                     SATManager.Inst.ResetSAccessToken();
+                    if (i < 2)
+                    {
+                        await Task.Delay(1000).ConfigureAwait(false);
+                    }
+                    else
+                    {
+                        Log.Error(Define.LOG_TAG, "retry count > 2");
+                        throw;
+                    }
                 }
                 catch (Exception e)
                 {
