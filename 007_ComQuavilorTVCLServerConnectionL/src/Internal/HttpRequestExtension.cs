@@ -25,7 +25,7 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
                 using (var reader = new StreamReader(stream))
                 {
                     var result = reader.ReadToEnd().ToString();
-                    Log.Info(Define.LOG_TAG, "result : " + result);
+                    Log.Info(Define.LOG_TAG, "result length : " + result.Length);
                     return result;
                 }
             }
@@ -128,7 +128,7 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
 
         public static void SetBody(this HttpWebRequest req, string body)
         {
-            Log.Info(Define.LOG_TAG, "body : " + body);
+            Log.Info(Define.LOG_TAG, "body length : " + body.Length);
             var bodyBytes = Encoding.UTF8.GetBytes(body);
             req.Method = "POST";
             req.ContentType = "application/json";
