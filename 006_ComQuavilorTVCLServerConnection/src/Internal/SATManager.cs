@@ -275,9 +275,10 @@ namespace Com.Quavilor.TV.CLServerConnection.Internal
             catch (Exception e)
             {
                 Tizen.Log.Error("CLServerConnection", "failed to save sac : " + e.Message.ToString());
-                // On a failed write the in-memory token is cleared too, so GetSAccessToken reports
-                // failure even though a token was received.
+                // On a failed write only the file is removed; the in-memory token is kept.
+                var info = this.tokenInfo;
                 RemoveSAccessToken();
+                this.tokenInfo = info;
             }
         }
     }

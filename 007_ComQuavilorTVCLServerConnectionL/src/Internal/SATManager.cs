@@ -68,10 +68,9 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
             ct.ThrowIfCancellationRequested();
             // Cancelling wakes the wait below early; the check after the wait then turns that into
             // an OperationCanceledException.
-            ct.Register(() => working.Set());
-            Update(ct);
+            Update(CancellationToken.None);
             // 30s time out
-            if (working.WaitOne(30000)) {
+            if (WaitHandle.WaitAny(new WaitHandle[] { working, ct.WaitHandle }, 30000) != WaitHandle.WaitTimeout) {
                 ct.ThrowIfCancellationRequested();
                 // The update swallows its own errors, so a null token after the wait is the only
                 // sign that it failed.
@@ -160,7 +159,7 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
                 req.ContentType = "application/x-www-form-urlencoded";
                 Tizen.Log.Info("CLServerConnection", " url : " + url);
                 foreach (var h in req.Headers.AllKeys) {
-                    Tizen.Log.Info("CLServerConnection", "header " + h + " : " + req.Headers[h]);
+                    Tizen.Log.Info("CLServerConnection", "header " + h);
                 }
                 return await req.GetResponseStringAsync().ConfigureAwait(false);
             }
@@ -202,7 +201,9 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
             } catch (Exception e) {
                 Tizen.Log.Error("CLServerConnection", "failed to save sac : " + e.Message.ToString());
                 // A failed save deletes the file so a partly written cache is never loaded later.
+                var info = tokenInfo;
                 RemoveSAccessToken();
+                tokenInfo = info;
             }
         }
     }
