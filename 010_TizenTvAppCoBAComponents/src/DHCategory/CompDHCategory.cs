@@ -220,6 +220,9 @@ namespace Tizen.Tv.App.CoBA.Components.DHCategory
         /// </summary>
         private void UpdateChild()
         {
+            if (NeedToDelayUpdate())
+                return;
+
             //  Send child reload/update request
             FSEventManager.Send(o =>
             {
