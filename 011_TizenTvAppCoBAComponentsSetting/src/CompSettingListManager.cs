@@ -23,6 +23,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private List<string> currentList = new List<string>();
         private List<string> defaultList = null;
         private string currentVconf = "";
+        private Vconf.VconfCallBack vconfCallBack = null;
 
         public void SetLayerComponent(Component comp)
         {
@@ -37,7 +38,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // later calls only copy the cached list.
                 if (init)
                 {
-                    Vconf.NotifyKeyChanged(VCONF_SETTING_LIST, new Vconf.VconfCallBack(OnVconfChanged), IntPtr.Zero);
+                    vconfCallBack = new Vconf.VconfCallBack(OnVconfChanged);
+                    Vconf.NotifyKeyChanged(VCONF_SETTING_LIST, vconfCallBack, IntPtr.Zero);
                     init = false;
                     currentVconf = Vconf.GetString(VCONF_SETTING_LIST);
                     ParseVconf(currentVconf);

@@ -23,6 +23,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private List<string> currentList = new();
         private List<string> defaultList = null;
         private string currentVconf = "";
+        private Vconf.VconfCallBack vconfCallBack = null;
 
         public void SetLayerComponent(Component comp)
         {
@@ -38,7 +39,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The change callback is registered only on the first call, and it is
                     // registered before the first read, so changes made after this point still
                     // reach OnVconfChanged.
-                    Vconf.NotifyKeyChanged(VCONF_SETTING_LIST, OnVconfChanged, IntPtr.Zero);
+                    vconfCallBack = new Vconf.VconfCallBack(OnVconfChanged);
+                    Vconf.NotifyKeyChanged(VCONF_SETTING_LIST, vconfCallBack, IntPtr.Zero);
                     init = false;
 
                     currentVconf = Vconf.GetString(VCONF_SETTING_LIST);
