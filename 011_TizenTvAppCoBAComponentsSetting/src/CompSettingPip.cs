@@ -112,6 +112,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             base.OnExit();
 
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PIP_ON_OFF, this);
+
             if (useCache == false)
             {
                 UnregisterUpdateHandler();
