@@ -77,11 +77,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             data.element = new SoundOutputElement(this, data.soundOutputData);
             soundOutputData.Add(soundOutputData.Count, data);
 
-            // Elements is given the size of the whole list, but only index 0 is filled. With an
-            // AuraCast entry in the list, slot 0 holds that entry rather than the headphone and
-            // slot 1 stays null.
+            // Elements is given the size of the whole list and every index is filled. With an
+            // AuraCast entry in the list, slot 0 holds that entry and slot 1 holds the headphone.
             Elements = new Element[soundOutputData.Count];
-            Elements[0] = soundOutputData[0].element;
+            for (int index = 0; index < soundOutputData.Count; index++)
+            {
+                Elements[index] = soundOutputData[index].element;
+            }
 
             return true;
         }
