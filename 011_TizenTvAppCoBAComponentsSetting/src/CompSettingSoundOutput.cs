@@ -704,13 +704,24 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.DebugC("lastSelectTime: %s1, selectDelay: %f1", lastSelectTime.ToString(), selectDelay);
 
                 // Multiroom goes through SelectMultiRoomSpeaker instead of ChangeSpeaker; on
-                // refusal the index returns to previousIndex and the items are forced back.
+                // refusal the index returns to the active entry and the items are forced back.
                 if (soundOutput == SoundTvOutputRoute.MULTIROOM)
                 {
-                    // Select Multiroom
-                    if (!SelectMultiRoomSpeaker(previousIndex))
+                    // The active multiroom entry is the one marked multiRoomSelected, not the
+                    // entry passed through during repeated presses.
+                    int activeIndex = previousIndex;
+                    for (int index = 0; index < soundOutputData.Count; index++)
                     {
-                        currentIndex = previousIndex;
+                        if (soundOutputData[index].soundOutputData.multiRoomSelected)
+                        {
+                            activeIndex = index;
+                        }
+                    }
+
+                    // Select Multiroom
+                    if (!SelectMultiRoomSpeaker(activeIndex))
+                    {
+                        currentIndex = activeIndex;
                         UpdataAllInformation(true);
                         return false;
                     }

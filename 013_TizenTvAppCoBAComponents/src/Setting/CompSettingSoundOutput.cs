@@ -600,11 +600,22 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (speakerOutput == SoundTvOutputRoute.Multiroom)
                 {
-                    // If the link cannot be cancelled, the previous index is restored and the view
-                    // is redrawn even though a selection is pending.
-                    if (!SelectMultiRoomSpeaker(previousIndex))
+                    // The active multiroom entry is the one marked multiRoomSelected, not the
+                    // entry passed through during repeated presses.
+                    int activeIndex = previousIndex;
+                    for (int i = 0; i < soundOutputData.Count; i++)
                     {
-                        currentIndex = previousIndex;
+                        if (soundOutputData[i].soundOutputData.multiRoomSelected)
+                        {
+                            activeIndex = i;
+                        }
+                    }
+
+                    // If the link cannot be cancelled, the active index is restored and the view
+                    // is redrawn even though a selection is pending.
+                    if (!SelectMultiRoomSpeaker(activeIndex))
+                    {
+                        currentIndex = activeIndex;
                         UpdataAllInformation(true);
                         return false;
                     }
