@@ -174,7 +174,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             /* sound output from speaker selection */
-            SoundOutputElementCommon.SoundOutput soundOutput = speakerSelection;
+            SoundOutputElementCommon.SoundOutput soundOutput = (SoundOutputElementCommon.SoundOutput)speakerSelection;
 
             FSLogger.Debug("soundOutput: {0}", FSLogger.GetEnumName(soundOutput));
             return soundOutput;
@@ -616,7 +616,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return false;
             }
 
-            if (mrtHpLine != 0)  /*Coax Output is No. 1, HeadPhone/LineOut is No. 2.*/
+            if (mrtHpLine != 2)  /*Coax Output is No. 1, HeadPhone/LineOut is No. 2.*/
             {
                 return false;
             }
