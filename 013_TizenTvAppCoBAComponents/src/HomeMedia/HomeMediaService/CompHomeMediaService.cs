@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeMedia.HomeMediaService
             FSLogger.DebugC("UnregisterUpdateHandler");
             // Registration is paired with the call in RegisterUpdateHandler; OnExit relies on this
             // method to stop NetflixCompId change callbacks.
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.NetflixCompId, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.NetflixCompId, this);
         }
 
         private int NetflixAppCheck(string changedValue)
