@@ -232,9 +232,10 @@ namespace Tizen.Tv.App.CoBA.Components.HomeSideBar.CloneService
                 return false;
             }
 
-            if ("com.quavilor.tv.home.sidebar".Equals(DB.PACKAGE_NAME))
+            if ("com.quavilor.tv.home.sidebar".Equals(DB.PACKAGE_NAME) && File.Exists(strPath + ".hotelSettingLayerCache"))
             {
-                // For the sidebar package, a failed copy of this cache fails the whole restore.
+                // For the sidebar package, a cache missing from the backup is skipped, and a failed
+                // copy of this cache fails the whole restore.
                 bool result = Util.CopyFile(strPath + ".hotelSettingLayerCache", "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/data/.hotelSettingLayerCache");
                 if (result == false)
                 {
