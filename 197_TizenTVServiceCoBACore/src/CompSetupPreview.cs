@@ -33,11 +33,11 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             // For other setups, action type "TV" or "SMARTHUB" picks the launch type; any other
             // value keeps OtherSetup.
-            if (InstanceID.ToUpperInvariant().Equals("SETUPTV") || actionType.Equals("TV"))
+            if (InstanceID.ToUpperInvariant().Equals("SETUPTV") || "TV".Equals(actionType))
             {
                 launchType = Disclaimer.LaunchType.TvSetup;
             }
-            else if(InstanceID.ToUpperInvariant().Equals("TNCAGREE") || actionType.Equals("SMARTHUB"))
+            else if(InstanceID.ToUpperInvariant().Equals("TNCAGREE") || "SMARTHUB".Equals(actionType))
             {
                 launchType = Disclaimer.LaunchType.SmartHubSetup;
             }

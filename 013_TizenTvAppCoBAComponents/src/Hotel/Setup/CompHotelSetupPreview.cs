@@ -38,15 +38,15 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Setup
             }
 
 
-            // actionType starts as "" so this check is safe for the built-in IDs; when the app
-            // reports no action data, actionType may come back null and Equals would throw.
-            if (InstanceID.ToUpperInvariant().Equals("SETUPTV") || actionType.Equals("TV"))
+            // actionType starts as "" for the built-in IDs; when the app reports no action data,
+            // actionType may come back null, so the constant is the receiver of Equals.
+            if (InstanceID.ToUpperInvariant().Equals("SETUPTV") || "TV".Equals(actionType))
             {
                 // SETUPTV, or an app whose action is "TV", launches TV setup.
                 launchType = Disclaimer.LaunchType.COBARUN;
 
             }
-            else if (InstanceID.ToUpperInvariant().Equals("TNCAGREE") || actionType.Equals("SMARTHUB"))
+            else if (InstanceID.ToUpperInvariant().Equals("TNCAGREE") || "SMARTHUB".Equals(actionType))
             {
                 // TNCAGREE, or an app whose action is "SMARTHUB", launches the terms agreement.
                 launchType = Disclaimer.LaunchType.SMARTHUB;
