@@ -302,10 +302,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSParallelThread.Task((object o) =>
                 {
                     bool menuEnable;
-                    FlagMenuEnable(menuId, out menuEnable);
                     // When FlagMenuEnable succeeded, the cache already holds menuEnable, so this
                     // call ends at the same-status check and sends nothing more.
-                    NotifyKeyChanged(menuId, menuEnable);
+                    if (FlagMenuEnable(menuId, out menuEnable))
+                        NotifyKeyChanged(menuId, menuEnable);
                     lock (enableMenuCount)
                     {
                         // The count is clamped at zero so that the limit check on later requests
