@@ -59,6 +59,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 		{
 			base.OnExit();
 			UnregisterUpdateHandler();
+			UnregisterUpdateHandler(true);
 		}
 
 		public new static Component Alloc(Component parent, string instanceId)
