@@ -782,7 +782,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             bool muteState;
             if (flagEnable &&
-                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.MUTE_STATE_BY_AV, out muteState) && muteState == false)
+                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.MUTE_STATE_BY_AV, out muteState) && muteState)
             {
                 flagEnable = false;
             }
