@@ -122,6 +122,7 @@ namespace Tizen.Tv.App.CoBA
             { CompChannelBanner.CLASS_ID, CompChannelBanner.Alloc },
             { CompSetting.CLASS_ID, CompSetting.Alloc},
             { CompLocalSetting.CLASS_ID, CompLocalSetting.Alloc },
+            { CompMessageConfig.CLASS_ID, CompMessageConfig.Alloc },
             { CompDailySupplies.CLASS_ID, CompDailySupplies.Alloc },
             { CompAssistant.CLASS_ID, CompAssistant.Alloc },
             { CompBedTime.CLASS_ID, CompBedTime.Alloc },
