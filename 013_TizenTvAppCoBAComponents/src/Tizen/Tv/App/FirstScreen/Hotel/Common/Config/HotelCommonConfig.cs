@@ -564,7 +564,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
         {
             using (new CheckDeadlock($"NotifyKeyChanged: KEY:{changedKey},VALUE:{changedValue}"))
             {
-                FSLogger.Debug($"NotifyKeyChanged: changedValue {changedValue.ToString()}");
+                FSLogger.Debug($"NotifyKeyChanged: changedValue {changedValue?.ToString()}");
                 var handlerList = new List<IHotelConfigStrListener>();
                 lock (autolock)
                 {
