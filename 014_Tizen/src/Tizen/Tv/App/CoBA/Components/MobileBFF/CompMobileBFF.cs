@@ -44,7 +44,14 @@ namespace Tizen.Tv.App.CoBA.Components.MobileBFF
         public void MobileBFFStubThread()
         {
             FSLogger.Debug("Run IPC - in MobileBFFStubThread");
-            _kernel.Get<MobileBFFStub>();
+            try
+            {
+                _kernel.Get<MobileBFFStub>();
+            }
+            catch (ActivationException e)
+            {
+                FSLogger.Error($"Exception: {e}", "MobileBFFStubThread");
+            }
         }
 
         public override void Run(int syncCount = 0)
@@ -270,7 +277,7 @@ namespace Tizen.Tv.App.CoBA.Components.MobileBFF
                 FSLogger.Debug("Comp null", "GetUIJson");
                 return "";
             }
-            return LaunchComp.CurrentElement.UIJson;
+            return LaunchComp.CurrentElement?.UIJson ?? "";
         }
 
         /// <summary>
