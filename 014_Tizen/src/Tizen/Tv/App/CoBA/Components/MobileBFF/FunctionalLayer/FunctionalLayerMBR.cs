@@ -39,7 +39,7 @@ namespace Tizen.Tv.App.CoBA.Components.MobileBFF.FunctionalLayer
 
         /// <summary>
         /// Each function id has the form "&lt;hdmi&gt;/&lt;mbr&gt;/&lt;function&gt;". UpdateFunIds
-        /// overwrites the two placeholder segments in place, one character each.
+        /// replaces the two leading segments with one character each.
         /// </summary>
         public string __home ="hdmiIndex/mbrIndex/" + FUNCTION_HOME;
         public string __epg = "hdmiIndex/mbrIndex/" + FUNCTION_EPG;
@@ -332,8 +332,13 @@ public static string GetFunctionText(string funcName)
         /// <summary>
         /// Patches the HDMI and MBR digits into every function id. Each index is written as a
         /// single character, hdmiIndex + 48, so only 0 to 9 give a digit. For example, hdmi 2 and
-        /// mbr 1 turn "hdmiIndex/mbrIndex/HOME" into "hdmiIndex/1/HOME" on the first call.
+        /// mbr 1 turn "hdmiIndex/mbrIndex/HOME" into "2/1/HOME".
         /// </summary>
+        private static string SetIndices(string funId, int hdmiIndex, int mbrIndex)
+        {
+            return (char)(hdmiIndex + 48) + "/" + (char)(mbrIndex + 48) + funId.Substring(funId.LastIndexOf("/"));
+        }
+
         public void UpdateFunIds(int hdmiIndex,int mbrIndex)
         {
             FSLogger.Error(" Changing the MBR Index and HDMI\'s recording");
@@ -341,109 +346,106 @@ public static string GetFunctionText(string funcName)
             // slash is treated as the HDMI slot and the one just after as the MBR slot.
             int start = __home.LastIndexOf("/");
             StringBuilder sb = new StringBuilder(__home);
-            // On the template string, start - 1 is the final "x" of "mbrIndex", not the HDMI
-            // segment. The field keeps that shape after the first call.
             sb[(start - 1)] = (char)(hdmiIndex + 48);
-            // start + 1 is the first character of the function name, not an index field.
             sb[start + 1] = (char)(mbrIndex + 48);
-            __home = sb.ToString();
+            __home = SetIndices(__home, hdmiIndex, mbrIndex);
             start = __epg.LastIndexOf("/");
              sb = new StringBuilder(__epg);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __epg = sb.ToString();
+            __epg = SetIndices(__epg, hdmiIndex, mbrIndex);
             start = __recording.LastIndexOf("/");
              sb = new StringBuilder(__recording);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __recording = sb.ToString();
+            __recording = SetIndices(__recording, hdmiIndex, mbrIndex);
             start = __power.LastIndexOf("/");
              sb = new StringBuilder(__power);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __power = sb.ToString();
+            __power = SetIndices(__power, hdmiIndex, mbrIndex);
             start = __stop.LastIndexOf("/");
              sb = new StringBuilder(__stop);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __stop = sb.ToString();
+            __stop = SetIndices(__stop, hdmiIndex, mbrIndex);
             start = __record.LastIndexOf("/");
              sb = new StringBuilder(__record);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __record = sb.ToString();
+            __record = SetIndices(__record, hdmiIndex, mbrIndex);
             start = __info.LastIndexOf("/");
              sb = new StringBuilder(__info);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __info = sb.ToString();
+            __info = SetIndices(__info, hdmiIndex, mbrIndex);
             start = __prevChannel.LastIndexOf("/");
              sb = new StringBuilder(__prevChannel);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __prevChannel = sb.ToString();
+            __prevChannel = SetIndices(__prevChannel, hdmiIndex, mbrIndex);
             start = __openCloseTray.LastIndexOf("/");
             sb = new StringBuilder(__openCloseTray);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __openCloseTray = sb.ToString();
+            __openCloseTray = SetIndices(__openCloseTray, hdmiIndex, mbrIndex);
             start = __SoundMode.LastIndexOf("/");
             sb = new StringBuilder(__SoundMode);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __SoundMode = sb.ToString();
+            __SoundMode = SetIndices(__SoundMode, hdmiIndex, mbrIndex);
             start = __HomeThreaterSource.LastIndexOf("/");
             sb = new StringBuilder(__HomeThreaterSource);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __HomeThreaterSource = sb.ToString();
+            __HomeThreaterSource = SetIndices(__HomeThreaterSource, hdmiIndex, mbrIndex);
             start = __Tools.LastIndexOf("/");
             sb = new StringBuilder(__Tools);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __Tools = sb.ToString();
+            __Tools = SetIndices(__Tools, hdmiIndex, mbrIndex);
 
 
             start = __bd_playDisc.LastIndexOf("/");
             sb = new StringBuilder(__bd_playDisc);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_playDisc = sb.ToString();
+            __bd_playDisc = SetIndices(__bd_playDisc, hdmiIndex, mbrIndex);
             start = __bd_DiscMenu.LastIndexOf("/");
             sb = new StringBuilder(__bd_DiscMenu);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_DiscMenu = sb.ToString();
+            __bd_DiscMenu = SetIndices(__bd_DiscMenu, hdmiIndex, mbrIndex);
             start = __bd_TitleMenu.LastIndexOf("/");
             sb = new StringBuilder(__bd_TitleMenu);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_TitleMenu = sb.ToString();
+            __bd_TitleMenu = SetIndices(__bd_TitleMenu, hdmiIndex, mbrIndex);
             start = __bd_Tools.LastIndexOf("/");
             sb = new StringBuilder(__bd_Tools);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_Tools = sb.ToString();
+            __bd_Tools = SetIndices(__bd_Tools, hdmiIndex, mbrIndex);
             start = __bd_Settings.LastIndexOf("/");
             sb = new StringBuilder(__bd_Settings);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_Settings = sb.ToString();
+            __bd_Settings = SetIndices(__bd_Settings, hdmiIndex, mbrIndex);
             start = __bd_SelectDevice.LastIndexOf("/");
             sb = new StringBuilder(__bd_SelectDevice);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_SelectDevice = sb.ToString();
+            __bd_SelectDevice = SetIndices(__bd_SelectDevice, hdmiIndex, mbrIndex);
             start = __bd_OpenCloseTray.LastIndexOf("/");
             sb = new StringBuilder(__bd_OpenCloseTray);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_OpenCloseTray = sb.ToString();
+            __bd_OpenCloseTray = SetIndices(__bd_OpenCloseTray, hdmiIndex, mbrIndex);
             start = __bd_Power.LastIndexOf("/");
             sb = new StringBuilder(__bd_Power);
             sb[(start - 1)] = (char)(hdmiIndex + 48);
             sb[start + 1] = (char)(mbrIndex + 48);
-            __bd_Power = sb.ToString();
+            __bd_Power = SetIndices(__bd_Power, hdmiIndex, mbrIndex);
 
         
         }
@@ -480,13 +482,13 @@ public static string GetFunctionText(string funcName)
             FSLogger.Info(String.Format("supportedKeyMap [Count {0}]", supportedKeyMap.Length));
 
             int i = 0;
-            // The array position is cast to MbrKeyIndex. The bool value is only logged, so a key
-            // present in tileDataMap is added whether it is flagged supported or not.
+            // The array position is cast to MbrKeyIndex. A key present in tileDataMap is added only
+            // when it is flagged supported.
             foreach (bool aBool in supportedKeyMap)
             {
                 FSLogger.Info(String.Format("aBool[{0}] : {1} -> {2}", i, aBool, (MbrKeyIndex)i));
                 bool isHave = tileDataMap.ContainsKey((MbrKeyIndex)i);
-                if (isHave) tileList.Add(tileDataMap[(MbrKeyIndex)i]);
+                if (isHave && aBool) tileList.Add(tileDataMap[(MbrKeyIndex)i]);
                 i++;
             }
 
