@@ -112,6 +112,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
                 catch (PermissionDeniedException exception)
                 {
                     FSLogger.Error("Fail to launch " + appId + ". error:[" + exception.Message + "]");
+                    Singleton<Tizen.TV.ScreenOnScreen.AppAllocator>.GetInstance().CancelAllocRequest(position, appId);
 
                 }
                 catch (Exception )
