@@ -137,6 +137,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
         {
             FSLogger.Error("AddWhiteListToSupportAppList");
             int count = 0;
+            List<string> addedInThisCall = new List<string>();
             try
             {
                 // ReadLines reads the file lazily. If reading fails partway, the entries already
@@ -144,16 +145,15 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
                 foreach (string s in File.ReadLines(WHITELISTFILE))
                 {
                     FSLogger.Info(String.Format("{0}: {1}", count++, s));
-                    // The singleton is shared by every instance of this class and lasts across
-                    // GetItems calls. It holds both the AppId and the StoreId of each app added,
-                    // so a whitelist line that matches either one is skipped here.
-                    if (Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Contains(s))
+                    // Both the AppId and the StoreId of each app added in this call are kept, so a
+                    // later whitelist line that matches either one is skipped here.
+                    if (addedInThisCall.Contains(s))
                     {
                         FSLogger.Error(s+" is already added.");
                         continue;
                     }
 
-                    // Empty lines are skipped. They are still checked against the shared list and
+                    // Empty lines are skipped. They are still checked against this call's list and
                     // counted in the log first.
                     if (!String.IsNullOrEmpty(s))
                     {
@@ -201,8 +201,12 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
                             FSLogger.Info("Add [" + appInfo.AppId + "][" + appInfo.StoreId + "] to list.");
                             // The AppId and the StoreId are both recorded, so later file lines
                             // naming either form are skipped.
-                            Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Add(appInfo.AppId);
-                            Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Add(appInfo.StoreId);
+                            addedInThisCall.Add(appInfo.AppId);
+                            addedInThisCall.Add(appInfo.StoreId);
+                            if (!Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Contains(appInfo.AppId))
+                                Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Add(appInfo.AppId);
+                            if (!Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Contains(appInfo.StoreId))
+                                Singleton<CompMVWhiteContentsList>.GetInstance().addedWhiteList.Add(appInfo.StoreId);
                             list.Add(appInfo.StoreId);
                         }
                     }
