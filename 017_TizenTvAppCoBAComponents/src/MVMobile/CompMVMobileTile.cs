@@ -292,8 +292,8 @@ namespace Tizen.Tv.App.CoBA.Components.MVMobile
 
         public override void Update()
         {
-            // The JSON is rebuilt on each update, so any title set before is replaced by the one
-            // UIData picks.
+            // The JSON is rebuilt on each update; UIData keeps the title set before, except on the
+            // PC tile.
             UIJson = UIData();
         }
 
@@ -353,9 +353,9 @@ namespace Tizen.Tv.App.CoBA.Components.MVMobile
             }
             else
             {
-                // Every other tile, mobile included, is reset to the default mobile title here,
-                // replacing any device name set earlier.
-                SetTitle(global::ResourceMVMobile.ResourceMVMobile.ResourceHelper.Text("COM_IDWS_MOIP_MOBILE_KR_MO"));
+                // Every other tile, mobile included, keeps the title set earlier, falling back to
+                // the default mobile title when it is empty.
+                SetTitle(title);
             }
             json = resource.Data(PreviewId, isCurrentSource, title);
 
