@@ -269,10 +269,10 @@ namespace Tizen.Tv.App.CoBA.Components
             }
             else
             {
-                // These personal apps claim focus only when the country code is "KOR" or "US"; for
+                // These personal apps claim focus only when the country code is "KOR" or "USA"; for
                 // any other country they fall through to the base decision.
                 string country = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.COUNTRY_ISO_CODE_3);
-                if (country == "KOR" || country == "US")
+                if (country == "KOR" || country == "USA")
                 {
                     if (fullAppId == "eucHNWMzNb.AnalogWatch" ||
                         fullAppId == "BPe9IPYA6C.HealthTap" ||
