@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.CoBA.Components
                     return;
                 }
 
-                JArray jarrArrayPC = JArray.Parse(jsonData[strType].ToString());
+                JArray jarrArrayPC = jsonData[strType].Type == JTokenType.Array ? JArray.Parse(jsonData[strType].ToString()) : new JArray();
                 if (jarrArrayPC != null)
                 {
                     foreach (var item in jarrArrayPC)

@@ -428,7 +428,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 }
 
                 GetPcListVconf(out var tempPcList);
-                if (tempPcList != null)
+                if (tempPcList != null && tempPcList.StartsWith("["))
                 {
                     // The stored list is rebuilt keeping only id and pcName. Any other fields on
                     // the stored entries are dropped when the list is written back.
