@@ -403,7 +403,7 @@ namespace Tizen.Tv.App.CoBA.Components {
 
                     // A missing devtype casts to null and fails the check below, so such entries
                     // are skipped.
-                    Rdm.DeviceType devType = (Rdm.DeviceType) content["Device"]["devtype"]
+                    Rdm.DeviceType? devType = (Rdm.DeviceType?) content["Device"]["devtype"]
                         ?.ToObject<int>();
                     if (devType != Rdm.DeviceType.DEVICE_INFO_TYPE_TAB &&
                         devType != Rdm.DeviceType.DEVICE_INFO_TYPE_PHONE) {
