@@ -463,11 +463,11 @@ namespace Tizen.Tv.App.CoBA.Components
             lock (autolock)
             {
                 GetIdList(out List<string> findIdList);
-                // Matching uses Contains, not equality, so a stored id such as "12" also matches
-                // pcId 1. The first id containing the digits is the one removed. The index found
+                // Matching uses string equality, so only a stored id equal to pcId matches. The
+                // first equal id is the one removed. The index found
                 // here is reused below as a position in the easyconn array, which only works while
                 // GetIdList and GetPcListVconf read the same stored order.
-                var removeIndex = findIdList.FindIndex(x => x.Contains(pcId.ToString()));
+                var removeIndex = findIdList.FindIndex(x => x.Equals(pcId.ToString()));
                 if (removeIndex < 0)
                 {
                     FSLogger.Info($"[RemoveEcVconf] Can't find the ec-index : {removeIndex}");
