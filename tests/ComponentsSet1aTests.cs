@@ -65,8 +65,8 @@ namespace Tests
             });
         }
 
-        [Fact]
-        public void TheWorkspaceShowsItsRowsTheRemotePCTileAndItsEditButtonWhichOpensTheDeviceMenu()
+        /// <summary>A fresh home with the workspace package installed: the settings that say so, then the given ones.</summary>
+        static string[] Installed(params string[] more)
         {
             if (Directory.Exists(Home))
             {
@@ -77,16 +77,24 @@ namespace Tests
             string package = Path.Combine(Run.NewRoot(), "pconscreen");
             Directory.CreateDirectory(Path.Combine(package, "shared", "res"));
             File.CreateSymbolicLink(Path.Combine(package, "shared", "res", "CompPConScreen.dll"), Path.Combine(AppContext.BaseDirectory, "CompPConScreen.dll"));
-            var settings = new[]
+            var settings = new List<string>
             {
                 "appid=com.quavilor.tv.home.work", "db/factory/factory_reset_count=3", "db/factory/service_reset_count=1",
                 "app.com.quavilor.tv.coba.pconscreen.package=com.quavilor.tv.coba.pconscreen",
                 "app.com.quavilor.tv.coba.pconscreen.metadata.http://developer.quavilor.com/tizen/metadata/support-fs-external-component=true",
                 "package.com.quavilor.tv.coba.pconscreen.path=" + package,
+            };
+            settings.AddRange(more);
+            return settings.ToArray();
+        }
+
+        [Fact]
+        public void TheWorkspaceShowsItsRowsTheRemotePCTileAndItsEditButtonWhichOpensTheDeviceMenu()
+        {
+            var settings = Installed(
                 // The viewer agreed to the disclaimer and saved one Windows PC (RDP) for remote access.
                 "db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree=1",
-                "remotepc.0.name=Office PC", "remotepc.0.user=kim", "remotepc.0.host=pc.example", "remotepc.0.protocol=1",
-            };
+                "remotepc.0.name=Office PC", "remotepc.0.user=kim", "remotepc.0.host=pc.example", "remotepc.0.protocol=1");
 
             var select = Select("d/pconscreen.edit");
             var run = Run.Start("143", new string[0], settings, "until kpi: 23_workspace CLICKSERVICE\nuntil OnSelected d/pconscreen.edit RequestMenu\nquit\n");
@@ -104,6 +112,19 @@ namespace Tests
             Assert.Equal(1, Entity("d/pconscreen.edit.layer")?.visible);
             Assert.Contains("kpi: 23_workspace CLICKSERVICE EV002 {sv=Edit_Btn;dv=0}", run.Out);
             Assert.Contains("OnSelected d/pconscreen.edit RequestMenu d/pconscreen.layer.tile@rpOffice PC", run.Err);
+        }
+
+        [Fact]
+        public void UninstallingAWebAppRemovesItsOwnEntryFromTheWorkspaceList()
+        {
+            // The workspace lists two web apps; the first one's id holds the second one's.
+            string App(string id) => "{\"id\":\"" + id + "\",\"preloading\":false,\"component_id\":\"d/webapp@" + id + "\",\"t\":\"app\"}";
+            var settings = Installed("db/workspace/launcher/list={\"version\":\"1.0.0\",\"app_layer\":{\"max_tile\":40,\"list\":[" + App("Video.Player") + "," + App("Player") + "],\"count\":2}}");
+
+            // The web app service tells of the app Player uninstalled.
+            var run = Run.Start("143", new string[0], settings, "until d/work.category\nwait 3000\nsetting memory/was/app_uninstall=Player\nuntil setting: db/workspace/launcher/list=\nquit\n");
+
+            Assert.Contains("setting: db/workspace/launcher/list={\"version\":\"1.0.0\",\"app_layer\":{\"max_tile\":40,\"list\":[" + App("Video.Player") + "],\"count\":1}}", run.Out);
         }
     }
 }

@@ -358,9 +358,8 @@ namespace Tizen.Tv.App.CoBA.Components
 			lock (autolock)
 			{
 				GetWebAppVonf(out List<string> webappList);
-				// Uses a substring match, so removing "ab" can remove an entry "abc" listed
-				// earlier. Only the first match is removed.
-				int nIndex = webappList.FindIndex(x => x.Contains(srcItem));
+				// Uses an exact id match. Only the first match is removed.
+				int nIndex = webappList.FindIndex(x => x.Equals(srcItem));
 				FSLogger.Debug($"check nIndex : {nIndex} -yh-v2");
 				if (nIndex >= 0)
 				{
