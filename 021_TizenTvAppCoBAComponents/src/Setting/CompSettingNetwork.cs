@@ -96,6 +96,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.Error("[CobaNS]CompSettingNetwork OnExit");
             SetConnectingUIState(false);
             Vconf.IgnoreKeyChanged( "memory/menu/network/screenmirroring/play_status" , OnLuxoVconfCallback ) ;
+            BPIFactory.GetInstance().UnregisterEvent(this);
             base.OnExit();
 
             UnregisterUpdateHandler();
