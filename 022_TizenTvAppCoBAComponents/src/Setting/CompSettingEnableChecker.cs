@@ -200,10 +200,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSParallelThread.Task((object o) =>
                                 {
                                     bool flag;
-                                    FlagMenuEnable(menuId, out flag);
+                                    bool fetched = FlagMenuEnable(menuId, out flag);
                                     // FlagMenuEnable has already updated the cache, so this second
                                     // call usually ends at the same-status check.
-                                    NotifyKeyChanged(menuId, flag);
+                                    if (fetched) NotifyKeyChanged(menuId, flag);
 
                                     lock (enableMenuCount)
                                     {
