@@ -54,8 +54,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             string id = base.InstanceID;
             // With no detected name, the resource display name is used; once a device name has
-            // been detected, the raw source type string is passed instead.
-            string name = (SourceInfo.DetectedName == null) ? resourceInfo.Item1 : SourceInfo.SourceType.ToString();
+            // been detected, the detected name is passed instead.
+            string name = (SourceInfo.DetectedName == null) ? resourceInfo.Item1 : SourceInfo.DetectedName;
             // An icon already resolved by the element wins over the resource default.
             string iconPath = elem?.sourceIconPath ?? resourceInfo.Item2;
             string prefix = elem?.prefixTitle;
