@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             }
 
             string id = InstanceID;
-            string name = (SourceInfo.DetectedName == null) ? resourceInfo.Item1 + InstanceID.Substring(3) : SourceInfo.SourceType.ToString();
+            string name = (SourceInfo.DetectedName == null) ? resourceInfo.Item1 + InstanceID.Substring(3) : SourceInfo.DetectedName;
             string iconPath = elem?.sourceIconPath ?? resourceInfo.Item2;
             string prefix = elem?.prefixTitle;
 
