@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             }
 
             string id = InstanceID;
-            string name = (SourceInfo.DetectedName == null) ? resourceInfo.Item1 : SourceInfo.SourceType.ToString();
+            string name = (SourceInfo.DetectedName == null) ? resourceInfo.Item1 : SourceInfo.DetectedName;
             string iconPath = elem?.sourceIconPath ?? resourceInfo.Item2;
             string prefix = elem?.prefixTitle;
 
