@@ -6,6 +6,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     internal class CompSourceFuncLayerElement : Element
     {
         public string title;
+        private string defaultTitle = "";
         /// <summary>
         /// Static, so it is shared across all instances; the most recently constructed element sets
         /// it.
@@ -18,15 +19,16 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (c != null)
             {
                 // Parent must already be set by the base constructor for this cast to succeed.
-                DefaultTitle = c.DefaultTitle();
+                defaultTitle = c.DefaultTitle();
+                DefaultTitle = defaultTitle;
             }
         }
 
         public override void Update()
         {
             UIJson = ResourceSource.SourceLauncherPreviewLayer(ResourceKeyForFunctionLayer(Parent?.InstanceID));
-            // DefaultTitle serves here as both the log ID and the fallback.
-            title = CompSourceCommon.ExtractTitle(DefaultTitle, UIJson, DefaultTitle);
+            // This element's default title serves here as both the log ID and the fallback.
+            title = CompSourceCommon.ExtractTitle(defaultTitle, UIJson, defaultTitle);
         }
 
         private string ResourceKeyForFunctionLayer(string functionType)
