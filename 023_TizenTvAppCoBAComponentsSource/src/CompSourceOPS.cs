@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // With no detected name, the title is the resource name plus the instance id after its
             // first three characters. For an id "OPS1" that suffix is "1". This needs an id of at
             // least three characters.
-            String title = (SourceInfo.DetectedName == null ? resourceInfo.Item1 + InstanceID.Substring(3) : SourceInfo.SourceType.ToString());
+            String title = (SourceInfo.DetectedName == null ? resourceInfo.Item1 + InstanceID.Substring(3) : SourceInfo.DetectedName);
             // The element's icon path wins, and the resource icon is used only when the element or
             // its path is null.
             String sourceIconPath = currentElement?.sourceIconPath ?? resourceInfo.Item2;
