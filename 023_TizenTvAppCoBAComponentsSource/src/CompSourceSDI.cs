@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             String sourceId = InstanceID;
             // The fallback title is the resource name plus the instance id from its fourth
             // character on. The id must have at least three characters.
-            String title = (SourceInfo.DetectedName == null ? resourceInfo.Item1 + InstanceID.Substring(3) : SourceInfo.SourceType.ToString());
+            String title = (SourceInfo.DetectedName == null ? resourceInfo.Item1 + InstanceID.Substring(3) : SourceInfo.DetectedName.ToString());
             String sourceIconPath = currentElement?.sourceIconPath ?? resourceInfo.Item2;
 
             CompSourceCommon.ChangeSource(sourceId, new Tuple<String, String>(title, sourceIconPath), currentElement?.prefixTitle, IsSupportMSLayer);
