@@ -91,6 +91,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
 
                     FSLogger.Error("Get Header Json............");
                     string headerStr = "";
+                    byte[] headerBytes = new byte[headerSize];
                     int index = 0;
                     readCount = 0;
                     while (true)
@@ -100,12 +101,11 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
                             throw new Exception("Stream Read failed.");
                         }
 
-                        buffer = new byte[headerSize - index];
-                        int byteLength = sslStream.Read(buffer, 0, buffer.Length);
-                        string str = Encoding.UTF8.GetString(buffer, 0, byteLength);
+                        int byteLength = sslStream.Read(headerBytes, index, headerSize - index);
+                        string str = Encoding.UTF8.GetString(headerBytes, index, byteLength);
                         FSLogger.Error(String.Format("headerStr(length:{0}, str Length:{1}):{2}", byteLength, str.Length, str));
-                        index += str.Length;
-                        headerStr += str;
+                        index += byteLength;
+                        headerStr = Encoding.UTF8.GetString(headerBytes, 0, index);
 
                         if (headerStr.IndexOf('}', headerStr.Length - 1) == headerStr.Length - 1)
                         {
@@ -184,6 +184,11 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
                             if (receiveCount == fileLength)
                             {
                                 break;
+                            }
+
+                            if (byteLength == 0)
+                            {
+                                throw new Exception("Stream Read failed.");
                             }
                         }
                     }
