@@ -200,10 +200,20 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.D2DSocket
                         if (socketItem.sListener != null)
                         {
                             FSLogger.Info("sListener Dispose");
-                            // EndAccept on a pending accept waits for it to finish, so this can
-                            // block until a peer arrives.
-                            socketItem.sListener.EndAccept(result);
+                            // The listener is closed first so the pending accept ends at once and
+                            // EndAccept does not wait for a peer.
+                            Socket listener = socketItem.sListener;
                             SocketUtil.DestroySocket(ref socketItem.sListener, true);
+                            try
+                            {
+                                listener.EndAccept(result);
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                            }
+                            catch (SocketException)
+                            {
+                            }
                         }
                     }
                 }
