@@ -309,7 +309,10 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider
                 }
             }
 
-            clientData.DownloadInfo.DownloadList.Add(content_id, local);
+            if (result)
+            {
+                clientData.DownloadInfo.DownloadList.Add(content_id, local);
+            }
 
             SendDownloadSubRequestResult(result, content_id, local, clientData);
 
