@@ -57,6 +57,7 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
             }
             statemachine = new FtpSMLogin(data);
             data.info = new Information(ip, port, user, passwd);
+            data.socket?.Close();
             data.stream = null;
             data.socket = new TcpClient();
             data.handler.LogIn = hLogIn;
@@ -147,16 +148,22 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
         /// </summary>
         void GetMessage()
         {
+            TcpClient socket = data.socket;
+            NetworkStream stream = data.stream;
             try
             {
-                while (working)
+                while (working && stream == data.stream)
                 {
-                    Int32 bytes = data.socket.ReceiveBufferSize;
+                    Int32 bytes = socket.ReceiveBufferSize;
                     // Buffer to store the response bytes.
                     Byte[] bytesData = new Byte[bytes];
 
                     // Read the first batch of the TcpServer response bytes.
-                    Int32 bytesReceived = data.stream.Read(bytesData, 0, bytesData.Length);
+                    Int32 bytesReceived = stream.Read(bytesData, 0, bytesData.Length);
+                    if (stream != data.stream)
+                    {
+                        break;
+                    }
                     // Convert byte array to string message.
                     string responseMessage = Encoding.ASCII.GetString(bytesData, 0, bytesReceived);
                     FSLogger.Info("" + responseMessage);
@@ -178,6 +185,8 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
             statemachine?.Send("QUIT");
             try
             {
+                data.stream?.Close();
+                data.socket?.Close();
                 // Throws NullReferenceException if Connect never started a thread; the catch only
                 // logs it.
                 th.Interrupt();
