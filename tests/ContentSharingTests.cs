@@ -114,7 +114,7 @@ namespace Tests
         /// An FTP server on this machine (user alice, password s3cret) whose /pub/docs holds two
         /// files: it answers what the FTP provider (028) sends, and lists on a passive data port.
         /// </summary>
-        static int FtpServer()
+        static int FtpServer(string head = "")
         {
             var control = new TcpListener(IPAddress.Loopback, 0);
             control.Start();
@@ -146,7 +146,7 @@ namespace Tests
                             using (var list = data.AcceptTcpClient())
                             {
                                 writer.WriteLine("150 listing");
-                                list.GetStream().Write(Encoding.ASCII.GetBytes("-rw-r--r-- 1 ftp ftp 5 Jan 01 12:00 notes.txt\r\n-rw-r--r-- 1 ftp ftp 2048 Jan 01 12:00 plan.pdf\r\n"));
+                                list.GetStream().Write(Encoding.ASCII.GetBytes(head + "-rw-r--r-- 1 ftp ftp 5 Jan 01 12:00 notes.txt\r\n-rw-r--r-- 1 ftp ftp 2048 Jan 01 12:00 plan.pdf\r\n"));
                             }
                             data.Stop();
                             writer.WriteLine("226 done");
@@ -158,6 +158,11 @@ namespace Tests
             return ((IPEndPoint)control.LocalEndpoint).Port;
         }
 
+        /// <summary>The service with the FTP provider (028) beside the local one.</summary>
+        static string[] FtpSettings() => Settings(
+            "app.com.quavilor.tv.coss.provider.ftp.metadata.http://developer.quavilor.com/tizen/metadata/support-content-provider=Tizen.TV.Service.ContentSharing.ContentProvider.FTP.dll",
+            "package.com.quavilor.tv.coss.provider.ftp.sharedres=" + AppContext.BaseDirectory);
+
         /// <summary>
         /// Issue 38: the FTP provider set without its host, a query (refused), then set again with the
         /// host and the credentials: the second setting is taken (the first provider's failed
@@ -168,9 +173,7 @@ namespace Tests
         {
             int port = FtpServer();
             string query = Message("Query", "\"data={'Uri':'content://ftp-provider/pub/docs'}\"");
-            var run = Run.Start("025", new string[0], Settings(
-                    "app.com.quavilor.tv.coss.provider.ftp.metadata.http://developer.quavilor.com/tizen/metadata/support-content-provider=Tizen.TV.Service.ContentSharing.ContentProvider.FTP.dll",
-                    "package.com.quavilor.tv.coss.provider.ftp.sharedres=" + AppContext.BaseDirectory),
+            var run = Run.Start("025", new string[0], FtpSettings(),
                 Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'ftp-provider'}\"") + query
                 + Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'ftp-provider','HostInfo':{'host':'localhost','port':'" + port
                     + "'},'UserCredentials':{'username':'alice','password':'s3cret'}}\"")
@@ -178,6 +181,20 @@ namespace Tests
 
             Assert.Contains("rpc: CoSSIPCPort Query exception={\"ClassName\":\"System.InvalidOperationException\",\"Message\":\"Fail to connect", run.Out);
             Assert.DoesNotContain("SetUserConfigurationInfo exception", run.Out);
+            Assert.Contains("[\"File\",\"5\",\"notes.txt\",\"/pub/docs/notes.txt\"]", run.Out);
+            Assert.Contains("[\"File\",\"2048\",\"plan.pdf\",\"/pub/docs/plan.pdf\"]", run.Out);
+        }
+
+        /// <summary>A listing that begins with the "total" line that Unix servers send still lists the folder.</summary>
+        [Fact]
+        public void AnFtpListingThatBeginsWithATotalLineListsTheFolder()
+        {
+            int port = FtpServer("total 8\r\n");
+            var run = Run.Start("025", new string[0], FtpSettings(),
+                Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'ftp-provider','HostInfo':{'host':'localhost','port':'" + port
+                    + "'},'UserCredentials':{'username':'alice','password':'s3cret'}}\"")
+                + Message("Query", "\"data={'Uri':'content://ftp-provider/pub/docs'}\"") + "until messagetype=Request\n");
+
             Assert.Contains("[\"File\",\"5\",\"notes.txt\",\"/pub/docs/notes.txt\"]", run.Out);
             Assert.Contains("[\"File\",\"2048\",\"plan.pdf\",\"/pub/docs/plan.pdf\"]", run.Out);
         }

@@ -67,6 +67,8 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
             {
                 NetworkStream stream = null;
                 TcpClient socket = new TcpClient();
+                string pending = "";
+                bool received = true;
                 try
                 {
                     socket.Connect(data.info.ip, port);
@@ -87,25 +89,35 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
                         }
                         // Convert byte array to string message.
                         string responseMessage = Encoding.ASCII.GetString(bytesData, 0, bytesReceived);
-                        // Each chunk is parsed on its own; a line split across two reads fails to
-                        // parse or is cut.
-                        FileList(responseMessage);
+                        // Only complete lines are parsed; a line split across two reads is kept
+                        // until the rest arrives.
+                        pending += responseMessage;
+                        int last = pending.LastIndexOf('\n');
+                        if (last >= 0)
+                        {
+                            FileList(pending.Substring(0, last + 1));
+                            pending = pending.Substring(last + 1);
+                        }
+                    }
+                    if (pending.Length > 0)
+                    {
+                        FileList(pending);
                     }
                 }
                 catch (Exception e)
                 {
                     FSLogger.Error(String.Format("Exception: {0}", e));
+                    received = false;
                 }
                 finally
                 {
                     stream?.Close();
                     socket?.Close();
                 }
-                // Runs after finally, so a connect or read error still reports success with
-                // whatever was parsed.
+                // Runs after finally; a connect or read error reports failure.
                 FSLogger.Info(string.Format("Count:[{0}]", list.Count));
 
-                data.handler.FileList.Invoke(true, list, data.client);
+                data.handler.FileList.Invoke(received, received ? list : null, data.client);
             });
             th.Start();
         }
@@ -122,11 +134,11 @@ namespace Tizen.TV.Service.ContentSharing.ContentProvider.FTP
             string[] lines = message.Split('\n');
             foreach (string line in lines)
             {
-                // A line shorter than 10 characters stops parsing the rest of the chunk, including
-                // the empty tail after the final newline.
+                // A line shorter than 10 characters is skipped, including the empty tail after the
+                // final newline.
                 if (line.Length < 10)
                 {
-                    break;
+                    continue;
                 }
                 FileItem item = new FileItem();
                 item.path = data.info.path;
