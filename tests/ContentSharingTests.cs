@@ -110,6 +110,23 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
+        /// <summary>A file copied into the folder it is in keeps its contents.</summary>
+        [Fact]
+        public void ACopyIntoTheSourcesOwnFolderKeepsTheFile()
+        {
+            string dir = "/home/owner/share/coss-test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(dir + "/a.txt", "hello");
+
+            var run = Run.Start("025", new string[0], Settings(),
+                Message("SetUserConfigurationInfo", "\"data={'ContentProviderID':'local-provider'}\"")
+                + Message("CopyTo", "\"data={'Sources':['" + dir + "/a.txt'],'TargetUri':'content://local-provider" + dir + "'}\""));
+
+            Assert.Contains("rpc: CoSSIPCPort CopyTo", run.Out);
+            Assert.Equal("hello", File.ReadAllText(dir + "/a.txt"));
+            Directory.Delete(dir, true);
+        }
+
         /// <summary>
         /// An FTP server on this machine (user alice, password s3cret) whose /pub/docs holds two
         /// files: it answers what the FTP provider (028) sends, and lists on a passive data port.

@@ -266,7 +266,7 @@ Allowed Directories:
             bool result = false;
             
             // Keys for a copied file. After a failure this is replaced by a LocalFullPath-only
-            // list, which stays in effect for the remaining sources and for the final event.
+            // list, which stays in effect until a later source succeeds.
             var keyList = new List<string>()
             {
                 nameof(ContentInfoKey.FileType),
@@ -329,6 +329,14 @@ Allowed Directories:
                         target
                     });
 
+                    keyList = new List<string>()
+                    {
+                        nameof(ContentInfoKey.FileType),
+                        nameof(ContentInfoKey.Length),
+                        nameof(ContentInfoKey.Filename),
+                        nameof(ContentInfoKey.FullPath),
+                    };
+
                     // Overwritten for each source, so the final event reports only the last
                     // source's outcome.
                     result = true;
@@ -363,13 +371,13 @@ Allowed Directories:
                  ****************************/
                 if (totalCount > 1)
                 {
-                    // Copies are taken so each task sees this iteration's values. fileList is
-                    // shared and the loop keeps adding to it while the task runs, so a progress
-                    // event can include later entries.
+                    // Copies are taken so each task sees this iteration's values, including a
+                    // snapshot of fileList.
                     var currentSubRequestID = subRequestID;
                     var currentResult = result;
                     var currentKeyList = keyList;
                     var currentResponseInfo = responseInfo;
+                    var currentFileList = new Dictionary<string, List<string>>(fileList);
                     // Progress events only go out when there is more than one source. A single
                     // source gets only the final event.
                     Task.Run(() =>
@@ -381,7 +389,7 @@ Allowed Directories:
                             Result = currentResult,
                             EventType = RequestType.CopyTo,
                             ContentInfoKeyList = currentKeyList,
-                            ContentInfoList = fileList,
+                            ContentInfoList = currentFileList,
                             RequestID = requestID,
                             ResponseInfo = currentResponseInfo
                         };
@@ -614,6 +622,10 @@ Allowed Directories:
                     else
                     {
                         // A non-directory path gives a single file entry.
+                        if (ValidatePath(path) != PathType.All)
+                        {
+                            throw new ArgumentException("Not supported base path - [" + path + "]");
+                        }
                         FileInfo file = new FileInfo(path);
                         fileList.Add(GenerateCID(file.FullName), LocalContentInfo(FileType.File, keyList, file));
                         result = true;
@@ -781,6 +793,10 @@ Allowed Directories:
             // The buffer size in the log is 4096 / 1024 = 4 KB.
             using (new CheckTime($"CopyFile {source} to {target} Buffer:[{4096 / 1024}]KB"))
             {
+                if (Path.GetFullPath(source) == Path.GetFullPath(target))
+                {
+                    return;
+                }
                 using (FileStream sourceStream = new FileStream(source, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     using (FileStream targetStream = new FileStream(target, FileMode.Create))
