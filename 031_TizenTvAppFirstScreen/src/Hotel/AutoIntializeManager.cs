@@ -194,7 +194,11 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
                 // After resume the restore starts again from the first tile. Entries already on
                 // the launcher are only logged by AddToLauncher as already there.
                 iTileCounter = 0;
-                AppRestoreChecker();
+                if (AppRestoreChecker())
+                {
+                    timer.Stop(true);
+                    timer.Start();
+                }
             }
         }
 

@@ -177,7 +177,11 @@ namespace Tizen.Tv.App.CoBA.Components.HomeMedia.AutoIntialize
             {
                 FSLogger.InfoC("AutoInitialize after OnPowerResuming started");
                 iTileCounter = 0;
-                AppRestoreChecker();
+                if (true == AppRestoreChecker())
+                {
+                    timer.Stop();
+                    timer.Start();
+                }
             }
         }
 
