@@ -261,11 +261,11 @@ namespace EzcalApp.Controls
             {
                 checkTargetInfo.gamma = 2.2;
             }
-            else if (sdrCreatedData.gamma.Contains("1886"))
+            else if (sdrCreatedData.gamma?.Contains("1886") ?? false)
             {
                 checkTargetInfo.gamma = 2.4;
             }
-            else if (sdrCreatedData.gamma.ToUpperInvariant() == "GSDF")
+            else if (sdrCreatedData.gamma?.ToUpperInvariant() == "GSDF")
             {
                 checkTargetInfo.gamma = 3;
             }
@@ -318,7 +318,7 @@ namespace EzcalApp.Controls
 
             // The colour-space stage runs only for an sRGB preset. For any other colour space,
             // progress jumps straight to the final window.
-            if (sdrCreatedData.colorSpace.ToUpperInvariant() == "SRGB")
+            if (sdrCreatedData.colorSpace?.ToUpperInvariant() == "SRGB")
             {
                 for (int i = 0; i < colorspaceMatrixs.Length; i++)
                 {
@@ -666,6 +666,7 @@ namespace EzcalApp.Controls
                 wb2p = new WhiteBalance2P(new RGB((double)whiteBalanceRaw.gain_r, (double)whiteBalanceRaw.gain_g, (double)whiteBalanceRaw.gain_b), new RGB((double)whiteBalanceRaw.offset_r, (double)whiteBalanceRaw.offset_g, (double)whiteBalanceRaw.offset_b));
                 this.picCtrl.GetWhiteBalance20P();
                 wb20P = new WhiteBalance20P[20];
+                xyY_colorspace = new RGB[6];
 
                 for (int i = 1; i <= 20; i++)
                 {
