@@ -69,6 +69,19 @@ namespace Tests
             Assert.Contains("[IRE: 100][retry: 0]", text);
         }
 
+        /// <summary>A target luminance below the search range's minimum turns the backlight to 0 and reports that minimum.</summary>
+        [Fact]
+        public void ATargetBelowTheRangeReportsTheMinimumLuminance()
+        {
+            var run = Run.Start("032", new string[0], new[] { EzcalApp },
+                Connect +
+                // target 50, minimum 100, maximum 400, current 200
+                Ezcal("startFindLuminance", "'50,100,400,200'") + "until " + Reply + "{\"TV\":{\"param\":\"reportBestLuminance\"\n");
+
+            Assert.Contains("avoc: avoc_set_backlight 0 0 1", run.Out);
+            Assert.Contains(Reply + "{\"TV\":{\"param\":\"reportBestLuminance\",\"value\":\"{\\\"luminance\\\":100.0,\\\"backlight\\\":0,", run.Out);
+        }
+
         /// <summary>The set's information is answered, and the picture stored (backlight 30) comes back after a change.</summary>
         [Fact]
         public void PictureInfoIsStoredAndRecovered()

@@ -188,7 +188,7 @@ namespace EzcalApp.Controls
                 SetBacklightWithDelay(0, 0); //for same value   
                 FSLogger.Error($"targetLuminance is small more than minLuminance. targetLuminance: {targetLuminance}, minLuminance: {minLuminance}");
                 successFindBestLuminance = false;
-                BestLuminanceReport data = new BestLuminanceReport(maxLuminance, 0, true);
+                BestLuminanceReport data = new BestLuminanceReport(minLuminance, 0, true);
                 Singleton<MSFCmdSender>.GetInstance().SendDataToMobile(new TvMsfMessage("reportBestLuminance", JsonConvert.SerializeObject(data)));
                 return;
             }
