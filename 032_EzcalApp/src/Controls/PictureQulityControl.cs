@@ -814,11 +814,11 @@ namespace EzcalApp.Controls
             ExternalLib.AVOC.AVOCControl.avoc_get_brightness((int)ExternalLib.AVOC.avoc_mode_e.AVOC_PIC_MODE_CURRENT, out value,
                 ExternalLib.AVOC.avoc_save_type_e.EZCALAVOC_SAVE);
             // The driver returns signed values in an unsigned 16-bit char. Values above the
-            // threshold are shifted down by 65535, so for example 65530 becomes -5. The same rule
+            // threshold are shifted down by 65536, so for example 65531 becomes -5. The same rule
             // applies to contrast, tint, sharpness, blur and judder.
             if (value > GlobalDefine.Number.SHORT_MAX_VALUE)
             {
-                return value - 65535;
+                return value - 65536;
             }
             else
             {
@@ -852,7 +852,7 @@ namespace EzcalApp.Controls
                 ExternalLib.AVOC.avoc_save_type_e.EZCALAVOC_SAVE);
             if (value > GlobalDefine.Number.SHORT_MAX_VALUE)
             {
-                return value - 65535;
+                return value - 65536;
             }
             else
             {
@@ -884,7 +884,7 @@ namespace EzcalApp.Controls
                 ExternalLib.AVOC.avoc_save_type_e.EZCALAVOC_SAVE);
             if (value > GlobalDefine.Number.SHORT_MAX_VALUE)
             {
-                return value - 65535;
+                return value - 65536;
             }
             else
             {
@@ -918,7 +918,7 @@ namespace EzcalApp.Controls
                 ExternalLib.AVOC.avoc_save_type_e.EZCALAVOC_SAVE);
             if (value > GlobalDefine.Number.SHORT_MAX_VALUE)
             {
-                return value - 65535;
+                return value - 65536;
             }
             else
             {
@@ -1408,7 +1408,7 @@ namespace EzcalApp.Controls
                 ExternalLib.AVOC.avoc_save_type_e.EZCAL_AVOC_NO_SAVE);
             if (value > GlobalDefine.Number.SHORT_MAX_VALUE)
             {
-                return value - 65535;
+                return value - 65536;
             }
             else
             {
@@ -1423,7 +1423,7 @@ namespace EzcalApp.Controls
                 ExternalLib.AVOC.avoc_save_type_e.EZCAL_AVOC_NO_SAVE);
             if (value > GlobalDefine.Number.SHORT_MAX_VALUE)
             {
-                return value - 65535;
+                return value - 65536;
             }
             else
             {
