@@ -72,9 +72,9 @@ namespace EzcalApp.Controls
 			FSLogger.Error("========================================================================================");
 
 			ColorTemperatureTargets = calSettings.ColorTemperatureTarget;
-			// This throws if ColorTemperatureTarget is missing from the payload. The exception is
-			// not caught here, so every later section keeps its old value.
-			foreach (var item in ColorTemperatureTargets)
+			// If ColorTemperatureTarget is missing from the payload, the property is null and
+			// nothing is logged for it.
+			foreach (var item in ColorTemperatureTargets ?? new ColorTemperatureTarget[0])
 			{
 				item?.Dump("[ServerJsonData][CAL_SETTINGS]");
 			}
