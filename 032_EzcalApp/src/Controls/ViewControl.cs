@@ -71,6 +71,7 @@ namespace EzcalApp.Controls
             movieLayout = new MovieLayout(rootLayout.rootLayout);
             muteLayout = new MuteLayout(rootLayout.rootLayout);
 
+            Singleton<RotatorManager>.GetInstance().OnRotationStautsChange -= RotationStatusHandler;
             Singleton<RotatorManager>.GetInstance().OnRotationStautsChange += RotationStatusHandler;
             IsInitDone = true;
         }
