@@ -176,7 +176,7 @@ internal static class Interop
         [return: MarshalAs(UnmanagedType.I4)]
         internal static extern int avoc_set_white_balance(
             [MarshalAs(UnmanagedType.I4)] int desktop_id,
-            [Out][MarshalAs(UnmanagedType.Struct)] out avoc_tpt_wb_s wb);
+            [In][Out][MarshalAs(UnmanagedType.Struct)] ref avoc_tpt_wb_s wb);
 
         /// <summary>
         /// The reset applies to one desktop and has no save type, so there is no way to direct it

@@ -84,13 +84,8 @@ static internal partial class Interop
         [DllImport(avocname, CallingConvention = CallingConvention.Cdecl)]
         internal static extern int avoc_get_white_balance(int desktop_id, out avoc_tpt_wb_s wb);
 
-        /// <summary>
-        /// This setter takes the struct as out, so the marshaller passes a pointer and copies the
-        /// native contents back after the call. Whatever the caller filled in beforehand is not
-        /// copied in.
-        /// </summary>
         [DllImport(avocname, CallingConvention = CallingConvention.Cdecl)]
-        internal static extern int avoc_set_white_balance(int desktop_id, out avoc_tpt_wb_s wb);
+        internal static extern int avoc_set_white_balance(int desktop_id, [In, Out] ref avoc_tpt_wb_s wb);
 
         [DllImport(avocname, CallingConvention = CallingConvention.Cdecl)]
         internal static extern int avoc_reset_white_balance(int desktop_id);

@@ -1112,9 +1112,7 @@ namespace EzcalApp.Controls
             FSLogger.Error($"offset_g: {value.offset_g}");
             FSLogger.Error($"offset_b: {value.offset_b}");
 
-            // The struct is passed by out to match the native signature. The values logged above
-            // are what the caller supplied.
-            ExternalLib.AVOC.AVOCControl.avoc_set_white_balance((int)ExternalLib.AVOC.avoc_mode_e.AVOC_PIC_MODE_CURRENT, out value);
+            ExternalLib.AVOC.AVOCControl.avoc_set_white_balance((int)ExternalLib.AVOC.avoc_mode_e.AVOC_PIC_MODE_CURRENT, ref value);
             return 0;
         }
         /// <summary>

@@ -427,10 +427,8 @@ namespace SPDeviceManager.Controls
             FSLogger.Error($"offset_r: {value.offset_r}");
             FSLogger.Error($"offset_g: {value.offset_g}");
             FSLogger.Error($"offset_b: {value.offset_b}");
-            // The struct is passed as an out argument, so after this call the local copy holds
-            // whatever the engine writes back. The values logged above are the ones sent. The
-            // method always returns 0.
-            AVOCControl.avoc_set_white_balance(0, out value);
+            // The method always returns 0.
+            AVOCControl.avoc_set_white_balance(0, ref value);
             return 0;
         }
 

@@ -480,13 +480,9 @@ namespace EzcalApp.ExternalLib.AVOC
             return Interop.AVOC.avoc_get_white_balance(desktop_id, out wb);
         }
 
-        /// <summary>
-        /// The structure is an out parameter, so the caller's existing contents are not sent in;
-        /// whatever the native call writes replaces them.
-        /// </summary>
-        public static int avoc_set_white_balance(int desktop_id, out avoc_tpt_wb_s wb)
+        public static int avoc_set_white_balance(int desktop_id, ref avoc_tpt_wb_s wb)
         {
-            return Interop.AVOC.avoc_set_white_balance(desktop_id, out wb);
+            return Interop.AVOC.avoc_set_white_balance(desktop_id, ref wb);
         }
 
         public static int avoc_reset_white_balance(int desktop_id)

@@ -312,13 +312,9 @@ namespace SPDeviceManager.ExternalLib.AVOC
             return Interop.AVOC.avoc_get_white_balance(desktop_id, out wb);
         }
 
-        /// <summary>
-        /// wb is out, not ref: the caller's struct is not passed in, so the native side fills it
-        /// rather than reading a value to apply.
-        /// </summary>
-        public static int avoc_set_white_balance(int desktop_id, out avoc_tpt_wb_s wb)
+        public static int avoc_set_white_balance(int desktop_id, ref avoc_tpt_wb_s wb)
         {
-            return Interop.AVOC.avoc_set_white_balance(desktop_id, out wb);
+            return Interop.AVOC.avoc_set_white_balance(desktop_id, ref wb);
         }
 
         public static int avoc_reset_white_balance(int desktop_id)
