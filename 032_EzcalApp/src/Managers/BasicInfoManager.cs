@@ -192,7 +192,7 @@ namespace EzcalApp.Managers
             }
             catch
             {
-                Error("Fail get calibrationTimeInfo from FMS Info. fmsValue: " + BasicInfo.fmsInfo.calibrationTime);
+                Error("Fail get calibrationTimeInfo from FMS Info. fmsValue: " + BasicInfo.fmsInfo?.calibrationTime);
             }
 
             // Initialize basicInfo
