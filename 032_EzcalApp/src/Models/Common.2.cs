@@ -84,6 +84,9 @@ namespace EzcalApp.Models
 
                 // Color Space
                 this.ColorSpace = temp.ColorSpace;
+
+                // isHdr
+                this.IsHDR = temp.IsHDR;
             }
             catch (Exception err)
             {
