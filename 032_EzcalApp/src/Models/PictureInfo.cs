@@ -192,7 +192,7 @@ namespace EzcalApp.Models
 
             // foreach on a null array throws. A missing "whiteBalance20P" key in the JSON leaves
             // this field null. Null elements are skipped.
-            foreach (var eachValue in this.whiteBalance20P)
+            foreach (var eachValue in this.whiteBalance20P ?? new WhiteBalance20P[0])
             {
                 if (eachValue != null)
                 {
@@ -202,11 +202,10 @@ namespace EzcalApp.Models
 
             FSLogger.Error($"[PictureInfoItem] colorspace: {this.colorspace}");
 
-            // Unlike the loop above, elements are not null-checked, and the array itself must be
-            // non-null.
-            foreach (var eachValue in this.colorRGB)
+            // As in the loop above, a null array or null elements are skipped.
+            foreach (var eachValue in this.colorRGB ?? new RGB[0])
             {
-                eachValue.Dump();
+                eachValue?.Dump();
             }
         }
     };
