@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using EzcalApp.Controls;
 using EzcalApp.ExternalLib.AVOC;
 using EzcalApp.Helpers;
@@ -272,9 +273,9 @@ internal partial class MSFCmdControl
         double cct = ColorMathHelper.CCT(x, y);
         Singleton<ViewControl>.GetInstance().UpdateCameraDebugMsg(new XYY(x, y, Y), new RGB(num[0], num[1], num[2]), cct);
 
-        // The reply is "x,y,z,Y,cct" as comma-separated numbers formatted with the current
+        // The reply is "x,y,z,Y,cct" as comma-separated numbers formatted with the invariant
         // culture.
-        string msg = x.ToString() + "," + y.ToString() + "," + z.ToString() + "," + Y.ToString() + "," + cct.ToString();
+        string msg = x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + "," + z.ToString(CultureInfo.InvariantCulture) + "," + Y.ToString(CultureInfo.InvariantCulture) + "," + cct.ToString(CultureInfo.InvariantCulture);
         if (createOSD)
         {
             // The flag goes to PrepareOsdMatrix before it is checked; when it equals 3, this
