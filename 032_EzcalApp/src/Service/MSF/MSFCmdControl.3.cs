@@ -96,10 +96,10 @@ namespace EzcalApp.Service.MSF
 
             FSLogger.Error(currentOSD[0].ToString() + "," + currentOSD[1].ToString() + "," + currentOSD[2].ToString());
             
-            // Stays -1 unless this is a professional monitor. On a 32-step set that is not a
-            // professional monitor, the conversion below then turns any IRE under 100 into -3.125.
+            // Stays -1 unless this is a professional monitor or a 32-step set. On a 32-step set,
+            // the conversion below uses it for any IRE under 100.
             var gammaRatioIndex = -1;
-            if (Singleton<BasicInfoManager>.GetInstance().IsProfessionalMonitor())
+            if (Singleton<BasicInfoManager>.GetInstance().IsProfessionalMonitor() || Singleton<BasicInfoManager>.GetInstance().BasicInfo.fmsInfo.is32WbSupport)
                 gammaRatioIndex = ConvertHelper.GetGammaRatioIndexFromIRE(ire: gamma);
 
             // On 32-step white balance, IRE below 100 is replaced by 3.125 * index. For example,
