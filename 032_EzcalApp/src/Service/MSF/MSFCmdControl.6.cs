@@ -62,9 +62,11 @@ namespace EzcalApp.Service.MSF
                 wbInitGraphParam.rgb = new MinMaxInterval(80, 120, 10);
             }
 
-            // Scales curve points into axis units; with maxY 0 the ratio is 0, and if the axis max
-            // is 0 the double division yields infinity or NaN rather than throwing.
-            convertRatio = wbInitGraphParam.maxY / wbInitGraphParam.wbY.Max;
+            // Scales curve points into axis units; a request maxY of 0 uses the panel's maximum
+            // luminance, and if the axis max is 0 the double division yields infinity or NaN rather
+            // than throwing.
+            var ratioMaxY = wbInitGraphParam.maxY == 0 ? Singleton<BasicInfoManager>.GetInstance().BasicInfo.fmsInfo.maxLuminance : wbInitGraphParam.maxY;
+            convertRatio = ratioMaxY / wbInitGraphParam.wbY.Max;
             FSLogger.Error($"wbInitGraphParam.maxY: {wbInitGraphParam.maxY}, wbInitGraphParam.wbY.Max: {wbInitGraphParam.wbY.Max}, convertRatio: {convertRatio}");
 
             //Targetdata xy
