@@ -282,6 +282,14 @@ namespace EzcalApp.Service.MSF
 
             using (new CheckTime("Try connect MSF server"))
             {
+                if (Channel != null && Channel.IsConnected() == false)
+                {
+                    FSLogger.Error("Channel is not connected. Release channel to connect again");
+                    RemoveListener();
+                    SetChannel(null);
+                    isConnected = false;
+                }
+
                 // Current status -> Disconnected
                 if (Channel == null)
                 {
