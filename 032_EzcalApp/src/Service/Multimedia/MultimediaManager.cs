@@ -46,8 +46,15 @@ namespace EzcalApp.Service.Multimedia
             // replaced.
             if (videoPlayer != null && videoPlayer.State != PlayerState.Idle)
             {
-                videoPlayer.Stop();
-                videoPlayer.Unprepare();
+                if (videoPlayer.State == PlayerState.Playing || videoPlayer.State == PlayerState.Paused)
+                {
+                    videoPlayer.Stop();
+                }
+
+                if (videoPlayer.State == PlayerState.Ready || videoPlayer.State == PlayerState.Playing || videoPlayer.State == PlayerState.Paused)
+                {
+                    videoPlayer.Unprepare();
+                }
                 FSLogger.Error("Stop Video");
             }
 
