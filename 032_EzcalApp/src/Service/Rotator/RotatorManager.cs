@@ -223,9 +223,9 @@ namespace EzcalApp.Service.Rotator
             var result = VconfHelper.GetVconfInt("db/menu/onscreendisplay/display_orientation/onscreen_menu_orientation", out rotateStatus);
 
             FSLogger.Error($"VCONF_KEY_DISPLAY_ORIENTATION. rotateStatus: {rotateStatus}");
-            // Only an explicit Portrait or PortraitReverse menu value counts as portrait. Any
-            // other value maps to PORTRAIT_REVERSED, and a failed read falls through to LANDSCAPE.
-            if (result && (rotateStatus != (int)LFDManualRotationValue.Portrait) && (rotateStatus != (int)LFDManualRotationValue.PortraitReverse))
+            // Only an explicit Portrait or PortraitReverse menu value counts as portrait, and maps
+            // to PORTRAIT_REVERSED. Any other value or a failed read falls through to LANDSCAPE.
+            if (result && ((rotateStatus == (int)LFDManualRotationValue.Portrait) || (rotateStatus == (int)LFDManualRotationValue.PortraitReverse)))
             {
                 NotifyRotationStatus(ROTATION_STATUS.PORTRAIT_REVERSED);
                 return;
