@@ -338,10 +338,10 @@ namespace Tizen.TV.Service.CoBA2.Core
         {
             AppListManager appListManager = new AppListManager(null);
             List<string> list = appListManager.Components();
-            int num = position;
-            // The list is indexed with no upper-bound check, so the position must stay below the
-            // component count, including after it has been moved forward.
-            while (num >= 0)
+            int num = Math.Min(position, list.Count);
+            // The position is kept within the component count, including after it has been moved
+            // forward, so a position past the end inserts after the last entry.
+            while (num >= 0 && num < list.Count)
             {
                 string arg = list[num];
                 Component.SeperateComponentID(arg, out var _, out var name);
