@@ -125,9 +125,21 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         BoostRequestByAppControl();
 
                         FSLogger.ErrorC("Find - OnItemClick[{0}]", target.ID);
-                        // JObject.Parse throws on a null or malformed UIJson, and that exception
-                        // is not caught here.
-                        var obj = Newtonsoft.Json.Linq.JObject.Parse(entity.CurrentElement?.UIJson);
+                        // A null, empty or malformed UIJson leaves obj null, so the click is
+                        // dropped.
+                        string uiJson = entity.CurrentElement?.UIJson;
+                        Newtonsoft.Json.Linq.JObject obj = null;
+                        if (!string.IsNullOrEmpty(uiJson))
+                        {
+                            try
+                            {
+                                obj = Newtonsoft.Json.Linq.JObject.Parse(uiJson);
+                            }
+                            catch (Newtonsoft.Json.JsonReaderException ex)
+                            {
+                                FSLogger.Exception(ex, nameof(OnAppControlReceived));
+                            }
+                        }
                         if (obj != null)
                         {
                             string uId = obj["UID"]?.ToString();
