@@ -35,8 +35,7 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void ReturnOnTheMediaCategoryShowsItsPageThroughThePagePlugin()
+        static Run MediaPage(string input)
         {
             Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.csfs/shared/trusted");
             File.Delete("/tmp/firstscreen_done");
@@ -59,7 +58,13 @@ namespace Tests
                 "package.com.quavilor.tv.csfs.sharedres=" + AppContext.BaseDirectory,
             };
 
-            var run = Run.Start("034", new string[0], settings, "wait 8000\nkey Return\nwait 5000\ndump\nquit\n");
+            return Run.Start("034", new string[0], settings, "wait 8000\nkey Return\nwait 5000\n" + input);
+        }
+
+        [Fact]
+        public void ReturnOnTheMediaCategoryShowsItsPageThroughThePagePlugin()
+        {
+            var run = MediaPage("dump\nquit\n");
 
             int page = run.Out.IndexOf("Layout \"MultiMediaLayer\"");
             Assert.True(page > 0, run.Out + run.Err);
@@ -67,6 +72,20 @@ namespace Tests
             Assert.Contains("FSNList", pageDump);
             Assert.Contains("text=\"Apps\"", pageDump);
             Assert.Equal(2, pageDump.Split("ViewPluginWrapper").Length - 1);
+        }
+
+        /// <summary>
+        /// The sidebar lies on the left: Left on the page's first tile gives the focus back to it.
+        /// </summary>
+        [Fact]
+        public void LeftOnThePagesFirstTileGivesTheFocusBackToTheSidebar()
+        {
+            var run = MediaPage("key Right\nwait 2000\ndump\nkey Left\nwait 2000\ndump\nquit\n");
+
+            string[] dumps = run.Out.Split("Window size=");
+            Assert.True(dumps.Length == 3, run.Out + run.Err);
+            Assert.Matches("FSNList [^\n]*\\[focused\\]", dumps[1]);
+            Assert.Matches("CategoryTileView [^\n]*\\[focused\\](\n.*){0,5}text=\"Media\"", dumps[2]);
         }
 
         /// <summary>

@@ -217,11 +217,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         /// <summary>
         /// This always consumes Left and Right. Only the key that points toward the sidebar for the
-        /// current UI direction moves focus: Right in LTR, Left in RTL.
+        /// current UI direction moves focus: Left in LTR, Right in RTL.
         /// </summary>
         private bool FocustoSideBar(string key)
         {
-            if ((SystemProperty.Instance.UIDirection == UIDirection.LTR && key == "Right") || (SystemProperty.Instance.UIDirection == UIDirection.RTL && key == "Left"))
+            if ((SystemProperty.Instance.UIDirection == UIDirection.LTR && key == "Left") || (SystemProperty.Instance.UIDirection == UIDirection.RTL && key == "Right"))
             {
                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusChangeRequest, null);
             }
