@@ -200,12 +200,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
 				if (SystemProperty.Instance.UIDirection == UIDirection.RTL_UI)
 				{
-					// Target X is the current X moved by the padding, mirrored for RTL.
-					position = tileView.title.UnitPositionX - titleLeftPadding;
+					// Target X is the focused X moved by the padding, mirrored for RTL.
+					position = titleLeftPadding - titleLeftPadding;
 				}
 				else
 				{
-					position = tileView.title.UnitPositionX + titleLeftPadding;
+					position = titleLeftPadding + titleLeftPadding;
 				}
 
 				if (withAni)
