@@ -240,7 +240,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             List<Entity> children = entityChildrenMap.FirstOrDefault(x => x.Key.ID == parentID).Value;
             //AND. invalid exception 회피
-            return new List<Entity>(children);
+            return children != null ? new List<Entity>(children) : new List<Entity>();
         }
 
         public void CreateEntityMap(string path)
@@ -720,6 +720,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (childDataList == null || childDataList.Count == 0)
             {
                 FSLogger.ErrorC("[UpdateEntityChild] No Child PresentationDataBase");
+                RemoveChildrenMap(CCDB.PATH, parentEntity);
             }
             else
             {
