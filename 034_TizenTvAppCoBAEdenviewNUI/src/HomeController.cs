@@ -712,10 +712,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 switch (e.Key.KeyPressedName)
                 {
-                    // Vertical keys are consumed here so the list does not move focus itself. Note
-                    // that the second label is spelled as shown and only matches that exact name.
+                    // Vertical keys are consumed here so the list does not move focus itself.
                     case "Up":    //"XF86Up" 
-                    case "Donw":  //"XF86Down" 
+                    case "Down":  //"XF86Down" 
                         return true;
 
                     case "Left":    //"XF86Left"
