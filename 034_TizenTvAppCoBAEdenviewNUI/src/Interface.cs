@@ -256,6 +256,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 TVWindow.UnGrabKey(window, "XF86Home", TVKeyGrabModes.ExclusiveGrab);
                                 FSLogger.InfoC("Done - ungrab XF86Home");
+                                grabHomeKey = false;
                             }
                         }
                     });
