@@ -1103,6 +1103,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		private bool IsAvocReady = false;
 		private bool IsFinishSplashAni = false;
 		private bool IsPulseAudioReady = false;
+		private volatile bool isAudioRetryRunning = false;
 
 		/// <summary>
 		/// Plays the intro sound once per readiness cycle. It runs on every OnResume but plays only
@@ -1245,6 +1246,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		/// </summary>
 		private void TryAudioFeedbackHomeOpen()
 		{
+			if (isAudioRetryRunning)
+			{
+				return;
+			}
+			isAudioRetryRunning = true;
 			Task.Run(() =>
 			{
 				while (true)
@@ -1300,6 +1306,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 				{
 					CoBA.FSLogger.Info(null, "Skip ===> already hide");
 				}
+				isAudioRetryRunning = false;
 			});
 		}
 
