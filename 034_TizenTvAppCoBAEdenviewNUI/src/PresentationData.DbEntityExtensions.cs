@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             // Skip root tile update of non-sidebar - Root Tile should be updated in sidebar DB, While the load data, set root before create itemView(Focus)
                             if (compCSFS.ID == GUIDef.ROOT_ID && process != GUIDef.SIDEBAR_PROCESS)
                             {
-                                return;
+                                continue;
                             }
                             try
                             {
