@@ -178,7 +178,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             base.UnregisterEvent();
 
-            // The service-list handler registered in RegisterEvent is not detached here.
+            // The service-list handler registered in RegisterEvent is detached here as well.
+            Singleton<TVServiceManager>.GetInstance().UnregisterServiceListChangedHandler(this);
+
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
             delegateSourceListChangedEvent = null;
 
