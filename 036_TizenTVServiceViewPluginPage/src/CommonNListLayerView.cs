@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 				try
 				{
 					bool result = true;
-					// The loop repeats only while CheckNotArrivedKeyEvent has reported false. The
+					// The body runs once per tick, and the next tick repeats the check. The
 					// interval is refreshed on each pass, so it follows the current focus state.
 					do
 					{
@@ -89,7 +89,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 							FSLogger.DebugC($"CurrentState.IsFocused != {this.FocusState.Type}");
 							return true;
 						}
-					} while (result == false);
+					} while (false);
 
 					return true;
 
