@@ -376,7 +376,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// Refreshes the panel from contentDetail and returns true only when the title row or the
         /// info row has something to show. A null contentDetail hides the panel, records the type
-        /// and returns false without building any parts.
+        /// only while no parts are built, and returns false without building any parts.
         /// </summary>
         public bool UpdateDescription(ContentDetail contentDetail, string descriptionType, int descriptionWidth, bool withAni)
         {
@@ -393,7 +393,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             if (contentDetail == null)
             {
-                this.descriptionType = descriptionType;
+                if (titleLayout == null)
+                {
+                    this.descriptionType = descriptionType;
+                }
                 rootLayout.Hide();
                 return false;
             }
