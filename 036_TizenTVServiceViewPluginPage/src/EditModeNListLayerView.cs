@@ -634,8 +634,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
 
         /// <summary>
-        /// Returning true consumes the key. Any key-down first cancels a pending long press. Keys
-        /// that are not consumed go to the key-up check.
+        /// Returning true consumes the key. Any key-down other than Return first cancels a pending
+        /// long press. Keys that are not consumed go to the key-up check.
         /// </summary>
         bool OnLayerKeyEvent(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
@@ -643,7 +643,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 FSLogger.InfoC($"keyname = {e.Key.KeyPressedName}");
                 var keyName = e.Key.KeyPressedName;
-                StopLongPressTimer();
+                if (keyName != "Return")
+                {
+                    StopLongPressTimer();
+                }
                 switch (keyName)
                 {
                     case "Right":
