@@ -984,6 +984,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         if(SetFocusToPageView(setFocusType, curr, refocusWithAni) == false)
                         {
                             FSLogger.ErrorC("Fail to focus to page view. Focus to side bar again.");
+                            isRunningToFocus = false;
                             return false;
                         }
                     }
