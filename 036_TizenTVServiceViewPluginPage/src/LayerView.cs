@@ -492,6 +492,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (sectionCount < modelSectionCount)
                 {
                     sectionCount = modelSectionCount;
+                    NotifyVisibilityChangeToSection(DisplayedOnScreen);
                 }
                 return false; ;
             }
