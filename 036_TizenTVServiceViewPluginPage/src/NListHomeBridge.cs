@@ -213,7 +213,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (tvm != null)
             {
                 var pos = layerView.GetFocusedComponetIndex();
-                TileViewFocused(view, pos.Group, pos.Item, tvm, pos != null);
+                TileViewFocused(view, pos?.Group ?? 0, pos?.Item ?? 0, tvm, pos != null);
                 // This must be set before UpdateGrabKeyList and UpdateWindowHintTvsState, because
                 // both read lastFocusedTile.
                 lastFocusedTile = tvm;
