@@ -222,9 +222,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private void ClearPreviewListData(bool withCurrentPage = true)
         {
             FSLogger.InfoC("ClearPreviewList. withCurrentPage = %s1", withCurrentPage ? "T" : "F");
-            // The current list is destroyed only when the current page is not included. With
-            // withCurrentPage true, the reference is dropped without calling OnDestroy and the
-            // model data is cleared for the current page too.
+            // The current list is destroyed before its reference is dropped. With
+            // withCurrentPage true, the model data is cleared for the current page too.
             if (!withCurrentPage && currentPreviewListView != null && currentFocusedTile != null)
             {
                 currentPreviewListView.OnDestroy();
@@ -233,6 +232,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
             else
             {
+                currentPreviewListView?.OnDestroy();
                 currentPreviewListView = null;
                 vm.ClearPreviewModelData(true);
             }
