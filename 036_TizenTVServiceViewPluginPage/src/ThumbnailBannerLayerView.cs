@@ -367,14 +367,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         internal override void ResetLayerList()
         {
             base.ResetLayerList();
-            // This assumes at least one tile exists. An empty tileViewList would throw here.
-            Tile_FocusLost(tileViewList[LastFocusItemIndex]);
+            // A bounds check skips the focus events when the banner holds no tiles.
+            if (LastFocusItemIndex < tileViewList.Count)
+                Tile_FocusLost(tileViewList[LastFocusItemIndex]);
             SetLastFocusIndex(0, 0, 0);
 
             if (bannerRootLayout.HasFocus())
             {
                 isFirst = true;
-                Tile_FocusGained(tileViewList[LastFocusItemIndex]);
+                if (LastFocusItemIndex < tileViewList.Count)
+                    Tile_FocusGained(tileViewList[LastFocusItemIndex]);
             }
             FSLogger.DebugC("%s1.ResetLayerList >>>> ScrollTo", tag);
         }
