@@ -334,6 +334,22 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
             }
 
+            int totalCount = GetBannerDataListIndex(groupList.Count, 0);
+            while (tileViewList.Count > totalCount)
+            {
+                BannerTileViewData surplus = tileViewList[tileViewList.Count - 1];
+                banner.RemoveItem(surplus.TileView);
+
+                ViewPluginWrapper surplusView = surplus.TileView as ViewPluginWrapper;
+                if (surplusView?.GetButton() != null)
+                {
+                    surplusView.Execute -= ButtonExecute;
+                }
+
+                surplus.TileView?.Dispose();
+                tileViewList.RemoveAt(tileViewList.Count - 1);
+            }
+
             SetLayerProperty(vm.GetRoot());
 
             banner.UpdateLayout();
@@ -361,6 +377,20 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 var dataListIndex = GetBannerDataListIndex(groupindex, itemIndex);
                 tileViewList.RemoveAt(dataListIndex);
+
+                ShiftBannerItemIndex(dataListIndex, groupindex, itemIndex + 1, -1);
+            }
+        }
+
+        private void ShiftBannerItemIndex(int startIndex, int groupIndex, int fromItemIndex, int delta)
+        {
+            for (int k = startIndex; k < tileViewList.Count; k++)
+            {
+                BannerTileViewData d = tileViewList[k];
+                if (d.GroupIndex == groupIndex && d.ItemIndex >= fromItemIndex)
+                {
+                    tileViewList[k] = new BannerTileViewData(d.GroupIndex, d.ItemIndex + delta, d.TileView, d.TileViewModel);
+                }
             }
         }
 
@@ -411,6 +441,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             BannerTileViewData bannerData = new BannerTileViewData(groupIndex, itemIndex, tileView, tile);
 
             tileViewList.Insert(dataListIndex, bannerData);
+
+            ShiftBannerItemIndex(dataListIndex + 1, groupIndex, itemIndex, 1);
 
             FSLogger.DebugC("CreateBannerTile groupIndex = %d1, itemIndex = %d2, tile = %s1, InsertIndex = %d3", groupIndex, itemIndex, tile.Tile?.ID, dataListIndex);
         }
