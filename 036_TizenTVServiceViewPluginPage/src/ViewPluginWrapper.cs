@@ -38,8 +38,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         /// <summary>
         /// Destroys the root view plugin and always unsubscribes SizeChanged before destroying it.
-        /// With usingEvent the teardown is queued through FSEventManager, so the null check is
-        /// repeated inside the callback because the field may already have been cleared by then.
+        /// With usingEvent the field is cleared at once and the teardown of the captured plugin is
+        /// queued through FSEventManager.
         /// </summary>
         private void DestoryRootViewPlugin(bool usingEvent=false)
         {
@@ -47,15 +47,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if(usingEvent)
                 {
-                    // The lambda reads rootViewPlugin when it runs, not when it is queued, so it
-                    // acts on whatever plugin is current at that moment.
+                    // The lambda acts on the plugin captured when it is queued, not on whatever
+                    // plugin is current when it runs.
+                    var plugin = rootViewPlugin;
+                    rootViewPlugin = null;
                     FSEventManager.Send(obj =>
                     {
-                        if (rootViewPlugin != null)
+                        if (plugin != null)
                         {
-                            rootViewPlugin.SizeChangedEvent -= SizeChanged;
-                            vpManager.Destroy(rootViewPlugin);
-                            rootViewPlugin = null;
+                            plugin.SizeChangedEvent -= SizeChanged;
+                            vpManager.Destroy(plugin);
                         }
                     }, null, FSEventManager.Priority.DIRECT);
                 }
