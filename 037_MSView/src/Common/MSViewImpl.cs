@@ -217,9 +217,13 @@ namespace MSView.Common
         public object InsertItem(object parent, object previous, Entity entity)
         {
             CheckMainThread();
-            // The previous argument is not passed on, so the insert position depends only on what
-            // InsertEntity does with parent and entity.
-            return MSView.Models.CoBAComponent.EntityMap.GetInstance().InsertEntity(parent as EntityData, entity);
+            // When a previous sibling is given, the inserted item is then moved to follow it.
+            var item = MSView.Models.CoBAComponent.EntityMap.GetInstance().InsertEntity(parent as EntityData, entity);
+            if (previous != null && item != null)
+            {
+                MSView.Models.CoBAComponent.EntityMap.GetInstance().MoveEntity(parent as EntityData, previous as EntityData, item as EntityData);
+            }
+            return item;
         }
 
         public bool UpdateItem(object curr, Entity entity)
