@@ -288,6 +288,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ALaunchByASourceMSViewDoesNotKnowStillStartsMultiView()
+        {
+            Directory.CreateDirectory(MultiScreenHome + "data");
+            Directory.CreateDirectory(MultiScreenHome + "shared/trusted");
+            Directory.CreateDirectory("/home/owner/share");
+
+            // The caller names a launch source that MSView has no name for: the launch goes on.
+            var run = Run.Start("151", new[] { "LaunchBy=Home" },
+                new[] { "appid=com.quavilor.tv.multiscreen", "com.quavilor/featureconf/multiview.support=true", "com.quavilor/featureconf/multiview.view_composition=1", "power.state=ON" },
+                "until memory/multiscreen/info\nquit\n", null, 30000);
+
+            Assert.Contains("setting: memory/multiscreen/info={\"mode\":\"on\"", run.Out);
+        }
+
+        [Fact]
         public void TheCompMultiScreenPackageIsLoadedByTheComponentLoaderAndCreatesItsSetupPreview()
         {
             const string Package = "com.quavilor.tv.coba.multiscreen";

@@ -292,9 +292,11 @@ namespace MSView.Common
                         mobileRequestValue = value;
                         break;
                     case "LaunchBy":
-                        // Enum.Parse throws on a value that is not a MVLaunchBy name; this method
-                        // does not catch it.
-                        launchBy = (MVLaunchData.MVLaunchBy)Enum.Parse(typeof(MVLaunchData.MVLaunchBy), value);
+                        // A value that is not a MVLaunchBy name leaves launchBy as Unknown.
+                        if (Enum.TryParse(value, out MVLaunchData.MVLaunchBy parsedLaunchBy))
+                        {
+                            launchBy = parsedLaunchBy;
+                        }
                         break;
                     case "LaunchData":
                         launchData = value;
