@@ -815,8 +815,10 @@ namespace MSView.Controls.AddView
                 case AddViewStatus.UnFocused_ToolTip:
                     InvokeStatusUnfocusedTooltipCase(status);
                     return true;
+                case AddViewStatus.Focused_ForScreen3_LandscapePosition_RightTop:
                 case AddViewStatus.Focused:
-                    InvokeStatusFocusedStatusCase(status);
+                    // The view draws Focused alone, so the screen-3 variant is shown as Focused.
+                    InvokeStatusFocusedStatusCase(AddViewStatus.Focused);
                     // A false return means the timeout timer stops repeating when the status was
                     // set from a tick. Focused and Hidden have no follow-up in
                     // NextTimeoutStatusMap.
