@@ -33,6 +33,11 @@ namespace MSView.Controls.Bixby
                 nextState = StateMachineControl.GetInstance().GetCurMVState();
             }
 
+            if (nextState == null)
+            {
+                return MakeFailureJson("FAILURE");
+            }
+
             FSLogger.Error(screenPosition + " " + nextState.Name.ToString() + " ");
 
             if ( nextState.IsControlMode() || nextState.IsControlMode() ) {
