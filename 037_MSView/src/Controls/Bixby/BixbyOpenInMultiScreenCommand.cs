@@ -53,6 +53,11 @@ namespace MSView.Controls.Bixby
             {
                 nextState = StateMachineControl.GetInstance().GetCurMVState();
             }
+            if (nextState == null)
+            {
+                FSLogger.Error("MVState is null");
+                return MakeFailureJson("FAILURE");
+            }
 
             string launchAppID = "";
             // The native id is launched when present and the app id otherwise; a null NativeID
@@ -97,8 +102,10 @@ namespace MSView.Controls.Bixby
                 }
             }
 
-            // A position matching none of the branches allocates nothing but still reports
-            // success.
+            else {
+                return MakeFailureJson("FAILURE");
+            }
+
             return MakeSuccessJson();
         }
     }
