@@ -45,7 +45,7 @@ namespace MSView.Controls.Bixby
                 {
                     Singleton<FocusControl>.GetInstance().MoveFocus(MVScreenPosition.RIGHT);
                 }
-                if (Singleton<ModeControl>.GetInstance().GetCurrentMode() != MVMode.Normal)
+                if (Singleton<ModeControl>.GetInstance().GetCurrentMode() == MVMode.Normal)
                 {
                     // The voice category is set before the mode change is requested, so it is
                     // already in place when Edit mode starts.
