@@ -90,9 +90,10 @@ namespace MSView.Controls.Bixby
                 // 상단 App id가 일치하는 것 중 알려진 source를 포함하고 있으면 resource가 있는것.
                 for (MVScreenPosition curZone = MVScreenPosition.MV_SCREEN_POSITION_1; (int)curZone <= curMvState.GetScreenCount(); curZone++)
                 {
-                    // Only zones whose top app is in the TV viewer list are reported; the
-                    // requested app id is not compared here.
-                    if (MVConfig.TvViewerList.Contains(Singleton<ScreenListManager>.GetInstance().GetTopAppInfo(curZone)?.CurTopApp.AppID))
+                    // Only zones whose top app is in the TV viewer list and matches the
+                    // requested app id are reported.
+                    string curAppId = Singleton<ScreenListManager>.GetInstance().GetTopAppInfo(curZone)?.CurTopApp.AppID;
+                    if (MVConfig.TvViewerList.Contains(curAppId) && curAppId == appId)
                     {
                         userRespone.Add(GetUserRespone(curZone,
                             curZone == curFocus,
