@@ -288,6 +288,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AViewCompositionOtherThanOneOrTwoStillTurnsMultiViewOn()
+        {
+            // Neither screen is named the high-quality one: the info goes out without them.
+            var run = LaunchMultiScreen("L_Screen2_DEFAULT_LL", 2, new[] { "TV", "HDMI1" }, "until memory/multiscreen/info\nquit\n",
+                "com.quavilor/featureconf/multiview.view_composition=3");
+
+            Assert.Contains("setting: memory/multiscreen/info={\"mode\":\"on\"", run.Out);
+        }
+
+        [Fact]
         public void ALaunchByASourceMSViewDoesNotKnowStillStartsMultiView()
         {
             Directory.CreateDirectory(MultiScreenHome + "data");

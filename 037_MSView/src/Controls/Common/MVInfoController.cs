@@ -194,9 +194,9 @@ namespace MSView.Controls.Common
 
         private void Save()
         {
-            // Throws if HighQuality or LowQuality is null, which happens when the quality value
-            // read in UpdateScreenQualityInfo is neither 1 nor 2.
-            FSLogger.Error("Save => multiview mode :" + info.mode.ToString() + " HighQuality " + info.HighQuality.ToString() + "  LowQuality " + info.LowQuality.ToString());
+            // HighQuality or LowQuality is null when the quality value read in
+            // UpdateScreenQualityInfo is neither 1 nor 2.
+            FSLogger.Error("Save => multiview mode :" + info.mode.ToString() + " HighQuality " + info.HighQuality + "  LowQuality " + info.LowQuality);
             string data = JsonConvert.SerializeObject(info);
             notifier.Send("memory/multiscreen/info", data, Notifier.NotiType.ALL);
         }
