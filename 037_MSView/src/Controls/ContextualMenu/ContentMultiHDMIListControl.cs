@@ -72,14 +72,14 @@ namespace MSView.Controls.ContextualMenu
             // '/' gives the whole ID.
             var data = entityData.Entity.InstanceID.Split('/');
             string sourceType = data?[0];
-            // Screen source types are upper-cased with the invariant culture, but the entry's
-            // source type is not, so the equality test below is case-sensitive on the entry side.
+            // Screen source types are upper-cased with the invariant culture, and the entry's
+            // source type is upper-cased the same way for the equality test below.
             string checkScreenSourceType = Singleton<MSView.Controls.Screen.ScreenListManager>.GetInstance().GetTopAppInfo(checkScreen)?.CurTopApp.SourceType.ToUpper(global::System.Globalization.CultureInfo.InvariantCulture);
             string currentScreenSourceType = Singleton<MSView.Controls.Screen.ScreenListManager>.GetInstance().GetTopAppInfo(currentScreen)?.CurTopApp.SourceType.ToUpper(global::System.Globalization.CultureInfo.InvariantCulture);
             FSLogger.Error($"IsPBPShouldShow sourceType : {sourceType}, PBPStatus : {currentPBPStatus}");
             FSLogger.Error("IsPBPShouldShow checkScreenSourceType : " + checkScreenSourceType + ", currentScreenSourceType : " + currentScreenSourceType);
 
-            if (sourceType == checkScreenSourceType)
+            if (sourceType?.ToUpperInvariant() == checkScreenSourceType)
             {
                 return false;
             }
