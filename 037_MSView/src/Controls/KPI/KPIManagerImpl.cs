@@ -752,8 +752,11 @@ namespace MSView.Controls.KPI
 
                 // Launch type and entry come from the last successful StartMultiview, which
                 // Terminate does not clear.
-                kpiData.EXIT_MV.type = ((uint)kpiStartMVData.LaunchType).ToString();
-                kpiData.EXIT_MV.entry = ((uint)kpiStartMVData.EntryType).ToString();
+                if (kpiStartMVData != null)
+                {
+                    kpiData.EXIT_MV.type = ((uint)kpiStartMVData.LaunchType).ToString();
+                    kpiData.EXIT_MV.entry = ((uint)kpiStartMVData.EntryType).ToString();
+                }
 
                 this.SendKPI(kpiData);
             }
