@@ -737,7 +737,8 @@ namespace MSView.Controls.Layout
 
             // The toggle wraps to Screen1 after the last screen of the current layout. Screen5
             // always wraps, and an Invalid layout always goes to Screen1.
-            if (((currFocus == MVLayoutFocus.Screen2 && currentState.GetScreenType() == ScreenType.Screen2) ||
+            if (((currFocus == MVLayoutFocus.Screen1 && currentState.GetScreenType() == ScreenType.Screen1) ||
+               (currFocus == MVLayoutFocus.Screen2 && currentState.GetScreenType() == ScreenType.Screen2) ||
                (currFocus == MVLayoutFocus.Screen3 && currentState.GetScreenType() == ScreenType.Screen3) ||
                (currFocus == MVLayoutFocus.Screen4 && currentState.GetScreenType() == ScreenType.Screen4) ||
                (currFocus == MVLayoutFocus.Screen5)) ||
