@@ -201,16 +201,18 @@ namespace MSView.Controls.Layout
                         {
                             FSLogger.Error("iotCamInfo is not exist: " + e.ToString() + ". Return.");
                             // A digital butler screen whose last-used camera data cannot be parsed
-                            // is dropped: no item and no screen-order letter. The app list then
-                            // comes out shorter than the screen count.
+                            // is dropped with no item. As with an empty screen, the last-used entry
+                            // still gets an "L". The app list then comes out shorter than the
+                            // screen count.
+                            if (!exceptEmptyScreen) { screenOrder += "L"; }
                             continue;
                         }
                     }
                     else if(MVConfig.TvViewerList.Contains(item.appid) && string.IsNullOrEmpty(topAppInfo.AppLauncherIconPath))
                     {
                         FSLogger.Error("["+item.appid+"]["+topAppInfo.SourceType+"] This source is unplugged. Do not save this screen.");
-                        // A TV viewer source with no launcher icon is dropped the same way, with
-                        // no item and no letter.
+                        // A TV viewer source with no launcher icon is dropped the same way.
+                        if (!exceptEmptyScreen) { screenOrder += "L"; }
                         continue;
                     }
 
