@@ -250,10 +250,10 @@ namespace MSView.Controls.Layout
 				// dimvsid stays -1, which leaves nothing to undo later.
 				if (dimvsid != -1)
 				{
-					// The return skips the switch on the previous mode, so a stay in PIPSetting
-					// never reaches the code that removes the dim.
+					// The switch on the previous mode still runs, and a stay in PIPSetting does
+					// not reach the code that removes the dim.
 					Singleton<VirtualScreenControl>.GetInstance().EnableVirtualScreenDim(dimvsid, 0, 0, 0, 0, 127);
-					return;
+					break;
 				}
 				break;
 			}
