@@ -31,6 +31,7 @@ namespace MSView.Controls.MVLayout.Manager
             }
         }
         private Task asyncTask;
+        private readonly object layoutLock = new object();
         private bool isALLMVLayoutLoadDone = false;
 
         private const int LOAD_ALL_MVLAYOUT_ASYNC_TIMEOUT = 60000; // 60 seconds
@@ -68,9 +69,12 @@ namespace MSView.Controls.MVLayout.Manager
 
         public MVLayoutStyleJson GetMVLayoutStyle(int index)
         {
-            FSLogger.Error(string.Format("GetMVLayoutStyle {0} {1}", index, MVLayoutStyle.Count));
-            curIndex = index;
-            return MVLayoutStyle[index];
+            lock (layoutLock)
+            {
+                FSLogger.Error(string.Format("GetMVLayoutStyle {0} {1}", index, MVLayoutStyle.Count));
+                curIndex = index;
+                return MVLayoutStyle[index];
+            }
         }
 
         /// <summary>
@@ -80,10 +84,9 @@ namespace MSView.Controls.MVLayout.Manager
         /// </summary>
         public MVLayoutStyleJson GetMVLayoutStyle(string name)
         {
-            if(MVLayoutDictionary.ContainsKey(name))
+            if(TryGetLayout(name, out MVLayoutStyleJson found))
             {
-                curIndex = MVLayoutDictionary[name].Index;
-                return MVLayoutDictionary[name];
+                return found;
             }
             else
             {
@@ -136,12 +139,15 @@ namespace MSView.Controls.MVLayout.Manager
         /// </summary>
         public MVLayoutStyleJson GetLayoutByOrdered()
         {
-            if (curIndex == MVLayoutStyle.Count)
+            lock (layoutLock)
             {
-                curIndex = 0;
-            }
+                if (curIndex == MVLayoutStyle.Count)
+                {
+                    curIndex = 0;
+                }
 
-            return MVLayoutStyle[curIndex++];
+                return MVLayoutStyle[curIndex++];
+            }
         }
 
         public ChangeLayoutResult GetNextLayout(LayoutChangeAction action, out MVLayoutStyleJson layout)
@@ -207,6 +213,7 @@ namespace MSView.Controls.MVLayout.Manager
                 return ChangeLayoutResult.Fail;
             }
 
+            lock (layoutLock)
             if (MVLayoutDictionary.ContainsKey(layout.ActionMap[action]))
             {
                 curIndex = MVLayoutDictionary[layout.ActionMap[action]].Index;
@@ -272,6 +279,7 @@ namespace MSView.Controls.MVLayout.Manager
 
             string convertedName = layout.ActionMap[action] + "_" + Singleton<ScreenSwitchControl>.GetInstance().GetOrientations();
             FSLogger.Error("converted name : " + convertedName);
+            lock (layoutLock)
             if (MVLayoutDictionary.ContainsKey(convertedName))
             {
                 curIndex = MVLayoutDictionary[convertedName].Index;
@@ -443,6 +451,7 @@ namespace MSView.Controls.MVLayout.Manager
                         var deserializeObject = JsonConvert.DeserializeObject<Dictionary<string, MVLayoutStyleJson>>(jsontxt);
                         if (deserializeObject != null)
                         {
+                            lock (layoutLock)
                             foreach (KeyValuePair<string, MVLayoutStyleJson> keyValue in deserializeObject)
                             {
                                 if (MVLayoutDictionary.ContainsKey(keyValue.Key))
@@ -454,10 +463,9 @@ namespace MSView.Controls.MVLayout.Manager
                                 FSLogger.Info("Add Layout : [" + keyValue.Key + "] to MVLayout");
 
                                 // The layout is added to the list before its Index is taken from
-                                // curIndex, so Index stays equal to its list position as long as
-                                // curIndex matched Count on entry.
+                                // the list count, so Index stays equal to its list position.
                                 MVLayoutStyle.Add(keyValue.Value);
-                                keyValue.Value.Index = curIndex++;
+                                keyValue.Value.Index = MVLayoutStyle.Count - 1;
                                 MVLayoutDictionary.Add(keyValue.Key, keyValue.Value);
                             }
                         }
@@ -476,7 +484,10 @@ namespace MSView.Controls.MVLayout.Manager
             }
             
             // Resets the ordered cursor so GetLayoutByOrdered starts again from the first layout.
-            curIndex = 0;
+            lock (layoutLock)
+            {
+                curIndex = 0;
+            }
             FSLogger.Info(string.Format("LoadMVLayout End : {0} {1}", MVLayoutDictionary.Count, MVLayoutStyle.Count));
         }
 
@@ -579,6 +590,19 @@ namespace MSView.Controls.MVLayout.Manager
                     LoadMVLayout();
                     isALLMVLayoutLoadDone = true;
                 }
+            }
+        }
+
+        private bool TryGetLayout(string name, out MVLayoutStyleJson layout)
+        {
+            lock (layoutLock)
+            {
+                if (MVLayoutDictionary.TryGetValue(name, out layout))
+                {
+                    curIndex = layout.Index;
+                    return true;
+                }
+                return false;
             }
         }
 
