@@ -213,6 +213,7 @@ namespace MSView.Controls.Mobile
         {
             FSLogger.Error(string.Format("SetRscAudioFocus zondID:[{0}]", zondID));
             RscCenter.SetAudioFocus(zondID);
+            currentAudioFocusRscID = zondID;
         }
 
         public void ResetCurrentAudioFocus()
