@@ -124,14 +124,13 @@ namespace MSView.Controls.Screen
             {
                 OnAppTerminated(pos, ConvertToScreenAppInfo(preTopApp));
             }
-            else if (preCount >= 2 && curCount >= 1)
+            else if (preCount >= 2 && curCount == 1)
             {
-                // The window check uses the focused position, while the event is raised for pos.
-                MVScreenPosition currentPosition = Singleton<MSView.Controls.Layout.FocusControl>.GetInstance().GetCurrentFocus();
-                List<VSScreenInfo> screenInfoList = Singleton<ScreenListManager>.GetInstance().GetScreenInfoListOnZone(currentPosition);
+                // The window check uses the same position the event is raised for.
+                List<VSScreenInfo> screenInfoList = Singleton<ScreenListManager>.GetInstance().GetScreenInfoListOnZone(pos);
                 if (screenInfoList != null && screenInfoList.Find(item => item.Depth == 24) == null)
                 {
-                    FSLogger.Error($"CurrentTopApp is 32bit window. Remove {currentPosition}");
+                    FSLogger.Error($"CurrentTopApp is 32bit window. Remove {pos}");
                     OnAppTerminated(pos, ConvertToScreenAppInfo(preTopApp));
                 }
             }
