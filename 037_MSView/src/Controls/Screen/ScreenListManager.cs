@@ -370,6 +370,10 @@ namespace MSView.Controls.Screen
         {
             // For a tv-viewer app this returns the source name or type instead of the app id.
             VSScreenInfo info = GetTopAppInfo(screen)?.CurTopApp;
+            if (info == null)
+            {
+                return string.Empty;
+            }
             if(MVConfig.TvViewerList.Contains(info.AppID))
             {
                 return (!string.IsNullOrEmpty(info.SourceName)) ? info.SourceName : info.SourceType;
@@ -393,6 +397,10 @@ namespace MSView.Controls.Screen
             {
                 FSLogger.Error($"[{screenPos}] TopAppId:[{topInfo.CurTopApp.AppID}]");
                 AppInformation appInfo = AppInformationDataManager.GetInstance().GetAppInformation(appId);
+                if (appInfo == null)
+                {
+                    return false;
+                }
                 // Any Android top app counts as a match for any Android appId, because Android
                 // apps may all run under one launcher identity.
                 if (AppInformationDataManager.GetInstance().IsAndroidApp(topInfo.CurTopApp.AppID) && appInfo.AppType == AppType.Android)
@@ -795,7 +803,7 @@ namespace MSView.Controls.Screen
                         info.AppIconPath = curSourceInfo?.IconPath ?? "";
                         info.AppLauncherIconPath = curSourceInfo?.LauncherIconPath ?? "";
                         info.StoreID = "";
-                        info.SourceType = curSourceInfo?.Type ?? "";
+                        info.SourceType = string.IsNullOrEmpty(curSourceInfo?.Type) ? (info.SourceType ?? "") : curSourceInfo.Type;
                         info.SourceName = curSourceInfo?.Name ?? "";
                     }
                     else
