@@ -280,9 +280,9 @@ namespace MSView.Controls.Sound
         {
             using (new CheckDeadlock(string.Format("SetSpeakerSelection zone:{0}, route:{1}", zone, route)))
             {
-                // Unlike the getters, this passes the screen position itself as the zone id rather
-                // than mapping it through GetRscID.
-                int ret = Audio.SoundManagerSetMultiviewSpeakerSelectionWithZoneId(route, (int)zone);
+                // Like the getters, this maps the screen position through GetRscID to get the
+                // zone id.
+                int ret = Audio.SoundManagerSetMultiviewSpeakerSelectionWithZoneId(route, Singleton<ScreenManager>.GetInstance().GetRscID(zone));
                 if (ret != 0)
                 {
                     FSLogger.Error("Fail to set speaker selection");
