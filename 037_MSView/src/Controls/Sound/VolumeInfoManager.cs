@@ -552,6 +552,7 @@ namespace MSView.Controls.Sound
                 // Get VolumeInfo of Sub of its main type
                 var otherType = GetSoundOutputSubType(type);
                 volumeInfo = GetVolumeInfo(otherType);
+                type = otherType;
             }
 
             // SetInfo keeps the stored audioType when the report carries none, so outputs that
