@@ -176,10 +176,10 @@ namespace MSView.Controls.SourceInfo
             }
             else
             {
-                // The return value is ignored, so if fetching failed, sourceList is null and the
-                // Where call throws.
+                // The return value is ignored, so if fetching failed, sourceList is null and no
+                // entry is found.
                 GetLatestSourceList();
-                var sourceInfo = sourceList.Where(source => source.SourceType.ToString().ToUpperInvariant() == type.ToUpperInvariant()).FirstOrDefault();
+                var sourceInfo = sourceList?.Where(source => source.SourceType.ToString().ToUpperInvariant() == type.ToUpperInvariant()).FirstOrDefault();
                 {
                     // A user-edited name comes first, then the detected name, then the raw type
                     // string, so the result is never empty for a non-empty type.
@@ -211,7 +211,7 @@ namespace MSView.Controls.SourceInfo
             else
             {
                 GetLatestSourceList();
-                var sourceInfo = sourceList.Where(source => source.SourceType.ToString().ToUpperInvariant() == type.ToUpperInvariant()).FirstOrDefault();
+                var sourceInfo = sourceList?.Where(source => source.SourceType.ToString().ToUpperInvariant() == type.ToUpperInvariant()).FirstOrDefault();
                 if (sourceInfo != null)
                 {
                     iconPath = sourceInfo.IconPath?.Length > 0 ? sourceInfo.IconPath : "";
@@ -231,7 +231,7 @@ namespace MSView.Controls.SourceInfo
             else
             {
                 GetLatestSourceList();
-                var sourceInfo = sourceList.Where(source => source.SourceType.ToString().ToUpperInvariant() == type.ToUpperInvariant()).FirstOrDefault();
+                var sourceInfo = sourceList?.Where(source => source.SourceType.ToString().ToUpperInvariant() == type.ToUpperInvariant()).FirstOrDefault();
                 if (sourceInfo != null)
                 {
                     // Uses the launcher focused icon if present, otherwise the plain icon, which
