@@ -400,10 +400,6 @@ namespace MSView.Controls.StateChange
 
             MVState nextState = new MVState(nextLayoutJson);
 
-            // The request is sent here before the checks below, and another RequestChange may
-            // follow for the same state.
-            RequestChange(nextState, RequestReason.Navigation, true /* bEffector */);
-
             if (Singleton<ScreenListManager>.GetInstance()
                 .IsScreenEmpty(MVInfo.MVScreenPosition.ZonePosition1))
             {
