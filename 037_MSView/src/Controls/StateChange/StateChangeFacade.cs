@@ -133,7 +133,7 @@ namespace MSView.Controls.StateChange
                 Singleton<DelayJobControl>.GetInstance().SetStateChangeInfo(dest, requestInfo);
                 Singleton<StateMachineControl>.GetInstance().SetDelayedState(dest);
             }
-            else if (Singleton<AutoRotationControl>.GetInstance().CheckRotatingState() && Singleton<AutoRotationControl>.GetInstance().CheckDeviceRotateStart() == RotationState.Invalid)
+            else if (Singleton<AutoRotationControl>.GetInstance().CheckRotatingState() && Singleton<AutoRotationControl>.GetInstance().CheckDeviceRotateStart() != RotationState.Invalid)
             {
                 FSLogger.Error("Rotating now.");
                 if (dest.GetDeviceRotationType() == Singleton<StateMachineControl>.GetInstance().GetCurMVState().GetDeviceRotationType() &&
