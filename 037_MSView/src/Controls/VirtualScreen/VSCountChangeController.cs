@@ -361,6 +361,13 @@ namespace MSView.Controls.VirtualScreen
                 return;
             }
 
+            if (appList.Count < 1)
+            {
+                MVLogger.Error(MVLogger.MVScenario.PF, "Fail to get appList.");
+                OnFirstCheckDone(false);
+                return;
+            }
+
             VSStackInfo topApp = appList.First();
 
             // Order matters: the top app is placed first, then Screen1 is filled with a viewer
@@ -625,6 +632,10 @@ namespace MSView.Controls.VirtualScreen
             {
                 Singleton<VirtualScreenContext>.GetInstance().TVViewerAppInfo = new VirtualScreenContext.VSContextAppInfo(info.AppID, info.ResID, info.Depth, 0);
             }
+            else
+            {
+                Singleton<VirtualScreenContext>.GetInstance().TVViewerAppInfo = null;
+            }
         }
 
         private void CheckTopAppInfoToDetermineScreenToAssign(VSStackInfo app, bool isTopAppMLED, bool isTopAppMVSetupApp)
@@ -847,7 +858,7 @@ namespace MSView.Controls.VirtualScreen
 
             Source sourceType = GetCurrentSourceType();
             string appID = Singleton<MVMultiHDMIController>.GetInstance().GetTVViewerAppID(sourceType, MVScreenPosition.FULL);
-            if ("org.tizen.tv-viewer".Equals(appID))
+            if ("org.tizen.tv-viewer".Equals(appID) && tvViewerAppInfo != null)
             {
                 // TVViewerAppInfo may be null when no viewer window was found in the list.
                 Singleton<VirtualScreenContext>.GetInstance().AddInitialResID(EnumVSName.VS1, tvViewerAppInfo.ResID, tvViewerAppInfo.Depth, tvViewerAppInfo.AppID);
