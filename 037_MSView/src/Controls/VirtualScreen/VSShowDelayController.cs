@@ -470,7 +470,7 @@ namespace MSView.Controls.VirtualScreen
 
             commonController.AllocWindowToVirtualScreen(
                 Singleton<ScreenManager>.GetInstance().GetVSName(lastMVPosition),
-                param.ResID, param.PID, param.CallerID);
+                param.ResID, param.PID, param.AppID);
             return true;
         }
 
