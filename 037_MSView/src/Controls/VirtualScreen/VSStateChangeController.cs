@@ -78,6 +78,10 @@ namespace MSView.Controls.VirtualScreen
             MVLogger.Error(MVLogger.MVScenario.PF, string.Format("ProcessInitialList vsName:[{0}]", vsName));
 
             List<VirtualScreenContext.VSContextAppInfo> initialResIDList = Singleton<VirtualScreenContext>.GetInstance().GetInitialResIDList(vsName);
+            if (initialResIDList == null)
+            {
+                return;
+            }
             // The initial list is walked in reverse, so the windows are allocated in the opposite
             // order to the one GetInitialResIDList returns.
             initialResIDList.Reverse();
@@ -88,7 +92,7 @@ namespace MSView.Controls.VirtualScreen
                     List<VirtualScreenContext.VSContextAppInfo> initialResIDListVS2 = Singleton<VirtualScreenContext>.GetInstance().GetInitialResIDList(EnumVSName.VS2);
                     // An entry that also appears in the VS2 initial list is skipped here, so a
                     // window listed for both VS1 and VS2 is allocated only when VS2 is processed.
-                    if (initialResIDListVS2.Contains(resIDApp) == true)
+                    if (initialResIDListVS2 != null && initialResIDListVS2.Contains(resIDApp) == true)
                     {
                         MVLogger.Error(MVLogger.MVScenario.PF, string.Format("{0} this item is for VS2", resIDApp));
                         continue;
@@ -710,6 +714,9 @@ namespace MSView.Controls.VirtualScreen
                                 ProcessInitialList(EnumVSName.VS3);
                                 ProcessInitialList(EnumVSName.VS4);
                                 ProcessInitialList(EnumVSName.VS5);
+                                ProcessInitialList(EnumVSName.VS6);
+                                ProcessInitialList(EnumVSName.VS7);
+                                ProcessInitialList(EnumVSName.VS8);
                                 // The Eden and full OSD layer is handled last, after all numbered
                                 // zones.
                                 ProcessInitialList(EnumVSName.EdenAndFullOSD);
