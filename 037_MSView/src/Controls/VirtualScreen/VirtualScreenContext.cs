@@ -335,7 +335,7 @@ namespace MSView.Controls.VirtualScreen
         public void AddMultiLaunchList(EnumVSName vsName, MultiLaunchAppInfo info)
         {
             MVLogger.Error(MVLogger.MVScenario.PF, $"AddMultiLaunchList vsName:[{vsName}] appID:[{info.GetAppID()}]");
-            multiLaunchList.Add(vsName, info);
+            multiLaunchList[vsName] = info;
         }
 
         /// <summary>
