@@ -252,6 +252,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheScreenReaderSummaryOnEntrySpeaksEachScreenWithItsOwnApp()
+        {
+            // Entering with the screen reader on speaks every screen: screen 2 (HDMI1, no app of
+            // its own) is not announced with screen 1's TV app.
+            var run = LaunchMultiScreen("L_Screen2_DEFAULT_LL", 2, new[] { "TV", "HDMI1" }, "until tts: TV_SID_MULTI_VIEW_NAME_KR_REMOTE\nquit\n",
+                "db/setting/accessibility/tts=1", "tts.screenreader=on");
+
+            Assert.Contains("tts: TV_SID_MULTI_VIEW_NAME_KR_REMOTE, COM_SID_LEFTTV_SID_MULTIVIEW_CAAUG_SCRN, TV, ", run.Out);
+            Assert.DoesNotContain("COM_SID_RIGHTTV_SID_MULTIVIEW_CAAUG_SCRN, TV", run.Out);
+        }
+
+        [Fact]
         public void AThreeScreenLaunchTakesItsLayoutFromTheShippedFilesAndShowsThreeScreens()
         {
             // What 102 launches for the three-screen layout: the TV, HDMI1 and HDMI2; each HDMI

@@ -93,9 +93,9 @@ namespace MSView.Controls.Voice
                     message += ", ";
                     message += GetScreenName(curState, idx) + TextResource.TextResource.Resources.TV_SID_MULTIVIEW_CAAUG_SCRN;
                     message += ", ";
-                    message += GetAppName(zonePosition);
+                    message += GetAppName(idx);
                     message += ", ";
-                    message += MSView.Views.MVLayout.MVLayoutUIFactory.ScreenViewDataManager.GetMvScreenViewTTSString((ScreenInfo)zonePosition);//Screen srceen view
+                    message += MSView.Views.MVLayout.MVLayoutUIFactory.ScreenViewDataManager.GetMvScreenViewTTSString((ScreenInfo)idx);//Screen srceen view
                 }
                 message += ", ";
                 // The closing guide is filled with the OK word and the button word joined by a
@@ -116,9 +116,9 @@ namespace MSView.Controls.Voice
                     message += ", ";
                     message += GetScreenName(curState, idx) + TextResource.TextResource.Resources.TV_SID_MULTIVIEW_CAAUG_SCRN;
                     message += ", ";
-                    message += GetAppName(zonePosition);
+                    message += GetAppName(idx);
                     message += ", ";
-                    message += MSView.Views.MVLayout.MVLayoutUIFactory.ScreenViewDataManager.GetMvScreenViewTTSString((ScreenInfo)zonePosition);//Screen srceen view
+                    message += MSView.Views.MVLayout.MVLayoutUIFactory.ScreenViewDataManager.GetMvScreenViewTTSString((ScreenInfo)idx);//Screen srceen view
                 }
                 message += ", ";
                 // This guide uses the same "OK button" argument as the mirroring branch, while the
