@@ -150,10 +150,11 @@ namespace MSView.Controls.Voice
                 {
                     int r = 1;
                     // Waits up to 10000 for the session bus, and only a return value of 1 counts
-                    // as ready. Any other value throws out of an async void method.
+                    // as ready. Any other value is logged and the call returns without speaking.
                     if(SysEvent.WaitDbusReady(BusType.SESSION_BUS, 10000) != r )
                     {
-                        throw new Exception($"SESSION_BUS is not ready");
+                        FSLogger.Error($"SESSION_BUS is not ready");
+                        return;
                     }
                 }
                 try
