@@ -330,7 +330,25 @@ namespace MSView.Models.CoBAComponent
             }
             FSLogger.Info("MoveEntity parent.entity.ID:" + parent?.Entity.ID + " previous.entity.ID:" + previous?.Entity.ID + " current.entity.ID:" + current?.Entity.ID);
             OnMoveEntityData?.Invoke(parent, previous, current);
+            EntityData newParent = parent ?? previous.Parent;
+            if (newParent != null && newParent != current.Parent)
+            {
+                m_RemoveEntityDataFromMap(current);
+                current.Parent = newParent;
+                current.Type = EntityDataType.Invalid;
+                m_AddEntityDataToMap(current);
+            }
             return false;
+        }
+
+        private void m_RemoveEntityDataFromMap(EntityData ed)
+        {
+            LeftTab.Remove(ed);
+            RightTab.Remove(ed);
+            LeftLayer.Remove(ed);
+            RightLayer.Remove(ed);
+            LeftTile.Remove(ed);
+            RightTile.Remove(ed);
         }
     }
 }
