@@ -164,6 +164,7 @@ namespace MSView.Models.MVLayout
                 FSLogger.Error($"screen size change screen is changed {prevScreen} -> {screen}");
                 ClearData();
                 prevScreen = screen;
+                status = UpdateStatus.Updating;
             }
 
             // Columns and orientations are rebuilt from the current layout before every move, so
@@ -473,18 +474,18 @@ namespace MSView.Models.MVLayout
         }
 
         /// <summary>
-        /// Pops and re-pushes every entry once. Since popping reverses the order, the stack ends up
-        /// reversed after this call, and only entries equal to both currentScreen and the last
-        /// moved screen are renamed.
+        /// Pops every entry once and pushes them back in their original order; only entries equal
+        /// to both currentScreen and the last moved screen are renamed.
         /// </summary>
         private void ModifyStackScreenInfo(ref Stack<ScreenInfo> stack, ScreenInfo currentScreen, ScreenInfo toModifyScreen)
         {
             int count = stack.Count;
+            Stack<ScreenInfo> popped = new Stack<ScreenInfo>();
             for (int i = 0; i < count; i++)
             {
                 if (!stack.TryPop(out ScreenInfo screenInfo))
                 {
-                    return;
+                    break;
                 }
 
                 if (screenInfo == currentScreen)
@@ -495,7 +496,11 @@ namespace MSView.Models.MVLayout
                         screenInfo = toModifyScreen;
                     }
                 }
-                stack.Push(screenInfo);
+                popped.Push(screenInfo);
+            }
+            while (popped.Count > 0)
+            {
+                stack.Push(popped.Pop());
             }
         }
 
