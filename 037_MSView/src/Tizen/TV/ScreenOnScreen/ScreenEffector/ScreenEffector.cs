@@ -271,7 +271,7 @@ namespace Tizen.TV.ScreenOnScreen.ScreenEffector
                 StopAutoHideTimer();
                 // Sent on every removal that passes the count check, even when there was no
                 // window.
-                listener.OnScreenEffectorEvent(ScreenEffectorEvent.RemoveWind);
+                listener?.OnScreenEffectorEvent(ScreenEffectorEvent.RemoveWind);
             }
         }
 
