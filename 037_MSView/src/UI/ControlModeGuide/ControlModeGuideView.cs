@@ -129,6 +129,7 @@ namespace MSView.UI.ControlModeGuide
                 // of adding it twice.
                 targetScreenView.Remove(this);
             }
+            EraseUtil.DisposeAndErase(ref toast);
             CreatePopupToast();
             targetScreenView.Add(this);
 
