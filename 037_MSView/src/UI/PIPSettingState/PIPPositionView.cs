@@ -255,13 +255,13 @@ namespace MSView.UI.PIPSettingState
             // The row sizes are derived from the new view size, so they must be set after the view
             // size above.
             topLayout.UnitSizeWidth = this.UnitSize.Width - ViewDefine.DEFAULT_PIP_POSITON_PADDING - ViewDefine.DEFAULT_PIP_POSITON_PADDING;
-            topLayout.UnitSizeHeight = this.UnitSize.Height / 2 - ViewDefine.DEFAULT_PIP_POSITON_PADDING;
+            topLayout.UnitSizeHeight = (this.UnitSize.Height - ViewDefine.DEFAULT_PIP_POSITON_GUIDE_H) / 2 - ViewDefine.DEFAULT_PIP_POSITON_PADDING;
             // The gap here is always computed from the landscape marker width.
             topLayout.LayoutParam.ItemGap = this.UnitSize.Width - ViewDefine.DEFAULT_PIP_POSITON_PADDING * 2 - ViewDefine.DEFAULT_PIP_POSITON_W * 2;
             topLayout.UpdateLayout();
 
             bottomLayout.UnitSizeWidth = this.UnitSize.Width - ViewDefine.DEFAULT_PIP_POSITON_PADDING - ViewDefine.DEFAULT_PIP_POSITON_PADDING;
-            bottomLayout.UnitSizeHeight = this.UnitSize.Height / 2 - ViewDefine.DEFAULT_PIP_POSITON_PADDING;
+            bottomLayout.UnitSizeHeight = (this.UnitSize.Height - ViewDefine.DEFAULT_PIP_POSITON_GUIDE_H) / 2 - ViewDefine.DEFAULT_PIP_POSITON_PADDING;
             bottomLayout.LayoutParam.ItemGap = this.UnitSize.Width - ViewDefine.DEFAULT_PIP_POSITON_PADDING * 2 - ViewDefine.DEFAULT_PIP_POSITON_W * 2;
 
             bottomLayout.UpdateLayout();
