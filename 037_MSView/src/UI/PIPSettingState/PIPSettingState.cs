@@ -97,7 +97,7 @@ namespace MSView.UI.PIPSettingState
                 DestoryChangePIPModeTimer();
                 DestoryViewTimer();
                 // The view's children are disposed first, then the view itself is erased.
-                pipPositionView.DisposeAll(type);
+                pipPositionView?.DisposeAll(type);
                 DisposeImageBox(guideUpImage);
                 DisposeImageBox(guideLeftImage);
                 DisposeImageBox(guideDownImage);
