@@ -92,6 +92,8 @@ namespace MSView.Views.AddView
 
             EraseUtil.DisposeAndErase(ref divider);
             UnregisterCallback();
+
+            base.Dispose(type);
         }
 
         private void RegisterCallback()
