@@ -477,6 +477,10 @@ namespace MSView.Views.AddView
 
         private void UpdateViewShowUp()
         {
+            if (hideAnimation.State == Animation.States.Playing)
+            {
+                hideAnimation.Stop(Animation.EndActions.Cancel);
+            }
             InitShowUpStatus();
             ShowAddViewText();
             HideAddDeleteScreenListView();
