@@ -79,6 +79,8 @@ namespace MSView.Views.MVLayout
 
             CreateDivider();
             CreateDefaultCategoryList();
+            ResetCategory();
+            lastFocusCategory = null;
         }
 
         internal void DisposeAll(DisposeTypes type)
@@ -126,10 +128,9 @@ namespace MSView.Views.MVLayout
 
         public void HideContextualMenu()
         {
-            // The counts differ only after items were removed for the current screen.
-            // ResetCategory then empties the view list so that the next SetCategoryList can
+            // ResetCategory empties the view list so that the next SetCategoryList can
             // rebuild it from the defaults.
-            if (categoryViewList.Count != defaultCategoryViewList.Count)
+            if (categoryViewList.Count != 0)
             {
                 ResetCategory();
             }
@@ -395,6 +396,7 @@ namespace MSView.Views.MVLayout
 
         private void MoveFocus(string KeyPressedName)
         {
+            int previousIndex = currentIndex;
             switch (KeyPressedName)
             {
                 case "Left":
@@ -455,6 +457,10 @@ namespace MSView.Views.MVLayout
             if (categoryViewList[currentIndex].Disabled)
             {
                 MoveFocus(KeyPressedName);
+                if (categoryViewList[currentIndex].Disabled)
+                {
+                    currentIndex = previousIndex;
+                }
             }
             else
             {
