@@ -159,7 +159,7 @@ namespace MSView.Views.MVLayout
         /// <summary>
         /// Decides whether an entity reset is needed, comparing only group 0. Changes in other
         /// groups, or in entity fields other than InstanceID, do not trigger a reset. If
-        /// entityDatas is empty, indexing it throws.
+        /// entityDatas is empty, a reset is needed.
         /// </summary>
         private bool CheckIfNeedToResetData(List<List<EntityData>> entityDatas)
         {
@@ -178,7 +178,7 @@ namespace MSView.Views.MVLayout
                 return true;
             }
 
-            if (entityDataList[0].Count != entityDatas[0].Count)
+            if (entityDatas.Count == 0 || entityDataList[0].Count != entityDatas[0].Count)
             {
                 FSLogger.Error("count is different.", "CheckIfNeedToResetData");
                 return true;
@@ -220,13 +220,15 @@ namespace MSView.Views.MVLayout
                 if (EntityDataState)
                 {
                     view.SetData(entityDataList[groupIndex][itemIndex], tooltipDirection);
-                    // A handler is added on every bind and removed only once at destroy. A view
-                    // bound several times will therefore raise duplicate events.
+                    // Any earlier handler is removed before adding, so a view bound several
+                    // times raises each event once.
+                    view.OnEntityTouchEvent -= OnEntityTouchClickEvent;
                     view.OnEntityTouchEvent += OnEntityTouchClickEvent;
                 }
                 else
                 {
                     view.SetData(contentDataList[groupIndex][itemIndex]);
+                    view.OnContentTouchEvent -= OnContentTouchClickEvent;
                     view.OnContentTouchEvent += OnContentTouchClickEvent;
                 }
             }
