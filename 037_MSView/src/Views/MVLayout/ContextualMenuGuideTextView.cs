@@ -219,9 +219,10 @@ namespace MSView.Views.MVLayout
 			{
 				guideText.OverflowOption = TextOverflowOption.Ellipsis;
 				guideText.ThemeBackgroundColorChip = ColorChip.CC_Basic200.ToString();
-				// In normal mode only the container width follows the menu, and the text keeps its
-				// own width.
+				// In normal mode the container width follows the menu, and the text takes the
+				// screen width.
 				UnitSizeWidth = menuWidth;
+				guideText.UnitSizeWidth = screenWidth;
 			}
 			else
 			{
