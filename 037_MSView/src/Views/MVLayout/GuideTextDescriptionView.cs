@@ -237,11 +237,14 @@ namespace MSView.Views.MVLayout
                 }
 
                 // These assignments bypass the unlock flag, so a resize can replace a visible
-                // unlock hint. The PC text here does not depend on the airplay setting, unlike in
-                // UpdateGuideText.
+                // unlock hint. The model and airplay choices follow UpdateGuideText.
                 if (contentType == DescriptionGuideType.MobileScreen)
                 {
-                    if (IsVertical(pos))
+                    if (CommonConfig.IsEnterpriseModel() || CommonConfig.IsProductb2bOptionSupport)
+                    {
+                        guideText.Text = TextResource.Resources.COM_LFD_SID_MVIEW_CBAPR_START_SCREEN_MIRRORING_MOBILE;
+                    }
+                    else if (IsVertical(pos))
                     {
                         FSLogger.Error($"Update Guide text to short");
                         guideText.Text = TextResource.Resources.TV_SID_MVIEW_CCJUN_MIRROR_SCREEN_MOBILE_CONNECT_MOBILE;
@@ -250,7 +253,8 @@ namespace MSView.Views.MVLayout
                     {
                         if (ScreenManager.GetInstance().GetMobileScreenContentType(pos) == Screen.MobileDetailType.PC)
                         {
-                            guideText.Text = TextResource.Resources.TV_SID_MVIEW_CCJUN_MIRROR_SCREEN_LAPTOP_DESKTIP_CONNECTING;
+                            guideText.Text = CommonConfig.IsSupportAirplayApp ? TextResource.Resources.TV_SID_MVIEW_CCJUN_MIRROR_SCREEN_LAPTOP_DESKTIP_CONNECTING
+                                                                              : TextResource.Resources.TV_SID_MVIEW_CCSEP_MIRRO_SCREEN_DIRECTLY_PC;
                         }
                         else
                         {
