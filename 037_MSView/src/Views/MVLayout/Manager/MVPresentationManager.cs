@@ -276,7 +276,7 @@ namespace MSView.Views.MVLayout.Manager
 
                     continue;
                 }
-                else if (pos == except)
+                else if (pos != except)
                 {
                     // Screens whose virtual screen number is -1 are skipped.
                     if (vsNum != -1)
@@ -339,7 +339,7 @@ namespace MSView.Views.MVLayout.Manager
         }
 
         /// <summary>
-        /// Works out which screen gets the second dim during a position change. It is the screen
+        /// Works out which screen, besides the focused one, is left undimmed during a position change. It is the screen
         /// the moving screen swaps with. Two screens: the one not named in the action. Three
         /// screens: the position comes from the layout rules. Any other case returns Invalid.
         /// </summary>
@@ -537,14 +537,14 @@ namespace MSView.Views.MVLayout.Manager
         }
 
         /// <summary>
-        /// Returns the first position, from ScreenInfo1 to ScreenInfo5, whose name appears in the
+        /// Returns the first position, from ScreenInfo1 to ScreenInfo5, whose ScreenN_ form appears in the
         /// action string. If none appears, it returns Invalid.
         /// </summary>
         private Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition GetScreenPositionInAction(string action)
         {
             for (var pos = Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition.ScreenInfo1; pos <= Tizen.TV.ScreenOnScreen.Common.MVInfo.MVScreenPosition.ScreenInfo5; pos++)
             {
-                if (action.Contains(pos.ToString()))
+                if (action.Contains("Screen" + (int)pos + "_"))
                 {
                     return pos;
                 }
@@ -971,11 +971,12 @@ namespace MSView.Views.MVLayout.Manager
 
         private void ProcessControlModeCase(MVLayoutStyleJson newLayout, Tizen.TV.ScreenOnScreen.StateMachine.RequestInfo requestInfo, List<ScreenInfo> order)
         {
-            // When there is no return state, no layout view is created, so the layout view field
-            // still holds the disposed view.
+            // When there is no return state, the new layout is shown without the control mode
+            // view.
             var state = (MVState)requestInfo.ReturnState;
             if (state == null)
             {
+                this.layoutView = new MVLayoutView(newLayout, order, false);
                 return;
             }
 
