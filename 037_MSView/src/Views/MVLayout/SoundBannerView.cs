@@ -519,7 +519,7 @@ namespace MSView.Views.MVLayout
             }
             else
             {
-                SetVolumeUpDownResource("multiview_sound_bt_pm.png");
+                SetVolumeUpDownResource(ResourceUtility.GetResourcePath("com.quavilor.tv.multiscreen", "multiview_sound_bt_pm.png"));
             }
 
             if (soundBannerData.IsSoundDistributionOn == true)
