@@ -100,8 +100,8 @@ namespace MSView.Views.PopupState
                 FocusManager.Instance.SetCurrentFocusView(connectMobileView);
                 connectMobileView.FocusedButtonIndex = 0;
 
-                // StartScan subscribes to the singleton's events on every call. Show without a
-                // Hide in between would therefore register the handlers twice.
+                // StartScan subscribes to the singleton's events on every call, removing any
+                // earlier subscription first, so the handlers are registered only once.
                 StartScan();
             }
             else
@@ -189,6 +189,8 @@ namespace MSView.Views.PopupState
 
         private void StartScan()
         {
+            Singleton<ReversedMirroringControl>.GetInstance().OnRequestResultEvent -= ConnectMobileView_OnRequestResultEvent;
+            Singleton<ReversedMirroringControl>.GetInstance().OnDeviceFoundEvent -= ConnectMobileView_OnDeviceFoundEvent;
             Singleton<ReversedMirroringControl>.GetInstance().OnRequestResultEvent += ConnectMobileView_OnRequestResultEvent;
             Singleton<ReversedMirroringControl>.GetInstance().OnDeviceFoundEvent += ConnectMobileView_OnDeviceFoundEvent;
             Singleton<ReversedMirroringControl>.GetInstance().Start();
