@@ -224,12 +224,18 @@ namespace MSView.Views.PopupState
             FSLogger.Error($"GetFilteredList End");
             FSLogger.Error($"======================================================================================================");
             
-            // Set only after all jobs are queued; if every job already finished, no event fires
-            // for this list.
+            // Set only after all jobs are queued; if every job already finished, the done event
+            // is raised here for this list.
             thumbnailDownloadFlag = true;
             // The list is swapped at the end, so during the scan the previous list is still in
             // use.
             channelDataList = filteredList;
+            if (thumbnailDownloadFlag && thumbnailDownloadJobList.Count == 0 && channelDataList.Any(c => c.DownloadIconId != -1))
+            {
+                thumbnailDownloadFlag = false;
+                UpdateThumbnailIcon();
+                OnThumnailDownloadDone?.Invoke();
+            }
             return channelDataList;
         }
 
