@@ -79,9 +79,10 @@ namespace MSView.Views.PopupState
                 {
                     mainImagebox?.Remove(defaultChannelTextbox);
                     mainImagebox?.UpdateLayout();
-                    // The field still refers to the disposed box after this, so a later empty URL
-                    // on this tile will not build a new one.
+                    // The field is cleared after this, so a later empty URL
+                    // on this tile builds a new one.
                     defaultChannelTextbox.Dispose();
+                    defaultChannelTextbox = null;
                 }
             }
             else
@@ -99,10 +100,10 @@ namespace MSView.Views.PopupState
                     defaultChannelTextbox.WidthResizePolicy = ResizePolicyType.FillToParent;
                     defaultChannelTextbox.HeightResizePolicy = ResizePolicyType.FillToParent;
 
-                    defaultChannelTextbox.Text = SubText1;
                     mainImagebox?.Add(defaultChannelTextbox);
                     mainImagebox?.UpdateLayout();
                 }
+                defaultChannelTextbox.Text = SubText1;
             }
         }
 
