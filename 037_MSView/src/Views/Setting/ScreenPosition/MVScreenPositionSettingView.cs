@@ -246,6 +246,7 @@ namespace MSView.Views.Setting.ScreenPosition
 
         public void HideView()
         {
+            hideTimer.Stop();
             // myView is set only by ShowViewByGroup. Without this check, HideView before any
             // ShowView would dereference null.
             if (myView == null)
