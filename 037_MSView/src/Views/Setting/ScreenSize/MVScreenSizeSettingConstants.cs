@@ -51,7 +51,7 @@ namespace MSView.Views.Setting.ScreenSize
         private const string SizeDownPortraitIcon = ScreenSizeAdjust + "multiview_icon_screensize_adjust_portrait_l";
         internal static readonly string SizeDownPortraitPath = ResourceUtility.GetResourcePath("com.quavilor.tv.multiscreen", SizeDownPortraitIcon + FilenameExtension);
 
-        private const string SizeUpPortraitIcon = ScreenSizeAdjust + "multiview_icon_screensize_adjust_landscape_l";
+        private const string SizeUpPortraitIcon = ScreenSizeAdjust + "multiview_icon_screensize_adjust_portrait_r";
         internal static readonly string SizeUpPortraitPath = ResourceUtility.GetResourcePath("com.quavilor.tv.multiscreen", SizeUpPortraitIcon + FilenameExtension);
     }
 }
