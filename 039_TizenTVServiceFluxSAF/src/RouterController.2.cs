@@ -317,8 +317,7 @@ namespace Tizen.TV.Service.Flux.SAF
 			string viewName = "";
 			IBaseView viewInstance = GetCurrentView();
 			// Only cache keys built with a ViewID have the "name_id" form, so keys[1] is the part
-			// after the first underscore. A key with no underscore would throw an
-			// IndexOutOfRangeException here.
+			// after the first underscore. A key with no underscore is returned whole.
 			foreach (var key in getRouterInsCache().Keys)
 			{
 				IBaseView valueIns;
@@ -329,7 +328,7 @@ namespace Tizen.TV.Service.Flux.SAF
 					if (viewInstance == valueIns)
 					{
 						var keys = key.Split('_');
-						viewName = keys[1];
+						viewName = keys.Length > 1 ? keys[1] : key;
 						break;
 					}
 				}
@@ -567,7 +566,7 @@ namespace Tizen.TV.Service.Flux.SAF
 			if (!isCacheView)
 			{
 				/// Insert a new view-back to the view-cache
-				getRouterInsCache().Add(mapKey, tgtViewInstance);
+				getRouterInsCache()[mapKey] = tgtViewInstance;
 			}
 			// This always returns false, even when navigation succeeds.
 			return retValue;

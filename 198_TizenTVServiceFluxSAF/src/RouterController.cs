@@ -239,14 +239,14 @@ namespace Tizen.TV.Service.Flux.SAF {
             string name = "";
             IBaseView obj = GetCurrentView();
             // This recovers the name by splitting the cache key on '_'; a key of the form
-            // "name_id" gives "id", and a key without '_' throws on strs[1].
+            // "name_id" gives "id", and a key without '_' is returned whole.
             foreach (string key in this.getRouterInsCache().Keys) {
                 IBaseView view;
                 this.getRouterInsCache().TryGetValue(key, out view);
                 if (view != null) {
                     if (obj != null && obj == view) {
                         string[] strs = key.Split('_');
-                        name = strs[1];
+                        name = strs.Length > 1 ? strs[1] : key;
                         return name;
                     }
                 }
@@ -440,9 +440,10 @@ namespace Tizen.TV.Service.Flux.SAF {
             /// update the cache
             string key = this.makeMapKey(viewName, viewInfo);
             if (isCacheView == false) {
-                // Only new instances are added; Add throws if the key is already present, for
-                // example when the same name and ViewID are navigated twice with a replace.
-                this.getRouterInsCache().Add(key, tgtViewInstance);
+                // Only new instances are stored; one that is already present under the key, for
+                // example when the same name and ViewID are navigated twice with a replace, is
+                // replaced.
+                this.getRouterInsCache()[key] = tgtViewInstance;
             }
 
             // This always returns false, so callers cannot rely on the return value.
