@@ -4,6 +4,7 @@ using Tizen.Multimedia;
 using Tizen.TV.Multimedia;
 using System.Runtime.InteropServices;
 using System.IO;
+using System.Threading;
 using TVPlayer = Tizen.TV.Multimedia.Player;
 
 namespace Tizen.TV.LCC.Common
@@ -19,6 +20,8 @@ namespace Tizen.TV.LCC.Common
 
 
         private static TVPlayer player = null;
+        private static readonly object playerLock = new object();
+        private static int playGeneration = 0;
 
         public void ReleaseInstance()
         {
@@ -32,6 +35,7 @@ namespace Tizen.TV.LCC.Common
         {
             // Runs on the thread pool and returns at once. Failures are only logged, so the caller
             // gets no result.
+            int requestId = Interlocked.Increment(ref playGeneration);
             Task.Run(async () =>
             {
                 try
@@ -48,10 +52,20 @@ namespace Tizen.TV.LCC.Common
 
                     // Play audio
                     MediaUriSource uriSoruce = new MediaUriSource(bgMusicPath);
-                    player = await CreatePlayer(uriSoruce, appId);
-                    // Looping and Start are applied only after the player is fully prepared.
-                    player.IsLooping = isLooping;
-                    player.Start();
+                    TVPlayer newPlayer = await CreatePlayer(uriSoruce, appId);
+                    lock (playerLock)
+                    {
+                        if (requestId != Volatile.Read(ref playGeneration))
+                        {
+                            newPlayer.Dispose();
+                            return;
+                        }
+
+                        player = newPlayer;
+                        // Looping and Start are applied only after the player is fully prepared.
+                        player.IsLooping = isLooping;
+                        player.Start();
+                    }
                 }
                 catch (Exception err)
                 {
@@ -64,6 +78,7 @@ namespace Tizen.TV.LCC.Common
 
         public void RequestAudioStop()
         {
+            Interlocked.Increment(ref playGeneration);
             DisposePlayer();
         }
 
@@ -108,25 +123,28 @@ namespace Tizen.TV.LCC.Common
         /// </summary>
         internal void DisposePlayer()
         {
-            try
+            lock (playerLock)
             {
-                if (player == null)
+                try
                 {
-                    return;
-                }
+                    if (player == null)
+                    {
+                        return;
+                    }
 
-                if (player.State == PlayerState.Playing)
+                    if (player.State == PlayerState.Playing)
+                    {
+                        player.Stop();
+                        player.Unprepare();
+                    }
+
+                    player.Dispose();
+                    player = null;
+                }
+                catch (Exception e)
                 {
-                    player.Stop();
-                    player.Unprepare();
+                    Log.E(e.ToString());
                 }
-
-                player.Dispose();
-                player = null;
-            }
-            catch (Exception e)
-            {
-                Log.E(e.ToString());
             }
         }
     }
