@@ -84,9 +84,14 @@ namespace Common.mobile
             if (app_channel.IsConnected() == false)
             {
                 Log.E("Channel is not connected");
-                // Connect only starts connecting, so the publish right after can still run before
-                // the link is up.
+                // Connect only starts connecting, so the publish goes ahead only when that
+                // reconnect left a connected channel.
                 Connect();
+                if (app_channel == null || !app_channel.IsConnected())
+                {
+                    Log.E("Channel is still not connected");
+                    return;
+                }
             }
 
             Log.E("app_channel.IsConnected()");

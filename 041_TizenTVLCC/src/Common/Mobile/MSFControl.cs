@@ -68,11 +68,16 @@ namespace Tizen.TV.LCC.Common.Mobile
             }
 
             // Connect creates a fresh channel and replaces app_channel. The publish below goes
-            // ahead whether or not that reconnect succeeded.
+            // ahead only when that reconnect left a connected channel.
             if (!app_channel.IsConnected())
             {
                 Log.E("Channel is not connected");
                 Connect();
+                if (app_channel == null || !app_channel.IsConnected())
+                {
+                    Log.E("Channel is still not connected");
+                    return;
+                }
             }
             Log.E("app_channel.IsConnected()");
             app_channel.Publish(MSF_EVENT_NAME, data, "all");
