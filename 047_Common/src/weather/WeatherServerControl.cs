@@ -98,6 +98,7 @@ namespace Common.weather
             // Blocks the caller until the loop exits; if the current request ignores the token,
             // this waits for it to finish.
             taskUpdate.Wait();
+            cts = new CancellationTokenSource();
 
             Log.E("cts.Cancel done!");
         }

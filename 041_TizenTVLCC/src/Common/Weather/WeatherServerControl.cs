@@ -84,6 +84,7 @@ namespace Tizen.TV.LCC.Common.Weather
             // Blocks the caller until the loop has left; requires Initialize to have run first,
             // since taskUpdate is only assigned there.
             taskUpdate.Wait();
+            cts = new CancellationTokenSource();
             Log.E("cts.Cancel done!");
         }
 
