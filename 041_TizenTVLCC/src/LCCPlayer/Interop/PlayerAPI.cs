@@ -287,7 +287,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 JObject ret = LccPlayerRequest("get_time");
                 // Parsed with InvariantCulture so a decimal point is read the same under any
                 // device locale. A missing "time" key throws here and results in 0.
-                float resultF = float.Parse(ret["time"].ToString(), CultureInfo.InvariantCulture);
+                float resultF = float.Parse(((IFormattable)ret["time"]).ToString(null, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                 Log.E(string.Format("Player::GetTime[ret = {0}] End", resultF));
                 return resultF;
             }
@@ -524,11 +524,11 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
             try
             {
                 // The field is assigned before registering so the delegate is rooted by the time
-                // native code can call it. Passing null clears the field but registers nothing, so
-                // native code keeps whatever pointer it was given earlier.
-                externAPI = func;
-                if (externAPI != null)
+                // native code can call it. Passing null registers nothing and keeps the earlier
+                // delegate rooted, since native code keeps whatever pointer it was given earlier.
+                if (func != null)
                 {
+                    externAPI = func;
                     IntPtr fnPtr = Marshal.GetFunctionPointerForDelegate(func);
                     PlayerLib.lcc_player_set_remote_function("extern_api", fnPtr);
                 }
@@ -545,9 +545,9 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
             {
                 // Same rule as the extern callback: videoAPI must hold the delegate for as long as
                 // the native library may call "video_api".
-                videoAPI = func;
-                if (videoAPI != null)
+                if (func != null)
                 {
+                    videoAPI = func;
                     IntPtr fnPtr = Marshal.GetFunctionPointerForDelegate(videoAPI);
                     PlayerLib.lcc_player_set_remote_function("video_api", fnPtr);
                 }
