@@ -350,11 +350,11 @@ namespace Tizen.TV.LCC.LCCPlayer.Photo
                         Log.E("GetImageSize Fail : " + info.path);
                     }
 
-                    Log.E($"CheckPhotoSizeLimit -  PhotoSize : {imageWidth}x{imageHeight} Ret : {imageWidth * imageHeight <= PhotoDefine.PHOTO_PIXEL_LIMIT} file : {info.path}");
+                    Log.E($"CheckPhotoSizeLimit -  PhotoSize : {imageWidth}x{imageHeight} Ret : {(long)imageWidth * imageHeight <= PhotoDefine.PHOTO_PIXEL_LIMIT} file : {info.path}");
 
-                    // The product is computed in int. For example, 50000 x 50000 overflows and
-                    // wraps to a negative value, so it passes the check.
-                    if (imageWidth * imageHeight > PhotoDefine.PHOTO_PIXEL_LIMIT)
+                    // The product is computed in long, so large sizes such as 50000 x 50000
+                    // do not wrap.
+                    if ((long)imageWidth * imageHeight > PhotoDefine.PHOTO_PIXEL_LIMIT)
                     {
                         width = imageWidth;
                         height = imageHeight;
