@@ -17,6 +17,7 @@ namespace Tizen.TV.LCC.LCCPlayer
 	{
 		private readonly PlayerNotificationManager notificationManager;
 		private readonly string pathKey = "ProjPath";
+		private bool copyFailed;
 		public USBInstaller(PlayerNotificationManager notificationManager)
 		{
 			this.notificationManager = notificationManager;
@@ -50,11 +51,12 @@ namespace Tizen.TV.LCC.LCCPlayer
 				Log.E("CopyUSBRes:: copyDirectory");
 				Log.E("Directory Copy[" + sourcePath + "] -> [" + targetPath + "]");
 				// Note the argument order: target first, then source.
+				copyFailed = false;
 				copyDirectory(targetPath, sourcePath, true, false);
 				Log.E("CopyUSBRes:: Finish copyDirectory");
 				// The new path is stored only if the JSON file already exists; setPath never
-				// creates it.
-				setPath(targetPath);
+				// creates it. A failed copy falls back to the built-in resources.
+				setPath(copyFailed ? Tizen.Applications.Application.Current.DirectoryInfo.Resource : targetPath);
 
 			}
 			else
@@ -167,7 +169,7 @@ namespace Tizen.TV.LCC.LCCPlayer
 
 		/// <summary>
 		/// Recursive copy that overwrites existing files. Any exception stops the rest of the copy
-		/// and is only logged, so the target can end up partly copied.
+		/// and is logged and recorded in copyFailed, so the target can end up partly copied.
 		/// </summary>
 		private void copyDirectory(string targetDir, string sourceDir, bool recursive, bool enableLog)
 		{
@@ -212,6 +214,7 @@ namespace Tizen.TV.LCC.LCCPlayer
 			}
 			catch (Exception e)
 			{
+				copyFailed = true;
 				Log.E(e.ToString());
 			}
 		}
