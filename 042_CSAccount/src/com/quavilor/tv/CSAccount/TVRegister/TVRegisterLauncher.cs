@@ -151,6 +151,7 @@ namespace com.quavilor.tv.CSAccount.TVRegister
         public override void Dispose(OnLauncherCB cb)
         {
             EventMediator.Remove(SSOEvent.EVENT_USERSNREGISTER_RESPONSE, OnSetUserSNCheckerResponse);
+            EventMediator.Remove(SSOEvent.EVENT_KEY_TVREGISTRATION_MOBILE_OOBE, OnMobileRequestHandler);
             base.Dispose(cb);
         }
 
