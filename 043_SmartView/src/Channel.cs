@@ -137,6 +137,7 @@ namespace SmartView
 
         private Boolean Disconnecting = false;
         private Boolean SecurityMode = false;
+        private OnResultHandler<Client> ConnectResultHandler = null;
         private class ProxyInternalCallbackClass
         {
             public ProxyInternalCallback Callback { get; set; }
@@ -369,10 +370,11 @@ namespace SmartView
                     String q = builder.Query;
                     if (q != null && q.Length > 1)
                     {
-                        q += "$";
+                        q += "&";
                     }
 
                     q += key + "=" + queryParams[key];
+                    builder.Query = q;
                 }
             }
 
@@ -561,6 +563,15 @@ namespace SmartView
             }
         }
 
+        private static OnResultHandler<Object> ToObjectHandler(OnResultHandler<Client> handler)
+        {
+            if (handler == null)
+            {
+                return null;
+            }
+            return (obj, error) => handler(obj as Client, error);
+        }
+
         // Handle error
         protected void HandleError(OnResultHandler<Object> callback, Error error)
         {
@@ -643,7 +654,7 @@ namespace SmartView
                 if (IsWebSocketOpen())
                 {
                     Tizen.Log.Error(LogTag, "Channel already Open", "Channel.cs", "ConnectChannel", 812);
-                    HandleError((OnResultHandler<Object>)(Object)result, Error.Create("Already Connected"));
+                    HandleError(ToObjectHandler(result), Error.Create("Already Connected"));
                     return;
                 }
 
@@ -657,6 +668,7 @@ namespace SmartView
                     };
                 }
 
+                ConnectResultHandler = result;
                 WebSocketHandle = new ProxyWebSocket(this);
                 for (int i = 0; i < 4; i++)
                 {
@@ -683,7 +695,7 @@ namespace SmartView
 
                 if(ex != null)
                 {
-                    HandleError((OnResultHandler<Object>)(Object)result, Error.Create(ex));
+                    HandleError(ToObjectHandler(result), Error.Create(ex));
                 }
             }
         }
@@ -718,7 +730,9 @@ namespace SmartView
                     Tizen.Log.Info(LogTag, "eventName  "+eventName.ToString(), "Channel.cs", "ProxyCallbackOnMessage", 956);
                     if (CONNECT_EVENT.Equals(eventName.ToString()))
                     {
-                        HandleConnectmessage(message, null);
+                        OnResultHandler<Client> connectHandler = ConnectResultHandler;
+                        ConnectResultHandler = null;
+                        HandleConnectmessage(message, connectHandler);
                     }
                     else if (READY_EVENT.Equals(eventName.ToString()))
                     {
@@ -1140,10 +1154,10 @@ namespace SmartView
 
         private void HandleErrormessage(OnResultHandler<Client> handler, Dictionary<String, Object> message)
         {
-            Dictionary<String, Object> data = (Dictionary<String, Object>) message["data"];
+            Dictionary<String, Object> data = (Dictionary<String, Object>) JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
 
             String errorMessage = data["message"].ToString();
-            HandleError((OnResultHandler<Object>)(Object)handler, Error.Create(errorMessage));
+            HandleError(ToObjectHandler(handler), Error.Create(errorMessage));
         }
 
         private void HandleConnectmessage(Dictionary<String, Object> message, OnResultHandler<Client> resultHandler)
