@@ -74,6 +74,8 @@ namespace SmartView
 
         private static object lockObj = new object();
 
+        private volatile object currentRun = null;
+
         public bool Searching { get; private set; }
 
         public MSFServiceFinder(Search.ISearchListener searchListener) : base(searchListener)
@@ -145,13 +147,14 @@ namespace SmartView
                 Log.Fatal(LogTag, "Reap Services MSF Finders");
                 if (handler != null)
                 {
-                    // The handler may modify responseSent during this loop; the resulting
-                    // enumeration exception is caught below and ends this pass.
+                    lock (lockObj)
+                    {
                     foreach (KeyValuePair<string, Service> _sentResponce in responseSent)
                     {
 
                         Log.Fatal(LogTag, string.Format("URI {0}", _sentResponce.Value.Uri));
                         Service.GetByURI(_sentResponce.Value.Uri, SERVICE_CHECK_TImeOUT, handler);
+                    }
                     }
                 }
                 else
@@ -234,6 +237,8 @@ namespace SmartView
             {
                 handler = new OnResultHandler<Service>(delegate (Service result, Error er)
                 {
+                    lock (lockObj)
+                    {
                     Log.Fatal(LogTag, "Result Handler of getbyuri Name [" + result?.Name +"]");
                     // er.Name is treated as the host IP here, matching the keys of uriErrorComes
                     // and responseSent.
@@ -290,14 +295,16 @@ namespace SmartView
                         responseSent.Add(result.Uri.Host, result);
                         AddService(result);
                     }
+                    }
                 });
 
+                object run = new object();
                 Thread thread = new Thread(() =>
                 {
                     Log.Fatal(LogTag, string.Format(" -------------  New Thread Creation {0} -----------", Thread.CurrentThread.ManagedThreadId));
                     // Searching is set false by Stop from another thread; the loop sees it only
                     // between cycles, so exit can take up to 25 seconds.
-                    while (Searching)
+                    while (Searching && run == currentRun)
                     {
                         Log.Fatal(LogTag, string.Format("Reading all IPs {0}", timer_service++));
 
@@ -324,6 +331,9 @@ namespace SmartView
                                     // Each ARP IP is probed on port 8001 at the v2 API path.
                                     uri_result = "http://"+bytes+":8001/api/v2/";
                                     Uri uri = new Uri(uri_result);
+                                    bool known;
+                                    lock (lockObj)
+                                    {
                                     if (uriErrorComes.ContainsKey(bytes))
                                     {
                                         try
@@ -335,11 +345,13 @@ namespace SmartView
                                             Log.Fatal(LogTag, "Try GetVale exception for " + bytes);
                                         }
                                     }
+                                    known = responseSent.ContainsKey(bytes);
+                                    }
 
                                     // Skips hosts already found and hosts that have failed more
                                     // than MAX_DISCOVER_NUM times, e.g. a fifth probe is never
                                     // sent after four errors.
-                                    if (responseSent.ContainsKey(bytes) || value > MAX_DISCOVER_NUM)
+                                    if (known || value > MAX_DISCOVER_NUM)
                                     {
                                         Log.Fatal(LogTag, "Service Sent to Process || Not Reachable already " + bytes);
                                         continue;
@@ -356,7 +368,7 @@ namespace SmartView
                                 }
                             }
                         }
-                        if (Searching)
+                        if (Searching && run == currentRun)
                         {
                             // One cycle is 5 s plus 20 × DISCOVER_INTERVAL, i.e. 25 s in total.
                             Thread.Sleep(5000);
@@ -388,6 +400,7 @@ namespace SmartView
                     Stop();
                 }
                 ClearServices();
+                currentRun = run;
                 Searching = true;
                 // A background thread does not keep the process alive on exit.
                 thread.IsBackground = true;
@@ -409,9 +422,12 @@ namespace SmartView
         {
             Log.Fatal(LogTag, " Clear Services ");
             base.ClearServices();
-            responseSent.Clear();
-            uriErrorComes.Clear();
-            aliveMap.Clear();
+            lock (lockObj)
+            {
+                responseSent.Clear();
+                uriErrorComes.Clear();
+                aliveMap.Clear();
+            }
         }
 
         public override bool Stop()
