@@ -69,6 +69,7 @@ namespace SmartView
         internal async Task<bool> SetConnectAsync(int port, string appId)
         {
             bool Ret = false;
+            bool LockReleased = false;
             await readLock.WaitAsync();
             Log.Info(LogTag, string.Format(" {0} tasks can enter the semaphore.", readLock.CurrentCount));
             try
@@ -134,10 +135,11 @@ namespace SmartView
                                      WebSocket.State);
                     // The semaphore is released before listening starts because StartListen keeps
                     // running until the socket closes. Holding the lock that long would block
-                    // SetDisconnect and later connect calls. The CurrentCount check keeps the
+                    // SetDisconnect and later connect calls. The LockReleased flag keeps the
                     // finally block from releasing a second time.
-                    if (readLock.CurrentCount == 0) { readLock.Release(); }
-                    await Task.Run(() => StartListen());
+                    readLock.Release();
+                    LockReleased = true;
+                    _ = Task.Run(() => StartListen());
                     Log.Info(LogTag, "end  ConnectAsync");
                 }
                 else
@@ -159,7 +161,7 @@ namespace SmartView
             {
                 try
                 {
-                    if (readLock.CurrentCount == 0) { readLock.Release(); }
+                    if (!LockReleased) { readLock.Release(); }
                     Log.Info(LogTag, " Release semaphore");
                 }
                 catch (Exception e)
@@ -361,6 +363,7 @@ namespace SmartView
                 while (WebSocket.State == WebSocketState.Open)
                 {
                     StringBuilder StringResult = new StringBuilder();
+                    Decoder Utf8Decoder = Encoding.UTF8.GetDecoder();
                     // The flag is set again on every message loop, so IsStartListening turns true
                     // once the first receive is pending.
                     SetIsStartListening(true);
@@ -380,8 +383,9 @@ namespace SmartView
                         else
                         {
                             Log.Info(LogTag, "WebSocket.State: " + WebSocket.State);
-                            string Str = Encoding.UTF8.GetString(Buffer, 0, Result.Count);
-                            StringResult.Append(Str);
+                            char[] Chars = new char[Utf8Decoder.GetCharCount(Buffer, 0, Result.Count)];
+                            Utf8Decoder.GetChars(Buffer, 0, Result.Count, Chars, 0);
+                            StringResult.Append(Chars);
                         }
                     } while (!Result.EndOfMessage);
                     Log.Info(LogTag, "OnMessage on Startlisten");

@@ -491,6 +491,7 @@ namespace Tizen.TV.Service.Pisa.IPC
                 while (WebSocket.State == WebSocketState.Open)
                 {
                     var StringResult = new StringBuilder();
+                    var Utf8Decoder = Encoding.UTF8.GetDecoder();
                     SetIsStartLitening(true);
 
                     WebSocketReceiveResult Result;
@@ -511,8 +512,9 @@ namespace Tizen.TV.Service.Pisa.IPC
                             return;
                         }
 
-                        var Str = Encoding.UTF8.GetString(Buffer, 0, Result.Count);
-                        StringResult.Append(Str);
+                        var Chars = new char[Utf8Decoder.GetCharCount(Buffer, 0, Result.Count)];
+                        Utf8Decoder.GetChars(Buffer, 0, Result.Count, Chars, 0);
+                        StringResult.Append(Chars);
                     }
                     while (!Result.EndOfMessage);
 
