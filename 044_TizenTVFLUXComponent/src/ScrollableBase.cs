@@ -741,6 +741,7 @@ namespace Tizen.TV.FLUX.Component
 
             if (wheelCoventPressedKeyName == null)
             {
+                wheelEventCount = 0;
                 return false;
             }
 
@@ -1010,7 +1011,7 @@ namespace Tizen.TV.FLUX.Component
 
                 // A focused group with zero or one item cannot be reordered, so the rest of the
                 // setup is skipped.
-                if (itemManager.FocusedItem == null || bridge.GetItemCount(itemManager.FocusedItem.GroupIndex) <= 1)
+                if (editModeEnabled && (itemManager.FocusedItem == null || bridge.GetItemCount(itemManager.FocusedItem.GroupIndex) <= 1))
                 {
                     FluxLogger.FatalP("[{0}][{1}] If the focused group has only 1 item, then don't support moving.", ID, Name);
                     return;
@@ -1184,7 +1185,7 @@ namespace Tizen.TV.FLUX.Component
             StartReminderMotion();
             // Arrow state is reset after the indices were passed in, since the caller read them
             // from the arrow manager.
-            arrowManager.Reset(itemManager.FocusedItem);
+            arrowManager?.Reset(itemManager.FocusedItem);
 
             // move item
             if (fromIndex != toIndex)
@@ -1490,8 +1491,9 @@ namespace Tizen.TV.FLUX.Component
                 };
                 listEventHandlers?.Invoke(this, param);
 
-                // focusInfo is reset here, so KeyDirection in the FocusMoveOut event below is read
-                // after the reset.
+                // KeyDirection is kept before focusInfo is reset here, for the FocusMoveOut event
+                // below.
+                int keyDirection = focusInfo.KeyDirection;
                 focusInfo.Reset();
                 if (info.LongPressMode)
                 {
@@ -1532,7 +1534,7 @@ namespace Tizen.TV.FLUX.Component
                     param = new ListEventArgs()
                     {
                         EventType = ListEventType.FocusMoveOut,
-                        param = new int[] { child.GroupIndex, child.ItemIndex, focusInfo.KeyDirection, 0 }
+                        param = new int[] { child.GroupIndex, child.ItemIndex, keyDirection, 0 }
                     };
                     listEventHandlers?.Invoke(this, param);
                     HideMouseArrow();
