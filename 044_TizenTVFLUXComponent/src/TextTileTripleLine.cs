@@ -296,16 +296,17 @@ namespace Tizen.TV.FLUX.Component
                 // given.
                 if (textTilePreset.SubText11 != null)
                 {
+                    var filtered = new Dictionary<string, object>(value);
                     foreach (var item in value)
                     {
                         if (!textTilePreset.SubText11.CanBeChanged(item.Key))
                         {
-                            value.Remove(item.Key);
+                            filtered.Remove(item.Key);
                         }
                     }
                     // Only keys the label accepts through CanBeChanged are meant to reach
                     // SetProperty.
-                    textTilePreset.SubText11.SetProperty(value);
+                    textTilePreset.SubText11.SetProperty(filtered);
                 }
             }
         }
@@ -333,14 +334,15 @@ namespace Tizen.TV.FLUX.Component
 
                 if (textTilePreset.SubText12 != null)
                 {
+                    var filtered = new Dictionary<string, object>(value);
                     foreach (var item in value)
                     {
                         if (!textTilePreset.SubText12.CanBeChanged(item.Key))
                         {
-                            value.Remove(item.Key);
+                            filtered.Remove(item.Key);
                         }
                     }
-                    textTilePreset.SubText12.SetProperty(value);
+                    textTilePreset.SubText12.SetProperty(filtered);
                 }
             }
         }
@@ -368,14 +370,15 @@ namespace Tizen.TV.FLUX.Component
 
                 if (textTilePreset.SubText21 != null)
                 {
+                    var filtered = new Dictionary<string, object>(value);
                     foreach (var item in value)
                     {
                         if (!textTilePreset.SubText21.CanBeChanged(item.Key))
                         {
-                            value.Remove(item.Key);
+                            filtered.Remove(item.Key);
                         }
                     }
-                    textTilePreset.SubText21.SetProperty(value);
+                    textTilePreset.SubText21.SetProperty(filtered);
                 }
             }
         }
