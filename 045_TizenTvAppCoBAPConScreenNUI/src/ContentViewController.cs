@@ -57,6 +57,11 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                     {
                         case "Right":
                             {
+                                if (GUIDef.MULTIMODE)
+                                {
+                                    FocustoSideBar(e.Key.KeyPressedName);
+                                }
+
                                 // Outside work mode, Right on the header changes the content
                                 // instead of moving focus.
                                 if(!ResourcePConScreen.workMode)
