@@ -516,6 +516,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         {
             // The listener is removed first so no PS event reaches views that are being disposed.
             Singleton<PSEventManager>.GetInstance().UnRegisterPSEventListener(this);
+            Singleton.Resolve<FocusMessageManager>().FocusMessageEvent -= OnFocusMessageRecieved;
 
             // The controller is destroyed before the layouts it fills are disposed.
             contentViewController?.OnDestroy();
@@ -685,9 +686,8 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                 case PSEvent.WelcomeTileKeyDown:
                     FSLogger.Debug($"(OnPSEventChanged) args.param1 {args.param1}");
                     PconTvKPIManager.Instance.SetClickDevice(3);
-                    // param1 is converted to Entity through object, so the cast happens at run
-                    // time and throws if param1 is not an Entity.
-                    Tile targetTile = PageModel.GetInstance().GetTile((Entity)(object)args.param1);
+                    // param1 is the tile id, passed to the model as given.
+                    Tile targetTile = PageModel.GetInstance().GetTile(args.param1 as string);
                     FSLogger.Debug($"(OnPSEventChanged) tile  {targetTile}");
                     SetFocus(false, targetTile, true);
                     break;
