@@ -185,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // sharedKeyList starts empty here, so after loading every listed key counts for
                 // IsRegisteredKey.
                 sharedKeyList = new List<string>();
-                foreach (var item in regKeyList?.key_list)
+                foreach (var item in regKeyList?.key_list ?? new List<string>())
                 {
                     supportKeys.Add(new KeyValuePair<string, TVKeyGrabModes>(item, TVKeyGrabModes.ExclusiveGrab));
                 }

@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                 sharedKeyList = new List<string>();
 
                 //Add support keys
-                foreach (var key in regKeyList?.key_list)
+                foreach (var key in regKeyList?.key_list ?? new List<string>())
                 {
                     // Server keys are grabbed exclusively, the same mode as the common keys. A
                     // duplicate entry is added twice.
@@ -106,8 +106,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             //Check server USP
             if (regKeyList != null)
             {
-                // If the JSON lacks key_list, this loop throws on a null list.
-                foreach (var tmp in regKeyList.key_list)
+                foreach (var tmp in regKeyList.key_list ?? new List<string>())
                 {
                     // A key counts only when it is in the server list and not in the shared list.
                     // A null shared list counts as not shared.
