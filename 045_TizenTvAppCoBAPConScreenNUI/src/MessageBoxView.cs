@@ -256,6 +256,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                     customTextBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.AllocationBased;
                     customFlexV.Add(customTextBox);
                 }
+                customTextBox.Text = msgBox.Contents();
 
                 // Lines past the second each add 5 units of height, or 7 when Enlarge is on. For
                 // example, 4 lines give extraLine 2 and extraHeight 10, or 14 when enlarged, so
@@ -397,6 +398,10 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
                 if (!string.IsNullOrEmpty(url))
                 {
                     imageBox.ResourceUrl = url;
+                    if (imageBox.GetParent() == null)
+                    {
+                        customFlexV.Add(imageBox);
+                    }
                     popup.CustomHeight = customHeight;
                     popup.AddToCustom(customFlexH);
                     imageBox.UpdateLayout();
