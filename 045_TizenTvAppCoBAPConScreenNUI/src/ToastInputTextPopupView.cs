@@ -125,6 +125,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 
             if (inputField == null)
             {
+                inputText = null;
                 CreateInputField();
                 // The layout is refreshed after the field joins the custom area so the popup sizes
                 // around it.
@@ -277,9 +278,9 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             switch (e.EventType)
             {
                 case PopupBase.EventTypes.LeftButtonClicked:
-                    Hide();
                     // A sender that is not a PopupBase counts as index 0, the Cancel path.
                     int num = popup != null ? popup.FocusedButtonIndex : 0;
+                    Hide();
                     if (num == 0)
                     {
                         FSLogger.Debug("Cancle Button Click");
