@@ -47,8 +47,8 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             // Arguments are passed in the interface's order, json then oldView. The plugin method
             // must accept them in that order.
             Object viewObject = Call("CreateOrUpdateView", new object[] { json, oldView });
-            // A null return throws here on GetType, before the "as" conversion could yield null.
-            FSLogger.Error("Type of returned object is " + viewObject.GetType().FullName);
+            // A null return is logged and then yields null from the "as" conversion.
+            FSLogger.Error("Type of returned object is " + viewObject?.GetType().FullName);
             return viewObject as View;
         }
 
