@@ -30,6 +30,8 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
 
         private ViewPluginDigitalButlerPreview.Animation.ProgressIconAnimation progressIcon;
         private ActiveState deviceActiveState = ActiveState.Unknown;
+        private CloudDeviceStatus? cloudState = null;
+        private bool? runningState = null;
         private bool dim = false;
 
         public DBPreviewDeviceView()
@@ -68,6 +70,8 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
                     // Any activeState other than 1 maps to InActive.
                     deviceActiveState = deviceData.activeState.GetActiveState();
                     roomName = deviceData.room;
+                    cloudState = deviceData.cloudState.GetCloudDeviceStatus();
+                    runningState = deviceData.runningState;
 
                     PreviewLogger.Debug("deviceName " + deviceName + " and deviceIcon " + deviceIcon);
                     // An empty action URL clears the action image so an old one is not left
@@ -103,7 +107,8 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
         {
             ActiveState activeState = devicedata.activeState.GetActiveState();
             if(deviceActiveState == activeState && roomName == devicedata.room && devicedata.iconImageUrl == deviceIcon && devicedata.title == deviceName &&
-                devicedata.subtitle == deviceState && devicedata.actionImageUrl == actionIcon)
+                devicedata.subtitle == deviceState && devicedata.actionImageUrl == actionIcon &&
+                cloudState == devicedata.cloudState.GetCloudDeviceStatus() && runningState == devicedata.runningState)
             {
                 PreviewLogger.Debug("no change in device card");
                 return false;
@@ -127,7 +132,7 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
                     this.DeviceName = deviceData.title;
                     this.DeviceState = deviceData.subtitle;
                     this.RoomName = deviceData.room;
-                    // The cached fields are what IsUpdateRequired compares against, so all six
+                    // The cached fields are what IsUpdateRequired compares against, so all of them
                     // must be set together.
                     deviceActiveState = deviceData.activeState.GetActiveState();
                     deviceIcon = deviceData.iconImageUrl;
@@ -135,6 +140,8 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
                     deviceState = deviceData.subtitle;
                     actionIcon = deviceData.actionImageUrl;
                     roomName = deviceData.room;
+                    cloudState = deviceData.cloudState.GetCloudDeviceStatus();
+                    runningState = deviceData.runningState;
 
                     PreviewLogger.Debug($"deviceName {deviceName} and deviceIcon {deviceIcon} and ActiveState {deviceActiveState}");
                     if (!string.IsNullOrEmpty(deviceData.actionImageUrl))
@@ -221,8 +228,8 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
         }
 
         /// <summary>
-        /// Parses the data a second time to read cloud and running state, which the cached fields
-        /// do not hold; only Lottie icons animate.
+        /// Parses the data a second time to read cloud and running state; only Lottie icons
+        /// animate.
         /// </summary>
         private void PlayIconAnimation(object data)
         {
