@@ -89,6 +89,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ASceneThatFailsAfterOkShowsItsFailureToast()
+        {
+            string root = Run.NewRoot();
+            string Scene(string result) => @"[ { ""id"": ""scene@1"", ""element"": { ""type"": ""DBScene"", ""title"": ""Movie time"", ""iconImageUrl"": ""/res/scene.png"", ""runningState"": false" + result + " } } ]";
+            string tiles = Tiles(root, "tiles.json", Scene(""));
+            string update = Tiles(root, "update.json", Scene(@", ""marker"": ""fail"", ""info"": ""{0} could not run"""));
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), "wait 200\nkey Return\nappcontrol default tiles=" + update + "\ndump\nquit\n", root);
+
+            Assert.Contains("text=\"Movie time could not run\"", run.Out);
+        }
+
+        [Fact]
         public void NewestVersionOfAClassWinsAndUnknownTypesAreNotVerified()
         {
             var vvm = new ViewPluginVersionManager();

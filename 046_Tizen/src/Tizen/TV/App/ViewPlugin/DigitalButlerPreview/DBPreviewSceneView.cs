@@ -24,6 +24,7 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
         /// Last running state seen, used to detect changes in UpdateItemData.
         /// </summary>
         private bool result;
+        private string currentMarker;
         private ActionIcon ActionIcon;
         public DBPreviewSceneView()
         {
@@ -70,10 +71,13 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
                         ActiveIconInc.SetImageResource(sceneData.actionImageUrl);
                         ActiveIconInc.RaiseToTop();
                     }
-                    // A new action icon is created and added on every bind, and the card starts in
-                    // the ready state.
-                    MakeActionIcon();
-                    this.ActiveIconBGInc.Add(this.ActionIcon);
+                    // The action icon is created and added on the first bind and reused afterwards,
+                    // and the card starts in the ready state.
+                    if (this.ActionIcon == null)
+                    {
+                        MakeActionIcon();
+                        this.ActiveIconBGInc.Add(this.ActionIcon);
+                    }
                     PreviewLogger.Debug("deviceName " + deviceName + " and deviceIcon " + deviceIcon);
                     PlayAnimation("ready");
                     UpdateLayout();
@@ -95,9 +99,9 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
                 DBPreviewData sceneData = JObject.Parse(data as string).ToObject<DBPreviewData>();
                 if (sceneData is not null)
                 {
-                    // Marker is not compared, so a new marker with the same icon, title and
-                    // running state is ignored.
-                    if (sceneData.iconImageUrl == deviceIcon && sceneData.title == deviceName && sceneData.runningState == result)
+                    // The marker is compared too, so a new marker with the same icon, title and
+                    // running state is still applied.
+                    if (sceneData.iconImageUrl == deviceIcon && sceneData.title == deviceName && sceneData.runningState == result && sceneData.marker == currentMarker)
                     {
                         PreviewLogger.Error("no change in scene card");
                         return;
@@ -167,6 +171,7 @@ namespace Tizen.Tv.App.ViewPlugin.DigitalButlerPreview
         public void PlayAnimation(string marker)
         {
             PreviewLogger.Entry();
+            currentMarker = marker;
             switch (marker)
             {
                 case "ready":
