@@ -286,7 +286,7 @@ namespace Common
             set { windowSize = value; }
         }
 
-        public string UserResourcePath { get; }
+        public string UserResourcePath => userResPath;
 
         public DeviceType DeviceType
         {
