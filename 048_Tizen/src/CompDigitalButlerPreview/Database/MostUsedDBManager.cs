@@ -250,7 +250,7 @@ namespace CompDigitalButlerPreview.Database
         }
 
         /// <summary>
-        /// Replaces the shared connection field each call without closing the previous one.
+        /// Replaces the shared connection field each call, closing the previous one first.
         /// </summary>
         public bool CreateConnection()
         {
@@ -259,6 +259,7 @@ namespace CompDigitalButlerPreview.Database
             bool returnValue = false;
             try
             {
+                dbConnection?.Dispose();
                 dbConnection = new SQLiteConnection(Globals.dbPath, true);
                 returnValue = true;
                 PreviewLogger.Info("Most Used DB Connection is Successful");
@@ -304,6 +305,28 @@ namespace CompDigitalButlerPreview.Database
 
             PreviewLogger.Exit();
             return usedCount;
+        }
+
+        /// <summary>
+        /// The account's own count of memberId; 0 when none exists or the query fails.
+        /// </summary>
+        public int GetAccountUsedCount(string userId, string memberId)
+        {
+            try
+            {
+                CreateConnection();
+                SQLiteCommand cmd = new SQLiteCommand(dbConnection);
+                cmd.CommandText = "select usedCount from MostUsedCache where userAccount = ? and memberId = ?;";
+                cmd.Bind(userId);
+                cmd.Bind(memberId);
+                return cmd.ExecuteScalar<int>();
+            }
+            catch (Exception exp)
+            {
+                PreviewLogger.Error(exp.Message);
+                PreviewLogger.Error(exp.StackTrace);
+            }
+            return 0;
         }
 
         /// <summary>
@@ -379,7 +402,7 @@ namespace CompDigitalButlerPreview.Database
                 // Read, add 1, write: not atomic, so concurrent calls for one device can lose an
                 // increment. Example: a stored 4 is written back as 5, and a missing row gives 0 +
                 // 1 = 1.
-                usedCount = GetUsedCount(memberId);
+                usedCount = GetAccountUsedCount(userId, memberId);
                 PreviewLogger.Info(string.Format("Before Update UsedCount of Device {0} is {1}"
                     , memberId
                     , usedCount));
@@ -399,7 +422,7 @@ namespace CompDigitalButlerPreview.Database
                 PreviewLogger.Info("Query : " + cmd.CommandText);
                 PreviewLogger.Info(string.Format("Query result : {0}", queryResult));
 
-                usedCount = GetUsedCount(memberId);
+                usedCount = GetAccountUsedCount(userId, memberId);
                 PreviewLogger.Info(string.Format("After update UsedCount of Device {0} is {1}"
                     , memberId
                     , usedCount));

@@ -120,7 +120,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
                             {
                                 if (obj.member_id == device.Id)
                                 {
-                                    int UsedCount = MostUsedDBManagerObj.GetUsedCount(device.Id);
+                                    int UsedCount = MostUsedDBManagerObj.GetAccountUsedCount(loginId1, device.Id);
                                     PreviewLogger.Info($"Device Id : {device.Id} , device name: {device.Name},  Count : {UsedCount}");
                                     if (UsedCount > 0)
                                     {
@@ -148,7 +148,7 @@ namespace Tizen.TV.SmartThingsPreview.DeviceManager
                                 if (obj.member_id == mode.Id)
                                 {
                                     //Get Used Count
-                                    int UsedCount = MostUsedDBManagerObj.GetUsedCount(mode.Id);
+                                    int UsedCount = MostUsedDBManagerObj.GetAccountUsedCount(loginId1, mode.Id);
                                     string iconId = GetIconId(mode);
                                     PreviewLogger.Info($"mode Id : {mode.Id} ,mode name :  {mode.Name},   iconId  {iconId}, Count : {UsedCount}");
                                     if (UsedCount > 0)
