@@ -39,12 +39,14 @@ namespace Tizen.Tv.App.CoBA.Components.SmartThingsPreview
         /// <returns>IconInfo</returns>
         public object Clone()
         {
-            // PossibleIcons and BadgeIcons are not copied, so the clone has both lists null; Icons
+            // PossibleIcons and BadgeIcons are copied into new lists sharing the same items; Icons
             // is copied through its own Clone, and stays null when the source is null.
             IconInfo iconInfo = new IconInfo
             {
                 DeviceId = this.DeviceId,
-                Icons = this.Icons?.Clone() as Icons
+                Icons = this.Icons?.Clone() as Icons,
+                PossibleIcons = this.PossibleIcons == null ? null : new List<PossibleIcon>(this.PossibleIcons),
+                BadgeIcons = this.BadgeIcons == null ? null : new List<BadgeIcon>(this.BadgeIcons)
             };
             return iconInfo;
         }
