@@ -36,8 +36,8 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_Model
                 return;
             }
 
-            // A reply that cannot be parsed gives null and falls through with no popup and no
-            // removal.
+            // A reply that cannot be parsed gives null; it removes nothing and shows the common
+            // error popup.
             RestResponse restResponse = ResponseBase<RestResponse>.GetResult(response);
             bool needRemove = false;
             if (restResponse != null)
@@ -63,6 +63,8 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_Model
                     SSOLogger.End();
                     return;
                 }
+                SSOLoading.HideLoadingView();
+                SSOPopupUtil.ShowCommonErrPopup();
             }
 
             SSOLogger.End("response state: " + restResponse?.Stat);
