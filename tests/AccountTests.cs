@@ -89,6 +89,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ASignOutTheAccountServiceRefusesShowsTheErrorPopup()
+        {
+            var run = Run.Start("100", new[] { "LAUNCH_TYPE=MyAccount", "ACCOUNT_ID=alice@example.com" },
+                new[] { AccountApp, "sso.accounts=alice@example.com", "sso.login=0" },
+                "wait 800\nkey Down\nkey Down\nkey Down\nkey Return\nwait 300\nkey Left\nkey Return\nwait 500\ndump\n");
+
+            Assert.Contains("text=\"COM_TV_SID_TRY_AGAIN_LATER\"", run.Out);
+        }
+
+        [Fact]
         public void WizardStepsComeByMessagePortAndLaunchSuccessIsSentBack()
         {
             var run = Run.Start("100", new[] { "RUN_MODE=WizardOOBE" },

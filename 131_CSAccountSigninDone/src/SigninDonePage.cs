@@ -199,16 +199,16 @@ namespace CSAccount.SigninDone
             // time. Only the skip paths below leave the page.
             DisableFocus();
 
-            // If no TV_REGISTRATION launcher exists, the null-conditional yields a null task, and
-            // awaiting it throws inside this async void method.
-            ModuleLaunchStatus status = await Modules.GetLauncher(ModuleLauncher.TVRegistration)?.LauncherInnerSync(
+            // If no TV_REGISTRATION launcher exists, the launch counts as failed and the flow goes
+            // on as a skip.
+            ModuleLaunchStatus status = await (Modules.GetLauncher(ModuleLauncher.TVRegistration)?.LauncherInnerSync(
                 new ModuleLauncherInput
                 {
                     AccountId = accountId,
                     Data = "N",
                     Page = ModulePages.PIN_PAGE,
                 }
-                );
+                ) ?? System.Threading.Tasks.Task.FromResult(ModuleLaunchStatus.ERRORPARAM));
 
             SSOLogger.Info($"{status}");
 

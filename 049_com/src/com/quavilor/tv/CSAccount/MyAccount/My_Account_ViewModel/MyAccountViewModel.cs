@@ -284,7 +284,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                     catch (Exception e)
                     {
                         SSOLogger.Err(e.Message);
-                        throw new InvalidOperationException();
+                        SSOPopupUtil.ShowCommonErrPopup();
                     }
                 }
                 else
@@ -847,8 +847,8 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
             ModuleLaunchStatus launchResult;
             if (networkType.Equals(NetworkStatusForErrorPopup.Connected))
             {
-                // If the registration launcher is missing, the awaited value is null. That ends as
-                // a failure before any focus handling.
+                // If the registration launcher is missing, the launch is treated as a failure and
+                // focus is restored.
                 launchResult =
                     await
                         (Modules.GetLauncher(ModuleLauncher.TVRegistration)
@@ -856,7 +856,7 @@ namespace com.quavilor.tv.CSAccount.MyAccount.My_Account_ViewModel
                                     {
                                         AccountId = LoginAccountId,
                                         Page = ModulePages.RegistrationPage
-                                    }));
+                                    }) ?? Task.FromResult(ModuleLaunchStatus.ERRORPARAM));
                 SSOLogger.Info($"{launchResult}");
                 // Focus is restored unless the module bonded with its own process or a network
                 // error popup took over.
