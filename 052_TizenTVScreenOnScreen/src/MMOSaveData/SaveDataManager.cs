@@ -112,6 +112,7 @@ namespace Tizen.TV.ScreenOnScreen.MMOSaveData
             {
                 FSLogger.Error("Maybe mmosavelist file can be broken. error = " + e.Message);
                 if (makefile) ResetSaveFile(factoryValue, serviceValue);
+                else if (savelist == null) savelist = MakeSaveList(factoryValue, serviceValue);
             }
             FSLogger.Error("LoadData END");
         }
