@@ -364,7 +364,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
             {
                 string sourceType = topInfo.SourceType;
 
-                if (!PBPSourceMap.ContainsKey(sourceType) && !IsDPSourceOrUSBCTypeSource(sourceType))
+                if (sourceType == null || (!PBPSourceMap.ContainsKey(sourceType) && !IsDPSourceOrUSBCTypeSource(sourceType)))
                 {
                     continue;
                 }
@@ -685,8 +685,8 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
 
         /// <summary>
         /// Reads the current list once and then subscribes to changes. UpdatePBPStatus runs in
-        /// finally so the status reflects even an empty or failed list. The instance map is not
-        /// filled here, only on later change callbacks.
+        /// finally so the status reflects even an empty or failed list. The instance map is
+        /// filled from that list too, and again on later change callbacks.
         /// </summary>
         void SubscribeTopAppList()
         {
@@ -708,6 +708,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
             finally
             {
                 UpdatePBPStatus();
+                UpdateSubInstanceMap();
             }
             RegisterVConfCallBack();
         }
