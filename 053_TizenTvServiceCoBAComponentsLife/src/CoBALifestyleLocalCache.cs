@@ -121,7 +121,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                     {
                         // The stored list is joined with '_', so launcher names containing '_'
                         // come back split into several entries.
-                        return file_Reader.ReadToEnd().Split('_').ToList();
+                        string text = file_Reader.ReadToEnd().TrimEnd('\r', '\n');
+                        return text.Length == 0 ? new List<string>() : text.Split('_').ToList();
                     }
                 }
             }
