@@ -19,6 +19,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         }
 
         public static readonly string CLASS_ID = "d/art.category.routine";
+        private object serviceCommand;
 
         public CompLifestyleContentRoutine(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
@@ -34,13 +35,13 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         public override void Run(int syncCount = 0)
         {
             base.Run(syncCount);
-            Singleton<ServiceManager>.GetInstance().RegisterCommand("LifestyleRoutineUpdateCommand", "Lifestyle Routine Row Component", this);
+            serviceCommand = Singleton<ServiceManager>.GetInstance().RegisterCommand("LifestyleRoutineUpdateCommand", "Lifestyle Routine Row Component", this);
         }
 
         public override void OnExit()
         {
             base.OnExit();
-            Singleton<ServiceManager>.GetInstance().UnregisterServiceReady("LifestyleRoutineUpdateCommand", this);
+            Singleton<ServiceManager>.GetInstance().UnregisterCommand(serviceCommand);
         }
 
         /// <summary>
