@@ -74,6 +74,15 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         /// </summary>
         public override void OnSelected(Element element)
         {
+            if (string.IsNullOrEmpty(extraAppId))
+            {
+                HomeUITile routine = LifestyleHomeDataManager.GetInstance().Data(InstanceID)?.Data as HomeUITile;
+                extraAppId = routine?.extra_app_id;
+                if (string.IsNullOrEmpty(extraAppId))
+                    return;
+                currentState = LifestyleRoutineManager.GetInstance().GetRoutineState(extraAppId);
+                LifestyleRoutineManager.GetInstance().RegisterRoutineStateChangeCallback(extraAppId, RoutineStateChanged);
+            }
             LifestyleRoutineManager.GetInstance().SetRoutineState(extraAppId, !currentState);
         }
     }
