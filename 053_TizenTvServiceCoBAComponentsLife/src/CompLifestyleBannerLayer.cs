@@ -63,6 +63,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
     internal class CompLifestyleBannerLayer : Component, IHandleService
     {
         public static readonly string CLASS_ID = "d/art.category.banner.layer";
+        private object serviceCommand;
 
         public CompLifestyleBannerLayer(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
@@ -82,13 +83,13 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             base.Run(syncCount);
             // Registration comes after base.Run so the row exists before a rotation command can
             // reload it.
-            Singleton<ServiceManager>.GetInstance().RegisterCommand("LifestyleUIRotationUpdateCommand", "Lifestyle Banner Component", this);
+            serviceCommand = Singleton<ServiceManager>.GetInstance().RegisterCommand("LifestyleUIRotationUpdateCommand", "Lifestyle Banner Component", this);
         }
 
         public override void OnExit()
         {
             base.OnExit();
-            Singleton<ServiceManager>.GetInstance().UnregisterServiceReady("LifestyleUIRotationUpdateCommand", this);
+            Singleton<ServiceManager>.GetInstance().UnregisterCommand(serviceCommand);
         }
 
         public void OnCommand(string command, global::System.Collections.Generic.Dictionary<string, string> values, ServiceManager.ReplyCallback callback)
