@@ -169,13 +169,13 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                     break;
 
                 case "video":
-                    // launch_app_info and extra_info must be non-null, because JObject.FromObject
-                    // throws on null.
+                    // A null launch_app_info or extra_info is passed on as a JSON null, because
+                    // JObject.FromObject throws on null.
                     JObject extra_info = new JObject
                     {
                         ["main_text"] = itemInfo.main_text ?? "",
-                        ["launch_app_info"] = JObject.FromObject(itemInfo.launch_app_info),
-                        ["extra_info"] = JObject.FromObject(itemInfo.extra_info),
+                        ["launch_app_info"] = itemInfo.launch_app_info != null ? (JToken)JObject.FromObject(itemInfo.launch_app_info) : JValue.CreateNull(),
+                        ["extra_info"] = itemInfo.extra_info != null ? (JToken)JObject.FromObject(itemInfo.extra_info) : JValue.CreateNull(),
                     };
                     // Here the raw type string "video" is passed as the command, not a
                     // DeepLinkParam command constant.
