@@ -13,6 +13,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
     class CompLifestyleRecentAllContentLayer : Component, Core.IHandleService
     {
         public static readonly string CLASS_ID = @"d/art.category.content.recentall.layer";
+        private object serviceCommand;
 
         public CompLifestyleRecentAllContentLayer(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
@@ -33,7 +34,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         public override void Run(int syncCount = 0)
         {
             base.Run(syncCount);
-            Core.ServiceManager.GetInstance().RegisterCommand("LifestyleFrameRecentRowUpdateCommand", "Lifestyle Frame Recent All Layer Component", (Core.IHandleService)this);
+            serviceCommand = Core.ServiceManager.GetInstance().RegisterCommand("LifestyleFrameRecentRowUpdateCommand", "Lifestyle Frame Recent All Layer Component", (Core.IHandleService)this);
         }
 
         /// <summary>
@@ -43,7 +44,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         public override void OnExit()
         {
             base.OnExit();
-            Core.ServiceManager.GetInstance().UnregisterServiceReady("LifestyleFrameRecentRowUpdateCommand", this);
+            Core.ServiceManager.GetInstance().UnregisterCommand(serviceCommand);
         }
 
         /// <summary>
