@@ -110,10 +110,9 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                         if (null != find && find.Enable == false)
                         {
                             find.Enable = true;
-                            // The indexer throws KeyNotFoundException when no handler is
-                            // registered for this ID; the catch below then skips the remaining
-                            // updates.
-                            routineEvents[find.RoutineID]?.Invoke(null, find);
+                            // Routines without a registered handler only get their flag updated.
+                            if (routineEvents.TryGetValue(find.RoutineID, out var enableHandler))
+                                enableHandler?.Invoke(null, find);
                         }
                     }
 
@@ -122,7 +121,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                         if (routine.Enable && !activedIDs.Contains(routine.RoutineID))
                         {
                             routine.Enable = false;
-                            routineEvents[routine.RoutineID]?.Invoke(null, routine);
+                            if (routineEvents.TryGetValue(routine.RoutineID, out var disableHandler))
+                                disableHandler?.Invoke(null, routine);
                         }
                     }
                 }
@@ -369,8 +369,9 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.Data
                         return;
                     }
 
-                    // The popup is optional and shown only when the service reports ready; the
-                    // enable request itself is not sent here.
+                    DeepLinkControl.GetInstance().LaunchArtApp(DeepLinkParam.Command.Content, DeepLinkParam.ContentType.Routine, routineFind.RoutineID, DeepLinkParam.Extra.Enable);
+
+                    // The popup is optional and shown only when the service reports ready.
                     if (ServiceManager.GetInstance().IsServiceReady("update_routine_popup"))
                     {
                         string title = ResourceHelper.GetText(ResourceHelper.TextType.RoutineOnPopupTitle);
