@@ -38,9 +38,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle.KPI
             tmpstr.Append(KPIData.Combine("appver", appver));
             tmpstr.Append(KPIData.Combine("pp", pp));
             tmpstr.Append(KPIData.Combine("cp", cp));
-            // group_tag is written using the group_title value, and the group_tag property is
-            // never read here.
-            tmpstr.Append(KPIData.Combine("group_tag", group_title));
+            // group_tag is written using the group_tag property value.
+            tmpstr.Append(KPIData.Combine("group_tag", group_tag));
             tmpstr.Append(KPIData.Combine("group_title", group_title));
             tmpstr.Append(KPIData.Combine("group_pos", group_pos));
             tmpstr.Append(KPIData.Combine("mem_status", mem_status));
