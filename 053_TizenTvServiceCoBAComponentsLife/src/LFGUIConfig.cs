@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
             extension.portrait_item_gap = ItemGapPortrait("nft3rdParty", rowId);
             extension.portrait_list_top_padding = NFTTopPandding();
             extension.portrait_scroll_type = ScrollOffsetType(rowId);
-            extension.portrait_scroll_offset = ScrollOffset(rowId);
+            extension.portrait_scroll_offset = ScrollOffset(rowId, true);
             
             // sync_range is set only for the top row; other rows keep whatever value the extension
             // already holds.
