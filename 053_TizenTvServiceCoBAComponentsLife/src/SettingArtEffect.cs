@@ -73,16 +73,16 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         }
 
         /// <summary>
-        /// Photo is read as the effect being on, so turning it off asks first; all other styles
+        /// Art is read as the effect being on, so turning it off asks first; all other styles
         /// step to the next one.
         /// </summary>
         public override void OnSelected(Element element)
         {
             base.OnSelected(element);
             currentStyle = QuickSettingControl.Instance.GetPictureStyle();
-            if (currentStyle == PictureStyleType.Photo)
+            if (currentStyle == PictureStyleType.Art)
             {
-                // If the popup service is not ready, selecting while on Photo does nothing.
+                // If the popup service is not ready, selecting while on Art does nothing.
                 if (ServiceManager.GetInstance().IsServiceReady("turn_off_art_effect_popup"))
                 {
                     ServiceManager.GetInstance().InvokeService("turn_off_art_effect_popup",
@@ -139,8 +139,8 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
                 if (clickButton == "turn_off")
                 {
                     FSLogger.ErrorC("turn off button clicked");
-                    // currentStyle was set to Photo when the popup was requested, so this normally
-                    // moves from Photo to the Photo index.
+                    // currentStyle was set to Art when the popup was requested, so this normally
+                    // moves from Art to the Photo index.
                     int fromIndex = styleList.IndexOf(currentStyle);
                     int toIndex = styleList.IndexOf(PictureStyleType.Photo);
 
