@@ -101,6 +101,11 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         {
             currentMode = QuickSettingControl.Instance.GetFrameOffTimer();
             int index = modeList.IndexOf(currentMode);
+            if (index < 0)
+            {
+                FSLogger.ErrorC("SettingOffTimerFrame option was out of current exist list!");
+                return;
+            }
             // Only refreshes when the element actually differs, so the write made by OnSelected
             // does not redraw twice.
             if (base.CurrentElement != base.Elements[index])
