@@ -282,6 +282,10 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
 
         private void OffTimerChangedCB(IntPtr node, IntPtr userData)
         {
+            if (supportMotionDector)
+            {
+                return;
+            }
             string updateType = SleepOptionCommonDic.TypeDictionary[ItemType.SLEEPAFTER];
             sleepAfterNSMDCurrentMode = QuickSettingControl.Instance.GetFrameOffTimer();
             sleepAfterNSMDCurrentIndex = sleepAfterNSMDModeList.IndexOf(sleepAfterNSMDCurrentMode);
