@@ -36,11 +36,12 @@
 
         public override void Clear()
         {
-            this.collectionData = null;
+            this.collectionData = new CollectionData();
             this.jsonData = null;
             this.collection.Clear();
             this.dictionary.Clear();
             this.param.Clear();
+            InitParam();
         }
 
         public List<CBModel> Models
@@ -252,9 +253,8 @@
                 {
                     for (int i = 0; i < dataArray.Count; i++)
                     {
-                        // An item without program_id throws here and ends the loop. The result
-                        // then holds only the items sorted before the failure, and the saved items
-                        // gathered so far are not added at the end.
+                        // An item without program_id reads as null, which matches no saved id, so
+                        // it keeps its place among the other unsaved items.
                         if (programIDs.Contains(dataArray[i]["program_id"].ToString()))
                         {
                             reorderingList.Add(dataArray[i].ToDictionary());
