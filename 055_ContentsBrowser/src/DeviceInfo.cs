@@ -57,7 +57,7 @@ namespace ContentsBrowser
         public static string onNowGroupTag = String.Empty;
 
         private string firmcode = null;
-        private string localSet = "";
+        private string localSet = null;
         private string lineupID;
         private string headendID;
         private string deviceType;
@@ -294,7 +294,8 @@ namespace ContentsBrowser
                 {
                     FSLogger.InfoC("[CBHome] " + "this.CountryCode == null");
                 }
-                if (CountryCode != null && CountryCode.Equals("AA"))
+                string rawCountry = (string)getVconfValue("countryCode");
+                if (rawCountry != null && rawCountry.Equals("AA"))
                 {
                     return CommonDefines.LINEUP_ID_AA_COUNTRY;
                 }
@@ -327,8 +328,8 @@ namespace ContentsBrowser
             set => firmcode = value;
         }
         public string InfolinkVer => (string)getVconfValue("infolinkVersion");
-        public bool Enlarge => (bool)getVconfValue("enlarge");
-        public bool HighContrast => (bool)getVconfValue("highContrast");
+        public bool Enlarge => System.Convert.ToBoolean(getVconfValue("enlarge"));
+        public bool HighContrast => System.Convert.ToBoolean(getVconfValue("highContrast"));
         public string ModelID => (string)getVconfValue("modelId");
 
         public string Duid => (string)getVconfValue("duid");
