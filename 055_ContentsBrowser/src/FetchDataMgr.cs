@@ -102,22 +102,32 @@ namespace ContentsBrowser
                     isReadyToRestReceive = false;
                     FSLogger.InfoC("[CBHome] fetchDataMgrLock Get");
                     FSLogger.InfoC("[CBHome] restReceiveList Count = %d1", d1: restReceiveList.Count);
-                    if (restReceiveList.Count > 0)
+                    // The request is copied out and removed from the queue before its action
+                    // runs, so an Add made from inside the action cannot change which request
+                    // is being handled.
+                    RecieveData rd = null;
+                    lock (receiveQueue)
                     {
-                        // The request is copied out and removed from the queue before its action
-                        // runs, so an Add made from inside the action cannot change which request
-                        // is being handled.
-                        RecieveData rd = restReceiveList[0];
-                        lock (receiveQueue)
+                        FSLogger.InfoC("[CBHome] receiveQueue get");
+                        if (restReceiveList.Count > 0)
                         {
-                            FSLogger.InfoC("[CBHome] receiveQueue get");
+                            rd = restReceiveList[0];
                             receiveQueue.DeleteTop(restReceiveList);
                         }
+                    }
+                    if (rd != null)
+                    {
                         FSLogger.InfoC("[CBHome] receiveQueue unlock,type = %s1, time = %s2", s1: FSLogger.GetEnumName(rd.type), s2: rd.time.ToString());
-                        // The action runs while fetchDataMgrLock is held. An exception here skips
-                        // the follow-up StartFirst and the reset of isReadyToRestReceive.
-                        rd.action(rd.data, rd.check);
-                        StartFirst();
+                        // The action runs while fetchDataMgrLock is held. The follow-up StartFirst
+                        // is queued even if the action throws.
+                        try
+                        {
+                            rd.action(rd.data, rd.check);
+                        }
+                        finally
+                        {
+                            StartFirst();
+                        }
                     }
                     isReadyToRestReceive = true;
                 }
