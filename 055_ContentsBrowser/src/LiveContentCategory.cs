@@ -26,8 +26,8 @@ namespace ContentsBrowser
         private string tvplusChannelNumber = "";
         private Dictionary<string, string> ratingPair = new Dictionary<string, string>();
         /// <summary>
-        /// startTime and endTime are fields, not locals, so they carry over from one item to the
-        /// next. They are only overwritten for TVPLUS and LIVETV items.
+        /// startTime and endTime are fields, not locals. They are reset to -1 for each item and
+        /// only read from the feed for TVPLUS and LIVETV items.
         /// </summary>
         private string startTime = "";
         private string endTime = "";
@@ -54,10 +54,10 @@ namespace ContentsBrowser
         public override bool ParseData(int categoryIndex, SafeJsonElement data = null)
         {
             FSLogger.InfoC("[CBHome] GroupID = %s" + 1, s1: GroupID);
-            // Starts true and becomes false once any LIVETV item gets past the skip checks. If it
-            // is still true after the loop, no such item got that far, and the row is registered
-            // as a TV Plus row.
-            bool isLiveTVInItems = true;
+            // Starts true only for ONNOW and becomes false once any LIVETV item gets past the skip
+            // checks. If it is still true after the loop, no such item got that far, and the row
+            // is registered as a TV Plus row.
+            bool isLiveTVInItems = GroupID == CommonDefines.GROUP_ID_ONNOW;
             if (data != null)
             {
                 CBColleciton itemsData = new CBColleciton();
@@ -121,6 +121,8 @@ namespace ContentsBrowser
                     // Only the first provider entry of an item decides its type, its times and its
                     // action.
                     var providerType = (string)jData[i]["content_detail"]["providers"][0]["type"];
+                    startTime = ((long)-1).ToString();
+                    endTime = ((long)-1).ToString();
                     if(providerType == LIVETV && !isLiveTVAvailable) {
                         FSLogger.InfoC("[CBHome] IT'S NOT AVAILABLE LIVETV = %s" + 1 + " ", s1: itemsData.Models[i].Show_title);
                         continue;
@@ -395,14 +397,17 @@ namespace ContentsBrowser
         }
 
         /// <summary>
-        /// linkType "Tune" means LIVETV and "CH" means TVPLUS. OTT and LIVEOTT tiles fill no lock
-        /// defaults here, but SetLockState still runs for them.
+        /// linkType "Tune" means LIVETV and "CH" means TVPLUS. OTT and LIVEOTT tiles save only
+        /// their current icon and type as lock defaults, and SetLockState runs for them too.
         /// </summary>
         private void MakeLockDataForEden(TileBase newTile, CBColleciton itemsData, int tileIndex, string action_play_url, string providerType) {
             if(newTile.Data.content_detail.linkType == "Tune") {
                 UpdateOnnowLock(newTile);
             }else if(newTile.Data.content_detail.linkType == "CH") {
                 UpdateTVPlusLock(newTile, itemsData, tileIndex, action_play_url, providerType);
+            }else if(newTile.Data.content_detail.linkType == "Detail" || newTile.Data.content_detail.linkType == "DirectDeeplink") {
+                newTile.Data.additionalDataForLock.default_focused_icon = newTile.Data.focused_icon;
+                newTile.Data.additionalDataForLock.default_type = newTile.Data.type;
             }
             SetLockState(newTile.Data);
         }
