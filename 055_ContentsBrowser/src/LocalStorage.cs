@@ -413,6 +413,10 @@ namespace ContentsBrowser
         /// </summary>
         public void SetDebugInfo(Dictionary<string, string> debuginfo)
         {
+            if (!isInit)
+            {
+                Init();
+            }
             try
             {
                 // All entries are merged in memory first and the file is written once at the end.
