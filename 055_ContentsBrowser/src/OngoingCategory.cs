@@ -274,7 +274,7 @@ namespace ContentsBrowser
             FSLogger.InfoC("[CBHome] [%s1]", s1: "3.23.05121");
             if (ParentLockWrapper.Instance.CheckLock(tileData.content_detail.parental_rating))
             {
-                tileData.focused_icon = tileData.additionalDataForLock.default_focused_icon;
+                tileData.focused_icon = tileData.additionalDataForLock.lock_focused_icon;
                 tileData.extension.svg_width = tileData.additionalDataForLock.lock_svg_width;
                 tileData.extension.svg_height = tileData.additionalDataForLock.lock_svg_height;
                 tileData.type = CommonDefines.TILE_TYPE_IMAGE_TITLE_PREVIEW;
