@@ -140,6 +140,13 @@ namespace ContentsBrowser
                     itemCount++;
                 }
 
+                int position = 0;
+                foreach (TileBase tile in SectionList[0].TileList)
+                {
+                    position++;
+                    tile.Data.content_detail.contents_position = "(" + position + "/" + itemCount + ")";
+                }
+
                 // Set only after all three optional tiles, so ItemCount ranges from 0 to 3.
                 ItemCount = itemCount;
                 FSLogger.InfoC("[CBHome] OptionList ItemCount = %d1", ItemCount);
