@@ -36,9 +36,9 @@ namespace ContentsBrowser
             FSLogger.InfoC("[CBHome] parseDataLock.Lock wait");
             try
             {
-                // The list is cleared before parsing, so any reply other than "ok", or one without
-                // list_of_apps, ends up cached as an empty list "[]".
-                preferDataList?.Clear();
+                // The list is cleared and cached only when the reply is "ok" and has list_of_apps;
+                // otherwise the previous list and cache are kept.
+                bool bParsed = false;
                 if ((string)data["rsp"]["stat"] == "ok")
                 {
                     if (data["rsp"]["payload"] != null && data["rsp"]["payload"]["list_of_apps"] != null)
@@ -46,6 +46,8 @@ namespace ContentsBrowser
                         SafeJsonElement appList = data["rsp"]["payload"]["list_of_apps"];
                         if (appList != null)
                         {
+                            preferDataList?.Clear();
+                            bParsed = true;
                             FSLogger.InfoC("[CBHome] %s1", appList?.ToString());
                             for (int i = 0; i < appList.Count; i++)
                             {
@@ -65,10 +67,13 @@ namespace ContentsBrowser
                 // Must run before the cache is overwritten below: it reads the previous cached
                 // list to carry over each app's enabled state, and writing first would compare the
                 // new list with itself.
-                CheckHistoryAndSort();
-                string strPreferCPList = JsonMapper.ToJson(preferDataList);
-                FSLogger.InfoC("[CBHome] write to cache :%s1", strPreferCPList);
-                CBLocalStorage.Instance.SetItem(CommonDefines.CACHE_PREFER_CPLIST, strPreferCPList, false);
+                if (bParsed)
+                {
+                    CheckHistoryAndSort();
+                    string strPreferCPList = JsonMapper.ToJson(preferDataList);
+                    FSLogger.InfoC("[CBHome] write to cache :%s1", strPreferCPList);
+                    CBLocalStorage.Instance.SetItem(CommonDefines.CACHE_PREFER_CPLIST, strPreferCPList, false);
+                }
 
                 // The next fetch is due seven days after a successful parse; PreferCacheValid
                 // compares against this value. The poll time is written even when stat is not
