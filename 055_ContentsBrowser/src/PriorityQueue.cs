@@ -57,9 +57,9 @@ namespace ContentsBrowser
 			try
 			{
 				// 2. 값이 리프에 추가되었으므로 바로 다음 페어런트 검사
-				for (; index > 0 && Compare(objects[index], objects[index >> 1]); index >>= 1)
+				for (; index > 0 && Compare(objects[index], objects[(index - 1) >> 1]); index = (index - 1) >> 1)
 				{
-					Swap(objects, index, index >> 1); //2로 나눔.
+					Swap(objects, index, (index - 1) >> 1); //2로 나눔.
 				}
 			}
 			catch (Exception e)
@@ -112,13 +112,13 @@ namespace ContentsBrowser
 
 				for (int targetIndex = (index << 1) + 1; targetIndex < lastIndex; index = targetIndex, targetIndex = (index << 1) + 1)
 				{
-					// Of two children, the right one is taken when Compare(left, right) holds.
-					if ((targetIndex + 1) < lastIndex && Compare(objects[targetIndex], objects[targetIndex + 1]))
+					// Of two children, the right one is taken when Compare(right, left) holds.
+					if ((targetIndex + 1) < lastIndex && Compare(objects[targetIndex + 1], objects[targetIndex]))
 					{
 						++targetIndex;
 					}
 					//부모 자식 비교.
-					if (Compare(objects[index], objects[targetIndex]) != true)
+					if (Compare(objects[targetIndex], objects[index]) != true)
 						break;
 					//serching 부모 자식 비교.
 					this.Swap(objects, index, targetIndex);
@@ -157,14 +157,14 @@ namespace ContentsBrowser
 				{
 					targetIndex = index;
 
-					if (Compare(objects[index], objects[(index << 1) + 1]))
+					if (Compare(objects[(index << 1) + 1], objects[index]))
 					{
 						targetIndex = (index << 1) + 1;
 					}
 
-					// Starting from the parent, the right child wins only if Compare still holds
-					// against the parent.
-					if ((index << 1) + 2 < lastIndex && Compare(objects[index], objects[(index << 1) + 2]))
+					// The right child wins only if Compare holds for it against the current target
+					// (the parent or the left child).
+					if ((index << 1) + 2 < lastIndex && Compare(objects[(index << 1) + 2], objects[targetIndex]))
 					{
 						targetIndex = (index << 1) + 2;
 					}
