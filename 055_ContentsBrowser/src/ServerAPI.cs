@@ -453,8 +453,8 @@ namespace ContentsBrowser
 			}
 			Utility.PrintWholeReponse(rspString, false);
 
-			// The id, status and data paths are read without null checks; a reply missing them
-			// throws out of this handler.
+			// The id, status and data paths are read without null checks; a missing path reads as
+			// null, so a reply without data fails on its status.
 			string getID = rspObj["id"].ToString();
 
 			if (string.IsNullOrEmpty(getID))
@@ -468,7 +468,7 @@ namespace ContentsBrowser
 				return;
 			}
 
-			if (rspObj["data"]["rsp"]["stat"].ToString() == "fail" || rspObj["status"].ToString() != "200")
+			if (rspObj["status"].ToString() != "200" || rspObj["data"]["rsp"]["stat"].ToString() == "fail")
 			{
 				FSLogger.ErrorC("[CBHome] ConfigRestReceive error!!! stat is fail!!!");
 				Utility.PrintWholeReponse(rspString, true);
