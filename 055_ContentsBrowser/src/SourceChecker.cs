@@ -182,6 +182,11 @@ namespace ContentsBrowser
                             FSLogger.InfoC($"[CBHome] IsTVSource true");
                             IsTVSource = true;
                         }
+                        else
+                        {
+                            FSLogger.InfoC($"[CBHome] IsTVSource false");
+                            IsTVSource = false;
+                        }
                     }
                     else
                     {
