@@ -28,7 +28,7 @@ namespace ContentsBrowser
         /// Static, but filled by the instance constructor. It must be filled before Init runs,
         /// because CreateUtilityPlugIn receives it.
         /// </summary>
-        private static Newtonsoft.Json.Linq.JObject pluginModuleInfo = null;
+        private static Newtonsoft.Json.Linq.JObject pluginModuleInfo;
         /// <summary>
         /// Set to true whenever a list call falls back to the local cache, even when the cache has
         /// no entries. Nothing in this class sets it back to false.
@@ -124,10 +124,9 @@ namespace ContentsBrowser
                         bool.TryParse(plugin.CallAPI("IsSliveActive", null)?.ToString(), out bRet); // TV250_Support_RemoteHandling
                         if (bRet == false) // TV250_Support_RemoteHandling
                         {
-                            // Cache entries are added to the list the plugin returned. If that
-                            // list was null, the ?. calls skip the adds and null is returned, even
-                            // when the cache holds channels.
-                            list?.Clear(); // TV250_Support_RemoteHandling
+                            // Cache entries are added to a new list, so a null list from the
+                            // plugin still yields the cached channels.
+                            list = new List<string>(); // TV250_Support_RemoteHandling
                             FSLogger.InfoC(LogClass.CB_APP + "bRet == %s1" + LogClass.END, bRet ? "TRUE" : "FALSE"); // TV250_Support_RemoteHandling
                             string cacheCnl = CBLocalStorage.Instance.GetItem(CommonDefines.CACHE_CHANNEL_LIST);
                             SafeJsonElement json = CommonFunctions.Instance.ParseJson(cacheCnl);
@@ -179,7 +178,7 @@ namespace ContentsBrowser
                         bool.TryParse(plugin.CallAPI("IsSliveActive", null)?.ToString(), out bRet); // TV250_Support_RemoteHandling
                         if (bRet == false) // TV250_Support_RemoteHandling
                         {
-                            list?.Clear(); // TV250_Support_RemoteHandling
+                            list = new List<string>(); // TV250_Support_RemoteHandling
                             string cacheCnl = CBLocalStorage.Instance.GetItem(CommonDefines.CACHE_CHANNEL_LIST);
                             SafeJsonElement json = CommonFunctions.Instance.ParseJson(cacheCnl);
                             if (json != null && json.ContainsKey("source_ids"))
