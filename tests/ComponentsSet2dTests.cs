@@ -110,5 +110,41 @@ namespace Tests
             Assert.Contains("tvservice: SetTVPlusChannel 5001", run.Out);
             Assert.Contains("launch: com.example.movies http://tizen.org/appcontrol/operation/default CallerId=" + Package + " PayLoad={\"values\":\"{\\\"id\\\":\\\"space\\\"}\"}", run.Out);
         }
+
+        [Fact]
+        public void ContentsBrowserShowsARowWithoutNoUpdate()
+        {
+            if (Directory.Exists(HostHome))
+            {
+                Directory.Delete(HostHome, true);
+            }
+            // The movies row comes without its no_update field.
+            var home = JObject.Parse(File.ReadAllText(Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_home.json")));
+            ((JObject)home["rsp"]["payload"]["groups"][2]).Remove("no_update");
+            string homeFile = Path.Combine(Run.NewRoot(), "home.json");
+            File.WriteAllText(homeFile, home.ToString());
+            var settings = new List<string> { "appid=" + Package };
+            settings.AddRange(Install("com.quavilor.tv.ContentsBrowser", "shared/res", "CompContentsBrowser.dll"));
+            settings.AddRange(Install("com.quavilor.tv.coba.dhcategory", "shared/res", "CompDHCategory.dll"));
+            settings.AddRange(Install("com.quavilor.tv.SAFCommonPlugin", "shared/lib/netcoreapp2.0", "RestPlugin.dll", "TuneUtilPlugin.dll"));
+            settings.AddRange(new[]
+            {
+                "db/comss/infolinkversion=T-INFOLINK2023-1020",
+                "db/comss/countrycode=US",
+                "db/sdk/emulator=1",
+                "db/UB/reset=1",
+                "network.type=Ethernet",
+                "network.state=Connected",
+                "db/mw/number_of_virtualservices=1",
+                "tuner.channels=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_channels.json"),
+                "restplugin.welrolor/service/v3/home=" + homeFile,
+                "seal.EBHelper.GetItems=" + Path.Combine(Run.Repo, "tests", "data", "contentsbrowser_continue.json"),
+            });
+
+            var run = Run.Start(Host, new[] { "items=d/media.category", "package=" + Package }, settings.ToArray(), "until [CBHome] category count\nwait 5000\nquit\n", timeoutMs: 60000);
+
+            Assert.Contains("rest: GET welrolor/service/v3/home?", run.Out);
+            Assert.Contains("d/dhcategory@WelrolorCategory_G_MOVIES", Entities("d/dhcategory@%").Select(r => r.componentID));
+        }
     }
 }

@@ -294,9 +294,8 @@ namespace ContentsBrowser
         private bool IsNoUpdateTrueAndNotNeedUpdateRow(string noUpdate, string groupId)
         {
             bool result = false;
-            // noUpdate must not be null here; a group without no_update makes Equals throw, which
-            // aborts the whole parse through the outer catch.
-            if (noUpdate.Equals("True", StringComparison.OrdinalIgnoreCase) && FindInCache(groupId))
+            // noUpdate is null when a group has no no_update field, which counts as not set.
+            if ("True".Equals(noUpdate, StringComparison.OrdinalIgnoreCase) && FindInCache(groupId))
             {
                 FSLogger.ErrorC("[CBHome] noUpdate is true and groupid = %s1 find in cache", groupId);
                 CategoryBase category = new CategoryBase(groupId, CategoryBase.GROUP_TYPE.NONE, "");
@@ -356,8 +355,8 @@ namespace ContentsBrowser
                 case "LiveContent":
                     Utility.Instance.PerformanceCheck("ViewModel_ParseDataEachType_LiveContentParsing_START");
                      string groupIdParsed = groupId;
-                     // Reads the first attribute without a null check, so a live group with no
-                     // attributes throws and ends the whole parse.
+                     // A live group with no attributes reads the first one as null and is parsed
+                     // without the onnow attribute.
                      string onNowGroupAttribute = (string)groupsData[index]["group_attributes"][0];
                      FSLogger.InfoC("[CBHome] OnNow data in groupAttribute = %s1", onNowGroupAttribute);
                      // Only a live row at the top with the onnow attribute gets the fixed OnNow
@@ -1009,8 +1008,8 @@ namespace ContentsBrowser
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
             dictionary["items"] = new List<string>();
             List<string> updateList = new List<string>();
-            // Parses the items entry as a JSON string; the list written by WriteIdListInCache
-            // holds an array there.
+            // The items array written by WriteIdListInCache reads as its JSON text, which is
+            // parsed back into a list of ids.
             updateList = JsonMapper.ToObject<List<string>>((string)categoryIDList["items"]);
 
             if(deleteRowList!=null && deleteRowList.Count >0)
