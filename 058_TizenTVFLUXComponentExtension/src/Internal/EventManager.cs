@@ -243,17 +243,18 @@ namespace Tizen.TV.FLUX.Component.Extension.Internal
         {
             if (registeredIdleEvents == null) return;
 
-            foreach (var actionList in registeredIdleEvents.Values)
+            foreach (var actionList in new List<List<global::System.Action>>(registeredIdleEvents.Values))
             {
-                foreach (var action in actionList)
+                var actions = actionList.ToArray();
+                // Lists are cleared before running, so each registered action runs at most once per
+                // registration.
+                actionList.Clear();
+                foreach (var action in actions)
                 {
                     if (action == null) continue;
 
                     action();
                 }
-                // Lists are cleared after running, so each registered action runs at most once per
-                // registration.
-                actionList.Clear();
             }
         }
     }
