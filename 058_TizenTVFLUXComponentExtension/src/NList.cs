@@ -1356,7 +1356,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                 if (comp == null)
                 {
-                    itemHeight = ownBridge.ExpectedItemUnitSize(0, 0).Height;
+                    itemHeight = ownBridge.ExpectedItemUnitSize(0, 0)?.Height ?? viewArea.UnitSizeHeight;
                 }
                 else
                 {
