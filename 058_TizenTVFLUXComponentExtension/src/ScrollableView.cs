@@ -2436,8 +2436,9 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                         // After a removal every following item shifts, and group boundaries may
                         // have merged or vanished, so the whole list is laid out again from index
-                        // 0. If the last item was removed, the layout is not rebuilt here.
-                        if (req.linearIndex < RENDER.Items.Count)
+                        // 0. This also runs when the last item was removed, so the page and group
+                        // rectangles shrink.
+                        if (req.linearIndex <= RENDER.Items.Count)
                         {
                             RearrangeItemList(0, 0, 0, 0, req.enableMotion);
                             if (req.enableMotion)
