@@ -172,12 +172,11 @@ namespace Tizen.TV.Service.Seal
     public class CommandObject2
     {
         /// <summary>
-        /// The fields are static, so every instance shares them and a new instance resets the state
-        /// for all of them.
+        /// Each instance holds its own command; the constructor starts it empty.
         /// </summary>
-        static String Module;
-        static String Func;
-        static String Prm;
+        private String Module;
+        private String Func;
+        private String Prm;
 
         public CommandObject2()
         {

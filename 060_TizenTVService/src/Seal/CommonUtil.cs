@@ -162,14 +162,13 @@ namespace Tizen.TV.Service.Seal
     }
 
     /// <summary>
-    /// The fields are static, so every instance shares one command; the constructor resets it for
-    /// all instances.
+    /// Each instance holds its own command; the constructor starts it empty.
     /// </summary>
     public class CommandObject2
     {
-        static string Module;
-        static string Func;
-        static string Prm;
+        private string Module;
+        private string Func;
+        private string Prm;
 
         public CommandObject2()
         {
