@@ -116,12 +116,11 @@ namespace Tizen.TV.Service.Seal
             {
                 SealLogger.D("param_exec_type is 0");
 
-                // The flag toggles rather than being set, so two type 0 requests in a row leave it
-                // false and the second reply is reported as failed.
+                // Only a request (exec type "0") sets sendFlag; it stays set until a reply arrives.
                 if (sendFlag == true)
                 {//if the request except response such as impression, click and raw click...
                     SealLogger.D("sendFlag is true !!!");
-                    sendFlag = false;
+                    sendFlag = true;
                 }
                 else
                 {//response request

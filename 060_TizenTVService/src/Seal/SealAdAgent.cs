@@ -93,13 +93,12 @@ namespace Tizen.TV.Service.Seal
             init();
             // JsonMapper.ToObject throws on malformed input, so nothing is sent in that case.
             JsonData adJson = JsonMapper.ToObject(strADData);
-            // Only a request (exec type "0") toggles sendFlag; two requests in a row leave it
-            // false, so the second reply is reported as failed.
+            // Only a request (exec type "0") sets sendFlag; it stays set until a reply arrives.
             if((object)adJson != null && adJson.ContainsKey("param_exec_type") && (object)adJson["param_exec_type"] != null && adJson["param_exec_type"].ToString() == "0") {
                 SealLogger.D("param_exec_type is 0");
                 if(sendFlag == true){
                     SealLogger.D("sendFlag is true !!!");
-                    sendFlag = false;
+                    sendFlag = true;
                 }
                 else{
                     SealLogger.D("sendFlag is false !!! set flag true");
