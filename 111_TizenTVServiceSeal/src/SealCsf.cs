@@ -835,8 +835,8 @@ namespace Tizen.TV.Service.Seal
                 CsfCBList.Remove("csfRequestListForMusic");
             }
 
-            //add callback
-            CsfCBList["csfRequestListForMusic"] = cb;
+            //add callback: the replies carry the request name "csfRequestList"
+            CsfCBList["csfRequestList"] = cb;
 
             CommandObject cmd = new CommandObject();
 

@@ -769,9 +769,9 @@ namespace Tizen.TV.Service.Seal
             if (CsfCBList.ContainsKey("csfRequestListForMusic"))
                 CsfCBList.Remove("csfRequestListForMusic");
 
-            // Stored under its own key, separate from "csfRequestList". Registering here does not
-            // replace a handler set by CsfRequestList.
-            CsfCBList["csfRequestListForMusic"] = cb;
+            // Stored under "csfRequestList", the request name the replies carry. Registering here
+            // replaces a handler set by CsfRequestList.
+            CsfCBList["csfRequestList"] = cb;
 
             CommandObject Command = new CommandObject();
             Command.SetModule("CSF");
