@@ -279,9 +279,9 @@ namespace Tizen.TV.Service.Seal
                 else
                 {
                     SealLogger.E("Not connect Dseal PISA service yet");
-                    // This error text comes back as an ordinary reply, so the Get methods hand it
-                    // to JsonMapper and the Add and Delete methods return it as their result.
-                    return "Not connect Dseal PISA service yet";
+                    // An empty reply comes back here, so the Get methods return null and the Add
+                    // and Delete methods return an empty result.
+                    return string.Empty;
                 }                
             }
         }
