@@ -394,8 +394,8 @@ namespace Tizen.TV.Service.Seal
             CommandObject co = new CommandObject();
             co.SetModule("Player");
             co.SetFunction("Skip");
-            // Forward and backward both send the same "Skip" command with the value unchanged, so
-            // the sign of sec alone picks the direction.
+            // Forward and backward both send the same "Skip" command, so the sign of the value
+            // picks the direction. JumpBackward(10) sends -10.
             co.AddParameters("param", sec);
             string RetValue = WebsocketConnection.SendSync(co.GetCommand());
             SealLogger.D("SealPlayer jumpForward result =" + RetValue);
@@ -418,7 +418,7 @@ namespace Tizen.TV.Service.Seal
             CommandObject co = new CommandObject();
             co.SetModule("Player");
             co.SetFunction("Skip");
-            co.AddParameters("param", sec);
+            co.AddParameters("param", sec > 0 ? -sec : sec);
             string RetValue = WebsocketConnection.SendSync(co.GetCommand());
             SealLogger.D("SealPlayer JumpBackward result =" + RetValue);
             JsonData jd = JsonHelper.ConvertJsonObject(RetValue);

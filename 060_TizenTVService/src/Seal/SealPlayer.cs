@@ -570,8 +570,8 @@ namespace Tizen.TV.Service.Seal
             SealLogger.D("SealPlayer jumpForward sec = " + sec);
             CommandObject cmd = new CommandObject();
             cmd.SetModule("Player");
-            // Forward and backward skips both send "Skip" with the value unchanged, so the sign of
-            // sec is what sets the direction. JumpBackward(10) sends +10.
+            // Forward and backward skips both send "Skip", so the sign of the value is what sets
+            // the direction. JumpBackward(10) sends -10.
             cmd.SetFunction("Skip");
             cmd.AddParameters("param", sec);
 
@@ -598,7 +598,7 @@ namespace Tizen.TV.Service.Seal
             CommandObject cmd = new CommandObject();
             cmd.SetModule("Player");
             cmd.SetFunction("Skip");
-            cmd.AddParameters("param", sec);
+            cmd.AddParameters("param", sec > 0 ? -sec : sec);
 
             string result = WebsocketConnection.SendSync(cmd.GetCommand());
             SealLogger.D("SealPlayer JumpBackward result =" + result);
