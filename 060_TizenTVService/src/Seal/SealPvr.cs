@@ -106,9 +106,17 @@ namespace Tizen.TV.Service.Seal
                 }
                 else
                 {
-                    // If the last delegate is removed this stores null under the key, and a later
-                    // event for that type would fail on GetInvocationList.
-                    PvrCBList[eventType] = (CallbackDelegate)Delegate.Remove(PvrCBList[eventType], CbFunc);
+                    // If the last delegate is removed the key is dropped rather than left holding
+                    // null, so a later event for that type finds no entry.
+                    CallbackDelegate remaining = (CallbackDelegate)Delegate.Remove(PvrCBList[eventType], CbFunc);
+                    if (remaining == null)
+                    {
+                        PvrCBList.Remove(eventType);
+                    }
+                    else
+                    {
+                        PvrCBList[eventType] = remaining;
+                    }
                 }
             }
         }
