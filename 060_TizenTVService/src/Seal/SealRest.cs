@@ -16,7 +16,7 @@ namespace Tizen.TV.Service.Seal
         {
             public int retryCount, retryInterval, triedCount;
             public RetryType type;
-            public string url, method;
+            public string url, method, message;
 
             public RestConfig(int inRetryCount, int inRetryInterval, RetryType inType = RetryType.DEFAULT)
             {
@@ -26,6 +26,7 @@ namespace Tizen.TV.Service.Seal
                 type = inType;
                 url = "";
                 method = "";
+                message = "";
             }
         }
 
@@ -118,6 +119,7 @@ namespace Tizen.TV.Service.Seal
                     restRetryConfig.url = RestReqList[reqId].url;
                     restRetryConfig.method = RestReqList[reqId].method;
                     restRetryConfig.type = RestReqList[reqId].type;
+                    restRetryConfig.message = RestReqList[reqId].message;
                     RestReqList[reqId] = restRetryConfig;
 
                     // The retry reuses the same reqId, so the next reply still finds this entry
@@ -276,12 +278,13 @@ namespace Tizen.TV.Service.Seal
 
         private static void SendRetry(string reqID, string reqURL, string method, int retryCount, RetryType type)
         {
-            JOSendMsg["module"] = "REST";
-            JOSendMsg["func"] = "send";
-            JOSendMsg["params"]["requrl"] = reqURL;
-            JOSendMsg["params"]["Method"] = method;
-            JOSendMsg["params"]["retry"] = restConfigSetting.retryCount;
-            JOSendMsg["params"]["interval"] = restConfigSetting.retryInterval;
+            JsonData retryMsg = JsonMapper.ToObject(RestReqList[reqID].message);
+            retryMsg["module"] = "REST";
+            retryMsg["func"] = "send";
+            retryMsg["params"]["requrl"] = reqURL;
+            retryMsg["params"]["Method"] = method;
+            retryMsg["params"]["retry"] = restConfigSetting.retryCount;
+            retryMsg["params"]["interval"] = restConfigSetting.retryInterval;
 
             string sendMessage;
             // With SMART, the timeout grows with the try number; with an interval of 10 and a
@@ -292,12 +295,12 @@ namespace Tizen.TV.Service.Seal
                 timeOut *= retryCount;
             }
 
-            JOSendMsg["params"]["timeout"] = timeOut;
+            retryMsg["params"]["timeout"] = timeOut;
 
-            JOSendMsg["params"]["reqId"] = reqID;
+            retryMsg["params"]["reqId"] = reqID;
 
             SealLogger.D("Send reqID = " + reqID);
-            sendMessage = JOSendMsg.ToString();
+            sendMessage = retryMsg.ToJson();
             SendMsg(sendMessage);
         }
 
@@ -358,6 +361,7 @@ namespace Tizen.TV.Service.Seal
             restConfigSetting.url = reqURL;
             restConfigSetting.method = method;
             restConfigSetting.type = inType;
+            restConfigSetting.message = JOSendMsg.ToJson();
 
             // Add throws if the same id is produced twice, which is possible for two sends in the
             // same millisecond that draw the same suffix.
@@ -426,6 +430,7 @@ namespace Tizen.TV.Service.Seal
             restConfigSetting.url = reqURL;
             restConfigSetting.method = method;
             restConfigSetting.type = inType;
+            restConfigSetting.message = JOSendMsg.ToJson();
             RestReqList.Add(timeStamp, restConfigSetting);
 
             sendMessage = JOSendMsg.ToString();
