@@ -293,8 +293,7 @@ namespace Tizen.TV.Service.Seal
 
         /// <summary>
         /// With no CbFunc, every listener for the event is removed. Removing the last delegate
-        /// leaves a null entry under the key, and WasCallback then calls GetInvocationList on that
-        /// null, which throws outside the try.
+        /// also removes the key, so no null entry is left for WasCallback.
         /// </summary>
         public static void RemoveEventListener(string eventType, CallbackDelegate CbFunc = null)
         {
@@ -308,6 +307,10 @@ namespace Tizen.TV.Service.Seal
                 else
                 {
                     WasCBList[eventType] = WasCBList[eventType] - CbFunc;
+                    if (WasCBList[eventType] == null)
+                    {
+                        WasCBList.Remove(eventType);
+                    }
                 }
             }
         }
