@@ -197,12 +197,17 @@ namespace Tizen.TV.Service.Seal
         /// </summary>
         public static bool Destroy()
         {
-            // On year 22 with TIDL connected, this returns after destroying TIDL, and the
-            // websocket Destroy below is not reached in that call.
+            // On year 22 with TIDL connected, this destroys TIDL, and also the websocket when
+            // both channels were selected, then returns.
             if (TVYear == 22 && SealIPC.SealTidlProxy.IsConnected() == true)
             {
                 SealLogger.D("TIDL connected, Destroy it");
-                return SealIPC.SealTidlProxy.Destroy();
+                bool ret = SealIPC.SealTidlProxy.Destroy();
+                if (eConnectType == E_Connect_Type.Both_NSeal_And_Dseal)
+                {
+                    ret = SealIPC.WebsocketConnectionInternal.Destroy() && ret;
+                }
+                return ret;
             }
 
             if (TVYear >= 23 && SealIPC.PISAClient.CheckSealInitStatus() == true)
