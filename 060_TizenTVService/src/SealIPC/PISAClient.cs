@@ -30,7 +30,8 @@ namespace Tizen.TV.Service.SealIPC
 
         private static readonly Object wsMutex = new Object();
         /// <summary>
-        /// Set only by OnInitCallback when the Opened event arrives, and cleared only by Destroy.
+        /// Set only by OnInitCallback when the Opened event arrives, and cleared by Destroy or when
+        /// the connection closes.
         /// Send refuses to run while it is false.
         /// </summary>
         public static bool m_IsConnected { get; private set; } = false;
@@ -201,7 +202,11 @@ namespace Tizen.TV.Service.SealIPC
             SealLogger.D("IN OnPisaProxyOpened: response = " + response);
             SealLogger.D("IN OnPisaProxyOpened: data = " + str);
             SealLogger.D("IN OnPisaProxyOpened: m_Proxy = " + m_Proxy);
-            // Once the connection closes, any pending reconnect timer is stopped.
+            // Once the connection closes, sends are refused, the receive loop ends and any pending
+            // reconnect timer is stopped.
+            m_IsConnected = false;
+            cancelTokenSource?.Cancel();
+            waitHandle?.Set();
             StopReconnectTimer();
         }
 
@@ -392,6 +397,7 @@ namespace Tizen.TV.Service.SealIPC
                 }
                 StopReconnectTimer();
                 timerMutex?.Dispose();
+                timerMutex = new Mutex();
                 SealLogger.D("PisaClient - Destroy End \n");
             }
             catch (Exception e)
@@ -522,7 +528,10 @@ namespace Tizen.TV.Service.SealIPC
                         {
                             // The GUI-thread wait is capped at 8000 ms. On timeout "rsp" is absent
                             // and the call returns "".
-                            Monitor.Wait(SyncMutex, 8000);
+                            if (!Monitor.Wait(SyncMutex, 8000))
+                            {
+                                bSyncMode = false;
+                            }
                             SealLogger.D("PisaClient -  Main thread SendSync 333");
                         }
 
@@ -588,9 +597,13 @@ namespace Tizen.TV.Service.SealIPC
                         }
                         else
                         {
-                            // This wait has no timeout and lasts until a matching reply or a "Not
-                            // Support Module Name" reply pulses the slot.
-                            Monitor.Wait(SyncMutexA);
+                            // This wait is capped at 8000 ms, like the GUI-thread wait, and ends
+                            // early when a matching reply or a "Not Support Module Name" reply
+                            // pulses the slot.
+                            if (!Monitor.Wait(SyncMutexA, 8000))
+                            {
+                                bSyncModeA = false;
+                            }
                             SealLogger.D("PisaClient - Other thread SendSync 333");
                         }
 
