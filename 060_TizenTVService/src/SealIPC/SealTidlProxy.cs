@@ -45,6 +45,8 @@ namespace Tizen.TV.Service.SealIPC
         private static readonly object SyncMutexA = new object();
         private static bool bSyncModeA = false;
         private static string SyncModeIDA = "";
+        private static bool bSendFailA = false;
+        private static readonly object SyncCallMutexA = new object();
         private static bool bConnected = false;
         private static int iRestartTime = 0;
         private static bool bFirstTimeConnect = false;
@@ -115,6 +117,7 @@ namespace Tizen.TV.Service.SealIPC
                 JObjectSyncModeRspA = new JsonData();           /* create for other thread sync mode */
 
                 _msg = new Message("org.tizen.dseal");
+                _noti = new Message.NotifyCB(false);
                 _noti.Received += (sender, msg) =>
                 {
                     SealLogger.D("TIDLProxy - _noti.Received");
@@ -356,6 +359,7 @@ namespace Tizen.TV.Service.SealIPC
                 SealLogger.D("TIDLProxy - Destroy IN ");
 
                 timerMutex?.Dispose();
+                timerMutex = new Mutex();
 
                 if (bConnected == true)
                 { //Destroy cannot run two times
@@ -424,11 +428,16 @@ namespace Tizen.TV.Service.SealIPC
         {
 
             string strResult;
+            bool bLockedA = false;
             try {
                 strResult = "";
                 SealLogger.D("TIDLProxy - SendSync SendMessage = " + SendMessage);
 
                 int currentThreadId = Thread.CurrentThread.ManagedThreadId;
+                if (currentThreadId != GuiThread.ManagedThreadId)
+                {
+                    Monitor.Enter(SyncCallMutexA, ref bLockedA);
+                }
 
                 Task.Run(() =>
                 {
@@ -495,7 +504,23 @@ namespace Tizen.TV.Service.SealIPC
                         bSyncModeA = true;
                         SyncModeIDA = UniqId + "Thread:" + currentThreadId;
                     }
-                    Send(ClassName, FinalSendMessage);
+                    try
+                    {
+                        Send(ClassName, FinalSendMessage);
+                    }
+                    catch (Exception)
+                    {
+                        if (currentThreadId != GuiThread.ManagedThreadId)
+                        {
+                            lock (SyncMutexA)
+                            {
+                                bSyncModeA = false;
+                                bSendFailA = true;
+                                Monitor.Pulse(SyncMutexA);
+                            }
+                        }
+                        throw;
+                    }
                 });
 
 
@@ -561,6 +586,7 @@ namespace Tizen.TV.Service.SealIPC
                         SealLogger.D("TIDLProxy -  Main thread SendSync Ret = " + strResult);
 
                         /* really clear JsonObject */
+                        bSyncMode = false;
                         JObjectSyncModeRsp.Clear();
                     }
                 }
@@ -577,12 +603,17 @@ namespace Tizen.TV.Service.SealIPC
                         {
                             SealLogger.E("TIDLProxy -  Other thread SendSync already get response,just return!!");
                         }
-                        else
+                        else if (!bSendFailA)
                         {
-                            // Other threads wait with no time limit. Only OnMessageCallback pulses
-                            // SyncMutexA.
+                            // Other threads wait with no time limit. OnMessageCallback pulses
+                            // SyncMutexA, or the sending task does when the send fails.
                             Monitor.Wait(SyncMutexA);            //「Blocking current thread」until the response message is returned
                             SealLogger.D("TIDLProxy - Other thread SendSync 333");
+                        }
+                        if (bSendFailA)
+                        {
+                            bSendFailA = false;
+                            throw new Exception("Sealayer send failed, can't call seal api");
                         }
 
                         /* dseal could return number type, so need to check value type !!!  */
@@ -639,6 +670,13 @@ namespace Tizen.TV.Service.SealIPC
                 // not thrown.
                 return "error";
             }
+            finally
+            {
+                if (bLockedA)
+                {
+                    Monitor.Exit(SyncCallMutexA);
+                }
+            }
         }
 
         /**
@@ -662,7 +700,14 @@ namespace Tizen.TV.Service.SealIPC
                 AsyncCallback[UniqId] = CbFunc;
             }
 
-            Send(ClassName, FinalSendMessage);
+            try
+            {
+                Send(ClassName, FinalSendMessage);
+            }
+            catch (Exception ex)
+            {
+                SealLogger.E("TIDLProxy - SendAsync error = " + ex);
+            }
 
             SealLogger.D("TIDLProxy - SendAsync End \n"); /* end "/r" for debug*/
 
@@ -777,10 +822,13 @@ namespace Tizen.TV.Service.SealIPC
 
                     lock (SyncMutex)
                     {
-                        JObjectSyncModeRsp = jData;
-                        SealLogger.D("TIDLProxy - main thread Monitor.Pulse");
-                        bSyncMode= false;
-                        Monitor.Pulse(SyncMutex);
+                        if (bSyncMode == true && jData["id"].ToString() == SyncModeID)
+                        {
+                            JObjectSyncModeRsp = jData;
+                            SealLogger.D("TIDLProxy - main thread Monitor.Pulse");
+                            bSyncMode= false;
+                            Monitor.Pulse(SyncMutex);
+                        }
                     }
                     SealLogger.D("TIDLProxy - Receive SyncMode end");
                 }
