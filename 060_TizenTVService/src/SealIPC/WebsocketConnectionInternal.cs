@@ -134,6 +134,11 @@ namespace Tizen.TV.Service.SealIPC
                         timer = null;
                     }
                     curConnectTimerId = DateTime.Now.Ticks.ToString();
+                    if (timerMutex == null)
+                    {
+                        timerMutex = new Mutex();
+                    }
+                    bTimerCBResult = true;
                     timer = new Timer(ConnectSealServer, curConnectTimerId, 0, retryPeriod);
                 }
             }
@@ -350,6 +355,7 @@ namespace Tizen.TV.Service.SealIPC
                         timer = null;
                     }
                     curConnectTimerId = DateTime.Now.Ticks.ToString();
+                    bTimerCBResult = true;
                     timer = new Timer(ConnectSealServer, curConnectTimerId, 0, 500);
                 }
             });
@@ -367,6 +373,7 @@ namespace Tizen.TV.Service.SealIPC
                 // The mutex is disposed before the timer is stopped, so a late OnInitCallback here
                 // throws into its own catch instead of taking it.
                 timerMutex?.Dispose();
+                timerMutex = null;
 
                 // Clearing bConnected first makes a close callback raised by CloseClient skip the
                 // reconnect, and makes Send refuse new messages.
@@ -430,7 +437,14 @@ namespace Tizen.TV.Service.SealIPC
             try
             {
                 sRet = "";
-                JObjectSyncModeRsp.Clear();
+                if (Thread.CurrentThread.ManagedThreadId == GuiThread.ManagedThreadId)
+                {
+                    JObjectSyncModeRsp.Clear();
+                }
+                else
+                {
+                    JObjectSyncModeRspA.Clear();
+                }
                 SealLogger.D("WebsocketConnection - SendSync SendMessage = " + SendMessage);
                 int currentThreadId = Thread.CurrentThread.ManagedThreadId;
                 // The task waits for bSyncStart or bSyncStartA. That flag is raised only after the
@@ -643,7 +657,14 @@ namespace Tizen.TV.Service.SealIPC
             {
                 AsyncCallback[UniqId] = CbFunc;
             }
-            Send(FinalSendMessage);
+            try
+            {
+                Send(FinalSendMessage);
+            }
+            catch (Exception e)
+            {
+                SealLogger.E("WebsocketConnection - SendAsync error = " + e);
+            }
             SealLogger.D("WebsocketConnection - SendAsync End \n");
         }
 
