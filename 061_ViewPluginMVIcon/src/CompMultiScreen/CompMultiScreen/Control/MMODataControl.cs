@@ -32,10 +32,13 @@ namespace CompMultiScreen.CompMultiScreen.Control
         public List<string> GetAllDataNames()
         {
             UpdateDataList();
-            FSLogger.Error($"GetAllDataNames Cnt:[{list.Count}]");
             List<string> result = new List<string>();
-            // Throws if the reload left list null, because list.Count and the loop run without a
-            // null check.
+            // Returns an empty list if the reload left list null.
+            if (list == null)
+            {
+                return result;
+            }
+            FSLogger.Error($"GetAllDataNames Cnt:[{list.Count}]");
             foreach (MMOSaveData item in list)
             {
                 result.Add(item.name);
@@ -47,6 +50,11 @@ namespace CompMultiScreen.CompMultiScreen.Control
         {
             UpdateDataList();
             FSLogger.Error("GetDataByName : " + name);
+            if (list == null)
+            {
+                FSLogger.Error("Can not find Data!!");
+                return null;
+            }
             foreach (MMOSaveData item in list)
             {
                 // Matching is case-sensitive and exact; the first entry with that name is
