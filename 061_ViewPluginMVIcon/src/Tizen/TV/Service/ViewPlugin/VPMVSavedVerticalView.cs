@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             OnUnfocused(false, true);
 
-            template.Dispose();
+            template?.Dispose();
             EraseUtil.DisposeAndErase(ref mainText);
             EraseUtil.DisposeAndErase(ref imageLayout);
             EraseUtil.DisposeAndErase(ref textLayout);
@@ -180,6 +180,10 @@ namespace Tizen.TV.Service.ViewPlugin
         private void CreateMVTemplate()
         {
             FSLogger.Info("CreateMVTemplate");
+            if (saveData == null)
+            {
+                return;
+            }
             template = new MVTemplate(saveData.style, saveData.LayoutId);
             template.SetAppImage(saveData);
         }
@@ -219,7 +223,10 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.Info("AddLayouts");
 
-            imageLayout.Add((View)template.GetTemplateLayout());
+            if (template != null)
+            {
+                imageLayout.Add((View)template.GetTemplateLayout());
+            }
             textLayout.Add(mainText);
 
             mainLayout.Add(imageLayout);
@@ -240,8 +247,11 @@ namespace Tizen.TV.Service.ViewPlugin
         private void UpdateTemplate()
         {
             FSLogger.Error("UpdateTemplate");
-            imageLayout.Remove(template.GetTemplateLayout());
-            template.Dispose();
+            if (template != null)
+            {
+                imageLayout.Remove(template.GetTemplateLayout());
+                template.Dispose();
+            }
 
             if (saveData != null)
             {
@@ -276,7 +286,7 @@ namespace Tizen.TV.Service.ViewPlugin
         private void SetFocusAll()
         {
             FSLogger.Error("SetFocusAll");
-            if (uiJson["titleShow"]?.ToString() == "SHOW")
+            if (uiJson?["titleShow"]?.ToString() == "SHOW")
             {
                 textLayout.Show();
             }
@@ -305,7 +315,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.Error("UpdateViewByEntityData");
             UpdateEntityData(entity);
-            mainText.Text = uiJson["title"]?.ToString();
+            mainText.Text = uiJson?["title"]?.ToString();
         }
 
         private MMOSaveData GetMMOSaveDataByName(string text)
