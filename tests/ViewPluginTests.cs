@@ -101,6 +101,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ASavedMultiViewTileWithoutSavedDataIsCreatedAndTakesTheFocus()
+        {
+            string root = Run.NewRoot();
+            string tiles = Tiles(root, "tiles.json", @"[
+                { ""id"": ""saved@1"", ""element"": { ""type"": ""MVSavedPreview"", ""title"": ""My layout"" } } ]");
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), "wait 200\nquit\n", root);
+
+            Assert.Contains("create: saved@1 MVSavedPreview", run.Out);
+            Assert.DoesNotContain("NullReferenceException", run.Err);
+        }
+
+        [Fact]
         public void NewestVersionOfAClassWinsAndUnknownTypesAreNotVerified()
         {
             var vvm = new ViewPluginVersionManager();

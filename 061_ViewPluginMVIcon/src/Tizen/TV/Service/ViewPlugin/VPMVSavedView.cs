@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.ViewPlugin
         }
 
         /// <summary>
-        /// Destroy assumes Create ran; template is used without a null check.
+        /// Destroy assumes Create ran; template may be null when no saved data was parsed.
         /// </summary>
         public override void Destroy()
         {
@@ -102,7 +102,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // Unfocusing first hides the title and releases focus while the views still exist,
             // before they are disposed.
             this.OnUnfocused(false, true);
-            template.Dispose();
+            template?.Dispose();
             // Children are disposed before their containers: text, image and text layouts, main
             // layout, then the plate.
             EraseUtil.DisposeAndErase(ref this.mainText);
@@ -145,8 +145,7 @@ namespace Tizen.TV.Service.ViewPlugin
             CreateTextLayout();
             CreateMainTextBox();
             UpdateViewByEntityData(entity);
-            // If the first parse failed, saveData is still null here and building the template
-            // cannot succeed.
+            // If the first parse failed, saveData is still null here and no template is built.
             CreateMVTemplate();
 
             AddLayouts();
@@ -233,6 +232,10 @@ namespace Tizen.TV.Service.ViewPlugin
         private void CreateMVTemplate()
         {
             FSLogger.Info("CreateMVTemplate");
+            if (saveData == null)
+            {
+                return;
+            }
             template = new Template.MVTemplate(saveData.style, saveData.LayoutId);
             template.SetAppImage(saveData);
         }
@@ -272,7 +275,10 @@ namespace Tizen.TV.Service.ViewPlugin
         private void AddLayouts()
         {
             FSLogger.Info("AddLayouts");
-            imageLayout.Add(template.GetTemplateLayout());
+            if (template != null)
+            {
+                imageLayout.Add(template.GetTemplateLayout());
+            }
             textLayout.Add(mainText);
 
             mainLayout.Add(imageLayout);
@@ -303,9 +309,12 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.Error("UpdateTemplate");
 
-            imageLayout.Remove(template.GetTemplateLayout());
+            if (template != null)
+            {
+                imageLayout.Remove(template.GetTemplateLayout());
 
-            template.Dispose();
+                template.Dispose();
+            }
 
             // Without saved data the image area is left empty after the old template is removed.
             if (saveData != null)
@@ -349,7 +358,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // The title is shown only when the item's "titleShow" is exactly "SHOW"; any other
             // value or a missing key keeps it hidden.
-            if (uiJson["titleShow"]?.ToString() == "SHOW")
+            if (uiJson?["titleShow"]?.ToString() == "SHOW")
             {
                 textLayout.Show();
             }
@@ -385,9 +394,9 @@ namespace Tizen.TV.Service.ViewPlugin
 
             UpdateEntityData(entity);
 
-            // When parsing has never succeeded, uiJson is null and this lookup cannot run; a later
+            // When parsing has never succeeded, uiJson is null and the title is left empty; a later
             // failed parse keeps the previous title.
-            mainText.Text = uiJson["title"]?.ToString();
+            mainText.Text = uiJson?["title"]?.ToString();
 
         }
 
