@@ -145,6 +145,14 @@ namespace ViewPluginHost
             view.Focusable = false;
             tile.FocusView = (View)tile.ViewPlugin.MyFluxView ?? view;
             tile.FocusView.Focusable = tile.ViewPlugin.Focusable;
+            // Left and Right go from tile to tile, as the home's list moves the focus; the views
+            // inside a plug-in take no key focus of their own.
+            var previous = tiles.Values.LastOrDefault(t => t.FocusView.Focusable);
+            if (previous != null && tile.FocusView.Focusable)
+            {
+                previous.FocusView.RightFocusableView = tile.FocusView;
+                tile.FocusView.LeftFocusableView = previous.FocusView;
+            }
             tile.FocusView.FocusGained += (s, e) => ViewPluginManager.GetInstance().SetFocus(tile.ViewPlugin, "default", true);
             tile.FocusView.FocusLost += (s, e) => ViewPluginManager.GetInstance().SetFocus(tile.ViewPlugin, "none", true);
             tile.FocusView.KeyEvent += (s, e) =>

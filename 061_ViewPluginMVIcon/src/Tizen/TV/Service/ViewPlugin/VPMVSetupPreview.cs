@@ -87,7 +87,7 @@ namespace Tizen.TV.Service.ViewPlugin
             dummyBgLayout.LayoutParam.Align = Aligns.Center;
             myView.Add(dummyBgLayout);
 
-            bgLayout = new Layout(LayoutTypes.Vertical)
+            bgLayout = new Layout(LayoutTypes.Horizontal)
             {
                 UnitSize = totalSize,
             };
@@ -97,7 +97,7 @@ namespace Tizen.TV.Service.ViewPlugin
             bgLayout.LayoutParam.Align = Aligns.Left;
             dummyBgLayout.Add(bgLayout);
 
-            textLayout = new Layout(LayoutTypes.Absolute)
+            textLayout = new Layout(LayoutTypes.Vertical)
             {
                 UnitSize = textLayoutSize,
             };
