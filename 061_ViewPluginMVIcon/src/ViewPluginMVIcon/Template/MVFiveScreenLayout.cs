@@ -30,7 +30,7 @@ namespace ViewPluginMVIcon.Template
         /// The call order matters. Zones are created before sizing and attaching, and the
         /// CreateZoneN calls fix zoneList order, which SetAppImage relies on.
         /// </summary>
-        public MVFiveScreenLayout(SavedCardStyle style) : base(LayoutTypes.VBox)
+        public MVFiveScreenLayout(SavedCardStyle style) : base(LayoutTypes.HBox)
         {
             FSLogger.Error("Construct MVFiveScreenLayout Style:[" + style.layoutId + "]");
             zoneList = new List<MVScreenLayout>();
