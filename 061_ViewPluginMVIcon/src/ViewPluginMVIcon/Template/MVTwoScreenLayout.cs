@@ -179,6 +179,12 @@ namespace ViewPluginMVIcon.Template
                     continue;
                 }
 
+                // Apps beyond the number of zones are not shown.
+                if (i >= zoneList.Count)
+                {
+                    break;
+                }
+
                 FSLogger.Info($"SetImage URL:[{app.iconurl}] : [{app.sourcetype} : {app.major}]");
                 // Matches the default channel picture path exactly and shows the channel UI with
                 // its major number.
@@ -188,8 +194,6 @@ namespace ViewPluginMVIcon.Template
                 }
                 else
                 {
-                    // This loop has no limit check. With more than two non-null apps, zoneList[2]
-                    // throws ArgumentOutOfRangeException.
                     zoneList[i++].SetImage(app.iconurl);
                 }
             }
