@@ -62,8 +62,8 @@ namespace CSAccount.Verification
         }
 
         /// <summary>
-        /// Async void: callers cannot await or observe the registration, and exceptions are only
-        /// logged here, so a thrown failure sends no TIMEOUT and listeners may wait indefinitely.
+        /// Async void: callers cannot await or observe the registration; a thrown failure is
+        /// logged and reported to listeners as TIMEOUT.
         /// </summary>
         public static async void OnStateUnregistered()
         {
@@ -84,6 +84,7 @@ namespace CSAccount.Verification
             catch (Exception e)
             {
                 SSOLogger.Err("Exception occurred" + e.ToString());
+                EventMediator.Trigger(SSOEvent.EVENT_PUSH_SERVICE_SETUP_CB, TIMEOUT);
             };
         }
         public static void OnStateRegistered()
@@ -219,6 +220,9 @@ namespace CSAccount.Verification
                     }
                     SSOLogger.Info("Push service is connected, try to disconnect");
                     PushClient.PushServiceDisconnect();
+                    PushClient.StateChanged -= EventHandlerStateChanged;
+                    PushClient.NotificationReceived -= EventHandlerNotificationReceived;
+                    IsConnected = false;
                 }
             }
             catch (Exception e)
