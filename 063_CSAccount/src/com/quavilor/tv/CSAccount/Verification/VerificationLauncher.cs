@@ -264,16 +264,16 @@ namespace com.quavilor.tv.CSAccount.Verification
         }
 
         /// <summary>
-        /// Always returns true; LauncherInner's status is ignored, so failures inside it do not
-        /// make the caller exit here.
+        /// Returns false only when LauncherInner reports ERRORPARAM, so the caller can exit on that
+        /// failure.
         /// </summary>
         private bool Launcher(AppControlReceivedEventArgs e, string inputId, OnLauncherCB cb, string verificationType = "")
         {
             SSOLogger.Start("");
 
-            LauncherInner(new ModuleLauncherInput { AccountId = inputId, Data = verificationType, CB = cb, AppControlArgs = e });
+            ModuleLaunchStatus status = LauncherInner(new ModuleLauncherInput { AccountId = inputId, Data = verificationType, CB = cb, AppControlArgs = e });
 
-            return true;
+            return status != ModuleLaunchStatus.ERRORPARAM;
         }
 
         public static bool IsLaunchInternal = false;
