@@ -120,7 +120,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
             if (MsgPortState == MessagePortState.DisConnect)
             {
                 ArtLog.E?.Invoke($"retry msgport connect");
-                InitializeMessage();
+                if (Thread.CurrentThread.ManagedThreadId != MainThreadUtil.MainThreadId)
+                {
+                    MainThreadUtil.MainContext.Post((object obj) => SendMessageToContent(messageType, value), null);
+                    return;
+                }
+                InitializeMessage(launchedFullScreenInfo);
             }
             
             string msgAppId = null;
