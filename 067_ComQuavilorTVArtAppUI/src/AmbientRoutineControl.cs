@@ -1285,13 +1285,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     routine.EndTimeHour, routine.EndTimeMin, 0);
 
                 // For a window that crosses midnight, a launch after today's start up to
-                // tomorrow's end, or a launch up to today's end, falls in the current or previous
-                // night's run. Either way the user left this run, so it stays cancelled.
+                // tomorrow's end, or, while today's end is not past, a launch after yesterday's
+                // start up to today's end, falls in the run now going. Either way the user left
+                // this run, so it stays cancelled.
                 if (routine.EndTimeHour < routine.StartTimeHour)
                 {
                     DateTime routineEndPlusDay = routineEnd.AddDays(1);
                     if ((DateTime.Compare(launchedTime, routineStart) == 1 && DateTime.Compare(launchedTime, routineEndPlusDay) != 1)
-                        || (DateTime.Compare(launchedTime, routineStart) != 1 && DateTime.Compare(launchedTime, routineEnd) != 1))
+                        || (DateTime.Compare(currentTime, routineEnd) != 1 && DateTime.Compare(launchedTime, routineStart.AddDays(-1)) == 1 && DateTime.Compare(launchedTime, routineEnd) != 1))
                     {
                         ArtLog.I("routine is unsetted. routine  start time : " + routineStart.ToString()
                            + " routine end time : " + routineEnd.ToString() + " latest content launched time " + launchedTime.ToString());
