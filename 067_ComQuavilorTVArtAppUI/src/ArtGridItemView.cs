@@ -59,8 +59,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 // hide subtext in case of Google Art, Loading, Error
                 SubText1 = string.Empty;
-                // The subtext layout is hidden here but never shown again in the else branch, so a
-                // reused view keeps it hidden.
+                // The subtext layout is hidden here and shown again in the else branch, so a
+                // reused view shows it for ordinary items.
                 if (GetElement("TextTile") is TextTileBase textTile)
                 {
                     if (textTile.GetElement("SubTextLayout") is Layout subTextLayout)
@@ -72,6 +72,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
             else
             {
                 SubText1 = content.ArtistName;
+                if (GetElement("TextTile") is TextTileBase textTile)
+                {
+                    if (textTile.GetElement("SubTextLayout") is Layout subTextLayout)
+                    {
+                        subTextLayout.Show();
+                    }
+                }
             }
 
             ArtLog.I($"OnBindItemView... itemIndex:{itemIndex}, Checked:{Checked}, CheckBoxVisibility:{CheckBoxVisibility}");
