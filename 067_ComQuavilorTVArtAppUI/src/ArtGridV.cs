@@ -83,6 +83,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 			// Set model
 			idItemIDTable.Clear();
 			idItemPathTable.Clear();
+			gridItems = new List<ArtGridItem>();
 			for (int i = 0; i < items.Count; ++i)
 			{
 				ArtGridItem item = items[i];
