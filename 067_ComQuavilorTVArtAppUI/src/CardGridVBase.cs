@@ -29,22 +29,26 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// than one cell.
         /// </summary>
         public Dictionary<string, List<Point>> itemKeyIndex;
+        protected readonly object itemKeyIndexLock = new object();
 
         public virtual void SetData(List<object> list)
         {
             // Clears stale positions before the list is swapped, otherwise a finished download
             // could refresh a cell that now holds other data.
-            itemKeyIndex.Clear();
+            lock (itemKeyIndexLock)
+            {
+                itemKeyIndex.Clear();
+            }
             dataList = list;
             if (bridge == null)
             {
                 // The bridge is created once and reused; later calls only reset its data so the
                 // grid keeps the same bridge instance.
-                bridge = new CardGridVBridge(list, typeof(CardGridVBase));
+                bridge = new CardGridVBridge(new List<object>(list), GetType());
             }
             else
             {
-                bridge.ResetData(list);
+                bridge.ResetData(new List<object>(list));
             }
             SetBridge(bridge);
             // Rebinds after SetBridge so the bind callback is attached to the bridge now in use.
@@ -106,30 +110,36 @@ namespace Com.Quavilor.TV.ArtApp.UI
             List<Point> itemPoints;
             // The ContainsKey check is redundant with TryGetValue; the list is mutated in place
             // and reassigned to the same key.
-            if (itemKeyIndex.ContainsKey(key) && itemKeyIndex.TryGetValue(key, out itemPoints))
+            lock (itemKeyIndexLock)
             {
-                itemPoints.Add(point);
-                itemKeyIndex[key] = itemPoints;
-            }
-            else
-            {
-                var list = new List<Point> { point };
-                itemKeyIndex[key] = list;
+                if (itemKeyIndex.ContainsKey(key) && itemKeyIndex.TryGetValue(key, out itemPoints))
+                {
+                    itemPoints.Add(point);
+                    itemKeyIndex[key] = itemPoints;
+                }
+                else
+                {
+                    var list = new List<Point> { point };
+                    itemKeyIndex[key] = list;
+                }
             }
         }
 
         internal void OnDownload(object sender, DownloadManager.DownloadEventHandlerArgs e)
         {
             // Failed downloads and IDs this grid never requested are ignored.
-            if (e.Result && itemKeyIndex.ContainsKey(e.DownloadedContentID))
+            lock (itemKeyIndexLock)
             {
-                for (int i = 0; i < itemKeyIndex[e.DownloadedContentID].Count; i++)
+                if (e.Result && itemKeyIndex.ContainsKey(e.DownloadedContentID))
                 {
-                    var xy = itemKeyIndex[e.DownloadedContentID][i];
-                    ArtLog.E($"update {e.DownloadedContentID} : {xy.X},{xy.Y}");
-                    // Refreshes exactly one item at each recorded position, which triggers a
-                    // rebind that now finds the downloaded thumbnail.
-                    bridge?.NotifyDataChanged(xy.X, xy.Y, 1);
+                    for (int i = 0; i < itemKeyIndex[e.DownloadedContentID].Count; i++)
+                    {
+                        var xy = itemKeyIndex[e.DownloadedContentID][i];
+                        ArtLog.E($"update {e.DownloadedContentID} : {xy.X},{xy.Y}");
+                        // Refreshes exactly one item at each recorded position, which triggers a
+                        // rebind that now finds the downloaded thumbnail.
+                        bridge?.NotifyDataChanged(xy.X, xy.Y, 1);
+                    }
                 }
             }
         }

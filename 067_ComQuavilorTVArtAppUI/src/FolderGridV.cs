@@ -85,20 +85,22 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
 
         /// <summary>
-        /// Same as the base version, except the bridge is created with typeof(FolderGridV); the
-        /// base version's type would make OnCreateItemView throw.
+        /// Same as the base version, with the bridge created for typeof(FolderGridV).
         /// </summary>
         public override void SetData(List<object> list)
         {
-            itemKeyIndex.Clear();
+            lock (itemKeyIndexLock)
+            {
+                itemKeyIndex.Clear();
+            }
             dataList = list;
             if (bridge == null)
             {
-                bridge = new CardGridVBridge(list, typeof(FolderGridV));
+                bridge = new CardGridVBridge(new List<object>(list), typeof(FolderGridV));
             }
             else
             {
-                bridge.ResetData(list);
+                bridge.ResetData(new List<object>(list));
             }
             SetBridge(bridge);
             SetItemBindAction();
