@@ -23,7 +23,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
     /// </summary>
     public class ContentAppControl : IContentControl
     {
-        private AppManager.InstallEventHandler installNotify;
+        private readonly Dictionary<string, AppManager.InstallEventHandler> installNotifyMap = new Dictionary<string, AppManager.InstallEventHandler>();
         private const int LaunchTryCount = 0;
         private const int LaunchTryMax = 5;
         private AppDB appDB = new AppDB();
@@ -530,12 +530,16 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         ArtLog.I("[" + targetApp.AppID + "] is not existed in WAS DB. this will be installed.");
                     }
 
-                    // The handler is stored in a field so that the cancel handling in
+                    // The handler is stored per content ID so that the cancel handling in
                     // NotifyInstallStatus can register the same handler again with MonitorInstall.
-                    installNotify = new AppManager.InstallEventHandler(delegate (string storeId, AppManager.CallBackEventType type, int progress, AppManager.ErrorCodeEnum errorcode, IntPtr userData)
+                    var notify = new AppManager.InstallEventHandler(delegate (string storeId, AppManager.CallBackEventType type, int progress, AppManager.ErrorCodeEnum errorcode, IntPtr userData)
                     {
                         NotifyInstallStatus(storeId, type, progress, errorcode, appDB, targetApp, info);
                     });
+                    lock (installNotifyMap)
+                    {
+                        installNotifyMap[targetApp.ContentID] = notify;
+                    }
 
                     HandleInstalledAppStatus(installedApp, appDB, targetApp, info);
                     return null;
@@ -584,7 +588,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                             AppManager appMgr = new AppManager();
                             ArtLog.E("Register Monitor");
                             appMgr.CancelMonitorInstall(InstallInfo);
-                            appMgr.MonitorInstall(InstallInfo, installNotify);
+                            appMgr.MonitorInstall(InstallInfo, GetInstallNotify(targetApp.ContentID));
                         }
                         catch (Exception)
                         {
@@ -762,14 +766,23 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 try
                 {
                     InstallInfo = new InstallControl(targetApp.ContentID);
-                    // installNotify must already be assigned, since it was set just before this
-                    // call in InstallContent.
-                    appMgr.Install(InstallInfo, installNotify);
+                    // The handler for this content must already be stored, since it was set just
+                    // before this call in InstallContent.
+                    appMgr.Install(InstallInfo, GetInstallNotify(targetApp.ContentID));
                 }
                 catch (Exception e)
                 {
                     ArtLog.E(e.Message);
                 }
+            }
+        }
+
+        private AppManager.InstallEventHandler GetInstallNotify(string contentId)
+        {
+            lock (installNotifyMap)
+            {
+                installNotifyMap.TryGetValue(contentId, out var notify);
+                return notify;
             }
         }
 
