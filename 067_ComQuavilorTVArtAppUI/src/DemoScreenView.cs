@@ -100,8 +100,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
             rootLayout.UpdateLayout();
 
             // Opening the view flips the stored mode rather than reapplying it, so each visit
-            // toggles it. The field keeps the old value until a key press.
-            SetDemoMode(!demoMode);
+            // toggles it. The field is updated to the mode now shown.
+            demoMode = !demoMode;
+            SetDemoMode(demoMode);
         }
 
         private void CreateDemoText()
