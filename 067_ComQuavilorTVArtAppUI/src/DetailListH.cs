@@ -39,8 +39,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         private Dictionary<string, List<Point>> idItemPathTable = new Dictionary<string, List<Point>>();
 
         /// <summary>
-        /// Never cleared, so calling SetData a second time appends the new rows after the old ones
-        /// while the ID tables hold only the new positions.
+        /// Replaced on every SetData call, so it holds the same rows as the ID tables.
         /// </summary>
         List<List<DetailListHItem>> dataList = new List<List<DetailListHItem>>();
 
@@ -108,6 +107,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             idItemIDTable.Clear();
             idItemPathTable.Clear();
+            dataList = new List<List<DetailListHItem>>();
             
             for (int i = 0; i < relatedItems.Count; ++i)
             {
