@@ -99,7 +99,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             this.Template.Update();
 
-            this.SetFocusToCurrentButton();
+            if (this.buttons.Count > 0)
+            {
+                this.SetFocusToCurrentButton();
+            }
         }
 
         public override void Dispose()
@@ -182,7 +185,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 // A saved focus position wins over the button focus. It is used once and then
                 // cleared, so the next focus gain falls back to the buttons. If the saved
-                // component is not "grid" or the grid was never built, no focus is set here.
+                // component is not "grid" or the grid was never built, the buttons get focus.
                 if (this.intialFocusInfo != null) //Has initial focus info
                 {
                     this.intialFocusInfo.TryGetValue("component", out string componentString);
@@ -201,6 +204,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         this.intialFocusInfo = null;
 
                         FocusControl.Instance.SetCurrentFocusView(this.detailListH);
+                    }
+                    else
+                    {
+                        this.intialFocusInfo = null;
+                        this.SetFocusToCurrentButton();
                     }
                 }
                 else
