@@ -184,7 +184,16 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 if (extraInfo.Param != null)
                 {
-                    LaunchApp(appID, extraInfo.Param, false, 1);
+                    var launchRequest = new AppControl
+                    {
+                        ApplicationId = appID.Trim(),
+                        Operation = AppControlOperations.Default
+                    };
+                    foreach (var item in extraInfo.Param)
+                    {
+                        launchRequest.ExtraData.Add(item.Key, item.Value);
+                    }
+                    AppControl.SendLaunchRequest(launchRequest);
                 }
             }
             catch (Exception)
