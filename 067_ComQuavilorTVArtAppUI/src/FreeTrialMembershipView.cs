@@ -678,6 +678,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
 		    string ttsMessage = title.Text + " , " + subTitle.Text + " , " + description.Text + " , ";
 		    foreach(TextBox tb in this.textBoxs)
 		    {
+		        if (tb == null)
+		        {
+		            continue;
+		        }
 		        ttsMessage += tb.Text + " , ";
 		    }
 			ttsMessage += button.Text + " , " + TextResourceHelper.GetText(TextTypes.Button);
