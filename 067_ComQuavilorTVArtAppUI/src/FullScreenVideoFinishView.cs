@@ -219,7 +219,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         private void CreateTitle()
         {
-            layout1_1_2_2 = new Layout(LayoutTypes.Absolute);
+            layout1_1_2_2 = new Layout(LayoutTypes.Vertical);
             layout1_1_2_2.Name = "layout1_1_2_2";
             layout1_1_2_2.BackgroundColor = Color.Transparent;
             layout1_1_2_2.UnitSize = new UnitSize(67, 27);
