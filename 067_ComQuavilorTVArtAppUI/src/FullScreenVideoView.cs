@@ -303,6 +303,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     // Title and VideoUrl are overwritten from other fields afterwards.
                     videoPlayerInfo = JsonConvert.DeserializeObject<VideoPlayer.VideoPlayerInfo>(launch_app_info);
                     
+                    if (videoPlayerInfo == null)
+                    {
+                        throw new ArgumentException("Invalid param");
+                    }
+
                     if (videoPlayerInfo != null)
                     {
                         videoPlayerInfo.Title =  GetInfo(sampleViewInfo.Extra, "main_text");
