@@ -239,6 +239,16 @@ namespace Tests
             Assert.DoesNotContain("FULLSCREEN_IN", refused.Out);
             Assert.Contains("DetailViewBasicButton \"ArtDetailViewBasicButton_COM_TV_SID_SIGN_IN\"", refused.Out);
         }
+
+        // A launch whose deep link is not JSON opens on the unexpected-error popup.
+        [Fact]
+        public void ADeepLinkThatIsNotJsonShowsTheErrorPopup()
+        {
+            var run = Art(new[] { "deeplink=notjson" }, "wait 4000\ndump\n");
+
+            Assert.Contains("RootLayout \"ArtPopupLayout\"", run.Out);
+            Assert.Contains("text=\"PJT_SID_MIX_UNEXPECTED_PROBLEM_OCCURRED_KR_MP\"", run.Out);
+        }
     }
 
     [CollectionDefinition("ArtApp", DisableParallelization = true)]

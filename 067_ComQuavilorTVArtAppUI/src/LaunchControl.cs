@@ -249,7 +249,19 @@ namespace Com.Quavilor.TV.ArtApp.UI
             string deeplink;
             if (CheckDeepLinkMode(out deeplink, arg))
             {
-                var deepLnkInfo = JsonConvert.DeserializeObject<DeepLinkInfo>(deeplink);
+                DeepLinkInfo deepLnkInfo;
+                try
+                {
+                    deepLnkInfo = JsonConvert.DeserializeObject<DeepLinkInfo>(deeplink);
+                }
+                catch (Exception e)
+                {
+                    ArtLog.E(e.ToString());
+                    var entInfo = new EntranceInfo(EntranceType.Invalid);
+                    entInfo.ErrorType = ErrorDefine.ErrorType.INVALD_DEEPLINK;
+                    mainControl.Start(entInfo);
+                    return;
+                }
                 var command = deepLnkInfo?.Command ?? string.Empty;
                 // For fullscreen non-routine or recent deep links, the main window is pre-raised
                 // first and the deep link runs later at low priority, so the black window shows
