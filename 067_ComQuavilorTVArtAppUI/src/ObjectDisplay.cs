@@ -160,9 +160,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         public static void DestroyAllViewRect(Layer displayLayer)
         {
-            // Views are removed and disposed, but viewDic is never cleared. Calling DrawRectangle
-            // again therefore keeps adding entries, and a second call here meets views that were
-            // already disposed.
+            // Views are removed and disposed, then viewDic is cleared so that later drawing starts
+            // from an empty set.
             foreach (KeyValuePair<View, string> item in viewDic)
             {
                 View view = item.Key;
@@ -174,6 +173,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     view = null;
                 }
             }
+
+            viewDic.Clear();
         }
 
         public static void DrawCenterLine(Layer displayLayer)
