@@ -300,7 +300,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         builder.Append(string.Format("[BGImg:\"{0}\"]", imageboxList.BackgroundImage));
                         builder.Append(Environment.NewLine);
                         ObjectDisplay.DrawRectangle(displayLayer, imageboxList);
-                        UIDebugger.E(builder.ToString());
+                        UIDump.E(builder.ToString(), "DUMP");
                     }
                 }
                 else
@@ -344,7 +344,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         builder.Append(string.Format("[Opacity:{0}]", myView.Opacity));
                         builder.Append(Environment.NewLine);
                         ObjectDisplay.DrawRectangle(displayLayer, myView);
-                        UIDebugger.E(builder.ToString());
+                        UIDump.E(builder.ToString(), "DUMP");
                     }
                 }
             }
