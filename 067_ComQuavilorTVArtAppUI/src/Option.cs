@@ -104,10 +104,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
         public bool UpdateButtons(List<OptionButton> listButtons, OptionButtonInfo buttonInfo, int focusButtonIndex = 0)
         {
-            // Returns false without rebuilding when every current button is also in the new list,
-            // compared by reference. An empty current list always matches, so no rebuild happens
-            // from the empty state.
-            if (this.listButtons.Intersect(listButtons).Count() == this.listButtons.Count)
+            // Returns false without rebuilding when every current button is also in the new list
+            // and the new list holds no other buttons, compared by reference. An empty current list
+            // always matches, so no rebuild happens from the empty state.
+            if (this.listButtons.Intersect(listButtons).Count() == this.listButtons.Count
+                && (this.listButtons.Count == 0 || listButtons.Count == this.listButtons.Count))
             {
                 return false;
             }
