@@ -442,10 +442,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 int focusButtonIndex = popupBase.FocusedButtonIndex;
                 // The index check protects against a focus index beyond the registered handlers. A
-                // null handler entry still throws.
+                // button without a handler is skipped.
                 if (focusButtonIndex < selectHandler.Count)
                 {
-                    selectHandler[focusButtonIndex]?.handler(selectHandler[focusButtonIndex]?.userdata);
+                    selectHandler[focusButtonIndex]?.handler?.Invoke(selectHandler[focusButtonIndex]?.userdata);
                 }
             }
         }
