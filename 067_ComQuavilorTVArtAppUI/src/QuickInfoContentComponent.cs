@@ -576,8 +576,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         private void SendContentClickKPI()
         {
             // The English category name is preferred as the group tag. The localised name is used
-            // when it is null or empty. CurrentCategory is dereferenced here without a null check.
-            var groupTag = string.IsNullOrEmpty(CurrentCategory.EnglishName) ? CurrentCategory.CategoryName : CurrentCategory.EnglishName;
+            // when it is null or empty. Both are null when there is no category.
+            var groupTag = string.IsNullOrEmpty(CurrentCategory?.EnglishName) ? CurrentCategory?.CategoryName : CurrentCategory.EnglishName;
 
             // ## Send KPI Log
             KPILog.Instance.EV901_CONTENT_CLICK.CurrentPage = KPILogUtil.GetCurrentPage();
@@ -586,7 +586,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             KPILog.Instance.EV901_CONTENT_CLICK.GroupTitle = groupTag;
             KPILog.Instance.EV901_CONTENT_CLICK.EntityId = focusedContent?.ContentID;
             KPILog.Instance.EV901_CONTENT_CLICK.ActionInfo = "Fullscreen";
-            KPILog.Instance.EV901_CONTENT_CLICK.ArtNum = CurrentCategory.NumOfContent;
+            KPILog.Instance.EV901_CONTENT_CLICK.ArtNum = CurrentCategory != null ? CurrentCategory.NumOfContent : default;
 
             KPILog.Instance.EV901_CONTENT_CLICK.SendKPILog();
         }
