@@ -444,9 +444,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 return true;
             }
 
-            if (info.Content.ContentID == content.ContentID)
+            if (info.Content?.ContentID == content.ContentID)
             {
-                ArtLog.I("same, no need to change." + info.Content.ContentID);
+                ArtLog.I("same, no need to change." + info.Content?.ContentID);
                 return true;
             }
 
