@@ -7,21 +7,21 @@ namespace Com.Quavilor.TV.ArtApp.UI
     {
         private const string LOG_TAG = "DUMP";
         /// <summary>
-        /// Plain log delegates tagged "DUMP". The object argument is cast to string, so any other
-        /// type throws InvalidCastException.
+        /// Plain log delegates tagged "DUMP". The object argument is converted with ToString, so
+        /// any message type is accepted.
         /// </summary>
         public delegate void Log(object errText, string tag = LOG_TAG);
 
         public static Log I = (object str, string tag) =>
-                Tizen.InternalLog.Info(tag, (string)str);
+                Tizen.InternalLog.Info(tag, str?.ToString());
 
         public static Log D = (object str, string tag) =>
-                Tizen.InternalLog.Debug(tag, (string)str);
+                Tizen.InternalLog.Debug(tag, str?.ToString());
 
         public static Log W = (object str, string tag) =>
-                Tizen.InternalLog.Warn(tag, (string)str);
+                Tizen.InternalLog.Warn(tag, str?.ToString());
 
         public static Log E = (object str, string tag) =>
-                Tizen.InternalLog.Error(tag, (string)str);
+                Tizen.InternalLog.Error(tag, str?.ToString());
     }
 }
