@@ -262,13 +262,17 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // Display and its window are reused.
             if (videoPlayer != null && videoPlayer.State != PlayerState.Idle)
             {
-                videoPlayer.Stop();
+                if (videoPlayer.State == PlayerState.Playing || videoPlayer.State == PlayerState.Paused)
+                {
+                    videoPlayer.Stop();
+                }
                 videoPlayer.Unprepare();
                 ArtLog.E("Stop Video");
             }
 
             if (videoPlayer == null)
             {
+                currentViewOrientation = (Window.WindowOrientation)(-1);
                 videoPlayer = new Tizen.TV.Multimedia.Player()
                 {
                     Display = new Display(info?.Window),
@@ -364,6 +368,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 }
                 videoPlayer.Dispose();
                 videoPlayer = null;
+                currentViewOrientation = (Window.WindowOrientation)(-1);
 
                 videoPlayer = new Tizen.TV.Multimedia.Player()
                 {
