@@ -73,6 +73,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 }
             }
 
+            UnsetTimeout();
+
             DisposeRootLayout();
 
             ArtLog.E($"Dispose [{viewInfo.ViewID}] {viewInfo.Type}");
