@@ -118,10 +118,14 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     UpdatePreviousGroup();
                     ArtLog.I.Invoke($"[{viewID}]{viewBase.GetViewType()} is added to logicalViewStack. count = {logicalViewStack.Count}");
 
-                    // Only one stackable view stays alive; the one below is disposed and is
-                    // rebuilt from its ViewInfo when the user returns.
+                    // The top view and the previous stackable view (often the same) are disposed,
+                    // so only one stackable view stays alive; the one below is rebuilt from its
+                    // ViewInfo when the user returns.
                     if (currentView != null)
                         DestroyViewFromActualViewStackInMainThread(currentView);
+                    var previousStackableView = this.actualViewStack.FindLast(x => x != viewBase && x.GetViewInfo().IsStackableView);
+                    if (previousStackableView != null)
+                        DestroyViewFromActualViewStackInMainThread(previousStackableView);
                 }
 
                 // Showing after the push and the disposal makes the new view appear on a stack
