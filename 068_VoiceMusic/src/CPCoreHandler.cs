@@ -132,8 +132,8 @@ namespace VoiceMusic
         public void SetCancel()
         {
             m_bCancelSearch = true;
-            m_bTimeout = true;
             ResetTimer();
+            m_bTimeout = true;
         }
 
         public void SetLoginInfo(string ID, string PW)
@@ -485,8 +485,8 @@ namespace VoiceMusic
         }
 
         /// <summary>
-        /// Clears the timeout flag too, so a new request after a finished or cancelled flow is not
-        /// ignored.
+        /// Clears the timeout flag too, so a new request after a finished flow is not ignored;
+        /// after a cancel or a CPCoreError the flag stays set until the next request clears it.
         /// </summary>
         void ResetTimer()
         {
@@ -634,9 +634,9 @@ namespace VoiceMusic
                     }
                     else
                     {
-                        // Restarts the item cursor at 0 for the list the coming Browse response
-                        // delivers.
-                        m_mediaIDIdxForMatchingData = 0;
+                        // Sets the item cursor before 0 so the coming Browse response starts its
+                        // list at 0.
+                        m_mediaIDIdxForMatchingData = -1;
                         if (-1 == m_mediaIDCategoryCurrentIdx)
                         {
                             m_mediaIDCategoryCurrentIdx = 0;
@@ -1026,6 +1026,11 @@ namespace VoiceMusic
             {
                 Log.Info("VOICEMUSIC", "ResetTimer for eventName:" + eventName);
                 ResetTimer();
+                // A flow that ended in an error ignores any answer still on its way.
+                if (eventName == "CPCoreError")
+                {
+                    m_bTimeout = true;
+                }
             }
             // Requires AttachViewer to have been called before any response arrives.
             m_cpViewer.Update(this, eventName);
@@ -1041,6 +1046,7 @@ namespace VoiceMusic
         {
             Log.Info("VOICEMUSIC", "");
 
+            m_bTimeout = false;
             // get authentication status
             m_CPCore.GetAuthenticationStatus(m_CPId);
             // get playable information via core
@@ -1053,6 +1059,7 @@ namespace VoiceMusic
 
             // Each station track request gets its own timeout, because the timer is disarmed after
             // every successful GetPlayList.
+            m_bTimeout = false;
             RadioInfoResponseTimer.Change(CPMANAGER_SEARCH_TIMEOUT, Timeout.Infinite);
             m_bRadioInfoTimer = true;
             Log.Info("VOICEMUSIC", "CPCoreHandler - started internal timer...");
@@ -1066,6 +1073,7 @@ namespace VoiceMusic
         {
             Log.Info("VOICEMUSIC", "");
 
+            m_bTimeout = false;
             RadioInfoResponseTimer.Change(CPMANAGER_SEARCH_TIMEOUT, Timeout.Infinite);
             m_bRadioInfoTimer = true;
             Log.Info("VOICEMUSIC", "CPCoreHandler - started internal timer...");
