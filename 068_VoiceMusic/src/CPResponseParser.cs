@@ -199,7 +199,7 @@ namespace VoiceMusic
 
                 // Reads to the end of the document rather than the end of async_response. Any
                 // matching element later in the reply is still picked up.
-                while (reader.Read())
+                while (!reader.EOF)
                 {
                     // album, artist, song, station and esalbum only set the content type and do
                     // not consume their content. The type last seen before a mediaid is the one
@@ -225,18 +225,23 @@ namespace VoiceMusic
                             break;
                         case "album":
                             mediaidItem.contentType = CPContentType.CONTENT_TYPE_ALBUM;
+                            reader.Read();
                             break;
                         case "artist":
                             mediaidItem.contentType = CPContentType.CONTENT_TYPE_ARTIST;
+                            reader.Read();
                             break;
                         case "song":
                             mediaidItem.contentType = CPContentType.CONTENT_TYPE_SONG;
+                            reader.Read();
                             break;
                         case "station":
                             mediaidItem.contentType = CPContentType.CONTENT_TYPE_STATION;
+                            reader.Read();
                             break;
                         case "esalbum":
                             mediaidItem.contentType = CPContentType.CONTENT_TYPE_ESALBUM;
+                            reader.Read();
                             break;
                         case "title":
                             mediaidItem.title = reader.ReadElementContentAsString();
@@ -244,6 +249,9 @@ namespace VoiceMusic
                         case "mediaid":
                             mediaidItem.data = reader.ReadElementContentAsString();
                             bListItemAdd = true;
+                            break;
+                        default:
+                            reader.Read();
                             break;
                     }
 
@@ -311,10 +319,9 @@ namespace VoiceMusic
                     return null;
                 }
 
-                // Each ReadElementContentAsString moves the reader past the element's end tag.
-                // reader.Read then steps to the next node, so a tag right after the one just read
-                // can be skipped. Keep the tag order the service sends.
-                while (reader.Read())
+                // Each ReadElementContentAsString moves the reader past the element's end tag onto
+                // the next node, so reader.Read is only called for nodes that are not read here.
+                while (!reader.EOF)
                 { 
                     switch (reader.Name) 
                     { 
@@ -446,6 +453,9 @@ namespace VoiceMusic
                             {
                                 Log.Error("VOICEMUSIC", "Failed by empty content");
                             }
+                            break;
+                        default:
+                            reader.Read();
                             break;
                     }
                 }
