@@ -18,8 +18,8 @@ namespace VoiceMusic
         private IInputManager _InputManager;
         /// <summary>
         /// This starts true and is cleared by the first ReadyToPlay that arrives, or earlier when
-        /// PrepareForPlay reports the TV is already ready. Nothing here sets it back to true, so
-        /// only the first ReadyToPlay is ever forwarded to a source.
+        /// PrepareForPlay reports the TV is already ready. A voice request that finds the TV not
+        /// yet ready sets it back to true, so the next ReadyToPlay is forwarded to that source.
         /// </summary>
         private bool m_bNeedReadyToPlayEvent = true;
         /// <summary>
@@ -471,6 +471,10 @@ namespace VoiceMusic
                 //it is not needed to wait readyToPlay event
                 m_bNeedReadyToPlayEvent = false;
             }
+            else
+            {
+                m_bNeedReadyToPlayEvent = true;
+            }
             mySource?.ProcessInitialEvent(sender, s, readyToPlay);
         }
 
@@ -540,6 +544,10 @@ namespace VoiceMusic
             {
                 //it is not needed to wait readyToPlay event
                 m_bNeedReadyToPlayEvent = false;
+            }
+            else
+            {
+                m_bNeedReadyToPlayEvent = true;
             }
             mySource?.ProcessInitialUiEvent(sender, s, readyToPlay);
         }
