@@ -105,6 +105,7 @@ namespace VoiceMusic
 				// The controller handlers are removed before the manager is disposed, while the
 				// controller still belongs to a live manager.
 				Deinitialize(m_mediaController);
+				m_mediaController = null;
 				m_mediaControllerManager.Dispose();
 				m_mediaControllerManager = null;
 			}
@@ -326,15 +327,22 @@ namespace VoiceMusic
 		}
 
 		/// <summary>
-		/// This is async void, so callers cannot await it and an exception from RequestCommandAsync
-		/// is not caught here.
+		/// This is async void, so callers cannot await it. An exception from RequestCommandAsync
+		/// is caught and logged here.
 		/// </summary>
 		private async void Request(PlaybackCommand pc)
 		{
 			Log.Info("VOICEMUSIC", "pc.Action:" + pc.Action);
 			if (m_mediaController != null)
 			{
-				await m_mediaController.RequestCommandAsync(pc);
+				try
+				{
+					await m_mediaController.RequestCommandAsync(pc);
+				}
+				catch (Exception e)
+				{
+					Log.Error("VOICEMUSIC", "exception:" + e);
+				}
 				Log.Info("VOICEMUSIC", "Finish");
 			}
 		}
