@@ -221,7 +221,12 @@ namespace VoiceMusic
                 // replayed by the delay timer.
                 m_musicEventArgs = musicEventArgs;
                 if (m_bMcConnected == true) {
-                    Bundle b = await SearchMc (musicEventArgs);
+                    Bundle b = null;
+                    try {
+                        b = await SearchMc (musicEventArgs);
+                    } catch (Exception e) {
+                        Log.Warn ("VOICEMUSIC", "exception: " + e);
+                    }
                     Log.Info ("VOICEMUSIC", "");
                     if (b != null) {
                         Log.Debug ("VOICEMUSIC", "");
