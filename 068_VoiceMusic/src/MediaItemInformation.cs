@@ -41,7 +41,7 @@ namespace VoiceMusic
             CurrentMusicIndex = 0;
 
             // Asking for the first track right away makes a new list start playing; an empty list
-            // throws when index 0 is read.
+            // requests nothing.
             Log.Info("VOICEMUSIC", "ListCount:" + MusicIDList?.Count.ToString() + "  index:" + CurrentMusicIndex.ToString());
             // notify change item to player
             RequestMediaInformation();
@@ -87,7 +87,7 @@ namespace VoiceMusic
 
         public override void RequestMediaInformation()
         {
-            if (MusicIDList == null)
+            if (MusicIDList == null || MusicIDList.Count == 0)
             {
                 Log.Error("VOICEMUSIC", "No MusicIDList");
                 return;
