@@ -117,7 +117,7 @@ namespace VoiceMusic
             if (PreloadingPlayerApp.IsPreloadingTvMode()
             && PreloadingPlayerApp.IsSupportedPreloading(m_cpInfo.GetCpId()))
             {
-                m_mcClient.ProcessKeyEvent(new KeyEventArgs("Stop"));
+                m_mcClient?.ProcessKeyEvent(new KeyEventArgs("Stop"));
             }
             else
             {
