@@ -225,7 +225,7 @@ namespace VoiceMusic {
                 Tizen.Log.Error("VOICEMUSIC", e.ResponseResult.ToString()+"=> Skip ["+ e.MediaID + "] song!!");
 
                 myMediaInformation.RemoveMediaItemFromList(e.MediaID);
-                Next();
+                myMediaInformation.RequestPlayNextMedia();
                 return;
             }
 
