@@ -265,9 +265,9 @@ namespace VoiceMusic.Player
                 return result;
             }
 
-            // No state event follows a successful seek. Listeners are left at TRANSITIONING until
-            // another event arrives.
+            // A successful seek is followed by a state event carrying the current state.
             UpdatePlayerState();
+            SendPlayerStateEvent();
 
             return result;
         }
