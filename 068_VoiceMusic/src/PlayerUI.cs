@@ -260,7 +260,7 @@ namespace VoiceMusic
           Log.Info(LogTag, "");
           // Updates are accepted only for the request id of the last handled SHOW; an UPDATE or
           // repeated SHOW from another request is dropped without touching the display.
-          if(m_playerUiArg.RequestId != s.RequestID)
+          if(m_playerUiArg.RequestId != ((s.RequestID == null) ? "" : s.RequestID))
           {
             Log.Info(LogTag, "RequestId:[" + s.RequestID + "] not equal with last SHOW:[" + m_playerUiArg.RequestId
               + "], update ignored");
@@ -653,6 +653,7 @@ namespace VoiceMusic
       if(bProcess)
       {
         Log.Debug(LogTag, "m_uiMode:" + m_uiMode.ToString());
+        m_bAlreadyHandleShow = false;
         m_playerUiArg.Clear();
         destroyUi();
         // The mode is reset to Unknown here, so the next SHOW builds a new layout from scratch.
