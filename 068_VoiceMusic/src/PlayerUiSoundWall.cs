@@ -371,9 +371,9 @@ namespace VoiceMusic
         {
             Tizen.Log.Info(Globals.Tag, "m_uiMode:" + m_uiMode);
 
-            // The same timer rule as RestartWindowTimeout; this applies even when the current view
-            // is the minimized one.
-            if (!m_playerUiArg.IsNoMediaUi)
+            // The same timer rule as RestartWindowTimeout, applied only while a view exists; this
+            // applies even when the current view is the minimized one.
+            if (m_playerUiP != null && !m_playerUiArg.IsNoMediaUi)
             {
                 StartWindowTimeoutTimer(getCurrentWindowTimeout());
             }
