@@ -181,8 +181,8 @@ namespace VoiceMusic
 			// Ambient support and term agreement can change between shows, so the mini mode button
 			// visibility is checked again on every Show.
 			CheckAndShowMiniModeButton();
-			// Show dereferences m_playerUiArg here, so UpdateContent must be called before the
-			// first Show.
+			// Show reads m_playerUiArg here, which may still be null before the first
+			// UpdateContent.
 			updateEqualizerIcon();
 			checkForWheelGuide();
 		}
@@ -1146,7 +1146,7 @@ namespace VoiceMusic
 
 		private void updateEqualizerIcon()
 		{
-			if (m_playerUiArg.PlayerState == "PLAYING")
+			if (m_playerUiArg != null && m_playerUiArg.PlayerState == "PLAYING")
 			{
 				m_equalizerImage.Play();
 			}
