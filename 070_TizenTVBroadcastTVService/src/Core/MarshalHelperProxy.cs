@@ -12,7 +12,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
     /// reply (one node an output, tagged with its position among the outputs). An output that the
     /// reply does not name keeps the value it had.
     /// </summary>
-    internal class MarshalHelperProxy
+    internal class MarshalHelperProxy : IDisposable
     {
         private List<object> inputs = new List<object>();
         private List<object> outputs = new List<object>();
@@ -89,6 +89,11 @@ namespace Tizen.TV.Broadcast.TVService.Core
         {
             inputs = null;
             outputs = null;
+        }
+
+        public void Dispose()
+        {
+            Destroy();
         }
     }
 }

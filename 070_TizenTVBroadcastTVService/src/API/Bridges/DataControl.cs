@@ -69,7 +69,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         {
             int res_rtn = -1;
 
-            MarshalHelperProxy m_helper = new MarshalHelperProxy();
+            using MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
             // The status slot is pushed first in every call; it keeps -1 if the service never
             // writes it.
@@ -99,7 +99,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         {
             int res_rtn = -1;
 
-            MarshalHelperProxy m_helper = new MarshalHelperProxy();
+            using MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
             m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
@@ -118,7 +118,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         {
             int res_rtn = -1;
 
-            MarshalHelperProxy m_helper = new MarshalHelperProxy();
+            using MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
             m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
