@@ -181,15 +181,17 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 helper.PushIn(inAppId);
             }
             
-            // When Run fails this method returns without calling Destroy, while GetTvMode does
-            // call it; keep this difference in mind when changing the cleanup path.
+            // Destroy is called on both the failure and the success path, as GetTvMode does;
+            // keep this in mind when changing the cleanup path.
             if (false == helper.Run(tvsConnection, interfaceName, "SetTvMode", (int)FunctionCode.SetTVMode, false))
             {
                 Logger.Error($"Fail: Run(tvMode=({tvMode.antennaMode},{tvMode.serviceMode}), appId={appID}) rtn={result}");
+                helper.Destroy();
                 return -1;
             }
             else
                 Logger.Info($"Run(tvMode=({tvMode.antennaMode},{tvMode.serviceMode}), appId={appID}) rtn={result}");
+            helper.Destroy();
             return result;
         }
         
@@ -220,10 +222,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "SetTVMode", (int)FunctionCode.SetTVMode2, false))
             {
                 Logger.Error($"Fail: Run(tvMode=({tvMode.antennaMode},{tvMode.serviceMode}), serviceId={serviceId}, appId={appID}) rtn={result}");
+                helper.Destroy();
                 return -1;
             }
             else
                 Logger.Info($"Run(tvMode=({tvMode.antennaMode},{tvMode.serviceMode}), serviceId={serviceId}, appId={appID}) rtn={result}");
+            helper.Destroy();
             return result;
         }
 
@@ -251,10 +255,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "SetTvModeInfo", (int)FunctionCode.SetTVModeInfo, false))
             {
                 Logger.Error($"Fail: Run(tvMode=({tvMode.antennaMode},{tvMode.serviceMode}), cacheOnly={cacheOnly}) rtn={result}");
+                helper.Destroy();
                 return -1;
             }
             else
                 Logger.Info($"Run(tvMode=({tvMode.antennaMode},{tvMode.serviceMode}), cacheOnly={cacheOnly}) returned: rtn={result}");
+            helper.Destroy();
             return result;
         }
 
@@ -316,11 +322,13 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "GetCurrentServiceInfo", (int)FunctionCode.GetCurrentServiceInfo2, false))
             {
                 Logger.Error($"Fail: Run() rtn={result}");
+                helper.Destroy();
                 return -1;
             }
             else
                 Logger.Info($"Run() returned: rtn={result}");
 
+            helper.Destroy();
             return result;
         }
 
@@ -354,10 +362,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "GetServiceList", (int)FunctionCode.GetServiceList, false))
             {
                 Logger.Error(string.Format("Fail: Run(tvMode=({0},{1}), serviceListType={2}, includeDefaultCurrent={3}) rtn={4}", tvMode.antennaMode, tvMode.serviceMode, serviceListType, includeDefaultCurrent, result));
+                helper.Destroy();
                 return -1;
             }
             Logger.Info(string.Format("Run(tvMode=({0},{1}) serviceListType={2}, includeDefaultCurrent={3}) returned: rtn={4}", tvMode.antennaMode, tvMode.serviceMode, serviceListType, includeDefaultCurrent, result));
 
+            helper.Destroy();
             return result;
         }
         
@@ -405,11 +415,13 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "GetServiceCount", (int)FunctionCode.GetServiceCount, false))
             {
                 Logger.Error(string.Format("Fail: Run(tvMode=({0},{1})) rtn={2}", tvMode.antennaMode, tvMode.serviceMode, result));
+                helper.Destroy();
                 return -1;
             }
             count = outCount;
             Logger.Info(string.Format("Run(tvMode=({0},{1}) returned: count={2}, rtn={3}", tvMode.antennaMode, tvMode.serviceMode, count, result));
 
+            helper.Destroy();
             return result;
         }
         
@@ -451,11 +463,13 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "GetLatestRFService", (int)FunctionCode.GetLatestRFService, false))
             {
                 Logger.Error(string.Format("Fail: Run(tvMode=({0},{1})) rtn={2}", tvMode.antennaMode, tvMode.serviceMode, result));
+                helper.Destroy();
                 return -1;
             }
             serviceId = outServiceId;
             Logger.Info(string.Format("Run(tvMode=({0},{1})) returned: serviceId={2}, rtn={3}", tvMode.antennaMode, tvMode.serviceMode, serviceId, result));
 
+            helper.Destroy();
             return result;
         }
 
@@ -483,11 +497,13 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "GetLatestTvPlusService", (int)FunctionCode.GetLatestTVPlusService2, false))
             {
                 Logger.Error(string.Format("Fail: Run(tvMode=({0},{1})) rtn={2}", tvMode.antennaMode, tvMode.serviceMode, result));
+                helper.Destroy();
                 return -1;
             }
             serviceId = outServiceId;
             Logger.Info(string.Format("Run(tvMode=({0},{1})) returned: serviceId={2}, rtn={3}", tvMode.antennaMode, tvMode.serviceMode, serviceId, result));
 
+            helper.Destroy();
             return result;
         }
 
@@ -528,10 +544,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (false == helper.Run(tvsConnection, interfaceName, "SetService", (int)FunctionCode.SetService, false))
             {
                 Logger.Error($"Fail: Run(serviceId={serviceId}, changeDirection={changeDirection}, cacheOnly={cacheOnly}, appID={appID}) rtn={result}");
+                helper.Destroy();
                 return -1;
             }
             else
                 Logger.Info($"Run(serviceId={serviceId}, changeDirection={changeDirection}, cacheOnly={cacheOnly}, appID={appID}) returned: rtn={result}");
+            helper.Destroy();
             return result;
         }
 
