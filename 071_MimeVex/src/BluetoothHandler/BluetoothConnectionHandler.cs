@@ -277,6 +277,8 @@ namespace MimeVex.BluetoothHandler
                     if (hIDConnectedDevices.Count >= maxHIDDevices)
                     {
                         ConnectionType = BTConnectionType.BT_REPLACE_ASK_USER;
+                        previousDeviceInfo = (BTDevice)hIDConnectedDevices[0];
+                        Log.Info($"previousDeviceInfo {previousDeviceInfo}");
                     }
                     break;
                 default:
