@@ -236,6 +236,10 @@ namespace RendaVan.STCameraModel
             await Task.Factory.StartNew(() =>
              {
                  Logger.Info("Player DestroyAsync");
+                 if (player == null)
+                 {
+                     return;
+                 }
                  if (playInfo.IsWebRTCSupported == true)
                  {
                      WebRtcEvent?.Invoke(WebRtcEventType.End, playInfo.DeviceId, SdpOfferUuid);
