@@ -44,8 +44,8 @@ namespace MimeVex.STComponent.CustomCard.CardAction
                 return;
             }
 
-            // The handler and spinner are started before the id checks, so an invalid id or a
-            // duplicate request returns with both still active.
+            // The handler and spinner are started before the id checks, so a duplicate request
+            // returns with both still active; an invalid id stops both before returning.
             card.DataContext.PropertyChanged += OnPropertyChanged;
             loading.Start();
 
@@ -53,6 +53,8 @@ namespace MimeVex.STComponent.CustomCard.CardAction
             if (routineId.IsNullOrEmpty())
             {
                 Logger.Error("invalid routine data context");
+                card.DataContext.PropertyChanged -= OnPropertyChanged;
+                loading.Stop();
                 return;
             }
 
@@ -73,6 +75,8 @@ namespace MimeVex.STComponent.CustomCard.CardAction
                     if (GetBindedId(card) != routineId)
                     {
                         Logger.Info("context bind to card is changed");
+                        requests.Remove(routineId);
+                        loading.Stop();
                         return;
                     }
 
@@ -103,7 +107,7 @@ namespace MimeVex.STComponent.CustomCard.CardAction
         {
             if ((sender is RoutineItemViewModel) && (e.PropertyName == "Enabled"))
             {
-                loading.Stop();
+                loading?.Stop();
             }
         }
 
@@ -137,6 +141,7 @@ namespace MimeVex.STComponent.CustomCard.CardAction
                     if (GetBindedId(card) != sceneId)
                     {
                         Logger.Info("context bind to card is changed");
+                        requests.Remove(sceneId);
                         return;
                     }
 
