@@ -164,9 +164,16 @@ namespace MimeVex.STComponent.CustomCard.CardAction
                 {
                     Logger.Info($"source device main action result [{result}].");
 
-                    // On completion the entry is removed so the device can be run again. If the
-                    // task faults, no handler is given, so the entry stays and later presses for
-                    // that device are ignored.
+                    // On completion or fault the entry is removed so the device can be run again.
+                    if (requests.TryGetValue(deviceId, out var request))
+                    {
+                        request.Dispose();
+                        requests.Remove(deviceId);
+                    }
+                }, error =>
+                {
+                    Logger.Error($"source device main action failed [{error.Message}].");
+
                     if (requests.TryGetValue(deviceId, out var request))
                     {
                         request.Dispose();
@@ -198,6 +205,17 @@ namespace MimeVex.STComponent.CustomCard.CardAction
                     Logger.Info($"cloud device main action result [{result}].");
 
                     OnResponseCloudAction(card, cloudDeviceViewModel,result);
+
+                    if (requests.TryGetValue(deviceId, out var request))
+                    {
+                        request.Dispose();
+                        requests.Remove(deviceId);
+                    }
+                }, error =>
+                {
+                    Logger.Error($"cloud device main action failed [{error.Message}].");
+
+                    OnResponseCloudAction(card, cloudDeviceViewModel, false);
 
                     if (requests.TryGetValue(deviceId, out var request))
                     {
