@@ -565,7 +565,7 @@ namespace MimeVex.STComponent.CustomCard
             {
                 this.ShowNoThumbNail();
             }
-            else
+            else if (File.Exists("/tmp/" + device.DeviceId + ".jpg"))
             {
                 this.HideNoThumbNail();
             }
@@ -662,6 +662,11 @@ namespace MimeVex.STComponent.CustomCard
             {
                 this.captureRequest?.Dispose();
                 this.captureRequest = null;
+
+                if (this.dataContext != null)
+                {
+                    this.dataContext.PropertyChanged -= this.OnPropertyChanged;
+                }
             }
 
             base.Dispose(disposing);
