@@ -181,6 +181,11 @@ namespace MimeVex.STComponent.CustomCard
                 // native children to the base.
                 if (type == DisposeTypes.Explicit)
                 {
+                    if (dataContext != null)
+                    {
+                        dataContext.PropertyChanged -= OnPropertyChanged;
+                    }
+
                     deviceIcon?.Dispose();
                     deviceIcon = null;
                 }
