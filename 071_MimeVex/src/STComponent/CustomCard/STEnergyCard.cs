@@ -260,11 +260,11 @@ namespace MimeVex.STComponent.CustomCard
         {
             var serviceCard = sender as STRoundedCard;
             serviceCard?.RaiseToTop();
-            // This relies on MakeGraph having run at least once, because the four graph text boxes
-            // are only created there.
+            // The four graph text boxes are only created in MakeGraph, so they may still be null
+            // here.
             TtsService.Instance.Play(ServiceName.Text + " " + InfoText.Text + " " +
-                        firstGraphTitle.Text + " " + firstGraphCost.Text + " " +
-                        secondGraphTitle.Text + " " + secondGraphCost.Text);
+                        firstGraphTitle?.Text + " " + firstGraphCost?.Text + " " +
+                        secondGraphTitle?.Text + " " + secondGraphCost?.Text);
         }
 
         /// <summary>
