@@ -108,6 +108,10 @@ namespace MimeVex.STComponent.CustomCard
             if (!this.disposedValue)
             {
                 this.disposedValue = true;
+                if (this.dataContext != null)
+                {
+                    this.dataContext.PropertyChanged -= this.OnPropertyChanged;
+                }
             }
 
             base.Dispose(type);
