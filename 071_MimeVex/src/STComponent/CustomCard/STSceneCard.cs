@@ -110,6 +110,11 @@ namespace MimeVex.STComponent.CustomCard
                 // keeps it from being disposed twice.
                 if (type == DisposeTypes.Explicit)
                 {
+                    if (this.dataContext != null)
+                    {
+                        this.dataContext.PropertyChanged -= this.OnPropertyChanged;
+                    }
+
                     ActionIcon?.Dispose();
                 }
 
