@@ -569,6 +569,7 @@ namespace MimeVex.STComponent.DynamicList.Internal
                 // Changing the column count reflows every item, since positions depend on the
                 // width of each row.
                 RefreshBoardFrom(0);
+                SyncComponentFromBoard();
                 this.UpdateLayout();
             }
         }
@@ -619,6 +620,11 @@ namespace MimeVex.STComponent.DynamicList.Internal
             if (type == DisposeTypes.Explicit)
             {
                 Logger.Debug($"Disposing Table: ID[{this.ID}] [{type}]");
+
+                if (dataContext is INotifyCollectionChanged observable)
+                {
+                    observable.CollectionChanged -= ItemsCollectionChanged;
+                }
 
                 // Only an explicit dispose hands cards back to the factory; loaded and queued
                 // cards are both released.
