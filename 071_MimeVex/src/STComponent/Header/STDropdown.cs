@@ -31,8 +31,8 @@ namespace MimeVex.STComponent.Header
         private readonly DisposeBag disposeBag = new DisposeBag();
         /// <summary>
         /// Ordering comes from Comparer, so SortedSet also treats two locations that compare equal
-        /// as duplicates. Two ordinary locations with the same Name count as one and only the first
-        /// is kept. Updated and Removed therefore go through RemoveWhere with Equals instead of
+        /// as duplicates. Two ordinary locations with the same Name are then ordered by LocationId,
+        /// so both are kept. Updated and Removed go through RemoveWhere with Equals instead of
         /// Remove.
         /// </summary>
         private readonly SortedSet<Location> locations = new SortedSet<Location>(new Comparer());
@@ -95,7 +95,8 @@ namespace MimeVex.STComponent.Header
                 // order return 0, so the set keeps just one of them.
                 if (orderX == 0 && orderY == 0)
                 {
-                    return x.Name.CompareTo(y.Name);
+                    int byName = x.Name.CompareTo(y.Name);
+                    return byName != 0 ? byName : string.CompareOrdinal(x.LocationId, y.LocationId);
                 }
                 else
                 {
@@ -261,10 +262,8 @@ namespace MimeVex.STComponent.Header
                 .Select(CreateListOptionItem)
                 .ToList();
 
-            // AddData appends here. The set is cleared first, but the widget items are not, so the
-            // widget must already be empty (for example after UserAccountChanged) or its indexes
-            // will drift from the set.
-            listOption.AddData(list);
+            // ResetData replaces the widget items, so their indexes stay aligned with the set.
+            listOption.ResetData(list);
             // This runs after buttonDropDown.Text is set, so the focus index lands on the row
             // whose text matches the selection.
             SetDropDownIndexByCurrentText(list);
@@ -341,16 +340,17 @@ namespace MimeVex.STComponent.Header
             listOption.UpdateLayout();
             SetDropDownIndexByCurrentText(updatedListOptionItem);
 
-            if (location.Equals(currentSelectedLocation) && changed.ChangeState == STElementChangeState.Removed || locations.Count == 1)
+            if ((location.Equals(currentSelectedLocation) && changed.ChangeState == STElementChangeState.Removed || locations.Count == 1) && locations.Count > 0)
             {
                 buttonDropDown.ListOptionSelectItemIndex = 0;
                 lastClickIndex = 0;
                 buttonDropDown.Text = updatedListOptionItem[0].MainText;
 
                 // ToList follows the sort order, so index 0 is the first sorted location. It is
-                // the same entry as updatedListOptionItem[0]. If the set becomes empty, both
-                // lookups throw.
-                this.locationSelected.OnNext(new Interaction<Location>(locations.ToList()[lastClickIndex]));
+                // the same entry as updatedListOptionItem[0]. This block is skipped when the set
+                // is empty.
+                currentSelectedLocation = locations.ToList()[lastClickIndex];
+                this.locationSelected.OnNext(new Interaction<Location>(currentSelectedLocation));
             }
         }
 
