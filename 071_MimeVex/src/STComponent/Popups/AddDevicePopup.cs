@@ -51,6 +51,7 @@ namespace MimeVex.STComponent.Popups
         /// other fields.
         /// </summary>
         private readonly Subject<Event.Event> timer = new Subject<Event.Event>();
+        private CancellationTokenSource searchTimeoutCts;
 
         private Component.PopupBottom addDevicePopup;
         private Component.ListH foundListH;
@@ -103,8 +104,8 @@ namespace MimeVex.STComponent.Popups
             addDevicePopup?.SetButtonText((uint)0, Resources.TV_SID_ST_CBDEC_STOP_SEARCHING);
             TtsService.Instance.Play(Resources.TV_SID_ST_CBDEC_STOP_SEARCHING);
 
-            // Not awaited: the search runs on, and StopSearch is called after the delay whether or
-            // not the user stopped it already.
+            // Not awaited: the search runs on, and StopSearch is called after the delay unless the
+            // search was stopped or the popup closed first.
             SearchTimeout();
         }
         /// <summary>
@@ -115,6 +116,7 @@ namespace MimeVex.STComponent.Popups
         {
             Logger.Start();
             this.searching = false;
+            searchTimeoutCts?.Cancel();
 
             vm.StopScanDeviceRequested.OnNext(null);
             MakeBodyMessage(hubStatus);
@@ -162,6 +164,7 @@ namespace MimeVex.STComponent.Popups
         {
             Logger.Start();
             Tizen.NUI.Window.Instance.Resized -= OnWindowResized;
+            searchTimeoutCts?.Cancel();
             this.disposeBag.Dispose();
 
             base.Deactivate();
@@ -173,7 +176,17 @@ namespace MimeVex.STComponent.Popups
         private async Task SearchTimeout()
         {
             Logger.Start();
-            await Task.Delay(90000);
+            searchTimeoutCts?.Cancel();
+            searchTimeoutCts = new CancellationTokenSource();
+            CancellationToken token = searchTimeoutCts.Token;
+            try
+            {
+                await Task.Delay(90000, token);
+            }
+            catch (OperationCanceledException)
+            {
+                return;
+            }
             StopSearch();
         }
 
