@@ -380,8 +380,9 @@ namespace MimeVex.STComponent.Popups
                 buttonDropDownRoom.UpdateListOptionData(roomDataList);
                 selectedLocationIndex = e.ItemIndex;
                 // The room text is cleared first, so a place with no listed rooms shows an empty
-                // room button. In that case selectedRoomItem keeps its previous value.
+                // room button. In that case selectedRoomItem holds the place id as its room id.
                 buttonDropDownRoom.Text = "";
+                selectedRoomItem = new Room(selectedLocationItem.LocationId);
 
                 if (rooms.Count != 0)
                 {
@@ -416,7 +417,7 @@ namespace MimeVex.STComponent.Popups
         {
             Logger.Info($"clicked index : {e.ItemIndex}");
 
-            if (selectedRoomIndex != e.ItemIndex)
+            if (selectedRoomIndex != e.ItemIndex || selectedRoomItem.RoomId.Equals(selectedLocationItem.LocationId))
             {
                 // The room list is rebuilt from the stored place index with the same filter as
                 // roomDataList, so the clicked index maps to the same room.
