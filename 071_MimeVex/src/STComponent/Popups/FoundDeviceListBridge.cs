@@ -66,11 +66,12 @@ namespace MimeVex.STComponent.Popups
                 // item expected to be SEARCHING.
                 pos++; // index after insertion
 
-                // If the last item was not the placeholder, the EMPTY item stays in the list, no
-                // reset is sent, and the view is not told of the insert.
+                // If the last item was not the placeholder, the EMPTY item is taken out again and
+                // no reset is sent.
                 if (pos >= 0 && devices[groupIndex][pos].NetworkType != DeviceInfo.DeviceNetworkType.SEARCHING)
                 {
                     Logger.Info("This is Not Searching");
+                    devices[groupIndex].RemoveAt(pos - 1);
                     return;
                 }
 
