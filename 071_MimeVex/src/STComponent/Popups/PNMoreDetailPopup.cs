@@ -263,7 +263,7 @@ namespace MimeVex.STComponent.Popups
                 }
             }
 
-            if (manageScroll)
+            if (manageScroll && e.Key.State == Key.StateType.Down)
             {
                 webView.ScrollEdgeBy(0, yPosition);
                 scrollBar.CurrentValue = toScrollValue;
