@@ -40,6 +40,8 @@ namespace MimeVex.STComponent
             // The message is only read when the text box is built in Init. Changing this field
             // afterwards has no effect.
             this.loadingMessage = message;
+            this.Init();
+            this.Add(this.rootLayout);
         }
 
         public void Show()
