@@ -162,7 +162,14 @@ namespace MimeVex.STComponent.ViewModels.Action
                             // id 3.
                             var key = (int)id;
                             Logger.Debug($"GetUserJsonInfoCallback is called with : {key}");
-                            OnBixbyVoiceCallback(responseData);
+                            try
+                            {
+                                OnBixbyVoiceCallback(responseData);
+                            }
+                            catch (Exception e)
+                            {
+                                Logger.Error($"Failed to handle user info (result: {result}): " + e.Message);
+                            }
                             if (launchBixbyCallbacks.ContainsKey(key))
                             {
                                 // Disposed after handling so the native callback stays rooted
