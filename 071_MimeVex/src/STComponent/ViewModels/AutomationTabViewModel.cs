@@ -165,9 +165,8 @@ namespace MimeVex.STComponent.ViewModels
             disposeBag.Add(viewModel.DeviceRegistrationStateChanged.SubscribeOn(scheduler).ObserveOn(context)
                 .Filter(changed => changed.ChangeState == STElementChangeState.Deleted)
                 .Subscribe(_ => {
-                    // Assumes a location has already been selected; currentLocation is
-                    // dereferenced without a null check.
-                    if (allAutomationViewModels.TryGetValue(currentLocation.LocationId, out AutomationsByLocation automationsByLocation)) {
+                    // Does nothing until a location has been selected and its entry holds routines.
+                    if (currentLocation != null && allAutomationViewModels.TryGetValue(currentLocation.LocationId, out AutomationsByLocation automationsByLocation) && automationsByLocation.RoutinesViewModel != null) {
                         // Only routines of the current location are rechecked when a device is
                         // deleted; routines of other locations are rechecked when their cache
                         // loads.
@@ -227,7 +226,7 @@ namespace MimeVex.STComponent.ViewModels
                                     // selected location, even when the routine belongs to another
                                     // location.
                                     item.IsLimitedAccess =
-                                        currentLocation.PermissionType == LocationPermissionType.Operate;
+                                        currentLocation?.PermissionType == LocationPermissionType.Operate;
                                     // A routine added for a location that has no entry yet creates
                                     // one that holds only a routines group.
                                     GetOrAssignRoutines(routine.LocationId).List.Add(item);
@@ -310,8 +309,8 @@ namespace MimeVex.STComponent.ViewModels
                             // the list.
                             if (currentLocation == null || !currentLocation.Equals(selectedLocation)) {
                                 currentLocation = selectedLocation;
-                                if (allAutomationViewModels.TryGetValue(currentLocation.LocationId,
-                                    out var _viewModel)) {
+                                if (currentLocation != null && allAutomationViewModels.TryGetValue(currentLocation.LocationId,
+                                    out var _viewModel) && _viewModel.RoutinesViewModel != null) {
                                     // Cached routines keep the permission of the location that was
                                     // current when they loaded, so it is reapplied here on every
                                     // switch.
