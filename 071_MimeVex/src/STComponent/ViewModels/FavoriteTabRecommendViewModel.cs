@@ -57,6 +57,7 @@ namespace MimeVex.STComponent.ViewModels
         private string thingRegisteredLocation = string.Empty;
         private bool isSmartHubOnboarded;
         private bool IsSyncItemQueued;
+        private bool isSyncRequestedDuringPass;
 
         public FavoriteTabRecommendViewModel(TabSynchronizationContext context)
         {
@@ -329,6 +330,7 @@ namespace MimeVex.STComponent.ViewModels
         /// </summary>
         private IEnumerator SyncItems()
         {
+            isSyncRequestedDuringPass = false;
             foreach (var type in recommendedCardTypes)
             {
                 bool enabled = IsEnabled(type);
@@ -347,6 +349,10 @@ namespace MimeVex.STComponent.ViewModels
             // Cleared only after the last card type, so the next SyncRecommendedCards call can
             // post a new pass.
             IsSyncItemQueued = false;
+            if (isSyncRequestedDuringPass)
+            {
+                SyncRecommendedCards();
+            }
         }
 
         private void SyncRecommendedCards()
@@ -356,8 +362,13 @@ namespace MimeVex.STComponent.ViewModels
                 Logger.Debug("Posted");
                 IsSyncItemQueued = true;
                 // Only one pass is ever queued. Calls made while a pass is pending or running are
-                // dropped, and the pass reads the latest state as it reaches each card type.
+                // remembered, and one more pass is posted when the current one ends. The pass
+                // reads the latest state as it reaches each card type.
                 context.Subroutine.Post(SyncItems());
+            }
+            else
+            {
+                isSyncRequestedDuringPass = true;
             }
         }
 
