@@ -200,7 +200,7 @@ namespace MimeVex.STComponent.ViewModels
                         {
                             Logger.Info($"current location has been changed to {selectedLocation} from {currentSelectedLocation}");
                             currentSelectedLocation = selectedLocation;
-                            noItemViewModel.IsControllable = currentSelectedLocation.PermissionType != LocationPermissionType.READ_ONLY;
+                            noItemViewModel.IsControllable = currentSelectedLocation?.PermissionType != LocationPermissionType.READ_ONLY;
                             UpdateListView();
                             UpdateNoItemExecutable();
                         }
