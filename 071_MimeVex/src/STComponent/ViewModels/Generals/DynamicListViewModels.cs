@@ -168,8 +168,9 @@ namespace MimeVex.STComponent.ViewModels.Generals
             set
             {
                 // Compares the chosen parameters before and after the swap, so a new style that
-                // yields the same parameters raises no notice.
-                var oldStyle = CurrentStyle;
+                // yields the same parameters raises no notice. Before the first style is set the
+                // params have no padding to compare, and the first style is always announced.
+                object oldStyle = style.LandscapeStyleParam.TablePadding != null ? (object)CurrentStyle : null;
                 style = value;
                 var newStyle = CurrentStyle;
 
@@ -183,8 +184,8 @@ namespace MimeVex.STComponent.ViewModels.Generals
         /// <summary>
         /// Integer division gives the number of whole cards that fit across the window. For
         /// example, a window that fits 4 cards picks the landscape style. Counts of 2, 4 and 5 have
-        /// their own styles; any other count uses landscape. Reading this before Style is set
-        /// throws.
+        /// their own styles; any other count uses landscape. Before Style is set, this gives empty
+        /// params whose TablePadding is null.
         /// </summary>
         public Style.AppStyle.DynamicListGroupStyleParam CurrentStyle => (lastWindowSize.Width / (global::MimeVex.Style.NormalCard.Size.Width + global::MimeVex.Style.Layout.Card_Item_Gap)) switch
         {
