@@ -161,7 +161,7 @@ namespace MimeVex.STComponent.ViewModels
 
             // Falls back to the no-item card both when the location has no camera group and when
             // the group exists but is empty, e.g. after its card was removed.
-            if (allCameraGroupViewModel.TryGetValue(currentSelectedLocation.LocationId, out var cameraGroupViewModel)
+            if (currentSelectedLocation != null && allCameraGroupViewModel.TryGetValue(currentSelectedLocation.LocationId, out var cameraGroupViewModel)
                 && cameraGroupViewModel.Items.Count != 0)
             {
                 groupViewModels.Add(cameraGroupViewModel);
@@ -539,7 +539,7 @@ namespace MimeVex.STComponent.ViewModels
         public void ViewAllCameras()
         {
             // Does nothing until a camera group exists for the selected location.
-            if (this.allCameraGroupViewModel.TryGetValue(
+            if (currentSelectedLocation == null || this.allCameraGroupViewModel.TryGetValue(
                     currentSelectedLocation.LocationId,
                     out var cameraGroupViewModel)
                 == false
