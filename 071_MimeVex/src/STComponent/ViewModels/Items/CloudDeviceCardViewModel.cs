@@ -136,10 +136,9 @@ namespace MimeVex.STComponent.ViewModels.Items
             }
         }
         /// <summary>
-        /// Throws when deviceData is null. The setter calls it even while setting null, because the
-        /// StateText branch checks IsIR before the null test.
+        /// Returns false when deviceData is null, so the setter may call it while setting null.
         /// </summary>
-        public bool IsIR() => deviceData.IsIROCFDevice();
+        public bool IsIR() => deviceData != null && deviceData.IsIROCFDevice();
 
         /// <summary>
         /// A null device counts as connected, so clearing the data never reports a disconnect.
