@@ -164,10 +164,9 @@ namespace MimeVex.STComponent.ViewModels
                         {
                             currentLocation = selectedLocation;
 
-                            // A null selection would throw here, because Equals fails against a
-                            // non-null current location and the old location is then replaced by
-                            // null.
-                            noItemViewModel.IsControllable = currentLocation.PermissionType != Enum.LocationPermissionType.READONLY;
+                            // A null selection replaces the old location with null, so the
+                            // permission is read null-safely.
+                            noItemViewModel.IsControllable = currentLocation?.PermissionType != Enum.LocationPermissionType.READONLY;
 
                             UpdateListView();
                         }
@@ -322,6 +321,7 @@ namespace MimeVex.STComponent.ViewModels
                     }
 
                 });
+                UpdateListView();
 
                 yield return null;
 
