@@ -173,12 +173,13 @@ namespace MimeVex.STComponent.ViewModels.Wrapper
             {
                 case STElementChangeState.Created:
                     {
-                        var newRoom = new ObservableCollection<ICommonDevice>();
-                        newRoom.CollectionChanged += OnDeviceListCollectionChanged;
-                        // The indexer overwrites an existing room id. Its old collection is
-                        // dropped along with its devices and stays hooked but is no longer
-                        // forwarded.
-                        cloudDevices[changed.Room.RoomId] = newRoom;
+                        // An existing room id keeps its collection and the devices already in it.
+                        if (!cloudDevices.TryGetValue(changed.Room.RoomId, out ObservableCollection<ICommonDevice> newRoom))
+                        {
+                            newRoom = new ObservableCollection<ICommonDevice>();
+                            newRoom.CollectionChanged += OnDeviceListCollectionChanged;
+                            cloudDevices[changed.Room.RoomId] = newRoom;
+                        }
                         deviceCollectionPublishedEvent.OnNext(changed.Room.RoomId);
                         break;
                     }
