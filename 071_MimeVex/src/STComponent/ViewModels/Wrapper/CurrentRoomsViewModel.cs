@@ -235,8 +235,8 @@ namespace MimeVex.STComponent.ViewModels.Wrapper
                     if (changed.Location.LocationId == currentLocationId)
                     {
                         // Removing the shown home resets the selection to empty, which publishes
-                        // PostLocationChangedEvent with an empty ID. Rooms is not resynced,
-                        // because no list exists for the empty ID.
+                        // PostLocationChangedEvent with an empty ID. Rooms is cleared, because no
+                        // list exists for the empty ID.
                         CurrentLocation = string.Empty;
                         return;
                     }
@@ -404,11 +404,15 @@ namespace MimeVex.STComponent.ViewModels.Wrapper
 
             currentLocationId = newLocation;
 
-            // Rooms is only resynced when the new home has a cached list. The location event below
-            // is published in either case.
+            // Rooms is resynced when the new home has a cached list and cleared otherwise. The
+            // location event below is published in either case.
             if (roomsInLocation.TryGetValue(currentLocationId, out var rooms))
             {
                 Rooms.SyncList(rooms);
+            }
+            else
+            {
+                Rooms.Clear();
             }
 
             postLocationChangedEvent.OnNext(currentLocationId);
