@@ -151,10 +151,9 @@ namespace MimeVex.STLayout
                 for (int itemIndex = 0; itemIndex < favoriteTabList.ListView.GetGroupCardCount(groupIndex); itemIndex++)
                 {
                     ComponentBase card = null;
-                    // The result of TryGetCardAt is not checked, so card is read right after the
-                    // call.
+                    // Slots with no realized card are skipped.
                     favoriteTabList.ListView.TryGetCardAt(new CardIndex(groupIndex, itemIndex), out card);
-                    if (card.Focusable)
+                    if (card != null && card.Focusable)
                     {
                         FocusManager.Instance.SetCurrentFocusView(card);
                         return true;
@@ -647,7 +646,12 @@ namespace MimeVex.STLayout
                         case CardClickTypes.Click:
                         case CardClickTypes.Execute:
                             {
-                                // vm.Data is used here without a null check.
+                                // A card with no device data loaded yet ignores the click.
+                                if (vm.Data == null)
+                                {
+                                    break;
+                                }
+
                                 if (vm.Data.StateText.IsDisconnected())
                                 {
                                     Logger.Error("Disconnected Camera can't show anything.");
