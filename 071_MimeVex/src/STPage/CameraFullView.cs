@@ -132,8 +132,8 @@ namespace MimeVex.STPage
                 }
 
                 // Without two-way talk, this page gives way to the all-cameras view, except under
-                // Multiview. It removes itself and disposes at once. The resize handler is not
-                // unsubscribed on this path.
+                // Multiview. It removes itself and disposes at once. The resize handler is
+                // unsubscribed first.
                 if (!streamingUrlInfo.Is2WayTalkSupported && this.fromLoaded != LaunchMode.MultiView)
                 {
                     Location lastSelectedLocation = SmartThingsViewModel.GetInstance().CurrentSelectedLocation;
@@ -147,6 +147,7 @@ namespace MimeVex.STPage
 
                     new ViewAllCameras(this.focusBackToLastView, this.context, lastSelectedLocation, this.camera, this.fromLoaded);
 
+                    Window.Instance.Resized -= this.OnWindowResized;
                     Window.Instance.GetDefaultLayer().Remove(this.layout);
                     this.DestroyPage();
                     return;
@@ -195,6 +196,10 @@ namespace MimeVex.STPage
             Logger.Start();
 
             this.DestroyVideoCanvas();
+            this.noThumbnail?.Dispose();
+            this.noThumbnail = null;
+            this.noThumbnailArea?.Dispose();
+            this.noThumbnailArea = null;
             this.ShowLoading();
             this.CreateVideoCanvas();
 
@@ -269,6 +274,7 @@ namespace MimeVex.STPage
 
             // Spinner container. It is disposed and set to null by HideLoading, so later code must
             // not assume it exists.
+            this.HideLoading();
             this.loadingArea = new Layout(LayoutTypes.Absolute)
             {
                 Name = "loadingArea"
@@ -304,8 +310,8 @@ namespace MimeVex.STPage
         }
 
         /// <summary>
-        /// Recomputes sizes when the window resizes. This handler stays attached until
-        /// CloseCameraFullViewPage detaches it.
+        /// Recomputes sizes when the window resizes. This handler stays attached until the page
+        /// closes or hands off to ViewAllCameras.
         /// </summary>
         private void OnWindowResized(object sender, Window.ResizedEventArgs e)
         {
@@ -318,13 +324,16 @@ namespace MimeVex.STPage
         private void UpdateUnitSize()
         {
             this.layout.UnitSize = TVWindow.GetWindowUnitSize(Window.Instance);
-            // Landscape windows get a 240x135 area (16:9), and portrait windows get 135x76. video
-            // must not be null here, which does not hold after a playback error.
-            this.playArea.UnitSize = TVWindow.GetWindowUnitSize(Window.Instance).Width> TVWindow.GetWindowUnitSize(Window.Instance).Height? new UnitSize(240, 135) : new UnitSize(135, 76);
-            this.video.UnitSize = TVWindow.GetWindowUnitSize(Window.Instance).Width>TVWindow.GetWindowUnitSize(Window.Instance).Height?new UnitSize(240, 135) : new UnitSize(135, 76);
+            // Landscape windows get a 240x135 area (16:9), and portrait windows get 135x76. This
+            // is skipped when the canvas was destroyed after a playback error.
+            if (this.playArea != null && this.video != null)
+            {
+                this.playArea.UnitSize = TVWindow.GetWindowUnitSize(Window.Instance).Width> TVWindow.GetWindowUnitSize(Window.Instance).Height? new UnitSize(240, 135) : new UnitSize(135, 76);
+                this.video.UnitSize = TVWindow.GetWindowUnitSize(Window.Instance).Width>TVWindow.GetWindowUnitSize(Window.Instance).Height?new UnitSize(240, 135) : new UnitSize(135, 76);
+            }
 
             this.layout.UpdateLayout();
-            this.playArea.UpdateLayout();
+            this.playArea?.UpdateLayout();
         }
 
         /// <summary>
