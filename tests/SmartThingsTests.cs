@@ -115,6 +115,16 @@ namespace Tests
             Assert.Contains("Banner \"ViewAllCameras\"", r.Out);
         }
 
+        /// <summary>Right and Left on the only camera of the cameras view wrap around to that camera; the view stays open.</summary>
+        [Fact]
+        public void RightAndLeftOnTheOnlyCameraStayInTheCameraView()
+        {
+            var r = Run.Start("071", new string[0], Home("caller=org.tizen.voice-client"),
+                "wait 5000\nmessage bixby action=com.quavilor.tv.iot-dashboard.action.BIXBY_SHOW_CAMERA deviceId=dev-cam\nuntil iotplayer: play\nkey Right\nkey Left\nwait 1000\ndump\n");
+            Assert.DoesNotContain("unhandled exception", r.Err);
+            Assert.Contains("Banner \"ViewAllCameras\"", r.Out);
+        }
+
         /// <summary>An IR device found while the soundbar setting allows it is added hidden and announced; the notification's button opens the remote test popup.</summary>
         [Fact]
         public void IrDetectionNotifiesAndOpensTheTestPopup()

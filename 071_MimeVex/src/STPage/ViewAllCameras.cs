@@ -580,6 +580,7 @@ namespace MimeVex.STPage
             // focused camera.
             cameraStreamingUrl = null;
             video?.Dispose();
+            video = null;
             ShowLoading();
             CreateVideoCanvas();
             bannerItemLayouts[e].UpdateLayout();
@@ -607,7 +608,7 @@ namespace MimeVex.STPage
                         Logger.Info("Move To Left");
 
                         // Rotate
-                        if (banner.FocusedItemIndex >= (cameras.Count))
+                        if (banner.FocusedItemIndex >= (cameras.Count - 1))
                             banner.FocusedItemIndex = 0;
                         else
                             banner.FocusedItemIndex++;
@@ -620,7 +621,7 @@ namespace MimeVex.STPage
 
                         // Rotate
                         if (banner.FocusedItemIndex <= 0)
-                            banner.FocusedItemIndex = (uint)cameras.Count;
+                            banner.FocusedItemIndex = (uint)(cameras.Count - 1);
                         else
                             banner.FocusedItemIndex--;
 
@@ -634,6 +635,7 @@ namespace MimeVex.STPage
                             Logger.Info("Refresh to play camera");
                             ShowLoading();
                             video?.Dispose();
+                            video = null;
                             cameraStreamingUrl = null;
                             CreateVideoCanvas();
                             RequestCameraStreamingUrl(cameras[(int)banner.FocusedItemIndex].Device);
@@ -644,6 +646,7 @@ namespace MimeVex.STPage
                         // The stream is stopped when leaving for Home and rebuilt for the last
                         // focused item on resume.
                         video?.Dispose();
+                        video = null;
                         cameraStreamingUrl = null;
 
                         var app = Tizen.Applications.Application.Current as FluxApplication;
