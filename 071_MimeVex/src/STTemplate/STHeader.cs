@@ -271,9 +271,9 @@ namespace MimeVex.STTemplate
                 // Once signed in, the dropdown becomes the last focus view.
                 STCustomFocusAlgorithm.Instance.SetLastFocusView(stDropDown.ButtonDropDown);
             }
-            // The dropdown ends hidden on every path, including the signed-in path that enabled it
-            // above. It is shown again only through STPluginIsAvailable.
-            stDropDown.SetVisible(false);
+            // The dropdown is shown only on the signed-in path that enabled it above, while the
+            // plugin service is available.
+            stDropDown.SetVisible(!userAccount.LoginId.IsNullOrEmpty() && SmartThingsViewModel.GetInstance().IsSTPluginServiceAvailable);
             mainHeader.UpdateLayout();
         }
 
