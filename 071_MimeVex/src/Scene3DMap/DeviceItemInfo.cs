@@ -399,7 +399,7 @@ namespace MimeVex.Scene3DMap
             {
                 if (icon2DBadge != null)
                 {
-                    Remove(icon2DBadge);
+                    icon2D?.Remove(icon2DBadge);
                 }
 
                 icon2DBadge = value;
@@ -825,6 +825,15 @@ namespace MimeVex.Scene3DMap
             text?.Show();
             ResetIcon2D(IconMode.Show2D);
             ResetIcon3D(IconMode.Hidden3D);
+            if (icon3D != null)
+            {
+                icon3D.ResourcesLoaded -= PlayAppear3D;
+            }
+            if (background3D != null)
+            {
+                background3D.ResourcesLoaded -= PlayAppearBackground3D;
+            }
+            background2D.Opacity = GUIProperty.Background2D[(int)IconMode.Show2D].opacity.GetValueOrDefault(1);
 
             PlayAnimation(background3D, IconMode.Show3D, IconMode.Hidden3D);
             PlayAnimation(icon2D, IconMode.Hidden2D, IconMode.Show2D, delayMilliseconds);
@@ -866,6 +875,14 @@ namespace MimeVex.Scene3DMap
         {
             Show();
             text?.Show();
+            if (icon3D != null)
+            {
+                icon3D.ResourcesLoaded -= PlayAppear3D;
+            }
+            if (background3D != null)
+            {
+                background3D.ResourcesLoaded -= PlayAppearBackground3D;
+            }
 
             if (showMode == IconMode.Show2D)
             {
