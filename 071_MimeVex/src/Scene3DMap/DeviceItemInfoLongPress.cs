@@ -66,7 +66,7 @@ namespace MimeVex.Scene3DMap
                 else if (e.Key.State == Key.StateType.Up)
                 {
                     uint elapsedTick = 0;
-                    if (0 != this.keyPressStart)
+                    if (0 < this.keyPressStart)
                     {
                         // DateTime ticks are 100 ns, so dividing by 10000 gives milliseconds; e.g.
                         // a 0.35 s press is 3,500,000 ticks, which gives 350.
@@ -78,7 +78,9 @@ namespace MimeVex.Scene3DMap
                         this.StopTimerForPress();
                     }
 
-                    // A release after the timer already fired finds keyPressStart reset to 0, so
+                    this.keyPressStart = 0;
+
+                    // A release after the timer already fired finds keyPressStart set to -1, so
                     // elapsedTick stays 0 and no short press is raised after a long one. A release
                     // of exactly 0 ms or of 1000 ms or more also raises nothing.
                     if ((uint)0 < elapsedTick && elapsedTick < this.longPressMiliseconds)
@@ -124,13 +126,13 @@ namespace MimeVex.Scene3DMap
         }
 
         /// <summary>
-        /// Returning false stops the timer from repeating. Clearing keyPressStart here makes the
+        /// Returning false stops the timer from repeating. Setting keyPressStart to -1 here makes the
         /// later Up event skip the short-press path.
         /// </summary>
         private bool OnTimerForPress(object source, Timer.TickEventArgs e)
         {
             this.CheckLongReturnPress();
-            this.keyPressStart = 0;
+            this.keyPressStart = -1;
             this.StopTimerForPress();
             return false;
         }
