@@ -13,6 +13,7 @@ namespace MimeVex.Scene3DMap.MapComponent
         private readonly uint longPressMiliseconds = 1000; // 1sec
         private Timer timerForPress = null;
         private long keyPressStart = 0;
+        private bool longPressRaised = false;
         private EventHandler<EventArgs> longReturnPress;
         private EventHandler<EventArgs> returnPress;
 
@@ -52,7 +53,7 @@ namespace MimeVex.Scene3DMap.MapComponent
             {
                 // Repeated Down events while the key is held keep the first start tick, so
                 // auto-repeat neither restarts the timer nor resets the measured time.
-                if (keyPressStart == 0)
+                if (keyPressStart == 0 && !longPressRaised)
                 {
                     keyPressStart = GetTick();
                     StartTimerForPress();
@@ -62,6 +63,7 @@ namespace MimeVex.Scene3DMap.MapComponent
             else if (e.Key.KeyPressedName == "Return" && e.Key.State == Key.StateType.Up)
             {
                 UInt32 elapsedTime = 0;
+                longPressRaised = false;
                 if (keyPressStart != 0)
                 {
                     // Ticks are 100 ns units, so dividing by 10000 gives milliseconds: a 350 ms
@@ -123,6 +125,7 @@ namespace MimeVex.Scene3DMap.MapComponent
             // Clearing the start tick here makes the following Up compute zero elapsed time, so
             // one hold never raises both the long and the short press.
             keyPressStart = 0;
+            longPressRaised = true;
             StopTimerForPress();
             // Returning false stops the timer after this single tick.
             return false;
