@@ -117,7 +117,7 @@ namespace MimeVex.Scene3DMap.MapComponent
         public void ResetData(List<List<MoreDeviceItemInfo>> datas)
         {
             ZenlaLix.Common.Logger.StartTag(Scene3DOption.LogTag);
-            moreDeviceItemDatas.Clear();
+            if (!ReferenceEquals(moreDeviceItemDatas, datas)) moreDeviceItemDatas.Clear();
             // The caller's list is kept by reference, not copied, so later changes to it show up
             // here without notifications.
             moreDeviceItemDatas = datas;
@@ -127,7 +127,7 @@ namespace MimeVex.Scene3DMap.MapComponent
         public void ResetData(List<List<MoreDeviceItemInfo>> datas, int groupIndex, int itemIndex, int offset)
         {
             ZenlaLix.Common.Logger.StartTag(Scene3DOption.LogTag);
-            moreDeviceItemDatas.Clear();
+            if (!ReferenceEquals(moreDeviceItemDatas, datas)) moreDeviceItemDatas.Clear();
             moreDeviceItemDatas = datas;
             this.NotifyDataReset(groupIndex, itemIndex, offset);
         }
@@ -161,9 +161,8 @@ namespace MimeVex.Scene3DMap.MapComponent
                 MoreDeviceItemView moreDeviceItemView = itemView as MoreDeviceItemView;
                 if (moreDeviceItemView != null)
                 {
-                    // Reads by item index from group 0 whatever groupIndex is, so bound rows only
-                    // match the data when there is a single group.
-                    MoreDeviceItemInfo data = this.GetItem(itemIndex);
+                    // Reads the item from the group being bound.
+                    MoreDeviceItemInfo data = moreDeviceItemDatas[groupIndex][itemIndex];
                     TooltipDirectionType tooltipDirection = data.TooltipDirection;
                     string tooltipText = string.Empty;
                     // In the energy filter, a device's non-empty consumption text replaces its
@@ -240,7 +239,7 @@ namespace MimeVex.Scene3DMap.MapComponent
 
                 // Fetched before the -1 check, so an item not in the list throws here and is
                 // caught below instead of reaching the "not in list" log.
-                MoreDeviceItemInfo data = this.GetItem(ItemIndex);
+                MoreDeviceItemInfo data = moreDeviceItemDatas[groupIndex][ItemIndex];
                 if (groupIndex == -1 || ItemIndex == -1 || firstVisiableItemIndex == -1 || lastVisiableItemIndex == -1)
                 {
                     Logger.InfoTag(Scene3DOption.LogTag, "This item is not in list component");
