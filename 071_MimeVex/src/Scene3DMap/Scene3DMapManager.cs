@@ -824,6 +824,8 @@ namespace MimeVex.Scene3DMap
                 lastFocusedModel = null;
             }
 
+            Clear3DMapView();
+
             // An empty device list disposes the map view and leaves the map without devices.
             if (changedMapInfo.Devices.IsNullOrEmpty())
             {
@@ -1390,10 +1392,12 @@ namespace MimeVex.Scene3DMap
             // there is no focused view when user try to move focus to right with 3D. you would be better to consider what policy we should use for Context-Key-events.
             if ((e.Key.State == Key.StateType.Down) && (e.Key.KeyPressedName == "Return"))
             {
-                // Looks up the focused device in allDevicesInfo with the indexer. This throws if
+                // Looks up the focused device in allDevicesInfo. Nothing is launched when
                 // focusedModel is null or its id is not a key, which can happen after a favorites
                 // update clears focusedModel.
-                if (!(allDevicesInfo[focusedModel.DeviceId].ServerDpUri.IsNullOrEmpty())
+                if (focusedModel != null
+                 && allDevicesInfo.TryGetValue(focusedModel.DeviceId, out DeviceGeometry focusedGeo)
+                 && !(focusedGeo.ServerDpUri.IsNullOrEmpty())
                  && (CommonUtility.IsAppInstalled(CommonUtility.PluginAppId)))
                 {
                     CommonUtility.LaunchPluginApp(new Dictionary<string, string>() {
@@ -1472,24 +1476,24 @@ namespace MimeVex.Scene3DMap
                 return;
             }
 
-            if (sender is DeviceItemInfo)
+            if (sender is DeviceItemInfo pressedDevice)
             {
                 Logger.InfoTag(Scene3DOption.LogTag, "return event");
 
-                // clickedDevice still holds the last long-pressed or clicked device, and that may
-                // not be focusedModel.
-                if (!clickedDevice.ServerDpUri.IsNullOrEmpty()
+                // The decision and the launch both use the device that raised the press.
+                if (allDevicesInfo.TryGetValue(pressedDevice.DeviceId, out DeviceGeometry pressedGeo)
+                 && !pressedGeo.ServerDpUri.IsNullOrEmpty()
                  && (CommonUtility.IsAppInstalled(CommonUtility.PluginAppId)))
                 {
                     CommonUtility.LaunchPluginApp(new Dictionary<string, string>() {
                             { "cmd_type",  "longpressed" },
-                            { "deviceId", focusedModel.DeviceId},
+                            { "deviceId", pressedDevice.DeviceId},
                             { "type",  "Device" } });
                 }
 
                 // Awaited inside an async void handler, so any exception here is not returned to
                 // the caller.
-                await DeviceIconClickAsync(focusedModel);
+                await DeviceIconClickAsync(pressedDevice);
             }
         }
 
@@ -1504,9 +1508,9 @@ namespace MimeVex.Scene3DMap
             {
                 if (e.Key.KeyPressedName == "Return")
                 {
-                    if (source is DeviceItemInfo)
+                    if (source is DeviceItemInfo moreDevice)
                     {
-                        MoreDeviceIconClick(focusedModel);
+                        MoreDeviceIconClick(moreDevice);
                     }
 
                     return true;
