@@ -65,6 +65,7 @@ namespace MimeVex.Scene3DMap
                 if (string.IsNullOrEmpty(sceneInfo))
                 {
                     Tizen.Log.Error(Scene3DOption.LogTag, "MapModelConverter is not working.");
+                    mapModelProperty = null;
                 }
                 else
                 {
