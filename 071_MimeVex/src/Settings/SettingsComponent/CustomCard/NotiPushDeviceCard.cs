@@ -136,6 +136,10 @@ namespace MimeVex.Settings.SettingsComponent.CustomCard
                 {
                     Logger.Error("BlockedDeviceList is null or empty");
                 }
+                else if (settingsVM.STClient == null)
+                {
+                    Logger.Error("STClient is null");
+                }
                 else
                 {
                     // The cached list is changed before the request is sent, so if the call fails
