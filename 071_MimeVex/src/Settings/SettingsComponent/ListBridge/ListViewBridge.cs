@@ -89,6 +89,7 @@ namespace MimeVex.Settings.SettingsComponent.ListBridge
             switch (listType)
             {
                 case SettingsConstant.SettingsListType.Default:
+                case SettingsConstant.SettingsListType.Favorite:
                     return new FavoriteCard();
                 case SettingsConstant.SettingsListType.Notification:
                     if (viewType.Equals(SettingsConstant.SettingsCardType.CameraCard.ToString()))
@@ -136,10 +137,10 @@ namespace MimeVex.Settings.SettingsComponent.ListBridge
                 return;
             }
 
-            // Binding is matched on list type. Default builds FavoriteCard but has no case here,
-            // so those cards are not bound by this method.
+            // Binding is matched on list type. Default and Favorite both build FavoriteCard.
             switch (listType)
             {
+                case SettingsConstant.SettingsListType.Default:
                 case SettingsConstant.SettingsListType.Favorite:
                     (itemView as MimeVex.Settings.SettingsComponent.CustomCard.FavoriteCard)?.OnBindItemData(datas[groupIndex][itemIndex]);
                     break;
