@@ -115,8 +115,8 @@ namespace MimeVex.Settings.SettingsComponent.Popup
         protected override void SetFocus()
         {
             // Focus is chosen by the left button's label, because the label records which screen
-            // is shown. On Next, Cancel and Close the left button gets focus; on Retry, and on the
-            // download screen, the right button gets it.
+            // is shown. On Next, Cancel and Close the left button gets focus; on Retry the right
+            // button gets it.
             if (buttonLeft.Text.Equals(TextResources.Resources.COM_BUTTON_NEXT))
             {
                 Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(buttonLeft);
@@ -542,8 +542,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
         {
             Logger.Info(e.Msg ?? "");
             // Once the failure screen is showing (the left button reads Retry), later hub updates
-            // are ignored so that screen stays up. While the download screen shows, the left
-            // button also reads Retry, so progress updates after a 200 are dropped here too.
+            // are ignored so that screen stays up.
             if(buttonLeft.Text == TextResources.Resources.COM_SID_RETRY)
             {
                 Logger.Info("no need to update");
@@ -617,7 +616,7 @@ namespace MimeVex.Settings.SettingsComponent.Popup
                             {
                                 RemoveCustomArea(new_text, false);
                             }
-                            buttonLeft.Text = TextResources.Resources.COM_SID_RETRY;
+                            buttonLeft.Text = TextResources.Resources.COM_SID_CANCEL_ABBR_6;
                             // Only one button is left while downloading. The count check makes
                             // repeated 200 updates harmless.
                             if (buttonCount == 2)
