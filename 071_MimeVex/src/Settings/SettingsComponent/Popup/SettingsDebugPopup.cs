@@ -296,8 +296,8 @@ namespace MimeVex.Settings.SettingsComponent.Popup
 
         private void DropDownStateChangedEvent(object sender, ButtonBase.StateChangedArgs e)
         {
-            // Focusing a dropdown ("NormalFocused") toggles its list just like Execute does.
-            // Moving focus back onto the button after a hide can therefore reopen it.
+            // A press that ends on a dropdown (a tap) reports "NormalFocused" and toggles its list
+            // just like Execute does. Focus moved onto the button reports no state.
             if (e.StateName.Equals("NormalFocused"))
             {
                 ActionDropdownExecute(sender);
@@ -370,9 +370,9 @@ namespace MimeVex.Settings.SettingsComponent.Popup
         private int GetCountryItemIndex(string countryCode)
         {
             // Matches by prefix, so a stored "KR" selects "KR_South Korea". An empty stored code
-            // matches the first entry, index 0, because every string starts with the empty string.
-            // No match also falls back to index 0, the DEFAULT entry.
-            int index = catalogCountries.FindIndex(code => code.StartsWith(countryCode));
+            // matches no entry, because none starts with '_'.
+            // No match falls back to index 0, the DEFAULT entry.
+            int index = catalogCountries.FindIndex(code => code.StartsWith(countryCode + "_"));
             if (index == -1)
             {
                 Logger.Info("return 0. countryCode: " + countryCode);
