@@ -313,7 +313,7 @@ namespace MimeVex.Settings.SettingsLayout
         /// <summary>
         /// Any name other than the Wi-Fi card's is treated as the onboarding card.
         /// </summary>
-        private void ClickButton(string buttonName)
+        private async void ClickButton(string buttonName)
         {
             Logger.Error($"buttonName: {buttonName}");
             if (buttonName.Equals(TextResources.DREAM_SAC_TMBODY_SAVE_WI_FI_NETWORK_INFORMATION))
@@ -331,10 +331,23 @@ namespace MimeVex.Settings.SettingsLayout
                 }
                 else
                 {
-                    // The returned task is not awaited, so the write below runs before the async
-                    // setting completes. The switch is then set from the file write result: if the
+                    // The async setting is awaited; if it fails, nothing is written and the switch
+                    // stays as it was. The switch is then set from the file write result: if the
                     // write fails, the switch is unchecked.
-                    SetWIFIOption(!wifiSwitch.Checked);
+                    bool wifiSet;
+                    try
+                    {
+                        wifiSet = await SetWIFIOption(!wifiSwitch.Checked);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Error($"SetWIFIOption failed: {ex.Message}");
+                        wifiSet = false;
+                    }
+                    if (!wifiSet)
+                    {
+                        return;
+                    }
                     var isSuccess = CalmTechFileUtils.WriteCalmData(onboardSwitch.Checked, true);
                     if (wifiSwitch.Checked != isSuccess)
                     {
