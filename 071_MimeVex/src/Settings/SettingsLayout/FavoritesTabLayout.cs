@@ -410,6 +410,10 @@ namespace MimeVex.Settings.SettingsLayout
             // Scenes go into the group keyed by the automations text resource, not into a room
             // group.
             bridgeMultiGroup?.AddObject(TextResources.Resources.WDS_SAC_TMBODY_AUTOMATIONS, changed.Scene);
+            if (bridgeMultiGroup == null)
+            {
+                UpdateUX(true);
+            }
         }
 
         private void SceneUpdated(ChangedScene changed)
@@ -814,7 +818,7 @@ namespace MimeVex.Settings.SettingsLayout
                 return;
             }
             // Other Case: Control only Device - Parent Location Control Permission Off Case
-            if (settingsVM.CurrentSelectedLocation.PermissionType == LocationPermissionType.ControlOnly)
+            if (settingsVM.CurrentSelectedLocation?.PermissionType == LocationPermissionType.ControlOnly)
             {
                 InfoPopup infoPop = new InfoPopup(FocusManager.Instance.GetCurrentFocusView(), InfoPopupType.ControlOnlyPermission, "", "");
                 infoPop.Activate();
@@ -950,14 +954,23 @@ namespace MimeVex.Settings.SettingsLayout
             {
                 if (disposing)
                 {
-                    // Throws if the UI was never built, since favoriteTopCard is only set in
-                    // UIInit; DestroyDeviceView also needs favContainer.
-                    favoriteTopCard.Execute -= OnCardExecuteEvent;
-                    favoriteTopCard.KeyEvent -= OnCardKeyEvent;
-                    favoriteTopCard.FocusGained -= OnCardFocusGainedEvent;
+                    // favoriteTopCard is only set in UIInit and DestroyDeviceView needs
+                    // favContainer, so both are skipped if the UI was never built.
+                    if (favoriteTopCard != null)
+                    {
+                        favoriteTopCard.Execute -= OnCardExecuteEvent;
+                        favoriteTopCard.KeyEvent -= OnCardKeyEvent;
+                        favoriteTopCard.FocusGained -= OnCardFocusGainedEvent;
+                    }
                     Tizen.NUI.Window.Instance.Resized -= OnWindowResized;
-                    settingsVM.UXUpdateEvent -= SettingsUXUpdateEvent;
-                    DestroyDeviceView();
+                    if (settingsVM != null)
+                    {
+                        settingsVM.UXUpdateEvent -= SettingsUXUpdateEvent;
+                    }
+                    if (favContainer != null)
+                    {
+                        DestroyDeviceView();
+                    }
                     // Subscriptions end last, after the views they update are gone; the
                     // disposedValue flag makes a second Dispose do nothing.
                     disposeBag.Dispose();
