@@ -354,11 +354,10 @@ namespace MimeVex.Settings.SettingsLayout
                             if (ispresent)
                             {
                                 Component cm = listVMultiGroup?.GetLoadedItemView(groupidx, itemidx) as Component;
-                                // A device that is listed but whose card view is not loaded ends
-                                // the move here, and the device stays in its old group.
-                                if (cm == null)
-                                    return;
-                                hasFocus = ((cm as NotiPushDeviceCard)?.HasFocus() ?? false) || ((cm as NotiPushCameraCard)?.HasFocus() ?? false);
+                                // A device that is listed but whose card view is not loaded cannot
+                                // hold focus, so the move goes ahead without restoring it.
+                                if (cm != null)
+                                    hasFocus = ((cm as NotiPushDeviceCard)?.HasFocus() ?? false) || ((cm as NotiPushCameraCard)?.HasFocus() ?? false);
                             }
                             bridgeMultiGroup?.RemoveObject(changed.Device.DeviceId);
                             bridgeMultiGroup?.AddObject(changed.Device.RoomId, changed.Device);
@@ -1092,8 +1091,8 @@ namespace MimeVex.Settings.SettingsLayout
         }
         #endregion
         /// <summary>
-        /// Standard dispose pattern, and it runs at most once. Bind and UIInit must have run first,
-        /// because settingsVM is dereferenced here.
+        /// Standard dispose pattern, and it runs at most once. The view-model handlers are only
+        /// detached if Bind has run.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -1102,8 +1101,12 @@ namespace MimeVex.Settings.SettingsLayout
                     if (disposing)
                     {
                         Window.Instance.Resized -= OnWindowResized;
-                        settingsVM.UXUpdateEvent -= SettingsUXUpdateEvent;
-                        settingsVM.PushNotificationUpdated -= PushNotificationUpdated;
+                        if (settingsVM != null)
+                        {
+                            settingsVM.UXUpdateEvent -= SettingsUXUpdateEvent;
+                            settingsVM.PushNotificationUpdated -= PushNotificationUpdated;
+                        }
+                        disposeBag.Dispose();
                         DestroyView();
                     }
                     disposedValue = true;
