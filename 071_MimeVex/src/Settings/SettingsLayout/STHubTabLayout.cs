@@ -443,13 +443,16 @@ namespace MimeVex.Settings.SettingsLayout
 
         /// <summary>
         /// Returns the location name when permission is LIMITED, otherwise an empty string,
-        /// including when no location is found. A null status from GetHubStatusItemAsync makes the
-        /// HubDeviceId read throw.
+        /// including when no location is found or GetHubStatusItemAsync returns a null status.
         /// </summary>
         async Task<string> IsLimitedPermissionLocation()
         {
             ZenlaLix.AppCoreData.HubStatus hubStatus = await GetHubStatusItemAsync();
             Logger.Info($"hubStatus : {hubStatus}");
+            if (hubStatus == null)
+            {
+                return string.Empty;
+            }
             string hubDeviceId = hubStatus.HubDeviceId;
 
             string locationId = settingsVM.FindLocationId(hubDeviceId);
@@ -616,9 +619,12 @@ namespace MimeVex.Settings.SettingsLayout
                 {
                     Window.Instance.Resized -= OnWindowResized;
 
-                    actionButton.Execute -= OnExecuteEvent;
-                    actionButton.KeyEvent -= OnKeyEvent;
-                    actionButton.FocusGained -= ActionButtonFocusGained;
+                    if (actionButton != null)
+                    {
+                        actionButton.Execute -= OnExecuteEvent;
+                        actionButton.KeyEvent -= OnKeyEvent;
+                        actionButton.FocusGained -= ActionButtonFocusGained;
+                    }
 
                     settingsVM.STClient.HubUpdated -= OnHubUpdated;
 
