@@ -733,6 +733,15 @@ namespace MimeVex.Settings.SettingsLayout
                 // The view is removed from the parent before it is disposed and the field nulled.
                 layout.Remove(registeredLayout);
                 SettingsUtil.DisposeAndErase(ref registeredLayout);
+                soundSensorCard = null;
+                soundSensorSwitch = null;
+                soundsensordetail = null;
+                lightSensorCard = null;
+                lightSensorSwitch = null;
+                lightsensordetail = null;
+                Hdivider = null;
+                locationInfo = null;
+                ownerInfo = null;
             }
         }
 
@@ -746,6 +755,8 @@ namespace MimeVex.Settings.SettingsLayout
             {
                 layout.Remove(notregisteredLayout);
                 SettingsUtil.DisposeAndErase(ref notregisteredLayout);
+                textBox1 = null;
+                textBox2 = null;
             }
         }
 
