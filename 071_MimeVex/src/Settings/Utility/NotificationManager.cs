@@ -4,6 +4,7 @@ using Tizen.Applications.DataControl;
 using Tizen.TV.Service.CoBA.Common;
 using ZenlaLix.Common;
 using System.Threading;
+using System.Linq;
 using RendaVan.Common;
 using Logger = ZenlaLix.Common.Logger;
 
@@ -166,9 +167,8 @@ namespace MimeVex.Settings.Utility
                     Logger.Info("value:" + value);
                 }
 
-                // Index 1 is read after logging all values. A list with fewer than two entries
-                // throws here.
-                if (result.ValueList[1] == "true")
+                // The last entry is read after logging all values. An empty list throws here.
+                if (result.ValueList.Last() == "true")
                 {
                     this.Option = true;
                 }
