@@ -155,14 +155,15 @@ namespace MimeVex.Settings.Utility
             }
             Logger.Info("targetSID = " + targetSID);
             string targetSIDType = "";
+            string tvSID = SID.IsNullOrEmpty() ? "REP_DEVICE_TV" : "REP_DEVICE_TV_" + SID;
 
             if (null != typeof(Resources).GetProperty(targetSID) && null != typeof(Resources).GetProperty(targetSID).GetValue(null, null))
             {
                 targetSIDType = typeof(Resources).GetProperty(targetSID).GetValue(null, null).ToString();
             }
-            else if (typeString != "TV" && null != typeof(Resources).GetProperty("REP_DEVICE_TV_" + SID) && null != typeof(Resources).GetProperty("REP_DEVICE_TV_" + SID).GetValue(null, null))
+            else if (typeString != "TV" && null != typeof(Resources).GetProperty(tvSID) && null != typeof(Resources).GetProperty(tvSID).GetValue(null, null))
             {
-                targetSIDType = typeof(Resources).GetProperty("REP_DEVICE_TV_" + SID)?.GetValue(null, null)?.ToString();
+                targetSIDType = typeof(Resources).GetProperty(tvSID)?.GetValue(null, null)?.ToString();
             }
 
             return targetSIDType;
