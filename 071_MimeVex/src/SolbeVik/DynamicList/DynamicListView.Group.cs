@@ -186,7 +186,7 @@ namespace MimeVex.STComponent.DynamicList
                             if (null == Divider)
                             {
                                 Divider = CreateDivider();
-                                Add(Divider);
+                                Insert(0, Divider);
                             }
                         }
                         else
@@ -207,7 +207,7 @@ namespace MimeVex.STComponent.DynamicList
                                 // The title text is taken at creation time; later changes go
                                 // through the Title case.
                                 Title = dataTemplate.CreateTitle(DataContext.Title);
-                                Add(Title);
+                                Insert(null == Divider ? 0 : 1, Title);
                             }
                         }
                         else
