@@ -64,6 +64,15 @@ namespace MimeVex.STComponent.DynamicList
             if (false == disposedValue && DisposeTypes.Explicit == type)
             {
                 //release managed object
+                if (null != scrollView)
+                {
+                    scrollView.ScrollEvent -= OnScrollEvent;
+                }
+                var observable = dataContext as INotifyCollectionChanged;
+                if (null != observable)
+                {
+                    observable.CollectionChanged -= DataContextCollectionChanged;
+                }
                 groupLayouts.ForEach(groupLayout =>
                 {
                     PreDestroyGroupLayout(groupLayout);
