@@ -72,6 +72,7 @@ namespace MimeVex.Utility
                 leaveTime = DateTime.UtcNow;
                 Send();
                 viewType = savedViewType;
+                startTime = DateTime.MaxValue;
             }
         }
 
