@@ -54,8 +54,9 @@ namespace MimeVex.Utility
 
                         currentMode = mode;
                         break;
-                    // Awareness mode is final: no later launch changes it.
+                    // Awareness mode is replaced by any later launch.
                     case LaunchMode.MODE_AWARENESS:
+                        currentMode = mode;
                         break;
                 }
             }
