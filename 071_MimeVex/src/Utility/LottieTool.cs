@@ -181,8 +181,11 @@ namespace MimeVex.Utility
         {
             public class Marker
             {
-                [JsonProperty(PropertyName = "tm")]
+                [JsonIgnore]
                 public int tm;
+
+                [JsonProperty(PropertyName = "tm")]
+                private double tmValue { set { tm = (int)Math.Round(value); } }
 
                 [JsonProperty(PropertyName = "cm")]
                 public string cm = string.Empty;
