@@ -73,7 +73,7 @@ namespace MimeVex.Utility
                 // key-handler rule.
                 View v = Tizen.TV.FLUX.Component.AutoFocusAlgorithm.Instance.GetNextFocusableView(current, proposed, direction);
 
-                Logger.Info($"current : {current.GetType()} + direction : {direction} = next : {v.GetType()}");
+                Logger.Info($"current : {current.GetType()} + direction : {direction} = next : {v?.GetType()}");
 
                 return CheckConstFocusRule(current, v, direction);
             }
