@@ -53,6 +53,14 @@ namespace com.quavilor.tv.VoiceInstant.Control
                 return;
             }
 
+            string _senderAppId = e.Remote?.AppId;
+            if (string.IsNullOrEmpty(_senderAppId) ||
+                (_senderAppId != "org.tizen.voice-app" && _senderAppId != Common.CommonFunc.OnboardingCallerApplicationId))
+            {
+                VoiceInstantLogger.E("Message from unknown sender");
+                return;
+            }
+
             try
             {
                 if (e.Message.TryGetItem(MSG_CMD, out string _cmd) == false)
