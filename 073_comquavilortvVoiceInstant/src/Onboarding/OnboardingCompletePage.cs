@@ -400,13 +400,18 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
 
             // The timer is created only once. A second press while it exists sends the message and
             // shows loading again but does not restart the tick count. Once the timer has stopped
-            // itself, a new press does not start it again.
+            // itself, a new press starts it again with a fresh count.
             if(loadingTimer == null)
             {
                 // A one-second tick, so retryCount counts roughly in seconds.
                 loadingTimer = new Timer(1000);
                 retryCount = 0;
                 loadingTimer.Tick += OnLoadingTimeout;
+                loadingTimer.Start();
+            }
+            else if(!loadingTimer.IsRunning())
+            {
+                retryCount = 0;
                 loadingTimer.Start();
             }
         }
