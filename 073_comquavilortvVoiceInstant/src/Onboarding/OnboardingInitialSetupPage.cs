@@ -118,6 +118,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
                 // Fresh wait: the retry budget restarts and a 1-second polling timer is created
                 // for each Show that finds the data missing.
                 retryCount = 0;
+                CommonFunc.TimerDestroy(waitVApolicyResultTimer, OnWaitVApolicyResultTimeout);
                 waitVApolicyResultTimer = new Timer(1000);
                 waitVApolicyResultTimer.Tick += OnWaitVApolicyResultTimeout;
                 waitVApolicyResultTimer.Start();
