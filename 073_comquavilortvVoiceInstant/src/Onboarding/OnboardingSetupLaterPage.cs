@@ -101,6 +101,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
             // Stopping the polling timer here keeps it from filling in text or moving focus while
             // the page is hidden.
             CommonFunc.TimerDestroy(waitVaPolicyTimer, WaitVaPolicyTimerCallback);
+            LoadingWidget.Instance.HideLoading();
             mainLayout.Hide();
         }
 
@@ -311,11 +312,13 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
             {
                 // The count starts at 0 and the check runs before the increment, so with 1-second
                 // ticks the timer gives up on the 32nd failed tick, about 31 seconds in. The
-                // loading indicator is not hidden on this path.
+                // loading indicator is hidden and focus moves to the next button on this path.
                 if(retryCount > 30)
                 {
                     VoiceInstantLogger.E("Terms are still not ready after 30s, cancel show onboarding");
                     retryCount = 0;
+                    LoadingWidget.Instance.HideLoading();
+                    FocusManager.Instance.SetCurrentFocusView(nextButton);
                     // After a timeout the page listens for network state events, and any such
                     // event opens the server-connect error popup.
                     NetworkControl.AddNetworkStateEventHandler(NetworkEventHandler);
