@@ -112,6 +112,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
             Window.Instance.Resized -= Instance_Resized;
             NetworkEventHandler -= OnNetworkEvent;
             RevisedTermsLoadTimerEventHandler -= OnRevisedTermsLoadTimerEvent;
+            LoadBixbyTermsTimer.Instance.DestroyTimer();
 
             if (null != agreeAllTextTile)
             {
@@ -1217,6 +1218,10 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
         void Instance_Resized(object sender, Tizen.NUI.Window.ResizedEventArgs e)
         {
             VoiceInstantLogger.I($"Instance_Resized");
+            if (null == scrollLayoutV)
+            {
+                return;
+            }
             // Reset both so a stale position from an earlier resize is never restored when nothing
             // in the list has focus.
             lastButtonFocusdItemID = lastTextTileFocusdItemID = -1;
