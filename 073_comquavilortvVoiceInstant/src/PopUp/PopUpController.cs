@@ -201,15 +201,15 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             VoiceInstantLogger.Info("PopupID :" + popupID);
             VoiceInstantLogger.Info("before DestroyPopup PopupList.Count:" + PopupList.Count);
 
-            // Removing while indexing forward skips the element that slides into slot i. With two
-            // entries sharing one ID, only the first would go; ShowPopup's duplicate check keeps
-            // this from happening.
+            // After a removal the index steps back, so the element that slides into slot i is
+            // still checked and every entry sharing the ID goes, including stacked detail popups.
             for (int i = 0; i < PopupList.Count; i++)
             {
                 PopupBase item = PopupList[i];
                 if (item?.PopupID == popupID)
                 {
                     PopupList?.Remove(item);
+                    i--;
                     // The entry leaves the list before Destroy runs, so a handler that Destroy
                     // triggers sees the popup as gone.
                     item?.Destroy();
