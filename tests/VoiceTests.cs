@@ -66,6 +66,19 @@ namespace Tests
             Assert.Matches("\"title\": \"Voice recordings\",[^}]*\"isAgreed\": false", result);
         }
 
+        /// <summary>"Set up now" on the Bixby-deleted popup closes the popup and restarts onboarding, its page not covered.</summary>
+        [Fact]
+        public void SetupNowOnTheBixbyDeletedPopupClosesItAndStartsOnboarding()
+        {
+            var run = Run.Start("073", new[] { "show_popup=PerAccountBixbyDeleteDone" },
+                new[] { VoiceInstant, "caller=org.tizen.voice-app", "terms.tnc=1", "terms.pp=1", "sso.login=1", "network.type=Ethernet" },
+                "wait 300\nkey Return\nuntil command=ProcessFetchTermsForOnBoarding\nwait 300\ndump\n");
+
+            string after = run.Out.Substring(run.Out.IndexOf("command=ProcessCompanionState"));
+            Assert.Contains("RootLayout \"PageRootLayout\"", after);
+            Assert.DoesNotContain("PopupBottom", after);
+        }
+
         /// <summary>The voice app's port: a SingleAlexa message opens the onboarding pages, ExitApp ends the app.</summary>
         [Fact]
         public void ServicePortOpensPagesAndExits()

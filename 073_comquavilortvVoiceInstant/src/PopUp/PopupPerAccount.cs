@@ -172,6 +172,7 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
                     // The voice app is told first, then onboarding restarts here; this app keeps
                     // running instead of exiting.
                     MessagePortControl.Instance.SendMsgToVoiceApp("ProcessCompanionState", "");
+                    PopUpController.Instance.DestroyPopup(PopupID);
                     PageController.Instance.Initialize("ONBOARDING", EPAGE_MOVE_DIRECTION.PAGE_MOVE_NEXT);
                 }
                 else if (e.ButtonIndex == 1)
