@@ -66,6 +66,10 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
             }
 
             string action = e.Key.KeyPressedName;
+            if (e.Key.State != Key.StateType.Down)
+            {
+                return string.Equals(action, "Up") || string.Equals(action, "Down") || string.Equals(action, "XF86Back");
+            }
             bool fsDo = false;
             int fsDeltaY = 0;
             uint fsSeekBarVV = 0;
