@@ -59,6 +59,7 @@ namespace com.quavilor.tv.VoiceInstant.Widget
         {
             VoiceInstantLogger.E();
             CommonFunc.TimerDestroy(loadingTimer, OnLoadingTimeout);
+            loadingTimer = null;
         }
 
         /// <summary>
