@@ -38,7 +38,10 @@ namespace com.quavilor.tv.VoiceInstant.Widget
 
             // Saved before focus is cleared so HideLoading can give it back; the spinner is not
             // focusable.
-            focusView = FocusManager.Instance.GetCurrentFocusView();
+            if (!isShowing)
+            {
+                focusView = FocusManager.Instance.GetCurrentFocusView();
+            }
             FocusManager.Instance.ClearFocus();
 
             // Destroys any spinner still shown, so a second ShowLoading replaces it rather than
