@@ -11,7 +11,7 @@ namespace Tizen.TV.FLUX.Component
     /// first, innermost first; a component that lets the focus go passes it to the view set as its
     /// neighbour in that direction, if any; else the focus goes to the nearest focusable view shown
     /// in that direction (not one the focused view sits in, nor one whose area holds it), by the distance along the direction plus CustomWeight percent of the
-    /// distance across it (100 by default).
+    /// distance across it (100 by default); on Left and Right a view in the focused view's row comes first.
     /// </summary>
     public partial class AutoFocusAlgorithm : FocusManager.ICustomFocusAlgorithm
     {
@@ -69,6 +69,7 @@ namespace Tizen.TV.FLUX.Component
             var a = Centre(from);
             View best = null;
             float bestScore = float.MaxValue;
+            bool bestInRow = false;
             foreach (var view in Candidates(Window.Get(from)))
             {
                 // A view whose area holds the whole focused view (a full-screen root on the same
@@ -93,10 +94,14 @@ namespace Tizen.TV.FLUX.Component
                     continue;
                 }
                 float score = along + Math.Abs(across) * CustomWeight / 100f;
-                if (score < bestScore)
+                // Left and Right keep to the focused view's row: a view beside it beats any view
+                // above or below.
+                bool inRow = (direction == View.FocusDirection.Left || direction == View.FocusDirection.Right) && SharesRow(view, from);
+                if (inRow != bestInRow ? inRow : score < bestScore)
                 {
                     bestScore = score;
                     best = view;
+                    bestInRow = inRow;
                 }
             }
             return best;
@@ -121,6 +126,12 @@ namespace Tizen.TV.FLUX.Component
             var q = inner.ScreenPosition;
             var t = inner.CurrentSize;
             return p.X <= q.X && p.Y <= q.Y && p.X + s.Width >= q.X + t.Width && p.Y + s.Height >= q.Y + t.Height;
+        }
+
+        static bool SharesRow(View view, View other)
+        {
+            float top = view.ScreenPosition.Y, otherTop = other.ScreenPosition.Y;
+            return top < otherTop + other.CurrentSize.Height && otherTop < top + view.CurrentSize.Height;
         }
 
         static Vector2 Centre(View view)

@@ -152,7 +152,7 @@ namespace com.quavilor.tv.VoiceInstant.Widget
             this.Add(layout);
 
             // Create a layout that houses the category texts
-            itemLayout = new Layout(LayoutTypes.Vertical);
+            itemLayout = new Layout(LayoutTypes.Horizontal);
             itemLayout.LayoutParam.Align = Aligns.Middle;
             itemLayout.LayoutParam.ItemGap = 5;
             if (itemType == ETermsItemType.SETUP_ITEM)
@@ -337,8 +337,8 @@ namespace com.quavilor.tv.VoiceInstant.Widget
         }
 
         /// <summary>
-        /// Always returns false, so the button's Execute still fires after Return and the popup
-        /// call can run from both handlers.
+        /// Always returns false, so Return goes on to the row's key handler; the button's Execute
+        /// stands for a pointer's press.
         /// </summary>
         protected virtual bool OnKeyEvent(object source, View.KeyEventArgs e)
         {
