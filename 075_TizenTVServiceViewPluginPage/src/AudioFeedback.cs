@@ -48,10 +48,18 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     FSLogger.DebugC("AudioFeedbackThread Escape");
                     break;
                 }
-                if (listAudio.Count > 0)
+                bool dequeued = false;
+                lock (listAudio)
                 {
-                    // The entry's value is not read; the worker always plays MoveNavigation.
-                    listAudio.RemoveAt(0);
+                    if (listAudio.Count > 0)
+                    {
+                        // The entry's value is not read; the worker always plays MoveNavigation.
+                        listAudio.RemoveAt(0);
+                        dequeued = true;
+                    }
+                }
+                if (dequeued)
+                {
                     Play(Pattern.MoveNavigation);
                 }
             }
