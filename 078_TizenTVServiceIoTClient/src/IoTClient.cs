@@ -391,7 +391,7 @@ namespace Tizen.TV.Service.IoT.Client
         /// <summary>
         /// Every parsed event type is forwarded to listeners, even if rebuilding the model failed.
         /// MaxEvent means the type could not be parsed, and then nothing is sent. A "Type" that is
-        /// not a ClientEventType name throws ArgumentException, which OnEvent does not catch.
+        /// not a ClientEventType name is treated as MaxEvent.
         /// </summary>
         public void OnClientEventHandler(JObject eventDetails)
         {
@@ -400,7 +400,7 @@ namespace Tizen.TV.Service.IoT.Client
             try
             {        
                 Log.Error(Constant.tag, "Event type : " + eventDetails["Type"].ToString());
-                type = (ClientEventType)Enum.Parse(typeof(ClientEventType), eventDetails["Type"].ToString());
+                type = Enum.TryParse(eventDetails["Type"].ToString(), out ClientEventType parsedType) ? parsedType : ClientEventType.MaxEvent;
                 Log.Info(Constant.tag, "Event type : " + type);
 
                 // Changes to the list of modes, devices or places, and connection changes, rebuild
@@ -468,6 +468,10 @@ namespace Tizen.TV.Service.IoT.Client
             catch (ClientException e)
             {
                 Log.Error(Constant.tag, e.StackTrace);
+            }
+            catch (ArgumentException ae)
+            {
+                Log.Error(Constant.tag, ae.StackTrace);
             }
         }
         /// <summary>
@@ -590,7 +594,7 @@ namespace Tizen.TV.Service.IoT.Client
         }
         /// <summary>
         /// An empty "Result" counts as failure, and any other value besides true or false throws
-        /// FormatException, which is not caught here. Failed-device ids are looked up within the
+        /// FormatException, which is logged and no result is sent. Failed-device ids are looked up within the
         /// mode, and ids that do not match are dropped.
         /// </summary>
         public void OnModeExecutionResultHandler(JObject eventDetails)
@@ -627,6 +631,10 @@ namespace Tizen.TV.Service.IoT.Client
             catch (JsonException je)
             {
                 Log.Error(Constant.tag, je.StackTrace);
+            }
+            catch (FormatException fe)
+            {
+                Log.Error(Constant.tag, fe.StackTrace);
             }
         }
         /// <summary>
