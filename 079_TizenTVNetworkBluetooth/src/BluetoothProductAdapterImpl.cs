@@ -119,7 +119,7 @@ namespace Tizen.TV.Network.Bluetooth
                     IntPtr adpterDeviceDiscoveryInfo = discoveryInfo;
                     // The native discovery info is copied into a managed struct while the callback
                     // is running. The event args receive the copy, not the raw pointer.
-                    AdapterDeviceDiscoveryInfoExtended adpterDeviceDiscoveryInfoExtended = (AdapterDeviceDiscoveryInfoExtended)Marshal.PtrToStructure(discoveryInfo, typeof(AdapterDeviceDiscoveryInfoExtended));
+                    AdapterDeviceDiscoveryInfoExtended adpterDeviceDiscoveryInfoExtended = discoveryInfo == IntPtr.Zero ? default(AdapterDeviceDiscoveryInfoExtended) : (AdapterDeviceDiscoveryInfoExtended)Marshal.PtrToStructure(discoveryInfo, typeof(AdapterDeviceDiscoveryInfoExtended));
                     internalEventHandler.Invoke(null, new AdaptorExtendedDiscoveryStateEventArgs(adapterError, discoveryState, adpterDeviceDiscoveryInfoExtended));
                 }
             };
