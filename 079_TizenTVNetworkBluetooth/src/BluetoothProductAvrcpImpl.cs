@@ -158,7 +158,7 @@ namespace Tizen.TV.Network.Bluetooth
 
         internal void UnRegisterBtAvrcpRemoteFeaturesEvent()
         {
-            var ret = Interop.Bluetooth.BtAvrcpUnsetMuteStateChangedCallback();
+            var ret = Interop.Bluetooth.BtAvrcpUnsetRemoteFeaturesCallback();
             if (ret != (int)BluetoothError.None)
             {
                 Log.Error(BluetoothLog.Tag, "Failed to BtAvrcpUnsetRemoteFeaturesCallback callback, Error - " + (BluetoothError)ret);

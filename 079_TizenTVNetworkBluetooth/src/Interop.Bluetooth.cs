@@ -157,6 +157,8 @@ internal static partial class Interop
         [DllImport(Libraries.Bluetooth)]
         internal static extern int BtAvrcpUnsetMuteStateChangedCallback();
         [DllImport(Libraries.Bluetooth)]
+        internal static extern int BtAvrcpUnsetRemoteFeaturesCallback();
+        [DllImport(Libraries.Bluetooth)]
         internal static extern int BtAvrcpUnsetVolumeChangedCb();
         [DllImport(Libraries.Bluetooth)]
         internal static extern int BtAvrcpUnsetVolumeNotifyCb();

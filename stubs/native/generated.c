@@ -82,6 +82,7 @@ long BtAvrcpSetVolumeNotifyCb(void) { return 0; }
 long BtAvrcpTargetSendCmd(void) { return 0; }
 long BtAvrcpUnsetKeyEventReceivedCallback(void) { return 0; }
 long BtAvrcpUnsetMuteStateChangedCallback(void) { return 0; }
+long BtAvrcpUnsetRemoteFeaturesCallback(void) { return 0; }
 long BtAvrcpUnsetVolumeChangedCb(void) { return 0; }
 long BtAvrcpUnsetVolumeNotifyCb(void) { return 0; }
 long BtBlockBtChannelsForUsingWifi(void) { return 0; }
