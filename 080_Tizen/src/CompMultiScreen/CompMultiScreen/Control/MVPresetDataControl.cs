@@ -161,8 +161,11 @@ namespace CompMultiScreen.CompMultiScreen.Control
             if (data == null || data.rsp == null)
             {
                 FSLogger.Error("[MVP] Use Cache data");
-                // Unlike GetDataList, this path does not check cache.rsp, so calling it before any
-                // cache has loaded throws NullReferenceException.
+                // Like GetDataList, this returns null when no cache has loaded yet.
+                if (cache == null || cache.rsp == null)
+                {
+                    return null;
+                }
                 return cache.rsp.presets.Find(item => item.id == id);
             }
             return data.rsp.presets.Find(item => item.id == id);
