@@ -188,9 +188,8 @@ namespace MSView.Controls
                         // and skips the notification for this event.
                         return;
                     }
-                    // Listeners receive the value read from the rotator's current Orientation, not
-                    // the currentRotationState just computed.
-                    OnChangeRotationState?.Invoke(CurrentStateSensorAPI);
+                    // Listeners receive the currentRotationState just computed.
+                    OnChangeRotationState?.Invoke(currentRotationState);
                 }
 
                 // Past 86 degrees of travel the turn counts as nearly done, which lets the stop
