@@ -99,11 +99,14 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
                 {
                     // Post-launch bookkeeping: pause by multi-view state, then the KPI select
                     // event. OnLaunch repeats the same steps for the forced path.
+                    if (this.PostOnLaunch != null)
+                    {
+                        PostOnLaunch();
+                    }
                     Common.RequestPauseByMVState(tileComponent);
                     KPIManager.SendSelect(tileComponent);
                     isSuccess = true;
-                    // This path does not invoke PostOnLaunch; only the forced path in OnLaunch
-                    // does.
+                    // PostOnLaunch runs here too, before the pause and KPI steps, as in OnLaunch.
                     MSView.Controls.Common.Test.ScenarioTracker.MVLaunchStartCall();
                 }
             }
