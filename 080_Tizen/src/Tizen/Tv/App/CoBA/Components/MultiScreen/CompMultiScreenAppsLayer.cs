@@ -83,12 +83,14 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
             base.OnExit();
             // Undoes the config registration made in Run so the listener is not called after exit.
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.FED_EDEN_COMMON_UI_ACTIVITY, this);
+            Singleton<RecentAppsManager>.GetInstance().RecentAppsChangedEventHandler -= OnRecentAppsChanged;
         }
 
         public override void Run(int syncCount = 0)
         {
-            // The recent-apps handler is added on every Run and is not removed in OnExit, so each
-            // extra Run adds another reload per change.
+            // The recent-apps handler is removed before it is added, so repeated Runs keep a single
+            // registration; OnExit removes it.
+            Singleton<RecentAppsManager>.GetInstance().RecentAppsChangedEventHandler -= OnRecentAppsChanged;
             Singleton<RecentAppsManager>.GetInstance().RecentAppsChangedEventHandler += OnRecentAppsChanged;
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.FED_EDEN_COMMON_UI_ACTIVITY, this);
             // Listeners are attached before the base run, so changes during it are not missed.
