@@ -38,8 +38,11 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         {
             base.OnExit();
 
-            // Unregisters by InstanceID, while Run registered by package name.
-            pm.UnregisterContentStatusListener(this, InstanceID);
+            // Unregisters by the same package name that Run registered with.
+            if (!string.IsNullOrEmpty(packageName))
+            {
+                pm.UnregisterContentStatusListener(this, packageName);
+            }
             pm = null;
         }
 
