@@ -54,9 +54,9 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 			FSLogger.Debug("[MVP]");
 
 			Singleton<Control.MMODataControl>.GetInstance().OnSavedDataChanged += OnSaveDataChangedEvent;
-			// Flips Visible only when it disagrees with the data. HasSavedData() == Visible means
+			// Flips Visible only when it disagrees with the data. HasSavedData() != Visible means
 			// the layer shows with no data, or hides with data.
-			if (HasSavedData() == Visible)
+			if (HasSavedData() != Visible)
 			{
 				Visible = !Visible;
 			}
@@ -72,7 +72,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 		{
 			FSEventManager.Send(o =>
 			{
-				if (HasSavedData() == Visible)
+				if (HasSavedData() != Visible)
 				{
 					FSLogger.Error($"[MVP] OnSaveDataChangedEvent - Visible:[{Visible} -> {!Visible}]");
 					Visible = !Visible;
