@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
 
 			// "order" is compared as a string, so "10" sorts before "2". Single-digit orders sort
 			// numerically.
-			var orderJson = new JArray((JArray)parsing["rsp"]["previews"]
+			var orderJson = new JArray(((JArray)parsing["rsp"]["previews"])
 									.OrderBy(obj => (string)obj["order"]));
 			FSLogger.Error("[MVP] highlight : " + highlight.ToString());
 			foreach (var item in orderJson.Children())
