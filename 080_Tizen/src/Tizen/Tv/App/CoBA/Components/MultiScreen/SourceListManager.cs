@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
         }
 
         /// <summary>
-        /// Recounts from zero on each call. Only connected sources of the listed types count, and
+        /// Recounts from zero on each call. Only connected sources not of the listed types count, and
         /// only when their category is in the allowed set or they are a game console.
         /// </summary>
         public void GetDeviceStatus()
@@ -44,9 +44,9 @@ namespace Tizen.Tv.App.CoBA.Components.MultiScreen
                 {
                     FSLogger.Error($"[MVP] {sourceInfo.SourceType} ConnectionState is false. skip");
                 }
-                else if (sourceInfo.SourceType == SourceType.WEBBROWSER || sourceInfo.SourceType == SourceType.DMP ||
+                else if (!(sourceInfo.SourceType == SourceType.WEBBROWSER || sourceInfo.SourceType == SourceType.DMP ||
                          sourceInfo.SourceType == SourceType.FMM || sourceInfo.SourceType == SourceType.MAGIC_INFO ||
-                         sourceInfo.SourceType == SourceType.IDAT_2018 || sourceInfo.SourceType == SourceType.IDAT_2019)
+                         sourceInfo.SourceType == SourceType.IDAT_2018 || sourceInfo.SourceType == SourceType.IDAT_2019))
                 {
                     if ((sourceInfo.SourceCategory == SourceCategory.COMMON) ||
                         (sourceInfo.SourceCategory == SourceCategory.INTERNAL) ||
