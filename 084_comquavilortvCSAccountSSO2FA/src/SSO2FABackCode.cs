@@ -385,9 +385,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             // strings; the second subtitle is cleared.
             var str2 = GetBackupSubTitile();
             RefreshSubTitles(str2, "");
-            // Null is passed to the base instead of navigateInfo, so the base update does not
-            // receive the new params.
-            base.UpdateView(null);
+            base.UpdateView(navigateInfo);
         }
     }
 }

@@ -735,7 +735,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             {
                 this.dividerLine?.Hide();
             }
-            base.UpdateView();
+            base.UpdateView(navigateInfo);
         }
 
         protected virtual void InitTTSText()

@@ -391,7 +391,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             // The subtitle is rebuilt on each update because the wizard-launch check may give a
             // different pair than before.
             base.RefreshSubTitles(subtitile1, string.Empty);
-            base.UpdateView();
+            base.UpdateView(navigateInfo);
         }
     }
 }

@@ -581,7 +581,7 @@ namespace com.quavilor.tv.CSAccount.SSO2FA
             // decide its text.
             string subTitle = GetSMSSubTitle();
             RefreshSubTitles(subTitle);
-            base.UpdateView(null);
+            base.UpdateView(navigateInfo);
         }
     }
 }
