@@ -123,7 +123,7 @@ namespace RendaVan.Common
         {
             lock (locker)
             {
-                return caches.GetEnumerator();
+                return caches.ToList().GetEnumerator();
             }
         }
 
@@ -131,7 +131,7 @@ namespace RendaVan.Common
         {
             lock (locker)
             {
-                return caches.GetEnumerator();
+                return caches.ToList().GetEnumerator();
             }
         }
     }
