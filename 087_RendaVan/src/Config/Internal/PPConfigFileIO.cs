@@ -35,7 +35,7 @@ namespace RendaVan.Config.Internal
                 {
                     JObject jsonFile = JObject.Parse(File.ReadAllText(configPath));
 
-                    Logger.Error(string.Format("json : {0}", jsonFile));
+                    Logger.Debug(string.Format("json properties : {0}", jsonFile.Count));
 
                     return DeserializeJson(jsonFile);
                 }
