@@ -426,6 +426,12 @@ namespace RendaVan.Contract
             var ppInfoFromConfig = ppConfigData.GetCurrentPPConfig().GetPPAgreeInfos(countryCode).FirstOrDefault(pp => pp.PPType == type);
             if (ppInfoFromConfig != null)
             {
+                if (!ppInfoFromConfig.Agree)
+                {
+                    Info($"PP state is not agree. PP Type : {type}");
+                    return false;
+                }
+
                 (var version, var latestVersion) = await GetLatestPPVersionsAsync(type);
                 var oldVersion = ppInfoFromConfig.PPVersion;
                 try
@@ -720,6 +726,11 @@ namespace RendaVan.Contract
 
             (var _, var jsonContents) = await GetHttpsContentsAsync(url);
             Info("Version info json : " + jsonContents);
+            if (jsonContents.IsNullOrEmpty())
+            {
+                Error("Version info json is null or empty.");
+                return (null, null);
+            }
             var result = JObject.Parse(jsonContents);
 
             Dictionary<PPType, string> ppTypes;
