@@ -72,16 +72,16 @@ namespace RendaVan.Database
 
         /// <summary>
         /// Change check for sync: compares only location, room, nickname, name and icon URL, so
-        /// changes in type, visibility, position or size are not reported. Throws if any of these
-        /// strings is null on this instance.
+        /// changes in type, visibility, position or size are not reported. Reports a change if any of these
+        /// strings is null on this instance only when it is not null on the other.
         /// </summary>
         public bool PropertyEquals(DeviceCache other)
         {
-            return LocationId.Equals(other.LocationId)
-                && RoomId.Equals(other.RoomId)
-                && NickName.Equals(other.NickName)
-                && Name.Equals(other.Name)
-                && IconUrlInUIMeta.Equals(other.IconUrlInUIMeta);
+            return string.Equals(LocationId, other.LocationId)
+                && string.Equals(RoomId, other.RoomId)
+                && string.Equals(NickName, other.NickName)
+                && string.Equals(Name, other.Name)
+                && string.Equals(IconUrlInUIMeta, other.IconUrlInUIMeta);
         }
 
         /// <summary>
