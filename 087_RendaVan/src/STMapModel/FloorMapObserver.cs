@@ -38,9 +38,9 @@ namespace RendaVan.STMapModel
 
         void IObserver<FloorMap>.OnNext(FloorMap value)
         {
-            // First() throws on a map with no locations or no devices, so such a value never
+            // A map with no locations or no devices is logged with placeholders and still
             // reaches the switch.
-            Logger.Info($"[MAP MODEL]{value.Locations.First().Value.LocationInfo.LocationId}, {value.Devices.First().Value.Count}");
+            Logger.Info($"[MAP MODEL]{(value.Locations.Any() ? (object)value.Locations.First().Value.LocationInfo.LocationId : "none")}, {(value.Devices.Any() ? (object)value.Devices.First().Value.Count : "none")}");
             switch (requestType)
             {
                 case CommDefine.MobileRequestType.FM_REQ_READY:
