@@ -13,7 +13,7 @@ namespace RendaVan.STMapModel.MapBuilder.MapBuilderLib
         public enum MAP_BUILDER_RET
         {
             /// <summary>
-            /// NONE is -1 and is the only negative member, so it is the only value treated as
+            /// NONE is -1 and is the only negative member; it and every ERR member are treated as
             /// failure.
             /// </summary>
             MAP_BUILDER_RET_NONE = -1,
@@ -66,12 +66,12 @@ namespace RendaVan.STMapModel.MapBuilder.MapBuilderLib
         #endregion
 
         /// <summary>
-        /// Every named error has an enum value above 0, so this returns true for all of them; only
-        /// NONE gives false.
+        /// Returns true for SUCCESS, CORRECT_DEVICE_POS and SET_TO_MORE_POS; every ERR member and
+        /// NONE give false.
         /// </summary>
         public static bool IsSuccessReturnCode(MAP_BUILDER_RET retCode)
         {
-            if (retCode >= MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
+            if (retCode >= MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS && retCode <= MAP_BUILDER_RET.MAP_BUILDER_SET_TO_MORE_POS)
                 return true;
 
             return false;
