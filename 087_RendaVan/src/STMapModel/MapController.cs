@@ -947,8 +947,8 @@ namespace RendaVan.STMapModel
                             // A move across locations is handled as a removal from the old
                             // location followed by an add in the new one, each published on its
                             // own.
-                            deviceGeometryMap.UpdateDevices(locationId, mapBuilder.RemoveDevice(changedDevice.Device.DeviceId, changedDevice.LocationIDBeforeChanged, changedDevice.RoomIDBeforeChanged), true);
-                            SetNoRoomPosition(locationId);
+                            deviceGeometryMap.UpdateDevices(changedDevice.LocationIDBeforeChanged, mapBuilder.RemoveDevice(changedDevice.Device.DeviceId, changedDevice.LocationIDBeforeChanged, changedDevice.RoomIDBeforeChanged), true);
+                            SetNoRoomPosition(changedDevice.LocationIDBeforeChanged);
                             // removeFromMap is false here because the builder already removed the
                             // device in the step above.
                             PublishDeviceRegistrationEvent(STData.Enum.MapChangeState.RemovedDevice, deviceGeometryMap.RemoveDevice(changedDevice.LocationIDBeforeChanged, changedDevice.Device.DeviceId, deleteExtraInfo: false));
