@@ -163,7 +163,7 @@ namespace RendaVan.STModel
                         ChangeState = STElementChangeState.Added,
                         Favorite = Convert(stFavorite)
                     };
-                }).ToList();
+                }).Where(changed => changed.Favorite != null).ToList();
                 FavoriteChanged(added);
             }
             else
@@ -184,7 +184,7 @@ namespace RendaVan.STModel
                         ChangeState = STElementChangeState.Updated,
                         Favorite = Convert(stFavorite)
                     };
-                }).ToList();
+                }).Where(changed => changed.Favorite != null).ToList();
                 FavoriteChanged(added);
             }
             else
@@ -314,6 +314,11 @@ namespace RendaVan.STModel
             Logger.Start();
 
             var location = STClient.Location.GetLocations().FirstOrDefault(location => location.Id.Equals(locationId));
+            if (location == null)
+            {
+                Logger.Error($"There is no location for locationId({locationId}).");
+                return false;
+            }
 
             var localFavorites = allFavorites.Where((favorite) => favorite.LocationId.Equals(locationId));
             switch (favoriteType)
@@ -331,7 +336,7 @@ namespace RendaVan.STModel
             }
 
             var newArray = new JArray(favorites.Select(Convert));
-            // A location id that is not found leaves location null here.
+            // A location id that is not found has already returned false above.
             var result = await location.ReplaceFavoritesAsync(newArray.ToString());
             if (!result.IsSuccess)
             {
@@ -635,8 +640,12 @@ namespace RendaVan.STModel
         {
             Logger.Start();
             Logger.Info($"Removed : {removed}");
-            var removedList = allFavorites.Where(favorite => favorite.LocationId.Equals(removed.LocationId)).ToList();
-            allFavorites.RemoveAll(favorite => favorite.LocationId.Equals(removed.LocationId));
+            List<Favorite> removedList;
+            lock (locker)
+            {
+                removedList = allFavorites.Where(favorite => favorite.LocationId.Equals(removed.LocationId)).ToList();
+                allFavorites.RemoveAll(favorite => favorite.LocationId.Equals(removed.LocationId));
+            }
 
             databaseHandler.RemoveFavoritesCacheByLocationId(removed.LocationId);
 
