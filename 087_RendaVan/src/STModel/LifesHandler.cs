@@ -105,8 +105,8 @@ namespace RendaVan.STModel
             List<EnergyData> stEnergies =
                 await ((await stLocation.GetLifesAsync())
                     .Select(life => life as IEnergy)
-                    .Select(ConvertAsync)
                     .Where(energy => energy != null)
+                    .Select(ConvertAsync)
                     .FirstOrDefault() ?? Task.FromResult<List<EnergyData>>(null));
 
             Logger.Info("Energy from server list : ");
@@ -385,7 +385,7 @@ namespace RendaVan.STModel
 
                 // Each life is also published as an ADD, so listeners learn of the first load as
                 // registration changes.
-                allLifes.Select(GetNewLife).ForEach(LifeChanged);
+                allLifes.Select(GetNewLife).ForEach(changed => LifeRegistrationStateChanged.OnNext(new Event<ChangedLife>(changed)));
             }
             else
             {
