@@ -88,7 +88,9 @@ namespace RendaVan.STModel
                 Logger.Error($"Source : {error.Source}");
                 Logger.Error($"Stack : {error.StackTrace}");
                 // The JSON is parsed again only to log it one line at a time.
-                var root = JObject.Parse(stRoutine.JsonData);
+                JObject root;
+                try { root = JObject.Parse(stRoutine?.JsonData); }
+                catch (Exception) { Logger.Error($"routine json (unparsable) : {stRoutine?.JsonData}"); return null; }
                 using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(root.ToString(Newtonsoft.Json.Formatting.Indented))))
                 using (var reader = new StreamReader(stream))
                 {
