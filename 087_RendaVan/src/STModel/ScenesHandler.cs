@@ -594,17 +594,21 @@ namespace RendaVan.STModel
         {
             Logger.Start();
 
-            var index = allScenes.FindIndex(scene => scene.SceneId.Equals(sceneId));
-            if (index == -1)
+            Scene target = null;
+            lock (locker)
+            {
+                target = allScenes.Find(scene => scene.SceneId.Equals(sceneId));
+            }
+            if (null == target)
             {
                 Logger.Error($"There is no scene for sceneId({sceneId}).");
                 return;
             }
 
-            var location = GetSTLocation(allScenes[index].LocationId);
+            var location = GetSTLocation(target.LocationId);
             if (null == location)
             {
-                Logger.Error($"There is no location for scene({allScenes[index]}).");
+                Logger.Error($"There is no location for scene({target}).");
                 return;
             }
 
