@@ -196,6 +196,7 @@ namespace RendaVan.SettingsViewModel
             {
                 STClient.ServiceStateChanged += OnServiceStateChanged;
                 STClient.HubUpdated += OnHubUpdatedStatus;
+                STClient.NotificationUpdated += OnNotificationUpdated;
             }
 
             try
@@ -820,6 +821,7 @@ namespace RendaVan.SettingsViewModel
 
             if (AllScenes.TryGetValue(changed.Scene.LocationId, out List<Scene> items))
             {
+                items.RemoveAll(changed.Scene.Equals);
                 items.Add(changed.Scene);
             }
             else
@@ -1137,7 +1139,7 @@ namespace RendaVan.SettingsViewModel
                         {
                             return !device.MemberId.Equals(VconfTool.GetLoginedScreenDeviceId());
                         })
-                        .Do(item =>
+                        .ForEach(item =>
                         {
                             Room roomKey = Find(item.Member as Device).room;
 
@@ -1833,7 +1835,7 @@ namespace RendaVan.SettingsViewModel
             // that case.
             GetNotificationStatusResult response = await GetPushDeviceListAsync();
 
-            if (response.IsSuccess)
+            if (response != null && response.IsSuccess)
             {
                 BlockedDeviceList = response.BlockDeviceIds;
                 // TizenSynchronizationContext.Initialize does not assign the context field, so
@@ -2016,8 +2018,6 @@ namespace RendaVan.SettingsViewModel
                     if (STClient != null)
                     {
                         STClient.NotificationUpdated -= OnNotificationUpdated;
-                        // Removing a handler that was never attached is a no-op for a C# event, so
-                        // NotificationUpdated can be detached unconditionally.
                         STClient.HubUpdated -= OnHubUpdatedStatus;
                         STClient.ServiceStateChanged -= OnServiceStateChanged;
                     }
