@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 
 using System.Linq;
+using System.Text;
 
 using Tizen.Uix.Tts;
 using Tizen.TV.System;
@@ -155,12 +156,16 @@ namespace NudgeService.Common
                 Logger.Info("maxTextSize is : " + maxTextSize);
             }
             
-            // Text longer than the limit is cut to its first maxTextSize characters; the rest is
+            // Text longer than the limit in UTF-8 bytes is cut to fit it; the rest is
             // not spoken.
-            if (srcStr.Length > maxTextSize)
+            if (Encoding.UTF8.GetByteCount(srcStr) > maxTextSize)
             {
                 Logger.Info("contents length is too long");
-                srcStr = srcStr.Substring(0, Convert.ToInt32(maxTextSize));
+                srcStr = srcStr.Substring(0, Math.Min(srcStr.Length, Convert.ToInt32(maxTextSize)));
+                while (srcStr.Length > 0 && (Encoding.UTF8.GetByteCount(srcStr) > maxTextSize || char.IsHighSurrogate(srcStr[srcStr.Length - 1])))
+                {
+                    srcStr = srcStr.Substring(0, srcStr.Length - 1);
+                }
                 Logger.Info("convert contents size is : " + srcStr.Length);
             }
 
@@ -378,10 +383,17 @@ namespace NudgeService.Common
             {
                 if (!string.IsNullOrEmpty(strNeedRead))
                 {
-                    strNeedRead = getMaxText(strNeedRead);
-                    client.AddText(strNeedRead, null, 0, 0);
-                    strNeedRead = null;
-                    client.Play();
+                    try
+                    {
+                        strNeedRead = getMaxText(strNeedRead);
+                        client.AddText(strNeedRead, null, 0, 0);
+                        strNeedRead = null;
+                        client.Play();
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Info(ex.Message);
+                    }
                 }
             }
             else
