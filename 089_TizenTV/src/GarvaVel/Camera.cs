@@ -37,8 +37,8 @@ namespace Tizen.TV.GarvaVel
             Logger.Info($"CameraNotificationAsync() type: {type}, onOff: {onOff}");
             if (onOff)
             {
-                // The enum is passed on as its integer value, and that same integer is later added
-                // to or subtracted from NotificationValue.
+                // The enum is passed on as its integer value, and that same integer is later set in
+                // or cleared from NotificationValue.
                 return await SetNotificationAsync((int)type);
             }
             else
@@ -125,7 +125,7 @@ namespace Tizen.TV.GarvaVel
             // setting type 2 on a value of 1 makes it 3.
             if (result)
             {
-                NotificationValue += type;
+                NotificationValue |= type;
             }
             Logger.Info($"SetCameraNotificationAsync() end IsSuccess: {notiResult.IsSuccess}, DeviceId: {notiResult.DeviceId}, NotiType: {notiResult.NotiType}");
             return notiResult;
@@ -143,11 +143,11 @@ namespace Tizen.TV.GarvaVel
             notiResult.IsSuccess = result;
             notiResult.DeviceId = Id;
             notiResult.NotiType = (CameraNotiType)type;
-            // This mirrors SetNotificationAsync: the type value is subtracted only when the
+            // This mirrors SetNotificationAsync: the type value is cleared only when the
             // request reports success. For example, unsetting type 2 on a value of 3 makes it 1.
             if (result)
             {
-                NotificationValue -= type;
+                NotificationValue &= ~type;
             }
             Logger.Info($"UnsetCameraNotificationAsync() end IsSuccess: {notiResult.IsSuccess}, DeviceId: {notiResult.DeviceId}, NotiType: {notiResult.NotiType}");
             return notiResult;

@@ -151,12 +151,11 @@ namespace Tizen.TV.GarvaVel
             // The result carries the camera's own Id, not one taken from the reply.
             result.NotiType = (CameraNotiType)type;
 
-            // NotificationValue is only added to on success, so it sums the integer values of the
-            // types turned on. For example, turning on types 1 and 4 gives 5.
+            // NotificationValue is only set on success, so it holds the bits of the types turned
+            // on. For example, turning on types 1 and 4 gives 5.
             if(notiResult)
             {
-                // Setting the same type twice adds it twice; nothing here checks for that.
-                NotificationValue += type;
+                NotificationValue |= type;
             }
 
             Logger.Info($"SetCameraNotificationAsync() end IsSuccess: {result.IsSuccess}, DeviceId: {result.DeviceId}, NotiType: {result.NotiType}");
@@ -181,9 +180,8 @@ namespace Tizen.TV.GarvaVel
 
             if (notiResult)
             {
-                // Taken off only on success; unsetting a type that was never set can push the sum
-                // below what was added.
-                NotificationValue -= type;
+                // Cleared only on success.
+                NotificationValue &= ~type;
             }
 
             Logger.Info($"UnsetCameraNotificationAsync() end IsSuccess: {result.IsSuccess}, DeviceId: {result.DeviceId}, NotiType: {result.NotiType}");
