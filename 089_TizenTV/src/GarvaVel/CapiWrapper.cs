@@ -227,12 +227,13 @@ namespace Tizen.TV.GarvaVel
             Error ret = SmartthingsClient.StartActiveSearchAll(client, SmartthingsUtilAPI.StringSet(serviceName),
                 RefClientDeviceListDiscoveredCb, timeout, IntPtr.Zero);
             Logger.Info($"ClientStartActiveSearchAll({serviceName}) ret:{ret}");
-            // Returning here leaves the TaskCompletionSource in searchTaskSourceDic. Every later
-            // ClientStartActiveSearchAllAsync call for this service name then fails TryAdd, until
-            // a DeviceListCb for that name completes it or the wrapper is disposed.
+            // On failure the TaskCompletionSource is removed from searchTaskSourceDic, so a later
+            // ClientStartActiveSearchAllAsync call for this service name can start a new search.
             if (ret != Error.None)
             {
                 Logger.Error("ClientStartActiveSearchAll failed");
+                TaskCompletionSource<EndpointDiscoveryResult> failed;
+                searchTaskSourceDic.TryRemove(serviceName, out failed);
                 return EndpointDiscoveryResult.DISCOVERY_RESULT_INVALID;
             }
 
@@ -492,10 +493,16 @@ namespace Tizen.TV.GarvaVel
 
             Error ret = SmartthingsPlugin.Load(SmartthingsUtilAPI.StringSet(pluginName), RefPluginLoadedCb, IntPtr.Zero);
             Logger.Error($"PluginLoadAsync({pluginName}), ret:{ret}");
+            if (ret != Error.None)
+            {
+                TaskCompletionSource<PluginLoadResult> failed;
+                pluginTaskSourceDic.TryRemove(pluginName, out failed);
+                return PluginLoadResult.LOAD_RESULT_LOADING_FAILED;
+            }
 
-            // The result of SmartthingsPlugin.Load is only logged. If loading fails without
-            // PluginLoadedCb ever firing, this await completes only through Dispose, which sets
-            // LOAD_RESULT_LOADING_FAILED.
+            // If SmartthingsPlugin.Load returns an error, the entry is removed and the call fails
+            // at once. Otherwise this await completes through PluginLoadedCb or through Dispose,
+            // which sets LOAD_RESULT_LOADING_FAILED.
             PluginLoadResult pluginloadresult = await task.Task;
 
             TaskCompletionSource<PluginLoadResult> t;
