@@ -348,7 +348,7 @@ namespace Tizen.TV.GarvaVel
 
                 var dev = DeviceFactory.Create(endpoint);
                 // A device that is not a Wifi is stored as null under its id.
-                wifiDict[(dev as IWifi)?.Id] = dev as Wifi;
+                wifiDict[dev.Id] = dev as Wifi;
                 Logger.Info(string.Format("Wifi Device converted. {0}", (dev)));
             }
 
