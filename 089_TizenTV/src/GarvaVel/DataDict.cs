@@ -59,9 +59,9 @@ namespace Tizen.TV.GarvaVel
             base.Clear();
             Logger.Info("Clear! for " + typeof(V).Name);
             IsTouched = false;
-            // This does not reset the flag, because the IsCached setter ignores assignments once
+            // The field is assigned directly, because the IsCached setter ignores assignments once
             // it is true.
-            IsCached = false;
+            isCached = false;
         }
     }
 }
