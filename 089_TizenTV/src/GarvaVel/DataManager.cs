@@ -631,7 +631,7 @@ namespace Tizen.TV.GarvaVel
         }
 
         /// <summary>
-        /// This method takes no lock, unlike the other clear methods. Only IR queries are
+        /// This method takes the shared lock, like the other clear methods. Only IR queries are
         /// supported, and other types throw.
         /// </summary>
         public void ClearDataByQuery(DynamicData query)
@@ -641,7 +641,10 @@ namespace Tizen.TV.GarvaVel
                 DataType.Ir => new Action(() => { irData?.ClearByQuery(query); }),
                 _ => throw new NotSupportedException("Not supported Data Type for ClearDataByQuery")
             };
-            function();
+            lock (lockObject)
+            {
+                function();
+            }
         }
 
         /// <summary>
