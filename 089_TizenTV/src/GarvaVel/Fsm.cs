@@ -56,7 +56,7 @@ namespace Tizen.TV.GarvaVel
         }
 
         /// <summary>
-        /// Only sets the flag. The next Instance read sees it and builds a replacement.
+        /// Detaches the event handlers and sets the flag. The next Instance read sees it and builds a replacement.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -64,7 +64,12 @@ namespace Tizen.TV.GarvaVel
             {
                 Logger.Info("Dispose!!()");
 
-                // These objects don't need to be dispose, just set null. So we don't need to don anything in this method
+                // These objects don't need to be dispose, just set null. Only the static event handlers are detached here
+                if (disposing)
+                {
+                    UnregisterEventHandlers();
+                    dataManager.UnregisterEventHandlers();
+                }
 
                 disposed = true;
             }
