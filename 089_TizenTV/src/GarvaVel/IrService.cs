@@ -116,9 +116,10 @@ namespace Tizen.TV.GarvaVel
             PropertyList result = await Requester.RequestAsync(new GetManualBrandsParam(IrUtil.ConvertTypeToString(type)));
 
             bool isSuccess = false;
-            // isSuccess is only logged here; unlike the device-type query, the JSON is parsed even
-            // when the reply is a failure, and an empty string makes JObject.Parse throw.
+            // As with the device-type query, an unsuccessful reply yields an empty list, so the
+            // JSON is never parsed in that case.
             result.ReadProperty(PropertyKey.Result, ref isSuccess);
+            if(!isSuccess) { return new List<string>(); }
             
             string jsonStr = string.Empty;
             result.ReadProperty(IrPropertyKey.ManualBrands, ref jsonStr);
