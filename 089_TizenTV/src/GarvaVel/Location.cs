@@ -91,9 +91,17 @@ namespace Tizen.TV.GarvaVel
 
             Logger.Info($"memberId:{memberId} request added!, addRet:{addRet}");
 
-            // If this request throws, the member id is never removed. Every later create for that
-            // member then fails with AlreadyRequested.
-            var propData = await Requester.RequestAsync(new CreateFavoriteParam { LocationId = Id, FavoriteInfo = favoriteJson });
+            // If this request throws, the member id is removed before the exception propagates.
+            PropertyList propData;
+            try
+            {
+                propData = await Requester.RequestAsync(new CreateFavoriteParam { LocationId = Id, FavoriteInfo = favoriteJson });
+            }
+            catch
+            {
+                favoriteCreateMemberIds.TryRemove(memberId, out string failedMemberId);
+                throw;
+            }
 
             this.PrintFavorite("before remove");
             // The out argument overwrites memberId. If the entry was already gone, it becomes
@@ -182,9 +190,18 @@ namespace Tizen.TV.GarvaVel
             bool addRet = favoriteRemoveIds.TryAdd(favoriteId, favoriteId);
             Logger.Info($"favoriteId:{favoriteId} request added!, addRet:{addRet}");
 
-            // If this throws, the favorite id stays in the set, and further deletes of it are
-            // refused.
-            var propData = await Requester.RequestAsync(param);
+            // If this throws, the favorite id is removed from the set before the exception
+            // propagates.
+            PropertyList propData;
+            try
+            {
+                propData = await Requester.RequestAsync(param);
+            }
+            catch
+            {
+                favoriteRemoveIds.TryRemove(favoriteId, out string failedFavoriteId);
+                throw;
+            }
 
             // The out argument replaces favoriteId, which becomes null if nothing was removed.
             bool removeRet = favoriteRemoveIds.TryRemove(favoriteId, out favoriteId);
