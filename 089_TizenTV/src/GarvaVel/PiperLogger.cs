@@ -33,6 +33,7 @@ namespace Tizen.TV.GarvaVel {
 
         public PiperLogger () {
             timer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
+            timer.AutoReset = false;
         }
 
         public void Dispose () {
@@ -110,12 +111,14 @@ namespace Tizen.TV.GarvaVel {
                 Logger.Error($"[piper] OperationCanceledException thrown with message: {e.Message}");
                 tokenSource?.Dispose();
             } finally {
-                // Runs whether the flush succeeded, was cancelled or failed, so the queues are
-                // always empty and the timer stopped afterwards.
+                // Runs whether the flush succeeded, was cancelled or failed, so the timer is
+                // stopped afterwards unless new events are waiting.
                 lock (locker) {
-                    countableDict?.Clear();
-                    uncountableBag?.Clear();
-                    timer.Enabled = false;
+                    if (disposed || (countableDict.IsEmpty && uncountableBag.IsEmpty)) {
+                        countableDict?.Clear();
+                        uncountableBag?.Clear();
+                        timer.Enabled = false;
+                    }
                     DetailLogger.Info("[Piper] Flushing Event DONE");
                 }
             }
@@ -132,13 +135,15 @@ namespace Tizen.TV.GarvaVel {
                 int sentCount = 0;
                 Dictionary<string, PiperItem> flushCountableItems = new Dictionary<string, PiperItem>();
                 HashSet<PiperItem> flushUncountableItems = new HashSet<PiperItem>();
-                // Copy both queues under the lock so that adds during the slow sends do not change
-                // the collections being enumerated.
+                // Copy and empty both queues under the lock so that adds during the slow sends do
+                // not change the collections being enumerated and go to the next batch.
                 lock (locker) {
                     // prepare countable objects
                     flushCountableItems = countableDict?.ToDictionary(item => item.Key, item => item.Value);
                     // prepare uncountable objects
                     flushUncountableItems = uncountableBag?.ToHashSet();
+                    countableDict?.Clear();
+                    uncountableBag?.Clear();
                 }
 
                 Logger.Info($"[piper][Countable:{flushCountableItems?.Count}] Trying to flush Countable items");
@@ -171,9 +176,9 @@ namespace Tizen.TV.GarvaVel {
                     }
                 }
                 lock (locker) {
-                    countableDict?.Clear();
-                    uncountableBag?.Clear();
-                    timer.Enabled = false;
+                    if (countableDict.IsEmpty && uncountableBag.IsEmpty) {
+                        timer.Enabled = false;
+                    }
                     Logger.Info($"[piper] Flush task DONE. sent count: {sentCount}");
                 }
             }, tokenSource.Token);
