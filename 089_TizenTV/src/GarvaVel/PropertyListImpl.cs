@@ -5,8 +5,8 @@ using System.Runtime.InteropServices;
 namespace Tizen.TV.GarvaVel
 {
     /// <summary>
-    /// Owns a native property list handle that is destroyed only by the finalizer, so the handle
-    /// stays valid after Dispose until the object is collected.
+    /// Owns a native property list handle that is destroyed by Dispose, or by the finalizer when
+    /// Dispose is not called.
     /// </summary>
     internal class PropertyListImpl : IDisposable
     {
@@ -67,9 +67,8 @@ namespace Tizen.TV.GarvaVel
         }
 
         /// <summary>
-        /// Destroy runs here and not in Dispose, so Dispose only sets the flag and the native list
-        /// is freed only at finalization; after Dispose suppresses finalization, Destroy never
-        /// runs.
+        /// Destroy runs here when Dispose was not called; Dispose destroys the native list itself
+        /// and suppresses finalization.
         /// </summary>
         ~PropertyListImpl()
         {
@@ -88,6 +87,11 @@ namespace Tizen.TV.GarvaVel
             if (disposed)
             {
                 return;
+            }
+            if (disposing && propertyList != IntPtr.Zero)
+            {
+                Interop3.SmartthingsPropertyList.Destroy(propertyList);
+                propertyList = IntPtr.Zero;
             }
             disposed = true;
         }
