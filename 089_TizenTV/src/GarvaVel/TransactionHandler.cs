@@ -115,8 +115,14 @@ namespace Tizen.TV.GarvaVel
             {
                 Logger.Info($"Disposing! remained transaction count: {transactions.Count}");
 
-                // Iterates without taking the lock. HandleErrorResult takes it for each handle.
-                foreach (var item in this.transactions)
+                // Iterates over a copy taken under the lock. HandleErrorResult takes it for each handle.
+                List<KeyValuePair<IntPtr, Transaction>> pending;
+                lock (this.lockObject)
+                {
+                    pending = new List<KeyValuePair<IntPtr, Transaction>>(this.transactions);
+                }
+
+                foreach (var item in pending)
                 {
                     var handle = item.Key;
 
