@@ -280,10 +280,12 @@ namespace Tizen.TV.GarvoTix
             
             // deviceId is copied to an unmanaged ANSI string and passed as user_data.
             // _getPropertyResultCb reads it back to tag the result with its device.
-            DbfError result = Interop.DigitalButlerClient.DbfClientGetProperty(dbfClient, sessionHandle, property_list_h, RefDbfClientGetPropertyResultCb, timeout, ref request_id, Marshal.StringToHGlobalAnsi(deviceId));
+            IntPtr deviceIdPtr = Marshal.StringToHGlobalAnsi(deviceId);
+            DbfError result = Interop.DigitalButlerClient.DbfClientGetProperty(dbfClient, sessionHandle, property_list_h, RefDbfClientGetPropertyResultCb, timeout, ref request_id, deviceIdPtr);
             Log.Info(Definition.LogTag, string.Format("ret: {0}, service:{1}, deviceId:{2}, propertyName:{3}, timeout:{4}", result, serviceName, deviceId, propertyList.GetName(), timeout));
             if (DbfError.DBF_ERROR_NONE != result)
             {
+                Marshal.FreeHGlobal(deviceIdPtr);
                 return false;
             }
             
@@ -312,10 +314,12 @@ namespace Tizen.TV.GarvoTix
             
             // deviceId travels as user_data so _setPropertyResultCb can report which device
             // answered.
-            DbfError result = Interop.DigitalButlerClient.DbfClientSetProperty(dbfClient, sessionHandle, property_list_h, RefDbfClientSetPropertyResultCb, timeout, ref request_id, Marshal.StringToHGlobalAnsi(deviceId));
+            IntPtr deviceIdPtr = Marshal.StringToHGlobalAnsi(deviceId);
+            DbfError result = Interop.DigitalButlerClient.DbfClientSetProperty(dbfClient, sessionHandle, property_list_h, RefDbfClientSetPropertyResultCb, timeout, ref request_id, deviceIdPtr);
             Log.Info(Definition.LogTag, string.Format("ret: {0}, service:{1}, deviceId:{2}, propertyName:{3}, timeout:{4}", result, serviceName, deviceId, propertyList.GetName(), timeout));
             if (DbfError.DBF_ERROR_NONE != result)
             {
+                Marshal.FreeHGlobal(deviceIdPtr);
                 return false;
             }
             return true;
@@ -649,6 +653,7 @@ namespace Tizen.TV.GarvoTix
         {
             string propertyName = Marshal.PtrToStringAnsi(Interop.DigitalButlerPropertyList.DbfPropertyListGetName(property_list));
             string id = Marshal.PtrToStringAnsi(user_data);
+            Marshal.FreeHGlobal(user_data);
             Log.Info(Definition.LogTag, string.Format("GET result: {0}, propertyName:{1}, deviceId:{2}", result, propertyName, id));
 
             InvokeGetPropertyResult(id, property_list, result);
@@ -661,6 +666,7 @@ namespace Tizen.TV.GarvoTix
         {
             string propertyName = Marshal.PtrToStringAnsi(Interop.DigitalButlerPropertyList.DbfPropertyListGetName(property_list));
             string id = Marshal.PtrToStringAnsi(user_data);
+            Marshal.FreeHGlobal(user_data);
             Log.Info(Definition.LogTag, string.Format("SET result: {0}, propertyName:{1}, deviceId{2}", result, propertyName, id));
 
             InvokeSetPropertyResult(id, property_list, result);
