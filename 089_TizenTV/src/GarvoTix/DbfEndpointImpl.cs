@@ -31,8 +31,8 @@ namespace Tizen.TV.GarvoTix
         //Destructor.
         ~DbfEndpointImpl()
         {
-            // The native destroy runs only from the finalizer, never from Dispose, so the handle
-            // lives until collection.
+            // The finalizer destroys the native handle when Dispose was not called; Dispose
+            // suppresses this path.
             bool ret = DbfEndpointDestroy();
             Log.Error(Definition.LogTag, "DbfEndpointDestroy() : ret:" + ret);
             // Dispose(false) only sets the flag; the native release has already happened on the
@@ -47,12 +47,14 @@ namespace Tizen.TV.GarvoTix
             GC.SuppressFinalize(this);
         }
         /// <summary>
-        /// Only records that disposal happened; the flag is checked nowhere else in this class.
+        /// Records that disposal happened and, when called from Dispose, releases the native
+        /// handle; the flag is checked nowhere else in this class.
         /// </summary>
         private void Dispose(bool disposing)
         {
             // A second call returns at once, so repeated Dispose calls are harmless.
             if (_disposed) return;
+            if (disposing) DbfEndpointDestroy();
             _disposed = true;
         }
         internal IntPtr DbfEndpointCreate()
