@@ -83,8 +83,8 @@ namespace Tizen.TV.GarvoTix
             // finds the entry.
             taskSourceDic.Add(pluginName, taskSource);
 
-            // The native error code is only logged. If the native call fails and never calls back,
-            // the await below never completes and the name stays registered.
+            // If the native call fails, the name is unregistered and LOADING_FAILED is returned
+            // without waiting for a callback.
             DbfError ret = Interop.DigitalButlerPlugin.DbfPluginLoad(
                 DbfStringSet(pluginName),
                 RefDbfPluginCb,
@@ -92,6 +92,11 @@ namespace Tizen.TV.GarvoTix
             );
 
             Log.Info(Definition.LogTag, $"DbfPluginLoadAsync({pluginName}), ret : {ret}");
+            if (ret != DbfError.DBF_ERROR_NONE)
+            {
+                taskSourceDic.Remove(pluginName);
+                return DbfPluginLoadResult.DBF_PLUGIN_LOAD_RESULT_LOADING_FAILED;
+            }
 
             // Finishes only when _pluginCb sets the result for this name.
             DbfPluginLoadResult res =  await taskSource.Task;
@@ -145,7 +150,7 @@ namespace Tizen.TV.GarvoTix
             TaskCompletionSource<DbfPluginLoadResult> taskSource;
             // A null name, or a name with no pending async load, completes nothing.
             if (pluginName.str != null && taskSourceDic.TryGetValue(pluginName.str, out taskSource))
-                taskSource.SetResult(result);
+                taskSource.TrySetResult(result);
         }
     }
 }
