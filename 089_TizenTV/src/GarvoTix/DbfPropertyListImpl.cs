@@ -167,8 +167,8 @@ namespace Tizen.TV.GarvoTix
         }
 
         /// <summary>
-        /// The return value reports only whether the native call succeeded. The empty state itself
-        /// is only logged.
+        /// Returns true only when the native call succeeded and the list is empty. The empty state
+        /// is also logged.
         /// </summary>
         internal bool Empty()
         {
@@ -180,7 +180,7 @@ namespace Tizen.TV.GarvoTix
                 Log.Info(Definition.LogTag, "Empty property list");
             else
                 Log.Info(Definition.LogTag, "Not empty property list");
-            return err != DbfError.DBF_ERROR_NONE ? false : true;
+            return err == DbfError.DBF_ERROR_NONE && bEmpty;
         }
 
         /// <summary>
