@@ -225,15 +225,21 @@ namespace Tizen.TV.GarvoTix
             /// </summary>
             internal void UpdateEndpoint(IntPtr clientPtr, string deviceId, IntPtr endpointPtr, IntPtr endpointListPtr)
             {
-                TryDestroyOldEndpoint(deviceId);
-                SetEndpoint(deviceId, endpointPtr);
+                lock(endpointDictLock)
+                {
+                    TryDestroyOldEndpoint(deviceId);
+                    SetEndpoint(deviceId, endpointPtr);
+                }
                 UpdateWaitingConnecedList(deviceId, endpointListPtr);
             }
 
             internal void UpdateEndpoint(IntPtr clientPtr, string deviceId, IntPtr endpointPtr)
             {
-                TryDestroyOldEndpoint(deviceId);
-                SetEndpoint(deviceId, endpointPtr);
+                lock(endpointDictLock)
+                {
+                    TryDestroyOldEndpoint(deviceId);
+                    SetEndpoint(deviceId, endpointPtr);
+                }
             }
 
             internal void UpdateSession(IntPtr clientPtr, string deviceId, IntPtr sessionPtr)
