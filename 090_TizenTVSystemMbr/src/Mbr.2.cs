@@ -1,6 +1,7 @@
 using System;
 using System.Text.Json;
 using System.Runtime.InteropServices;
+using System.Collections.Generic;
 using System.Text.Json.Serialization;
 
 
@@ -17,6 +18,12 @@ namespace Tizen.TV.System.Mbr
         /// kept referenced.
         /// </summary>
         static MBREventCallBack myCallback = null;
+
+        /// <summary>
+        /// Keeps every delegate passed to native registration referenced until it is unregistered,
+        /// so earlier ones stay alive when a later registration replaces myCallback.
+        /// </summary>
+        static readonly List<MBREventCallBack> registeredCallbacks = new List<MBREventCallBack>();
 
         /// <summary>
         /// Get Activity Index.
@@ -538,8 +545,13 @@ namespace Tizen.TV.System.Mbr
                 throw new ArgumentNullException("Input value is Null");
             }
             // The delegate is stored before the native registration, so it is already referenced
-            // when native code receives it. A later registration replaces the stored delegate.
+            // when native code receives it. A later registration replaces myCallback, but every
+            // delegate also stays referenced in registeredCallbacks.
             myCallback = callback;
+            lock (registeredCallbacks)
+            {
+                registeredCallbacks.Add(callback);
+            }
             // Registration succeeds only if native code returns true. On false, the delegate stays
             // stored in myCallback even though the exception is thrown.
             bool ret = Interop.Mbr.CS_mbr_register_event_callback(callback, userData, receiveType);
@@ -577,6 +589,10 @@ namespace Tizen.TV.System.Mbr
             {
                 Log.Info("cs_mbr", "UnregisterEventCallback Fail!!");
                 throw new InvalidOperationException("UnregisterEventCallback Fail!!");
+            }
+            lock (registeredCallbacks)
+            {
+                registeredCallbacks.Remove(callback);
             }
         }
 
