@@ -70,9 +70,9 @@ namespace Quavilor.Tizen.GarvoTix.Client
             if (ret != (int)SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionCreate");
-                // This exception is raised on the finalizer thread, outside any caller's try
-                // block.
-                throw SmartThingsClientError.GetException(ret);
+                // This runs on the finalizer thread, outside any caller's try block, so the error
+                // is only logged.
+                Log.Error(LogTag, "AppLaunchConditionDestroy returned " + ret);
             }
         }
 
