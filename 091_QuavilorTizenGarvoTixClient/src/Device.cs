@@ -426,8 +426,8 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 Log.Info("SC_CSAPI", "Already Subscribed");
                 return;
             }
-            // Recorded before the native call, so if Subscribe fails and throws, the entry stays
-            // and a retry with the same string returns early without subscribing.
+            // Recorded before the native call; if Subscribe fails, the entry is removed again so
+            // a retry with the same string subscribes.
             _subscribedFlag.Add(uris);
 
             // The field is initialised where it is declared and never cleared in this class, so
@@ -458,6 +458,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             if (ret != (int)Error.None)
             {
                 Log.Error("SC_CSAPI", "Fail to Subscribe");
+                _subscribedFlag.Remove(uris);
                 throw SmartThingsClientError.GetException(ret);
             }
         }
@@ -669,8 +670,11 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             // The delegate is kept in a static field so the garbage collector cannot collect it
             // while native code may still call it.
+            GCHandle callbackHandle = default(GCHandle);
             _deviceNickChangedCallback = (result, userData) =>
             {
+               if (callbackHandle.IsAllocated)
+                    callbackHandle.Free();
                try
                 {
                     // SetResult throws if the timeout already cancelled the task; the catch then
@@ -684,6 +688,8 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 }
             };
 
+            callbackHandle = GCHandle.Alloc(_deviceNickChangedCallback);
+
             // A null nick is passed straight to the native call; no check is done here.
             int ret = Interop.SmartThingsClient.ChangeDeviceNick(SmartThingsClientHandle.Instance.Handle, _id, nick, _deviceNickChangedCallback, IntPtr.Zero);
             if (ret != (int)Error.None)
@@ -691,13 +697,19 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 Log.Error("SC_CSAPI", "Failed to change device nick");
                 // On an immediate native failure, the timer source is disposed before throwing, so
                 // the pending task is never awaited.
+                if (callbackHandle.IsAllocated)
+                    callbackHandle.Free();
                 cts.Dispose();
                 throw SmartThingsClientError.GetException(ret);
             }
-            // The native result code is not checked after completion, so any result the callback
-            // delivers counts as success here.
-            await tcs.Task.ConfigureAwait(false);
+            // The native result code is checked after completion; an error result is thrown.
+            int nickResult = await tcs.Task.ConfigureAwait(false);
             cts.Dispose();
+            if (nickResult != (int)Error.None)
+            {
+                Log.Error("SC_CSAPI", "Device nick change result : " + nickResult);
+                throw SmartThingsClientError.GetException(nickResult);
+            }
         }
 
         #region internal methods
