@@ -28,6 +28,8 @@ namespace Tizen.TV.Service.Cms
         /// </summary>
         static int m_instanceCount = 0;
 
+        int m_instanceIndex;
+
         PisaIPCProxy m_ProxyPisaService;
         PisaIPCProxy m_ProxyCmsDaemon;
 
@@ -43,7 +45,7 @@ namespace Tizen.TV.Service.Cms
             m_ProxyPisaService = new PisaIPCProxy();
             m_ProxyCmsDaemon = new PisaIPCProxy();
 
-            m_instanceCount++;
+            m_instanceIndex = ++m_instanceCount;
         }
 
         public PisaIPCProxy GetCmsProxyInstance()
@@ -259,14 +261,14 @@ namespace Tizen.TV.Service.Cms
 
         /// <summary>
         /// Builds "&lt;appId&gt;.cms-api.net.&lt;pid&gt;.&lt;count&gt;", e.g. app "a.b", pid 1234,
-        /// count 2 gives "a.b.cms-api.net.1234.2". Called once per connection, so both ids match
-        /// unless another instance is constructed in between.
+        /// count 2 gives "a.b.cms-api.net.1234.2". Called once per connection; the count is the
+        /// one taken when this instance was constructed, so both ids match.
         /// </summary>
         String GenerateAppId()
         {
             int PID = Process.GetCurrentProcess().Id;
             string AppId = ApplicationManager.GetAppId(PID);
-            string unifiedAppId = String.Format("{0}.cms-api.net.{1}.{2}", AppId, PID, m_instanceCount);
+            string unifiedAppId = String.Format("{0}.cms-api.net.{1}.{2}", AppId, PID, m_instanceIndex);
 
             CSLogger.Info(String.Format("Generate AppId = {0}", unifiedAppId));
 
