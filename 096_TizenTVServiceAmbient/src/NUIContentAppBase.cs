@@ -729,9 +729,9 @@ namespace Tizen.TV.Service.Ambient
                     break;
                 case "OnResume":
                     SerialLog.E("Message : OnResume");
-                    // This calls base.OnResume, which skips this class's OnResume and any override
-                    // in a derived app. OnPause, by contrast, goes through the virtual method.
-                    base.OnResume();
+                    // This calls the virtual OnResume, like OnPause, so overrides in a derived app
+                    // run.
+                    OnResume();
                     baseControl.IsPaused = false;
                     // A host resume ends any forced rendering that ForcedRenderingHandler started.
                     baseControl.IsForcedRendering = false;
@@ -921,9 +921,9 @@ namespace Tizen.TV.Service.Ambient
             SerialLog.E($"Rendering ? {rendering}");
             if (rendering)
             {
-                // This calls base.OnResume for the same reason as the OnResume message. Forced
-                // rendering resumes the app without running the overrides.
-                base.OnResume();
+                // Forced rendering resumes through the virtual OnResume, like the forced pause
+                // below, so overrides in a derived app run.
+                OnResume();
             }
             else
             {
