@@ -297,11 +297,12 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("hideLoading !!");
             try
             {
-                // The reference to the disposed spinner is not cleared here, so the next
-                // showLoading reuses it rather than creating a new one.
+                // The reference to the disposed spinner is cleared here, so the next
+                // showLoading creates a new one.
                 if (null != loading)
                 {
                     MCUtility.GetInstance().ComponentDispose(loading);
+                    loading = null;
                     loadingIsShown = false;
                 }
             }
@@ -371,6 +372,10 @@ namespace Tizen.TV.Service.MyContents
                 {
                     smartView.DestroyView();
                     smartView = null;
+                }
+                if (null == folderPathView && null != folderPathLayout)
+                {
+                    CreateFolderPathView();
                 }
                 folderPathView?.ShowView();
                 // footView is used without a null check. After the first launch, createFootView
