@@ -66,9 +66,9 @@ namespace Tizen.TV.Service.MyContents
                 return;
             }
 
-            // Always reads group 0, whatever groupIndex is passed, because the constructors that
-            // take a flat list build just one group.
-            object data = mDatas[0][itemIndex];
+            // Reads the item from the group that is passed; the constructors that take a flat
+            // list build just one group.
+            object data = mDatas[groupIndex][itemIndex];
             MCDeviceModel device = data as MCDeviceModel;
             if (device == null)
             {
