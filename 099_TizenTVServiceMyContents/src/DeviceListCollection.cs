@@ -201,7 +201,9 @@ namespace Tizen.TV.Service.MyContents
                     //find device from id;
                     device = searchDevice(deviceId);
                     if (null != device) {
-                        usbCount--;
+                        if (MCCommonDefine.DeviceType.DEVICE_TYPE_PTP != type) {
+                            usbCount--;
+                        }
                         dataList.Remove(device);
                         MCLogger.E("trigger disconnect event");
                         disconnect?.Invoke(device);
@@ -402,9 +404,9 @@ namespace Tizen.TV.Service.MyContents
                     var devName = (string) deviceData[STORAGE_NAME];
                     var devSN = (string) deviceData[STORAGE_SERIAL_NUMBER];
                     bool isUhd = false;
-                    // The name goes into the vendor parameter and the vendor into the name
+                    // The vendor goes into the vendor parameter and the name into the name
                     // parameter.
-                    isUhd = getUHDVideoPackFlag(devName, (string) deviceData[STORAGE_VENDOR]);
+                    isUhd = getUHDVideoPackFlag((string) deviceData[STORAGE_VENDOR], devName);
                     // USB entries use the mount path as their id. Both searchDevice and the
                     // removal handler look them up by this id.
                     var deviceUniqueId = (string) deviceData[STORAGE_MOUNT_PATH];
