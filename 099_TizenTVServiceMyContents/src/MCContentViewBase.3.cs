@@ -378,20 +378,19 @@ namespace Tizen.TV.Service.MyContents
         // MCDTVHandler that no part has. Left out, not deleted.
 #if false
         /// <summary>
-        /// async void: the caller does not wait, and exceptions not handled by the OnlyOnFaulted
-        /// continuation are not observed by onItemPress.
+        /// async void: the caller does not wait, and exceptions not handled by the faulted-task
+        /// branch of the continuation are not observed by onItemPress.
         /// </summary>
         private async void checkApkInstallCondition(MCContentBaseModel itemBase)
         {
             MCLogger.E("checkApkInstallCondition");
+            // The 5 second timer is started on the calling UI thread; if the store lookup
+            // returns nothing, the timer tick is the only path that reports the failure to the
+            // user.
+            startWaitTimer();
             await Task.Factory.StartNew(() =>
             {
                 MCLogger.E("get FilePath :" + itemBase?.ItemData?.FilePath);
-
-                // The 5 second timer is started from the background task; if the store lookup
-                // returns nothing, the timer tick is the only path that reports the failure to the
-                // user.
-                startWaitTimer();
 
                 MCLogger.E("get apk app infor : [" + appInfor + "]");
 
@@ -411,10 +410,14 @@ namespace Tizen.TV.Service.MyContents
 
             }).ContinueWith(task =>
             {
+                if (!task.IsFaulted)
+                {
+                    return;
+                }
                 MCLogger.E("apk infor error");
                 this.getApkInforException();
 
-            }, TaskContinuationOptions.OnlyOnFaulted);
+            }, TaskContinuationOptions.None);
         }
 
 
