@@ -150,12 +150,18 @@ namespace Tizen.TV.Service.MyContents
             if (itemType == 0)
             {
                 // The post-increment writes at the current count and then advances it. Once
-                // folderNum reaches MAXCOUNT, the next store throws IndexOutOfRangeException.
-                folderDataList[folderNum++] = itemIndex;
+                // folderNum reaches MAXCOUNT, further indices are not stored.
+                if (folderNum < folderDataList.Length)
+                {
+                    folderDataList[folderNum++] = itemIndex;
+                }
             }
             else
             {
-                itemDataList[itemNum++] = itemIndex;
+                if (itemNum < itemDataList.Length)
+                {
+                    itemDataList[itemNum++] = itemIndex;
+                }
             }
         }
 
@@ -220,10 +226,9 @@ namespace Tizen.TV.Service.MyContents
                     {
                         folderCount = folderDataList.Length;
                         MCLogger.E(string.Format("[{0}] folder need to request folder thumbnail, folderCount = [{1}]", folderNum, folderCount));
-                        // Both the loop index and the fill count are checked: a count that reaches
-                        // the array length ends the loop before any request is made, so a full
-                        // list sends no folder thumbnail requests at all.
-                        for (int i = 0; i < folderNum && folderNum < folderCount; i++)
+                        // Both the loop index and the fill count are checked: requests go out only
+                        // while the count does not exceed the array length.
+                        for (int i = 0; i < folderNum && folderNum <= folderCount; i++)
                         {
                             MCLogger.E(string.Format("to request folder id = [{0}]", folderDataList[i]));
                             EventMediator.Trigger("RequstFolderThumbnail", folderDataList[i]);
@@ -238,9 +243,9 @@ namespace Tizen.TV.Service.MyContents
                     {
                         itemCount = itemDataList.Length;
                         MCLogger.E(string.Format("[{0}] items need to request thumbnail, itemCount = [{1}]", itemNum, itemCount));
-                        // Same rule as the folder loop: requests go out only while itemNum is
-                        // below the array length, so a full item list sends no thumbnail requests.
-                        for (int i = 0; i < itemNum && itemNum < itemCount; i++)
+                        // Same rule as the folder loop: requests go out only while itemNum does
+                        // not exceed the array length.
+                        for (int i = 0; i < itemNum && itemNum <= itemCount; i++)
                         {
                             MCLogger.E(string.Format("to request item = [{0}]", itemDataList[i]));
                             EventMediator.Trigger("RequstThumbnail", itemDataList[i]);
