@@ -1181,7 +1181,7 @@ namespace Tizen.TV.Service.MyContents
             }
 
             RequestThumbParam info = new RequestThumbParam();
-            if (indexOfList >= dataList.Capacity)
+            if (indexOfList >= dataList.Count)
             {
                 MCLogger.E("index >= dataList.Capacity");
                 return false;
@@ -1262,7 +1262,7 @@ namespace Tizen.TV.Service.MyContents
 
             RequestFolderThumbParam info = new RequestFolderThumbParam();
 
-            if (index >= dataList.Capacity)
+            if (index >= dataList.Count)
             {
                 MCLogger.E("index >= dataList.Capacity");
                 return;
