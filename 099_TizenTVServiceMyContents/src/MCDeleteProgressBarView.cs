@@ -46,8 +46,8 @@ namespace Tizen.TV.Service.MyContents
             EventMediator.On("OnPowerChange", onPowerOff);
             EventMediator.On("OnDeviceChange", onDeviceChange);
             EventMediator.On("OnProcessTerminated", onProcessTerminate);
-            // The flag is cleared while the delete runs, so a hide request in this time cancels
-            // the delete (see onHidePopup).
+            // The flag is cleared while the delete runs, so a hide request in this time neither
+            // closes the popup nor cancels the delete (see onHidePopup).
             MCGlobal.GetInstance().HidePopupFlag = false;
         }
 
@@ -107,6 +107,7 @@ namespace Tizen.TV.Service.MyContents
                 MCLogger.E("null base popup, return");
                 return;
             }
+            bool firstRender = firstEnter;
 
             customerLayout = new Layout(LayoutTypes.Vertical);
             customerLayout.Name = "deleteProgressBarLayout";
@@ -116,6 +117,8 @@ namespace Tizen.TV.Service.MyContents
             customerLayout.LayoutParam.Align = Aligns.Center;
             customerLayout.LayoutParam.Padding.Left = 1;
             customerLayout.LayoutParam.Padding.Right = 1;
+            MCUtility.GetInstance().ComponentDispose(firstProgressBar);
+            MCUtility.GetInstance().ComponentDispose(secondProgressBar);
             createSingleProgressBarPopup();
             basePopup.AddToCustom(customerLayout);
 
@@ -145,7 +148,10 @@ namespace Tizen.TV.Service.MyContents
 
             // The delete is started only after the bars exist, so the first progress event always
             // has a bar to update.
-            contentViewModel.DeleteItem();
+            if (firstRender)
+            {
+                contentViewModel.DeleteItem();
+            }
         }
 
         protected override void RenderButtonView()
