@@ -224,7 +224,7 @@ namespace Tizen.TV.Service.MyContents
             }
 
             //整个dim 大布局
-            dimView = new Layout(LayoutTypes.LayoutAbsolute);
+            dimView = new Layout(LayoutTypes.Vertical);
             dimView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             dimView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             dimView.LayoutParam.ExpandWidthToUIArea = true;//当遮罩层上面的部分超出安全区域时，我们需要渲染至UI安全区域
