@@ -561,46 +561,49 @@ namespace Tizen.TV.Service.MyContents
                 }
                 else
                 {
-                    try
+                    lock (memLock)
                     {
-                        MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath start");
-                        _filesMap = MCSerializationHelper.ReadBinaryFile<Dictionary<TKey, string>>(fileMapPath);
-                        _freqMap = MCSerializationHelper.ReadBinaryFile<Dictionary<TKey, long>>(frequencyMapPath);
-                        MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath end");
-                    }
-                    catch (Exception e)
-                    {
-                        MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath exception: [" + e.Message + "]");
-                        MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath exception delete files");
-                        // If either map fails to parse, the whole cache directory is removed,
-                        // since the files could no longer be tracked.
-                        MCFileHelper.DeletePath(cacheDirPath);
-                        _filesMap = new Dictionary<TKey, string>();
-                        _freqMap = new Dictionary<TKey, long>();
-                    }
-
-                    TKey[] keys = _filesMap.Keys.ToArray();
-                    foreach (TKey key in keys)
-                    {
-                        string path = _filesMap[key];
-
-                        // Entries whose files vanished are dropped; only surviving files count
-                        // toward totalFileSize, and the trimmed maps are saved again.
-                        if (!MCFileHelper.FileExists(path))
+                        try
                         {
-                            MCLogger.E("File not exist: [" + path + "]");
-                            metaChanged = true;
-                            _filesMap.Remove(key);
-                            _freqMap.Remove(key);
+                            MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath start");
+                            _filesMap = MCSerializationHelper.ReadBinaryFile<Dictionary<TKey, string>>(fileMapPath);
+                            _freqMap = MCSerializationHelper.ReadBinaryFile<Dictionary<TKey, long>>(frequencyMapPath);
+                            MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath end");
                         }
-                        else
+                        catch (Exception e)
                         {
-                            totalFileSize += MCFileHelper.GetFileLenth(path);
+                            MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath exception: [" + e.Message + "]");
+                            MCLogger.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath exception delete files");
+                            // If either map fails to parse, the whole cache directory is removed,
+                            // since the files could no longer be tracked.
+                            MCFileHelper.DeletePath(cacheDirPath);
+                            _filesMap = new Dictionary<TKey, string>();
+                            _freqMap = new Dictionary<TKey, long>();
                         }
+
+                        TKey[] keys = _filesMap.Keys.ToArray();
+                        foreach (TKey key in keys)
+                        {
+                            string path = _filesMap[key];
+
+                            // Entries whose files vanished are dropped; only surviving files count
+                            // toward totalFileSize, and the trimmed maps are saved again.
+                            if (!MCFileHelper.FileExists(path))
+                            {
+                                MCLogger.E("File not exist: [" + path + "]");
+                                metaChanged = true;
+                                _filesMap.Remove(key);
+                                _freqMap.Remove(key);
+                            }
+                            else
+                            {
+                                totalFileSize += MCFileHelper.GetFileLenth(path);
+                            }
+                        }
+                        MCLogger.E($"RestoreData totalFileSize: [{totalFileSize}]");
+                        if (metaChanged)
+                            storeCache();
                     }
-                    MCLogger.E($"RestoreData totalFileSize: [{totalFileSize}]");
-                    if (metaChanged)
-                        storeCache();
                 }
             }
             else
