@@ -926,6 +926,7 @@ namespace Tizen.TV.Service.MyContents
 		{
 			MCLogger.E("ShowView!");
 			InfoAndButtonLayout.Show();
+			buttonLayout?.Show();
 		}
 
 		private void setSelectAllEnable(bool enble)
