@@ -297,6 +297,15 @@ namespace Tizen.TV.Service.MyContents
 
         }
 
+        private void detachVisibilityHandler()
+        {
+            ListOption optList = MCGlobal.GetInstance().MainViewInstance.GetFootView()?.GetFilterButton()?.GetListOption();
+            if (optList != null)
+            {
+                optList.VisibilityChanged -= OptList_VisibilityChanged;
+            }
+        }
+
         private void onHidePopup(object o)
         {
             // set the SAF DeactiveFocusedView to null
@@ -306,6 +315,7 @@ namespace Tizen.TV.Service.MyContents
             // route goes back below.
             SAFFocusMgr.GetInstance().DeactiveFocusedView = null;
 
+            detachVisibilityHandler();
             MCRouter.GetInstance().Back();
         }
 
@@ -315,6 +325,7 @@ namespace Tizen.TV.Service.MyContents
         public void RotateChanged(object o)
         {
             MCLogger.E("Rotate destroy list!");
+            detachVisibilityHandler();
             MCRouter.GetInstance().Back();
         }
     }
