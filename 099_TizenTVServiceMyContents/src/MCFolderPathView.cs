@@ -429,9 +429,10 @@ namespace Tizen.TV.Service.MyContents
                 if (g_hideWidgetCount == 0)
                 {
                     MCLogger.E("deletePath g_ellipsizeWidget hide");
-                    if (null != g_ellipsizeWidget)
+                    if (null != g_ellipsizeWidget && g_ellipsizeWidget.Visibility)
                     {
                         g_ellipsizeWidget.Hide();
+                        g_nextWidgetPos -= ellipsizeTxtW;
                     }
 
                 }
