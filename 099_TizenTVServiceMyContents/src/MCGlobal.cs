@@ -374,7 +374,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 return;
             }
-            CurrentPath = CurrentPath.Substring(0, index - 1);
+            CurrentPath = CurrentPath.Substring(0, Math.Max(0, index - 1));
             MCLogger.E("RemovePath CurrentPath: [" + CurrentPath + "]");
         }
 
