@@ -147,6 +147,7 @@ namespace Tizen.TV.Service.MyContents
 
             MCLogger.E("hide component area ");
             componentArea.Hide();
+            setCompSize = false;
 
             headerView.UpdateLayout();
 
@@ -445,9 +446,10 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("HidePartialLoading");
             if (contentLoading != null)
             {
-                // The spinner is disposed, not hidden, while the field keeps its reference, so the
-                // next showPartialLoading skips creation.
+                // The spinner is disposed, not hidden, and the field is cleared, so the next
+                // showPartialLoading creates a new one.
                 MCUtility.GetInstance().ComponentDispose(contentLoading);
+                contentLoading = null;
             }
         }
     }
