@@ -363,14 +363,13 @@ namespace Tizen.TV.Service.MyContents
                     string ptpInfo = "";
                     dataCollection.TryGet("device_busnumber", out ptpInfo);
                     MCLogger.E("get ptp bus : " + ptpInfo);
-                    // int.Parse throws when the bus or address key is missing or not numeric, and
-                    // nothing here catches it.
-                    PtpBus = int.Parse(ptpInfo, CultureInfo.InvariantCulture);
+                    // A missing or non-numeric bus or address number is read as 0.
+                    PtpBus = int.TryParse(ptpInfo, NumberStyles.Integer, CultureInfo.InvariantCulture, out int ptpBus) ? ptpBus : 0;
                     MCLogger.E("PtpBus: " + ptpInfo);
 
                     dataCollection.TryGet("device_addressnumber", out ptpInfo);
                     MCLogger.E("get ptp address : " + ptpInfo);
-                    PtpAddress = int.Parse(ptpInfo, CultureInfo.InvariantCulture);
+                    PtpAddress = int.TryParse(ptpInfo, NumberStyles.Integer, CultureInfo.InvariantCulture, out int ptpAddress) ? ptpAddress : 0;
                     MCLogger.E("PtpAddress: " + ptpInfo);
                 }
                 else if (value == "SMARTVIEW" || value == "PC_SMARTVIEW")
@@ -541,9 +540,19 @@ namespace Tizen.TV.Service.MyContents
             {
                 value = "";
                 dataCollection.TryGet("music_info", out value);
-                JsonData musicInfor = new JsonData();
-                // music_info must be a JSON object; a missing key gives null input to ToObject.
-                musicInfor = JsonMapper.ToObject(value);
+                JsonData musicInfor = null;
+                // music_info must be a JSON object; a missing or unparsable value leaves musicInfor null.
+                if (!string.IsNullOrEmpty(value))
+                {
+                    try
+                    {
+                        musicInfor = JsonMapper.ToObject(value);
+                    }
+                    catch (JsonException e)
+                    {
+                        MCLogger.E("music_info parse exception : " + e.Message);
+                    }
+                }
 
                 MCLogger.E($" ...... musicInfor = [{musicInfor}]");
 
