@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.MyContents
         public void DestroyView(ViewInfo viewInfo = null)
         {
             MCLogger.E("DestroyView!");
-            if (mainView.GetContentView() != null
+            if (mainView != null && mainView.GetContentView() != null
                  && mainView.GetContentView().GetGridList() != null)
             {
                 GridH gridView = mainView.GetContentView().GetGridList().GetList();
