@@ -158,6 +158,7 @@ namespace Tizen.TV.Service.MyContents
             }
 
             MCLogger.Log(" FocusedButtonIndex :" + para.defaultfocus.ToString());
+            msgBoxPopup.FocusedButtonIndex = para.defaultfocus;
         }
     }
     #endregion
