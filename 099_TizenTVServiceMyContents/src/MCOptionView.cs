@@ -642,6 +642,11 @@ namespace Tizen.TV.Service.MyContents
         public void RotateChanged(object o)
         {
             MCLogger.E("Rotate destroy list!");
+            ListOption listOption = MCGlobal.GetInstance().MainViewInstance.GetFootView()?.GetOptionButton()?.GetListOption();
+            if (listOption != null && (MCGlobal.GetInstance().IsTouchSupport() || MCGlobal.GetInstance().IsMousePointingSupport()))
+            {
+                listOption.VisibilityChanged -= OptList_VisibilityChanged;
+            }
             MCRouter.GetInstance().Back();
         }
     }
