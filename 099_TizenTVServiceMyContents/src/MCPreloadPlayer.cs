@@ -38,11 +38,12 @@ namespace Tizen.TV.Service.MyContents
             this.storageId = storageId;
             this.isInEdit = isInEdit;
             // A null focused item or one without ItemData leaves the fields updated but starts no
-            // timer. Any timer already running keeps going and will act on these new fields.
+            // timer. Any timer already running is stopped so it can't act on these new fields.
             this.item = focusedItem?.ItemData;
             if (item == null)
             {
                 MCLogger.E("Invalid item, return");
+                stopPredecodeTimer();
                 return;
             }
             // Stop both timers first, so a tick scheduled for the previously focused item can't
