@@ -409,12 +409,13 @@ namespace Tizen.TV.Service.MyContents
                     storageItem.Dispose();
                 }
 
-                // The device string is rebuilt on each pass and assigned only inside the loop, so
-                // with no devices storage_devices is never set.
-                string strDevices = string.Join(",", devicesList.ToArray());
-                strDevices = "[" + strDevices + "]";
-                storageInfo["storage_devices"] = strDevices;
             }
+
+            // The device string is built once after the loop, so with no devices
+            // storage_devices is an empty array.
+            string strDevices = string.Join(",", devicesList.ToArray());
+            strDevices = "[" + strDevices + "]";
+            storageInfo["storage_devices"] = strDevices;
 
             storageList.Dispose();
 
@@ -864,7 +865,7 @@ namespace Tizen.TV.Service.MyContents
         public int GetSelectCount()
         {
             int selectCount = 0;
-            ErrorCode errorCode = getAgent().GetSelectionCount(out selectCount);
+            ErrorCode errorCode = conAgent.GetSelectionCount(out selectCount);
             if (errorCode != ErrorCode.None)
             {
                 MCLogger.E("errorCode error: " + errorCode);
