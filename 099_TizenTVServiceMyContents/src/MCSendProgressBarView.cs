@@ -434,6 +434,7 @@ namespace Tizen.TV.Service.MyContents
                 contentViewModel.DeSelectAllItems();
                 contentViewModel.SetNavigation(VIEW_IDS.SELECT);
 
+                sentFinished = true;
                 MCLogger.E("add timer!");
                 StartTimer(60000u);
                 MCGlobal.GetInstance().HidePopupFlag = true;
