@@ -103,8 +103,8 @@ namespace Tizen.TV.Service.MyContents
 
         /// <summary>
         /// Rebuilds the list of selectable devices, leaving out the one whose mount path matches
-        /// the launch mount path. On first entry it creates the list view; later calls reuse the
-        /// adapter and only reset its data.
+        /// the launch mount path. On first entry, or when no list view exists yet, it creates the
+        /// list view; later calls reuse the adapter and only reset its data.
         /// </summary>
         void checkList(bool firstEnter)
         {
@@ -124,16 +124,15 @@ namespace Tizen.TV.Service.MyContents
             }
             if (list != null)
             {
-                if (firstEnter)
+                if (firstEnter || null == deviceListView)
                 {
                     createdeviceList(list);
+                    MCCommonFunction.UpdateLayout(MCLayoutControl.GetPopupParent());
                 }
                 else
                 {
                     MCLogger.E("to reset devicelist data");
-                    // Any later call needs the adapter and list view made on first entry; if the
-                    // first pass showed the no-device text instead, both are still null at this
-                    // point.
+                    // Later calls reuse the adapter and list view made earlier.
                     adapter.ResetData(list);
                     deviceListView.Show();
                 }
@@ -163,6 +162,7 @@ namespace Tizen.TV.Service.MyContents
         {
             MCLogger.E("");
             deviceListView?.Hide();
+            hideNoDeviceView();
             noDeviceView = new TextBox("C_TextBoxSingleLine_01")
             {
                 Name = "noDeviceText",
@@ -306,16 +306,15 @@ namespace Tizen.TV.Service.MyContents
                 updateListTimer = null;
             }
 
-            // If the list view was never created, this tick does no refresh and a device plugged
-            // in later is not shown.
+            // If the list view was never created, the refresh below creates it when a device is
+            // available.
             if (null == deviceListView)
             {
                 MCLogger.E("devicelist is null!");
-                return false;
             }
 
             updateList();
-            return true;
+            return false;
         }
 
         private void onDeviceDisconnect(object o)
@@ -325,11 +324,19 @@ namespace Tizen.TV.Service.MyContents
         }
 
         /// <summary>
-        /// A refresh runs 300 ms after a device event. A second event before the tick replaces the
-        /// field while the earlier timer keeps its handler, so both can fire.
+        /// A refresh runs 300 ms after a device event. A second event before the tick stops the
+        /// earlier timer and starts a new one, so only one refresh runs.
         /// </summary>
         private void SetUpdateListTimer()
         {
+            if (updateListTimer != null)
+            {
+                updateListTimer.Stop();
+                updateListTimer.Tick -= updateListTimerTick;
+                updateListTimer.Dispose();
+                updateListTimer = null;
+            }
+
             updateListTimer = new Timer(300);
             updateListTimer.Tick += updateListTimerTick;
             updateListTimer.Start();
