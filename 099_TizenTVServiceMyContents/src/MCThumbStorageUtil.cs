@@ -31,11 +31,15 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E();
 	        if (Directory.Exists(THUMB_BASE_PATH))
 	        {
-		        // The cache index is cleared before the folder is deleted so it never lists files
+		        // The cache indexes are cleared before the folder is deleted so they never list files
 		        // that are gone.
 		        if(diskCache != null)
 		        {
 			      diskCache.Clear();
+		        }
+		        if(musicDiskCache != null)
+		        {
+			      musicDiskCache.Clear();
 		        }
 		        MCLogger.E("RemoveThumbnailDir");
 
@@ -205,9 +209,9 @@ namespace Tizen.TV.Service.MyContents
 				        RemoveThumbnailDir();
 				        Vconf.SetInt(MCCommonDefine.DB_MYCONTENT_RESET, 0);
 				        MCLogger.E("Create thumbnail cache folder again");
-				        // Only the base folder is recreated; the storageId subfolder deleted with
-				        // it is not, and is made again on the next call.
-				        Directory.CreateDirectory(MCThumbStorageUtil.THUMB_BASE_PATH);
+				        // The base folder and the storageId subfolder deleted with it are both
+				        // recreated here.
+				        Directory.CreateDirectory(MCThumbStorageUtil.THUMB_BASE_PATH + storageId);
 			        }
 		        }
 
