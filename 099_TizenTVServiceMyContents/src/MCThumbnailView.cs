@@ -246,6 +246,11 @@ namespace Tizen.TV.Service.MyContents
 			}
 			//image thumbnail of photo/video/music(also pvr mp4 thumbanail)/apk is same 
 			MCContentModel itemData = itemBase.ItemData;
+			if (itemData == null)
+			{
+				MCLogger.E(string.Format("null  itemData  for item : [{0}]", itemIndex));
+				return;
+			}
 			// Kept so that later folder ticks and focus updates see the item currently shown.
 			itemDataBase = itemData;
 			MCCommonDefine.ContentItemType contentItemtype = itemData.MediaItemType;
@@ -785,7 +790,7 @@ namespace Tizen.TV.Service.MyContents
 			}else {
 				// Only a plain, playable recording with no thumbnail sends a thumbnail request.
 				// The other cases show a fixed default, blocked or audio-only icon.
-				if (!itemData.Available || !itemData.IsLocalRecord || itemData.IsCIThumb != default(PsPvrThumbType) || itemData.IsExpiredRecord) {
+				if (!itemData.Available || !itemData.IsLocalRecord || itemData.IsCIThumb == default(PsPvrThumbType) || itemData.IsExpiredRecord) {
 					MainImg.ResourceUrl = MCResourceController.GetMyContentsResourcePath ("default icon/mycontents_icon_default_video.svg");
 					MCLogger.E("[RecordContentThumbnailView] UpdateItem use default thumb image");
 				}else if(itemData.IsLocked){
