@@ -127,6 +127,19 @@ namespace Tests
         }
 
         [Fact]
+        public void NextOnTheLastSongShowsTheLastFileToastEachTime()
+        {
+            var (root, usb, settings) = Media("org.tizen.usb-launcher-tv");
+            string song = Path.Combine(usb, "song.mp3");
+
+            // The first toast hides itself after 3 s; the second Next must show it again.
+            var run = Run.Start("099", new[] { "launch_type=music_player", "called_app=org.tizen.usb-launcher-tv", "device_type=USB", "device_path=" + usb, "music_url=" + song },
+                settings, "until player: start\nwait 1000\nkey XF86NextChapter\nwait 3500\nkey XF86NextChapter\nwait 500\ndump\nquit\n", root);
+
+            Assert.Contains("TextLabel \"\" text=\"TV_SID_THIS_LAST_FILE\"", run.Out);
+        }
+
+        [Fact]
         public void MusicPushedOverDlnaPlaysAndReportsToTheRenderer()
         {
             var (root, usb, settings) = Media("org.tizen.usb-launcher-tv");

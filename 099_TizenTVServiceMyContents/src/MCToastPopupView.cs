@@ -61,6 +61,7 @@ namespace Tizen.TV.Service.MyContents
                 StopTimer();
                 RemovePopupFromLayer(toastPopup);
                 MCUtility.GetInstance().ComponentDispose(toastPopup);
+                toastPopup = null;
             }
         }
 
@@ -73,6 +74,7 @@ namespace Tizen.TV.Service.MyContents
                 StopTimer();
                 RemovePopupFromLayer(toastPopup);
                 MCUtility.GetInstance().ComponentDispose(toastPopup);
+                toastPopup = null;
             }
         }
 
@@ -129,6 +131,7 @@ namespace Tizen.TV.Service.MyContents
 
             RemovePopupFromLayer(toastPopup);
             MCUtility.GetInstance().ComponentDispose(toastPopup);
+            toastPopup = null;
             return false;
         }
     }//End MCToastPopupView
