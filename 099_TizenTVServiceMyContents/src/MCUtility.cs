@@ -818,7 +818,7 @@ namespace Tizen.TV.Service.MyContents
                             bRet = true;
                         }
                     }
-                    bRet = true;
+                    MCLogger.E(string.Format("art support: [{0}]", bRet));
 
                 }
                 catch (Exception ex)
@@ -1040,12 +1040,12 @@ namespace Tizen.TV.Service.MyContents
             MCGlobal.GetInstance().ApkInstalling = true;
             try
             {
-                int ret = await Tizen.TV.Application.Android.PackageService.InstallAsync(installFilePath);
-                MCLogger.E(string.Format("android install result ret = [{0}]", ret));
-                // The package name is read after the install call returns, and the event handler
+                // The package name is read before the install call starts, and the event handler
                 // matches incoming events against it.
                 pkgName = Tizen.TV.Application.Android.PackageService.GetApkPackageName(installFilePath);
                 MCLogger.E("current installed pkgName = [" + pkgName + "]");
+                int ret = await Tizen.TV.Application.Android.PackageService.InstallAsync(installFilePath);
+                MCLogger.E(string.Format("android install result ret = [{0}]", ret));
                 if(ret == 0)
                 {
                     MCLogger.E("Android Install Succeed");
@@ -1121,8 +1121,8 @@ namespace Tizen.TV.Service.MyContents
                         MCGlobal.GetInstance().ApkInstalling = false;
                         EventMediator.Trigger("HidePopup", null);
                     }
-                    MCToastPopupView.Instance.ShowView("P_PopupToast_03", TextResources.TextResources.Resources.TV_SID_CHI_HOME_CCJUL_INSTALLAITON_SUCCEEDED);
-                    MCUtility.GetInstance().apkKpiInfor("install_success");
+                    MCToastPopupView.Instance.ShowView("P_PopupToast_03", TextResources.TextResources.Resources.TV_SID_CHI_HOME_CCJUL_INSTALLATION_FAILED);
+                    MCUtility.GetInstance().apkKpiInfor("install_failed");
                 }
             }
             catch (Exception ex)
