@@ -63,10 +63,10 @@ namespace Tizen.TV.Service.MyContents
             }
             else if (MCCommonFunction.IsDLNADevice(MCLaunchParamters.GetInstance().DeviceType))
             {
-                // The home-network branch requests with the "CONTENT-MUSIC" type and uses the
-                // non-cache path's "Music/" subfolder.
-                thumbnailBasePath = MCThumbStorageUtil.GetThumbnailNoneCachePath() + "Music/";
-                requestDLNAData(scanPath, "CONTENT-MUSIC", thumbnailBasePath);
+                // The home-network branch requests with the "CONTENT-DOC" type and uses the
+                // non-cache path's "Document/" subfolder.
+                thumbnailBasePath = MCThumbStorageUtil.GetThumbnailNoneCachePath() + "Document/";
+                requestDLNAData(scanPath, "CONTENT-DOC", thumbnailBasePath);
             }
             else if (MCCommonFunction.IsSmartViewDevice(MCLaunchParamters.GetInstance().DeviceType))
             {
