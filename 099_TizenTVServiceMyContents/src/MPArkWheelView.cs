@@ -414,21 +414,22 @@ namespace Tizen.TV.Service.MyContents
         private void destroyAnimation()
         {
             MCLogger.E("");
-            // When no wheel animation exists yet, this returns early and showAnim and the rotation
-            // values are left as they are. This covers hiding during the fade-in or before the
-            // first timer tick.
+            // A pending fade-in is always stopped first. When no wheel animation exists yet, this
+            // then returns early and the rotation values are left as they are. This covers hiding
+            // during the fade-in or before the first timer tick.
+            if (null != showAnim)
+            {
+                showAnim.Stop();
+                showAnim.Finished -= showAnim_Finished;
+                showAnim.Dispose();
+                showAnim = null;
+            }
             if (null == wheelAnim)
             {
                 return;
             }
             wheelAnim.Stop();
             wheelAnim.Finished -= wheelAnim_Finished;
-            if (null != showAnim)
-            {
-                showAnim.Stop();
-                showAnim.Finished -= showAnim_Finished;
-                showAnim = null;
-            }
             // These rotations and the alpha function are disposed and set to null here.
             // initAnimParms rebuilds them, and it must run before createArkWheel uses them again.
             wheelDirCW.Dispose();
