@@ -21,12 +21,20 @@ namespace Tizen.TV.Service.MyContents
             string strData = Vconf.GetString(key);
             if (strData != null && strData != "")
             {
-                JsonData m_jsonData = JsonMapper.ToObject(strData);
-                if (null != m_jsonData)
+                try
                 {
-                    // These casts expect both keys to be present as strings.
-                    this.ShuffleMode = (string)m_jsonData["shuffleMode"];
-                    this.RepeatMode = (string)m_jsonData["repeatMode"];
+                    JsonData m_jsonData = JsonMapper.ToObject(strData);
+                    if (null != m_jsonData)
+                    {
+                        // These casts expect both keys to be present as strings.
+                        this.ShuffleMode = (string)m_jsonData["shuffleMode"];
+                        this.RepeatMode = (string)m_jsonData["repeatMode"];
+                    }
+                }
+                catch (global::System.Exception)
+                {
+                    this.ShuffleMode = "false";
+                    this.RepeatMode = "off";
                 }
             }
         }
