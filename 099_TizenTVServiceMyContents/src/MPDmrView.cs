@@ -1538,6 +1538,11 @@ namespace Tizen.TV.Service.MyContents
         {
             MCLogger.E("... pause playing, to stop update timer first");
             StopUpdateTimer();
+            if (player == null)
+            {
+                MCLogger.E("... null player, return");
+                return;
+            }
             // Only a playing player is paused. The update timer is stopped regardless, so the
             // slider freezes in any state.
             if (player.State == PlayerState.Playing)
