@@ -281,11 +281,9 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E(" e.EventType = " + e.EventType.ToString());
             if (e.EventType == PopupBase.EventTypes.Selected)
             {
-                // skipflag, not the DMR state, picks the branch here, yet RenderButtonView shows
-                // only two buttons when a DMR player exists. With skipflag true and DMR present,
-                // index 0 is Stop and index 1 is Details, but this branch handles them as Skip and
-                // Stop.
-                if (skipflag) //two kinds of error, one for music tip, two for real error
+                // The branch follows the layout built by RenderButtonView: three buttons only when
+                // skipping is allowed and no DMR player exists, otherwise Stop and Details.
+                if (skipflag && !MCAppStatus.GetInstance().IsDMRMusicPlayerExist) //two kinds of error, one for music tip, two for real error
                 {
                     //Content error popup, button 0 is skip, button 1 is stop and button 2 is to view details
                     MCLogger.E(" skipflag is true");
@@ -372,9 +370,9 @@ namespace Tizen.TV.Service.MyContents
         public override void DestroyView(ViewInfo viewInfo = null)
         {
             MCLogger.E(" DestroyView current status = " + MPMusicplayerStatusMachine.MusicPlayerGetCurrentStatus().ToString());
-            // Only the ShowPopup subscription is removed here. HidePopup, which the constructor
-            // also registered, stays subscribed.
+            // Both subscriptions registered by the constructor are removed here.
             EventMediator.Remove("ShowPopup", ShowPopup);
+            EventMediator.Remove("HidePopup", HidePopup);
             // Clears the shared popup-shown flag so that a later error can show the popup again.
             if (MPMusicPlayerUtility.Instance.GetPopupShow())
             {
