@@ -323,11 +323,39 @@ namespace Tizen.TV.Service.MyContents
 				else if (mmplayerStatus == PlayerState.Idle)
 				{
 					MCLogger.E("... error: prepare async failed, Idle status");
+					prepareFailCB(getErrorType(PlayerError.InvalidOperation));
 				}
 			}
 			catch (Exception e)
 			{
 				MCLogger.E(" ...... Set url exception error : [" + e.ToString() + "]");
+				prepareFailCB(getErrorType(PlayerError.InvalidOperation));
+			}
+		}
+
+		/// <summary>
+		/// prepare failed, move the state machine as the error callback does
+		/// </summary>
+		private void prepareFailCB(string errorType)
+		{
+			currentStatus = MPMusicplayerStatusMachine.MusicPlayerGetCurrentStatus();
+			MCLogger.E($"... prepare failed, currentStatus : [{currentStatus}]");
+			if (currentStatus != MusicPlayerStatusMachine_Status.MusicPlayer_PlayerPrepareCB
+				&& currentStatus != MusicPlayerStatusMachine_Status.MusicPlayer_BtnPressed
+				&& currentStatus != MusicPlayerStatusMachine_Status.Predecode_InitPlayerAsync
+				&& currentStatus != MusicPlayerStatusMachine_Status.MusicPlayer_InitPlayerAsync)
+			{
+				return;
+			}
+			if (MCAppStatus.GetInstance().IsContentMusicPlayerExist || MCAppStatus.GetInstance().IsMusicPlayerAppExist ||
+				MCAppStatus.GetInstance().IsSearchMusicPlayerExist)
+			{
+				MPMusicplayerStatusMachine.MusicPlayerChangeStatus(MusicPlayerStatusMachine_Action.InitPlayerAsync_Fail);
+				EventMediator.Trigger("errorCB", errorType);
+			}
+			else
+			{
+				MPMusicplayerStatusMachine.MusicPlayerChangeStatus(MusicPlayerStatusMachine_Action.Predecode_InitPlayer_Error);
 			}
 		}
 
