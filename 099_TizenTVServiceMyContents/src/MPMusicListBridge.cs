@@ -86,6 +86,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 equalizerAnimation.Stop(FrameImageBox.EndActions.Cancel);
                 MPMusicPlayerUtility.Instance.ComponentDispose(equalizerAnimation);
+                equalizerAnimation = null;
                 EventMediator.Remove("UpdateEqualizer", UpdateEqualizer);
             }
         }
@@ -304,8 +305,8 @@ namespace Tizen.TV.Service.MyContents
                 }
                 else if (equalizerAnimation == null)
                 {
-                    // Recreated here because RemoveEqualize disposes the view without clearing the
-                    // field only when called; a null field means no equalizer exists yet.
+                    // Recreated here because RemoveEqualize disposes the view and clears the
+                    // field; a null field means no equalizer exists yet.
                     CreateEqualize();
                 }
                 obj.GetElement("ComponentArea").Add(equalizerAnimation);
