@@ -541,7 +541,10 @@ namespace Tizen.TV.Service.MyContents
             }
 
             MCContentModel itemData = itemBase.ItemData;
-            itemData.Isplaying = false;
+            if (itemData != null)
+            {
+                itemData.Isplaying = false;
+            }
             adapter.UpdateItem(groupIndex, playingIndex, obj);
 
             /* Set new index */
@@ -878,7 +881,7 @@ namespace Tizen.TV.Service.MyContents
                     if (itemView != null)
                     {
                         MCLogger.E("notify bridge update listview");
-                        adapter.UpdateItem(groupIndex, index, itemView);//update the current item icon
+                        adapter.UpdateItem(0, index, itemView);//update the current item icon
                     }
                     else
                     {
@@ -1016,6 +1019,10 @@ namespace Tizen.TV.Service.MyContents
             MCLogger.E("curPlayIndex = [" + curPlayIndex + "]");
             Collection = newDatas;
             playingIndex = curPlayIndex;
+            if (!IsIndexValid(lastPlayingIndex))
+            {
+                lastPlayingIndex = curPlayIndex;
+            }
 
             if (Collection != null)
             {
