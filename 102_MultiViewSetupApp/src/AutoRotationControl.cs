@@ -175,11 +175,14 @@ namespace MultiViewSetupApp
             }
             else
             {
-                // Normal status notifies without checking IsInitialized, unlike the mid-turn path.
+                // Normal status notifies only while IsInitialized, like the mid-turn path.
                 if (displayRotator.Status == DisplayRotatorStatus.Normal)
                 {
                     currentRotationState = GetRotationState();
-                    OnRotation();
+                    if (IsInitialized)
+                    {
+                        OnRotation();
+                    }
                 }
                 else
                 {
@@ -204,7 +207,10 @@ namespace MultiViewSetupApp
                                 currentRotationState = RotationState.Portrait;
                             }
                             RotateAbnormalState = false;
-                            OnRotation();
+                            if (IsInitialized)
+                            {
+                                OnRotation();
+                            }
                             return;
                         }
                         RotateAbnormalState = false;
