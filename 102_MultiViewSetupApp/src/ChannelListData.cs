@@ -611,6 +611,11 @@ namespace MultiViewSetupApp
             FSLogger.Info("inputJson=" + inputJson);
 
             string outputJson;
+            if (ContextAware == null)
+            {
+                FSLogger.Error("ContextAware is null, return");
+                return null;
+            }
             ContextAware.ReadPrefChannelListByServiceProvider(inputJson, out outputJson);
 
             try
