@@ -62,7 +62,7 @@ namespace MultiViewSetupApp
                         UnitSize = new UnitSize(73, 14),
                         LayoutParam =
                         {
-                            Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.HORIZONTAL,
+                            Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.VERTICAL,
                             HeightResizePolicy = ResizePolicyTypes.Fixed,
                             Padding =
                             {
