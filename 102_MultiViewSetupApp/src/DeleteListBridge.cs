@@ -19,6 +19,7 @@ namespace MultiViewSetupApp
         private bool[] isCheckedItem;
         private List<MMOSaveData> mmoSavedDataList = null;
         private List<DeleteItemCard> cardList = null;
+        private DeleteItemCard measureCard = null;
 
         public DeleteListBridge()
         {
@@ -52,8 +53,15 @@ namespace MultiViewSetupApp
 
         public override UnitSize GetItemSize(int groupIndex, int itemIndex, string state)
         {
-            // Depends on the card for this index having been bound and added to cardList first;
-            // asking for the size of an unbound index goes past the list.
+            // Uses the card bound at this index; an unbound index is measured with a spare card.
+            if (itemIndex >= cardList.Count || cardList[itemIndex] == null)
+            {
+                if (measureCard == null)
+                {
+                    measureCard = new DeleteItemCard("C_DeleteItemCard");
+                }
+                OnBindItemView(measureCard, groupIndex, itemIndex);
+            }
             return cardList[itemIndex].UnitSize;
         }
 
@@ -74,9 +82,17 @@ namespace MultiViewSetupApp
 
                 target.UpdateLayout(); // For Update UnitSize;
 
-                // Cards are appended on every bind, so cardList grows with rebinds and its
-                // positions only match item indices when binding runs in index order once.
-                cardList.Add(target);
+                // cardList is kept by item index; a rebound card leaves its previous slot.
+                int oldIndex = cardList.IndexOf(target);
+                if (oldIndex >= 0)
+                {
+                    cardList[oldIndex] = null;
+                }
+                while (cardList.Count <= itemIndex)
+                {
+                    cardList.Add(null);
+                }
+                cardList[itemIndex] = target;
             }
             else
             {
@@ -134,6 +150,11 @@ namespace MultiViewSetupApp
             FSLogger.Error(string.Format("OnDestroyViewHolder... viewID: {0}" , itemView?.ID));
             if (itemView != null)
             {
+                int index = cardList.IndexOf(itemView as DeleteItemCard);
+                if (index >= 0)
+                {
+                    cardList[index] = null;
+                }
                 itemView.Dispose();
             }
         }
@@ -185,6 +206,16 @@ namespace MultiViewSetupApp
         public void Dispose()
         {
             FSLogger.Error("Dispose");
+            if (measureCard != null)
+            {
+                int index = cardList.IndexOf(measureCard);
+                if (index >= 0)
+                {
+                    cardList[index] = null;
+                }
+                measureCard.Dispose();
+                measureCard = null;
+            }
         }
 
     }
