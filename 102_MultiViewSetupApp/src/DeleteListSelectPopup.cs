@@ -212,17 +212,14 @@ namespace MultiViewSetupApp
 
             if (tempSavedList != null)
             {
-                // Only item views currently loaded in the list are inspected, so a ticked item
-                // whose view is not loaded is not collected.
+                // Ticked items are taken from the bridge's tick states, whether or not their views
+                // are loaded.
                 for (int i = 0; i < deleteItemListBridge.GetItemCount(0); i++)
                 {
-                    if (deleteItemListV.GetLoadedItemView(0, i) as DeleteItemCard is DeleteItemCard target)
+                    if (deleteItemListBridge.IsCheckedItem(i) && tempSavedList[i] != null)
                     {
-                        if (target.IsChecked() == true && tempSavedList[i] != null)
-                        {
-                            FSLogger.Error(string.Format("DeleteGridItem [ItemIndex] : {0}", i));
-                            usedSaveList.Add(tempSavedList[i]);
-                        }
+                        FSLogger.Error(string.Format("DeleteGridItem [ItemIndex] : {0}", i));
+                        usedSaveList.Add(tempSavedList[i]);
                     }
                 }
                 Singleton<PresetSaver>.GetInstance().RemoveDataFromFile(usedSaveList);
