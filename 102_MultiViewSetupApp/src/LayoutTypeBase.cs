@@ -91,6 +91,7 @@ namespace MultiViewSetupApp
             // behind it.
             SelectedTempleteUIList[screenNum].ZoneBackground.ThemeBackgroundColorChip = SelectedTempleteUIList[screenNum].IsPIPZone is true ? "CC_Basic105" : "CC_BG210";
             SelectedTempleteUIList[screenNum].ZoneNumLayout.SetNotSelected();
+            SelectedTempleteUIList[screenNum].ZoneImageLayout.Hide();
             SelectedTempleteUIList[screenNum].ZoneFrame.UpdateLayout();
         }
 
