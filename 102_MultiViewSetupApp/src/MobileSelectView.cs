@@ -148,8 +148,8 @@ namespace MultiViewSetupApp
         {
             FSLogger.Error("Show popup");
 
-            // Subscribes on every Show and nothing shown unsubscribes, so showing the popup again
-            // adds another handler and each list event is handled once per prior Show.
+            // Subscribes on every Show; Hide unsubscribes, so list events are handled once while
+            // the popup is up.
             Singleton<MobileListData>.GetInstance().OnMobileListEventCB += new MobileListData.MobileListEventCB(OnMobileListEvent);
 
             rootLayout.Show();
@@ -175,6 +175,7 @@ namespace MultiViewSetupApp
                     Tizen.Tv.App.MultiViewSetupApp.Text.TextResources.Resources.TV_SID_MULTI_VIEW_NAME_KR_REMOTE
                 );
 
+                cListBridge.ResetData();
                 Singleton<MobileListData>.GetInstance().StartScan();
             }
             // Paired with the unsubscribe in Hide so rotation handling runs only while the popup
@@ -202,6 +203,7 @@ namespace MultiViewSetupApp
         {
             FSLogger.Error("Hide popup");
             Singleton<AutoRotationControl>.GetInstance().OnChangeRotationState -= OnChangeRotationState;
+            Singleton<MobileListData>.GetInstance().OnMobileListEventCB -= new MobileListData.MobileListEventCB(OnMobileListEvent);
             rootLayout?.Hide();
         }
 
