@@ -77,8 +77,8 @@ namespace MultiScreen.Controls
         }
 
         /// <summary>
-        /// Async void, so callers cannot await it; an exception thrown here, such as the bus
-        /// timeout, is not returned to the caller. Front and Back parts are joined as "front, back"
+        /// Async void, so callers cannot await it; a bus timeout is logged and the call returns
+        /// without speaking. Front and Back parts are joined as "front, back"
         /// and spoken once; a lone Back is spoken after 500 ms if no Front arrives.
         /// </summary>
         public async void Play(string contents, ContentPosition position = ContentPosition.Total)
@@ -143,18 +143,22 @@ namespace MultiScreen.Controls
                 using (var ct = new CheckTime("CT:Wait SESSION_BUS ready"))
                 {
                     // The engine is created only after the session bus reports ready within 10000
-                    // ms; any other result throws out of Play.
-                    if (SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000) != 1)
+                    // ms; any other result is logged and Play returns.
+                    if (await Task.Run(() => SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000)) != 1)
                     {
-                        throw new Exception("SESSION_BUS is not ready");
+                        FSLogger.Error("SESSION_BUS is not ready");
+                        return;
                     }
                 }
 
                 try
                 {
-                    client = new TtsClient();
-                    client.CurrentMode = Mode.ScreenReader;
-                    client.Prepare();
+                    if (client == null)
+                    {
+                        client = new TtsClient();
+                        client.CurrentMode = Mode.ScreenReader;
+                        client.Prepare();
+                    }
                 }
                 catch (InvalidOperationException ie)
                 {
