@@ -113,9 +113,9 @@ namespace MultiViewSetupApp
                     FSLogger.Error("Error: " + e.Message);
                 }
 
-                // A timed-out or faulted task leads to a synchronous reload on the calling thread,
+                // A timed-out or faulted task, or a load that did not finish, leads to a synchronous reload on the calling thread,
                 // which can run alongside a still-running task.
-                if (asyncTask.IsCompletedSuccessfully == false)
+                if (asyncTask.IsCompletedSuccessfully == false || isSavedDataListLoadDone == false)
                 {
                     FSLogger.Error("Loading saved data list async task is incompleted. Retry to load saved data list.");
                     LoadSavedDataList();
