@@ -89,12 +89,12 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
         }
 
         /// <summary>
-        /// Index 0 is never returned: the guard needs index &gt; 0, so asking for 0, a negative
-        /// index or one past the end gives a fresh empty ItemData instead of throwing.
+        /// Asking for a negative index or one past the end gives a fresh empty ItemData instead
+        /// of throwing.
         /// </summary>
         public ItemData GetItemData(int index)
         {
-            if (itemDataList.Count > index && index > 0)
+            if (itemDataList.Count > index && index >= 0)
             {
                 return itemDataList[index];
             }
