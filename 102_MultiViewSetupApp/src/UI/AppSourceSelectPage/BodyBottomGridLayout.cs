@@ -143,6 +143,7 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
             {
                 mobileSelectPopup.Hide();
                 mobileSelectPopup.Dispose();
+                mobileSelectPopup = null;
             }
 
             {
@@ -192,6 +193,7 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
 
             mobileSelectPopup.Hide();
             mobileSelectPopup.Dispose();
+            mobileSelectPopup = null;
 
             Singleton<MMOContext>.GetInstance().SelectedMobileID = mobileId;
 
@@ -266,6 +268,7 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
             {
                 mobileSelectPopup.Hide();
                 mobileSelectPopup.Dispose();
+                mobileSelectPopup = null;
             }
 
             this.title = title;
