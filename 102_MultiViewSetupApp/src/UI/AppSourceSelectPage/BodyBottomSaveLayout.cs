@@ -191,8 +191,8 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
                 return;
             }
 
-            inputField.UnitSizeWidth = GetInputFieldWidth();
-            inputField.UpdateLayout();
+            imeInputField.UnitSizeWidth = GetInputFieldWidth();
+            imeInputField.UpdateLayout();
 
             //inputFieldContainer        
             inputFieldLayout.UnitSizeWidth = GetInputFieldLayoutWidth();
