@@ -76,11 +76,13 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
             // the width limits stay the same.
             if (rotationState == RotationState.Portrait)
             {
+                MaximumUnitSize = new UnitSize(219, 66);
                 UnitSizeHeight = 66;
             }
             else
             {
                 UnitSizeHeight = 43;
+                MaximumUnitSize = new UnitSize(219, 43);
             }
             this.UpdateLayout();
         }
