@@ -102,6 +102,17 @@ namespace Tests
         }
 
         [Fact]
+        public void APresetLaunchWhileMakingALayoutReturnsToTheLayoutSelectPage()
+        {
+            SaveLayouts();
+            // The first layout chosen (its source page is up), then a preset launch arrives.
+            var run = Run.Start("102", new[] { "Style=MMO" }, SetupSettings(4),
+                "wait 300\nkey Return\nwait 200\nappcontrol default Style=Sports LayoutData=L_Screen2_DEFAULT_LL\nwait 300\ndump\nquit\n");
+
+            Assert.Matches("\"AppSourceSelectPageRoot\"[^\n]* hidden", run.Out);
+        }
+
+        [Fact]
         public void APresetWithoutLayoutDataShowsTheErrorPopupAndNoStyleEndsTheApp()
         {
             SaveLayouts();

@@ -194,16 +194,16 @@ namespace MultiViewSetupApp
 
             FSLogger.Error(string.Format("Prev RunningType : {0}, Curr RunningType {1}", this.runningType, newRunningType));
 
-            // The UI is built only on the first valid launch. A later MMO launch leaves the
-            // current page as it is. Any other later launch returns to the layout select page on
-            // the existing UI.
+            // The UI is built only on the first valid launch. A later MMO launch while running in
+            // MMO style leaves the current page as it is. Any other later launch returns to the
+            // layout select page on the existing UI.
             if (this.runningType == StartStyleEnum.NONE)
             {
                 CreateUI();
                 Singleton<PageControl>.GetInstance().GoLayoutSelectPage();
             }
             else
-            if (this.runningType == StartStyleEnum.MMO)
+            if (this.runningType == StartStyleEnum.MMO && newRunningType == StartStyleEnum.MMO)
             {
                 FSLogger.Error("Same Type : do nothing");
             }
@@ -447,7 +447,7 @@ namespace MultiViewSetupApp
         protected override void OnPause()
         {
             FSLogger.Error("OnPause");
-            base.OnTerminate();
+            base.OnPause();
         }
 
         static void Main(string[] args)
