@@ -69,12 +69,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     throw new Exception("QR url is null or empty.");
                 }
 
-                // The name ends in .webp while the generator is asked for Png, so the file content
-                // and extension differ.
-                qrImgPath = Config.Path.SharedTrusted + "qr_" + id + ".webp";
+                // The generator appends the extension of the Png format it is asked for, so the
+                // stored path ends in .png while the generator gets the name without it.
+                string qrImgName = Config.Path.SharedTrusted + "qr_" + id;
+                qrImgPath = qrImgName + ".png";
 
-                QrConfiguration qrConfiguration = new QrConfiguration(QrMode.Alphanumeric, ErrorCorrectionLevel.Medium, 5);
-                BarcodeImageConfiguration barcodeImageConfiguration = new BarcodeImageConfiguration(280, 280, qrImgPath, BarcodeImageFormat.Png);
+                QrConfiguration qrConfiguration = new QrConfiguration(QrMode.Utf8, ErrorCorrectionLevel.Medium, 5);
+                BarcodeImageConfiguration barcodeImageConfiguration = new BarcodeImageConfiguration(280, 280, qrImgName, BarcodeImageFormat.Png);
                 BarcodeGenerator.GenerateImage(qrUrl, qrConfiguration, barcodeImageConfiguration);
             }
             catch (Exception ex)
