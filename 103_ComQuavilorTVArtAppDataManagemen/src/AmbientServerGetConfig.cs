@@ -32,8 +32,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 throw new Exception("stat is not ok : " + stat);
             }
 
-            // IsOn is only ever set to true here; a response without the matching config string
-            // leaves any earlier true value in place.
+            // IsOn is cleared first and set to true only when the response lists the matching
+            // config string.
+            IsOn = false;
             foreach (var item in jo["rsp"]["config"]) {
                 if (item.ToString() == GetAmbientServerConfigString()) {
                     ArtLog.E("Config (" + item.ToString() + ")is Available.");
