@@ -97,13 +97,16 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     }
                     else if (itemType == STRING_CATEGORY)
                     {
-                        parentIDs?.Add(itemID);
+                        var childIDs = parentIDs?.ToList();
+                        childIDs?.Add(itemID);
                         string strAttribute = attribute != null ? string.Join(",", attribute) : string.Empty;
-                        parentAttributes?.Add(strAttribute);
-                        parentOrders?.Add(itemOrder);
+                        var childAttributes = parentAttributes?.ToList();
+                        childAttributes?.Add(strAttribute);
+                        var childOrders = parentOrders?.ToList();
+                        childOrders?.Add(itemOrder);
                         // Items that are neither the filter type nor a category are ignored, and
                         // their children are not searched.
-                        result = result.Concat(IterateForFiltering(jobj["sub_items"], filter, depth + 1, parentIDs, parentAttributes, parentOrders)).ToList();
+                        result = result.Concat(IterateForFiltering(jobj["sub_items"], filter, depth + 1, childIDs, childAttributes, childOrders)).ToList();
                     }
                 }
                 catch (Exception e)
