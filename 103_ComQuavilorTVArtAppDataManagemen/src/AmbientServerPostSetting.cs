@@ -43,7 +43,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             ArtLog.I($"rsp status : {stat}");
 
             // Success : Save setting config to vconf
-            VconfKeyUtil.SetVconfString("db/ambientscreen/settingconfig", Body);
+            if (String.Equals(stat, "ok", StringComparison.OrdinalIgnoreCase))
+            {
+                VconfKeyUtil.SetVconfString("db/ambientscreen/settingconfig", Body);
+            }
             return true;
         }
 
