@@ -148,9 +148,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             foreach (string appPreviewKey in nftMap.Keys)
             {
                 ArtLog.E("Start to build the data for NFT 3rdParty App : " + appPreviewKey);
-                // The category looked up here can be null if it was removed earlier; the later
-                // dereferences would then throw, and that is caught in BuildHomeData.
+                // The category looked up here can be null if it was removed earlier; that package
+                // is then skipped.
                 Category category = categories.Find(c => c.CategoryID.Equals(nftMap[appPreviewKey].Item1.CategoryID));
+                if (category == null)
+                {
+                    ArtLog.E("can not find category for " + appPreviewKey);
+                    continue;
+                }
                 ContentDBAccelerator acc = nftMap[appPreviewKey].Item2;
                 if (acc == null || acc.Sections == null)
                 {
