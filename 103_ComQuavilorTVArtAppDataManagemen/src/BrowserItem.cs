@@ -152,9 +152,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
         public override string ToString()
         {
-            // Throws if DeepLinkInfo is null, as it is for items made by the empty constructor.
+            // DeepLinkInfo is null for items made by the empty constructor and then prints as empty.
             return $"{ItemID},{MainText},{SubText},{ThumbUrl},{ThumbPath},{ExtraInfo}," +
-                $"{Tag},{Type},DeepLinkInfo({DeepLinkInfo.ToString()})";
+                $"{Tag},{Type},DeepLinkInfo({DeepLinkInfo?.ToString()})";
         }
 
         /// <summary>
