@@ -27,6 +27,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         private List<IExecute> lockedCommandList = new List<IExecute>();
         private ManualResetEvent controller = new ManualResetEvent(false);
         private Thread queueThread;
+        private IExecute executingCommand = null;
+        private bool executingCommandLocked = false;
 
         public string TaskName { get; private set; } = string.Empty;
         public bool IsAlive { get; private set; }
@@ -276,6 +278,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             if (command.Response != null)
             {
                 lockedCommandList.Add(command);
+                if (command == executingCommand)
+                {
+                    executingCommandLocked = true;
+                }
             }
             else
             {
@@ -344,9 +350,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         // not sent.
                         try
                         {
+                            executingCommandLocked = false;
+                            executingCommand = command;
                             command.Execute();
                             
-                            if (lockedCommandList.Contains(command) == false)
+                            if (executingCommandLocked == false && lockedCommandList.Contains(command) == false)
                             {                            
                                 Response(command);
                             }
@@ -377,9 +385,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         
                         try
                         {
+                            executingCommandLocked = false;
+                            executingCommand = command;
                             command.Execute();                        
 
-                            if (lockedCommandList.Contains(command) == false)
+                            if (executingCommandLocked == false && lockedCommandList.Contains(command) == false)
                             {
                                 Response(command);                            
                             }
@@ -438,7 +448,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 queueThread?.Join();
                 queueThread = null;
                 // Removal frees the name so a new CommandTask can be created with it.
-                if (commandTaskDictionary.ContainsKey(TaskName))
+                if (commandTaskDictionary.ContainsKey(TaskName) && commandTaskDictionary[TaskName] == this)
                 {
                     commandTaskDictionary.Remove(TaskName);
                 }
