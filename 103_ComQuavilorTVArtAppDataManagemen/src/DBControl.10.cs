@@ -288,8 +288,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         }
 
         /// <summary>
-        /// GetStringValueByCommand reads the reader without calling Read, so the outcome rests on
-        /// how the reader behaves before the first row.
+        /// GetStringValueByCommand reads only the first row, so the outcome rests on that row's
+        /// ContentID.
         /// </summary>
         private bool IsExistContentID(string contentID, string commandText)
         {
@@ -352,6 +352,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 using (SqliteCommand fmd = new SqliteCommand(commandText, connection))
                 using (SqliteDataReader sqlReader = fmd.ExecuteReader())
                 {
+                    sqlReader.Read();
                     value = sqlReader[keyName]?.ToString();
                     ArtLog.D($" {commandText}");
                     ArtLog.D($"  =>{keyName}:{value}");
@@ -377,6 +378,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 using (SqliteCommand fmd = new SqliteCommand(commandText, connection))
                 using (SqliteDataReader sqlReader = fmd.ExecuteReader())
                 {
+                    sqlReader.Read();
                     NumericUtil.TryParse(sqlReader[KeyName]?.ToString(), out value);
                     ArtLog.D($"{KeyName} : {value}");
                 }
