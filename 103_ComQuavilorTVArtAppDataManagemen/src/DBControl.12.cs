@@ -35,13 +35,13 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // inserts only add or replace rows.
                     if (categoryID == list[0].ParentCategoryID)
                     {
-                        // ParentType is matched by its enum name here, while
-                        // MakeRelatedInfoCommand stores it as its integer value.
-                        deleteCommand = "DELETE FROM RelatedInfo WHERE ParentCategoryID = \"" + EscapeSqlText(categoryID) +"\" AND ParentType = \""+ list[0].ParentType.ToString() + "\" ; ";
+                        // ParentType is matched by its integer value, as
+                        // MakeRelatedInfoCommand stores it.
+                        deleteCommand = "DELETE FROM RelatedInfo WHERE ParentCategoryID = \"" + EscapeSqlText(categoryID) +"\" AND ParentType = \""+ ((int)list[0].ParentType).ToString() + "\" ; ";
                     }
                     else if (categoryID == list[0].ParentID)
                     {
-                        deleteCommand = "DELETE FROM RelatedInfo WHERE ParentID = \"" + EscapeSqlText(categoryID) + "\" AND ParentType = \"" + list[0].ParentType.ToString() + "\" ; ";
+                        deleteCommand = "DELETE FROM RelatedInfo WHERE ParentID = \"" + EscapeSqlText(categoryID) + "\" AND ParentType = \"" + ((int)list[0].ParentType).ToString() + "\" ; ";
                     }
                     
                     ArtLog.E("deleteCommand: " + deleteCommand);
