@@ -10,8 +10,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     internal partial class DBControl
     {
         /// <summary>
-        /// Uses the first row only when ParsePartnerInfo reads the reader without advancing it;
-        /// with no row the read fails and returns false after item has been reset.
+        /// Uses the first row; with no row every field of the item reads as empty.
         /// </summary>
         internal bool GetPartnerInfo(out PartnerInfo item, Category category)
         {
@@ -24,6 +23,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 using (SqliteCommand fmd = new SqliteCommand(cmd, connection))
                 using (SqliteDataReader sqlReader = fmd.ExecuteReader())
                 {
+                    sqlReader.Read();
                     ParsePartnerInfo(out item, sqlReader);
                 }
             }
@@ -184,14 +184,15 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             catch (Exception e)
             {
                 ArtLog.E(e.ToString());
+                return false;
             }
 
             return true;
         }
 
         /// <summary>
-        /// Inserts or replaces a single row without deleting siblings; exceptions are swallowed and
-        /// report true.
+        /// Inserts or replaces a single row without deleting siblings; exceptions are logged and
+        /// report false.
         /// </summary>
         internal bool UpdatePartnerInfoByCategoryID(PartnerInfo item, string categoryID, string categoryVersion)
         {
@@ -222,6 +223,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             catch (Exception e)
             {
                 ArtLog.E(e.ToString());
+                return false;
             }
 
             return true;
