@@ -123,6 +123,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 string currentLanguageCode = VconfKeyUtil.GetLanguageCode();
                 while (reader.Read())
                 {
+                    try
+                    {
                     // Unparseable or NULL numeric columns become 0 rather than failing the row.
                     int id = NumericUtil.TryParse(reader["ID"]?.ToString(), out id) ? id : default(int);
                     string categoryID = reader["CategoryID"]?.ToString();
@@ -157,8 +159,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         englishName, categoryVersion, num, serverUpdated, logoUrl, logoPath, subCategoryType, dynamicType, tag, representativeID, order, linkID, description, languageCode, nameType);
 
                     // Rows tagged "nft" or "customcomp" carry their UserRawData as a blob; it is
-                    // read only for them, and a NULL blob fails the cast, which the outer catch
-                    // turns into an early stop that keeps only the rows parsed so far.
+                    // read only for them, and a NULL blob fails the cast, which the per-row catch
+                    // turns into skipping that row while later rows are still read.
                     if (item.Tag != null && item.Tag.Contains("nft") || item.Tag != null && item.Tag.Contains("customcomp"))
                     {
                         // nft/customcomp 태그가 있는 경우 UserRawData 를 불러옴.
@@ -169,6 +171,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     item.URL = url;
 
                     list.Add(item);
+                    }
+                    catch (System.Exception rowException)
+                    {
+                        ArtLog.E(rowException.ToString());
+                    }
                 }
                 ArtLog.I("CategoryList count : " + list.Count);
             }
@@ -454,20 +461,19 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                                 commandSB.Append(GetCommandForUserRawDataCategory(item));
                             }
 
-                            // Statements are batched: every 15th item and the last item flush the
-                            // buffer. An item with an empty CategoryID still advances indexcount,
-                            // so if the last list entry has no ID the final partial batch is never
-                            // executed.
-                            if ((indexcount % 15) == 0 || list.Count == indexcount)
-                            {
-                                ArtLog.I(string.Format("[{0}] ExecuteDB : commandSB({1}/ {2}/{3})", indexcount, commandSB.Length, commandSB.Capacity, commandSB.MaxCapacity));
-                                ExecuteDB(commandSB.ToString());
-                                commandSB.Clear();
-                            }
                         }
                         else
                         {
                             ArtLog.E("categoryID null");
+                        }
+
+                        // Statements are batched: every 15th item and the last item flush the
+                        // buffer, whether or not that item had a CategoryID.
+                        if (((indexcount % 15) == 0 || list.Count == indexcount) && commandSB.Length > 0)
+                        {
+                            ArtLog.I(string.Format("[{0}] ExecuteDB : commandSB({1}/ {2}/{3})", indexcount, commandSB.Length, commandSB.Capacity, commandSB.MaxCapacity));
+                            ExecuteDB(commandSB.ToString());
+                            commandSB.Clear();
                         }
                     }
                     // The stored HomeVersion is advanced only inside the same scope, so a failed
@@ -498,8 +504,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             }
 
             // The stored name is a JSON array with carets in place of double quotes, so it is
-            // converted back before parsing; malformed text throws here and ends ParseCategory for
-            // the remaining rows.
+            // converted back before parsing; malformed text throws here and ParseCategory skips
+            // that row.
             JArray ja = JArray.Parse(DataUtil.ChangeFromCaretToDoubleQuotationMarks(dbCategoryName));
 
             if (ja == null)
