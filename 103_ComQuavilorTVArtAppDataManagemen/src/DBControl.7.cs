@@ -134,9 +134,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 					}
 				}
 				
-				// The column list has RawData before ServerUpdated, but the values below give
-				// ServerUpdated before RawData, so the JSON ServerUpdated value goes to RawData
-				// and the reverse. Keep this pairing in mind before reordering either list.
+				// The column list has RawData before ServerUpdated, and the values below follow
+				// the same order. Keep this pairing in mind before reordering either list.
 				command = @"INSERT OR REPLACE INTO Content ( " + 
                     "ContentID, FileType, FileSize, DefaultLandscapeMat, " + 
                     "Deleted, ContentVersion, ArtistID, ArtistName, ArtworkTitle, " + 
@@ -179,8 +178,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     "\"" + imageWidth.ToString() + "\", " +
                     "\"" + imageHeight.ToString() + "\", " +
                     "\"" + EscapeSql(item["CPThumbnailURL"]) + "\", " +
-                    "\"" + EscapeSql(item["ServerUpdated"]) + "\", " +
                     "\"" + EscapeSql(item["RawData"]) + "\", " +
+                    "\"" + EscapeSql(item["ServerUpdated"]) + "\", " +
                     "\"" + EscapeSql(item["Tags"]) + "\", " +
                     "\"" + EscapeSql(item["DefaultPortraitMat"]) + "\", " +
                     "\"" + EscapeSql(item["AppID"]) + "\", " +
@@ -280,6 +279,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 				IoTServerControl.Instance.SendBroadcast(
                     MobileBroadcastEvent.GetBroadcastBuyCheckoutFinished(contentID, "SUCCESS"));
 				
+                if (item != null)
                 IoTServerControl.Instance.SendBroadcast(
                     MobileBroadcastEvent.GetBroadcastImageAdded(
                         contentID, "MY-C0001",
