@@ -32,12 +32,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // preset
             if (isRoutinePreset)
             {
-                DBControl.Instance.DeletePresetRoutineAll();
-            }
-
-            // preset
-            if (isRoutinePreset)
-            {
                 // The stored copy is looked up before AddRoutineItem overwrites it, so the old
                 // State value is still available to compare.
                 foreach (var routine in routines)
@@ -59,6 +53,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // for the first time.
                     RequestIconDownload(routine);
                 }
+
+                DBControl.Instance.DeletePresetRoutineAll();
             }
 
             string addedRoutines = string.Empty; // log info
