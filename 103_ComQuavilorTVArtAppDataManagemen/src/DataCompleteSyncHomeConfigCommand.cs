@@ -30,16 +30,22 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             ArtLog.E("[arthome] " + homeConfig?.UpdatedVersion + "+");
             try
             {
+                bool saved = true;
                 if (homeConfig != null)
                 {
                     // The frame home config is optional; the three ambient responses are required,
                     // and a null one throws before State is set.
-                    DBControl.Instance.SetRawData(RawDataType.FrameHomeConfig, homeConfig.RawData, null);
+                    saved = DBControl.Instance.SetRawData(RawDataType.FrameHomeConfig, homeConfig.RawData, null);
                 }
 
-                DBControl.Instance.SetRawData(RawDataType.AmbientPlacement, placement.RawData, null);
-                DBControl.Instance.SetRawData(RawDataType.AmbientContentApp, contentapp.RawData, null);
-                DBControl.Instance.SetRawData(RawDataType.AmbientContentArt, contentart.RawData, null);
+                saved &= DBControl.Instance.SetRawData(RawDataType.AmbientPlacement, placement.RawData, null);
+                saved &= DBControl.Instance.SetRawData(RawDataType.AmbientContentApp, contentapp.RawData, null);
+                saved &= DBControl.Instance.SetRawData(RawDataType.AmbientContentArt, contentart.RawData, null);
+
+                if (!saved)
+                {
+                    return;
+                }
 
                 if (homeConfig != null)
                 {
