@@ -171,7 +171,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             SaveFullScreen info;
             bool isPreview;
-            if (DataFullScreen.Instance.GetSaveFullScreenInfo(out info, out isPreview))
+            if (DataFullScreen.Instance.GetSaveFullScreenInfo(out info, out isPreview) && info?.Content != null)
             {
                 Content content;
                 // The selection is reset when its content is missing, flagged as deleted, or no
@@ -495,7 +495,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 return;
             }
 
-            ArtLog.I($"previousInfo({previousInfo.Type}),currentType({currentType})");
+            ArtLog.I($"previousInfo({previousInfo?.Type}),currentType({currentType})");
             if (currentType == SaveFullScreenType.SlideShow)
             {
                 if (category == null)
@@ -505,8 +505,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 }
                 // The mobile app is told only when the slideshow category or the saved type
                 // actually changes.
-                if (previousInfo.Category?.CategoryID != category.CategoryID
-                || previousInfo.Type != currentType)
+                if (previousInfo?.Category?.CategoryID != category.CategoryID
+                || previousInfo?.Type != currentType)
                 {
                     // A subcategory is sent as its parent plus its own ID; a top-level category is
                     // sent as itself with an empty subcategory.
@@ -527,7 +527,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     IoTServerControl.Instance.SendBroadcast(MobileBroadcastEvent.GetBroadcastSlideshowChanged(slideShowInterval.ToString(), categoryID, subCategoryId, currentType.ToString().ToLowerInvariant()));
                 }
             }
-            else if (previousInfo.IsSlideShowType() == true)
+            else if (previousInfo?.IsSlideShowType() == true)
             {
                 // Leaving a slideshow for any other type tells the mobile app that the slideshow
                 // is off.
