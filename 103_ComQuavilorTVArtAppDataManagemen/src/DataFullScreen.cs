@@ -468,9 +468,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             try
             {
                 isDefault = false;
-                // GetTlogContent always returns true, so on tlog-capable models this branch is
-                // taken even if the content is null.
-                if (SystemInfoUtil.IsTlogSupport && GetTlogContent(out Content tlogContent))
+                // GetTlogContent always returns true, so the content itself decides whether this
+                // branch is taken on tlog-capable models.
+                if (SystemInfoUtil.IsTlogSupport && GetTlogContent(out Content tlogContent) && tlogContent != null)
                 {
                     info = new SaveFullScreen(SaveFullScreenType.FullScreen, null, tlogContent, 0, PanelInfo.CurrentRotation)
                     {
@@ -611,8 +611,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             catch (Exception e)
             {
                 ArtLog.E.Invoke(e.ToString());
-                // The result is ignored; if the default lookup fails, content is null and reading
-                // content.ImagePath below throws from inside the catch.
+                // The result is ignored; if the default lookup fails, content is null and the path
+                // below is left null for rotations that use the content's image.
                 GetDefaultFullScreenInfo(out var content, out var category, out var type);
                 info = new SaveFullScreen(type, category, content, 0, PanelInfo.CurrentRotation);
 
@@ -620,7 +620,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     Config.Path.DisneyDefaultFullscreenComposedPortrait : Config.Path.DefaultFullscreenComposedPortrait;
                 info.Path = info.RotationInfo == PanelInfo.RotationState.Landscape
                                 || info.RotationInfo == PanelInfo.RotationState.PortraitReverse ?
-                                defaultfullscreen : content.ImagePath;
+                                defaultfullscreen : content?.ImagePath;
             }
         }
 
