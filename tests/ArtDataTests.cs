@@ -141,6 +141,22 @@ namespace Tests
             Assert.NotEqual(ErrorDefine.ErrorType.None, refused.ErrorType);
         }
 
+        // An uneditable screen (the deep link's mode) is kept as the last content type, which the
+        // app's boot reads to show that screen again.
+        [Fact]
+        public void AnUneditableScreenIsKeptAsTheLastContentType()
+        {
+            VconfKeyUtil.SetVconfString("db/lifestyle/lastcontenttype", "frame");
+            string id = art.ImportUsbPicture("notice.jpg", 3840, 2160);
+            Assert.True(DataAPI.GetContentItem(out Content photo, id));
+            var uneditable = new Dictionary<string, string> { { "mode", "uneditable" } };
+            var request = new RequestFullScreen(null, photo, FullScreenRequester.mobile, RequestFullScreenType.Full, photo.ImagePath, uneditable);
+            new DataSetFullScreenCommand(request, null).Execute();
+
+            VconfKeyUtil.GetVconfString("db/lifestyle/lastcontenttype", out string last);
+            Assert.Equal("uneditable", last);
+        }
+
         // Slideshow settings: a stored interval counts only when it is one of the offered
         // durations; anything else is the model's default (3 minutes on a 16 GB frame).
         [Fact]

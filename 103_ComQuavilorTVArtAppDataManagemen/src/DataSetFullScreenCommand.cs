@@ -53,7 +53,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             if (extraData is not null && extraData.TryGetValue("mode", out var uemode) && uemode.Contains("uneditable"))
             {
                 ArtLog.E(" Un Editable mode ");
-                VconfKeyUtil.SetVconfString("db/lifestyle/lastcontenttype", fullScreenInfo.ExtraData as string);
+                VconfKeyUtil.SetVconfString("db/lifestyle/lastcontenttype", uemode);
             }
 
             // The preview check runs before the saved check. It only matches ContentPreview
@@ -91,10 +91,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 ArtLog.I("[" + fullScreenInfo.Content.ContentID + "] Download image file : " + fullScreenInfo.Content.Url);
                 DataManager.Instance.LockToCallHandler(this);
-                DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(fullScreenInfo.Content, DownloadManager.ImageType.Original, true));
-                // The subscription is made after RequestDownload. If the completion event fired
-                // before this line, it would be missed.
+                // The subscription is made before RequestDownload so that a completion event
+                // raised during the request is not missed.
                 DownloadManager.Instance.DownloadEventHandler += OnDownload;
+                DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(fullScreenInfo.Content, DownloadManager.ImageType.Original, true));
             }
             else
             {
@@ -229,7 +229,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             if (extraData is not null && extraData.TryGetValue("mode", out var uemode) && uemode.Contains("uneditable"))
             {
                 ArtLog.E(" Un Editable mode ");
-                VconfKeyUtil.SetVconfString("db/lifestyle/lastcontenttype", mode as string);
+                VconfKeyUtil.SetVconfString("db/lifestyle/lastcontenttype", uemode);
             }
             else
             {

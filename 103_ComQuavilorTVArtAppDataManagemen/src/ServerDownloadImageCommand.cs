@@ -35,15 +35,15 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 // fails.
                 ServerManager.Instance.LockToCallHandler(this);
 
+                // Subscribed before the request, so a download that finishes during it is seen.
+                // The lock also stays held if the image was already downloaded and no event
+                // follows.
+                DownloadManager.Instance.DownloadEventHandler += OnDownload;
+
                 if (!DownloadManager.Instance.CheckDownloaded(content.Url, content.ImagePath, content.PreInstalled))
                 {
                     DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(content, DownloadManager.ImageType.Original, true));
                 }
-
-                // Subscribed after the request, so a download that finishes before this line is
-                // not seen. The lock also stays held if the image was already downloaded and no
-                // event follows.
-                DownloadManager.Instance.DownloadEventHandler += OnDownload;
             }
             catch (System.Exception e)
             {
