@@ -819,12 +819,12 @@ namespace MimeVex.Scene3DMap
             showMode = IconMode.Show3D;
         }
 
-        private void Appear2D(int delayMilliseconds = 0)
+        /// <summary>
+        /// Takes off the handlers that wait for the 3D resources, so a load that ends after the item
+        /// went back to 2D does not animate the 3D look in.
+        /// </summary>
+        private void CancelPendingAppear3D()
         {
-            Show();
-            text?.Show();
-            ResetIcon2D(IconMode.Show2D);
-            ResetIcon3D(IconMode.Hidden3D);
             if (icon3D != null)
             {
                 icon3D.ResourcesLoaded -= PlayAppear3D;
@@ -833,6 +833,15 @@ namespace MimeVex.Scene3DMap
             {
                 background3D.ResourcesLoaded -= PlayAppearBackground3D;
             }
+        }
+
+        private void Appear2D(int delayMilliseconds = 0)
+        {
+            Show();
+            text?.Show();
+            ResetIcon2D(IconMode.Show2D);
+            ResetIcon3D(IconMode.Hidden3D);
+            CancelPendingAppear3D();
             background2D.Opacity = GUIProperty.Background2D[(int)IconMode.Show2D].opacity.GetValueOrDefault(1);
 
             PlayAnimation(background3D, IconMode.Show3D, IconMode.Hidden3D);
@@ -875,14 +884,7 @@ namespace MimeVex.Scene3DMap
         {
             Show();
             text?.Show();
-            if (icon3D != null)
-            {
-                icon3D.ResourcesLoaded -= PlayAppear3D;
-            }
-            if (background3D != null)
-            {
-                background3D.ResourcesLoaded -= PlayAppearBackground3D;
-            }
+            CancelPendingAppear3D();
 
             if (showMode == IconMode.Show2D)
             {
