@@ -46,12 +46,16 @@ namespace Tests
         }
 
         /// <summary>A picture the USB copier left in the photo folder, made into a my-photo content.</summary>
-        public string ImportUsbPicture(string name, int width, int height)
+        public string ImportUsbPicture(string name, int width, int height, DateTime? written = null)
         {
             Directory.CreateDirectory(Config.Path.MyPhotoDirectory);
             using (var picture = new Mat(height, width, MatType.CV_8UC3, new Scalar(30, 120, 200)))
             {
                 Cv2.ImWrite(Config.Path.MyPhotoDirectory + name, picture);
+            }
+            if (written != null)
+            {
+                File.SetLastWriteTime(Config.Path.MyPhotoDirectory + name, written.Value);
             }
             DataAPI.GetContentList(out List<string> before, ContentDefine.CategoryID.MyPhotos);
             CommandTask.QuickRequestCommand(DataAPI.DataCommand, new DataUSBSaveImageCommand());
@@ -111,6 +115,17 @@ namespace Tests
             var mattes = new List<MatteType>();
             Assert.True(DataAPI.GetSupportMatteTypeList(photo, ref mattes));
             Assert.Equal(new List<MatteType> { MatteType.Flexible, MatteType.Shadowbox }, mattes);
+        }
+
+        // image_copied: a picture is dated by its file's time on a 24-hour clock, so one written
+        // in the afternoon is not dated (and sorted) twelve hours earlier.
+        [Fact]
+        public void ACopiedPictureWrittenInTheAfternoonKeepsItsTime()
+        {
+            string id = art.ImportUsbPicture("afternoon.jpg", 1920, 1080, new DateTime(2024, 5, 6, 14, 30, 0));
+
+            Assert.True(DataAPI.GetContentItem(out Content photo, id));
+            Assert.Equal("2024:05:06 14:30:00", photo.ImagePhotoDate);
         }
 
         // Show an artwork: the user's own picture is composed into the full-screen image and kept

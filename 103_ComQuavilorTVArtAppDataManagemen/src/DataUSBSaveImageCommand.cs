@@ -51,9 +51,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     ArtLog.I?.Invoke($"start {info.Name} {info.Length} {info.LastWriteTime.ToString()}");
 
                     long size = info.Length;
-                    // Uses hh, a 12-hour clock with no AM/PM, so 14:30 and 02:30 give the same
+                    // Uses HH, a 24-hour clock, so 14:30 and 02:30 give different
                     // text.
-                    string date = info.LastWriteTime.ToString("yyyy:MM:dd hh:mm:ss");
+                    string date = info.LastWriteTime.ToString("yyyy:MM:dd HH:mm:ss");
 
                     string newContentID;
                     // Any failure stops the whole import; files not yet handled stay in place for
