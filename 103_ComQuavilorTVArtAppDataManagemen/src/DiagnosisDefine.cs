@@ -36,8 +36,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         }
 
         /// <summary>
-        /// Each name matches the enum member exactly; INIT_STATE and DB_ERROR have no case and
-        /// throw.
+        /// Each name matches the enum member exactly; INIT_STATE has no case and
+        /// throws.
         /// </summary>
         public static string getErrorMessage(Result result)
         {
@@ -65,6 +65,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     return "RECOVER_FAIL_ESSENTIAL_TABLE_ERROR";
                 case Result.RECOVER_FAIL_OLD_VERSION_ERROR :
                     return "RECOVER_FAIL_OLD_VERSION_ERROR";
+                case Result.DB_ERROR :
+                    return "DB_ERROR";
                 default :
                     throw new Exception("Undefined result : " + result.ToString());
             }
