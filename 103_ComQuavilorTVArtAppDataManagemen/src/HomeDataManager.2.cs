@@ -148,8 +148,9 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                     rows.Add(row);
                 }
+                return true;
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -347,6 +348,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
         bool UpdateSectionFromSyncResult(ref HomeUIRow row, ref int tileCount, HomeRow rowItem, string rowID, int rowIndex, List<string> deletedCategoryIDs, bool isFramePrivacyDisclaimerAgreed)
         {
+            row.row_id = "ROW_" + rowID;
+            row.position = rowIndex;
+            row.sections = new  List<HomeUISection>();
+
             if (rowItem.SectionList == null || rowItem.SectionList.Count <= 0)
             {
                 ArtLog.E($"  row [{rowID}]  skip! rowItem.SectionList invalid!");
@@ -354,10 +359,6 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             }
 
             bool result = true;
-
-            row.row_id = "ROW_" + rowID;
-            row.position = rowIndex;
-            row.sections = new  List<HomeUISection>();
 
             foreach (HomeSection item in rowItem.SectionList)
             {
