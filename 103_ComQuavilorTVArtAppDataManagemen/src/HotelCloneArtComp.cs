@@ -94,8 +94,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 ArtLog.E("no my photo " + changeDir);
                 return;
             }
-            // Throws if the zip already exists, so backing up twice into the same folder fails
-            // here and the fullscreen image is never copied.
+            // Any zip left from an earlier backup in the same folder is replaced.
+            File.Delete(strPath + FileNamePhoto);
             ZipFile.CreateFromDirectory(changeDir, strPath + FileNamePhoto);
             ArtLog.E("done " + changeDir + " -> " + strPath + FileNamePhoto);
         }
@@ -153,9 +153,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 Directory.CreateDirectory(backUpDir);
             }
-            // Throws if an extracted file already exists in the photo folder, which also skips
-            // restoring the fullscreen image after it.
-            ZipFile.ExtractToDirectory(filePath, backUpDir);
+            // Files that already exist in the photo folder are overwritten.
+            ZipFile.ExtractToDirectory(filePath, backUpDir, true);
             ArtLog.E("done " + filePath + " -> " + backUpDir);
         }
 
