@@ -429,10 +429,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 using Mat src = new Mat(filePath, ImreadModes.Unchanged);
                 var channel = src.Channels();
 
-                // Case of PNG, chaanel 4
+                // Case of PNG, chaanel 4. Without alpha (e.g. a JPEG) no pixel is transparent, so
+                // there is nothing to fill.
                 if (channel != 4)
                 {
-                    throw new ImageProcessingException("Not support this channel = " + channel);
+                    ArtLog.I("Not support this channel = " + channel);
+                    return false;
                 }
 
                 // Each row is handled by one task that writes only its own pixels, so rows can run
