@@ -73,8 +73,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             try
             {
-                // Stops any retry loop still running. Finish does not reset initialized, so a
-                // later Initialize after a successful start never re-creates the channel.
+                // Stops any retry loop still running. Finish also resets initialized, so a
+                // later Initialize after a successful start re-creates the channel.
                 cts?.Cancel();
             }
             catch (Exception e)
@@ -82,6 +82,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 ArtLog.E.Invoke($"{e.Message}");
             }
 
+            initialized = false;
             if (channel != null)
             {
                 channel.OnReceived -= OnReceivedHandler;
