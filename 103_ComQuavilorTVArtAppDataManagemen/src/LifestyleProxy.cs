@@ -69,6 +69,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 proxy.Rejected -= OnRejected;
                 proxy.Dispose();
                 proxy = null;
+                isConnected = false;
             }
 
             ClearQueue();
