@@ -13,7 +13,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// <summary>
         /// Routine 
         /// </summary>
-        private const string Routine = "routine";
+        private const string Routine = "routines";
 
         /// <summary>
         /// Routine Id
