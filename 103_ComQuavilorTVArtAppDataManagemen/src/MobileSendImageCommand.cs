@@ -184,6 +184,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             catch (Exception e)
             {
                 ArtLog.E(e.ToString());
+                IoTServerControl.Instance.SendError(MobileErrorCode.SYSTEM_FAIL, RequestID, Data);
             }
         }
 
