@@ -72,6 +72,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             {
                 WallpaperTypes wallpaperType;
                 string wallpaperID;
+                var current = command;
 
                 try
                 {
@@ -87,7 +88,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         throw new Exception("Not support change wallpaper for this content.");
                     }
 
-                    var jsonObject = JObject.Parse(command.Request);
+                    var jsonObject = JObject.Parse(current.Request);
                     // The type is lower-cased before conversion, and this lower-cased form is also
                     // what the download and the KPI log receive.
                     var type = jsonObject[Type].ToString().ToLowerInvariant();
@@ -97,7 +98,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     if (wallpaperType == WallpaperTypes.WallpaperQuavilor)
                     {
                         WallpaperControl.Instance.CurrentWallpaperInfo = new WallpaperControl.BGInfoSimple() { ID = wallpaperID, Type = wallpaperType };
-                        SendResponse(true);
+                        SendResponse(current, true);
                     }
                     else if (wallpaperType == WallpaperTypes.WallpaperBlueline)
                     {
@@ -105,7 +106,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                         if (index != -1)
                         {
                             WallpaperControl.Instance.CurrentWallpaperInfo = new WallpaperControl.BGInfoSimple() { ID = wallpaperID, Type = wallpaperType };
-                            SendResponse(true);
+                            SendResponse(current, true);
                         }
                         else
                         {
@@ -117,7 +118,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                                 {
                                     WallpaperControl.Instance.CurrentWallpaperInfo = new WallpaperControl.BGInfoSimple() { ID = wallpaperID, Type = wallpaperType };
                                 }
-                                SendResponse(result);
+                                SendResponse(current, result);
                             });
                         }
                         try
@@ -143,17 +144,17 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 catch (Exception e)
                 {
                     ArtLog.E(e.ToString());
-                    SendResponse(false);
+                    SendResponse(current, false);
                 }
             }
 
             /// <summary>
-            /// The reply is built with the latest command's common response, since the command
-            /// field may have been replaced while waiting.
+            /// The reply is built with the common response of the command being processed, since
+            /// the command field may have been replaced while waiting.
             /// </summary>
-            private void SendResponse(bool success)
+            private void SendResponse(MobileAmbientCommandBase current, bool success)
             {
-                JObject jsonRespond = command.GetCommonResponse(true);
+                JObject jsonRespond = current.GetCommonResponse(true);
                 jsonRespond.Add("stat", success ? "ok" : "fail");
 
                 var response = jsonRespond.ToString();
