@@ -52,7 +52,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             try
             {
-                using (var updateRoutineEvent = new ManualResetEvent(false))
+                // The event is not disposed here: the server command may still signal it after the wait times out.
+                var updateRoutineEvent = new ManualResetEvent(false);
                 {
                     updateRoutineEvent.Reset();
                     // This blocks the command thread for up to 5000 ms until the server command
