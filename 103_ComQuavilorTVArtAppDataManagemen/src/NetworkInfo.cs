@@ -141,17 +141,17 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         /// Requests one server sync when a second check also finds a connection, then stops
         /// monitoring. The sync therefore runs once per StartMonitorNetworkStatus call.
         /// </summary>
-        private void NetworkStateChangedCallback(IntPtr node, IntPtr userData)
+        private async void NetworkStateChangedCallback(IntPtr node, IntPtr userData)
         {
             ArtLog.I("NetworkStateChangedCallback");
 
             if(CheckNetworkStatus())
             {
                 ArtLog.I("waiting for network connection for 2 seconds!!...");
-                Task.Delay(2000);
+                await Task.Delay(2000);
 
                 ArtLog.I("check the network connection!");
-                if (CheckNetworkStatus())
+                if (isNeedCheckNetworkStatus && CheckNetworkStatus())
                 {
                     // The command is routed by task name, so this string must match the data
                     // manager task's name.
