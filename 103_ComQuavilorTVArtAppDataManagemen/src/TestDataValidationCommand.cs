@@ -342,14 +342,14 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             JObject result = new JObject();
             typeDic.TryGetValue(type, out Dictionary<int, string> layoutDic);
-            layoutDic.TryGetValue(dynamicThumbnail.Index, out string typeLayout);
+            string typeLayout = null;
+            layoutDic?.TryGetValue(dynamicThumbnail.Index, out typeLayout);
 
             if (string.IsNullOrEmpty(dynamicThumbnail.Layout))
             {
                 result.Add("layout", $"index({dynamicThumbnail.Index}, layout is null");
             }
-
-            if (typeLayout != dynamicThumbnail.Layout)
+            else if (typeLayout != dynamicThumbnail.Layout)
             {
                 result.Add("layout", $"type : {type}, index({dynamicThumbnail.Index}, layout({typeLayout}) and server {dynamicThumbnail.Layout} unmatched");
             }
@@ -388,7 +388,10 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             JObject result = new JObject();
             foreach (var url in dynamicThumbnail.ThumbURL)
             {
-                CheckNullString(url, "thumb_url", result);
+                if (!result.ContainsKey("thumb_url"))
+                {
+                    CheckNullString(url, "thumb_url", result);
+                }
             }
 
             string dynamicType = dynamicThumbnail.Type;
