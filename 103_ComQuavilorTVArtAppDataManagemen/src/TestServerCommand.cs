@@ -288,8 +288,8 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
         /// <summary>
         /// Compares the new response with the stored latest copy by exact string equality. On any
-        /// difference or a missing copy, the new response becomes the latest. Errors are recorded
-        /// under "error" instead of being thrown.
+        /// difference or a missing copy, the new response becomes the latest; an empty response
+        /// keeps an existing copy. Errors are recorded under "error" instead of being thrown.
         /// </summary>
         private JObject CompareLatestFile(string serverAPIInfo, string sourceDirectoryPath, string sourceFileName, string baseFileName)
         {
@@ -313,6 +313,11 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     {
                         ArtLog.I($"[LifeTest] same!");
                         compareInfo.Add("result", "same");
+                    }
+                    else if (string.IsNullOrEmpty(serverAPIInfo))
+                    {
+                        ArtLog.I($"[LifeTest] empty server response! keep latest file!");
+                        compareInfo.Add("result", "empty response");
                     }
                     else
                     {
