@@ -524,7 +524,7 @@ namespace CSAccount.Signin
                 trialCount++;
                 // The error key is the numeric code with the sub-code appended as text. A null
                 // sub-code leaves just the code.
-                errorHandler.ErrorHandler($"{viewModel.ErrorCode}" + viewModel.LoginResponse?.Error?.SubCode, idEntry.Text);
+                errorHandler.ErrorHandler($"{viewModel.ErrorCode}" + viewModel.LoginResponse?.Error?.SubCode, this);
             }
         }
 
