@@ -232,7 +232,7 @@ namespace  com.quavilor.tv.CSAccount.PinCode.Common
 
             // Convert.ToInt32 returns 0 for null and throws on non-numeric text; for example a
             // stored "6" becomes 7 after this step.
-            int checkCount = Convert.ToInt32(pinCodeCheckTimes);
+            int checkCount = String.IsNullOrEmpty(pinCodeCheckTimes) ? 0 : Convert.ToInt32(pinCodeCheckTimes);
             checkCount++;
             SetPinCodeCount(accountId, Convert.ToString(checkCount));
 
