@@ -39,9 +39,9 @@ namespace Tizen.TV.Service.Seal
             catch(Exception e)
             {
                 SealLogger.E("SealPlayer - init error = " + e);
-                // On an exception the flag is still set true, so init is not retried and later
-                // callbacks are dispatched even though the Init command may never have succeeded.
-                bRegistered = true;
+                // On an exception the flag is left unset, so the next public call registers the
+                // socket callback and sends Init again.
+                bRegistered = false;
             }
         }
 
@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.Seal
             // Indexing a missing "req" key throws, so every incoming message must carry "req".
             string req = RetValue["req"].ToString();
             SealLogger.E("SealPlayer - PlayerCallback req = " + req);
-            // Events are dropped until init has succeeded (or thrown), and again after Destroy
+            // Events are dropped until init has succeeded, and again after Destroy
             // clears the flag.
             if(bRegistered == true)
             {

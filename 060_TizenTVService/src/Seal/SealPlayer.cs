@@ -49,10 +49,9 @@ namespace Tizen.TV.Service.Seal
             catch (Exception e)
             {
                 SealLogger.E("SealPlayer - init error = " + e);
-                // Setting the flag even when init fails means later calls never retry registration
-                // or the Init command. The flag also gates callback dispatch, so listeners stay
-                // active after a failed Init.
-                bRegistered = true;
+                // On an exception the flag is left unset, so the next call registers the socket
+                // callback and sends Init again.
+                bRegistered = false;
             }
         }
 
