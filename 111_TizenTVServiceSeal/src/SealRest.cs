@@ -301,9 +301,8 @@ namespace Tizen.TV.Service.Seal
             SealLogger.D("Send reqID = " + strSeq);
 
             string strMessage = JOSendMsg.ToString();
-            // The whole message, including headers and body, is logged at error level on every
-            // Send.
-            SealLogger.E("strMessage = " + strMessage);
+            // Only the message length is logged on every Send.
+            SealLogger.D("strMessage length = " + strMessage.Length);
 
             // Sending is fire-and-forget. The id is returned before any response arrives and can
             // be passed to cancel.
@@ -347,7 +346,7 @@ namespace Tizen.TV.Service.Seal
             SealLogger.D("timestamp = " + strTimestamp);
 
             string strMessage = JOSendMsg.ToString();
-            SealLogger.E("strMessage = " + strMessage);
+            SealLogger.D("strMessage length = " + strMessage.Length);
 
             WebsocketConnection.SendAsync(strMessage);
 

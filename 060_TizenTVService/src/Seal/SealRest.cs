@@ -441,7 +441,7 @@ namespace Tizen.TV.Service.Seal
 
         private static void SendMsg(string SendMessage)
         {
-            SealLogger.D("---------------------- SendMsg: " + SendMessage);
+            SealLogger.D("---------------------- SendMsg length: " + SendMessage.Length);
 
             // The transport is chosen by product year: the TIDL proxy for 22 when connected, the
             // PISA client for 23, and the websocket for 22 or earlier. When none of these applies,
