@@ -352,9 +352,7 @@ namespace Tizen.TV.Service.Seal
             if (WasCBList.ContainsKey("WASAllcb")) {
                 WasCBList.Remove("WASAllcb");
             }
-            else {
-                WasCBList["WASAllcb"] = CbFunc;
-            }
+            WasCBList["WASAllcb"] = CbFunc;
         }
 
         public static void RemoveAllEventListener()
