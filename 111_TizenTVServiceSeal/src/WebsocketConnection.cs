@@ -37,6 +37,7 @@ namespace Tizen.TV.Service.Seal
         private static String SyncModeID = "";
 
         private static readonly object SyncMutexA = new object();
+        private static readonly object SendSyncMutexA = new object();
 
         private static Boolean bSyncModeA = false;
         private static String SyncModeIDA = "";
@@ -146,6 +147,8 @@ namespace Tizen.TV.Service.Seal
                 _ONERRORCallback = OnErrorCallback;
                 _OnCloseCallback = OnCloseCallback;
 
+                timerMutex = new global::System.Threading.Mutex();
+                bTimerCBResult = true;
                 SealLogger.E("WebsocketConnection - init Start Timer");
                 timer = new global::System.Threading.Timer(RetryConnect2, null, 0, 500);
 
@@ -336,6 +339,7 @@ namespace Tizen.TV.Service.Seal
                 Task.Factory.StartNew(()=>
                 {
                     SealLogger.D("reconnect websocket !!");
+                    bTimerCBResult = true;
                     timer = new global::System.Threading.Timer(RetryConnect2, null, 0, 500);                    
                 });
                 
@@ -407,12 +411,17 @@ namespace Tizen.TV.Service.Seal
         public static String SendSync(String SendMessage)
         {
             String strResultRet = "";
+            Boolean bLockedA = false;
 
             try
             {
                 strResultRet = "";
                 SealLogger.E("WebsocketConnection - SendSync SendMessage = " + SendMessage);
                 Int32 CurrentThreadId = Thread.CurrentThread.ManagedThreadId;
+                if (CurrentThreadId != GuiThread.ManagedThreadId)
+                {
+                    Monitor.Enter(SendSyncMutexA, ref bLockedA);
+                }
                 // The sending task first waits for the caller's start flag, so the sync id is set
                 // and the message is sent only once the caller is about to lock and wait.
                 Task.Run(() =>
@@ -488,7 +497,10 @@ namespace Tizen.TV.Service.Seal
                         }
                         else
                         {
-                            Monitor.Wait(SyncMutex, 8000);
+                            if (!Monitor.Wait(SyncMutex, 8000))
+                            {
+                                bSyncMode = false;
+                            }
                             SealLogger.E("WebsocketConnection -  Main thread SendSync 333");
                         }
 
@@ -602,6 +614,13 @@ namespace Tizen.TV.Service.Seal
             {
                 SealLogger.E("WebsocketConnection - SendSync error = " + e);
                 strResultRet = "error";
+            }
+            finally
+            {
+                if (bLockedA)
+                {
+                    Monitor.Exit(SendSyncMutexA);
+                }
             }
 
             return strResultRet;

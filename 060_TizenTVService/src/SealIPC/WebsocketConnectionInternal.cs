@@ -21,6 +21,7 @@ namespace Tizen.TV.Service.SealIPC
         private static bool bSyncMode = false;
         private static string SyncModeID = "";
         private static readonly object SyncMutexA = new object();
+        private static readonly object SendSyncMutexA = new object();
         private static bool bSyncModeA = false;
         private static string SyncModeIDA = "";
         private static bool bConnected = false;
@@ -434,6 +435,7 @@ namespace Tizen.TV.Service.SealIPC
         public static String SendSync(String SendMessage)
         {
             String sRet = "";
+            bool bLockedA = false;
             try
             {
                 sRet = "";
@@ -443,6 +445,7 @@ namespace Tizen.TV.Service.SealIPC
                 }
                 else
                 {
+                    Monitor.Enter(SendSyncMutexA, ref bLockedA);
                     JObjectSyncModeRspA.Clear();
                 }
                 SealLogger.D("WebsocketConnection - SendSync SendMessage = " + SendMessage);
@@ -455,8 +458,8 @@ namespace Tizen.TV.Service.SealIPC
                     SealLogger.D("WebsocketConnection - SendSync Start");
 
                     // Main-thread calls and other-thread calls use separate flags, ids, locks and
-                    // reply slots. Each kind can have only one call waiting at a time, and two
-                    // concurrent calls of the same kind share these fields.
+                    // reply slots. Each kind can have only one call waiting at a time; other-thread
+                    // calls take turns under SendSyncMutexA.
                     if (currentThreadId == GuiThread.ManagedThreadId)
                     {
                         //Wait flag
@@ -528,7 +531,10 @@ namespace Tizen.TV.Service.SealIPC
                         }
                         else
                         {
-                            Monitor.Wait(SyncMutex, 8000);
+                            if (!Monitor.Wait(SyncMutex, 8000))
+                            {
+                                bSyncMode = false;
+                            }
                             SealLogger.D("WebsocketConnection -  Main thread SendSync 333");
                         }
 
@@ -588,7 +594,10 @@ namespace Tizen.TV.Service.SealIPC
                         }
                         else
                         {
-                            Monitor.Wait(SyncMutexA, 8000);
+                            if (!Monitor.Wait(SyncMutexA, 8000))
+                            {
+                                bSyncModeA = false;
+                            }
                             SealLogger.D("WebsocketConnection - Other thread SendSync 333");
                         }
 
@@ -639,6 +648,13 @@ namespace Tizen.TV.Service.SealIPC
             {
                 SealLogger.E("WebsocketConnection - SendSync error = " + e);
                 return "error";
+            }
+            finally
+            {
+                if (bLockedA)
+                {
+                    Monitor.Exit(SendSyncMutexA);
+                }
             }
 
             return sRet;
