@@ -55,6 +55,36 @@ namespace Tests
         }
 
         [Fact]
+        public void CWPopupShownAgainRepliesOnlyItsOwnClicks()
+        {
+            string root = Run.NewRoot();
+            string package = Path.Combine(root, "cbpkg");
+            Directory.CreateDirectory(Path.Combine(package, "shared"));
+            Directory.CreateSymbolicLink(Path.Combine(package, "shared", "res"), AppContext.BaseDirectory);
+            var settings = new[]
+            {
+                "appid=com.quavilor.tv.widgethost",
+                "app.com.quavilor.tv.cbwidget.package=com.quavilor.tv.cbwidget",
+                "app.com.quavilor.tv.cbwidget.metadata." + Key + "support-fs-widget=true",
+                "app.com.quavilor.tv.cbwidget.metadata." + Key + "support-fs-widget-name=ContentsBrowserWidget",
+                "package.com.quavilor.tv.cbwidget.path=" + package,
+                "package.com.quavilor.tv.cbwidget.privileges=http://tizen.org/privilege/internal/default/platform",
+                "db/comss/countrycode=US",
+                "db/comss/infolinkversion=T-INFOLINK2023-1010",
+            };
+            // OK on the item toggles it, Down and OK close; the second showing only closes.
+            string data = "data=[{\\\"cp_name\\\":\\\"Flixa\\\",\\\"app_id\\\":\\\"com.example.flixa\\\",\\\"bChecked\\\":true}]";
+            string input = "wait 1500\nappcontrol default command=CBShowCWPopup callbackId=7 " + data + "\n"
+                + "until presentation: widget CWPopup registered\nkey Return\nkey Down\nkey Return\nuntil presentation: widget CWPopup unregistered\n"
+                + "appcontrol default command=CBShowCWPopup callbackId=9 " + data + "\n"
+                + "until presentation: widget CWPopup registered\nkey Down\nkey Return\nuntil presentation: widget CWPopup unregistered\nquit\n";
+            var run = Run.Start("examples/WidgetHost", new string[0], settings, input, root);
+
+            Assert.Contains("reply: CBShowCWPopup kpiData=[{\"cpName\":\"Flixa\",\"appId\":\"com.example.flixa\",\"checked\":\"unset\",\"index\":\"1\"}]", run.Out);
+            Assert.Matches("reply: CBShowCWPopup kpiData=\\[\\] .* callbackId=9", run.Out);
+        }
+
+        [Fact]
         public void LifestyleWidgetLoadRegistersItsCommandsAndTheSleepOptionPopupAnswersThroughThem()
         {
             string root = Run.NewRoot();

@@ -72,6 +72,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                 strCPCache = param["data"]?.ToString();
                 callbackId = param["callbackId"]?.ToString();
                 callbackHandler = replyCallback;
+                objectList.Clear();
                 MakeCWAppListData();
                 CreatePopupEx(PopupType.BottomLargeType);
                 bShowing = true;
