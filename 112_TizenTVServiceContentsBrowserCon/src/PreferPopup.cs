@@ -117,6 +117,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                 this.strCPCache = param["data"]?.ToString();
                 callbackId = param["callbackId"]?.ToString();
                 this.callbackHandler = replyCallback;
+                this.objectList.Clear();
                 // The list must be filled before CreatePopupEx, because building the popup creates
                 // the list view that binds to preferDataList.
                 MakePreferCPDataList();
@@ -229,8 +230,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
         }
 
         /// <summary>
-        /// The bridge is reset before preferDataList is replaced, so the bridge keeps the list it
-        /// was built with, not dataList.
+        /// preferDataList is replaced first and the view gets a new bridge built on dataList.
         /// </summary>
         public void UpdateCpList(List<Object> dataList)
         {
@@ -239,13 +239,12 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                 lock (islistRender)
                 {
                     FSLogger.InfoC(LogTag.HomeTag, "islistRender lock get");
-                    ListHBridge pListBridge = this.listView?.GetBridge() as ListHBridge;
-                    if (pListBridge != null)
+                    this.preferDataList = dataList;
+                    if (this.listView != null)
                     {
-                        pListBridge.NotifyDataReset();
+                        this.listView.SetBridge(new ListHBridge(this.preferDataList, ListHType.eListHPrefer));
                         listView?.UpdateLayout();
                     }
-                    this.preferDataList = dataList;
                     strCPCache = global::ContentsBrowser.Common.JsonMapper.ToJson(this.preferDataList);
                     FSLogger.InfoC(LogTag.HomeTag, "");
                 }
@@ -457,8 +456,8 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                         } 
                         break;
  
-                    // The Close button tears down without InvokeReplyCallback, so the caller gets
-                    // no reply on this path.
+                    // The Close button tears down; Destory's VisibleChange(false) makes the host
+                    // call OnHide, whose Hide replies to the caller.
                     case PopupBase.EventTypes.ButtonClicked:
                         {
                             Destory();
