@@ -326,7 +326,11 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 
                 // Evicts the lowest Priority first. Only downloaded, off-screen images qualify,
                 // and images are picked until their sizes cover the request.
-                var sortedImageMap = imageMap.Values.OrderBy(o => o.Priority);
+                List<ImageObject> sortedImageMap;
+                lock (imageMap)
+                {
+                    sortedImageMap = imageMap.Values.OrderBy(o => o.Priority).ToList();
+                }
                 List<ImageObject> removeList = new List<ImageObject>();
                 foreach (ImageObject image in sortedImageMap)
                 {
@@ -413,8 +417,10 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             {
                 int limitedSize = GetLimitedSize(type);
 
-                // This check and the Add below run without the imageMap lock, while the worker
-                // thread reads the map under it.
+                // This check and the Add below run under the imageMap lock, the same lock the
+                // worker thread reads the map under.
+                lock (imageMap)
+                {
                 if (imageMap.ContainsKey(uri))
                 {
                     //image is already exist
@@ -451,6 +457,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                     }
 
                     imageMap.Add(uri, imageObject);
+                }
                 }
             }, null);
         }
@@ -581,6 +588,8 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             FSParallelThread.Task((o) =>
             {
                 CommonFunction.PrintfLongStr(string.Format("DownloadComplete!, success : {0}, key : [{1}] url : [{2}] Filename : [{3}] ", success, url.key, url.srcUrl, url.filename));
+                lock (imageMap)
+                {
                 if (imageMap.ContainsKey(url.srcUrl))
                 {
                     if (success)
@@ -627,11 +636,12 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                     }
                     else
                     {
+                        imageMap[url.srcUrl].DownloadStatus = LifestyleDownloadStatus.NotDownloaded;
                         //notify
                         foreach (var listener in imageMap[url.srcUrl].Listeners)
                         {
-                            // A failed download leaves the status as Downloading, so later
-                            // requests for this URI are skipped by the worker.
+                            // A failed download resets the status to NotDownloaded, so a later
+                            // request for this URI downloads it again.
                             listener.OnImageDownload(false, url.srcUrl, url.fullfilename);
                         }
                     }
@@ -642,6 +652,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                 else
                 {
                     CommonFunction.PrintfLongStr(url.srcUrl + " is not in the imageMap");
+                }
                 }
 
                 //if failed, it will retry next time
