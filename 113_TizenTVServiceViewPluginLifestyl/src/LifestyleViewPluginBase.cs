@@ -47,9 +47,16 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 
         private void UpdateIcons(Entity entity)
         {
-            // JObject.Parse throws on null or malformed text, so the entity is expected to carry
-            // valid UIJson here.
-            UIJson = JObject.Parse(entity?.CurrentElement?.UIJson);
+            // Null, empty or malformed UIJson text leaves UIJson empty, so the tile gets no icons.
+            string uiJsonText = entity?.CurrentElement?.UIJson;
+            try
+            {
+                UIJson = string.IsNullOrEmpty(uiJsonText) ? new JObject() : JObject.Parse(uiJsonText);
+            }
+            catch (Newtonsoft.Json.JsonReaderException)
+            {
+                UIJson = new JObject();
+            }
             focusedIcon = UIJson?.Value<string>("lf_focused_icon");
             unfocusedIcon = UIJson?.Value<string>("lf_unfocused_icon");
 
