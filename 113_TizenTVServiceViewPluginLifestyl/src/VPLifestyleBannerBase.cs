@@ -351,7 +351,8 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
 
             // Only the icon that matches the current UI direction is requested. Each requested
             // icon is also reported as shown.
-            if (CommonFunction.StringStartWithHttp(focusedIcon) && SystemProperty.Instance.UIDirection != UIDirection.RTL)
+            if (CommonFunction.StringStartWithHttp(focusedIcon) &&
+                (SystemProperty.Instance.UIDirection != UIDirection.RTL || String.IsNullOrEmpty(unfocusedIcon) || unfocusedIcon == focusedIcon))
             {
                 ret.Add((focusedIcon, LifeStyleIconTypes.BannerIcon));
                 LifestyleDownloadManager.GetInstance().NotifyImageOnShow(focusedIcon);
