@@ -262,7 +262,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             var mainImage = imageTile.GetElement("MainImage") as ImageBox;
             if (mainImage != null)
             {
-                mainImage.ScaleType = ImageBox.ScaleTypes.Fit;
+                mainImage.ScaleType = (!string.IsNullOrEmpty(extraInfoIcon) && additionalLayout != null) ? ImageBox.ScaleTypes.AspectFill : ImageBox.ScaleTypes.Fit;
                 imageTile.UnitSize = unfocusedSize;
             }
             if (titleOSDEnable)
