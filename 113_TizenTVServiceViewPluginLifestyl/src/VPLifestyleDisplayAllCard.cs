@@ -112,6 +112,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             // since it holds them.
             base.Destroy();
 
+            DisposeAndEraseComponent(ref imgBox);
             DisposeAndEraseComponent(ref imgTile);
             DisposeAndEraseComponent(ref txtBox);
             DisposeAndEraseLayout(ref rootLayout);
