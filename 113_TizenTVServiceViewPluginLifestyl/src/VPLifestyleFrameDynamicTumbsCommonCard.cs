@@ -234,7 +234,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             base.OnSelected();
             if (!string.IsNullOrEmpty(videoUrl))
             {
-                VideoPlayUtilSW.GetInstance().Stop();
+                VideoPlayUtilHW.GetInstance().Stop();
             }
         }
 
