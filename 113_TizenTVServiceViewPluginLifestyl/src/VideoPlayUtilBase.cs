@@ -285,7 +285,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                             {
                                 // Handles a stop that arrived during prepare: the prepared player
                                 // is released at once instead of being started.
-                                player.Stop();
+                                if (playerState == Tizen.Multimedia.PlayerState.Paused) player.Stop();
                                 player.Unprepare();
                             }
                         }
