@@ -82,7 +82,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             videoView.Show();
             parentView.Add(videoView);
             // Clips the overflowing video to the parent's area.
-            parentView.ClippingMode = ClippingModeType.ConstrainChildren;
+            parentView.ClippingMode = ClippingModeType.ClipChildren;
         }
 
         protected override void UnparentVideoView()
