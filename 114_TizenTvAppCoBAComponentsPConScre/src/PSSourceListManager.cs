@@ -60,9 +60,9 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
 
             lock (listListener)
             {
-                // Iterates the live list, so a listener that registers or unregisters from a
-                // synchronous callback would throw during enumeration.
-                foreach (var tlistener in listListener)
+                // Iterates a copy of the list, so a listener may register or unregister from a
+                // synchronous callback.
+                foreach (var tlistener in listListener.ToList())
                 {
                     IPSSourceChanged listener;
                     tlistener.TryGetTarget(out listener);
