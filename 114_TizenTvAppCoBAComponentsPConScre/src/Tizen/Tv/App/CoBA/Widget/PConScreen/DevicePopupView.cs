@@ -104,11 +104,11 @@ namespace Tizen.Tv.App.CoBA.Widget.PConScreen {
 				instance = new DevicePopupView(info, CallbackHandler);
 				BPIFactory.GetInstance().RegisterWidget(instance);
 			} else if (info.command == "showfail") {
-				instance.ShowFail();
+				instance?.ShowFail();
 			} else if (info.command == "dim" ) {
-				instance.Dim();
+				instance?.Dim();
 			} else if (info.command == "showsuccess") {
-				instance.ShowSuccess();
+				instance?.ShowSuccess();
 			}
 			return true;
 		}
