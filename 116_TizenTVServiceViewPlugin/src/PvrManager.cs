@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 using Tizen.TV.Service.CoBA.Common;
 
@@ -19,6 +20,10 @@ namespace Tizen.TV.Service.ViewPlugin
         /// collected delegate simply stops being notified and is pruned on the next unregister.
         /// </summary>
         private readonly List<WeakReference<PvrRecordingEvent>> registeredCallbacks = new List<WeakReference<PvrRecordingEvent>>();
+
+        // Keeps each registered delegate alive for as long as its target lives.
+        private readonly ConditionalWeakTable<object, List<PvrRecordingEvent>> callbackHolders = new ConditionalWeakTable<object, List<PvrRecordingEvent>>();
+        private static readonly object staticTargetKey = new object();
 
         private PvrManager()
         {
@@ -56,6 +61,10 @@ namespace Tizen.TV.Service.ViewPlugin
                     }
                 }
                 registeredCallbacks.Add(new WeakReference<PvrRecordingEvent>(callback));
+                if (callback != null)
+                {
+                    callbackHolders.GetValue(callback.Target ?? staticTargetKey, (_) => new List<PvrRecordingEvent>()).Add(callback);
+                }
                 FSLogger.DebugC("registeredCallbacks %s1 Total : %d1", registeredCallbacks.Count, 9999999, 9999999, 9999999, 9999999, callback?.ToString());
             }
 
@@ -71,6 +80,10 @@ namespace Tizen.TV.Service.ViewPlugin
                     item.TryGetTarget(out PvrRecordingEvent ce);
                     return (null == ce || ce == callback);
                 });
+                if (callback != null && callbackHolders.TryGetValue(callback.Target ?? staticTargetKey, out List<PvrRecordingEvent> held))
+                {
+                    held.RemoveAll((d) => d == callback);
+                }
                 FSLogger.DebugC("UnregisterEventHandler %s1 Total : %d1", registeredCallbacks.Count, 9999999, 9999999, 9999999, 9999999, callback?.ToString());
             }
         }
