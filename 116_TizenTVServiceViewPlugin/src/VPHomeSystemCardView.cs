@@ -227,7 +227,7 @@ namespace Tizen.TV.Service.ViewPlugin
             MyFluxView.UnitSize = viewSize;
             roundCard.UnitSize = viewSize;
 
-            if (IconResourceUrl != focusedIcon)
+            if (IconResourceUrl != focusedIcon || !string.IsNullOrEmpty(focusedIcon))
             {
                 IconResourceUrl = focusedIcon;
             }

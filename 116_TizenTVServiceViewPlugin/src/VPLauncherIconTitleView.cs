@@ -273,7 +273,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // This is recomputed on every update because viewSize can change after Create.
             this.smallIcon = viewSize.Height < 10;
             JObject data = JObject.Parse(entity?.CurrentElement?.UIJson);
-            if (IconResourceUrl != focusedIcon)
+            if (IconResourceUrl != focusedIcon || !string.IsNullOrEmpty(focusedIcon))
             {
                 IconResourceUrl = focusedIcon;
             }
