@@ -90,8 +90,9 @@ namespace Tizen.TV.Service.ViewPlugin
 
         private void UpdateView(Entity entity)
         {
-            var jsonObj = JObject.Parse(entity?.CurrentElement?.UIJson);
-            rmInstance.GetLocalPath(entity, jsonObj["focused_icon"]?.ToString(), jsonObj["unfocused_icon"]?.ToString(), out string localFocusedPath, out string localUnfocusedPath);
+            string uiJson = entity?.CurrentElement?.UIJson;
+            var jsonObj = string.IsNullOrEmpty(uiJson) ? null : JObject.Parse(uiJson);
+            rmInstance.GetLocalPath(entity, jsonObj?["focused_icon"]?.ToString(), jsonObj?["unfocused_icon"]?.ToString(), out string localFocusedPath, out string localUnfocusedPath);
 
             // The URL is set only when it changes, so an unchanged path does not reload the image.
             if (imageTile.MainImageResourceURL != localUnfocusedPath)

@@ -151,10 +151,11 @@ namespace Tizen.TV.Service.ViewPlugin
                 bgLayout.UpdateLayout();
             }
 
-            // UIJson must hold a JSON object; JObject.Parse throws on null or malformed input, so
-            // a missing element fails here rather than hiding the tooltip.
-            JObject data = JObject.Parse(entity?.CurrentElement?.UIJson);
-            ToolTipExtension extension = data["extension"]?.ToObject<ToolTipExtension>();
+            // UIJson must hold a JSON object when present; a missing element or empty string
+            // leaves no tooltip text, so the tooltip is hidden.
+            string uiJson = entity?.CurrentElement?.UIJson;
+            JObject data = string.IsNullOrEmpty(uiJson) ? null : JObject.Parse(uiJson);
+            ToolTipExtension extension = data?["extension"]?.ToObject<ToolTipExtension>();
             var tooltipText = extension?.tooltip_msg;
             // Empty or whitespace text removes the tooltip entirely. Changed text rebuilds it,
             // because the tooltip only takes its text when constructed. Unchanged text only

@@ -178,10 +178,11 @@ namespace Tizen.TV.Service.ViewPlugin
                 bgLayout.UpdateLayout();
             }
 
-            JObject jObjectUIJson = JObject.Parse(entity?.CurrentElement?.UIJson);
+            string uiJson = entity?.CurrentElement?.UIJson;
+            JObject jObjectUIJson = string.IsNullOrEmpty(uiJson) ? null : JObject.Parse(uiJson);
 
             var toolTipExtension =
-                jObjectUIJson["extension"]?.ToObject<ToolTipExtension>();
+                jObjectUIJson?["extension"]?.ToObject<ToolTipExtension>();
 
             // This is null when the UI JSON has no "extension" object or no tooltip_msg, and
             // UpdateToolTip then removes any tooltip.
