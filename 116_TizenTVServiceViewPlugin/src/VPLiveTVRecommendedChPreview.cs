@@ -165,6 +165,7 @@ namespace Tizen.TV.Service.ViewPlugin
         public override void Update(Entity entity)
         {
             FSLogger.DebugC($"Update {ClassID} - {InstanceID}");
+            IsDVRContents = JObject.Parse(entity?.CurrentElement?.UIJson)["extension"]?.ToObject<LiveTVDefaultPreviewExtension>()?.is_playable == "1";
             base.Update(entity);
             UpdateView(entity);
         }
