@@ -210,19 +210,19 @@ namespace Tizen.TV.Service.ViewPlugin
             if (currentPortraitMode != PortraitMode)
             {
                 currentPortraitMode = PortraitMode;
-                // Leaving portrait restores the regular landscape sizes, not the wide ones, even
-                // in a wide window.
-                MyFluxView.UnitSize = (currentPortraitMode ? myViewSize_Portrait : myViewSize);
-                dummyBgLayout.UnitSize = (currentPortraitMode ? myViewSize_Portrait : myViewSize);
+                // Leaving portrait restores the landscape sizes, or the wide ones in a wide
+                // window.
+                MyFluxView.UnitSize = (currentPortraitMode ? myViewSize_Portrait : (Page.CurrentState.IsWideWindow ? myViewSize_Wide : myViewSize));
+                dummyBgLayout.UnitSize = (currentPortraitMode ? myViewSize_Portrait : (Page.CurrentState.IsWideWindow ? myViewSize_Wide : myViewSize));
 
-                title.UnitSize = currentPortraitMode ? titleSize_Portrait : titleSize;
-                subtitle.UnitSize = currentPortraitMode ? subtitleSize_Portrait : subtitleSize;
-                // The button row tracks the title width (152 in portrait, 212 in landscape), and
-                // each layout is updated from the inside out.
-                buttonLayout.UnitSize = currentPortraitMode ? titleSize_Portrait : titleSize;
+                title.UnitSize = currentPortraitMode ? titleSize_Portrait : (Page.CurrentState.IsWideWindow ? titleSize_Wide : titleSize);
+                subtitle.UnitSize = currentPortraitMode ? subtitleSize_Portrait : (Page.CurrentState.IsWideWindow ? subtitleSize_Wide : subtitleSize);
+                // The button row tracks the title width (152 in portrait, 212 in landscape, 287 in
+                // a wide window), and each layout is updated from the inside out.
+                buttonLayout.UnitSize = currentPortraitMode ? titleSize_Portrait : (Page.CurrentState.IsWideWindow ? titleSize_Wide : titleSize);
                 buttonLayout.UpdateLayout();
 
-                bgLayout.UnitSize = currentPortraitMode ? totalSize_Portrait : totalSize;
+                bgLayout.UnitSize = currentPortraitMode ? totalSize_Portrait : (Page.CurrentState.IsWideWindow ? totalSize_Wide : totalSize);
                 bgLayout.UpdateLayout();
 
                 dummyBgLayout.UpdateLayout();
@@ -285,9 +285,8 @@ namespace Tizen.TV.Service.ViewPlugin
 
         public override UnitSize UnfocusedUnitSize()
         {
-            // Reports the landscape size even in a wide window, so it can differ from the 297x26
-            // set on the view in Create.
-            return currentPortraitMode ? myViewSize_Portrait : myViewSize;
+            // Reports the portrait, wide or landscape size, matching the size set on the view.
+            return currentPortraitMode ? myViewSize_Portrait : (Page.CurrentState.IsWideWindow ? myViewSize_Wide : myViewSize);
         }
 
         public override string Doxygen()
