@@ -223,8 +223,8 @@ namespace Tizen.TV.Service.ViewPlugin
             }
 
             // The timer is created once per instance and reused, and it is stopped in OnUnfocused.
-            // Every 300 ms it advances UTC-based progress and refreshes the bar. Returning false
-            // is left to the Timer contract.
+            // Every 300 ms it advances UTC-based progress and refreshes the bar. Returning true
+            // keeps the timer running.
             if (progressUpdateTimer == null)
             {
                 progressUpdateTimer = new Timer(300);
@@ -236,7 +236,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     }
                     ProgressBarVisibility();
 
-                    return false;
+                    return true;
                 };
             }
             progressUpdateTimer.Start();
