@@ -68,8 +68,8 @@ namespace Tizen.TV.Service.LifestyleHome.Util
         }
 
         /// <summary>
-        /// async void, so callers cannot await it. The exception thrown when the session bus is not
-        /// ready reaches the synchronization context and is not returned to the caller.
+        /// async void, so callers cannot await it. When the session bus is not ready, the failure is
+        /// logged and nothing is played.
         /// </summary>
         public async void Play(string contents)
         {
@@ -92,7 +92,8 @@ namespace Tizen.TV.Service.LifestyleHome.Util
                     // it.
                     if(SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000) == 0)
                     {
-                        throw new Exception("SESSION_BUS is not ready");
+                        FSLogger.ErrorC("VPLifestyleLog SESSION_BUS is not ready");
+                        return;
                     }
                 }
                 try
