@@ -59,14 +59,14 @@ namespace ContentsBrowser.Common
                     // included in this chunk and starts the next one. For example, with maxLength
                     // 10 and "aaaa bbbb cccc", the first chunk is "aaaa bbbb".
                     splitEndIndex = voiceText.Substring(startIndex, maxLength).LastIndexOf(' ');
-                    if (splitEndIndex > -1)
+                    if (splitEndIndex > 0)
                     {
                         splitEndIndex += startIndex;
                     }
                     else
                     {
-                        // When the window has no space, the text is hard-cut at exactly maxLength
-                        // characters.
+                        // When the window has no space after its first character, the text is
+                        // hard-cut at exactly maxLength characters.
                         splitEndIndex = startIndex + maxLength;
                     }
                 }
