@@ -12,11 +12,11 @@ namespace Tizen.TV.Service.ViewPlugin
         private static string basePath = null;
         public static string BASE_PATH {
             get {
-                // A null RootPath from the package lookup leaves basePath null, so the lookup is
-                // tried again on the next read.
+                // A null RootPath from the package lookup also leads to DEFAULT_PATH, as an
+                // exception does.
                 if (basePath == null) {
                     try {
-                        basePath = Tizen.Applications.PackageManager. GetPackage (PACKAGE_ID)?.RootPath;
+                        basePath = Tizen.Applications.PackageManager. GetPackage (PACKAGE_ID)?.RootPath ?? DEFAULT_PATH;
                     } catch (Exception e) {
                         FSLogger.ErrorC ("[CBHome] get package info failed, use default path : %s1", e.Message);
                         basePath = DEFAULT_PATH;
@@ -27,12 +27,8 @@ namespace Tizen.TV.Service.ViewPlugin
         }
 
         public static readonly string PACKAGE_ID = "com.quavilor.tv.ContentsBrowser";
-        /// <summary>
-        /// This runs during static init, before DEFAULT_PATH below is set, so a failed lookup here
-        /// still yields null plus "/shared/res/".
-        /// </summary>
         public static readonly string SHARED_RES_PATH = BASE_PATH + "/shared/res/";
-        private static readonly string DEFAULT_PATH = "/opt/usr/apps/com.quavilor.tv.ContentsBrowser";
+        private const string DEFAULT_PATH = "/opt/usr/apps/com.quavilor.tv.ContentsBrowser";
         public static readonly string PKG_NAME_SAFCOMMONPLUGIN = "com.quavilor.tv.SAFCommonPlugin";
     }
 }

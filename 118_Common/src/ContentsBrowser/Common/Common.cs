@@ -25,10 +25,9 @@ namespace ContentsBrowser.Common
                 {
                     try
                     {
-                        // When the package is missing, GetPackage's null result leaves basePath
-                        // null rather than setting the default, because only an exception leads to
-                        // DEFAULT_PATH.
-                        basePath = PackageManager.GetPackage(PACKAGE_ID)?.RootPath;
+                        // When the package is missing, GetPackage's null result also leads to
+                        // DEFAULT_PATH, as an exception does.
+                        basePath = PackageManager.GetPackage(PACKAGE_ID)?.RootPath ?? DEFAULT_PATH;
                     }
                     catch (Exception ex)
                     {
@@ -39,15 +38,15 @@ namespace ContentsBrowser.Common
                 return basePath;
             }
         }
-        private static readonly string DEFAULT_PATH="/opt/usr/apps/com.quavilor.tv.ContentsBrowser";
+        private const string DEFAULT_PATH="/opt/usr/apps/com.quavilor.tv.ContentsBrowser";
         public static readonly string PKG_NAME_SAFCOMMONPLUGIN="com.quavilor.tv.SAFCommonPlugin";
         private static string basePath=null;
     }
     public static class VPCommonFunctions
     {
         public static string viewingAgree=null;
-        public static string cbVersion=string.Empty;
-        public static string cbDetailVersion=string.Empty;
+        public static string cbVersion=null;
+        public static string cbDetailVersion=null;
         public const string PKG_NAME_CB="com.quavilor.tv.ContentsBrowser";
         public const string PKG_NAME_CB_DETAIL="com.quavilor.tv.ContentsBrowserDetail";
 
