@@ -84,8 +84,9 @@ namespace CSAccount.Common_Util
             {
                 return;
             }
+            var storedTick = _localTimerTick;
             this.Stop();
-            Start(milliSec, _localTimerTick);
+            Start(milliSec, storedTick);
 
             SSOLogger.End();
         }
