@@ -28,8 +28,7 @@ namespace CSAccount.Common_Util.Views
             viewID = Guid.NewGuid().ToString();
             lastFocusObj = null;
             tapGestureDetector = new TapGestureDetector();
-            // Subscribes to rotation in the constructor; no matching unsubscribe appears in this
-            // class.
+            // Subscribes to rotation in the constructor; DestroyView unsubscribes.
             EventMediator.On(SSOEvent.EVENT_WIN_ROTATE_CHANGE, new _EventHandler(OnWinRotateChange));
         }
 
@@ -141,6 +140,7 @@ namespace CSAccount.Common_Util.Views
             SSOLogger.Start();
             try
             {
+                EventMediator.Remove(SSOEvent.EVENT_WIN_ROTATE_CHANGE, OnWinRotateChange);
                 // The subclass cleanup runs first, while the root layout still exists.
                 _DestroyView();
 
