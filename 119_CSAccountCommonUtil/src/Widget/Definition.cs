@@ -14,7 +14,7 @@ namespace CSAccount.Common_Util.Widget
             /// setenv returns 0 on success and -1 on failure; overwrite set to false leaves an
             /// existing variable unchanged.
             /// </summary>
-            [DllImport("libc", EntryPoint = "setenv", CharSet = CharSet.Unicode)]
+            [DllImport("libc", EntryPoint = "setenv", CharSet = CharSet.Ansi)]
             public static extern Int32 setenv(string name, string value, bool overwrite);
         }
     }
