@@ -6,7 +6,7 @@ namespace CSAccount.Common_Util.Widget
 	{
 		/// <summary>
 		/// Null is ignored. The view is hidden and unparented before Dispose, and the caller's
-		/// variable keeps its reference afterwards.
+		/// variable is set to null afterwards.
 		/// </summary>
 		public static void DisposeAndErase<T>(ref T view) where T : View
 		{
@@ -14,6 +14,7 @@ namespace CSAccount.Common_Util.Widget
 				view.Hide ();
 				view.Unparent ();
 				view.Dispose ();
+				view = null;
 			}
 		}
 	}
