@@ -89,10 +89,10 @@ namespace CSAccount.Common_Util.Widget
                 }
                 else
                 {
-                    // Customized tiles are updated through their "ImageBox" element, while the
-                    // full UpdatContent sets "MainImage"; both look up the element inside
+                    // Customized tiles are updated through their "MainImage" element, the same
+                    // one the full UpdatContent sets; both look up the element inside
                     // AdditionalInfo2.
-                    mainImgComponent = imageTileBasic.GetElement("ImageBox") as ImageBox;
+                    mainImgComponent = imageTileBasic.GetElement("MainImage") as ImageBox;
                     if (mainImgComponent != null)
                     {
                         ((ImageBox)mainImgComponent).ResourceUrl = iconUrl;
@@ -131,6 +131,7 @@ namespace CSAccount.Common_Util.Widget
             if (isChecked)
             {
                 SSOLogger.Info(" is checked, so need to create my account btn");
+                this.MainText = iconAccountId;
                 if (ExtendInfo != null)
                 {
                     MyAccountMenu accMenu = ExtendInfo as MyAccountMenu;
