@@ -49,8 +49,8 @@ namespace CSAccount.Common_Util.Widget
             // view while the pad opens.
             SaveAndBlockFocus(parentView);
 
-            // A failed launch is only logged: focus stays blocked and the touch intercept is still
-            // registered until the vconf key changes.
+            // A failed launch is logged, the focus links are restored and the touch intercept is
+            // not registered.
             try
             {
                 AppControl myControl = new AppControl();
@@ -65,6 +65,8 @@ namespace CSAccount.Common_Util.Widget
             catch (Exception exception)
             {
                 SSOLogger.Err($"Exception: {exception.Message}");
+                ResaveOldFocusRule(parentView);
+                return;
             }
 
             NumberPadSub.RegisterInterceptTouchEvent(parentView);
@@ -91,8 +93,8 @@ namespace CSAccount.Common_Util.Widget
         }
 
         /// <summary>
-        /// Called only when the pad closes; a second RenderView before that would overwrite the
-        /// saved links with the nulls set here.
+        /// Called when the pad closes or its launch fails; a second RenderView before that would
+        /// overwrite the saved links with the nulls set here.
         /// </summary>
         private void ResaveOldFocusRule(View view)
         {
