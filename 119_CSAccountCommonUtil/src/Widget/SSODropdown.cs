@@ -157,8 +157,8 @@ namespace CSAccount.Common_Util.Widget
             if ((null != selectionItem) && (selectionItem.Count > 0))
             {
                 Text = selectionItem[defaultIndex];
-                // Items are appended to the existing data, not replacing it, so repeated updates
-                // make the list grow. An empty list here leaves the old items in place.
+                // Items replace the existing data. An empty list here leaves the old items in place.
+                this.datas.Clear();
                 PrepareSelectionItem(selectionItem, defaultIndex);
             }
         }
