@@ -52,14 +52,16 @@ namespace CSAccount.Common_Util.Widget
 
                         // This turns Wi-Fi on through a reflected TVConnection call. It then
                         // subscribes to state changes, so the toast below can report the outcome.
-                        // The handler unsubscribes itself only on Connected; Failure and
-                        // Disconnected leave it attached.
+                        // The handler unsubscribes itself on Connected, Failure and
+                        // Disconnected.
                         SSOUtil.ReflectMethodInvoke("Tizen.TV.Network.TVConnection", "Tizen.TV.Network.TVConnection.WifiAPIs", "SetWifiState", null, new object[] { true });
+                        WiFiManager.ConnectionStateChanged -= OnWifiConnectionStateChangedCB;
                         WiFiManager.ConnectionStateChanged += OnWifiConnectionStateChangedCB;
                         // The toast is kept in a static field so the state-change handler can hide
                         // it or replace its text later.
                         toastPopup = new SSOToastPopup("P_PopupToast_01");
                         toastPopup.ShowPopup(MyAccountTextResources.Resources.TV_SID_CBJAN_CONNECTING_WIFI_NW);
+                        return;
                     }
                     SSOLogger.Info("backType : " + backType.ToString());
 
@@ -91,6 +93,7 @@ namespace CSAccount.Common_Util.Widget
                 }
                 else if (e.State == WiFiConnectionState.Failure || e.State == WiFiConnectionState.Disconnected)
                 {
+                    WiFiManager.ConnectionStateChanged -= OnWifiConnectionStateChangedCB;
                     toastPopup?.HidePopup();
                     SSOPopupUtil.ShowNetworkNotConnectionPopup(exitCallBack);
                 }
