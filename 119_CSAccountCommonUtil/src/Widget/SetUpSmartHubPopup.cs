@@ -406,7 +406,6 @@ namespace CSAccount.Common_Util.Widget
 		public void Create()
 		{
 			SSOLogger.Start("Create SetUpSmartHubPopup");
-			GetWidgetInstance();
             SSOLogger.Info(ResourceUtility.GetCommonResourcePath("i_icon_arrow_s"));
             // Runs before the popup exists on every call, even when an existing popup is reused.
             ViewModuleSub.CheckTermsAvaiable();
@@ -414,6 +413,7 @@ namespace CSAccount.Common_Util.Widget
             // Create again while it is shown does nothing more.
             if (popupView == null || popupView.IsDestroyed())
             {
+                GetWidgetInstance();
                 //Create Layout 
                 SSOLayout promoImageLayout;
                 SSOLayout popupContentLayout = new SSOLayout(LayoutTypes.LinearLayout)
@@ -590,7 +590,7 @@ namespace CSAccount.Common_Util.Widget
 			desc = SSOUtil.ConcatTtsText(desc, GetSubTitleByInde(0));
 			desc = SSOUtil.ConcatTtsText(desc, GetDisclaimer(0));
 			desc = SSOUtil.ConcatTtsText(desc, TextResources.Resources.TV_SID_ACCOUNT_CDMAR_SET_UP_QUAVILOR_ACCOUNT);
-			desc = SSOUtil.ConcatTtsText(desc, TextResources.Resources.COM_IDS_CATEGORY_CALENDAR_BUTTON);
+			desc = SSOUtil.ConcatTtsText(desc, TextResources.Resources.TV_SID_OOBE_CAJUL_ACCOUNT_LATER);
 			SSOLogger.Info(desc);
 			TtsWrapper.GetInstance().Play(desc, false, false);
 		}
