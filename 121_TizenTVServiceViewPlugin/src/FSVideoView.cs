@@ -232,9 +232,8 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.InfoC("PlayerOnErrorOccurred");
             // After an error the player is rebuilt from scratch, which leaves it Idle without a
-            // source.
-            DestroyPlayer();
-            InitPlayer();
+            // source. The rebuild runs on the event loop instead of inside the player's callback.
+            FSEventManager.Send(CbPlaybackInterrupted, o);
         }
 
         protected override async void Dispose(DisposeTypes type)
@@ -334,9 +333,9 @@ namespace Tizen.TV.Service.ViewPlugin
             if (this.videoUrl != videoUrl)
             {
                 FSLogger.InfoC("FSVideoView.SetVideoUrl : %s1", videoUrl);
-                this.videoUrl = videoUrl;
                 // Stop unprepares the old clip so the next Prepare finds the player Idle.
                 await Stop();
+                this.videoUrl = videoUrl;
             }
             else
             {
