@@ -411,12 +411,7 @@ namespace Tizen.TV.Service.ViewPlugin
             if (onHover)
             {
                 playVideoTimer?.Stop();
-                if (videoView != null)
-                {
-                    videoView.Stop(null);
-                    videoView.Dispose();
-                    videoView = null;
-                }
+                RemoveVideoViewIfExists();
             }
         }
 
