@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// </summary>
         public static string FOCUSED_RECT_INNERLINE = CBResourceUtil.HomeIconResourceDictionary["i_img_focus_stroke_content.9"];
         /// ContinueWatching
-        public static string FOCUSED_INNERLINE => ResourceUtility.GetCommonResourcePath("i_img_c_imagetile_innerline_f.9.wepb", ResourceUtility.ResourceSizes.ImageTile);
+        public static string FOCUSED_INNERLINE => ResourceUtility.GetCommonResourcePath("i_img_c_imagetile_innerline_f.9.webp", ResourceUtility.ResourceSizes.ImageTile);
         public static string UNFOCUSED_INNERLINE => ResourceUtility.GetCommonResourcePath("i_img_c_imagetile_innerline_n.9.webp", ResourceUtility.ResourceSizes.ImageTile);
     }
 }
