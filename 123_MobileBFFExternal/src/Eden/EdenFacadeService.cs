@@ -201,6 +201,7 @@ namespace MobileBFF.External.Eden
             }
             catch(Exception e) {
                 Log.Error(Tag, "Exception : "+e.Message);
+                _retryCount++;
                 IsReady(0, true);
             }
         }
