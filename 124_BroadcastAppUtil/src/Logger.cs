@@ -34,31 +34,36 @@ public static class Interop
 		/// </summary>
 		private const string tag = "ibroadcastapp-util";
 
+		private static string Escape(string message)
+		{
+			return message == null ? null : message.Replace("%", "%%");
+		}
+
 		public static void Debug(string debuglog)
 		{
 			// The message is passed as the format string with no arguments, so any '%' in it is
-			// read as a format specifier.
-			dlog_print((int)LogLevel.Debug, tag, debuglog, null);
+			// doubled to be printed literally.
+			dlog_print((int)LogLevel.Debug, tag, Escape(debuglog), null);
 		}
 
 		public static void Info(string debuglog)
 		{
-			dlog_print((int)LogLevel.Info, tag, debuglog, null);
+			dlog_print((int)LogLevel.Info, tag, Escape(debuglog), null);
 		}
 
 		public static void Warning(string debuglog)
 		{
-			dlog_print((int)LogLevel.Warning, tag, debuglog, null);
+			dlog_print((int)LogLevel.Warning, tag, Escape(debuglog), null);
 		}
 
 		public static void Error(string debuglog)
 		{
-			dlog_print((int)LogLevel.Error, tag, debuglog, null);
+			dlog_print((int)LogLevel.Error, tag, Escape(debuglog), null);
 		}
 
 		public static void Fatal(string debuglog)
 		{
-			dlog_print((int)LogLevel.Fatal, tag, debuglog, null);
+			dlog_print((int)LogLevel.Fatal, tag, Escape(debuglog), null);
 		}
 	}
 }
