@@ -21,10 +21,6 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             FSPrivilegeUtil.PrivilegeChecker();
             bool ret = _IsForeground(appId);
-            // Stamping the time after each query keeps the cached foreground answer and the
-            // recent-app list valid for 100000 units of FSLogger.CurrentTime from the last call,
-            // not from the last refresh.
-            checkTime = FSLogger.CurrentTime();
             return ret;
         }
 
@@ -43,6 +39,10 @@ namespace Tizen.TV.Service.CoBA.Common
                                 // below also finds nothing until the next refresh.
                                 return false;
                             }
+                            // Stamping the time at each refresh keeps the cached foreground answer and the
+                            // recent-app list valid for 100000 units of FSLogger.CurrentTime from the last refresh.
+                            checkTime = FSLogger.CurrentTime();
+                            foregroundApp = "";
                             foreach(RecentApplicationInfo ai in recentApplicationsInfo ){
                                 FSLogger.DebugC("   Check Foreground : %s1", ai.ApplicationId );
                             }
