@@ -449,8 +449,8 @@ namespace Tizen.TV.Service.CoBA.Common
 
                 FSLogger.DebugC("keyNode name: {0}", changedKey);
 
-                // A store key listed in more than one table is always routed to the first match in
-                // this order, so its listeners in the later tables never receive the change.
+                // A store key listed in more than one table is routed to every table that holds
+                // it, so its listeners in each of those tables receive the change.
                 if (commonBoolKey.ContainsValue(changedKey))
                 {
                     FSLogger.DebugC("commonBoolKey.ContainsValue");
@@ -460,14 +460,15 @@ namespace Tizen.TV.Service.CoBA.Common
                     FSLogger.DebugC("commonBoolKey.matchKey: {0}", FSLogger.GetEnumName(matchKey));
                     NotifyKeyChanged(matchKey, keyNode.boolValue);
                 }
-                else if (commonIntKey.ContainsValue(changedKey))
+                if (commonIntKey.ContainsValue(changedKey))
                 {
                     FSLogger.DebugC("commonIntKey.ContainsValue");
                     FSConfigAdapter.IntKey matchKey = commonIntKey.First(pair => pair.Value == changedKey).Key;
                     FSLogger.DebugC("commonIntKey.matchKey: {0}", FSLogger.GetEnumName(matchKey));
                     NotifyKeyChanged(matchKey, keyNode.intValue);
                 }
-                else if (commonStrKey.ContainsValue(changedKey))
+                // Only a string node holds a pointer to read as a string.
+                if (commonStrKey.ContainsValue(changedKey) && keyNode.type == Tizen.TV.System.VconfType.VCONF_TYPE_STRING)
                 {
                     FSLogger.DebugC("commonStrKey.ContainsValue");
                     FSConfigAdapter.StrKey matchKey = commonStrKey.First(pair => pair.Value == changedKey).Key;
