@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mono.Data.Sqlite;
 using System.IO;
+using System.Globalization;
 using SQLite;
 
 namespace Tizen.TV.Service.CoBA.Common
@@ -184,14 +185,14 @@ namespace Tizen.TV.Service.CoBA.Common
                                 for (int i = 0; i < reader.FieldCount; i++)
                                 {
                                     string name = reader.GetName(i);
-                                    // Every column is read as a string; a column holding another
-                                    // type or NULL can throw and makes the whole call return null.
-                                    string value = reader.GetString(i);
+                                    // Every column is converted to a string; a NULL column is
+                                    // stored as null.
+                                    string value = reader.IsDBNull(i) ? null : Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
                                     data.Add (name, value);
 
                                     // Values in a column named Data that do not start with "{" are
                                     // logged, since stored Data is expected to look like JSON.
-                                    if (name == "Data" && !value.StartsWith("{")) {
+                                    if (name == "Data" && value != null && !value.StartsWith("{")) {
                                         FSLogger.InfoC (value);
                                     }
                                 }
