@@ -170,8 +170,9 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 try
                 {
-                    // Each call inside the loop still takes dblock on its own, but all of them run
-                    // on the same connection inside this transaction.
+                    // dblock is held for the whole batch so other threads cannot write into this
+                    // transaction; each call inside the loop takes it again on the same thread.
+                    lock (dblock)
                     using (var transaction = connection.BeginTransaction())
                     {
                         try
