@@ -525,7 +525,14 @@ namespace Tizen.TV.Service.CoBA.Common
                     return new List<T>();
                 }
 
-                var result = dbCache.GetCacheListByList("entityUID", splitUIDList);
+                List<T> result = null;
+                if (dbCache != null)
+                    result = dbCache.GetCacheListByList("entityUID", splitUIDList);
+                else
+                {
+                    string inListString = string.Join(", ", splitUIDList.Select(o => "?"));
+                    result = handler.Handle().Query<T>(GetWhereInQueryString("entityUID", inListString), splitUIDList.Cast<object>().ToArray());
+                }
                 if (result == null || result.Count == 0)
                 {
                     FSLogger.ErrorC($"[SQLiteDB ({typeof(T).Name})][Split ListCount({splitUIDList.Length})]");
