@@ -16,6 +16,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         private static FSCielDataManagerST st;
         private static int stCnt;
+        private static readonly object stLock = new object();
 
         /// <summary>
         /// ciel api type
@@ -60,9 +61,8 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         public FSCielDataManager()
         {
-            // Here lock(this) locks each new object separately, so stCnt and st are not serialized
-            // across instances.
-            lock (this)
+            // A single static lock serializes stCnt and st across instances.
+            lock (stLock)
             {
                 if (stCnt == 0)
                 {
@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         ~FSCielDataManager()
         {
-            lock (this)
+            lock (stLock)
             {
                 stCnt--;
                 if (stCnt == 0)
