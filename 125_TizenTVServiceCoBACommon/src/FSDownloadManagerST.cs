@@ -1141,8 +1141,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         if (IsMemoryAvailable(needSize) == false)
                         {
                             // Failing through ResultCallback also releases a slot in
-                            // RequestDownloadFromBuffer. This call returns before activityCount is
-                            // incremented for this request.
+                            // RequestDownloadFromBuffer, so the slot is counted here first to
+                            // keep activityCount balanced.
+                            activityCount++;
                             new ResultCallback(this, listener).OnFSResult(FSDLResult.Fail, url);
                             return false;
                         }
@@ -1453,7 +1454,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             lock (tsLock)
             {
-                if (url != null)
+                if (url != null && hashImageObject.ContainsKey(url.category))
                 {
                     tempHash.Add(url.category, new Dictionary<string, ImageObject>(hashImageObject[url.category]));
                 }
