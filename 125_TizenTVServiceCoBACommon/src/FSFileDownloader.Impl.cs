@@ -192,6 +192,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 path = url.fullfilename + ".origin.jpg";
             }
 
+            bool fileCreated = false;
             try
             {
                 using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url.srcUrl))
@@ -260,6 +261,7 @@ namespace Tizen.TV.Service.CoBA.Common
                       {
                           using (FileStream fileStream = new FileStream(path, FileMode.Create))
                           {
+                              fileCreated = true;
                               int readLength = 0;
                               int pos = 0;
                               do
@@ -295,12 +297,12 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 // HttpClient reports its timeout as a cancellation; it is rethrown as a timeout so
                 // the retry loop logs it as such.
-                File.Delete(path);
+                if (fileCreated) File.Delete(path);
                 throw new TimeoutException($"IDX[{index}] ContentStream timeout: could not read in {REQUEST_TIMEOUT_MS} ms");
             }
             catch (Exception e)
             {
-                File.Delete(path);
+                if (fileCreated) File.Delete(path);
                 throw e;
             }
 
