@@ -58,6 +58,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// dropped when it returns to 0.
         /// </summary>
         private static int stCnt = 0;
+        private static readonly object stLock = new object();
 
         /// <summary>
         /// constructor
@@ -65,9 +66,9 @@ namespace Tizen.TV.Service.CoBA.Common
         public FSPackageInstaller()
         {
             FSPrivilegeUtil.PrivilegeChecker();
-            // The lock is taken on this new instance, so two wrappers built at the same time do
-            // not exclude each other around the shared counter.
-            lock (this)
+            // The lock is shared by all wrappers, so two wrappers built at the same time
+            // exclude each other around the shared counter.
+            lock (stLock)
             {
                 // Only the first wrapper creates the shared implementation; later ones reuse it
                 // and just add to the count.
@@ -84,7 +85,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         ~FSPackageInstaller()
         {
-            lock (this)
+            lock (stLock)
             {
                 // The finalizer runs on the finalizer thread, so the count drops only after a
                 // wrapper is collected, not when the caller stops using it.
@@ -182,7 +183,10 @@ namespace Tizen.TV.Service.CoBA.Common
             public void AddListener(IListener listener)
             {
                 FSLogger.DebugC("AddListener");
-                listListener.Add(listener);
+                lock (listListener)
+                {
+                    listListener.Add(listener);
+                }
             }
 
             /// <summary>
@@ -192,7 +196,10 @@ namespace Tizen.TV.Service.CoBA.Common
             public void RemoveListener(IListener listener)
             {
                 FSLogger.DebugC("RemoveListener");
-                listListener.Remove(listener);
+                lock (listListener)
+                {
+                    listListener.Remove(listener);
+                }
             }
 
             /// <summary>
@@ -286,8 +293,10 @@ namespace Tizen.TV.Service.CoBA.Common
                         break;
 
                     case AppManager.CallBackEventType.STATUS_UPGRADE_FAILED:
-                    // Both upgrade and install failure clear the identifier so the install can be
-                    // retried.
+                    case AppManager.CallBackEventType.STATUS_DOWNLOAD_CANCELED:
+                    case AppManager.CallBackEventType.STATUS_DOWNLOAD_FAILED:
+                    // Upgrade, install and download failure or cancel clear the identifier so the
+                    // install can be retried.
                     case AppManager.CallBackEventType.STATUS_INSTALL_FAILED:
                         evt = EventType.Failed;
                         lock (progressList)
@@ -303,12 +312,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     case AppManager.CallBackEventType.STATUS_BROKEN:
                     case AppManager.CallBackEventType.STATUS_QUEUE_DOWNLOAD:
                     case AppManager.CallBackEventType.STATUS_READY:
-                    case AppManager.CallBackEventType.STATUS_DOWNLOAD_CANCELED:
                     case AppManager.CallBackEventType.STATUS_DOWNLOAD_COMPLETED:
-                    // Download failure and cancel do not clear the identifier, so after one of
-                    // them later requests for that app are ignored until an installed or
-                    // install-failed event arrives.
-                    case AppManager.CallBackEventType.STATUS_DOWNLOAD_FAILED:
                     case AppManager.CallBackEventType.STATUS_UPGRADE_COMPLETED:
                     case AppManager.CallBackEventType.STATUS_UPGRADING:
                     case AppManager.CallBackEventType.STATUS_UPGRADE_READY:
@@ -319,9 +323,14 @@ namespace Tizen.TV.Service.CoBA.Common
                         return;
                 }
 
-                // The listener list is walked without a lock; adding or removing a listener during
-                // a callback makes this loop throw.
-                foreach (IListener listener in listListener)
+                // A copy of the listener list is walked, so adding or removing a listener during
+                // a callback does not disturb this loop.
+                IListener[] listeners;
+                lock (listListener)
+                {
+                    listeners = listListener.ToArray();
+                }
+                foreach (IListener listener in listeners)
                 {
                     FSLogger.ErrorC("listener:BEGIN:%s1", listener.GetType().Name);
                     // Listeners run on the callback thread; an exception here skips the remaining
