@@ -195,6 +195,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 if (writer != null)
                 {
                     FSLogger.DebugC(".");
+                    writer.Flush();
                     // Flush(true) asks the OS to write the data to the device, not just to its
                     // cache, so the marker is stored before the streams close.
                     if (writer.BaseStream is FileStream)
