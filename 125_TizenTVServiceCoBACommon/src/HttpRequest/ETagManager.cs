@@ -149,9 +149,12 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             FSLogger.InfoC("[%s1] Get response body success!", cacheKey);
             lock (cacheLock)
             {
-                // Indexing throws if another thread removed the key between LoadCache and this
-                // lock.
-                cacheList[cacheKey].useCount++;
+                // Another thread may have removed the key between LoadCache and this lock.
+                CacheInfo cacheInfo;
+                if (cacheList.TryGetValue(cacheKey, out cacheInfo))
+                {
+                    cacheInfo.useCount++;
+                }
             }
 
             return true;
@@ -217,13 +220,10 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                         }
                     }
 
-                    // The map entry is dropped only if the file delete ran; if no file name can be
-                    // formed, the entry stays and the map remains above the cap until the next
-                    // update.
-                    if (RemoveCacheFile(cacheKeyToDelete))
-                    {
-                        cacheList.Remove(cacheKeyToDelete);
-                    }
+                    // The map entry is dropped even if no file name can be formed; a file left
+                    // behind is no longer indexed and is deleted at the next start-up.
+                    RemoveCacheFile(cacheKeyToDelete);
+                    cacheList.Remove(cacheKeyToDelete);
                 }
 
                 if (update)
