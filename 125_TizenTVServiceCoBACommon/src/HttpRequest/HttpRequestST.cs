@@ -160,12 +160,12 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                             // shared event. The key is the full URI including the query, so
                             // requests differing only in parameters are not merged.
                             var requestFirst = GetRequestEvent(uri, out block);
-                            cancellation.ThrowIfCancellationRequested();
                             if (requestFirst == true)
                             {
                                 CallRestAPI(uri, data, method, cacheKey, cancellation);
                                 cancellation.ThrowIfCancellationRequested();
                             }
+                            cancellation.ThrowIfCancellationRequested();
 
                             // Waiting for response of the same internal request or the first internal request.
                             FSLogger.InfoC("Wait One:: %s1", uri);
@@ -296,8 +296,8 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
 
                         // Build the Create request
                         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
-                        // SetCommonHeader writes the body for POST and PUT, so it must run before
-                        // SetRequestHeader, which only adds caller headers.
+                        // SetCommonHeader sets the method and common headers, then SetRequestHeader
+                        // adds caller headers. The body for POST and PUT is written after both.
                         SetCommonHeader(ref request, data, method, cacheKey, cancellation);
                         SetRequestHeader(ref request, data);
 
@@ -316,6 +316,11 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
 
                         // Do not wait for keep-alive
                         request.KeepAlive = false;
+
+                        if (method == RequestMethodType.POST || method == RequestMethodType.PUT)
+                        {
+                            SetRequestBody(ref request, data);
+                        }
 
                         result = SendRequest(request, cacheKey, data.TimeOut);
                         // A response with any status, including 4xx or 5xx, comes back as a
@@ -994,11 +999,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 {
                     case RequestMethodType.POST:
                         request.Method = "POST";
-                        SetRequestBody(ref request, data);
                         break;
                     case RequestMethodType.PUT:
                         request.Method = "PUT";
-                        SetRequestBody(ref request, data);
                         break;
                     case RequestMethodType.DELETE:
                         request.Method = "DELETE";
