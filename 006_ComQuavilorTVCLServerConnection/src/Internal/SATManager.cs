@@ -120,16 +120,21 @@ namespace Com.Quavilor.TV.CLServerConnection.Internal
         private void Update(CancellationToken ct)
         {
             Tizen.Log.Error("CLServerConnection", "Update!");
-            if (this.working.WaitOne(0) == false)
+            // The test and the Reset are done under one lock, so two callers at once start one
+            // refresh.
+            lock (this.working)
             {
-                Tizen.Log.Info("CLServerConnection", "already working. skip");
-                return;
+                if (this.working.WaitOne(0) == false)
+                {
+                    Tizen.Log.Info("CLServerConnection", "already working. skip");
+                    return;
+                }
+                ct.ThrowIfCancellationRequested();
+                Tizen.Log.Error("CLServerConnection", "start update sat");
+                // Reset happens before the task starts so a second caller arriving meanwhile sees the
+                // refresh as running.
+                this.working.Reset();
             }
-            ct.ThrowIfCancellationRequested();
-            Tizen.Log.Error("CLServerConnection", "start update sat");
-            // Reset happens before the task starts so a second caller arriving meanwhile sees the
-            // refresh as running.
-            this.working.Reset();
 
             Task.Run(async () =>
             {

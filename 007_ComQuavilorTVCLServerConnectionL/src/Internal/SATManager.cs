@@ -87,14 +87,16 @@ namespace Com.Quavilor.TV.CLServerConnectionLCC.Internal
         void Update(CancellationToken ct) {
             Tizen.Log.Error("CLServerConnection", "Update!");
             // WaitOne(0) tests the event without blocking; if it is unsignalled another update is
-            // running and callers share its result.
-            if (working.WaitOne(0) == false) {
-                Tizen.Log.Info("CLServerConnection", "already working. skip");
-                return;
+            // running and callers share its result. The test and the Reset are done under one lock.
+            lock (working) {
+                if (working.WaitOne(0) == false) {
+                    Tizen.Log.Info("CLServerConnection", "already working. skip");
+                    return;
+                }
+                ct.ThrowIfCancellationRequested();
+                Tizen.Log.Error("CLServerConnection", "start update sat");
+                working.Reset();
             }
-            ct.ThrowIfCancellationRequested();
-            Tizen.Log.Error("CLServerConnection", "start update sat");
-            working.Reset();
             Task.Run(async () => {
                 try {
                     ct.ThrowIfCancellationRequested();

@@ -158,16 +158,19 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         private void Update(string clientID, CancellationToken ct)
         {
             FSLogger.Info("Update");
-            // A zero timeout only tests the event; the test and the Reset below are separate
-            // steps, not one atomic operation.
-            if (!working[clientID].WaitOne(0))
+            // A zero timeout only tests the event; the test and the Reset below are done under
+            // one lock, so they act as one atomic operation.
+            lock (working)
             {
-                FSLogger.Info("already working. skip");
-                return;
+                if (!working[clientID].WaitOne(0))
+                {
+                    FSLogger.Info("already working. skip");
+                    return;
+                }
+                ct.ThrowIfCancellationRequested();
+                FSLogger.Info("start update sat");
+                working[clientID].Reset();
             }
-            ct.ThrowIfCancellationRequested();
-            FSLogger.Info("start update sat");
-            working[clientID].Reset();
             Task.Run(async () =>
             {
                 try
@@ -249,7 +252,17 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             !string.IsNullOrEmpty(savedRefreshToken) &&
             !string.IsNullOrEmpty(tokenInfo[clientID].AuthServerUrl))
             {
-                if (await UpdateSAcessTokenByRefreshToken(clientID, savedRefreshToken, ct))
+                bool refreshed = false;
+                try
+                {
+                    refreshed = await UpdateSAcessTokenByRefreshToken(clientID, savedRefreshToken, ct);
+                }
+                catch (Exception e) when (!(e is OperationCanceledException))
+                {
+                    FSLogger.Error(e);
+                    (e as WebException)?.Response?.Close();
+                }
+                if (refreshed)
                 {
                     FSLogger.Info("success update sat by refresh token");
                     return;
