@@ -156,10 +156,18 @@ namespace Tizen.TV.Service.CoBA.Common
 
                                 FSLogger.ErrorC("T.V local Service Invoked DONE");
 
-                                // This is set only after Connect returns. A listener added before
-                                // this point goes to the delayed list that Connect has already
-                                // drained, so its event is never subscribed on the channel.
-                                isInitialized = true;
+                                // This is set only after Connect returns, under the delayed list
+                                // lock. Events delayed after Connect drained the list are
+                                // subscribed here.
+                                lock (delayedRegisterEventList)
+                                {
+                                    foreach (string event_name in delayedRegisterEventList)
+                                    {
+                                        msfChannel.AddOnMessageListener(event_name, MSFMessageListener);
+                                    }
+                                    delayedRegisterEventList.Clear();
+                                    isInitialized = true;
+                                }
                             }
                             else
                             {
@@ -280,7 +288,11 @@ namespace Tizen.TV.Service.CoBA.Common
 
                                 lock (delayedRegisterEventList)
                                 {
-                                    if (!delayedRegisterEventList.Contains(eventName))
+                                    if (isInitialized)
+                                    {
+                                        msfChannel.AddOnMessageListener(eventName, MSFMessageListener);
+                                    }
+                                    else if (!delayedRegisterEventList.Contains(eventName))
                                     {
                                         FSLogger.ErrorC("%s1 be registered after initialize", eventName);
                                         delayedRegisterEventList.Add(eventName);
@@ -307,6 +319,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 catch (Exception ex)
                 {
                     FSLogger.Exception(ex);
+                    return false;
                 }
 
                 return true;
@@ -326,7 +339,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         {
                             // Handlers are compared by reference. Entries whose target has been
                             // collected are not removed here.
-                            dicRegisteredEvent[eventName].RemoveAll(item => item.Get() == handler);
+                            dicRegisteredEvent[eventName].RemoveAll(item => { IMobileConnectionListner target; return item.TryGetTarget(out target) && target == handler; });
                             if (dicRegisteredEvent[eventName].Count == 0)
                             {
                                 // When the last handler goes, the event is unsubscribed from the
@@ -380,7 +393,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         FSLogger.ErrorC("Channel is not connected");
                         // The result of the reconnect is not checked before publishing.
-                        Connect();
+                        msfChannel.Connect();
                     }
 
                     if (eventName == null)
