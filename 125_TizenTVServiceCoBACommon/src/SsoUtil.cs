@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -11,6 +12,10 @@ namespace Tizen.TV.Service.CoBA.Common
     {
         const int TIMEOUT = 30000; //msec
 
+        // Keeps each callback reachable until the service has invoked it.
+        static readonly List<Tizen.TV.Service.Sso.Sso.RequestAuthcodeCallback> pendingCallbacks =
+            new List<Tizen.TV.Service.Sso.Sso.RequestAuthcodeCallback>();
+
         public static async Task<string> GetAuthCodeAsync(string clientID, CancellationToken ct)
         {
             string authCode = "";
@@ -21,31 +26,47 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 int res = -1;
 
-                Tizen.TV.Service.Sso.Sso.RequestAuthcodeCallback cb =
+                Tizen.TV.Service.Sso.Sso.RequestAuthcodeCallback cb = null;
+                cb =
                     delegate(IntPtr userData, int result, string responseData)
                 {
+                    lock (pendingCallbacks)
+                    {
+                        pendingCallbacks.Remove(cb);
+                    }
                     if (FSSystemProperty.IsDevelopMode)
                     {
                         FSLogger.ErrorC("cb %d1", result);
                     }
                     res = result;
                     authCode = responseData;
-                    timeout.Set();
+                    try
+                    {
+                        timeout.Set();
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                 };
 
                 ct.ThrowIfCancellationRequested();
-                ct.Register(delegate
+                using (ct.Register(delegate
                 {
                     timeout.Set();
-                }, false);
-
-                Tizen.TV.Service.Sso.Sso.RequestAuthcode(clientID, "", cb, IntPtr.Zero);
-
-                // This blocks the calling thread for up to 30000 ms (30 s). The method has no
-                // await, so it runs synchronously despite returning a Task.
-                if (!timeout.WaitOne(TIMEOUT))
+                }, false))
                 {
-                    throw new TimeoutException("auth code timeout");
+                    lock (pendingCallbacks)
+                    {
+                        pendingCallbacks.Add(cb);
+                    }
+                    Tizen.TV.Service.Sso.Sso.RequestAuthcode(clientID, "", cb, IntPtr.Zero);
+
+                    // This blocks the calling thread for up to 30000 ms (30 s). The method has no
+                    // await, so it runs synchronously despite returning a Task.
+                    if (!timeout.WaitOne(TIMEOUT))
+                    {
+                        throw new TimeoutException("auth code timeout");
+                    }
                 }
 
                 ct.ThrowIfCancellationRequested();
