@@ -651,8 +651,8 @@ namespace CSAccount.Common_Util
             {
                 foreach (KeyValuePair<string, UserInfoFromWrapper> entry in response)
                 {
-                    // Each entry is re-parsed from its ToString text before comparing guids.
-                    userInfo = Json_Util.Deserialize<UserInfoFromWrapper>(string.Format("{0}", entry.Value));
+                    // Each entry's value is used directly when comparing guids.
+                    userInfo = entry.Value;
                     if (userInfo != null && userInfo.strGuid == inputId)
                     {
                         userInfo.strAccountID = entry.Key;
@@ -661,9 +661,8 @@ namespace CSAccount.Common_Util
                     }
                 }
             }
-            // When nothing matches, this is the last value parsed in the scan, or null, not
-            // necessarily a match.
-            return userInfo;
+            // When nothing matches, null is returned.
+            return null;
         }
     }
 }
