@@ -265,6 +265,9 @@ namespace CSAccount.Common_Util
 
         private static Dictionary<string, Tizen.TV.System.Vconf.VconfCallBack> VconfInfoCB = new Dictionary<string, Tizen.TV.System.Vconf.VconfCallBack> { };
 
+        // Keeps the SSO token change callbacks reachable while the native side may still call them.
+        private static readonly List<Tizen.TV.System.Vconf.VconfCallBack> ssoAtokenCBRefs = new List<Tizen.TV.System.Vconf.VconfCallBack>();
+
 
 
 
@@ -713,7 +716,15 @@ namespace CSAccount.Common_Util
 
                     Tizen.TV.System.Vconf.VconfCallBack ssoAtokenChangedCB = tempssoAtokenChangedCB;
 
-                    // The delegate pointer is passed as the user data. Nothing shown keeps a
+                    lock (ssoAtokenCBRefs)
+
+                    {
+
+                        ssoAtokenCBRefs.Add(ssoAtokenChangedCB);
+
+                    }
+
+                    // The delegate pointer is passed as the user data. ssoAtokenCBRefs keeps a
                     // reference to ssoAtokenChangedCB once this method returns.
                     Tizen.TV.System.Vconf.NotifyKeyChanged(VCONFKEY_SSO_ATOKEN, ssoAtokenChangedCB, Marshal.GetFunctionPointerForDelegate(ssoAtokenChangedCB));
 
