@@ -136,7 +136,12 @@ namespace CSAccount.Common_Util
         {
             SSOLogger.Start();
             int wifiEnabled = 0;
-            SSOUtil.ReflectMethodInvoke("Tizen.TV.Network.TVConnection", "Tizen.TV.Network.TVConnection.WifiAPIs", "GetWifiState", null, new object[] { wifiEnabled });
+            object[] wifiArgs = new object[] { wifiEnabled };
+            SSOUtil.ReflectMethodInvoke("Tizen.TV.Network.TVConnection", "Tizen.TV.Network.TVConnection.WifiAPIs", "GetWifiState", null, wifiArgs);
+            if (wifiArgs[0] is int wifiValue)
+            {
+                wifiEnabled = wifiValue;
+            }
             SSOLogger.Info("wifiEnabled: " + wifiEnabled.ToString());
             return wifiEnabled == (int)1 ? true : false;
         }
