@@ -595,11 +595,11 @@ namespace CSAccount.Common_Util
             Dictionary<string, string> headParams = new Dictionary<string, string>();
             headParams.Add("Login_type", ((int)authType).ToString());
             string requestBody = "userid=" + SSOUtil.UrlEncode(accountId);
-            // For user-token login, the token comes from AccountInfo.LoginAccount and the authCode
+            // For user-token login, the token comes from the usrToken argument and the authCode
             // argument is ignored.
             if (authType == LoginAuthType.ISSO_LOGIN_AUTH_USERTOKEN)
             {
-                requestBody += "&userauth_token=" + SSOUtil.UrlEncode(AccountInfo.LoginAccount.UserToken);
+                requestBody += "&userauth_token=" + SSOUtil.UrlEncode(usrToken);
             }
             else
             {
