@@ -169,9 +169,8 @@ namespace CSAccount.Common_Util
                 if (DeviceInfo.TermsAgreeStatus == 1)
                 {
                     SSOLogger.Info("<<<<<<<<AddEventLogSync " + logName + ", " + logCategory + ", " + logDescription);
-                    // The event is always written under the "sso" service name, whatever modelName
-                    // holds.
-                    Tizen.TV.Logger.Logger.AddEventLogSync(LOG_SERVICE_NAME, logName, logCategory, logDescription);
+                    // The event is written under the service name given in modelName.
+                    Tizen.TV.Logger.Logger.AddEventLogSync(modelName, logName, logCategory, logDescription);
                 }
                 else
                 {
@@ -251,6 +250,9 @@ namespace CSAccount.Common_Util
             }
 
             SSOLogger.Info("from type is [" + fromType + "]");
+
+            pageItems.Clear();
+            eventItems.Clear();
 
             // PageItem ()enum PG001 ~ PG050
             foreach (var value in Enum.GetValues(typeof(KPIPageCategory)))
@@ -826,7 +828,7 @@ namespace CSAccount.Common_Util
         /// </summary>
         public static string GetKPIFormatTime()
         {
-            var currTime = DateTime.UtcNow;
+            var currTime = DateTime.Now;
             return currTime.GetDateTimeFormats('s')[0].ToString() + DateTime.Now.ToString("zzz").Replace(":", "");
         }
 
