@@ -354,10 +354,10 @@ namespace CSAccount.Common_Util
             // The linked source passes cancellation of curCanceltokenSrc on to the HTTP send, so a
             // cancel aborts an in-flight request as well as a pending delay.
             CancellationTokenSource curCanceltokenSrcWrapper = CancellationTokenSource.CreateLinkedTokenSource(curCanceltokenSrc.Token);
-            // The source is stored under the caller's key so CancelHttpRequest can find it. TryAdd
-            // keeps the first entry, so a second concurrent request with the same key, including
-            // the default empty key, cannot be cancelled through this map.
-            cancelSourceList.TryAdd(cancelToken, curCanceltokenSrc);
+            // The source is stored under the caller's key so CancelHttpRequest can find it. A later
+            // request with the same key, including the default empty key, replaces the earlier
+            // entry.
+            cancelSourceList[cancelToken] = curCanceltokenSrc;
 
             CancellationToken curToken = curCanceltokenSrc.Token;
             curToken.Register(() =>
@@ -409,9 +409,9 @@ namespace CSAccount.Common_Util
                     SSOLogger.Err(e.StackTrace ?? "");
 
                     // HttpClient also throws TaskCanceledException when the 30 second Timeout
-                    // expires, so a timeout is reported as a cancel and is not retried. Other
-                    // exceptions fall through to the delay and the next attempt.
-                    if (e is TaskCanceledException)
+                    // expires, so only a cancel of this request's source is reported as a cancel.
+                    // Timeouts and other exceptions fall through to the delay and the next attempt.
+                    if (e is TaskCanceledException && curCanceltokenSrc.IsCancellationRequested)
                     {
                         SSOLogger.Info("Http request is cancelled, donot retry");
                         response = new HttpResponseMessage(HttpStatusCode.Ambiguous) { ReasonPhrase = Common_Data.HTTPREQUEST_CANCEL };
