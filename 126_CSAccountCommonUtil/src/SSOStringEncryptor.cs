@@ -130,6 +130,10 @@ namespace CSAccount.Common_Util
                         plainID = tempPlainID.Substring(tempPlainID.Length - PLAIN_ID_SALT_LENGTH, PLAIN_ID_SALT_LENGTH);
                     }
                 }
+                else
+                {
+                    plainID = loginId;
+                }
             }
             return plainID;
         }
