@@ -143,5 +143,15 @@ namespace Tests
             Assert.Contains("text=\"COM_SID_YES\"", r.Out);
             Assert.Contains("TV_SID_DEVICEGRAPH_MIX_CANOV_REMOTE_TEST_CONTORL_DEVICE", r.Out);
         }
+
+        /// <summary>The lower button of the air conditioner's temperature pair sends its own command, though both buttons share one caption.</summary>
+        [Fact]
+        public void TheLowerTemperatureButtonSendsMinus()
+        {
+            var settings = new[] { "iotcloud.data=" + Data("iot_home.json"), "network.type=Wifi", "appid=com.quavilor.tv.smartthings-partial-app" };
+            var r = Run.Start("128", new[] { "mode=ir_control", "data=" + File.ReadAllText(Data("ir_device.json")).Trim() }, settings,
+                "wait 3000\nkey Right\nkey Down\nkey Return\nwait 1500\n");
+            Assert.Contains("iot: request legacyir ir_command codeset=AC_1234 device_type=Air Conditioner ir_command=MINUS", r.Out);
+        }
     }
 }

@@ -121,10 +121,9 @@ namespace SmartThingsPartialApp.STComponent.IRControl
             {
                 string btnName = (source as ButtonBasicIcon)?.Name;
                 Logger.Info("ir btn click: " + btnName);
-                // The command is chosen by comparing the button's name with the top command's
-                // caption. If both commands map to the same caption, as PLUS/MINUS or UP/DOWN do,
-                // every press sends the top command.
-                if (btnName == GetServiceText(topCmd))
+                // The command is chosen by which button object was pressed, so commands that share
+                // a caption, as PLUS/MINUS or UP/DOWN do, still send their own command.
+                if (source == firstButton)
                 {
                     FrwkManager.GetInstance().BlastIRRequested.OnNext(new Interaction<(string, IrCommand)>((deviceId, topCmd)));
                 }
