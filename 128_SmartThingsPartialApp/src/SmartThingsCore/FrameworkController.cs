@@ -169,15 +169,29 @@ namespace SmartThingsPartialApp.SmartThingsCore
         private async void AddIRDeviceAsync(IrDeviceParam irDeviceParam)
         {
             Logger.Start();
-            var irDevice = await STClient.Service.Ir.AddDeviceAsync(irDeviceParam);
-            Logger.Info($"Add Ir Device done. IR device info: {irDevice}");
+            try
+            {
+                var irDevice = await STClient.Service.Ir.AddDeviceAsync(irDeviceParam);
+                Logger.Info($"Add Ir Device done. IR device info: {irDevice}");
+            }
+            catch (Exception ex)
+            {
+                Logger.Info($"Add Ir Device failed: {ex.Message}");
+            }
         }
 
         private async void RemoveIRDeviceAsync(string deviceId)
         {
             Logger.Start();
-            var result = await STClient.Service.Ir.RemoveDeviceAsync(deviceId);
-            Logger.Info($"Device({deviceId}) is removed.  result: {result}");
+            try
+            {
+                var result = await STClient.Service.Ir.RemoveDeviceAsync(deviceId);
+                Logger.Info($"Device({deviceId}) is removed.  result: {result}");
+            }
+            catch (Exception ex)
+            {
+                Logger.Info($"Remove Ir Device failed: {ex.Message}");
+            }
         }
 
         private async void SetVisibilityAsync((string codeSet, bool visible) tuple)
@@ -185,11 +199,18 @@ namespace SmartThingsPartialApp.SmartThingsCore
             Logger.Start();
             // Devices are matched by codeset, not by id, and the first match is used. If nothing
             // matches, the request is dropped silently.
-            var device = (await STClient.Service.Ir.GetDevicesAsync(5)).FirstOrDefault(device => device.Codeset == tuple.codeSet);
-            if (device != null)
+            try
             {
-                var result = await device.SetVisibilityAsync(tuple.visible);
-                Logger.Info($"Device({tuple.codeSet}) visible {tuple.visible} Set. result: {result} {result.IsSuccess}");
+                var device = (await STClient.Service.Ir.GetDevicesAsync(5)).FirstOrDefault(device => device.Codeset == tuple.codeSet);
+                if (device != null)
+                {
+                    var result = await device.SetVisibilityAsync(tuple.visible);
+                    Logger.Info($"Device({tuple.codeSet}) visible {tuple.visible} Set. result: {result} {result.IsSuccess}");
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Info($"Set Ir Device visibility failed: {ex.Message}");
             }
         }
 
@@ -198,29 +219,43 @@ namespace SmartThingsPartialApp.SmartThingsCore
             Logger.Start();
             // The blast task is not awaited, so result holds the pending task and not the outcome
             // of the blast.
-            var result = (await STClient.Service.Ir.GetDevicesAsync(5)).FirstOrDefault(device => device.Codeset == tuple.codeSet)?.BlastIrAsync(tuple.irCommand);
-            Logger.Info($"Device({tuple.codeSet}) command {tuple.irCommand} Set.  result: {result}");
+            try
+            {
+                var result = (await STClient.Service.Ir.GetDevicesAsync(5)).FirstOrDefault(device => device.Codeset == tuple.codeSet)?.BlastIrAsync(tuple.irCommand);
+                Logger.Info($"Device({tuple.codeSet}) command {tuple.irCommand} Set.  result: {result}");
+            }
+            catch (Exception ex)
+            {
+                Logger.Info($"Blast Ir failed: {ex.Message}");
+            }
         }
 
         private async void GetAirconStateAsync(string codeset)
         {
             Logger.Start();
-            var irDevices = await STClient.Service.Ir.GetDevicesAsync(5);
-            var irDevice = irDevices.FirstOrDefault(device => device.Codeset == codeset);
-            // The state is fetched only when a matching device exists, and an empty or null state
-            // publishes nothing.
-            string state = irDevice != null ? await irDevice.GetAirconStateAsync() : null;
-            if (irDevice != null && !string.IsNullOrEmpty(state))
+            try
             {
-                var device = Convert(irDevice);
-                device.StateText = state;
-                IRRegistrationStateChanged?.OnNext(new Event<ChangedIRDevice>(
-                    new ChangedIRDevice()
-                    {
-                        IRDevice = device,
-                        ChangeState = STElementChangeState.Updated
-                    }));
-                Logger.Info($"Device({codeset}) command GetAirconStateAsync Set.  result: {state}");
+                var irDevices = await STClient.Service.Ir.GetDevicesAsync(5);
+                var irDevice = irDevices.FirstOrDefault(device => device.Codeset == codeset);
+                // The state is fetched only when a matching device exists, and an empty or null state
+                // publishes nothing.
+                string state = irDevice != null ? await irDevice.GetAirconStateAsync() : null;
+                if (irDevice != null && !string.IsNullOrEmpty(state))
+                {
+                    var device = Convert(irDevice);
+                    device.StateText = state;
+                    IRRegistrationStateChanged?.OnNext(new Event<ChangedIRDevice>(
+                        new ChangedIRDevice()
+                        {
+                            IRDevice = device,
+                            ChangeState = STElementChangeState.Updated
+                        }));
+                    Logger.Info($"Device({codeset}) command GetAirconStateAsync Set.  result: {state}");
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Info($"Get aircon state failed: {ex.Message}");
             }
         }
 
