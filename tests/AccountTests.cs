@@ -89,6 +89,17 @@ namespace Tests
         }
 
         [Fact]
+        public void EditProfileExitsWhenTheProfileCannotBeFetched()
+        {
+            // No account server: the profile request fails, so no page opens and the app ends.
+            var run = Run.Start("100", new[] { "LAUNCH_TYPE=EditProfile", "ACCOUNT_ID=alice@example.com" },
+                new[] { AccountApp, "sso.accounts=alice@example.com", "sso.login=1" }, "wait 3000\ndump\n");
+
+            Assert.Equal(0, run.Code);
+            Assert.DoesNotContain("Window size=", run.Out);
+        }
+
+        [Fact]
         public void ASignOutTheAccountServiceRefusesShowsTheErrorPopup()
         {
             var run = Run.Start("100", new[] { "LAUNCH_TYPE=MyAccount", "ACCOUNT_ID=alice@example.com" },

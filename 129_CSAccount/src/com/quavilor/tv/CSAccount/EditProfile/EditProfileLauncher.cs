@@ -20,7 +20,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
             return ModuleLaunchStatus.ERRORPARAM;
         }
 
-        public override void Launch(AppControlReceivedEventArgs e)
+        public async override void Launch(AppControlReceivedEventArgs e)
         {
             SSOLogger.Start();
             // With no extra data nothing is launched and the app is not exited either.
@@ -31,9 +31,18 @@ namespace com.quavilor.tv.CSAccount.EditProfile
 
                 if (!string.IsNullOrEmpty(accountId))
                 {
-                    // The returned task is not awaited, so Launch returns and logs End before the
-                    // profile request finishes; its status is discarded.
-                    Launcher(accountId);
+                    // The app exits unless the edit page has taken over.
+                    ModuleLaunchStatus status = ModuleLaunchStatus.ERRORPARAM;
+                    try
+                    {
+                        status = await Launcher(accountId);
+                    }
+                    catch (Exception ex)
+                    {
+                        SSOLogger.Err($"{ex.GetType()} : {ex.Message}");
+                    }
+                    if (ModuleLaunchStatus.RUNNING != status)
+                        SSOUtil.AppExit();
                 }
                 else
                 {
@@ -86,7 +95,7 @@ namespace com.quavilor.tv.CSAccount.EditProfile
 
                         PageParams pageParams = new PageParams() { Param1 = accountId };
                         PageManager.Instance.Launch(ModulePages.EDITPROFILEPAGE, pageParams);
-                        // EXIT_APP here means the edit page has taken over.
+                        // RUNNING here means the edit page has taken over.
                         return ModuleLaunchStatus.RUNNING;
                     }
                 }
