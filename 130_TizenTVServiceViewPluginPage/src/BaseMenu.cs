@@ -324,7 +324,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
 			foreach (MenuItemData d in dataList)
 			{
-				d.Hide?.Invoke();
+				d?.Hide?.Invoke();
 			}
 
 			buttonListOption.Hide();
