@@ -173,6 +173,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (main == null)
                 {
                     main = new UIPlate();
+                    dummyFrame.Add(main);
                 }
                 
                 switch (shapeType)
