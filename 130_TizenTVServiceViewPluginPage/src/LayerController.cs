@@ -193,7 +193,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// Called by a row's view model when that row has to give up focus. Rows are tried from the
         /// current row downward in the list, then back toward the top. For example, with current
-        /// row 2 and 5 rows, the order is 2, 3, 4, then 2, 1. If no row accepts focus, the second
+        /// row 2 and 5 rows, the order is 2, 3, 4, then 1, 0. If no row accepts focus, the second
         /// depth is disabled.
         /// </summary>
         private void ReturnFocus()
@@ -213,8 +213,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             for (int i = 0; i < currentCount; i++)
             {
-                FSLogger.Debug($"CurrentTileCount ReturnFocus currentCount - i : {currentCount - i}");
-                CurrentTileCount = currentCount - i;
+                FSLogger.Debug($"CurrentTileCount ReturnFocus currentCount - 1 - i : {currentCount - 1 - i}");
+                CurrentTileCount = currentCount - 1 - i;
                 if (TrySetFocus(SetFocusType.AutoFocus))
                 {
                     FSLogger.Info($"Return to {CurrentTileCount} layer");
