@@ -266,8 +266,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // says.
                 TitleData.Height = titleType == "none" ? 0 : layerDetail?.portrait_title_height > 0 ? layerDetail.portrait_title_height : TitleData.Height;
                 // Without a portrait font size, the already converted TitleData.PointSize is
-                // passed through GetPointSize again.
-                TitleData.PointSize = VPGUIConfig.GetPointSize(layerDetail?.portrait_title_font_size > 0 ? layerDetail.portrait_title_font_size : TitleData.PointSize);
+                // kept as it is.
+                TitleData.PointSize = layerDetail?.portrait_title_font_size > 0 ? VPGUIConfig.GetPointSize(layerDetail.portrait_title_font_size) : TitleData.PointSize;
                 ItemGap = layerDetail?.portrait_item_gap >= 0 ? layerDetail.portrait_item_gap : ItemGap;
                 GroupGap = layerDetail?.portrait_group_gap >= 0 ? layerDetail.portrait_group_gap : GroupGap;
                 FocusedScale = layerDetail?.portrait_focused_scale > 0 ? layerDetail.portrait_focused_scale : FocusedScale;
