@@ -153,10 +153,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // above.
                 if (mode != TtsPlayer.Mode.Remove && mode != TtsPlayer.Mode.RemoveItemFocus)
                 {
-                    text = text + $"{ResourceTts.Text(ResourceTts.TextType.MixItems)}, ";
-                    // Group title and subtitle are part of the format string too, so braces in
-                    // them would throw here.
-                    text = string.Format(text, groupCount.ToString());
+                    string countText = $"{ResourceTts.Text(ResourceTts.TextType.MixItems)}, ";
+                    // Only the item-count resource is used as the format string; group title and
+                    // subtitle are appended as plain text.
+                    text = text + string.Format(countText, groupCount.ToString());
                 }
             }
 
