@@ -110,26 +110,26 @@ namespace Tizen.TV.Service.ViewPlugin.Page {
         }
 
         /// <summary>
-        /// Reveals one more group per call, capped at the total. Returns true once every visible
+        /// Reveals one more group per call, capped at the last group index. Returns true once every visible
         /// group is shown. With a sync range of 3, maxGroupCount starts at 2, so the fourth group
         /// appears on the first call.
         /// </summary>
         public bool PageShown() {
             this.maxGroupCount++;
-            if (this.maxGroupCount >= this.totalVisibleGroupCount) {
-                this.maxGroupCount = this.totalVisibleGroupCount;
+            if (this.maxGroupCount >= this.totalVisibleGroupCount - 1) {
+                this.maxGroupCount = this.totalVisibleGroupCount - 1;
             }
 
             FSLogger.Debug($"{LogTag}.{this.maxGroupCount}th...");
             this.UpdateAndNotifyViewChange();
 
-            return this.maxGroupCount == this.totalVisibleGroupCount;
+            return this.maxGroupCount == this.totalVisibleGroupCount - 1;
         }
 
         /// <summary>
         /// Reads true while some visible groups are still held back by the maxGroupCount cap.
         /// </summary>
-        public bool HasUnloadItems => this.maxGroupCount < totalVisibleGroupCount;
+        public bool HasUnloadItems => this.maxGroupCount < totalVisibleGroupCount - 1;
 
         public void RemoveViewModel() {
             var childList = this.edenModel.GetChildren(root);
