@@ -105,18 +105,21 @@ namespace TermsAndPPPage.Presenters
                 }
 
                 SSOLogger.Info($"{TermsDataInfo}");
-                // Signalled by the download callback that completes the last term; the wait below
-                // blocks until then or until the timeout.
-                var timeout = new AutoResetEvent(false);
+                // Completed by the download callback that completes the last term; the wait below
+                // lasts until then or until the timeout, without blocking the calling thread.
+                var timeout = new TaskCompletionSource<bool>();
                 // This task only starts the requests; finishing it does not mean the bodies have
                 // arrived.
                 var parseTask = Task.Factory.StartNew(() =>
                 {
                     var locker = new object();
                     var currentCount = 0;
-                    // With zero terms no callback ever runs, so the event is never set and the
-                    // wait below runs its full timeout.
+                    // With zero terms no callback ever runs, so the wait is completed here at once.
                     int allCount = TermsDataInfo.Terms.Term.Count;
+                    if (allCount == 0)
+                    {
+                        timeout.TrySetResult(true);
+                    }
                     foreach (var term in TermsDataInfo.Terms.Term)
                     {
                         SSOOpenAPI.Get(new Dictionary<string, string>(), term.Url, (cbName, data, returnCode) =>
@@ -130,12 +133,12 @@ namespace TermsAndPPPage.Presenters
                             }
 
                             // This check sits outside the lock, so two callbacks can both see the
-                            // final count and set the event twice, which is harmless for an
-                            // AutoResetEvent.
+                            // final count and complete the wait twice, which is harmless because
+                            // TrySetResult ignores the second call.
                             if (currentCount >= allCount)
                             {
                                 SSOLogger.Info($"timeout.Set");
-                                timeout.Set();
+                                timeout.TrySetResult(true);
                             }
                         },
                         String.Empty, true);
@@ -146,12 +149,10 @@ namespace TermsAndPPPage.Presenters
 
                 // The wait lasts at most 60000 ms, that is one minute; the TimeoutException is
                 // caught below and only logged, so it never sets the server-down flag.
-                if (!timeout.WaitOne(60000))
+                if (await Task.WhenAny(timeout.Task, Task.Delay(60000)) != timeout.Task)
                 {
-                    timeout.Dispose();
                     throw new TimeoutException("DynamicMyAccountAppJson timeout");
                 }
-                timeout.Dispose();
             }
             catch (System.Exception ex)
             {
