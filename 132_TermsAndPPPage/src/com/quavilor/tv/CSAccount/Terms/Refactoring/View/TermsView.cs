@@ -171,6 +171,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
                     SetFocusItem(focus);
                 }
                 Common_Data.StartTts(MyAccountTextResources.MyAccountTextResources.Resources.COM_SID_CLOSE + ", " + MyAccountTextResources.MyAccountTextResources.Resources.COM_IDS_CATEGORY_CALENDAR_BUTTON); // close BUTTON
+                BackKeyEventHandler();
             }
             else if (e.EventType == PopupBase.EventTypes.Back)
             {
