@@ -7,8 +7,7 @@ using ZenlaLix.Enum;
 namespace ZenlaLix.AppCoreData
 {
     /// <summary>
-    /// Favourite entry. Equals uses FavoriteId only, but GetHashCode also mixes in LocationId, so
-    /// two equal favourites in different locations hash differently.
+    /// Favourite entry. Equals and GetHashCode both use FavoriteId only.
     /// </summary>
     public class Favorite : IEqualityComparer<Favorite>, IComparable<Favorite>, ICloneable
     {
@@ -109,8 +108,8 @@ namespace ZenlaLix.AppCoreData
 
         public override int GetHashCode()
         {
-            // Throws if either FavoriteId or LocationId is null.
-            return this.FavoriteId.GetHashCode() ^ this.LocationId.GetHashCode();
+            // Throws if FavoriteId is null.
+            return this.FavoriteId.GetHashCode();
         }
 
         public override bool Equals(object obj)
@@ -120,7 +119,7 @@ namespace ZenlaLix.AppCoreData
 
         public override string ToString()
         {
-            return $"{{FavoriteId:{this.FavoriteId}, LocationId:{this.LocationId}, MemberId:{this.MemberId}, FavoriteType:{this.FavoriteType}, AlignOrder:{this.AlignOrder}, Member:{this.Member}}}";
+            return $"{{FavoriteId:{this.FavoriteId}, LocationId:{this.LocationId}, MemberId:{this.MemberId}, FavoriteType:{(this.MemberType == null ? FavoriteType.Unknown : this.FavoriteType)}, AlignOrder:{this.AlignOrder}, Member:{this.Member}}}";
         }
     }
 }
