@@ -7,8 +7,8 @@ using ZenlaLix.Enum;
 namespace ZenlaLix.AppCoreData
 {
     /// <summary>
-    /// Installed app entry holding its data items. Equality uses InstalledAppId only, while the
-    /// hash also mixes in EndPointAppId.
+    /// Installed app entry holding its data items. Equality and the hash both use InstalledAppId
+    /// only.
     /// </summary>
     public class Life : IEqualityComparer<Life>, ICloneable
     {
@@ -70,8 +70,8 @@ namespace ZenlaLix.AppCoreData
 
         public override int GetHashCode()
         {
-            // Throws when EndPointAppId is null, which is its default after construction.
-            return this.InstalledAppId.GetHashCode() ^ this.EndPointAppId.GetHashCode();
+            // Uses InstalledAppId only, matching Equals.
+            return this.InstalledAppId?.GetHashCode() ?? 0;
         }
 
         public int GetHashCode(Life obj)
