@@ -34,7 +34,7 @@ namespace ZenlaLix.AppCoreData
 		}
 
 		/// <summary>
-		/// IconInfo is cloned unconditionally, so Clone throws when no icon was set.
+		/// IconInfo is cloned when set, and left null otherwise.
 		/// </summary>
 		public object Clone()
 		{
@@ -48,7 +48,7 @@ namespace ZenlaLix.AppCoreData
 				SoundOutput = SoundOutput,
 				ActionState = ActionState,
 				DeviceType = DeviceType,
-				IconInfo = IconInfo.Clone() as DeviceIcon
+				IconInfo = IconInfo?.Clone() as DeviceIcon
 			};
 		}
 
