@@ -35,7 +35,7 @@ namespace ZenlaLix.AppCoreData
 				Serial = Serial,
 				Category = Category,
 				D2DDeviceType = D2DDeviceType,
-				IconInfo = IconInfo.Clone() as DeviceIcon
+				IconInfo = IconInfo?.Clone() as DeviceIcon
 			};
 		}
 
