@@ -45,7 +45,8 @@ namespace MobileBFF.Gateway.Handler
             },
             (Exception exception) =>
             {
-
+                Log.Error(Tag, "LaunchExtSourceTileHandler - Handle Error " + exception.Message);
+                sendResponse(ConvertLaunchResponse(request, -1));
             }
             , () =>
             {
