@@ -50,6 +50,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ALaunchWhoseUseCaseFailsIsAnsweredFail()
+        {
+            string root = Run.NewRoot();
+            // No requestId: the use case reports an error.
+            var run = Run.Start("122", new string[0], Settings(root),
+                "wait 2000\n" + Iot("launch.function", "4") + "until \"seqId\":\"4\",\"statusCode\"\nquit\n", root);
+
+            Assert.Contains("\"id\":\"launch.function\",\"seqId\":\"4\",\"statusCode\":\"100\",\"response\":{\"status\":\"fail\"}", run.Out);
+        }
+
+        [Fact]
         public void SmartViewRequestsAreAnsweredToThePhoneThatSentThem()
         {
             string root = Run.NewRoot();

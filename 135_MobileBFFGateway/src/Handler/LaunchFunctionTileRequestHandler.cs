@@ -30,14 +30,18 @@ namespace MobileBFF.Gateway.Handler
             object id;
             request.Params.TryGetValue("requestId", out id);
             _functionsLaunch?.SetLaunchFunctionTileId(id != null ? id.ToString() : null);
-            // Only the result callback sends a reply; the error and completion callbacks do
-            // nothing, so those paths send no reply.
+            // The result callback sends the mapped reply and the error callback sends a "fail"
+            // reply; the completion callback does nothing.
             _functionsLaunch?.Execute(ret =>
             {
                 Tizen.Log.Info(Tag, "LaunchFunctionTileRequestHandler - Handle " + "Result ");
                 Tizen.Log.Info(Tag, JsonConvert.SerializeObject(ret));
                 sendResponse(ConvertLaunchResponse(request, ret));
-            }, exception => { }, () => {});
+            }, exception =>
+            {
+                Tizen.Log.Error(Tag, "LaunchFunctionTileRequestHandler - Handle " + "Error " + exception?.Message);
+                sendResponse(ConvertLaunchResponse(request, 0));
+            }, () => {});
             Tizen.Log.Info(Tag, "Select Done");
 	     
         }
