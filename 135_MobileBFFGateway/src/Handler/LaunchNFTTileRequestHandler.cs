@@ -42,7 +42,11 @@ namespace MobileBFF.Gateway.Handler
                 Tizen.Log.Info(Tag, "LaunchNFTTileRequestHandler - Handle " + "Result ");
                 Tizen.Log.Info(Tag, JsonConvert.SerializeObject(ret));
                 sendResponse(ConvertLaunchResponse(request, ret));
-            }, exception => { }, () => {});
+            }, exception =>
+            {
+                Tizen.Log.Error(Tag, "LaunchNFTTileRequestHandler - Handle error " + exception);
+                sendResponse(ConvertLaunchResponse(request, new AppTile { Title = "fail", Id = id?.ToString() }));
+            }, () => {});
             Tizen.Log.Info(Tag, "LaunchNFTTileRequestHandler done");
         }
 
