@@ -30,14 +30,17 @@ namespace MobileBFF.Gateway.Handler
             object id;
             request.Params.TryGetValue("requestId", out id);
             _appTiles?.SetLaunchAppTileId(id != null ? id.ToString() : null);
-            // The reply is sent only from the result callback; the error and completion callbacks
-            // are empty, so no reply goes out for those paths.
+            // The result and error callbacks send a reply; the completion callback is empty.
             _appTiles?.Execute(ret =>
             {
                 Tizen.Log.Info(Tag, "LaunchAppTileRequestHandler - Handle " + "Result ");
                 Tizen.Log.Info(Tag, JsonConvert.SerializeObject(ret));
                 sendResponse(ConvertLaunchResponse(request, ret));
-            }, exception => { }, () => {});
+            }, exception =>
+            {
+                Tizen.Log.Error(Tag, "LaunchAppTileRequestHandler - Handle error " + exception);
+                sendResponse(ConvertLaunchResponse(request, 0));
+            }, () => {});
             Tizen.Log.Info(Tag, "LaunchAppTileRequestHandler Completed");
         }
 

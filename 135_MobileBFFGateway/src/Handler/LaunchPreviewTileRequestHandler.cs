@@ -31,14 +31,17 @@ namespace MobileBFF.Gateway.Handler
             object id;
             request.Params.TryGetValue("requestId", out id);
             _launchTile?.SetLaunchAppTileId(id != null ? id.ToString() : null);
-            // Only the result callback produces a reply; the error and completion callbacks are
-            // empty.
+            // The result and error callbacks produce a reply; the completion callback is empty.
             _launchTile?.Execute(ret =>
             {
                 Tizen.Log.Info(Tag, "GetLaunchTileHandler - Handle " + "Result ");
                 Tizen.Log.Info(Tag, JsonConvert.SerializeObject(ret));
                 sendResponse(ConvertLaunchResponse(request, ret));
-            }, exception => { }, () => {});
+            }, exception =>
+            {
+                Tizen.Log.Error(Tag, "LaunchPreviewTileRequestHandler - Handle error " + exception);
+                sendResponse(ConvertLaunchResponse(request, 0));
+            }, () => {});
             Tizen.Log.Info(Tag, "Select Done");  
 
         }
