@@ -30,13 +30,17 @@ namespace MobileBFF.Gateway.Handler
 
             _multiviewService?.SetID(id != null ? id.ToString() : null);
 
-            // Only a result produces a response; the error and completion callbacks are empty.
+            // A result or an error produces a response; the completion callback is empty.
             _multiviewService?.Execute(ret =>
             {
                 Tizen.Log.Info(Tag, "LaunchSavedModeHandler - Handle " + "Result ");
                 Tizen.Log.Info(Tag, JsonConvert.SerializeObject(ret));
                 sendResponse(ConvertResponse(request, ret));
-            }, exception => { }, () => {});
+            }, exception =>
+            {
+                Tizen.Log.Error(Tag, "LaunchSavedModeHandler - Handle " + "Error " + exception?.Message);
+                sendResponse(ConvertResponse(request, 0));
+            }, () => {});
             Tizen.Log.Info(Tag, "set Done");
 	     
         }
