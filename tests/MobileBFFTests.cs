@@ -61,6 +61,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ASetLuxRequestWithoutAValueIsAnsweredFail()
+        {
+            string root = Run.NewRoot();
+            var run = Run.Start("122", new string[0], Settings(root),
+                "wait 2000\n" + Iot("set.lux.value", "5") + "until \"seqId\":\"5\",\"statusCode\"\nquit\n", root);
+
+            Assert.Contains("\"id\":\"set.lux.value\",\"seqId\":\"5\",\"statusCode\":\"100\",\"response\":{\"status\":\"fail\"}", run.Out);
+        }
+
+        [Fact]
         public void SmartViewRequestsAreAnsweredToThePhoneThatSentThem()
         {
             string root = Run.NewRoot();

@@ -25,6 +25,11 @@ namespace MobileBFF.Gateway.Handler
         {
             Log.Debug(Tag, "SetLuxValueHandler - Handle " + request.ToString());
             request.Params.TryGetValue("value", out object value);
+            if (value == null)
+            {
+                sendResponse(ConvertResponse(request, false));
+                return;
+            }
             _fmsService?.SetValue(value.ToString());
             _fmsService?.Execute(
                 (ret) =>
