@@ -264,9 +264,9 @@ namespace Tizen.TV.GarvaVel
             if (ret != Error.None)
             {
                 Logger.Error($"ClientStartActiveSearchAll failed");
-                // On a native failure this returns early without removing the entry from
-                // searchTaskSourceDic, so every later search for this service name is refused
-                // until Dispose clears it.
+                // On a native failure the entry is removed from searchTaskSourceDic so later
+                // searches for this service name are not refused.
+                searchTaskSourceDic.TryRemove(serviceName, out _);
                 return EndpointDiscoveryResult.DISCOVERY_RESULT_INVALID;
             }
 
@@ -462,8 +462,13 @@ namespace Tizen.TV.GarvaVel
 
            var ret = Interop3.SmartthingsPlugin.Load(SmartthingsUtilAPI.StringSet(pluginName), RefPluginLoadedCb, IntPtr.Zero);
             Logger.Error($"PluginLoadAsync({pluginName}), ret:{ret}");
-            // The load result is awaited even when Load returns an error; completion depends on
-            // PluginLoadedCb or on Dispose, which sets LOAD_RESULT_LOADING_FAILED.
+            if (ret != Error.None)
+            {
+                pluginTaskSourceDic.TryRemove(pluginName, out _);
+                return PluginLoadResult.LOAD_RESULT_LOADING_FAILED;
+            }
+            // Once Load succeeds, completion depends on PluginLoadedCb or on Dispose, which sets
+            // LOAD_RESULT_LOADING_FAILED.
             PluginLoadResult loadResult = await taskSource.Task;
 
             if (pluginTaskSourceDic.TryRemove(pluginName, out var removedItem) == false)
