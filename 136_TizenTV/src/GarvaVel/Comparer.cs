@@ -8,7 +8,7 @@ namespace Tizen.TV.GarvaVel
         /// <summary>
         /// Classifies keys as added, removed or updated between two snapshots. A null curr leaves
         /// AddedDict and UpdatedDict null, and a null last leaves RemovedDict null. If only one
-        /// side is null, the lambdas referencing the other side throw.
+        /// side is null, every key on the other side counts as added or removed.
         /// </summary>
         public static CompareResult<T> Compare<T>(in Dictionary<string, T> last, in Dictionary<string, T> curr)
         {
@@ -28,7 +28,7 @@ namespace Tizen.TV.GarvaVel
             // Added means a key is present in curr but not in last. Example: last {a,b}, curr
             // {b,c} gives added {c}.
             result.AddedDict = curr?
-                .Where(item => !last.ContainsKey(item.Key))
+                .Where(item => last == null || !last.ContainsKey(item.Key))
                 .ToDictionary(item => item.Key, item => item.Value);
         }
 
@@ -37,7 +37,7 @@ namespace Tizen.TV.GarvaVel
             // Removed means a key is in last but missing from curr. With the same example the
             // result is {a}.
             result.RemovedDict = last?
-                .Where(item => !curr.ContainsKey(item.Key))
+                .Where(item => curr == null || !curr.ContainsKey(item.Key))
                 .ToDictionary(item => item.Key, item => item.Value);
         }
 
@@ -47,7 +47,7 @@ namespace Tizen.TV.GarvaVel
             // without an Equals override compare by reference, so a fresh object with the same
             // data counts as updated. A null value in curr throws.
             result.UpdatedDict = curr?
-                .Where(item => last.ContainsKey(item.Key))
+                .Where(item => last != null && last.ContainsKey(item.Key))
                 .Where(item => !item.Value.Equals(last[item.Key]))
                 .ToDictionary(item => item.Key, item => item.Value);
         }
