@@ -103,15 +103,14 @@ namespace Tizen.TV.GarvaVel
         /// </summary>
         protected override void ApplyDeferredData()
         {
-            foreach (KeyValuePair<string, PropertyList> item in DeferredData)
+            foreach (KeyValuePair<string, PropertyList> item in DeferredData.ToList())
             {
                 var deviceId = item.Key;
                 var propertyList = item.Value;
                 if (Data.ContainsKey(deviceId))
                 {
                     Update(ServiceNames.SmartThings, propertyList);
-                    // This removes from DeferredData while the foreach is still enumerating it, so
-                    // the loop throws on the next step after a successful apply.
+                    // The foreach walks a copy of DeferredData, so removing from it here is safe.
                     DeferredData.Remove(deviceId);
                     Logger.Info("deviceId:" + deviceId + " deferred data removed");
                 }
