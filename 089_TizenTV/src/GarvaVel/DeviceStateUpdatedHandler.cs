@@ -78,8 +78,12 @@ namespace Tizen.TV.GarvaVel
                     // leaves the previous list in place instead of clearing it.
                     if(numOfSubDeviceCards > 0)
                     {
-                        // Can assign null when the card list JSON fails to parse.
-                        device.SubDevices = RetrieveSubDevices(subDeviceCardListInfo);
+                        // A parse failure yields null, and the earlier list is then kept.
+                        var subDevices = RetrieveSubDevices(subDeviceCardListInfo);
+                        if (subDevices != null)
+                        {
+                            device.SubDevices = subDevices;
+                        }
                     }                
 
                     string after = device.ToString();

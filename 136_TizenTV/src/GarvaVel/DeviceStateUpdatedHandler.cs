@@ -93,8 +93,12 @@ namespace Tizen.TV.GarvaVel
                     // cleared here.
                     if (numOfSubDeviceCards > 0)
                     {
-                        // A parse failure yields null, which replaces any earlier list.
-                        device.SubDevices = RetrieveSubDevices(subDeviceCardListInfo);
+                        // A parse failure yields null, and the earlier list is then kept.
+                        var subDevices = RetrieveSubDevices(subDeviceCardListInfo);
+                        if (subDevices != null)
+                        {
+                            device.SubDevices = subDevices;
+                        }
                     }
 
                     String after = device.ToString();
