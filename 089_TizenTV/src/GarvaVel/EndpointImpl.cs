@@ -41,10 +41,16 @@ namespace Tizen.TV.GarvaVel
 
 
         /// <summary>
-        /// Dispose only sets the flag and suppresses finalization; it does not call Destroy.
+        /// Destroys the native endpoint, since suppressing finalization stops the finalizer from
+        /// running.
         /// </summary>
         public void Dispose()
         {
+            if (!disposed)
+            {
+                Destroy();
+            }
+
             Dispose(true);
             GC.SuppressFinalize(this);
         }

@@ -16,7 +16,7 @@ namespace Tizen.TV.GarvaVel
 
         /// <summary>
         /// Native endpoint handle owned by this instance, created or copied in the constructor and
-        /// destroyed only in the finalizer.
+        /// destroyed on Dispose or in the finalizer.
         /// </summary>
         private IntPtr endpoint = IntPtr.Zero;
 
@@ -51,8 +51,13 @@ namespace Tizen.TV.GarvaVel
         /// </summary>
         public void Dispose()
         {
-            // Suppressing finalization after Dispose stops the finalizer from running, so Destroy
-            // is never called and the native endpoint is not released.
+            // The native endpoint is released here, since suppressing finalization stops the
+            // finalizer from running.
+            if (!disposed)
+            {
+                Destroy();
+            }
+
             Dispose(true);
             GC.SuppressFinalize(this);
         }
