@@ -116,9 +116,13 @@ namespace Tizen.TV.GarvaVel
             PropertyList result = await Requester.RequestAsync(param);
             bool isSuccess = false;
             result.ReadProperty(PropertyKey.Result, ref isSuccess);
+            // As with the types query, a failed call returns an empty list without parsing.
+            if (!isSuccess)
+            {
+                return new List<string>();
+            }
+
             string jsonStr = string.Empty;
-            // Unlike the types query, the result flag is only logged here; a failed call still
-            // passes its JSON to the parser.
             result.ReadProperty(IrPropertyKey.ManualBrands, ref jsonStr);
             Logger.Info($"result:{isSuccess}, {jsonStr}");
             return ParseManualBrandsJson(jsonStr);
