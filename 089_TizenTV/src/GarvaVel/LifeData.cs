@@ -16,6 +16,15 @@ namespace Tizen.TV.GarvaVel
         public event EventHandler<LifeRemovedArgs> Removed;
         public event EventHandler<DataReadyArgs> DataReady;
 
+        private string updateLocationId = string.Empty;
+
+        public override void Update(in Dictionary<string, ILife> newData, string locationId)
+        {
+            // Compare narrows to this location when the new data is empty.
+            updateLocationId = locationId;
+            base.Update(in newData, locationId);
+        }
+
         protected override CompareResult<ILife> Compare(in Dictionary<string, ILife> newData)
         {
             // The base result is computed first; the per-location filtering below only narrows it
@@ -31,6 +40,12 @@ namespace Tizen.TV.GarvaVel
                 // Taking the first item is enough because the base compare requires every item in
                 // a non-empty batch to share one location id.
                 locationId = newData.First().Value.LocationId;
+                result.LocationId = locationId;
+            }
+            else
+            {
+                // With no new entries the location id is the one the update was made for.
+                locationId = updateLocationId;
                 result.LocationId = locationId;
             }
 

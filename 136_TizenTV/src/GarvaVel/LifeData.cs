@@ -16,6 +16,15 @@ namespace Tizen.TV.GarvaVel
         public event EventHandler<LifeRemovedArgs> Removed;
         public event EventHandler<DataReadyArgs> DataReady;
 
+        private string updateLocationId = string.Empty;
+
+        public override void Update(in Dictionary<string, ILife> newData, string locationId)
+        {
+            // Compare narrows to this location when the new data is empty.
+            updateLocationId = locationId;
+            base.Update(in newData, locationId);
+        }
+
         /// <summary>
         /// Lifes are tied to one location: the first new entry sets the location id, and all added,
         /// removed and updated sets are narrowed to it.
@@ -24,11 +33,15 @@ namespace Tizen.TV.GarvaVel
         {
             CompareResult<ILife> compareResult = base.Compare(in newData);
             string locationId = string.Empty;
-            // With no new entries the location id stays empty, so only lifes whose LocationId is
-            // empty survive the filter.
+            // With no new entries the location id is the one the update was made for.
             if(newData.Count > 0)
             {
                 locationId = newData.First().Value.LocationId;
+                compareResult.LocationId = locationId;
+            }
+            else
+            {
+                locationId = updateLocationId;
                 compareResult.LocationId = locationId;
             }
             
