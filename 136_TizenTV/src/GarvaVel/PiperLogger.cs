@@ -100,15 +100,17 @@ namespace Tizen.TV.GarvaVel
         }
 
         /// <summary>
-        /// When the timer fires, this sends everything and then clears both stores. The clear in
-        /// finally runs even on failure, so failed sends are dropped, not retried.
+        /// When the timer fires, this takes everything out of both stores and sends it. On failure,
+        /// finally clears both stores, so failed sends are dropped, not retried.
         /// </summary>
         private async void OnTimedEvent(Object source, ElapsedEventArgs args)
         {
             DetailLogger.Info($"[Piper] Flushing Event was raised at {args.SignalTime.ToString("yyyy:MM:dd-HH:mm:ss")}");
+            bool flushed = false;
             try
             {
                 await FlushAllAsync();
+                flushed = true;
             }
             catch (OperationCanceledException e)
             {
@@ -119,12 +121,15 @@ namespace Tizen.TV.GarvaVel
             }
             finally
             {
-                // Events added between the snapshot and this clear are lost without being sent.
+                // When the flush fails, events added between the snapshot and this clear are lost without being sent.
                 lock (locker)
                 {
-                    countableDict?.Clear();
-                    uncountableBag?.Clear();
-                    timer.Enabled = false;
+                    if (!flushed)
+                    {
+                        countableDict?.Clear();
+                        uncountableBag?.Clear();
+                        timer.Enabled = false;
+                    }
                     DetailLogger.Info($"[Piper] Flushing Event DONE");
                 }
             }
@@ -146,10 +151,13 @@ namespace Tizen.TV.GarvaVel
 
                 lock (locker)
                 {
-                    // Snapshot under the lock, so items can be sent without holding it. A HashSet
+                    // Snapshot and empty both stores under the lock, so items can be sent without
+                    // holding it and events added meanwhile wait for the next flush. A HashSet
                     // uses reference equality for PiperItem, so each added event stays separate.
                     countables = countableDict?.ToDictionary(x => x.Key, y => y.Value);
                     uncountables = uncountableBag?.ToHashSet<PiperItem>();
+                    countableDict?.Clear();
+                    uncountableBag?.Clear();
                 }
                 Logger.Info($"[piper][Countable:{countables?.Count}] Trying to flush Countable items");
                 foreach (var item in countables)
@@ -179,9 +187,7 @@ namespace Tizen.TV.GarvaVel
                 }
                 lock (locker)
                 {
-                    countableDict?.Clear();
-                    uncountableBag?.Clear();
-                    timer.Enabled = false;
+                    timer.Enabled = !countableDict.IsEmpty || !uncountableBag.IsEmpty;
 
                     Logger.Info($"[piper] Flush task DONE. sent count: {sentCount}");
                 }
