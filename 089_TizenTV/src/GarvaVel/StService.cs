@@ -175,8 +175,7 @@ namespace Tizen.TV.GarvaVel
 
         public async Task<LocksmithKeyValueResult> CreateLocksmithKeyValueAsync(string key, string value)
         {
-            Logger.Info($"CreateLocksmithKeyValueAsync() key : " + key +
-                ", value : " + value);
+            Logger.Info($"CreateLocksmithKeyValueAsync() key : " + key);
 
             var requestParam = new CreateLocksmithKeyValueParam(key, value);
             var propertyList = await Requester.RequestAsync(requestParam);
@@ -214,8 +213,7 @@ namespace Tizen.TV.GarvaVel
 
         public async Task<LocksmithKeyValueResult> UpdateLocksmithKeyValueAsync(string key, string value)
         {
-            Logger.Info($"UpdateLocksmithKeyValueAsync() key : " + key +
-                ", value : " + value);
+            Logger.Info($"UpdateLocksmithKeyValueAsync() key : " + key);
 
             var requestParam = new UpdateLocksmithKeyValueParam(key, value);
             var propertyList = await Requester.RequestAsync(requestParam);

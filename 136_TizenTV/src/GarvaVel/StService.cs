@@ -207,8 +207,8 @@ namespace Tizen.TV.GarvaVel
 
         public async Task<LocksmithKeyValueResult> CreateLocksmithKeyValueAsync(string key, string value)
         {
-            // This log line writes both the key and the value in plain text.
-            Logger.Info("CreateLocksmithKeyValueAsync() key : " + key + ", value : " + value);
+            // This log line writes the key in plain text.
+            Logger.Info("CreateLocksmithKeyValueAsync() key : " + key);
 
             CreateLocksmithKeyValueParam param = new CreateLocksmithKeyValueParam(key, value);
 
@@ -248,7 +248,7 @@ namespace Tizen.TV.GarvaVel
 
         public async Task<LocksmithKeyValueResult> UpdateLocksmithKeyValueAsync(string key, string value)
         {
-            Logger.Info("UpdateLocksmithKeyValueAsync() key : " + key + ", value : " + value);
+            Logger.Info("UpdateLocksmithKeyValueAsync() key : " + key);
 
             UpdateLocksmithKeyValueParam param = new UpdateLocksmithKeyValueParam(key, value);
 
