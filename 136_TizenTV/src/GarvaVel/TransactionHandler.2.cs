@@ -108,8 +108,13 @@ namespace Tizen.TV.GarvaVel
             {
                 Logger.Info($"Disposing! remained transaction count: {transactions.Count}");
                 // This loop runs outside the lock. Completing a task can resume its awaiter, and
-                // RemoveTransaction may then change the dictionary while it is being enumerated.
-                foreach (var kvp in transactions)
+                // RemoveTransaction may then change the dictionary, so the loop walks a copy.
+                List<KeyValuePair<IntPtr, Transaction>> pending;
+                lock (lockObject)
+                {
+                    pending = new List<KeyValuePair<IntPtr, Transaction>>(transactions);
+                }
+                foreach (var kvp in pending)
                 {
                     IntPtr handle = kvp.Key;
 
