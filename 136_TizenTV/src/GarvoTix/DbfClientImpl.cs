@@ -202,7 +202,12 @@ namespace Tizen.TV.GarvoTix
             // The device id is copied into unmanaged memory and passed as the native user data.
             // The result callback reads the id back from its user_data argument, which ties each
             // reply to the device that was asked.
-            DbfError ret = Interop.DigitalButlerClient.DbfClientGetProperty(dbfClient, session_h, property_list_h, RefDbfClientGetPropertyResultCb, timeout, ref user_data, Marshal.StringToHGlobalAnsi(deviceId));
+            IntPtr deviceIdPtr = Marshal.StringToHGlobalAnsi(deviceId);
+            DbfError ret = Interop.DigitalButlerClient.DbfClientGetProperty(dbfClient, session_h, property_list_h, RefDbfClientGetPropertyResultCb, timeout, ref user_data, deviceIdPtr);
+            if (ret != DbfError.DBF_ERROR_NONE)
+            {
+                Marshal.FreeHGlobal(deviceIdPtr);
+            }
             Log.Info(Definition.LogTag, String.Format("ret: {0}, service:{1}, deviceId:{2}, propertyName:{3}, timeout:{4}", ret, serviceName, deviceId, propertyList.GetName(), timeout));
             return (ret == DbfError.DBF_ERROR_NONE) ? true : false;
         }
@@ -224,7 +229,12 @@ namespace Tizen.TV.GarvoTix
                 return false;
             }
 
-            DbfError ret = Interop.DigitalButlerClient.DbfClientSetProperty(dbfClient, session_h, property_list_h, RefDbfClientSetPropertyResultCb, timeout, ref user_data, Marshal.StringToHGlobalAnsi(deviceId));
+            IntPtr deviceIdPtr = Marshal.StringToHGlobalAnsi(deviceId);
+            DbfError ret = Interop.DigitalButlerClient.DbfClientSetProperty(dbfClient, session_h, property_list_h, RefDbfClientSetPropertyResultCb, timeout, ref user_data, deviceIdPtr);
+            if (ret != DbfError.DBF_ERROR_NONE)
+            {
+                Marshal.FreeHGlobal(deviceIdPtr);
+            }
             Log.Info(Definition.LogTag, String.Format("ret: {0}, service:{1}, deviceId:{2}, propertyName:{3}, timeout:{4}", ret, serviceName, deviceId, propertyList.GetName(), timeout));
             return (ret == DbfError.DBF_ERROR_NONE) ? true : false;
         }
@@ -499,6 +509,7 @@ namespace Tizen.TV.GarvoTix
             // user_data carries the ANSI device id that DbfClientGetProperty allocated, so it is
             // decoded here rather than looked up from the session.
             string deviceId = Marshal.PtrToStringAnsi(user_data);
+            Marshal.FreeHGlobal(user_data);
             Log.Info(Definition.LogTag, String.Format("GET result: {0}, propertyName:{1}, deviceId:{2}", result, name, deviceId));
             InvokeGetPropertyResult(deviceId, property_list, result);
         }
@@ -509,6 +520,7 @@ namespace Tizen.TV.GarvoTix
             // Same as the get path: user_data is the ANSI device id passed in by
             // DbfClientSetProperty.
             string deviceId = Marshal.PtrToStringAnsi(user_data);
+            Marshal.FreeHGlobal(user_data);
             Log.Info(Definition.LogTag, String.Format("SET result: {0}, propertyName:{1}, deviceId{2}", result, name, deviceId));
             InvokeSetPropertyResult(deviceId, property_list, result);
         }
