@@ -6,8 +6,8 @@ using Tizen;
 namespace Tizen.TV.GarvoTix
 {
     /// <summary>
-    /// Owns exactly one native endpoint handle. Either constructor creates it, and the finalizer
-    /// releases it through DbfEndpointDestroy.
+    /// Owns exactly one native endpoint handle. Either constructor creates it, and Dispose or the
+    /// finalizer releases it through DbfEndpointDestroy.
     /// </summary>
     internal class DbfEndpointImpl : IDisposable
     { 
@@ -33,9 +33,9 @@ namespace Tizen.TV.GarvoTix
 
         ~DbfEndpointImpl()
         {
-            // The native endpoint is freed only here, when the GC finalizes this object. A call to
-            // Dispose() suppresses finalization, so once Dispose() has run, this destroy call
-            // never happens.
+            // The native endpoint is freed here when the GC finalizes an object that was not
+            // disposed. A call to Dispose() frees it itself and suppresses finalization, so once
+            // Dispose() has run, this destroy call never happens.
             bool ret = DbfEndpointDestroy();
             Tizen.Log.Error(Definition.LogTag, $"DbfEndpointDestroy() : ret:{ret}");
             Dispose(false);
@@ -44,8 +44,8 @@ namespace Tizen.TV.GarvoTix
         public void Dispose()
         {
             Dispose(true);
-            // Stops the finalizer from running, and with it the native destroy in
-            // ~DbfEndpointImpl.
+            // Stops the finalizer from running, since Dispose(true) has already destroyed the
+            // native endpoint.
             GC.SuppressFinalize(this);
         }
 
@@ -57,7 +57,7 @@ namespace Tizen.TV.GarvoTix
             }
             if(disposing)
             {
-
+                DbfEndpointDestroy();
             }
             _disposed = true;
         }
