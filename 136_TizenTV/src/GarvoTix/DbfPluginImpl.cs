@@ -78,10 +78,15 @@ namespace Tizen.TV.GarvoTix
             // the call already finds the entry.
             taskSourceDic.Add(pluginName, tcs);
 
-            // apiResult is only logged. The await below ends only when _pluginCb runs for this
-            // name.
+            // A failed native call ends the load here. Otherwise the await below ends only when
+            // _pluginCb runs for this name.
             DbfError apiResult = DigitalButlerPlugin.DbfPluginLoad(DigitalButlerUtilAPI.DbfStringSet(pluginName), RefDbfPluginCb, IntPtr.Zero);
             Log.Info(Definition.LogTag, $"DbfPluginLoadAsync({pluginName}), ret : {apiResult}");
+            if (apiResult != DbfError.DBF_ERROR_NONE)
+            {
+                taskSourceDic.Remove(pluginName);
+                return DbfPluginLoadResult.DBF_PLUGIN_LOAD_RESULT_LOADING_FAILED;
+            }
 
             DbfPluginLoadResult result = await tcs.Task;
             Log.Info(Definition.LogTag, $"DbfPluginLoadAsync() done. Result : {result}");
