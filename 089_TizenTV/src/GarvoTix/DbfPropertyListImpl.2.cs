@@ -47,8 +47,8 @@ namespace Tizen.TV.GarvoTix
 
         ~DbfPropertyListImpl()
         {
-            // The native list is freed only here, in the finalizer. Dispose only sets the flag, so
-            // the handle stays alive until the object is collected.
+            // The native list is freed here when Dispose() was not called. Dispose() destroys the
+            // native list itself and suppresses finalization.
             Interop.DigitalButlerPropertyList.DbfPropertyListDestroy(propertyList);
             Log.Info(Definition.LogTag, "DbfPropertyListDestroy() ");
             Dispose(false);
@@ -56,8 +56,6 @@ namespace Tizen.TV.GarvoTix
         public void Dispose()
         {
             Dispose(true);
-            // Suppressing finalization means the destroy call above never runs for an object that
-            // was disposed. After Dispose, the native list is never freed by this class.
             GC.SuppressFinalize(this);
         }
 
@@ -65,6 +63,11 @@ namespace Tizen.TV.GarvoTix
         {
             if (this._disposed){
                 return;
+            }
+            if (disposing)
+            {
+                Interop.DigitalButlerPropertyList.DbfPropertyListDestroy(propertyList);
+                propertyList = IntPtr.Zero;
             }
             this._disposed = true;
         }
@@ -348,7 +351,7 @@ namespace Tizen.TV.GarvoTix
 
         /// <summary>
         /// Returns the raw handle this object still owns. Callers must not destroy it, and it dies
-        /// when this object is finalized.
+        /// when this object is disposed or finalized.
         /// </summary>
         internal IntPtr GetPropertyListHandle()
         {

@@ -7,7 +7,7 @@ namespace Tizen.TV.GarvoTix
 {
     /// <summary>
     /// Wraps one native property list handle. The handle is created or copied in the constructor,
-    /// never exposed as Zero, and destroyed only by the finalizer.
+    /// never exposed as Zero, and destroyed by Dispose or, failing that, by the finalizer.
     /// </summary>
     internal class DbfPropertyListImpl : IDisposable
     {
@@ -51,8 +51,8 @@ namespace Tizen.TV.GarvoTix
         //Destructor
         ~DbfPropertyListImpl()
         {
-            // Native cleanup happens here and nowhere else. Dispose() suppresses finalization, so
-            // after an explicit Dispose the native list is never destroyed.
+            // Native cleanup happens here when Dispose() was not called. Dispose() destroys the
+            // native list itself and suppresses finalization.
             Interop.DigitalButlerPropertyList.DbfPropertyListDestroy(propertyList);
             Log.Info(Definition.LogTag, "DbfPropertyListDestroy() ");
             Dispose(false);
@@ -67,7 +67,7 @@ namespace Tizen.TV.GarvoTix
         }
 
         /// <summary>
-        /// Only sets the flag. Neither branch releases anything, and the native handle stays owned
+        /// Sets the flag. An explicit Dispose destroys the native handle; otherwise it stays owned
         /// by the finalizer.
         /// </summary>
         private void Dispose(bool disposing)
@@ -78,6 +78,8 @@ namespace Tizen.TV.GarvoTix
                 if (disposing)
                 {
                     // Dispose managed resources.
+                    Interop.DigitalButlerPropertyList.DbfPropertyListDestroy(propertyList);
+                    propertyList = IntPtr.Zero;
                 }
                 _disposed = true;
             }
@@ -335,8 +337,8 @@ namespace Tizen.TV.GarvoTix
 
 
         /// <summary>
-        /// Returns the raw handle, which this object still owns. It becomes invalid once the
-        /// finalizer has run, so callers must keep this object alive while they use it.
+        /// Returns the raw handle, which this object still owns. It becomes invalid once this
+        /// object is disposed or finalized, so callers must keep this object alive while they use it.
         /// </summary>
         internal IntPtr GetPropertyListHandle()
         {
