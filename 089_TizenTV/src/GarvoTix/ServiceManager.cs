@@ -75,6 +75,14 @@ namespace Tizen.TV.GarvoTix
             {
                 service.UpdateSession(clientPtr, deviceId, sessionPtr);
             }
+
+            // Only the session that ended is dropped, not a newer one stored since.
+            if ((sessionStatus == DbfSessionStatus.DBF_SESSION_STATUS_DISCONNECTED ||
+                sessionStatus == DbfSessionStatus.DBF_SESSION_STATUS_CONNECTION_TIME_OUT) &&
+                service.GetSession(deviceId) == sessionPtr)
+            {
+                service.UpdateSession(clientPtr, deviceId, IntPtr.Zero);
+            }
         }
 
         /// <summary>

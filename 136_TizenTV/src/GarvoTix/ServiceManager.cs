@@ -66,6 +66,11 @@ namespace Tizen.TV.GarvoTix
               sessionStatus == DbfSessionStatus.DBF_SESSION_STATUS_CONNECTION_TIME_OUT)
             {
                 service.HandleWaitingConnected(clientPtr, deviceId, endpointPtr, endpointListPtr);
+                // Only the session that ended is dropped, not a newer one stored since.
+                if (service.GetSession(deviceId) == sessionPtr)
+                {
+                    service.UpdateSession(clientPtr, deviceId, IntPtr.Zero);
+                }
             }
             if (sessionStatus == DbfSessionStatus.DBF_SESSION_STATUS_CONNECTED)
             {
