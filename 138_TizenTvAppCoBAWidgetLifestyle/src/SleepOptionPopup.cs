@@ -429,9 +429,8 @@ namespace Tizen.Tv.App.CoBA.Widget.Lifestyle
                     // that range.
                     sleepOptions[selectedIndex].StateIndex = 1 - sleepOptions[selectedIndex].StateIndex;
                     sleepOptionBridge.NotifyDataChanged(0, selectedIndex, 1);
-                    // Toggle changes are always reported as NOTIFICATIONS, whichever toggle card
-                    // was clicked.
-                    ToUpdate(ItemType.NOTIFICATIONS, sleepOptions[selectedIndex].StateIndex.ToString());
+                    // Toggle changes are reported under the clicked card's item type.
+                    ToUpdate(selectedItemType, sleepOptions[selectedIndex].StateIndex.ToString());
                     var stateStr = sleepOptions[selectedIndex].StateIndex == 1 ? ResourceHelper.GetText(ResourceHelper.TextType.On) : ResourceHelper.GetText(ResourceHelper.TextType.Off);
                     string tts = ResourceHelper.GetText(ResourceHelper.TextType.SetTo).Replace("{0}", stateStr);
                     TtsWrapper.GetInstance().Play(tts);
