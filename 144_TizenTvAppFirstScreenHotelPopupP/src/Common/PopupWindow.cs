@@ -97,8 +97,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Common
         }
 
         /// <summary>
-        /// The content area is built only once the popup is in a window. Dispose throws if this
-        /// never ran.
+        /// The content area is built only once the popup is in a window. Dispose skips the content
+        /// area if this never ran.
         /// </summary>
         private void OnAddedToWindow(object sender, EventArgs e)
         {
@@ -211,18 +211,15 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Common
         protected override void Dispose(DisposeTypes type)
         {
             AddedToWindow -= OnAddedToWindow;
-            // Dispose requires ContentView, so it throws when the popup was never added to a
-            // window.
-            if (!ContentView)
-            {
-                throw new Exception("CreateContentArea is not called");
-            }
-
+            // ContentView exists only when the popup was added to a window.
             // Each view is detached from its parent before disposal, content first, then the
             // popup. Events are unsubscribed so no late callback reaches a disposed control.
-            ContentView.GetParent()?.Remove(ContentView);
-            ContentView.Dispose();
-            ContentView = null;
+            if (ContentView != null)
+            {
+                ContentView.GetParent()?.Remove(ContentView);
+                ContentView.Dispose();
+                ContentView = null;
+            }
             popupCtr.KeyEvent -= OnKeyPressed;
             popupCtr.ButtonEvent -= OnStateChangeEvent;
             popupCtr.GetParent()?.Remove(popupCtr);
