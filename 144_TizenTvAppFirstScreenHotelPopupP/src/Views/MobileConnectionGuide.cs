@@ -451,6 +451,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage.Views
         public void Deinitialize()
         {
             Logger.Debug("Deinitialize()");
+            resetFocusToView = null;
+            lstConnectionItem?.Clear();
             if (cast != null)
             {
                 cast.ConnectionGuideFocusedEvent -= OnConnectionGuideFocused;
