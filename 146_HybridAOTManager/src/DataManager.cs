@@ -178,6 +178,10 @@ namespace HybridAOTManager
         private static void ScanDllInPathAndAppendData(ref StringBuilder data, string path)
         {
             DirectoryInfo dllPath = new DirectoryInfo(path);
+            if (dllPath.Exists == false)
+            {
+                return;
+            }
             foreach (FileInfo file in dllPath.GetFiles("*.dll", SearchOption.AllDirectories))
             {
                 if (file.FullName.IndexOf(".ni.dll", 0, StringComparison.OrdinalIgnoreCase) == -1)
@@ -227,7 +231,7 @@ namespace HybridAOTManager
         internal static void RefreshFinalUsedDllList(ref HashSet<string> finalLoadedDlls, List<string> newDllList)
         {
             Log.Debug(ComData.LogTag, "Refresh Final Used DLLs");
-            if (finalLoadedDlls.Count < newDllList.Count)
+            if (newDllList.Count > 0)
             {
                 foreach(string dll in newDllList)
                 {
