@@ -57,11 +57,11 @@ namespace HybridAOTManager
             int waitTimeForLaunch = 6000;
             HashSet<string> dllHashSet = new HashSet<string>();
 
-            foreach (string filter in FWDllFilters)
+            foreach (string app in InhouseApps)
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    List<string> dllList = GetLoadedDlls(filter, new List<AppLauncher.LaunchParameter>(), waitTimeForLaunch, FWDllFilters);
+                    List<string> dllList = GetLoadedDlls(app, new List<AppLauncher.LaunchParameter>(), waitTimeForLaunch, FWDllFilters);
                     AddDllsToHashSet(ref dllHashSet, dllList);
                 }
             }
