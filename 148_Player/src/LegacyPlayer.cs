@@ -173,7 +173,10 @@ namespace Player
                 // With first-render pause set, the first Draw still updates once, and every later
                 // frame stays paused until Resume clears isPaused.
                 if (firstRenderPause)
+                {
                     isPaused = true;
+                    firstRenderPause = false;
+                }
             }
             catch (Exception e)
             {

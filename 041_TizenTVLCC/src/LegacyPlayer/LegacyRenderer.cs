@@ -83,11 +83,12 @@ namespace Tizen.TV.LCC.LegacyPlayer
                     NativeBinder.OnUpdateGlApp();
                 }
 
-                // With first-render pause set, only the first Draw renders a frame; afterwards
-                // isPaused is forced true on every Draw, so Resume lasts at most one frame.
+                // With first-render pause set, only the first Draw renders a frame; later frames
+                // stay paused until Resume clears isPaused.
                 if (firstRenderPause == true)
                 {
                     isPaused = true;
+                    firstRenderPause = false;
                 }
             }
             catch (Exception e)
