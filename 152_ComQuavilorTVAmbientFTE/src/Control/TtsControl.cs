@@ -141,9 +141,10 @@ namespace Com.Quavilor.TV.AmbientFTE.Control
                     // Cancelling the previous source ends any earlier wait still polling, so only
                     // the latest Play call goes on to speak.
                     cts?.Cancel();
+                    CancellationTokenSource source = new CancellationTokenSource();
                     try
                     {
-                        cts = new CancellationTokenSource();
+                        cts = source;
                         CancellationToken ct = cts.Token;
                         ct.ThrowIfCancellationRequested();
 
@@ -158,7 +159,9 @@ namespace Com.Quavilor.TV.AmbientFTE.Control
                     }
                     finally
                     {
-                        cts.Dispose();
+                        source.Dispose();
+                        if (cts == source)
+                            cts = null;
                     }
                 }
 
