@@ -245,9 +245,12 @@ namespace Com.Quavilor.TV.SoundWallApp
 
                 glSurfaceView = new GLSurfaceView(width, height)
                 {
+                    UnitPosition = new UnitPosition(0, 0),
+                    PivotPoint = PivotPoint.TopLeft,
                     RenderingMode = GLSurfaceView.RenderMode.Continual
                 };
                 nowRotate = GetDisplayOrientation();
+                initGLViewState = nowRotate;
                 glRenderer = new GLRenderer(nowRotate);
                 glSurfaceView.SetRenderer(glRenderer);
                 // Stores the rotation on the new renderer; the native side receives it at
@@ -320,7 +323,7 @@ namespace Com.Quavilor.TV.SoundWallApp
 
         /// <summary>
         /// The pointer is read right away, so the native band buffer must stay valid during this
-        /// call. Unlike the other updates, this has no null check on the renderer.
+        /// call.
         /// </summary>
         public void UpdateBandsInfo(MsgController.BandsInfoPtr bandsInfoPtr)
         {
@@ -333,7 +336,7 @@ namespace Com.Quavilor.TV.SoundWallApp
                 isPrintingBandInfo = false;
             }
 
-            glRenderer.SetBandInfo(bandsInfoPtr);
+            glRenderer?.SetBandInfo(bandsInfoPtr);
         }
 
         public void UpdateBeatsInfo(MsgController.BeatsInfo beatsInfo)
