@@ -21,6 +21,16 @@ namespace Tests
             Assert.Contains("visualiser: bands 4 0.5 0.25 0.125 1\nvisualiser: soundclass 3\nvisualiser: speaker 6\nvisualiser: track change\n", run.Out.Replace("\r", ""));
         }
 
+        /// <summary>A soundclass message without a genre carries beats: an int level, then the float value after it (here 1 and 2.0).</summary>
+        [Fact]
+        public void DrawsTheBeatLevelAndValueThePlayerSends()
+        {
+            var run = Run.Start("154", new string[0], null,
+                Port + "msg=soundclass beats:hex=0100000000000040\nuntil visualiser: beats\n");
+
+            Assert.Contains("visualiser: beats 1 2\n", run.Out.Replace("\r", ""));
+        }
+
         /// <summary>Resume sends Active, pause Pause, and launchstyle=exit ends the app and sends TerminatedByHMP.</summary>
         [Fact]
         public void ReportsActivePauseAndTerminatedByHMPOnLaunchstyleExit()

@@ -493,8 +493,7 @@ namespace Com.Quavilor.TV.SoundWallApp
                 return;
             }
 
-            // The level comes from bytes 0..3, and then the float is read starting at byte 1, so
-            // the two fields overlap in the same buffer.
+            // The level comes from bytes 0..3, and the float follows it starting at byte 4.
             beatsInfo.beatNum = (BeatLevel)BitConverter.ToInt32(byteValue, 0);
 
             if (!Enum.IsDefined(typeof(BeatLevel), beatsInfo.beatNum))
@@ -503,7 +502,7 @@ namespace Com.Quavilor.TV.SoundWallApp
                 return;
             }
 
-            beatsInfo.beats = BitConverter.ToSingle(byteValue, 1);
+            beatsInfo.beats = BitConverter.ToSingle(byteValue, sizeof(int));
             // Invoked without a null check. If nothing is registered, the resulting exception is
             // caught and logged by the receive callback.
             updateBeatsInfo(beatsInfo);
