@@ -41,7 +41,13 @@ namespace PhotoCommonLCC
                     using (HttpResponseMessage response = await httpClient.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, ct).ConfigureAwait(false))
                     using (Stream streamWrite = File.Open(tempPath, FileMode.Create))
                     {
-                        await response.Content.CopyToAsync(streamWrite).ConfigureAwait(false);
+                        response.EnsureSuccessStatusCode();
+                        using (CancellationTokenSource cts = CancellationTokenSource.CreateLinkedTokenSource(ct))
+                        using (Stream streamRead = await response.Content.ReadAsStreamAsync().ConfigureAwait(false))
+                        {
+                            cts.CancelAfter(TimeSpan.FromMilliseconds(DEFINE_INT.TIMEOUT_DOWNLOAD));
+                            await streamRead.CopyToAsync(streamWrite, 81920, cts.Token).ConfigureAwait(false);
+                        }
                         await streamWrite.FlushAsync().ConfigureAwait(false);
 
                         LOG.I("downloaded : " + tempPath + " " + new FileInfo(tempPath).Length + "/" + response.Content.Headers.ContentLength);
