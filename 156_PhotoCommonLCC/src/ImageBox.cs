@@ -191,6 +191,8 @@ namespace PhotoCommonLCC
                     default: imageReplaceBox.Position2D = new Position2D(-(int)sizeWidth, 0); break; //左から
                 }
 
+                imageCurrentBox.Opacity = 1;
+                imageReplaceBox.Opacity = 1;
                 aniSlide.Play();
             }
 			
