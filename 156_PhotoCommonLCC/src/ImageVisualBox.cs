@@ -55,7 +55,7 @@ namespace PhotoCommonLCC
 
             viewMain = new View
             {
-                Size2D = new Size2D(width, height),
+                Size2D = new Size2D(width + 38, height + 34),
                 Position2D = new Position2D(x, y),
                 ClippingMode = ClippingModeType.ClipChildren
             };
@@ -158,6 +158,7 @@ namespace PhotoCommonLCC
                 LOG.W("ANI ALPHA END");
                 currnetImage.URL = currentImg;
                 AutoCut(imageCurrent, currnetImage);
+                aniAlpha.Play();
             };
 
             aniSlide = new Animation((int)DEFINE_INT.DURATION_FADE*2)
@@ -193,6 +194,8 @@ namespace PhotoCommonLCC
         public override void SetPosition(int width, int height, int x, int y)
         {
             LOG.E("Start SetPosition");
+            this.sizeWidth = width;
+            this.sizeHeight = height;
             // The main view gets 38 and 34 extra pixels, more than the 27 and 24 the shadow needs,
             // so its clipping does not cut off the shadow.
             viewMain.Size2D = new Size2D(width + 38, height + 34);
@@ -282,10 +285,11 @@ namespace PhotoCommonLCC
                     FSParallelThread.Task((o) =>
                     {
                         LOG.E("Start ImageBuffer");
-                        scaleDownImageBuffer = new ImageBuffer(currentImg);
+                        var buffer = new ImageBuffer(url);
                         // Cubic scaling to the exact view size. The source's aspect ratio is not
                         // kept.
-                        scaleDownImageBuffer.Scale((uint)width, (uint)height, Interpolation.Cubic);
+                        buffer.Scale((uint)width, (uint)height, Interpolation.Cubic);
+                        scaleDownImageBuffer = buffer;
                         LOG.E("End ImageBuffer");
                         // Hands the result back through the event manager, so the buffer is
                         // attached to the view from there and not from the worker thread.
@@ -304,7 +308,6 @@ namespace PhotoCommonLCC
                     replaceImage.URL = url;
 
                     aniAlpha.Stop();
-                    aniAlpha.Play();
                     aniAlpha2.Stop();
                     aniAlpha2.Play();
                 }
