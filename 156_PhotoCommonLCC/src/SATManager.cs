@@ -43,17 +43,12 @@ namespace PhotoCommonLCC
                 throw new NotLoggedInException();
             }
 
-            // Cancellation releases the wait below so the caller is not held until the timeout.
-            ct.Register(() =>
-            {
-                working.Set();
-            });
-
             Update(ct);
 
+            // Cancellation releases the wait below so the caller is not held until the timeout.
             // After the wait the stored value is read; an empty value means the update failed or
             // found nothing to reuse.
-            if (working.WaitOne(DEFINE.COMMON.TIMEOUT))
+            if (WaitHandle.WaitAny(new WaitHandle[] { working, ct.WaitHandle }, DEFINE.COMMON.TIMEOUT) != WaitHandle.WaitTimeout)
             {
                 ct.ThrowIfCancellationRequested();
 

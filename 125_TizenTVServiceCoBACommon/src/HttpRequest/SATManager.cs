@@ -121,16 +121,11 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 }
             }
 
-            // Cancelling sets the event so a waiting caller wakes up at once and then throws on
-            // the cancellation check below.
-            ct.Register(() =>
-            {
-                working[clientID].Set();
-            });
             Update(clientID, ct);
             // The event is still set when Update skips because the token is valid, so this wait
-            // returns at once.
-            if (working[clientID].WaitOne(TIMEOUT))
+            // returns at once. Cancelling wakes a waiting caller at once, and it then throws on
+            // the cancellation check below.
+            if (WaitHandle.WaitAny(new WaitHandle[] { working[clientID], ct.WaitHandle }, TIMEOUT) != WaitHandle.WaitTimeout)
             {
                 ct.ThrowIfCancellationRequested();
                 TokenInfo result;
