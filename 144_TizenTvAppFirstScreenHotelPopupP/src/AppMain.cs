@@ -230,6 +230,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.PopupPackage
 
         protected override void OnLocaleChanged(LocaleChangedEventArgs e)
         {
+            base.OnLocaleChanged(e);
             Logger.Debug($"changedLocale : {e.Locale}, / Current Culture {CultureInfo.CurrentCulture}");
             // Points the string resources at the new culture so text built from now on uses the
             // new language.

@@ -71,6 +71,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp
 
         protected override void OnLocaleChanged(LocaleChangedEventArgs e)
         {
+            base.OnLocaleChanged(e);
             Common.Logger.Debug($"changedLocale : {e.Locale}, / Current Culture {CultureInfo.CurrentCulture}");
             // Text resources are pointed at CurrentCulture, not at e.Locale, so lookups follow
             // whatever culture the runtime reports after the change.
