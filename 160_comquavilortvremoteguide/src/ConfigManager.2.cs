@@ -111,12 +111,12 @@ namespace com.quavilor.tv.remoteguide
                     case "toolTip":
                         config.ToolTip = com.quavilor.tv.remoteguide.ToolTip.Deserialize(reader);
                         break;
-                    // An unknown key is skipped by reading one more token. That covers a scalar
-                    // value only. If the value is an object or array, the reader is left inside
-                    // it, the next token is not a PropertyName, and the loop ends early.
+                    // An unknown key is skipped by reading its value token. If the value is an
+                    // object or array, Skip moves the reader to its closing token.
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -125,13 +125,13 @@ namespace com.quavilor.tv.remoteguide
         }
 
         /// <summary>
-        /// Requires PageNameSID, ValidCondition, ButtonConfig and NeckInfo to be set, or this
-        /// throws. Only KeyArray is checked for null here.
+        /// PageNameSID, ValidCondition, ButtonConfig, NeckInfo and KeyArray may be null and
+        /// print as empty.
         /// </summary>
         public override string ToString()
         {
             return string.Format("[PageId] {0}, {1}, {2}, {3}, [Valid Condition] {4}, [isSubPage] {5}, [blockingExitKey] {6}, [neckInfo] {7}, [keyArray] {8}"
-                                ,PageId, string.Join(",", PageNameSID), PageType, ButtonConfig.IsEnabled, string.Join(";", ValidCondition),IsSubPage, IsBlockingExitEvent, NeckInfo.ToString(), KeyArray == null ? " " : string.Join(",", KeyArray));                            
+                                ,PageId, PageNameSID == null ? "" : string.Join(",", PageNameSID), PageType, ButtonConfig?.IsEnabled, ValidCondition == null ? "" : string.Join(";", ValidCondition),IsSubPage, IsBlockingExitEvent, NeckInfo?.ToString(), KeyArray == null ? " " : string.Join(",", KeyArray));                            
         }
 
     }
@@ -164,6 +164,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -216,6 +217,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -277,6 +279,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -325,6 +328,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -373,6 +377,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -420,6 +425,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -481,6 +487,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -530,6 +537,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -579,6 +587,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -631,6 +640,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + reader.Value);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }      

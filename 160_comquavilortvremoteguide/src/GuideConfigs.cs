@@ -33,9 +33,9 @@ namespace com.quavilor.tv.remoteguide
                         break;
                     default:
                         Logger.Info("Unknown prop " + _Key);
-                        // Skips a scalar value only; an unknown property holding an object or
-                        // array would leave the reader inside it and the loop would stop early.
+                        // Reads the value token; Skip moves past an object or array value.
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -110,6 +110,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + _Key);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -158,6 +159,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + _Key);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -198,6 +200,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + _Key);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
@@ -262,6 +265,7 @@ namespace com.quavilor.tv.remoteguide
                     default:
                         Logger.Info("Unknown prop " + _Key);
                         reader.Read();
+                        reader.Skip();
                         break;
                 }
             }
