@@ -127,15 +127,17 @@ namespace com.quavilor.tv.remoteguide
                         // The loop markers are read from the config when the intro finishes. If
                         // either is empty, mBScreenIntroFinished returns and the screen stops at
                         // the intro's end.
-                        eventHandler = (sender, e) =>
+                        EventHandler<FrameImageBox.FinishedEventArgs> handler = null;
+                        handler = (sender, e) =>
                         {
                             // Detach before looping so the intro's finish starts the loop once.
-                            // The handler lives in a static field, so only the most recent
-                            // IntroWithLoop handler can be detached here or in ClearEvents.
-                            mRemoteGuideBScreen.Finished -= eventHandler;
+                            // The handler is also kept in a static field, so only the most recent
+                            // IntroWithLoop handler can be detached in ClearEvents.
+                            mRemoteGuideBScreen.Finished -= handler;
                             mBScreenIntroFinished(sender, e, initialFrameConfig.Loop?.StartTimestamp, initialFrameConfig.Loop?.EndTimestamp);
                         };
-                        mRemoteGuideBScreen.Finished += eventHandler;
+                        eventHandler = handler;
+                        mRemoteGuideBScreen.Finished += handler;
                         SetControlScreenTimeStamp(initialFrameConfig.TimeStamp);
                         ControlScreenIntro(initialFrameConfig.Intro?.StartTimestamp, initialFrameConfig.Intro?.EndTimestamp, 1);
                         break;
@@ -269,6 +271,7 @@ namespace com.quavilor.tv.remoteguide
             else
             {
                 mIsScreenPlay = false;
+                mRemoteGuideBScreen.Finished -= mBScreenPracticeFinished;
                 // Stop by pausing and jump to endFrame (frame 0 by default), so a stopped practice
                 // shows a chosen still frame.
                 mRemoteGuideBScreen.Stop(EndActions.Pause);
