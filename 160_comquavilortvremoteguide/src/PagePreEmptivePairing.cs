@@ -95,6 +95,8 @@ namespace com.quavilor.tv.remoteguide
         {
             if (!isLeftKey)
             {
+                BluetoothProductHid._BtHidSmartRcConnectionCbRequest -= EventHandlerConnectionStateChangedCb;
+                StopShowTimer();
                 PageManager.Instance.RestorePagePos();
             }
 
