@@ -96,6 +96,11 @@ namespace ScreenSaver
 
             // duration is uint, so the product is computed in uint: 3600 gives 3600000 ms, and
             // values above about 4294967 seconds wrap around.
+            if (updateTimer != null)
+            {
+                updateTimer.Stop();
+                updateTimer.Dispose();
+            }
             updateTimer = new Timer()
             {
                 Interval = duration * 1000
