@@ -31,19 +31,18 @@ namespace EzcalApp.Helpers
         private const int PcGamingPictureModeCount = 5;
 
         /// <summary>
-        /// Any existing file at newPath is deleted before the move. If oriPath is missing, that
-        /// deletion has still happened when the method returns false.
+        /// An existing file at newPath is replaced only when oriPath exists and takes its place;
+        /// otherwise it is kept.
         /// </summary>
         public static bool RenameFile(string oriPath, string newPath)
         {
             try {
-                // remove exist file
-                if (File.Exists(newPath)) {
-                    File.Delete(newPath);
-                }
-
                 if (File.Exists(oriPath)) {
-                    File.Move(oriPath, newPath);
+                    if (File.Exists(newPath)) {
+                        File.Replace(oriPath, newPath, null);
+                    } else {
+                        File.Move(oriPath, newPath);
+                    }
                 } else {
                     FSLogger.Error("Fail not Exists : " + oriPath);
                     return false;

@@ -9,21 +9,25 @@ namespace SPDeviceManager.Helpers
     class CommonHelper
     {
         /// <summary>
-        /// Replaces newPath with oriPath; the target is deleted first because File.Move fails when
+        /// Replaces newPath with oriPath; an existing target is replaced in one step because File.Move fails when
         /// the destination exists. Returns false when the source is missing or any step throws.
         /// </summary>
         public static bool RenameFile(string oriPath, string newPath)
         {
             try
             {
-                if (File.Exists(newPath))
-                {
-                    File.Delete(newPath);
-                }
-
-                // At this point the old target is already gone even if the move then fails.
+                // The old target is kept unless the source actually takes its place.
                 if (File.Exists(oriPath))
-                    File.Move(oriPath, newPath);
+                {
+                    if (File.Exists(newPath))
+                    {
+                        File.Replace(oriPath, newPath, null);
+                    }
+                    else
+                    {
+                        File.Move(oriPath, newPath);
+                    }
+                }
                 else
                 {
                     FSLogger.Error("Fail not Exists : " + oriPath);
