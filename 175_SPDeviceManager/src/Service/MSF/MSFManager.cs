@@ -235,6 +235,11 @@ namespace SPDeviceManager.Service.MSF
 
             using (var checkTime = new CheckTime("Try connect MSF server"))
             {
+                if (Channel != null)
+                {
+                    FSLogger.Error("Channel exists but is not connected. Reset channel.");
+                    Disconnect();
+                }
                 if (Channel == null)
                 {
                     FSLogger.Error("Register GetLocalResultHandler");
