@@ -75,6 +75,7 @@ namespace Shortcut.Controls
         public void UpdateItem(LinearBridge bridge, int groupIndex, int itemIndex)
         {
             UnloadObject(ImageFg);
+            ImageFg = null;
             UnloadObject(ImageBg);
             UnloadObject(ImageSd);
             UnloadObject(ImageOp);
@@ -127,12 +128,12 @@ namespace Shortcut.Controls
                     if (FlagFocused)
                     {
                         Opacity = 1.0f;
-                        ImageFg.Opacity = 0.3f;
+                        if (ImageFg != null) ImageFg.Opacity = 0.3f;
                     }
                     else
                     {
                         Opacity = 0.3f;
-                        ImageFg.Opacity = 1.0f;
+                        if (ImageFg != null) ImageFg.Opacity = 1.0f;
                     }
                 }
             }
@@ -268,12 +269,12 @@ namespace Shortcut.Controls
             if (!data.Active)
             {
                 Opacity = 0.3f;
-                ImageFg.Opacity = 1.0f;
+                if (ImageFg != null) ImageFg.Opacity = 1.0f;
             }
             else
             {
                 Opacity = 1.0f;
-                ImageFg.Opacity = 1.0f;
+                if (ImageFg != null) ImageFg.Opacity = 1.0f;
             }
 
             // Focused is a one-shot flag: the tile is built already focused and the flag is then
@@ -285,7 +286,7 @@ namespace Shortcut.Controls
                 if (!data.Active)
                 {
                     Opacity = 1.0f;
-                    ImageFg.Opacity = 0.3f;
+                    if (ImageFg != null) ImageFg.Opacity = 0.3f;
                 }
                 data.Focused = false;
             }
