@@ -72,6 +72,7 @@ namespace Shortcut.Controls
             UnloadObject(ImageFg);
             UnloadObject(ImageBg);
             UnloadObject(ImageSd);
+            ImageSd = null;
             UnloadObject(ImageOp);
             UnloadObject(TextMain);
             LoadItem(bridge.GetData(itemIndex, groupIndex));
@@ -95,10 +96,11 @@ namespace Shortcut.Controls
             if (bridge.GetData(itemIndex, groupIndex) is ItemData data)
             {
                 // TEXT_2_IMAGE items get no focus change. For every other type the shadow view is
-                // expected to exist, because it is dereferenced without a check.
+                // updated only when it exists.
                 if (data.Type != ItemData.ItemType.TEXT_2_IMAGE)
                 {
                     TextFocused(TextMain, FlagFocused);
+                    if (!ImageSd) return;
                     if (FlagFocused)
                     {
                         ImageSd.SetImage(data.ImageShadowF);
