@@ -76,6 +76,7 @@ namespace Shortcut
                 SynchronizationContext context = new TizenSynchronizationContext();
                 context.Post((param) =>
                 {
+                    if (InitDone) return;
                     BaseView.LateInit();
                     InitDone = true;
                 }, null);
