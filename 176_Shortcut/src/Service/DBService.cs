@@ -356,6 +356,7 @@ namespace Shortcut.Service
                     if (CheckColumn(GetTableName(i), "service_mode") == false)
                     {
                         RenameColumn(GetTableName(i));
+                        Open();
                         DropTable(GetTempTableName(i));
                         // Set after any migration attempt, whether or not it succeeded; callers
                         // read it through GetDbMigration.
