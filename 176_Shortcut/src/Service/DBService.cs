@@ -82,13 +82,12 @@ namespace Shortcut.Service
         {
             get
             {
-                // The null test happens outside the lock and is not repeated inside it, so two
-                // threads arriving together can each construct an instance.
                 if (instance == null)
                 {
                     lock (sync)
                     {
-                        instance = new DBService();
+                        if (instance == null)
+                            instance = new DBService();
                     }
                 }
                 return instance;

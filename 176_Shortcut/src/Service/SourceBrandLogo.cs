@@ -42,7 +42,8 @@ namespace Shortcut.Service
                 {
                     lock (sync)
                     {
-                        instance = new SourceBrandLogo();
+                        if (instance == null)
+                            instance = new SourceBrandLogo();
                     }
                 }
                 return instance;

@@ -48,7 +48,8 @@ namespace Shortcut.Service
                 {
                     lock (sync)
                     {
-                        instance = new SourceService();
+                        if (instance == null)
+                            instance = new SourceService();
                     }
                 }
                 return instance;

@@ -32,7 +32,8 @@ namespace Shortcut.Service
                 {
                     lock (sync)
                     {
-                        instance = new TtsService();
+                        if (instance == null)
+                            instance = new TtsService();
                     }
                 }
                 return instance;

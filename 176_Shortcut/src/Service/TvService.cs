@@ -43,13 +43,12 @@ namespace Shortcut.Service
         {
             get
             {
-                // The null check sits outside the lock and is not repeated inside it, so two
-                // threads arriving together can each build a TvService and the last one wins.
                 if (instance == null)
                 {
                     lock (sync)
                     {
-                        instance = new TvService();
+                        if (instance == null)
+                            instance = new TvService();
                     }
                 }
                 return instance;
