@@ -279,12 +279,11 @@ namespace Shortcut.Service
                     {
                         ulong id = 0;
                         // Disposing here is done before the lookup. If an exception follows, data
-                        // still points to the disposed object, and that object is what gets
-                        // wrapped at the end.
+                        // is replaced with placeholder data in the catch below.
                         data.Dispose();
                         Service.GetLatestRFService(ref id, Mode);
                         // Type -1 means search all 11 types. The cached lists have to be loaded
-                        // first, or the indexing throws and the outer catch returns null.
+                        // first, or the indexing throws and placeholder data is used.
                         ChannelData channel = GetChannelData(id, (ChannelType)(-1));
                         if (channel == null)
                         {
@@ -298,6 +297,7 @@ namespace Shortcut.Service
                     catch (Exception e)
                     {
                         Logger.Error(e.Message);
+                        data = GetNewServiceData();
                     }
                     // if (there is no available lastest RF channel)? dummy data shall be used : RF channel data shall be used
                 }
