@@ -40,6 +40,10 @@ namespace Shortcut.Views
         /* Data */
         private List<Tuple<int, int, string>> AntennaList;
         /// <summary>
+        /// Entries in the order they were added to the dropdown list.
+        /// </summary>
+        private List<Tuple<int, int, string>> ShownList = new List<Tuple<int, int, string>>();
+        /// <summary>
         /// Label of the last applied choice. Picking the same label again changes nothing.
         /// </summary>
         private string PrevAntenna;
@@ -224,6 +228,7 @@ namespace Shortcut.Views
                     continue;
 
                 AddListData(AntennaList[i].Item3);
+                ShownList.Add(AntennaList[i]);
 
                 // set button text for the current antenna
                 if (AntennaList[i].Item1 == prevAntennaMode
@@ -242,6 +247,7 @@ namespace Shortcut.Views
             if (size == 0)
             {
                 AddListData(AntennaList[0].Item3);
+                ShownList.Add(AntennaList[0]);
                 SelectedListItemIndex = 0;
                 size = 1;
             }
@@ -324,9 +330,8 @@ namespace Shortcut.Views
             {
                 if (!tvService.SetAntennaMode(data.Item1, data.Item2, true))
                 {
-                    // On failure the selection is reset from the antenna mode value, which is used
-                    // directly as a list index.
-                    SelectedListItemIndex = tvService.GetAntennaMode();
+                    // On failure the selection is reset to the list row of the antenna now in use.
+                    SelectedListItemIndex = FindShownIndex(tvService.GetAntennaMode(), tvService.GetServiceMode());
                     return;
                 }
 
@@ -344,13 +349,23 @@ namespace Shortcut.Views
                 // A non-TV source stores the new mode with false and does not launch the viewer.
                 if (!tvService.SetAntennaMode(data.Item1, data.Item2, false))
                 {
-                    SelectedListItemIndex = tvService.GetAntennaMode();
+                    SelectedListItemIndex = FindShownIndex(tvService.GetAntennaMode(), tvService.GetServiceMode());
                     return;
                 }
             }
 
             var args = new AntennaEventArgs(AntennaEventType.AntennaChanged);
             AntennaEvent?.Invoke(this, args);
+        }
+
+        private int FindShownIndex(int antennaMode, int serviceMode)
+        {
+            for (int i = 0; i < ShownList.Count; i++)
+            {
+                if (ShownList[i].Item1 == antennaMode && ShownList[i].Item2 == serviceMode)
+                    return i;
+            }
+            return SelectedListItemIndex;
         }
 
         private bool OnKeyEventAntenna(object source, View.KeyEventArgs e)
