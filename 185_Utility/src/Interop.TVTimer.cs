@@ -109,11 +109,11 @@ internal static partial class Interop
         internal static extern int GetWeekFlag(SafeHandle timer, out WeekFlag weekFlag);
 
         /// <summary>
-        /// The out parameter is declared as the abstract SafeHandle type, so the marshaller needs a
-        /// concrete type to create here.
+        /// The out parameter is declared as the concrete SafeTimerHandle type, which the marshaller
+        /// can create.
         /// </summary>
         [DllImport(Libraries.TVTimer, EntryPoint = "tvtimer_get_wakeup_ontimer_item", CallingConvention = CallingConvention.Cdecl)]
-        internal static extern int GetWakeupOntimerItem(out SafeHandle timer);
+        internal static extern int GetWakeupOntimerItem(out SafeTimerHandle timer);
 
         [DllImport(Libraries.TVTimer, EntryPoint = "tvtimer_halt_ontimers", CallingConvention = CallingConvention.Cdecl)]
         internal static extern int HaltOntimers();
