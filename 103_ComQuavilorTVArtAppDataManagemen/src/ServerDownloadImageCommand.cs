@@ -31,18 +31,22 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
             try
             {
-                // The handler lock is held until OnDownload runs; the catch releases it if setup
-                // fails.
+                // The handler lock is held until OnDownload runs, or released at once if the image
+                // is already downloaded; the catch releases it if setup fails.
                 ServerManager.Instance.LockToCallHandler(this);
 
                 // Subscribed before the request, so a download that finishes during it is seen.
-                // The lock also stays held if the image was already downloaded and no event
-                // follows.
                 DownloadManager.Instance.DownloadEventHandler += OnDownload;
 
                 if (!DownloadManager.Instance.CheckDownloaded(content.Url, content.ImagePath, content.PreInstalled))
                 {
                     DownloadManager.Instance.RequestDownload(new DownloadManager.DownloadInfo(content, DownloadManager.ImageType.Original, true));
+                }
+                else
+                {
+                    State = true;
+                    DownloadManager.Instance.DownloadEventHandler -= OnDownload;
+                    ServerManager.Instance.UnlockToCallHandler(this);
                 }
             }
             catch (System.Exception e)
