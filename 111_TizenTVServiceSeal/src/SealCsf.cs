@@ -378,7 +378,7 @@ namespace Tizen.TV.Service.Seal
 
         /// <summary>
         /// Reports true only when getStorages returns a "count" greater than 0. A missing "count"
-        /// or a non-numeric value makes int.Parse throw instead of returning false.
+        /// or a non-numeric value gives false.
         /// </summary>
         public static bool BConnect()
         {
@@ -391,12 +391,21 @@ namespace Tizen.TV.Service.Seal
             cmd.SetFunction("getStorages");
 
             string rlt = WebsocketConnection.SendSync(cmd.GetCommand());
-            JsonData jsonResp = JsonHelper.ConvertJsonObject(rlt);
+            int count = 0;
+            try
+            {
+                JsonData jsonResp = JsonHelper.ConvertJsonObject(rlt);
+                count = int.Parse(jsonResp["count"].ToString());
+            }
+            catch (Exception)
+            {
+                count = 0;
+            }
 
             bool ret;
 
             // A count of 0 or a negative count gives false.
-            if (int.Parse(jsonResp["count"].ToString()) > 0)
+            if (count > 0)
             {
                 ret = true;
             }

@@ -370,8 +370,7 @@ namespace Tizen.TV.Service.Seal
         public static bool BConnect()
         {
             // Uses the same "getStorages" command as GetStorages. It reports a connection when the
-            // returned "count" is above 0. The reply must contain a numeric "count", or int.Parse
-            // throws.
+            // returned "count" is above 0. A reply without a numeric "count" gives false.
             init();
             JsonData InValue;
             string stRet;
@@ -381,10 +380,19 @@ namespace Tizen.TV.Service.Seal
             Command.SetFunction("getStorages");
             stRet = WebsocketConnection.SendSync(Command.GetCommand());
 
-            InValue = JsonHelper.ConvertJsonObject(stRet);
+            int count = 0;
+            try
+            {
+                InValue = JsonHelper.ConvertJsonObject(stRet);
+                count = int.Parse(InValue["count"].ToString());
+            }
+            catch (global::System.Exception)
+            {
+                count = 0;
+            }
 
             bool btmp;
-            if (int.Parse(InValue["count"].ToString()) > 0)
+            if (count > 0)
                 btmp = true;
             else
                 btmp = false;
