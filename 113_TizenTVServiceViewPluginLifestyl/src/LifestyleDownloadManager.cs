@@ -421,43 +421,43 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                 // worker thread reads the map under.
                 lock (imageMap)
                 {
-                if (imageMap.ContainsKey(uri))
-                {
-                    //image is already exist
-                    ImageObject image = imageMap[uri];
-                    //conuter for register
-                    image.Priority++;
-
-                    //update priority
-                    if (image.Priority < priority)
+                    if (imageMap.ContainsKey(uri))
                     {
-                        image.Priority = priority;
-                    }
+                        //image is already exist
+                        ImageObject image = imageMap[uri];
+                        //conuter for register
+                        image.Priority++;
 
-                    //increase limitSize
-                    if (limitedSize > image.LimitedSize)
+                        //update priority
+                        if (image.Priority < priority)
+                        {
+                            image.Priority = priority;
+                        }
+
+                        //increase limitSize
+                        if (limitedSize > image.LimitedSize)
+                        {
+                            image.LimitedSize = limitedSize;
+                        }
+                    }
+                    else
                     {
-                        image.LimitedSize = limitedSize;
-                    }
-                }
-                else
-                {
-                    ImageObject imageObject = new ImageObject();
+                        ImageObject imageObject = new ImageObject();
 
-                    imageObject.URI = uri;
-                    imageObject.DownloadStatus = GetImageDownloadStatus(uri);
-                    imageObject.LimitedSize = limitedSize;
-                    imageObject.IsOnScreen = false;
-                    imageObject.Priority = priority;
-                    imageObject.LocalPath = GetPath(uri);
-                    imageObject.ImageSize = 0;
-                    if (imageObject.DownloadStatus == LifestyleDownloadStatus.Downloaded)
-                    {
-                        imageObject.ImageSize = GetFileLength(GetPath(uri));
-                    }
+                        imageObject.URI = uri;
+                        imageObject.DownloadStatus = GetImageDownloadStatus(uri);
+                        imageObject.LimitedSize = limitedSize;
+                        imageObject.IsOnScreen = false;
+                        imageObject.Priority = priority;
+                        imageObject.LocalPath = GetPath(uri);
+                        imageObject.ImageSize = 0;
+                        if (imageObject.DownloadStatus == LifestyleDownloadStatus.Downloaded)
+                        {
+                            imageObject.ImageSize = GetFileLength(GetPath(uri));
+                        }
 
-                    imageMap.Add(uri, imageObject);
-                }
+                        imageMap.Add(uri, imageObject);
+                    }
                 }
             }, null);
         }
@@ -590,69 +590,69 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                 CommonFunction.PrintfLongStr(string.Format("DownloadComplete!, success : {0}, key : [{1}] url : [{2}] Filename : [{3}] ", success, url.key, url.srcUrl, url.filename));
                 lock (imageMap)
                 {
-                if (imageMap.ContainsKey(url.srcUrl))
-                {
-                    if (success)
+                    if (imageMap.ContainsKey(url.srcUrl))
                     {
-                        //if image already updated , just return , dosen't call multi times
-                        if (imageMap[url.srcUrl].DownloadStatus == LifestyleDownloadStatus.Downloaded)
+                        if (success)
                         {
-                            FSLogger.ErrorC("Already updated before , ignore !");
-                            return false;
-                        }
-
-                        // The completion may carry no file name, so the path is looked up from the
-                        // download manager. If the lookup fails, the method returns without
-                        // releasing the reservation.
-                        if (string.IsNullOrEmpty(url.fullfilename))
-                        {
-                            //get image path from url
-                            string localPath = downloadManager.GetPath(url.srcUrl, false);
-                            if (string.IsNullOrEmpty(localPath))
+                            //if image already updated , just return , dosen't call multi times
+                            if (imageMap[url.srcUrl].DownloadStatus == LifestyleDownloadStatus.Downloaded)
                             {
-                                FSLogger.ErrorC("DownloadComplete but can't get the local path!");
+                                FSLogger.ErrorC("Already updated before , ignore !");
                                 return false;
                             }
-                            url.fullfilename = localPath;
+
+                            // The completion may carry no file name, so the path is looked up from the
+                            // download manager. If the lookup fails, the method returns without
+                            // releasing the reservation.
+                            if (string.IsNullOrEmpty(url.fullfilename))
+                            {
+                                //get image path from url
+                                string localPath = downloadManager.GetPath(url.srcUrl, false);
+                                if (string.IsNullOrEmpty(localPath))
+                                {
+                                    FSLogger.ErrorC("DownloadComplete but can't get the local path!");
+                                    return false;
+                                }
+                                url.fullfilename = localPath;
+                            }
+
+
+                            //update internal imageMap
+                            imageMap[url.srcUrl].DownloadStatus = LifestyleDownloadStatus.Downloaded;
+                            imageMap[url.srcUrl].LocalPath = url.fullfilename;
+
+                            long fileSize = GetFileLength(url.fullfilename);
+                            imageMap[url.srcUrl].ImageSize = fileSize;
+
+                            //update total size
+                            UpdateTotalSize(fileSize);
+
+                            //notify
+                            foreach (var listener in imageMap[url.srcUrl].Listeners)
+                            {
+                                //give url and local path
+                                listener.OnImageDownload(true, url.srcUrl, url.fullfilename);
+                            }
                         }
-
-
-                        //update internal imageMap
-                        imageMap[url.srcUrl].DownloadStatus = LifestyleDownloadStatus.Downloaded;
-                        imageMap[url.srcUrl].LocalPath = url.fullfilename;
-
-                        long fileSize = GetFileLength(url.fullfilename);
-                        imageMap[url.srcUrl].ImageSize = fileSize;
-
-                        //update total size
-                        UpdateTotalSize(fileSize);
-
-                        //notify
-                        foreach (var listener in imageMap[url.srcUrl].Listeners)
+                        else
                         {
-                            //give url and local path
-                            listener.OnImageDownload(true, url.srcUrl, url.fullfilename);
+                            imageMap[url.srcUrl].DownloadStatus = LifestyleDownloadStatus.NotDownloaded;
+                            //notify
+                            foreach (var listener in imageMap[url.srcUrl].Listeners)
+                            {
+                                // A failed download resets the status to NotDownloaded, so a later
+                                // request for this URI downloads it again.
+                                listener.OnImageDownload(false, url.srcUrl, url.fullfilename);
+                            }
                         }
+
+                        //failed or success, need to decrease size in advanced (in request download)
+                        UpdateTotalSize(-imageMap[url.srcUrl].LimitedSize);
                     }
                     else
                     {
-                        imageMap[url.srcUrl].DownloadStatus = LifestyleDownloadStatus.NotDownloaded;
-                        //notify
-                        foreach (var listener in imageMap[url.srcUrl].Listeners)
-                        {
-                            // A failed download resets the status to NotDownloaded, so a later
-                            // request for this URI downloads it again.
-                            listener.OnImageDownload(false, url.srcUrl, url.fullfilename);
-                        }
+                        CommonFunction.PrintfLongStr(url.srcUrl + " is not in the imageMap");
                     }
-
-                    //failed or success, need to decrease size in advanced (in request download)
-                    UpdateTotalSize(-imageMap[url.srcUrl].LimitedSize);
-                }
-                else
-                {
-                    CommonFunction.PrintfLongStr(url.srcUrl + " is not in the imageMap");
-                }
                 }
 
                 //if failed, it will retry next time
