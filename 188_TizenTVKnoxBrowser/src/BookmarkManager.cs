@@ -57,6 +57,10 @@ namespace Tizen.TV.KnoxBrowser
         ~BookmarkManager()
         {
             Log.Info(LogTag, string.Empty);
+            if (_bookmarkManager == IntPtr.Zero)
+            {
+                return;
+            }
             Interop.API.DestroyBookmarkManager(_bookmarkManager);
         }
 
