@@ -12,6 +12,8 @@ namespace Tizen.TV.NUI
     /// <exception cref="ArgumentException">Thrown when trying to set a name that already exists in the linearview.</exception>
     public partial class LinearView : Control
     {
+        private int disabledSkipDepth;
+
         private void CreateArrow()
         {
             arrowArea = new ArrowArea()
@@ -42,7 +44,7 @@ namespace Tizen.TV.NUI
             {
                 longPressTimer.Start();
             }
-            else if (e.DetectedEventArgs.LongPressGesture.State == Gesture.StateType.Finished)
+            else if (e.DetectedEventArgs.LongPressGesture.State == Gesture.StateType.Finished || e.DetectedEventArgs.LongPressGesture.State == Gesture.StateType.Cancelled)
             {
                 longPressTimer.Stop();
                 ShowArrow();
@@ -380,7 +382,14 @@ namespace Tizen.TV.NUI
                 // circular mode a run of disabled items at an end leaves focus where it was.
                 if (!itemBridge.IsItemEnabled(toGroupIndex, toItemIndex))
                 {
+                    if (disabledSkipDepth >= groupList.Sum(g => g.ItemCount))
+                    {
+                        disabledSkipDepth = 0;
+                        return;
+                    }
+                    disabledSkipDepth++;
                     MoveFocus(keyName, toGroupIndex, toItemIndex);
+                    disabledSkipDepth = 0;
                     return;
                 }
                 // While an item is being moved, focus may not cross into another group, so the
