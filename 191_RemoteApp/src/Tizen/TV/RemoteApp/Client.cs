@@ -76,7 +76,8 @@ namespace Tizen.TV.RemoteApp
             }
 
             // If Init or any callback registration below fails, the constructor throws and the
-            // handle is never released, because no object exists for Dispose to be called on.
+            // handle is released only by the finalizer, because no object exists for Dispose to be
+            // called on.
             error = Interop.RemoteAppClient.Init(remoteapp);
             if (Interop.RemoteAppClient.ErrorCode.SUCCESS != error)
                 throw new Exception("RemoteAppClient.Init(): " + error);
@@ -131,8 +132,8 @@ namespace Tizen.TV.RemoteApp
         ~Client()
         {
             Log.Info(LOGTAG, "~Client.");
-            // Only the native callbacks' delegate references and the handle field are cleared
-            // here; native calls are skipped on the finalizer path.
+            // The native handle is deinitialized and released here; callback unregistration is
+            // skipped on the finalizer path.
             dispose(disposing: false);
         }
 
@@ -333,6 +334,10 @@ namespace Tizen.TV.RemoteApp
                         throw new Exception("RemoteAppClient.SetFoundCallback(): " + error);
                     }
 
+                }
+
+                if (IntPtr.Zero != remoteapp)
+                {
                     Interop.RemoteAppClient.Deinit(remoteapp);
 
                     Interop.RemoteAppClient.Release(remoteapp);
