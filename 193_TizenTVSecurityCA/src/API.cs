@@ -48,6 +48,7 @@ namespace Tizen.TV.Security.CA
                     Cynara.CynaraFinish ();
                 } catch (ObjectDisposedException e) {
                     Tizen.Log.Info(Globals.LogTag, "Failed to initialize Cynara API : Failed to perform privilege check");
+                    throw;
                 }
                 return;
             }

@@ -31,6 +31,7 @@ namespace Tizen.TV.Security.CA
                     Cynara.CynaraFinish ();
                 } catch (ObjectDisposedException e) {
                     Tizen.Log.Info(Globals.LogTag, "Failed to initialize Cynara API : Failed to perform privilege check");
+                    throw;
                 }
                 return;
             }
