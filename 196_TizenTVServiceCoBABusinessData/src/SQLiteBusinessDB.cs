@@ -1403,8 +1403,8 @@ namespace Tizen.TV.Service.CoBA.BusinessData
             string entityUIDList = null;
             foreach (TableEntity iTableEntity in entityList)
             {
-                // These default elements are added to list, but list is never returned. The return
-                // value comes only from JoinList.
+                // These default elements are added to list, and the JoinList result is appended
+                // after them.
                 list.Add(GetDefaultElement(iTableEntity));
 
                 if (entityUIDList == null)
@@ -1421,14 +1421,22 @@ namespace Tizen.TV.Service.CoBA.BusinessData
 
             // With the cache active, the join is done over the collected uid string. Otherwise it
             // goes through a table join on parentUID.
+            List<TableElement> joinedList;
             if (controlDBEntity.HasCache())
             {
-                return controlDBElement.JoinList(handler, entityUIDList);
+                joinedList = controlDBElement.JoinList(handler, entityUIDList);
             }
             else
             {
-                return controlDBElement.JoinList(handler, "TableEntity", "parentUID", entityDataID);
+                joinedList = controlDBElement.JoinList(handler, "TableEntity", "parentUID", entityDataID);
             }
+
+            if (joinedList != null)
+            {
+                list.AddRange(joinedList);
+            }
+
+            return list;
         }
 
         /// <summary>
@@ -1800,6 +1808,8 @@ namespace Tizen.TV.Service.CoBA.BusinessData
                         // for UID 0.
                         dbEntity.menuItemCount = 0;
                         dbEntity.childMenuItemList = null;
+                        iTableElement.menuItemCount = 0;
+                        iTableElement.childMenuItemList = null;
                     }
                     else
                     {
