@@ -709,6 +709,19 @@ namespace Tizen.TV.Service.CoBA.Core
                 IntPtr userData = Marshal.StringToHGlobalAnsi(oldId);
                 appManager.RequestStoreidByRuntitle(runTitles[oldId], "", handler, userData);
             }
+            else
+            {
+                FSEventManager.Send((FSEventManager.Object obj) =>
+                {
+                    numOfCall--;
+                    if (numOfCall == 0)
+                    {
+                        Singleton<OSUpgradeUtil>.GetInstance().FinishRestore();
+                        DownloadRestoredIcon download = new DownloadRestoredIcon();
+                        download.RequestDownloadRestoredIcon(applist);
+                    }
+                });
+            }
         }
 
         private void RequestStoreIdNotify(string storeId, AppManager.AppStatus appStatus, string eTag, IntPtr userData)
