@@ -521,12 +521,12 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             var previewComponentList = settingsApp?.Child("s/setting.layer")?.ChildAll();
-            if (previewComponentList == null)
+            if (previewComponentList == null || previewComponentList.Count <= 0)
             {
                 return false;
             }
 
-            // An empty layer list passes the null check above, and then this index throws.
+            // An empty layer list is rejected above, so this index always has an element.
             Component compToBeFocusedOn = previewComponentList[0]; // 0 - Voice recognition
             SetFocus(compToBeFocusedOn);
             FSLogger.DebugC("SetFocusOnVoiceCommand !!!");
