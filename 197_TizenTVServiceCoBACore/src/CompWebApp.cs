@@ -63,13 +63,14 @@ namespace Tizen.TV.Service.CoBA.Core
                 // under the current ID is torn down.
                 if (!string.IsNullOrEmpty(this.InstanceID) && this.InstanceID != instanceID)
                 {
-                    // Unregistration is queued on the event thread and runs later, so the lambda
-                    // reads this.InstanceID at that time, not the value seen by the check above.
+                    // Unregistration is queued on the event thread and runs later, so the old ID
+                    // is captured now, before base.SetID changes this.InstanceID.
+                    string oldID = this.InstanceID;
                     FSEventManager.Send((FSEventManager.Object obj) =>
                     {
-                        previewManager.UnregisterContentStatusListener(this, this.InstanceID);
-                        Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(this.InstanceID, this);
-                        Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(this.InstanceID, this);
+                        previewManager.UnregisterContentStatusListener(this, oldID);
+                        Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(oldID, this);
+                        Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(oldID, this);
                     }, null);
                 }
             }
@@ -197,6 +198,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, this);
+            Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(InstanceID, this);
             previewManager.UnregisterContentStatusListener(this, InstanceID);
         }
 
