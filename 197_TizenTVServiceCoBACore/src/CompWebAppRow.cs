@@ -19,11 +19,10 @@ namespace Tizen.TV.Service.CoBA.Core
         private bool flagSetup = false;
         private bool showState = false;
         /// <summary>
-        /// This flag is static, so it is shared by every web app row. One row deferring makes the
-        /// others return early too, and only the row that sees ALL_LOADED first reloads and clears
-        /// it. OnExit of any row also clears it.
+        /// Each web app row keeps its own flag. It is set when the row defers a reload, and is
+        /// cleared when that row sees ALL_LOADED or exits.
         /// </summary>
-        static private bool delayedUpdate = false;
+        private bool delayedUpdate = false;
 
         private CSTimer usbAppCheckTimer = null;
         private ComponentCacheWebApp cache = null;
@@ -195,7 +194,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public override void OnExit()
         {
             // The base exit runs before the listeners are removed. Clearing delayedUpdate here
-            // also cancels a deferral pending for other rows.
+            // cancels this row's pending deferral.
             FSLogger.DebugC("OnExit:%s1", InstanceID);
             base.OnExit();
             pm.UnregisterContentStatusListener(this, cache.packageName);
@@ -213,16 +212,17 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>
         /// When the row is re-pointed at another store id, the listeners for the old id are removed
         /// later on the event thread, while the new ones are registered at once below. The old id
-        /// is captured when the lambda runs, so it must be read before base.SetID changes it.
+        /// is read before base.SetID changes it, since the lambda runs later.
         /// </summary>
         public override void SetID(string instanceID)
         {
             if (!string.IsNullOrEmpty(InstanceID) && InstanceID != instanceID)
             {
+                string oldInstanceID = InstanceID;
                 FSEventManager.Send((FSEventManager.Object o) =>
                 {
-                    Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, this);
-                    Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(InstanceID, this);
+                    Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(oldInstanceID, this);
+                    Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(oldInstanceID, this);
                 });
             }
             base.SetID(instanceID);
