@@ -502,9 +502,18 @@ namespace Tizen.TV.Service.CoBA.Core
 						// after its predecessor, so the node order follows the list. This is
 						// skipped when the list was empty before the adds.
 						listComponent = listComponent.OrderBy(component => Array.FindIndex(ids, id => component.ID.Equals(id))).ToList();
-						for(int i=0;i<listComponent.Count - 1;i++)
+						object prevNode = null;
+						for(int i=0;i<listComponent.Count;i++)
 						{
-							BPIFactory.GetInstance().MoveItem(listComponent[i].Parent.Node, listComponent[i].Node, listComponent[i+1].Node);
+							if (listComponent[i].IsVirtual)
+							{
+								continue;
+							}
+							if (prevNode != null)
+							{
+								BPIFactory.GetInstance().MoveItem(listComponent[i].Parent.Node, prevNode, listComponent[i].Node);
+							}
+							prevNode = listComponent[i].Node;
 						}
 					}
 				}
