@@ -4,18 +4,19 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core {
     /// <summary>
-    /// existsCache and existsPackage are static and shared. One cached answer serves every
-    /// packageId until the cache is cleared.
+    /// existsCache and existsPackage are static and shared. One cached answer serves the
+    /// packageId it was taken for until the cache is cleared.
     /// </summary>
     internal class ComponentInstaller {
         internal static bool existsCache;
         internal static bool existsPackage;
+        private static string existsCacheId;
 
         public static Boolean ExistComponentByPackageId(string packageId) {
             FSLogger.DebugC("ExistComponentByPackageId");
             try {
                 FSLogger.DebugC("existsCache:%s1", s1: existsCache ? "T" : "F");
-                if (existsCache) {
+                if (existsCache && existsCacheId == packageId) {
                     return existsPackage;
                 }
 
@@ -29,6 +30,7 @@ namespace Tizen.TV.Service.CoBA.Core {
             }
 
             existsCache = true;
+            existsCacheId = packageId;
 
             return existsPackage;
         }
