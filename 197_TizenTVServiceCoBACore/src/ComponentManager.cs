@@ -224,14 +224,20 @@ namespace Tizen.TV.Service.CoBA.Core
 										continue;
 									}
 								}
-								listPackage.Add(info.PackageId);
+								lock (listPackage)
+								{
+									listPackage.Add(info.PackageId);
+								}
 								loadedListApp.Add(info.PackageId);
 							}
 
 							#region Load Order
 							LoadHistory();
 
-							ArrangeOrder();
+							lock (listPackage)
+							{
+								ArrangeOrder();
+							}
 							#endregion
 
 							object compCountLock = new object();
