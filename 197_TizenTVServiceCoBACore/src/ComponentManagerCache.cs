@@ -181,13 +181,13 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 foreach (var each in cvm.hashs)
                 {
-                    if (hash.ContainsKey(each.Key) == false)
+                    if (hash.ContainsKey(each.Key) == false || hash[each.Key].Count == 0)
                     {
                         FSLogger.ErrorC("COMP:%s1/%d1 is not founded in Cache", each.Value[0].version, each.Key);
                         return false;
                     }
-                    // Only the first entry of each list is compared; an empty list on either side
-                    // throws here.
+                    // Only the first entry of each list is compared; an empty cache list counts as
+                    // not found above.
                     if (each.Value[0].version != hash[each.Key][0].version)
                     {
                         FSLogger.ErrorC("VERSION MISMATCH: Cache:%s1/%d1, Installed Component:%s2/%d2", each.Key, each.Value[0].version, each.Key, hash[each.Key][0].version);
@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 foreach (var each in dic)
                 {
-                    if (each.Value[0].packageId == packageId)
+                    if (each.Value.Count > 0 && each.Value[0].packageId == packageId)
                         return each.Value[0].path;
                 }
             }
