@@ -315,8 +315,9 @@ namespace Tizen.TV.Service.CoBA.Core
                     Component.SeperateComponentID(pair.Key, out contentStoreId, out contentId); // Divide to contentStoreId & contentId
                     if (string.IsNullOrEmpty(contentPos))
                     {
-                        // The child order for each grandparent is built once and reused for every
-                        // content item under it.
+                        // The child order for each grandparent (or parent, outside web apps) is
+                        // built once and reused for every content item under it.
+                        string listKey = grandId;
                         if (!dependencyChildList.ContainsKey(grandId))
                         {
                             // webapp depth
@@ -339,23 +340,24 @@ namespace Tizen.TV.Service.CoBA.Core
                             }
                             else
                             {
-                                // This check uses parentId, but the list is stored under grandId.
+                                // Outside web apps the list is stored under parentId.
+                                listKey = parentId;
                                 if (!dependencyChildList.ContainsKey(parentId))
                                 {
                                     var contentIdList = new List<string>(PreviewManager.GetInstance().Childs(parentId));
-                                    dependencyChildList.Add(grandId, contentIdList);
+                                    dependencyChildList.Add(parentId, contentIdList);
                                 }
                             }
                         }
                         FSLogger.DebugC("%s1 %s2 %s3 %s4", pair.Key, contentPos, parentId, contentId);
-                        var order = dependencyChildList[grandId].FindIndex(ids => ids == contentId);
+                        var order = dependencyChildList[listKey].FindIndex(ids => ids == contentId);
                         // Content that is not among the known children is left out of both the
                         // positions and the titles.
                         if (order == -1)
                             continue;
 
                         // Example: the third of 10 children gives "3/10".
-                        contentPos = (order + 1).ToString() + "/" + dependencyChildList[grandId].Count.ToString();
+                        contentPos = (order + 1).ToString() + "/" + dependencyChildList[listKey].Count.ToString();
                     }
 
                     FSLogger.DebugC("%s1 %s2 %s3 %s4", pair.Key, contentPos, parentId, contentId);
