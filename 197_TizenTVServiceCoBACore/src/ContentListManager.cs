@@ -105,7 +105,7 @@ namespace Tizen.TV.Service.CoBA.Core
             lock (autolock)
             {
                 GetWelrolorLayer();
-                return new List<Component>(prinoRiaLayer?.ChildAll());
+                return new List<Component>(prinoRiaLayer?.ChildAll() ?? Enumerable.Empty<Component>());
             }
         }
 
