@@ -23,7 +23,8 @@ namespace Tizen.TV.Service.CoBA.Core
     {
         /// <summary>
         /// These collections are never cleared. Each instance therefore handles one request, and
-        /// adding the same key twice to one of them throws.
+        /// adding the same key twice to validIds or Icons throws; the shared IconDic entry of a
+        /// store id is replaced by a later request.
         /// </summary>
         Dictionary<string, bool> validIds = new Dictionary<string, bool>();
         internal static Dictionary<string, FSWebApp.Icons> IconDic = new Dictionary<string, FSWebApp.Icons>();
@@ -116,7 +117,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     FSLogger.DebugC("%s1, %s2", focusedIcon, unfocusedIcon);
 
-                    UpdateIcon(storeId, unfocusedIcon, focusedIcon);
+                    UpdateIcon(storeId, focusedIcon, unfocusedIcon);
               
                 }
                 catch (Exception e)
@@ -372,7 +373,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     new FSWebApp.Icons.Icon(callback));
 
                 FSWebApp.RequestIcon(item.Key, item.Value, ref icons);
-                IconDic.Add(item.Key, icons);
+                IconDic[item.Key] = icons;
             }
         }
 
