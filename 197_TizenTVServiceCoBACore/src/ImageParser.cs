@@ -42,10 +42,17 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 // On a parse failure the raw input is appended to the data log file before the
                 // exception is logged.
-                Stream outStream = File.Open(DB.PATH_DATA + "log", FileMode.Append);
-                using (BinaryWriter writer = new BinaryWriter(outStream))
+                try
                 {
-                    writer.Write(str + "\n");
+                    Stream outStream = File.Open(DB.PATH_DATA + "log", FileMode.Append);
+                    using (BinaryWriter writer = new BinaryWriter(outStream))
+                    {
+                        writer.Write(str + "\n");
+                    }
+                }
+                catch (Exception logError)
+                {
+                    FSLogger.Exception(logError);
                 }
                 FSLogger.Exception(e);
             }
