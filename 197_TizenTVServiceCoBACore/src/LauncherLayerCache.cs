@@ -75,22 +75,30 @@ namespace Tizen.TV.Service.CoBA.Core
                 throw new Exception("No component");
             }
             string id = null;
+            bool removed = false;
             try
             {
                 if (from < applist.Count)
                 {
                     id = applist[from];
                     FSLogger.DebugC("MoveComponent from:%d1, to:%d2, id:%s1", from, to, id);
-                    // When Insert fails after RemoveAt, the exception is only logged, the id has
-                    // already left the list, and Save is not called.
+                    // When Insert fails after RemoveAt, the exception is logged, the id is put back
+                    // at its old index, and Save is not called.
                     applist.RemoveAt(from);
+                    removed = true;
                     applist.Insert(to, id);
+                    removed = false;
                     Save();
                 }
             }
             catch (Exception e)
             {
                 FSLogger.Exception(e);
+                if (removed)
+                {
+                    applist.Insert(from, id);
+                    id = null;
+                }
             }
             return id;
         }
