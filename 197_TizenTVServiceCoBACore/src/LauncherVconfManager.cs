@@ -112,10 +112,11 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         foreach (string vconf in categoryVconf[categoty])
                         {
-                            // Listeners receive the value last recorded for each key before the
-                            // key is cleared, so the end-of-category event carries the value that
-                            // was active.
-                            NotifyCategoryRemoved(categoty, vconfValue[vconf]);
+                            // Listeners receive the value last recorded for each key, or an empty
+                            // value when none was read, before the key is cleared, so the
+                            // end-of-category event carries the value that was active.
+                            string lastValue;
+                            NotifyCategoryRemoved(categoty, vconfValue.TryGetValue(vconf, out lastValue) ? lastValue : "");
 
                             // Clearing the stored setting happens while this manager is still
                             // registered for the key, so any change callback it raises can still
