@@ -75,9 +75,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 // The base parse runs only after the flag has been written; a reply without "rsp"
                 // returns before reaching it.
-                base.ParseJson(rawData);
-
-                return true;
+                return base.ParseJson(rawData);
             }
             catch (Newtonsoft.Json.JsonReaderException e)
             {
