@@ -78,7 +78,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     FSLogger.DebugC("Subscribe [{0}] {1} Total : {2}", FSLogger.GetEnumName(eventType), handler?.ToString(), hybridcastEventListenerList[eventType].Count);
                 }
             }
-            if (needsCreate)
+            if (needsCreate || eventSubscriberAPI == null)
             {
                 FSLogger.DebugC("IEventSubscriber Subscribe [{0}]", FSLogger.GetEnumName(eventType));
                 SubscribeEvent(eventType);
@@ -143,6 +143,24 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             if (eventSubscriberAPI == null)
             {
                 SetEventHandler();
+                if (eventSubscriberAPI == null)
+                {
+                    return;
+                }
+                // Types whose entries were added while the API was missing are subscribed now.
+                List<HybridcastEvent> pending;
+                lock (hybridcastEventListenerList)
+                {
+                    pending = new List<HybridcastEvent>(hybridcastEventListenerList.Keys);
+                }
+                foreach (HybridcastEvent type in pending)
+                {
+                    eventSubscriberAPI.SubscribeEvent(type);
+                }
+                if (pending.Contains(signalType))
+                {
+                    return;
+                }
             }
             eventSubscriberAPI.SubscribeEvent(signalType);
         }
