@@ -192,6 +192,25 @@ namespace Tests
         }
 
         /// <summary>
+        /// Issue 53: OK on a set-top box's video tile (HDMI 1, source 19, a channel for the universal
+        /// remote) sends the box its channel at once only while HDMI 1 is on screen (the TV service's
+        /// current source: 17 HDMI 1, 18 HDMI 2).
+        /// </summary>
+        [Fact]
+        public void AnStbsVideoTileSendsItsChannelAtOnceOnlyWhileItsInputIsOnScreen()
+        {
+            foreach (var (onScreen, sent) in new[] { ("17", true), ("18", false) })
+            {
+                string root = Run.NewRoot();
+                string tiles = Tiles(root, "tiles.json", @"[ { ""id"": ""stb@1"", ""element"": { ""type"": ""HomeVideoPreview"", ""title"": ""Cable box"", ""extension"": { ""source_type"": 19, ""mbr_index"": 0, ""action_type"": ""MbrRequest"", ""action_play_url"": ""7-1"" } } } ]");
+                var settings = new[] { "tv.source=" + onScreen, "memory/appfw/current_fullscreen_appid=com.quavilor.tv.csfs" };
+                var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root).Concat(settings).ToArray(), "wait 1500\nkey Return\nwait 3000\nquit\n", root);
+
+                Assert.Equal(sent, run.Err.Contains("SendChannelNumberWithSourceType Called"));
+            }
+        }
+
+        /// <summary>
         /// Issue 33: the virtual-screen tile (116's VirtualScreenView) shows the recent app's picture
         /// and title; OK launches that app from its store id (as a recent app, its PIN skipped) and
         /// new data makes it another app.

@@ -414,9 +414,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     }
                     else
                     {
-                        // The queried source is never compared, so any successful query counts as
-                        // a match.
-                        currentSource = source; // In this case, source is equal to currentSource.
+                        // The queried source is mapped to SourceType; one with no entry stays
+                        // Undefined.
+                        currentSource = SourceManager.SourceTypeMapTvService.TryGetValue(tvsSource, out SourceType mapped) ? mapped : SourceType.Undefined;
                     }
                 }
                 else if (currentSourceType == "TV-SERVICE")

@@ -10,7 +10,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
     public sealed partial class SourceManager
     {
         /// <summary>The CoBA source type of each source the TV service reports as current.</summary>
-        private static readonly Dictionary<Source, SourceType> SourceTypeMapTvService = new Dictionary<Source, SourceType>
+        internal static readonly Dictionary<Source, SourceType> SourceTypeMapTvService = new Dictionary<Source, SourceType>
         {
             { Source.AirTvService, Common.SourceType.TV },
             { Source.AirCableTvService, Common.SourceType.TV },
