@@ -379,10 +379,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             switch (realSource)
             {
-                // Taken only when the list was empty at the earlier check. It matches on the Mbr
+                // Taken only when the list was non-empty at the earlier check. It matches on the Mbr
                 // activity index and never generates an ID, so sourceID may stay null.
-                case Source.AirTvService when bNoSources:
-                case Source.AirCableTvService when bNoSources:
+                case Source.AirTvService when !bNoSources:
+                case Source.AirCableTvService when !bNoSources:
                 {
                     SourceMbrActivityIndex currentActivityIndex = (SourceMbrActivityIndex)Mbr.GetActivityIndex();
                     DebugC($"Current Activity Index : [{currentActivityIndex.GetEnumName()}]");
