@@ -171,13 +171,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         }
 
         /// <summary>
-        /// A non-HDMI source gets bit 0, and any mask ANDed with 0 equals 0, so this returns true
+        /// A non-HDMI source gets bit 0, which is never treated as set, so this returns false
         /// for non-HDMI sources.
         /// </summary>
         public static bool CheckReplacedWithMicroHdmi(SourceType sourceType)
         {
             int bit = GetHdmiBitValue(sourceType);
-            return (GetBitSumOfReplacedWithMicroHdmi & bit) == bit;
+            return bit != 0 && (GetBitSumOfReplacedWithMicroHdmi & bit) == bit;
         }
         /// <summary>
         /// Converts a source into its single-bit mask: HDMI1 gives 1, HDMI4 gives 8. Results are
