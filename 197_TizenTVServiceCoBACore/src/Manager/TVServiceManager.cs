@@ -645,7 +645,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             TVSType.CriteriaHelper criteria = TVServiceCache.CreateTVSCriteria(TVSType.ChannelType.ChannelTypeAll, serviceID);
                             // By default only non-deleted services match. With findDeletedService
                             // set, only deleted ones match.
-                            criteria.Where(TVSType.TvsDbField.FDeleted, !findDeletedService);
+                            criteria.Where(TVSType.TvsDbField.FDeleted, findDeletedService);
 
                             using (new CheckTime("IService::FindService [" + serviceID + "]"))
                             {
