@@ -30,7 +30,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         /// <summary>
         /// Returns a copy, so callers can't alter the cache. If a refresh fails or times out the
-        /// cache stays null; whether copying null throws is decided by the TvMode constructor.
+        /// cache stays null, tvMode is null and the method returns false.
         /// </summary>
         public bool GetTvMode(out Broadcast.TVService.Types.TvMode tvMode)
         {
@@ -39,7 +39,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     UpdateTvMode();
                 }
 
-                tvMode = new Broadcast.TVService.Types.TvMode(tvModeCache);
+                tvMode = tvModeCache == null ? null : new Broadcast.TVService.Types.TvMode(tvModeCache);
             }
 
             return tvMode != null;
@@ -54,7 +54,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 // Falls back to the current mode only when no mode with TV channels has been
                 // remembered yet, either from the file or from a refresh.
-                tvMode = livetvTvModeCache == null ? new Broadcast.TVService.Types.TvMode(tvModeCache) : new Broadcast.TVService.Types.TvMode(livetvTvModeCache);
+                tvMode = livetvTvModeCache == null ? (tvModeCache == null ? null : new Broadcast.TVService.Types.TvMode(tvModeCache)) : new Broadcast.TVService.Types.TvMode(livetvTvModeCache);
             }
             return tvMode != null;
         }
