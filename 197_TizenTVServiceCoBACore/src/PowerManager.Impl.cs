@@ -317,10 +317,18 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 if (stCnt == 0)
                 {
-                    // Runs before the shared object is created, so if this check throws, st stays
-                    // unset and stCnt does not change.
-                    FSPrivilegeUtil.PrivilegeChecker();
-                    st = new PowerManagerST();
+                    try
+                    {
+                        // Runs before the shared object is created, so if this check throws, st stays
+                        // unset and stCnt does not change.
+                        FSPrivilegeUtil.PrivilegeChecker();
+                        st = new PowerManagerST();
+                    }
+                    catch
+                    {
+                        global::System.GC.SuppressFinalize(this);
+                        throw;
+                    }
                 }
                 stCnt++;
             }
