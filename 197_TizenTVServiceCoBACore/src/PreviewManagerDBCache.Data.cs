@@ -142,8 +142,17 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public void ClearDB()
         {
+            lock (commandLock)
+            {
+                commands.Clear();
+                removeList.Clear();
+            }
             db.DropTable(TableName);
             ClearMemory();
+            lock (entryLock)
+            {
+                entries.Clear();
+            }
             CreateTable();
         }
 
