@@ -142,7 +142,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			lock (autolock)
 			{
 				// Only installs of apps already in the tracked list restart the timer.
-				if (!applist.Contains(id))
+				if (applist == null || !applist.Contains(id))
 				{
 					return;
 				}
