@@ -261,7 +261,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
             using (new CheckTime("Compare disclaimer data is updated"))
             {
-                DisclaimerAgreeData newDisclaimerDataCache = Newtonsoft.Json.JsonConvert.DeserializeObject<DisclaimerAgreeData>(changedValue);
+                DisclaimerAgreeData newDisclaimerDataCache = GetDisclaimerAgree(changedValue);
 
                 // A change is any case except both present and field-equal. Old present with new
                 // null (a value that parses to nothing) counts as changed and clears the cache.
