@@ -60,14 +60,14 @@ namespace Tizen.TV.Service.CoBA.Core
 
         /// <summary>
         /// Re-asks the handler on every call instead of trusting the cached needToShow. Unknown ids
-        /// return false without creating an entry. The handler is not null-checked here, unlike in
+        /// return false without creating an entry. Ids whose handler is null also return false, as in
         /// WebAppSetupByInstanceID.
         /// </summary>
         public bool NeedToShowSetupPreviewByInstanceId (string instanceId)
         {
             lock (autolock)
             {
-                if (info.ContainsKey(instanceId))
+                if (info.ContainsKey(instanceId) && info[instanceId].handler != null)
                 {
                     info[instanceId].needToShow = info[instanceId].handler.NeedToShowSetupPreview();
                     if (info[instanceId].needToShow == true)

@@ -49,14 +49,12 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.Setup
 
         /// <summary>
         /// Only answers for instances already registered by WebAppSetupByInstanceID; unknown ids
-        /// give false. The stored flag is recomputed on every call.
+        /// and ids whose handler is null give false. The stored flag is recomputed on every call.
         /// </summary>
         public bool NeedToShowSetupPreviewByInstanceId(string instanceId)
         {
             lock(autolock) {
-                if (info.ContainsKey(instanceId)) {
-                    // Assumes handler is non-null, which holds for entries added by
-                    // WebAppSetupByInstanceID.
+                if (info.ContainsKey(instanceId) && info[instanceId].handler != null) {
                     info[instanceId].needToShow = info[instanceId].handler.NeedToShowSetupPreview();
                     if (info[instanceId].needToShow) {
                         FSLogger.Debug("instanceId:" + instanceId + " true");
