@@ -61,9 +61,9 @@ namespace Tizen.TV.Service.CoBA.Core
             switch (launchData?.action_type) {
             case "NETFLIX_LAUNCH":
                 string callerId = @"com.quavilor.tv.csfs";
-                // Only the last hop is not null-conditional, so a component with exactly two
-                // ancestors throws here.
-                if (component?.Parent?.Parent?.Parent.ID == @"s/welrolor.layer")
+                // Every hop is null-conditional, so a component with fewer than three ancestors
+                // keeps the default caller id.
+                if (component?.Parent?.Parent?.Parent?.ID == @"s/welrolor.layer")
                 {
                     callerId = "com.quavilor.tv.UniversalBrowse";
                 }
