@@ -290,9 +290,12 @@ namespace Tizen.TV.Service.IoTPlayer
             Log.Info("CSAPI_IOT_PLAYER", "Enter, disposing: " + disposing);
             lock (_mutex)
             {
-                // A second Dispose call throws InvalidOperation here instead of returning quietly.
+                // A second Dispose call returns quietly here.
                 // This also applies when the finalizer runs after Dispose without suppression.
-                CheckDisposed();
+                if (_disposed)
+                {
+                    return;
+                }
                 // Native callbacks are detached before Destroy so that they cannot fire into this
                 // object after the handle is gone. If unsetting a callback fails, the exception
                 // leaves the handle undestroyed and _disposed false.
