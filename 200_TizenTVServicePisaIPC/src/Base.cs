@@ -54,6 +54,7 @@ namespace Tizen.TV.Service.Pisa.IPC
                 }
             } catch (ObjectDisposedException e) {
                 Tizen.TV.Service.Pisa.IPC.InternalLog.Info("PISA_DOT_NET_IPC", "Failed to initialize Cynara API : Failed to perform privilege check (" + e.Message + ")");
+                throw;
             }
         }
     }
@@ -139,16 +140,16 @@ namespace Tizen.TV.Service.Pisa.IPC
                     case JsonTokenType.String:
                         // Readers are tried in order and the first that succeeds decides the
                         // output. Any string that is valid base64 is re-emitted as base64 of the
-                        // same bytes, and date or guid strings are rewritten in the writer's own
-                        // format, which may differ textually from the input.
+                        // same bytes, and date or guid strings are written back as their original
+                        // text.
                         if (reader.TryGetBytesFromBase64(out var bytes))
                             JWriter.WriteBase64StringValue(bytes);
                         else if (reader.TryGetDateTime(out var datetime))
-                            JWriter.WriteStringValue(datetime);
+                            JWriter.WriteStringValue(reader.GetString());
                         else if (reader.TryGetDateTimeOffset(out var datetimeOffset))
-                            JWriter.WriteStringValue(datetimeOffset);
+                            JWriter.WriteStringValue(reader.GetString());
                         else if (reader.TryGetGuid(out var guid))
-                            JWriter.WriteStringValue(guid);
+                            JWriter.WriteStringValue(reader.GetString());
                         else
                             JWriter.WriteStringValue(reader.GetString());
                         break;
@@ -352,14 +353,15 @@ namespace Tizen.TV.Service.Pisa.IPC
                         // default on failure.
                         root.GetProperty("value").TryGetInt32(out value);
                     }
-                    // Reopens the writer. On the exception path this step is skipped, so a failed
-                    // lookup leaves the object closed.
+                    // Reopens the writer. On the exception path the catch block reopens it
+                    // instead.
                     ReadJsonParam();
                 }
             }
             catch (Exception e)
             {
                 Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", string.Format("GetProperty Fail Exception : {0}, {1}", e.GetType(), e.Message));
+                ReadJsonParam();
                 return false;
             }
             finally
@@ -410,6 +412,7 @@ namespace Tizen.TV.Service.Pisa.IPC
             catch (Exception e)
             {
                 Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", string.Format("GetProperty Fail Exception : {0}, {1}", e.GetType(), e.Message));
+                ReadJsonParam();
                 return false;
             }
             finally
@@ -468,6 +471,7 @@ namespace Tizen.TV.Service.Pisa.IPC
             catch (Exception e)
             {
                 Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", string.Format("GetProperty Fail Exception : {0}, {1}", e.GetType(), e.Message));
+                ReadJsonParam();
                 return false;
             }
             finally
@@ -522,6 +526,7 @@ namespace Tizen.TV.Service.Pisa.IPC
             catch (Exception e)
             {
                 Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", string.Format("GetProperty Fail Exception : {0}, {1}", e.GetType(), e.Message));
+                ReadJsonParam();
                 return false;
             }
             finally
@@ -628,6 +633,7 @@ namespace Tizen.TV.Service.Pisa.IPC
             catch (Exception e)
             {
                 Tizen.TV.Service.Pisa.IPC.InternalLog.Error("PISA_DOT_NET_IPC", string.Format("GetProperty Fail Exception : {0}, {1}", e.GetType(), e.Message));
+                ReadJsonParam();
                 return false;
             }
             finally
