@@ -256,7 +256,7 @@ namespace Tizen.TV.Service.Pisa.IPC
             {
                 // Pending waiters are forgotten. SendMessage calls still waiting time out with
                 // "NoResponse", since their replies can no longer be matched.
-                WaitItems.Clear();
+                lock (WaitItems) { WaitItems.Clear(); }
                 // Connected is set only by OnConnect, so the close callback fires only for sockets
                 // that actually finished connecting.
                 if (IsConnected())
@@ -353,29 +353,29 @@ namespace Tizen.TV.Service.Pisa.IPC
             newItem.StartTick = StartTick;
             // The entry is stored before sending, so a reply that arrives before WaitOne starts
             // still finds it and sets the event.
-            WaitItems[uniqueKey] = newItem;
+            lock (WaitItems) { WaitItems[uniqueKey] = newItem; }
             MemoryStream responseRoot = null;
             string errorResult = "exception";
             bool output_result = false;
 
             try
             {
-                WaitItems[uniqueKey].AutoEvent.Reset();
+                newItem.AutoEvent.Reset();
                 // The send itself gets a fixed 10 s, separate from the reply timeout. Errors
                 // inside the task surface from Wait as AggregateException.
                 if (SendMessageAsyncInternal(requestWithType).Wait(10 * 1000) == true)
                 {
-                    if (WaitItems[uniqueKey].AutoEvent.WaitOne(TimeoutSeconds) == true)
+                    if (newItem.AutoEvent.WaitOne(TimeoutSeconds) == true)
                     {
                         InternalLog.Info(LogTag, $"response detected ({uniqueKey}) key.");
                         InternalLog.Info(LogTag, "Success sending message : " + requestWithType);
-                        InternalLog.Info(LogTag, "Success recived message :" + WaitItems[uniqueKey].Ret);
+                        InternalLog.Info(LogTag, "Success recived message :" + newItem.Ret);
 
                         responseRoot = new MemoryStream();
                         // Ret holds the raw reply text. Parsing and rewriting it makes output a
                         // compact copy of the same JSON, and a reply that is not valid JSON lands
                         // in the generic catch.
-                        JsonDocument wit = JsonDocument.Parse(WaitItems[uniqueKey].Ret);
+                        JsonDocument wit = JsonDocument.Parse(newItem.Ret);
                         Utf8JsonWriter writer = new Utf8JsonWriter(responseRoot);
                         wit.WriteTo(writer);
                         writer.Flush();
@@ -431,7 +431,7 @@ namespace Tizen.TV.Service.Pisa.IPC
             InternalLog.Info(LogTag, $"WaitItems remove ({uniqueKey}) key.");
             // The key is removed whatever the outcome. A late reply then finds no entry and goes
             // to the OnMessage callback instead.
-            WaitItems.Remove(uniqueKey);
+            lock (WaitItems) { WaitItems.Remove(uniqueKey); }
             InternalLog.Debug(LogTag, "response to client : " + Encoding.UTF8.GetString(responseRoot.ToArray()));
             // output is always JSON: either the reply or an error object. That holds only when the
             // request parsed and the socket was Open; otherwise output stays "" and the method
@@ -671,7 +671,9 @@ namespace Tizen.TV.Service.Pisa.IPC
                     WaitItem witem = new WaitItem();
                     // A reply counts only if its key is still waited on. Messages with no key, or
                     // with a key already removed, fall through to the generic message callback.
-                    if (WaitItems.TryGetValue(uniqueKey, out witem) == true)
+                    bool Found;
+                    lock (WaitItems) { Found = WaitItems.TryGetValue(uniqueKey, out witem); }
+                    if (Found == true)
                     {
                         int nowTick = GetTimeInMs();
                         nowTick -= witem.StartTick;
