@@ -118,11 +118,11 @@ namespace Tizen.TV.Service.UtteranceRecommender
 
             /* Register a descriptor to the Utterance interface */
             Error ret = utterance_recommender_register(statusEventCallback);
-            // A failed registration is only logged, not thrown, so the constructor still returns a
-            // usable-looking instance.
+            // A failed registration is logged and thrown, so no unregistered instance is returned.
             if (Error.Ok != ret)
             {
                 Tizen.Log.Error(logTag, GetErrorString(ret));
+                throw new InvalidOperationException(GetErrorString(ret));
             }
         }
 
