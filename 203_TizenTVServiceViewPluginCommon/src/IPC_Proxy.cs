@@ -83,7 +83,10 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 {
                     StoredBPIEvent newBPIEvent = new StoredBPIEvent(eventType, bundle);
 
-                    storedBPIEvents.Add(newBPIEvent);
+                    lock (stateLock)
+                    {
+                        storedBPIEvents.Add(newBPIEvent);
+                    }
                 }
             }
             else
@@ -163,7 +166,10 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
                 StoredCompEvent store = new StoredCompEvent(command, uid);
 
-                storedCompEvents.Add(store);
+                lock (stateLock)
+                {
+                    storedCompEvents.Add(store);
+                }
             }
             else
             {
