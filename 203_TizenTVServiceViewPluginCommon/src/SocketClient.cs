@@ -161,7 +161,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         }
 
         /// <summary>
-        /// One socket is reused across retries; the method returns true as soon as any send writes
+        /// A new socket is made for each retry; the method returns true as soon as any send writes
         /// at least one byte, for OnSelected.
         /// </summary>
         bool Send(SocketEvent socketEvent, byte[] message, string endPointPath, string bpAppID, out string result)
@@ -171,7 +171,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
             using (new CheckTime($"[{socketEvent}] {bpAppID}"))
             {
-                using (var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.IP))
+                Socket socket = null;
+                try
                 {
                     var index = 0;
                     // Want gets a single connection attempt because a caller is waiting on focus;
@@ -180,6 +181,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     var loopCount = socketEvent == SocketEvent.Want ? 1 : 100;
                     while (index < loopCount)
                     {
+                        socket?.Close();
+                        socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.IP);
                         try
                         {
                             var endPoint = CreateUnixDomainSocketEndPoint(endPointPath);
@@ -232,6 +235,10 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     }
 
                     socket.Close();
+                }
+                finally
+                {
+                    socket?.Close();
                 }
             }
             return isSuccess;
