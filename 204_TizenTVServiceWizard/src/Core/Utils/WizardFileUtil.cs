@@ -45,8 +45,8 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
 
         /// <summary>
         /// The timeout argument is never read: polling is fixed at 100 checks 100 ms apart, about
-        /// 10 seconds at most. Returns true only if the file shows up during polling; a file
-        /// already present on entry returns false.
+        /// 10 seconds at most. Returns true if the file is already present on entry or shows up
+        /// during polling.
         /// </summary>
         public static bool WaitFlag(string path, uint timeout)
         {
@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
                 }
                 FSLogger.Error("failed to wait flag.");
             }
-            return false;
+            return ret;
         }
 
         public static void MakeUIReadyFlag()
