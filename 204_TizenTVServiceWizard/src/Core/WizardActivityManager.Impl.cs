@@ -225,6 +225,17 @@ namespace Tizen.TV.Service.Wizard.Core
             }
         }
 
+        private static ApplicationInfo FindApplicationInPackage(string packageId)
+        {
+            IEnumerable<ApplicationInfo> apps = Tizen.Applications.PackageManager.GetPackage(packageId)?.GetApplications();
+            if (apps == null)
+            {
+                return null;
+            }
+            List<ApplicationInfo> list = apps.ToList();
+            return list.FirstOrDefault(a => a.Metadata != null && a.Metadata.ContainsKey(EXTENSION_METADATA_KEY)) ?? list.FirstOrDefault();
+        }
+
         private void CbProgessChanged(object sender, PackageManagerEventArgs e)
         {
 
@@ -243,7 +254,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 {
 
                     FSLogger.Info(e.PackageId + " installed");
-                    using (var appInfo = ApplicationManager.GetInstalledApplication(e.PackageId))
+                    using (var appInfo = FindApplicationInPackage(e.PackageId))
                     {
                         if (appInfo == null)
                         {
