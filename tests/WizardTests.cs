@@ -29,5 +29,28 @@ namespace Tests
             Assert.Contains("window: lower", run.Out);
             Assert.Equal(0, run.Code);
         }
+
+        private static Run StartHost(string type, string input)
+        {
+            string package = Path.Combine(System.AppContext.BaseDirectory, "wizard", "com.example.hotplugwizard");
+            return Run.Start("examples/204_WizardHost", new[] { "type=" + type, "uri=" + Path.Combine(Run.Repo, "examples", "204_WizardHost", "wizard-hotplug.json") }, new[]
+            {
+                "appid=com.example.wizardhost",
+                "app.com.example.hotplugwizard.metadata.http://developer.quavilor.com/tizen/metadata/support-wizard-activity=true",
+                "package.com.example.hotplugwizard.path=" + package,
+                "package.com.example.hotplugwizard.privileges=http://tizen.org/privilege/internal/default/platform",
+            }, input);
+        }
+
+        /// <summary>During first-boot setup, Back on the first page keeps the wizard there, and Return then still moves to the next page.</summary>
+        [Fact]
+        public void FirstBootBackOnTheFirstPageLeavesTheWizardAbleToMove()
+        {
+            var run = StartHost("PNP_SETUP", "wait 1500\nkey XF86Back\nwait 1500\nkey Return\nwait 1500\ndump\n");
+
+            Assert.Contains("message: org.tizen.wizard/WizardPort cmd=notifyNextPage data=hotplug_connected_source", run.Out);
+            Assert.Contains("TextLabel \"\" text=\"HDMI 1\"", run.Out);
+            Assert.Equal(0, run.Code);
+        }
     }
 }

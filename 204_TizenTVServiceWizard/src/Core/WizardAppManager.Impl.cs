@@ -139,6 +139,11 @@ namespace Tizen.TV.Service.Wizard.Core
             }
             else
             {
+                if (currentPageindex < 0)
+                {
+                    currentPageindex = prevPageindex;
+                    Singleton<WizardContext>.GetInstance().EnableToMove = true;
+                }
                 Singleton<WizardViewManager>.GetInstance().UpdateLayout();
             }
         }
@@ -168,6 +173,7 @@ namespace Tizen.TV.Service.Wizard.Core
             if (0 > nextPageindex || ValidPageList.Count <= nextPageindex)
             {
                 FSLogger.Error("invalid page...ignore");
+                Singleton<WizardContext>.GetInstance().EnableToMove = true;
                 
                 return;
             }
