@@ -42,6 +42,17 @@ namespace Tests
             }, input);
         }
 
+        /// <summary>A setup kind that has no built-in JSON of its own (network setup) starts from the uri it is given.</summary>
+        [Fact]
+        public void SetupKindWithoutItsOwnJsonStartsFromTheGivenUri()
+        {
+            var run = StartHost("NETWORK_SETUP", "wait 1500\ndump\n");
+
+            Assert.Contains("TextLabel \"\" text=\"Connect a device to an HDMI port.\"", run.Out);
+            Assert.DoesNotContain("KeyNotFoundException", run.Err);
+            Assert.Equal(0, run.Code);
+        }
+
         /// <summary>During first-boot setup, Back on the first page keeps the wizard there, and Return then still moves to the next page.</summary>
         [Fact]
         public void FirstBootBackOnTheFirstPageLeavesTheWizardAbleToMove()

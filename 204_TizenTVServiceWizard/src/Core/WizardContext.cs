@@ -142,13 +142,15 @@ namespace Tizen.TV.Service.Wizard.Core
                     WizardType = SetupTypes.None;
                 }
                 wizardTypeStr = value;
-                // This indexer throws KeyNotFoundException when the name has no entry in
-                // SetupURIList. An unknown value falls back to ETC_SETUP, which is not added in
-                // StoreSetupURI, so that case throws here. A registered type with no URI entry
-                // also throws, for example SSO_SETUP, SSO_ALONE_SETUP, UNIVERSAL_REMOTE_SETUP,
-                // NETWORK_SETUP and CHANNEL_SETUP. If this throws, wizardTypeStr and WizardType
-                // are already changed but JsonUri still holds its old value.
-                JsonUri = SetupURIList[wizardTypeStr];
+                // JsonUri is taken from SetupURIList only when the name has an entry there. An
+                // unknown value falls back to ETC_SETUP, which is not added in StoreSetupURI, and
+                // some registered types have no URI entry, for example SSO_SETUP, SSO_ALONE_SETUP,
+                // UNIVERSAL_REMOTE_SETUP, NETWORK_SETUP and CHANNEL_SETUP. In those cases JsonUri
+                // keeps the value it already holds.
+                if (SetupURIList.ContainsKey(wizardTypeStr))
+                {
+                    JsonUri = SetupURIList[wizardTypeStr];
+                }
                 FSLogger.Info("JsonUri:" + JsonUri);
 
                 // The stored name is the value after fallback, so an unknown request is stored as
