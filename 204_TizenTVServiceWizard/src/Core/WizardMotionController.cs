@@ -78,6 +78,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 // Clear drops earlier AnimateTo entries, so repeated calls don't pile up property
                 // animations.
                 fadeInAni.Clear();
+                fadeOutAni.Clear();
                 if (opacityinit == true)
                 {
                     view.Opacity = 0;
