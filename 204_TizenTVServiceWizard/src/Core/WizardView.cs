@@ -515,7 +515,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     UnitSize = { Width = 240, Height = 135 },
                     MinimumUnitSize = { Width = 135, Height = 135 },
                     MaximumUnitSize = { Width = 240, Height = 240 },
-                    BackgroundColor = new Color(0.0F, 0.0F, 0.0F, 102.0F),
+                    BackgroundColor = new Color(0.0F, 0.0F, 0.0F, 0.4F),
                 };
                 Window.Instance.GetDefaultLayer().Add(dimLayout);
                 // Raised so the overlay covers the root layout already on the default layer.
@@ -652,6 +652,10 @@ namespace Tizen.TV.Service.Wizard.Core
         private void DisposeBackground()
         {
             FSLogger.Info("");
+            if (bgLineLayout == null)
+            {
+                return;
+            }
             bgLineLayout.Remove(bgLine);
             ContentToplayout.Remove(bgLineLayout);
             bgLine.Dispose();
