@@ -165,7 +165,7 @@ namespace Tizen.TV.System.EzblendingControl
                 if (screenRatio < imageRatio) FitToWidth_Vertical(imageSizeF, out pRectF, out sRectF);
                 else FitToHeight_Vertical(imageSizeF, out pRectF, out sRectF);
                 pMatchRectF = new RectangleF(0, 0, pRectF.Width + Math.Min(pRectF.Left,0), pRectF.Height + Math.Min(pRectF.Top,0));
-                sMatchRectF = new RectangleF(0,sRectF.Top, imageSizeF.Width-sRectF.Left, sRectF.Height+Math.Min(sRectF.Top,0));
+                sMatchRectF = new RectangleF(0,sRectF.Top, sRectF.Width+Math.Min(sRectF.Left,0), imageSizeF.Height-sRectF.Top);
 
                 pFSRectF.Left = Math.Max(1920 * -pRectF.Left / pRectF.Width, 0);
                 pFSRectF.Top = Math.Max(1080 * -pRectF.Top / pRectF.Height, 0);
