@@ -271,6 +271,8 @@ namespace Tizen.TV.System.EzblendingControl
         {
             // Strict bounds, so edges exactly at topLimit or bottomLimit are dropped.
             List<int> edges = verList[hor].Where(y => y > topLimit && y < bottomLimit).OrderBy(y => y).ToList();
+            // Dropping an odd number of leading edges shifts bright runs to odd indices.
+            int firstBright = verList[hor].Count(y => y <= topLimit) % 2;
             bool found = false;
             verMarkInfo = new List<int[]>();
             if (edges.Count < 10)
@@ -280,7 +282,7 @@ namespace Tizen.TV.System.EzblendingControl
 
             // Unlike the row test, this keeps every matching window, because one column can cross
             // several markers.
-            for (int i = 0; i < edges.Count - 9; i += 2)
+            for (int i = firstBright; i < edges.Count - 9; i += 2)
             {
                 bool isPattern = true;
                 for (int k = 0; k < 9 && isPattern; k++)
