@@ -1317,8 +1317,8 @@ namespace Tizen.TV.System.EzblendingControl
         /// <returns>승패판별</returns>
         public static bool IsInside(PointF p, PointF[] rect)
         {
-            // Each edge adds +1 or -1 from the sign of CCW, and p counts as inside when the sum is
-            // positive. For a convex rect listed so that its interior lies on the positive side,
+            // Each edge adds +1 or -1 from the sign of CCW, and p counts as inside when every edge
+            // scores +1. For a convex rect listed so that its interior lies on the positive side,
             // an interior point scores +rect.Length. Listed in the other winding, the same point
             // scores the negative and gives false. An empty rect gives 0 and false.
             int totalValue = 0;
@@ -1327,16 +1327,17 @@ namespace Tizen.TV.System.EzblendingControl
                 int nextrectIdx = (i + 1) % rect.Length;
                 double tempValue = CCW(rect[i].X, rect[i].Y, rect[nextrectIdx].X, rect[nextrectIdx].Y, p.X, p.Y);
                 // A zero from CCW means p is collinear with this edge's two vertices or equals one
-                // of them. In that case the method returns true at once, without checking the
-                // remaining edges.
+                // of them. In that case the method returns at once, without checking the
+                // remaining edges: true when p lies between the two vertices, otherwise false.
                 if (tempValue == 0)
-                    return true;
+                    return p.X >= Math.Min(rect[i].X, rect[nextrectIdx].X) && p.X <= Math.Max(rect[i].X, rect[nextrectIdx].X)
+                        && p.Y >= Math.Min(rect[i].Y, rect[nextrectIdx].Y) && p.Y <= Math.Max(rect[i].Y, rect[nextrectIdx].Y);
                 if (tempValue > 0)
                     totalValue++;
                 else
                     totalValue--;
             }
-            if (totalValue > 0)
+            if (totalValue > 0 && totalValue == rect.Length)
                 return true;
             return false;
         }
@@ -1433,11 +1434,19 @@ namespace Tizen.TV.System.EzblendingControl
             {
                 for (int j = 0; j < BPs.Length - 1; j++)
                 {
-                    if (!double.IsNaN(GetIntersectPoint(APs[i], APs[i + 1], BPs[j], BPs[j + 1]).X))
+                    if (!double.IsNaN(GetIntersectPoint(APs[i], APs[i + 1], BPs[j], BPs[j + 1]).X)
+                        && SegmentsCross(APs[i], APs[i + 1], BPs[j], BPs[j + 1]))
                         retVal = true;
                 }
             }
             return retVal;
+        }
+
+        private static bool SegmentsCross(Point2d a1, Point2d a2, Point2d b1, Point2d b2)
+        {
+            int d1 = Math.Sign(CCW(a1.X, a1.Y, a2.X, a2.Y, b1.X, b1.Y)) * Math.Sign(CCW(a1.X, a1.Y, a2.X, a2.Y, b2.X, b2.Y));
+            int d2 = Math.Sign(CCW(b1.X, b1.Y, b2.X, b2.Y, a1.X, a1.Y)) * Math.Sign(CCW(b1.X, b1.Y, b2.X, b2.Y, a2.X, a2.Y));
+            return d1 <= 0 && d2 <= 0;
         }
 
         /// <summary>
