@@ -395,7 +395,7 @@ namespace Tizen.TV.System.Videoenhancer
                 + "[" + newuserinfo[i].user_controled.ToString() + "]");
           // Steps one entry forward. p is advanced here; pOut stays on the start of the table for
           // the release below.
-          p = (IntPtr)((int)p + size);
+          p = IntPtr.Add(p, size);
         }
         // The table pOut points to is released only after all 21 entries are copied, and nothing
         // reads p after this.
