@@ -23,6 +23,7 @@ namespace Tizen.TV.Service.ViewPlugin
             this.widthMainFrameLayout = 22;
             this.widthMainPadLayout = 18;
             this.widthTextLayout = 0;
+            this.UpdateSize();
         }
     }
     
@@ -31,6 +32,7 @@ namespace Tizen.TV.Service.ViewPlugin
         public HorizontalCardMonitorPreset()
         {
             this.isMonitor = true;
+            this.UpdateSize();
         }
     }
 
