@@ -362,7 +362,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // forced pass in Create.
             UpdateSize();
             UpdateText();
-            JObject uiData = JObject.Parse(entity?.CurrentElement?.UIJson);
+            JObject uiData = string.IsNullOrEmpty(entity?.CurrentElement?.UIJson) ? null : JObject.Parse(entity.CurrentElement.UIJson);
             NoScale = true;
             bgLayout.UpdateLayout();
         }
