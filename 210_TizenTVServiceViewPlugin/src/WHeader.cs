@@ -520,6 +520,9 @@ namespace Tizen.TV.Service.ViewPlugin
                 }
             }
 
+            // The list changed shape, so the index is re-aligned with the remembered button.
+            buttonListIndex = global::System.Math.Max(0, buttonList.FindIndex(x => x?.Name == ResourcePConScreen.lastButtonName));
+
             headerParam.UpdateLayout();
             headerAdditionalAreaLayout.UpdateLayout();
             header.UpdateLayout();
