@@ -258,6 +258,12 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.Debug("Destroy " + ClassID + " - " + InstanceID);
 
+            if (clockTimer != null)
+            {
+                clockTimer.timer?.Stop();
+                clockTimer = null;
+            }
+
             // The child boxes are released before base.Destroy.
             EraseUtil.DisposeAndErase(ref background);
             EraseUtil.DisposeAndErase(ref icon);
@@ -349,7 +355,15 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // The UI JSON arrives on the current element of the entity. An update that does not
             // yield UIData leaves the previous content and layout untouched.
-            JObject jobject = JObject.Parse(entity?.CurrentElement?.UIJson);
+            JObject jobject = null;
+            try
+            {
+                jobject = JObject.Parse(entity?.CurrentElement?.UIJson);
+            }
+            catch (Exception e)
+            {
+                FSLogger.Debug("VPHotelHome.m_UpdateView : UI JSON could not be parsed - " + e.Message);
+            }
             if (jobject == null)
             {
                 FSLogger.Debug("VPHotelHome.m_UpdateView : uiJobject is null");
