@@ -72,6 +72,15 @@ namespace Tests
         }
 
         [Fact]
+        public void VisualControllerTurnsToPortraitWithAnAppWhoseIdHasNoDot()
+        {
+            var run = Run.Start("212", new[] { "mode=edit" }, new[] { "appid=com.quavilor.tv.visualcontroller", "app.myapp.running=4321", "displayrotator.supported=true" },
+                "wait 1500\nsetting displayrotator.angle=90\nwait 1000\n");
+            Assert.DoesNotContain("ArgumentOutOfRangeException", run.Err);
+            Assert.Contains("setting: memory/visualcontroller/running_state=done", run.Out);
+        }
+
+        [Fact]
         public void ShortcutAddsTheCurrentChannelAndTunesToIt()
         {
             string root = Run.NewRoot();

@@ -73,8 +73,9 @@ namespace VisualController
                 return false;
 
             // Takes the suffix including the dot, for example ".foo" from "a.b.foo"; an id with no
-            // dot gives LastIndexOf -1 and Substring throws.
-            string lastText = appId.Substring(appId.LastIndexOf('.'));
+            // dot has an empty suffix.
+            int lastDot = appId.LastIndexOf('.');
+            string lastText = lastDot >= 0 ? appId.Substring(lastDot) : string.Empty;
             if (AppList.WhiteListFlexMoveLastText.Contains(lastText))
             {
                 LOG.E($"Contain WhiteListFlexMoveLastText: {lastText}");
