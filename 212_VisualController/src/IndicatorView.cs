@@ -679,6 +679,7 @@ namespace VisualController
         private void HideMouseGuideLayout()
         {
             StopGuideAnimationTimer();
+            StopEditTimer();
             // Resetting to Paused lets the next ShowMouseGuide pass its early return. Clearing the
             // wheel flag lets the next wheel event play.
             mouseJsonMarker = MouseJsonMarker.Paused;
