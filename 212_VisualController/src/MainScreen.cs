@@ -61,7 +61,7 @@ namespace VisualController
 
                 screenViewModel.SaveCurrentViewInfo();
                 screenViewModel.SetOrientation(e.Angle);
-                virtualScreen.OnDisplayRotated();
+                virtualScreen?.OnDisplayRotated();
             }
             else
             {
@@ -81,7 +81,7 @@ namespace VisualController
             if (StartRunningCounterClockWise(e) || StartRunningClockWise(e))
             {
                 LOG.E($"Rotation Started : (degree : {e.Angle} status : {e.Status} orientation : {e.Orientation})");
-                virtualScreen.ShowCoverScreen();
+                virtualScreen?.ShowCoverScreen();
             }
             else if (e.Status == DisplayRotatorStatus.Stop)
             {
@@ -89,7 +89,7 @@ namespace VisualController
 
                 screenViewModel.SaveCurrentViewInfo();
                 screenViewModel.SetOrientation(e.Angle);
-                virtualScreen.OnDisplayRotated();
+                virtualScreen?.OnDisplayRotated();
             }
         }
 
@@ -375,7 +375,7 @@ namespace VisualController
         private void OnUpdatedRootLayoutFinished(object sender, RootLayout.UpdateLayoutFinishedEventArgs e)
         {
             LOG.E("UpdateRootLayoutFinished");
-            virtualScreen.UpdatedRootLayout();
+            virtualScreen?.UpdatedRootLayout();
         }
 
         private void InitDisplayRotator()
