@@ -121,7 +121,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 }
                 else
                 {
-                    if(!NameDictionary.ContainsKey(name))
+                    if(!BtnInfoDictionary.ContainsKey(name))
                     {
                         return null;
                     }
