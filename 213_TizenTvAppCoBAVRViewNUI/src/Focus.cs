@@ -143,6 +143,11 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                 return null;
             }
             int index = LayoutInfomation.Instance.ButtonList.IndexOf(name);
+            if (index < 0)
+            {
+                CommLogger.Error("Error Name " + name + "!!");
+                return null;
+            }
             int btnIndex = index - 1;
 
             // 중간에 divider 가 없으면 이곳을 타지 않음
