@@ -167,5 +167,31 @@ namespace Tests
             Assert.DoesNotContain("s/setting.layer.picturemode", hidden);
             Assert.Contains("TextLabel \"s/setting.layer.soundmode\" text=\"SID_SOUND_MODE\" pos=0,120", hidden);
         }
+
+        /// <summary>
+        /// Issue 53: on a smart monitor without setting items the setting pad shows its one settings
+        /// entry and closes after its exit time.
+        /// </summary>
+        [Fact]
+        public void SettingLaunchOnAMonitorWithoutItemsShowsTheSettingsEntryAndCloses()
+        {
+            string root = Run.NewRoot();
+            Directory.CreateDirectory(Path.Combine(root, "vrview", "shared"));
+            Directory.CreateSymbolicLink(Path.Combine(root, "vrview", "shared", "res"), Path.Combine(Run.Repo, "213_TizenTvAppCoBAVRViewNUI", "res"));
+            FirstScreenTests.CleanHome("com.quavilor.tv.virtual-remote");
+            var settings = new[]
+            {
+                "appid=com.quavilor.tv.virtual-remote",
+                "com.quavilor/featureconf/ep.eden_for_b2btv.support=true",
+                "com.quavilor/featureconf/ai_tech.support=off",
+                "com.quavilor/featureconf/product.smart_monitor_feature_support=true",
+                "package.com.quavilor.tv.coba.vrview.path=" + Path.Combine(root, "vrview"),
+            };
+            var run = Run.Start("095_ComQuavilorTVVirtualRemote", new[] { "default", "launch_mode=init" }, settings,
+                "wait 14000\nappcontrol default type=SETTING\nwait 4000\ndump\nwait 12000\nquit\n", root);
+
+            Assert.Contains("TextLabel \"subtitle\" text=\"COM_TV_SID_SETTINGS\"", run.Out);
+            Assert.Contains("setting: db/function-osd/virtualremote_states={\"name\":\"SETTING\", \"state\":\"hide\", \"type\":\"setting\"}", run.Out);
+        }
     }
 }

@@ -261,6 +261,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             EventMgr.Instance.SwitchEvent -= OnSwitchEvent;
             EventMgr.Instance.RotationEvent -= OnRotationEvent;
             EventMgr.Instance.TvAccessChangeCbEvent -= OnTvAccessChangeEvent;
+            EventMgr.Instance.UpdateSettingListHandlerEvent -= OnUpdateSettingList;
             FocusManager.Instance.ClearFocus();
 
             OnEndDisplayListTimer();
@@ -555,6 +556,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             EventMgr.Instance.OnUIShowEvent();
             CreateSettingList();
             // Editable-group updates are handled only once the list is created.
+            EventMgr.Instance.UpdateSettingListHandlerEvent -= OnUpdateSettingList;
             EventMgr.Instance.UpdateSettingListHandlerEvent += OnUpdateSettingList;
             if (!TVProductCheck.IsLite() && AppStates.AppState != AppStates.APPSTATE.INIT)
             {
@@ -677,7 +679,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
                         }
                     }
                     CommLogger.Error(string.Format("============> Count : {0}, {1}", EntityMgr.Instance.EntityDataList.Count, entityDataListCatch.Count));
-                    if ((TVProductCheck.IsFreestyle() || TVProductCheck.IsSmartMonitor()) && entityDataListCatch.Count == 0)
+                    if ((TVProductCheck.IsFreestyle() || TVProductCheck.IsSmartMonitor()) && entityDataListCatch.All(group => group.Count == 0))
                     {
                         EntityData entity = new EntityData
                         {
@@ -901,6 +903,10 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
             CommLogger.Error(string.Format("Tv Access Mode: {0}, Set DownLayout", val));
             // Only the arrow's opacity changes; OnDetected also checks the mode, so taps on the
             // hidden arrow are ignored.
+            if (downLayout == null)
+            {
+                return;
+            }
             if (val == true)
             {
                 downLayout.Opacity = 0;
