@@ -316,8 +316,8 @@ namespace Tizen.TV.Service.Flux.SAF
 		{
 			string viewName = "";
 			IBaseView viewInstance = GetCurrentView();
-			// Only cache keys built with a ViewID have the "name_id" form, so keys[1] is the part
-			// after the first underscore. A key with no underscore is returned whole.
+			// The name is taken from the current route entry once its instance is found in the
+			// cache.
 			foreach (var key in getRouterInsCache().Keys)
 			{
 				IBaseView valueIns;
@@ -327,8 +327,7 @@ namespace Tizen.TV.Service.Flux.SAF
 				{
 					if (viewInstance == valueIns)
 					{
-						var keys = key.Split('_');
-						viewName = keys.Length > 1 ? keys[1] : key;
+						viewName = getCurRouteInfo().viewName;
 						break;
 					}
 				}

@@ -238,15 +238,14 @@ namespace Tizen.TV.Service.Flux.SAF {
         public string getCurViewName() {
             string name = "";
             IBaseView obj = GetCurrentView();
-            // This recovers the name by splitting the cache key on '_'; a key of the form
-            // "name_id" gives "id", and a key without '_' is returned whole.
+            // The name is taken from the current route entry once its instance is found in the
+            // cache.
             foreach (string key in this.getRouterInsCache().Keys) {
                 IBaseView view;
                 this.getRouterInsCache().TryGetValue(key, out view);
                 if (view != null) {
                     if (obj != null && obj == view) {
-                        string[] strs = key.Split('_');
-                        name = strs.Length > 1 ? strs[1] : key;
+                        name = getCurRouteInfo().viewName;
                         return name;
                     }
                 }
