@@ -711,16 +711,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             else
             {
-                FSEventManager.Send((FSEventManager.Object obj) =>
-                {
-                    numOfCall--;
-                    if (numOfCall == 0)
-                    {
-                        Singleton<OSUpgradeUtil>.GetInstance().FinishRestore();
-                        DownloadRestoredIcon download = new DownloadRestoredIcon();
-                        download.RequestDownloadRestoredIcon(applist);
-                    }
-                });
+                FSEventManager.Send((FSEventManager.Object obj) => CountDownStoreIdLookups());
             }
         }
 
@@ -773,6 +764,11 @@ namespace Tizen.TV.Service.CoBA.Core
                 manager.RemoveComponent(oldId);
             }
 
+            CountDownStoreIdLookups();
+        }
+
+        private void CountDownStoreIdLookups()
+        {
             numOfCall--;
             if (numOfCall == 0)
             {
