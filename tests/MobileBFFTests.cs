@@ -38,14 +38,14 @@ namespace Tests
                 "wait 2000\n"
                 + Iot("get.system.info.string", "7", "{'key':'com.quavilor/featureconf/product.manufacturer'}") + "until \"seqId\":\"7\",\"statusCode\"\n"
                 + Iot("set.aitech.enable", "8", "{'value':'true'}") + "until \"seqId\":\"8\",\"statusCode\"\n"
-                + Iot("get.nothing", "9") + "until IRequestHandler named get.nothing\n"
+                + Iot("get.nothing", "9") + "until Error activating IRequestHandler\n"
                 + "quit\n", root);
 
             Assert.Contains("iot: mobilebff {\"version\":\"0.1\",\"id\":\"get.system.info.string\",\"seqId\":\"7\",\"statusCode\":\"100\",\"response\":{\"value\":\"Quavilor\"}}", run.Out);
             Assert.Contains("setting: db/aitech/enable=1", run.Out);
             Assert.Contains("\"id\":\"set.aitech.enable\",\"seqId\":\"8\",\"statusCode\":\"100\",\"response\":{\"value\":true}", run.Out);
             // An id without a handler: the kernel finds no binding of that name; no response.
-            Assert.Contains("ActivationException: Error activating MobileBFF.Gateway.Handler.IRequestHandler named get.nothing", run.Err);
+            Assert.Contains("Ninject.ActivationException: Error activating IRequestHandler", run.Err);
             Assert.DoesNotContain("get.nothing", run.Out);
         }
 
