@@ -58,7 +58,7 @@ namespace Tests
         public void CameraTileLaunchesOncePerReturn()
         {
             string root = Run.NewRoot();
-            var run = Run.Start("003", new string[0], Issue21Tests.CameraHub(root), "wait 3000\nkey Right\nwait 300\nkey Return\nwait 1000\n", root);
+            var run = Run.Start("003", new string[0], CameraVisualShortcutTests.CameraHub(root), "wait 3000\nkey Right\nwait 300\nkey Return\nwait 1000\n", root);
 
             Assert.Single(run.Out.Split('\n'), line => line.StartsWith("launch: com.quavilor.tv.store "));
         }

@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 21: the camera hub (003), the visual controller (212) and the shortcut overlay (176), run through the launcher.</summary>
-    public class Issue21Tests
+    /// <summary>The camera hub (003), the visual controller (212) and the shortcut overlay (176), run through the launcher.</summary>
+    public class CameraVisualShortcutTests
     {
         /// <summary>A started camera hub's files and settings: two video-call apps (one not installed) and an attached camera.</summary>
         internal static string[] CameraHub(string root)
