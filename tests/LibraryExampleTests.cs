@@ -11,8 +11,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 23: each library's example (examples/), and the starts of 149 and 155, run as their README commands run them.</summary>
-    public class Issue23Tests
+    /// <summary>Each library's example (examples/), and the starts of 149 and 155, run as their README commands run them.</summary>
+    public class LibraryExampleTests
     {
         /// <summary>Runs an example built beside the tests, in a process of its own; its standard output and error.</summary>
         static (string Out, string Err) Example(string name, params string[] args)
