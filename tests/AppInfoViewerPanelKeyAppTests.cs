@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 23: the starts of the two UI fragments, 002 (app info viewer) and 051 (panel key app), through the launcher.</summary>
-    public class Issue23UiTests
+    /// <summary>The starts of the two UI fragments, 002 (app info viewer) and 051 (panel key app), through the launcher.</summary>
+    public class AppInfoViewerPanelKeyAppTests
     {
         [Fact]
         public void AppInfoViewerShowsTheInstalledAppsInfoAndChecksTheChosenItem()
