@@ -11,14 +11,14 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// CoBA components, set 1 (issue 7): each component DLL installed as a component package
+    /// CoBA components: each component DLL installed as a component package
     /// (shared/res/Comp*.dll, metadata support-fs-external-component), loaded by 197's
     /// ComponentManager and created by the example host (examples/197_ComponentHost) under its
     /// first screen, as the home UI, the first screen and the virtual remote create them; the home
     /// UI's choice of an item comes over the view-DB plug-in's socket (147). And the remote guide
     /// app (160) that the remote guide component launches.
     /// </summary>
-    public class ComponentsSet1Tests
+    public class DHCategoryVisualControllerRemoteComponentTests
     {
         const string Host = "examples/197_ComponentHost";
         const string HostHome = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost/";
