@@ -16,7 +16,7 @@ namespace Tests
     /// installed workspace package (shared/res/CompPConScreen.dll, metadata
     /// support-fs-external-component) and lays out the workspace rows in the view DB (147).
     /// </summary>
-    public class ComponentsSet1aTests
+    public class WorkspaceComponentTests
     {
         const string Home = "/home/owner/apps_rw/com.quavilor.tv.home.work/";
 
