@@ -16,7 +16,7 @@ namespace Tests
     /// menu s/source lists the TV's inputs in its source layer, and the home UI's choice of an
     /// input's tile (over the view-DB plug-in's socket) sets that input on the TV service.
     /// </summary>
-    public class ComponentsSet1bTests
+    public class SourceComponentTests
     {
         const string Host = "examples/197_ComponentHost";
         const string HostHome = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost/";
