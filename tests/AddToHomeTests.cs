@@ -79,7 +79,7 @@ namespace Tests
         /// <summary>Whether the program's view DB holds the component under the parent.</summary>
         static bool Holds(string package, string parent, string component)
         {
-            return ComponentsSet2aTests.Entities(Apps + package + "/").ContainsKey(parent + ">" + component);
+            return HomeAppsMobileComponentTests.Entities(Apps + package + "/").ContainsKey(parent + ">" + component);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Tests
     /// to home) comes out as tiles in its view DB with their source, title and icon; OK on the TV
     /// tile launches the TV viewer on the tuner's source.
     /// </summary>
-    [Collection("ComponentsSet2a")]
+    [Collection("MediaHome")]
     public class LiveTVLauncherTests
     {
         const string Home = "/home/owner/apps_rw/com.quavilor.tv.home.media/";

@@ -10,15 +10,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// CoBA components, set 2 (issue 15, h15a): each component DLL installed as a component
+    /// CoBA components: each component DLL installed as a component
     /// package (shared/res/Comp*.dll, metadata support-fs-external-component), loaded by 197's
     /// ComponentManager and created by a host program: the media home (141) creates the media
     /// category, the example host (examples/197_ComponentHost) the apps entry and the menu
     /// category. The tiles are read from the host's view DB (147); the home UI's OK on a tile comes
     /// over the view DB's socket.
     /// </summary>
-    [Collection("ComponentsSet2a")]
-    public class ComponentsSet2aTests
+    [Collection("MediaHome")]
+    public class HomeAppsMobileComponentTests
     {
         /// <summary>The host's data folders, emptied; the settings that install the component packages (package id, DLL).</summary>
         static List<string> Install(string appId, string home, params (string package, string dll)[] components)
@@ -155,8 +155,8 @@ namespace Tests
         }
     }
 
-    [CollectionDefinition("ComponentsSet2a", DisableParallelization = true)]
-    public class ComponentsSet2aCollection
+    [CollectionDefinition("MediaHome", DisableParallelization = true)]
+    public class MediaHomeCollection
     {
     }
 }
