@@ -12,14 +12,14 @@ using Row = Tests.QuickSettingsHost.EntityRow;
 namespace Tests
 {
     /// <summary>
-    /// Issue 15, set 2b: the SmartThings preview (048, CompDigitalButlerPreview.dll) installed as a
+    /// The SmartThings preview (048, CompDigitalButlerPreview.dll) installed as a
     /// component package and created by the example host (examples/197_ComponentHost). Its cards
     /// layer shows the most-used devices and scenes of the signed-in account's SmartThings home (the
     /// IoT cloud stand-in's tests/data/iot_home.json; the uses counted in the preview's most-used
     /// database), most used first; the home UI's choice of a card (over the view-DB plug-in's
     /// socket) runs its main action in the cloud.
     /// </summary>
-    public class ComponentsSet2bTests
+    public class SmartThingsPreviewComponentTests
     {
         const string Host = "examples/197_ComponentHost";
         const string Package = "com.quavilor.tv.coba.componenthost.set2b";
