@@ -12,15 +12,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 15, set 2c: the live-TV row (035 with 013, built into CompHotel.dll and registered by
+    /// The live-TV row (035 with 013, built into CompHotel.dll and registered by
     /// 013's factory on a B2B TV) installed as a component package and created by the example host
     /// (examples/197_ComponentHost): the row lists its recommended PIG layer from the TV Plus
     /// sections of the preview data, the layer its channels, and the recent PIG the channel on air
     /// (the tuner's current service with its programme); OK on a channel reaches its tile, which
     /// leaves the tuning to the home UI's view plug-in (116's TuneManager; this host has none).
     /// </summary>
-    [Collection("ComponentsSet2c")]
-    public class ComponentsSet2cTests
+    [Collection("LiveTVRowComponent")]
+    public class LiveTVRowComponentTests
     {
         const string Package = "com.quavilor.tv.coba.componenthost.livetv";
         const string Home = "/home/owner/apps_rw/" + Package + "/";
@@ -146,8 +146,8 @@ namespace Tests
         }
     }
 
-    [CollectionDefinition("ComponentsSet2c")]
-    public class ComponentsSet2cCollection
+    [CollectionDefinition("LiveTVRowComponent")]
+    public class LiveTVRowComponentCollection
     {
     }
 }
