@@ -12,7 +12,7 @@ using Row = Tests.QuickSettingsHost.EntityRow;
 namespace Tests
 {
     /// <summary>
-    /// Issue 15, set 2d: the contents browser (055, CompContentsBrowser.dll) installed as a component
+    /// The contents browser (055, CompContentsBrowser.dll) installed as a component
     /// package and created by the example host (examples/197_ComponentHost) as its d/media.category
     /// layer. It asks the content server (the SAF REST plug-in's stand-in, answering from
     /// tests/data/contentsbrowser_home.json) for the home rows and hands each row to the DH category
@@ -22,7 +22,7 @@ namespace Tests
     /// choice of a tile (over the view-DB plug-in's socket) resumes the watched film, tunes the TV
     /// Plus channel or launches the program's app.
     /// </summary>
-    public class ComponentsSet2dTests
+    public class ContentsBrowserComponentTests
     {
         const string Host = "examples/197_ComponentHost";
         const string Package = "com.quavilor.tv.coba.componenthost.set2d";
