@@ -25,7 +25,7 @@ namespace Tests
     public class ContentsBrowserComponentTests
     {
         const string Host = "examples/197_ComponentHost";
-        const string Package = "com.quavilor.tv.coba.componenthost.set2d";
+        const string Package = "com.quavilor.tv.coba.componenthost.contentsbrowser";
         const string HostHome = "/home/owner/apps_rw/" + Package + "/";
 
         static List<Row> Entities(string like)

@@ -107,8 +107,8 @@ namespace Tests
         public void TheAppsEntryOpensTheStoreAndTheMenuCategoryHoldsTheSystemMenus()
         {
             // The host under a package of its own: its view DB apart from other runs of the host.
-            const string home = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost.set2a/";
-            var settings = Install("com.quavilor.tv.coba.componenthost.set2a", home,
+            const string home = "/home/owner/apps_rw/com.quavilor.tv.coba.componenthost.apps/";
+            var settings = Install("com.quavilor.tv.coba.componenthost.apps", home,
                 ("com.quavilor.tv.coba.apps", "CompApps.dll"), ("com.quavilor.tv.coba.newhome", "CompHome.dll"));
             // The store is installed; the TV's use mode 1 lets the store open without the
             // disclaimer's warning (the agreement itself is not in this host's configuration).
@@ -124,7 +124,7 @@ namespace Tests
                     QuickSettingsHost.Select("s/apps", apps.uid, home);
                 }
             });
-            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/apps,d/menu.category", "package=com.quavilor.tv.coba.componenthost.set2a" }, settings.ToArray(), "until launch: com.quavilor.tv.store\nquit\n");
+            var run = Run.Start("examples/197_ComponentHost", new[] { "items=s/apps,d/menu.category", "package=com.quavilor.tv.coba.componenthost.apps" }, settings.ToArray(), "until launch: com.quavilor.tv.store\nquit\n");
             select.Wait(1000);
             var shownEntities = shown.Result;
 

@@ -22,7 +22,7 @@ namespace Tests
     public class SmartThingsPreviewComponentTests
     {
         const string Host = "examples/197_ComponentHost";
-        const string Package = "com.quavilor.tv.coba.componenthost.set2b";
+        const string Package = "com.quavilor.tv.coba.componenthost.smartthings";
         const string HostHome = "/home/owner/apps_rw/" + Package + "/";
         const string MostUsedDb = "/opt/usr/home/owner/share/smartthings-most-used-device.db";
 
