@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 11: the account app (100 with its page modules) and the sign-in reminder (088).</summary>
+    /// <summary>The account app (100 with its page modules) and the sign-in reminder (088).</summary>
     public class AccountTests
     {
         const string AccountApp = "appid=com.quavilor.tv.CSAccount";

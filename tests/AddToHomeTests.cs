@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 42: adding an app to the home while the home UI (034) shows another category or is
+    /// Adding an app to the home while the home UI (034) shows another category or is
     /// hidden. The category program asks the home UI for its category's page (RequestLoadPage); the
     /// home UI shows it (BACK_TO_ROOT_PAGE) and, once it is the current page, tells the program
     /// (REQUEST_LOAD_RESP, LOADED), whose core then adds the app. The programs share their RPC stubs
@@ -140,8 +140,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// The sidebar's appId launches the hidden home UI by the first screen's app id (item 2 of
-        /// the issue) and asks it for the media page; the app is added once the page is loaded.
+        /// The sidebar's appId launches the hidden home UI by the first screen's app id
+        /// and asks it for the media page; the app is added once the page is loaded.
         /// </summary>
         [Fact]
         public void TheSidebarsAppIdLaunchesTheHiddenHomeUIByItsAppIdAndIsAddedOnceTheMediaPageIsLoaded()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 19: the ambient walkthrough (152), the screen saver content (174) and a content app on the ambient SDK (096/041).</summary>
+    /// <summary>The ambient walkthrough (152), the screen saver content (174) and a content app on the ambient SDK (096/041).</summary>
     public class AmbientTests
     {
         const string FirstScreen = "db/first_screen/type=com.quavilor.tv.csfs";

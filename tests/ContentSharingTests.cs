@@ -181,7 +181,7 @@ namespace Tests
             "package.com.quavilor.tv.coss.provider.ftp.sharedres=" + AppContext.BaseDirectory);
 
         /// <summary>
-        /// Issue 38: the FTP provider set without its host, a query (refused), then set again with the
+        /// The FTP provider set without its host, a query (refused), then set again with the
         /// host and the credentials: the second setting is taken (the first provider's failed
         /// disconnect does not stop it) and a query lists the server's folder.
         /// </summary>

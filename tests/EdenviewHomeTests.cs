@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 16: the Edenview home (034) over the category programs' view DBs: the sidebar's tree
+    /// The Edenview home (034) over the category programs' view DBs: the sidebar's tree
     /// lists Art, Media and Game; Art's DB is ready, Media's is ready but fails SQLite's integrity
     /// check, Game's is not written yet.
     /// </summary>
@@ -96,7 +96,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 37: the sidebar's categories are the items of its first group, so they lie on the
+        /// The sidebar's categories are the items of its first group, so they lie on the
         /// screen one under the other; Down and Up move along them and OK selects the focused one.
         /// </summary>
         [Fact]

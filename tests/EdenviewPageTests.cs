@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 8: the Edenview home (034) shows a category's page through the page plug-in that
+    /// The Edenview home (034) shows a category's page through the page plug-in that
     /// registered its type: Return on the sidebar's Media category (type MultiMediaLayer) makes
     /// 036's media page (ViewPluginPageEdenview.dll, loaded from an app that supports view
     /// plug-ins) with the rows of the category's DB (the media program's s/ tree).

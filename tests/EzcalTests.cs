@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Picture calibration with a phone (issue 20): EzcalApp (032) and SPDeviceManager (175) over
+    /// Picture calibration with a phone: EzcalApp (032) and SPDeviceManager (175) over
     /// the SmartView channel (043). The phone's side is played through the MSF server stand-in
     /// (`message msf ...`); what the TV answers prints as `msf: ...`, picture settings as `avoc: ...`.
     /// </summary>

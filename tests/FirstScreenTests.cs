@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The first screens of issue 16, run through the launcher as their programs start: the
+    /// The first screens, run through the launcher as their programs start: the
     /// virtual remote (095 with its presentation VRView.dll, 213) and the PC-on-screen workspace
     /// (008 with ImplNUIPConScreen.dll, 045).
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 29: the FLUX rules (044, 120, 058's callers) and the view-plug-in framework (203) as
+    /// The FLUX rules (044, 120, 058's callers) and the view-plug-in framework (203) as
     /// the programs that rest on them see them, run through the launcher: keys reach the app's
     /// handlers before a component's own handling; layouts place what they hold inside the screen;
     /// plug-in tiles get the ids their callers compare. The popup's HideEvent, the GL surface's

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issues 15 and 16 end to end: the sidebar (142) and the art home (139, with the lifestyle
+    /// End to end: the sidebar (142) and the art home (139, with the lifestyle
     /// components CompArt.dll installed) write their view DBs; the art home keeps running while the
     /// home UI (034) shows the art category's page through the page plug-in (036). Right (to the
     /// banner row), Down (into the artworks' list) and Right move the focus to the second artwork,
@@ -119,7 +119,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 31: the view DB's change notice. The media home (141, with the home components
+        /// The view DB's change notice. The media home (141, with the home components
         /// CompHome.dll) runs beside the home UI (034), the two sharing their RPC stubs; an app added
         /// to the media home's launcher row changes its DB, whose notice (the changed entities in
         /// BinaryFormatter form) reaches the home UI, which adds the app's tile to its row.

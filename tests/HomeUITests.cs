@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 16: the home's widgets, loaded by CoBA's WidgetLoader (support-fs-widget metadata,
+    /// The home's widgets, loaded by CoBA's WidgetLoader (support-fs-widget metadata,
     /// the DLL in the package's shared/res) in the widget host (examples/WidgetHost), as the home
     /// UI loads them.
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 33: the home UI (034) with the media home's live-TV row (141 with the contents browser
+    /// The home UI (034) with the media home's live-TV row (141 with the contents browser
     /// CompContentsBrowser.dll, whose media category holds s/livetv.row@OnNow, and the hotel's
     /// CompHotel.dll, whose row lists the recent and the recommended PIGs). The media home writes its
     /// view DB; the home UI shows it, and the media home, run again beside it once the browser is the
@@ -124,7 +124,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 38: OK on the recent app's virtual-screen tile, then on the first channel's video
+        /// OK on the recent app's virtual-screen tile, then on the first channel's video
         /// tile: the home UI's view launches each once (the browser, the TV viewer tuning News 7); the
         /// media home's component, told of the same OK, launches nothing and reports the choice.
         /// </summary>

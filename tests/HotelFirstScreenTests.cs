@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 34: the hotel first screen (031) started by its host (examples/031_HotelFirstScreen):
+    /// The hotel first screen (031) started by its host (examples/031_HotelFirstScreen):
     /// 031's ExternalMain gives the init data, CoBA loads the presentation ImplNUI.dll (034's home)
     /// that runs the home and hands its lifecycle to 031's Program.
     /// </summary>
@@ -138,7 +138,7 @@ namespace Tests
                 "because of delete_private_data and FirstScreenState 1", "Deleting user history");
         }
 
-        /// <summary>Issue 37: the hotel's show decision is the one the home follows; its own controller decides nothing more.</summary>
+        /// <summary>The hotel's show decision is the one the home follows; its own controller decides nothing more.</summary>
         [Fact]
         public void DeletingPrivateDataLeavesTheHiddenFirstScreenHidden()
         {
@@ -191,7 +191,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 37: the contents browser asked for by voice while the first screen shows: the home
+        /// The contents browser asked for by voice while the first screen shows: the home
         /// loads the media category's page and tells the first screen it is ready, which launches
         /// itself with contentbrowser=1.
         /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The lifestyle components (053 with 086, CompArt.dll, issue 15) installed as the component
+    /// The lifestyle components (053 with 086, CompArt.dll) installed as the component
     /// package com.quavilor.tv.coba.art and created by the art home (139) as its d/art.category, on a
     /// Frame TV, from the home data the art app writes (homeDataDB.txt). The tiles are read from the
     /// home's view DB (147); the home UI's OK on a tile comes over the view DB's socket.

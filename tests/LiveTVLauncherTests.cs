@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 33: the live-TV launcher tiles (035's CompLiveTV, s/livetv, built into CompHotel.dll and
+    /// The live-TV launcher tiles (035's CompLiveTV, s/livetv, built into CompHotel.dll and
     /// registered by 013's factory on a B2B TV) in the media home (141) with the hotel and new-home
     /// (CompHome.dll, the media category's launcher row) packages installed: the home's launcher
     /// list (TV Plus from the virtual services, the tuner and a Blu-ray player behind HDMI 1 added

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Multi View (issue 14): the setup app (102) that builds a layout and launches it through the
+    /// Multi View: the setup app (102) that builds a layout and launches it through the
     /// ScreenOnScreen library (052), and the MultiScreen program (151). The saved layouts live in
     /// the multiscreen package's shared folder, as on the TV, so the tests that save layouts (this
     /// class, FluxRulesTests) run one after another.

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 13: MyContents (099) on SAF (039, 109). Each test runs the app through the launcher on a
+    /// MyContents (099) on SAF (039, 109). Each test runs the app through the launcher on a
     /// USB stand-in folder of media files made here (`usb.<n>.mount=`).
     /// </summary>
     public class MyContentsTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 22: the notification service (076) and the notification app (056), sharing the platform's notification store.</summary>
+    /// <summary>The notification service (076) and the notification app (056), sharing the platform's notification store.</summary>
     public class NotificationTests
     {
         /// <summary>A push to the service becomes notification 1; the app launched for it shows its banner, which hides after the push's timeout, and the app then exits.</summary>

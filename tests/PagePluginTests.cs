@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The page plug-ins of issue 8 as the PC-on-screen first screen (008 with 045) loads them
+    /// The page plug-ins as the PC-on-screen first screen (008 with 045) loads them
     /// from its package: its category becomes 130's page (ViewPluginPagePConScreen.dll), whose
     /// rows draw the package's tiles through 210's tile plug-ins.
     /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 31: the settings keys that the home programs read through 125's CommonConfig under the
+    /// The settings keys that the home programs read through 125's CommonConfig under the
     /// names of FSConfigAdapter.Keys.cs: the terms agreement (StartUpState), the home app's id
     /// (MAIN_LAUNCHER_APPID, AppIdChangeHistory), the page and show status the launcher row
     /// follows (CLOUD_ROW, CLOUD_SOURCE) and the PIP main/sub (MULTIVIEW_PIP_MAIN_SUB).

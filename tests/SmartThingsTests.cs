@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 10: the SmartThings dashboard (071) and the SmartThings partial app (128) on the IoT cloud
+    /// <summary>The SmartThings dashboard (071) and the SmartThings partial app (128) on the IoT cloud
     /// stand-in, whose home (tests/data/iot_home.json) the setting iotcloud.data names.</summary>
     public class SmartThingsTests
     {

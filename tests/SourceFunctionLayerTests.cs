@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 33: the universal remote's function layer (023's CompSourceFuncLayer with its tiles
+    /// The universal remote's function layer (023's CompSourceFuncLayer with its tiles
     /// CompSourceFunction, CompSource.dll) under a Blu-ray player that the universal remote
     /// controls on HDMI 1, created by the example host (examples/197_ComponentHost) in the source
     /// menu: the player's tile holds the BD function layer, which shows the functions the
@@ -118,7 +118,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 38: a set-top box (activity 0 on HDMI 1, mode 1), a home theatre (activity 1 on
+        /// A set-top box (activity 0 on HDMI 1, mode 1), a home theatre (activity 1 on
         /// HDMI 2, mode 5, home cinema) and a DVD player (activity 2 on HDMI 3, mode 3), each with
         /// other keys in its second device's map: each function layer shows the keys of its first
         /// device's map, the map the source manager's mode (STB, HomeCinema, DVDs) gives it; OK on

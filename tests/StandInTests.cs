@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 30: jobs that a stand-in stopped, each run from its start through the launcher with the
+    /// Jobs that a stand-in stopped, each run from its start through the launcher with the
     /// input it needs: the app store, the system-info arrays, the SAF PIN popup plug-in, other apps'
     /// launch and termination, the source list's changes, the player's
     /// buffering and the display rotator.

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 8: the view plug-ins, loaded and driven by the host example (examples/ViewPluginHost)
+    /// The view plug-ins, loaded and driven by the host example (examples/ViewPluginHost)
     /// as the home's presentation does, and the manager's lookup rules.
     /// </summary>
     public class ViewPluginTests
@@ -162,7 +162,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 33: the home's video tile (116's HomeVideoPreview) tunes its channel on the tuner as
+        /// The home's video tile (116's HomeVideoPreview) tunes its channel on the tuner as
         /// it gains the focus and shows what the tuner gives: the picture for a channel of the list,
         /// "no signal" (after its three-second wait) for one that is not; OK hands the channel to the
         /// TV viewer.
@@ -192,7 +192,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 53: OK on a set-top box's video tile (HDMI 1, source 19, a channel for the universal
+        /// OK on a set-top box's video tile (HDMI 1, source 19, a channel for the universal
         /// remote) sends the box its channel at once only while HDMI 1 is on screen (the TV service's
         /// current source: 17 HDMI 1, 18 HDMI 2).
         /// </summary>
@@ -211,7 +211,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 33: the virtual-screen tile (116's VirtualScreenView) shows the recent app's picture
+        /// The virtual-screen tile (116's VirtualScreenView) shows the recent app's picture
         /// and title; OK launches that app from its store id (as a recent app, its PIN skipped) and
         /// new data makes it another app.
         /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 32: the virtual remote (095) shows the pads of its presentation (213): a launch's
+    /// The virtual remote (095) shows the pads of its presentation (213): a launch's
     /// request picks the pad (AppEntry, KeyPadCheck), KeyPadMgr shows it, FocusMgr takes its keys,
     /// EntityMgr hands the setting items' focus and selection to the components, and the voice
     /// guide's texts print as "tts:". The remote is preloaded first (launch_mode=init), as the TV does.
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 39: each way of choosing a pad reaches a layout of its name: the number pad that
+        /// Each way of choosing a pad reaches a layout of its name: the number pad that
         /// KeyPadCheck.DecideKeyLayout settles (full), an option pad (OptionKeyLayouts), and the colour,
         /// secret and playback pads (the black remote's layouts). Right moves over the pad's buttons (read
         /// out), OK sends the focused one's key, Back hides the pad.
@@ -126,7 +126,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 39: a launch whose layout the remote's package lacks (here a package with only the PIN
+        /// A launch whose layout the remote's package lacks (here a package with only the PIN
         /// pad's) ends without a pad, and AppEntry does not mark a pad shown.
         /// </summary>
         [Fact]
@@ -146,7 +146,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 39: the setting pad's row shows its item's new value after OK (EntityMgr hands over a new
+        /// The setting pad's row shows its item's new value after OK (EntityMgr hands over a new
         /// object with the update), and an item that the core hides (disable_comp, a request that shows
         /// the setting pad again) leaves the pad.
         /// </summary>
@@ -169,7 +169,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Issue 53: on a smart monitor without setting items the setting pad shows its one settings
+        /// On a smart monitor without setting items the setting pad shows its one settings
         /// entry and closes after its exit time.
         /// </summary>
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 22: the widget container (104) hosts the widgets of installed widget apps.</summary>
+    /// <summary>The widget container (104) hosts the widgets of installed widget apps.</summary>
     public class WidgetContainerTests
     {
         /// <summary>The example widget app's DLL is loaded and its widget shows; with no widget app installed the container ends without running.</summary>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 22: a wizard app hands its life-cycle to WizardManager (204), which loads the activity its wizard JSON lists and shows its pages.</summary>
+    /// <summary>A wizard app hands its life-cycle to WizardManager (204), which loads the activity its wizard JSON lists and shows its pages.</summary>
     public class WizardTests
     {
         /// <summary>The activity DLL of the installed activity package is loaded; Return moves through its pages (074's connected-source screen second), Back goes back, and Return past the last page ends the wizard.</summary>
