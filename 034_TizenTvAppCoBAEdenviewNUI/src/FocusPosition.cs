@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Tizen.TV.Service.CoBA.BPI;
-// h16a: no part declares Tizen.TV.Service.CoBA.Business; the file names none of its types so far. using Tizen.TV.Service.CoBA.Business;
+// No part declares Tizen.TV.Service.CoBA.Business; the file names none of its types so far. using Tizen.TV.Service.CoBA.Business;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Page;

@@ -1,4 +1,4 @@
-// h16a: no part declares ResourceCSFS.Resources.String (the text classes of 127 are Tizen.Tv.App.CoBA.Text.CSFS); the file names none of its types. using ResourceCSFS.Resources.String;
+// No part declares ResourceCSFS.Resources.String (the text classes of 127 are Tizen.Tv.App.CoBA.Text.CSFS); the file names none of its types. using ResourceCSFS.Resources.String;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

@@ -3,7 +3,7 @@ using Tizen.NUI;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.BPI;
-// h16a: no part declares Tizen.TV.Service.CoBA.CommonType; the file names none of its types so far. using Tizen.TV.Service.CoBA.CommonType;
+// No part declares Tizen.TV.Service.CoBA.CommonType; the file names none of its types so far. using Tizen.TV.Service.CoBA.CommonType;
 using Tizen.TV.Service.CoBA.Common;
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
