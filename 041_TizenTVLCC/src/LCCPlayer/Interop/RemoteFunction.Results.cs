@@ -3,9 +3,9 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
     // The answers RemoteFunction sends back to the native player, serialized to JSON.
 
     /// <summary>A rectangle as fractions of the source: left, top, right, bottom.</summary>
-    internal class m<TLeft, TTop, TRight, TBottom>
+    internal class CropRect<TLeft, TTop, TRight, TBottom>
     {
-        public m(TLeft left, TTop top, TRight right, TBottom bottom)
+        public CropRect(TLeft left, TTop top, TRight right, TBottom bottom)
         {
             this.left = left;
             this.top = top;
@@ -20,9 +20,9 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
     }
 
     /// <summary>The result of an AI filter run (the output file).</summary>
-    internal class n<T>
+    internal class FilterResult<T>
     {
-        public n(T result)
+        public FilterResult(T result)
         {
             this.result = result;
         }
@@ -31,9 +31,9 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
     }
 
     /// <summary>Whether a lazy download (or its cancel) succeeded.</summary>
-    internal class o<T>
+    internal class DownloadResult<T>
     {
-        public o(T result)
+        public DownloadResult(T result)
         {
             this.result = result;
         }
@@ -42,9 +42,9 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
     }
 
     /// <summary>A yes/no answer.</summary>
-    internal class p<T>
+    internal class IdCheckResult<T>
     {
-        public p(T result)
+        public IdCheckResult(T result)
         {
             this.result = result;
         }
@@ -53,9 +53,9 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
     }
 
     /// <summary>A version: major, minor, build, revision.</summary>
-    internal class q<TMajor, TMinor, TBuild, TRevision>
+    internal class VersionResult<TMajor, TMinor, TBuild, TRevision>
     {
-        public q(TMajor major, TMinor minor, TBuild build, TRevision revision)
+        public VersionResult(TMajor major, TMinor minor, TBuild build, TRevision revision)
         {
             this.major = major;
             this.minor = minor;

@@ -175,8 +175,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 // The crop is sent back as fractions of the source size, as left, top, right,
                 // bottom. For example, with Sx=100, Width=800 and srcW=1000, left is 0.1 and right
                 // is 0.9. The same scaling applies vertically with srcH.
-                m<float, float, float, float> crop = new
-                    m<float, float, float, float>((float)resultInfo.Sx[0] / (float)srcW,
+                CropRect<float, float, float, float> crop = new
+                    CropRect<float, float, float, float>((float)resultInfo.Sx[0] / (float)srcW,
                         (float)resultInfo.Sy[0] / (float)srcH,
                         (float)(resultInfo.Sx[0] + resultInfo.Width[0]) / (float)srcW,
                         (float)(resultInfo.Sy[0] + resultInfo.Height[0]) / (float)srcH
@@ -191,8 +191,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 Log.E(e.ToString());
                 // Any failure, including a missing or non-integer size field, yields an all-zero
                 // rectangle instead of an empty string.
-                m<float, float, float, float> crop = new
-                    m<float, float, float, float>(
+                CropRect<float, float, float, float> crop = new
+                    CropRect<float, float, float, float>(
                         0f,
                         0f,
                         0f,
@@ -240,7 +240,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 }
 
                 Log.E("[ApiToPlayer : RunAIFilter] style[" + style + "] input[" + inputFile + "]");
-                n<string> res = new n<string>(aiFilter.RunAIFilter(style, inputFile));
+                FilterResult<string> res = new FilterResult<string>(aiFilter.RunAIFilter(style, inputFile));
                 string json = JsonConvert.SerializeObject(res);
 
                 return json;
@@ -351,7 +351,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                     ret = mobilePhotoDownloader.LazyDownload(sourceType, id, path);
                 }
 
-                o<bool> res = new o<bool>(ret);
+                DownloadResult<bool> res = new DownloadResult<bool>(ret);
                 string json = JsonConvert.SerializeObject(res);
 
                 Log.E("[ApiToPlayer : MobilePhotoLazyDownloadFunc : " + sourceType + ", " + id + "] - End : Ret = " + json.ToString());
@@ -381,7 +381,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                     ret = mobilePhotoDownloader.LazyDownloadCancel(sourceType, id, path);
                 }
 
-                o<bool> res = new o<bool>(ret);
+                DownloadResult<bool> res = new DownloadResult<bool>(ret);
                 string json = JsonConvert.SerializeObject(res);
 
                 Log.E("[ApiToPlayer : MobilePhotoLazyDownloadCancelFunc : " + sourceType + ", " + id + "] - End : Ret = " + json.ToString());
@@ -405,7 +405,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 if (!ret)
                     Log.E(string.Format("IsUnValidMobilePhotoID : {0} : Ret = {1}", id, ret));
 
-                p<bool> res = new p<bool>(ret);
+                IdCheckResult<bool> res = new IdCheckResult<bool>(ret);
                 string json = JsonConvert.SerializeObject(res);
 
                 return json;
@@ -424,7 +424,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
                 // Version components that are missing from the string come back as -1. For
                 // example, "1.2" gives 1, 2, -1, -1.
                 Version ver = Version.Parse(Tizen.Applications.Application.Current.Version);
-                q<int, int, int, int> res = new q<int, int, int, int>(ver.Major, ver.Minor, ver.Build, ver.Revision);
+                VersionResult<int, int, int, int> res = new VersionResult<int, int, int, int>(ver.Major, ver.Minor, ver.Build, ver.Revision);
                 Log.E("ApplicationVersion Origin[" + Tizen.Applications.Application.Current.Version + "]   Ret[" + res.ToString() + "]");
                 string json = JsonConvert.SerializeObject(res);
                 return json;
@@ -432,7 +432,7 @@ namespace Tizen.TV.LCC.LCCPlayer.Interop
             catch (Exception e)
             {
                 Log.E(e.ToString());
-                q<int, int, int, int> res = new q<int, int, int, int>(0, 0, 0, 0);
+                VersionResult<int, int, int, int> res = new VersionResult<int, int, int, int>(0, 0, 0, 0);
                 Log.E("ApplicationVersion Error Ret[" + res.ToString() + "]");
                 string json = JsonConvert.SerializeObject(res);
                 return json;
