@@ -217,7 +217,7 @@ namespace CameraLauncher.src.service
                     // Size and use count are cast to int because they are stored as JSON ints;
                     // values beyond int range would not fit.
                     ret["app_size"] = (int)app.Size;
-                    ret["use_count"] = (int)app.UseCount;
+                    ret["use_count"] = app.UseCount;
                     ret["app_index"] = app.AppIndex;
                     DownloadableApp.AppsFeature appFeature = app.Featured;
                     // Feature is stored as its number, while app type and premium game below are

@@ -446,8 +446,8 @@ namespace com.quavilor.tv.CameraLauncher
             {
                 try
                 {
-                    string button = ((object)arg.ReceivedAppControl.ExtraData?.Get("button"))?.ToString();
-                    string userParam = ((object)arg.ReceivedAppControl.ExtraData?.Get("user_param"))?.ToString();
+                    string button = (arg.ReceivedAppControl.ExtraData?.Get("button"))?.ToString();
+                    string userParam = (arg.ReceivedAppControl.ExtraData?.Get("user_param"))?.ToString();
                     if (userParam.Equals("TnC") && button.Equals("0"))
                     {
                         LaunchTnCSetupPage();
