@@ -142,7 +142,7 @@ namespace Tizen.Tv.App.CoBA.Components.DHCategory
                 forceUpdate = false;
             else 
             {
-                bool? res = ((JObject)JObject.Parse(previewData))?.SelectToken("extension.force_update")?.Value<bool>();
+                bool? res = JObject.Parse(previewData)?.SelectToken("extension.force_update")?.Value<bool>();
                 forceUpdate = res == null ? false : (bool)res;
                 // Missing token or a null value leaves forceUpdate false; a present
                 // "extension.force_update" sets it from that bool. Malformed JSON throws here, and
