@@ -402,7 +402,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 // The value is read from the cache when the event is handled, not when it was
                 // sent, so listeners get the latest state for the key.
-                string key = (string)((object[])context.param)[0];
+                string key = (string)context.param[0];
                 FSLogger.DebugC("OnNotifyKeyChanged key: %s1 / value: %s2", key, (menuItemKey[key] == true) ? "T" : "F");
 
                 if (keyNotifier[key] == null)

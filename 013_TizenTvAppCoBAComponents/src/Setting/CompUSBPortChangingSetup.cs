@@ -276,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // multi port: for number of USB hubs 
                     for (int i = 0; i < usbHubCount; ++i)
                     {
-                        USBPortChangingSetupList.Add((ResourceUSBPortChangingSetup.UIType)(ResourceUSBPortChangingSetup.UIType.USB_HUB1 + i));
+                        USBPortChangingSetupList.Add(ResourceUSBPortChangingSetup.UIType.USB_HUB1 + i);
                     }
                 }
             }

@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Expects param to be an object[] with a bool first, as sent by
             // OnDisConnectButtonSelected.
-            bool result = (bool)((object[])obj.param)[0];
+            bool result = (bool)obj.param[0];
 
             FSLogger.DebugC($"Result: {(result ? "T" : "F")}");
 

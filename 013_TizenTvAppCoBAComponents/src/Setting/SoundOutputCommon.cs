@@ -148,7 +148,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // If the config read leaves the string null, the Split call below throws; an empty
             // string gives zero fields and returns false.
-            FSConfigAdapter.GetInstance().GetConfigStr((FSConfigAdapter.StrKey)(FSConfigAdapter.StrKey.WirelessAvailableDevicelist), out string recevierInfomation);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.WirelessAvailableDevicelist, out string recevierInfomation);
             FSLogger.DebugC($"recevierInfomation: {recevierInfomation}");
 
             // The config string is newline separated, with the connection type first, then the

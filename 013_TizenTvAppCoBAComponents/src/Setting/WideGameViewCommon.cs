@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 // A non-success result is treated like a timeout, so the caller falls back to its
                 // default.
-                if (!ret || config_result != (int)Result.Success)
+                if (!ret || config_result != Result.Success)
                 {
                     result = false;
                     FSLogger.Error($"Cannot get current source type from GetCurrentSourceInfo!!! ret: {ret} result: {config_result}");

@@ -58,8 +58,8 @@ namespace Tizen.Tv.App.CoBA.Components.Hotel.MobileConnection
         {
             base.OnSelected(element);
             Dictionary<string, string> extra = new Dictionary<string, string>();
-            extra.Add(Constants.APP_EXT_CALLER_APP, (string)DB.PACKAGE_NAME);
-            extra.Add(Constants.APP_EXT_RELOCATE_BELOW, (string)DB.PACKAGE_NAME);
+            extra.Add(Constants.APP_EXT_CALLER_APP, DB.PACKAGE_NAME);
+            extra.Add(Constants.APP_EXT_RELOCATE_BELOW, DB.PACKAGE_NAME);
             extra.Add(Constants.APP_EXT_POPUPTYPE, "MobileConnectionGuide");
 
             AppLauncher.LaunchApp(Constants.HOTEL_POPUP_APP, extra, false);
