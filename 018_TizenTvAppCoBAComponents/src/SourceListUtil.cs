@@ -438,7 +438,7 @@ namespace Tizen.Tv.App.CoBA.Components
             try
             {
                 //get PconScreen source list
-                string jsonData = ((JToken)masterLayer["app_layer"]["list"]).ToString();
+                string jsonData = masterLayer["app_layer"]["list"].ToString();
                 if (jsonData != null)
                 {
                     // Entries missing the "t"/"src" fields are rewritten in the store. srcList is
@@ -454,10 +454,10 @@ namespace Tizen.Tv.App.CoBA.Components
                     // Each entry must have component_id, or the indexer returns null and the loop
                     // stops with the error logged. Entries added before that point stay in
                     // srcList.
-                    JArray srclistLayer = JArray.Parse(((JToken)masterLayer["app_layer"]["list"]).ToString());
+                    JArray srclistLayer = JArray.Parse(masterLayer["app_layer"]["list"].ToString());
                     foreach (var item in srclistLayer)
                     {
-                        srcList.Add(((JToken)item["component_id"]).ToString());
+                        srcList.Add(item["component_id"].ToString());
                         FSLogger.Debug(String.Format("GetPcSourceList = PC Source List : {0} -dv1", item));
                     }
                 }
@@ -483,11 +483,11 @@ namespace Tizen.Tv.App.CoBA.Components
                 try
                 {
                     JObject masterLayer = JObject.Parse(vconfVal);
-                    JArray srclistLayer = JArray.Parse(((JToken)masterLayer["app_layer"]["list"]).ToString());
+                    JArray srclistLayer = JArray.Parse(masterLayer["app_layer"]["list"].ToString());
                     JArray reWriteList = new JArray();
                     foreach (var item in srclistLayer)
                     {
-                        string[] tokens = ((JToken)item["component_id"]).ToString().Split(new Char[] { '@' });
+                        string[] tokens = item["component_id"].ToString().Split(new Char[] { '@' });
                         SourceInfo sourceInfo;
 
                         // If the source is unknown, sourceInfo may be null and the cast throws.
