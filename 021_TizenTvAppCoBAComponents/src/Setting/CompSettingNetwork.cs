@@ -621,7 +621,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void GetItemEnableResultCallback(FSEventManager.Object context)
         {
-            bool itemEnable = (bool)((object[])context.param)[0];
+            bool itemEnable = (bool)context.param[0];
             bool currentItemEnable = NetworkCommon.IsNetworkItemInMenuEnable();
             // The tile is rebuilt only when the enable state changes, since
             // UpdateCurrentItemInformation recreates all elements.
