@@ -303,7 +303,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             try
             {
-                string key = (string)((object[])context.param)[0];
+                string key = (string)context.param[0];
 
                 FSLogger.Debug($"OnNotifyKeyChanged key: {key} / value: {menuItemKey[key]}");
 
