@@ -333,7 +333,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         private void OnVirtualServiceEvent(FSEventManager.Object context)
         {
             // The payload is the one-element array built in OnChange, holding the changed count.
-            int numOfVirtualService = (int)((object[])context.param)[0];
+            int numOfVirtualService = (int)context.param[0];
             FSLogger.InfoC(FSStr.F("OnVirtualServiceEvent for MAIN Thread [NumOfVirtualService:{0}]", numOfVirtualService));
 
             if (CurrentElement is CompSourceTVElement item)
