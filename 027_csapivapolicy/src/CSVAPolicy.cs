@@ -106,7 +106,7 @@ namespace csapi_va_policy
         public static int GetVASettingPolicy(out IntPtr list_ptr)
         {
             // This initial value is always overwritten by the native call's return code.
-            int ret = (int)CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
+            int ret = CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
             Log.Error(LogTag, "GetVASettingPolicy API Start##");
             // The out parameter is cleared first so callers see zero on any path that the native
             // call does not set.
@@ -116,7 +116,7 @@ namespace csapi_va_policy
             // passes to the caller through list_ptr.
             ret = Interop.VAPolicyApi.get_VA_settings_policy_wrapper(out list_ptr);
 
-            if (ret == (int)CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS)
+            if (ret == CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS)
             {
                 Log.Info(LogTag, "get_VA_settings_policy success!!");
                 if (list_ptr != IntPtr.Zero)
@@ -129,7 +129,7 @@ namespace csapi_va_policy
                     {
                          DisplayVASettingDeatils(in list_size, in list_ptr);
                     }
-                    return (int)CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS;
+                    return CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS;
                 }
                 else
                 {
@@ -144,7 +144,7 @@ namespace csapi_va_policy
             // Both a failing return code and a success code with a null list end here and are
             // reported as failure.
             Log.Info(LogTag, "ERROR:: GetVASettingPolicy Fail!!");
-            return (int)CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
+            return CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace csapi_va_policy
         /// <returns> CSVA_POLICY_SUCCESS if success </returns>
         public static int GetVAOOBEPolicy(out IntPtr list_ptr)
         {
-            int ret = (int)CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
+            int ret = CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
             Log.Error(LogTag, "GetVAOOBEPolicy API Start##");
             list_ptr = IntPtr.Zero;
 
@@ -162,7 +162,7 @@ namespace csapi_va_policy
             // and the list pointer must also be non-null.
             ret = Interop.VAPolicyApi.get_VA_oobe_policy_wrapper(out list_ptr);
 
-            if (ret == (int)CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS)
+            if (ret == CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS)
             {
                 Log.Info(LogTag, "get_VA_oobe_policy success!!");
                 if (list_ptr != IntPtr.Zero)
@@ -175,7 +175,7 @@ namespace csapi_va_policy
                     {
                         DisplayVAOOBEDeatils(in list_size,in list_ptr);
                     }
-                    return (int)CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS;
+                    return CSVAPolicyCommonDefines.CSVA_POLICY_SUCCESS;
                 }
                 else
                 {
@@ -188,7 +188,7 @@ namespace csapi_va_policy
             }
 
             Log.Info(LogTag, "ERROR:: GetVAOOBEPolicy Fail!!");
-            return (int)CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
+            return CSVAPolicyCommonDefines.CSVA_POLICY_FAIL;
         }
     }
 }
