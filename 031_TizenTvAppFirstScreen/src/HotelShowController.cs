@@ -203,8 +203,8 @@ namespace Tizen.Tv.App.FirstScreen
                 return;
 
             // param must be an object array of two bools, visible and keepVisible, in that order.
-            bool visible = (bool)((object[])obj.param)[0];
-            bool keepVisible = (bool)((object[])obj.param)[1];
+            bool visible = (bool)obj.param[0];
+            bool keepVisible = (bool)obj.param[1];
             FSLogger.Error(string.Format("ForceToShow {0}, {1}", visible, keepVisible));
             SetWindowVisible(visible, keepVisible);
         }

@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.SmarthubAtoken, this);
             // The first server check runs once, 15000 ms after construction, unless an account
             // token change triggers it sooner.
-            timer = BPIFactory.GetInstance().GetLibrary().GetTimer((uint)TIMER_DELAY);
+            timer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_DELAY);
             timer.SetHandler(this);
             timer.Start();
         }

@@ -692,7 +692,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         if (components.Count <= 0)
           return false;
         FSLogger.Debug("Change Focus : " + components[0].ID);
-        BPIFactory.GetInstance().SetFocus((object) components[0].Node);
+        BPIFactory.GetInstance().SetFocus(components[0].Node);
         return true;
       }
     }
