@@ -771,7 +771,7 @@ namespace EzcalApp.Controls
                 if (i == 0)
                 {
                     measureDataInfo.xyY_2p = pictureRet.xyY;
-                    lum100 = (double)pictureRet.xyY.Y;
+                    lum100 = pictureRet.xyY.Y;
                     wp100 = 1;
                 }
 

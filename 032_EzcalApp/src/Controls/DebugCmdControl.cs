@@ -405,9 +405,9 @@ namespace EzcalApp.Controls
 
                             picQulityCtrl.Set32pWhiteBalanceOnOff(true);
                             picQulityCtrl.Set32pWhiteBalanceInterval(ire);
-                            picQulityCtrl.Set32pWhiteBalanceByInterval((int)ire, AVOC.avoc_rgb_e.AVOC_RGB_RED, red);
-                            picQulityCtrl.Set32pWhiteBalanceByInterval((int)ire, AVOC.avoc_rgb_e.AVOC_RGB_GREEN, green);
-                            picQulityCtrl.Set32pWhiteBalanceByInterval((int)ire, AVOC.avoc_rgb_e.AVOC_RGB_BLUE, blue);
+                            picQulityCtrl.Set32pWhiteBalanceByInterval(ire, AVOC.avoc_rgb_e.AVOC_RGB_RED, red);
+                            picQulityCtrl.Set32pWhiteBalanceByInterval(ire, AVOC.avoc_rgb_e.AVOC_RGB_GREEN, green);
+                            picQulityCtrl.Set32pWhiteBalanceByInterval(ire, AVOC.avoc_rgb_e.AVOC_RGB_BLUE, blue);
                         }
                         catch (Exception ex)
                         {

@@ -304,7 +304,7 @@ namespace EzcalApp.Helpers
             try {
                 // Defaults to "6500" only if the conversion throws. The INVALID enum value is
                 // still converted by the formula.
-                convertValue = ((int)4000 + (int)value*500).ToString(CultureInfo.InvariantCulture);
+                convertValue = (4000 + (int)value*500).ToString(CultureInfo.InvariantCulture);
             } catch (Exception e) {
                 FSLogger.Error(string.Format("Fail to ConvertColorTemptureToStringForExpertMonitor. value: {0}. err: {1}",value, e.Message));
             }

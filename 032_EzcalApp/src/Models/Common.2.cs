@@ -211,7 +211,7 @@ namespace EzcalApp.Models
                 this.presetName = temp?.presetName ?? "unknown";
                 // The "?? 0" only applies when temp is null. In that case presetType becomes the
                 // enum member with value 0.
-                this.presetType = (CUSTOM_PRESET_TYPE)(temp?.presetType ?? 0);
+                this.presetType = temp?.presetType ?? 0;
                 // This is the instance Json.NET just created, not the caller's object, so mutating
                 // it does not touch the input.
                 this.measureData = temp?.measureData ?? null;
