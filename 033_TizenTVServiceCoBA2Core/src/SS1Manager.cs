@@ -101,8 +101,8 @@ namespace Tizen.TV.Service.CoBA2.Core
             {
                 // The payload is the two-element array built in OnComplete: the removal list
                 // first, then the sorted app list. Changing one side's order breaks these casts.
-                List<string> removeList = (List<string>)((object[])o.param)[0];
-                List<Data> ss1AppList = (List<Data>)((object[])o.param)[1];
+                List<string> removeList = (List<string>)o.param[0];
+                List<Data> ss1AppList = (List<Data>)o.param[1];
                 DebugC("removeList: %d1, ss1AppList: %d2", removeList.Count, ss1AppList.Count);
                 PreviewManager pv = new PreviewManager();
                 //remove list
