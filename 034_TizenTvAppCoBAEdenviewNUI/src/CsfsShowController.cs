@@ -118,8 +118,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            bool visible = (bool)((object[])(obj.param))[0];
-            bool keepVisible = (bool)((object[])(obj.param))[1];
+            bool visible = (bool)obj.param[0];
+            bool keepVisible = (bool)obj.param[1];
             FSLogger.Error("ForceToShow " + (visible ? "TRUE" : "FALSE") + ", " + (keepVisible ? "TRUE" : "FALSE"));
             SetWindowVisible(visible, keepVisible);
         }

@@ -1048,7 +1048,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // e.data is expected to be an object array with the view at index 1, and param to hold
             // from-group, from-item, to-group and to-item. Any other shape throws.
-            Component view = ((object[])e.data)[1] as Component;
+            Component view = e.data[1] as Component;
             int fromGroupIx = e.param[0];
             int fromItemIx = e.param[1];
             int toGroupIx = e.param[2];
