@@ -367,7 +367,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             }
             // Valid only when the source type is 0 or more; "-1" and negative provider values
             // fail.
-            return (int)SourceType > (int)(-1);
+            return (int)SourceType > -1;
         }
 
         public string TitleDisplayMode { get; private set; } = "";
