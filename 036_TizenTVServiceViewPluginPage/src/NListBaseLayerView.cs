@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page {
             FSLogger.DebugC("%s1.OnLinearEvent EventType = %s2", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, tag, e.EventType.GetEnumName());
             // The event data is expected to be an object array of at least two items; param holds
             // from-group, from-item, to-group and to-item in that order.
-            Component target = ((object[])e.data)[1] as Component;
+            Component target = e.data[1] as Component;
 
             int fromGroupIndex = e.param[0];
             int fromItemIndex = e.param[1];

@@ -126,7 +126,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 NewPageModel.GetInstance().AddObserver(ViewModel);
                 addVM = true;
-                ListViewModel listVM = ViewModel as ListViewModel;
+                ListViewModel listVM = ViewModel;
                 if (listVM != null)
                 {
                     listVM.SetRoot(RootTile);
