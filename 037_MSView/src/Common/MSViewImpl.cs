@@ -221,7 +221,7 @@ namespace MSView.Common
             var item = MSView.Models.CoBAComponent.EntityMap.GetInstance().InsertEntity(parent as EntityData, entity);
             if (previous != null && item != null)
             {
-                MSView.Models.CoBAComponent.EntityMap.GetInstance().MoveEntity(parent as EntityData, previous as EntityData, item as EntityData);
+                MSView.Models.CoBAComponent.EntityMap.GetInstance().MoveEntity(parent as EntityData, previous as EntityData, item);
             }
             return item;
         }

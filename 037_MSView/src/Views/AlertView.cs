@@ -68,9 +68,9 @@ namespace MSView.Views
                 ClippingMode = ClippingModeType.ClipToBoundingBox,
                 Focusable = true,
             };
-            ((FluxLayoutParam)rootLayout.LayoutParam).ItemGap = 0;
+            rootLayout.LayoutParam.ItemGap = 0;
             ((LayoutItemParam)rootLayout.LayoutParam).Priority = 1;
-            ((FluxLayoutParam)rootLayout.LayoutParam).Align = Aligns.MiddleCenter;
+            rootLayout.LayoutParam.Align = Aligns.MiddleCenter;
             // Keys reach this handler because Show makes rootLayout the focused view.
             rootLayout.KeyEvent += OnKeyEvent;
         }

@@ -352,7 +352,7 @@ namespace MSView.Controls.AddView
             {
                 // The candidates are queried for the next free position, which is the current
                 // count plus one.
-                Singleton<ContentEntityDataListControl>.GetInstance().UpdateCurrentScreen((MVScreenPosition)((int)curState.GetScreenCount() + 1));
+                Singleton<ContentEntityDataListControl>.GetInstance().UpdateCurrentScreen((MVScreenPosition)(curState.GetScreenCount() + 1));
                 Singleton<ContentEntityDataListControl>.GetInstance().UpdateCurrentState(curState);
                 contentList = Singleton<ContentEntityDataListControl>.GetInstance().GetEntityDataList();
             }

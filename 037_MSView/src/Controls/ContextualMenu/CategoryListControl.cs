@@ -188,7 +188,7 @@ namespace MSView.Controls.ContextualMenu
         /// </summary>
         private bool IsSupportScreenSwitchHorizontalCase()
         {
-            if ((int)CommonConfig.NumOfViews == 2)
+            if (CommonConfig.NumOfViews == 2)
             {
                 return false;
             }

@@ -273,7 +273,7 @@ namespace MSView.Controls.Layout
             // The ambient key requests exit whatever the mode or key state. In control mode a Down
             // press reaches the second switch as well, so RequestExit(AMBIENT) is called twice for
             // that event.
-            switch ((e.Key as NUIKey).KeyPressedName)
+            switch (e.Key.KeyPressedName)
             {
                 case "XF86Ambient":
                     Singleton<Exiter>.GetInstance().RequestExit(AMBIENT, false);
@@ -286,9 +286,9 @@ namespace MSView.Controls.Layout
             // the branch below, which releases the grab taken in OnChangeStatus, so the press is
             // consumed once and the window stops holding the key afterwards.
             if (Singleton<StateMachineControl>.GetInstance().GetCurMVState().IsControlMode() &&
-                (e.Key as NUIKey).State == NUIKey.StateType.Down)
+                e.Key.State == NUIKey.StateType.Down)
             {
-                switch ((e.Key as NUIKey).KeyPressedName)
+                switch (e.Key.KeyPressedName)
                 {
                     case "XF86Exit":
                         // When the app is shown on Eden with the full OSD, exit leaves the feature
@@ -310,8 +310,8 @@ namespace MSView.Controls.Layout
 
                 }
             }
-            else if ((e.Key as NUIKey).State == NUIKey.StateType.Up &&
-                (e.Key as NUIKey).KeyPressedName == "XF86Exit")
+            else if (e.Key.State == NUIKey.StateType.Up &&
+                e.Key.KeyPressedName == "XF86Exit")
             {
                 Error("UnGrab KEY_EXIT");
                 var window = this.Window;

@@ -99,12 +99,12 @@ namespace MSView.Controls.Screen
             else if (vsid == 400)
                 return EnumVSName.EdenAndFullOSD;
             else
-                return (EnumVSName)(MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenViewVSModelByVSID(vsid)?.VSName ?? 0);
+                return MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenViewVSModelByVSID(vsid)?.VSName ?? 0;
         }
 
         public EnumVSName GetVSName(MVScreenPosition pos)
         {
-            return (EnumVSName)(MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenViewVSModel((MSView.Models.MVLayout.ScreenInfo)pos)?.VSName ?? 0);
+            return MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenViewVSModel((MSView.Models.MVLayout.ScreenInfo)pos)?.VSName ?? 0;
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace MSView.Controls.Screen
         public EnumVSName GetVSNameByRscID(int rscID)
         {
             var model = MVLayoutUIFactory.ScreenViewDataManager.GetMVScreenViewVSModelByRscID(rscID);
-            return model != null ? (EnumVSName)model.VSName : EnumVSName.Default;
+            return model != null ? model.VSName : EnumVSName.Default;
         }
 
         public void SetZoneContentType(EnumVSName key, string value)

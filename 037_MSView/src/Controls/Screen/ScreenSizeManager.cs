@@ -436,13 +436,13 @@ namespace MSView.Controls.Screen
             // An empty zone still holds the default 1920x1080 entry, which would be fitted as a
             // wide app. When the layout slot is portrait or square, its own size is used in place
             // of that default.
-            if (((ScreenListManager) Singleton<ScreenListManager>.GetInstance()).IsScreenEmpty(MVScreenPosition.MV_SCREEN_POSITION_1)
+            if (Singleton<ScreenListManager>.GetInstance().IsScreenEmpty(MVScreenPosition.MV_SCREEN_POSITION_1)
                 && w1 == 1920.0f && h1 == 1080.0f && jsonW1 <= jsonH1) {
                 FSLogger.Error("ignore received size on Screen1");
                 w1 = jsonW1;
                 h1 = jsonH1;
             }
-            if (((ScreenListManager) Singleton<ScreenListManager>.GetInstance()).IsScreenEmpty(MVScreenPosition.MV_SCREEN_POSITION_2)
+            if (Singleton<ScreenListManager>.GetInstance().IsScreenEmpty(MVScreenPosition.MV_SCREEN_POSITION_2)
                 && w2 == 1920.0f && h2 == 1080.0f && jsonW2 <= jsonH2) {
                 FSLogger.Error("ignore received size on Screen2");
                 w2 = jsonW2;

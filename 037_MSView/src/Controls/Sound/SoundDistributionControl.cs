@@ -389,7 +389,7 @@ namespace MSView.Controls.Sound
                 return;
             }
 
-            FSLogger.Error(string.Format("m_OnMultiviewSpeakerChanged zone:{0}, {1}", Singleton<ScreenManager>.GetInstance().GetScreenPositionByRscID((int)e.Zoneid), e.Route.ToString()));
+            FSLogger.Error(string.Format("m_OnMultiviewSpeakerChanged zone:{0}, {1}", Singleton<ScreenManager>.GetInstance().GetScreenPositionByRscID(e.Zoneid), e.Route.ToString()));
 
             // Sending each screen to a different speaker is incompatible with a balance over a
             // single output, so the distribution is reset.

@@ -55,11 +55,11 @@ namespace MSView.Controls.SourceInfo
             // CreateSourceControl.
             if (MVConfig.TvViewerList.Contains(appID))
             {
-                tvViewerID = (int)MVConfig.TvViewerList.IndexOf(appID);
+                tvViewerID = MVConfig.TvViewerList.IndexOf(appID);
             }
             else
             {
-                tvViewerID = (int)MVConfig.TvViewerList.IndexOf("org.tizen.tv-viewer");
+                tvViewerID = MVConfig.TvViewerList.IndexOf("org.tizen.tv-viewer");
             }
 
             FSLogger.Error(string.Format("sourceType : {0} sourceEnumType :{1} ", appID, tvViewerID));

@@ -98,7 +98,7 @@ namespace MSView.Controls.SourceInfo
 
                 Singleton<VirtualScreenContext>.GetInstance().ClearMultiHDMISourceInfoList();
                 // An Avoc failure is only logged. The PBP mode is still set below.
-                if ((int)Avocd.AvocSetMultipbpOnOffInMultiview(isOn ? 1 : 0) != 0)
+                if (Avocd.AvocSetMultipbpOnOffInMultiview(isOn ? 1 : 0) != 0)
                   FSLogger.Error($"Fail to set AvocSetMultipbpOnOffInMultiview. isOn:[{isOn}]");
             }
 
@@ -116,7 +116,7 @@ namespace MSView.Controls.SourceInfo
                         Singleton<VirtualScreenContext>.GetInstance().MultiHDMISourceInfoList);
 
                 Singleton<VirtualScreenContext>.GetInstance().ClearMultiHDMISourceInfoList();
-                if ((int)Avocd.AvocSetMultipbpOnOffInMultiview(isOn ? 1 : 0) != 0)
+                if (Avocd.AvocSetMultipbpOnOffInMultiview(isOn ? 1 : 0) != 0)
                   FSLogger.Error($"Fail to set AvocSetMultipbpOnOffInMultiview. isOn:[{isOn}]");
             }
             

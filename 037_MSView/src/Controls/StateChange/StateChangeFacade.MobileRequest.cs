@@ -91,10 +91,10 @@ namespace MSView.Controls.StateChange
 
             if (curStatus.IsPIPMode() == false)
             {
-                LayoutChangeAction action = (LayoutChangeAction)
-                    ((Singleton<FocusControl>.GetInstance().GetCurrentFocus() ==
+                LayoutChangeAction action =
+                    (Singleton<FocusControl>.GetInstance().GetCurrentFocus() ==
                                  MVInfo.MVScreenPosition.ZonePosition1)
-                    ? LayoutChangeAction.Screen1_PIP_TL : LayoutChangeAction.Screen2_PIP_TL);
+                    ? LayoutChangeAction.Screen1_PIP_TL : LayoutChangeAction.Screen2_PIP_TL;
                 result =
                     MVLayoutFactory.LayoutDataManager.GetNextLayout(
                         action,

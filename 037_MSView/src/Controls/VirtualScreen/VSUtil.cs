@@ -30,7 +30,7 @@ namespace MSView.Controls.VirtualScreen
         internal static bool IsValidScreenPos(MVScreenPosition pos)
         {
             // Same zone range as IsValidScreenVS, applied to a position given directly.
-            MVScreenPosition maxPos = (MVScreenPosition)((CommonConfig.NumOfViews == 2) ? MVScreenPosition.MV_SCREEN_ZONE_B : MVScreenPosition.MV_SCREEN_ZONE_E);
+            MVScreenPosition maxPos = (CommonConfig.NumOfViews == 2) ? MVScreenPosition.MV_SCREEN_ZONE_B : MVScreenPosition.MV_SCREEN_ZONE_E;
             if (pos >= MVScreenPosition.MV_SCREEN_ZONE_A && pos <= maxPos)
             {
                 return true;
