@@ -1154,7 +1154,7 @@ namespace SmartView
 
         private void HandleErrormessage(OnResultHandler<Client> handler, Dictionary<String, Object> message)
         {
-            Dictionary<String, Object> data = (Dictionary<String, Object>) JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
+            Dictionary<String, Object> data = JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
 
             String errorMessage = data["message"].ToString();
             HandleError(ToObjectHandler(handler), Error.Create(errorMessage));
@@ -1164,13 +1164,13 @@ namespace SmartView
         {
             try
             {
-                Dictionary<String, Object> data = (Dictionary<String, Object>) JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
+                Dictionary<String, Object> data = JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
 
                 if (data != null)
                 {
                     string id = data["id"].ToString();
                     List<Client> clients = new List<Client>();
-                    var client = (List<Dictionary<String, Object>>) JsonSerializer.Deserialize<List<Dictionary<String, Object>>>(data["clients"].ToString());
+                    var client = JsonSerializer.Deserialize<List<Dictionary<String, Object>>>(data["clients"].ToString());
                     if (client != null)
                     {
                         foreach (Dictionary<String, Object> value in client)
@@ -1228,7 +1228,7 @@ namespace SmartView
         {
             try
             {
-                Dictionary<String, Object> data = (Dictionary<String, Object>)JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
+                Dictionary<String, Object> data = JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
 
                 if (data != null)
                 {
@@ -1259,7 +1259,7 @@ namespace SmartView
 
         protected virtual void HandleClientDisconnectmessage(Dictionary<String, Object> message)
         {
-            Dictionary<String, Object> data = (Dictionary<String, Object>)JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
+            Dictionary<String, Object> data = JsonSerializer.Deserialize<Dictionary<String, Object>>(message["data"].ToString());
 
             if (data != null)
             {
