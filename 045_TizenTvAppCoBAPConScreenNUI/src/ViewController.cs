@@ -236,7 +236,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         {
             // A view model already registered is reused. Otherwise one is created, subscribed to
             // the page model and registered, so later calls share the same instance.
-            FullViewModel viewModel = Singleton.Resolve<FullViewModel>() as FullViewModel;
+            FullViewModel viewModel = Singleton.Resolve<FullViewModel>();
             if (viewModel == null)
             {
                 viewModel = new FullViewModel(PageModel.GetInstance());
