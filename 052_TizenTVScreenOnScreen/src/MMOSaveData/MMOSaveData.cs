@@ -110,7 +110,7 @@ namespace Tizen.TV.ScreenOnScreen.MMOSaveData
             // throwing.
             unchecked
             {
-                int hashCode = (int)-794664742;
+                int hashCode = -794664742;
                 // Only style, isVerticalState and each item's appid and sourcetype feed the hash,
                 // in list order, so reordering apps changes it.
                 hashCode = hashCode * -1521134295 + style.GetHashCode();

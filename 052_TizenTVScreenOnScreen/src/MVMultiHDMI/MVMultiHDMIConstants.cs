@@ -125,7 +125,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
 
                 try
                 {
-                    startPort = (int)Config.system_info.GetCustomInt(VDFMS_PBP_HDMI_START_PORT);
+                    startPort = Config.system_info.GetCustomInt(VDFMS_PBP_HDMI_START_PORT);
                 }
                 catch (Exception e)
                 {
@@ -152,7 +152,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
 
                 try
                 {
-                    numOfPort = (int)Config.system_info.GetCustomInt(VDFMS_PBP_HDMI_NUM_OF_PORT);
+                    numOfPort = Config.system_info.GetCustomInt(VDFMS_PBP_HDMI_NUM_OF_PORT);
                 }
                 catch (Exception e)
                 {
@@ -191,7 +191,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
                     // if HDMI only SOS is supported then return its number of simultaneous HDMI
                     if (SOSConfig.NumOfSimultaneousSupportedHDMI >= 2)
                     {
-                        totalNumOfSimultaneousSupportedHDMI = (int)SOSConfig.NumOfSimultaneousSupportedHDMI;
+                        totalNumOfSimultaneousSupportedHDMI = SOSConfig.NumOfSimultaneousSupportedHDMI;
                         FSLogger.ErrorC("TotalNumOfSimultaneousSupportedHDMI is %d1", totalNumOfSimultaneousSupportedHDMI.Value);
                         return totalNumOfSimultaneousSupportedHDMI.Value;
                     }

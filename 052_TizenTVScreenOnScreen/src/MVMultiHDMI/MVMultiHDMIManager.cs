@@ -463,7 +463,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
 
             // If the mode call fails, IsPBPModeOn stays unchanged, so the next call with the same
             // value is tried again instead of being rejected as the current mode.
-            if (ret != (int)Result.Success)
+            if (ret != Result.Success)
             {
                 FSLogger.ErrorC("Fail to set MultiHDMIMode result:[%d1]", ret);
                 return false;
@@ -485,7 +485,7 @@ namespace Tizen.TV.ScreenOnScreen.MVMultiHDMI
 
                 // Failing to set the order does not undo the mode change. The method still records
                 // the new mode and returns true.
-                if (ret != (int)Result.Success)
+                if (ret != Result.Success)
                 {
                     FSLogger.ErrorC("Fail to set MultiScreenOrder result:[%d1]", ret);
                 }
