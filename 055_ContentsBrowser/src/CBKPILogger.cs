@@ -96,7 +96,7 @@ namespace ContentsBrowser
             if (!string.IsNullOrEmpty(appVersion))
             {
                 Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().SetCustomKey("ug_app_version", appVersion);
-                FSLogger.InfoC("[CBHome] %s1", ((object)Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().DataCustomKey("ug_app_version"))?.ToString());
+                FSLogger.InfoC("[CBHome] %s1", Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().DataCustomKey("ug_app_version")?.ToString());
             }
         }
 

@@ -149,8 +149,8 @@ namespace ContentsBrowser
                                     // while i carries the entry's index.
                                     cw_extendedTile.SetTilePMID(this.GroupID, position.ToString(), i.ToString(), collection.Models[i].Content_id, DeviceInfo.Instance.LineupID);
                                     cw_extendedTile.Data.content_detail.content_title = collection.Models[i].Content_title;
-                                    cw_extendedTile.Data.extension.duration = (int)collection.Models[i].Duration;
-                                    cw_extendedTile.Data.extension.playback = (int)collection.Models[i].Playback;
+                                    cw_extendedTile.Data.extension.duration = collection.Models[i].Duration;
+                                    cw_extendedTile.Data.extension.playback = collection.Models[i].Playback;
                                     // 16 by 9 is an aspect ratio rather than pixel size.
                                     cw_extendedTile.Data.image_width = 16;
                                     cw_extendedTile.Data.image_height = 9;

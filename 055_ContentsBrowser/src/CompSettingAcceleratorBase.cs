@@ -125,7 +125,7 @@ namespace ContentsBrowser
                 // parallel calls cannot interleave them.
                 lock (autoLock)
                 {
-                    foreach (Element element in Elements as Element[])
+                    foreach (Element element in Elements)
                         (element as SettingAcceleratorElementBase)?.UpdateEnable(settingEnable);
 
                     UpdateElements();

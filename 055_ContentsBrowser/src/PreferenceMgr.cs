@@ -167,7 +167,7 @@ namespace ContentsBrowser
                     {
                         foreach (var item in modelList)
                         {
-                            CPListItemModel cpItemData = item as CPListItemModel;
+                            CPListItemModel cpItemData = item;
                             if (cpItemData != null)
                             {
                                 preferDataList.Add(cpItemData);
@@ -310,7 +310,7 @@ namespace ContentsBrowser
             {
                 foreach (var item in tmpModelList)
                 {
-                    CPListItemModel cpItemData = item as CPListItemModel;
+                    CPListItemModel cpItemData = item;
                     if (cpItemData != null)
                     {
                         preferDataList.Add(cpItemData);

@@ -66,7 +66,7 @@ namespace ContentsBrowser
                 // Clearing before rebuilding keeps repeated parses from stacking sections; only
                 // section 0 is ever used.
                 this.SectionList.Clear();
-                this.SectionList.Add(new SectionBase() as SectionBase);
+                this.SectionList.Add(new SectionBase());
                 this.SectionList[0].PM_ID = CommonDefines.PM_SECTION + "_" + GroupID + "_" + 0;
                 this.SectionList[0].Data.title = collection.Group_title;
 

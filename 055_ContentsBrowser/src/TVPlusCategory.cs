@@ -63,7 +63,7 @@ namespace ContentsBrowser
                 Data.extension.force_update = true;
 
                 this.SectionList.Clear();
-                this.SectionList.Add(new SectionBase() as SectionBase);
+                this.SectionList.Add(new SectionBase());
                 this.SectionList[0].PM_ID = CommonDefines.PM_SECTION + "_" + GroupID + "_" + 0;
                 this.SectionList[0].Data.title = Data.title;
 

@@ -68,7 +68,7 @@ namespace ContentsBrowser
 
                 this.SectionList.Clear();
                 
-                this.SectionList.Add(new SectionBase() as SectionBase);
+                this.SectionList.Add(new SectionBase());
                 this.SectionList[0].Data.title = CBTextResources.Resources.TV_SID_QUAVILOR_TV_PLUS;
                 this.SectionList[0].PM_ID = CommonDefines.PM_SECTION + "_" + GroupID + "_" + 0;
                 
