@@ -1691,7 +1691,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                             MainEvent me = new MainEvent(RENDER.renderUID, MainEvent.EType.BIND_COMPONENT,
                                                                 itemUID, (int)item.ItemRect.curr.X,
-                                                                (int)item.ItemRect.Y, item.ItemRect.curr.Scale, hasGroupChanged);
+                                                                item.ItemRect.Y, item.ItemRect.curr.Scale, hasGroupChanged);
                             SendEvent(me);
                         }
                         else
