@@ -183,7 +183,7 @@ namespace Tizen.TV.Service.Seal
         {
             string strHeader = key + ": " + value;
 
-            if (((JsonData)JOSendMsg["params"]["headerList"]).Count > 0)
+            if (JOSendMsg["params"]["headerList"].Count > 0)
             {
                 JOSendMsg["params"]["headerList"].Add(strHeader);
             }
@@ -195,7 +195,7 @@ namespace Tizen.TV.Service.Seal
 
         public static void ClearHeader()
         {
-            if (((JsonData)JOSendMsg["params"]["headerList"]).Count > 0)
+            if (JOSendMsg["params"]["headerList"].Count > 0)
             {
                 JOSendMsg["params"]["headerList"].Clear();
             }
