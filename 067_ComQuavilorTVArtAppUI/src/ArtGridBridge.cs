@@ -37,7 +37,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 return;
             }
 
-            ArtGridItem item = data[itemIndex] as ArtGridItem;
+            ArtGridItem item = data[itemIndex];
             if (itemView is ArtGridItemView view)
             {
                 view.OnBindItemView(item, itemIndex);

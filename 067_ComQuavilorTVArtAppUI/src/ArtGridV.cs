@@ -365,9 +365,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
 				int prevItemIndex = e.param[1];
 				int currGroupIndex = e.param[2];
 				int currItemIndex = e.param[3];
-				ArtLog.E($"*******************  from:  {prevGroupIndex}, {prevItemIndex} {((e.data as object[])[0] as Component)?.Name} to: {currGroupIndex}, {currItemIndex} {((e.data as object[])[1] as Component)?.Name}....");
+				ArtLog.E($"*******************  from:  {prevGroupIndex}, {prevItemIndex} {(e.data[0] as Component)?.Name} to: {currGroupIndex}, {currItemIndex} {(e.data[1] as Component)?.Name}....");
 					
-				Component curFocusItem = (e.data as object[])[1] as Component;
+				Component curFocusItem = e.data[1] as Component;
 
 				// -1 means there is no previous or current item, so focus entering from outside
 				// the grid is not reported as an item focus.
@@ -392,7 +392,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 				// ItemFocused parameters.
 				int itemIndex = e.param[0];
 				int groupIndex = e.param[1];
-				ArtLog.E($"******************* {itemIndex}, {groupIndex} {((e.data as object[])[0] as Component)?.Name}....");
+				ArtLog.E($"******************* {itemIndex}, {groupIndex} {(e.data[0] as Component)?.Name}....");
 
 				ArtGridBridge bridge = GetBridge() as ArtGridBridge;
 				if (bridge != null)

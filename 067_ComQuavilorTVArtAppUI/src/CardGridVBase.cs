@@ -152,9 +152,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 // For focus changes param holds from(group,item) in 0..1 and to(group,item) in
                 // 2..3; data is a two-element array of the old and new item views.
-                ArtLog.E($"*******************  from:  {e.param[0]}, {e.param[1]} {(((object[])e.data)[0] as Tizen.TV.FLUX.Component.Component)?.Name}" +
-                    $" to: {e.param[2]}, {e.param[3]} {(((object[])e.data)[1] as Tizen.TV.FLUX.Component.Component)?.Name}....");
-                Tizen.TV.FLUX.Component.Component current = ((object[])e.data)[1] as Tizen.TV.FLUX.Component.Component;
+                ArtLog.E($"*******************  from:  {e.param[0]}, {e.param[1]} {(e.data[0] as Tizen.TV.FLUX.Component.Component)?.Name}" +
+                    $" to: {e.param[2]}, {e.param[3]} {(e.data[1] as Tizen.TV.FLUX.Component.Component)?.Name}....");
+                Tizen.TV.FLUX.Component.Component current = e.data[1] as Tizen.TV.FLUX.Component.Component;
                 // A -1 index or missing new view means focus moved off the grid's items, so no
                 // ItemFocused is raised.
                 if (e.param[2] != -1 && e.param[3] != -1 && current != null)

@@ -418,7 +418,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     try
                     {
                         // With no visible view, the default ViewTypes value is used.
-                        ViewTypes topType = (ViewTypes)(ViewControl.Instance.GetTopVisibleViewBase()?.GetViewType() ?? default(ViewTypes));
+                        ViewTypes topType = ViewControl.Instance.GetTopVisibleViewBase()?.GetViewType() ?? default(ViewTypes);
 
                         // When a guide toast is on top, the offer popup is booked to show after it
                         // rather than covering it.

@@ -69,8 +69,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
             int groupindex2 = e.param[3];
             // data must be an object array of two views, previous and new, or this throws before
             // the switch.
-            Component itemView1 = (e.data as object[])[0] as Component;
-            Component itemView2 = (e.data as object[])[1] as Component;
+            Component itemView1 = e.data[0] as Component;
+            Component itemView2 = e.data[1] as Component;
 
             switch (e.EventType)
             {
