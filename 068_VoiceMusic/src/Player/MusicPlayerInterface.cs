@@ -28,7 +28,7 @@ namespace VoiceMusic.Player
             PlayerResult result = new PlayerResult();
 
             int mm_result = m_mmPlayerApi.Create();
-            if (mm_result != (int)MMError.None)
+            if (mm_result != MMError.None)
             {
                 result.SetMmError(mm_result);
                 Tizen.Log.Error(LogTag, "Create failed:"+result.AsString());
@@ -92,7 +92,7 @@ namespace VoiceMusic.Player
             // Prepare blocks until the media is ready but does not start it. A ready player maps
             // to STOPPED, so listeners are sent STOPPED rather than PLAYING.
             int mm_ret = m_mmPlayerApi.Prepare();
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Prepare failed:"+result.AsString());
@@ -172,7 +172,7 @@ namespace VoiceMusic.Player
             // event sent below reflects whatever state the player is in while preparing, not
             // PLAYING.
             int mm_ret = this.m_mmPlayerApi.PrepareAsync(PlayAsync);
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Prepare failed:"+result.AsString());
@@ -226,7 +226,7 @@ namespace VoiceMusic.Player
             SendTransitioningEvent();
 
             int mm_ret = m_mmPlayerApi.Pause();
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Pause failed:"+result.AsString());
@@ -258,7 +258,7 @@ namespace VoiceMusic.Player
             // The position is narrowed to int, so callers must pass values within int range.
             // Larger values wrap to a different number.
             int mm_ret = m_mmPlayerApi.Seek((int)position, async, SeekCompletedCallback);
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Seek failed:"+result.AsString());
@@ -288,7 +288,7 @@ namespace VoiceMusic.Player
             UpdatePlayerState();
 
             int mm_ret = m_mmPlayerApi.Stop();
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Stop failed:"+result.AsString());
@@ -319,7 +319,7 @@ namespace VoiceMusic.Player
 
             MMPlayerLib.PlayerState mmPlayerState = MMPlayerLib.PlayerState.PLAYER_STATE_NONE;
             int mm_ret = m_mmPlayerApi.GetState(out mmPlayerState);
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "GetState failed:"+result.AsString());
@@ -370,7 +370,7 @@ namespace VoiceMusic.Player
 
             int mm_pos = 0;
             int mm_ret = m_mmPlayerApi.GetPosition(out mm_pos);
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "GetPosition failed:"+result.AsString());
@@ -401,7 +401,7 @@ namespace VoiceMusic.Player
             // The long-valued query is tried first. If it fails, the int-valued query is used
             // instead. A failure of the first query is only logged and never returned; only a
             // failure of both is returned.
-            if(mm_ret == (int)MMError.None)
+            if(mm_ret == MMError.None)
             {
                 duration = mm_duration;
             }
@@ -413,7 +413,7 @@ namespace VoiceMusic.Player
 
                 int mm_duration2 = 0;
                 mm_ret = m_mmPlayerApi.GetDuration(out mm_duration2);
-                if(mm_ret != (int)MMError.None)
+                if(mm_ret != MMError.None)
                 {
                     result.SetMmError(mm_ret);
                     Tizen.Log.Error(LogTag, "GetDuration failed:"+result.AsString());
@@ -436,9 +436,9 @@ namespace VoiceMusic.Player
             if(Created == true)
             {
                 int mret = m_mmPlayerApi.Destroy();
-                if(mret != (int)MMError.None)
+                if(mret != MMError.None)
                 {
-                    result.SetMmError((int)mret);
+                    result.SetMmError(mret);
                     Tizen.Log.Error(LogTag, "Destroy failed:"+result.AsString());
                     return result;
                 }
@@ -455,7 +455,7 @@ namespace VoiceMusic.Player
             PlayerResult result = new PlayerResult();
 
             int mm_ret = m_mmPlayerApi.Unprepare();
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Unprepare failed:"+result.AsString());
@@ -479,7 +479,7 @@ namespace VoiceMusic.Player
             PlayerResult result = new PlayerResult();
 
             int mm_ret = m_mmPlayerApi.SetUri(uri);
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "SetUri failed:"+result.AsString());
@@ -502,7 +502,7 @@ namespace VoiceMusic.Player
                 UpdatePlayerState();
 
                 int mm_ret = m_mmPlayerApi.SetCookie(cookie);
-                if(mm_ret != (int)MMError.None)
+                if(mm_ret != MMError.None)
                 {
                     result.SetMmError(mm_ret);
                     Tizen.Log.Error(LogTag, "SetCookie failed:"+result.AsString());
@@ -520,7 +520,7 @@ namespace VoiceMusic.Player
             PlayerResult result = new PlayerResult();
 
             int mm_ret = m_mmPlayerApi.Start();
-            if(mm_ret != (int)MMError.None)
+            if(mm_ret != MMError.None)
             {
                 result.SetMmError(mm_ret);
                 Tizen.Log.Error(LogTag, "Start failed:"+result.AsString());
