@@ -242,7 +242,7 @@ namespace MimeVex.STComponent.CustomCard
             }
 
             var milliseconds = this.longPressMiliseconds;
-            this.timerForPress = new Timer((uint)milliseconds);
+            this.timerForPress = new Timer(milliseconds);
             this.timerForPress.Tick += this.OnTimerForPress;
             this.timerForPress.Start();
         }

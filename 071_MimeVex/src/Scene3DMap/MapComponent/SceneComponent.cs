@@ -67,8 +67,8 @@ namespace MimeVex.Scene3DMap.MapComponent
             return new LottieAnimationView()
             {
                 ResourceUrl = GUIProperty.focusedEffect2D,
-                DesiredWidth = (int)GUIProperty.FocusedItemDesiredSize,
-                DesiredHeight = (int)GUIProperty.FocusedItemDesiredSize,
+                DesiredWidth = GUIProperty.FocusedItemDesiredSize,
+                DesiredHeight = GUIProperty.FocusedItemDesiredSize,
                 Size = new Size(35f / GUIProperty.IconSize, 37.5f / GUIProperty.IconSize),
                 SizeScalePolicy = SizeScalePolicyType.FitWithAspectRatio,
                 ParentOrigin = ParentOrigin.Center,
@@ -84,8 +84,8 @@ namespace MimeVex.Scene3DMap.MapComponent
             {
                 ResourceUrl = GUIProperty.focusedEffect3D,
                 RedrawInScalingDown = true,
-                DesiredWidth = (int)GUIProperty.FocusedItemDesiredSize,
-                DesiredHeight = (int)GUIProperty.FocusedItemDesiredSize,
+                DesiredWidth = GUIProperty.FocusedItemDesiredSize,
+                DesiredHeight = GUIProperty.FocusedItemDesiredSize,
                 Size = new Size(1, 1),
                 ParentOrigin = ParentOrigin.Center,
                 PivotPoint = PivotPoint.Center,

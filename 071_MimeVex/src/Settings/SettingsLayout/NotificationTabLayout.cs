@@ -353,7 +353,7 @@ namespace MimeVex.Settings.SettingsLayout
                             var ispresent = bridgeMultiGroup?.GetObjectGroupItemIdx(changed.Device.DeviceId, out groupidx, out itemidx) ?? false;
                             if (ispresent)
                             {
-                                Component cm = listVMultiGroup?.GetLoadedItemView(groupidx, itemidx) as Component;
+                                Component cm = listVMultiGroup?.GetLoadedItemView(groupidx, itemidx);
                                 // A device that is listed but whose card view is not loaded cannot
                                 // hold focus, so the move goes ahead without restoring it.
                                 if (cm != null)
@@ -940,7 +940,7 @@ namespace MimeVex.Settings.SettingsLayout
         {
             listVMultiGroup.ScrollTo(grpidx, itemidx);
             listVMultiGroup.SetFocusTo(grpidx, itemidx);
-            Component cm = listVMultiGroup.GetLoadedItemView(grpidx, itemidx) as Component;
+            Component cm = listVMultiGroup.GetLoadedItemView(grpidx, itemidx);
             if (cm as NotiPushDeviceCard != null)
                 (cm as NotiPushDeviceCard)?.SetFocus();
             else

@@ -119,7 +119,7 @@ namespace MimeVex.Settings.Utility
                 // The last argument, 7, is the QR version. It bounds the payload that fits at this
                 // error-correction level, so a much longer URL could fail to encode.
                 var configuration = new QrConfiguration(QrMode.Byte, ErrorCorrectionLevel.Low, 7);
-                var imageConfiguration = new BarcodeImageConfiguration(width, height, (string)qrCodePath, BarcodeImageFormat.Png);
+                var imageConfiguration = new BarcodeImageConfiguration(width, height, qrCodePath, BarcodeImageFormat.Png);
                 BarcodeGenerator.GenerateImage(url, configuration, imageConfiguration);
                 // The existence check catches a generation that does not throw but produces no
                 // file. A file left over from an earlier run would also pass this check.

@@ -38,8 +38,8 @@ namespace MimeVex.STComponent.CustomCard.Presets
 
             Layout detailsLayout = new Layout() { };
             detailsLayout.LayoutParam = MakeLayoutParam(LayoutTypes.OVERLAP, 0, Aligns.CENTER_VERTICAL, 0);
-            (detailsLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
-            (detailsLayout.LayoutParam as FluxLayoutParam).HeightResizePolicy = ResizePolicyTypes.FILL;
+            detailsLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+            detailsLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
             // Overlap layout stacks the play, info, loading and no-thumbnail areas on top of each
             // other, filling the card.
             AddToElementTree("1-2-1", detailsLayout, "Background");
@@ -47,14 +47,14 @@ namespace MimeVex.STComponent.CustomCard.Presets
             Layout playAreaLayout = new Layout() { };
             // The last argument is the padding on all four sides, here 1.
             playAreaLayout.LayoutParam = MakeLayoutParam(LayoutTypes.VERTICAL, 0, Aligns.CENTER_VERTICAL, 1);
-            (playAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
-            (playAreaLayout.LayoutParam as FluxLayoutParam).HeightResizePolicy = ResizePolicyTypes.FILL;
+            playAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+            playAreaLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
             AddToElementTree("1-2-1-1", playAreaLayout, "PlayArea");
 
             Layout videoAreaLayout = new Layout() { };
             videoAreaLayout.LayoutParam = MakeLayoutParam(LayoutTypes.VERTICAL, 0, Aligns.CENTER_VERTICAL, 0);
-            (videoAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
-            (videoAreaLayout.LayoutParam as FluxLayoutParam).HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+            videoAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+            videoAreaLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
             AddToElementTree("1-2-1-1-1", videoAreaLayout, "VideoArea");
 
             Layout infoAreaLayout = new Layout()
@@ -63,8 +63,8 @@ namespace MimeVex.STComponent.CustomCard.Presets
             };
             // Padding 4 insets the room row and text from the gradient background edges.
             infoAreaLayout.LayoutParam = MakeLayoutParam(LayoutTypes.VERTICAL, 0, Aligns.CENTER_VERTICAL, 4);
-            (infoAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
-            (infoAreaLayout.LayoutParam as FluxLayoutParam).HeightResizePolicy = ResizePolicyTypes.FILL;
+            infoAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+            infoAreaLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
             AddToElementTree("1-2-1-2", infoAreaLayout, "InfoArea");
 
             // Alpha comes from test, so with test at 0 this color is fully transparent.
@@ -73,11 +73,11 @@ namespace MimeVex.STComponent.CustomCard.Presets
                 BackgroundColor = new Color(1.0F, 0.0F, 0.0F, test)
             };
             roomCategoryAreaLayout.LayoutParam = MakeLayoutParam(LayoutTypes.HORIZONTAL, 0, Aligns.CENTER_VERTICAL, 0);
-            (roomCategoryAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
+            roomCategoryAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
             // Height is fixed to the icon area; width is set to FILL above and then to
             // MATCH_PARENT below, and the later value is the one that stays.
             roomCategoryAreaLayout.UnitSizeHeight = Style.BigCard.IconAreaHeight;
-            (roomCategoryAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+            roomCategoryAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
             AddToElementTree("1-2-1-2-1", roomCategoryAreaLayout);
 
             Layout roomCategoryArea1 = new Layout()
@@ -88,7 +88,7 @@ namespace MimeVex.STComponent.CustomCard.Presets
             roomCategoryArea1.UnitSize = Style.BigCard.Layout_1_2_1_2_1_1_Size;
             roomCategoryArea1.MinimumUnitSize = Style.BigCard.Layout_1_2_1_2_1_1_Min_Size;
             roomCategoryArea1.MaximumUnitSize = Style.BigCard.Layout_1_2_1_2_1_1_Max_Size;
-            (roomCategoryArea1.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.VARIABLE;
+            roomCategoryArea1.LayoutParam.WidthResizePolicy = ResizePolicyTypes.VARIABLE;
             AddToElementTree("1-2-1-2-1-1", roomCategoryArea1);
 
             Layout roomCategoryArea2 = new Layout()
@@ -99,12 +99,12 @@ namespace MimeVex.STComponent.CustomCard.Presets
             // The error icon slot is fixed to the error icon's own size, so it does not take space
             // from the variable area beside it.
             roomCategoryArea2.UnitSize = Style.BigCard.ErrorIconSize;
-            (roomCategoryArea2.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FIXED;
+            roomCategoryArea2.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIXED;
             AddToElementTree("1-2-1-2-1-2", roomCategoryArea2);
 
             Layout textArea = new Layout() { };
             textArea.LayoutParam = MakeLayoutParam(LayoutTypes.VERTICAL, 0, Aligns.LEFT, 0);
-            (textArea.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
+            textArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
             textArea.UnitSizeHeight = Style.BigCard.TextAreaHeight;
             AddToElementTree("1-2-1-2-2", textArea);
 
@@ -115,14 +115,14 @@ namespace MimeVex.STComponent.CustomCard.Presets
                 BackgroundColor = new Color(1.0F, 0.0F, 0.0F, test)
             };
             loadingAreaLayout.LayoutParam = MakeLayoutParam(LayoutTypes.VERTICAL, 0, Aligns.CENTER_VERTICAL, 0);
-            (loadingAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
-            (loadingAreaLayout.LayoutParam as FluxLayoutParam).HeightResizePolicy = ResizePolicyTypes.FILL;
+            loadingAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+            loadingAreaLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
             AddToElementTree("1-2-1-3", loadingAreaLayout, "LoadingArea");
 
             Layout noThumbnailAreaLayout = new Layout() { };
             noThumbnailAreaLayout.LayoutParam = MakeLayoutParam(LayoutTypes.VERTICAL, 0, Aligns.CENTER_VERTICAL, 0);
-            (noThumbnailAreaLayout.LayoutParam as FluxLayoutParam).WidthResizePolicy = ResizePolicyTypes.FILL;
-            (noThumbnailAreaLayout.LayoutParam as FluxLayoutParam).HeightResizePolicy = ResizePolicyTypes.FILL;
+            noThumbnailAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+            noThumbnailAreaLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
             AddToElementTree("1-2-1-4", noThumbnailAreaLayout, "NoThumbnailArea");
         }
 
