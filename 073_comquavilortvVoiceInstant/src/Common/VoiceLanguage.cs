@@ -352,7 +352,7 @@ namespace com.quavilor.tv.VoiceInstant.Common
             {
                 // The key holds a JSON array of per-app entries. A malformed value throws and is
                 // logged, and the method then returns "".
-                JArray mvaLanguage = JArray.Parse((string)VConfKeyControl.GetString(VConfKeyControl.KEY_MVA_LANGUAGE));
+                JArray mvaLanguage = JArray.Parse(VConfKeyControl.GetString(VConfKeyControl.KEY_MVA_LANGUAGE));
                 // Count is never negative, so only a null array leads to this early return.
                 if (mvaLanguage == null || mvaLanguage.Count < 0)
                 {

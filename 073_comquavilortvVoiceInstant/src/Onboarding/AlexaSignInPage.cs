@@ -590,8 +590,8 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
         string GetTimeFormat(int nTime)
         {
             string result = "";
-            int nMinute = (int)nTime / 60;
-            int nSecond = (int)nTime % 60;
+            int nMinute = nTime / 60;
+            int nSecond = nTime % 60;
 
             if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {

@@ -125,7 +125,7 @@ namespace com.quavilor.tv.VoiceInstant.PopUp
                 VoiceInstantLogger.E($"webView.ContentSize.Height({webView.ContentSize.Height.ToString()})");
                 VoiceInstantLogger.E($"webView.SizeHeight({webView.SizeHeight.ToString()})");
 
-                scrollBarSize = (int)termsDetailLayout.UnitSizeHeight;
+                scrollBarSize = termsDetailLayout.UnitSizeHeight;
                 // One key press scrolls half the visible height, and one scroll bar step matches
                 // one key press.
                 TermsDetailModel.SCROL_DELTA_Y_PIXEL_SIZE = (int)Math.Ceiling((double)(webView.SizeHeight / 2));

@@ -123,7 +123,7 @@ namespace com.quavilor.tv.VoiceInstant.Widget
             VoiceInstantLogger.E("Initialize");
             // Window width is turned into layout units; 135 units or less picks the narrow sizes
             // used throughout.
-            int width = (int)DisplayMetrics.Instance.PixelToUnit(Window.Instance.WindowSize.Width);
+            int width = DisplayMetrics.Instance.PixelToUnit(Window.Instance.WindowSize.Width);
 
             // Divide by two segments.
             // At the top, create a layout that integrates the three divider sections.
