@@ -63,8 +63,8 @@ namespace Tizen.Tv.App.CoBA.Components.CompMultiScreen.UI
             if (uiJson == null)
                 return false;
 
-            string id = (string)uiJson["entity"]?.Value<string>("id");
-            string classId = (string)uiJson["entity"]?.Value<string>("class_id");
+            string id = uiJson["entity"]?.Value<string>("id");
+            string classId = uiJson["entity"]?.Value<string>("class_id");
 
             // Accepted by class id, or by entity id when that is one of the two names in
             // allowedNames; a missing entity or field leaves the value null and fails its check.
@@ -77,7 +77,7 @@ namespace Tizen.Tv.App.CoBA.Components.CompMultiScreen.UI
             if (uiJson == null)
                 return null;
 
-            string classId = (string)uiJson["entity"]?.Value<string>("class_id");
+            string classId = uiJson["entity"]?.Value<string>("class_id");
             if (classId == MultiScreen.CompMultiScreen.CLASS_ID)
             {
                 // Only class-id matches get a size; items accepted solely through allowedNames
@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.CoBA.Components.CompMultiScreen.UI
             if (uiJson == null)
                 return null;
 
-            string classId = (string)uiJson["entity"]?.Value<string>("class_id");
+            string classId = uiJson["entity"]?.Value<string>("class_id");
             if (classId == MultiScreen.CompMultiScreen.CLASS_ID)
             {
                 // Focused tile is about 1.47 times the unfocused one in each dimension (245/167,
