@@ -210,7 +210,7 @@ namespace RendaVan.SettingsViewModel
                     .LocationSelected
                     .SubscribeOn(scheduler)
                     .Select(
-                        (interaction) => { return interaction?.Arg as Location; })
+                        (interaction) => { return interaction?.Arg; })
                     .ObserveOn(context)
                     .Subscribe(LocationSelected)
                 );

@@ -1371,7 +1371,7 @@ namespace RendaVan.STMapModel.MapBuilder.MapBuilderLib
 
                 // Rooms are read at base plus index times the managed size of CSRoomData. That
                 // size must equal the native struct size.
-                IntPtr cloned = new IntPtr(outputRoomDataArray.ToInt64() + (int)Marshal.SizeOf(typeof(CSRoomData)) * i);
+                IntPtr cloned = new IntPtr(outputRoomDataArray.ToInt64() + Marshal.SizeOf(typeof(CSRoomData)) * i);
                 csRoomData[i] = (CSRoomData)Marshal.PtrToStructure(cloned, typeof(CSRoomData));
 
                 RoomData roomData = new RoomData();
@@ -1389,7 +1389,7 @@ namespace RendaVan.STMapModel.MapBuilder.MapBuilderLib
                     // planeOffset keeps running across all rooms, because the native side packs
                     // every room's plane points into one flat array in room order. Rooms with 4
                     // and then 3 points read entries 0 to 3 and then 4 to 6.
-                    cloned = new IntPtr(outputPlaneVertices.ToInt64() + (int)Marshal.SizeOf(typeof(Position2DInt)) * planeOffset);
+                    cloned = new IntPtr(outputPlaneVertices.ToInt64() + Marshal.SizeOf(typeof(Position2DInt)) * planeOffset);
                     csPlaneVertices[planeOffset] = (Position2DInt)Marshal.PtrToStructure(cloned, typeof(Position2DInt));
                     Position2DInt point = new Position2DInt();
                     point.x = csPlaneVertices[planeOffset].x;
@@ -1415,7 +1415,7 @@ namespace RendaVan.STMapModel.MapBuilder.MapBuilderLib
                     List<Position2DInt> crossVerticesList = new List<Position2DInt>();
                     for (int k = 0; k < 2; k++)
                     {
-                        cloned = new IntPtr(outputWallVertices.ToInt64() + (int)Marshal.SizeOf(typeof(Position2DInt)) * wallOffset);
+                        cloned = new IntPtr(outputWallVertices.ToInt64() + Marshal.SizeOf(typeof(Position2DInt)) * wallOffset);
                         csWallVertices[wallOffset] = (Position2DInt)Marshal.PtrToStructure(cloned, typeof(Position2DInt));
                         Position2DInt point = new Position2DInt();
                         point.x = csWallVertices[wallOffset].x;
