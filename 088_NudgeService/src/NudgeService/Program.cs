@@ -52,7 +52,7 @@ namespace NudgeService {
             rootLayout = new RootLayout(layer, LayoutTypes.RelativeLayout, true) {
                 Name = "MyAccount_RootLayout", ClippingMode= Tizen.NUI.ClippingModeType.ClipToBoundingBox
             };
-            ((FluxLayoutParam)rootLayout.LayoutParam).Align = Aligns.Bottom;
+            rootLayout.LayoutParam.Align = Aligns.Bottom;
 
             Window.Instance.AddLayer(layer);
             // Shared grab means the exit key reaches this window without taking it away from other
