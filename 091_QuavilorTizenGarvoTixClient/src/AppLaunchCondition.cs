@@ -48,7 +48,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             // The native object is created up front, so every instance that finishes construction
             // holds a handle before any property is set.
             int ret = Interop.SmartThingsClient.AppLaunchConditionCreate(out _handle);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionCreate");
                 // A failed create throws, so no instance is returned without a native handle.
@@ -67,7 +67,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             // Releases the native handle when the object is collected; there is no Dispose, so
             // release waits for garbage collection.
             int ret = Interop.SmartThingsClient.AppLaunchConditionDestroy(_handle);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionCreate");
                 // This runs on the finalizer thread, outside any caller's try block, so the error
@@ -210,55 +210,55 @@ namespace Quavilor.Tizen.GarvoTix.Client
         internal int SetCondition()
         {
             Log.Info(LogTag, "AppLaunchCondition SetCondition ");
-            int ret = (int)SmartThingsClientError.None;
+            int ret = SmartThingsClientError.None;
 
             // This compares with string.Empty, so a property set to null passes the check and is
             // sent to the native call as null.
             if (_appId == string.Empty || _deviceId == string.Empty || _resourceUri == string.Empty || _propertyName == string.Empty || _propertyType == string.Empty || _propertyValue == string.Empty)
             {
                 Log.Error(LogTag, "Invalid Param");
-                return (int)SmartThingsClientError.InvalidArguments;
+                return SmartThingsClientError.InvalidArguments;
             }
 
             // Fields are written in a fixed order and the method stops at the first failure, so
             // earlier fields may already be on the handle when an error is returned.
             ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.AppId, _appId);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionSetString[AppID]");
                 return ret;
             }
 
             ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.DeviceId, _deviceId);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionSetString[DeviceId]");
                 return ret;
             }
 
             ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.ResourceUri, _resourceUri);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionSetString[ResourceUri]");
                 return ret;
             }
 
             ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.PropertyName, _propertyName);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionSetString[PropertyName]");
                 return ret;
             }
 
             ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.PropertyType, _propertyType);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionSetString[PropertyType]");
                 return ret;
             }
 
             ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.PropertyValue, _propertyValue);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(LogTag, "Failed to AppLaunchConditionSetString[PropertyValue]");
                 return ret;
@@ -269,7 +269,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             if (_bundle != string.Empty)
             {
                 ret = Interop.SmartThingsClient.AppLaunchConditionSetString(_handle, (int)Interop.SmartThingsClient.AppLaunchConditionComponent.Bundle, _bundle);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(LogTag, "Failed to AppLaunchConditionSetString[Bundle]");
                     return ret;

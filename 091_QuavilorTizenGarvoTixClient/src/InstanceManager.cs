@@ -78,14 +78,14 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     int deviceDetailSize = 0;
                     int ret = Interop.GarvoTixClient.GetDeviceDetailList(GarvoTixClientHandle.Instance.Handle, out deviceDetailHandle, out deviceDetailSize);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device list : " + ret);
                         // Invalid-parameter results are reported as null rather than an exception;
                         // every other failure throws.
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device list : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -127,12 +127,12 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     IntPtr deviceDetailHandle = IntPtr.Zero;
                     int ret = Interop.GarvoTixClient.GetDeviceDetail(GarvoTixClientHandle.Instance.Handle, deviceId, out deviceDetailHandle);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device detail Invalid param");
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device detail");
                         throw GarvoTixClientError.GetException(ret);
@@ -236,7 +236,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 string did ;
                 ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.DEVICE_ID, out did);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to get device id");
                     throw GarvoTixClientError.GetException(ret);
@@ -272,7 +272,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     int cloudDeviceState = (int)CloudDeviceState.Online;
                     int resourceCnt = 0;
                     ret = Interop.GarvoTixClient.DeviceDetailGetInt(deviceDetail, (int)DeviceDetailKeys.CLOUD_DEVICE_STATE, out cloudDeviceState);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get cloud device state");
                         throw GarvoTixClientError.GetException(ret);
@@ -280,7 +280,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     device.CloudDeviceState = (CloudDeviceState)cloudDeviceState;
 
                     ret = Interop.GarvoTixClient.DeviceDetailGetInt(deviceDetail, (int)DeviceDetailKeys.RESOURCE_COUNT, out resourceCnt);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get cloud device resource count");
                         throw GarvoTixClientError.GetException(ret);
@@ -289,7 +289,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_name;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.DEVICE_NAME, out did_name);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device name");
                         throw GarvoTixClientError.GetException(ret);
@@ -301,7 +301,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_nick;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.DEVICE_NICK, out did_nick);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device nick");
                         throw GarvoTixClientError.GetException(ret);
@@ -313,7 +313,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_prefix;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.DEVICE_PREFIX, out did_prefix);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device prefix");
                         throw GarvoTixClientError.GetException(ret);
@@ -325,7 +325,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_color;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.COLOR, out did_color);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get color");
                         throw GarvoTixClientError.GetException(ret);
@@ -337,7 +337,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_locale;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.LOCALE, out did_locale);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get locale");
                         throw GarvoTixClientError.GetException(ret);
@@ -349,7 +349,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_groupId;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.GROUP_ID, out did_groupId);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device group id");
                         throw GarvoTixClientError.GetException(ret);
@@ -361,7 +361,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_firmwareVersion;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.FIRMWARE_VERSION, out did_firmwareVersion);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device firmware version");
                         throw GarvoTixClientError.GetException(ret);
@@ -373,7 +373,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_manufactureName;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.MANUFACTURER_NAME, out did_manufactureName);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device manufacture name");
                         throw GarvoTixClientError.GetException(ret);
@@ -385,7 +385,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string did_vendorId;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.VENDOR_ID, out did_vendorId);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device vendor id");
                         throw GarvoTixClientError.GetException(ret);
@@ -397,7 +397,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string ui_metadata_version;
                     ret = Interop.GarvoTixClient.DeviceDetailGetString(deviceDetail, (int)DeviceDetailKeys.UI_METADATA_VERSION, out ui_metadata_version);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device ui metadata version");
                         throw GarvoTixClientError.GetException(ret);
@@ -411,7 +411,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     uint did_typesLength = 0;
                     IntPtr did_ptrTypes = IntPtr.Zero;
                     ret = Interop.GarvoTixClient.DeviceDetailGetStringArray(deviceDetail, (int)DeviceDetailKeys.DEVICE_TYPE, out did_ptrTypes, out did_typesLength);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device type array");
                         throw GarvoTixClientError.GetException(ret);
@@ -443,7 +443,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     uint did_resLength = 0;
                     IntPtr did_resHandle = IntPtr.Zero;
                     ret = Interop.GarvoTixClient.DeviceDetailGetStringArray(deviceDetail, (int)DeviceDetailKeys.RESOURCE_URIS, out did_resHandle, out did_resLength);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get resource uris array");
                         throw GarvoTixClientError.GetException(ret);
@@ -477,7 +477,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     uint did_observableResLength = 0;
                     IntPtr did_observableResHandle = IntPtr.Zero;
                     ret = Interop.GarvoTixClient.DeviceDetailGetStringArray(deviceDetail, (int)DeviceDetailKeys.OBSERVABLE_RESOURCE_URIS, out did_observableResHandle, out did_observableResLength);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get device observable resource uris array");
                         throw GarvoTixClientError.GetException(ret);
@@ -539,12 +539,12 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     int groupSize = 0;
                     int ret = Interop.GarvoTixClient.GetGroupList(GarvoTixClientHandle.Instance.Handle, 1, out groupHandle, out groupSize);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get group list : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get group list : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -581,13 +581,13 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     IntPtr groupHandle = IntPtr.Zero;
                     int ret = Interop.GarvoTixClient.GetGroup(GarvoTixClientHandle.Instance.Handle, groupId, out groupHandle);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter ||
-                        ret == (int)GarvoTixClientError.InvalidParameterNative || ret == (int)GarvoTixClientError.NoData)
+                    if (ret == GarvoTixClientError.InvalidParameter ||
+                        ret == GarvoTixClientError.InvalidParameterNative || ret == GarvoTixClientError.NoData)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get group : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get group : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -656,12 +656,12 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     int groupSize = 0;
                     int ret = Interop.GarvoTixClient.GetGroupList(GarvoTixClientHandle.Instance.Handle, 2, out groupHandle, out groupSize);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get subgroup list : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get subgroup list : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -701,12 +701,12 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     int groupSize = 0;
                     int ret = Interop.GarvoTixClient.GetGroupList(GarvoTixClientHandle.Instance.Handle, 2, out groupHandle, out groupSize);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get subgroup list : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get subgroup list : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -744,14 +744,14 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     IntPtr groupHandle = IntPtr.Zero;
                     int ret = Interop.GarvoTixClient.GetGroup(GarvoTixClientHandle.Instance.Handle, groupId, out groupHandle);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter ||
-                        ret == (int)GarvoTixClientError.InvalidParameterNative ||
-                        ret == (int)GarvoTixClientError.NoData)
+                    if (ret == GarvoTixClientError.InvalidParameter ||
+                        ret == GarvoTixClientError.InvalidParameterNative ||
+                        ret == GarvoTixClientError.NoData)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get group : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get group : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -832,7 +832,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             global::Tizen.Log.Debug(LOG_TAG, "Add or update a group");
             string groupId = string.Empty;
             int ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_ID, out groupId);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get a group id");
                 throw GarvoTixClientError.GetException(ret);
@@ -849,7 +849,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupName = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_NAME, out groupName);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group name");
                 throw GarvoTixClientError.GetException(ret);
@@ -860,7 +860,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupNick = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_NICK, out groupNick);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group nick");
                 throw GarvoTixClientError.GetException(ret);
@@ -869,7 +869,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupOwner = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.OWNER, out groupOwner);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group owner");
                 throw GarvoTixClientError.GetException(ret);
@@ -878,7 +878,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupType = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_TYPE, out groupType);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group type");
                 throw GarvoTixClientError.GetException(ret);
@@ -889,7 +889,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             uint deviceLength = 0;
             IntPtr plDeviceId = IntPtr.Zero;
             ret = Interop.GarvoTixClient.GroupGetStringArray(groupHandle, (int)GroupKeys.DEVICE_ID, out plDeviceId, out deviceLength);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get device id array");
                 throw GarvoTixClientError.GetException(ret);
@@ -928,7 +928,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             uint subgroupLength = 0;
             IntPtr plSubgroupId = IntPtr.Zero;
             ret = Interop.GarvoTixClient.GroupGetStringArray(groupHandle, (int)GroupKeys.SUB_GROUP_ID, out plSubgroupId, out subgroupLength);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get subgroup id array");
                 throw GarvoTixClientError.GetException(ret);
@@ -975,7 +975,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             global::Tizen.Log.Debug(LOG_TAG, "Add or update a subgroup");
             string groupId = string.Empty;
             int ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_ID, out groupId);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get a group id");
                 throw GarvoTixClientError.GetException(ret);
@@ -995,7 +995,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string parentId = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.PARENT_ID, out parentId);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group parent id");
                 throw GarvoTixClientError.GetException(ret);
@@ -1004,7 +1004,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupName = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_NAME, out groupName);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group name");
                 throw GarvoTixClientError.GetException(ret);
@@ -1013,7 +1013,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupNick = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_NICK, out groupNick);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group nick");
                 throw GarvoTixClientError.GetException(ret);
@@ -1022,7 +1022,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupOwner = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.OWNER, out groupOwner);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group owner");
                 throw GarvoTixClientError.GetException(ret);
@@ -1031,7 +1031,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             string groupType = string.Empty;
             ret = Interop.GarvoTixClient.GroupGetString(groupHandle, (int)GroupKeys.GROUP_TYPE, out groupType);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get group type");
                 throw GarvoTixClientError.GetException(ret);
@@ -1041,7 +1041,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             IntPtr plDeviceId = IntPtr.Zero;
             uint deviceLength = 0;
             ret = Interop.GarvoTixClient.GroupGetStringArray(groupHandle, (int)GroupKeys.DEVICE_ID, out plDeviceId, out deviceLength);
-            if (ret != (int)GarvoTixClientError.None)
+            if (ret != GarvoTixClientError.None)
             {
                 global::Tizen.Log.Error(LOG_TAG, "Fail to get device id array");
                 throw GarvoTixClientError.GetException(ret);
@@ -1116,18 +1116,18 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 if (_scenes.Count <= 0)
                 {
-                    int ret = (int)GarvoTixClientError.None;
+                    int ret = GarvoTixClientError.None;
                     IntPtr sceneHandle = IntPtr.Zero;
                     int sceneSize = 0;
 
                     ret = Interop.GarvoTixClient.GetSceneList(GarvoTixClientHandle.Instance.Handle, out sceneHandle, out sceneSize);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get scene list : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get scene list : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -1162,17 +1162,17 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 if (_scenes.Exists(x => x.Id == sceneId) == false)
                 {
-                    int ret = (int)GarvoTixClientError.None;
+                    int ret = GarvoTixClientError.None;
 
                     IntPtr sceneHandle = IntPtr.Zero;
                     ret = Interop.GarvoTixClient.GetScene(GarvoTixClientHandle.Instance.Handle, sceneId, out sceneHandle);
 
-                    if (ret == (int)GarvoTixClientError.InvalidParameter || ret == (int)GarvoTixClientError.InvalidParameterNative)
+                    if (ret == GarvoTixClientError.InvalidParameter || ret == GarvoTixClientError.InvalidParameterNative)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get scene list : " + ret);
                         return null;
                     }
-                    else if (ret != (int)GarvoTixClientError.None)
+                    else if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get scene : " + ret);
                         throw GarvoTixClientError.GetException(ret);
@@ -1260,7 +1260,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 string sid;
                 ret = Interop.GarvoTixClient.SceneGetString(sceneInfo, (int)SceneKeys.SCENE_ID, out sid);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to get scene id");
                     throw GarvoTixClientError.GetException(ret);
@@ -1273,7 +1273,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     string sValue;
                     ret = Interop.GarvoTixClient.SceneGetString(sceneInfo, (int)SceneKeys.SVALUE, out sValue);
-                    if (ret != (int)GarvoTixClientError.None)
+                    if (ret != GarvoTixClientError.None)
                     {
                         global::Tizen.Log.Error(LOG_TAG, "Fail to get scene json value");
                         throw GarvoTixClientError.GetException(ret);
@@ -1322,7 +1322,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 };
 
                 int ret = Interop.GarvoTixClient.SetDeviceDetailListUpdatedCB(GarvoTixClientHandle.Instance.Handle, _deviceDetailUpdatedCallback, (IntPtr)null);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to set device detail update callback");
                     throw GarvoTixClientError.GetException(ret);
@@ -1338,7 +1338,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 // registers again.
                 _deviceDetailUpdatedCallback = null;
                 int ret = Interop.GarvoTixClient.UnsetDeviceDetailListUpdatedCB(GarvoTixClientHandle.Instance.Handle);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to unset device detail update callback");
                     throw GarvoTixClientError.GetException(ret);
@@ -1386,7 +1386,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                                 global::Tizen.Log.Error(LOG_TAG, "Invalid Group noti type");
                                 // Unknown notification types are thrown and then caught below, so
                                 // subscribers are never told about them.
-                                throw GarvoTixClientError.GetException((int)GarvoTixClientError.NoData);
+                                throw GarvoTixClientError.GetException(GarvoTixClientError.NoData);
                         }
 
                         global::Tizen.Log.Info(LOG_TAG, "Send Group Noti : " + args.NotificationType);
@@ -1399,7 +1399,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 };
 
                 int ret = Interop.GarvoTixClient.SetGroupListUpdatedCB(GarvoTixClientHandle.Instance.Handle, _groupListUpdatedCallback, (IntPtr)null);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to set group list update callback");
                     throw GarvoTixClientError.GetException(ret);
@@ -1412,7 +1412,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 _groupListUpdated -= value;
                 _groupListUpdatedCallback = null;
                 int ret = Interop.GarvoTixClient.UnsetGroupListUpdatedCB(GarvoTixClientHandle.Instance.Handle);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to unset group list update callback");
                     throw GarvoTixClientError.GetException(ret);
@@ -1452,7 +1452,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                             default:
                                 global::Tizen.Log.Error(LOG_TAG, "Invalid Scene noti type");
-                                throw GarvoTixClientError.GetException((int)GarvoTixClientError.NoData);
+                                throw GarvoTixClientError.GetException(GarvoTixClientError.NoData);
                         }
 
                         global::Tizen.Log.Info(LOG_TAG, "Send Scene Noti : " + args.NotificationType);
@@ -1465,7 +1465,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 };
 
                 int ret = Interop.GarvoTixClient.SetSceneListUpdatedCB(GarvoTixClientHandle.Instance.Handle, _sceneListUpdatedCallback, (IntPtr)null);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to set scene list update callback");
                     throw GarvoTixClientError.GetException(ret);
@@ -1478,7 +1478,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 _sceneListUpdated -= value;
                 _sceneListUpdatedCallback = null;
                 int ret = Interop.GarvoTixClient.UnsetSceneListUpdatedCB(GarvoTixClientHandle.Instance.Handle);
-                if (ret != (int)GarvoTixClientError.None)
+                if (ret != GarvoTixClientError.None)
                 {
                     global::Tizen.Log.Error(LOG_TAG, "Fail to unset scene list update callback");
                     throw GarvoTixClientError.GetException(ret);

@@ -116,12 +116,12 @@ namespace Quavilor.Tizen.GarvoTix.Client
         public unsafe void DoScene()
         {
             global::Tizen.Log.Debug(LogTag, $"Do Scene");
-            int ret = (int)SmartThingsClientError.None;
+            int ret = SmartThingsClientError.None;
 
             // The zero user-data pointer is never read by the callback. The result arrives later
             // through the callback, not as this return value.
             ret = Interop.SmartThingsClient.DoScene(SmartThingsClientHandle.Instance.Handle, _sceneId, _sceneResultCallback, (IntPtr)0);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 global::Tizen.Log.Error(LogTag, $"Fail to Do Scene");
                 // Any return code other than None becomes an exception for the caller.

@@ -131,7 +131,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                         {
                             Log.Info(SC_CSAPI.TAG, "Set [OperationFailed] exception for async task");
                             _needTask = false;
-                            _tcs?.TrySetException(SmartThingsClientError.GetException((int)SmartThingsClientError.OperationFailed));
+                            _tcs?.TrySetException(SmartThingsClientError.GetException(SmartThingsClientError.OperationFailed));
                         }
                     }
                     return;
@@ -183,7 +183,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 // throws, the handler is never subscribed.
                 int ret = Interop.SmartThingsClient.SetSignInStateChangeCB(SmartThingsClientHandle.Instance.Handle, 
                     _signInStateChangedCallback, (IntPtr)0);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to set sign-in state changed callback");
                     throw SmartThingsClientError.GetException(ret);
@@ -198,7 +198,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 _signInStatusChanged -= value;
                 _signInStateChangedCallback = null;
                 int ret = Interop.SmartThingsClient.UnsetSignInStateChangeCB(SmartThingsClientHandle.Instance.Handle);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to unset sign-in state changed callback");
                     throw SmartThingsClientError.GetException(ret);
@@ -230,7 +230,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 int ret = Interop.SmartThingsClient.SetUIMetadataUpdatedCB(
                      SmartThingsClientHandle.Instance.Handle, _uiMetadataUpdatedCallback, (IntPtr)0);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to set UI Metadata updated callback");
                     throw SmartThingsClientError.GetException(ret);
@@ -244,7 +244,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 _uiMetadataUpdatedCallback = null;
 
                 int ret = Interop.SmartThingsClient.UnsetUIMetadataUpdatedCB(SmartThingsClientHandle.Instance.Handle);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to unset UI Metadata updated callback");
                     throw SmartThingsClientError.GetException(ret);
@@ -277,7 +277,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 int ret = Interop.SmartThingsClient.SetNotificationCB(SmartThingsClientHandle.Instance.Handle,
                      _notificationReceivedCallback, (IntPtr)0);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to set Notification Received callback");
                     throw SmartThingsClientError.GetException(ret);
@@ -291,7 +291,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 _notificationReceivedCallback = null;
 
                 int ret = Interop.SmartThingsClient.UnsetNotificationCB(SmartThingsClientHandle.Instance.Handle);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to unset Notification Received callback");
                     throw SmartThingsClientError.GetException(ret);
@@ -322,7 +322,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 int ret = Interop.SmartThingsClient.ActivateSHPMigration(SmartThingsClientHandle.Instance.Handle,
                     _activateSHPMigrationCallback, (IntPtr)0);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to activate SHP Migration");
                     throw SmartThingsClientError.GetException(ret);
@@ -440,7 +440,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 // The out parameter writes the native answer straight into the cached field before
                 // the error check. A failed call may therefore still overwrite _isSignedIn.
                 int isSignedIn = Interop.SmartThingsClient.IsSignedIn(SmartThingsClientHandle.Instance.Handle, out _isSignedIn);
-                if (isSignedIn != (int)SmartThingsClientError.None)
+                if (isSignedIn != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to get sign-in status");
                     throw SmartThingsClientError.GetException(isSignedIn);
@@ -460,7 +460,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 string res = string.Empty;
 
                 int ret = Interop.SmartThingsClient.GetAccessToken(SmartThingsClientHandle.Instance.Handle, out res);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to get access token");
                     throw SmartThingsClientError.GetException(ret);
@@ -479,7 +479,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 string res = string.Empty;
                 int ret = Interop.SmartThingsClient.GetDeviceId(SmartThingsClientHandle.Instance.Handle, out res);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to get device id");
                     throw SmartThingsClientError.GetException(ret);
@@ -499,7 +499,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 string res = string.Empty;
 
                 int ret = Interop.SmartThingsClient.GetConnectedUserId(SmartThingsClientHandle.Instance.Handle, out res);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to get connected user id");
                     throw SmartThingsClientError.GetException(ret);
@@ -518,7 +518,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 int state = 0;
                 int ret = Interop.SmartThingsClient.GetClientState(SmartThingsClientHandle.Instance.Handle, out state);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to get client state");
                     throw SmartThingsClientError.GetException(ret);
@@ -550,7 +550,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 // Connect is given the shared static callback. Completion arrives asynchronously
                 // through that callback, not through the return value.
                 int res = Interop.SmartThingsClient.Connect(out handle, _connectionStatusCallback, (IntPtr)0);
-                if (res != (int)SmartThingsClientError.None)
+                if (res != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to Connect");
                     _needTask = false;
@@ -577,7 +577,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             {
                 Log.Error(SC_CSAPI.TAG, e.Message);
                 _needTask = false;
-                throw SmartThingsClientError.GetException((int)SmartThingsClientError.OperationFailed);
+                throw SmartThingsClientError.GetException(SmartThingsClientError.OperationFailed);
             }
         }
 
@@ -591,23 +591,23 @@ namespace Quavilor.Tizen.GarvoTix.Client
             if (SmartThingsClientHandle.Instance.IsInvalid)
             {
                 Log.Error(SC_CSAPI.TAG, "handle is already invalid");
-                throw SmartThingsClientError.GetException((int)SmartThingsClientError.OperationFailed);
+                throw SmartThingsClientError.GetException(SmartThingsClientError.OperationFailed);
             }
 
             int ret = Interop.SmartThingsClient.Disconnect(SmartThingsClientHandle.Instance.Handle);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to Disconnect");
                 // Native errors are collapsed to two kinds: parameter or token problems become
                 // InvalidParameter, and everything else becomes OperationFailed.
-                if (ret == (int)SmartThingsClientError.InvalidParameter ||
-                    ret == (int)SmartThingsClientError.InvalidCloudAccessToken)
+                if (ret == SmartThingsClientError.InvalidParameter ||
+                    ret == SmartThingsClientError.InvalidCloudAccessToken)
                 {
-                    throw SmartThingsClientError.GetException((int)SmartThingsClientError.InvalidParameter);
+                    throw SmartThingsClientError.GetException(SmartThingsClientError.InvalidParameter);
                 }
                 else /* including OPERATION_FAILED case */
                 {
-                    throw SmartThingsClientError.GetException((int)SmartThingsClientError.OperationFailed);
+                    throw SmartThingsClientError.GetException(SmartThingsClientError.OperationFailed);
                 }
             }
 
@@ -771,7 +771,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             // updates pushed later.
             string res = string.Empty;
             int ret = Interop.SmartThingsClient.GetUIMetadata(SmartThingsClientHandle.Instance.Handle, vid, out res);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to get ui metadata");
                 throw SmartThingsClientError.GetException(ret);
@@ -786,7 +786,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
         public static void RefreshDeviceInformation()
         {
             int ret = Interop.SmartThingsClient.RefreshDeviceInformation(SmartThingsClientHandle.Instance.Handle);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to Refresh Device Information");
                 throw SmartThingsClientError.GetException(ret);
@@ -817,7 +817,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             int ret = Interop.SmartThingsClient.SetThirdPartyNotification(SmartThingsClientHandle.Instance.Handle,
                 pushProvider, pushRegId, appId, locale, _thirdPartyNotificationCallback, (IntPtr)0);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to set Third Party Notification");
                 throw SmartThingsClientError.GetException(ret);
@@ -844,7 +844,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             int ret = Interop.SmartThingsClient.GetSHPDevicePeerToken(SmartThingsClientHandle.Instance.Handle,
                 deviceId, _shpDevicePeerTokenCallback, (IntPtr)0);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to get SHP device peer token");
                 throw SmartThingsClientError.GetException(ret);
@@ -861,7 +861,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             _receivedFileCallback = (result, fileHandle, filesCnt, ocfErrorCode, userData) =>
                 {
                     Log.Error(SC_CSAPI.TAG, "GetFiles received callback");
-                    if (result != (int)SmartThingsClientError.None)
+                    if (result != SmartThingsClientError.None)
                     {
                         Log.Error(SC_CSAPI.TAG, "Failed to get files");
                         throw SmartThingsClientError.GetException(result);
@@ -879,7 +879,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                         int numOfChunks = 0;
                         ret = Interop.SmartThingsClient.FileGetDetails(fileHandle, out getFileURI,
                               out getFileChunkStatus, numOfChunks);
-                        if (ret != (int)SmartThingsClientError.None)
+                        if (ret != SmartThingsClientError.None)
                         {
                             Log.Error(SC_CSAPI.TAG, "Failed to get files");
                             throw SmartThingsClientError.GetException(ret);
@@ -897,12 +897,12 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             int ret2 = Interop.SmartThingsClient.GetFiles(SmartThingsClientHandle.Instance.Handle,
                 deviceId, resourceUri, queryId, _receivedFileCallback, (IntPtr)0);
-            if (ret2 != (int)SmartThingsClientError.None)
+            if (ret2 != SmartThingsClientError.None)
             {
                 // When no relevant data is found, the method raises FileReceived synchronously
                 // with a single entry whose URI is empty and whose status and chunk count are 0,
                 // instead of throwing.
-                if (ret2 == (int)SmartThingsClientError.RelevantDataNotFound)
+                if (ret2 == SmartThingsClientError.RelevantDataNotFound)
                 {
                     // no event found
                     List<TransferFileData> getFiles = new List<TransferFileData>();
@@ -932,7 +932,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             // replace the field, so only the newest delegate is kept alive by it.
             _accessoryListCallback = (result, accessoryList, userData) =>
             {
-                if (result != (int)SmartThingsClientError.None)
+                if (result != SmartThingsClientError.None)
                 {
                     // A native failure yields null rather than an exception, so callers must check
                     // the returned string for null.
@@ -946,7 +946,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             int ret = Interop.SmartThingsClient.GetAccessoryList(
                 SmartThingsClientHandle.Instance.Handle, _accessoryListCallback, (IntPtr)0);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to get accessory list");
                 throw SmartThingsClientError.GetException(ret);
@@ -966,7 +966,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             // SetCondition must succeed first so that condition.Handle reflects the current
             // property values before they are passed to native code.
             int ret = condition.SetCondition();
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to add app launch condition");
                 throw SmartThingsClientError.GetException(ret);
@@ -974,7 +974,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             ret = Interop.SmartThingsClient.AddAppLaunchCondition(SmartThingsClientHandle.Instance.Handle, 
                 condition.Handle);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to add app launch condition");
                 throw SmartThingsClientError.GetException(ret);
@@ -989,7 +989,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             Log.Debug(SC_CSAPI.TAG, "RemoveAppLaunchCondition");
 
             int ret = condition.SetCondition();
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to remove app launch condition");
                 throw SmartThingsClientError.GetException(ret);
@@ -997,7 +997,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             ret = Interop.SmartThingsClient.RemoveAppLaunchCondition(SmartThingsClientHandle.Instance.Handle, 
                 condition.Handle);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to remove app launch condition");
                 throw SmartThingsClientError.GetException(ret);
@@ -1014,7 +1014,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             bool result = false;
 
             int ret = condition.SetCondition();
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to check app launch condition added");
                 throw SmartThingsClientError.GetException(ret);
@@ -1022,7 +1022,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             ret = Interop.SmartThingsClient.IsAppLaunchConditionAdded(SmartThingsClientHandle.Instance.Handle, 
                 condition.Handle, out result);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to check app launch condition added");
                 throw SmartThingsClientError.GetException(ret);
@@ -1044,7 +1044,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             int length = 0;
 
             int ret = Interop.SmartThingsClient.GetAllAppLaunchCondition(SmartThingsClientHandle.Instance.Handle, out handleList, out length);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to get all app launch conditions");
                 throw SmartThingsClientError.GetException(ret);
@@ -1070,7 +1070,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 // The indexes 0 to 6 select the fields appId, deviceId, resourceUri, property
                 // name, property type, property value and bundle, in that order.
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 0, out appId);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get app id");
                     throw SmartThingsClientError.GetException(ret);
@@ -1079,7 +1079,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 string deviceId = string.Empty;
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 1, out deviceId);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get device id");
                     throw SmartThingsClientError.GetException(ret);
@@ -1088,7 +1088,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 string resourceUri = string.Empty;
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 2, out resourceUri);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get resource uri");
                     throw SmartThingsClientError.GetException(ret);
@@ -1097,7 +1097,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 string propertyName = string.Empty;
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 3, out propertyName);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get property name");
                     throw SmartThingsClientError.GetException(ret);
@@ -1106,7 +1106,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 string propertyTypeName = string.Empty;
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 4, out propertyTypeName);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get property type");
                     throw SmartThingsClientError.GetException(ret);
@@ -1115,7 +1115,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 string propertyValue = string.Empty;
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 5, out propertyValue);
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get property value");
                     throw SmartThingsClientError.GetException(ret);
@@ -1125,7 +1125,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 string bundleValue = string.Empty;
                 ret = Interop.SmartThingsClient.AppLaunchConditionGetString(condiHandle[i], 6, out bundleValue);
                 // A failure to read the bundle is logged but does not fail the whole list.
-                if (ret != (int)SmartThingsClientError.None)
+                if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Fail to get property value");
                     condition.Bundle = string.Empty;
@@ -1238,7 +1238,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 Log.Info(SC_CSAPI.TAG, "Enter MoveDevicesCallback");
                 try
                 {
-                    if (result == (int)SmartThingsClientError.None)
+                    if (result == SmartThingsClientError.None)
                     {
                         Log.Info(SC_CSAPI.TAG, "Success to move devices [" + result.ToString() + "]");
                     }
@@ -1259,7 +1259,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             
             int ret = Interop.SmartThingsClient.MoveDevices(SmartThingsClientHandle.Instance.Handle,
                     devicesIds.ToArray(), devicesIds.Count(), groupId, subgroupId, _moveDevicesCallback, (IntPtr)0);
-            if (ret != (int)SmartThingsClientError.None)
+            if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to call the MoveDevices method [" + ret.ToString() + "]");
                 cts.Dispose();
