@@ -657,7 +657,7 @@ namespace Tizen.TV.Service.MyContents
 					if (mainView.GetContentView() != null && MCGlobal.GetInstance().DeviceRemoveFlag == false)
 					{
 						MCLogger.E("need to disconnect CSF");
-						MCContentViewBase contentView = (MCContentViewBase)mainView.GetContentView();
+						MCContentViewBase contentView = mainView.GetContentView();
 						contentView.contentViewModel.DisconnectCsf();
 					}
 				}

@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.MyContents
             int indexInGroup;
             int tempEmptyCount = 0;
             MCLogger.E("onPlaySelected");
-            listGroup = contentViewModel.GetGropList() as List<object>;
+            listGroup = contentViewModel.GetGropList();
             if (listGroup != null)
             {
                 groupLength = listGroup.Count;

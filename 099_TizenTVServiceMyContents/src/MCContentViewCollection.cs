@@ -1468,7 +1468,7 @@ namespace Tizen.TV.Service.MyContents
 
                 // Unlike the folder-path callback, this user data is the list index itself with no
                 // offset. It is the value set in param_thumb_user_data.
-                int folderIndex = (int)(InValue.UserData);
+                int folderIndex = InValue.UserData;
 
                 MCLogger.E("folder index: " + folderIndex);
                 if (folderIndex < 0)
@@ -2245,11 +2245,11 @@ namespace Tizen.TV.Service.MyContents
             // the id of the first. With fewer than one pair, the folder id is empty.
             if (SmartView2ndFolderId.Count > 2)
             {
-                folderId = (String)SmartView2ndFolderId[3];
+                folderId = SmartView2ndFolderId[3];
             }
             else if (SmartView2ndFolderId.Count > 1)
             {
-                folderId = (String)SmartView2ndFolderId[1];
+                folderId = SmartView2ndFolderId[1];
             }
             else
             {

@@ -135,7 +135,7 @@ namespace Tizen.TV.Service.MyContents
                 // address and bus are ignored.
                 if (address == tempDevice.Address && bus == tempDevice.Bus)
                 {
-                    ret = (tempDevice as MCDeviceModel).IsGear360;
+                    ret = tempDevice.IsGear360;
                     MCLogger.E(string.Format("DeviceProvider  IsGear360 find ptp device, IsGear360: [{0}]", ret));
                     break;
                 }

@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.MyContents
                 return;
             }
 
-            componentArea = headerView.ComponentArea as Layout;
+            componentArea = headerView.ComponentArea;
             if (componentArea != null)
             {
                 componentArea.Name = "componentArea";

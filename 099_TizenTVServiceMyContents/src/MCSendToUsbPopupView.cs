@@ -590,7 +590,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 // Index 1 of e.data is passed as the sender; param[2] and param[3] are the target
                 // group and index.
-                FocusChange(((object[])(e.data))[1], e.param[2], e.param[3]);
+                FocusChange(e.data[1], e.param[2], e.param[3]);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.MyContents
             {
                 var serializer = new DataContractSerializer(typeof(T));
                 var obj = (T)serializer.ReadObject(stream);
-                return (T)obj;
+                return obj;
             }
         }
     }

@@ -865,7 +865,7 @@ namespace Tizen.TV.Service.MyContents
                 if (info.Format == "HEIC" || info.Format == "MPO" 
                 || info.Format == "heic" || info.Format == "mpo" )
                 {
-                    returnData["support"] = (bool)false;
+                    returnData["support"] = false;
                     returnData["guideInfor"] = TextResources.TextResources.Resources.COM_SID_THIS_FILE_FORMAT_NOT_SUPPORTED;
                     returnData["disableType"] = "NOT_SUPPORTED_ART_FORMAT";
                     MCLogger.E(string.Format(" heic or  mpo format is not supporteds with itme index = [{0}], return",info.Index));
