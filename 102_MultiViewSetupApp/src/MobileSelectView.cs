@@ -133,7 +133,7 @@ namespace MultiViewSetupApp
                 UnitSize = new UnitSize(61, 42),
                 PointSize = Constant.T28,
                 ThemeTextColorChip = "CC_Basic180",
-                OverflowOption = (int)TextBox.OverflowType.Truncate,
+                OverflowOption = TextBox.OverflowType.Truncate,
                 TextWeight = "QuavilorOneUI_400",
                 HorizontalAlign = Tizen.NUI.HorizontalAlignment.Begin,
                 VerticalAlign = VerticalAlignment.Center,

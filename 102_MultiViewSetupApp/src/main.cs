@@ -119,7 +119,7 @@ namespace MultiViewSetupApp
 
             FSLogger.CheckTime("OnAppControlReceived CallerId:" + e.ReceivedAppControl?.CallerApplicationId);
 
-            AppControl.ExtraDataCollection recvAppControl = (AppControl.ExtraDataCollection)e.ReceivedAppControl.ExtraData;
+            AppControl.ExtraDataCollection recvAppControl = e.ReceivedAppControl.ExtraData;
 
             var style = string.Empty;
             var preset = string.Empty;
@@ -389,7 +389,7 @@ namespace MultiViewSetupApp
                 return false;
             }
 
-            AppControl.ExtraDataCollection recvAppControl = (AppControl.ExtraDataCollection)e.ReceivedAppControl.ExtraData;
+            AppControl.ExtraDataCollection recvAppControl = e.ReceivedAppControl.ExtraData;
             // The ExtraData cast and GetKeys are used again in OnAppControlReceived, which relies
             // on this check having passed.
             if (recvAppControl == null || recvAppControl.GetKeys() == null)
