@@ -43,7 +43,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     var parentIds = new List<string>(item["parentIDs"].ToString().Split(','));
                     // Only the first parentAttributes entry is used, split on commas; absent or
                     // non-array gives null.
-                    var rootAttr = (List<string>)(item["parentAttributes"] as JArray)?.FirstOrDefault()?.ToString()?.Split(',').ToList();
+                    var rootAttr = (item["parentAttributes"] as JArray)?.FirstOrDefault()?.ToString()?.Split(',').ToList();
                     // On a failed parse the order falls back to the out default, 0.
                     NumericUtil.TryParse(item["item_order"].ToString(), out int order);
 

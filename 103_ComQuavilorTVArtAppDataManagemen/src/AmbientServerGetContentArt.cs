@@ -57,7 +57,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                     var attr = item["item_attribute_list"]?.ToObject<List<string>>();
                     var parentIds = new List<string>(item["parentIDs"].ToString().Split(','));
-                    var rootAttr = (List<string>)(item["parentAttributes"] as JArray)?.FirstOrDefault()?.ToString()?.Split(',').ToList();
+                    var rootAttr = (item["parentAttributes"] as JArray)?.FirstOrDefault()?.ToString()?.Split(',').ToList();
                     NumericUtil.TryParse(item["item_order"].ToString(), out int order);
 
                     var art = new Content()

@@ -51,7 +51,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             var attribute = new List<string>();
             foreach (JToken jobj in jo)
             {
-                string tagStr = (String)jobj as String;
+                string tagStr = (String)jobj;
                 attribute.Add(tagStr);
             }
 

@@ -685,12 +685,12 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             int backgroundChannels = background.Channels();
             // Negative locations start at 0, and sourceX and sourceY then skip the clipped part of
             // the foreground.
-            int X = System.Math.Max((int)location.X, 0);
+            int X = System.Math.Max(location.X, 0);
 
             // Each row writes only its own bytes, so the rows can run in parallel.
-            System.Threading.Tasks.Parallel.For(System.Math.Max((int)location.Y, 0), background.Height, (y) =>
+            System.Threading.Tasks.Parallel.For(System.Math.Max(location.Y, 0), background.Height, (y) =>
             {
-                int sourceY = y - (int)location.Y;
+                int sourceY = y - location.Y;
                 if (sourceY >= foreground.Height)
                 {
                     return;
@@ -698,7 +698,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
 
                 for (int x = X; x < background.Width; x++)
                 {
-                    int sourceX = x - (int)location.X;
+                    int sourceX = x - location.X;
                     if (sourceX >= foreground.Width)
                     {
                         break;

@@ -100,7 +100,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 SendEventToUI();
 
                 // make response
-                var jsonRespond = (JObject)GetCommonResponse();
+                var jsonRespond = GetCommonResponse();
                 // The list is echoed back as a JSON string, not as a nested array.
                 jsonRespond["content_id_list"] = jo["content_id_list"]?.ToString();
                 string sendMessage = jsonRespond.ToString();

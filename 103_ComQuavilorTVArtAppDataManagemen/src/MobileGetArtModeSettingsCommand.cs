@@ -52,7 +52,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             ArtLog.I("MobileGetArtModeSettings Execute");
 
-            var json = (JObject)GetCommonResponse();
+            var json = GetCommonResponse();
             var jarray = new JArray();
 
             jarray.Add(GetBrightnessJson());

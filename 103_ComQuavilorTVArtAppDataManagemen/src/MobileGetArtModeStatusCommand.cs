@@ -21,7 +21,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             // Navigation maps to "nav", None to "off" and every other status to "on".
             var str = uiStatus == AppUIStatus.Navigation ? "nav" : (uiStatus != AppUIStatus.None ? "on" : "off");
 
-            var json = (JObject)GetCommonResponse();
+            var json = GetCommonResponse();
             json["value"] = str;
             string sendMessage = json.ToString();
             ArtLog.I($"MobileGetArtModeStatusCommand Execute - sendMessage : {sendMessage}");

@@ -19,7 +19,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         {
             ArtLog.I("MobileGetArtPictureMode Execute");
 
-            var jsonRespond = (JObject)GetCommonResponse();
+            var jsonRespond = GetCommonResponse();
 
             var pictureType = GetAmbientScreenPictureType();
             // The enum is sent as its integer value, not its name.

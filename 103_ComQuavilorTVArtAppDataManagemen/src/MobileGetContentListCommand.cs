@@ -46,7 +46,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 }
             }
 
-            var jsonRespond = (JObject)GetCommonResponse();
+            var jsonRespond = GetCommonResponse();
             jsonRespond["content_list"] = jsonContentList.ToString();
 
             string sendMessage = jsonRespond.ToString();

@@ -57,7 +57,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             if (!string.IsNullOrEmpty(categoryId)) {
                 // The stored interval is in seconds but the phone expects minutes; integer
                 // division drops the remainder, so 90 seconds becomes 1.
-                intervalSeconds = (int)(intervalSeconds / 60); // unit type : second -> minute
+                intervalSeconds = intervalSeconds / 60; // unit type : second -> minute
                 bool ret = DataContent.Instance.GetContentList(out List<Content> contents, categoryId);
                 if (!ret) {
                     ArtLog.E("GetContentList false");

@@ -113,7 +113,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                     // On low memory the handler lock is released, the state set to false and the
                     // uploaded file deleted before the matching space error is sent.
                     ServerManager.Instance.UnlockToCallHandler(this);
-                    this.State = (bool)false;
+                    this.State = false;
                     File.Delete(SrcPath);
 
                     if (checkMemoryType == MemoryInsufficientTypes.MyPhoto)

@@ -143,7 +143,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
                 VconfKeyUtil.GetVconfInt(VconfKeyDefine.OffTimer, out int vconfOffTimerValue);
                 // Large hour values overflow int; past about 596 hours the result wraps and may be
                 // rejected as not positive.
-                time = (int)vconfOffTimerValue * 60 * 60 * 1000;
+                time = vconfOffTimerValue * 60 * 60 * 1000;
             }
 
             timeValue = time;
