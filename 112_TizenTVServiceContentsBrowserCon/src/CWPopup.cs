@@ -168,7 +168,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                 listView.ParentOrigin = Tizen.NUI.ParentOrigin.CenterLeft;
                 listView.Padding = new Tizen.NUI.Extents((ushort)5, (ushort)3, (ushort)5, (ushort)5);
                 listView.Focusable = true;
-                listView.UnitSizeHeight = (int)CW_LISTVIEW_H;
+                listView.UnitSizeHeight = CW_LISTVIEW_H;
                 listView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 listView.ItemClickEvent += CWListItemClick;
                 listView.ListEvent += CWListEvent;
@@ -272,13 +272,13 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                                 sayItemTitle = popup.TitleText + ", " + popup.MessageText + ", ";
                                 // A singular or plural string is chosen for the count, e.g. one
                                 // provider reads "1 item", five read "5 items".
-                                if (List.GetBridge().GetItemCount((int)0) == 1)
+                                if (List.GetBridge().GetItemCount(0) == 1)
                                 {
-                                    sayItemTitle = sayItemTitle + CB_RESOURCES.COM_TV_SID_MIX_ITEM?.Replace("{0}", List.GetBridge().GetItemCount((int)0).ToString()) + ", ";
+                                    sayItemTitle = sayItemTitle + CB_RESOURCES.COM_TV_SID_MIX_ITEM?.Replace("{0}", List.GetBridge().GetItemCount(0).ToString()) + ", ";
                                 }
                                 else
                                 {
-                                    sayItemTitle += CB_RESOURCES.COM_TV_SID_MIX_ITEMS?.Replace("{0}", List.GetBridge().GetItemCount((int)0).ToString()) + ", ";
+                                    sayItemTitle += CB_RESOURCES.COM_TV_SID_MIX_ITEMS?.Replace("{0}", List.GetBridge().GetItemCount(0).ToString()) + ", ";
                                 }
                             }
 

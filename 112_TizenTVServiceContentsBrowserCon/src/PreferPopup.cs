@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
             {
                 foreach (var obj in tempList)
                 {
-                    CPListItemModel ListItemModel = obj as CPListItemModel;
+                    CPListItemModel ListItemModel = obj;
                     if (ListItemModel != null)
                     {
                         this.preferDataList.Add(ListItemModel);
@@ -374,7 +374,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
 
                         // e.data is expected to be an object array whose second element is the
                         // focused tile.
-                        ImageTileBasic item = ((object[])e.data)[1] as ImageTileBasic;
+                        ImageTileBasic item = e.data[1] as ImageTileBasic;
                         if (item == null)
                         {
                             return;
