@@ -307,7 +307,7 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
                 {
                     iconImage.CurrentFrameIndex = currentData.extension.Value<int>("unfocused_icon_index");
                 }
-                FSLogger.DebugC("====>>>>>>> {%d1} ", (int)iconImage.CurrentFrameIndex);
+                FSLogger.DebugC("====>>>>>>> {%d1} ", iconImage.CurrentFrameIndex);
                 iconImage.Stop(FrameImageBox.EndActions.Stop);
                 imageWrapper.Attach(iconImage);
             }

@@ -67,10 +67,10 @@ namespace Tizen.TV.Service.ViewPlugin.Lifestyle
             videoImageView.UnitSizeHeight = parentView.UnitSize.Height;
             // Fills the parent's height and keeps the video aspect ratio; videoResHeight must be
             // non-zero. Example: parent 1920x1080, video 2560x1080 gives width 2560.
-            videoImageView.UnitSizeWidth = parentView.UnitSize.Height * (int)videoResWidth / (int)videoResHeight;
+            videoImageView.UnitSizeWidth = parentView.UnitSize.Height * videoResWidth / videoResHeight;
             // Centres horizontally. Example: width 2560 in a 1920 parent gives X = -320; a
             // narrower video gives a positive X.
-            videoImageView.UnitPositionX = - ((parentView.UnitSize.Height * (int)videoResWidth / (int)videoResHeight - parentView.UnitSize.Width) / 2);
+            videoImageView.UnitPositionX = - ((parentView.UnitSize.Height * videoResWidth / videoResHeight - parentView.UnitSize.Width) / 2);
             videoImageView.Show();
 
             parentView.Add(videoImageView);
