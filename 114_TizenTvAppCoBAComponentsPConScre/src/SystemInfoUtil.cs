@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
 		{
 			try
 			{
-				bValue = (bool)system_info.GetCustomBoolean(key);
+				bValue = system_info.GetCustomBoolean(key);
 			}
 			catch (global::System.Exception e)
 			{
@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
 		{
 			try
 			{
-				iValue = (int)system_info.GetCustomInt(key);
+				iValue = system_info.GetCustomInt(key);
 			}
 			catch (global::System.Exception e)
 			{
