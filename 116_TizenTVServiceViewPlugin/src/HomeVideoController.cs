@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         TVService.Types.Profile.Main, 0))
                 {
                     var ret = sourceControl.SetSource(homeVideoData.source, "com.quavilor.tv.csfs");
-                    FSLogger.InfoC($"SetSource[{FSLogger.GetEnumName(homeVideoData.source)}], ret[{(int)ret}]");
+                    FSLogger.InfoC($"SetSource[{FSLogger.GetEnumName(homeVideoData.source)}], ret[{ret}]");
                 }
             }
             catch (Exception e)
@@ -292,7 +292,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // Values outside -1..47 are forced back to -1 and reported as failure. The check sits
             // in finally so it also covers the -1 left by a parse failure, which passes.
-            if ((int)source < (int)(-1) || (int)source >= 48)
+            if ((int)source < -1 || (int)source >= 48)
             {
                 FSLogger.ErrorC($"[{FSLogger.GetEnumName(signal)}] Invalid Source Type: {signalData}");
                 source = (TVService.Types.Source)(-1);
@@ -322,7 +322,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // Source states are accepted only from -1 to 4. Anything else becomes -1 and the
             // method returns false.
-            if ((int)state < (int)(-1) || (int)state > 4)
+            if ((int)state < -1 || (int)state > 4)
             {
                 FSLogger.ErrorC($"[{FSLogger.GetEnumName(signal)}] Invalid Source State: {signalData}");
                 state = (TVService.Types.SourceState)(-1);

@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			{
 				// Integer math: parent height 33 gives 52 * 33 / 22 = 78 wide; the division
 				// truncates before the cast.
-				viewSize = new UnitSize((int)(unfocusedSize.Width * ParentHeight / unfocusedSize.Height), ParentHeight);
+				viewSize = new UnitSize(unfocusedSize.Width * ParentHeight / unfocusedSize.Height, ParentHeight);
 			}
 			return viewSize;
 		}

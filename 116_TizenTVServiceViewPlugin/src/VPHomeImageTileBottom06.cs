@@ -393,7 +393,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 isIconFit = ext?.icon_fit ?? false;
                 isMasking = ext?.masking ?? false;
 
-                FSLogger.DebugC("%s1 : isIconFit = %s2, isMasking = %s3, width = %d1", state["title"]?.ToString(), isIconFit ? "T" : "F", isMasking ? "T" : "F", (int)ViewSize.Width);
+                FSLogger.DebugC("%s1 : isIconFit = %s2, isMasking = %s3, width = %d1", state["title"]?.ToString(), isIconFit ? "T" : "F", isMasking ? "T" : "F", ViewSize.Width);
                 rmInstance.GetLocalPath(entity, state["focused_icon"]?.ToString(), state["unfocused_icon"]?.ToString(), out focusedImage, out unfocusedImage);
                 c.Check();
 

@@ -146,7 +146,7 @@ namespace Tizen.TV.Service.ViewPlugin
             NoListEffect = true;
 
             // This hidden single-line box only carries the title text and is never shown here.
-            titleForVI = new TextBox("C_TextBoxSingleLine_01") as TextBox;
+            titleForVI = new TextBox("C_TextBoxSingleLine_01");
             (myView as Container).Add(titleForVI);
             titleForVI.Hide();
 
