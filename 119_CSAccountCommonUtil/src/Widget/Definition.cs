@@ -101,11 +101,11 @@ namespace CSAccount.Common_Util.Widget
 
         // The FLUX text box overflow options (TextBox.OverflowOptions) under the names the account
         // app uses, with the numbers the text box reads.
-        Ellipsis = (int)Tizen.TV.FLUX.Component.TextBox.OverflowOptions.Ellipsis,
+        Ellipsis = Tizen.TV.FLUX.Component.TextBox.OverflowOptions.Ellipsis,
         Elipsis = Ellipsis,
         TEXT_ELLIPSIS = Ellipsis,
-        SplitToNewLine = (int)Tizen.TV.FLUX.Component.TextBox.OverflowOptions.Wrap,
-        SSO_ELLIPSIS_WITH_ELLIPSIS_LAST_LINE = (int)Tizen.TV.FLUX.Component.TextBox.OverflowOptions.WrapEllipsis,
+        SplitToNewLine = Tizen.TV.FLUX.Component.TextBox.OverflowOptions.Wrap,
+        SSO_ELLIPSIS_WITH_ELLIPSIS_LAST_LINE = Tizen.TV.FLUX.Component.TextBox.OverflowOptions.WrapEllipsis,
     }
     /// <summary>
     /// Sub focus change rule type #...# between which represent

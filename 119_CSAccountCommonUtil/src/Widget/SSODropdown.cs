@@ -106,7 +106,7 @@ namespace CSAccount.Common_Util.Widget
                         {
                             // The second element of ev.data is taken as the focused tile. Other
                             // types are skipped.
-                            TextTileSingleLine textTile = ((object[])ev.data)[1] as TextTileSingleLine;
+                            TextTileSingleLine textTile = ev.data[1] as TextTileSingleLine;
                             if (null != textTile)
                             {
                                 ListOptionTTS?.Invoke(ev.param[3], textTile.MainText);

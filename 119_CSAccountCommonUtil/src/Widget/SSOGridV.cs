@@ -51,7 +51,7 @@ namespace CSAccount.Common_Util.Widget
         public void HideScrollBar()
         {
             // If no element named ScrollBar exists, or it is not a Component, nothing is hidden.
-            Tizen.TV.FLUX.Component.Component cp = (Tizen.TV.FLUX.Component.Component)(GetElement("ScrollBar") as Tizen.TV.FLUX.Component.Component);
+            Tizen.TV.FLUX.Component.Component cp = GetElement("ScrollBar") as Tizen.TV.FLUX.Component.Component;
             if (cp != null)
             {
                 cp.Hide();
