@@ -495,7 +495,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
                 // GetPlayPosition is in milliseconds, so the reported duration is whole seconds
                 // watched; for example 12345 ms becomes 12.
-                var duration = (int)(player.GetPlayPosition() / 1000);
+                var duration = player.GetPlayPosition() / 1000;
 
                 dictionary.TryAdd("duration", duration.ToString());
 

@@ -420,7 +420,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 // LoadingStatus is cast to the ImageBox enum so the failure case can be compared
                 // directly.
-                ImageBox.LoadingStatusTypes loadingStatus = (ImageBox.LoadingStatusTypes)image.LoadingStatus;
+                ImageBox.LoadingStatusTypes loadingStatus = image.LoadingStatus;
                 FSLogger.Info("[CBHome] loading status type = " + FSLogger.GetEnumName(loadingStatus));
                 // On a failed load the default 16:9 thumbnail is shown stretched with Fill.
                 // Setting ResourceUrl raises ResourceReady again for the new image.
