@@ -1597,7 +1597,7 @@ namespace CSAccount.Common_Util
 
                 {
 
-                    string languageCountryCode = Lang as string;
+                    string languageCountryCode = Lang;
 
                     int pos = languageCountryCode.IndexOf('_');
 

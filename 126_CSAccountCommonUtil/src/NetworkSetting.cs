@@ -143,7 +143,7 @@ namespace CSAccount.Common_Util
                 wifiEnabled = wifiValue;
             }
             SSOLogger.Info("wifiEnabled: " + wifiEnabled.ToString());
-            return wifiEnabled == (int)1 ? true : false;
+            return wifiEnabled == 1 ? true : false;
         }
 
         /// <summary>
