@@ -354,7 +354,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
 		private void OnListEvent(object sender, ListBase.ListEventArgs e)
 		{
-			var listOption = (e.data as object[])[1] as Component;
+			var listOption = e.data[1] as Component;
 			var (lastFocusedIndexX, lastFocusedIndexY, focusedIndexX, focusedIndexY) = (e.param[0], e.param[1], e.param[2], e.param[3]);
 			FSLogger.Debug($"{e.EventType}, Focus from : ({lastFocusedIndexX}, {lastFocusedIndexY})");
 			FSLogger.Debug($"{e.EventType}, Focus to : ({focusedIndexX}, {focusedIndexY})");

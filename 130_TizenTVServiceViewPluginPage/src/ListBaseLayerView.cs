@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     return;
                 }
-                TileViewModel item = (baseList.GetBridge() as FluxTileViewBridge)?.GetDataItem(groupIndex, itemIndex) as TileViewModel;
+                TileViewModel item = (baseList.GetBridge() as FluxTileViewBridge)?.GetDataItem(groupIndex, itemIndex);
                 // The identity check guards against a recycled view that is now bound to a
                 // different tile.
                 if (tile.Dummy == false && tile == item?.Tile)
@@ -231,7 +231,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// </summary>
         protected virtual void OnListEvent(object sender, ListBase.ListEventArgs e)
         {
-            Component fromComponent = ((object[])e.data)[1] as Component;
+            Component fromComponent = e.data[1] as Component;
             FSLogger.Debug(
                 string.Format("{0}.OnLinearEvent EventType = {1}",
                 tag,

@@ -389,7 +389,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
 		public override void DisposeItem(TileView view)
 		{
-			string text = (string)view.TileType;
+			string text = view.TileType;
 			view.DisposeItem();
 			view = null;
 		}
