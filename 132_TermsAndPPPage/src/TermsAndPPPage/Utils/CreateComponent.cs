@@ -304,7 +304,7 @@ namespace TermsAndPPPage.Utils
             {
                 sbV.MinValue = 0;
                 // Values are 0-based. For example, 4 pages gives a range of 0 to 3.
-                sbV.MaxValue = (uint)pageNum - 1;
+                sbV.MaxValue = pageNum - 1;
 
                 // The thumb gets an equal share of the track. For example, a height of 60 with 4
                 // pages gives a 15-unit thumb. When there are more pages than units the share
