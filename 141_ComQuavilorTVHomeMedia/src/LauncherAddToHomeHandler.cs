@@ -547,7 +547,7 @@ namespace Com.Quavilor.TV.Home.Media
         /// </summary>
         private void OnVirtualServiceEvent(FSEventManager.Object context)
         {
-            int virtualServiceCount = (Int32)((object[])context.param)[0];
+            int virtualServiceCount = (Int32)context.param[0];
 
             int previouseCountFromCache = Singleton<VirtualServiceCache>.GetInstance().GetLastCount();
             FSLogger.InfoC("OnVirtualServiceEvent for MAIN Thread [NumOfVirtualService:%d1, previouseCountFromCache:%d2]", virtualServiceCount, previouseCountFromCache);
