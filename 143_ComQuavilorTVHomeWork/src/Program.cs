@@ -92,7 +92,7 @@ namespace Com.Quavilor.TV.Home.Work
 					if (item.Key.Contains("smarthub_reset"))
 					{
 						Singleton<ResetManager>.GetInstance().DoReset(true);
-						Vconf.SetInt("memory/eden/smarthub_reset_work" , (int)1);
+						Vconf.SetInt("memory/eden/smarthub_reset_work" , 1);
 						Application.Current.Exit();
 					}
 					else if(item.Key.Contains("DBError"))
