@@ -71,7 +71,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         {
             DBNotifier dbnotifier = o.userdata as DBNotifier;
 
-            FSLogger.InfoC("[Object (%s1)]", s1: ((object)o.userdata).GetType().FullName);
+            FSLogger.InfoC("[Object (%s1)]", s1: o.userdata.GetType().FullName);
 
             if (notifyBPIType == DBBPIType.Invalid && notifyParentEntity == null)
             {

@@ -569,7 +569,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             VconfKeyNode keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
 
             string keyValue = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
-            int intValue = (int)keyNode.intValue;
+            int intValue = keyNode.intValue;
 
             FSLogger.ErrorC("keyNode name: %s1, value: %d1", intValue, s1: keyValue);
 
