@@ -213,7 +213,7 @@ namespace PhotoCommonLCC
 
             LOG.W.Invoke(iv.IsResourceReady().ToString() + "/" + currentImg + " / nat H : " + natH + " nat W : " + natW);
             // 短い方を画面にあわせる。引き伸ばし方の調査。
-            float ratioViewAndImg = (float)sizeWidth / (float)sizeHeight;
+            float ratioViewAndImg = sizeWidth / sizeHeight;
             float ratioImg = (float)natW / (float)natH;
 
 

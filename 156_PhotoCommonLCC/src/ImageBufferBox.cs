@@ -177,7 +177,7 @@ namespace PhotoCommonLCC
             {
                 // The crop is converted against the original pixel size, not the scaled buffer
                 // size.
-                currentVector4 = cutRes.ChangeToRelativeVector4((float)natWidth, (float) natHeight);
+                currentVector4 = cutRes.ChangeToRelativeVector4(natWidth, natHeight);
             }
 
             if (ani == DATA_TYPE.EANIMATION_MODE.NONE)
