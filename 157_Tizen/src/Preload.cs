@@ -258,7 +258,7 @@ namespace Tizen
                 MethodInfo minfo = tinfo.GetDeclaredMethod("StartServer");
                 // StartServer is invoked statically with one placeholder object argument.
                 object obj = new object();
-                minfo.Invoke(null, new[] { (object)obj });
+                minfo.Invoke(null, new[] { obj });
             }
             catch (Exception e)
             {
