@@ -65,8 +65,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp
                 BackgroundImage = GUIResourceManager.GetImagePath(GUIResourceManager.Images.Background),
             };
 
-            (rootLayout.LayoutParam as FluxLayoutParam).ItemGap = 0;
-            (rootLayout.LayoutParam as FluxLayoutParam).Align = Aligns.Fill;
+            rootLayout.LayoutParam.ItemGap = 0;
+            rootLayout.LayoutParam.Align = Aligns.Fill;
 
             NUI.Window.Instance.KeyEvent += OnKeyEvent;
 

@@ -343,7 +343,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.QuickEditorApp.Views
                 // The anchor is the item's horizontal center at its top edge, relative to the
                 // parent. Example: X 100, width 28 gives x = 114.
                 int x = (int)(itemPosition.X + itemView.UnitSizeWidth / 2f);
-                int y = (int)(itemPosition.Y);
+                int y = itemPosition.Y;
                 // Move upper for UX requirement (20160524)
                 y -= 3;
 
