@@ -627,7 +627,7 @@ namespace com.quavilor.tv.remoteguide
                 if (PageConfig.PageType == "StackUp1")
                 {
                     ContainerViewStackUp.ContainerTypeE containerType = ContainerViewStackUp.ContainerTypeE.SOLAR;
-                    if (Enum.IsDefined(typeof(ContainerViewStackUp.ContainerTypeE), (int)PageConfig.ContainerType))
+                    if (Enum.IsDefined(typeof(ContainerViewStackUp.ContainerTypeE), PageConfig.ContainerType))
                     {
                         containerType = (ContainerViewStackUp.ContainerTypeE)PageConfig.ContainerType;
                     }

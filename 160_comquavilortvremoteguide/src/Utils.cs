@@ -416,7 +416,7 @@ namespace com.quavilor.tv.remoteguide
         {//freestyle, magicremote
             return GetSmartControlType() == (int)eSmartControlType.FREESTYLE
                 || GetSmartControlType() == (int)eSmartControlType.MC_PREMIUM
-                || (int)GetSmartControlType() == (int)eSmartControlType.MC_STANDARD;
+                || GetSmartControlType() == (int)eSmartControlType.MC_STANDARD;
         }
 
         public static bool IsSCConnected()
