@@ -76,7 +76,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             FSLogger.DebugC("OnSetupEvent for MAIN Thread");
 
-            string deviceSetupMode = (string)((object[])context.param)[0];
+            string deviceSetupMode = (string)context.param[0];
 
             FSLogger.InfoC("OnSetupEvent: [%s1]", deviceSetupMode);
 

@@ -67,7 +67,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             else
             {
-                FSLogger.Error("ChangeAppLayer:%d1", (int)Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer));
+                FSLogger.Error("ChangeAppLayer:%d1", Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer));
 
                 // A retry is queued only while ChangeAppLayer is 0.
                 if (Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer) == 0)

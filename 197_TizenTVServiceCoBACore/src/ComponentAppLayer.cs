@@ -490,8 +490,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void cbCheckSS1App(FSEventManager.Object o)
         {
-            List<Component> removeList = (List<Component>)((object[])o.param)[0];
-            List<MakeYourSmarthub.Data> ss1AppList = (List<MakeYourSmarthub.Data>)((object[])o.param)[1];
+            List<Component> removeList = (List<Component>)o.param[0];
+            List<MakeYourSmarthub.Data> ss1AppList = (List<MakeYourSmarthub.Data>)o.param[1];
             FSLogger.DebugC("removeList: %d1, ss1AppList: %d2", removeList.Count, ss1AppList.Count);
 
             AppListManager appListManager = new AppListManager(null);

@@ -806,7 +806,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					ComponentControl controlObj = (ComponentControl)obj.userdata;
 					using (new CheckTime("CbThreadAllocForMainThread:" + controlObj.m_component.ID))
 					{
-						List<Component> list = (List<Component>)((object[])obj.param)[0];
+						List<Component> list = (List<Component>)obj.param[0];
 						controlObj.ThreadAllocForMainThread(list, obj);
 					}
 
@@ -826,7 +826,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
 					using (new CheckTime("CbThreadAllocForMainThread:" + controlObj.m_component.ID))
 					{
-						List<Component> list = (List<Component>)((object[])obj.param)[0];
+						List<Component> list = (List<Component>)obj.param[0];
 						controlObj.ThreadAllocForMainThread( list , obj);
 					}
 				}

@@ -68,9 +68,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void CbCheckDemo(FSEventManager.Object o)
         {
-            var mountPath = ((object[])o.param)[0] as string;
-            var packageName = ((object[])o.param)[2].ToString();
-            var fileExist = (bool)((object[])o.param)[1];
+            var mountPath = o.param[0] as string;
+            var packageName = o.param[2].ToString();
+            var fileExist = (bool)o.param[1];
             var appListManager = new Core.AppListManager(null);
 
             FSLogger.DebugC("FileCheck:%s", fileExist ? "T" : "F");

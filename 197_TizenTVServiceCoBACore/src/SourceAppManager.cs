@@ -95,7 +95,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Error("OnAddToHome called!!!");
             // context.param must be an object array: [0] a map of source ID to mode, [1] an
             // AddToHomeFrom, [2] a bool that forces a background add.
-            Dictionary<string, AddToHomeHandler.AddToHomeMode> sourceSet = ((object[])context.param)[0] as Dictionary<string, AddToHomeHandler.AddToHomeMode>;
+            Dictionary<string, AddToHomeHandler.AddToHomeMode> sourceSet = context.param[0] as Dictionary<string, AddToHomeHandler.AddToHomeMode>;
 
             if (sourceSet != null)
             {
@@ -117,11 +117,11 @@ namespace Tizen.TV.Service.CoBA.Core
                         continue;
                     }
 
-                    AddToHomeManager.AddToHomeFrom from = (AddToHomeManager.AddToHomeFrom)((object[])context.param)[1];
+                    AddToHomeManager.AddToHomeFrom from = (AddToHomeManager.AddToHomeFrom)context.param[1];
 
                     // A forced request or a Manual entry adds right away, without any config
                     // lookup.
-                    if ((bool) ((object[])context.param)[2] || kv.Value == AddToHomeHandler.AddToHomeMode.Manual)
+                    if ((bool)context.param[2] || kv.Value == AddToHomeHandler.AddToHomeMode.Manual)
                     {
                         AddToHomeManager.GetInstance().AddSourceBackground(id, from);
                     }

@@ -122,14 +122,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 var StateChangedEventArgs = new MbrStateChangedEventArgs();
 
-                var modifyType = (ActivityModifyType)((object[])obj.param)[0];
+                var modifyType = (ActivityModifyType)obj.param[0];
                 // A missing source string becomes "-1", which parses to a SourceType of -1.
-                var sourceValue = (string)((object[])obj.param)[1] ?? "-1";
-                var oldSourceValue = (string)((object[])obj.param)[2] ?? "-1";
+                var sourceValue = (string)obj.param[1] ?? "-1";
+                var oldSourceValue = (string)obj.param[2] ?? "-1";
 
                 // Optical, codeset and unknown modify types leave Source and OldSource at their
                 // defaults.
-                switch ((ActivityModifyType)((object[])obj.param)[0])
+                switch ((ActivityModifyType)obj.param[0])
                 {
                     case ActivityModifyType.Add:
                         StateChangedEventArgs.EventType = MbrStateEvent.ADD;

@@ -215,10 +215,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                                 return;
                             }
 
-                            var cbData = ((object[]) context.param)[0] as SourceListChangedEvent;
+                            var cbData = context.param[0] as SourceListChangedEvent;
                             if(null != cbData)
                             {
-                                cbData.Invoke(context.userdata, ((object[]) context.param)[1] as SourceListChangedEventArgs);
+                                cbData.Invoke(context.userdata, context.param[1] as SourceListChangedEventArgs);
                             }
                         },
                         new FSEventManager.Object(this, new object[] {sourceListChangedEvent, e}),

@@ -424,9 +424,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 // Parameter slot 0 must be a CurrentSourceEventType, slot 1 a string or null, and
                 // slot 2 a long stamp; the casts throw on anything else.
-                using (var checktime = new CheckTime(string.Format("OnCurrentSourceEvent : {0}", ((object[])context.param)[0])))
+                using (var checktime = new CheckTime(string.Format("OnCurrentSourceEvent : {0}", context.param[0])))
                 {
-                    var eventType = (CurrentSourceEventType)((object[])context.param)[0];
+                    var eventType = (CurrentSourceEventType)context.param[0];
                     FSLogger.DebugC("ECurrentSourceEvent from : %s1", FSLogger.GetEnumName(eventType));
                     var sourceManager = (SourceManager)context.userdata;
                     CurrentSourceEventArgs eventArgs = null;
@@ -441,7 +441,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         case CurrentSourceEventType.SourceList:
                         case CurrentSourceEventType.Update:
                             eventArgs = new CurrentSourceEventArgs();
-                            var changedValue = (string)((object[])context.param)[1];
+                            var changedValue = (string)context.param[1];
                             result = sourceManager.GetCurrentSourceID(changedValue, out currentSourceID, out currentSourceServiceType);
                             // When the lookup yields no ID or no service type, the values from the
                             // previous pass are reused, so listeners never see null for an
@@ -511,7 +511,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // Slot 2 carries a stamp; zero (as sent by the config listener) means the event
                 // was not queued by a retry, so nothing is dequeued. A nonzero stamp pops one
                 // entry, and an empty queue leaves topStamp at 0 for the log.
-                var currentStamp = (long)((object[])context.param)[2];
+                var currentStamp = (long)context.param[2];
                 if (currentStamp != 0)
                 {
                     lock (retryOnCurrentSourceEventQueue)

@@ -116,10 +116,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 using (CheckTime time = new CheckTime(MethodBase.GetCurrentMethod().Name))
                 {
-                    SourceManager.SourceChangeEventType eventType = (SourceManager.SourceChangeEventType)((object[])context.param)[0];
+                    SourceManager.SourceChangeEventType eventType = (SourceManager.SourceChangeEventType)context.param[0];
                     // Force is read only when the array length is exactly 3; any other length
                     // means not forced.
-                    bool force = ((object[])context.param).Count() == 3 ? (bool)((object[])context.param)[2] : false;
+                    bool force = context.param.Count() == 3 ? (bool)context.param[2] : false;
                     InfoC("ESourceChangeEvent from : %s1 [%s2]", GetEnumName(eventType), force ? "T" : "F");
 
                     SourceManager mgr = (SourceManager)context.userdata;
@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         // notify the UI or update the current source, because cached data may be
                         // stale.
                         case SourceManager.SourceChangeEventType.Cache:
-                            Dictionary<string, SourceInfo> sourceCacheList = (Dictionary<string, SourceInfo>)((object[])context.param)[1];
+                            Dictionary<string, SourceInfo> sourceCacheList = (Dictionary<string, SourceInfo>)context.param[1];
                             foreach (var pair in sourceCacheList)
                             {
                                 if (pair.Value.SourceType == Common.SourceType.DLNA)
@@ -167,7 +167,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         // The test path sends caller-built args to the UI without touching the
                         // current source.
                         case SourceManager.SourceChangeEventType.USBTest:
-                            args = (SourceListChangedEventArgs)((object[])context.param)[1];
+                            args = (SourceListChangedEventArgs)context.param[1];
                             needToSendListChangedEvent = true;
                             break;
                     }

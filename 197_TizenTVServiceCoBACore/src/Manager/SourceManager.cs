@@ -509,10 +509,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     FSEventManager.Send(
                     (FSEventManager.Object context) =>
                     {
-                        var method = ((object[])context.param)[0] as CurrentSourceEvent;
+                        var method = context.param[0] as CurrentSourceEvent;
                         if (method != null)
                         {
-                            method(context.userdata, ((object[])context.param)[1] as CurrentSourceEventArgs);
+                            method(context.userdata, context.param[1] as CurrentSourceEventArgs);
                         }
                     },
                     new FSEventManager.Object(this, new object[2]{

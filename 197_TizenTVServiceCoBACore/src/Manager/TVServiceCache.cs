@@ -378,7 +378,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             FSLogger.InfoC("Start to wait for TVService ready.");
             // wait for tvs_ready
             int retryCounts = 60;
-            String path = "/run/" + (String)"tvs_ready";
+            String path = "/run/" + "tvs_ready";
             Boolean isTvsReady = false;
             // Polls for the marker file up to 60 times, about a minute, one second apart. The
             // build runs after that even if the file never appears.
