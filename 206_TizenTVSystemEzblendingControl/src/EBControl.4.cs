@@ -61,7 +61,7 @@ namespace Tizen.TV.System.EzblendingControl
             // Only the EdgeGap-based value reaches AdaptiveThreshold; this first value is
             // overwritten on the next line.
             int windowSize = (int)((8 / scaleRatio) * 8);
-            windowSize = (int)(1 * EdgeGap);
+            windowSize = 1 * EdgeGap;
 
             // AdaptiveThreshold needs an odd block size, so an even EdgeGap is bumped up by one,
             // e.g. 20 becomes 21. An EdgeGap below 3 still yields a block size OpenCV rejects.
@@ -128,7 +128,7 @@ namespace Tizen.TV.System.EzblendingControl
                     {
 
                         MarkedImage.Ellipse(
-                            new RotatedRect(new Point2f((float)((double)led.X), (float)((double)led.Y)), new Size2f(10, 10), 10f),
+                            new RotatedRect(new Point2f((float)led.X, (float)led.Y), new Size2f(10, 10), 10f),
                             Scalar.Red, 3, LineTypes.AntiAlias);
 
                     }

@@ -145,7 +145,7 @@ namespace Tizen.TV.System.EzblendingControl.Helpers
                 int retry = 0;
                 while (true)
                 {
-                    string readValue = (string)Vconf.GetString(vconfId);
+                    string readValue = Vconf.GetString(vconfId);
                     if ((readValue == null) || !readValue.Equals(value))
                     {
                         // One read right away plus three retries a second apart, so a value that
@@ -182,7 +182,7 @@ namespace Tizen.TV.System.EzblendingControl.Helpers
                 string readValue = null;
                 try
                 {
-                    readValue = (string)Vconf.GetString(vconfId);
+                    readValue = Vconf.GetString(vconfId);
                     if ((readValue == null) || readValue.Equals(skipStr))
                     {
                         // This uses > 3 where the setters use < 3, so the getter allows one more
