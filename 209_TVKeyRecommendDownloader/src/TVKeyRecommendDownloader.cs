@@ -242,7 +242,7 @@ namespace TVKeyRecommendDownloader
             webRequest.ContentType = "application/json";
 
             webRequest.Method = "GET";
-            WebResponse response = (WebResponse)(await webRequest.GetResponseAsync());
+            WebResponse response = await webRequest.GetResponseAsync();
 
             System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream());
             string dataChunk = sr.ReadToEnd();
