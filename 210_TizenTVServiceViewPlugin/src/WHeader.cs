@@ -289,7 +289,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // Keeps buttonListIndex in step with whichever button actually got focus, whether by
             // key or touch, so later MoveFocus and ResetLastButton act on the right entry.
-            buttonListIndex = buttonList.FindIndex(x => (x as HeaderButton) == (sender as HeaderButton));
+            buttonListIndex = buttonList.FindIndex(x => x == (sender as HeaderButton));
             FSLogger.Debug($"[dev]ViewFocusGained buttonListIndex {buttonListIndex}");
 
             FSLogger.Debug("ViewFocusGained lastButtonName : " + ResourcePConScreen.lastButtonName);
