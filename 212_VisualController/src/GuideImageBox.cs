@@ -83,7 +83,7 @@ namespace VisualController
             rotateShowAnimation.AnimateTo(this, "Opacity", 0.0f, 
                 500, 1000);
             rotateShowAnimation.AnimateTo(this, "Orientation",
-                new Rotation(new Radian(new Degree(rotateDegree)), new Vector3(0.0f, 0.0f, 1.0f)), 0, (int)DEFINE.DURATION_GUIDE_ROTATION_ANIMATION);
+                new Rotation(new Radian(new Degree(rotateDegree)), new Vector3(0.0f, 0.0f, 1.0f)), 0, DEFINE.DURATION_GUIDE_ROTATION_ANIMATION);
             rotateShowAnimation.Play();
         }
     }

@@ -76,7 +76,7 @@ namespace VisualController
             }
 
             ScreenScaleType prevType = screenViewModel.GetScreenScaleType();
-            ScreenScaleType scaleType = (ScreenScaleType)(screenViewModel.GetScreenScaleType() - 1);
+            ScreenScaleType scaleType = screenViewModel.GetScreenScaleType() - 1;
             Debug.E($"DownScale: {prevType} -> {scaleType}");
             screenViewModel.SetScreenScaleType(scaleType);
 
@@ -116,7 +116,7 @@ namespace VisualController
             }
 
             ScreenScaleType prevType = screenViewModel.GetScreenScaleType();
-            ScreenScaleType scaleType = (ScreenScaleType)(screenViewModel.GetScreenScaleType() + 1);
+            ScreenScaleType scaleType = screenViewModel.GetScreenScaleType() + 1;
             Debug.E($"UpScale: {prevType} -> {scaleType}");
             screenViewModel.SetScreenScaleType(scaleType);
 
