@@ -10,7 +10,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
     internal partial class DBControl
     {
         // connection and dbDiagnosisService are declared in DBControl.cs, tableList (with its tables)
-        // in DBControl.13.cs.
+        // in DBControl.Instance.cs.
 
 
         /// <summary>
