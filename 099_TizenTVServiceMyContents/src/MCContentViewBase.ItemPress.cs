@@ -373,7 +373,7 @@ namespace Tizen.TV.Service.MyContents
         }
 
 
-        // checkApkInstallCondition is also in MCContentViewBase.8.cs, whose copy is built: it checks the
+        // checkApkInstallCondition is also in MCContentViewBase.ApkInstallCondition.cs, whose copy is built: it checks the
         // network and looks the package up (the answer checkAppInfor reads); this copy asks an
         // MCDTVHandler that no part has. Left out, not deleted.
 #if false
