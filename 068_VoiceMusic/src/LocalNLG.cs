@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace VoiceMusic
 {
 #if LOCALNLG_OWN_RESPONSE_IDS
-    // Left out of the build: ResponseIdEnum stands in Common.2.cs (the fuller list, the one
+    // Left out of the build: ResponseIdEnum stands in Enums.cs (the fuller list, the one
     // BixbyClient hands to RequestNlg); its None is this copy's Unknown.
     /// <summary>
     /// Ids of the spoken replies. Unknown and OK are never spoken: RequestNlg returns early for
