@@ -1,4 +1,4 @@
-// Written for the config parsers (GuideConfigs.cs, ConfigManager.2.cs), which read lists and maps
+// Written for the config parsers (GuideConfigs.cs, PageConfigs.cs), which read lists and maps
 // through these and hold no copy of them.
 using System;
 using System.Collections.Generic;
