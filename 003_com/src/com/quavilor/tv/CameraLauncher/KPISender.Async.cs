@@ -16,7 +16,7 @@ namespace com.quavilor.tv.CameraLauncher
             Log.Info(Tag, string.Format("KPI Info: {0} {1} {2} {3} / id: {4}", SERVICE_NAME, eventName, category, description, userData));
             try
             {
-                Logger.AddEventLogAsync(SERVICE_NAME, eventName, category, description, AsyncSendCallback, (IntPtr)userData);
+                Logger.AddEventLogAsync(SERVICE_NAME, eventName, category, description, AsyncSendCallback, userData);
             }
             catch (Exception e)
             {
