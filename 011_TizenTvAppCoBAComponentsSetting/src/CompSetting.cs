@@ -135,9 +135,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             // Listeners are removed after base.OnExit so no menu, ready or language event reaches
             // this component once it is being released.
-            BPIFactory.GetInstance().UnregisterEvent((OnBPIListener)this);
+            BPIFactory.GetInstance().UnregisterEvent(this);
             CompSettingEnableChecker.GetInstance().SettingsServiceReadyDoneEvent -= OnSettingsServiceReadyDoneEvent;
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.PREFER_VGALANG, (IConfigStrListener)this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.PREFER_VGALANG, this);
 
             CompSettingCommon.Dispose();
         }
@@ -260,7 +260,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 CompSettingEnableChecker.GetInstance().WaitSettingServiceReady();
                 CompSettingEnableChecker.GetInstance().SettingsServiceReadyDoneEvent += OnSettingsServiceReadyDoneEvent;
             }
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.PREFER_VGALANG, (IConfigStrListener)this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.PREFER_VGALANG, this);
         }
 
         /// <summary>
