@@ -143,7 +143,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             try
             {
                 using (IDataControl dataControl =
-                    TVServiceAPI.Instance().CreateDataControl(Profile.Digital, (ushort)0))
+                    TVServiceAPI.Instance().CreateDataControl(Profile.Digital, 0))
                 {
                     // -1 is a sentinel that no real mode is expected to take. The value is read
                     // only when the call returns a positive result.

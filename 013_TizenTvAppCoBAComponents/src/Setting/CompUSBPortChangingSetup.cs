@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             FSLogger.InfoC("GetCurrentUSBPortChangingSetup");
             GetInstance().GetConfigInt(IntKey.UsbSourceSetup, out int iCurrentIndex);
-            FSLogger.InfoC($"Current Index: %d1", (long)iCurrentIndex);
+            FSLogger.InfoC($"Current Index: %d1", iCurrentIndex);
 
             return iCurrentIndex;
         }
@@ -146,11 +146,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private void ToggleUSBPortChangingSetup()
         {
             FSLogger.InfoC("ToggleUSBPortChangingSetup");
-            FSLogger.InfoC($"Previous Index: %d1", (long)iCurrentIndex);
+            FSLogger.InfoC($"Previous Index: %d1", iCurrentIndex);
 
             iCurrentIndex = (iCurrentIndex + 1) % iUSBPortChangingSetupMaxCount;
 
-            FSLogger.InfoC($"New Index:: %d1", (long)iCurrentIndex);
+            FSLogger.InfoC($"New Index:: %d1", iCurrentIndex);
 
             UpdateUSBPortChangingSetup();
         }
@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             GetInstance().GetConfigInt(IntKey.UsbHubCount, out int iUsbHubCount);
             GetInstance().GetConfigInt(IntKey.NumOfUsbTypeC, out int iUsbCCount);
             GetInstance().GetConfigInt(IntKey.SmartMonitorHdmiPortForUsbC, out int iHdmiToUsbCCount);
-            FSLogger.InfoC("USB hub count : %d1, USB C count : %d2, HDMI to USB C : %d3", (long)iUsbHubCount, (long)iUsbCCount, (long)iHdmiToUsbCCount);
+            FSLogger.InfoC("USB hub count : %d1, USB C count : %d2, HDMI to USB C : %d3", iUsbHubCount, iUsbCCount, iHdmiToUsbCCount);
 
             if (iUsbHubCount > 0 && iUsbCCount > 0 && iHdmiToUsbCCount > 0)
             {
@@ -198,7 +198,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.InfoC("CheckThunderboltSupport");
 
             GetInstance().GetConfigInt(IntKey.ThunderboltPort, out int iThunderbolt);
-            FSLogger.InfoC("Thunderbolt count : %d1", (long)iThunderbolt);
+            FSLogger.InfoC("Thunderbolt count : %d1", iThunderbolt);
 
             if (iThunderbolt > 0)
             {
@@ -238,7 +238,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 }
             }
 
-            FSLogger.InfoC("iUsbHubCount: %d1", (long)iUsbHubCount);
+            FSLogger.InfoC("iUsbHubCount: %d1", iUsbHubCount);
 
             return usbHubCount;
         }
