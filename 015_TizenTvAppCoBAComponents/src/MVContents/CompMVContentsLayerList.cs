@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVContents
 
         public CompMVContentsLayerList(Component component) : base(component)
         {
-            instanceId = ((Entity)component).InstanceID;
+            instanceId = component.InstanceID;
             // Only the exact instance ID "graphic" switches the list to graphic-only mode; any
             // other ID gives the normal set. A null InstanceID throws here.
             isGraphicOnly = instanceId.Equals("graphic");
