@@ -5,7 +5,7 @@ namespace Tizen.Tv.App.CoBA.Components.MVMobile
         string instanceId = null;
         public CompMVMobileLayerList(Tizen.TV.Service.CoBA.Core.Component component) : base(component) 
         {
-            instanceId = ((Tizen.TV.Service.CoBA.BPI.Entity)component).InstanceID;
+            instanceId = component.InstanceID;
         }
         public override bool GetItems(out string[] items)
         {
