@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components
         public TopBannerList(Component component) : base(component)
         {
             FSLogger.Info("[dev] TopBannerList created");
-            InstanceId = ((Entity)component).InstanceID;
+            InstanceId = component.InstanceID;
         }
 
         public override bool GetItems(out string[] items)
