@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 if (GetTVType.HasFlag(Globals.TVType.TVPlus))
                 {
-                    FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, (IConfigIntListener)this);
+                    FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, this);
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 if (GetTVType.HasFlag(Globals.TVType.TVPlus))
                 {
-                    FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, (IConfigIntListener)this);
+                    FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, this);
                 }
 
                 // On models that only support virtual services, an entry whose resolved type is

@@ -91,7 +91,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             Singleton<TVKeyManager>.GetInstance().RegisterEventHandler(this);
             Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
 
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, (IConfigIntListener)this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, this);
         }
 
         private void UnregisterEvent()
@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             Singleton<TVKeyManager>.GetInstance().UnregisterEventHandler(this);
             Singleton<TVServiceManager>.GetInstance().UnregisterServiceListChangedHandler(this);
 
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, (IConfigIntListener)this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICE, this);
         }
     }
 }
