@@ -201,7 +201,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         private void ServerCheck()
         {
             FSParallelThread.Task((object o) => {
-                ((MakeYourSmarthub)makeNH).RequestMakeYourSmartHub(this);
+                makeNH.RequestMakeYourSmartHub(this);
                 return null;
             }, null, false, 5000);
         }

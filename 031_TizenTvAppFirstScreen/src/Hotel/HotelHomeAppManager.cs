@@ -66,15 +66,15 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
       // an earlier run is therefore handled once at startup, with the check that the hotel home
       // app is installed.
       this.UpdatePreviewDBForHotelHomeCloning(true);
-      FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.APP_INSTALL, (IConfigStrListener) this);
-      FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.APP_UNINSTALL, (IConfigStrListener) this);
+      FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.APP_INSTALL, this);
+      FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.APP_UNINSTALL, this);
       HotelHomeAppManager.pm = new PreviewManager();
       // Each store id is registered together with a second id. OnUpdate maps both ids of a pair to
       // the same store id, so an update under either id refreshes the same launcher tile.
-      HotelHomeAppManager.pm.RegisterContentStatusListener((IContentStatusListener) this, "3201712015336");
-      HotelHomeAppManager.pm.RegisterContentStatusListener((IContentStatusListener) this, "3201907018737");
-      HotelHomeAppManager.pm.RegisterContentStatusListener((IContentStatusListener) this, "i0xI7jUvCY");
-      HotelHomeAppManager.pm.RegisterContentStatusListener((IContentStatusListener) this, "9xSbkdoT4B");
+      HotelHomeAppManager.pm.RegisterContentStatusListener(this, "3201712015336");
+      HotelHomeAppManager.pm.RegisterContentStatusListener(this, "3201907018737");
+      HotelHomeAppManager.pm.RegisterContentStatusListener(this, "i0xI7jUvCY");
+      HotelHomeAppManager.pm.RegisterContentStatusListener(this, "9xSbkdoT4B");
       // Makes sure the shared directory exists before anything below can write into it.
       Util.CreateDirectory(Constants.SHARED_DIRECTORY);
       // Must be captured before the watcher is registered on the next line, because OnRenamed
@@ -86,14 +86,14 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
     public void Deinitialize()
     {
       FSLogger.Debug("HotelHomeAppManager.Deinitialize()");
-      FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.APP_INSTALL, (IConfigStrListener) this);
-      FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.APP_UNINSTALL, (IConfigStrListener) this);
+      FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.APP_INSTALL, this);
+      FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.APP_UNINSTALL, this);
       // The unregistrations mirror the four registrations in Initialize. Keep both lists the same
       // when an id is added.
-      HotelHomeAppManager.pm.UnregisterContentStatusListener((IContentStatusListener) this, "3201712015336");
-      HotelHomeAppManager.pm.UnregisterContentStatusListener((IContentStatusListener) this, "3201907018737");
-      HotelHomeAppManager.pm.UnregisterContentStatusListener((IContentStatusListener) this, "i0xI7jUvCY");
-      HotelHomeAppManager.pm.UnregisterContentStatusListener((IContentStatusListener) this, "9xSbkdoT4B");
+      HotelHomeAppManager.pm.UnregisterContentStatusListener(this, "3201712015336");
+      HotelHomeAppManager.pm.UnregisterContentStatusListener(this, "3201907018737");
+      HotelHomeAppManager.pm.UnregisterContentStatusListener(this, "i0xI7jUvCY");
+      HotelHomeAppManager.pm.UnregisterContentStatusListener(this, "9xSbkdoT4B");
       this.UnregisterContentProviderAppIconUpdateEventHandler();
     }
 
@@ -127,10 +127,10 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
       // Throws when UIJson is not valid JSON. No extra_data object, or info_enabled set to false,
       // hides the button.
       JObject jobject1 = JObject.Parse(element.UIJson);
-      JObject jobject2 = ((JToken) jobject1).Value<JObject>((object) "extra_data");
+      JObject jobject2 = jobject1.Value<JObject>("extra_data");
       if (jobject2 == null)
         return false;
-      bool flag = ((JToken) jobject2).Value<bool>((object) "info_enabled");
+      bool flag = jobject2.Value<bool>("info_enabled");
       FSLogger.Debug(string.Format("info_enabled : {0}", (object) flag));
       if (!flag)
         return false;
@@ -460,7 +460,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         {
           using (FileStream fileStream = fileInfo.Open(FileMode.Open))
           {
-            using (StreamReader streamReader = new StreamReader((Stream) fileStream))
+            using (StreamReader streamReader = new StreamReader(fileStream))
             {
               string data = streamReader.ReadLine();
               FSLogger.Debug("Restored PreviewData of Home App : " + data);
@@ -582,7 +582,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
           elementData.focused_icon = focusedIcon;
           elementData.unfocused_icon = unFocusedIcon;
           FSLogger.Debug("Update UIJson.");
-          launcherComponent.CurrentElement.UIJson = JsonConvert.SerializeObject((object) elementData);
+          launcherComponent.CurrentElement.UIJson = JsonConvert.SerializeObject(elementData);
           FSLogger.Debug("UpdateAll Component.");
           launcherComponent.UpdateAll();
         }
@@ -768,8 +768,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         is_playable = false,
         image_url = string.Empty,
         type = "HotelHomeViews",
-        action_data = JsonConvert.SerializeObject((object) actionData),
-        extra = JsonConvert.SerializeObject((object) extra)
+        action_data = JsonConvert.SerializeObject(actionData),
+        extra = JsonConvert.SerializeObject(extra)
       };
       Sections sections = new Sections()
       {
@@ -779,7 +779,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
       {
         sections = new Sections[1] { sections }
       };
-      string defaultPreviewData = JsonConvert.SerializeObject((object) previewData);
+      string defaultPreviewData = JsonConvert.SerializeObject(previewData);
       FSLogger.Debug("GetDefaultPreviewData - " + defaultPreviewData);
       return defaultPreviewData;
     }
@@ -834,7 +834,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
       FSLogger.Debug("FileSystemWatcher OnRenamed - File: " + e.OldFullPath + " renamed to " + e.FullPath);
       // Runs the update on the captured context and blocks the watcher thread until it is done.
       // The store id is fixed because only the content provider directory is watched.
-      this.syncContext.Send(new SendOrPostCallback(this.SetLauncherIcon), (object) "3201907018737");
+      this.syncContext.Send(new SendOrPostCallback(this.SetLauncherIcon), "3201907018737");
     }
 
     private void SetLauncherIcon(object state)
@@ -855,7 +855,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
       public UpdateHotelHomePreviewDBTimer(uint time)
       {
         this.timer = BPIFactory.GetInstance().GetLibrary().GetTimer(time);
-        this.timer.SetHandler((Tizen.TV.Service.CoBA.BPI.Library.ITimer) this);
+        this.timer.SetHandler(this);
         this.timer.Start(".ctor", "/home/abuild/rpmbuild/BUILD/com.quavilor.ep.hotelfs-4.0.0/ExternalMain/ExternalMain/Hotel/HotelHomeAppManager.cs", 187);
         FSLogger.Debug("UpdateHotelHomePreviewDBTimer - start");
       }
