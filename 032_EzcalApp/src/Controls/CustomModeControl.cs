@@ -592,7 +592,7 @@ namespace EzcalApp.Controls
 
             Thread.Sleep(300);
             AVOC.avoc_tpt_wb_s whiteBalanceRaw = this.picCtrl.GetWhiteBalanceRaw();
-            WhiteBalance2P wb2p = new WhiteBalance2P(new RGB((double)whiteBalanceRaw.gain_r, (double)whiteBalanceRaw.gain_g, (double)whiteBalanceRaw.gain_b), new RGB((double)whiteBalanceRaw.offset_r, (double)whiteBalanceRaw.offset_g, (double)whiteBalanceRaw.offset_b));
+            WhiteBalance2P wb2p = new WhiteBalance2P(new RGB(whiteBalanceRaw.gain_r, whiteBalanceRaw.gain_g, whiteBalanceRaw.gain_b), new RGB(whiteBalanceRaw.offset_r, whiteBalanceRaw.offset_g, whiteBalanceRaw.offset_b));
 
             this.picCtrl.GetWhiteBalance20P();
             WhiteBalance20P[] wb20P = new WhiteBalance20P[20];
@@ -605,8 +605,8 @@ namespace EzcalApp.Controls
                     return;
 
                 RGB whiteBalance20P = new RGB(
-                    (double)this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_RED),
-                    (double)this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_GREEN), (double)this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_BLUE));
+                    this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_RED),
+                    this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_GREEN), this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_BLUE));
                 WhiteBalance20P whiteBalance2Point = new WhiteBalance20P(i, whiteBalance20P);
                 wb20P[i - 1] = whiteBalance2Point;
             }
@@ -619,7 +619,7 @@ namespace EzcalApp.Controls
                     return;
 
                 AVOC.avoc_tpt_rgb_s colorSpaceCustomRaw = this.picCtrl.GetColorSpaceCustomRaw(j);
-                xyY_colorspace[j] = new RGB((double)CommonHelper.ToInt32(colorSpaceCustomRaw.red), (double)CommonHelper.ToInt32(colorSpaceCustomRaw.green), (double)CommonHelper.ToInt32(colorSpaceCustomRaw.blue));
+                xyY_colorspace[j] = new RGB(CommonHelper.ToInt32(colorSpaceCustomRaw.red), CommonHelper.ToInt32(colorSpaceCustomRaw.green), CommonHelper.ToInt32(colorSpaceCustomRaw.blue));
             }
 
             measureData.sdrInfo = new CustomMeasureDataInfo(
@@ -663,7 +663,7 @@ namespace EzcalApp.Controls
             if(!skipHdr)
             {
                 whiteBalanceRaw = this.picCtrl.GetWhiteBalanceRaw();
-                wb2p = new WhiteBalance2P(new RGB((double)whiteBalanceRaw.gain_r, (double)whiteBalanceRaw.gain_g, (double)whiteBalanceRaw.gain_b), new RGB((double)whiteBalanceRaw.offset_r, (double)whiteBalanceRaw.offset_g, (double)whiteBalanceRaw.offset_b));
+                wb2p = new WhiteBalance2P(new RGB(whiteBalanceRaw.gain_r, whiteBalanceRaw.gain_g, whiteBalanceRaw.gain_b), new RGB(whiteBalanceRaw.offset_r, whiteBalanceRaw.offset_g, whiteBalanceRaw.offset_b));
                 this.picCtrl.GetWhiteBalance20P();
                 wb20P = new WhiteBalance20P[20];
                 xyY_colorspace = new RGB[6];
@@ -674,8 +674,8 @@ namespace EzcalApp.Controls
                         return;
 
                     RGB whiteBalance20P = new RGB(
-                        (double)this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_RED),
-                        (double)this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_GREEN), (double)this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_BLUE));
+                        this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_RED),
+                        this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_GREEN), this.picCtrl.GetWhiteBalance20PIntervalRaw(i, AVOC.avoc_rgb_e.AVOC_RGB_BLUE));
                     WhiteBalance20P whiteBalance2Point = new WhiteBalance20P(i, whiteBalance20P);
                     wb20P[i - 1] = whiteBalance2Point;
                 }
@@ -686,7 +686,7 @@ namespace EzcalApp.Controls
                         return;
 
                     AVOC.avoc_tpt_rgb_s colorSpaceCustomRaw = this.picCtrl.GetColorSpaceCustomRaw(j);
-                    xyY_colorspace[j] = new RGB((double)CommonHelper.ToInt32(colorSpaceCustomRaw.red), (double)CommonHelper.ToInt32(colorSpaceCustomRaw.green), (double)CommonHelper.ToInt32(colorSpaceCustomRaw.blue));
+                    xyY_colorspace[j] = new RGB(CommonHelper.ToInt32(colorSpaceCustomRaw.red), CommonHelper.ToInt32(colorSpaceCustomRaw.green), CommonHelper.ToInt32(colorSpaceCustomRaw.blue));
                 }
 
                 measureData.hdrInfo = new CustomMeasureDataInfo(

@@ -1713,8 +1713,8 @@ namespace EzcalApp.Controls
 
             ExternalLib.AVOC.avoc_tpt_wb_s wbRaw = GetWhiteBalanceRaw();
             Models.WhiteBalance2P whiteBalance2P = new Models.WhiteBalance2P(
-                new Models.RGB((double)wbRaw.gain_r, (double)wbRaw.gain_g, (double)wbRaw.gain_b),
-                new Models.RGB((double)wbRaw.offset_r, (double)wbRaw.offset_g, (double)wbRaw.offset_b)
+                new Models.RGB(wbRaw.gain_r, wbRaw.gain_g, wbRaw.gain_b),
+                new Models.RGB(wbRaw.offset_r, wbRaw.offset_g, wbRaw.offset_b)
                 );
             bool whiteBalance20POnOff = (GetWhiteBalance20P() == 1) ? true : false;
 
@@ -1724,9 +1724,9 @@ namespace EzcalApp.Controls
             for (int i = 1; i <= 20; i++)
             {
                 Models.RGB rt = new Models.RGB(
-                        (double)GetWhiteBalance20PIntervalRaw(i, ExternalLib.AVOC.avoc_rgb_e.AVOC_RGB_RED),
-                        (double)GetWhiteBalance20PIntervalRaw(i, ExternalLib.AVOC.avoc_rgb_e.AVOC_RGB_GREEN),
-                        (double)GetWhiteBalance20PIntervalRaw(i, ExternalLib.AVOC.avoc_rgb_e.AVOC_RGB_BLUE)
+                        GetWhiteBalance20PIntervalRaw(i, ExternalLib.AVOC.avoc_rgb_e.AVOC_RGB_RED),
+                        GetWhiteBalance20PIntervalRaw(i, ExternalLib.AVOC.avoc_rgb_e.AVOC_RGB_GREEN),
+                        GetWhiteBalance20PIntervalRaw(i, ExternalLib.AVOC.avoc_rgb_e.AVOC_RGB_BLUE)
                         );
 
                 Models.WhiteBalance20P _wb20p = new Models.WhiteBalance20P(i, rt);
@@ -1740,9 +1740,9 @@ namespace EzcalApp.Controls
             {
                 ExternalLib.AVOC.avoc_tpt_rgb_s cs = GetColorSpaceCustomRaw(color);
                 customRGBInfo[color] = new Models.RGB(
-                    (double)CommonHelper.ToInt32(cs.red),
-                    (double)CommonHelper.ToInt32(cs.green),
-                    (double)CommonHelper.ToInt32(cs.blue)
+                    CommonHelper.ToInt32(cs.red),
+                    CommonHelper.ToInt32(cs.green),
+                    CommonHelper.ToInt32(cs.blue)
                     );
             }
 
