@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.CoBA2.Core
             if (instanceID.ToUpperInvariant().Contains("TVKEY") || instanceID.ToUpperInvariant().Contains("TVPLUS"))
             {
                 priority = 100;
-                FSLogger.DebugC("%s1, priority: %d1", (long)priority, LogUnset, LogUnset, LogUnset, LogUnset, componentId);
+                FSLogger.DebugC("%s1, priority: %d1", priority, LogUnset, LogUnset, LogUnset, LogUnset, componentId);
                 return true;
             }
             else
@@ -237,7 +237,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 {
                     if (ex is Tizen.Applications.Exceptions.LaunchRejectedException || ex is TimeoutException)
                     {
-                        FSLogger.InfoC("Remain retry(%d1), Launch Fail: %s1", (long)tryTimes, LogUnset, LogUnset, LogUnset, LogUnset, ex.Message);
+                        FSLogger.InfoC("Remain retry(%d1), Launch Fail: %s1", tryTimes, LogUnset, LogUnset, LogUnset, LogUnset, ex.Message);
                         // Continue goes straight to the while check, so once the attempts are used
                         // up the loop ends with nothing but the log entry. The failure is never
                         // thrown to the caller.
@@ -350,7 +350,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 previewManager.Get(name, "contentId", ref text);
                 if (text == "QUAVILOR_SERVICE1")
                 {
-                    FSLogger.InfoC("MODIFIED. %d1 is SS1. (%s1)", (long)num, LogUnset, LogUnset, LogUnset, LogUnset, arg);
+                    FSLogger.InfoC("MODIFIED. %d1 is SS1. (%s1)", num, LogUnset, LogUnset, LogUnset, LogUnset, arg);
                     num++;
                 }
                 else
@@ -367,7 +367,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 text2 = list[num2];
             }
 
-            FSLogger.InfoC("Requested Position %d1, Modified Position %d2, previous %s1", (long)position, (long)num, LogUnset, LogUnset, LogUnset, text2);
+            FSLogger.InfoC("Requested Position %d1, Modified Position %d2, previous %s1", position, num, LogUnset, LogUnset, LogUnset, text2);
             appListManager.InsertComponent(text2, componentId, move, userdata);
         }
     }
