@@ -397,7 +397,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (Tizen.Applications.ApplicationManager.GetAppId(e.Pid) == GUIDef.VIRTUAL_REMOTE_APPID)
                 {
 
-                    FSLogger.InfoC("AppStateChanged %d1", (long)e.State);
+                    FSLogger.InfoC("AppStateChanged %d1", e.State);
                     switch ((AppStateExtension)e.State)
                     {
                         // Only the background transition of the virtual remote app hides the
