@@ -52,13 +52,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Debounces reloads. ReloadContentView restarts it, and its tick runs UpdateContent once,
         /// then stops.
         /// </summary>
-        private Timer updateTimer = new Timer((uint)200);
+        private Timer updateTimer = new Timer(200);
 
         /// <summary>
         /// Focus retry timer. It keeps ticking every 300 ms while SetFocusToPageView fails, using
         /// the arguments saved in setFocusType, refocusFocusTile and refocusWithAni.
         /// </summary>
-        private Timer reFocusTimer = new Timer((uint)300);
+        private Timer reFocusTimer = new Timer(300);
         /// <summary>
         /// Drives lazy loading of the remaining rows. It keeps ticking until vm.PageShown() reports
         /// true.

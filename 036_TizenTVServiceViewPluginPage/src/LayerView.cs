@@ -699,7 +699,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
 
             // Listeners get the row index, which may still be -1 before the first UpdateParent.
-            UpdateBackgroundOffset?.Invoke(layerCount, StyleData.LayerHeight, StyleData.ScrollType, (float)StyleData.ScrollOffset);
+            UpdateBackgroundOffset?.Invoke(layerCount, StyleData.LayerHeight, StyleData.ScrollType, StyleData.ScrollOffset);
             UpdateBackgroundColorChip();
         }
 

@@ -62,9 +62,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override void OnNotify(PageViewModelEventArgs args)
         {
-            FSLogger.DebugC("%s1.OnNotify: %s2 %s3 %s4 %s5", LogTag, args.ToString(), FSLogger.GetEnumName(((PageEventArgs)args).Type), args.Parent?.Tile?.ID, args.Tile?.Tile?.ID);
+            FSLogger.DebugC("%s1.OnNotify: %s2 %s3 %s4 %s5", LogTag, args.ToString(), FSLogger.GetEnumName(args.Type), args.Parent?.Tile?.ID, args.Tile?.Tile?.ID);
 
-            switch (((PageEventArgs)args).Type)
+            switch (args.Type)
             {
                 case PageEventArgs.PageEventType.Changed:
                 case PageEventArgs.PageEventType.AddLayer:

@@ -41,7 +41,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public TileViewModel FixedAreaItemTVM = null;
         public bool IsWebAppRow = false;
 
-        public MultiLayerViewModel(NewPageModel model) : base((PageModelBase)model)
+        public MultiLayerViewModel(NewPageModel model) : base(model)
         {
             LogTag = string.Format("[Media_Layer {0}]", Serial);
             FSLogger.DebugC("%s1.ctor", LogTag);

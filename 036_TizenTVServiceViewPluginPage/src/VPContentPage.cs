@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // ViewModel is cast with "as", so a non-MultiViewModel would reach ContentView as
             // null.
             ContentView view = new ContentView(ViewModel as MultiViewModel);
-            view.CreateViews((object)myView);
+            view.CreateViews(myView);
             MainView = view;
         }
     }

@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public override void CreateView(FluxView myView)
         {
             MediaView mediaView = new MediaView(ViewModel as MultiViewModel);
-            mediaView.CreateViews((object)myView);
+            mediaView.CreateViews(myView);
             MainView = mediaView;
         }
 

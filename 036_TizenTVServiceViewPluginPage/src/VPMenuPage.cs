@@ -50,7 +50,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public override void CreateView(FluxView myView)
         {
             MenuView view = new MenuView(ViewModel as SystemMultiLayerViewModel);
-            view.CreateViews((object)myView);
+            view.CreateViews(myView);
             // Reset with false once the views exist, before the view becomes MainView.
             view.ResetView(false);
             MainView = view;

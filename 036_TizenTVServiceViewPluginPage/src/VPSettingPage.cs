@@ -50,7 +50,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public override void CreateView(FluxView myView)
         {
             SettingView view = new SettingView(ViewModel as SystemMultiLayerViewModel);
-            view.CreateViews((object)myView);
+            view.CreateViews(myView);
             // Reset with false right after the views are created, as the menu page does.
             view.ResetView(false);
             MainView = view;
