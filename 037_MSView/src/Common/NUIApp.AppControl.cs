@@ -57,7 +57,7 @@ namespace MSView.Common
             // other value, including a missing key, is taken as cancel.
             if (e.ReceivedAppControl?.CallerApplicationId == "org.tizen.alert-syspopup")
             {
-                ((AppControl)e.ReceivedAppControl).ExtraData.TryGet("button", out string buttonNumber);
+                e.ReceivedAppControl.ExtraData.TryGet("button", out string buttonNumber);
                 if (buttonNumber != "0")
                 {
                     FSLogger.Error("Cancel syspopup");
@@ -70,7 +70,7 @@ namespace MSView.Common
                     // even if a later check stops the launch.
                     CreateMultiviewBootFile();
                     KPIManager.API.SendKPIStartMultiview(MVLaunchData.MVLaunchBy.BigNoti,
-                        string.Empty, ((AppControl)e.ReceivedAppControl).ExtraData);
+                        string.Empty, e.ReceivedAppControl.ExtraData);
                 }
             }
 
@@ -101,15 +101,15 @@ namespace MSView.Common
                 FSLogger.Error("It is being finalized. Ignore this event");
                 return;
             }
-            ((AppControl)e.ReceivedAppControl).ExtraData.TryGet("VerticalState", out string verticalState);
+            e.ReceivedAppControl.ExtraData.TryGet("VerticalState", out string verticalState);
             // A non-empty VerticalState only updates the rotation preview state and ends handling.
             if (!string.IsNullOrEmpty(verticalState)) //when vertical launch, it went to it
             {
                 Singleton<AutoRotationControl>.GetInstance().SetPreviewLaunchState(verticalState);
                 return;
             }
-            ((AppControl)e.ReceivedAppControl).ExtraData.TryGet("__K_EX_ROTATING_TO", out string rotationInfo);
-            ((AppControl)e.ReceivedAppControl).ExtraData.TryGet("__K_EX_FULLSCREEN_APP", out string rotationFullScreenApp);
+            e.ReceivedAppControl.ExtraData.TryGet("__K_EX_ROTATING_TO", out string rotationInfo);
+            e.ReceivedAppControl.ExtraData.TryGet("__K_EX_FULLSCREEN_APP", out string rotationFullScreenApp);
             // Both rotation keys must be present for this branch to run; a request with only one
             // of them goes down the normal launch path.
             if (!string.IsNullOrEmpty(rotationInfo) && !string.IsNullOrEmpty(rotationFullScreenApp))//from rotation framework call, it will have this data
@@ -137,7 +137,7 @@ namespace MSView.Common
                 }
 
                 //if launch multiview by eden notify and rotation OP comes, launch multiview first.
-                ((AppControl)e.ReceivedAppControl).ExtraData.TryGet("CallerID", out string launchCallerID);
+                e.ReceivedAppControl.ExtraData.TryGet("CallerID", out string launchCallerID);
                 // With a CallerID the request goes on to the normal launch below; without one, the
                 // rotation control launches multiview only for a portrait rotation of the TV
                 // viewer while multiview is stopped.
@@ -149,7 +149,7 @@ namespace MSView.Common
                         return;
                     }
 
-                    Singleton<AutoRotationControl>.GetInstance().SetLaunchMultiview(((AppControl)e.ReceivedAppControl).ExtraData);
+                    Singleton<AutoRotationControl>.GetInstance().SetLaunchMultiview(e.ReceivedAppControl.ExtraData);
                     return;
                 }
             }
@@ -164,7 +164,7 @@ namespace MSView.Common
                 return;
             }
 
-            ((AppControl)e.ReceivedAppControl).ExtraData.TryGet("__K_EX_LAUNCH_REQUESTED_APPID", out string appID);
+            e.ReceivedAppControl.ExtraData.TryGet("__K_EX_LAUNCH_REQUESTED_APPID", out string appID);
             // An Eden notify request that carries an app id is ignored while multiview is not
             // running.
             if (isFinalizeDone && !string.IsNullOrEmpty(appID))
@@ -207,7 +207,7 @@ namespace MSView.Common
                 CreateMultiviewBootFile();
 
                 SendKPIStartMultiview(Singleton<MVInfoController>.GetInstance().LaunchInfo.LaunchBy, e.ReceivedAppControl.CallerApplicationId,
-                ((AppControl)e.ReceivedAppControl).ExtraData);
+                e.ReceivedAppControl.ExtraData);
             }
             else
             {
@@ -219,7 +219,7 @@ namespace MSView.Common
                     return;
                 }
 
-                AppControl.ExtraDataCollection extraData = ((AppControl)e.ReceivedAppControl).ExtraData;
+                AppControl.ExtraDataCollection extraData = e.ReceivedAppControl.ExtraData;
 
                 // An empty extra data collection means a plain relaunch with nothing to act on.
                 if (extraData.Count() == 0)
@@ -271,7 +271,7 @@ namespace MSView.Common
             mobileRequestValue = "";
             launchStyle = "";
 
-            AppControl.ExtraDataCollection extraData = ((AppControl)e.ReceivedAppControl).ExtraData;
+            AppControl.ExtraDataCollection extraData = e.ReceivedAppControl.ExtraData;
 
             args.control = new Dictionary<string, string>();
 
@@ -424,7 +424,7 @@ namespace MSView.Common
                 return false;
             }
 
-            AppControl.ExtraDataCollection extraData = ((AppControl)e.ReceivedAppControl).ExtraData;
+            AppControl.ExtraDataCollection extraData = e.ReceivedAppControl.ExtraData;
             if (extraData == null || extraData.GetKeys() == null)
             {
                 FSLogger.Error("data or keys are null");
@@ -563,7 +563,7 @@ namespace MSView.Common
 
             // A visual controller request without a ScreenEffector key falls through to normal
             // handling; any value it has, known or not, ends the handling.
-            if (!((AppControl)e.ReceivedAppControl).ExtraData.TryGet("ScreenEffector", out string value))
+            if (!e.ReceivedAppControl.ExtraData.TryGet("ScreenEffector", out string value))
             {
                 FSLogger.Error("Invalid Request from " + callerId);
                 return false;

@@ -69,7 +69,7 @@ namespace MSView.Views
                 Focusable = true,
             };
             rootLayout.LayoutParam.ItemGap = 0;
-            ((LayoutItemParam)rootLayout.LayoutParam).Priority = 1;
+            rootLayout.LayoutParam.Priority = 1;
             rootLayout.LayoutParam.Align = Aligns.MiddleCenter;
             // Keys reach this handler because Show makes rootLayout the focused view.
             rootLayout.KeyEvent += OnKeyEvent;

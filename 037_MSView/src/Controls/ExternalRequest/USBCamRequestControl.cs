@@ -46,7 +46,7 @@ namespace MSView.Controls.ExternalRequest
             MVLogger.Error(MVLogger.MVScenario.AC,
                 "ProcessUSBCamAppControl : " + e.ReceivedAppControl.CallerApplicationId);
             
-            AppControl appControl = (AppControl)e.ReceivedAppControl;
+            AppControl appControl = e.ReceivedAppControl;
             AppControl.ExtraDataCollection extras = appControl.ExtraData;
 
             // A request without the "MultiViewControl" key does nothing beyond the log line above.

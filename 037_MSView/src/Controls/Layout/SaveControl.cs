@@ -89,11 +89,11 @@ namespace MSView.Controls.Layout
                 return false;
             }
 
-            var tmpNewDataHash = ((object)newdata).GetHashCode();
+            var tmpNewDataHash = newdata.GetHashCode();
             FSLogger.Error(string.Format("Item Compare : newdataHash : {0}", tmpNewDataHash));
             foreach (var savedata in saveList)
             {
-                var oldDataHash = ((object)savedata).GetHashCode();
+                var oldDataHash = savedata.GetHashCode();
                 FSLogger.Error(string.Format("Item Compare : oldDataHash : {0}", oldDataHash));
                 if (oldDataHash == tmpNewDataHash)
                 {

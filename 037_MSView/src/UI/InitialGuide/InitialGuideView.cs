@@ -230,7 +230,7 @@ namespace MSView.UI.InitialGuide
         {
             viewTimer.Stop();
             viewTimer.Tick -= ViewTimer_Tick;
-            ((Tizen.NUI.BaseHandle)(viewTimer)).Dispose();
+            viewTimer.Dispose();
             viewTimer = null;
         }
 

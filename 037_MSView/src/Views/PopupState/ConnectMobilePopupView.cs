@@ -54,15 +54,15 @@ namespace MSView.Views.PopupState
             // disposed.
             StopScan();
 
-            ((Container)PopupRoot).Remove(connectMobileView);
-            ((View)PopupRoot).Hide();
+            PopupRoot.Remove(connectMobileView);
+            PopupRoot.Hide();
 
             if (connectMobileView != null)
             {
                 connectMobileView.ButtonEvent -= OnButtonEvent;
                 ((View)connectMobileView).KeyEvent -= OnKeyEvent;
                 connectMobileView.HidePopup();
-                ((BaseHandle)connectMobileView).Dispose();
+                connectMobileView.Dispose();
                 connectMobileView = null;
             }
         }
@@ -92,9 +92,9 @@ namespace MSView.Views.PopupState
                     connectMobileView.ButtonEvent += OnButtonEvent;
                     ((View)connectMobileView).KeyEvent += OnKeyEvent;
 
-                    ((Container)PopupRoot).Add(connectMobileView);
-                    ((ComponentBase)PopupRoot).UpdateLayout();
-                    ((View)PopupRoot).Show();
+                    PopupRoot.Add(connectMobileView);
+                    PopupRoot.UpdateLayout();
+                    PopupRoot.Show();
                 }
 
                 FocusManager.Instance.SetCurrentFocusView(connectMobileView);
