@@ -9,20 +9,20 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
     {
         public PConScreenIconOverlayColor()
         {
-            this.ColorPresetSet[StateUtility.Normal] = (object)"CC_Basic1100";
-            this.ColorPresetSet[StateUtility.Selected] = (object)"CC_Basic2100";
+            this.ColorPresetSet[StateUtility.Normal] = "CC_Basic1100";
+            this.ColorPresetSet[StateUtility.Selected] = "CC_Basic2100";
             // A disabled icon shares the normal colour unless it is focused, when it takes the
             // focused colour.
-            this.ColorPresetSet[StateUtility.Disabled] = (object)"CC_Basic1100";
-            this.ColorPresetSet[StateUtility.NormalFocused] = (object)"CC_Basic2100";
-            this.ColorPresetSet[StateUtility.SelectedFocused] = (object)"CC_Basic2100";
-            this.ColorPresetSet[StateUtility.DisabledFocused] = (object)"CC_Basic2100";
-            this.ColorPresetSet[StateUtility.NormalChecked] = (object)"CC_Basic1100";
-            this.ColorPresetSet[StateUtility.SelectedChecked] = (object)"CC_Basic2100";
-            this.ColorPresetSet[StateUtility.DisabledChecked] = (object)"CC_Basic1100";
-            this.ColorPresetSet[StateUtility.NormalFocusedChecked] = (object)"CC_Basic2100";
-            this.ColorPresetSet[StateUtility.SelectedFocusedChecked] = (object)"CC_Basic2100";
-            this.ColorPresetSet[StateUtility.DisabledFocusedChecked] = (object)"CC_Basic2100";
+            this.ColorPresetSet[StateUtility.Disabled] = "CC_Basic1100";
+            this.ColorPresetSet[StateUtility.NormalFocused] = "CC_Basic2100";
+            this.ColorPresetSet[StateUtility.SelectedFocused] = "CC_Basic2100";
+            this.ColorPresetSet[StateUtility.DisabledFocused] = "CC_Basic2100";
+            this.ColorPresetSet[StateUtility.NormalChecked] = "CC_Basic1100";
+            this.ColorPresetSet[StateUtility.SelectedChecked] = "CC_Basic2100";
+            this.ColorPresetSet[StateUtility.DisabledChecked] = "CC_Basic1100";
+            this.ColorPresetSet[StateUtility.NormalFocusedChecked] = "CC_Basic2100";
+            this.ColorPresetSet[StateUtility.SelectedFocusedChecked] = "CC_Basic2100";
+            this.ColorPresetSet[StateUtility.DisabledFocusedChecked] = "CC_Basic2100";
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
         public static void RegisterPresets()
         {
             // ColorPreset
-            ColorPresetManager.RegisterColorPreset("CP_Workspace_OverlayColor", (ColorPreset)new PConScreenIconOverlayColor());
+            ColorPresetManager.RegisterColorPreset("CP_Workspace_OverlayColor", new PConScreenIconOverlayColor());
 
             // ColorChip
             ColorChipTable.Instance.UpdateColorChipTable(ResourcePConScreen.GetImageResource("HomeCustom_ColorTable.json"));

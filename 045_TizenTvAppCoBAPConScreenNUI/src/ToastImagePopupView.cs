@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
 
         private ToastImagePopupView()
         {
-            timer = new Tizen.NUI.Timer((uint)15000);
+            timer = new Tizen.NUI.Timer(15000);
             timer.Tick += OnToastPopupTimerTick;
         }
 
