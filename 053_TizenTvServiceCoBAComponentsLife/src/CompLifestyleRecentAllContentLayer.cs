@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.CoBA.Components.LifeStyle
         public override void Run(int syncCount = 0)
         {
             base.Run(syncCount);
-            serviceCommand = Core.ServiceManager.GetInstance().RegisterCommand("LifestyleFrameRecentRowUpdateCommand", "Lifestyle Frame Recent All Layer Component", (Core.IHandleService)this);
+            serviceCommand = Core.ServiceManager.GetInstance().RegisterCommand("LifestyleFrameRecentRowUpdateCommand", "Lifestyle Frame Recent All Layer Component", this);
         }
 
         /// <summary>
