@@ -274,13 +274,13 @@ namespace ContentsBrowser
                 kpiData["btn_pos"] = "";
                 for (int i = 0; i < kpiJson.Count; i++)
                 {
-                    kpiData["btn_title"] = ((Object)(kpiJson[i]["appId"])).ToString();
-                    kpiData["btn_action"] = "preference:" + ((Object)(kpiJson[i]["checked"])).ToString();
+                    kpiData["btn_title"] = kpiJson[i]["appId"].ToString();
+                    kpiData["btn_action"] = "preference:" + kpiJson[i]["checked"].ToString();
                     // The viewing-agreement flag is compared as the string "true". Only with that
                     // consent is the app title added and the VW_ event used.
                     if (DeviceInfo.Instance.ViewingAgree == "true")
                     {
-                        kpiData["entity_id"] = Utility.GetAppTitle(((Object)(kpiJson[i]["appId"])).ToString());
+                        kpiData["entity_id"] = Utility.GetAppTitle(kpiJson[i]["appId"].ToString());
                         kpiData["track_info"] = "";
                         CBKPILogger.AddEventLog("VW_BUTTON_CLICK", kpiData);
                     }

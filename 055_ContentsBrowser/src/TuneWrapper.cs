@@ -137,7 +137,7 @@ namespace ContentsBrowser
                                 // Each entry is converted with ToString, so numeric JSON values
                                 // become strings like the plugin's own list.
                                 for (int i = 0; i < tempList.Count; ++i)
-                                    list?.Add(((object)(tempList[i])).ToString());
+                                    list?.Add(tempList[i].ToString());
                             }
                             IsUsedCacheMap = true;// TV250_Support_RemoteHandling
                         }
@@ -186,7 +186,7 @@ namespace ContentsBrowser
                                 FSLogger.InfoC(LogClass.CB_APP + "cachechannellist = %s1" + LogClass.END, json != null ? json.ToString() : null);
                                 SafeJsonElement tempList = json.GetValue("source_ids");
                                 for (int i = 0; i < tempList.Count; ++i)
-                                    list?.Add(((object)(tempList[i])).ToString());
+                                    list?.Add(tempList[i].ToString());
                             }
                             IsUsedCacheMap = true;// TV250_Support_RemoteHandling
                         }
