@@ -763,10 +763,10 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 listUnitPadding = value;
                 // If the padding is updated dynamically, left and right will be updated at the following code.
-                scrollableView.ListPadding.Left = DisplayMetrics.Instance.UnitToPixel((int)listUnitPadding.Start);
-                scrollableView.ListPadding.Right = DisplayMetrics.Instance.UnitToPixel((int)listUnitPadding.End);
-                scrollableView.ListPadding.Top = DisplayMetrics.Instance.UnitToPixel((int)listUnitPadding.Top);
-                scrollableView.ListPadding.Bottom = DisplayMetrics.Instance.UnitToPixel((int)listUnitPadding.Bottom);
+                scrollableView.ListPadding.Left = DisplayMetrics.Instance.UnitToPixel(listUnitPadding.Start);
+                scrollableView.ListPadding.Right = DisplayMetrics.Instance.UnitToPixel(listUnitPadding.End);
+                scrollableView.ListPadding.Top = DisplayMetrics.Instance.UnitToPixel(listUnitPadding.Top);
+                scrollableView.ListPadding.Bottom = DisplayMetrics.Instance.UnitToPixel(listUnitPadding.Bottom);
                 scrollableView.NeedUpdate = true;
             }
         }
@@ -1367,7 +1367,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // The arrow is centred vertically on the first row of items. Example: viewArea at y 0,
             // top padding 0 and a 300-pixel item gives a centre of 150. An 80-pixel arrow is then
             // placed at 110. The item height is in units and is converted to pixels.
-            float itemCenterY = viewArea.PositionY + DisplayMetrics.Instance.UnitToPixel((int)listUnitPadding.Top) + DisplayMetrics.Instance.UnitToPixel(itemHeight) / 2;
+            float itemCenterY = viewArea.PositionY + DisplayMetrics.Instance.UnitToPixel(listUnitPadding.Top) + DisplayMetrics.Instance.UnitToPixel(itemHeight) / 2;
             offsetY = itemCenterY - (MouseArrow.Instance.SizeHeight / 2);
         }
 
