@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.Seal
         {
             // Messages are routed by their "req" value; a message with no handler for that name is
             // dropped without any error.
-            string rsp_name = ((Object)RetValue["req"]).ToString();
+            string rsp_name = RetValue["req"].ToString();
             SealLogger.D("SealDmr - DmrCallback req = " + rsp_name);
 
             // Only the "rsp" part is passed to the handler, so handlers never see "req" or any

@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.Seal
         private static string CWCallback(JsonData RetValue)
         {
             // This throws if the message has no "rsp.result", and then no subscriber is called.
-            string result = ((object)RetValue["rsp"]["result"]).ToString();
+            string result = RetValue["rsp"]["result"].ToString();
             SealLogger.D("EBHelper - CWCallback result = " + result);
 
             foreach (var CbFunction in CWCallbackList)

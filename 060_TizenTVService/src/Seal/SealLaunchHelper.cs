@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.Seal
         {
             try
             {
-                SealLogger.D("SealLaunchHelper - Callback RetValue = " + ((Object)RetValue).ToString());
+                SealLogger.D("SealLaunchHelper - Callback RetValue = " + RetValue.ToString());
 
                 // Every incoming message goes to the single "launchApp" handler, whatever its
                 // request name.

@@ -214,7 +214,7 @@ namespace Tizen.TV.Service.Seal
             cmdJson["func"] = "GetReqSetup";
             JsonData paramJson = new JsonData();
             // The enum's integer value is sent, e.g. REST_DATA_PROGRAMS as 6.
-            paramJson["reqType"] = (long)Convert.ToUInt32(reqType);
+            paramJson["reqType"] = Convert.ToUInt32(reqType);
             paramJson["reqVersion"] = version;
             paramJson["reqPkgName"] = pkgname;
 
@@ -244,7 +244,7 @@ namespace Tizen.TV.Service.Seal
             cmdJson["module"] = "SearchHelper";
             cmdJson["func"] = "GetReqSetup";
             JsonData paramJson = new JsonData();
-            paramJson["reqType"] = (long)Convert.ToUInt32(reqType);
+            paramJson["reqType"] = Convert.ToUInt32(reqType);
             paramJson["reqVersion"] = version;
 
             cmdJson["params"] = paramJson;
@@ -274,7 +274,7 @@ namespace Tizen.TV.Service.Seal
             cmdJson["module"] = "SearchHelper";
             cmdJson["func"] = "GetReqSetup";
             JsonData paramJson = new JsonData();
-            paramJson["reqType"] = (long)Convert.ToUInt32(reqType);
+            paramJson["reqType"] = Convert.ToUInt32(reqType);
             paramJson["reqVersion"] = version;
 
             cmdJson["params"] = paramJson;
