@@ -225,7 +225,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             if (template != null)
             {
-                imageLayout.Add((View)template.GetTemplateLayout());
+                imageLayout.Add(template.GetTemplateLayout());
             }
             textLayout.Add(mainText);
 
