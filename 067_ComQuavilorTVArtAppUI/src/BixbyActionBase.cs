@@ -173,7 +173,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             ArtLog.I("VoiceAssistantMusic state : " + res);
             if(res == "Running")
             {
-                virtualKey.Send((uint)174, ActionType.PressAndRelease);
+                virtualKey.Send(174, ActionType.PressAndRelease);
             }
         }
 

@@ -891,7 +891,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 Size = new Size(DisplayMetrics.Instance.UnitToPixel(textElement.UnitSizeWidth), DisplayMetrics.Instance.UnitToPixel(textElement.UnitSizeHeight), 0f),
                 Position2D = new Position2D(0, 0),
-                PointSize = (float)Constant.T28,
+                PointSize = Constant.T28,
                 MultiLine = true,
                 HorizontalAlignment = HorizontalAlignment.Begin,
                 VerticalAlignment = VerticalAlignment.Top,

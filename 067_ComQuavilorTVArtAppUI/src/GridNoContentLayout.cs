@@ -49,7 +49,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             {
                 // Keys are CategoryType strings; any type not in the map falls into the catch
                 // block below and is logged, not thrown to the caller.
-                if (categoryTypeToGridNoContent.TryGetValue(((ContentCategory)category).CategoryType, out var type))
+                if (categoryTypeToGridNoContent.TryGetValue(category.CategoryType, out var type))
                 {
                     // Each mapped type must expose a public constructor taking a single Category;
                     // otherwise CreateInstance throws and construction stops here.
@@ -57,12 +57,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 }
                 else
                 {
-                    throw new ArgumentException($"Not supported category type. [{((ContentCategory)category).CategoryType}]");
+                    throw new ArgumentException($"Not supported category type. [{category.CategoryType}]");
                 }
 
                 if (noContentData == null)
                 {
-                    throw new Exception($"Failed to create [{((ContentCategory)category).CategoryType}] GridNoContent instance.");
+                    throw new Exception($"Failed to create [{category.CategoryType}] GridNoContent instance.");
                 }
             }
             catch (Exception e)
@@ -116,7 +116,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // Only the category with ID "MY-C0002" toggles the import button; other categories
             // just relayout and notify.
-            if (((ContentCategory)noContentData.Category).CategoryID == "MY-C0002" && option != null)
+            if (noContentData.Category.CategoryID == "MY-C0002" && option != null)
             {
                 if (IsUSBConnected())
                 {
@@ -175,7 +175,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             CreateLayout_1_3_1_Element(ref layout_1_3);
             // Only the personal-photo category gets a button row; without it the text block is the
             // sole weighted child.
-            if (((ContentCategory)noContentData.Category).CategoryType == "C_MYPHOTOS") // item view - [my photos]
+            if (noContentData.Category.CategoryType == "C_MYPHOTOS") // item view - [my photos]
             {
                 CreateLayout_1_3_2_Element(ref layout_1_3); // Button Area
 
@@ -338,7 +338,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             // Spoken in the order category name, title, description, separated by commas, e.g.
             // "Favourites, No favourites yet, ...".
-            return $"{((ContentCategory)noContentData.Category).CategoryName}, " +
+            return $"{noContentData.Category.CategoryName}, " +
                 $"{noContentData.Title}, " +
                 $"{noContentData.Description}";
         }

@@ -44,7 +44,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
                 // The cast throws if CurrentCategory is not a ContentCategory. This applies only
                 // on the first-entry pass.
-                strTTS += ((DataManagement.ContentCategory)CurrentCategory).CategoryName + ", " + itemCountText + ", ";
+                strTTS += CurrentCategory.CategoryName + ", " + itemCountText + ", ";
             }
 
             // A null content still yields ", " between two empty parts, so the speech is never

@@ -127,7 +127,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             StopPictureSettingTimer();
 
             ArtLog.Error("Start Picture setting timer");
-            timer = new Timer((uint)2000);
+            timer = new Timer(2000);
             timer.Tick += OnPictureSettingTimerTicked;
             timer.Start();
         }

@@ -124,7 +124,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 LogoImageUrl = this.currentCategory.LogoPath,
                 Buttons = new List<ButtonBase>
                 {
-                    (ButtonBase) new DetailViewBasicButton(ArtAppTextResources.Resources.TV_SID_FRAME_CAJUL_GO_TO_COLLECT, DetailViewButtonTypes.GoToCollection, OnButtonClicked)
+                    new DetailViewBasicButton(ArtAppTextResources.Resources.TV_SID_FRAME_CAJUL_GO_TO_COLLECT, DetailViewButtonTypes.GoToCollection, OnButtonClicked)
                 },
                 Description = this.partnerInfo.Description
             };
@@ -329,7 +329,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 descriptionTextBox.HorizontalAlign = HorizontalAlignment.Begin;
                 descriptionTextBox.VerticalAlign = VerticalAlignment.Top;
                 descriptionTextBox.OverflowOption = TextCommon.Overflow.Clip;
-                descriptionTextBox.UnitPadding = new Extents((ushort)0, (ushort)0, (ushort)2, (ushort)2);
+                descriptionTextBox.UnitPadding = new Extents(0, 0, 2, 2);
             }
 
             // More Info button
@@ -402,7 +402,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 descriptionTextBox.HorizontalAlign = HorizontalAlignment.Begin;
                 descriptionTextBox.VerticalAlign = VerticalAlignment.Top;
                 descriptionTextBox.OverflowOption = TextCommon.Overflow.Clip;
-                descriptionTextBox.UnitPadding = new Extents((ushort)0, (ushort)0, (ushort)2, (ushort)2);
+                descriptionTextBox.UnitPadding = new Extents(0, 0, 2, 2);
             }
 
             this.description.ScrollType = TextArea.ScrollTypes.Default;

@@ -35,9 +35,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // The focused image is an overlay of the same size, hidden until focus so that only
             // one of the two icons shows at a time.
             focusedImage = new ImageBox();
-            ((FluxView)focusedImage).UnitSize = this.UnitSize;
-            ((View)focusedImage).Hide();
-            ((Container)this).Add(focusedImage);
+            focusedImage.UnitSize = this.UnitSize;
+            focusedImage.Hide();
+            this.Add(focusedImage);
         }
 
         public void OnBindItemView(SettingListHItem item)
@@ -51,7 +51,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
             // preset from an earlier item that had one.
             if (!String.IsNullOrEmpty(item.OverlayColorPreset))
             {
-                ((Component)focusedImage).ThemeColor["OverlayColor"].ColorPreset = item.OverlayColorPreset;
+                focusedImage.ThemeColor["OverlayColor"].ColorPreset = item.OverlayColorPreset;
             }
 
             Focusable = true;
@@ -79,11 +79,11 @@ namespace Com.Quavilor.TV.ArtApp.UI
         public override void OnFocusGained()
         {
             this.Scale = focusedScale;
-            ((View)focusedImage).Show();
+            focusedImage.Show();
 
             if (GetElement("MainImage") is ImageBox i)
             {
-                ((View)i).Hide();
+                i.Hide();
             }
         }
 
@@ -93,9 +93,9 @@ namespace Com.Quavilor.TV.ArtApp.UI
 
             if (GetElement("MainImage") is ImageBox i)
             {
-                ((View)i).Show();
+                i.Show();
             }
-            ((View)focusedImage).Hide();
+            focusedImage.Hide();
         }
     }
 
@@ -153,13 +153,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
             UnitSize = SettingViewDefines.ListHItemViewTypeToUnitSize[SettingListHItemViewTypes.UserBGTile];
 
             userIcon = new ImageBox();
-            ((FluxView)userIcon).UnitSize = new UnitSize(4, 4);
+            userIcon.UnitSize = new UnitSize(4, 4);
             userIcon.ResourceUrl = UIUtil.GetResourcePath("ambient/style/lifestyle_style_icon_user.svg");
-            ((FluxView)userIcon).PositionUsesPivotPoint = true;
-            ((View)userIcon).ParentOrigin = ParentOrigin.Center;
-            ((FluxView)userIcon).PivotPoint = PivotPoint.Center;
-            ((Container)this).Add(userIcon);
-            ((View)userIcon).RaiseToTop();
+            userIcon.PositionUsesPivotPoint = true;
+            userIcon.ParentOrigin = ParentOrigin.Center;
+            userIcon.PivotPoint = PivotPoint.Center;
+            this.Add(userIcon);
+            userIcon.RaiseToTop();
         }
 
         public void OnBindItemView(SettingListHItem item)
