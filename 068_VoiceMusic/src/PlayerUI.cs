@@ -32,7 +32,7 @@ namespace VoiceMusic
     private bool m_bPopupVisible;
 
     //time update
-    Tizen.NUI.Timer m_positionAutoUpdateTimer = new Tizen.NUI.Timer((uint)0);
+    Tizen.NUI.Timer m_positionAutoUpdateTimer = new Tizen.NUI.Timer(0);
 
     //event
     public event EventHandler<GuiEventArgs> guiEvent;
@@ -346,7 +346,7 @@ namespace VoiceMusic
     {
       // One-second interval, matching the 1000 ms the tick handler adds to the position, so the
       // shown time advances in real time between device updates.
-      uint timeoutMillis = (uint)1000;
+      uint timeoutMillis = 1000;
       Log.Info(LogTag, "timeoutMillis:" + timeoutMillis.ToString());
       m_positionAutoUpdateTimer.Interval = timeoutMillis;
       m_positionAutoUpdateTimer.Start();
