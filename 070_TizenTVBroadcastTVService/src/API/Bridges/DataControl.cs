@@ -73,12 +73,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             // The status slot is pushed first in every call; it keeps -1 if the service never
             // writes it.
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             // Results land in locals first, so the caller's ref argument keeps its old value when
             // the call fails.
             var res_mode = CaptionDataMode.Invalid;
-            m_helper.PushOut(new ValueWrapper((void*)&res_mode, typeof(CaptionDataMode)));
+            m_helper.PushOut(new ValueWrapper(&res_mode, typeof(CaptionDataMode)));
 
             // The method name and the function code are both sent and must refer to the same
             // function.
@@ -101,7 +101,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             using MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             m_helper.PushIn(index);
 
@@ -120,13 +120,13 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             using MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             // Both results are copied out only together, and only on success.
             var res_language = LanguageCode.Unknown;
             uint res_index = 0;
-            m_helper.PushOut(new ValueWrapper((void*)&res_language, typeof(LanguageCode)));
-            m_helper.PushOut(new ValueWrapper((void*)&res_index, typeof(uint)));
+            m_helper.PushOut(new ValueWrapper(&res_language, typeof(LanguageCode)));
+            m_helper.PushOut(new ValueWrapper(&res_index, typeof(uint)));
 
             if (m_helper.Run(tvsConnection, interfaceName, "GetCurrentHybridSBT", (Int32)FunctionCode.GetCurrentHybridSBT))
             {

@@ -61,14 +61,14 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             // The current value is sent in and a separate local receives the answer, so the ref
             // argument changes only if the call succeeds.
             bool param_childLocked = childLocked;
             bool res_childLocked = false;
             m_helper.PushIn(param_childLocked);
-            m_helper.PushOut(new ValueWrapper((void*)&res_childLocked, typeof(bool)));
+            m_helper.PushOut(new ValueWrapper(&res_childLocked, typeof(bool)));
 
             if (!m_helper.Run(tvsConnection, interfaceName, "FlagTempUnblockedValsalinChildLock", (Int32)FunctionCode.FlagTempUnblockedValsalinChildLock))
             {

@@ -67,10 +67,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             int res_value = 0;
-            m_helper.PushOut(new ValueWrapper((void*)&res_value, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_value, typeof(int)));
 
             if (m_helper.Run(tvsConnection, interfaceName, "GetReferenceCount", (Int32)FunctionCode.GetReferenceCount)) value = res_value;
             else

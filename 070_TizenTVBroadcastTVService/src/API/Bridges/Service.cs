@@ -75,7 +75,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             m_helper.PushIn(criteria);
             // The service object is pushed as an output and filled in place; after a failed call
             // it may be partly written.
@@ -98,11 +98,11 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             m_helper.PushIn(criteria);
             // The count goes through a local, so Count keeps its old value when the call fails.
             int count = 0;
-            m_helper.PushOut(new ValueWrapper((void*)&count, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&count, typeof(int)));
 
             if (!m_helper.Run(tvsConnection, interfaceName, "GetServiceCount", (Int32)FunctionCode.GetServiceCount))
             {
@@ -125,7 +125,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             // The whole list goes out in one call; whether an empty list is accepted is up to the
             // service.
             m_helper.PushIn(services);
@@ -148,7 +148,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             m_helper.PushIn(criteria);
             m_helper.PushIn(forceDelete);
 

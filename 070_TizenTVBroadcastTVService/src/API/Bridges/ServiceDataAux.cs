@@ -72,14 +72,14 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             // The service id follows the profiling prefix, so the argument order is status,
             // profile, sub id, service id, then outputs.
             m_helper.PushIn(serviceId);
             // On failure size is left unchanged, and -1 is returned.
             var res_size = (uint)0;
-            m_helper.PushOut(new ValueWrapper((void*)&res_size, typeof(uint)));
+            m_helper.PushOut(new ValueWrapper(&res_size, typeof(uint)));
 
 
             if (m_helper.Run(tvsConnection, interfaceName, "SizeOfAudio", (Int32)FunctionCode.SizeOfAudio)) size = res_size;
@@ -102,7 +102,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             m_helper.PushIn(serviceId);
             m_helper.PushIn(index);
@@ -125,11 +125,11 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             m_helper.PushIn(serviceId);
             var res_size = (uint)0;
-            m_helper.PushOut(new ValueWrapper((void*)&res_size, typeof(uint)));
+            m_helper.PushOut(new ValueWrapper(&res_size, typeof(uint)));
 
 
             if (m_helper.Run(tvsConnection, interfaceName, "SizeOfHybridSBT", (Int32)FunctionCode.SizeOfHybridSBT))
@@ -149,14 +149,14 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             MarshalHelperProxy m_helper = new MarshalHelperProxy();
 
-            m_helper.PushOut(new ValueWrapper((void*)&res_rtn, typeof(int)));
+            m_helper.PushOut(new ValueWrapper(&res_rtn, typeof(int)));
             _AddInterfaceProfiling(m_helper);
             m_helper.PushIn(serviceId);
             m_helper.PushIn(index);
             // This starts at Undefined, while GetCurrentHybridSBT starts at Unknown; either way it
             // is copied out only on success.
             var res_language = LanguageCode.Undefined;
-            m_helper.PushOut(new ValueWrapper((void*)&res_language, typeof(LanguageCode)));
+            m_helper.PushOut(new ValueWrapper(&res_language, typeof(LanguageCode)));
             // hybridSbt is filled in place, after the language output, so the order of the outputs
             // must match the service.
             m_helper.PushOut(hybridSbt);

@@ -59,7 +59,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             // pointer stays valid only while this method is running.
             unsafe
             {
-                helper.PushOut(new ValueWrapper((void*)&rtn, typeof(int)));
+                helper.PushOut(new ValueWrapper(&rtn, typeof(int)));
             }
 
             // The push order sets the argument layout: result slot first, then the service id,
