@@ -163,7 +163,7 @@ namespace MimeVex.STComponent.CustomCard
         public ImageBox ErrorIcon => this.GetElement("errorIcon") as ImageBox;
         private Loading LoadingIcon => this.GetElement("loading") as Loading;
         private ImageBox NoThumbnail => this.GetElement("noThumbnail") as ImageBox;
-        private LottieAnimationView IconAnimation => ((View)this.GetElement("deviceIcon")).FindChildByName("deviceAnimation") as LottieAnimationView;
+        private LottieAnimationView IconAnimation => this.GetElement("deviceIcon").FindChildByName("deviceAnimation") as LottieAnimationView;
         private Layout InfoArea => this.GetElement("InfoArea") as Layout;
         private Layout VideoArea => this.GetElement("VideoArea") as Layout;
         public IDynamicItemViewModel DataContext { get => dataContext; set => this.BindData(value); }

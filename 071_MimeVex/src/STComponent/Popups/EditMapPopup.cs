@@ -105,7 +105,7 @@ namespace MimeVex.STComponent.Popups
             subLayout_01.LayoutParam.Padding.All = 0;
             // Icon width 5 + gap 1 + text width 97 = 103, matching the minimum width of the first
             // text box.
-            subLayout_01.UnitMargin = (ushort)0;
+            subLayout_01.UnitMargin = 0;
             subLayout_01.LayoutParam.ItemGap = 1;
             var imagebox_01 = new ImageBox()
             {

@@ -309,7 +309,7 @@ namespace MimeVex.STComponent.Popups
                 Logger.Info($"Current [{e.Current?.Name} - {e.Current?.GetType()}] - Previous [{e.Previous?.Name} - {e.Previous?.GetType()}]");
             }
 
-            if (!e.Current.Name.StartsWith("Item0-") || !((object)e.Current).GetType().Equals(typeof(TextTileSingleLine)))
+            if (!e.Current.Name.StartsWith("Item0-") || !e.Current.GetType().Equals(typeof(TextTileSingleLine)))
             {
                 Logger.Info("Focus out from optionlist!!!");
                 this.Deactivate();

@@ -287,7 +287,7 @@ namespace MimeVex.Settings.SettingsLayout
         {
             if (sender is SettingsListCard card)
             {
-                ClickButton(((View)card).Name);
+                ClickButton(card.Name);
             }
 
         }
@@ -303,7 +303,7 @@ namespace MimeVex.Settings.SettingsLayout
             {
                 if (source is SettingsListCard card)
                 {
-                    ClickButton(((View)card).Name);
+                    ClickButton(card.Name);
                     return true;
                 }
             }

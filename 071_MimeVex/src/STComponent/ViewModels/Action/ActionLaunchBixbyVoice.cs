@@ -149,7 +149,7 @@ namespace MimeVex.STComponent.ViewModels.Action
                     launchBixbyCallbacks[newId] = NativeCallback<Sso.GetUserJsonInfoCallback>
                         .RegisterBy(handle =>
                         {
-                            if (Sso.GetUserJsonInfo(handle, (IntPtr)newId) == SsoErrorCode.SsoErrorNone)
+                            if (Sso.GetUserJsonInfo(handle, newId) == SsoErrorCode.SsoErrorNone)
                             {
                                 return handle;
                             }
