@@ -526,7 +526,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 int ret = Vconf.SetInt("memory/eden/move_mode", (bool)movingState ? 1 : 0);
                 if(ret != 0)
                 {
-                    FSLogger.ErrorC("Vconf.SetInt(memory/eden/move_mode) error. ret: %d1", (long)ret);
+                    FSLogger.ErrorC("Vconf.SetInt(memory/eden/move_mode) error. ret: %d1", ret);
                 }
 
             }
@@ -817,7 +817,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         // 5760 < 7560, which is not.
                         if (max * 3 >= min * 7)
                         {
-                            FSLogger.ErrorC("windowSize[%d1x%d2], isWideWindow[T]", (long)size.Width, (long)size.Height);
+                            FSLogger.ErrorC("windowSize[%d1x%d2], isWideWindow[T]", size.Width, size.Height);
                             isWideWindow = true;
                         }
                     }
