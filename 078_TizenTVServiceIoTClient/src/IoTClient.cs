@@ -156,7 +156,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 throw new ClientException("Place ID[" + placeId + "] is Invalid.");
             }
-            return (IPlace)place;
+            return place;
         }
         public IGroup FindGroup(String groupId)
         {
@@ -166,7 +166,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 throw new ClientException("Group ID[" + groupId + "] is Invalid.");
             }
-            return (IGroup)group;
+            return group;
         }
         public IDevice FindDevice(String deviceId)
         {
@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 throw new ClientException("Device ID[" + deviceId + "] is Invalid.");
             }
-            return (IDevice)device;
+            return device;
         }
         public IMode FindMode(String modeId)
         {
@@ -187,7 +187,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 throw new ClientException("Mode ID[" + modeId + "] is Invalid.");
             }
-            return (IMode)mode;
+            return mode;
         }
         public IEnumerable<string> ConnectedDeviceTypes
         {
