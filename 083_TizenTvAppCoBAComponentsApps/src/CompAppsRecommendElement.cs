@@ -42,12 +42,12 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
             // Both listeners are keyed by the same instance id and are removed again in the
             // finalizer.
-            Singleton<WebAppCommon>.GetInstance().RegisterListenerByStoreId(parent.InstanceID, (IChangedWebAppListener)this);
+            Singleton<WebAppCommon>.GetInstance().RegisterListenerByStoreId(parent.InstanceID, this);
             Singleton<AppsRecommendManager>.GetInstance().RegisterAppUpdateListner(parent.InstanceID, this);
         }
 
         ~CompAppsRecommendElement() {
-            Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(parent.InstanceID, (IChangedWebAppListener)this);
+            Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(parent.InstanceID, this);
             Singleton<AppsRecommendManager>.GetInstance().UnRegisterAppUpdateListener(parent.InstanceID, this);
         }
 
