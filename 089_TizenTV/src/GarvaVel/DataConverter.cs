@@ -90,8 +90,8 @@ namespace Tizen.TV.GarvaVel
                 foreach (var obj in jsonArray)
                 {
                     var room = new Room();
-                    room.Id = ((object)obj[PropertyKey.RoomId]).ToString();
-                    room.Name = ((object)obj[PropertyKey.RoomName]).ToString();
+                    room.Id = obj[PropertyKey.RoomId].ToString();
+                    room.Name = obj[PropertyKey.RoomName].ToString();
                     room.LocationId = endpoint.GetExtraData(PropertyKey.LocationId);
                     // A room with an empty id is keyed by its location id, so a second such room
                     // in the same location replaces the first.
@@ -271,7 +271,7 @@ namespace Tizen.TV.GarvaVel
 
             foreach (var obj in JArray.Parse(favoritesJson))
             {
-                var fav = new Favorite(((object)obj).ToString());
+                var fav = new Favorite(obj.ToString());
                 favDict[fav.Id] = fav;
                 Logger.Info("Favorite converted. Id: " + fav.Id + ", LocId: " + fav.LocationId);
             }
@@ -290,7 +290,7 @@ namespace Tizen.TV.GarvaVel
             {
                 try
                 {
-                    var life = LifeFactory.Create(((object)obj).ToString());
+                    var life = LifeFactory.Create(obj.ToString());
                     lifeDict[life.InstalledAppId] = life;
                     Logger.Info("Life converted. InstalledAppId: " + life.InstalledAppId + ", LocId: " + life.LocationId);
                 }
