@@ -222,7 +222,7 @@ namespace Tizen.TV.Service.Cms
                 fn.SetParamInt("Timestamp", timestamp);
 
                 PisaIPCFuncResult fnResult = new PisaIPCFuncResult();
-                proxy.CallFunctionResult((object)fn, (object)fnResult);
+                proxy.CallFunctionResult(fn, fnResult);
 
                 CSLogger.Info("result = " + fnResult.GetResult().ToString());
 
