@@ -327,8 +327,8 @@ namespace Tizen.TV.Service.MyContents
                 // Event 20 carries byte counts for the file being copied; they are parsed through
                 // ToString with the invariant culture so a value arriving as a JSON number or as a
                 // string yields the same long.
-                totalFileSize = long.Parse(((object)jsonData["param_share_current_file_size"]).ToString(), CultureInfo.InvariantCulture);
-                doneFileSize = long.Parse(((object)jsonData["param_share_progress_file_size"]).ToString(), CultureInfo.InvariantCulture);
+                totalFileSize = long.Parse(jsonData["param_share_current_file_size"].ToString(), CultureInfo.InvariantCulture);
+                doneFileSize = long.Parse(jsonData["param_share_progress_file_size"].ToString(), CultureInfo.InvariantCulture);
                 MCLogger.E("doneFileSize = " + doneFileSize.ToString());
                 MCLogger.E("totalFileSize = " + totalFileSize.ToString());
                 // Fraction of the current file done, later floored to a whole percent. Example:
@@ -358,8 +358,8 @@ namespace Tizen.TV.Service.MyContents
 
             // The multi-file events always carry total and done counts, so these are parsed before
             // the event type is checked and every event refreshes the "x of y" text.
-            totalCount = int.Parse(((object)jsonData["param_share_total_file_count"]).ToString(), CultureInfo.InvariantCulture);
-            doneCount = int.Parse(((object)jsonData["param_share_done_file_count"]).ToString(), CultureInfo.InvariantCulture);
+            totalCount = int.Parse(jsonData["param_share_total_file_count"].ToString(), CultureInfo.InvariantCulture);
+            doneCount = int.Parse(jsonData["param_share_done_file_count"].ToString(), CultureInfo.InvariantCulture);
             MCLogger.E("doneCount = " + doneCount.ToString());
 
             //first line
@@ -473,8 +473,8 @@ namespace Tizen.TV.Service.MyContents
             }
             else if (eventType == 20)
             {
-                totalFileSize = long.Parse(((object)jsonData["param_share_current_file_size"]).ToString(), CultureInfo.InvariantCulture);
-                doneFileSize = long.Parse(((object)jsonData["param_share_progress_file_size"]).ToString(), CultureInfo.InvariantCulture);
+                totalFileSize = long.Parse(jsonData["param_share_current_file_size"].ToString(), CultureInfo.InvariantCulture);
+                doneFileSize = long.Parse(jsonData["param_share_progress_file_size"].ToString(), CultureInfo.InvariantCulture);
                 MCLogger.E("doneFileSize = " + doneFileSize.ToString());
                 MCLogger.E("totalFileSize = " + totalFileSize.ToString());
                 float shareFileSizeProgress = doneFileSize / (float)(totalFileSize * 1.0);

@@ -397,7 +397,7 @@ namespace Tizen.TV.Service.MyContents
             // Extents order is start, end, top, bottom, so only the left and right edges are
             // padded.
             descripText.UnitPadding = new Extents((ushort)MCOSDDefines.POPUP_RIGHT_CUSTOM_PADDING,
-                                                    (ushort)MCOSDDefines.POPUP_RIGHT_CUSTOM_PADDING, (ushort)0, (ushort)0);
+                                                    (ushort)MCOSDDefines.POPUP_RIGHT_CUSTOM_PADDING, 0, 0);
             customerLayout.Add(descripText);
             dividLayout = new Layout(LayoutTypes.LayoutLinear)
             {
@@ -526,7 +526,7 @@ namespace Tizen.TV.Service.MyContents
             deviceListView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToExtra;
             deviceListView.ItemClickEvent += deviceListViewItemClickEvent;
             deviceListView.ListEvent += listViewListEvent;
-            deviceListView.Padding=new Extents((ushort)5, (ushort)0, (ushort)0, (ushort)0);
+            deviceListView.Padding=new Extents(5, 0, 0, 0);
             deviceListView.ScrollbarGap = 4;
 
             deviceListView.Show();

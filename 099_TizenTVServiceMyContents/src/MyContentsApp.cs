@@ -343,7 +343,7 @@ namespace Tizen.TV.Service.MyContents
         /// </summary>
         private void Instance_TouchEvent(object sender, global::Tizen.NUI.Window.TouchEventArgs e)
         {
-            PointStateType touchState = e.Touch.GetState((uint)0);
+            PointStateType touchState = e.Touch.GetState(0);
 
             MCLogger.E(string.Format("Mouse Touch state: [{0}]", touchState));
 
