@@ -56,7 +56,7 @@ namespace MultiViewSetupApp
             rootLayout = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.LayoutFrame)
             {
                 Name = "PopupRootLayout",
-                BackgroundColor = Utility.Hex2Color((uint)0x131d22, 0.4F),
+                BackgroundColor = Utility.Hex2Color(0x131d22, 0.4F),
                 ClippingMode = ClippingModeType.ClipToBoundingBox,
                 Focusable = true,
             };

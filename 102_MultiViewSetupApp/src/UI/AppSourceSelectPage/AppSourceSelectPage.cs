@@ -178,7 +178,7 @@ namespace MultiViewSetupApp.UI.AppSourceSelectPage
             FSLogger.Error("CreateButtonsLayout() Start");
 
             GetAreaLayout("BUTTONS").Name = "LayoutSelectButton";
-            ((FluxView)GetAreaLayout("BUTTONS")).UnitSizeHeight = 17;
+            GetAreaLayout("BUTTONS").UnitSizeHeight = 17;
             // Exact policy keeps the button row at its fixed 17 units instead of taking a weighted
             // share.
             GetAreaLayout("BUTTONS").LayoutParam.HeightResizePolicy = ResizePolicyTypes.Exact;

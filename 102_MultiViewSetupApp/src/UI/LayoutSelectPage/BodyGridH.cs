@@ -24,7 +24,7 @@ namespace MultiViewSetupApp.UI.LayoutSelectPage
 			this.MinimumUnitSize = new UnitSize(135, 40);
 			// Padding order is start, end, top, bottom, so items sit 13 units in from the start
 			// and 3 below the top.
-			this.Padding = new Extents((ushort)13, (ushort)0, (ushort)3, (ushort)0);
+			this.Padding = new Extents(13, 0, 3, 0);
 			this.ColumnGap = 5;
 			this.MouseArrowEnabled = false;
 			// The grid takes its width from its content rather than from its parent.

@@ -28,7 +28,7 @@ namespace MultiViewSetupApp.UI.LayoutSelectPage
             this.MaximumUnitSize = new UnitSize(133, 155);
             this.MinimumUnitSize = new UnitSize(133, 40);
             // Padding order is start, end, top, bottom: 7 in from the start, 4 below the top.
-            this.Padding = new Extents((ushort)7, (ushort)0, (ushort)4, (ushort)0);
+            this.Padding = new Extents(7, 0, 4, 0);
             this.ColumnGap = 5;
             this.RowGap = 5;
             this.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchContent;
