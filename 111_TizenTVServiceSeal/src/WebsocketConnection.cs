@@ -539,7 +539,7 @@ namespace Tizen.TV.Service.Seal
                         }
                         else
                         {
-                            strResultRet = ((Object)JObjectSyncModeRsp.GetValue("rsp")).ToString();
+                            strResultRet = JObjectSyncModeRsp.GetValue("rsp").ToString();
                         }
 
                         SealLogger.E("WebsocketConnection -  Main thread SendSync Ret = " + strResultRet);
@@ -599,7 +599,7 @@ namespace Tizen.TV.Service.Seal
                         }
                         else
                         {
-                            strResultRet = ((Object)JObjectSyncModeRspA.GetValue("rsp")).ToString();
+                            strResultRet = JObjectSyncModeRspA.GetValue("rsp").ToString();
                         }
 
                         SealLogger.E("WebsocketConnection -  Other thread SendSync Ret = " + strResultRet);
@@ -794,17 +794,17 @@ namespace Tizen.TV.Service.Seal
 
                 // These three message kinds run their handler on the thread pool instead of the UI
                 // scheduler. For "csfRequestList" the lookup still uses "id", not "req".
-                if (response.ContainsKey("req") && ((Object)response["req"]).ToString() == "csfRequestList" ||
-                     response.ContainsKey("id") && ((Object)response["id"]).ToString() == "RestResponse" ||
-                     response.ContainsKey("id") && ((Object)response["id"]).ToString() == "SearchHelperResponse")
+                if (response.ContainsKey("req") && response["req"].ToString() == "csfRequestList" ||
+                     response.ContainsKey("id") && response["id"].ToString() == "RestResponse" ||
+                     response.ContainsKey("id") && response["id"].ToString() == "SearchHelperResponse")
                 {
                     Task.Factory.StartNew(() => {
 
-                        SealLogger.E("WebsocketConnection - StartReceive received id = " + ((Object)response.GetValue("id")).ToString());
-                        if (RegistedCallback.ContainsKey(((Object)response.GetValue("id")).ToString()))
+                        SealLogger.E("WebsocketConnection - StartReceive received id = " + response.GetValue("id").ToString());
+                        if (RegistedCallback.ContainsKey(response.GetValue("id").ToString()))
                         {
                             SealLogger.D("StartReceive - RegistedCallback!");
-                            RegistedCallback[((Object)response.GetValue("id")).ToString()](response);
+                            RegistedCallback[response.GetValue("id").ToString()](response);
 
                         }
                         else
@@ -827,22 +827,22 @@ namespace Tizen.TV.Service.Seal
                         LitJson.JsonData res2 = task.Result;
 
                         SealLogger.D("sendDataToMainThread res2 = "+ res2.ToString());
-                        SealLogger.E("WebsocketConnection - StartReceive received id = " + ((Object)res2.GetValue("id")).ToString());
-                        if (RegistedCallback.ContainsKey(((Object)res2.GetValue("id")).ToString()))
+                        SealLogger.E("WebsocketConnection - StartReceive received id = " + res2.GetValue("id").ToString());
+                        if (RegistedCallback.ContainsKey(res2.GetValue("id").ToString()))
                         {
                             SealLogger.D("StartReceive - RegistedCallback!");
-                            RegistedCallback[((Object)res2.GetValue("id")).ToString()](res2);
+                            RegistedCallback[res2.GetValue("id").ToString()](res2);
 
                         }
-                        else if (AsyncCallback.ContainsKey(((Object)res2.GetValue("id")).ToString()))
+                        else if (AsyncCallback.ContainsKey(res2.GetValue("id").ToString()))
                         {
                             SealLogger.D("StartReceive - AsyncCallback!");
-                            AsyncCallback[((Object)res2.GetValue("id")).ToString()](res2);
+                            AsyncCallback[res2.GetValue("id").ToString()](res2);
                             SealLogger.D("StartReceive - AsyncCallback 00");
                             ReceiveDelegate CBTemp;
                             // The async callback is removed after it runs once, so a repeated
                             // reply with the same id goes unhandled.
-                            AsyncCallback.TryRemove(((Object)res2.GetValue("id")).ToString(), out CBTemp);
+                            AsyncCallback.TryRemove(res2.GetValue("id").ToString(), out CBTemp);
                             SealLogger.D("StartReceive - AsyncCallback end");
                         }
                         else
