@@ -166,7 +166,7 @@ namespace Tizen.TV.Service.ContentsBrowser.ContentsBrowserWidget
                 listView.PositionUsesPivotPoint = true;
                 listView.PivotPoint = Tizen.NUI.PivotPoint.CenterLeft;
                 listView.ParentOrigin = Tizen.NUI.ParentOrigin.CenterLeft;
-                listView.Padding = new Tizen.NUI.Extents((ushort)5, (ushort)3, (ushort)5, (ushort)5);
+                listView.Padding = new Tizen.NUI.Extents(5, 3, 5, 5);
                 listView.Focusable = true;
                 listView.UnitSizeHeight = CW_LISTVIEW_H;
                 listView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
