@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 if (!string.IsNullOrEmpty(imageSubtitle))
                 {
                     subtitleAni.Clear();
-                    subtitleAni.AnimateTo((FluxView)textTile.GetElement("SubText1"), "Opacity", 1);
+                    subtitleAni.AnimateTo(textTile.GetElement("SubText1"), "Opacity", 1);
                     subtitleAni.Play();
                 }
             }
@@ -140,14 +140,14 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     textTile.Show();
                     titleAni.Clear();
-                    titleAni.AnimateTo((FluxView)textTile.GetElement("MainText"), "Opacity", 1);
+                    titleAni.AnimateTo(textTile.GetElement("MainText"), "Opacity", 1);
                     titleAni.Play();
                 }
 
                 if (!string.IsNullOrEmpty(imageSubtitle))
                 {
                     subtitleAni.Clear();
-                    subtitleAni.AnimateTo((FluxView)textTile.GetElement("SubText1"), "Opacity", 0);
+                    subtitleAni.AnimateTo(textTile.GetElement("SubText1"), "Opacity", 0);
                     subtitleAni.Play();
                 }
             }
