@@ -289,7 +289,7 @@ namespace CSAccount.Common_Util.Widget
             // Any earlier timer is stopped first so only one tick can be pending.
             StopTimer();
             pinTimer = new SSOTimer();
-            pinTimer.Start((uint)500, SetUpPinTimerTick);
+            pinTimer.Start(500, SetUpPinTimerTick);
         }
 
         private void StopTimer()

@@ -156,7 +156,7 @@ namespace CSAccount.Common_Util.Widget
             if (info.ContentLayout != null)
             {
                 SSOLogger.Info($"Add Content layout");
-                popupView.AddToCustom((View)info.ContentLayout);
+                popupView.AddToCustom(info.ContentLayout);
 
                 // A custom background makes the "Custom" element transparent so the image set
                 // below shows through it.
