@@ -455,7 +455,7 @@ namespace Tizen.TV.Service.ViewPlugin
             base.OnSelected();
 
             FSLogger.InfoC("[CBHome] The VPCBLiveContentView was selected, OnSelected %s1-%s2, Height(%d1), Width(%d2)",
-             (long)MyFluxView.UnitSize.Height, (long)MyFluxView.UnitSize.Width, default, default, default, ClassID, InstanceID);
+             MyFluxView.UnitSize.Height, MyFluxView.UnitSize.Width, default, default, default, ClassID, InstanceID);
         }
     }
 }
