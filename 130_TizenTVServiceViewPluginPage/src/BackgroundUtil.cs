@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 // Missing JSON keys keep the "" defaults of BackgroundExtension, so callers may
                 // get empty strings rather than nulls.
-                BackgroundExtension extension = ((JToken)tile.CurrentElement.UiExtension).ToObject<BackgroundExtension>();
+                BackgroundExtension extension = tile.CurrentElement.UiExtension.ToObject<BackgroundExtension>();
 
                 lighting = extension.lighting_url;
                 lightingPortrait = extension.lighting_url_portrait;

@@ -188,7 +188,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (!(baseList.Padding != null && baseList.Padding.Top == topPadding) || !(baseList.Padding.Start == StyleData.ListLeftPadding))
             {
                 baseList.Padding = new Extents((ushort)StyleData.ListLeftPadding, (ushort)StyleData.ListLeftPadding,
-                    topPadding, (ushort)0);
+                    topPadding, 0);
                 if (!skipUpdateLayout)
                     baseList.UpdateLayout();
             }
@@ -203,7 +203,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (CheckPaddingChangedLayer() == true)
             {
-                return (ushort)3;
+                return 3;
             }
             else if (CurrentState.PortraitMode && focused == false)
             {
@@ -453,7 +453,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             baseList.ExpandingClippingArea = new ListBase.ClippingArea
             {
                 ExpandingType = "Fixed",
-                ClippingUnitArea = new Extents((ushort)0, (ushort)0, (ushort)37, (ushort)37),
+                ClippingUnitArea = new Extents(0, 0, 37, 37),
             };
             UpdateListPadding(Focused, true);
 
