@@ -304,7 +304,7 @@ namespace CSAccount.SigninDone
                         AccountId = accountId,
                         Data = Common_Data.L_ACTION_PIN_SETUP_ONLY,
                         Page = ModulePages.PIN_PAGE,
-                        ExtInfo = (object)loginAccountInfo,
+                        ExtInfo = loginAccountInfo,
                         CB = (o, v, e) =>
                         {
                             SSOLogger.Info("SigninDonePage, PIN Flow return");
