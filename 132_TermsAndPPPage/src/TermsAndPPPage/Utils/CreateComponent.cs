@@ -322,7 +322,7 @@ namespace TermsAndPPPage.Utils
 
                 // Removing the bar and adding it back puts it last in the parent's children. The
                 // null checks let a bar with no parent still be resized and shown.
-                Layout layoutArea = (Layout)((Container)sbV).GetParent();
+                Layout layoutArea = (Layout)sbV.GetParent();
                 ((Container)layoutArea)?.Remove(sbV);
                 ((Container)layoutArea)?.Add(sbV);
                 sbV.WidgetSize = new WidgetSize(1, height);

@@ -330,7 +330,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.Common
 
                 // updating scrollBar event handler
                 sbV.SetCurrentValue(sbV.CurrentValue - 1);
-                ((ComponentBase)sbV).UpdateLayout();
+                sbV.UpdateLayout();
 
                 // Updating new text
                 UpdateLayout();
@@ -372,7 +372,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.Common
                 {
                     // updating scrollBar event handler
                     sbV.SetCurrentValue(sbV.CurrentValue + 1);
-                    ((ComponentBase)sbV).UpdateLayout();
+                    sbV.UpdateLayout();
 
                     // Updating new text
                     UpdateLayout();

@@ -273,7 +273,7 @@ namespace com.quavilor.tv.CSAccount.Terms.Refactoring.View
 
             // The popup takes the layout only after all children exist. The cast is needed because
             // AddToCustom expects a NUI View.
-            DetailView_LargePopup?.AddToCustom((Tizen.NUI.BaseComponents.View)Layout_1_2_3);
+            DetailView_LargePopup?.AddToCustom(Layout_1_2_3);
             DetailView_LargePopup?.UpdateLayout();
 
             Partial_RootLayout?.Show();
