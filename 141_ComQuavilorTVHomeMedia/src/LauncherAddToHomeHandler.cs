@@ -72,7 +72,7 @@ namespace Com.Quavilor.TV.Home.Media
 
             TVServiceManager service = Singleton<TVServiceManager>.GetInstance();
             service.UnregisterServiceListChangedHandler(this);
-            Singleton<TVKeyManager>.GetInstance().UnregisterEventHandler((ITVKeyStatusListener)this);
+            Singleton<TVKeyManager>.GetInstance().UnregisterEventHandler(this);
 
             FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.FSCFG_WATCHINGTV_TO_ADDTOHOME, this);
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.FSCFG_APPLIST_NUMBER_OF_VIRTUAL_SERVICE, this);
