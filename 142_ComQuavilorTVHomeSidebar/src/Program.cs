@@ -487,14 +487,14 @@ namespace Com.Quavilor.TV.Home.Sidebar
             Singleton<BixbyManager>.GetInstance().SetAction(bixbyActionIdOpenCategory);
             Singleton<BixbyManager>.GetInstance().SetAction(bixbyActionIdCloseCategory);
             // register bixbyHandler
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemCSFS, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemCSFS, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemContents, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemContents, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemSettings, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemSettings, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemQS, (IBixbyHandler)this);
-            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemQS, (IBixbyHandler)this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemCSFS, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemCSFS, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemContents, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemContents, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemSettings, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemSettings, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemQS, this);
+            Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemQS, this);
 
             pm = new FSPowerManager();
             pm.SetListener(this);
