@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             }
             catch (Exception e)
             {
-                FSLogger.ErrorC("[Exception] Failed to initialize notify timer: Interval({%d1})", (long)notifyTimerInterval);
+                FSLogger.ErrorC("[Exception] Failed to initialize notify timer: Interval({%d1})", notifyTimerInterval);
                 FSLogger.Exception(e);
             }
         }
@@ -169,12 +169,12 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 if (removeEntity.Parent == null)
                 {
                     removeChildUIDList.Add(notifyEntity.UID);
-                    FSLogger.DebugC("Added Removed EntityUID(%d1) List to Child List", (long)notifyEntity.UID);
+                    FSLogger.DebugC("Added Removed EntityUID(%d1) List to Child List", notifyEntity.UID);
                 }
                 else
                 {
                     removeUIDList.Add(notifyEntity.UID);
-                    FSLogger.DebugC("Added Removed EntityUID(%d1) List to Parent List", (long)notifyEntity.UID);
+                    FSLogger.DebugC("Added Removed EntityUID(%d1) List to Parent List", notifyEntity.UID);
                 }
             }
             catch (Exception e)
@@ -391,7 +391,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                             {
                                 updateImplEntityList.Add(requestCurr);
                                 FSLogger.DebugC("[Notify ChildCount(%d1)] Update Entity(%s1) is added to list",
-                                                (long)notifyUpdateChildCount, s1: requestCurr.entity.ID);
+                                                notifyUpdateChildCount, s1: requestCurr.entity.ID);
                             }
                         }
                         else
