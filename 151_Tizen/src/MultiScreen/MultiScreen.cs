@@ -383,15 +383,15 @@ public static readonly string VCONF_KEY_SERVICE_MULTISCREEN_ADD_VIEW_COUNT = "db
         {
             FSLogger.Error("RegisterConfigChange");
             // The explicit casts select which OnChange overload receives each key.
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.MULTIVIEW_PIP_MAIN_SUB, (IConfigIntListener)this);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(VCONF_KEY_MULTIVIEW_RESET, (IAdditionalConfigIntListener)this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.MULTIVIEW_PIP_MAIN_SUB, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(VCONF_KEY_MULTIVIEW_RESET, this);
         }
 
         private void UnregisterConfigChange()
         {
             FSLogger.Error("UnregisterConfigChange");
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.MULTIVIEW_PIP_MAIN_SUB, (IConfigIntListener)this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(VCONF_KEY_MULTIVIEW_RESET, (IAdditionalConfigIntListener)this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.MULTIVIEW_PIP_MAIN_SUB, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(VCONF_KEY_MULTIVIEW_RESET, this);
         }
 
         /// <summary>
