@@ -35,8 +35,8 @@ namespace PhotoCommonLCC
         public ImageBorder(int width, int height, int x, int y, View parent, DATA_TYPE.ERESIZE_MODE resizeMode ,bool flagCenter = true)
         {
             LOG.I.Invoke("width : " + width + " height : " + height + " resize : " + resizeMode.ToString());
-            sizeWidth = (float)width;
-            sizeHeight = (float)height;
+            sizeWidth = width;
+            sizeHeight = height;
             this.resizeMode = resizeMode;
 
             viewMain = new Tizen.NUI.BaseComponents.View()

@@ -36,8 +36,8 @@ namespace PhotoCommonLCC
         {
 
             LOG.I.Invoke("width : " + width + " height : " + height + " resize : " + resizeMode.ToString());
-            sizeWidth = (float)width;
-            sizeHeight = (float)height;
+            sizeWidth = width;
+            sizeHeight = height;
             this.resizeMode = resizeMode;
 
             viewMain = new Tizen.NUI.BaseComponents.View()
