@@ -479,10 +479,10 @@ namespace Tizen.TV.Service.CoBA.Core
 						FSLogger.DebugC("[%s1] currentTime: %d1, startTime: %d2 [%s2] ", currentTime, startTime, m_component.ID, id);
 
 						// prevent busy main loop
-						long allocPeriod =(long) 50000;
+						long allocPeriod = 50000;
 						// The first pause waits for 100000 and later ones for 50000. Each pause
 						// lasts 500 ms to keep the main loop from staying busy.
-						if(delayCount==0){ allocPeriod =  (long)100000; }
+						if(delayCount==0){ allocPeriod = 100000; }
 
 						if (currentTime - startTime >= allocPeriod)
 						{

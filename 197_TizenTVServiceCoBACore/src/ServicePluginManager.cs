@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     ApplicationInfoMetadataFilter filter = new ApplicationInfoMetadataFilter();
                     // Any value: the value is the plug-in's DLL name.
-                    ((ApplicationInfoFilter)filter).Filter.Add(SERVICE_PLUGIN_METADATA_KEY, null);
+                    filter.Filter.Add(SERVICE_PLUGIN_METADATA_KEY, null);
                     IEnumerable<ApplicationInfo> infoList = Task.Run(() => ApplicationManager.GetInstalledApplicationsAsync(filter)).Result;
 
                     foreach (ApplicationInfo appInfo in infoList)

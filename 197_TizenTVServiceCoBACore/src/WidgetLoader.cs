@@ -45,7 +45,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 try {
                     ApplicationInfoMetadataFilter filter = new ApplicationInfoMetadataFilter();
-                    ((ApplicationInfoFilter)filter).Filter.Add(FS_WIDGET_METADATA_KEY, "true");
+                    filter.Filter.Add(FS_WIDGET_METADATA_KEY, "true");
 
                     // Blocks this loader thread until the async query finishes; any failure aborts
                     // the whole scan and is logged once.
