@@ -1039,7 +1039,7 @@ namespace Tizen.TV.System.EzblendingControl
             Point2d[] point2Ds = new Point2d[points.Length];
             for (int p = 0; p < point2Ds.Length; p++)
             {
-                point2Ds[p] = new Point2d((double)points[p].X, (double)points[p].Y);
+                point2Ds[p] = new Point2d(points[p].X, points[p].Y);
             }
 
             return point2Ds;
@@ -1059,11 +1059,11 @@ namespace Tizen.TV.System.EzblendingControl
             Point2d[] dst_Point2d = new Point2d[dst.Length];
             for (int p = 0; p < src_Point2d.Length; p++)
             {
-                src_Point2d[p] = new Point2d((double)src[p].X, (double)src[p].Y);
+                src_Point2d[p] = new Point2d(src[p].X, src[p].Y);
             }
             for (int p = 0; p < dst_Point2d.Length; p++)
             {
-                dst_Point2d[p] = new Point2d((double)dst[p].X, (double)dst[p].Y);
+                dst_Point2d[p] = new Point2d(dst[p].X, dst[p].Y);
             }
             return FindHomoMat(src_Point2d, dst_Point2d);
         }
@@ -1078,11 +1078,11 @@ namespace Tizen.TV.System.EzblendingControl
             Point2d[] dst_Point2d = new Point2d[dst.Length];
             for (int p = 0; p < src_Point2d.Length; p++)
             {
-                src_Point2d[p] = new Point2d((double)src[p].X, (double)src[p].Y);
+                src_Point2d[p] = new Point2d(src[p].X, src[p].Y);
             }
             for (int p = 0; p < dst_Point2d.Length; p++)
             {
-                dst_Point2d[p] = new Point2d((double)dst[p].X, (double)dst[p].Y);
+                dst_Point2d[p] = new Point2d(dst[p].X, dst[p].Y);
             }
             return FindHomoMat(src_Point2d, dst_Point2d);
         }
