@@ -113,7 +113,7 @@ namespace VisualController
                 JToken jToken = jsonObject[key];
                 if ((null == jToken) || (JTokenType.Null == jToken.Type))
                 {
-                    return (ulong)0;
+                    return 0;
                 }
 
                 return (ulong)jToken;
@@ -123,7 +123,7 @@ namespace VisualController
                 LOG.E(e.ToString());
             }
 
-            return (ulong)0;
+            return 0;
         }
 
         public static bool GetJsonValueBoolByKey(JObject jsonObject, string key)
