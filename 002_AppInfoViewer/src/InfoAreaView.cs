@@ -255,7 +255,7 @@ namespace AppInfoViewer
 
             int status = 0;
             Vconf.GetInt("memory/was/boot_status", out status);
-            Vconf.NotifyKeyChanged("memory/was/boot_status", AppSyncStatusChanged, 0);
+            Vconf.NotifyKeyChanged("memory/was/boot_status", AppSyncStatusChanged, System.IntPtr.Zero);
             string strStatus;
             // Initial AppSync text from the same boot_status mapping used by
             // OnAppSyncStatusChangedPostCallback. The key is read before the change notification

@@ -120,7 +120,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
             // The zero user-data pointer is never read by the callback. The result arrives later
             // through the callback, not as this return value.
-            ret = Interop.SmartThingsClient.DoScene(SmartThingsClientHandle.Instance.Handle, _sceneId, _sceneResultCallback, 0);
+            ret = Interop.SmartThingsClient.DoScene(SmartThingsClientHandle.Instance.Handle, _sceneId, _sceneResultCallback, IntPtr.Zero);
             if (ret != SmartThingsClientError.None)
             {
                 global::Tizen.Log.Error(LogTag, $"Fail to Do Scene");

@@ -182,7 +182,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 // The native callback is registered before the handler is added. If registration
                 // throws, the handler is never subscribed.
                 int ret = Interop.SmartThingsClient.SetSignInStateChangeCB(SmartThingsClientHandle.Instance.Handle, 
-                    _signInStateChangedCallback, 0);
+                    _signInStateChangedCallback, IntPtr.Zero);
                 if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to set sign-in state changed callback");
@@ -229,7 +229,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     };
 
                 int ret = Interop.SmartThingsClient.SetUIMetadataUpdatedCB(
-                     SmartThingsClientHandle.Instance.Handle, _uiMetadataUpdatedCallback, 0);
+                     SmartThingsClientHandle.Instance.Handle, _uiMetadataUpdatedCallback, IntPtr.Zero);
                 if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to set UI Metadata updated callback");
@@ -276,7 +276,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     };
 
                 int ret = Interop.SmartThingsClient.SetNotificationCB(SmartThingsClientHandle.Instance.Handle,
-                     _notificationReceivedCallback, 0);
+                     _notificationReceivedCallback, IntPtr.Zero);
                 if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to set Notification Received callback");
@@ -321,7 +321,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                     };
 
                 int ret = Interop.SmartThingsClient.ActivateSHPMigration(SmartThingsClientHandle.Instance.Handle,
-                    _activateSHPMigrationCallback, 0);
+                    _activateSHPMigrationCallback, IntPtr.Zero);
                 if (ret != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to activate SHP Migration");
@@ -549,7 +549,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                 // Connect is given the shared static callback. Completion arrives asynchronously
                 // through that callback, not through the return value.
-                int res = Interop.SmartThingsClient.Connect(out handle, _connectionStatusCallback, 0);
+                int res = Interop.SmartThingsClient.Connect(out handle, _connectionStatusCallback, IntPtr.Zero);
                 if (res != SmartThingsClientError.None)
                 {
                     Log.Error(SC_CSAPI.TAG, "Failed to Connect");
@@ -816,7 +816,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 };
 
             int ret = Interop.SmartThingsClient.SetThirdPartyNotification(SmartThingsClientHandle.Instance.Handle,
-                pushProvider, pushRegId, appId, locale, _thirdPartyNotificationCallback, 0);
+                pushProvider, pushRegId, appId, locale, _thirdPartyNotificationCallback, IntPtr.Zero);
             if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to set Third Party Notification");
@@ -843,7 +843,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 };
 
             int ret = Interop.SmartThingsClient.GetSHPDevicePeerToken(SmartThingsClientHandle.Instance.Handle,
-                deviceId, _shpDevicePeerTokenCallback, 0);
+                deviceId, _shpDevicePeerTokenCallback, IntPtr.Zero);
             if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to get SHP device peer token");
@@ -896,7 +896,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                 };
 
             int ret2 = Interop.SmartThingsClient.GetFiles(SmartThingsClientHandle.Instance.Handle,
-                deviceId, resourceUri, queryId, _receivedFileCallback, 0);
+                deviceId, resourceUri, queryId, _receivedFileCallback, IntPtr.Zero);
             if (ret2 != SmartThingsClientError.None)
             {
                 // When no relevant data is found, the method raises FileReceived synchronously
@@ -945,7 +945,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             };
 
             int ret = Interop.SmartThingsClient.GetAccessoryList(
-                SmartThingsClientHandle.Instance.Handle, _accessoryListCallback, 0);
+                SmartThingsClientHandle.Instance.Handle, _accessoryListCallback, IntPtr.Zero);
             if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to get accessory list");
@@ -1258,7 +1258,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
             };
             
             int ret = Interop.SmartThingsClient.MoveDevices(SmartThingsClientHandle.Instance.Handle,
-                    devicesIds.ToArray(), devicesIds.Count(), groupId, subgroupId, _moveDevicesCallback, 0);
+                    devicesIds.ToArray(), devicesIds.Count(), groupId, subgroupId, _moveDevicesCallback, IntPtr.Zero);
             if (ret != SmartThingsClientError.None)
             {
                 Log.Error(SC_CSAPI.TAG, "Failed to call the MoveDevices method [" + ret.ToString() + "]");

@@ -165,7 +165,7 @@ namespace MultiViewSetupApp
             m_service.SetTvModeInfo(mode, false);
 
             Types.CriteriaHelper criteriaHelper = new Types.CriteriaHelper();
-            Types.NavigationModeHelper.GetNavigationCriteria(0, ref criteriaHelper, Types.NavigationSortMode.MinorNumber);
+            Types.NavigationModeHelper.GetNavigationCriteria(Types.NavigationMode.Default, ref criteriaHelper, Types.NavigationSortMode.MinorNumber);
             criteriaHelper.Fetch(Types.ServiceProperty.Svcid);
             criteriaHelper.Fetch(Types.ServiceProperty.Major);
             criteriaHelper.Fetch(Types.ServiceProperty.Name);
@@ -576,7 +576,7 @@ namespace MultiViewSetupApp
             m_service.GetTvMode(mode);
 
             Types.CriteriaHelper criteriaHelper = new Types.CriteriaHelper();
-            Types.NavigationModeHelper.GetNavigationCriteria(0, ref criteriaHelper, Types.NavigationSortMode.MinorNumber);
+            Types.NavigationModeHelper.GetNavigationCriteria(Types.NavigationMode.Default, ref criteriaHelper, Types.NavigationSortMode.MinorNumber);
             criteriaHelper.Fetch(Types.ServiceProperty.Svcid);
             criteriaHelper.Fetch(Types.ServiceProperty.Name);
             criteriaHelper.Fetch(Types.ServiceProperty.Poweron);

@@ -203,7 +203,7 @@ namespace VisualController
 
             this.SetInputRegionForMouseControl();
 
-            VirtualScreenLinker.Instance().SetVirtualScreenWindowResizeCallback(this.WindowResizeCallback, 0);
+            VirtualScreenLinker.Instance().SetVirtualScreenWindowResizeCallback(this.WindowResizeCallback, IntPtr.Zero);
             VirtualScreenLinker.Instance().EnableFluxResizeNotifyPolicy(VirtualScreenId.MAIN, TargetWindowDepth.ALL);
         }
 

@@ -198,7 +198,7 @@ namespace Tizen.Tv.App.CoBA.VRView.NUI
         public void setVoiceGuidePlayingDoneCB()
         {
             // The last argument passes no user data; the handler uses the singleton state instead.
-            Tizen.TV.System.Vconf.NotifyKeyChanged("memory/tts/engine/voice-guide-playing", this.VoiceGuidePlayingDoneCB, 0);
+            Tizen.TV.System.Vconf.NotifyKeyChanged("memory/tts/engine/voice-guide-playing", this.VoiceGuidePlayingDoneCB, IntPtr.Zero);
         }
 
         /// <summary>

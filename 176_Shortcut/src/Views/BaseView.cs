@@ -91,7 +91,7 @@ namespace Shortcut.Views {
 
 			// The source list is filled once now, before subscribing. From then on, only change
 			// notifications refill it.
-			SourceListChanged(SourceListApi.SourceChangedEventType.DataChanged, 0);
+			SourceListChanged(SourceListApi.SourceChangedEventType.DataChanged, IntPtr.Zero);
 			SourceListApi.SourceList.NotifySourceListChanged(SourceListChanged);
 
 			Service.SourceService.Instance.currentSourceChanged = CurrentSourceChanged;
@@ -317,7 +317,7 @@ namespace Shortcut.Views {
 		}
 
 		private void CurrentSourceChanged() {
-			SourceListChanged(SourceListApi.SourceChangedEventType.DataChanged, 0);
+			SourceListChanged(SourceListApi.SourceChangedEventType.DataChanged, IntPtr.Zero);
 		}
 
 		/// <summary>
