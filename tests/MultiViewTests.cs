@@ -275,6 +275,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AVoiceRequestToMoveTheFocusIsRefusedInPictureInPicture()
+        {
+            // The voice assistant (here the setup app, made the default assistant) asks to focus
+            // screen 1 while the PIP layout is shown.
+            var run = LaunchMultiScreen("L_PIP_SL_TOPLEFT_LL", 2, new[] { "TV", "HDMI1" },
+                "until \"status\":\"PostCondition\"\nsetting db/multi-assistant/default_assistant_appid=com.quavilor.tv.multiviewsetupapp\nappcontrol default\nwait 500\n" +
+                "message bixby actionId=tvControlLib.SetFocusInMultiView screenPosition=Zone1\nuntil bixby: tvControlLib.SetFocusInMultiView\nwait 200\nquit\n");
+
+            string answer = run.Out.Substring(run.Out.IndexOf("bixby: tvControlLib.SetFocusInMultiView"));
+            Assert.Contains("FAILURE", answer.Substring(0, answer.IndexOf("}")));
+        }
+
+        [Fact]
         public void AThreeScreenLaunchTakesItsLayoutFromTheShippedFilesAndShowsThreeScreens()
         {
             // What 102 launches for the three-screen layout: the TV, HDMI1 and HDMI2; each HDMI

@@ -40,7 +40,7 @@ namespace MSView.Controls.Bixby
 
             FSLogger.Error(screenPosition + " " + nextState.Name.ToString() + " ");
 
-            if ( nextState.IsControlMode() || nextState.IsControlMode() ) {
+            if ( nextState.IsControlMode() || nextState.IsPIPMode() ) {
                 FSLogger.Error("Now Control Mode or PIP");
                 return MakeFailureJson("FAILURE");
             }
