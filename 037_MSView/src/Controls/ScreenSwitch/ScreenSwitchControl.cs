@@ -376,10 +376,9 @@ namespace MSView.Controls.ScreenSwitch
 
         public List<ScreenInfo> GetScreenSwitchFullOrder()
         {
-            // This is the same list instance as orderList, not a copy. Padding it appends
-            // positions to orderList itself and fills it with screens up to position 5. Calling
-            // this again on the padded list adds nothing, because Count + 1 is already above 5.
-            List<ScreenInfo> newScreenOrder = orderList;
+            // A copy of orderList, padded with the positions after the shown screens up to
+            // position 5; orderList itself keeps only the shown screens.
+            List<ScreenInfo> newScreenOrder = new List<ScreenInfo>(orderList);
             for (ScreenInfo screen = (ScreenInfo)(newScreenOrder.Count + 1); (int)screen <= 5; screen++)
             {
                 newScreenOrder.Add(screen);
