@@ -660,11 +660,11 @@ namespace SmartView
 
                 if (SecurityMode)
                 {
-                    ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) =>
+                    ServicePointManager.ServerCertificateValidationCallback = (sender, cert, chain, sslPolicyErrors) =>
                     {
                       Tizen.Log.Info(LogTag, " ServerCertificateValidationCallback to client + server", "Channel.cs", "ConnectChannel", 821);
 
-                      return true;
+                      return sslPolicyErrors == SslPolicyErrors.None;
                     };
                 }
 
