@@ -120,5 +120,25 @@ namespace Tests
             Assert.DoesNotContain("Parsing Error", run.Err);
             Assert.Contains("KEY RECEIVED!", run.Err);
         }
+
+        /// <summary>The phone's settings with an alarm hour of one digit: the city and the alarm time are both saved.</summary>
+        [Fact]
+        public void PhoneSettingsWithAOneDigitAlarmHourAreSaved()
+        {
+            string root = Run.NewRoot();
+            Directory.CreateDirectory(Path.Combine(root, "res"));
+            File.WriteAllText(Path.Combine(root, "res", "AmbientDesignTool.xml"),
+                "<AmbientApp appId=\"ambient.sample\" enableMobileSetting=\"true\" enableLastSetting=\"true\">" +
+                "<CustomSetting key=\"city\" value=\"Paris\" /><CustomSetting key=\"time\" value=\"\" /></AmbientApp>");
+
+            Run.Start("examples/041_AmbientContentExample", new[] { "AmbientVersion=3.0" }, new[] { "memory/iot/thing/thing_status=1" },
+                "until get_app_version\n" +
+                "message iot channel=contentsapp \"data={'request':'set_content_value','template_app_id':'ambient.sample','config':[{'city':'Seoul'},{'time':'8:30'}]}\"\n" +
+                "until set_content_value\n", root);
+
+            string saved = File.ReadAllText(Path.Combine(root, "shared", "trusted", "configvalue.json"));
+            Assert.Contains("Seoul", saved);
+            Assert.Matches("\"time\": \"[0-9]{2}/[0-9]{2}/[0-9]{4} 08:30\"", saved);
+        }
     }
 }

@@ -316,9 +316,14 @@ namespace Tizen.TV.LCC.AmbientHelper
             else
             {
                 DateTime now = DateTime.Now;
-                // ParseExact with only hours and minutes gives today's date, and it throws on any
-                // other format, which callers do not catch.
-                var alarmTime = DateTime.ParseExact(time, "HH:mm", CultureInfo.InvariantCulture);
+                // Parsing only hours and minutes gives today's date; the hour may have one or two
+                // digits ("8:30" or "08:30"). Any other format keeps the stored time, so the other
+                // changes are still saved.
+                if (!DateTime.TryParseExact(time, "H:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime alarmTime))
+                {
+                    Log.E("Wrong time received : " + time);
+                    return;
+                }
 
                 // A time at or before now moves to tomorrow: at 21:00, "08:30" becomes 08:30 on
                 // the next day.
