@@ -62,12 +62,15 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
         {
             try
             {
-                // Copying the queue and then clearing it takes two separate locks, so a job added
-                // between the copy and the clear is lost.
+                // Only the copied jobs are taken off the queue, so a job added after the copy
+                // stays there for the next update.
                 if (jobMgr.GetCount() > 0)
                 {
                     Queue<VideoJob> tmpQueue = jobMgr.GetCopyJobQueue();
-                    jobMgr.CleanJobs();
+                    for (int i = 0; i < tmpQueue.Count; i++)
+                    {
+                        jobMgr.DequeuJob();
+                    }
                     while (tmpQueue.Count > 0)
                     {
                         VideoJob job = tmpQueue.Dequeue();
