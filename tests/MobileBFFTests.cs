@@ -71,6 +71,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AnIconRequestForAFileThatNoTileNamesReadsNothing()
+        {
+            string root = Run.NewRoot();
+            string file = Path.Combine(root, "notes.txt");
+            File.WriteAllText(file, "notes");
+            var run = Run.Start("122", new string[0], Settings(root),
+                "wait 2000\n" + Iot("get.icon", "6", "{'requestId':'" + file + "'}") + "until \"id\":\"get.icon\",\"seqId\":\"6\"\nquit\n", root);
+
+            Assert.Contains("\"id\":\"get.icon\",\"seqId\":\"6\",\"statusCode\":null,\"response\":{\"requestId\":\"\",\"base64\":\"\"}", run.Out);
+        }
+
+        [Fact]
         public void SmartViewRequestsAreAnsweredToThePhoneThatSentThem()
         {
             string root = Run.NewRoot();

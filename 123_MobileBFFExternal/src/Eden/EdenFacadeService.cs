@@ -59,6 +59,8 @@ namespace MobileBFF.External.Eden
         private AmbientNFTData _ambientDataDTOs;
         private MultiNFTData _multiNTFDTOs;
         private System.Action<int> _ipcReady;
+        // The icon paths handed to the phone in tiles: the only files GetResource reads.
+        private readonly HashSet<string> _tileIconPaths = new HashSet<string>();
 
         public JObject EdenData {
             get { return _EdenData; }
@@ -268,7 +270,7 @@ namespace MobileBFF.External.Eden
         private List<MobileBFF.Domain.Apps.Model.AppTile> GetAppTiles (List<AppTileDTO> appTile)
         {
             Log.Info (Tag, "GetAppTiles Called.");
-            var list = appTile.ConvertAll<MobileBFF.Domain.Apps.Model.AppTile> (source => new MobileBFF.Domain.Apps.Model.AppTile {Id = source.Id, Title = source.Title,IconType=source.IconType ,IconPath = source.IconPath});
+            var list = appTile.ConvertAll<MobileBFF.Domain.Apps.Model.AppTile> (source => new MobileBFF.Domain.Apps.Model.AppTile {Id = source.Id, Title = source.Title,IconType=source.IconType ,IconPath = KeepTileIconPath(source.IconPath)});
             return list;
         }
 
@@ -279,9 +281,22 @@ namespace MobileBFF.External.Eden
             return GetAppTiles(_appTileDTOs);
         }
 
+        private string KeepTileIconPath(string iconPath) {
+            lock (_tileIconPaths) {
+                _tileIconPaths.Add(iconPath);
+            }
+            return iconPath;
+        }
+
+        private bool IsTileIconPath(string path) {
+            lock (_tileIconPaths) {
+                return _tileIconPaths.Contains(path);
+            }
+        }
+
         private MobileBFF.Domain.Apps.Model.ResourceResponse DoGetImageData(string url) {
             MobileBFF.Domain.Apps.Model.ResourceResponse resourceResult = new MobileBFF.Domain.Apps.Model.ResourceResponse();
-            if (!File.Exists(url))
+            if (!IsTileIconPath(url) || !File.Exists(url))
             {
                 return resourceResult;
             }
@@ -319,7 +334,7 @@ namespace MobileBFF.External.Eden
                                 Title = preview.Title,
                                 SubTitle = preview.SubTitle,
                                 IconType = preview.IconType,
-                                IconPath = preview.IconPath
+                                IconPath = KeepTileIconPath(preview.IconPath)
                             })
                     });
                 } 
@@ -379,8 +394,8 @@ namespace MobileBFF.External.Eden
                     Log.Info (Tag, "  Title : " +functionTile.Title);
                     functionTile.SubTitle = (string)responseDataArray[i]["subTitle"];
                     functionTile.IconType = (string)responseDataArray[i]["iconType"];
-                    functionTile.IconPath = (string)responseDataArray[i]["iconPath"];
-                    functionTile.UnfocusedIconPath = (string)responseDataArray[i]["unfocusedIconPath"];
+                    functionTile.IconPath = KeepTileIconPath((string)responseDataArray[i]["iconPath"]);
+                    functionTile.UnfocusedIconPath = KeepTileIconPath((string)responseDataArray[i]["unfocusedIconPath"]);
                     functionTile.InverseIcon = (string)responseDataArray[i]["inverseIcon"];
                     functionSection.FunctionTiles.Add(functionTile);
                 }
@@ -748,7 +763,7 @@ namespace MobileBFF.External.Eden
             Log.Info (Tag, "GetExtSource Called.  ");
             SyncExSourceData ();
             var list = _sourceTileDTOs.ConvertAll<ExtSources> (source => new ExtSources {
-                Id = source.Id, Title = source.Title,IconType=source.IconType ,IconPath = source.IconPath, CurrentSource = source.CurrentSource, PowerState = source.PowerState, PowerOffIconPath = source.PowerOffIconPath});
+                Id = source.Id, Title = source.Title,IconType=source.IconType ,IconPath = KeepTileIconPath(source.IconPath), CurrentSource = source.CurrentSource, PowerState = source.PowerState, PowerOffIconPath = KeepTileIconPath(source.PowerOffIconPath)});
             return list;
         }
 
