@@ -368,7 +368,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         /// </summary>
         public static void LaunchYoutubePreview(string storedId, string actionUrl)
         {
-            // Unlike the other preview entry points, no privilege check runs here.
+            FSPrivilegeUtil.PrivilegeChecker();
             FSLogger.DebugC("storedId: %s1", storedId);
             FSLogger.DebugC("actionUrl: %s1", actionUrl);
 
