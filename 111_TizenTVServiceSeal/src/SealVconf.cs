@@ -247,7 +247,7 @@ namespace Tizen.TV.Service.Seal
 		 * @brief double Value 값 반환
 		 * @param key : 변경을 원하는 특정 키 이름
 		 */
-		public static bool GetVconfDouble(string key)
+		public static double GetVconfDouble(string key)
 		{
 			init();
 			SealLogger.D("SealVconf - GetVconfDouble\n");
@@ -258,10 +258,10 @@ namespace Tizen.TV.Service.Seal
 
 			cmd.AddParameters("key", key);
 			string rsp = WebsocketConnection.SendSync(cmd.GetCommand());
-			// The reply of vconf_get_dbl is parsed as a bool, so callers receive a bool and not a
-			// number.
-			bool resp = CommonFunc.ParseToBool(rsp);
-			SealLogger.D("SealVconf - GetVconfBool rsp : " + resp);
+			// A reply that is no number, such as "error", gives 0.
+			double resp;
+			double.TryParse(rsp, global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out resp);
+			SealLogger.D("SealVconf - GetVconfDouble rsp : " + resp);
 			return resp;
 
 		}

@@ -250,9 +250,9 @@ namespace Tizen.TV.Service.Seal
         }
 
         /// <summary>
-        /// Despite the name, the reply is parsed as a Boolean and there is no "error" check here.
+        /// A reply that is no number, such as "error", gives 0.
         /// </summary>
-        static public Boolean GetVconfDouble(string key)
+        static public double GetVconfDouble(string key)
         {
             init();
 
@@ -264,11 +264,12 @@ namespace Tizen.TV.Service.Seal
             cmdObj.AddParameters("key", key);
             string str = WebsocketConnection.SendSync(cmdObj.GetCommand());
 
-            Boolean b = CommonFunc.ParseToBool(str);
+            double d;
+            double.TryParse(str, global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out d);
 
-            SealLogger.D("SealVconf - GetVconfBool rsp : " + b.ToString());
+            SealLogger.D("SealVconf - GetVconfDouble rsp : " + d.ToString());
 
-            return b;
+            return d;
         }
 
         static public void SetVconfString(string key, string value)
