@@ -88,6 +88,17 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutB2BOptionSupportTheFirstScreenStillStartsTheContextAwareService()
+        {
+            Fresh();
+            var run = Start("until setting: memory/volt/firstscreen_state=1\nwait 1000\nquit\n",
+                "com.quavilor/featureconf/product.b2b_option_support=false");
+
+            Assert.Contains("B2bOptionSupport is false, don't set menu visibility.", run.Err);
+            Assert.Contains("ContextAwareManager.InitService True", run.Err);
+        }
+
+        [Fact]
         public void TheHomeDrawsTheFirstScreensTilesTheKeysMoveTheFocusOverThemAndOKSelectsOne()
         {
             Fresh();

@@ -228,13 +228,11 @@ namespace Tizen.Tv.App.FirstScreen
                 // Apps FN need to be displayed or not for hotel.
                 bool b2bOptionSupport;
                 FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.B2B_OPTION_SUPPORTED, out b2bOptionSupport);
-                // Without B2B option support, OnCreate returns here.
-                // ContextAwareManager.InitService below is then never started in that case,
-                // although OnTerminate still calls FiniService.
+                // Without B2B option support the menu visibility is left as it is;
+                // ContextAwareManager.InitService below still runs.
                 if (b2bOptionSupport == false)
                 {
                     FSLogger.Info("B2bOptionSupport is false, don't set menu visibility.");
-                    return;
                 }
                 else
                 {
