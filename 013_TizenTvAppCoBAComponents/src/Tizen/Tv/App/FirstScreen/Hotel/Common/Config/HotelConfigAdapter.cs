@@ -348,18 +348,18 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
         }
 
         /// <summary>
-        /// Only SystemInfo int keys are accepted. The array argument is handed through to
-        /// HotelSystemConfig.
+        /// Only SystemInfo int keys are accepted. The array is read through HotelSystemConfig.
         /// </summary>
-        public bool GetConfigIntArray(IntKey key, system_info_value_array value)
+        public bool GetConfigIntArray(IntKey key, out system_info_value_array value)
         {
             lock (autolock)
             {
                 switch (GetConfigType(key))
                 {
                     case HotelConfigType.SystemInfo:
-                        return systemConfigAdaptee.GetConfigIntArray(key, value);
+                        return systemConfigAdaptee.GetConfigIntArray(key, out value);
                     default:
+                        value = default;
                         break;
                 }
                 return false;

@@ -126,10 +126,12 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Config
         }
 
         /// <summary>
-        /// Fails only when the key has no mapping here. value is not given a default first.
+        /// Fails only when the key has no mapping here; value is then the empty default.
         /// </summary>
-        public bool GetConfigIntArray(HotelConfigAdapter.IntKey key, system_info_value_array value)
+        public bool GetConfigIntArray(HotelConfigAdapter.IntKey key, out system_info_value_array value)
         {
+            value = default;
+
             if (!systemIntKey.ContainsKey(key))
             {
                 FSLogger.Debug("Can't find the systemIntKey: " + key.ToString());
