@@ -30,17 +30,18 @@ namespace ContentsBrowser
 		/// </summary>
 		/// <param name="objects">Objects.</param>
 		/// <param name="t">T.</param>
-		public void Add(T[] objects, T t)
+		public void Add(ref T[] objects, T t)
 		{
 			int index = objects.Length; //push back。
 
 			// 1. 어레이에 값 추가.
+			Array.Resize(ref objects, index + 1);
 			objects[index] = t;
 
 			// 2. 값이 리프에 추가되었으므로 바로 다음 페어런트 검사
-			for (; index > 0 && Compare(objects[index], objects[index >> 1]); index >>= 1)
+			for (; index > 0 && Compare(objects[index], objects[(index - 1) >> 1]); index = (index - 1) >> 1)
 			{
-				this.Swap(objects, index, index >> 1); //2로 나눔.
+				this.Swap(objects, index, (index - 1) >> 1); //2로 나눔.
 			}
 		}
 
