@@ -56,14 +56,12 @@ namespace ContentsBrowser
             tileList = new List<TileBase>();
         }
         /// <summary>
-        /// Finalizer runs only on the finalizer thread; clearing the list here also empties it for
-        /// any other holder of the same instance, since the setter stores the caller's list without
-        /// copying.
+        /// Finalizer runs only on the finalizer thread; it drops the references and leaves the list
+        /// itself alone, since the setter stores the caller's list without copying.
         /// </summary>
         ~SectionBase()
         {
             sectionData = null;
-            tileList?.Clear();
             tileList = null;
         }
     }
