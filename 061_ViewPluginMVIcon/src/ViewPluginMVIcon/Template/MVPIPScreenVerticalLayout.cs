@@ -150,8 +150,8 @@ namespace ViewPluginMVIcon.Template
         }
 
         /// <summary>
-        /// The inset zone gets a 7x7 layout with a 7x7 image, while the other zone gets a 10x7
-        /// layout holding a smaller 5x5 image. An unknown style logs and leaves every zone at its
+        /// The inset zone gets a 10x7 layout holding a smaller 5x5 image, while the other zone gets
+        /// a 7x7 layout with a 7x7 image. An unknown style logs and leaves every zone at its
         /// construction size.
         /// </summary>
         private void SetPropertyBySavedCardStyle(SavedCardStyle style)
