@@ -26,6 +26,33 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             public Bundle Data { get; set; }
         }
 
+        /// <summary>
+        /// Binds only the types of the view DB's change notice (the entity list that 147 sends);
+        /// any other type in the data stops the read.
+        /// </summary>
+        class EntityDataBinder : global::System.Runtime.Serialization.SerializationBinder
+        {
+            static readonly Type[] types =
+            {
+                typeof(List<EntityData>), typeof(EntityData), typeof(EntityData[]),
+                typeof(List<ElementData>), typeof(ElementData), typeof(ElementData[]),
+                typeof(List<TableMenuItem>), typeof(TableMenuItem), typeof(TableMenuItem[]),
+                typeof(TableEntity), typeof(TableElement), typeof(MenuTitleType), typeof(MenuItem.VoiceMenuType),
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                foreach (var type in types)
+                {
+                    if (type.FullName == typeName)
+                    {
+                        return type;
+                    }
+                }
+                throw new global::System.Runtime.Serialization.SerializationException("Unexpected type " + typeName);
+            }
+        }
+
         Queue<ReceivedData> ReceivedDataQueue = new Queue<ReceivedData>();
         public void Received(string process, string funcName, Bundle data)
         {
@@ -202,7 +229,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 using (new CheckTime("Deserialize Notified Data, " + process + "'s Notified UID(" + UID + ")", "GetEntityDataList", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-2.0.3/Main/DBConverter/PresentationData.Stub.cs", 47))
                 {
                     global::System.IO.MemoryStream ms = new global::System.IO.MemoryStream(dataArray);
-                    global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    global::System.Runtime.Serialization.IFormatter formatter = new global::System.Runtime.Serialization.Formatters.Binary.BinaryFormatter() { Binder = new EntityDataBinder() };
                     ms.Seek(0, global::System.IO.SeekOrigin.Begin);
                     childList = (List<EntityData>)formatter.Deserialize(ms);
                 }
