@@ -347,7 +347,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             {
                 return false;
             }
-            Component component = null;
+            Component component = NewPageModel.GetInstance().GetTile(compId)?.ViewPluginEntity as Component;
             if (null == component)
             {
                 FSLogger.DebugC("%s1 does not exist", compId);

@@ -255,7 +255,7 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             }
 
 
-            Component bixbyRoot = null;
+            Component bixbyRoot = PageModel.GetInstance().GetTile(SetFocusCompID)?.ViewPluginEntity as Component;
             if (bixbyRoot == null)
             {
                 FSLogger.Debug(SetFocusCompID + " does not exist");
