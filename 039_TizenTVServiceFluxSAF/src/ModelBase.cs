@@ -34,8 +34,6 @@ namespace Tizen.TV.Service.Flux.SAF
                     field = value;
                     if (propertyName != null)
                     {
-                        // The parameter argument is not forwarded to listeners; they receive only
-                        // the property name.
                         RaisePropertyChanged(propertyName, value);
                     }
 
@@ -74,7 +72,7 @@ namespace Tizen.TV.Service.Flux.SAF
             // Null when no listener is attached.
             if (PropertyChanged != null)
             {
-                PropertyChanged.Invoke(this, new PropertyChangedEventArgs(propertyName));
+                PropertyChanged.Invoke(this, new PropertyChangedEventArgs(propertyName, parameter));
             }
         }
     }
