@@ -492,8 +492,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private Dictionary<string, global::System.Reflection.MethodInfo> methods = new Dictionary<string, global::System.Reflection.MethodInfo>();
 
         /// <summary>
-        /// Indexes the wrapped object's public methods by name for reflective calls. Overloaded
-        /// names make Dictionary.Add throw, so a type with overloads cannot be wrapped.
+        /// Indexes the wrapped object's public methods by name for reflective calls. Of overloaded
+        /// names only the first listed is kept.
         /// </summary>
         public DllProxy(object wrappedObject)
         {
@@ -504,7 +504,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             this.wrappedObject = wrappedObject;
             foreach (var m in wrappedObject.GetType().GetMethods())
             {
-                methods.Add(m.Name, m);
+                methods.TryAdd(m.Name, m);
             }
         }
 

@@ -21,9 +21,8 @@ namespace Tizen.Tv.App.CoBA.PConScreen.NUI
             this.wrappedObject = wrappedObject;
             foreach (var method in wrappedObject.GetType().GetMethods())
             {
-                // Add throws on duplicate names, so a wrapped type with overloaded public methods
-                // fails construction.
-                methods.Add(method.Name, method);
+                // Of overloaded public methods only the first listed is kept.
+                methods.TryAdd(method.Name, method);
             }
         }
 
