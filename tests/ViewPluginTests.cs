@@ -113,6 +113,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ASavedThreeScreenTileKeepsItsLargeZoneAloneInItsColumn()
+        {
+            string root = Run.NewRoot();
+            string Saved(string id, string layout) => @"{ ""id"": """ + id + @""", ""element"": { ""type"": ""MVSavedPreview"", ""title"": ""My layout"", ""extra_data"": { ""saved_data"": { ""name"": ""My layout"", ""LayoutId"": """ + layout
+                + @""", ""applist"": [ { ""iconurl"": ""/res/" + id + @"1.png"" }, { ""iconurl"": ""/res/" + id + @"2.png"" }, { ""iconurl"": ""/res/" + id + @"3.png"" } ] } } } }";
+            string tiles = Tiles(root, "tiles.json", "[" + Saved("even", "L_Screen3_EVEN_LLL") + "," + Saved("reverse", "L_Screen3_DEFAULT_REVERSE_LLL") + "]");
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), "wait 300\ndump\nquit\n", root);
+            string even = run.Out.Substring(run.Out.IndexOf("FluxView \"even\"")), reverse = run.Out.Substring(run.Out.IndexOf("FluxView \"reverse\""));
+
+            // Even: the large zone 1 alone on the left, zones 2 and 3 on the right; reversed: zones 1 and 2 on the left, the large zone 3 on the right.
+            Assert.True(even.IndexOf("/res/even2.png") > even.IndexOf("\"RightLayout\""));
+            Assert.True(reverse.IndexOf("/res/reverse2.png") < reverse.IndexOf("\"RightLayout\""));
+        }
+
+        [Fact]
         public void NewestVersionOfAClassWinsAndUnknownTypesAreNotVerified()
         {
             var vvm = new ViewPluginVersionManager();

@@ -106,18 +106,18 @@ namespace ViewPluginMVIcon.Template
         private void AddLayouts(SavedCardStyle style)
         {
             FSLogger.Info("AddLayouts");
-            // Default and Default_Reverse place one zone on the left and two on the right; Even
+            // Default and Even place one zone on the left and two on the right; Default_Reverse
             // and Even_Reverse place two on the left and one on the right. An unknown style adds
             // no zones but still adds the empty columns.
             switch (style.normalStyle)
             {
                 case SavedCardStyle.NormalStyle.Default:
-                case SavedCardStyle.NormalStyle.Default_Reverse:
+                case SavedCardStyle.NormalStyle.Even:
                     leftZone.Add(zone1);
                     rightZone.Add(zone2);
                     rightZone.Add(zone3);
                     break;
-                case SavedCardStyle.NormalStyle.Even:
+                case SavedCardStyle.NormalStyle.Default_Reverse:
                 case SavedCardStyle.NormalStyle.Even_Reverse:
                     leftZone.Add(zone1);
                     leftZone.Add(zone2);
