@@ -126,10 +126,10 @@ namespace MSView.Controls
             */
         private void DisplayRotator_DataUpdated(object sender, DisplayRotatorDataUpdatedEventArgs e)
         {
-            // A start or in-progress event arrives with Orientation Invalid; once RotatingState is
-            // set past 86 degrees of travel, further Invalid events fall through to the stop
-            // branches below.
-            if (!RotatingState && e.Orientation == DisplayRotatorOrientation.Invalid) // rotate start event
+            // A start or in-progress event arrives with Orientation Invalid and a status not below
+            // Pending; once RotatingState is set past 86 degrees of travel, further Invalid events
+            // fall through to the stop branches below, as an abnormal stop does at any point.
+            if (!RotatingState && e.Orientation == DisplayRotatorOrientation.Invalid && e.Status >= DisplayRotatorStatus.Pending) // rotate start event
             {
                 // The first angle seen in a turn becomes the reference, and travel is measured
                 // from it. Zero doubles as "not captured", so a turn that starts at exactly 0
