@@ -116,7 +116,7 @@ namespace Tizen.TV.NUI
             internal static extern bool IsVisible(SafeHandle glWindowHandle);
 
             /// <summary>
-            /// The count bounds how many hints GetSupportedAuxiliaryHint may return.
+            /// The count bounds the index that GetSupportedAuxiliaryHint takes.
             /// </summary>
             [DllImport("/usr/lib/libdali-extension-tv.so.0", EntryPoint = "Csharp_DaliExt_GLWindow_GetSupportedAuxiliaryHintCount", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
             internal static extern uint GetSupportedAuxiliaryHintCount(SafeHandle glWindowHandle);
@@ -125,7 +125,7 @@ namespace Tizen.TV.NUI
             /// Returns a native property value owned by the caller.
             /// </summary>
             [DllImport("/usr/lib/libdali-extension-tv.so.0", EntryPoint = "Csharp_DaliExt_GLWindow_GetSupportedAuxiliaryHintPropertyValue", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-            internal static extern IntPtr GetSupportedAuxiliaryHint(SafeHandle glWindowHandle);
+            internal static extern IntPtr GetSupportedAuxiliaryHint(SafeHandle glWindowHandle, uint index);
 
             /// <summary>
             /// Returns the id of the new hint, for later value changes.
