@@ -13,8 +13,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
         {
             ArtLog.E("Reset Photo");
 
-            // If the info cannot be read, or the content is not ambient, the request is never
-            // completed.
+            // If the info cannot be read, or the content is not ambient, the reply is
+            // NOT_AMBIENT_MODE.
             if(DataAPI.GetFullScreenInfo(out SaveFullScreen saveFullScreen))
             {
                 if (saveFullScreen?.Content?.IsAmbientContentType() == true)
@@ -39,8 +39,10 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         KPILog.Instance.EV106_RESET_PHOTOS.SendKPILog(KPIServiceType.EV_BIXBY);
                     }
 
+                    return;
                 }
             }                
+            Bixby.Instance.CompleteExecutionRequestHandler(arg.ActionHandlerKey, GenerateResponse(STRING_RESULT_CODE_NOT_AMBIENT_MODE));
         }
     }
 }
