@@ -208,6 +208,18 @@ namespace Tests
             Assert.Matches("TextBox \"GridView_Title\"[^\n]*\n\\s*TextLabel \"\" text=\"Free\"", run.Out);
         }
 
+        // Voice: on a photo (not ambient content) resetting the photos and a random mood colour
+        // still answer: not ambient mode, and unsupported.
+        [Fact]
+        public void VoiceResetAndRandomColourAnswerOnAPhoto()
+        {
+            var run = ArtWith(ShowMyPhoto + "message bixby action=tvAmbient.DeleteAllMyAmbientPhoto\nuntil bixby: tvAmbient.DeleteAllMyAmbientPhoto\n" +
+                "message bixby action=tvMoodExpression.SetColorRandom\nuntil bixby: tvMoodExpression.SetColorRandom\n", null, "caller=org.tizen.voice-client");
+
+            Assert.Matches("bixby: tvAmbient.DeleteAllMyAmbientPhoto \\[\\{\\s*\"result_code\": \"NOT_AMBIENT_MODE\"", run.Out);
+            Assert.Matches("bixby: tvMoodExpression.SetColorRandom \\[\\{\\s*\"result_code\": \"EXCEPTION\"", run.Out);
+        }
+
         // Remote keys: Return on the grid's tile shows it, Return there opens its quick info,
         // Down + Return opens mat and filter, Right + Return picks the shadow box mat.
         [Fact]

@@ -37,14 +37,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
                         return;
                     }
                 }
-
-                // When the full-screen content is not ambient, this handler sends no response at
-                // all.
-                Bixby.Instance.CompleteExecutionRequestHandler (arg.ActionHandlerKey,
-                                                                GenerateResponse (STRING_RESULT_CODE_EXCEPTION,
-                                                                                  null,
-                                                                                  UserDataExceptionUnSupport));
             }
+
+            // When the full-screen content is missing or not ambient, the reply is EXCEPTION too.
+            Bixby.Instance.CompleteExecutionRequestHandler (arg.ActionHandlerKey,
+                                                            GenerateResponse (STRING_RESULT_CODE_EXCEPTION,
+                                                                              null,
+                                                                              UserDataExceptionUnSupport));
         }
     }
 }
