@@ -559,12 +559,12 @@ namespace Com.Quavilor.TV.ArtApp.UI
             }
 
             taskToken.ThrowIfCancellationRequested();
-            TerminateContent(true);
 
-            // State changes and the relaunch run on the main thread. This mirrors the bookkeeping
-            // in LaunchContent after its early return.
+            // The termination, state changes and the relaunch run on the main thread. This mirrors
+            // the bookkeeping in LaunchContent after its early return.
             MainThreadUtil.MainContext.Post((obj) =>
             {
+                TerminateContent(true);
                 RequestFullScreen info = param as RequestFullScreen;
                 if (info == null)
                 {
