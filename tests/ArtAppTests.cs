@@ -233,6 +233,17 @@ namespace Tests
             Assert.Matches("\"event\": \"matte_changed\",\\s*\"content_id\": \"MY_F0001\",\\s*\"matte_id\": \"shadowbox_polar\"", run.Out);
         }
 
+        // Mat and filter on a landscape panel: its preview frame is landscape, wider than tall.
+        [Fact]
+        public void MatAndFilterPreviewIsLandscapeOnALandscapePanel()
+        {
+            var run = ArtWith("appcontrol default deeplink={\\\"mode\\\":\\\"deeplink\\\",\\\"command\\\":\\\"grid\\\",\\\"content_type\\\":\\\"C_MYPHOTOS\\\",\\\"id\\\":\\\"MY-C0002\\\"}\nwait 3000\n" +
+                "key Return\nwait 3000\nkey Return\nwait 2000\nkey Down\nwait 300\nkey Return\nwait 3000\ndump\n");
+
+            var preview = Regex.Match(run.Out, "Layout \"1-2-1-1\"[^\n]* size=([\\d.]+)x([\\d.]+)");
+            Assert.True(double.Parse(preview.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) > double.Parse(preview.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), preview.Value);
+        }
+
         // image: a local picture is shown full screen on a signed-in TV; signed out, the frame TV
         // shows only its detail page with a sign-in button.
         [Fact]

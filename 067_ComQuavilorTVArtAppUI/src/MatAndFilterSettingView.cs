@@ -369,13 +369,13 @@ namespace Com.Quavilor.TV.ArtApp.UI
         /// <returns>UnitSize</returns>
         private FU.UnitSize GetPreviewSize()
         {
-            // 1. rotation state is normal(0) or rotated 180(2) [default]
-            if ((DM.PanelInfo.CurrentRotation != DM.PanelInfo.RotationState.Rotated90) && (DM.PanelInfo.CurrentRotation != DM.PanelInfo.RotationState.Rotated270))
+            // 1. rotation state is portrait or portrait reverse
+            if (DM.PanelInfo.IsPortraitMode())
             {
                 return new FU.UnitSize(38, 67);
             }
 
-            // 2. rotation state is rotated 90(1) or rotated 270(3)
+            // 2. rotation state is landscape or landscape reverse [default]
             return new FU.UnitSize(119, 67);
         }
 
