@@ -48,6 +48,7 @@ namespace Com.Quavilor.TV.ArtApp.UI
                 ArtLog.Error("start");
                 while (true)
                 {
+                    tryToInit.Reset();
                     System.Threading.Tasks.Task.Delay(10).Wait();
                     try
                     {
@@ -67,8 +68,8 @@ namespace Com.Quavilor.TV.ArtApp.UI
                     }
 
                     // After a failed attempt the loop waits indefinitely until Initialize signals
-                    // the event, then tries again after a 10 ms delay.
-                    tryToInit.Reset();
+                    // the event (or has signalled it during the attempt), then tries again after a
+                    // 10 ms delay.
                     tryToInit.WaitOne(-1);
                 }
             });
