@@ -103,6 +103,15 @@ namespace Tests
             Assert.Contains("Exit App!!", r.Err);
         }
 
+        /// <summary>A load request for a location that is not in the map is answered without a map.</summary>
+        [Fact]
+        public void FloorMapLoadOfAnUnknownLocationIsAnsweredWithoutAMap()
+        {
+            var r = Run.Start("071", new[] { "mode=mapView" }, Home(),
+                "wait 5000\nevent appdata.receive app=stmap \"data={\\\"type\\\":\\\"load\\\",\\\"version\\\":2,\\\"mobileDeviceId\\\":\\\"phone-1\\\",\\\"locationId\\\":\\\"loc-other\\\"}\"\nuntil loadResponseWithoutMap\n", timeoutMs: 60000);
+            Assert.Contains("\"locationId\":\"loc-other\",\"locationName\":\"\",\"error\":\"success\",\"msg\":\"loadResponseWithoutMap\",\"rooms\":[]", r.Out);
+        }
+
         /// <summary>Bixby's "show camera" action answers success and opens the cameras view playing that camera.</summary>
         [Fact]
         public void BixbyShowCameraOpensTheCameraView()

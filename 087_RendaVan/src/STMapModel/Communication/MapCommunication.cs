@@ -383,10 +383,10 @@ namespace RendaVan.STMapModel.Communication
             }
             string jsonStringRes = "";
 
-            var roomList = value.Locations[this.requestLocationId].RoomInfo.ConvertAll(MapDSConverter.ToRoomData);
-            var deviceList = value.Devices[this.requestLocationId].ConvertAll(MapDSConverter.ToDeviceData);
+            var roomList = value.Locations.TryGetValue(this.requestLocationId, out var location) ? location.RoomInfo.ConvertAll(MapDSConverter.ToRoomData) : new List<RoomData>();
+            var deviceList = value.Devices.TryGetValue(this.requestLocationId, out var devices) ? devices.ConvertAll(MapDSConverter.ToDeviceData) : new List<DeviceData>();
 
-            var errRes = pBuilder.GenerateJsonForLoadMapRes(VERSION_Y23, this.mobileDeviceId, requestLocationId, value.Locations[requestLocationId].LocationInfo.Name, errorMsg, reqType, roomList, deviceList, ref jsonStringRes);
+            var errRes = pBuilder.GenerateJsonForLoadMapRes(VERSION_Y23, this.mobileDeviceId, requestLocationId, location?.LocationInfo.Name ?? "", errorMsg, reqType, roomList, deviceList, ref jsonStringRes);
             if (errRes != MAP_BUILDER_RET.MAP_BUILDER_RET_SUCCESS)
             {
                 return;
