@@ -515,13 +515,13 @@ namespace RendaVan.STMapModel
             // New devices are flagged as changed so the next ChangedDevices call picks them up.
             newDevice.ChangedFlag = true;
 
-            newDevice.IconInfo = ValidIconInfo(newDevice.DeviceId, newDevice.IconInfo);
             // Pulls values received before the device existed into it before adding. Unlike
             // updates, IsIR and DeviceControlType are not applied here.
             UpdateStateFromExtraMap(newDevice);
             UpdateEnergyFromExtraMap(newDevice);
             UpdateFavoriteFromExtraMap(newDevice);
             UpdateServerDPUriFromExtraMap(newDevice);
+            newDevice.IconInfo = ValidIconInfo(newDevice.DeviceId, newDevice.IconInfo);
 
             deviceGeos.Add(newDevice);
             // Mirrors the device back into the extra map so later re-adds of the same id can
