@@ -194,6 +194,7 @@ namespace RendaVan.STMapModel
                     STCommon.Logger.Info(logPrefix + " Reset Maps and send MapChangeState.ClearScreen ", STCommon.Logger.LogColor.Blue);
                     // A user account change drops every location, room and device and creates a
                     // fresh map builder, then tells the interface to clear the screen.
+                    changedDevices.Clear();
                     ResetMaps();
                     MapChanged?.OnNext(new Event.Event<STAppCoreData.ChangedMap>(new STAppCoreData.ChangedMap()
                     {
@@ -1040,7 +1041,6 @@ namespace RendaVan.STMapModel
 
         private void ResetMaps()
         {
-            changedDevices.Clear();
             locationGeometryMap.Clear();
             deviceGeometryMap.Clear();
             // The old builder is disposed before a new one replaces it, so no placement state
@@ -1057,8 +1057,8 @@ namespace RendaVan.STMapModel
         private void BuildUpLocationRoomDeviceStructure(Dictionary<STAppCoreData.Location, Dictionary<STAppCoreData.Room, List<STAppCoreData.Device>>> caches)
         {
             STCommon.Logger.Start();
-            // Each cache load rebuilds everything from scratch, discarding earlier structures and
-            // queued device changes.
+            // Each cache load rebuilds everything from scratch, discarding earlier structures;
+            // queued device changes are kept for UpdateUnHandledDevices.
             ResetMaps();
 
             foreach (var locationPair in caches)
