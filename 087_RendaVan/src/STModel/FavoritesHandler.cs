@@ -715,7 +715,7 @@ namespace RendaVan.STModel
                     new ChangedFavorite
                     {
                         Favorite = favorite,
-                        ChangeState = STElementChangeState.Removed
+                        ChangeState = state
                     }
                 }));
         }
