@@ -112,6 +112,16 @@ namespace Tests
             Assert.Contains("\"locationId\":\"loc-other\",\"locationName\":\"\",\"error\":\"success\",\"msg\":\"loadResponseWithoutMap\",\"rooms\":[]", r.Out);
         }
 
+        /// <summary>When the phone's map editor exits, the app destroys the SmartThings client it created.</summary>
+        [Fact]
+        public void ExitDestroysTheSmartThingsClient()
+        {
+            var r = Run.Start("071", new[] { "mode=mapView" }, Home(),
+                "wait 5000\nevent appdata.receive app=stmap \"data={\\\"type\\\":\\\"exit\\\",\\\"version\\\":2,\\\"mobileDeviceId\\\":\\\"phone-1\\\",\\\"locationId\\\":\\\"loc-home\\\"}\"\nuntil ClientFinalize Done\n", timeoutMs: 60000);
+            Assert.Contains("ClientDestroy Done Successfully", r.Err);
+            Assert.DoesNotContain("ClientDestroy failed", r.Err);
+        }
+
         /// <summary>Bixby's "show camera" action answers success and opens the cameras view playing that camera.</summary>
         [Fact]
         public void BixbyShowCameraOpensTheCameraView()

@@ -1315,7 +1315,7 @@ static int dbf_slot(char **names, size_t stride, const char *name)
 int dbf_initialize(void) { return DBF_NONE; }
 int dbf_finalize(void) { return DBF_NONE; }
 void *dbf_client_create(dbf_string_t name) { return &dbf_client_handle; }
-int dbf_client_destroy(void *client) { return DBF_NONE; }
+int dbf_client_destroy(void *client) { return client ? DBF_NONE : DBF_INVALID_PARAMETER; }
 
 int dbf_plugin_load(dbf_string_t name, dbf_plugin_loaded_cb cb, void *ud)
 {

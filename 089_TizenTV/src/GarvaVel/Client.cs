@@ -301,9 +301,9 @@ namespace Tizen.TV.GarvaVel
         private void DeinitInternal()
         {
             DeregisterEventHandlers();
-            DeinitSTFsm();
             UnloadPlugins();
             DeinitClient();
+            DeinitSTFsm();
         }
         private void InitSTFsm()
         {
@@ -328,8 +328,8 @@ namespace Tizen.TV.GarvaVel
         }
         private void DeinitSTFsm()
         {
-            // The wrapper singleton is disposed here, yet UnloadPlugins and DeinitClient still
-            // call CapiWrapper.Instance afterwards.
+            // The wrapper singleton is disposed here, after UnloadPlugins and DeinitClient have
+            // used it.
             PiperLogger.Instance.Dispose();
             Fsm.Instance.Deinit();
             CapiWrapper.Instance.Dispose();

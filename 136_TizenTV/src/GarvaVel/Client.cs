@@ -536,9 +536,9 @@ namespace Tizen.TV.GarvaVel
         private void DeinitInternal()
         {
             DeregisterEventHandlers();
-            DeinitSTFsm();
             UnloadPlugins();
             DeinitClient();
+            DeinitSTFsm();
         }
 
         private void InitSTFsm()
