@@ -28,9 +28,8 @@ namespace Quavilor.Tizen.GarvoTix.Client
         private static bool _isSignedIn = false;
         /// <summary>
         /// Created on every successful Connect and dropped by the connection callback on any status
-        /// other than Connected. While it is null, the Get* methods, RefreshDeviceInformation,
-        /// RegisterEvent and the sign-out handler throw, because they dereference it without a
-        /// check.
+        /// other than Connected. While it is null, the Get* methods, RefreshDeviceInformation and
+        /// RegisterEvent throw, because they dereference it without a check.
         /// </summary>
         private static InstanceManager _instance = null;
         /// <summary>
@@ -157,9 +156,8 @@ namespace Quavilor.Tizen.GarvoTix.Client
         {
             add
             {
-                // The sign-out branch dereferences _instance with no null check. A sign-out that
-                // arrives after a disconnect, when _instance is null, throws on the native
-                // callback thread.
+                // A sign-out that arrives after a disconnect, when _instance is null, has no
+                // cached devices, groups or scenes to remove.
                 _signInStateChangedCallback = (isSignedIn, userData) =>
                     {
                         SignInStatusEventArgs eventArgs = new SignInStatusEventArgs()
@@ -170,7 +168,7 @@ namespace Quavilor.Tizen.GarvoTix.Client
                         // that read IsSignedIn still make a fresh native query.
                         _isSignedIn = isSignedIn;
 
-                        if (isSignedIn == false)
+                        if (isSignedIn == false && _instance != null)
                         {
                             _instance.RemoveAllDevices();
                             _instance.RemoveAllGroups();
