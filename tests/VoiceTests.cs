@@ -110,5 +110,19 @@ namespace Tests
             Assert.Contains("text=\"The Harbour Lights  -  Blue Night\"", run.Out);
             Assert.Contains("mediacontrol: request YgmIZRmiap.MelOn Next\nmediacontrol: play YgmIZRmiap.MelOn title=Quiet Harbour", run.Out.Replace("\r", ""));
         }
+
+        /// <summary>An empty voice-response entry for the language means the default, on: a reply after the request was answered is spoken locally.</summary>
+        [Fact]
+        public void EmptyVoiceResponseEntryCountsAsOn()
+        {
+            string root = Run.NewRoot();
+            File.WriteAllText(Path.Combine(root, "catalogue.json"), "{\"YgmIZRmiap.MelOn\": [{\"title\": \"Blue Night\", \"artist\": \"The Harbour Lights\"}]}");
+            var run = Run.Start("068", new string[0],
+                new[] { "appid=com.quavilor.tv.voiceassistant-music", "caller=org.tizen.voice-client", "app.YgmIZRmiap.MelOn.label=Melon", "db/multi-assistant/aov_normal_off=1",
+                    "mediacontrol.catalogue=" + Path.Combine(root, "catalogue.json"), "voice.language=en_US", "db/mybixby/bixby_voice_response={\"en_US\":\"\"}" },
+                "appcontrol default\nmessage bixby action=tvHeadlessMusic.PlayMusic serviceName=Melon artistName=Nobody\nuntil playing_state=Empty\n", root);
+
+            Assert.Contains("launch: org.tizen.voice-client http://tizen.org/appcontrol/operation/default nlg_request=", run.Out);
+        }
     }
 }

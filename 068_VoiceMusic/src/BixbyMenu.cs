@@ -175,7 +175,7 @@ namespace VoiceMusic
             if (ParseVoiceResponseValue(vconfValue, bixbyLanguage, out bixbyLanguageResponse) == true)
             {
                 //vconf's value : "" mean default, it will be treated as enable in source code until design is changed.
-                if (bixbyLanguageResponse.Length > 0)   //"" or "ON/OFF"
+                if (bixbyLanguageResponse.Length >= 0)   //"" or "ON/OFF"
                 {
                     bVoiceResponse = true; //default
                 }
