@@ -213,10 +213,10 @@ namespace com.quavilor.tv.VoiceInstant.Control
 
             if (ttsClient != null)
             {
-                TtsItem item = ttsQueue?.Dequeue();
-
                 try
                 {
+                    TtsItem item = ttsQueue?.Dequeue();
+
                     VoiceInstantLogger.I("State:" + ttsClient.CurrentState);
 
                     // A client still in Created, for example because Prepare failed in the
