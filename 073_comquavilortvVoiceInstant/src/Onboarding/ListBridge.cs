@@ -28,13 +28,19 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
 
         private int index = 0;
         /// <summary>
-        /// Items come only from group 0, in call order; the counter is never reset, so more calls
-        /// than group 0 has items throw, and other groups' items are never returned.
+        /// Items come group by group, in call order; the counter is never reset, so more calls
+        /// than all groups have items throw.
         /// </summary>
         public override Component OnCreateItemView(string viewType)
         {
             VoiceInstantLogger.D("OnCreateItemView");
-            return this.mDatas[0][index++];
+            int groupIndex = 0;
+            int itemIndex = index++;
+            while (itemIndex >= this.mDatas[groupIndex].Count)
+            {
+                itemIndex -= this.mDatas[groupIndex++].Count;
+            }
+            return this.mDatas[groupIndex][itemIndex];
         }
 
         public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
