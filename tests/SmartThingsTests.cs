@@ -37,6 +37,16 @@ namespace Tests
             Assert.Matches("text=\"Floor lamp\"[^\n]*\n[^\n]*\n[^\n]*text=\"On\"", r.Out.Replace("\r", ""));
         }
 
+        /// <summary>The devices tab of a home without a map shows the build-map guide and runs neither of its buttons; OK on "build my home map" asks the phone to edit the map.</summary>
+        [Fact]
+        public void TheBuildMapGuideRunsAButtonOnlyWhenPressed()
+        {
+            var r = Run.Start("071", new string[0], Home(), "wait 5000\nkey Right\nwait 2000\nkey Down\nkey Down\nkey Down\nkey Right\nwait 500\ndump\nkey Return\nuntil appdata: register stmap\n");
+            Assert.Contains("text=\"TV_SID_ST_CCNOV_USE_BASIC_MAP\"", r.Out);
+            Assert.DoesNotContain("Request to create map file", r.Err);
+            Assert.Contains("appdata: register stmap", r.Out);
+        }
+
         /// <summary>The header's add button lists the devices found near the TV (IR and Bluetooth); choosing the earbuds asks to pair them.</summary>
         [Fact]
         public void AddDeviceListsNearDevicesAndPairsBluetooth()

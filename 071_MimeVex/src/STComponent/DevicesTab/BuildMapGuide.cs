@@ -170,8 +170,8 @@ namespace MimeVex.STComponent.DevicesTab
                 Focusable = true,
                 Text = SmartThingsAppResources.TextResources.Resources.TV_SID_ST_CCNOV_BUILD_MY_HOME_MAP,
             };
-            // Each button triggers its action from both a state change and Execute, so one press
-            // may run the action more than once.
+            // Each button triggers its action from Execute and from a state change that ends in
+            // the focused state, as a press does; other state changes run nothing.
             createMyHouseMapButton.StateChangedEvent += ButtonLeftStateChangedEvent;
 
             useBasicMapButton = new ButtonBasicText("C_ButtonBasicText_01", null)
@@ -203,13 +203,19 @@ namespace MimeVex.STComponent.DevicesTab
         private void ButtonLeftStateChangedEvent(object sender, ButtonBase.StateChangedArgs e)
         {
             Logger.Start();
-            ButtoneLeftAction();
+            if (e.StateName.Equals("NormalFocused"))
+            {
+                ButtoneLeftAction();
+            }
         }
 
         private void ButtonRightStateChangedEvent(object sender, ButtonBase.StateChangedArgs e)
         {
             Logger.Start();
-            ButtoneRightAction();
+            if (e.StateName.Equals("NormalFocused"))
+            {
+                ButtoneRightAction();
+            }
         }
 
         private void OnButtonLeftExecuteEvent(object sender, Component.ExecuteEventArgs e)
