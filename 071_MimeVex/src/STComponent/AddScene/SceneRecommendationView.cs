@@ -99,8 +99,8 @@ namespace MimeVex.STComponent.AddScene
         public void Activate()
         {
             Logger.Start();
-            Init();
             Window.Instance.Resized += OnWindowResized;
+            Init();
         }
 
         private void OnWindowResized(object sender, Window.ResizedEventArgs e)
