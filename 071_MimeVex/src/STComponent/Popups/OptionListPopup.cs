@@ -340,8 +340,8 @@ namespace MimeVex.STComponent.Popups
         {
             Logger.Start();
 
-            // On key down Up and Down move the index against their direction and the matching key
-            // up moves it back, so a full press nets one step and TTS reads on release.
+            // On key down Up and Down move the index with the list's focus, one step per press,
+            // and TTS reads the focused item on release.
             if (e.Key.State == Key.StateType.Down)
             {
                 Logger.Info("KEY PRESSED - " + e.Key.KeyPressedName);
@@ -354,10 +354,10 @@ namespace MimeVex.STComponent.Popups
                         this.Deactivate();
                         return true;
                     case "Down":
-                        --currentFocusIndex;
+                        ++currentFocusIndex;
                         break;
                     case "Up":
-                        ++currentFocusIndex;
+                        --currentFocusIndex;
                         break;
                 }
 
@@ -381,11 +381,9 @@ namespace MimeVex.STComponent.Popups
                         }
                         break;
                     case "Down":
-                        ++currentFocusIndex;
                         this.TtsServicePlay();
                         break;
                     case "Up":
-                        --currentFocusIndex;
                         this.TtsServicePlay();
                         break;
                 }
