@@ -661,7 +661,7 @@ namespace MimeVex.Scene3DMap.MapComponent
             // the device has a server URI and the plugin is installed.
             if (e.Key.State == KeyStateType.Down && e.Key.KeyPressedName == "Return")
             {
-                if (!moreDeviceListHBridge.GetItem(selectItemIndex).DeviceGeo.ServerDpUri.IsNullOrEmpty() && CommonUtility.IsAppInstalled(CommonUtility.PluginAppId))
+                if (selectItemIndex != -1 && !moreDeviceListHBridge.GetItem(selectItemIndex).DeviceGeo.ServerDpUri.IsNullOrEmpty() && CommonUtility.IsAppInstalled(CommonUtility.PluginAppId))
                 {
                     CommonUtility.LaunchPluginApp(new Dictionary<string, string>
                     {
