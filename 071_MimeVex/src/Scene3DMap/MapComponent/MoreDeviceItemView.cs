@@ -341,9 +341,9 @@ namespace MimeVex.Scene3DMap.MapComponent
             if (tooltip != null)
             {
                 tooltip.Hide();
-                tooltip.Dispose();
-
                 layout.Remove(tooltip);
+
+                tooltip.Dispose();
 
                 tooltip = null;
             }
