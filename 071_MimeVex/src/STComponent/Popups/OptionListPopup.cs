@@ -340,8 +340,8 @@ namespace MimeVex.STComponent.Popups
         {
             Logger.Start();
 
-            // On key down Up and Down move the index with the list's focus, one step per press,
-            // and TTS reads the focused item on release.
+            // On key down Up and Down move the index with the list's focus, one step per press and
+            // no further than the list's ends, and TTS reads the focused item on release.
             if (e.Key.State == Key.StateType.Down)
             {
                 Logger.Info("KEY PRESSED - " + e.Key.KeyPressedName);
@@ -354,10 +354,10 @@ namespace MimeVex.STComponent.Popups
                         this.Deactivate();
                         return true;
                     case "Down":
-                        ++currentFocusIndex;
+                        currentFocusIndex = Math.Min(currentFocusIndex + 1, optionListItems.Count - 1);
                         break;
                     case "Up":
-                        --currentFocusIndex;
+                        currentFocusIndex = Math.Max(currentFocusIndex - 1, 0);
                         break;
                 }
 
