@@ -154,6 +154,18 @@ namespace Tests
         }
 
         [Fact]
+        public void BackFromTheDlnaMusicPlayerTurnsThePictureBackOn()
+        {
+            var (root, usb, settings) = Media("org.tizen.usb-launcher-tv");
+
+            var run = Run.Start("099", new[] { "app_id=dmr", "device_type=DLNA", "uri=" + Path.Combine(usb, "song.mp3"), "playerInstanceId=7", "called_app=dmr_service_app" },
+                settings, "until player: start\nwait 1000\nkey XF86Back\nuntil power:\nquit\n", root);
+
+            // The picture-on state, 0, prints under any of its names.
+            Assert.Matches("power: (Normal|Zero|NORMAL) 1", run.Out);
+        }
+
+        [Fact]
         public void VoiceSetsRepeatAndChangesToAnotherUsbDrive()
         {
             var (root, usb, settings) = Media("org.tizen.voice-client");

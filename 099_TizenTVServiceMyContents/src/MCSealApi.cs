@@ -51,8 +51,8 @@ namespace Tizen.TV.Service.MyContents
 		public static void SetPictureNormal()
 		{
 			MCLogger.E(" to set picture normal");
-			// DEVICE_ON_SCREEN_OFF is the state used here to turn the picture back on.
-			Deviced.DevicePowerSetState(PowerState.DEVICE_ON_SCREEN_OFF, 1);
+			// Normal is the picture-on state.
+			Deviced.DevicePowerSetState(PowerState.Normal, 1);
 		}
 
 		public static void SetPictureOff()
