@@ -196,13 +196,13 @@ namespace Tizen.TV.Service.MyContents
 
         public override void DisconnectCurrentPlayDevice() // EVENT Disconnect current play device
         {
-            // Losing the play device drops only the browser link in the state name. This keeps DMR
-            // playback without a browser, while the deactive-browser variant ignores this event.
-            MCStatusMachine.SetCurrentStatus(DMRMusicActiveWithoutBrowserStatus.GetInstance());
         }
 
         public override void DisconnectCurrentBrowserDevice() // EVENT Disconnect current browser device
         {
+            // Losing the browser device keeps DMR playback but forgets the browser, as in the
+            // deactive-browser variant.
+            MCStatusMachine.SetCurrentStatus(DMRMusicActiveWithoutBrowserStatus.GetInstance());
         }
 
 
