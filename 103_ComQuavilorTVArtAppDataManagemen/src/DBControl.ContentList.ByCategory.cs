@@ -150,7 +150,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         internal bool GetContentListByCategoryType(out List<ContentList> list, string categoryType)
         {
 
-            string commandText = "SELECT * FROM ContentList ; WHERE CategoryType = " + ToSqlText(categoryType);
+            string commandText = "SELECT * FROM ContentList WHERE CategoryType = " + ToSqlText(categoryType);
 
             ArtLog.I("commandText: " + commandText);
 
@@ -182,7 +182,7 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
         internal bool GetContentListByVersion(out List<ContentList> list, string categoryVersion)
         {
 
-            string commandText = "SELECT * FROM ContentList ; WHERE CategoryVersion == " + ToSqlText(categoryVersion) + " ;";
+            string commandText = "SELECT * FROM ContentList WHERE CategoryVersion == " + ToSqlText(categoryVersion) + " ;";
 
             ArtLog.E("commandText: " + commandText);
 
