@@ -7,8 +7,8 @@ using Tizen.TV.System;
 namespace Com.Quavilor.TV.ArtApp.DataManagement
 {
     /// <summary>
-    /// Processes one unprocessed USB photo per run and re-queues itself until none remain, so each
-    /// image is its own command.
+    /// Processes one unprocessed USB photo per run and re-queues itself until none remain (or one
+    /// cannot be marked invalid), so each image is its own command.
     /// </summary>
     internal class DataUSBProccessImageCommand : CommandBase
     {
@@ -37,18 +37,20 @@ namespace Com.Quavilor.TV.ArtApp.DataManagement
             }
 
             // A failed image is marked invalid so the next lookup does not return it again;
-            // without this the re-queue below would loop on the same content.
+            // without this the re-queue below would loop on the same content, so a failed mark
+            // ends the run here and the next USB save command tries the content again.
             if (!ProcessImage(content))
             {
                 ArtLog.I("failed to process");
                 if (!DBControl.Instance.UpdateUSBContentInvalid(content.ContentID))
                 {
                     ArtLog.E("db failure");
+                    return;
                 }
             }
 
-            // The processed event is sent for failed images too, so listeners learn the content ID
-            // either way.
+            // The processed event is sent for failed images marked invalid too, so listeners learn
+            // the content ID either way.
             var msg = new DataEventMessage();
             msg.AddItem("mode", DataUpdatedMode.UsbImageProccessed);
             msg.AddItem("contentid", content.ContentID);
