@@ -91,9 +91,9 @@ namespace MobileBFF.External.Eden
                 catch (Exception e)
                 {
                     Log.Debug(Tag, $"MobileBFFIPC - Exception {e}");
-                    // readyToUse gets the value held before the reset below, which is normally 2.
-                    _readyToUse?.Invoke(_connected);
+                    // The failed attempt ends not connected, and readyToUse hears that 0.
                     _connected = 0;
+                    _readyToUse?.Invoke(_connected);
                 }
                 Log.Info(Tag, $"Connect : {_proxy?.GetHashCode()}");
             }
