@@ -46,19 +46,14 @@ namespace Tizen.TV.Connectivity.TIM
 
         internal void DestroyService()
         {
-            // If the native destroy fails, the exception leaves the handle and delegates
-            // unchanged, so destroy can be retried.
+            // If the native destroy fails, the exception leaves the handle unchanged, so destroy
+            // can be retried. The delegates and subscribers stay for a service created again.
             Definition.Error err = (Definition.Error)Interop.LibTIM.DestroyService(m_serviceHandle);
             if (err != Definition.Error.None)
             {
                 m_ExceptionThrower.Throw(err);
             }
 
-            // This clears the subscribed state handlers and the scan and request delegates, so
-            // StartScan or RequestInitiating after destroy passes a null callback.
-            m_stateChangedEventHandler = null;
-            m_deviceFoundCallback = null;
-            m_requestIntiatingResultCallback = null;
             // After this, further calls pass IntPtr.Zero as the handle.
             m_serviceHandle = IntPtr.Zero;
         }
