@@ -216,11 +216,11 @@ namespace CSAccount.Common_Util.Widget
         private void SetCurrentImageResource()
         {
             SSOLogger.Start(string.Format("{0}", CurrentIndex));
-            // Does nothing if the two lists differ in length or the index is out of range, so the
-            // picture is left unchanged.
-            if (imageList.Length > 0 && imageHcList.Length == imageList.Length && 0 <= CurrentIndex && CurrentIndex < imageList.Length)
+            // Does nothing if the index is out of range, so the picture is left unchanged; the
+            // high-contrast image is used only when that list matches the normal list in length.
+            if (imageList.Length > 0 && 0 <= CurrentIndex && CurrentIndex < imageList.Length)
             {
-                ResourceUrl = DeviceInfo.IsHighContrast ? imageHcList[CurrentIndex] : imageList[CurrentIndex];
+                ResourceUrl = DeviceInfo.IsHighContrast && imageHcList.Length == imageList.Length ? imageHcList[CurrentIndex] : imageList[CurrentIndex];
                 SSOLogger.Info(ResourceUrl);
             }
         }
