@@ -1,3 +1,5 @@
+using System.IO;
+using SQLite;
 using StubHost;
 using Tizen.TV.Service.CoBA.Common;
 using Xunit;
@@ -30,6 +32,34 @@ namespace Tests
                 Assert.True(config.GetConfigInt(service, out int s));
                 Assert.Equal((7, 2), (f, s));
             }
+        }
+
+        // A handler made with its own timeout rolls back a write that failed before any status
+        // was reported, as the default handler does.
+        [Fact]
+        public void AHandlerWithATimeoutRollsBackAWriteThatFailed()
+        {
+            string path = Path.Combine(Run.NewRoot(), "sqlite.db");
+            CCDB.PATH = path;
+            try
+            {
+                using (var handler = new ControlDBHandler(1.0))
+                {
+                    handler.Handle().Execute("CREATE TABLE t (v INTEGER)");
+                    handler.Handle().Execute("INSERT INTO t VALUES (1)");
+                    handler.Handle().Execute("INSERT INTO missing VALUES (2)");
+                }
+            }
+            catch (SQLiteException)
+            {
+            }
+            finally
+            {
+                CCDB.PATH = null;
+            }
+
+            using var db = new SQLiteConnection(path);
+            Assert.Empty(db.GetTableInfo("t"));
         }
     }
 }

@@ -33,13 +33,13 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
         /// <summary>
-        /// This overload leaves transactionStatus at its default value 0, which SQLite3.Result
-        /// names OK, so an unchanged status commits here.
+        /// As the default constructor, with the given busy timeout; an unchanged status rolls back.
         /// </summary>
         public ControlDBHandler(double timeout)
         {
             FSLogger.InfoC("[START] %s1, timeout(%f1)", s1: CCDB.PATH, f1: timeout);
             time = FSLogger.CurrentTime();
+            transactionStatus = SQLite3.Result.Error;
             ConnectDB(timeout);
         }
 
