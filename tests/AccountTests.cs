@@ -57,6 +57,24 @@ namespace Tests
             Assert.Contains("RootLayout \"Template_RootLayoutSigninDone\"", run.Out);
         }
 
+        /// <summary>The wizard asks for the QR sign-in twice: each confirmed sign-in ends on its completion page.</summary>
+        [Fact]
+        public void ASecondQrSignInInTheWizardShowsTheCompletionPageAgain()
+        {
+            using var http = Server(path => path.EndsWith("/usercode") ? "<rsp stat=\"ok\"><expiryinsec>300</expiryinsec><url>http://127.0.0.1/signin</url><qrcode>http://127.0.0.1/qr</qrcode><trxcode>T1</trxcode><usercode>ABCD</usercode><polling_interval_msec>1000</polling_interval_msec></rsp>"
+                : path.EndsWith("/remotelogin") ? "<rsp stat=\"ok\"><loginid>carol@example.com</loginid><guid>g-carol</guid><userauth_token>tok</userauth_token></rsp>"
+                : null, out string server);
+            const string signIn = "message SSO_CSAccount_MessagePort LAUNCH_TYPE=RemoteLoginQR_Signin\nuntil sso: login carol@example.com\nwait 2000\n";
+
+            var run = Run.Start("100", new[] { "RUN_MODE=WizardOOBE" },
+                new[] { "appid=com.quavilor.tv.CSAccountOOBE", "app.com.quavilor.tv.CSAccountOOBE.package=com.quavilor.tv.CSAccount", "caller=org.tizen.wizard", "app.org.tizen.wizard.running=1",
+                    "network.type=Ethernet", "network.state=Connected", "curl.server=" + server, "db/comss/ssoatoken=atoken-1" },
+                "wait 800\n" + signIn + signIn + "dump\n");
+
+            Assert.Contains("RootLayout \"Template_RootLayoutSigninDone\"", run.Out);
+            Assert.DoesNotContain("RootLayout \"Template_RootLayouteRemoteLoginQRPage\"", run.Out);
+        }
+
         [Fact]
         public void WithoutAnAccountTheDefaultModuleOpens()
         {

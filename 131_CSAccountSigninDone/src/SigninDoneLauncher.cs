@@ -22,12 +22,11 @@ namespace CSAccount.SigninDone
         public override ModuleLaunchStatus LauncherInner(ModuleLauncherInput input = null)
         {
             // A second request while the module is starting is ignored, so only one launch and one
-            // user info request run at a time.
+            // user info request run at a time; Launch marks it as starting once the request is sent.
             if (this.currentStatus != ModuleLaunchStatus.LOADING)
             {
                 SSOLogger.Info("start SigninDone");
                 this.Launch(null);
-                this.currentStatus = ModuleLaunchStatus.LOADING;
             }
             else
             {
@@ -53,6 +52,7 @@ namespace CSAccount.SigninDone
                     }
 
                     // update userInfo from userinfo API
+                    this.currentStatus = ModuleLaunchStatus.LOADING;
                     SSOLoading.ShowLoadingView();
                     RequestManager.GetUserInfo(loginInfo, (ev, obj, r) =>
                     {
@@ -135,6 +135,7 @@ namespace CSAccount.SigninDone
             catch (Exception ex)
             {
                 SSOLogger.Err(ex.GetType()?.ToString() + ex.Message);
+                this.currentStatus = ModuleLaunchStatus.DEFAULT;
             }
         }
 
