@@ -61,8 +61,8 @@ namespace Tizen.TV.Service.Wizard
         /// <param name="reply">activity에서 처리한 결과 메시지</param>
         public virtual bool OnMessageReceived(string from, string message, ref string reply)
         {
-            // The default reports the message as handled and leaves the reply unchanged.
-            return true;
+            // The default handles no message: it returns false and leaves the reply unchanged.
+            return false;
         }
     }
 }
