@@ -518,7 +518,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
 
         /// <summary>
-        /// In left-to-right layouts "Left" raises the index; in right-to-left layouts it lowers it.
+        /// In left-to-right layouts "Left" lowers the index; in right-to-left layouts it raises it.
         /// Any other direction string counts as the opposite of "Left".
         /// </summary>
         internal int GetNextItemIndex(int itemIndex, string direction)
@@ -526,11 +526,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             int newItemIndex = itemIndex;
             if (Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == Tizen.TV.FLUX.UIDirection.RTL)
             {
-                newItemIndex += (direction == "Left") ? -1 : 1;
+                newItemIndex += (direction == "Left") ? 1 : -1;
             }
             else
             {
-                newItemIndex += (direction == "Left") ? 1 : -1;
+                newItemIndex += (direction == "Left") ? -1 : 1;
             }
             return newItemIndex;
         }

@@ -459,15 +459,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         internal int GetNextItemIndex(int itemIndex, string direction)
         {
             int nextIndex = itemIndex;
-            // Any direction other than "Left" counts as the opposite step. In RTL "Left" lowers
-            // the index; otherwise it raises it.
+            // Any direction other than "Left" counts as the opposite step. In RTL "Left" raises
+            // the index; otherwise it lowers it.
             if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
-                nextIndex += (direction == "Left" ? -1 : 1);
+                nextIndex += (direction == "Left" ? 1 : -1);
             }
             else
             {
-                nextIndex += (direction == "Left" ? 1 : -1);
+                nextIndex += (direction == "Left" ? -1 : 1);
             }
             return nextIndex;
         }
