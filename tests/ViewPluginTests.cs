@@ -177,6 +177,27 @@ namespace Tests
         }
 
         /// <summary>
+        /// 121's live-content tiles are as wide as their own icon's ratio at 36 high: a 16:9 tile
+        /// updated after a square one was made stays 64 wide.
+        /// </summary>
+        [Fact]
+        public void ALiveContentTileKeepsItsOwnIconsRatioWhenUpdated()
+        {
+            string root = Run.NewRoot();
+            void Png(string name, int w, int h) => File.WriteAllBytes(Path.Combine(root, name), new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13,
+                (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, (byte)(w >> 8), (byte)w, 0, 0, (byte)(h >> 8), (byte)h });
+            Png("wide.png", 1280, 720);
+            Png("square.png", 720, 720);
+            string Live(string id) => @"{ ""id"": """ + id + @""", ""element"": { ""type"": ""VPCBLiveContentView"", ""focused_icon"": """ + Path.Combine(root, id + ".png") + @""" } }";
+            string tiles = Tiles(root, "tiles.json", "[" + Live("wide") + "," + Live("square") + "]");
+            string update = Tiles(root, "update.json", "[" + Live("wide") + "]");
+            var run = Run.Start("examples/ViewPluginHost", new[] { "tiles=" + tiles }, Settings(root), "wait 200\nappcontrol default tiles=" + update + "\nquit\n", root);
+
+            Assert.Contains("create: square VPCBLiveContentView 36x36", run.Out);
+            Assert.Contains("update: wide 64x36", run.Out);
+        }
+
+        /// <summary>
         /// The home's video tile (116's HomeVideoPreview) tunes its channel on the tuner as
         /// it gains the focus and shows what the tuner gives: the picture for a channel of the list,
         /// "no signal" (after its three-second wait) for one that is not; OK hands the channel to the

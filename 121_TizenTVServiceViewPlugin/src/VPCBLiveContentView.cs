@@ -21,10 +21,10 @@ namespace Tizen.TV.Service.ViewPlugin
            = "This ViewPlugin is used to display VPCBLiveContentView tile in Contents Browser.";
 
         private static int itemBoxHeight = 36;
-        private static int itemBoxWidth = 64;
+        private int itemBoxWidth = 64;
 
-        private static UnitSize unfocusedSize
-            = new UnitSize(itemBoxWidth, itemBoxHeight);
+        private UnitSize unfocusedSize
+            = new UnitSize(64, itemBoxHeight);
 
         private static readonly int portrait_ItemBox_Width = 38;
         private static readonly int portrait_ItemBox_Height = 21;
