@@ -379,10 +379,6 @@ namespace Tizen.TV.Service.ViewPlugin
                     MyFluxView.UnitSize = ViewSize;
                     imageTile.UnitSize = ViewSize;
                 }
-                // The preview flag is reset on every view update and set again only by
-                // UpdateAttribute, so icon sizing below falls back to the normal size until a new
-                // attribute arrives.
-                isHomePreview = false;
                 SetPagination(entity);
                 c.Check();
 
