@@ -82,8 +82,8 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
                 mainView.Remove(canvasView);
                 Log.E("  mainView.Remove(canvasView);!");
                 // If CreateVideo was never called or the canvas was already released, canvasView
-                // is null here and the exception skips the player teardown below.
-                canvasView.Dispose();
+                // is null here; the player below is still torn down.
+                canvasView?.Dispose();
                 Log.E("canvasView.Dispose()");
                 canvasView = null;
 
