@@ -425,11 +425,12 @@ namespace Tizen.TV.LCC.LCCPlayer.Common
             try
             {
                 // Removal is queued to the captured UI thread and runs later, so canvasView is
-                // still set when this method returns.
+                // still set when this method returns; a canvas already released by then (a second
+                // call, or DeleteVideo first) is skipped.
                 uiContext.Post((object obj) =>
                 {
                     mainView.Remove(canvasView);
-                    canvasView.Dispose();
+                    canvasView?.Dispose();
                     canvasView = null;
                 }, null);
             }
