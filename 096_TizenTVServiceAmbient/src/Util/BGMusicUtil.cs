@@ -231,9 +231,8 @@ namespace Tizen.TV.Service.Ambient.Util
         }
 
         /// <summary>
-        /// E_EVENT_BG_MUSIC_END is always sent, even when there is nothing to dispose. Teardown
-        /// only happens in the Playing state; otherwise the player is kept and isPlayerCreated
-        /// stays true.
+        /// E_EVENT_BG_MUSIC_END is always sent, even when there is nothing to dispose. A playing
+        /// or paused player is stopped first; in every state it is then unprepared and disposed.
         /// </summary>
         private void DisposePlayer()
         {
@@ -251,19 +250,19 @@ namespace Tizen.TV.Service.Ambient.Util
             {
                 if (player != null)
                 {
-                    if (player.State == PlayerState.Playing)
+                    if (player.State == PlayerState.Playing || player.State == PlayerState.Paused)
                     {
                         player.Stop();
-                        player.PlaybackCompleted -= OnPlaybackCompleted;
+                    }
+                    player.PlaybackCompleted -= OnPlaybackCompleted;
 
-                        player.Unprepare();
-                        player.Dispose();
-                        player = null;
+                    player.Unprepare();
+                    player.Dispose();
+                    player = null;
 
-                        lock (lockObj)
-                        {
-                            isPlayerCreated = false;
-                        }
+                    lock (lockObj)
+                    {
+                        isPlayerCreated = false;
                     }
                 }
             }
