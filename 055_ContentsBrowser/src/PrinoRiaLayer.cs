@@ -157,10 +157,9 @@ namespace ContentsBrowser
 				if ((current == CoBACommon.FSPowerManager.State.ON && previous == CoBACommon.FSPowerManager.State.STANDBY) ||
 					(current == CoBACommon.FSPowerManager.State.ON && previous == CoBACommon.FSPowerManager.State.SUSPEND))
 				{
-					// The epoch is built with DateTimeKind unspecified, so ToUniversalTime treats
-					// it as local time and shifts it by the local offset; launched_at therefore
-					// carries that offset.
-					DateTime stDt = new DateTime(1970, 1, 1);
+					// The epoch is built as UTC, so ToUniversalTime leaves it as it is and
+					// launched_at is the milliseconds since the Unix epoch in any time zone.
+					DateTime stDt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 					DateTime dt = DateTime.Now;
 					dt = dt.ToUniversalTime();
 					Int64 today_ticks = dt.Ticks;
