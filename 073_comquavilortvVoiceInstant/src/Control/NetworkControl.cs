@@ -27,6 +27,11 @@ namespace com.quavilor.tv.VoiceInstant.Control
             
         }
 
+        public static void RemoveNetworkStateEventHandler(EventHandler<ENetworkEventArgs> evtHandler)
+        {
+            NetworkHandler -= evtHandler;
+        }
+
         private static void OnGetOnlineState(object sender, IsOnlineAsyncStateChangedEventArgs e)
         {
             bool onlineState = e.Result == 0;

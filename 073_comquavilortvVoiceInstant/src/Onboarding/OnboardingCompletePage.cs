@@ -95,6 +95,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
 
             // Handlers are removed before the views are destroyed. The loading timer is destroyed
             // together with its tick handler, so a late tick cannot touch destroyed views.
+            NetworkControl.RemoveNetworkStateEventHandler(NetworkEventHandler);
             NetworkEventHandler -= OnNetworkEvent;
 
             if(exploreButton)

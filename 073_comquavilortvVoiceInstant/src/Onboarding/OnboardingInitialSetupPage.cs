@@ -135,6 +135,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
         public override void Destroy()
         {
             VoiceInstantLogger.D("Destroy UI OnboardingInitialSetupPage");
+            NetworkControl.RemoveNetworkStateEventHandler(NetworkEventHandler);
             NetworkEventHandler -= OnNetworkEvent;
             LoadTimerEventHandler -= OnLoadTimerEvent;
 

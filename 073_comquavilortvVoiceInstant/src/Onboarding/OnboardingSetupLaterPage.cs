@@ -108,6 +108,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
         public override void Destroy()
         {
             VoiceInstantLogger.D("Enter.");
+            NetworkControl.RemoveNetworkStateEventHandler(NetworkEventHandler);
             NetworkEventHandler -= OnNetworkEvent;
             // These handlers are removed before the button is destroyed, so no event reaches a
             // released view.

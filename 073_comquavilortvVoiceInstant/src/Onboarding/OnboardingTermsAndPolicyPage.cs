@@ -110,6 +110,7 @@ namespace com.quavilor.tv.VoiceInstant.Onboarding
             lastTextTileFocusdItemID = -1;
 
             Window.Instance.Resized -= Instance_Resized;
+            NetworkControl.RemoveNetworkStateEventHandler(NetworkEventHandler);
             NetworkEventHandler -= OnNetworkEvent;
             RevisedTermsLoadTimerEventHandler -= OnRevisedTermsLoadTimerEvent;
             LoadBixbyTermsTimer.Instance.DestroyTimer();
