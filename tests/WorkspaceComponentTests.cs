@@ -126,5 +126,16 @@ namespace Tests
 
             Assert.Contains("setting: db/workspace/launcher/list={\"version\":\"1.0.0\",\"app_layer\":{\"max_tile\":40,\"list\":[" + App("Video.Player") + "],\"count\":1}}", run.Out);
         }
+
+        [Fact]
+        public void ClearingTheConnectionHistoryKeepsTheSavedDeviceList()
+        {
+            // The disclaimer is not agreed, so the work category clears the connection history at start.
+            var settings = Installed("db/workspace/devices/eclist={\"version\":\"1.0.0\",\"easyconn\":[{\"id\":1,\"pcName\":\"Office PC\"}],\"count\":1}");
+            var run = Run.Start("143", new string[0], settings, "until SetConnHistory\nwait 500\nquit\n");
+
+            Assert.Contains("setting: db/workspace/devices/conn_history=false", run.Out);
+            Assert.DoesNotContain("setting: db/workspace/devices/eclist=", run.Out);
+        }
     }
 }

@@ -205,14 +205,14 @@ namespace Tizen.Tv.App.CoBA.Components
         }
 
         /// <summary>
-        /// Reads the same device-list setting as the JSON methods, and true is returned only when
-        /// it equals "true" exactly.
+        /// Reads the connection-history setting, kept apart from the device list, and true is
+        /// returned only when it equals "true" exactly.
         /// </summary>
         public static bool CheckConnHistory()
         {
             string strVconf = null;
 
-            if (!SystemConfigUtil.Instance.GetVconfDeviceList(out strVconf) || strVconf.Length == 0)
+            if (!SystemConfigUtil.Instance.GetVconfConnHistory(out strVconf) || strVconf.Length == 0)
             {
                 FSLogger.Debug("DeviceList is empty, create default list");
                 return false;
@@ -226,14 +226,14 @@ namespace Tizen.Tv.App.CoBA.Components
             return false;
         }
         /// <summary>
-        /// Overwrites the device-list setting with "true" or "false", replacing any JSON stored
-        /// there; always returns true.
+        /// Writes "true" or "false" to the connection-history setting, leaving the device list's
+        /// JSON as it is; always returns true.
         /// </summary>
         public static bool SetConnHistory(bool val)
         {
             var strTmp = val ? "true" : "false";
 
-            SystemConfigUtil.Instance.SetVconfDeviceList(strTmp);             
+            SystemConfigUtil.Instance.SetVconfConnHistory(strTmp);             
             return true;
         }        
     }

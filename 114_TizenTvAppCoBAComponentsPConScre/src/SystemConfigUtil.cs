@@ -48,6 +48,7 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
         static readonly string keyVconfCurrentFullscreenAppId = "memory/appfw/current_fullscreen_appid";
         static readonly string keyVconfPreviousFullscreenAppId = "memory/appfw/previous_fullscreen_appid";
         static readonly string keyVconfEasyConnectionPCList = "db/workspace/devices/eclist";
+        static readonly string keyVconfConnHistory = "db/workspace/devices/conn_history";
         static readonly string keyVconfCurrentDeviceAppId = "db/workspace/devices/fullscreen_appid";
         static readonly string keyVconfHighContrast = "db/menu/system/accessibility/highcontrast";
         static readonly string keyVconfEnforceLogin = "db/comss/enforcelogin";
@@ -454,6 +455,24 @@ namespace Tizen.Tv.App.CoBA.Components.PConScreen
             if (ret != 0)
             {
                 FSLogger.Error("Vconf.SetInt " + keyVconfEasyConnectionPCList + " is error");
+            }
+        }
+        public bool GetVconfConnHistory(out string value)
+        {
+            value = Tizen.TV.System.Vconf.GetString(keyVconfConnHistory);
+            if (value == null)
+            {
+                FSLogger.Error("get vconf " + keyVconfConnHistory + " is error-yh1");
+                return false;
+            }
+            return true;
+        }
+        public void SetVconfConnHistory(string key)
+        {
+            int ret = Tizen.TV.System.Vconf.SetString(keyVconfConnHistory, key);
+            if (ret != 0)
+            {
+                FSLogger.Error("Vconf.SetString " + keyVconfConnHistory + " is error");
             }
         }
         public bool GetVconfCurrentDeviceAppId(out string value)
