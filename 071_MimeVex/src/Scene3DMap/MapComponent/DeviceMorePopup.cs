@@ -517,9 +517,9 @@ namespace MimeVex.Scene3DMap.MapComponent
             // nothing. After executing it is reset, so the next press needs a new selection.
             if (selectItemIndex != -1)
             {
-                // This condition reads clickedDevice, which holds the last device clicked or
-                // long-pressed, not necessarily the one at selectItemIndex.
-                if (!clickedDevice.ServerDpUri.IsNullOrEmpty() && CommonUtility.IsAppInstalled(CommonUtility.PluginAppId))
+                // The plugin is launched when the selected device has a server URI and the plugin
+                // is installed, as on Return key-down.
+                if (!moreDeviceListHBridge.GetItem(selectItemIndex).DeviceGeo.ServerDpUri.IsNullOrEmpty() && CommonUtility.IsAppInstalled(CommonUtility.PluginAppId))
                 {
                     CommonUtility.LaunchPluginApp(new Dictionary<string, string>
                     {
