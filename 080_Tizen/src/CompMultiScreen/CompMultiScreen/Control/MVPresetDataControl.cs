@@ -547,10 +547,9 @@ namespace CompMultiScreen.CompMultiScreen.Control
                     if (presetLayoutData.ContainsKey(preset.id))
                     {
                         FSLogger.Error("[MVP] [" + preset.id + "] key is already added.");
-                        // RequestMVPresetLayoutDataCache returns immediately, so this stores
-                        // string.Empty for now; the real layout replaces it when the response
-                        // arrives.
-                        presetLayoutData[preset.id] = RequestMVPresetLayoutDataCache(preset.id);
+                        // RequestMVPresetLayoutDataCache returns before its response, so the
+                        // loaded layout is kept; the response replaces it when it arrives.
+                        RequestMVPresetLayoutDataCache(preset.id);
                     }
                     else
                     {
