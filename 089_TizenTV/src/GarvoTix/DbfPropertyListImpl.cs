@@ -49,11 +49,13 @@ namespace Tizen.TV.GarvoTix
         }
 
         /// <summary>
-        /// Only records disposal; no native destroy is called for the list in this class.
+        /// Destroys the native list once, from Dispose or from the finalizer.
         /// </summary>
         private void Dispose(bool disposing)
         {
             if (_disposed) return;
+            Interop.DigitalButlerPropertyList.DbfPropertyListDestroy(propertyListH);
+            propertyListH = IntPtr.Zero;
             _disposed = true;
         }
 
