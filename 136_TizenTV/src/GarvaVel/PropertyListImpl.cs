@@ -68,8 +68,8 @@ namespace Tizen.TV.GarvaVel
 
 
         /// <summary>
-        /// The native list is destroyed only here, in the finalizer; Dispose(true) suppresses
-        /// finalization, so after an explicit Dispose this Destroy call never runs.
+        /// Destroy runs here when Dispose was not called; Dispose destroys the native list itself
+        /// and suppresses finalization.
         /// </summary>
         ~PropertyListImpl()
         {
@@ -92,7 +92,9 @@ namespace Tizen.TV.GarvaVel
 
             if (disposing)
             {
-                // Free managed objects.
+                // Free the native list.
+                Interop3.SmartthingsPropertyList.Destroy(propertyList);
+                propertyList = IntPtr.Zero;
             }
 
             disposed = true;
