@@ -121,7 +121,7 @@ internal static partial class Interop
         internal static extern int GetFiles(IntPtr handle, string deviceId, string resourceUri, string queryId, FileCallback callback, IntPtr userData);
 
         [DllImport(Libraries.SmartThingsClient, EntryPoint = "garvotix_client_file_get_details")]
-        internal static extern int FileGetDetails(IntPtr fileHandle, out string fileUri, out byte chunkStatus, int numOfChunks);
+        internal static extern int FileGetDetails(IntPtr fileHandle, int index, out string fileUri, out byte chunkStatus, out int numOfChunks);
 
         [DllImport(Libraries.SmartThingsClient, EntryPoint = "garvotix_client_file_destroy")]
         internal static extern int FileDestroy(IntPtr fileHandle);

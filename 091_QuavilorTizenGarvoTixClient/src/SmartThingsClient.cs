@@ -867,16 +867,15 @@ namespace Quavilor.Tizen.GarvoTix.Client
 
                     int ret = 0;
                     List<TransferFileData> getFiles = new List<TransferFileData>();
-                    // Each FileGetDetails call is passed the same file handle and no index, with
-                    // numOfChunks passed by value. Every entry gets its URI and status from
-                    // whatever that call returns, and its chunk count stays 0.
+                    // Each FileGetDetails call reads the entry at index i of the file handle: its
+                    // URI, chunk status and chunk count.
                     for (int i = 0; i < filesCnt; i++)
                     {
                         string getFileURI = string.Empty;
                         byte getFileChunkStatus = 0;
                         int numOfChunks = 0;
-                        ret = Interop.SmartThingsClient.FileGetDetails(fileHandle, out getFileURI,
-                              out getFileChunkStatus, numOfChunks);
+                        ret = Interop.SmartThingsClient.FileGetDetails(fileHandle, i, out getFileURI,
+                              out getFileChunkStatus, out numOfChunks);
                         if (ret != SmartThingsClientError.None)
                         {
                             Log.Error(SC_CSAPI.TAG, "Failed to get files");
