@@ -79,7 +79,6 @@ namespace MSView.Views.PopupState
         ~DeleteListSelectPopupView()
         {
             FSLogger.Error("DeleteListSelectPopup Destruct");
-            this.Destroy();
         }
 
 
@@ -435,8 +434,8 @@ namespace MSView.Views.PopupState
         }
 
         /// <summary>
-        /// Unhooks every handler before disposal so that no callbacks reach disposed views. Also
-        /// called from the finalizer.
+        /// Unhooks every handler before disposal so that no callbacks reach disposed views. Called
+        /// by the owner on the UI thread, not from the finalizer.
         /// </summary>
         public void Destroy()
         {
