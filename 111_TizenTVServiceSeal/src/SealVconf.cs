@@ -336,7 +336,7 @@ namespace Tizen.TV.Service.Seal
 		 * @param key : 변경을 원하는 특정 키 이름
 		 * @param value : 변경을 원하는 값
 		 */
-		public static void SetVconfDouble(string key, bool value)
+		public static void SetVconfDouble(string key, double value)
 		{
 			init();
 			SealLogger.D("SealVconf - SetVconfDouble\n");
@@ -346,7 +346,6 @@ namespace Tizen.TV.Service.Seal
 			cmd.SetFunction("vconf_set_dbl");
 
 			cmd.AddParameters("key", key);
-			// The value is passed as a bool under vconf_set_dbl.
 			cmd.AddParameters("value", value);
 
 			string rsp = WebsocketConnection.SendSync(cmd.GetCommand());

@@ -322,10 +322,7 @@ namespace Tizen.TV.Service.Seal
             SealLogger.D("SealVconf - SetVconfBool end");
         }
 
-        /// <summary>
-        /// The value is taken and sent as a Boolean, not as a double.
-        /// </summary>
-        static public void SetVconfDouble(string key, Boolean value)
+        static public void SetVconfDouble(string key, double value)
         {
             init();
 
