@@ -166,6 +166,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBrowserLaunchedAfterDlnaMusicEndedReportsItselfActive()
+        {
+            var (root, usb, settings) = Media("org.tizen.usb-launcher-tv");
+
+            // Pausing the DLNA music without a browser ends the content; then the browser is launched.
+            var run = Run.Start("099", new[] { "app_id=dmr", "device_type=DLNA", "uri=" + Path.Combine(usb, "song.mp3"), "playerInstanceId=7", "called_app=dmr_service_app" },
+                settings, "until player: start\nwait 1000\npause\nwait 1000\nappcontrol " + string.Join(" ", Browse(usb)) + "\nwait 500\nresume\nwait 3000\nquit\n", root);
+
+            Assert.Contains("\"device_name\":\"MyUSB\",\"active\":\"yes\"", run.Out);
+        }
+
+        [Fact]
         public void VoiceSetsRepeatAndChangesToAnotherUsbDrive()
         {
             var (root, usb, settings) = Media("org.tizen.voice-client");

@@ -587,9 +587,9 @@ namespace Tizen.TV.Service.MyContents
     }
 
     /// <summary>
-    /// This is the terminal state. A DMR launch request is the only event it reacts to, and that
-    /// request restarts playback as DMR music with an inactive browser. Launch browser and USB play
-    /// are ignored here, so playback can only resume from a remote device.
+    /// This is the terminal state. A DMR launch request restarts playback as DMR music with an
+    /// inactive browser, and launching the browser goes to the browser-active state. USB play is
+    /// ignored here.
     /// </summary>
     public class MycontentEndStatus : IStatusMachine
     {
@@ -614,11 +614,12 @@ namespace Tizen.TV.Service.MyContents
 
         }
 
-        //Nothing 
         public override void LaunchBrowser() //EVENT launch brower
         {
+            MCStatusMachine.SetCurrentStatus(BrowserActiveStatus.GetInstance());
         }
 
+        //Nothing 
         public override void USBLauncherPlayMusic() // EVENT play music event from USB-Launcher
         {
         }
