@@ -147,6 +147,16 @@ namespace Tests
             Assert.Contains("text=\"Saved\"", run.Out);
             Assert.Contains("rpc: DGP_STUB Pause no_param=no_param\nwindow: lower", run.Out);
         }
+
+        /// <summary>The multiview key's request names the tile to focus by its id.</summary>
+        [Fact]
+        public void AMultiViewKeyWithATileIdFocusesThePartialUIWithoutACastError()
+        {
+            var run = Home("wait 3000\nappcontrol default FocusToSystemByKey=multiview_key FocusTileID=d/art.tile1\nwait 500\nquit\n");
+
+            Assert.Contains("FocusToSystemByKey", run.Err);
+            Assert.DoesNotContain("InvalidCastException", run.Err);
+        }
     }
 
     [CollectionDefinition("HomeSidebarDB", DisableParallelization = true)]

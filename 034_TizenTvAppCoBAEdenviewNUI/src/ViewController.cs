@@ -770,7 +770,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 case "no_sign_popup":
                     return SetFocusToSystem(false, "s/source", "s/source.layer", focusTile);
                 case "multiview_key":
-                    return ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToPartialUI, new ViewEventArgs(false, focusTile));
+                    return ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToPartialUI, new ViewEventArgs(false, NewPageModel.GetInstance().GetTile(focusTile)));
                 case "settings":
                     return SetFocusToSystem(false, GUIDef.SETTING_TILE_ID, "s/setting.layer", focusTile);
                 case "androidmenu_key":
