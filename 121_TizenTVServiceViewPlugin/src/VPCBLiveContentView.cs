@@ -271,9 +271,13 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.InfoC("[CBHome] OnFocused %s1 - %s2", default, default, default, default, default, ClassID, InstanceID);
             base.OnFocused(notifyEvent);
             // On focus the bar value is taken from progressData, which UpdateProgress refreshes,
-            // rather than from the value UpdateView wrote.
-            progressBarWide.CurrentValue = progressData.GetProgress();
-            progressBarWide.UpdateLayout();
+            // rather than from the value UpdateView wrote. A Create that returned early without UI
+            // data built no bar.
+            if (progressBarWide != null)
+            {
+                progressBarWide.CurrentValue = progressData.GetProgress();
+                progressBarWide.UpdateLayout();
+            }
 
             progressBarWide?.Show();
         }
