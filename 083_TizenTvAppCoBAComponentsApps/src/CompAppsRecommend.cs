@@ -28,6 +28,17 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         {
         }
 
+        /// <summary>
+        /// The element's listeners are removed as the tile leaves its list: while the singletons
+        /// hold the element, its finalizer cannot run to remove them.
+        /// </summary>
+        public override void OnExit()
+        {
+            base.OnExit();
+            Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, (CompAppsRecommendElement)Elements[0]);
+            Singleton<AppsRecommendManager>.GetInstance().UnRegisterAppUpdateListener(InstanceID, (CompAppsRecommendElement)Elements[0]);
+        }
+
         public static Component Alloc(Component parent, string instanceId) {
             return new CompAppsRecommend(parent, instanceId);
         }

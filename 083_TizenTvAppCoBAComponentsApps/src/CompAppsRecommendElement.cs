@@ -40,8 +40,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                 }
             }
 
-            // Both listeners are keyed by the same instance id and are removed again in the
-            // finalizer.
+            // Both listeners are keyed by the same instance id and are removed again when the
+            // tile exits (CompAppsRecommend.OnExit).
             Singleton<WebAppCommon>.GetInstance().RegisterListenerByStoreId(parent.InstanceID, this);
             Singleton<AppsRecommendManager>.GetInstance().RegisterAppUpdateListner(parent.InstanceID, this);
         }
