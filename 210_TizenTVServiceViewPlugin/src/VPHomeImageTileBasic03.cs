@@ -49,9 +49,9 @@ namespace Tizen.TV.Service.ViewPlugin
         public override void Create(FluxView myView, Entity entity)
         {
             // The preset is registered before any component refers to "CP_TileCustomColorPreset"
-            // by name, so the edit button's theme colour can resolve it when it is built below.
-            if(ResourcePConScreen.workMode)
-                ColorPresetManager.RegisterColorPreset("CP_TileCustomColorPreset", new TileCustomColorPreset());
+            // by name, so the edit button's or the image tile's theme colour can resolve it when it
+            // is built below.
+            ColorPresetManager.RegisterColorPreset("CP_TileCustomColorPreset", new TileCustomColorPreset());
 
             base.Create(myView, entity);
 
